@@ -1,0 +1,11 @@
+using Briletro;
+
+namespace Briletro
+{
+	public enum AbilityEffectFlag
+	{
+		None,
+		SkillLevelPowerUp,
+		SubEquipEnabled
+	}
+}

@@ -1,0 +1,10 @@
+using Briletro;
+
+namespace Briletro
+{
+	public enum ActionEventControlPoint
+	{
+		Foot,
+		Hip
+	}
+}

@@ -1,0 +1,12 @@
+namespace Briletro
+{
+    public enum AdvertisingResult
+    {
+        NONE,
+        GACHA,
+        GEM,
+        CHANGE,
+        GOODS,
+        PRESENT
+    }
+}

@@ -1,0 +1,8 @@
+namespace Briletro
+{
+    public enum AlchemyStoneShopMoneyCategory
+    {
+        KariGold = 1,
+        Like
+    }
+}

@@ -1,0 +1,9 @@
+namespace Briletro
+{
+	public struct AlstCardBattleInviteInfo
+	{
+		public int characterID;
+
+		public AlstCardBattleRule gameRule;
+	}
+}

@@ -1,0 +1,17 @@
+namespace Briletro
+{
+	public enum AlstCardBattleRule : int
+	{
+		None,
+		Open,
+		Close,
+		Random,
+		Order,
+		Reverse,
+		Swap,
+		/// <summary>
+		/// Num equals the number of rules, including None.
+		/// </summary>
+		Num
+	}
+}

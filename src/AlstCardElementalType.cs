@@ -1,0 +1,11 @@
+namespace Briletro
+{
+	public enum AlstCardElementalType
+	{
+		None,
+		Fire,
+		Water,
+		Earth,
+		Wind
+	}
+}

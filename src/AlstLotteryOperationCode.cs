@@ -1,0 +1,8 @@
+namespace Briletro
+{
+	public enum AlstLotteryOperationCode : byte
+	{
+		GetLotteryNumberList = 1,
+		PlayLottery
+	}
+}

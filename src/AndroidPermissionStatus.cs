@@ -1,0 +1,11 @@
+using Briletro;
+
+namespace Briletro
+{
+	public enum AndroidPermissionStatus
+	{
+		NotDetermined,
+		Denied,
+		Authorized
+	}
+}

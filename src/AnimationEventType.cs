@@ -1,0 +1,14 @@
+using Briletro;
+
+namespace Briletro
+{
+	public enum AnimationEventType
+	{
+		IgnoreMove = 1,
+		FootPrint,
+		Loop,
+		Effect,
+		SE,
+		IgnoreLookAt
+	}
+}

@@ -1,0 +1,23 @@
+namespace Briletro
+{
+    /// <summary>
+    /// アシスタントリクエストコード
+    /// </summary>
+    public enum AssistantReqCode
+    {
+        /// <summary>
+        /// 申請
+        /// </summary>
+        Application = 0,
+
+        /// <summary>
+        /// キャンセル
+        /// </summary>
+        Cancel = 1,
+
+        /// <summary>
+        /// 参照
+        /// </summary>
+        Reference = 2,
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Briletro
+{
+/// <summary>
+/// Avatar Head Data.
+/// </summary>
+public class AvatarHeadData : AvatarArmorData
+{
+
+}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Briletro
+{
+/// <summary>
+/// Avatar Torso Armor Data.
+/// </summary>
+public class AvatarTopData : AvatarArmorData
+{
+
+}
+}

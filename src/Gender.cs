@@ -1,0 +1,9 @@
+#region Java->C#
+
+public enum Gender
+{
+	UNKNOW = 0,
+	MALE,
+	FEMALE
+}
+#endregion

@@ -1,0 +1,10 @@
+using UnityEngine;
+using cn.sharesdk.unity3d;
+using QuasaVan;
+
+namespace QuasaVan
+{
+	public class QuasaVanUI
+    {
+	}
+}

@@ -1,0 +1,121 @@
+namespace Briletro {
+    /// <summary>
+    /// One raid reward: the trade contents, plus why the reward was granted and where its receipt
+    /// stands.
+    /// </summary>
+    public class RaidRewardParameter : ParameterPacketBase {
+        public TradePacketParameter TradeParam;
+
+        public RaidRewardParameter.RaidRewardType RewardType;
+
+        public RaidRewardParameter.ReceivesStatus ReceiveStatus;
+
+        public RaidRewardParameter() {
+        }
+
+        public override void Read(NetworkReader reader) {
+            reader.ReadEventCode();
+            int parameterCount = reader.ReadParameterCount();
+            for (int i = 0; i < parameterCount; i++) {
+                switch (reader.ReadParameterCode()) {
+                case 0:
+                    this.TradeParam = reader.ReadParameterPacket<TradePacketParameter>();
+                    break;
+                case 1:
+                    // The byte is cast without a range check. A value outside the enum is stored
+                    // as an unnamed member.
+                    this.RewardType = (RaidRewardParameter.RaidRewardType)reader.ReadByte();
+                    break;
+                case 2:
+                    this.ReceiveStatus = (RaidRewardParameter.ReceivesStatus)reader.ReadByte();
+                    break;
+                default:
+                    reader.SkipParameter();
+                    break;
+                }
+            }
+        }
+        public override void Write(NetworkWriter writer) {
+            writer.WriteRequestCode(RequestCode.Parameter);
+            writer.WriteParameterCount(3);
+        }
+
+        /// <summary>
+        /// Values start at 1, so a packet without code 1 leaves RewardType at 0, which matches no
+        /// named member.
+        /// </summary>
+        public enum RaidRewardType : int {
+            Join = 1,
+
+            Random = 2,
+
+            TotalDamageTop = 3,
+
+            OverTotalDamage = 4,
+
+            LastAttack = 5,
+        }
+
+        /// <summary>
+        /// The values are sparse (0, 1, 2, 5, 9) and must match the server's numbers. A packet
+        /// without code 2 leaves ReceiveStatus at STAY_ADD.
+        /// </summary>
+        public enum ReceivesStatus : int {
+            STAY_ADD = 0,
+
+            STAY_RECEIVE = 1,
+
+            STAY_UPDATE = 2,
+
+            DONE = 5,
+
+            DELETE = 9,
+        }
+    }
+    /// <summary>
+    /// A recipe: what it gives (tradeGet), what it consumes (tradeLose), and a duration in minutes.
+    /// </summary>
+    public class RecipePacket : ParameterPacketBase {
+        public int recipeId;
+
+        public TradePacketParameter tradeGet;
+
+        public TradePacketParameter tradeLose;
+
+        public int timeMinute;
+
+        public RecipePacket() {
+        }
+
+        public override void Read(NetworkReader reader) {
+            reader.ReadEventCode();
+            int parameterCount = reader.ReadParameterCount();
+            for (int i = 0; i < parameterCount; i++) {
+                switch (reader.ReadParameterCode()) {
+                case 235:
+                    this.recipeId = reader.ReadPackInt32();
+                    break;
+                case 72:
+                    this.tradeGet = reader.ReadParameterPacket<TradePacketParameter>();
+                    break;
+                case 73:
+                    this.tradeLose = reader.ReadParameterPacket<TradePacketParameter>();
+                    break;
+                case 228:
+                    this.timeMinute = reader.ReadPackInt32();
+                    break;
+                default:
+                    reader.SkipParameter();
+                    break;
+                }
+            }
+        }
+        /// <summary>
+        /// This announces 4 parameters but writes none of them.
+        /// </summary>
+        public override void Write(NetworkWriter writer) {
+            writer.WriteRequestCode(RequestCode.Parameter);
+            writer.WriteParameterCount(4);
+        }
+    }
+}

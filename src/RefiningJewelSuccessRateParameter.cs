@@ -1,0 +1,44 @@
+namespace Briletro {
+    /// <summary>
+    /// The extra success rate for one item master id at a given item level.
+    /// </summary>
+    public class RefiningJewelSuccessRateParameter : ParameterPacketBase {
+        public int ItemMstId;
+
+        public int ItemLevel;
+
+        public float AddRate;
+
+        public RefiningJewelSuccessRateParameter() {
+        }
+
+        public override void Read(NetworkReader reader) {
+            reader.ReadEventCode();
+            int parameterCount = reader.ReadParameterCount();
+            for (int i = 0; i < parameterCount; i++) {
+                switch (reader.ReadParameterCode()) {
+                case 0:
+                    this.ItemMstId = reader.ReadPackInt32();
+                    break;
+                case 1:
+                    // The level travels as a single byte, so only 0 to 255 can be received.
+                    this.ItemLevel = (int)reader.ReadByte();
+                    break;
+                case 2:
+                    this.AddRate = reader.ReadFloat();
+                    break;
+                default:
+                    reader.SkipParameter();
+                    break;
+                }
+            }
+        }
+        /// <summary>
+        /// This announces 3 parameters but writes none of them.
+        /// </summary>
+        public override void Write(NetworkWriter writer) {
+            writer.WriteRequestCode(RequestCode.Parameter);
+            writer.WriteParameterCount(3);
+        }
+    }
+}

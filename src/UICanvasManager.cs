@@ -1,0 +1,111 @@
+using UnityEngine;
+
+namespace Briletro
+{
+	/// <summary>
+	/// A single holder of up to 32 canvases, created on first request, where each slot index is
+	/// also the canvas's sorting order.
+	/// </summary>
+	public class UICanvasManager
+	{
+		public const int CANVAS_MAX = 32;
+		static UICanvasManager instance;
+
+		UICanvas[]	uiCanvas;
+
+		Camera		canvasCamera = null;
+		Canvas      mainCanvas = null;
+		LegacyUICreator uiCreator;
+
+		UICanvasManager ( Camera camera, Canvas mainCanvas, LegacyUICreator uiCreator)
+		{
+			this.canvasCamera = camera;
+			this.mainCanvas = mainCanvas;
+			this.uiCreator = uiCreator;
+			uiCanvas = new UICanvas[CANVAS_MAX];
+		}
+
+		// インスタンスの作成
+		public static void createInstance( Camera camera, Canvas mainCanvas, LegacyUICreator uiCreator) {
+			// Later calls are ignored along with their arguments, so the first camera, canvas and
+			// creator stay in use.
+			if( instance == null)
+			{
+				instance = new UICanvasManager( camera, mainCanvas, uiCreator);
+			}
+		}
+
+		// インスタンスの取得
+		public static UICanvasManager getInstance()
+		{
+			return instance;
+		}
+
+		// 指定したIndexのCanvasを返します。なければ作成し、返します。
+		public UICanvas getCanvas( int index)
+		{
+			// The index must be 0 to 31; anything else throws from the array access.
+			if( uiCanvas[index] == null)
+			{
+				createCanvas( index);
+			}
+
+			return uiCanvas[index];
+		}
+
+		// すべてのuiCanvasの ユーザのCanvasオブジェクトを破棄する
+		public void deleteAll()
+		{
+			for( int i = 0 ; i < uiCanvas.Length ; i++)
+			{
+				delete( i);
+			}
+		}
+
+		// 指定したIndexのCanvasを破棄する
+		public void delete( int index)
+		{
+			if( uiCanvas[index] != null)
+			{
+				// Parts are finalized before the canvas object is destroyed, and the slot is
+				// cleared so getCanvas rebuilds it.
+				uiCanvas[index].deleteAll();
+				uiCanvas[index].destroy();
+				uiCanvas[index] = null;
+			}
+		}
+
+		// 用意してある uiCanvasすべてに、LandscapeまたはPortraitの画面サイズを再計算させる
+		public void setLandscapeOrPortlait()
+		{
+			for( int i = 0 ; i < uiCanvas.Length ; i++)
+			{
+				if( uiCanvas[i] != null)
+				{
+					uiCanvas[i].setLandscapeOrPortlait();
+				}
+			}
+		}
+
+		// 用意してある uiCanvasすべてに、update()する
+		public void update()
+		{
+			// The value is truncated to whole milliseconds, so any fraction of a frame is dropped
+			// from every canvas clock.
+			int milliseconds = (int)(Time.deltaTime * 1000);
+			for( int i = 0 ; i < uiCanvas.Length ; i++)
+			{
+				if( uiCanvas[i] != null)
+				{
+					uiCanvas[i].update( milliseconds);
+				}
+			}
+		}
+
+		// indexで指定したCanvasを作成する
+		void createCanvas( int index)
+		{
+			uiCanvas[index] = new UICanvas( index, canvasCamera, mainCanvas, uiCreator);
+		}
+	}
+}
