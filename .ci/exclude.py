@@ -1,7 +1,7 @@
 #!/usr/bin/env python3
 """Rewrites the csproj's list of src/ files kept out of the build: starts from every file in
 (manual lines marked 'second copy' stay), builds, keeps out each file with an error, and repeats
-until the build is clean. Run from the checkout's root: python3 .ci/exclude.py"""
+until the build is clean; every error seen goes to src/obj/exclude-errors.txt. Run from the checkout's root: python3 .ci/exclude.py"""
 import re, subprocess, sys
 
 PROJ = "src/Briletro.csproj"
@@ -29,6 +29,8 @@ def main():
     for n in range(60):
         r = subprocess.run(["dotnet", "build", PROJ, "-clp:NoSummary", "-v", "q", "-nologo"], capture_output=True, text=True)
         bad = {}
+        with open("src/obj/exclude-errors.txt", "w" if n == 0 else "a") as log:
+            log.write("".join(l.strip() + "\n" for l in r.stdout.splitlines() if " error " in l))
         for line in r.stdout.splitlines():
             m = ERR.match(line.strip())
             if m and "stubs/" not in line:
