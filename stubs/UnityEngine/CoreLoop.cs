@@ -34,7 +34,7 @@ namespace UnityEngine
 			set { _resourcesFolder = Path.GetFullPath(value); }
 		}
 		public static GameObject[] RootObjects { get { return Roots.ToArray(); } }
-		public static bool QuitRequested { get; internal set; }
+		public static bool QuitRequested { get; set; }
 
 		public static void Step(float deltaTime)
 		{

@@ -162,14 +162,14 @@ namespace UnityEngine
 			get
 			{
 				if (_values != null) return _values;
-				_values = new Dictionary<string, string>();
+				var values = new Dictionary<string, string>();
 				if (File.Exists(FilePath))
 					foreach (var line in File.ReadAllLines(FilePath))
 					{
 						int tab = line.IndexOf('\t');
-						if (tab > 0) _values[Unescape(line.Substring(0, tab))] = Unescape(line.Substring(tab + 1));
+						if (tab > 0) values[Unescape(line.Substring(0, tab))] = Unescape(line.Substring(tab + 1));
 					}
-				return _values;
+				return _values = values;
 			}
 		}
 		internal static void Reload() { _values = null; }
