@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using UnityEngine.Assertions;
 
 namespace Briletro {
 public class LegacyUIConfigList : IUIAnimationLoop, LegacyUITableViewListener {

@@ -1,0 +1,29 @@
+// Stand-in for the game engine: the Java bridge of the mobile platform. The platform is desktop, so Java calls answer default values.
+using System;
+
+namespace UnityEngine
+{
+	public class AndroidJavaObject : IDisposable
+	{
+		public string className { get; private set; }
+		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+		public void Call(string methodName, params object[] args) { }
+		public ReturnType Call<ReturnType>(string methodName, params object[] args) { return default(ReturnType); }
+		public void CallStatic(string methodName, params object[] args) { }
+		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return default(ReturnType); }
+		public FieldType GetStatic<FieldType>(string fieldName) { return default(FieldType); }
+		public void Dispose() { }
+	}
+
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) : base(className) { }
+	}
+
+	// Java のインターフェースを C# で受ける側。呼ばれることはない
+	public class AndroidJavaProxy
+	{
+		public readonly string javaInterface;
+		public AndroidJavaProxy(string javaInterface) { this.javaInterface = javaInterface; }
+	}
+}
