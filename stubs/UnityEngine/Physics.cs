@@ -19,11 +19,11 @@ namespace UnityEngine
 				Bounds local;
 				if (!LocalBounds(out local) || transform == null) return new Bounds(transform != null ? transform.position : Vector3.zero, Vector3.zero);
 				Vector3 mn = local.min, mx = local.max;
-				var w = new Bounds(transform.TransformPoint(mn), Vector3.zero);
-				for (int i = 1; i < 8; i++) {
-					w.Encapsulate(transform.TransformPoint(new Vector3((i & 1) != 0 ? mx.x : mn.x, (i & 2) != 0 ? mx.y : mn.y, (i & 4) != 0 ? mx.z : mn.z)));
+				var w = new Vector3[8];
+				for (int i = 0; i < 8; i++) {
+					w[i] = transform.TransformPoint(new Vector3((i & 1) != 0 ? mx.x : mn.x, (i & 2) != 0 ? mx.y : mn.y, (i & 4) != 0 ? mx.z : mn.z));
 				}
-				return w;
+				return Physics.Enclose(w);
 			}
 		}
 		internal bool Live { get { return this != null && enabled && gameObject != null && gameObject.activeInHierarchy; } }
@@ -45,12 +45,9 @@ namespace UnityEngine
 		public Mesh sharedMesh { get; set; }
 		internal override bool LocalBounds(out Bounds b)
 		{
-			b = new Bounds();
 			var v = sharedMesh != null ? sharedMesh.vertices : null;
-			if (v == null || v.Length == 0) return false;
-			b = new Bounds(v[0], Vector3.zero);
-			foreach (var p in v) b.Encapsulate(p);
-			return true;
+			b = Physics.Enclose(v);
+			return v != null && v.Length > 0;
 		}
 	}
 
@@ -67,31 +64,41 @@ namespace UnityEngine
 	{
 		public const int DefaultRaycastLayers = -5;
 
+		// 点をすべて囲む範囲
+		internal static Bounds Enclose(Vector3[] points)
+		{
+			if (points == null || points.Length == 0) return new Bounds();
+			Vector3 mn = points[0], mx = points[0];
+			foreach (var p in points) {
+				mn = new Vector3(Math.Min(mn.x, p.x), Math.Min(mn.y, p.y), Math.Min(mn.z, p.z));
+				mx = new Vector3(Math.Max(mx.x, p.x), Math.Max(mx.y, p.y), Math.Max(mx.z, p.z));
+			}
+			return new Bounds((mn + mx) * 0.5f, mx - mn);
+		}
 		// 範囲を半径ぶん広げた箱と光線の交差 (slab 法)。当たった面の法線も返す
 		internal static bool Cast(Collider c, Vector3 origin, Vector3 dir, float radius, float maxDistance, out RaycastHit hit)
 		{
 			hit = new RaycastHit();
 			Bounds b = c.bounds;
-			b.Expand(radius * 2f);
-			Vector3 mn = b.min, mx = b.max;
+			Vector3 bmn = b.min, bmx = b.max;
+			float[] mn = { bmn.x - radius, bmn.y - radius, bmn.z - radius }, mx = { bmx.x + radius, bmx.y + radius, bmx.z + radius };
+			float[] o = { origin.x, origin.y, origin.z }, d = { dir.x, dir.y, dir.z };
 			float tmin = 0f, tmax = maxDistance;
 			int axis = -1;
 			float sign = 0f;
 			for (int i = 0; i < 3; i++) {
-				float o = origin[i], d = dir[i];
-				if (Math.Abs(d) < 1e-8f) {
-					if (o < mn[i] || o > mx[i]) return false;
+				if (Math.Abs(d[i]) < 1e-8f) {
+					if (o[i] < mn[i] || o[i] > mx[i]) return false;
 					continue;
 				}
-				float t1 = (mn[i] - o) / d, t2 = (mx[i] - o) / d;
+				float t1 = (mn[i] - o[i]) / d[i], t2 = (mx[i] - o[i]) / d[i];
 				float s = -1f;
 				if (t1 > t2) { float t = t1; t1 = t2; t2 = t; s = 1f; }
 				if (t1 > tmin) { tmin = t1; axis = i; sign = s; }
 				if (t2 < tmax) tmax = t2;
 				if (tmin > tmax) return false;
 			}
-			var n = new Vector3();
-			if (axis >= 0) n[axis] = sign; else n = -dir;
+			Vector3 n = axis == 0 ? new Vector3(sign, 0f, 0f) : axis == 1 ? new Vector3(0f, sign, 0f) : axis == 2 ? new Vector3(0f, 0f, sign) : -dir;
 			hit.normal = n;
 			hit.distance = tmin;
 			hit.point = origin + dir * tmin - n * radius;

@@ -56,7 +56,21 @@ namespace UnityEngine
 		public Transform probeAnchor { get; set; }
 		public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
 		public ReflectionProbeUsage reflectionProbeUsage { get; set; } = ReflectionProbeUsage.BlendProbes;
-		public virtual Bounds bounds { get { return new Bounds(Vector3.zero, Vector3.zero); } }
+		internal virtual Mesh DrawnMesh { get { var f = GetComponent<MeshFilter>(); return f != null ? f.sharedMesh : null; } }
+		// 描くメッシュの範囲の八隅を世界へ写した範囲。メッシュがなければ位置だけ
+		public Bounds bounds
+		{
+			get
+			{
+				Mesh m = DrawnMesh;
+				if (m == null || m.vertices.Length == 0) return new Bounds(transform.position, Vector3.zero);
+				Bounds lb = Physics.Enclose(m.vertices);
+				Vector3 mn = lb.min, mx = lb.max;
+				var w = new Vector3[8];
+				for (int i = 0; i < 8; i++) w[i] = transform.TransformPoint(new Vector3((i & 1) != 0 ? mx.x : mn.x, (i & 2) != 0 ? mx.y : mn.y, (i & 4) != 0 ? mx.z : mn.z));
+				return Physics.Enclose(w);
+			}
+		}
 		public Material sharedMaterial
 		{
 			get { return _sharedMaterials.Length > 0 ? _sharedMaterials[0] : null; }
@@ -107,6 +121,7 @@ namespace UnityEngine
 		public SkinQuality quality { get; set; }
 		public bool updateWhenOffscreen { get; set; }
 		public Mesh sharedMesh { get; set; }
+		internal override Mesh DrawnMesh { get { return sharedMesh; } }
 		public Transform[] bones { get; set; } = new Transform[0];
 		public void SetBlendShapeWeight(int index, float value) { _blendShapeWeights[index] = value; }
 		public float GetBlendShapeWeight(int index)
@@ -149,10 +164,7 @@ namespace UnityEngine
 		}
 		public void RecalculateBounds()
 		{
-			if (_vertices.Length == 0) { bounds = new Bounds(); return; }
-			var b = new Bounds(_vertices[0], Vector3.zero);
-			foreach (var v in _vertices) b.Encapsulate(v);
-			bounds = b;
+			bounds = Physics.Enclose(_vertices);
 		}
 		// 面法線を頂点ごとに足し合わせて正規化する
 		public void RecalculateNormals()

@@ -20,7 +20,7 @@ namespace UnityEngine
 		// 奥行き z での画面半分の高さ (世界の単位)
 		float HalfHeight(float z)
 		{
-			return orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * z;
+			return orthographic ? orthographicSize : (float)System.Math.Tan(fieldOfView * 0.5f * System.Math.PI / 180.0) * z;
 		}
 		// カメラは自分の +Z を向く。拡大縮小は効かない
 		public Vector3 WorldToViewportPoint(Vector3 position)
