@@ -424,7 +424,12 @@ namespace UnityEngine
 		public void SetBoundingDistances(float[] distances) { _distances = distances; }
 		public void SetDistanceReferencePoint(Transform transform) { _reference = transform; }
 		public void Dispose() { _groups.Remove(this); onStateChanged = null; }
-		// 一フレーム分の評価: 最後の距離を越えたら帯は distances.Length になる
+		// エンジンの一フレームごとに呼ぶ: 基準点のある群をすべて評価する
+		internal static void UpdateAll()
+		{
+			foreach (var g in _groups.ToArray()) if (g._reference != null) g.Evaluate(g._reference.position);
+		}
+		// 一群の評価: 最後の距離を越えたら帯は distances.Length になる
 		internal void Evaluate(Vector3 reference)
 		{
 			if (!enabled) return;
