@@ -1,4 +1,4 @@
-// Stand-in for the game engine: the Java bridge of the mobile platform. The platform is desktop, so Java calls answer default values.
+// Stand-in for the game engine: the Java bridge of the mobile platform and the gyroscope. The platform is desktop, so Java calls answer default values.
 using System;
 
 namespace UnityEngine
@@ -25,5 +25,12 @@ namespace UnityEngine
 	{
 		public readonly string javaInterface;
 		public AndroidJavaProxy(string javaInterface) { this.javaInterface = javaInterface; }
+	}
+
+	// 机上の機械なので傾きは変わらず、姿勢は常に初期のまま
+	public class Gyroscope
+	{
+		public bool enabled { get; set; }
+		public Quaternion attitude { get { return Quaternion.identity; } }
 	}
 }
