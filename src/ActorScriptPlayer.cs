@@ -1,7 +1,4 @@
 using UnityEngine;
-using Core;
-using MasterData;
-using UI;
 
 namespace Briletro
 {

@@ -1,4 +1,3 @@
-using Celes;
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MainData;
 
 namespace Briletro
 {

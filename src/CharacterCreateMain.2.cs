@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using UnityEngine.EventSystems;
 
-using Nekomimi3;
 
 namespace Briletro {
 	public partial class CharacterCreateMain : IScene {

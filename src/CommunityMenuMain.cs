@@ -5,7 +5,6 @@ using UnityEngine;
 //////////////////////////////////////////////////////////////////////////
 namespace Briletro
 {
-    using UI;
 
     /// <summary>
     /// Community side-panel menu. It moves through Load, Init, Update and Release once per Update

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Cutscene;
 
 
 namespace Briletro

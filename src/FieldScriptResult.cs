@@ -1,5 +1,3 @@
-using Base;
-using Base.Unity;
 
 
 namespace Briletro

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using UI;
 
 
 namespace Briletro {

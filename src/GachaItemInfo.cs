@@ -1,7 +1,6 @@
 namespace Briletro
 {
 	using Briletro;
-	using neturfcommon.message;
 	using UnityEngine;
 
 	/// <summary>

@@ -5,7 +5,6 @@ namespace Briletro
     using UnityEngine.UI;
     using System.Collections.Generic;
     using System.Diagnostics;
-    using Paraiso;
 
 
     /// <summary>

@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 
-using Wizard;
-using Wizard.U3D;
 
 namespace Briletro
 {

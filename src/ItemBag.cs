@@ -1,5 +1,3 @@
-using ValraLix;
-using Briletro.Network.Receive;
 
 namespace Briletro
 {

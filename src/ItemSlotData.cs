@@ -1,4 +1,3 @@
-using Briletro.Network.Receive;
 
 namespace Briletro
 {

@@ -1,4 +1,3 @@
-using Celes;
 
 namespace Briletro
 {

@@ -1,8 +1,5 @@
 using System;
 using UnityEngine;
-using Parameters;
-using ProjectDeliverables;
-using GrandLine.Bundle;
 
 namespace Briletro {
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Zalreto.Localization.Message;
 
 namespace Briletro {
 	/// <summary>

@@ -1,4 +1,3 @@
-using Zalreto.Localization.Message;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;

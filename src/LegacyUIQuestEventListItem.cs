@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
-using Util;
 
 namespace Briletro{
 public class LegacyUIQuestEventListItem : LegacyUITableViewItemBase

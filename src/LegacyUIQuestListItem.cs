@@ -2,8 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
-using CAGE.Platform;
-using CAGE.Platform.Language;
 
 namespace Briletro
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using MarniSpine.UnityWrapper;
 
 namespace Briletro {
   public class LegacyUIUserBlockItem : LegacyUITableViewItemBase {

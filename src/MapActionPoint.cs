@@ -1,5 +1,4 @@
 using UnityEngine;
-using Framework.Multiplay;
 
 namespace Briletro
 {

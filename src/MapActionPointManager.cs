@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Framework.Multiplay;
 
 namespace Briletro
 {

@@ -1,35 +1,6 @@
 using UnityEngine;
 using Briletro;
-using Briletro.Net.ServerClient;
-using Briletro.Iab;
-using Briletro.Net;
-using Briletro.Near.Dispatcher;
-using Briletro.ColumnSort;
-using Briletro.UI;
-using Briletro.External.InteronSocket;
-using Briletro.External.InteronSocket.Packet;
-using Briletro.External.InteronSocket.Packet.Common;
-using Briletro.External.InteronSocket.Packet.Session;
-using Briletro.External.InteronSocket.Packet.User;
-using Briletro.External.InteronSocket.Packet.Usermail;
-using Briletro.External.InteronSocket.Packet.Palace;
-using Briletro.External.InteronSocket.Packet.Rank;
-using Briletro.External.InteronSocket.Packet.Multi;
-using Briletro.External.InteronSocket.Packet.Pay;
-using Briletro.External.InteronSocket.Packet.Enhance;
-using Briletro.External.InteronSocket.Packet.Push;
-using Briletro.External.InteronSocket.Packet.Lobby;
-using Briletro.External.InteronSocket.Packet.LobbyShip;
-using Briletro.External.InteronSocket.Packet.Collaboration;
-using Briletro.External.InteronSocket.Packet.LobbyChat;
-using Briletro.External.InteronSocket.Packet.Tournament;
-using Briletro.External.InteronSocket.Packet.GPMaintenance;
-using Briletro.External.InteronSocket.Packet.GuildShip;
-using Briletro.External.InteronSocket.Packet.PresentCode;
-using Briletro.External.InteronSocket.Packet.GroupFinder;
-using Briletro.External.InteronSocket.Packet.Fish;
 
-using CC = Briletro.BattleCC;
 
 using CelesMasterDatas = Briletro.MasterDatas;
 

@@ -1,5 +1,4 @@
 using Briletro;
-using CC = Briletro.BattleCC;
 
 
 namespace Briletro

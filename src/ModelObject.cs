@@ -1,5 +1,3 @@
-using Celeste;
-using Celeste.Core;
 using System;
 
 namespace Briletro

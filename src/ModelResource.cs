@@ -1,5 +1,4 @@
 using UnityEngine;
-using Celes.Data;
 
 namespace Briletro
 {

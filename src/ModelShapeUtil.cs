@@ -1,6 +1,4 @@
 using UnityEngine;
-using Celes.Base;
-using Celes.Data;
 
 namespace Briletro
 {

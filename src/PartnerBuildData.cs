@@ -13,7 +13,7 @@ namespace Briletro
 		/// <summary>
 		/// buildState is refilled in place rather than replaced, so references to it stay valid.
 		/// </summary>
-		public void FromPacket (Celes.PartnerBuildStateEvent packet)
+		public void FromPacket (PartnerBuildStateEvent packet)
 		{
 			buildState.FromPacket (packet.buildState);
 			buildLimit = packet.buildLimit;

@@ -1,7 +1,6 @@
 /// <summary>
 /// ピングリクエスト
 /// </summary>
-using Celes;
 using Briletro;
 using ExitGames.Client.Photon;
 using UnityEngine;

@@ -13,9 +13,9 @@ namespace Briletro
 		/// Replaces the whole list with the packet's items; the item count follows the array length
 		/// while the filtered count comes from the packet.
 		/// </summary>
-		public void FromPacket (Celes.ReferenceDeliveryBoxEvent packet)
+		public void FromPacket (ReferenceDeliveryBoxEvent packet)
 		{
-			_items = new List<Celes.LoginBonusParameter> (packet.BonusItems.Length);
+			_items = new List<LoginBonusParameter> (packet.BonusItems.Length);
 			_itemNum = packet.BonusItems.Length;
 			_filterdItemNum = packet.FilterdDeliveryBoxNum;
 			for (int i = 0; i < _itemNum; i++) {
@@ -27,18 +27,18 @@ namespace Briletro
 		/// Updates only the total count and leaves the list untouched, so the two packets can
 		/// arrive in either order.
 		/// </summary>
-		public void FromPacket (Celes.NumberDeliveryBoxEvent packet)
+		public void FromPacket (NumberDeliveryBoxEvent packet)
 		{
 			_maxNum = packet.Number;
 		}
 		
-		public Celes.LoginBonusParameter GetByIndex (int index)
+		public LoginBonusParameter GetByIndex (int index)
 		{
 			// Throws if index is out of range or if no list packet has been received yet.
 			return _items [index];
 		}
 
-		public Celes.LoginBonusParameter GetById (long boxId)
+		public LoginBonusParameter GetById (long boxId)
 		{
 			for (int i = 0, count = _items.Count; i < count; i++) {
 				var item = _items [i];
@@ -86,7 +86,7 @@ namespace Briletro
 			}
 		}
 
-		private List<Celes.LoginBonusParameter> _items;
+		private List<LoginBonusParameter> _items;
 		private int _itemNum;
 		private int _maxNum;
 		private int _filterdItemNum;

@@ -1,4 +1,3 @@
-using Briletro.Master;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

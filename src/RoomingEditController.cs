@@ -1,7 +1,5 @@
 using System;
-using ProtocolWebApi.Message;
 using System.Collections.Generic;
-using DrariVo;
 
 namespace Briletro
 {//namespace Briletro

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Message;
 using System.Collections.Generic;
 
 namespace Briletro {

@@ -1,5 +1,4 @@
 using System;
-using Hero.Http.ClientEvent;
 using Briletro;
 using UnityEngine;
 namespace Briletro

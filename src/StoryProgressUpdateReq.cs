@@ -1,4 +1,3 @@
-using Celes;
 using Briletro;
 using ExitGames.Client.Photon;
 using UnityEngine;

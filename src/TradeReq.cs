@@ -1,6 +1,5 @@
 using UnityEngine;
 using ExitGames.Client.Photon;
-using Celes;
 using Briletro;
 
 namespace Briletro

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Celes;
 using Briletro;
 using ExitGames.Client.Photon;
 

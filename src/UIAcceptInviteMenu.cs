@@ -1,4 +1,3 @@
-using Briletro.Menu;
 using UnityEngine;
 using UnityEngine.UI;
 

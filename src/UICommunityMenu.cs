@@ -2,7 +2,6 @@ using UnityEngine;
 
 namespace Briletro
 {
-    using UI;
 
     // 交流メニューのデータ（フレイムワークはUISimpleButtonListMenuを使用）
     public class UICommunityMenu {
