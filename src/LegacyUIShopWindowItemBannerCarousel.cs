@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using MiniJSON;
 using System;
 using System.Collections.Generic;
 

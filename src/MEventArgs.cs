@@ -1,0 +1,6 @@
+/// <summary>
+/// Base of the values an MEventSystem event carries.
+/// </summary>
+public class MEventArgs
+{
+}
