@@ -608,7 +608,7 @@ namespace Briletro
 		}
 		
 		/// <summary> アイテム消費完了時の通信リザルト受信 </summary>
-		public void  OnRecvInventoryUpdateEventForItemUse(Network.Packet.InventoryUpdateEvent packet)
+		public void  OnRecvInventoryUpdateEventForItemUse(InventoryUpdateEvent packet)
 		{
 			// When the item use fails, no exit request is sent, and the failure popup leads to
 			// release.
@@ -648,7 +648,7 @@ namespace Briletro
 			/// <summary> イベント処理
 			/// <para>受け取ったイベントが期待と異なる場合falseを返すこと</para>
 			/// </summary>
-			public bool  OnRecvGroupFinderEvent(Network.Packet.GroupFinderEvent packet)
+			public bool  OnRecvGroupFinderEvent(GroupFinderEvent packet)
 			{
 				const GroupFinderOperationCode EntryCancel = GroupFinderOperationCode.EntryCancel;
 				const GroupFinderOperationCode FixGroup = GroupFinderOperationCode.FixGroup;
@@ -672,7 +672,7 @@ namespace Briletro
 			/// A Failure result keeps the menu open: a reason popup is shown and the menu returns
 			/// to button input after it closes.
 			/// </summary>
-			private bool  OnRecvGroupFinderEntryCancel(Network.Packet.GroupFinderEvent packet)
+			private bool  OnRecvGroupFinderEntryCancel(GroupFinderEvent packet)
 			{
 				const GroupFinderMatchResult CancelOwn = GroupFinderMatchResult.CancelOwn;
 				const GroupFinderMatchResult Failure = GroupFinderMatchResult.Failure;
@@ -703,7 +703,7 @@ namespace Briletro
 				}
 			}
 			
-			private bool  OnRecvGroupFinderFixEntry(Network.Packet.GroupFinderEvent packet)
+			private bool  OnRecvGroupFinderFixEntry(GroupFinderEvent packet)
 			{
 				const GroupFinderMatchResult ChangeEnterField = GroupFinderMatchResult.ChangeEnterField;
 				const GroupFinderMatchResult Failure = GroupFinderMatchResult.Failure;
@@ -732,7 +732,7 @@ namespace Briletro
 				}
 			}
 			
-			private bool  OnRecvGroupFinderFixCancel(Network.Packet.GroupFinderEvent packet)
+			private bool  OnRecvGroupFinderFixCancel(GroupFinderEvent packet)
 			{
 				const GroupFinderMatchResult CancelOwn = GroupFinderMatchResult.CancelOwn;
 				const GroupFinderMatchResult Failure = GroupFinderMatchResult.Failure;
@@ -766,7 +766,7 @@ namespace Briletro
 				}
 			}
 
-			private bool  OnRecvGroupFinderStateInfo(Network.Packet.GroupFinderEvent packet)
+			private bool  OnRecvGroupFinderStateInfo(GroupFinderEvent packet)
 			{
 				const GroupFinderMatchResult AddMember = GroupFinderMatchResult.AddMember;
 				const GroupFinderMatchResult CancelOther = GroupFinderMatchResult.CancelOther;
@@ -829,7 +829,7 @@ namespace Briletro
 				groupFinderInfoList = inGroupFinderInfoList;
 			}
 			
-			public bool  OnRecvGroupFinderEvent(Network.Packet.GroupFinderEvent packet)
+			public bool  OnRecvGroupFinderEvent(GroupFinderEvent packet)
 			{
 				// Only the server's temporary-save-position replacement signals that leaving the
 				// content finished. Every other event is left unconsumed.
@@ -841,7 +841,7 @@ namespace Briletro
 				}
 			}
 			
-			private bool  OnRecvGroupFinderContentExit(Network.Packet.GroupFinderEvent packet)
+			private bool  OnRecvGroupFinderContentExit(GroupFinderEvent packet)
 			{
 				const GroupFinderMatchResult ChangeEnterField = GroupFinderMatchResult.ChangeEnterField;
 				const GroupFinderMatchResult Failure = GroupFinderMatchResult.Failure;

@@ -2,7 +2,6 @@ namespace Briletro
 {
     using UnityEngine;
     using UnityEngine.EventSystems;
-    using PlayingResult = Sugoroku.PlayerMapPlayingResult;
     using BuffData = MasterMMData.BuffData;
     using UnityEngine.UI;
     /// <summary>
