@@ -5,7 +5,7 @@ namespace Briletro
 
     public static class RectTransformExtension
     {
-        public static void SetAnchor(UnityEngine.RectTransform transform, RectTransformAnchor anchor)
+        public static void SetAnchor(this UnityEngine.RectTransform transform, RectTransformAnchor anchor)
         {
             UnityEngine.Vector2 min, max;
 
