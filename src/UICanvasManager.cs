@@ -9,6 +9,25 @@ namespace Briletro
 	public class UICanvasManager
 	{
 		public const int CANVAS_MAX = 32;
+
+		// 用途ごとのCanvas番号（番号が大きいほど手前）
+		public enum CANVAS
+		{
+			CENTER_ON_FIELD		= 12,
+			BATTLE_EFFECT		= 13,
+			LOG_WINDOW			= 17,
+			SYSTEM_BUTTON		= 18,
+			MESSAGE_WINDOW		= 20,
+			MESSAGE_UI_FRONT	= 21,
+			FOREST_SHADOW		= 24,
+			FIELD_TRADE			= 26,
+			FIELD_QUEST			= 28,
+			FULL_SCREEN_FRONT	= 29,
+		}
+		public static class eUI_CANVAS
+		{
+			public const int MINIGAME = 15;
+		}
 		static UICanvasManager instance;
 
 		UICanvas[]	uiCanvas;

@@ -78,6 +78,10 @@ namespace Briletro
 		public const int MINIMUM_WIDTH  = 1280;
 		public const int MINIMUM_HEIGHT = 720;
 
+		public const int LAYER_ID_UI = (int)ObjectLayer.LAYER_ENUM.UI;
+		public const int SE_BUTTON_CANCEL = 1001;
+		public const int SE_BUTTON_WINDOW_CLOSE = 1001;
+
 		public const string resourcePath = "ui/";
 		public const string ImagePath = resourcePath;
 
