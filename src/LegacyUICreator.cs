@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using UnityEngine.UI;
-using TableView = Zalreto.TableView;
-using TableViewAdapter = Zalreto.TableViewAdapter;
 
 namespace Briletro
 {
