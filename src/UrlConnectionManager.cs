@@ -1,6 +1,6 @@
 namespace Briletro
 {
-// URL 接続管理。接続 (UrlConnection) はそれぞれが自分で進むので、ここで管理するものは無い
+// URL 接続管理。終わった接続 (UrlConnection) の結果を毎フレーム呼び出し元へ渡す
 public static class UrlConnectionManager
 {
     public static void Initialize()
@@ -13,6 +13,7 @@ public static class UrlConnectionManager
 
     public static void Update()
     {
+        UrlConnection.UpdateConnections();
     }
 }
 } // namespace Briletro

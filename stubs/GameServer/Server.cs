@@ -1,0 +1,190 @@
+// Stand-in for the game's server: listens on the configured address (this machine), speaks the network library's frame
+// format (see stubs/Photon/PhotonPeer.cs) and answers each request with the events the client waits for.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using ExitGames.Client.Photon;
+
+namespace GameServer
+{
+	public static class Server
+	{
+		// Request and event codes, as the client numbers them
+		private const byte ReqLogin = 91, ReqLogin2 = 94, ReqLoginPlus = 131, ReqCharacterList = 120, ReqPing = 121, ReqCreateCharacter = 128, ReqEnterField = 205;
+		private const byte EvCharacterList = 120, EvPing = 121, EvCreateCharacter = 128, EvEnterField = 129, EvLogin = 191;
+		private const int LoginSuccess = 1, LoginFailure = 0;
+
+		private static TcpListener _listener;
+		private static Thread _thread;
+		public static World World { get; private set; }
+
+		/// <summary>Starts listening on "host:port" with the world file beside this assembly (or the one given).</summary>
+		public static void Start(string address, string worldPath = null)
+		{
+			Stop();
+			World = World.Load(worldPath ?? Path.Combine(AppContext.BaseDirectory, "world.json"));
+			int colon = address.LastIndexOf(':');
+			IPAddress host = Dns.GetHostAddresses(address.Substring(0, colon))[0];
+			_listener = new TcpListener(host, int.Parse(address.Substring(colon + 1)));
+			_listener.Start();
+			TcpListener listener = _listener;
+			_thread = new Thread(() => Accept(listener)) { IsBackground = true, Name = "GameServer" };
+			_thread.Start();
+		}
+
+		public static void Stop()
+		{
+			if (_listener != null)
+			{
+				_listener.Stop();
+				_listener = null;
+			}
+		}
+
+		private static void Accept(TcpListener listener)
+		{
+			try
+			{
+				while (true)
+				{
+					TcpClient client = listener.AcceptTcpClient();
+					new Thread(() => Serve(client)) { IsBackground = true, Name = "GameServerClient" }.Start();
+				}
+			}
+			catch (SocketException)
+			{
+			}
+			catch (ObjectDisposedException)
+			{
+			}
+		}
+
+		private static void Serve(TcpClient client)
+		{
+			string account = null;
+			using (client)
+			{
+				NetworkStream stream = client.GetStream();
+				try
+				{
+					byte[] body;
+					while ((body = ReadFrame(stream)) != null)
+					{
+						switch (body[0])
+						{
+						case PhotonPeer.FrameConnect:
+							WriteFrame(stream, new byte[] { PhotonPeer.FrameConnect });
+							break;
+						case PhotonPeer.FrameOperation:
+							var parameters = (Dictionary<byte, object>)Protocol.Deserialize(body[2..]);
+							byte[] request = parameters.ContainsKey(0) ? parameters[0] as byte[] : null;
+							if (request != null)
+							{
+								foreach (byte[] ev in Answer(Packet.Read(request), ref account))
+								{
+									var ms = new MemoryStream();
+									ms.WriteByte(PhotonPeer.FrameEvent);
+									ms.WriteByte(ev[0]);
+									ms.Write(Protocol.Serialize(new Dictionary<byte, object> { { 0, ev } }));
+									WriteFrame(stream, ms.ToArray());
+								}
+							}
+							break;
+						case PhotonPeer.FrameDisconnect:
+							return;
+						}
+					}
+				}
+				catch (IOException)
+				{
+				}
+			}
+		}
+
+		/// <summary>The events that answer one request; the account signed in on this connection is kept in account.</summary>
+		private static List<byte[]> Answer(Packet request, ref string account)
+		{
+			var events = new List<byte[]>();
+			switch (request.Code)
+			{
+			case ReqCharacterList:
+				{
+					account = AccountOf(request);
+					World.Character c = World.FindCharacter(account);
+					events.Add(new EventBuilder(EvCharacterList).Add(201, c != null).Add(17, c != null ? c.mapId : 0)
+						.Add(1, c != null ? c.originalId : string.Empty).Add(2, World.minimumNetworkVersion).ToArray());
+					break;
+				}
+			case ReqCreateCharacter:
+				account = AccountOf(request);
+				events.Add(new EventBuilder(EvCreateCharacter).Add(1, World.CreateCharacter(account, request.Get<string>(91, null))).ToArray());
+				break;
+			case ReqLogin:
+			case ReqLogin2:
+			case ReqLoginPlus:
+				account = AccountOf(request);
+				events.Add(new EventBuilder(EvLogin).Add(1, World.FindCharacter(account) != null ? LoginSuccess : LoginFailure).Add(2, World.minimumNetworkVersion).ToArray());
+				break;
+			case ReqEnterField:
+				{
+					World.Character c = World.FindCharacter(account);
+					int mapId = request.GetInt(17) != 0 ? request.GetInt(17) : c != null ? c.mapId : World.startMapId;
+					int channel = World.ChannelOf(mapId);
+					events.Add(new EventBuilder(EvEnterField).Add(221, c != null && channel != 0).Add(17, mapId).Add(0, channel).ToArray());
+					break;
+				}
+			case ReqPing:
+				events.Add(new EventBuilder(EvPing).ToArray());
+				break;
+			}
+			return events;
+		}
+
+		/// <summary>The account id of a request's auth parameter (code 200, its identifier under 200).</summary>
+		private static string AccountOf(Packet request)
+		{
+			Packet auth = request.Get<Packet>(200, null);
+			return auth == null ? null : auth.Get<string>(200, null);
+		}
+
+		private static void WriteFrame(NetworkStream stream, byte[] body)
+		{
+			var frame = new byte[4 + body.Length];
+			int p = 0;
+			Protocol.Serialize(body.Length, frame, ref p);
+			Buffer.BlockCopy(body, 0, frame, 4, body.Length);
+			stream.Write(frame, 0, frame.Length);
+		}
+
+		private static byte[] ReadFrame(NetworkStream stream)
+		{
+			var head = new byte[4];
+			if (!ReadExactly(stream, head))
+			{
+				return null;
+			}
+			int p = 0, len;
+			Protocol.Deserialize(out len, head, ref p);
+			var body = new byte[len];
+			return ReadExactly(stream, body) ? body : null;
+		}
+
+		private static bool ReadExactly(NetworkStream stream, byte[] b)
+		{
+			int got = 0;
+			while (got < b.Length)
+			{
+				int n = stream.Read(b, got, b.Length - got);
+				if (n <= 0)
+				{
+					return false;
+				}
+				got += n;
+			}
+			return true;
+		}
+	}
+}

@@ -1,0 +1,90 @@
+// Stand-in for the game's server: the world it serves, read from world.json, and what the players' actions change in it.
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+
+namespace GameServer
+{
+	public class World
+	{
+		public class Character
+		{
+			public string originalId { get; set; }
+			public string name { get; set; }
+			public int mapId { get; set; }
+		}
+
+		public class Account
+		{
+			public string id { get; set; }
+			public List<Character> characters { get; set; } = new List<Character>();
+		}
+
+		public int minimumNetworkVersion { get; set; }
+		public int startMapId { get; set; }
+		public List<Account> accounts { get; set; } = new List<Account>();
+		public JsonElement maps { get; set; }
+		public JsonElement items { get; set; }
+		public JsonElement friends { get; set; }
+		public JsonElement bond { get; set; }
+		public JsonElement party { get; set; }
+
+		private int _nextCharacter = 1;
+
+		public static World Load(string path)
+		{
+			World world = JsonSerializer.Deserialize<World>(File.ReadAllText(path));
+			foreach (Account a in world.accounts)
+			{
+				world._nextCharacter += a.characters.Count;
+			}
+			return world;
+		}
+
+		/// <summary>The account's first character, or null when it has none (an unknown account has none).</summary>
+		public Character FindCharacter(string accountId)
+		{
+			lock (this)
+			{
+				Account a = accounts.Find(x => x.id == accountId);
+				return a == null || a.characters.Count == 0 ? null : a.characters[0];
+			}
+		}
+
+		/// <summary>Registers a character for the account; false when it already has one or the name is empty.</summary>
+		public bool CreateCharacter(string accountId, string name)
+		{
+			lock (this)
+			{
+				if (string.IsNullOrEmpty(accountId) || string.IsNullOrEmpty(name) || FindCharacter(accountId) != null)
+				{
+					return false;
+				}
+				Account a = accounts.Find(x => x.id == accountId);
+				if (a == null)
+				{
+					a = new Account { id = accountId };
+					accounts.Add(a);
+				}
+				while (accounts.Exists(x => x.characters.Exists(c => c.originalId == "c-" + _nextCharacter.ToString("D4"))))
+				{
+					++_nextCharacter;
+				}
+				a.characters.Add(new Character { originalId = "c-" + _nextCharacter.ToString("D4"), name = name, mapId = startMapId });
+				return true;
+			}
+		}
+
+		public int ChannelOf(int mapId)
+		{
+			foreach (JsonElement m in maps.EnumerateArray())
+			{
+				if (m.GetProperty("id").GetInt32() == mapId)
+				{
+					return m.GetProperty("channelId").GetInt32();
+				}
+			}
+			return 0;
+		}
+	}
+}
