@@ -1,0 +1,36 @@
+// Stand-in for the game engine: the Java bridge of the mobile platform and the gyroscope. The platform is desktop, so Java calls answer default values.
+using System;
+
+namespace UnityEngine
+{
+	public class AndroidJavaObject : IDisposable
+	{
+		public string className { get; private set; }
+		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+		public void Call(string methodName, params object[] args) { }
+		public ReturnType Call<ReturnType>(string methodName, params object[] args) { return default(ReturnType); }
+		public void CallStatic(string methodName, params object[] args) { }
+		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return default(ReturnType); }
+		public FieldType GetStatic<FieldType>(string fieldName) { return default(FieldType); }
+		public void Dispose() { }
+	}
+
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) : base(className) { }
+	}
+
+	// Java のインターフェースを C# で受ける側。呼ばれることはない
+	public class AndroidJavaProxy
+	{
+		public readonly string javaInterface;
+		public AndroidJavaProxy(string javaInterface) { this.javaInterface = javaInterface; }
+	}
+
+	// 机上の機械なので傾きは変わらず、姿勢は常に初期のまま
+	public class Gyroscope
+	{
+		public bool enabled { get; set; }
+		public Quaternion attitude { get { return Quaternion.identity; } }
+	}
+}
