@@ -20,6 +20,8 @@ namespace GameServer
 		private static TcpListener _listener;
 		private static Thread _thread;
 		public static World World { get; private set; }
+		/// <summary>"host:port" the server listens on (the port chosen by the system when 0 was asked).</summary>
+		public static string Address { get; private set; }
 
 		/// <summary>Starts listening on "host:port" with the world file beside this assembly (or the one given).</summary>
 		public static void Start(string address, string worldPath = null)
@@ -30,6 +32,7 @@ namespace GameServer
 			IPAddress host = Dns.GetHostAddresses(address.Substring(0, colon))[0];
 			_listener = new TcpListener(host, int.Parse(address.Substring(colon + 1)));
 			_listener.Start();
+			Address = address.Substring(0, colon) + ":" + ((IPEndPoint)_listener.LocalEndpoint).Port;
 			TcpListener listener = _listener;
 			_thread = new Thread(() => Accept(listener)) { IsBackground = true, Name = "GameServer" };
 			_thread.Start();

@@ -1,0 +1,57 @@
+using System.Diagnostics;
+using Briletro;
+using Xunit;
+
+namespace Briletro.Tests
+{
+	[Collection("GameServer")]
+	public class NetworkTests
+	{
+		internal static PeerConnection Connect()
+		{
+			GameServer.Server.Start("127.0.0.1:0");
+			var peer = new PeerConnection(GameServer.Server.Address, "Likoi.Server", NetworkProtocol.Tcp);
+			var queue = new EventPacketQueue();
+			Pump(peer, queue, () => peer.Connected || peer.ErrorHasOccurred);
+			Assert.True(peer.Connected);
+			return peer;
+		}
+
+		internal static void Pump(PeerConnection peer, EventPacketQueue queue, System.Func<bool> done)
+		{
+			var watch = Stopwatch.StartNew();
+			while (!done() && watch.ElapsedMilliseconds < 5000)
+			{
+				peer.FlushSendBuffer();
+				peer.ReceiveBuffer(queue);
+				System.Threading.Thread.Sleep(5);
+			}
+		}
+
+		internal static CharacterListEvent Check(PeerConnection peer, string account)
+		{
+			var queue = new EventPacketQueue();
+			Assert.True(peer.Send(new CharacterListReq(new AuthReqParameter(AuthMethod.GarnorexAuthAndroid, account, PlatformType.Android, GarnorexAuthOrigin.Android))));
+			CharacterListEvent ev = null;
+			Pump(peer, queue, () => (ev = queue.PopEventPacket<CharacterListEvent>(EventCode.CharacterList)) != null);
+			Assert.NotNull(ev);
+			return ev;
+		}
+
+		[Fact]
+		public void CheckTellsAccountWithAndWithoutCharacterApart()
+		{
+			PeerConnection peer = Connect();
+			CharacterListEvent with = Check(peer, "player1");
+			CharacterListEvent without = Check(peer, "newcomer");
+			peer.DisconnectNow();
+			GameServer.Server.Stop();
+
+			Assert.True(with.result);
+			Assert.Equal("c-0001", with.originalId);
+			Assert.Equal(1001, with.mapId);
+			Assert.False(without.result);
+			Assert.Equal(string.Empty, without.originalId);
+		}
+	}
+}
