@@ -26,6 +26,36 @@ namespace UnityEngine
 		internal readonly List<int> _indices = new List<int>();
 		public void SetAlpha(float alpha) { _alpha = alpha; }
 	}
+	// Screen points meet a RectTransform where the camera's ray through them crosses its plane (without a camera,
+	// the screen point itself, looking forward).
+	public static class RectTransformUtility
+	{
+		public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
+		{
+			worldPoint = Vector2.zero;
+			Ray ray = cam != null ? cam.ScreenPointToRay(screenPoint) : new Ray(screenPoint, Vector3.forward);
+			Vector3 n = rect.rotation * Vector3.back;
+			float denom = Vector3.Dot(ray.direction, n);
+			if (Math.Abs(denom) < 1e-6f) return false;
+			float t = Vector3.Dot(rect.position - ray.origin, n) / denom;
+			if (t < 0f) return false;
+			worldPoint = ray.origin + ray.direction * t;
+			return true;
+		}
+		public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+		{
+			localPoint = Vector2.zero;
+			if (!ScreenPointToWorldPointInRectangle(rect, screenPoint, cam, out Vector3 world)) return false;
+			localPoint = rect.InverseTransformPoint(world);
+			return true;
+		}
+		public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) { return cam != null ? (Vector2)cam.WorldToScreenPoint(worldPoint) : new Vector2(worldPoint.x, worldPoint.y); }
+		public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) { return RectangleContainsScreenPoint(rect, screenPoint, null); }
+		public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
+		{
+			return ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out Vector2 local) && rect.rect.Contains(local);
+		}
+	}
 	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
