@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	[RequireComponent(typeof(RectTransform))]
 	public sealed class Canvas : Behaviour
 	{
 		public RenderMode renderMode { get; set; }
@@ -20,8 +21,8 @@ namespace UnityEngine
 	public sealed class CanvasRenderer : Component
 	{
 		internal float _alpha = 1f;
-		internal Material _material;
-		internal Texture _texture;
+		[NonSerialized] internal Material _material;
+		[NonSerialized] internal Texture _texture;
 		internal readonly List<UIVertex> _vertices = new List<UIVertex>();
 		internal readonly List<int> _indices = new List<int>();
 		public void SetAlpha(float alpha) { _alpha = alpha; }

@@ -51,6 +51,7 @@ namespace UnityEngine.UI
 
 	// Holds its content and settings; the normalized position is where the content stands in this object's rect
 	// (0 = left / bottom edges together, 1 = right / top edges together), and setting it moves the content.
+	[RequireComponent(typeof(RectTransform))]
 	public class ScrollRect : UIBehaviour
 	{
 		public enum MovementType { Unrestricted, Elastic, Clamped }

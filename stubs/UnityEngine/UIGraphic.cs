@@ -12,7 +12,7 @@ namespace UnityEngine.UI
 	{
 		Color _color = Color.white;
 		Material _material;
-		internal bool _vertsDirty, _materialDirty, _queued;
+		[NonSerialized] internal bool _vertsDirty, _materialDirty, _queued;
 
 		public virtual Color color { get { return _color; } set { if (_color == value) return; _color = value; SetVerticesDirty(); } }
 		public virtual bool raycastTarget { get; set; } = true;
@@ -80,7 +80,8 @@ namespace UnityEngine.UI
 
 	public class Image : MaskableGraphic
 	{
-		Sprite _sprite, _overrideSprite;
+		Sprite _sprite;
+		[NonSerialized] Sprite _overrideSprite;
 		public Sprite sprite { get { return _sprite; } set { if (_sprite == value) return; _sprite = value; SetAllDirty(); } }
 		public Sprite overrideSprite { get { return _overrideSprite != null ? _overrideSprite : _sprite; } set { if (_overrideSprite == value) return; _overrideSprite = value; SetAllDirty(); } }
 		public override Texture mainTexture { get { var s = overrideSprite; return s != null ? s.texture : base.mainTexture; } }
@@ -119,8 +120,8 @@ namespace UnityEngine.UI
 		float _lineSpacing = 1f;
 		HorizontalWrapMode _horizontalOverflow;
 		VerticalWrapMode _verticalOverflow;
-		TextGenerator _generator;
-		bool _generatorDirty = true;
+		[NonSerialized] TextGenerator _generator;
+		[NonSerialized] bool _generatorDirty = true;
 		protected bool m_DisableFontTextureRebuiltCallback;
 
 		public string text { get { return _text; } set { value = value ?? ""; if (_text == value) return; _text = value; SetVerticesDirty(); SetLayoutDirty(); } }
@@ -219,9 +220,12 @@ namespace UnityEngine.UI
 		}
 	}
 
+	[RequireComponent(typeof(RectTransform))]
 	public class Mask : UIBehaviour { }
+	[RequireComponent(typeof(RectTransform))]
 	public class RectMask2D : UIBehaviour { }
 
+	[RequireComponent(typeof(Canvas))]
 	public class CanvasScaler : UIBehaviour
 	{
 		public float matchWidthOrHeight { get; set; }
