@@ -1,5 +1,4 @@
 using UnityEngine;
-using MasterData;
 
 
 namespace Briletro

@@ -1,0 +1,101 @@
+// Achievement master table: what an achievement counts, how many it needs, and its rewards.
+using UnityEngine;
+using System;
+
+namespace Briletro
+{
+	public class AchieveData : IdData
+	{
+		public class RewardItemData
+		{
+			public int Id;
+			public int Count;
+		}
+
+		public AchievementCategory ReferParam;
+		public int iconId;
+		public int ConditionCount;
+		public int rewardZell;
+		public int rewardGem;
+		public int rewardKariGold;
+		public int rewardTitleID;
+		public RewardItemData[] rewardItemDataAry;
+	}
+
+	public class MasterAchieveData
+	{
+		public AchieveData[] records;
+
+		public MasterAchieveData()
+		{
+		}
+
+		public bool Load (UnityEngine.Object res)
+		{
+			TextAsset text = res as TextAsset;
+			if (text == null)
+			{
+				Unload ();
+				return false;
+			}
+			return LoadBinary(text.bytes);
+		}
+
+		public bool LoadBinary (byte[] data)
+		{
+			var stream = new ByteArrayInputStream (data);
+
+			stream.ReadInt();
+			var ver = stream.ReadInt();
+			switch(ver) {
+			case 1: // Version1
+				LoadForVersion1(stream, out records);
+				break;
+			default:
+				Unload();
+				return false;
+			}
+			return true;
+		}
+
+		public void Unload ()
+		{
+			records = new AchieveData[0];
+		}
+
+		public bool IsReady ()
+		{
+			return records != null;
+		}
+
+		public AchieveData GetById(int id)
+		{
+			return MasterHelper.BinarySearch(id, records);
+		}
+
+		private static void LoadForVersion1(ByteArrayInputStream stream, out AchieveData[] records)
+		{
+			var tmprecords = new AchieveData[stream.ReadInt()];
+			for (int j = 0; j < tmprecords.Length; j++) {
+				var record = new AchieveData();
+				record.id = stream.ReadInt();
+				record.ReferParam = (AchievementCategory)stream.ReadInt();
+				record.iconId = stream.ReadInt();
+				record.ConditionCount = stream.ReadInt();
+				record.rewardZell = stream.ReadInt();
+				record.rewardGem = stream.ReadInt();
+				record.rewardKariGold = stream.ReadInt();
+				record.rewardTitleID = stream.ReadInt();
+				record.rewardItemDataAry = new AchieveData.RewardItemData[stream.ReadByte()];
+				for (int k = 0; k < record.rewardItemDataAry.Length; k++) {
+					var item = new AchieveData.RewardItemData();
+					item.Id = stream.ReadInt();
+					item.Count = stream.ReadInt();
+					record.rewardItemDataAry[k] = item;
+				}
+				tmprecords[j] = record;
+			}
+			records = tmprecords;
+		}
+	}
+}

@@ -1,0 +1,51 @@
+// A message table (one .msg file of messages/<language>/): message number -> text.
+// Binary layout as the master tables: signature, version, count, then id (int) and text (UTF-16).
+using UnityEngine;
+using System.Collections.Generic;
+
+namespace Briletro
+{
+	public class Message
+	{
+		private Dictionary<int, string> _texts = new Dictionary<int, string>();
+
+		public bool Load(UnityEngine.Object res)
+		{
+			TextAsset text = res as TextAsset;
+			if (text == null)
+			{
+				_texts.Clear();
+				return false;
+			}
+			return LoadBinary(text.bytes);
+		}
+
+		public bool LoadBinary(byte[] data)
+		{
+			_texts.Clear();
+			var stream = new ByteArrayInputStream(data);
+			stream.ReadInt();
+			int ver = stream.ReadInt();
+			if (ver != 1)
+			{
+				return false;
+			}
+			int count = stream.ReadInt();
+			for (int i = 0; i < count; i++)
+			{
+				int id = stream.ReadInt();
+				_texts[id] = stream.ReadCompressedUTF16();
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// An unknown number gives an empty string.
+		/// </summary>
+		public string GetMessage(int id)
+		{
+			string text;
+			return _texts.TryGetValue(id, out text) ? text : string.Empty;
+		}
+	}
+}
