@@ -1,4 +1,3 @@
-using FieldData;
 using System;
 using UnityEngine;
 
