@@ -7,6 +7,11 @@ namespace Briletro
 {
 	public class Message
 	{
+		public static class ID
+		{
+			public const int ALERT_COMMON_OK = CommonMsgNo.COMMON_MSG_ALERT_OK;
+		}
+
 		private Dictionary<int, string> _texts = new Dictionary<int, string>();
 
 		public bool Load(UnityEngine.Object res)
