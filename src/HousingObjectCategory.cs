@@ -1,0 +1,11 @@
+// Kind of a housing object record.
+namespace Briletro
+{
+	public enum HousingObjectCategory
+	{
+		Invalid,
+		Block,
+		Furniture,
+		Npc
+	}
+}
