@@ -44,7 +44,7 @@ namespace Briletro
 		}
 		// 装備表示IDを取得する
 		public int GetEquipDisplayId(GenderType gender) {
-			return gender == GenderType.MALE ? maleEquipDisplayId : femaleEquipDisplayId;
+			return gender == GenderType.Male ? maleEquipDisplayId : femaleEquipDisplayId;
 		}
 		// ガチャチケットか？
 		public bool IsGachaTicket() {
