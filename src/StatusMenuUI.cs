@@ -1,0 +1,140 @@
+using UnityEngine;
+
+namespace Briletro
+{
+	/// <summary>
+	/// ステータスメニューの画面部品。StatusMenuMain と各ステートが共有し、装備関係の
+	/// ウィンドウは初めて開くときに各ステートが作る
+	/// </summary>
+	public class StatusMenuUI
+	{
+		public LegacyUIFullScreenMenuBG bg;
+		public LegacyUICharacterLoadAndGesture characterLoadAndGesture = new LegacyUICharacterLoadAndGesture();
+		public UICharacterSelectMenu uiCharacterSelect;
+		public UIProfileWindow uiProfileWindow;
+		public UIMoneyHeader uiMoneyHeader;
+		public LegacyUIRawImageButton courseButton;
+		public LegacyUIRawImageButton visibleHeadButton;
+
+		public UIEquipPartsMenu uiEquipPartsMenu;
+		public UISubEquipMenu uiSubEquipMenu;
+		public UIEquipStatusMenu uiEquipStatusMenu;
+		public UIEquipAdjustWindow uiEquipAdjustWindow;
+		public UIEquipItemListMenu uiEquipItemListWindow;
+		public UIEquipTemplateMenu uiEquipTemplateMenu;
+
+		public UIPopupWindow okPopup;
+		public UIPopupWindow noYesPopup;
+		public UIPopupWindow uiInputNumberPopup;
+		public UIPopupWindow uiMoodMessageWindow;
+
+		private UICanvas _uiCanvas;
+		private StatusMenuContext _context;
+		private LegacyUICreator _uiCreator;
+
+		public StatusMenuUI(UICanvas uiCanvas, StatusMenuContext context, LegacyUICreator uiCreator)
+		{
+			_uiCanvas = uiCanvas;
+			_context = context;
+			_uiCreator = uiCreator;
+		}
+
+		// 常に出ている部品を作る (キャラ選択・プロフィール・所持金・ボタン)
+		public void Init()
+		{
+			characterLoadAndGesture.Init(_uiCanvas.getOrderInLayer(), _uiCanvas.getWorldCamera());
+			characterLoadAndGesture.characterStoreDatas = CreateCharacterStoreDatas();
+
+			RectTransform parent = _uiCanvas.canvasTransform;
+			uiCharacterSelect = new UICharacterSelectMenu(parent, _context, _uiCreator);
+			uiProfileWindow = new UIProfileWindow(parent, _context, _uiCreator);
+			uiMoneyHeader = new UIMoneyHeader(parent, _uiCreator, _context.userData.inventory);
+
+			courseButton = new LegacyUIRawImageButton(_uiCreator);
+			courseButton.SetParent(parent);
+			courseButton.SetActive(false);
+
+			visibleHeadButton = new LegacyUIRawImageButton(_uiCreator);
+			visibleHeadButton.SetParent(parent);
+		}
+
+		// パーティ全員分の表示初期化フラグ
+		private LegacyUICharacterStoreData[] CreateCharacterStoreDatas()
+		{
+			LegacyUICharacterStoreData[] datas = new LegacyUICharacterStoreData[_context.saveData.characterDatas.Length];
+			for (int i = 0; i < datas.Length; i++)
+			{
+				datas[i] = new LegacyUICharacterStoreData();
+				datas[i].characterId = _context.saveData.characterDatas[i].id;
+			}
+			return datas;
+		}
+
+		public void LocateObjects()
+		{
+			if (bg != null)
+			{
+				bg.LocateObjects();
+			}
+			if (uiMoneyHeader != null)
+			{
+				uiMoneyHeader.CalledChangedScreenSize();
+			}
+			characterLoadAndGesture.Resize();
+		}
+
+		public void TotalizedEnableStatedChanged(bool enable)
+		{
+			if (uiCharacterSelect != null) uiCharacterSelect.TotalizedEnableStatedChanged(enable);
+			if (uiProfileWindow != null) uiProfileWindow.TotalizedEnableStatedChanged(enable);
+			if (uiMoneyHeader != null) uiMoneyHeader.TotalizedEnableStatedChanged(enable);
+			if (uiEquipItemListWindow != null) uiEquipItemListWindow.TotalizedEnableStatedChanged(enable);
+			if (uiEquipTemplateMenu != null) uiEquipTemplateMenu.TotalizedEnableStatedChanged(enable);
+			LocateObjects();
+		}
+
+		public void CreateOkPopup(string title, string message)
+		{
+			okPopup = UIPopupWindow.createNewPopupWindowWithOK(title, message, _context.message.commonMessage.GetMessage(101));
+			UIGlobal.uiManager.instantiateAndAdd(okPopup);
+		}
+
+		public void CreateNoYesPopup(string title, string message)
+		{
+			noYesPopup = UIPopupWindow.createNewPopupWindowWithNoYes(title, message, _context.message.commonMessage.GetMessage(105), _context.message.commonMessage.GetMessage(104));
+			UIGlobal.uiManager.instantiateAndAdd(noYesPopup);
+		}
+
+		public void CreateInputText(string title, string message, string initText, int lengthMax)
+		{
+			uiMoodMessageWindow = UIPopupWindow.createNewPopupWindowWithForInputText(title, message, _context.message.commonMessage.GetMessage(105), _context.message.commonMessage.GetMessage(104));
+			uiMoodMessageWindow.getUIInputText().setEditLength(lengthMax);
+			uiMoodMessageWindow.getUIInputText().setText(initText);
+			UIGlobal.uiManager.instantiateAndAdd(uiMoodMessageWindow);
+		}
+
+		public void CreateInputNumber(string title, string message, int min, int max)
+		{
+			uiInputNumberPopup = UIPopupWindow.createNewPopupWindowForInputNumber(_uiCanvas, title, message, _context.message.commonMessage.GetMessage(105), _context.message.commonMessage.GetMessage(104));
+			uiInputNumberPopup.setInputedNumberLimit(min, max);
+			uiInputNumberPopup.setInputedNumber(min);
+			UIGlobal.uiManager.instantiateAndAdd(uiInputNumberPopup);
+		}
+
+		public void Destroy()
+		{
+			if (bg != null) { bg.Destroy(); bg = null; }
+			if (uiCharacterSelect != null) { uiCharacterSelect.Destroy(); uiCharacterSelect = null; }
+			if (uiProfileWindow != null) { uiProfileWindow.Destroy(); uiProfileWindow = null; }
+			if (uiMoneyHeader != null) { uiMoneyHeader.Destroy(); uiMoneyHeader = null; }
+			if (courseButton != null) { courseButton.Destroy(); courseButton = null; }
+			if (visibleHeadButton != null) { visibleHeadButton.Destroy(); visibleHeadButton = null; }
+			if (uiEquipPartsMenu != null) { uiEquipPartsMenu.Destroy(); uiEquipPartsMenu = null; }
+			if (uiSubEquipMenu != null) { uiSubEquipMenu.Destroy(); uiSubEquipMenu = null; }
+			if (uiEquipStatusMenu != null) { uiEquipStatusMenu.Destroy(); uiEquipStatusMenu = null; }
+			if (uiEquipAdjustWindow != null) { uiEquipAdjustWindow.Destroy(); uiEquipAdjustWindow = null; }
+			if (uiEquipItemListWindow != null) { uiEquipItemListWindow.Destroy(); uiEquipItemListWindow = null; }
+			if (uiEquipTemplateMenu != null) { uiEquipTemplateMenu.Destroy(); uiEquipTemplateMenu = null; }
+		}
+	}
+}
