@@ -1,0 +1,316 @@
+using UnityEngine;
+
+namespace Briletro
+{
+	// キャラクター作成の状態 (CharacterCreateMain の状態マシンの番号)
+	public static class CharacterCreate
+	{
+		public enum State
+		{
+			Null,
+			Load,
+			Init,
+			Gender,		// ここから CharacterCreateMode の順に各ページ
+			Preset,
+			ModeSelect,
+			Age,
+			Shape,
+			Face,
+			Hair,
+			Voice,
+			Detail,
+			Detail1,
+			Detail2,
+			NameInput,
+			FinalConfirm,
+			Change,		// 作成決定: 保存後にフェードして終了
+		}
+	}
+
+	/// <summary>
+	/// キャラクター作成シーン本体: 開始引数、状態マシン、ページ送り、作成結果の保存。
+	/// 画面の操作は CharacterCreateMain(.2/.3/.4) にある
+	/// </summary>
+	public partial class CharacterCreateMain : IScene
+	{
+		// 状態番号から状態を引き、毎フレーム現在の状態を実行する
+		private class StateMachine
+		{
+			private StateBase[] _states;
+			private StateBase _current;
+			private CharacterCreateMain _owner;
+
+			public StateMachine(CharacterCreateMain owner, StateBase[] states)
+			{
+				_owner = owner;
+				_states = states;
+			}
+
+			public void Transition(int state)
+			{
+				if (_current != null) _current.Exit(_owner);
+				_current = _states[state];
+				if (_current != null) _current.Enter(_owner);
+			}
+
+			public StateBase GetCurrentState() { return _current; }
+
+			public bool IsNull() { return _current == null; }
+
+			public void Execute()
+			{
+				if (_current != null) _current.Execute(_owner);
+			}
+		}
+
+		// 編集中のモデル: 基本モデルとプリセットモデルのどちらかが current
+		private class EditModel
+		{
+			public CharacterCreateModel current;
+			public CharacterCreateModel baseModel;
+			public CharacterCreateModel presetModel;
+
+			public void SetRootPosition(Vector3 pos)
+			{
+				if (baseModel != null) baseModel.SetRootPosition(pos);
+				if (presetModel != null) presetModel.SetRootPosition(pos);
+			}
+		}
+
+		private CharacterCreateType _bootType;
+		private bool _oddEyeMode;
+		private bool _oddEyeOn;
+		private LegacyUICanvasAutorotation _canvasOrientation;
+		private MapManager _mapManager;
+		private CharacterCreateResources _characterCreateResources;
+		private CharacterCreateResourceLoader _resources;
+		private UILoadingScreen _uiLoadingScreen;
+		private bool _inheritResource;
+		private MasterDatas _masterDatas;
+		private SaveData _saveData;
+		private UserData _userData;
+		private Message _commonMessage;
+		private Message _message;
+		private LegacyUICreator _uiCreator;
+
+		private StateMachine _stateMachine;
+		private CommandContainer _commandContainer = new CommandContainer();
+		private CharacterCreateMenuUI _menuUI;
+		private LegacyUIFade _fade;
+		private LegacyUIAnimationGroup _uiAnimationGroup = new LegacyUIAnimationGroup();
+		private CharacterCreateUIAnimationList _uiAnimationList = new CharacterCreateUIAnimationList();
+		private LegacyUIGestureRecognizer _mainAreaGesture = new LegacyUIGestureRecognizer();
+		private LegacyUIGestureRecognizer _modelAreaGesture = new LegacyUIGestureRecognizer();
+		private CharacterCreateCamera _charaCamera;
+		private Vector3 _charaCameraPosition;
+		private Vector3 _charaCameraLookAtPosition;
+
+		private CharacterCreatePresetData _presetData = new CharacterCreatePresetData();
+		private CharacterCreatePresetReloadData[] _presetReloadDatas = { new CharacterCreatePresetReloadData(), new CharacterCreatePresetReloadData() };
+		private HumanAvatarData[] _maleAvatarDatas = { new HumanAvatarData(), new HumanAvatarData(), new HumanAvatarData() };
+		private HumanAvatarData[] _femaleAvatarDatas = { new HumanAvatarData(), new HumanAvatarData(), new HumanAvatarData() };
+		private HumanAvatarData _currentAvatarData;
+		private EditModel _editModel = new EditModel();
+		private CharacterCreateModel[] _baseModels;
+		private CharacterCreateModel[] _currentPresetModels;
+		private int _prevPresetIndex = -1;
+		private bool[] _firstFaceCustomize = new bool[2];
+		private int _voiceType = 1;
+
+		private CharacterCreateMode _mode = CharacterCreateMode.None;
+		private CharacterCreateMode _prevMode = CharacterCreateMode.None;
+		private CharacterCreateMode _nextMode = CharacterCreateMode.None;
+		private bool _nextPage = true;
+		private int _helpIndex;
+		private int _playSEId;
+
+		private LegacyUIScrollButtons _currentFaceWindow;
+		private LegacyUIScrollButtons _currentHairWindow;
+		private LegacyUIView _currentAgeWindow;
+		private LegacyUIView _currentSkinColorWindow;
+		private LegacyUIView _currentEyebrowColorWindow;
+
+		private bool _finished;
+
+		public void Start(CharacterCreateType bootType, bool oddEyeMode, LegacyUICanvasAutorotation canvasOrientation, MapManager mapManager, CharacterCreateResources characterCreateResources,
+			UILoadingScreen uiLoadingScreen, bool inheritResource, MasterDatas masterDatas, SaveData saveData, UserData userData, Message commonMessage, LegacyUICreator uiCreator)
+		{
+			_bootType = bootType;
+			_oddEyeMode = oddEyeMode;
+			_canvasOrientation = canvasOrientation;
+			_mapManager = mapManager;
+			// 引き継ぎが無ければここで読み込む
+			_characterCreateResources = characterCreateResources ?? new CharacterCreateResources();
+			_uiLoadingScreen = uiLoadingScreen;
+			_inheritResource = inheritResource;
+			_masterDatas = masterDatas;
+			_saveData = saveData;
+			_userData = userData;
+			_commonMessage = commonMessage;
+			_uiCreator = uiCreator;
+			_finished = false;
+
+			var states = new StateBase[(int)CharacterCreate.State.Change + 1];
+			states[(int)CharacterCreate.State.Load] = new StateLoad();
+			states[(int)CharacterCreate.State.Init] = new StateInit();
+			states[(int)CharacterCreate.State.Gender] = new StateGender();
+			states[(int)CharacterCreate.State.Preset] = new StatePreset();
+			states[(int)CharacterCreate.State.ModeSelect] = new StateModeSelect();
+			states[(int)CharacterCreate.State.Age] = new StateAge();
+			states[(int)CharacterCreate.State.Face] = new StateFace();
+			states[(int)CharacterCreate.State.Voice] = new StateVoice();
+			// 専用の状態を持たないページは基本のページ送りだけ
+			foreach (var state in new[] { CharacterCreate.State.Shape, CharacterCreate.State.Hair, CharacterCreate.State.Detail, CharacterCreate.State.Detail1,
+				CharacterCreate.State.Detail2, CharacterCreate.State.NameInput, CharacterCreate.State.FinalConfirm }) {
+				states[(int)state] = new StateUpdate();
+			}
+			states[(int)CharacterCreate.State.Change] = new StateRelease();
+			_stateMachine = new StateMachine(this, states);
+			_stateMachine.Transition((int)CharacterCreate.State.Load);
+		}
+
+		public void Update()
+		{
+			_playSEId = 0;
+			_commandContainer.Update(Time.deltaTime);
+			_uiAnimationGroup.Update(Time.deltaTime);
+			_stateMachine.Execute();
+			if (_playSEId != 0) SoundManager.PlaySE(_playSEId);
+		}
+
+		public void Destroy()
+		{
+			if (!_stateMachine.IsNull()) Release();
+		}
+
+		public bool IsFinished()
+		{
+			return _finished;
+		}
+
+		public CharacterCreateType GetBootType()
+		{
+			return _bootType;
+		}
+
+		private void TransitionInit()
+		{
+			_stateMachine.Transition((int)CharacterCreate.State.Init);
+		}
+
+		private void TransitionNull()
+		{
+			_stateMachine.Transition((int)CharacterCreate.State.Null);
+			_finished = true;
+		}
+
+		private void Resize(LegacyUICanvasAutorotation sender)
+		{
+			var state = _stateMachine.GetCurrentState();
+			if (state != null) state.Resize(this);
+		}
+
+		// 前後のページを覚えて、そのページの状態へ移る
+		private void SetMode(CharacterCreateMode mode, CharacterCreateMode prevMode, CharacterCreateMode nextMode)
+		{
+			_mode = mode;
+			_prevMode = prevMode;
+			_nextMode = nextMode;
+			_stateMachine.Transition((int)CharacterCreate.State.Gender + (int)mode);
+		}
+
+		private void LoadRequest()
+		{
+			if (!_inheritResource || _characterCreateResources.getResourceLoader() == null) {
+				_characterCreateResources.loadStart(_saveData, _masterDatas);
+			}
+			_resources = _characterCreateResources.getResourceLoader();
+		}
+
+		private void Load()
+		{
+			_characterCreateResources.createFaceList(_masterDatas.masterFaceData, _saveData, _userData);
+			_characterCreateResources.createHairList(_masterDatas.masterHairData, _saveData, _userData);
+			_presetData.LoadPresetFromMaster(_masterDatas.masterPresetCharacterData, _characterCreateResources);
+			SetDefaultAvatars();
+		}
+
+		private void Release()
+		{
+			_canvasOrientation.didChangeNotification -= Resize;
+			_commandContainer.Clear();
+			if (_baseModels != null) foreach (var model in _baseModels) model.Destroy();
+			if (_currentPresetModels != null) foreach (var model in _currentPresetModels) model.Destroy();
+			_baseModels = null;
+			_currentPresetModels = null;
+			if (_menuUI != null) {
+				_menuUI.Destroy();
+				_menuUI = null;
+			}
+			if (_fade != null) {
+				Object.Destroy(_fade.gameObject);
+				_fade = null;
+			}
+		}
+
+		private void SetGender(GenderType gender)
+		{
+			_currentAvatarData = (gender == GenderType.Male) ? _maleAvatarDatas[1] : _femaleAvatarDatas[1];
+			_editModel.baseModel = _baseModels[(int)gender];
+			_editModel.current = _editModel.baseModel;
+		}
+
+		// プリセットを選ぶ (-1 は選択なし)。選んだプリセットの見た目が編集中のアバターになる
+		private void SetPreset(int index)
+		{
+			_menuUI._presetWindow.SetSelectIndex(index);
+			if (index < 0 || _currentPresetModels == null || index >= _currentPresetModels.Length) return;
+			_editModel.presetModel = _currentPresetModels[index];
+			_editModel.current = _editModel.presetModel;
+			CharacterCreateUtil.StoreAvatarData(_editModel.presetModel, _currentAvatarData);
+		}
+
+		// 編集中のモデルの見た目をアバターデータへ書き戻す
+		private void StoreAvatarData()
+		{
+			if (_editModel.current != null) CharacterCreateUtil.StoreAvatarData(_editModel.current, _currentAvatarData);
+		}
+
+		private bool IsLeftEyeSelected()
+		{
+			return !_oddEyeOn || _menuUI._leftSideOddEyeButton.IsSelected();
+		}
+
+		private bool IsRightEyeSelected()
+		{
+			return _oddEyeOn && _menuUI._rightSideOddEyeButton.IsSelected();
+		}
+
+		// 作成中(または美容院で変更中)のキャラクター: 新規作成ではまだ無い
+		private CharacterData GetCreatingCharacterData()
+		{
+			switch (_bootType) {
+			case CharacterCreateType.Default:
+				return null;
+			case CharacterCreateType.DefaultPartner:
+			case CharacterCreateType.BeautySalonForPartner:
+			case CharacterCreateType.PartnerRename:
+			case CharacterCreateType.PartnerName:
+			case CharacterCreateType.PartnerCoordinate:
+				return _saveData.characterDatas[1];
+			default:
+				return _saveData.characterDatas[0];
+			}
+		}
+
+		// 決定した名前・見た目・ボイスをセーブデータのキャラクターへ入れる (オンライン作成がこれを送る)
+		private void SaveCharacterData()
+		{
+			StoreAvatarData();
+			CharacterData charaData = GetCreatingCharacterData() ?? _saveData.characterDatas[0];
+			charaData.name = _menuUI._nameWindow.textField.GetText();
+			charaData.voiceType = _voiceType;
+			CharacterCreateUtil.CopyAvatarData(charaData.saveHumanAvatar, _currentAvatarData);
+		}
+	}
+}
