@@ -172,8 +172,8 @@ namespace Briletro
 		public void Update()
 		{
 			_playSEId = 0;
-			_commandContainer.Update(Time.deltaTime);
-			_uiAnimationGroup.Update(Time.deltaTime);
+			_commandContainer.Update();
+			_uiAnimationGroup.Update();
 			_stateMachine.Execute();
 			if (_playSEId != 0) SoundManager.PlaySE(_playSEId);
 		}
@@ -238,7 +238,7 @@ namespace Briletro
 		private void Release()
 		{
 			_canvasOrientation.didChangeNotification -= Resize;
-			_commandContainer.Clear();
+			_commandContainer.RemoveAll();
 			if (_baseModels != null) foreach (var model in _baseModels) model.Destroy();
 			if (_currentPresetModels != null) foreach (var model in _currentPresetModels) model.Destroy();
 			_baseModels = null;
@@ -310,7 +310,11 @@ namespace Briletro
 			CharacterData charaData = GetCreatingCharacterData() ?? _saveData.characterDatas[0];
 			charaData.name = _menuUI._nameWindow.textField.GetText();
 			charaData.voiceType = _voiceType;
-			CharacterCreateUtil.CopyAvatarData(charaData.saveHumanAvatar, _currentAvatarData);
+			// 作成中は顔と髪をリストの番号で持つので、保存時はマスターの id に直す
+			bool male = _currentAvatarData.gender == GenderType.Male;
+			_currentAvatarData.faceId = (male ? _characterCreateResources.maleFaces : _characterCreateResources.femaleFaces)[_currentAvatarData.faceId].id;
+			_currentAvatarData.hairId = (male ? _characterCreateResources.maleHairs : _characterCreateResources.femaleHairs)[_currentAvatarData.hairId].id;
+			charaData.saveHumanAvatar = _currentAvatarData;
 		}
 	}
 }
