@@ -29,7 +29,9 @@ namespace Briletro
 
 		public void Update()
 		{
-			if (_started) {
+			if (_started && !_finished) {
+				// タイトルまでに決まった設定 (言語、ソフトウェアキーボードなど) を作成前にセーブデータへ残す
+				GlobalData.Save();
 				_finished = true;
 			}
 		}
