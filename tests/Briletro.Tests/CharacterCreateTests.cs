@@ -25,7 +25,7 @@ public class CharacterCreateTests
 	}
 
 	[Fact]
-	public void SavedCharacterKeepsTheChosenVoice()
+	public void BeautySalonEditsTheExistingCharacter()
 	{
 		var create = new CharacterCreateMain();
 		create.Start(CharacterCreateType.BeautySalonForPlayer, false, new LegacyUICanvasAutorotation(), MapManager.GetInstance(), null, null, true, new MasterDatas(),
