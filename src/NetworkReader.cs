@@ -270,9 +270,9 @@ namespace Briletro
         }
 
         //--------------------------------------------------------------------------------
-        public int ReadParameterCode()
+        public byte ReadParameterCode()
         {
-            return (int)_buffer[_position++];
+            return _buffer[_position++];
         }
 
         //--------------------------------------------------------------------------------
