@@ -2,7 +2,6 @@ namespace Briletro
 {
     using UnityEngine;
     using UnityEngine.EventSystems;
-    using BuffData = MasterMMData.BuffData;
     using UnityEngine.UI;
     /// <summary>
     /// Recipe list panel of the crafting screen: a recycled scroll list of recipe buttons plus

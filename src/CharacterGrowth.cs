@@ -1,0 +1,19 @@
+// Stands in for the missing CharacterGrowth: a character's current job, its level and experience, as the server's status packet gives them.
+namespace Briletro
+{
+	public class CharacterGrowth
+	{
+		public int jobId;
+		public int baseLevel;
+		public int baseExp;
+		public int baseNextExp;		// 次のレベルまでに要る経験値の累計
+
+		public void FromPacket(PlayerStatusPacket packet)
+		{
+			jobId = packet.jobId;
+			baseLevel = packet.jobLevel;
+			baseExp = packet.jobExp;
+			baseNextExp = packet.jobNextExp;
+		}
+	}
+}
