@@ -439,16 +439,6 @@ namespace Briletro
 			_partnerTalkInterval += deltaTime;
 		}
 
-		public void ShowFieldUI(bool immediately)
-		{
-			fieldContext.uiField.Show(immediately);
-		}
-
-		public void HideFieldUI(bool immediately)
-		{
-			fieldContext.uiField.Hide(immediately);
-		}
-
 		// ---- マップ切り替え ----
 		public bool IsMapChangeRequest()
 		{

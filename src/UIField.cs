@@ -1,0 +1,145 @@
+using UnityEngine;
+
+namespace Briletro
+{
+	// フィールド画面の UI をまとめて持つ (サイドパネル、ショップ、ミニマップ、対象メニュー...)
+	public class UIField : UIBase
+	{
+		public ImproveUISidePanelController uiImproveSidePanel;
+		public LegacyUIFieldTouchPanel uiFieldCharacterManager;
+		public LegacyUIShopBanner uiShopBanner;
+		public LegacyUIShopIcon uiShopIcon;
+		public LegacyUIFieldIconMenu uiIconMenu;
+		public UIFieldMiniMap uiMiniMap = new UIFieldMiniMap();
+		public UIGroupFinderStateInfo uiGroupFinderStateInfo = new UIGroupFinderStateInfo();
+		public UIGroupFinderExitButton uiGroupFinderExitButton = new UIGroupFinderExitButton();
+		public UIFieldAssistant uiAssistantPopWindow;
+		public UIReceiveAssistantInfoMessage uiFieldAssistantMessage;
+
+		// クエストイベントのマップにいる間 true
+		public bool IsQuestEvent { get; set; }
+
+		private bool _targetMenuVisible = true;
+		private bool _autoRunButtonVisible;
+		private bool _cameraSnapMenuOpen;
+
+		public UIField(UICanvas uiCanvas) : base(uiCanvas)
+		{
+		}
+
+		public void createField(FieldMain field, FieldMessageResource message, LegacyUICreator uiCreator)
+		{
+			RectTransform parent = uiCanvas.canvasTransform;
+			uiImproveSidePanel = new ImproveUISidePanelController(uiCanvas, this, message, field, field.saveData, uiCreator);
+			uiShopBanner = new LegacyUIShopBanner(parent, uiCreator, field.saveData);
+			uiShopIcon = new LegacyUIShopIcon(parent, uiCreator);
+			uiIconMenu = new LegacyUIFieldIconMenu(parent, uiCreator);
+			uiAssistantPopWindow = new UIFieldAssistant(message);
+			uiFieldCharacterManager = field.uiTouchPanel;
+		}
+
+		override protected void destroyObjects()
+		{
+			if (uiImproveSidePanel != null)
+			{
+				uiImproveSidePanel.Destroy();
+				uiImproveSidePanel = null;
+			}
+			if (uiShopBanner != null)
+			{
+				uiShopBanner.Destroy();
+				uiShopBanner = null;
+			}
+			if (uiShopIcon != null)
+			{
+				uiShopIcon.Destroy();
+				uiShopIcon = null;
+			}
+			if (uiIconMenu != null)
+			{
+				uiIconMenu.Destroy();
+				uiIconMenu = null;
+			}
+			if (uiAssistantPopWindow != null)
+			{
+				uiAssistantPopWindow.Destroy();
+				uiAssistantPopWindow = null;
+			}
+		}
+
+		protected override void updateNormal()
+		{
+			if (uiImproveSidePanel != null)
+			{
+				uiImproveSidePanel.Update();
+			}
+			if (uiShopBanner != null)
+			{
+				uiShopBanner.Update();
+			}
+			if (uiShopIcon != null)
+			{
+				uiShopIcon.Update();
+			}
+		}
+
+		// 対象 (他のキャラクター) をタップしたときのメニューを出すか
+		public void showTargetMenu(bool show)
+		{
+			_targetMenuVisible = show;
+			if (uiFieldCharacterManager != null && uiFieldCharacterManager.uiFieldTargetMenu != null)
+			{
+				uiFieldCharacterManager.uiFieldTargetMenu.setShowFlag(show);
+			}
+		}
+
+		// フルスクリーンのメニューが開いた: フィールドの部品を隠す (サイドメニューからならサイドパネルは残す)
+		public void startFullScreen(bool isSideMenu)
+		{
+			if (getSuspendFlag())
+			{
+				return;
+			}
+			SetPartsActive(false);
+			if (!isSideMenu && uiImproveSidePanel != null)
+			{
+				uiImproveSidePanel.SetActive(false);
+			}
+		}
+
+		public void stopFullScreen(bool isSideMenu)
+		{
+			if (getSuspendFlag())
+			{
+				return;
+			}
+			SetPartsActive(true);
+			if (!isSideMenu && uiImproveSidePanel != null)
+			{
+				uiImproveSidePanel.SetActive(true);
+			}
+		}
+
+		private void SetPartsActive(bool active)
+		{
+			if (uiShopIcon != null)
+			{
+				uiShopIcon.SetActive(active);
+			}
+			if (uiFieldCharacterManager != null && uiFieldCharacterManager.uiFieldTargetMenu != null)
+			{
+				uiFieldCharacterManager.uiFieldTargetMenu.setShowFlag(active && _targetMenuVisible);
+			}
+		}
+
+		public void HideAutoRunButton()
+		{
+			_autoRunButtonVisible = false;
+		}
+
+		public void CloseCameraSnapMenu()
+		{
+			_cameraSnapMenuOpen = false;
+		}
+	}
+}
