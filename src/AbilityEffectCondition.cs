@@ -15,6 +15,7 @@ namespace Briletro
 		BuffEffectGroupUnder,
 		BuffEffectGroupOver,
 		DualWeaponMainEquippedWeaponFamily,
-		DualWeaponSubEquippedWeaponFamily
+		DualWeaponSubEquippedWeaponFamily,
+		Constant
 	}
 }

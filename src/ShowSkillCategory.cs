@@ -7,6 +7,7 @@ namespace Briletro
 	{
 		Attack,
 		Buff,
-		Debuff
+		Debuff,
+		Damage
 	}
 }

@@ -822,7 +822,7 @@ public class XYAuthUIController : ClickableUIController
 				}
 			);
 			break;
-			case EClickType.eChooseNorvelin:
+			case EClickType.eChooseXiaoyou:
 				CheckIsAgreeAge (confirm=>
 				{
 					if(confirm)
