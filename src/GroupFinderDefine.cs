@@ -55,4 +55,21 @@ namespace Briletro
         /// </summary>
         Max,
     }
+    public enum GroupFinderOperationCode
+    {
+        EntryGroupFinder = 1,           // 参加申請
+        EntryCancel = 2,                // 申請取り消し
+        FixGroup = 3,                   // メンバー確定
+        FixGroupCancel = 4,             // 確定取り消し
+        GroupStateInfo = 5,             // 状態通知
+        ReplaceTemporarySavePosition = 6, // コンテンツ退出（一時保存位置へ戻る）
+    }
+
+    public enum GroupFinderState
+    {
+        None,                       // 未参加
+        SelectionFixMember,         // メンバー確定待ち
+        WaitingOtherFixMember,      // 他メンバーの確定待ち
+        ExitField,                  // フィールド退出
+    }
 }
