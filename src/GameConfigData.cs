@@ -22,6 +22,7 @@ namespace Briletro
 		public const int LOCAL_ITEM_HELP_URL = 9003;
 		public const int LOCAL_HOUSING_HELP_URL = 9004;
 		public const int LOCAL_GROUP_BATTLE_HELP_URL = 9005;
+		public const int LOCAL_AUTH_SERVER_URL = 9006;
 
 		/// <summary>
 		/// The newest network version this client speaks.
@@ -46,6 +47,8 @@ namespace Briletro
 		private string _itemHelpUrl;
 		private string _housingHelpUrl;
 		private string _groupBattleHelpUrl;
+		private string _authServerUrl;
+		private string _gameServerHost;
 		private string _storeReviewUrl;
 		private int _storeReviewRewardId;
 		private int _storeReviewVersion;
@@ -81,6 +84,8 @@ namespace Briletro
 			_itemHelpUrl = string.Empty;
 			_housingHelpUrl = string.Empty;
 			_groupBattleHelpUrl = string.Empty;
+			_authServerUrl = string.Empty;
+			_gameServerHost = string.Empty;
 			_storeReviewUrl = string.Empty;
 			_storeReviewRewardId = 0;
 			_storeReviewVersion = 0;
@@ -102,6 +107,8 @@ namespace Briletro
 			config.TryGetString(LOCAL_ITEM_HELP_URL, ref _itemHelpUrl);
 			config.TryGetString(LOCAL_HOUSING_HELP_URL, ref _housingHelpUrl);
 			config.TryGetString(LOCAL_GROUP_BATTLE_HELP_URL, ref _groupBattleHelpUrl);
+			config.TryGetString(LOCAL_AUTH_SERVER_URL, ref _authServerUrl);
+			config.TryGetString(PlatFormConfigNo.GAME_SERVER_HOST_START, ref _gameServerHost);
 			config.TryGetString(PlatFormConfigNo.LATEST_ASSET_SERVER_URL, ref _assetBundleUrl);
 			config.TryGetString(PlatFormConfigNo.OFFICIAL_SITE_URL, ref _officialUrl);
 			config.TryGetString(PlatFormConfigNo.INFORMATION_URL, ref _informationUrl);
@@ -144,6 +151,9 @@ namespace Briletro
 		public string GetClientLogServerUrl() { return _clientLogServerUrl; }
 		public string GetHousingHelpURL() { return _housingHelpUrl; }
 		public string GetGroupBattleHelpURL() { return _groupBattleHelpUrl; }
+		public string GetAuthServerUrl() { return _authServerUrl; }
+		// "host:port" of the game server (the first host slot)
+		public string GetGameServerHost() { return _gameServerHost; }
 
 		public string GetItemHelpURL(int itemId, string languageName)
 		{
