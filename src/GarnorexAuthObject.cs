@@ -8,7 +8,7 @@ namespace Briletro
 {
 	public class GarnorexAuthObject : MonoBehaviour
 	{
-		private const string AuthServer = "http://auth.gameservice.example";
+		private static readonly string AuthServer = new GameConfigData().GetAuthServerUrl();
 		private const string AuthFilename = "../garnorex_auth.json";
 	
 		private enum StateId
