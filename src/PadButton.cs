@@ -4,6 +4,7 @@ namespace Briletro {
     /// Up | Circle is 33.
     /// </summary>
     public enum PadButton {
+        None = 0,
         Up = 1,
         Right = 2,
         Down = 4,

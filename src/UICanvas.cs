@@ -16,6 +16,9 @@ namespace Briletro
 		/// </summary>
 		public const int SORT_OFFSET = 100;
 		public const int EACH_BLOCK_SIZE = 640;
+		// Canvas番号の別名
+		public static class Element { public const int AdvapakoCardMenu = 14; }
+		public static class Name { public const int _019_MessageAndPopup = 19; }
 
 		private int elapsedTime;
 

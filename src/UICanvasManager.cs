@@ -28,6 +28,18 @@ namespace Briletro
 		{
 			public const int MINIGAME = 15;
 		}
+		// 画面ごとのCanvas番号の別名（14: メニュー本体, 19: ポップアップ, 25: Webビュー, 26: 取引・ソートフィルタ）
+		public static class UICanvasType { public const int Field = 14, Field_Window = 19, Field_Modal = 25, Field_WindowModal = (int)CANVAS.FIELD_TRADE; }
+		public static class CanvasNumber { public const int BATTLE_2D = 14, QUEST = (int)CANVAS.FIELD_QUEST; }
+		public static class CanvasName { public const int COUNTER_TEMP = 14, ITEM_CONFIRM = (int)CANVAS.FIELD_TRADE, SORT_FILTER_WMENU = (int)CANVAS.FIELD_TRADE; }
+		public static class CanvasType { public const int CANVAS_TYPE_NORMAL2D_UI_CANVAS = 14, Common = 27, CommunityFriendList = 14, CommunityFriendPopup = (int)CANVAS.FIELD_TRADE,
+			Foreground = (int)CANVAS.FIELD_QUEST, ForegroundTop = (int)CANVAS.FULL_SCREEN_FRONT, FourthCanvas = 14, IndependentCanvas = 14, OmotenashiSendSelect = 14; }
+		public static class eCanvasType { public const int WINDOW_LAYER = 19; }
+		public static class eUICanvasType { public const int UI_CANVAS_14 = 14; }
+		public static class ELayerType { public const int HOUSING_STATE = 14; }
+		public static class CANVAS_ID { public const int POPUP = 19; }
+		public static class CANVAS_CATEGORY { public const int INGAME_UI_MENU_POPUP = 19, INGAME_UI_FIELD_TRADE = (int)CANVAS.FIELD_TRADE; }
+		public enum LAYER { POPUP = 19 }
 		static UICanvasManager instance;
 
 		UICanvas[]	uiCanvas;
