@@ -19,7 +19,7 @@ namespace Briletro
 	{
 		public enum uiCanvasIndex
 		{
-			defaut = UICanvasManager.eUI_CANVAS.MINIGAME,
+			defaut = 15,		// UICanvasManager.eUI_CANVAS.MINIGAME
 			dialog = 27,
 		}
 	}
@@ -27,13 +27,13 @@ namespace Briletro
 	public static class UICanvasCategory
 	{
 		public const int Client = 14;
-		public const int MessageWindow = (int)UICanvasManager.CANVAS.MESSAGE_WINDOW;
-		public const int ForegroundNear = (int)UICanvasManager.CANVAS.FIELD_QUEST;
+		public const int MessageWindow = 20;		// UICanvasManager.CANVAS.MESSAGE_WINDOW
+		public const int ForegroundNear = 28;		// UICanvasManager.CANVAS.FIELD_QUEST
 	}
 
 	public static class CanvasId
 	{
-		public const int CanvasDialogFront = (int)UICanvasManager.CANVAS.FIELD_QUEST;
+		public const int CanvasDialogFront = 28;	// UICanvasManager.CANVAS.FIELD_QUEST
 	}
 
 	public static class UICanvasId

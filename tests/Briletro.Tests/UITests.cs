@@ -1,0 +1,65 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+namespace Briletro.Tests
+{
+	// Issue 8: the rules the screens rest on, through the UI framework's own classes.
+	public class UITests
+	{
+		[Fact]
+		public void OpenAnimationReportsItsEndOnce()
+		{
+			var group = new LegacyUIAnimationGroup();
+			var ends = new List<bool>();
+			float lastT = -1f;
+			group.Play(0.3f, 1, null, (t, p) => lastT = t, finished => ends.Add(finished));
+
+			for (int i = 0; i < 10; i++) {
+				EngineLoop.Step(0.1f);
+				group.Update();
+			}
+
+			Assert.Equal(new[] { true }, ends);
+			Assert.Equal(1f, lastT);
+			Assert.False(group.IsPlay(1));
+		}
+
+		[Fact]
+		public void StoppedCloseAnimationReportsUnfinishedOnce()
+		{
+			var group = new LegacyUIAnimationGroup();
+			var ends = new List<bool>();
+			group.Play(1f, 2, null, (t, p) => { }, finished => ends.Add(finished));
+			EngineLoop.Step(0.1f);
+			group.Update();
+
+			group.Stop(2);
+			group.Stop(2);
+			group.Update();
+
+			Assert.Equal(new[] { false }, ends);
+		}
+
+		[Fact]
+		public void PredictionFilterGivesMatchingReadingsLatestFirst()
+		{
+			var dictionary = new LerningDictionary("ime/test-none");
+			dictionary.Add("にほん", "日本");
+			dictionary.Add("にわ", "庭");
+			dictionary.Add("はし", "橋");
+			dictionary.Add("にほん", "二本");
+
+			int first, last;
+			Assert.True(dictionary.BinarySearchForPrediction("に", out first, out last));
+			var phrases = new List<string>();
+			for (int i = first; i < last; i++) {
+				phrases.Add(dictionary.GetDictionaryInfoByIndex(i).phrase);
+			}
+
+			Assert.Equal(new[] { "二本", "日本", "庭" }, phrases);
+			Assert.True(dictionary.BinarySearch("にほん", out first, out last));
+			Assert.Equal(2, last - first);
+		}
+	}
+}
