@@ -6,6 +6,7 @@ namespace Briletro
 {
 	public class AlchemyStoneShopData : IdData
 	{
+		public int sortId;
 	}
 
 	public class MasterAlchemyStoneShopData
