@@ -43,7 +43,7 @@ namespace UnityEngine
 		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
 		public static bool isMobilePlatform { get { return false; } }
-		public static string persistentDataPath { get { return EngineLoop.DataFolder; } }
+		public static string persistentDataPath { get { return EngineLoop.DataFolder; } set { EngineLoop.DataFolder = value; } }
 		public static string temporaryCachePath { get { var p = Path.Combine(EngineLoop.DataFolder, "cache"); Directory.CreateDirectory(p); return p; } }
 		public static string dataPath { get { return EngineLoop.DataFolder; } }
 		public static string version { get; set; } = "1.0.0";
@@ -224,16 +224,37 @@ namespace UnityEngine
 		}
 	}
 
-	public struct Touch { }
+	public struct Touch
+	{
+		public TouchPhase phase { get; set; }
+		public Vector2 position { get; set; }
+	}
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public static class Input { }
+	// 机上のプレイヤーにはキーボード・マウス・指がつながっていない: 押されたキーもボタンもタッチも無い
+	public static class Input
+	{
+		static readonly Gyroscope _gyro = new Gyroscope();
+		static readonly Touch[] _touches = new Touch[0];
+
+		public static Gyroscope gyro { get { return _gyro; } }
+		public static Vector3 mousePosition { get; private set; }
+		public static Vector2 mouseScrollDelta { get; private set; }
+		public static int touchCount { get { return _touches.Length; } }
+		public static Touch GetTouch(int index) { return _touches[index]; }
+		public static bool GetKey(KeyCode key) { return false; }
+		public static bool GetKeyDown(KeyCode key) { return false; }
+		public static bool GetKeyUp(KeyCode key) { return false; }
+		public static bool GetMouseButton(int button) { return false; }
+		public static bool GetMouseButtonDown(int button) { return false; }
+	}
 	public enum KeyCode
 	{
 		None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Quote = 39, Comma = 44, Minus = 45, Period = 46, Slash = 47,
 		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9, Semicolon = 59, Equals = 61,
 		LeftBracket = 91, Backslash = 92, RightBracket = 93, BackQuote = 96,
 		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, LeftShift = 304
+		UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, LeftShift = 304,
+		JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4, JoystickButton5, JoystickButton6, JoystickButton7
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
