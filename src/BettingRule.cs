@@ -23,5 +23,6 @@ namespace Briletro
         VerticalSplit,
         HorizontalSplit,
         Single,
+        Num = Single,
     }
 }

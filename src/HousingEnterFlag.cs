@@ -1,0 +1,9 @@
+// Whether other players may enter a housing room.
+namespace Briletro
+{
+	public enum HousingEnterFlag : byte
+	{
+		Free,
+		LOCK,
+	}
+}
