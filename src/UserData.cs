@@ -20,6 +20,7 @@ namespace Briletro
 		public int bondSlot;
 		public int marketExhibitQuota;
 		public bool receivedActiveBondName;
+		public AlstCardInventory AlstCardInventroy = new AlstCardInventory();
 
 		public bool IsSoloMode()
 		{
