@@ -274,6 +274,16 @@ namespace Briletro
 			}
 			int cellX = (int)cx;
 			int cellZ = (int)cz;
+			float near = LINE_HIT / CELL;
+			if (cellX >= 1 && cellX <= 12 && cz > 3f - near && cz < 3f + near)
+			{
+				// on the line below the numbers: a street, or a line where two streets meet
+				int street = cellX - 1;
+				float sx = cx - cellX;
+				if (sx > 1f - near && street < 11) return SetBet(betPoint, BettingRule.Line, street);
+				if (sx < near && street > 0) return SetBet(betPoint, BettingRule.Line, street - 1);
+				return SetBet(betPoint, BettingRule.Street, street);
+			}
 			if (cz < 3f)
 			{
 				if (cellX == 0) return SetBet(betPoint, BettingRule.Single, 0);
@@ -282,18 +292,12 @@ namespace Briletro
 				int row = 2 - cellZ;
 				float fx = cx - cellX;
 				float fz = cz - cellZ;
-				float near = LINE_HIT / CELL;
 				bool onRight = fx > 1f - near && column < 11;
 				bool onLeft = fx < near && column > 0;
 				bool onAbove = fz < near && row < 2;
 				bool onBelow = fz > 1f - near && row > 0;
-				bool onStreetEdge = cz > 3f - near;
 				if (onLeft) { column--; onRight = true; }
 				if (onBelow) { row--; onAbove = true; }
-				if (onStreetEdge)
-				{
-					return onRight ? SetBet(betPoint, BettingRule.Line, column) : SetBet(betPoint, BettingRule.Street, column);
-				}
 				if (onRight && onAbove) return SetBet(betPoint, BettingRule.Corner, column * 2 + row);
 				if (onRight) return SetBet(betPoint, BettingRule.VerticalSplit, column * 3 + row);
 				if (onAbove) return SetBet(betPoint, BettingRule.HorizontalSplit, column * 2 + row);
