@@ -16,5 +16,6 @@ namespace Briletro {
 		Chip_100,			// Purple :100
 
 		Num,				// 総数
+		Max = Num,
 	}
 }
