@@ -391,7 +391,7 @@ namespace Briletro
 		{
 			// Only a successful reply marks the ticket as exchanged; any other result leaves the
 			// row as it was.
-			if(packet.Result != MsgResultEnum.Result.Arrival_OK)
+			if(packet.Result != CasinoNumbersResult.Success)
 			{
 				return;
 			}
