@@ -1,0 +1,1008 @@
+using UnityEngine;
+
+namespace Briletro
+{
+	/// <summary>
+	/// フィールドで受けたサーバーのイベントの行き先: フィールド (FieldMain / FieldContext / UserData) に反映するか、
+	/// そのイベントを待っている開いているメニューへ渡す。メニューが開いていなければ、そのメニュー向けのイベントは捨てる
+	/// </summary>
+	public class FieldNetworkReceiver
+	{
+		private FieldMain _field;
+
+		public FieldNetworkReceiver(FieldMain field)
+		{
+			_field = field;
+		}
+
+		private FieldSceneList scenes
+		{
+			get { return _field.sceneList; }
+		}
+
+		private CharacterManager characterManager
+		{
+			get { return _field.fieldContext.characterManager; }
+		}
+
+		private static Vector3 ToVector3(Vector3Parameter p)
+		{
+			return p == null ? Vector3.zero : new Vector3(p.x, p.y, p.z);
+		}
+
+		// ---- 歩行: 参加・離脱・移動 ----
+		public void OnRecvFieldEntrantEvent(EntrantCharacter entrantCharacter)
+		{
+			if (characterManager == null)
+			{
+				return;
+			}
+			FieldEntrantEvent e = entrantCharacter.entrant;
+			Vector3 position = ToVector3(e.position);
+			Character character = FindFieldCharacter(e.objectId);
+			if (character == null)
+			{
+				character = AddFieldCharacter(e, position);
+			}
+			else
+			{
+				character.SetNextPosition(position);
+				character.SetNextRotation(Quaternion.Euler(0.0f, e.rotationY, 0.0f));
+			}
+			if (character == null)
+			{
+				return;
+			}
+			character.level = e.Level;
+			character.ableToEnterBattle = e.ableToEnterBattle;
+			character.inBattleForSymbol = e.isBattle;
+			character.SetVisible(entrantCharacter.visible);
+		}
+
+		private Character AddFieldCharacter(FieldEntrantEvent e, Vector3 position)
+		{
+			ICharacterAvatarData avatarData = null;
+			if (e.avatarLook != null && e.avatarLook.humanAvatar != null)
+			{
+				var humanAvatar = new HumanAvatarData();
+				humanAvatar.FromPacket(e.avatarLook.humanAvatar);
+				avatarData = new CharacterHumanAvatarData(humanAvatar);
+			}
+			switch (e.objectType)
+			{
+				case ObjectType.User:
+					return characterManager.AddPerson(position, e.rotationY, e.objectId, avatarData, e.name);
+				case ObjectType.FieldEnemy:
+					if (avatarData == null && e.avatarLook != null && e.avatarLook.monster != null)
+					{
+						return characterManager.AddFieldEnemy(position, e.rotationY, e.objectId, e.avatarLook.monster.monsterId, e.avatarLook.monster.monsterIndividuals,
+							e.ableToEnterBattle, _field.masterDatas, _field.fieldContext.messageResource);
+					}
+					return characterManager.AddFieldEnemy(position, e.rotationY, e.objectId, avatarData, e.name, e.ableToEnterBattle);
+				case ObjectType.NonPlayer:
+					return characterManager.AddFieldNPC(position, e.rotationY, e.objectId, avatarData, e.name);
+				case ObjectType.Pet:
+					return characterManager.AddPetCharacter(position, e.rotationY, e.objectId, avatarData, e.name);
+				default:
+					return characterManager.AddUnknownCharacter(position, e.rotationY, e.objectId, avatarData);
+			}
+		}
+
+		private Character FindFieldCharacter(int objectId)
+		{
+			if (characterManager == null)
+			{
+				return null;
+			}
+			Character character = characterManager.GetUserOrEnemyById(objectId);
+			if (character == null)
+			{
+				character = characterManager.GetNonPlayerById(objectId);
+			}
+			if (character == null)
+			{
+				character = characterManager.GetPetById(objectId);
+			}
+			if (character == null)
+			{
+				character = characterManager.GetUnknownById(objectId);
+			}
+			return character;
+		}
+
+		public void OnRecvFieldLeavingEvent(FieldLeavingEvent packet)
+		{
+			Character character = FindFieldCharacter(packet.objectId);
+			if (character != null)
+			{
+				characterManager.RemoveCharacter(character);
+			}
+		}
+
+		public void OnRecvMoveEvent(MoveEvent packet)
+		{
+			Character character = FindFieldCharacter(packet.objectId);
+			if (character != null)
+			{
+				character.SetNextPosition(ToVector3(packet.position));
+				character.SetNextRotation(Quaternion.Euler(0.0f, packet.rotationY, 0.0f));
+			}
+		}
+
+		public void OnRecvEntrantBattleChangedEvent(EntrantBattleChangedEvent packet)
+		{
+			Character character = FindFieldCharacter(packet.objectId);
+			if (character != null)
+			{
+				character.inBattleForSymbol = packet.isBattle;
+			}
+		}
+
+		public void OnRecvAbleToEnterBattleEvent(AbleToEnterBattleEvent packet)
+		{
+			Character character = FindFieldCharacter(packet.objectId);
+			if (character != null)
+			{
+				character.ableToEnterBattle = packet.ableToEnterBattle;
+			}
+		}
+
+		// フィールドから出された: 決闘メニューはマップ移動として扱う
+		public void OnRecvExitFieldEvent()
+		{
+			if (scenes.duelMenu != null)
+			{
+				scenes.duelMenu.OnRecvExitFieldEvent();
+			}
+		}
+
+		public void OnRecvSoloModeEvent(SoloModeEvent packet)
+		{
+			_field.userData.channelType = packet.soloMode;
+		}
+
+		// ---- 戦闘 ----
+		public void OnRecvBattleEntrantEvent(BattleEntrantEvent packet)
+		{
+			if (scenes.battle == null || characterManager == null || scenes.battle.GetCharacterById(packet.objectId) != null)
+			{
+				return;
+			}
+			Character character = FindFieldCharacter(packet.objectId);
+			if (character != null)
+			{
+				scenes.battle.AddCharacter(character);
+			}
+		}
+
+		public void OnRecvBattleLeavingEvent(BattleLeavingEvent packet)
+		{
+			if (scenes.battle == null)
+			{
+				return;
+			}
+			Character character = scenes.battle.GetCharacterById(packet.objectId);
+			if (character != null)
+			{
+				scenes.battle.RemoveCharacter(character);
+			}
+		}
+
+		// 戦闘の終わり: 敵が残っていなければ勝ち、残っていれば離脱
+		public void OnRecvExitBattleEvent(ExitBattleEvent packet)
+		{
+			if (scenes.battle == null)
+			{
+				return;
+			}
+			BattleResultType resultType = BattleResultType.Win;
+			for (int i = 0; i < scenes.battle.GetCharacterCount(); i++)
+			{
+				Character character = scenes.battle.GetCharacterByIndex(i);
+				if (character != null && character.IsEnemy)
+				{
+					resultType = BattleResultType.Escape;
+				}
+			}
+			scenes.battle.Finish(resultType);
+		}
+
+		public void OnRecvBattleSelectEvent(BattleSelectEvent packet) { }
+		public void OnRecvActionEvent(ActionEvent packet) { }
+		public void OnRecvActionFinishedEvent(ActionFinishedEvent packet) { }
+		public void OnRecvRaidInformationEvent(RaidInformationEvent packet) { }
+		public void OnRecvResurrectionChoicesEvent(ResurrectionChoicesEvent packet) { }
+		public void OnRecvResurrectionChoicesReplyEvent(ResurrectionChoicesReplyEvent packet) { }
+
+		// ---- ステータス・パーティ・チャット ----
+		public void OnRecvStatusEvent(StatusEvent packet)
+		{
+			if (packet.playerStatuses == null)
+			{
+				return;
+			}
+			for (int i = 0; i < packet.playerStatuses.Length && i < _field.saveData.characterDatas.Length; i++)
+			{
+				_field.saveData.characterDatas[i].status.FromPacket(packet.playerStatuses[i]);
+			}
+			_field.saveData.leaderCharacterIndex = packet.LeaderIndex;
+		}
+
+		public void OnRecvLevelUpEvent(LevelUpEvent packet)
+		{
+			Character character = FindFieldCharacter(packet.characterId);
+			if (character != null)
+			{
+				character.level = packet.afterBaseLevel;
+			}
+		}
+
+		public void OnRecvChatEvent(ChatEvent packet)
+		{
+			_field.AddChatData(packet.characterId, packet.name, packet.message, packet.chatType, packet.GmFlg, 0, Time.realtimeSinceStartup);
+		}
+
+		public void OnRecvBondTalkEvent(BondTalkEvent packet) { }
+
+		public void OnRecvLikeNotifyEvent(LikeNotifyEvent packet)
+		{
+			_field.userData.inventory.likePoint.money = packet.TotalPoint;
+		}
+
+		public void OnRecvPartyInfoEvent(PartyInfoEvent packet)
+		{
+			switch (packet.Type)
+			{
+				case PartyNotifyType.Invite:
+					_field.sceneDirector.TransitionPartyJoinMenuMode(packet.PlayerName, packet.PartyId);
+					break;
+				case PartyNotifyType.Join:
+				case PartyNotifyType.InfoPartyId:
+					_field.userData.currentPartyId = packet.PartyId;
+					break;
+				case PartyNotifyType.Leave:
+				case PartyNotifyType.Expulsion:
+					if (packet.PlayerId == _field.saveData.characterDatas[0].id)
+					{
+						_field.userData.currentPartyId = 0;
+					}
+					break;
+			}
+		}
+
+		public void OnRecvPartyMemberChangedEvent(PartyMemberChangedEvent packet)
+		{
+			if (packet.partyMembers != null && packet.partyMembers.Length == 0)
+			{
+				_field.userData.currentPartyId = 0;
+			}
+		}
+
+		public void OnRecvPartyInviteEvent(PartyInviteEvent packet)
+		{
+			if (scenes.partyInviteMenu != null) scenes.partyInviteMenu.OnRecvPartyInviteEvent(packet);
+			if (scenes.communityMenu != null) scenes.communityMenu.OnRecvPartyInviteEvent(packet);
+		}
+
+		public void OnRecvPartyJoinEvent(PartyJoinEvent packet)
+		{
+			if (scenes.partyJoinMenu != null) scenes.partyJoinMenu.OnRecvPartyJoinEvent(packet);
+		}
+
+		public void OnRecvPartyLeaveEvent(PartyLeaveEvent packet)
+		{
+			if (scenes.partyMenu != null) scenes.partyMenu.OnRecvPartyLeaveEvent(packet);
+			if (scenes.communityMenu != null) scenes.communityMenu.OnRecvPartyLeaveEvent(packet);
+		}
+
+		public void OnRecvPartyListEvent(PartyListEvent packet)
+		{
+			if (scenes.partyMenu != null) scenes.partyMenu.OnRecvPartyListEvent(packet);
+			if (scenes.communityMenu != null) scenes.communityMenu.OnRecvPartyListEvent(packet);
+		}
+
+		public void OnRecvMatchingStartEvent(MatchingStartEvent packet) { }
+		public void OnRecvMatchingChangedEvent(MatchingChangedEvent packet) { }
+		public void OnRecvMatchingResultEvent(MatchingResultEvent packet) { }
+
+		public void OnRecvPartnerBuildStateEvent(PartnerBuildStateEvent packet)
+		{
+			CharacterStatus status = _field.saveData.GetCharacterStatus(_field.saveData.characterDatas[_field.saveData.characterDatas.Length - 1].id);
+			if (status != null)
+			{
+				status.buildData.FromPacket(packet);
+			}
+		}
+
+		// ---- 持ち物 ----
+		public void OnRecvInventoryAllGetEvent(InventoryAllGetEvent packet)
+		{
+			Inventory inventory = _field.userData.inventory;
+			inventory.bag = new ItemBag();
+			if (packet.itemBag != null)
+			{
+				inventory.bag.maxNum = packet.itemBag.bagMax;
+				if (packet.itemBag.itemDatas != null)
+				{
+					foreach (ItemDataPacketParameter item in packet.itemBag.itemDatas)
+					{
+						inventory.bag.AddItem(item);
+					}
+				}
+			}
+			inventory.gold.money = packet.gold;
+			inventory.gem.money = packet.gem;
+			inventory.kariGold.money = packet.kariGold;
+			inventory.casinoMedal.money = packet.casinoMedal;
+			inventory.likePoint.money = packet.likePoint;
+		}
+
+		// 持ち物の増減を反映し、開いているメニューへ渡す
+		public void OnRecvInventoryUpdateEvent(InventoryUpdateEvent packet)
+		{
+			if (packet.responseCode == InventoryUpdateEvent.RESPONSE_CODE.NO_ERROR)
+			{
+				Inventory inventory = _field.userData.inventory;
+				ApplyItems(packet.inventoryGet, inventory, 1);
+				ApplyItems(packet.inventoryLose, inventory, -1);
+				if (packet.inventoryChange.itemDatas != null)
+				{
+					foreach (ItemDataPacketParameter item in packet.inventoryChange.itemDatas)
+					{
+						inventory.bag.ChangeItem(item);
+					}
+				}
+			}
+			if (scenes.statusMenu != null) { scenes.statusMenu.OnRecvInventoryUpdateEventForItemUse(packet); scenes.statusMenu.OnRecvInventoryUpdateEventForRideMenu(packet); }
+			if (scenes.questReward != null) scenes.questReward.OnRecvInventoryUpdateEventForQuestReward(packet);
+			if (scenes.questMenu != null) scenes.questMenu.OnRecvInventoryUpdateEventForQuestReward(packet);
+			if (scenes.harvestTutorial != null) scenes.harvestTutorial.OnRecvInventoryUpdateEventForQuestReward(packet);
+			if (scenes.avatarTutorial != null) scenes.avatarTutorial.OnRecvInventoryUpdateEventForQuestReward(packet);
+			if (scenes.npcShopMenu != null) scenes.npcShopMenu.OnRecvInventoryUpdateEventForQuestReward(packet);
+			if (scenes.groupBattleRankingMenu != null) scenes.groupBattleRankingMenu.OnRecvInventoryUpdateEventForQuestReward(packet);
+			if (scenes.groupFinderPopupMenu != null) scenes.groupFinderPopupMenu.OnRecvInventoryUpdateEventForItemUse(packet);
+			if (scenes.tradeOPCMenuMain != null) scenes.tradeOPCMenuMain.OnRecvInventoryUpdateEventForDealing(packet);
+			if (scenes.presentBoxMenu != null) scenes.presentBoxMenu.OnRecvInventoryUpdateEventForRecieveDelivery(packet);
+			if (scenes.boxGachaMenu != null) scenes.boxGachaMenu.OnRecvInventoryUpdateEventForBoxGacha(packet);
+			if (scenes.housingEditMode != null) scenes.housingEditMode.OnRecvInventoryUpdateEvent(packet);
+			if (scenes.housingMenu != null) scenes.housingMenu.OnRecvInventoryUpdateEvent(packet);
+			if (scenes.roulette != null) scenes.roulette.OnRecvInventoryUpdateEvent(packet);
+			if (scenes.blackjack != null) scenes.blackjack.OnRecvInventoryUpdateEvent(packet);
+			if (scenes.rideHarvest != null) scenes.rideHarvest.OnRecvInventoryUpdateEvent(packet);
+		}
+
+		private static void ApplyItems(TradePacketParameter trade, Inventory inventory, int sign)
+		{
+			if (trade == null)
+			{
+				return;
+			}
+			if (trade.itemDatas != null)
+			{
+				foreach (ItemDataPacketParameter item in trade.itemDatas)
+				{
+					if (sign > 0)
+					{
+						inventory.bag.AddItem(item);
+					}
+					else
+					{
+						inventory.bag.RemoveItemWithStack(item.itemUniqueId, item.itemStack);
+					}
+				}
+			}
+			inventory.gold.money += sign * trade.gold;
+			inventory.gem.money += sign * trade.gem;
+			inventory.kariGold.money += sign * trade.kariGold;
+			inventory.casinoMedal.money += sign * trade.casinoMedal;
+			inventory.likePoint.money += sign * trade.likePoint;
+		}
+
+		public void OnRecvDresserItemListEvent(ItemDresserListEvent packet)
+		{
+			if (scenes.statusMenu != null) scenes.statusMenu.OnRecvDresserItemListEvent(packet);
+		}
+
+		public void OnRecvItemDresserMoveEvent(ItemDresserMoveEvent packet)
+		{
+			if (scenes.dresserMenu != null) scenes.dresserMenu.OnRecvItemDresserMoveEvent(packet);
+		}
+
+		public void OnRecvItemPropertyEvent(ItemPropertyEvent packet)
+		{
+			if (!packet.Result || packet.Items == null)
+			{
+				return;
+			}
+			foreach (ItemDataPacketParameter item in packet.Items)
+			{
+				_field.userData.inventory.bag.ChangeItem(item);
+			}
+		}
+
+		public void OnRecvComposeListEvent(ComposeListEvent packet)
+		{
+			_field.userData.composeSlotList.FromPacket(packet);
+		}
+
+		public void OnRecvComposeStartEvent(ComposeStartEvent packet) { }
+		public void OnRecvComposeCancelEvent(ComposeCancelEvent packet) { }
+		public void OnRecvRecipeListEvent(RecipeListEvent packet) { }
+
+		public void OnRecvTradeEvent(TradeEvent packet)
+		{
+			if (scenes.questReward != null) { scenes.questReward.OnRecvTradeEventForQuestReward(packet); return; }
+			if (scenes.questMenu != null) { scenes.questMenu.OnRecvTradeEventForQuestReward(packet); return; }
+			if (scenes.npcShopMenu != null) { scenes.npcShopMenu.OnRecvTradeEventForQuestReward(packet); return; }
+			_field.sceneDirector.TransitionTradeMenuMode(packet);
+		}
+
+		public void OnRecvNpcShopChargeEvent(NpcShopChargeEvent packet)
+		{
+			if (scenes.npcShopMenu != null) scenes.npcShopMenu.OnRecvNpcShopChargeEvent(packet);
+		}
+
+		// ---- 倉庫 ----
+		public void OnItemStorageNumEvent(ItemStorageNumEvent packet)
+		{
+			if (packet.Result)
+			{
+				ItemWarehouse warehouse = _field.userData.warehouse;
+				warehouse.SetItemCount(packet.ItemNum);
+				warehouse.SetAllItemCount(packet.AllItemNum);
+				warehouse.SetMaxNum(packet.MaxNum);
+				warehouse.SetFreeMaxNum(packet.FreeMaxNum);
+				warehouse.SetPaidMaxNum(packet.PaidMaxNum);
+				warehouse.SetPaidLimitNum(packet.PaidLimitNum);
+			}
+			OnResItemStorage(packet.Result, packet);
+		}
+
+		public void OnItemStorageListPageEvent(ItemStorageListPageEvent packet)
+		{
+			if (packet.Result)
+			{
+				ItemDataPacketParameter[] items = packet.Items ?? new ItemDataPacketParameter[0];
+				ItemWarehouse warehouse = _field.userData.warehouse;
+				warehouse.Resize(items.Length);
+				for (int i = 0; i < items.Length; i++)
+				{
+					warehouse.SetItem(i, items[i]);
+				}
+			}
+			OnResItemStorage(packet.Result, packet);
+		}
+
+		private void OnResItemStorage(bool success, EventPacketBase packet)
+		{
+			if (_field.fieldContext.warehouseManager != null)
+			{
+				_field.fieldContext.warehouseManager.OnResItemStorage(success, packet);
+			}
+		}
+
+		// ---- プレゼント ----
+		public void OnRecvDeliveryBoxEvent(ReferenceDeliveryBoxEvent packet)
+		{
+			_field.userData.presentBox.FromPacket(packet);
+			if (scenes.presentBoxMenu != null) scenes.presentBoxMenu.OnRecvDeliveryBoxEvent(packet);
+		}
+
+		public void OnRecvNumberDeliveryBoxEvent(NumberDeliveryBoxEvent packet)
+		{
+			_field.userData.presentBox.FromPacket(packet);
+		}
+
+		public void OnRecvSurpriseItemPresentInfoEvent(SurpriseItemPresentInfoEvent packet)
+		{
+			if (_field.surpriseItemPresentList != null)
+			{
+				_field.surpriseItemPresentList.Add(packet);
+			}
+		}
+
+		public void OnRecvCouponAllGetEvent(CouponAllGetEvent packet) { }
+
+		// ---- ステータスメニュー・職業・気分 ----
+		public void OnRecvJobListEvent(JobListEvent packet)
+		{
+			if (scenes.statusMenu != null) scenes.statusMenu.OnRecvJobListEvent(packet);
+			if (scenes.jobChangeMenu != null) scenes.jobChangeMenu.OnRecvJobListEvent(packet);
+		}
+
+		public void OnRecvPossibleJobQuestListEvent(PossibleJobQuestListEvent packet)
+		{
+			if (scenes.jobChangeMenu != null) scenes.jobChangeMenu.OnRecvPossibleJobQuestListEvent(packet);
+		}
+
+		public void OnRecvQuestOperationEvent(QuestOperationEvent packet)
+		{
+			if (scenes.jobChangeMenu != null) scenes.jobChangeMenu.OnRecvQuestOperationEvent(packet);
+		}
+
+		public void OnRecvMyMoodEvent(MyMoodEvent packet)
+		{
+			if (scenes.statusMenu != null) scenes.statusMenu.OnRecvMyMoodEvent(packet);
+		}
+
+		public void OnRecvOtherMoodEvent(OtherMoodEvent packet)
+		{
+			if (scenes.statusMenu != null) scenes.statusMenu.OnRecvOtherMoodEvent(packet);
+			if (scenes.targetOPCMenu != null) scenes.targetOPCMenu.OnRecvOtherMoodEvent(packet);
+		}
+
+		public void OnRecvEquipTemplate(EquipTemplateEvent packet)
+		{
+			if (scenes.statusMenu != null) scenes.statusMenu.OnRecvEquipTemplate(packet);
+		}
+
+		public void OnRecvCharacterRideEvent(CharacterRideEvent packet)
+		{
+			if (scenes.statusMenu != null) scenes.statusMenu.OnRecvCharacterRideEvent(packet);
+			if (scenes.rideStart != null) scenes.rideStart.OnRecvCharacterRideEvent(packet);
+			if (scenes.rideHarvest != null) scenes.rideHarvest.OnRecvCharacterRideEvent(packet);
+		}
+
+		public void OnRecvStoryProgressEvent(StoryProgressEvent packet) { }
+		public void OnRecvScenarioInputEvent(ScenarioInputEvent packet) { }
+		public void OnRecvCheckUserCourceEvent(CheckUserCourceEvent packet) { }
+		public void OnRecvCollectedStampEvent(CollectedStampEvent packet) { }
+		public void OnRecvNpcPcEvent(NpcPcEvent packet) { }
+
+		// ---- 鍛冶・パートナー育成 ----
+		public void OnRecvBuildUpEvent(BuildUpEvent packet) { }
+		public void OnRecvLimitBreakEvent(EquipLevelLimitBreakEvent packet) { }
+		public void OnRecvEquipAwakenEvent(EquipAwakenEvent packet) { }
+		public void OnRecvOpenJewelAttachmentEvent(OpenJewelAttachmentEvent packet) { }
+		public void OnRecvSetJewelEvent(SetJewelEvent packet) { }
+		public void OnRecvRefiningJewelEvent(RefiningJewelEvent packet) { }
+		public void OnRecvRefiningJewelSuccessRateEvent(RefiningJewelSuccessRateEvent packet) { }
+		public void OnRecvPartnerBuildUpEvent(PartnerBuildUpEvent packet) { }
+		public void OnRecvPartnerBuildResetEvent(PartnerBuildResetEvent packet) { }
+		public void OnRecvPartnerLimitBreakEvent(PartnerBuildUpLimitBreakEvent packet) { }
+		public void OnRecvPartnerFavorAbilityEvent(PartnerFavorAbilityEvent packet) { }
+		public void OnRecvPartnerActionsEvent(PartnerActionsEvent packet) { }
+		public void OnRecvManyPartnerActionsEvent(ManyPartnerActionsEvent packet) { }
+		public void OnRecvPartnerActionsBigDataEvent(PartnerActionsBigDataEvent packet) { }
+
+		// ---- バザー ----
+		public void OnRecvBazarAccessEvent(BazarAccessEvent packet) { }
+		public void OnRecvBazarPersonalExhibitionEvent(BazarPersonalExhibitionEvent packet) { }
+		public void OnRecvBazarTradeInPriceEvent(BazarTradeInPriceEvent packet) { }
+		public void OnRecvBazarTradeInEvent(BazarTradeInEvent packet) { }
+		public void OnRecvBazarTradeInFixEvent(BazarTradeInFixEvent packet) { }
+		public void OnRecvBazarExhibitItemEvent(BazarExhibitItemEvent packet) { }
+		public void OnRecvBazarExhibitItemFixEvent(BazarExhibitItemFixEvent packet) { }
+		public void OnRecvBazarExhibitCancelEvent(BazarExhibitCancelEvent packet) { }
+		public void OnRecvBazarExhibitCancelFixEvent(BazarExhibitCancelFixEvent packet) { }
+		public void OnRecvBazarSearchItemEvent(BazarSearchItemEvent packet) { }
+		public void OnRecvBazarExhibitBuyEvent(BazarExhibitBuyEvent packet) { }
+		public void OnRecvBazarExhibitBuyFixEvent(BazarExhibitBuyFixEvent packet) { }
+		public void OnRecvBazarCollectSoldPriceEvent(BazarCollectSoldPriceEvent packet) { }
+		public void OnRecvBazarCollectSoldPriceFixEvent(BazarCollectSoldPriceFixEvent packet) { }
+
+		// ---- 絆 ----
+		public void OnRecvBondCreateEvent(BondCreateEvent packet)
+		{
+			if (scenes.bondCreateMenu != null) scenes.bondCreateMenu.OnRecvBondCreateEvent(packet);
+		}
+
+		public void OnRecvBondConfirmEvent(BondConfirmEvent packet)
+		{
+			if (scenes.bondCreateMenu != null) scenes.bondCreateMenu.OnRecvBondConfirmEvent(packet);
+			if (scenes.bondAutoRecruitmentMenu != null) scenes.bondAutoRecruitmentMenu.OnRecvBondConfirmEvent(packet);
+		}
+
+		public void OnRecvBondInviteResponseEvent(BondInviteResponseEvent packet)
+		{
+			if (scenes.bondCreateMenu != null) scenes.bondCreateMenu.OnRecvBondInviteResponseEvent(packet);
+			if (scenes.communityMenu != null) scenes.communityMenu.OnRecvBondInviteResponseEvent(packet);
+		}
+
+		public void OnRecvBondMyListEvent(BondMyListEvent packet)
+		{
+			if (scenes.statusMenu != null) scenes.statusMenu.OnRecvBondMyListEvent(packet);
+			if (scenes.bondMenu != null) scenes.bondMenu.OnRecvBondMyListEvent(packet);
+			if (scenes.bondAutoRecruitmentMenu != null) scenes.bondAutoRecruitmentMenu.OnRecvBondMyListEvent(packet);
+			if (scenes.communityMenu != null) scenes.communityMenu.OnRecvBondMyListEvent(packet);
+		}
+
+		public void OnRecvBondDetailEvent(BondDetailEvent packet)
+		{
+			if (scenes.bondMenu != null) scenes.bondMenu.OnRecvBondDetailEvent(packet);
+			if (scenes.communityMenu != null) scenes.communityMenu.OnRecvBondDetailEvent(packet);
+		}
+
+		public void OnRecvBondChangeActiveEvent(BondChangeActiveEvent packet)
+		{
+			if (scenes.bondMenu != null) scenes.bondMenu.OnRecvBondChangeActiveEvent(packet);
+			if (scenes.communityMenu != null) scenes.communityMenu.OnRecvBondChangeActiveEvent(packet);
+		}
+
+		public void OnRecvBondLeaveEvent(BondLeaveEvent packet)
+		{
+			if (scenes.bondMenu != null) scenes.bondMenu.OnRecvBondLeaveEvent(packet);
+			if (scenes.communityMenu != null) scenes.communityMenu.OnRecvBondLeaveEvent(packet);
+		}
+
+		public void OnRecvBondModifyRoleEvent(BondModifyRoleEvent packet)
+		{
+			if (scenes.bondMenu != null) scenes.bondMenu.OnRecvBondModifyRoleEvent(packet);
+			if (scenes.communityMenu != null) scenes.communityMenu.OnRecvBondModifyRoleEvent(packet);
+		}
+
+		public void OnRecvBondExplusionEvent(BondExplusionEvent packet)
+		{
+			if (scenes.bondMenu != null) scenes.bondMenu.OnRecvBondExplusionEvent(packet);
+			if (scenes.communityMenu != null) scenes.communityMenu.OnRecvBondExplusionEvent(packet);
+		}
+
+		public void OnRecvBondNoteMessageListEvent(BondNoteMessageListEvent packet)
+		{
+			if (scenes.bondMenu != null) scenes.bondMenu.OnRecvBondNoteMessageListEvent(packet);
+			if (scenes.communityMenu != null) scenes.communityMenu.OnRecvBondNoteMessageListEvent(packet);
+		}
+
+		public void OnRecvBondApplicationReferenceEvent(BondApplicationReferenceEvent packet)
+		{
+			if (scenes.bondMenu != null) scenes.bondMenu.OnRecvBondApplicationReferenceEvent(packet);
+			if (scenes.communityMenu != null) scenes.communityMenu.OnRecvBondApplicationReferenceEvent(packet);
+		}
+
+		public void OnRecvBondApplicationApprovalEvent(BondApplicationApprovalEvent packet)
+		{
+			if (scenes.bondMenu != null) scenes.bondMenu.OnRecvBondApplicationApprovalEvent(packet);
+			if (scenes.communityMenu != null) scenes.communityMenu.OnRecvBondApplicationApprovalEvent(packet);
+		}
+
+		public void OnRecvBondRecruitmentEvent(BondRecruitmentEvent packet)
+		{
+			if (scenes.bondMenu != null) scenes.bondMenu.OnRecvBondRecruitmentEvent(packet);
+			if (scenes.communityMenu != null) scenes.communityMenu.OnRecvBondRecruitmentEvent(packet);
+		}
+
+		public void OnRecvBondContributionEvent(BondContributionInfoEvent packet)
+		{
+			if (scenes.bondCreateMenu != null) scenes.bondCreateMenu.OnRecvBondContributionEvent(packet);
+			if (scenes.bondMenu != null) scenes.bondMenu.OnRecvBondContributionEvent(packet);
+			if (scenes.communityMenu != null) scenes.communityMenu.OnRecvBondContributionEvent(packet);
+		}
+
+		public void OnRecvBondLevelUpEvent(BondContributionEvent packet)
+		{
+			if (scenes.bondCreateMenu != null) scenes.bondCreateMenu.OnRecvBondLevelUpEvent(packet);
+			if (scenes.bondMenu != null) scenes.bondMenu.OnRecvBondLevelUpEvent(packet);
+			if (scenes.communityMenu != null) scenes.communityMenu.OnRecvBondLevelUpEvent(packet);
+		}
+
+		public void OnRecvBondDonationPointEvent(BondDonationPointEvent packet)
+		{
+			if (scenes.bondCreateMenu != null) scenes.bondCreateMenu.OnRecvBondDonationPointEvent(packet);
+			if (scenes.bondMenu != null) scenes.bondMenu.OnRecvBondDonationPointEvent(packet);
+			if (scenes.communityMenu != null) scenes.communityMenu.OnRecvBondDonationPointEvent(packet);
+		}
+
+		public void OnRecvAutoBondInviteEvent(AutoBondInviteEvent packet)
+		{
+			if (scenes.bondAutoRecruitmentMenu != null) scenes.bondAutoRecruitmentMenu.OnRecvAutoBondInviteEvent(packet);
+		}
+
+		public void OnRecvBondInviteEvent(BondInviteEvent packet) { }
+		public void OnRecvBondExtendEvent(BondExtendEvent packet) { }
+		public void OnRecvBondGetActiveEvent(BondGetActiveEvent packet) { }
+		public void OnRecvBondBuffListEvent(BondBuffListEvent packet) { }
+		public void OnRecvBondApplicationEvent(BondApplicationEvent packet) { }
+		public void OnRecvBondRecruitmentReferenceEvent(BondRecruitmentReferenceEvent packet) { }
+		public void OnRecvBondTalkPushNoticeEvent(BondNoteMessageInfoEvent packet) { }
+
+		// ---- フレンド ----
+		public void OnRecvFriendDifferenceEvent(FriendDifferenceEvent packet)
+		{
+			if (packet.Request == FriendRequest.Attract)
+			{
+				if (scenes.friendRegist != null) scenes.friendRegist.OnRecvFriendDifferenceEventForEstablishment(packet);
+				if (scenes.communityMenu != null) scenes.communityMenu.OnRecvFriendDifferenceEventForEstablishment(packet);
+			}
+			else if (scenes.communityMenu != null)
+			{
+				scenes.communityMenu.OnRecvFriendDifferenceEventForRefused(packet);
+			}
+		}
+
+		public void OnRecvFriendRefusalEvent(FriendRefusalEvent packet)
+		{
+			switch (packet.Request)
+			{
+				case FriendRequest.Attract:
+					if (scenes.friendRegist != null) scenes.friendRegist.OnRecvFriendRefusalEventForAttract(packet);
+					if (scenes.communityMenu != null) scenes.communityMenu.OnRecvFriendRefusalEventForAttract(packet);
+					break;
+				case FriendRequest.Relation:
+					if (scenes.communityMenu != null) scenes.communityMenu.OnRecvFriendRefusalEventForRelation(packet);
+					break;
+				case FriendRequest.Talk:
+					if (scenes.communityMenu != null) scenes.communityMenu.OnRecvFriendRefusalEventForTalk(packet);
+					break;
+				case FriendRequest.Mood:
+					if (scenes.statusMenu != null) scenes.statusMenu.OnRecvFriendRefusalEventForMood(packet);
+					break;
+				case FriendRequest.UnreadLog:
+					if (scenes.communityMenu != null) scenes.communityMenu.OnRecvFriendRefusalEventForUnreadLog(packet);
+					break;
+				case FriendRequest.PastLog:
+					if (scenes.communityMenu != null) scenes.communityMenu.OnRecvFriendRefusalEventForPastLog(packet);
+					break;
+			}
+		}
+
+		public void OnRecvFriendTalkListEvent(FriendTalkListEvent packet)
+		{
+			if (scenes.communityMenu != null) scenes.communityMenu.OnRecvFriendTalkListEvent(packet);
+		}
+
+		public void OnRecvFriendBlockEvent(CommunityContactBlockEvent packet)
+		{
+			if (scenes.communityMenu != null) scenes.communityMenu.OnRecvCommunityContactBlockEvent(packet);
+		}
+
+		public void OnRecvFriendCollectionEvent(FriendCollectionEvent packet) { }
+		public void OnRecvFriendTalkPushNoticeEvent(FriendTalkPushNoticeEvent packet) { }
+
+		// ---- 掲示板・実績・ワールドマップ ----
+		public void OnRecvNoticeBoardGetLogEvent(NoticeBoardGetLogEvent packet) { }
+		public void OnRecvNoticeBoardPostEvent(NoticeBoardPostEvent packet) { }
+		public void OnRecvAchievementInfoEvent(AchievementInfoEvent packet) { }
+
+		public void OnRecvAchievementMidListEvent(AchievementMidListEvent packet)
+		{
+			if (scenes.questMenu != null) scenes.questMenu.OnRecvAchievementMidListEvent(packet);
+		}
+
+		public void OnRecvAchievementCompleteListEvent(AchievementCompleteListEvent packet)
+		{
+			if (scenes.questMenu != null) scenes.questMenu.OnRecvAchievementCompleteListEvent(packet);
+		}
+
+		public void OnRecvAchievementGetRewardEvent(AchievementGetRewardEvent packet)
+		{
+			if (scenes.questMenu != null) scenes.questMenu.OnRecvAchievementGetRewardEvent(packet);
+		}
+
+		public void OnRecvTraveledWorldMapListEvent(TraveledWorldMapListEvent packet)
+		{
+			if (scenes.questMenu != null) scenes.questMenu.OnRecvTraveledWorldMapListEvent(packet);
+		}
+
+		// ---- ガチャ・ショップ ----
+		public void OnRecvGachaListEvent(GachaListEvent packet) { }
+		public void OnRecvGachaExecEvent(GachaExecEvent packet) { }
+
+		public void OnRecvGachaAfterStatusEvent(GachaAfterStatusEvent packet)
+		{
+			if (packet.Result == WebApiResponse.Success)
+			{
+				_field.userData.inventory.gem.money = packet.AfterGem;
+				_field.userData.inventory.gold.money = packet.AfterGold;
+			}
+		}
+
+		public void OnRecvBuyGachaEvent(BuyGachaEvent packet) { }
+		public void OnRecvBuyStoreEvent(BuyStoreEvent packet) { }
+		public void OnRecvReferenceThirdCurrencyShopEvent(ReferenceThirdCurrencyShopEvent packet) { }
+		public void OnRecvBuyThirdCurrencyShopEvent(BuyThirdCurrencyShopEvent packet) { }
+
+		public void OnRecvBoxGachaItemListEvent(BoxGachaItemListEvent packet)
+		{
+			if (scenes.boxGachaMenu != null) scenes.boxGachaMenu.OnRecvBoxGachaItemListEvent(packet);
+		}
+
+		public void OnRecvBoxGachaItemGetEvent(BoxGachaItemGetEvent packet)
+		{
+			if (scenes.boxGachaMenu != null) scenes.boxGachaMenu.OnRecvBoxGachaItemGetEvent(packet);
+		}
+
+		public void OnRecvBoxGachaResetEvent(BoxGachaResetEvent packet)
+		{
+			if (scenes.boxGachaMenu != null) scenes.boxGachaMenu.OnRecvBoxGachaResetEvent(packet);
+		}
+
+		public void OnRecvAlstLotteryEvent(AlstLotteryEvent packet)
+		{
+			if (scenes.lotteryShopMenu != null) scenes.lotteryShopMenu.OnRecvAlstLotteryEvent(packet);
+		}
+
+		// ---- 釣り・図鑑 ----
+		public void OnRecvFishListEvent(FishingListEvent packet)
+		{
+			if (scenes.dictionarySelectMain != null) scenes.dictionarySelectMain.OnRecvFishListEvent(packet);
+		}
+
+		public void OnRecvFishingDiaryInfo(FishingDiaryInfoEvent packet) { }
+
+		// ---- チャンネル・自宅ポイント・バフ ----
+		public void OnRecvCreateChannelEvent(ChannelCreateEvent packet) { }
+		public void OnRecvChannelSelectEvent(ChannelSelectEvent packet) { }
+
+		public void OnRecvSetHomePointEvent(SetHomePointEvent packet)
+		{
+			if (scenes.homePointMenu != null) scenes.homePointMenu.OnRecvSetHomePointEvent(packet);
+		}
+
+		public void OnRecvHomePointInfoEvent(HomePointInfoEvent packet) { }
+		public void OnRecvFieldBuffListEvent(FieldBuffListEvent packet) { }
+		public void OnRecvFieldBuffStartEvent(FieldBuffStartEvent packet) { }
+
+		// ---- 助っ人・レイド・決闘・取引 ----
+		public void OnRecvAssistantApplicationEvent(AssistantApplicationEvent packet)
+		{
+			if (scenes.receiveAssistantMenu != null) scenes.receiveAssistantMenu.OnReciveAssistantApplicationEvent(packet);
+		}
+
+		public void OnRecvAssistantMatchingEvent(AssistantMatchingEvent packet)
+		{
+			if (scenes.receiveAssistantMenu != null) scenes.receiveAssistantMenu.OnRecvAssistantMatchingEvent(packet);
+		}
+
+		public void OnRecvAssistantTargetBattleFinishedEvent(AssistantTargetBattleFinishedEvent packet)
+		{
+			_field.sceneDirector.TransitionAssistantTargetFinishedMode();
+		}
+
+		public void OnRecvRaidAnnounceEvent(RaidAnnounceEvent packet) { }
+
+		public void OnRecvRaidListCountEvent(RaidListCountEvent packet)
+		{
+			if (scenes.raidRewardMenu != null) scenes.raidRewardMenu.OnRecvRaidListCountEvent(packet);
+		}
+
+		public void OnRecvRaidRankingEvent(RaidRankingEvent packet)
+		{
+			if (scenes.raidRewardMenu != null) scenes.raidRewardMenu.OnRecvRaidRankingEvent(packet);
+		}
+
+		public void OnRecvRaidRewardEvent(RaidRewardEvent packet)
+		{
+			if (scenes.raidRewardMenu != null) scenes.raidRewardMenu.OnRecvRaidRewardEvent(packet);
+		}
+
+		// 決闘の申し込み: 決闘メニューを開いていればそこで断り、開いていなければ受ける側として開く
+		public void OnRecvApplyPvPBattleEvent(ApplyPvPBattleEvent packet)
+		{
+			if (scenes.duelMenu != null)
+			{
+				_field.netField.netPvPDuel.OnRecvRequest();
+				return;
+			}
+			Character challenger = characterManager == null ? null : characterManager.GetUserById(packet.ChallengerId);
+			_field.sceneDirector.TransitionDuelMenuMode(false, packet.ChallengerId, challenger == null ? string.Empty : challenger.GetDisplayName());
+		}
+
+		public void OnRecvApplyPvPBattleInfoEvent(ApplyPvPBattleInfoEvent packet)
+		{
+			if (scenes.duelMenu != null) scenes.duelMenu.OnRecvApplyPvPBattleInfoEvent(packet);
+		}
+
+		public void OnRecvDealingStateEvent(DealingStateEvent packet)
+		{
+			_field.netField.netDealing.OnRecvDealingState(packet);
+		}
+
+		public void OnRecvDealingRefusalEvent(DealingRefusalEvent packet)
+		{
+			_field.netField.netDealing.OnRecvDealingRefusal(packet);
+		}
+
+		// ---- グループ探し・グループバトル ----
+		public void OnRecvGroupFinderEvent(GroupFinderEvent packet)
+		{
+			_field.groupFinderInfoList.OnRecvGroupFinderEvent(packet);
+		}
+
+		// 歩行中に参加が決まった: 参加確認の画面へ移る (true で状態が変わったことを返す)
+		public bool OnRecvGroupFinderEntryApply(GroupFinderEvent packet)
+		{
+			_field.sceneDirector.TransitionGroupAttendConfirmMode(_field.groupFinderInfoList);
+			return true;
+		}
+
+		// 取り消しと状態の知らせは GroupFinderInfoList が持っている: 歩行の状態は変えない
+		public bool OnRecvGroupFinderEntryCancel(GroupFinderEvent packet)
+		{
+			return false;
+		}
+
+		public bool OnRecvGroupFinderStateInfo(GroupFinderEvent packet)
+		{
+			return false;
+		}
+
+		public void OnRecvGroupBattleEvent(GroupBattleEvent packet)
+		{
+			if (_field.fieldContext.groupBattleInfo != null) _field.fieldContext.groupBattleInfo.OnRecvGroupBattleStateInfo(packet);
+			if (scenes.groupBattleRankingMenu != null) scenes.groupBattleRankingMenu.OnRecvGroupBattleRankingEvent(packet);
+		}
+
+		// ---- カジノ・カードバトル ----
+		public void OnRecvCasinoBlackjackEvent(CasinoBlackjackEvent packet)
+		{
+			if (scenes.blackjack != null) scenes.blackjack.OnRecvCasinoBlackjackEvent(packet);
+		}
+
+		public void OnRecvCasinoRouletteEvent(CasinoRouletteEvent packet)
+		{
+			if (scenes.roulette != null) scenes.roulette.OnRecvCasinoRouletteEvent(packet);
+		}
+
+		public void OnRecvCasinoNumbersEvent(CasinoNumbersEvent packet) { }
+
+		public void OnRecvAlstCardBattleEvent(AlstCardBattleEvent packet)
+		{
+			if (scenes.AlstCardBattleInviteMenu != null) scenes.AlstCardBattleInviteMenu.OnRecvAlstCardBattleInviteEvent(packet);
+			if (scenes.AlstCardBattleAcceptInviteMenu != null) scenes.AlstCardBattleAcceptInviteMenu.OnRecvAlstCardBattleAcceptInviteEvent(packet);
+			if (scenes.AlstCardBattle != null) scenes.AlstCardBattle.OnRecvAlstCardBattleEvent(packet);
+			if (scenes.AlstCardMenu != null) scenes.AlstCardMenu.OnRecvAlstCardBattleEvent(packet);
+		}
+
+		// ---- ハウジング ----
+		public void OnRecvHousingRoomsDataEvent(HousingRoomsDataEvent packet)
+		{
+			if (scenes.housingMenu != null) scenes.housingMenu.OnRecvHousingRoomsDataEvent(packet);
+		}
+
+		public void OnRecvHousingCreateRoomEvent(HousingCreateRoomEvent packet)
+		{
+			if (scenes.housingEditMode != null) scenes.housingEditMode.OnRecvHousingCreateRoomEvent(packet);
+			if (scenes.housingMenu != null) scenes.housingMenu.OnRecvHousingCreateRoomEvent(packet);
+		}
+
+		public void OnRecvHousingDeleteRoomEvent(HousingDeleteRoomEvent packet)
+		{
+			if (scenes.housingMenu != null) scenes.housingMenu.OnRecvHousingDeleteRoomEvent(packet);
+		}
+
+		public void OnRecvHousingReplaceRoomEvent(HousingReplaceRoomEvent packet)
+		{
+			if (scenes.housingMenu != null) scenes.housingMenu.OnRecvHousingReplaceRoomEvent(packet);
+		}
+
+		public void OnRecvHousingFixEditRoomEvent(HousingFixEditRoomEvent packet)
+		{
+			if (scenes.housingEditMode != null) scenes.housingEditMode.OnRecvHousingFixEditRoomEvent(packet);
+		}
+
+		public void OnRecvSearchRoomListEvent(SearchRoomListEvent packet)
+		{
+			if (scenes.housingMenu != null) scenes.housingMenu.OnRecvSearchRoomListEvent(packet);
+		}
+
+		public void OnRecvHousingItemListEvent(HousingItemListEvent packet)
+		{
+			if (scenes.housingEditMode != null) scenes.housingEditMode.OnRecvHousingItemListEvent(packet);
+		}
+
+		public void OnRecvHousingFlagUnLockEvent(HousingFlagUnLockEvent packet)
+		{
+			if (scenes.housingEditMode != null) scenes.housingEditMode.OnRecvHousingFlagUnLockEvent(packet);
+			if (scenes.housingMenu != null) scenes.housingMenu.OnRecvHousingFlagUnLockEvent(packet);
+		}
+
+		public void OnRecvHousingFavoriteEvent(HousingFavoriteEvent packet)
+		{
+			if (scenes.housingMenu != null) scenes.housingMenu.OnRecvFavoriteEvent(packet);
+			if (scenes.housingRoomMenu != null) scenes.housingRoomMenu.OnRecvFavoriteEvent(packet);
+		}
+
+		// 部屋に入れなかった: 理由を出す
+		public void OnRecvTryEnterHouseRoomEvent(TryEnterHouseRoomEvent packet)
+		{
+			if (packet.Result != EnterHouseRoomResult.Success)
+			{
+				_field.sceneDirector.TransitionHousingRoomEnterError(packet.Result);
+			}
+		}
+
+		public void OnRecvEnterRoomEvent(EnterRoomEvent packet) { }
+		public void OnRecvHousingRoomDividedTransEvent(HousingRoomDividedTransEvent packet) { }
+		public void OnRecvHousingFlagListEvent(HousingFlagListEvent packet) { }
+	}
+}
