@@ -83,7 +83,7 @@ namespace GameServer
 		}
 	}
 
-	/// <summary>Builds one event's bytes.</summary>
+	/// <summary>Builds one event's bytes (or a parameter packet's, nested in an event).</summary>
 	public class EventBuilder
 	{
 		private readonly MemoryStream _body = new MemoryStream();
@@ -122,6 +122,18 @@ namespace GameServer
 			case int v when v >= short.MinValue && v <= short.MaxValue: _body.WriteByte(2); _body.Write(BitConverter.GetBytes((short)v)); break;
 			case int v: _body.WriteByte(3); _body.Write(BitConverter.GetBytes(v)); break;
 			case long v: _body.WriteByte(4); _body.Write(BitConverter.GetBytes(v)); break;
+			case float v: _body.WriteByte(5); _body.Write(BitConverter.GetBytes(v)); break;
+			case EventBuilder v: _body.WriteByte(80); _body.Write(v.ToArray()); break;
+			case EventBuilder[] v:
+				_body.WriteByte(9);
+				_body.WriteByte(80);
+				_body.WriteByte((byte)v.Length);
+				_body.WriteByte((byte)(v.Length >> 8));
+				foreach (EventBuilder packet in v)
+				{
+					_body.Write(packet.ToArray());
+				}
+				break;
 			case string v:
 				{
 					byte[] s = Encoding.UTF8.GetBytes(v);

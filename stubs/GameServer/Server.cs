@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.Json;
 using System.Threading;
 using ExitGames.Client.Photon;
 
@@ -13,8 +14,8 @@ namespace GameServer
 	public static class Server
 	{
 		// Request and event codes, as the client numbers them
-		private const byte ReqLogin = 91, ReqLogin2 = 94, ReqLoginPlus = 131, ReqCharacterList = 120, ReqPing = 121, ReqCreateCharacter = 128, ReqEnterField = 205;
-		private const byte EvCharacterList = 120, EvPing = 121, EvCreateCharacter = 128, EvEnterField = 129, EvLogin = 191;
+		private const byte ReqLogin = 91, ReqLogin2 = 94, ReqLoginPlus = 131, ReqCharacterList = 120, ReqPing = 121, ReqCreateCharacter = 128, ReqEnterField = 205, ReqMove = 111;
+		private const byte EvCharacterList = 120, EvPing = 121, EvCreateCharacter = 128, EvEnterField = 129, EvLogin = 191, EvFieldEntrant = 92, EvInventoryAllGet = 50;
 		private const int LoginSuccess = 1, LoginFailure = 0;
 
 		private static TcpListener _listener;
@@ -136,12 +137,60 @@ namespace GameServer
 					World.Character c = World.FindCharacter(account);
 					int mapId = request.GetInt(17) != 0 ? request.GetInt(17) : c != null ? c.mapId : World.startMapId;
 					int channel = World.ChannelOf(mapId);
-					events.Add(new EventBuilder(EvEnterField).Add(221, c != null && channel != 0).Add(17, mapId).Add(0, channel).ToArray());
+					bool entered = c != null && channel != 0;
+					events.Add(new EventBuilder(EvEnterField).Add(221, entered).Add(17, mapId).Add(0, channel).ToArray());
+					if (entered)
+					{
+						events.Add(InventoryAllGet());
+						events.AddRange(FieldEntrants(mapId));
+					}
+					break;
+				}
+			case ReqMove:
+				{
+					Packet position = request.Get<Packet>(112, null);
+					if (position != null)
+					{
+						World.MoveCharacter(account, new[] { position.Get(158, 0f), position.Get(159, 0f), position.Get(160, 0f) }, request.Get(113, 0f));
+					}
 					break;
 				}
 			case ReqPing:
 				events.Add(new EventBuilder(EvPing).ToArray());
 				break;
+			}
+			return events;
+		}
+
+		/// <summary>The bag and money of the world file (item unique ids are their place in the list, from 1).</summary>
+		private static byte[] InventoryAllGet()
+		{
+			var items = new List<EventBuilder>();
+			foreach (JsonElement item in World.items.EnumerateArray())
+			{
+				items.Add(new EventBuilder(0).Add(4, (long)(items.Count + 1)).Add(5, item.GetProperty("id").GetInt32()).Add(6, item.GetProperty("count").GetInt32()));
+			}
+			var bag = new EventBuilder(0).Add(35, World.bagMax).Add(16, items.ToArray());
+			return new EventBuilder(EvInventoryAllGet).Add(0, bag).Add(1, World.gold).ToArray();
+		}
+
+		/// <summary>One FieldEntrant event for each character the world file places on the map.</summary>
+		private static List<byte[]> FieldEntrants(int mapId)
+		{
+			var events = new List<byte[]>();
+			JsonElement map = World.MapOf(mapId);
+			JsonElement entrants;
+			if (map.ValueKind != JsonValueKind.Object || !map.TryGetProperty("entrants", out entrants))
+			{
+				return events;
+			}
+			foreach (JsonElement e in entrants.EnumerateArray())
+			{
+				JsonElement p = e.GetProperty("position");
+				var position = new EventBuilder(0).Add(158, p[0].GetSingle()).Add(159, p[1].GetSingle()).Add(160, p[2].GetSingle());
+				events.Add(new EventBuilder(EvFieldEntrant).Add(30, e.GetProperty("objectId").GetInt32()).Add(31, e.GetProperty("objectType").GetInt32())
+					.Add(91, e.GetProperty("name").GetString()).Add(111, position).Add(113, e.GetProperty("rotationY").GetSingle())
+					.Add(102, e.GetProperty("level").GetInt32()).ToArray());
 			}
 			return events;
 		}

@@ -12,6 +12,8 @@ namespace GameServer
 			public string originalId { get; set; }
 			public string name { get; set; }
 			public int mapId { get; set; }
+			public float[] position { get; set; }
+			public float rotationY { get; set; }
 		}
 
 		public class Account
@@ -28,6 +30,10 @@ namespace GameServer
 		public JsonElement friends { get; set; }
 		public JsonElement bond { get; set; }
 		public JsonElement party { get; set; }
+		public int gold { get; set; }
+		public int bagMax { get; set; }
+		public Dictionary<string, string> platformConfig { get; set; } = new Dictionary<string, string>();
+		public Dictionary<string, JsonElement> web { get; set; } = new Dictionary<string, JsonElement>();
 
 		private int _nextCharacter = 1;
 
@@ -73,6 +79,33 @@ namespace GameServer
 				a.characters.Add(new Character { originalId = "c-" + _nextCharacter.ToString("D4"), name = name, mapId = startMapId });
 				return true;
 			}
+		}
+
+		/// <summary>Keeps where the account's character walked to.</summary>
+		public void MoveCharacter(string accountId, float[] position, float rotationY)
+		{
+			lock (this)
+			{
+				Character c = FindCharacter(accountId);
+				if (c != null)
+				{
+					c.position = position;
+					c.rotationY = rotationY;
+				}
+			}
+		}
+
+		/// <summary>The map's record in the world file (default when the map is not there).</summary>
+		public JsonElement MapOf(int mapId)
+		{
+			foreach (JsonElement m in maps.EnumerateArray())
+			{
+				if (m.GetProperty("id").GetInt32() == mapId)
+				{
+					return m;
+				}
+			}
+			return default(JsonElement);
 		}
 
 		public int ChannelOf(int mapId)

@@ -1,0 +1,141 @@
+// Stand-in for the game's web servers (platform config, sign-in ids, the web APIs the title asks): an HTTP listener on the
+// configured address (this machine) that answers from the world file.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Text.Json;
+using System.Threading;
+
+namespace GameServer
+{
+	public static class Web
+	{
+		private static HttpListener _listener;
+		// Sign-in tokens handed out, with the id each belongs to
+		private static readonly Dictionary<string, string> _tokens = new Dictionary<string, string>();
+
+		/// <summary>Starts answering under baseUrl ("http://localhost:8080/"); Server.Start must have loaded the world.</summary>
+		public static void Start(string baseUrl)
+		{
+			Stop();
+			_listener = new HttpListener();
+			_listener.Prefixes.Add(baseUrl.EndsWith("/") ? baseUrl : baseUrl + "/");
+			_listener.Start();
+			HttpListener listener = _listener;
+			new Thread(() => Accept(listener)) { IsBackground = true, Name = "GameServerWeb" }.Start();
+		}
+
+		public static void Stop()
+		{
+			if (_listener != null)
+			{
+				_listener.Close();
+				_listener = null;
+			}
+		}
+
+		private static void Accept(HttpListener listener)
+		{
+			try
+			{
+				while (true)
+				{
+					HttpListenerContext context = listener.GetContext();
+					byte[] body = Answer(context.Request);
+					context.Response.StatusCode = body == null ? 404 : 200;
+					if (body != null)
+					{
+						context.Response.OutputStream.Write(body, 0, body.Length);
+					}
+					context.Response.Close();
+				}
+			}
+			catch (HttpListenerException)
+			{
+			}
+			catch (ObjectDisposedException)
+			{
+			}
+		}
+
+		private static byte[] Answer(HttpListenerRequest request)
+		{
+			string path = request.Url.AbsolutePath;
+			if (path.EndsWith("/platform_config"))
+			{
+				return PlatformConfig();
+			}
+			if (path.EndsWith("/auth_create"))
+			{
+				return Text(Guid.NewGuid().ToString("N"));
+			}
+			if (path.EndsWith("/getAuth"))
+			{
+				string token = Guid.NewGuid().ToString("N");
+				lock (_tokens)
+				{
+					_tokens[token] = request.QueryString["gid"] ?? string.Empty;
+				}
+				return Text(token);
+			}
+			if (path.EndsWith("/auth_check") || path.EndsWith("/getAsoid"))
+			{
+				string id;
+				bool known;
+				lock (_tokens)
+				{
+					known = _tokens.TryGetValue(request.QueryString["at"] ?? string.Empty, out id);
+				}
+				return path.EndsWith("/auth_check") ? Text(known ? "true" : "false") : Text(known ? id : string.Empty);
+			}
+			foreach (KeyValuePair<string, JsonElement> api in Server.World.web)
+			{
+				if (path.EndsWith(api.Key))
+				{
+					return Text(api.Value.GetRawText());
+				}
+			}
+			return null;
+		}
+
+		private static byte[] Text(string text)
+		{
+			return Encoding.UTF8.GetBytes(text);
+		}
+
+		/// <summary>The platform config table (key hash, version 1, count, then id and compressed UTF-8 text) from the world
+		/// file, with the game server's address (id 101) where this server listens, ids in order.</summary>
+		private static byte[] PlatformConfig()
+		{
+			var entries = new SortedDictionary<int, string>();
+			foreach (KeyValuePair<string, string> e in Server.World.platformConfig)
+			{
+				entries[int.Parse(e.Key)] = e.Value;
+			}
+			entries[101] = Server.Address;
+			var ms = new MemoryStream();
+			var w = new BinaryWriter(ms);
+			w.Write(0);
+			w.Write(1);
+			w.Write(entries.Count);
+			foreach (KeyValuePair<int, string> e in entries)
+			{
+				w.Write(e.Key);
+				byte[] text = Encoding.UTF8.GetBytes(e.Value);
+				for (uint n = (uint)text.Length; ; n >>= 7)
+				{
+					if (n < 0x80)
+					{
+						w.Write((byte)n);
+						break;
+					}
+					w.Write((byte)(n | 0x80));
+				}
+				w.Write(text);
+			}
+			return ms.ToArray();
+		}
+	}
+}
