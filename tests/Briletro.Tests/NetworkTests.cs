@@ -53,5 +53,29 @@ namespace Briletro.Tests
 			Assert.False(without.result);
 			Assert.Equal(string.Empty, without.originalId);
 		}
+
+		[Fact]
+		public void FieldEntryBringsTheMapsEntrantsAndTheBag()
+		{
+			PeerConnection peer = Connect();
+			Check(peer, "player1");
+			var queue = new EventPacketQueue();
+			Assert.True(peer.Send(new EnterFieldReq(1001)));
+			Pump(peer, queue, () => queue.EventList.Count >= 4);
+			peer.DisconnectNow();
+			GameServer.Server.Stop();
+
+			EnterFieldEvent entered = queue.PopEventPacket<EnterFieldEvent>(EventCode.EnterField);
+			InventoryAllGetEvent inventory = queue.PopEventPacket<InventoryAllGetEvent>(EventCode.InventoryAllGet);
+			FieldEntrantEvent entrant = queue.PopEventPacket<FieldEntrantEvent>(EventCode.FieldEntrant);
+			Assert.True(entered.entered);
+			Assert.Equal(1001, entered.mapId);
+			Assert.Equal(3, inventory.itemBag.itemDatas.Length);
+			Assert.Equal(100001, inventory.itemBag.itemDatas[0].itemId);
+			Assert.Equal(1000, inventory.gold);
+			Assert.Equal("Beno", entrant.name);
+			Assert.Equal(ObjectType.User, entrant.objectType);
+			Assert.Equal(3.0f, entrant.position.x);
+		}
 	}
 }
