@@ -11,6 +11,10 @@ namespace Briletro
 
         public enum Flag
         {
+            BitNone = 0,                                                            ///< フラグなし（ボーンは Transform 階層のまま）
+            VisibleMask = 1 << 0,                                                   ///< スケルトンが計算するボーン
+            All = ~BitNone,                                                         ///< 全ビット
+
             /// <summary>
             /// Bits 27 and 28 hold the translation retarget mode; bits 29 and 30 hold the scale
             /// mode.

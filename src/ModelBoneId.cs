@@ -23,6 +23,8 @@ namespace Briletro
         MainWeapon = 7,
         /// <summary>武器(サブ)</summary>
         SubWeapon = 8,
+        /// <summary>武器ボーンの先頭 (MainWeapon と同じ。Sword0 + 1 が SubWeapon)</summary>
+        Sword0 = MainWeapon,
         /// <summary>最大</summary>
         Max = 9, // ※定義追加の目安
     }

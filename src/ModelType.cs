@@ -14,6 +14,8 @@ namespace Briletro
         /// <summary>アクター</summary>
         Actor,
         /// <summary>アクセサリ(人型用のマテリアル・半透明処理を行う)</summary>
-        Accessory
+        Accessory,
+        /// <summary>なし(更新登録・揺れ物・可視マスクなし)</summary>
+        None
     }
 }

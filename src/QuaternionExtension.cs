@@ -8,7 +8,7 @@ namespace Briletro
 	public static class QuaternionExtension
 	{
 		// 共役 (単位クォータニオンなら逆回転)
-		public static Quaternion Conjugate(Quaternion q)
+		public static Quaternion Conjugate(this Quaternion q)
 		{
 			return new Quaternion(-q.x, -q.y, -q.z, q.w);
 		}
