@@ -12,6 +12,8 @@ namespace Briletro
 	{
 		/// <summary> 非表示 </summary>
 		Invisible,
+		/// <summary> 非表示 (Invisible と同じ) </summary>
+		None = Invisible,
 		/// <summary> 表示 </summary>
 		Visible,
 		/// <summary> プレイヤー </summary>
