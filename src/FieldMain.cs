@@ -259,6 +259,12 @@ namespace Briletro
 			return _finished;
 		}
 
+		// ログアウト: フィールドを終えてタイトルへ戻る (GameMain が IsFinished を見る)
+		public void Logout()
+		{
+			_finished = true;
+		}
+
 		public void OnApplicationPause(bool pauseStatus)
 		{
 			_paused = pauseStatus;

@@ -1,0 +1,65 @@
+// Stands in for the missing logout menu: asks yes/no, and a yes ends the field so GameMain returns to the title
+namespace Briletro
+{
+	public class LogoutMenuMain : IScene
+	{
+		private enum StateId
+		{
+			Null,
+			Select,
+		}
+
+		private StateId _state;
+		private bool _bootSystemMenu;
+		private FieldMain _field;
+		private UIPopupWindow _alertYesNo;
+
+		public void Start(bool bootSystemMenu, FieldMain field, FieldContext fieldContext)
+		{
+			_bootSystemMenu = bootSystemMenu;
+			_field = field;
+
+			FieldMessageResource message = fieldContext.messageResource;
+			string title = message.systemMenuMessage.GetMessage(109);
+			_alertYesNo = UIPopupWindow.createNewPopupWindowWithNoYes(title, string.Empty, message.commonMessage.GetMessage(103), message.commonMessage.GetMessage(102));
+			UIGlobal.uiManager.instantiateAndAdd(_alertYesNo);
+			_state = StateId.Select;
+		}
+
+		public void Update()
+		{
+			if (_state != StateId.Select || _alertYesNo.getSuspendFlag()) {
+				return;
+			}
+			// 1: はい (ログアウト), 0: いいえ
+			int result = _alertYesNo.getResult();
+			if (result == 1) {
+				_field.Logout();
+				Destroy();
+			}
+			else if (result == 0) {
+				Destroy();
+			}
+		}
+
+		public bool IsFinished()
+		{
+			return _state == StateId.Null;
+		}
+
+		public void Destroy()
+		{
+			if (_alertYesNo != null) {
+				_alertYesNo.setDestroyImmediately();
+				_alertYesNo = null;
+			}
+			_state = StateId.Null;
+		}
+
+		// システムメニューから開いたか (閉じたらサイドメニューへ戻る)
+		public bool IsBootSystemMenu()
+		{
+			return _bootSystemMenu;
+		}
+	}
+}
