@@ -77,6 +77,11 @@ namespace Briletro
 			return char.ConvertToUtf32(text[index], text[index + 1]);
 		}
 
+		public static string ConvertFromUtf32(int code)
+		{
+			return char.ConvertFromUtf32(code);
+		}
+
 		public static bool IsVariationSelector(int code)
 		{
 			return (code >= 0xfe00 && code <= 0xfe0f) || (code >= 0xe0100 && code <= 0xe01ef);

@@ -151,12 +151,12 @@ namespace Briletro
             return UnityEngine.RectTransformUtility.RectangleContainsScreenPoint(rectTransform, screenPoint);
         }
 
-        public static bool RectangleContainsScreenPoint(UnityEngine.RectTransform rect, UnityEngine.Vector2 screenPoint, UnityEngine.Camera cam)
+        public static bool RectangleContainsScreenPoint(this UnityEngine.RectTransform rect, UnityEngine.Vector2 screenPoint, UnityEngine.Camera cam)
         {
             return UnityEngine.RectTransformUtility.RectangleContainsScreenPoint(rect, screenPoint, cam);
         }
 
-        public static bool ScreenPointToLocalPointInRectangle(UnityEngine.RectTransform rect, UnityEngine.Vector2 screenPoint, UnityEngine.Camera cam, out UnityEngine.Vector2 localPoint)
+        public static bool ScreenPointToLocalPointInRectangle(this UnityEngine.RectTransform rect, UnityEngine.Vector2 screenPoint, UnityEngine.Camera cam, out UnityEngine.Vector2 localPoint)
         {
             return UnityEngine.RectTransformUtility.ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out localPoint);
         }
