@@ -32,7 +32,7 @@ namespace Briletro
 		{
 			if (UiTalkWindow != null)
 			{
-				UiTalkWindow.SetActive(b);
+				UiTalkWindow.setShowFlag(b);
 			}
 		}
 	}
