@@ -7,12 +7,18 @@ namespace Briletro
 	/// <summary>
 	/// アイテム一覧の1行(512x136)。選択/解除ボタン付き。Duplicate は CreateObjects の子の順に依存する
 	/// </summary>
-	public class LegacyUIItemButton : global::LegacyUITableViewItemBase
+	public class LegacyUIItemButton : LegacyUITableViewItemBase
 	{
 		public enum ButtonType
 		{
 			Select,
 			Remove,
+		}
+		public enum PushedButtonType
+		{
+			None,
+			Base,
+			Use,
 		}
 		public const int Width = 512;
 		public const int Height = 136;
@@ -181,6 +187,22 @@ namespace Briletro
 			_iconImage.SetActive(flag);
 		}
 
+		/// <summary>
+		/// アイテムIDのアイコン。0 は空、見つからなければ false
+		/// </summary>
+		public bool SetIcon(int itemId, MasterDatas masterDatas)
+		{
+			ItemData data = itemId != 0 ? masterDatas.masterItemData.GetById(itemId) : null;
+			bool flag = false;
+			if (data != null && data.materialCategory != MaterialCategory.None)
+			{
+				_iconImage.SetImage(UIResource.getResource(UIPreset.GetCommonTexture()));
+				flag = LegacyUIUtil.SetItemIconByMaterialCategory(data.materialCategory, _iconImage);
+			}
+			_iconImage.SetActive(flag);
+			return itemId == 0 || data != null;
+		}
+
 		public void SetElementalIcon(ElementalType elementalType)
 		{
 			_elementalIconImage.SetActive(LegacyUIUtil.SetElementalIcon(elementalType, _elementalIconImage));
@@ -196,7 +218,7 @@ namespace Briletro
 		/// </summary>
 		public void SetItemLevel(MasterDatas masterDatas)
 		{
-			bool show = itemData.uniqueData != null && itemData.uniqueData.GetItemData(masterDatas) != null && itemData.uniqueData.buildup > 0;
+			bool show = itemData != null && itemData.uniqueData != null && itemData.uniqueData.GetItemData(masterDatas) != null && itemData.uniqueData.buildup > 0;
 			_itemLevel.text = show ? "+" + itemData.uniqueData.buildup : string.Empty;
 			_itemLevel.gameObject.SetActive(show);
 		}
@@ -206,7 +228,7 @@ namespace Briletro
 		/// </summary>
 		public void SetSlot()
 		{
-			int num = (itemData.uniqueData != null && itemData.uniqueData.itemSlotDatas != null) ? itemData.uniqueData.itemSlotDatas.Length : 0;
+			int num = (itemData != null && itemData.uniqueData != null && itemData.uniqueData.itemSlotDatas != null) ? itemData.uniqueData.itemSlotDatas.Length : 0;
 			_slotText.text = num > 0 ? num.ToString() : string.Empty;
 			_slotText.gameObject.SetActive(num > 0);
 		}
@@ -216,8 +238,9 @@ namespace Briletro
 		/// </summary>
 		public void SetItemLocked()
 		{
-			_lockImage.SetActive(itemData.canLockItem);
-			if (itemData.canLockItem)
+			bool canLock = itemData != null && itemData.canLockItem;
+			_lockImage.SetActive(canLock);
+			if (canLock)
 			{
 				LegacyUIUtil.SetItemLockedIcon(itemData.masterData, itemData.uniqueData.locked, _lockImage);
 			}
@@ -249,6 +272,27 @@ namespace Briletro
 		public bool GetPushedButtonFlag(PointerEventData e)
 		{
 			return _enabled && _button.GetRectTransform().RectangleContainsScreenPoint(e.position, e.pressEventCamera);
+		}
+
+		public void SetButtonText(string text)
+		{
+			_buttonText.text = text;
+		}
+
+		/// <summary>
+		/// 離された場所: ボタンの上なら Use、行の上なら Base
+		/// </summary>
+		public PushedButtonType GetPushedButtonType(PointerEventData e)
+		{
+			if (GetPushedButtonFlag(e))
+			{
+				return PushedButtonType.Use;
+			}
+			if (this.rectTransform.RectangleContainsScreenPoint(e.position, e.pressEventCamera))
+			{
+				return PushedButtonType.Base;
+			}
+			return PushedButtonType.None;
 		}
 
 		public void SetButtonType(ButtonType type)
