@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace Briletro
 {
-	public class UserData
+	public partial class UserData
 	{
 		public Inventory inventory = new Inventory();
 		public ItemWarehouse warehouse = new ItemWarehouse();
