@@ -12,6 +12,8 @@ namespace Briletro {
             Logout,
             Unkowon
         }
+        // 絞り込みのタブ(値が絞り込みの種別)
+        public enum TabType { Friend, Follow, Follower }
         // 0はログイン前の状態
         // 1以上が各ログインサーバーのインデックス
         private const int LOGIN_SERVER_INDEX = 1;
