@@ -6,5 +6,6 @@ public enum CameraControlDragType{// スライドでの回転開始位置の判�
 	Drag,      // ドラッグ
 	Stick,     // 2本スティック
 	Max,
+	Free = Drag, // characterinput の呼び名
 }
 }

@@ -6,5 +6,6 @@ public enum CameraControlHandType{// 片手or両手
 	Split,   // 両手
 	OneHand,  // 片手
 	Max,
+	One = OneHand, // characterinput の呼び名
 }
 }
