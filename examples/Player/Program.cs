@@ -15,6 +15,7 @@ public static class Program
 		EngineLoop.DataFolder = Path.GetFullPath(data);
 		var gameMainType = Type.GetType("Briletro.GameMain, Briletro");
 		if (gameMainType == null) { Console.WriteLine("Briletro.GameMain is not in the build"); return 1; }
+		StartServer();
 		new GameObject("GameMain").AddComponent(gameMainType);
 		Console.WriteLine("ready; commands: frames N | click PATH | type PATH TEXT | tree | quit");
 
@@ -45,6 +46,19 @@ public static class Program
 		return 0;
 	}
 
+	// The server stand-in listens at the game config's game-server address (this machine), before the first frame.
+	static void StartServer()
+	{
+		string address = null;
+		var configType = Type.GetType("Briletro.GameConfigData, Briletro");
+		if (configType != null) address = configType.GetMethod("GetGameServerHost").Invoke(Activator.CreateInstance(configType), null) as string;
+		if (string.IsNullOrEmpty(address))
+			foreach (var line in File.ReadAllLines(Path.Combine(EngineLoop.ResourcesFolder, "config", "game_config.txt")))
+				if (line.StartsWith("101\t")) address = line.Substring(4).Trim();
+		GameServer.Server.Start(address);
+		Console.WriteLine("game server at " + GameServer.Server.Address);
+	}
+
 	static GameObject Target(string[] words)
 	{
 		var go = words.Length > 1 ? GameObject.Find(words[1]) : null;
@@ -55,32 +69,32 @@ public static class Program
 	// As the event system after a hit: each event goes to the handlers of the nearest object up the hierarchy that has one.
 	static void Click(GameObject go)
 	{
-		var ctor = typeof(PointerEventData).GetConstructor(new[] { typeof(EventSystem) });
-		var data = ctor != null ? (PointerEventData)ctor.Invoke(new object[] { UnityEngine.Object.FindObjectOfType<EventSystem>() }) : (PointerEventData)Activator.CreateInstance(typeof(PointerEventData), true);
-		int down = Execute<IPointerDownHandler>(go, h => h.OnPointerDown(data));
-		int up = Execute<IPointerUpHandler>(go, h => h.OnPointerUp(data));
-		int click = Execute<IPointerClickHandler>(go, h => h.OnPointerClick(data));
-		// A Button of the stand-in that takes no click events still answers with its onClick.
-		var button = go.GetComponent<UnityEngine.UI.Button>();
-		if (button != null && !(button is IPointerClickHandler) && button.isActiveAndEnabled) { Invoke(Member(button, "onClick"), "Invoke"); click++; }
-		Console.WriteLine("clicked " + go.name + " (down " + down + ", up " + up + ", click " + click + ")");
-	}
-
-	static int Execute<T>(GameObject go, Action<T> call) where T : IEventSystemHandler
-	{
-		for (var t = go.transform; t != null; t = t.parent)
+		var data = new PointerEventData(EventSystem.current);
+		// The hit is taken by the raycaster on the camera of the object's canvas (else the highest camera drawing its layer), at its screen point.
+		var canvas = go.GetComponentInParent<Canvas>();
+		BaseRaycaster module = null;
+		foreach (var r in UnityEngine.Object.FindObjectsOfType<BaseRaycaster>())
 		{
-			int count = 0;
-			foreach (var h in t.gameObject.GetComponents<T>())
-			{
-				if (h is Behaviour b && !b.isActiveAndEnabled) continue;
-				call(h);
-				count++;
-			}
-			if (count > 0) return count;
+			var cam = r.eventCamera;
+			if (!r.isActiveAndEnabled || cam == null) continue;
+			if (canvas != null && canvas.worldCamera == cam) { module = r; break; }
+			if ((cam.cullingMask & (1 << go.layer)) != 0 && (module == null || cam.depth > module.eventCamera.depth)) module = r;
 		}
-		return 0;
+		Vector2 position = module != null ? (Vector2)module.eventCamera.WorldToScreenPoint(go.transform.position) : Vector2.zero;
+		var hit = new RaycastResult { gameObject = go, module = module, screenPosition = position, worldPosition = go.transform.position };
+		data.position = position;
+		data.pressPosition = position;
+		data.pointerCurrentRaycast = hit;
+		data.pointerPressRaycast = hit;
+		data.clickCount = 1;
+		data.clickTime = Time.unscaledTime;
+		var down = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
+		data.pointerPress = down ?? go;
+		var up = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
+		var click = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerClickHandler);
+		Console.WriteLine("clicked " + go.name + " (down " + Name(down) + ", up " + Name(up) + ", click " + Name(click) + ")");
 	}
+	static string Name(GameObject go) { return go != null ? go.name : "-"; }
 
 	static void TypeInto(GameObject go, string text)
 	{

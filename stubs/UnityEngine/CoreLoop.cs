@@ -50,6 +50,8 @@ namespace UnityEngine
 			foreach (var mb in list) if (mb._started && Alive(mb)) Send(mb, "Update");
 			StepCoroutines(false);
 			foreach (var mb in list) if (mb._started && Alive(mb)) Send(mb, "LateUpdate");
+			UI.CanvasUpdateRegistry.PerformUpdate();
+			CullingGroup.UpdateAll();
 			StepCoroutines(true);
 			ProcessDestroyQueue();
 		}
