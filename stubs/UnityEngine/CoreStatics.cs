@@ -113,7 +113,8 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		static readonly string[] TextExtensions = { ".txt", ".bytes", ".json", ".csv", ".xml", ".html", ".htm", ".yaml", ".fnt" };
+		// A file asked for with its own extension (messages/zh_cn/common.msg) is taken as it is.
+		static readonly string[] TextExtensions = { "", ".txt", ".bytes", ".json", ".csv", ".xml", ".html", ".htm", ".yaml", ".fnt" };
 		static readonly Dictionary<string, Object> _loaded = new Dictionary<string, Object>();
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
