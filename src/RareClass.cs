@@ -10,5 +10,7 @@ namespace Briletro
 		SuperRare = 3,
 		UltraRare = 4,
 		LegendRare = 5,
+		R_3 = SuperRare,
+		R_4 = UltraRare,
 	}
 }

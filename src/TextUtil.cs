@@ -83,9 +83,9 @@ namespace Briletro
 		/// The text's common error for a network error code: codes follow the unknown-error
 		/// message number.
 		/// </summary>
-		public static string GetCommonErrorMsg(int errorCode, Message commonMessage)
+		public static string GetCommonErrorMsg(ErrorCode errorCode, Message commonMessage)
 		{
-			return commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_ERROR_UNKNOWN_CONTENT + errorCode);
+			return commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_ERROR_UNKNOWN_CONTENT + (int)errorCode);
 		}
 
 		/// <summary>

@@ -28,6 +28,7 @@ namespace Briletro
         /// one of them to stay inside 16 bits.
         /// </summary>
         Blade           = 0x0004,   // 魔力刃    
+        Weapon          = Sword | TwoHandSword | Dagger | Axe | TwoHandAxe | Mallet | TwoHandMallet | Spear | TwoHandSpear | Rod | Bow | BareHands | Blade,
 
     }
     /// <summary>

@@ -14,18 +14,18 @@ namespace Briletro.Tests
 			Directory.CreateDirectory(dir);
 			Application.persistentDataPath = dir;
 
-			// A previous run: config changed from its default, then saved on quit.
-			GlobalData.saveData = new SaveData();
-			GlobalData.gameConfigData = new GameConfigData();
+			// A previous run: GameMain's start made the game data, the config was changed from its default and saved on quit.
+			GlobalData.Initialize(new LegacyUICreatorResources());
 			GlobalData.saveData.configData.SetDefault();
 			bool duel = !GlobalData.saveData.configData.IsDuelEnable();
 			GlobalData.saveData.configData.SetDuelEnable(duel);
-			GlobalData.saveData.language = Language.English;
 			GlobalData.Save();
 			Assert.True(File.Exists(Path.Combine(dir, "config.dat")));
 
-			// The next start: fresh data, then the boot scene runs until it finishes.
-			GlobalData.saveData = new SaveData();
+			// The next start: fresh game data, then the boot scene GameMain starts runs until it finishes.
+			GlobalData.Terminate();
+			GlobalData.Initialize(new LegacyUICreatorResources());
+			Assert.NotEqual(duel, GlobalData.saveData.configData.IsDuelEnable());
 			var boot = new BootMain();
 			boot.Start(new TrackingTool(), new PushTool(), GlobalData.saveData, GlobalData.gameConfigData);
 			for (int i = 0; i < 10 && !boot.IsFinished(); i++) {
@@ -34,7 +34,10 @@ namespace Briletro.Tests
 
 			Assert.True(boot.IsFinished());
 			Assert.Equal(duel, GlobalData.saveData.configData.IsDuelEnable());
-			Assert.Equal(Language.English, GlobalData.saveData.language);
+			// Applied: the frame rate of the config's default (Middle).
+			Assert.Equal(30, Application.targetFrameRate);
+			// The game runs in Simplified Chinese whatever was saved.
+			Assert.Equal(Language.ChineseSimplified, GlobalData.saveData.language);
 			Directory.Delete(dir, true);
 		}
 	}
