@@ -57,6 +57,7 @@ namespace Briletro
         /// Bits 0x0002 and 0x0001 are the only ones left free.
         /// </summary>
         Accessory       = 0x0004,   // アクセサリ
+        Armor           = Top | Bottom | HalfHelm | FullFace | Helm | Body | Set | FullSet | Suits | Hands | HeadAccessory | Shield,
 
     }
     /// <summary>
@@ -80,6 +81,7 @@ namespace Briletro
         AlchemyGem      = 0x0040,   // 宝石
         AlchemyAlchemy  = 0x0020,   // 錬金素材
         AlchemyOther    = 0x0010,   // 製作関連その他
+        Alchemy         = AlchemyBone | AlchemyScale | AlchemyFluid | AlchemyCloth | AlchemySkin | AlchemyWood | AlchemyPlant | AlchemyStone | AlchemyGem | AlchemyAlchemy | AlchemyOther,
 
     }
     /// <summary>
