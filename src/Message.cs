@@ -44,6 +44,11 @@ namespace Briletro
 			return true;
 		}
 
+		public void Destroy()
+		{
+			_texts.Clear();
+		}
+
 		/// <summary>
 		/// An unknown number gives an empty string.
 		/// </summary>
