@@ -1,0 +1,73 @@
+// Stands in for the missing login bonus controller: shows each login bonus as a stamp card (its title, message and what it gives) that a tap or its OK button closes
+namespace Briletro
+{
+	public class LoginBonusController
+	{
+		public class StampCard
+		{
+			private UIPopupWindow _popup;
+			private bool _tapped;
+
+			public StampCard(string title, string message, string okTitle)
+			{
+				_popup = UIPopupWindow.createNewPopupWindowWithOK(title, message, okTitle);
+				UIGlobal.uiManager.instantiateAndAdd(_popup);
+			}
+
+			// 閉じた (タップ済み / OK 押下) か
+			public bool getSuspendFlag()
+			{
+				if (!_tapped && _popup.getResult() != UIPopupWindow.NONE) {
+					_tapped = true;
+				}
+				return _tapped;
+			}
+
+			public void OnTap()
+			{
+				_tapped = true;
+			}
+
+			public void Destroy()
+			{
+				_popup.setDestroyImmediately();
+			}
+		}
+
+		public StampCard stampCard;
+
+		private FieldMessageResource _message;
+		private CharacterManager _characterManager;
+
+		public LoginBonusController(FieldMessageResource message, CharacterManager characterManager)
+		{
+			_message = message;
+			_characterManager = characterManager;
+		}
+
+		public void Show(LoginBonusParameter bonus)
+		{
+			Close();
+			LoginBonusCatalogParameter contents = bonus.Contents;
+			string text = contents.Message;
+			if (contents.ItemMstId != 0) text += "\nItem " + contents.ItemMstId + " x" + contents.ItemStack;
+			if (contents.Gold != 0) text += "\nGold " + contents.Gold;
+			if (contents.Gem != 0) text += "\nGem " + contents.Gem;
+			if (contents.CasinoMedal != 0) text += "\nMedal " + contents.CasinoMedal;
+			stampCard = new StampCard(contents.Title, text, _message.commonMessage.GetMessage(101));
+		}
+
+		public bool IsClosed()
+		{
+			return stampCard == null || stampCard.getSuspendFlag();
+		}
+
+		public void Close()
+		{
+			if (stampCard != null) {
+				stampCard.Destroy();
+				stampCard = null;
+			}
+		}
+	}
+}
