@@ -1,4 +1,4 @@
-// Stands in for the missing world map scene. Warp: lists this map's warp destinations with their fares and returns the one picked (refused when the gold is short). Default: lists the places visited (asked of the server) and, with a goal map, offers navigation to it
+// Stands in for the missing world map scene. Warp: lists this map's warp destinations with their fares and returns the one picked (refused when the gold is short). Default: shows the places visited (asked of the server) and, with a goal map, offers navigation to it
 using System.Collections.Generic;
 
 namespace Briletro
@@ -44,33 +44,32 @@ namespace Briletro
 						if (pos != null && pos.warpMapId != mapManager.mapId) _warpList.Add(list[i]);
 					}
 				}
-				CreateList(null);
 			}
 			else {
-				// 訪れたマップの一覧が届いてから表示
+				// 訪れたマップの一覧は届いたら本文に出す
 				fieldContext.sendBuffer.SendTraveledWorldMapListReq();
 			}
+			CreateList();
 		}
 
 		public void OnRecvTraveledWorldMapListEvent(TraveledWorldMapListEvent packet)
 		{
-			if (_type == WorldMapType.Default && _popup == null && !_finished) {
-				CreateList(packet.TraveledMapIds);
+			if (_popup == null || packet.TraveledMapIds == null) {
+				return;
 			}
+			string text = string.Empty;
+			for (int i = 0; i < packet.TraveledMapIds.Length; i++) {
+				text += TextUtil.GetPlaceName(_masterDatas.masterMapData.GetById(packet.TraveledMapIds[i]), _message.placeNameMessage) + "\n";
+			}
+			_popup.setText(text);
 		}
 
-		private void CreateList(int[] traveledMapIds)
+		private void CreateList()
 		{
 			_popup = UIPopupWindow.createNewPopupWindow(UIPopupWindow.POPUPWINDOW_TYPE.ONLINE_MESSAGE_AND_BUTTON);
 			_popup.setColumnMax(1);
 			_popup.setTitle(TextUtil.GetPlaceName(_mapManager.mapData, _message.placeNameMessage));
-			string text = string.Empty;
-			if (traveledMapIds != null) {
-				for (int i = 0; i < traveledMapIds.Length; i++) {
-					text += TextUtil.GetPlaceName(_masterDatas.masterMapData.GetById(traveledMapIds[i]), _message.placeNameMessage) + "\n";
-				}
-			}
-			_popup.setText(text);
+			_popup.setText(string.Empty);
 			for (int i = 0; i < _warpList.Count; i++) {
 				MapPosData pos = _masterDatas.masterMapPosData.GetById(_warpList[i].warpMapPosId);
 				string name = TextUtil.GetPlaceName(_masterDatas.masterMapData.GetById(pos.warpMapId), _message.placeNameMessage);
