@@ -14,11 +14,6 @@ namespace Briletro
 			CutsceneScriptSingleton.instance = this;
 		}
 
-		public CutsceneData GetData()
-		{
-			return _data;
-		}
-
 		// 最後まで再生した (またはスキップした)
 		public void Finish()
 		{
