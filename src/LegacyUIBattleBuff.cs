@@ -142,7 +142,7 @@ namespace Briletro{
             // Time-based buffs show whole seconds rounded up. For example 0.2 s shows 1 and 10.0
             // shows 10, so the number reaches 0 only once no time is left. Any other removal type
             // shows the use count.
-            if( RemoveBuffType.Time == itemData.buff.removeType) {
+            if( BattleStatusEffectRemoveType.Time == itemData.buff.removeType) {
                 SetBuffValue((int)Mathf.CeilToInt(itemData.buff.time));
             }else {
                 SetBuffValue(itemData.buff.count);
