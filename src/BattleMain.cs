@@ -23,6 +23,9 @@ namespace Briletro
 		public BattleTutorialContext tutorialContext;
 		public EncountInfo encountInfo;
 		public SkillScriptCache skillScriptCache = new SkillScriptCache();
+		public BattleEffectController effectController = new BattleEffectController();
+		public BattleSoundCache soundCache = new BattleSoundCache();
+		public UIBattle uiBattle;
 
 		public void Start(FieldMain field, int enemyPartyId, int tutorialId, EncountInfo encountInfo, BattleResource battleResource)
 		{
@@ -55,6 +58,7 @@ namespace Briletro
 					_characters[i].battleContext.Update(Time.deltaTime);
 				}
 			}
+			effectController.Update();
 		}
 
 		public bool IsFinished()
@@ -65,6 +69,8 @@ namespace Briletro
 		public void Destroy()
 		{
 			skillScriptCache.Destroy();
+			effectController.Destroy();
+			soundCache.Destroy();
 			_characters.Clear();
 		}
 
@@ -139,6 +145,57 @@ namespace Briletro
 		public float GetBattleFieldSize()
 		{
 			return BattleFieldSize;
+		}
+
+		// スキル選択の前: 操作キャラの狙いが倒れていれば、近い生きている敵に付け直す
+		public void InitTarget()
+		{
+			Character current = GetCurrentCharacter();
+			if (current == null || current.battleContext.IsLookAtReady()) return;
+			Character nearest = null;
+			float nearestDistance = float.MaxValue;
+			for (int i = 0; i < _characters.Count; i++)
+			{
+				Character c = _characters[i];
+				if (Character.IsNullOrDestroy(c) || c.isDead || c.IsEnemy == current.IsEnemy) continue;
+				float distance = (c.Position - current.Position).sqrMagnitude;
+				if (distance < nearestDistance)
+				{
+					nearestDistance = distance;
+					nearest = c;
+				}
+			}
+			current.battleContext.SetTarget(nearest);
+		}
+
+		// 手札のパッシブが変わったときなどに能力値を計算し直す
+		public void CalculateCharacterStatus(int characterId)
+		{
+			_field.saveData.GetCharacterStatus(characterId).CalculateParameterAll(_field.masterDatas, _field.saveData, _field.userData.inventory.bag);
+		}
+
+		// 使ったスキルのパネルを置き換え先のスキルにする
+		public void OnReplaceSkillPanel(ReplaceSkillData replaceSkill)
+		{
+			if (uiBattle == null) return;
+			UIBattleSkillPanel[] panels = uiBattle.uiControlPanel.uiSkillPanel;
+			for (int i = 0; i < panels.Length; i++)
+			{
+				if (panels[i].getSkillId() == replaceSkill.usedSkillId)
+				{
+					panels[i].setSkillData(this, new BattleSkillData(replaceSkill.addSkillId, _field.masterDatas.masterSkillData.GetById(replaceSkill.addSkillId)), _field.saveData);
+					break;
+				}
+			}
+		}
+
+		// 戦闘中のパートナーの会話は吹き出しの文だけ ({0} {1} に置き換え値)
+		public void PlayPartnerTalk(PartnerSpeakData data, string value1, string value2)
+		{
+			Character partner = _field.fieldContext.characterManager.GetPartner();
+			if (Character.IsNullOrDestroy(partner)) return;
+			string message = partner.GetGender() == GenderType.Female ? data.femaleMsg : data.maleMsg;
+			_field.uiCommon.uiPopupMessageManager.setReservedDefault(partner, string.Format(message, value1, value2));
 		}
 
 		// スキルの全体停止 (allStopMsTime) の間は誰も動かない
