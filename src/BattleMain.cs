@@ -195,7 +195,7 @@ namespace Briletro
 			Character partner = _field.fieldContext.characterManager.GetPartner();
 			if (Character.IsNullOrDestroy(partner)) return;
 			string message = partner.GetGender() == GenderType.Female ? data.femaleMsg : data.maleMsg;
-			_field.uiCommon.uiPopupMessageManager.setReservedDefault(partner, string.Format(message, value1, value2));
+			_field.uiCommon.uiPopupMessageManager.setReservedDefault(partner, message.Replace("{0}", value1).Replace("{1}", value2));
 		}
 
 		// スキルの全体停止 (allStopMsTime) の間は誰も動かない
