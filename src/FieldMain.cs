@@ -495,6 +495,28 @@ namespace Briletro
 			TransitionWalkStart();
 		}
 
+		// クエストイベントを抜けて出発地点へ戻る (出発時に QuestEventManager が保存した位置)
+		public void ExitQuestEvent()
+		{
+			QuestEventManager.PlayData eventData = fieldContext.questEventManager.EventData;
+			eventData.isQuestEvent = false;
+			fieldContext.questEventManager.Save(saveData);
+			fieldContext.uiField.IsQuestEvent = false;
+			MapChangeForQuestEvent(eventData.mapId, eventData.position, eventData.rotationY);
+		}
+
+		// クエストイベントのダンジョンから出る (終了・放棄とも出発地点へ)
+		public void exitDungeonFromQuestEvent()
+		{
+			ExitQuestEvent();
+		}
+
+		// フレンドの未読数 (トークを開いて読んだら 0)
+		public void UpdateFriendUnreadMsg(int friendId, int num)
+		{
+			userData.friendListData.SetUnreadNum(friendId, num);
+		}
+
 		// ---- バトル ----
 		public void StartBattle(int enemyPartyId)
 		{

@@ -52,11 +52,20 @@ public static class Program
 		string address = null;
 		var configType = Type.GetType("Briletro.GameConfigData, Briletro");
 		if (configType != null) address = configType.GetMethod("GetGameServerHost").Invoke(Activator.CreateInstance(configType), null) as string;
-		if (string.IsNullOrEmpty(address))
-			foreach (var line in File.ReadAllLines(Path.Combine(EngineLoop.ResourcesFolder, "config", "game_config.txt")))
-				if (line.StartsWith("101\t")) address = line.Substring(4).Trim();
+		if (string.IsNullOrEmpty(address)) address = ConfigValue("101");
 		GameServer.Server.Start(address);
 		Console.WriteLine("game server at " + GameServer.Server.Address);
+		// The web stand-in answers under the host of the config's platform-config address (its first web request).
+		string web = new Uri(ConfigValue("9002")).GetLeftPart(UriPartial.Authority) + "/";
+		GameServer.Web.Start(web);
+		Console.WriteLine("web server at " + web);
+	}
+
+	static string ConfigValue(string key)
+	{
+		foreach (var line in File.ReadAllLines(Path.Combine(EngineLoop.ResourcesFolder, "config", "game_config.txt")))
+			if (line.StartsWith(key + "\t")) return line.Substring(key.Length + 1).Trim();
+		return null;
 	}
 
 	static GameObject Target(string[] words)
