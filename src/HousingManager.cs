@@ -1,0 +1,106 @@
+// Housing state of the field: the room the player is about to enter or is in, its data, and the unlocked housing flags.
+using System.Collections.Generic;
+
+namespace Briletro
+{
+	public class HousingManager
+	{
+		private HousingData _housingData = new HousingData();
+		// 解放済みのハウジングフラグ (メニューが解放のたびに足していく)
+		private List<int> _unlockedList = new List<int>();
+		private bool _isActive;
+		// 入室を始めてから入室結果が来るまで true
+		private bool _isChangeRoom;
+		private int _targetCharacterId;
+
+		public bool IsActive()
+		{
+			return _isActive;
+		}
+
+		public bool IsActiveHousingMap(int mapId)
+		{
+			return _isActive && mapId == MapConstant.MAP_HOUSING;
+		}
+
+		public HousingData GetHousingData()
+		{
+			return _housingData;
+		}
+
+		public List<int> GetUnlockedList()
+		{
+			return _unlockedList;
+		}
+
+		/// <summary>他人の部屋の見学を始める。入室中の切り替えがあれば断る</summary>
+		public bool StartHousingVisit(int characterId)
+		{
+			return StartChangeRoom(characterId);
+		}
+
+		/// <summary>自分の部屋の編集で入室を始める</summary>
+		public bool StartHousingEdit(int characterId)
+		{
+			return StartChangeRoom(characterId);
+		}
+
+		public bool CanChangeRoom()
+		{
+			return _isChangeRoom;
+		}
+
+		private bool StartChangeRoom(int characterId)
+		{
+			if (_isChangeRoom)
+			{
+				return false;
+			}
+			_isChangeRoom = true;
+			_targetCharacterId = characterId;
+			return true;
+		}
+
+		/// <summary>入室結果: 入れたら部屋のデータを受けた値で作り直す</summary>
+		public void OnRecvEnterRoomEvent(EnterRoomEvent packet)
+		{
+			_isChangeRoom = false;
+			_isActive = packet.Entered;
+			if (!packet.Entered || packet.RoomData == null)
+			{
+				return;
+			}
+			HousingEditRoomParameter room = packet.RoomData;
+			_housingData.currentRoomId = room.RoomId;
+			_housingData.ownerCharacterId = _targetCharacterId;
+			_housingData.isFavorite = packet.IsFavorited;
+			_housingData.roomName = room.RoomName ?? string.Empty;
+			_housingData.roomId = new HousingRoomId { wallId = room.WallTypeId, floorId = room.FloorTypeId, ceilingId = room.CeilingTypeId, landscapeId = room.LandscapeTypeId };
+			_housingData.roomSize = HousingUtility.HousingRoomGradeToSizeFlag(room.RoomGrade);
+			_housingData.unlockRoomSize = room.UnlockRoomSizeFlag;
+			_housingData.instancedBlockList.Clear();
+			for (int i = 0; i < _housingData.isPortalLocated.Length; i++)
+			{
+				_housingData.isPortalLocated[i] = false;
+			}
+		}
+
+		public void OnRecvHousingFlagListEvent(HousingFlagListEvent packet)
+		{
+			_unlockedList.Clear();
+			if (packet.FlagList != null)
+			{
+				_unlockedList.AddRange(packet.FlagList);
+			}
+		}
+
+		/// <summary>ハウジングの外へ出たとき</summary>
+		public void Clear()
+		{
+			_isActive = false;
+			_isChangeRoom = false;
+			_targetCharacterId = 0;
+			_housingData = new HousingData();
+		}
+	}
+}
