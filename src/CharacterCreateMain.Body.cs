@@ -98,7 +98,7 @@ namespace Briletro
 		private CharacterCreateMenuUI _menuUI;
 		private LegacyUIFade _fade;
 		private LegacyUIAnimationGroup _uiAnimationGroup = new LegacyUIAnimationGroup();
-		private CharacterCreateUIAnimationList _uiAnimationList = new CharacterCreateUIAnimationList();
+		private CharacterCreateUIAnimationList _uiAnimationList = new CharacterCreateUIAnimationList(3);	// 0 はモデル移動、1/2 はモデルの出入り
 		private LegacyUIGestureRecognizer _mainAreaGesture = new LegacyUIGestureRecognizer();
 		private LegacyUIGestureRecognizer _modelAreaGesture = new LegacyUIGestureRecognizer();
 		private CharacterCreateCamera _charaCamera;
@@ -129,6 +129,10 @@ namespace Briletro
 		private LegacyUIView _currentAgeWindow;
 		private LegacyUIView _currentSkinColorWindow;
 		private LegacyUIView _currentEyebrowColorWindow;
+		private LegacyUIView _currentHairColorWindow;
+		private LegacyUIView _currentHairSubColorWindow;
+		private LegacyUIView _currentHairShadeAddColorWindow;
+		private LegacyUIView _currentEyeColorWindow;
 
 		private bool _finished;
 
