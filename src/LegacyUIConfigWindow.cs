@@ -1,0 +1,152 @@
+using UnityEngine;
+
+namespace Briletro
+{
+	/// <summary>
+	/// 設定 1 項目を選ぶウィンドウ。UIConfigData の選択肢をボタンで並べ、押された値をコールバックで返す
+	/// </summary>
+	public class LegacyUIConfigWindow
+	{
+		public delegate void OnPointerUpSelectedCallBack(UIConfigData data);
+
+		public const int Width = 552;
+		public const int Height = 300;
+		const float ButtonWidth = 120f;
+
+		public OnPointerUpSelectedCallBack pointerUpSelectedCallBack = null;
+
+		private LegacyUIAnimationObjectNew _animObject;
+		private LegacyUIMenuWindow _window;
+		private CustomText _explanationText;
+		private LegacyUIRawImageButton _closeButton;
+		private UIConfigData _data;
+
+		public LegacyUIConfigWindow(UICanvas uiCanvas, FieldMessageResource message, LegacyUICreator uiCreator)
+		{
+			_animObject = new LegacyUIAnimationObjectNew(uiCanvas.canvasTransform, "ConfigWindow");
+			_animObject.SetAnimationType(LegacyUIAnimationObjectNew.AnimationType.SlideInFromLeft);
+			_animObject.SetAnchor(RectTransformAnchor.Center);
+			_animObject.SetActive(false);
+
+			RectTransform parent = _animObject.GetTransform();
+			_window = new LegacyUIMenuWindow(parent, uiCreator);
+
+			_explanationText = uiCreator.CreateText();
+			_explanationText.rectTransform.SetParent(parent, false);
+			_explanationText.rectTransform.sizeDelta = new Vector2(Width - 40f, 120f);
+
+			_closeButton = new LegacyUIRawImageButton(uiCreator);
+			_closeButton.SetParent(parent);
+			_closeButton.SetSizeAndColliderSize(56f, 56f);
+			_closeButton.SetPosition(Width * 0.5f - 28f, Height * 0.5f - 28f);
+
+			SetSize(Width, Height);
+		}
+
+		public void Destroy()
+		{
+			if (_animObject != null)
+			{
+				_animObject.Destroy();
+				_animObject = null;
+			}
+		}
+
+		/// <summary>選択肢を並べ、今の値のボタンを選択状態にする</summary>
+		public void Open(UIConfigData data)
+		{
+			_data = data;
+			_window.SetTitle(data.title);
+			_explanationText.text = data.explanation;
+			int num = data.valueTextArray != null ? data.valueTextArray.Length : 0;
+			if (num > _window.GetButtonNum()) _window.CreateButtons(num);
+			for (int i = 0; i < _window.GetButtonNum(); i++)
+			{
+				LegacyUIRawImageButton button = _window.GetButton(i);
+				button.SetActive(i < num);
+				if (i >= num) continue;
+				_window.SetButton(i, i == data.currentValue ? LegacyUIMenuWindow.ButtonType.Selected : LegacyUIMenuWindow.ButtonType.Normal, data.valueTextArray[i]);
+				_window.SetButtonSize(i, ButtonWidth);
+				_window.SetButtonPosition(i, (i - (num - 1) * 0.5f) * (ButtonWidth + 8f));
+			}
+		}
+
+		public void Update()
+		{
+			if (_data == null) return;
+			for (int i = 0; i < _window.GetButtonNum(); i++)
+			{
+				LegacyUIRawImageButton button = _window.GetButton(i);
+				if (!button.IsActive() || !button.GetPushedFlag()) continue;
+				button.ClearPushedStatus();
+				if (i == _data.currentValue) continue;
+				_data.SetInt(i);
+				for (int j = 0; j < _window.GetButtonNum(); j++)
+				{
+					if (_window.GetButton(j).IsActive()) _window.SetButtonType(j, j == i ? LegacyUIMenuWindow.ButtonType.Selected : LegacyUIMenuWindow.ButtonType.Normal);
+				}
+				if (pointerUpSelectedCallBack != null) pointerUpSelectedCallBack(_data);
+			}
+			if (_closeButton.IsActive() && _closeButton.GetPushedFlag())
+			{
+				_closeButton.ClearPushedStatus();
+				StartCloseAnimation();
+			}
+		}
+
+		public void SetActiveCloseButton(bool b)
+		{
+			_closeButton.SetActive(b);
+		}
+
+		public void SetSize(float width, float height)
+		{
+			_animObject.SetSize(width, height);
+			_window.SetSize(width, height);
+		}
+
+		public Vector2 GetSize()
+		{
+			return _animObject.GetSize();
+		}
+
+		public void SetPosition(float x, float y)
+		{
+			_animObject.SetPosition(x, y);
+		}
+
+		public void SetActive(bool b)
+		{
+			_animObject.SetActive(b);
+		}
+
+		public bool IsActive()
+		{
+			return _animObject.IsActive();
+		}
+
+		public bool IsAnimation()
+		{
+			return _animObject.IsAnimation();
+		}
+
+		public void SetEnableControl(bool b)
+		{
+			_window.SetEnableControl(b);
+			_closeButton.SetEnableControl(b);
+			for (int i = 0; i < _window.GetButtonNum(); i++) _window.GetButton(i).SetEnableControl(b);
+		}
+
+		public void StartOpenAnimation()
+		{
+			_animObject.StartOpenAnimation();
+			SetEnableControl(true);
+		}
+
+		public void StartCloseAnimation()
+		{
+			_animObject.StartCloseAnimation();
+			SetEnableControl(false);
+		}
+	}
+}
