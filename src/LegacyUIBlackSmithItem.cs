@@ -123,7 +123,6 @@ namespace Briletro
 			_iconImage.SetActive(data.itemIconType != ItemIconType.None && LegacyUIUtil.SetItemIcon(data.itemIconType, _iconImage));
 			_equipImage.SetActive(data.equipType != UIItemListData.EquipType.None);
 			_lockImage.SetActive(data.uniqueData.locked);
-			_buttonText.text = _message.fieldMessage.GetMessage(data.selected ? 606 : 605);
 			SetSelected(data.selected);
 		}
 
