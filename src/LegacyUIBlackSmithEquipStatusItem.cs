@@ -9,7 +9,7 @@ namespace Briletro
 	public class LegacyUIBlackSmithEquipStatusItem : LegacyUITableViewItemBase
 	{
 		public const int Width = 240;
-		public const int Height = 32;
+		public const int Height = 30;
 
 		public UIBlackSmithEquipStatusItemData data;
 
