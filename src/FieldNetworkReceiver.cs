@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 namespace Briletro
@@ -242,7 +243,18 @@ namespace Briletro
 			_field.AddChatData(packet.characterId, packet.name, packet.message, packet.chatType, packet.GmFlg, 0, Time.realtimeSinceStartup);
 		}
 
-		public void OnRecvBondTalkEvent(BondTalkEvent packet) { }
+		// 絆トーク: 通信簿が開いていればそこで順に取り出す
+		public void OnRecvBondTalkEvent(BondTalkEvent packet)
+		{
+			if (packet.Talks == null)
+			{
+				return;
+			}
+			foreach (BondTalkParam talk in packet.Talks)
+			{
+				_field.userData.bondTalkParamData.PushData(talk);
+			}
+		}
 
 		public void OnRecvLikeNotifyEvent(LikeNotifyEvent packet)
 		{
@@ -369,6 +381,8 @@ namespace Briletro
 			if (scenes.roulette != null) scenes.roulette.OnRecvInventoryUpdateEvent(packet);
 			if (scenes.blackjack != null) scenes.blackjack.OnRecvInventoryUpdateEvent(packet);
 			if (scenes.rideHarvest != null) scenes.rideHarvest.OnRecvInventoryUpdateEvent(packet);
+			if (scenes.gachaTutorial != null) scenes.gachaTutorial.OnRecvInventoryUpdateEventForQuestReward(packet);
+			if (scenes.tradeMenu != null) scenes.tradeMenu.OnRecvInventoryUpdateEvent(packet);
 		}
 
 		private static void ApplyItems(TradePacketParameter trade, Inventory inventory, int sign)
@@ -543,7 +557,29 @@ namespace Briletro
 			if (scenes.rideHarvest != null) scenes.rideHarvest.OnRecvCharacterRideEvent(packet);
 		}
 
-		public void OnRecvStoryProgressEvent(StoryProgressEvent packet) { }
+		// サーバーの進行データ: フラグと受注クエスト (1件 = ID 4byte、バージョン 4byte、進捗 QuestDataSize byte) を作り直す
+		public void OnRecvStoryProgressEvent(StoryProgressEvent packet)
+		{
+			SaveData saveData = _field.saveData;
+			saveData.flags = new byte[SaveData.FlagsMax];
+			saveData.offerQuests = new OfferQuestData[SaveData.QuestOfferMax];
+			StoryProgressPacket progress = packet.storyProgress;
+			if (progress != null && progress.flags != null)
+			{
+				System.Array.Copy(progress.flags, saveData.flags, System.Math.Min(progress.flags.Length, SaveData.FlagsMax));
+			}
+			for (int i = 0, offset = 0; i < SaveData.QuestOfferMax; i++, offset += 8 + SaveData.QuestDataSize)
+			{
+				OfferQuestData quest = new OfferQuestData();
+				if (progress != null && progress.offerQuests != null && offset + 8 + SaveData.QuestDataSize <= progress.offerQuests.Length)
+				{
+					quest.questId = ByteArrayInputStream.ReadInt(progress.offerQuests, offset);
+					quest.version = ByteArrayInputStream.ReadInt(progress.offerQuests, offset + 4);
+					System.Array.Copy(progress.offerQuests, offset + 8, quest.data, 0, SaveData.QuestDataSize);
+				}
+				saveData.offerQuests[i] = quest;
+			}
+		}
 		public void OnRecvScenarioInputEvent(ScenarioInputEvent packet) { }
 		public void OnRecvCheckUserCourceEvent(CheckUserCourceEvent packet) { }
 		public void OnRecvCollectedStampEvent(CollectedStampEvent packet) { }
@@ -589,14 +625,14 @@ namespace Briletro
 
 		public void OnRecvBondConfirmEvent(BondConfirmEvent packet)
 		{
-			if (scenes.bondCreateMenu != null) scenes.bondCreateMenu.OnRecvBondConfirmEvent(packet);
 			if (scenes.bondAutoRecruitmentMenu != null) scenes.bondAutoRecruitmentMenu.OnRecvBondConfirmEvent(packet);
+			if (scenes.bondAcceptInviteMenu != null) scenes.bondAcceptInviteMenu.OnRecvBondConfirmEvent(packet);
 		}
 
 		public void OnRecvBondInviteResponseEvent(BondInviteResponseEvent packet)
 		{
-			if (scenes.bondCreateMenu != null) scenes.bondCreateMenu.OnRecvBondInviteResponseEvent(packet);
 			if (scenes.communityMenu != null) scenes.communityMenu.OnRecvBondInviteResponseEvent(packet);
+			if (scenes.bondInviteMenu != null) scenes.bondInviteMenu.OnRecvBondInviteResponseEvent(packet);
 		}
 
 		public void OnRecvBondMyListEvent(BondMyListEvent packet)
@@ -689,23 +725,37 @@ namespace Briletro
 
 		public void OnRecvBondInviteEvent(BondInviteEvent packet) { }
 		public void OnRecvBondExtendEvent(BondExtendEvent packet) { }
-		public void OnRecvBondGetActiveEvent(BondGetActiveEvent packet) { }
+		public void OnRecvBondGetActiveEvent(BondGetActiveEvent packet)
+		{
+			_field.userData.activeBondData.Set(packet.BondID, packet.Role);
+		}
 		public void OnRecvBondBuffListEvent(BondBuffListEvent packet) { }
 		public void OnRecvBondApplicationEvent(BondApplicationEvent packet) { }
 		public void OnRecvBondRecruitmentReferenceEvent(BondRecruitmentReferenceEvent packet) { }
-		public void OnRecvBondTalkPushNoticeEvent(BondNoteMessageInfoEvent packet) { }
+		public void OnRecvBondTalkPushNoticeEvent(BondNoteMessageInfoEvent packet)
+		{
+			if (packet.Talk != null)
+			{
+				_field.userData.bondTalkParamData.PushData(packet.Talk);
+			}
+		}
 
 		// ---- フレンド ----
 		public void OnRecvFriendDifferenceEvent(FriendDifferenceEvent packet)
 		{
+			if (packet.Response == FriendResponse.Success && packet.Friend != null)
+			{
+				_field.userData.friendListData.UpdateFriend(packet.Friend);
+			}
 			if (packet.Request == FriendRequest.Attract)
 			{
 				if (scenes.friendRegist != null) scenes.friendRegist.OnRecvFriendDifferenceEventForEstablishment(packet);
 				if (scenes.communityMenu != null) scenes.communityMenu.OnRecvFriendDifferenceEventForEstablishment(packet);
 			}
-			else if (scenes.communityMenu != null)
+			else
 			{
-				scenes.communityMenu.OnRecvFriendDifferenceEventForRefused(packet);
+				if (scenes.communityMenu != null) scenes.communityMenu.OnRecvFriendDifferenceEventForRefused(packet);
+				if (scenes.friendListMenu != null) scenes.friendListMenu.OnRecvFriendDifferenceEventForRefused(packet);
 			}
 		}
 
@@ -719,18 +769,22 @@ namespace Briletro
 					break;
 				case FriendRequest.Relation:
 					if (scenes.communityMenu != null) scenes.communityMenu.OnRecvFriendRefusalEventForRelation(packet);
+					if (scenes.friendListMenu != null) scenes.friendListMenu.OnRecvFriendRefusalEventForRelation(packet);
 					break;
 				case FriendRequest.Talk:
 					if (scenes.communityMenu != null) scenes.communityMenu.OnRecvFriendRefusalEventForTalk(packet);
+					if (scenes.friendListMenu != null) scenes.friendListMenu.OnRecvFriendRefusalEventForTalk(packet);
 					break;
 				case FriendRequest.Mood:
 					if (scenes.statusMenu != null) scenes.statusMenu.OnRecvFriendRefusalEventForMood(packet);
 					break;
 				case FriendRequest.UnreadLog:
 					if (scenes.communityMenu != null) scenes.communityMenu.OnRecvFriendRefusalEventForUnreadLog(packet);
+					if (scenes.friendListMenu != null) scenes.friendListMenu.OnRecvFriendRefusalEventForUnreadLog(packet);
 					break;
 				case FriendRequest.PastLog:
 					if (scenes.communityMenu != null) scenes.communityMenu.OnRecvFriendRefusalEventForPastLog(packet);
+					if (scenes.friendListMenu != null) scenes.friendListMenu.OnRecvFriendRefusalEventForPastLog(packet);
 					break;
 			}
 		}
@@ -738,20 +792,58 @@ namespace Briletro
 		public void OnRecvFriendTalkListEvent(FriendTalkListEvent packet)
 		{
 			if (scenes.communityMenu != null) scenes.communityMenu.OnRecvFriendTalkListEvent(packet);
+			if (scenes.friendListMenu != null) scenes.friendListMenu.OnRecvFriendTalkListEvent(packet);
 		}
 
 		public void OnRecvFriendBlockEvent(CommunityContactBlockEvent packet)
 		{
+			if (packet.Result == CommunityContactBlockResult.Success)
+			{
+				UserBlockListData blockList = _field.userData.blockList;
+				switch (packet.Operation)
+				{
+					case CommunityContactBlockOperationCode.Block:
+						foreach (CommunityContactBlockParameter p in packet.CharacterList ?? new CommunityContactBlockParameter[0]) blockList.Add(p.characterId, p.characterName);
+						break;
+					case CommunityContactBlockOperationCode.BlockCancel:
+						foreach (CommunityContactBlockParameter p in packet.CharacterList ?? new CommunityContactBlockParameter[0]) blockList.Remove(p.characterId);
+						break;
+					case CommunityContactBlockOperationCode.BlockListInfo:
+						blockList.SetList(packet.CharacterList, packet.BlockUpperLimit);
+						break;
+				}
+			}
 			if (scenes.communityMenu != null) scenes.communityMenu.OnRecvCommunityContactBlockEvent(packet);
 		}
 
-		public void OnRecvFriendCollectionEvent(FriendCollectionEvent packet) { }
-		public void OnRecvFriendTalkPushNoticeEvent(FriendTalkPushNoticeEvent packet) { }
+		public void OnRecvFriendCollectionEvent(FriendCollectionEvent packet)
+		{
+			if (packet.Response == FriendResponse.Success)
+			{
+				_field.userData.friendListData.SetList(packet.FriendList);
+			}
+		}
+
+		public void OnRecvFriendTalkPushNoticeEvent(FriendTalkPushNoticeEvent packet)
+		{
+			if (packet.Talk != null)
+			{
+				_field.userData.friendTalkParamData.PushData(packet.FriendId, packet.Talk);
+			}
+		}
 
 		// ---- 掲示板・実績・ワールドマップ ----
 		public void OnRecvNoticeBoardGetLogEvent(NoticeBoardGetLogEvent packet) { }
 		public void OnRecvNoticeBoardPostEvent(NoticeBoardPostEvent packet) { }
-		public void OnRecvAchievementInfoEvent(AchievementInfoEvent packet) { }
+		// 達成した実績 (報酬はまだ): クエストメニューが一覧から外すまで持つ
+		public void OnRecvAchievementInfoEvent(AchievementInfoEvent packet)
+		{
+			AchievementInfoList list = _field.fieldContext.achievementInfoList;
+			if (list != null && !list.achievementIds.Contains(packet.AchievementId))
+			{
+				list.achievementIds.Add(packet.AchievementId);
+			}
+		}
 
 		public void OnRecvAchievementMidListEvent(AchievementMidListEvent packet)
 		{
@@ -920,6 +1012,26 @@ namespace Briletro
 		{
 			if (_field.fieldContext.groupBattleInfo != null) _field.fieldContext.groupBattleInfo.OnRecvGroupBattleStateInfo(packet);
 			if (scenes.groupBattleRankingMenu != null) scenes.groupBattleRankingMenu.OnRecvGroupBattleRankingEvent(packet);
+			UICommonField ui = _field.uiCommon;
+			if (packet.Operation == GroupBattleOperationCode.GroupBattlePoint && ui != null && ui.uiGroupBattlePointGauge != null)
+			{
+				ui.uiGroupBattlePointGauge.SetPoint(packet.PlayerTotalPoint, packet.EnemyTotalPoint);
+			}
+			if (packet.Operation == GroupBattleOperationCode.GroupBattleStartTimeInfo && ui != null && ui.uiGroupBattleTimer != null)
+			{
+				// 終了時刻は開催時間帯のマスター: 今のサーバー時刻を含む時間帯の終わり
+				DateTime now = _field.fieldContext.serverDateTime;
+				foreach (GroupBattleIntervalData interval in _field.masterDatas.masterGroupBattleIntervalData.records)
+				{
+					foreach (GroupBattleIntervalElemData elem in interval.elems)
+					{
+						if (elem.HasDayOfWeekFlag(now.DayOfWeek) && now.Date + elem.GetStartTime() <= now && now <= now.Date + elem.GetEndTime())
+						{
+							ui.uiGroupBattleTimer.SetEndTime(now.Date + elem.GetEndTime());
+						}
+					}
+				}
+			}
 		}
 
 		// ---- カジノ・カードバトル ----
@@ -933,10 +1045,27 @@ namespace Briletro
 			if (scenes.roulette != null) scenes.roulette.OnRecvCasinoRouletteEvent(packet);
 		}
 
-		public void OnRecvCasinoNumbersEvent(CasinoNumbersEvent packet) { }
+		public void OnRecvCasinoNumbersEvent(CasinoNumbersEvent packet)
+		{
+			if (scenes.numbersShopMenu != null) scenes.numbersShopMenu.OnRecvCasinoNumbersEvent(packet);
+		}
 
 		public void OnRecvAlstCardBattleEvent(AlstCardBattleEvent packet)
 		{
+			// 持っているカードとデッキの応答は一度受けたら持ち物に残す
+			if (packet.Result == AlstCardBattleResult.Success)
+			{
+				switch (packet.Operation)
+				{
+					case AlstCardBattleOperationCode.ReceiveCardList:
+					case AlstCardBattleOperationCode.UpdateCardInventory:
+						if (packet.CardIds != null) _field.userData.AlstCardInventroy.SetHaveCardID(packet.CardIds);
+						break;
+					case AlstCardBattleOperationCode.ReceiveCardDeck:
+						if (packet.Decks != null) _field.userData.AlstCardInventroy.SetDeckData(packet.Decks);
+						break;
+				}
+			}
 			if (scenes.AlstCardBattleInviteMenu != null) scenes.AlstCardBattleInviteMenu.OnRecvAlstCardBattleInviteEvent(packet);
 			if (scenes.AlstCardBattleAcceptInviteMenu != null) scenes.AlstCardBattleAcceptInviteMenu.OnRecvAlstCardBattleAcceptInviteEvent(packet);
 			if (scenes.AlstCardBattle != null) scenes.AlstCardBattle.OnRecvAlstCardBattleEvent(packet);

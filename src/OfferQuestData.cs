@@ -4,6 +4,7 @@ namespace Briletro
 	public class OfferQuestData
 	{
 		public int questId;
+		public int version;
 		public byte[] data = new byte[SaveData.QuestDataSize];
 	}
 }
