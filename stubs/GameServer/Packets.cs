@@ -118,6 +118,15 @@ namespace GameServer
 			switch (value)
 			{
 			case bool v: _body.WriteByte(7); _body.WriteByte(v ? (byte)1 : (byte)0); break;
+			case byte v: _body.WriteByte(1); _body.WriteByte(v); break;
+			case short v: _body.WriteByte(2); _body.Write(BitConverter.GetBytes(v)); break;
+			case byte[] v:
+				_body.WriteByte(9);
+				_body.WriteByte(1);
+				_body.WriteByte((byte)v.Length);
+				_body.WriteByte((byte)(v.Length >> 8));
+				_body.Write(v);
+				break;
 			case int v when v >= sbyte.MinValue && v <= sbyte.MaxValue: _body.WriteByte(10); _body.WriteByte((byte)(sbyte)v); break;
 			case int v when v >= short.MinValue && v <= short.MaxValue: _body.WriteByte(2); _body.Write(BitConverter.GetBytes((short)v)); break;
 			case int v: _body.WriteByte(3); _body.Write(BitConverter.GetBytes(v)); break;

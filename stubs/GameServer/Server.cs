@@ -16,6 +16,9 @@ namespace GameServer
 		// Request and event codes, as the client numbers them
 		private const byte ReqLogin = 91, ReqLogin2 = 94, ReqLoginPlus = 131, ReqCharacterList = 120, ReqPing = 121, ReqCreateCharacter = 128, ReqEnterField = 205, ReqMove = 111;
 		private const byte EvCharacterList = 120, EvPing = 121, EvCreateCharacter = 128, EvEnterField = 129, EvLogin = 191, EvFieldEntrant = 92, EvInventoryAllGet = 50;
+		private const byte ReqStoryProgressUpdate = 202, ReqContactBlock = 100;
+		private const byte EvStoryProgress = 138, EvFriendCollection = 239, EvBondGetActive = 189, EvContactBlock = 100;
+		private const byte BlockOp = 1, BlockCancelOp = 2, BlockListInfoOp = 3, BlockSuccess = 0, FriendSuccess = 1, FriendStateFriend = 1;
 		private const int LoginSuccess = 1, LoginFailure = 0;
 
 		private static TcpListener _listener;
@@ -143,6 +146,45 @@ namespace GameServer
 					{
 						events.Add(InventoryAllGet());
 						events.AddRange(FieldEntrants(mapId));
+						events.Add(new EventBuilder(EvStoryProgress).Add(205, new EventBuilder(0).Add(203, c.flags).Add(204, c.offerQuests)).ToArray());
+						events.Add(FriendCollection());
+						events.Add(BondGetActive(c));
+						events.Add(BlockList(c, BlockListInfoOp, c.blocked));
+					}
+					break;
+				}
+			case ReqStoryProgressUpdate:
+				{
+					World.Character c = World.FindCharacter(account);
+					Packet progress = request.Get<Packet>(205, null);
+					if (c != null && progress != null)
+					{
+						c.flags = Bytes(progress.Get<object[]>(203, null));
+						c.offerQuests = Bytes(progress.Get<object[]>(204, null));
+					}
+					break;
+				}
+			case ReqContactBlock:
+				{
+					World.Character c = World.FindCharacter(account);
+					int op = request.GetInt(0);
+					var targets = new List<int>();
+					foreach (object id in request.Get<object[]>(1, new object[0]))
+					{
+						targets.Add(Convert.ToInt32(id));
+					}
+					if (c != null && op == BlockOp)
+					{
+						targets.RemoveAll(id => c.blocked.Contains(id));
+						c.blocked.AddRange(targets);
+					}
+					else if (c != null && op == BlockCancelOp)
+					{
+						c.blocked.RemoveAll(id => targets.Contains(id));
+					}
+					if (c != null)
+					{
+						events.Add(BlockList(c, (byte)op, op == BlockOp || op == BlockCancelOp ? targets : c.blocked));
 					}
 					break;
 				}
@@ -160,6 +202,53 @@ namespace GameServer
 				break;
 			}
 			return events;
+		}
+
+		private static byte[] Bytes(object[] values)
+		{
+			return values == null ? new byte[0] : Array.ConvertAll(values, v => Convert.ToByte(v));
+		}
+
+		/// <summary>The world file's friends, each a mutual friend (friend ids are their place in the list, from 1).</summary>
+		private static byte[] FriendCollection()
+		{
+			var friends = new List<EventBuilder>();
+			foreach (JsonElement f in World.friends.EnumerateArray())
+			{
+				var baseParam = new EventBuilder(0).Add(1, friends.Count + 1).Add(2, f.GetProperty("id").GetInt32()).Add(3, (byte)FriendStateFriend).Add(4, f.GetProperty("name").GetString());
+				friends.Add(new EventBuilder(0).Add(5, baseParam).Add(14, 0));
+			}
+			return new EventBuilder(EvFriendCollection).Add(1, (byte)FriendSuccess).Add(2, friends.ToArray()).ToArray();
+		}
+
+		/// <summary>The world file's bond when the character is a member (its first member leads), else no bond (0).</summary>
+		private static byte[] BondGetActive(World.Character c)
+		{
+			int bondId = 0, role = 1;
+			JsonElement members;
+			if (World.bond.ValueKind == JsonValueKind.Object && World.bond.TryGetProperty("members", out members))
+			{
+				for (int i = 0; i < members.GetArrayLength(); i++)
+				{
+					if (members[i].GetString() == c.originalId)
+					{
+						bondId = World.bond.GetProperty("id").GetInt32();
+						role = i == 0 ? 0 : 1;
+					}
+				}
+			}
+			return new EventBuilder(EvBondGetActive).Add(1, bondId).Add(2, role).Add(3, 0).ToArray();
+		}
+
+		/// <summary>A block answer naming the given characters, with the world's block limit.</summary>
+		private static byte[] BlockList(World.Character c, byte op, List<int> ids)
+		{
+			var list = new List<EventBuilder>();
+			foreach (int id in ids)
+			{
+				list.Add(new EventBuilder(0).Add(0, id).Add(1, World.NameOf(id)));
+			}
+			return new EventBuilder(EvContactBlock).Add(0, op).Add(1, BlockSuccess).Add(2, list.ToArray()).Add(3, (short)World.blockUpperLimit).ToArray();
 		}
 
 		/// <summary>The bag and money of the world file (item unique ids are their place in the list, from 1).</summary>

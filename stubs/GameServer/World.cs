@@ -14,6 +14,10 @@ namespace GameServer
 			public int mapId { get; set; }
 			public float[] position { get; set; }
 			public float rotationY { get; set; }
+			// kept while the server runs (fields are not read from the world file)
+			public byte[] flags = new byte[0];
+			public byte[] offerQuests = new byte[0];
+			public List<int> blocked = new List<int>();
 		}
 
 		public class Account
@@ -32,6 +36,7 @@ namespace GameServer
 		public JsonElement party { get; set; }
 		public int gold { get; set; }
 		public int bagMax { get; set; }
+		public int blockUpperLimit { get; set; }
 		public Dictionary<string, string> platformConfig { get; set; } = new Dictionary<string, string>();
 		public Dictionary<string, JsonElement> web { get; set; } = new Dictionary<string, JsonElement>();
 
@@ -106,6 +111,29 @@ namespace GameServer
 				}
 			}
 			return default(JsonElement);
+		}
+
+		/// <summary>The name the world file gives a character id (a map's entrant or a friend), or empty.</summary>
+		public string NameOf(int characterId)
+		{
+			foreach (JsonElement m in maps.EnumerateArray())
+			{
+				foreach (JsonElement e in m.GetProperty("entrants").EnumerateArray())
+				{
+					if (e.GetProperty("objectId").GetInt32() == characterId)
+					{
+						return e.GetProperty("name").GetString();
+					}
+				}
+			}
+			foreach (JsonElement f in friends.EnumerateArray())
+			{
+				if (f.GetProperty("id").GetInt32() == characterId)
+				{
+					return f.GetProperty("name").GetString();
+				}
+			}
+			return string.Empty;
 		}
 
 		public int ChannelOf(int mapId)
