@@ -9,7 +9,7 @@ namespace Briletro
 	/// </summary>
 	public static class JsonExtension
 	{
-		public static string GetString(Dictionary<string, object> dict, string key)
+		public static string GetString(this Dictionary<string, object> dict, string key)
 		{
 			object value;
 
@@ -20,7 +20,7 @@ namespace Briletro
 			return null;
 		}
 
-		public static Dictionary<string, object> GetObject(Dictionary<string, object> dict, string key)
+		public static Dictionary<string, object> GetObject(this Dictionary<string, object> dict, string key)
 		{
 			object value;
 
@@ -31,7 +31,7 @@ namespace Briletro
 			return null;
 		}
 
-		public static List<object> GetArray(Dictionary<string, object> dict, string key)
+		public static List<object> GetArray(this Dictionary<string, object> dict, string key)
 		{
 			object value;
 
@@ -42,7 +42,7 @@ namespace Briletro
 			return null;
 		}
 
-		public static bool GetBool(Dictionary<string, object> dict, string key)
+		public static bool GetBool(this Dictionary<string, object> dict, string key)
 		{
 			object value;
 
@@ -53,7 +53,7 @@ namespace Briletro
 			return false;
 		}
 
-		public static float GetNumber(Dictionary<string, object> dict, string key)
+		public static float GetNumber(this Dictionary<string, object> dict, string key)
 		{
 			object value;
 
@@ -68,25 +68,25 @@ namespace Briletro
 
 		#region implicit cast extension for value type
 
-		public static int GetInt(Dictionary<string, object> dict, string key)
+		public static int GetInt(this Dictionary<string, object> dict, string key)
 		{
 			// The cast truncates toward zero: 2.9 becomes 2 and -2.9 becomes -2.
 			return (int)GetNumber(dict, key);
 		}
 
-		public static long GetLong(Dictionary<string, object> dict, string key)
+		public static long GetLong(this Dictionary<string, object> dict, string key)
 		{
 			// The value passes through float, so integers above 16777216 may lose their low
 			// digits.
 			return (long)GetNumber(dict, key);
 		}
 
-		public static float GetFloat(Dictionary<string, object> dict, string key)
+		public static float GetFloat(this Dictionary<string, object> dict, string key)
 		{
 			return GetNumber(dict, key);
 		}
 
-		public static double GetDouble(Dictionary<string, object> dict, string key)
+		public static double GetDouble(this Dictionary<string, object> dict, string key)
 		{
 			return GetNumber(dict, key);
 		}
@@ -99,27 +99,27 @@ namespace Briletro
 		/// Index accessors have no default. A bad index throws ArgumentOutOfRangeException, and a
 		/// wrong type throws InvalidCastException.
 		/// </summary>
-		public static string GetString(List<object> list, int index)
+		public static string GetString(this List<object> list, int index)
 		{
 			return (string)list[index];
 		}
 
-		public static Dictionary<string, object> GetObject(List<object> list, int index)
+		public static Dictionary<string, object> GetObject(this List<object> list, int index)
 		{
 			return (Dictionary<string, object>)list[index];
 		}
 
-		public static List<object> GetArray(List<object> list, int index)
+		public static List<object> GetArray(this List<object> list, int index)
 		{
 			return (List<object>)list[index];
 		}
 
-		public static bool GetBool(List<object> list, int index)
+		public static bool GetBool(this List<object> list, int index)
 		{
 			return (bool)list[index];
 		}
 
-		public static float GetNumber(List<object> list, int index)
+		public static float GetNumber(this List<object> list, int index)
 		{
 			return (float)list[index];
 		}
@@ -128,22 +128,22 @@ namespace Briletro
 
 		#region index access, implicit cast extension for value type
 
-		public static int GetInt(List<object> list, int index)
+		public static int GetInt(this List<object> list, int index)
 		{
 			return (int)GetNumber(list, index);
 		}
 
-		public static long GetLong(List<object> list, int index)
+		public static long GetLong(this List<object> list, int index)
 		{
 			return (long)GetNumber(list, index);
 		}
 
-		public static float GetFloat(List<object> list, int index)
+		public static float GetFloat(this List<object> list, int index)
 		{
 			return (float)GetNumber(list, index);
 		}
 
-		public static double GetDouble(List<object> list, int index)
+		public static double GetDouble(this List<object> list, int index)
 		{
 			return (double)GetNumber(list, index);
 		}
