@@ -44,7 +44,7 @@ public class LegacyUIAnimationObjectNew : LegacyUIObjectBase, IPostUpdateable
 	IUIAnimationClose _closeObject;
 	IUIAnimationLoop _loopObject;
 
-	public LegacyUIAnimationObjectNew(RectTransform parent, string name)
+	public LegacyUIAnimationObjectNew(RectTransform parent, string name = "")
 		: base(parent, name)
 	{
 		// Registered from both constructors, so every instance is post-updated until Destroy

@@ -91,6 +91,11 @@ namespace Briletro
 			return _userInteractionEnabled;
 		}
 
+		public bool IsActive()
+		{
+			return this.gameObject.activeSelf;
+		}
+
 		public void SetColliderOffset(UnityEngine.Vector2 offset)
 		{
 			if(GetBoxCollider() != null) {

@@ -263,6 +263,12 @@ namespace Briletro
 			locateObjects();
 		}
 
+		// 個数: a stackable item's count on the right (field message 1003 as WarehouseTradePopup shows it), blank otherwise.
+		public void setItemStack(int stack, bool isStack, Message fieldMessage)
+		{
+			setRightText(isStack ? TextUtil.Replace(fieldMessage.GetMessage(1003), stack.ToString()) : string.Empty);
+		}
+
 		public void setImageIcon(ICON_TYPE type)
 		{
 			if (uiIcon == null)
