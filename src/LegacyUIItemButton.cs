@@ -181,7 +181,7 @@ namespace Briletro
 			}
 			if (!flag && itemData.itemIconType != ItemIconType.None)
 			{
-				_iconImage.SetImage(UIResource.getResource(global::UIResource.NUM.LOGO_BISHAMON));
+				_iconImage.SetImage(UIResource.getResource(UIResource.NUM.LOGO_BISHAMON));
 				flag = LegacyUIUtil.SetItemIcon(itemData.itemIconType, _iconImage);
 			}
 			_iconImage.SetActive(flag);

@@ -9,7 +9,7 @@ namespace Briletro
 	/// One present box row, 512 by 136. Duplicate depends on the exact child order that
 	/// CreateObjects creates.
 	/// </summary>
-	public class LegacyUIPresentBoxItem : global::LegacyUITableViewItemBase
+	public class LegacyUIPresentBoxItem : LegacyUITableViewItemBase
 	{
 		public enum ButtonType
 		{
@@ -271,7 +271,7 @@ namespace Briletro
 			}
 			if (!flag && this.itemData.itemIconType != ItemIconType.None)
 			{
-				global::UnityEngine.Object resource2 = UIResource.getResource(global::UIResource.NUM.LOGO_BISHAMON);
+				global::UnityEngine.Object resource2 = UIResource.getResource(UIResource.NUM.LOGO_BISHAMON);
 				this._iconImage.SetImage(resource2);
 				flag = LegacyUIUtil.SetItemIcon(this.itemData.itemIconType, this._iconImage);
 			}

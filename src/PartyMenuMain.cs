@@ -7,7 +7,7 @@ namespace Briletro
 	/// builds the UI, Update runs the list, and the confirm, wait and alert states cover a leave or
 	/// remove request. IsFinished turns true only once StateRelease has set the state to Null.
 	/// </summary>
-	public class PartyMenuMain : global::ISidePanelMenu, global::UIControllableObserverListner, global::IPostUpdateable, global::IScene
+	public class PartyMenuMain : ISidePanelMenu, UIControllableObserverListner, IPostUpdateable, IScene
 	{
 		private enum StateId
 		{
@@ -137,7 +137,7 @@ namespace Briletro
 		{
 			this._uiPartyMemberItemList.UpdateAnimation();
 		}
-		public void OnPointerUpMenuButton(global::ImproveUISidePanel panel, int tag)
+		public void OnPointerUpMenuButton(ImproveUISidePanel panel, int tag)
 		{
 		}
 		/// <summary>
@@ -313,9 +313,9 @@ namespace Briletro
 		private void Init()
 		{
 			GameMain.Instance.AddPostUpdatable(this);
-			this._uiCanvas = global::UICanvasManager.getInstance().getCanvas(14);
-			this._uiObserver = new global::UIControllableObserver(this._uiCanvas, this);
-			global::UIGlobal.uiManager.instantiateAndAdd(this._uiObserver);
+			this._uiCanvas = UICanvasManager.getInstance().getCanvas(14);
+			this._uiObserver = new UIControllableObserver(this._uiCanvas, this);
+			UIGlobal.uiManager.instantiateAndAdd(this._uiObserver);
 			this._uiPartyMemberItemList = new LegacyUIPartyMemberItemList(this._uiCanvas, this._message, this._uiCreator);
 			this._uiPartyMemberItemList.pointerUpCallBack = new LegacyUIPartyMemberItemList.OnPointerUpCallBack(this.OnPointerUpPartyMemberItem);
 			this.CreateRootMenu();
@@ -481,9 +481,9 @@ namespace Briletro
 		{
 			if (this._alert == null)
 			{
-				this._alert = global::UIPopupWindow.createNewPopupWindowWithOK(title, msg, this._message.commonMessage.GetMessage(101));
+				this._alert = UIPopupWindow.createNewPopupWindowWithOK(title, msg, this._message.commonMessage.GetMessage(101));
 				this._alert.setEnableAlertBack(true);
-				global::UIGlobal.uiManager.instantiateAndAdd(this._alert);
+				UIGlobal.uiManager.instantiateAndAdd(this._alert);
 			}
 			else
 			{
@@ -497,9 +497,9 @@ namespace Briletro
 		{
 			if (this._confirm == null)
 			{
-				this._confirm = global::UIPopupWindow.createNewPopupWindowWithNoYes(title, msg, this._message.commonMessage.GetMessage(103), this._message.commonMessage.GetMessage(102));
+				this._confirm = UIPopupWindow.createNewPopupWindowWithNoYes(title, msg, this._message.commonMessage.GetMessage(103), this._message.commonMessage.GetMessage(102));
 				this._confirm.setEnableAlertBack(true);
-				global::UIGlobal.uiManager.instantiateAndAdd(this._confirm);
+				UIGlobal.uiManager.instantiateAndAdd(this._confirm);
 			}
 			else
 			{
