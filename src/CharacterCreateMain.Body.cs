@@ -75,6 +75,33 @@ namespace Briletro
 				if (baseModel != null) baseModel.SetRootPosition(pos);
 				if (presetModel != null) presetModel.SetRootPosition(pos);
 			}
+
+			// 以下は編集中 (current) のモデルに掛ける。スライダーの値は整数に切り捨てて持つ
+			public void SetFace(int index) { current.SetFace(index); }
+			public void SetHair(int index) { current.SetHair(index); }
+			public void SetHairColor(Color color) { current.SetHairColor(color); }
+			public void SetHairSubColor(Color color) { current.SetHairSubColor(color); }
+			public void SetHairShadeAddColor(Color color) { current.SetHairShadeAddColor(color); }
+			public void SetLeftEyeColor(Color color) { current.SetLeftEyeColor(color); }
+			public void SetRightEyeColor(Color color) { current.SetRightEyeColor(color); }
+			public void SetEyebrowColor(Color color) { current.SetEyebrowColor(color); }
+			public void SetSkinColor(Color color) { current.SetSkinColor(color); }
+			public void SetAge(float age) { current.custom.SetShape((int)age, current.custom.GetWeight(), current.custom.GetHeight()); }
+			// x が体重、y が身長
+			public void SetShape(Vector2 shape) { current.custom.SetShape(current.custom.GetAge(), (int)shape.x, (int)shape.y); }
+			public void SetBreastSize(float value) { current.custom.topModule.SetBreastSize((int)value); }
+			public void SetMuscleMass(float value) { current.custom.SetMuscleMass((int)value); }
+			public void SetHairAdjust(int index, float value) { current.custom.hairModule.SetHairAdjust(index, (int)value); }
+			public void SetNoseSize(float value) { current.custom.faceModule.SetNoseSize((int)value); }
+			public void SetNosePosition(float value) { current.custom.faceModule.SetNosePosition((int)value); }
+			public void SetNoseShape(int index, float value) { current.custom.faceModule.SetNoseShape(index, (int)value); }
+			public void SetMouthWidthSize(float value) { current.custom.faceModule.SetMouthWidthSize((int)value); }
+			public void SetMouthPosition(float value) { current.custom.faceModule.SetMouthPosition((int)value); }
+			public void SetEyeHeightSize(float value) { current.custom.faceModule.SetEyeHeightSize((int)value); }
+			public void SetEyeWidthSize(float value) { current.custom.faceModule.SetEyeWidthSize((int)value); }
+			public void SetEyeDistance(float value) { current.custom.faceModule.SetEyeDistance((int)value); }
+			public void SetEyeHeight(float value) { current.custom.faceModule.SetEyeHeight((int)value); }
+			public void SetEyebrowShape(int index, float value) { current.custom.faceModule.SetEyebrowShape(index, (int)value); }
 		}
 
 		private CharacterCreateType _bootType;
