@@ -492,14 +492,14 @@ namespace Briletro
 
 		private void RecvReceiveCardDeck( AlstCardBattleEvent packet )
 		{
-			if( packet.Result != AlstCardBattleOperationResultCode.OK )
+			if( packet.Result != AlstCardBattleResult.Success )
 			{
 			}
 		}
 
 		private void RecvReceiveCardList( AlstCardBattleEvent packet )
 		{
-			if( packet.Result != AlstCardBattleOperationResultCode.OK )
+			if( packet.Result != AlstCardBattleResult.Success )
 			{
 			}
 		}
@@ -510,7 +510,7 @@ namespace Briletro
 		/// </summary>
 		private void RecvUpdateCardDeck( AlstCardBattleEvent packet )
 		{
-			if( packet.Result != AlstCardBattleOperationResultCode.OK )
+			if( packet.Result != AlstCardBattleResult.Success )
 			{
 				return;
 			}

@@ -48,6 +48,8 @@ namespace Briletro {
 		/// パートナー1週間ログインしなかったら、週次の更新バッチで、そのフレンドのリストの順番をInOutDateDescの順番で入れる
 		/// </summary>
 		LastMsgDateDesc,
+		LevelDescending,
+		LevelAscending,
 	}
 
 	/// <summary>

@@ -2346,7 +2346,7 @@ namespace Briletro
 					Character leaderCharacter = _field.GetLeaderCharacter();
 					_field.MapChangeForEvent(_field.saveData.fieldData.mapId, leaderCharacter.Position, leaderCharacter.GetRotationY());
 				}
-				else if(result != UIFieldChannelChange.ChangeModeResult.NONE)
+				else if(result != UIFieldChannelChange.ChangeModeResult.None)
 				{
 					switch(result)
 					{

@@ -113,7 +113,7 @@ namespace Briletro
             var currentRankType = AlstLotteryRankType.First;
             // Starting at First/FiveDigit means that if the first item is in that group, no header
             // row is added for it, and the list opens straight on its rewards.
-            var currentMatchDigitType = AlstLotteryMatchDigitType.FiveDigit;
+            var currentMatchDigitType = AlstLotteryMatchDigitType.Five;
             for (int i = 0; i < lotteryShopItemLineupData.items.Length; i++)
             {
                 LotteryShopItemData lotteryShopItemData = lotteryShopItemLineupData.items[i];

@@ -8,5 +8,6 @@ namespace Briletro
 		World = 0,
 		Npc,
 		Trigger,
+		Position,
 	}
 }

@@ -256,7 +256,7 @@ namespace Briletro
             {
                 // フィルター項目を選択中はポップアップを閉じない
                 LegacyUIPopupWindow.PushedButtonType pushedButton = uiRideFilterPopup.GetPushedButtonType();
-                if (pushedButton != LegacyUIPopupWindow.PushedButtonType.Unknown)
+                if (pushedButton != LegacyUIPopupWindow.PushedButtonType.None)
                 {
                     if (pushedButton == LegacyUIPopupWindow.PushedButtonType.Decision)
                     {

@@ -23,6 +23,8 @@ namespace Briletro
 		/// <summary>
 		/// 団体戦
 		/// </summary>
-		GroupBattle
+		GroupBattle,
+		Raid,
+		TimeLimitedChallenge,
 	};
 }
