@@ -301,6 +301,40 @@ namespace Briletro
 			CharacterCreateUtil.StoreAvatarData(_editModel.presetModel, _currentAvatarData);
 		}
 
+		// ページ送りの表示用: 選んだモードで通るページの順 (拡張は体型のページを含む)
+		private static readonly CharacterCreateMode[] ExtensionModeTable = {
+			CharacterCreateMode.Gender, CharacterCreateMode.Preset, CharacterCreateMode.ModeSelect, CharacterCreateMode.Age, CharacterCreateMode.Shape, CharacterCreateMode.Face,
+			CharacterCreateMode.Hair, CharacterCreateMode.Detail, CharacterCreateMode.Detail1, CharacterCreateMode.Detail2, CharacterCreateMode.Voice, CharacterCreateMode.NameInput, CharacterCreateMode.FinalConfirm };
+		private static readonly CharacterCreateMode[] PartnerNormalModeTable2 = {
+			CharacterCreateMode.Gender, CharacterCreateMode.Preset, CharacterCreateMode.ModeSelect, CharacterCreateMode.Age, CharacterCreateMode.Face,
+			CharacterCreateMode.Hair, CharacterCreateMode.Detail, CharacterCreateMode.Detail1, CharacterCreateMode.Detail2, CharacterCreateMode.Voice, CharacterCreateMode.NameInput, CharacterCreateMode.FinalConfirm };
+
+		// 年齢・体型のページの身長体重の表示を基本モデルに合わせる
+		private void UpdateBodyShapeDisplay()
+		{
+			HumanCustom custom = _editModel.baseModel.custom;
+			_menuUI._bodyShapeDisplay.SetBodyShape((GenderType)_menuUI._genderWindow.GetSelectIndex(), (int)custom.GetAge(), (int)custom.GetWeight(), (int)custom.GetHeight());
+		}
+
+		// ページに入った時のアバターデータから見た目が変わっていれば「元に戻す」を押せるようにする
+		private void UpdateEnabledRestoreButton()
+		{
+			if (_editModel.current == null || _currentAvatarData == null) return;
+			var now = new HumanAvatarData();
+			CharacterCreateUtil.StoreAvatarData(_editModel.current, now);
+			var a = _currentAvatarData;
+			bool same = now.faceId == a.faceId && now.hairId == a.hairId && now.age == a.age && now.weight == a.weight && now.height == a.height
+				&& now.breastSize == a.breastSize && now.muscleMass == a.muscleMass && now.noseSize == a.noseSize && now.nosePosition == a.nosePosition
+				&& now.mouthWidthSize == a.mouthWidthSize && now.mouthPosition == a.mouthPosition && now.eyeWidthSize == a.eyeWidthSize
+				&& now.eyeHeightSize == a.eyeHeightSize && now.eyeDistance == a.eyeDistance && now.eyeHeight == a.eyeHeight
+				&& System.Linq.Enumerable.SequenceEqual(now.hairAdjusts, a.hairAdjusts) && System.Linq.Enumerable.SequenceEqual(now.noseShapes, a.noseShapes)
+				&& System.Linq.Enumerable.SequenceEqual(now.eyebrowShapes, a.eyebrowShapes)
+				&& (Color)now.hairColor == (Color)a.hairColor && (Color)now.hairSubColors[0] == (Color)a.hairSubColors[0]
+				&& (Color)now.hairShadeAddColor == (Color)a.hairShadeAddColor && (Color)now.leftEyeColor == (Color)a.leftEyeColor
+				&& (Color)now.rightEyeColor == (Color)a.rightEyeColor && (Color)now.eyebrowColor == (Color)a.eyebrowColor && (Color)now.skinColor == (Color)a.skinColor;
+			_menuUI._restoreButton.SetEnabled(!same);
+		}
+
 		// 編集中のモデルの見た目をアバターデータへ書き戻す
 		private void StoreAvatarData()
 		{

@@ -13,7 +13,7 @@ namespace Briletro
 		// ページ共通
 		public LegacyUICharacterCreateTitle _title;
 		public LegacyUICharacterCreateSideButtons _pageControl;
-		public LegacyUIPageDot _pageDot;
+		public LegacyUIPageControl _pageDot;
 		public LegacyUICharacterCreateHelp[] _helps;
 		public LegacyUIAlertController _alert;
 		public LegacyUIButton _exchangeButton;

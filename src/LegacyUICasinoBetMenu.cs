@@ -210,7 +210,7 @@ namespace Briletro
             _pagerRight.baseImage.GetRectTransform().localRotation = Quaternion.Euler(0, 180.0f, 0);
 
             _chipParent = new LegacyUIAnimationObjectNew(rectTransform);
-            _chipParent.gameObject.layer = (int)Gamelayer.UI;
+            _chipParent.gameObject.layer = (int)ObjectLayer.LAYER_ENUM.UI;
             _chipParent.SetAnchor(RectTransformAnchor.Center);
             _chipParent.SetPosition(0, 0);
             _chipParent.SetSize(ShowChipNum * ChipSpace, 64);
