@@ -17,6 +17,7 @@ namespace Briletro
         /// <summary>
         /// Max is a count of the armor types above it, not an armor type.
         /// </summary>
-        Max
+        Max,
+        Simple
     }
 }

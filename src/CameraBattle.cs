@@ -28,7 +28,8 @@ namespace Briletro
 			Normal = 0,
 			Free,
 			Fixed,
-			Max
+			Max,
+			LockOn
 		}
 
 		public BattleMain battle;

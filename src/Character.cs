@@ -1042,6 +1042,11 @@ namespace Briletro
             destroy = true;
         }
 
+        public static bool IsNullOrDestroy(Character character)
+        {
+            return (character == null) || character.destroy;
+        }
+
         public void SetNetworkId(int id)
         {
             networkId = id;

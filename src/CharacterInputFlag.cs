@@ -8,5 +8,7 @@ namespace Briletro
     None,
     MoveDisabled,
     CameraDisabled,
+    TouchDisabled = 4,
+    TouchCameraOnly = 8,
   }
 }

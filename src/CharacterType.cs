@@ -20,5 +20,6 @@ namespace Briletro
     Mining = 12, // 採掘(鉱石)
     HousingGimmick = 13,//住宅街ギミック
     Pet = 14, //ペット
+    None = 15,
   }
 }

@@ -7,6 +7,7 @@ namespace Briletro
     {
         iOS = 1,
         Android,
+        None = 0,
     }
 
     /// <summary>
