@@ -40,7 +40,7 @@ namespace Briletro
         public static float QuartEaseOut(float t) { return Out(QuartEaseIn, t); }
         public static float QuartEaseInOut(float t) { return InOut(QuartEaseIn, t); }
 
-        public static float QuintEaseIn(float t) { return t * t * t * t * t; }
+        public static float QuintEaseIn(this float t) { return t * t * t * t * t; }
         public static float QuintEaseOut(float t) { return Out(QuintEaseIn, t); }
         public static float QuintEaseInOut(float t) { return InOut(QuintEaseIn, t); }
 
@@ -67,11 +67,11 @@ namespace Briletro
         public static float ElasticEaseInOut(float t) { return InOut(ElasticEaseIn, t); }
 
         public static float BackEaseIn(float t) { const float s = 1.70158f; return t * t * ((s + 1.0f) * t - s); }
-        public static float BackEaseOut(float t) { return Out(BackEaseIn, t); }
+        public static float BackEaseOut(this float t) { return Out(BackEaseIn, t); }
         public static float BackEaseInOut(float t) { return InOut(BackEaseIn, t); }
 
         public static float BounceEaseIn(float t) { return Out(BounceEaseOut, t); }
-        public static float BounceEaseOut(float t)
+        public static float BounceEaseOut(this float t)
         {
             if (t < 1.0f / 2.75f) {
                 return 7.5625f * t * t;

@@ -88,6 +88,26 @@ public class StereoCamera
 
 		}
 		
+		/// <summary>
+		/// Turns on only the effect of the chosen mode and drops every eye texture, so the next
+		/// Update builds the chosen mode's pair. Turning stereo on spreads the eyes by eyesOffset.
+		/// </summary>
+		public void SetStereo3DType(Stereo3DType type, float eyesOffset, ref Vector3 leftEyeOffset, ref Vector3 rightEyeOffset)
+		{
+			_stereo3dType = type;
+			_anaglyph.enabled = (type == Stereo3DType.Anaglyph);
+			_interlaced.enabled = (type == Stereo3DType.Interlaced);
+			_checkerboard.enabled = (type == Stereo3DType.Checkerboard);
+			DestroyAnaglyphRenderTarget();
+			DestroyInterlacedRenderTarget();
+			DestroyCheckerboardRenderTarget();
+			if (type != Stereo3DType.None)
+			{
+				leftEyeOffset.x = -eyesOffset;
+				rightEyeOffset.x = eyesOffset;
+			}
+		}
+
 		public Stereo3DType GetStereo3DType()
 		{
 			return _stereo3dType;

@@ -393,6 +393,7 @@ namespace UnityEngine
 	public sealed class Light : Behaviour { }
 	public sealed class LightProbes : Object { }
 	public sealed class LensFlare : Behaviour { }
+	public sealed class FlareLayer : Behaviour { }
 	public static class LightmapSettings
 	{
 		public static LightProbes lightProbes { get; set; }
