@@ -12,6 +12,8 @@ namespace Briletro
 		/// <summary>
 		/// Num equals the number of rules, including None.
 		/// </summary>
-		Num
+		Num,
+		// No special rule chosen: the invite sends None for the original rules.
+		Originalrule = None,
 	}
 }

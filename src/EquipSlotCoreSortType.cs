@@ -18,5 +18,9 @@ namespace Briletro
         /// Max is the number of valid sort orders, not a selectable option.
         /// </summary>
         Max = 4,        //!< 最大
+        ObatinedDesc,   //!< 入手が新しい順
+        ObatinedAsc,    //!< 入手が古い順
+        LevelDesc,      //!< レベル高い順
+        LevelAsc,       //!< レベル低い順
     }
 }

@@ -18,6 +18,7 @@ namespace Briletro
             Hit = 3,
             Again = 4,     // もう一度
             ChangeBet = 5, // 掛け金を変える
+            Bet = Start,   // Bet mode's right button places the bet
         }
 
         public enum MenuMode

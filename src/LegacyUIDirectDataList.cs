@@ -108,7 +108,7 @@ namespace Briletro
 
 			// The scroll area sits 136 units from the top and spans the full 512x512 area; the
 			// window frame is 552x636, leaving room above and below for title and buttons.
-			_scrollArea.CreateScrollAreaObject(LegacyUIScrollbar.ScrollDirection.Vertical, ScrollAreaWidth, 136f, ScrollAreaWidth, ScrollAreaHeight, this, uiCreator);
+			_scrollArea.CreateScrollAreaObject(LegacyUIScrollbar.ScrollDirection.Vertical, ScrollAreaWidth, 136, ScrollAreaWidth, ScrollAreaHeight, this, uiCreator);
 			_scrollArea.updateItemCallBack = UpdateItem;
 			_scrollArea.SetReuse(true);
 			// Five item views are built and reused (SetReuse) as the list scrolls, so the data

@@ -12,5 +12,8 @@ namespace Briletro
 		LegendRare = 5,
 		R_3 = SuperRare,
 		R_4 = UltraRare,
+		// Treasure / harvest model ranks, with the same thresholds UIResource uses for R_3 / R_4.
+		Treasure = SuperRare,
+		Precious = UltraRare,
 	}
 }

@@ -12,6 +12,21 @@ namespace Briletro
 		public const int YES = 1;
 		public const int NO = 0;
 		public const int OK = 0;
+		public const int NO_RESULT = NONE;
+		public const int RESULT_NONE = NONE;
+		public const int RESULT_YES = YES;
+
+		public enum Result{
+			NONE = -1,
+			NO = 0,
+			YES = 1,
+		}
+
+		// No/Yes windows put No at index 0 (left) and Yes at index 1 (right).
+		public enum BUTTON_TYPE2{
+			LEFT = 0,
+			RIGHT = 1,
+		}
 
 		private const int BUTTON_INDEX_INPUT_NUMBER_MINUS = 0;
 		private const int BUTTON_INDEX_INPUT_NUMBER_PLUS = 1;

@@ -15,6 +15,7 @@ namespace Briletro
 		VR3D,
 		/// <summary> アナグリフ </summary>
 		Anaglyph,
+		VRType2D = VR2D,
 	}
 
 	/// <summary>
