@@ -203,7 +203,7 @@ namespace Briletro
 			_fieldContext.connectingIcon.Hide();
 			_uiObserver.setEnableControl(true);
 
-			if (packet.responseCode == TradeResponseCode.Success) {
+			if (packet.responseCode == TradeEventResponseCode.Success) {
 				if (_trade == null) {
 					_trade = new UIFieldTrade(UICanvasManager.getInstance().getCanvas(UICanvasManager.UICanvasType.Field_WindowModal), _message, _masterDatas);
 					_trade.setEnableAlertBack(true);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Briletro
@@ -28,6 +29,10 @@ namespace Briletro
 		private FieldMessageResource _message;
 		public SaveData saveData;
 		public UserData userData;
+		/// <summary>Goods page products, fetched once by the shop window and kept for the menu's life.</summary>
+		public WebShopProductData[] GoodsProductDataList;
+		/// <summary>Gacha avatar entries by gachaId (a page checks its own key before showing its preview button).</summary>
+		public Dictionary<int, List<GachaAvatarData>> gachaAvatarDic = new Dictionary<int, List<GachaAvatarData>>();
 
 		public WebShopMenu()
 		{
@@ -41,6 +46,12 @@ namespace Briletro
 			_message = fieldContext.messageResource;
 			this.saveData = saveData;
 			this.userData = userData;
+			foreach (GachaAvatarData avatar in masterDatas.masterGachaAvatarData.records) {
+				if (!gachaAvatarDic.ContainsKey(avatar.gachaId)) {
+					gachaAvatarDic.Add(avatar.gachaId, new List<GachaAvatarData>());
+				}
+				gachaAvatarDic[avatar.gachaId].Add(avatar);
+			}
 			SetState(StateId.Init);
 		}
 
