@@ -9,5 +9,11 @@ namespace Briletro
 		public int respawnMapId;
 		public Vector3 respawnPosition;
 		public float respawnRotationY;
+
+		// The map id the player is shown on (what map conditions compare against).
+		public int GetDisplayId()
+		{
+			return mapId;
+		}
 	}
 }
