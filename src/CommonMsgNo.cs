@@ -52,6 +52,8 @@ namespace Briletro
 		/// </summary>
 		public const int COMMON_MSG_ALERT_YES = 102;		// はい
 		public const int COMMON_MSG_ALERT_NO = 103;		// いいえ
+		public const int Yes = COMMON_MSG_ALERT_YES;
+		public const int No = COMMON_MSG_ALERT_NO;
 		/// <summary>
 		/// Here 104 is the register button, which is separate from OK at 101.
 		/// </summary>

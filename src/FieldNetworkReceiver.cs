@@ -582,7 +582,7 @@ namespace Briletro
 		}
 		public void OnRecvScenarioInputEvent(ScenarioInputEvent packet) { }
 		public void OnRecvCheckUserCourceEvent(CheckUserCourceEvent packet) { }
-		public void OnRecvCollectedStampEvent(CollectedStampEvent packet) { }
+		public void OnRecvCollectedStampEvent(CollectedStampEvent packet) { _field.userData.usableStampData.SetUsableStampIds(packet.StampIdList); }
 		public void OnRecvNpcPcEvent(NpcPcEvent packet) { }
 
 		// ---- 鍛冶・パートナー育成 ----

@@ -13,6 +13,7 @@ namespace Briletro
 		}
 
 		private Dictionary<int, string> _texts = new Dictionary<int, string>();
+		private bool _isReady;
 
 		public bool Load(UnityEngine.Object res)
 		{
@@ -20,6 +21,7 @@ namespace Briletro
 			if (text == null)
 			{
 				_texts.Clear();
+				_isReady = false;
 				return false;
 			}
 			return LoadBinary(text.bytes);
@@ -28,6 +30,7 @@ namespace Briletro
 		public bool LoadBinary(byte[] data)
 		{
 			_texts.Clear();
+			_isReady = false;
 			var stream = new ByteArrayInputStream(data);
 			stream.ReadInt();
 			int ver = stream.ReadInt();
@@ -41,12 +44,20 @@ namespace Briletro
 				int id = stream.ReadInt();
 				_texts[id] = stream.ReadCompressedUTF16();
 			}
+			_isReady = true;
 			return true;
+		}
+
+		// The table has been read.
+		public bool IsReady()
+		{
+			return _isReady;
 		}
 
 		public void Destroy()
 		{
 			_texts.Clear();
+			_isReady = false;
 		}
 
 		/// <summary>

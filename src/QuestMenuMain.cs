@@ -1863,7 +1863,7 @@ namespace Briletro
             if(_field.groupFinderInfoList.IsMatching() == true) return false;
             if(_fieldContext.housingManager.IsActive() == true) return false;
             if(_field.matchingInfo.IsMatching()) return false;
-            if ( _userData.channelType == UserData.ChannelTyp.NonHomeChannel && _userData.channelId == 0 ) return false;
+            if ( _userData.channelType == SoloMode.None && _userData.channelId == 0 ) return false;
             if(_field.fieldContext.questEventManager.EventData.isQuestEvent == true) return false;
 
             var character = _characterManager.GetFollowingCharacter();

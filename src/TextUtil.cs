@@ -145,5 +145,37 @@ namespace Briletro
 		{
 			return "ui/103equipicon_" + itemData.GetEquipDisplayId(gender);
 		}
+
+		/// <summary>
+		/// The date row of a talk log: the message's day as year/month/day.
+		/// </summary>
+		public static string GetDateString(DateTime now, DateTime date, Message fieldMessage)
+		{
+			return GetTimeStringYMD(date.Year, date.Month, date.Day);
+		}
+
+		/// <summary>
+		/// The passive names of an equip slot core at a build-up level (the core level's ability, named
+		/// by the equip passive table), joined; empty when the core gives none.
+		/// </summary>
+		public static string GetCorePassiveName(ItemData coreItemData, int buildup, FieldMessageResource message, MasterDatas masterDatas)
+		{
+			if (coreItemData == null)
+			{
+				return string.Empty;
+			}
+			var effects = masterDatas.masterAbilityEffectData.GetById(CharacterStatusUtil.GetCoreAbilityId(coreItemData, buildup, masterDatas));
+			var passive = (effects != null && effects.Count > 0) ? masterDatas.masterEquipPassiveData.GetById(effects[0].id) : null;
+			if (passive == null || passive.names == null)
+			{
+				return string.Empty;
+			}
+			return string.Join("、", Array.FindAll(passive.names, n => !string.IsNullOrEmpty(n)));
+		}
+
+		public static string GetCorePassiveName(UniqueItemData coreItem, FieldMessageResource message, MasterDatas masterDatas)
+		{
+			return coreItem == null ? string.Empty : GetCorePassiveName(coreItem.GetItemData(masterDatas), coreItem.buildup, message, masterDatas);
+		}
 	}
 }

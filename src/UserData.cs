@@ -21,6 +21,9 @@ namespace Briletro
 		public int marketExhibitQuota;
 		public bool receivedActiveBondName;
 		public AlstCardInventory AlstCardInventroy = new AlstCardInventory();
+		public RideList rideList = new RideList();
+		public UsableStampDataList usableStampData = new UsableStampDataList();
+		public CourseManager courseManager = new CourseManager();
 
 		public bool IsSoloMode()
 		{
