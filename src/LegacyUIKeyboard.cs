@@ -251,6 +251,71 @@ namespace Briletro
 			}
 		}
 
+		/// <summary>
+		/// Pad: direction moves the selected key, Circle presses it. Hardware keys go through the
+		/// mapping table (JIS-symbol table on a Japanese system); a held key repeats like
+		/// UpdatePress, 0.3 s then every 0.1 s.
+		/// </summary>
+		private void UpdateInput(float deltaTime)
+		{
+			PadData pad = InputManager.GetPad(0);
+			Vector2 dir = new Vector2(((pad.down & PadButton.Right) != 0 ? 1f : 0f) - ((pad.down & PadButton.Left) != 0 ? 1f : 0f), ((pad.down & PadButton.Up) != 0 ? 1f : 0f) - ((pad.down & PadButton.Down) != 0 ? 1f : 0f));
+			if (PadMove(dir))
+			{
+				return;
+			}
+			if ((pad.down & PadButton.Circle) != 0)
+			{
+				PadEnter();
+				return;
+			}
+
+			void Press(KeyMapping mapping)
+			{
+				bool shift = InputManager.GetKeyHold(KeyCode.LeftShift) || inputView.IsShiftMode();
+				switch (mapping.key)
+				{
+				case KeyCode.Space:
+					if (inputView.IsInput()) { Space(); } else { Conversion(shift); }
+					break;
+				case KeyCode.Backspace: DeleteBackward(); break;
+				case KeyCode.Return:
+				case KeyEnter: Enter(); break;
+				case KeyCode.LeftArrow: Left(); break;
+				case KeyCode.RightArrow: Right(); break;
+				default: AddText(shift ? mapping.shiftText : mapping.text); break;
+				}
+			}
+
+			KeyMapping[] mappings = KeyMappings[(Application.systemLanguage == SystemLanguage.Japanese) ? 1 : 0];
+			for (int i = 0; i < mappings.Length; i++)
+			{
+				if (InputManager.GetKeyDown(mappings[i].key))
+				{
+					_keyMapping = mappings[i];
+					_keyRepTime = 0.3f;
+					Press(_keyMapping);
+					return;
+				}
+			}
+
+			if (_keyMapping.key == KeyCode.None)
+			{
+				return;
+			}
+			if (!InputManager.GetKeyHold(_keyMapping.key))
+			{
+				_keyMapping = UnknownKeyMapping;
+				return;
+			}
+			_keyRepTime -= deltaTime;
+			if (_keyRepTime <= 0)
+			{
+				_keyRepTime = 0.1f;
+				Press(_keyMapping);
+			}
+		}
+
 		public virtual void UpdateLayout()
 		{
 		}

@@ -8,6 +8,7 @@ namespace Briletro
 	/// </summary>
 	public class LegacyUINoticeIconWindow : LegacyUIAnimationObject
 	{
+		public enum NoticeIconType { Travel, Village, Mail, DeleteData, Report, Num }
 		private const float IconWidth = 48.0f;
 		
 		private LegacyUIRawImage _uiBaseImage;

@@ -33,6 +33,46 @@ namespace Briletro
 
         public const float FadeDuration = 0.5f;
 
+        public const int SE_ID_STEP_OK = SoundConstant.SE_UI_SCREEN_OK;
+        public const int SE_ID_CANCEL = SoundConstant.SE_UI_SCREEN_CANCEL;
+        public const int SE_ID_BLOCK_ROTATE = SoundConstant.SE_UI_SCREEN_SLIDERMOVE;
+
+        public static class SystemSE
+        {
+            public const int MenuConfirm = SoundConstant.SE_UI_SCREEN_OK;
+        }
+
+        public static class SE
+        {
+            public const int SYS_DECIDE = SoundConstant.SE_UI_SCREEN_OK;
+            public const int SE_002_Cancel = SoundConstant.SE_UI_SCREEN_CANCEL;
+            public const int SE_010_SUBMENU_Open = SoundConstant.SE_UI_SCREEN_OK;
+
+            public static class ID
+            {
+                public const int BTN_SUB = SoundConstant.SE_UI_SCREEN_OK;
+            }
+        }
+
+        public enum SEIndex
+        {
+            SYSTEM_CANCEL = SoundConstant.SE_UI_SCREEN_CANCEL,
+            COMMON_CURSOR_DECIDE = SoundConstant.SE_UI_SCREEN_OK,
+        }
+
+        public enum SEBankID
+        {
+            Battle_2 = SoundBankNumber.CASINO,
+        }
+
+        public enum ECasinoSE
+        {
+            CasinoBetCoin = SoundConstant.SE_CASINO_BET,
+            CasinoWin = SoundConstant.SE_CASINO_BJ_WIN,
+            CasinoLose = SoundConstant.SE_CASINO_BJ_LOSE,
+            CasinoPush = SoundConstant.SE_CASINO_BJ_PUSH,
+        }
+
         public static SoundCueSheet bgmCueSheet;
         public static SoundCueSheet seCueSheet;
         public static SoundCueSheet ambientCueSheet;
