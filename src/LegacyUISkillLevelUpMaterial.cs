@@ -159,7 +159,7 @@ namespace Briletro
                 _needNumText.text = TextUtil.Replace(_message.skillMenuMessage.GetMessage(4003), data.needNum.ToString());
                 _haveNumText.text = TextUtil.Replace(_message.skillMenuMessage.GetMessage(4003), data.haveNum.ToString());
 
-                if (data.itemData.materialCategory != EquipItemData.MaterialCategory.materialCategoryNone)
+                if (data.itemData.materialCategory != MaterialCategory.None)
                 {
                     // アイコンをセットする必要があった時
                     bool ret = LegacyUIUtil.SetItemIconByMaterialCategory(data.itemData.materialCategory, _iconImage);

@@ -12,7 +12,8 @@ public class LegacyUIVisitingButton : LegacyUITableViewItemBase
 	public enum ExtendButtonType
 	{
 		Visit = 0,
-		Remove
+		Remove,
+		MoveRoom = Visit,	// 部屋へ移動 (Visit ボタン)
 	}
 	
 	/// <summary>

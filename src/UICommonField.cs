@@ -469,7 +469,7 @@ namespace Briletro
 			if( getSuspendFlag( ) )	return;
 
 			uiLogWindowController.Show( true );
-			if(uiLogWindowController.getState() == UILogWindowController.State.Out)
+			if(uiLogWindowController.getState() == UILogWindowController.CHATAREA_STATE.MINIMUM)
 			{
 				if(uiLogWindowController.getChatStatus() != UILogWindowController.ChangingChatStatus.ShowingKeyboard)
 				{

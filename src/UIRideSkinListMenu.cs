@@ -512,7 +512,8 @@ namespace Briletro
 			Close			= 0,		
 			
 			/// <summary>番兵</summary>
-			Max
+			Max,
+			SortFilter,
 		}
 	
 		//! リストのデータを選択した時のコールバック
