@@ -68,6 +68,17 @@ namespace Briletro
 		{
 		}
 
+		/// <summary>
+		/// 一覧の項目をスクロールビューから外して破棄する
+		/// </summary>
+		protected void ReleaseItems()
+		{
+			if (ScrollView != null)
+			{
+				ScrollView.ClearItems();
+			}
+		}
+
 		public virtual void Relase()
 		{
 			if (ScrollViewObject != null)
