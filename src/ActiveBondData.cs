@@ -8,6 +8,7 @@ namespace Briletro
 		public int activeBondID;
 		public string activeBondName = "";
 		public BondRoleCategory activeBondRole = BondRoleCategory.BOND_MEMBER;
+		public int unreadNum;
 
 		public bool IsActiveBond()
 		{

@@ -36,7 +36,7 @@ namespace Briletro
 		public CharacterInput leaderInput;
 		public PartnerAction partnerAction;
 		public EmotionController emotionController;
-		public UpdateAvatar updateAvatar = new UpdateAvatar();
+		public UpdateAvatar updateAvatar;
 		public QuestManager questManager;
 		public NavigateInfo navigateInfo;
 		public GroupFinderInfoList groupFinderInfoList;
@@ -53,6 +53,7 @@ namespace Briletro
 		public ItemMenuResult itemMenuResult;
 		public AdvertisingResult comebackResult;
 		public AdvertisingResult advertisingResult;
+		public VRUIManager vrUIManager;
 
 		// アイテム使用リクエスト中のアイテム ID
 		public List<int> inventoryRequests = new List<int>();
@@ -93,6 +94,11 @@ namespace Briletro
 		private float _partnerTalkInterval;
 		private bool _finished;
 		private bool _paused;
+		// ハウジングの部屋・グループコンテンツへ入る前の位置 (出るときに戻る)
+		private int _returnMapId;
+		private Vector3 _returnPosition;
+		private float _returnRotationY;
+		private bool _dungeonExitButtonVisible = true;
 
 		public void Start(LegacyUICanvasAutorotation canvasOrientation, NetworkClient networkClient, ServerTime serverTime, Authenticate authenticate, Purchaser purchaser,
 			TrackingTool trackingTool, PushTool pushTool, MasterDatas masterDatas, SaveData saveData, UserData userData, GameConfigData gameConfigData,
@@ -118,6 +124,8 @@ namespace Briletro
 			sceneDirector = new FieldSceneDirector(this);
 			fieldContext.canvasOrientation = canvasOrientation;
 			fieldContext.serverDateTime = serverTime.GetServerDateTime();
+			fieldContext.characterLoader = new CharacterLoader(fieldContext.shadowManager, fieldContext.mapManager, masterDatas, saveData);
+			updateAvatar = new UpdateAvatar(fieldContext.characterLoader);
 
 			netField = new NetworkControllerForField(networkClient.peer, new EventPacketQueue());
 			fieldContext.sendBuffer = netField.sendBuffer;
@@ -129,6 +137,9 @@ namespace Briletro
 			_netChatUpdater = new FieldNetworkChatUpdater(this, _netReceiver);
 			_netPartyUpdater = new FieldNetworkPartyUpdater(this, _netReceiver);
 			_netGroupFinderUpdater = new FieldNetworkGroupFinderUpdater(this, _netReceiver);
+
+			vrUIManager = new GameObject("VRUIManager").AddComponent<VRUIManager>();
+			vrUIManager.SetActive(false);
 
 			SetState(FieldState.Load);
 		}
@@ -149,8 +160,15 @@ namespace Briletro
 		{
 			fieldContext.serverDateTime = _serverTime.GetServerDateTime();
 			UpdateNetwork();
+			if (questAutoRunTutorial != null)
+			{
+				questAutoRunTutorial.Update();
+			}
 			switch (_state)
 			{
+				case FieldState.CutsceneMode: StateCutsceneMode(); break;
+				case FieldState.ScreenshotMode: StateScreenshotMode(); break;
+				case FieldState.ActionEvent: StateActionEvent(); break;
 				case FieldState.Load: StateLoad(); break;
 				case FieldState.WalkStart: StateWalkStart(); break;
 				case FieldState.WalkNormal: StateWalkNormal(); break;
@@ -590,6 +608,292 @@ namespace Briletro
 		{
 			ResetNeglectTime();
 			uiCommon.uiPopupMessageManager.OnPointerClick(position, Camera.main);
+		}
+
+		// ---- キャラクターの読み込みと表示 ----
+		public void UpdateCharacterAndLoad()
+		{
+			fieldContext.characterLoader.Update();
+			fieldContext.characterManager.Update(fieldContext.characterLoader, true);
+			fieldContext.shadowManager.Update();
+		}
+
+		// フルスクリーンメニューの間は他のプレイヤーを消す (閉じたあと UpdateCharacterAndLoad で読み直す)
+		public void RemoveCharacterForFullScreenMenu()
+		{
+			fieldContext.characterManager.RemoveAllPerson();
+		}
+
+		// フィールドのレイヤー (14) を描く
+		public void SetCullingMask()
+		{
+			CameraManager.SetCullingNum(14);
+		}
+
+		// VR2D/VR3D はVR表示、VR3D とアナグリフは立体表示
+		public void ChangeVRMode(FieldStereoCameraType type)
+		{
+			CameraManager.ChangeVRMode(type != FieldStereoCameraType.None, type == FieldStereoCameraType.VR3D || type == FieldStereoCameraType.Anaglyph);
+		}
+
+		// ---- UI ----
+		public void ShowFieldUI(bool withCommon)
+		{
+			fieldContext.uiField.resume();
+			if (withCommon)
+			{
+				uiCommon.resume();
+			}
+			fieldContext.uiLogWindowController.Show(true);
+		}
+
+		public void HideFieldUI(bool withCommon)
+		{
+			fieldContext.uiField.setSuspendImmediately();
+			if (withCommon)
+			{
+				uiCommon.setSuspendImmediately();
+			}
+			fieldContext.uiLogWindowController.Show(false);
+		}
+
+		// ナビ中のクエストがあるときだけオートランのボタンを出す
+		public void CheckAutoButtonView()
+		{
+			if (navigateInfo != null && navigateInfo.IsNavigate())
+			{
+				fieldContext.uiField.ShowAutoRunButton();
+			}
+			else
+			{
+				fieldContext.uiField.HideAutoRunButton();
+			}
+		}
+
+		public void HideDungeonExitButton()
+		{
+			_dungeonExitButtonVisible = false;
+		}
+
+		public void UpdateWalletUI()
+		{
+			fieldContext.uiField.uiShopBanner.SetGemCount((int)userData.inventory.gem.money);
+		}
+
+		// 無料ガチャの残り回数を Web で聞き、アイコンに出す
+		public void StartGetFreeGachaNum()
+		{
+			UrlConnection connection = UrlConnectionFactory.Create(eWebAPIName.getFreeGachaNumber, authenticate, gameConfigData);
+			connection.connectionDidFinishLoading = (c) => {
+				var data = JsonDecoder.Decode(c.GetText()) as Dictionary<string, object>;
+				if (data != null)
+				{
+					int num = data.GetInt("num");
+					fieldContext.uiField.uiIconMenu.SetFreeGachaCount(num, fieldContext.messageResource);
+					fieldContext.uiField.uiShopIcon.SetFreeGachaCount(num, fieldContext.messageResource);
+				}
+			};
+			connection.Start();
+		}
+
+		// 絆の未読数 (掲示板を開いて読んだら 0)
+		public void UpdateBondUnreadMsg(int bondId, int num)
+		{
+			if (userData.activeBondData.activeBondID == bondId)
+			{
+				userData.activeBondData.unreadNum = num;
+			}
+		}
+
+		// トレードの結果が届いた: 送信中のアイテム使用リクエストを古い順に一つ外す
+		public void PopTrade()
+		{
+			if (inventoryRequests.Count > 0)
+			{
+				inventoryRequests.RemoveAt(0);
+			}
+		}
+
+		// パートナーの吹き出し ({0} {1} を置き換え、data がなければ value1 をそのまま)
+		public void PlayTalk(Character partner, PartnerSpeakData data, string value1, string value2, PartnerActionTalkData.ChoiceData[] choiceDatas, UIPopupMessage.TalkCallback callback, UIPopupMessage.CloseCallback closeCallback)
+		{
+			string message = value1;
+			if (data != null)
+			{
+				message = (partner.GetGender() == GenderType.Female ? data.femaleMsg : data.maleMsg).Replace("{0}", value1).Replace("{1}", value2);
+			}
+			uiCommon.uiPopupMessageManager.setReservedTalk(partner, message, choiceDatas, callback, closeCallback);
+		}
+
+		// ---- チュートリアル ----
+		// チュートリアルの間はナビとオートランのボタンを止める
+		public void StartTutorial()
+		{
+			if (navigateInfo != null)
+			{
+				navigateInfo.SuspendNavigate();
+			}
+			fieldContext.uiField.HideAutoRunButton();
+		}
+
+		public void RestoreTutorial()
+		{
+			if (navigateInfo != null)
+			{
+				navigateInfo.ResumeNavigate();
+			}
+			CheckAutoButtonView();
+		}
+
+		// 状態は変えない (スクリプトはそのまま進む)。説明は毎フレーム Update で回す
+		public void TransitionQuestAutoRunTutorialMode(int questId)
+		{
+			questAutoRunTutorial = new QuestAutoRunTutorialMain();
+			questAutoRunTutorial.Start(new QuestAutoRunTutorialContext(fieldContext.uiField, this, fieldResource, questId, navigateInfo.GetNavigateQuestId()));
+		}
+
+		public void EndQuestAutoRunTutorialMode()
+		{
+			if (questAutoRunTutorial != null)
+			{
+				questAutoRunTutorial.Destroy();
+				questAutoRunTutorial = null;
+			}
+		}
+
+		// ログインボーナスの説明: 指定のカードだけのログインボーナスを開く
+		public void TransitionLoginBonusTutorialMode(int cardId)
+		{
+			LoginBonusParameter loginBonus = new LoginBonusParameter();
+			loginBonus.BoxId = cardId;
+			sceneDirector.TransitionLoginBonusMode(new List<LoginBonusParameter> { loginBonus });
+		}
+
+		// ---- カットシーン・スクリーンショット・アクションイベント ----
+		public void TransitionCutsceneMode(int cutsceneId)
+		{
+			CutsceneData data = masterDatas.masterCutsceneData.GetById(cutsceneId);
+			if (data == null)
+			{
+				return;
+			}
+			PushState(FieldState.CutsceneMode);
+			fieldContext.characterLoader.StopAll();
+			sceneList.cutscenePlayer = new CutscenePlayer(data);
+			sceneList.cutscenePlayer.LoadCutsceneScript(data.scriptName, "CutsceneOnStart", data.flags);
+			sceneList.cutscenePlayer.Start();
+		}
+
+		private void StateCutsceneMode()
+		{
+			sceneList.cutscenePlayer.Update();
+			if (!sceneList.cutscenePlayer.IsRun())
+			{
+				sceneList.cutscenePlayer.Destroy();
+				sceneList.cutscenePlayer = null;
+				PopState();
+			}
+		}
+
+		public void TransitionScreenshotMode(ScreenshotType type)
+		{
+			PushState(FieldState.ScreenshotMode);
+			sceneList.screenshot = new ScreenshotMain();
+			sceneList.screenshot.Start(type);
+		}
+
+		private void StateScreenshotMode()
+		{
+			sceneList.screenshot.Update();
+			if (sceneList.screenshot.IsFinished())
+			{
+				sceneList.screenshot = null;
+				PopState();
+			}
+		}
+
+		// スクリーンショットのボタンが押されたら撮影へ (true)
+		public bool UpdateScreenShot()
+		{
+			if (uiCommon.screenShotButton == null || !uiCommon.screenShotButton.button.GetPushedFlag())
+			{
+				return false;
+			}
+			TransitionScreenshotMode(ScreenshotType.Default);
+			return true;
+		}
+
+		// アクションイベント: リーダーのアクションのモーションが終わるまで操作を止める
+		public void TransitionActionEvent(int objectId, MapActionEventData data)
+		{
+			PushState(FieldState.ActionEvent);
+			leaderInput.SetEnabled(false);
+		}
+
+		private void StateActionEvent()
+		{
+			UpdateCharacterAndLoad();
+			Character leader = GetLeaderCharacter();
+			if (leader == null || !leader.IsActionEventMotion())
+			{
+				leaderInput.SetEnabled(true);
+				PopState();
+			}
+		}
+
+		// ---- 出入り ----
+		// 決闘の前にいた場所へ戻る
+		public void ExitPvPField()
+		{
+			PvPWarpInfo warpInfo = fieldContext.pvpManager.GetWarpInfo();
+			fieldContext.pvpManager.InitPvPFlag();
+			fieldContext.pvpManager.Save();
+			MapChangeForEvent(warpInfo.GetMapId(), warpInfo.GetPosition(), warpInfo.GetRotation());
+		}
+
+		public void MapChangeForHousingRoom(int houseInfoId, int roomId, int portalId)
+		{
+			SaveReturnPoint();
+			_mapChangeRequest = true;
+			netField.SendTryEnterHouseRoom(houseInfoId, roomId, portalId);
+			SetState(FieldState.MapChangeRequest);
+		}
+
+		public void ExitHousingRoom()
+		{
+			RequestMapChange(_returnMapId, _returnPosition, _returnRotationY);
+		}
+
+		public void MapChangeForGroupFinderContentEnter()
+		{
+			groupFinderInfoList.SetContentSaveData(groupFinderInfoList.GetContentId(), masterDatas, saveData);
+			SaveReturnPoint();
+			_mapChangeRequest = true;
+			netField.SendEnterRoom();
+			SetState(FieldState.MapChangeRequest);
+		}
+
+		public void MapChangeForGroupFinderContentExit()
+		{
+			RequestMapChange(_returnMapId, _returnPosition, _returnRotationY);
+		}
+
+		// 助っ人の受け入れが決まった: 呼んだプレイヤーの部屋へ移る
+		public void MapChangeForAssistant()
+		{
+			requestAssistantState.isMove = true;
+			SaveReturnPoint();
+			_mapChangeRequest = true;
+			netField.SendEnterRoom();
+			SetState(FieldState.MapChangeRequest);
+		}
+
+		private void SaveReturnPoint()
+		{
+			Character leader = GetLeaderCharacter();
+			_returnMapId = fieldContext.mapManager.mapId;
+			_returnPosition = leader.Position;
+			_returnRotationY = leader.GetRotationY();
 		}
 	}
 }

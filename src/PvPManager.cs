@@ -17,6 +17,11 @@ namespace Briletro
 			_warpInfo.SetRotation(player.GetRotationY());
 		}
 
+		public PvPWarpInfo GetWarpInfo()
+		{
+			return _warpInfo;
+		}
+
 		public void InitPvPFlag()
 		{
 			_warpInfo.SetPvPFlag(PvPFlag.None);

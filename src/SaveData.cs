@@ -14,6 +14,19 @@ namespace Briletro
 		public const int QuestMax = 2048; // 2^11
 		public const int QuestOfferMax = 50;
 
+		// グローバルフラグのビット (GlobalFlag.cs にないものは、最後の既知のビット 44 の後に呼び出し側の初出順で番号を振った)
+		public static class GlobalFlag
+		{
+			public const int tutorialBossMatching = 45;
+			public const int tutorialDungeonMatching = 46;
+		}
+
+		public static class GlobalFlagType
+		{
+			public const int ENABLE_WEBVIEW = 47;
+			public const int ENABLE_CONFIG = Briletro.GlobalFlag.ConfigMenuEnabled;
+		}
+
 		/// <summary>
 		/// Each region's End equals the next region's Start, so resizing one region means shifting
 		/// every later offset and FlagsMax with it.

@@ -475,7 +475,7 @@ namespace Briletro
 				{
 					// The VR button comes back only when the log window is out, the keyboard is
 					// not showing, and the saved VR button type is not the enum default.
-					if(GlobalData.saveData.vrButtonType != default( SaveData.VrButtonType ))
+					if(GlobalData.saveData.vrButtonType != default( VRType ))
 					{
 						uiVRButton.SetActive( true );
 					}

@@ -132,6 +132,11 @@ namespace Briletro
 			}
 		}
 
+		public void ShowAutoRunButton()
+		{
+			_autoRunButtonVisible = true;
+		}
+
 		public void HideAutoRunButton()
 		{
 			_autoRunButtonVisible = false;

@@ -17,6 +17,8 @@ namespace Briletro
 			public string message;
 			public float autoCloseTime;
 			public UIPopupMessage.CloseCallback closeCallback;
+			public PartnerActionTalkData.ChoiceData[] choices;
+			public UIPopupMessage.TalkCallback choiceCallback;
 		}
 
 		private Queue<Reserved> reservedQueue = new Queue<Reserved>();
@@ -50,7 +52,17 @@ namespace Briletro
 			reserve(UIPopupMessage.MESSAGE_TYPE.TUTORIAL, null, message, -1, closeCallback);
 		}
 
-		private void reserve(UIPopupMessage.MESSAGE_TYPE type, Character character, string message, float autoCloseTime, UIPopupMessage.CloseCallback closeCallback)
+		/// <summary>
+		/// A partner's talk over a character, with its choices; callback gets the chosen index.
+		/// </summary>
+		public void setReservedTalk(Character character, string message, PartnerActionTalkData.ChoiceData[] choices, UIPopupMessage.TalkCallback callback, UIPopupMessage.CloseCallback closeCallback)
+		{
+			Reserved reserved = reserve(UIPopupMessage.MESSAGE_TYPE.DEFAULT, character, message, -1, closeCallback);
+			reserved.choices = choices;
+			reserved.choiceCallback = callback;
+		}
+
+		private Reserved reserve(UIPopupMessage.MESSAGE_TYPE type, Character character, string message, float autoCloseTime, UIPopupMessage.CloseCallback closeCallback)
 		{
 			Reserved reserved = new Reserved();
 			reserved.type = type;
@@ -59,6 +71,7 @@ namespace Briletro
 			reserved.autoCloseTime = autoCloseTime;
 			reserved.closeCallback = closeCallback;
 			reservedQueue.Enqueue(reserved);
+			return reserved;
 		}
 
 		protected override void updateNormal()
@@ -84,6 +97,11 @@ namespace Briletro
 			current.setCharacter(reserved.character);
 			current.setAutoCloseTime(reserved.autoCloseTime);
 			current.setCloseCallBack(reserved.closeCallback);
+			for (int i = 0; reserved.choices != null && i < reserved.choices.Length; i++)
+			{
+				current.setChoice(i, reserved.choices[i].choice);
+			}
+			current.setChoiceCallBack(reserved.choiceCallback);
 			current.setStartPosition();
 		}
 
