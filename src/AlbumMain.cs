@@ -464,7 +464,7 @@ namespace Briletro
 
         private void LocateObjects()
         {
-            UICanvasCoords uiCanvasCoords = uiCanvas.getCoords();
+            UICoordinateSystem uiCanvasCoords = uiCanvas.getCoords();
             float leftX = uiCanvasCoords.getLeftX();
             float bottomY = uiCanvasCoords.getBottomY();
             // Both lists share one position measured from the canvas's bottom-left, 420 across and

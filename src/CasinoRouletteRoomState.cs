@@ -8,5 +8,6 @@ namespace Briletro
     Bet,
     RouletteStart,
     Reward,
+    BeforeStart,
   }
 }

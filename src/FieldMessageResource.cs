@@ -13,6 +13,11 @@ namespace Briletro
 		/// has loaded.
 		/// </summary>
 		public Message commonMessage;
+		// commonMessage の番号 (OK は TradeMenuMain などが 101 で引いている)
+		public static class CommonMessage
+		{
+			public const int OK = 101;
+		}
 		public Message displayNameMessage;
 		/// <summary>
 		/// The handle lives only between Load and Apply, or until Destroy. In any other state it is

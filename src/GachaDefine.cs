@@ -13,6 +13,7 @@ namespace Briletro
         Stepup,                             // ステップアップガチャ
         Ticket,                             // チケットガチャ
         Free,                               // フリーガチャ
+        Gem,                                // ジェムガチャ
     }
 
     /// <summary>

@@ -456,7 +456,7 @@ namespace Briletro
         {
             _fieldContext.connectingIcon.Hide();
 
-            if (packet.responseCode == ResponseCode.SUCCESS)
+            if (packet.responseCode == InventoryUpdateResponseCode.Success)
             {
                 // A reward with items that added or changed nothing in the inventory is taken to
                 // mean the items went to the present box instead.

@@ -257,7 +257,7 @@ namespace Briletro
 					,	messageResource.groupFinderMenuMessage.GetMessage(GroupFinderMenuMessage.QUEST_EXIT_DONE_FAILED));
 					TransitionState(StateId.PopupToRelease);
 				}
-				else if(contentData.contentCategory != GroupFinderData.CONTENT_CATEGORY.DUNGEON){
+				else if(contentData.contentCategory != GroupFinderContentCategory.Dungeon){
 					string message =
 						TextUtil.Replace(
 							messageResource.groupFinderMenuMessage.GetMessage(GroupFinderMenuMessage.QUEST_EXIT_GROUND_CONFIRM)

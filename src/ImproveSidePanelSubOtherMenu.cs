@@ -101,7 +101,7 @@ namespace Briletro
 				break;
 			case SideMenuType.RaidReward:
 				{
-					_field.sceneDirector.TransitionRaidRewardMenuMode(true);
+					_field.sceneDirector.TransitionRaidRewardMenuMode(true, 0);
 				}
 				break;
 			case SideMenuType.Dictionaly:

@@ -70,6 +70,8 @@ namespace Briletro {
             DONE = 5,
 
             DELETE = 9,
+
+            UNACQUIRED,
         }
     }
     /// <summary>

@@ -358,7 +358,7 @@ namespace Briletro
 		/// Treated as the success path of an unlock: lists are rebuilt, the keyed look is shown as
 		/// opened and input is turned back on.
 		/// </summary>
-		public void OnRecvInventoryUpdateEvent (global::InventoryUpdateEvent packet)
+		public void OnRecvInventoryUpdateEvent (InventoryUpdateEvent packet)
 		{
 			uiMenu.rideSkinDataList.UpdateDataList(context.saveData, context.userData);
 			uiMenu.uiRideSkinList.InitList(uiMenu.rideSkinDataList.dataList);

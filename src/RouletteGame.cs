@@ -593,7 +593,7 @@ namespace Briletro
 			this.StartFadeIn(false, 0.5f);
 			// If the room has not started, the game waits for the server. Otherwise it joins the
 			// betting already in progress.
-			if (this._cachedPacket.RoomInfo.roomState == CasinoRouletteState.BeforeStart)
+			if (this._cachedPacket.RoomInfo.roomState == CasinoRouletteRoomState.BeforeStart)
 			{
 				this._waitPlayStartLogo.SetActive(true);
 				this.SetState(RouletteGame.StateId.WaitPlayStart);

@@ -1,0 +1,91 @@
+// Stands in for the missing UIRideMaterialList: the item a locked mount needs to be opened (needed against held) and the button that opens it
+namespace Briletro
+{
+    using UnityEngine;
+    using UnityEngine.EventSystems;
+
+    public class UIRideMaterialList : LegacyUITableViewListener
+    {
+        private const int ScrollAreaWidth = 432;
+        private const int ScrollAreaHeight = 150;
+
+        private LegacyUIListBase<UIRideMaterialData, UIRideMaterialItem> scrollArea;
+        private UIRideMaterialItem uiMaterial;
+        private LegacyUIRawImageButton confirmButton;
+        private RideMenuContext context;
+
+        public UIRideMaterialList(RectTransform rectTransform, RideMenuContext inContext, LegacyUICreator uiCreator)
+        {
+            context = inContext;
+            scrollArea = new LegacyUIListBase<UIRideMaterialData, UIRideMaterialItem>(rectTransform, string.Empty);
+            scrollArea.CreateScrollAreaObject(ScrollAreaWidth, UIRideMaterialItem.Height, ScrollAreaWidth, ScrollAreaHeight, this, uiCreator);
+            scrollArea.SetReuse(true);
+
+            uiMaterial = new UIRideMaterialItem(scrollArea.GetContentRectTransform());
+            uiMaterial.CreateObjects(uiCreator);
+
+            // 解放ボタン (確認ポップアップと同じ見出し)
+            confirmButton = new LegacyUIRawImageButton(LegacyUIRawImage.ImageType.NinePatch, uiCreator);
+            confirmButton.SetParent(scrollArea.GetContentRectTransform());
+            confirmButton.baseImage.SetImage(UIResource.getResource(UIPreset.GetCommonTexture()) as Texture);
+            confirmButton.baseImage.SetUVPixel(512, 88, 56, 56);
+            confirmButton.baseImage.SetNinePatchBorder(24.0f, 0.0f, 24.0f, 0.0f);
+            confirmButton.SetText(context.messageResource.rideMessage.GetMessage(501));
+            confirmButton.SetSize(160.0f, 56.0f);
+            confirmButton.SetColliderSize(160.0f, 56.0f);
+            confirmButton.SetPosition(0.0f, UIRideMaterialItem.Height + 40.0f);
+        }
+
+        // 騎獣を開けるのに要るアイテムと、その所持数。足りなければボタンは押せない
+        public void InitList(RideCharacterData rideCharaData)
+        {
+            UIRideMaterialData data = new UIRideMaterialData();
+            data.itemData = context.masterDatas.masterItemData.GetById(rideCharaData.itemId);
+            data.needNum = rideCharaData.itemCount;
+            data.haveNum = context.userData.inventory.bag.CheckExistCountByMstId(rideCharaData.itemId);
+            uiMaterial.SetPosition(0, UIRideMaterialItem.Height / 2);
+            uiMaterial.SetData(data, context.messageResource);
+            confirmButton.SetEnableControlAndColor(data.haveNum >= data.needNum);
+            scrollArea.SetContentSize(ScrollAreaWidth, ScrollAreaHeight);
+            scrollArea.InitListSpecify();
+        }
+
+        public bool GetPushedFlagConfirmButton()
+        {
+            return confirmButton.GetPushedFlag();
+        }
+
+        public void Update()
+        {
+            scrollArea.Update();
+        }
+
+        public void SetAnchor(RectTransformAnchor anchor)
+        {
+            scrollArea.SetAnchor(anchor);
+        }
+
+        public void SetActive(bool b)
+        {
+            scrollArea.SetActive(b);
+        }
+
+        public bool IsActive()
+        {
+            return scrollArea.IsActive();
+        }
+
+        // 行は固定の 1 つなので、リストの呼び出しにすることはない
+        public void UpdateItem(int itemIndex, int dataIndex)
+        {
+        }
+
+        public void OnPointerDown(PointerEventData e, int viewIndex)
+        {
+        }
+
+        public void OnPointerUp(PointerEventData e, int viewIndex)
+        {
+        }
+    }
+}
