@@ -13,6 +13,7 @@ namespace Briletro
         private UIRideMaterialItem uiMaterial;
         private LegacyUIRawImageButton confirmButton;
         private RideMenuContext context;
+        private bool enough;
 
         public UIRideMaterialList(RectTransform rectTransform, RideMenuContext inContext, LegacyUICreator uiCreator)
         {
@@ -45,9 +46,15 @@ namespace Briletro
             data.haveNum = context.userData.inventory.bag.CheckExistCountByMstId(rideCharaData.itemId);
             uiMaterial.SetPosition(0, UIRideMaterialItem.Height / 2);
             uiMaterial.SetData(data, context.messageResource);
-            confirmButton.SetEnableControlAndColor(data.haveNum >= data.needNum);
+            enough = data.haveNum >= data.needNum;
+            confirmButton.SetEnableControlAndColor(enough);
             scrollArea.SetContentSize(ScrollAreaWidth, ScrollAreaHeight);
             scrollArea.InitListSpecify();
+        }
+
+        public void Destroy()
+        {
+            if (scrollArea != null) { scrollArea.Destroy(); scrollArea = null; }
         }
 
         public bool GetPushedFlagConfirmButton()
@@ -65,6 +72,11 @@ namespace Briletro
             scrollArea.SetAnchor(anchor);
         }
 
+        public void SetPosition(float x, float y)
+        {
+            scrollArea.SetPosition(x, y);
+        }
+
         public void SetActive(bool b)
         {
             scrollArea.SetActive(b);
@@ -73,6 +85,17 @@ namespace Briletro
         public bool IsActive()
         {
             return scrollArea.IsActive();
+        }
+
+        public void TotalizedEnableStatedChanged(bool b)
+        {
+            scrollArea.SetEnableControl(b);
+            confirmButton.SetEnableControl(b && enough);
+        }
+
+        public void UpdateLoopAnimation(float t)
+        {
+            scrollArea.UpdateLoopAnimation(t);
         }
 
         // 行は固定の 1 つなので、リストの呼び出しにすることはない
