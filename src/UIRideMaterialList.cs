@@ -1,6 +1,7 @@
-// Stands in for the missing UIRideMaterialList: the item a locked mount needs to be opened (needed against held) and the button that opens it
+// Stands in for the missing UIRideMaterialList: what opening a mount, a look or a limit break costs (one row per item or money, needed against held) and the button that confirms it
 namespace Briletro
 {
+    using System.Collections.Generic;
     using UnityEngine;
     using UnityEngine.EventSystems;
 
@@ -10,7 +11,8 @@ namespace Briletro
         private const int ScrollAreaHeight = 150;
 
         private LegacyUIListBase<UIRideMaterialData, UIRideMaterialItem> scrollArea;
-        private UIRideMaterialItem uiMaterial;
+        private List<UIRideMaterialItem> rows = new List<UIRideMaterialItem>();
+        private LegacyUICreator uiCreator;
         private LegacyUIRawImageButton confirmButton;
         private RideMenuContext context;
         private bool enough;
@@ -18,12 +20,10 @@ namespace Briletro
         public UIRideMaterialList(RectTransform rectTransform, RideMenuContext inContext, LegacyUICreator uiCreator)
         {
             context = inContext;
+            this.uiCreator = uiCreator;
             scrollArea = new LegacyUIListBase<UIRideMaterialData, UIRideMaterialItem>(rectTransform, string.Empty);
             scrollArea.CreateScrollAreaObject(ScrollAreaWidth, UIRideMaterialItem.Height, ScrollAreaWidth, ScrollAreaHeight, this, uiCreator);
             scrollArea.SetReuse(true);
-
-            uiMaterial = new UIRideMaterialItem(scrollArea.GetContentRectTransform());
-            uiMaterial.CreateObjects(uiCreator);
 
             // 解放ボタン (確認ポップアップと同じ見出し)
             confirmButton = new LegacyUIRawImageButton(LegacyUIRawImage.ImageType.NinePatch, uiCreator);
@@ -34,21 +34,76 @@ namespace Briletro
             confirmButton.SetText(context.messageResource.rideMessage.GetMessage(501));
             confirmButton.SetSize(160.0f, 56.0f);
             confirmButton.SetColliderSize(160.0f, 56.0f);
-            confirmButton.SetPosition(0.0f, UIRideMaterialItem.Height + 40.0f);
         }
 
-        // 騎獣を開けるのに要るアイテムと、その所持数。足りなければボタンは押せない
+        // 騎獣を開けるのに要るアイテム
         public void InitList(RideCharacterData rideCharaData)
         {
+            List<UIRideMaterialData> list = new List<UIRideMaterialData>();
+            list.Add(CreateItemData(rideCharaData.itemId, rideCharaData.itemCount));
+            SetList(list);
+        }
+
+        // 見た目を開けるのに要るアイテム
+        public void InitList(RideOpenLookData rideLookData)
+        {
+            List<UIRideMaterialData> list = new List<UIRideMaterialData>();
+            list.Add(CreateItemData(rideLookData.itemId, rideLookData.itemCount));
+            SetList(list);
+        }
+
+        // 限界突破に要るお金とアイテム
+        public void InitList(RideLimitBreakLevelData limitBreakData)
+        {
+            List<UIRideMaterialData> list = new List<UIRideMaterialData>();
+            if (limitBreakData.money > 0)
+            {
+                UIRideMaterialData zell = new UIRideMaterialData();
+                zell.isZell = true;
+                zell.needNum = limitBreakData.money;
+                zell.haveNum = context.userData.inventory.gold.money;
+                list.Add(zell);
+            }
+            for (int i = 0; i < limitBreakData.itemCosts.Length; i++)
+            {
+                list.Add(CreateItemData(limitBreakData.itemCosts[i].itemId, limitBreakData.itemCosts[i].itemCount));
+            }
+            SetList(list);
+        }
+
+        private UIRideMaterialData CreateItemData(int itemId, int needNum)
+        {
             UIRideMaterialData data = new UIRideMaterialData();
-            data.itemData = context.masterDatas.masterItemData.GetById(rideCharaData.itemId);
-            data.needNum = rideCharaData.itemCount;
-            data.haveNum = context.userData.inventory.bag.CheckExistCountByMstId(rideCharaData.itemId);
-            uiMaterial.SetPosition(0, UIRideMaterialItem.Height / 2);
-            uiMaterial.SetData(data, context.messageResource);
-            enough = data.haveNum >= data.needNum;
+            data.itemData = context.masterDatas.masterItemData.GetById(itemId);
+            data.needNum = needNum;
+            data.haveNum = context.userData.inventory.bag.CheckExistCountByMstId(itemId);
+            return data;
+        }
+
+        // 行を上から並べ、全部足りているときだけボタンを押せる
+        private void SetList(List<UIRideMaterialData> list)
+        {
+            enough = true;
+            for (int i = 0; i < list.Count; i++)
+            {
+                if (i >= rows.Count)
+                {
+                    UIRideMaterialItem row = new UIRideMaterialItem(scrollArea.GetContentRectTransform());
+                    row.CreateObjects(uiCreator);
+                    rows.Add(row);
+                }
+                rows[i].SetActive(true);
+                rows[i].SetPosition(0, UIRideMaterialItem.Height / 2 + UIRideMaterialItem.Height * i);
+                rows[i].SetData(list[i], context.messageResource);
+                enough &= list[i].haveNum >= list[i].needNum;
+            }
+            for (int i = list.Count; i < rows.Count; i++)
+            {
+                rows[i].SetActive(false);
+            }
+            confirmButton.SetPosition(0.0f, -(UIRideMaterialItem.Height * list.Count + 40.0f));
             confirmButton.SetEnableControlAndColor(enough);
-            scrollArea.SetContentSize(ScrollAreaWidth, ScrollAreaHeight);
+            scrollArea.SetContentSize(ScrollAreaWidth, UIRideMaterialItem.Height * list.Count + 80);
             scrollArea.InitListSpecify();
         }
 
@@ -98,7 +153,7 @@ namespace Briletro
             scrollArea.UpdateLoopAnimation(t);
         }
 
-        // 行は固定の 1 つなので、リストの呼び出しにすることはない
+        // 行は自分で並べるので、リストの呼び出しにすることはない
         public void UpdateItem(int itemIndex, int dataIndex)
         {
         }
