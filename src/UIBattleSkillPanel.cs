@@ -181,7 +181,7 @@ namespace Briletro
 			width = 128;
 			height = 128;
 			this.uiControlPanel = uiControlPanel;
-			setOpeningCloseingUpdateFlag(uiChange: true, uiMoveAndScale: false);
+			setOpeningCloseingUpdateFlag(true, false);
 		}
 
 		private static readonly Color ENABLE_COLOR = new Color(1f, 1f, 1f);
@@ -195,16 +195,16 @@ namespace Briletro
 			uiButton = new UIWrapButton(uiCanvas);
 			addOptionalUIAndInstantiate(uiButton);
 			uiButton.setColliderBig(UIWrapButton.COLLIDER_BIG_LEVEL.NONE);
-			uiButton.setActionByKeyDown(value: false);
-			uiButton.setEnableLongPush(value: true);
-			uiButton.setIndependentScaleFlag(value: true);
+			uiButton.setActionByKeyDown(false);
+			uiButton.setEnableLongPush(true);
+			uiButton.setIndependentScaleFlag(true);
 			uiButton.setSize((int)((float)width * 0.9f), (int)((float)height * 0.9f));
 			LongPushButton = new UIWrapButton(uiCanvas);
 			addOptionalUIAndInstantiate(LongPushButton);
 			LongPushButton.setColliderBig(UIWrapButton.COLLIDER_BIG_LEVEL.NONE);
-			LongPushButton.setActionByKeyDown(value: false);
-			LongPushButton.setEnableLongPush(value: true);
-			LongPushButton.setIndependentScaleFlag(value: true);
+			LongPushButton.setActionByKeyDown(false);
+			LongPushButton.setEnableLongPush(true);
+			LongPushButton.setIndependentScaleFlag(true);
 			LongPushButton.setSize((int)((float)width * 0.9f), (int)((float)height * 0.9f));
 			uiImageSkillNameBack = new UIWrapImage(uiCanvas, UICanvas.PARTS_TYPE.NINE_PATCH);
 			addOptionalUIAndInstantiate(uiImageSkillNameBack);
@@ -214,7 +214,7 @@ namespace Briletro
 			uiImageSkillNameBack.setSize(336, 48);
 			uiImageSkillNameBack.setNinePatchBorder(0f, 0f, 24f, 0f);
 			uiImageSkillIcon = new UIWrapImage(uiCanvas);
-			uiImageSkillIcon.setHideBeforeLoading(enableFlag: true);
+			uiImageSkillIcon.setHideBeforeLoading(true);
 			addOptionalUIAndInstantiate(uiImageSkillIcon);
 			uiImageSkillIcon.setUVPixel(0, 0, 128, 128);
 			uiImageSkillIcon.setSize(128, 128);
@@ -228,26 +228,26 @@ namespace Briletro
 			uiImageEffect_CoolBlack.setImage(UIResource.getResource(UIResource.NUM.LOGO_RES_START));
 			uiImageEffect_CoolBlack.setUVPixel(440, 368, 72, 72);
 			uiImageEffect_CoolBlack.setSize(112, 112);
-			uiImageEffect_CoolBlack.setIndependentResumeFlag(flag: true);
+			uiImageEffect_CoolBlack.setIndependentResumeFlag(true);
 			uiImageEffect_CoolWhite = new UIWrapImage(uiCanvas);
 			addOptionalUIAndInstantiate(uiImageEffect_CoolWhite);
 			uiImageEffect_CoolWhite.setImage(UIResource.getResource(UIResource.NUM.LOGO_RES_START));
 			uiImageEffect_CoolWhite.setUVPixel(440, 440, 72, 72);
 			uiImageEffect_CoolWhite.setSize(112, 112);
-			uiImageEffect_CoolWhite.setIndependentResumeFlag(flag: true);
+			uiImageEffect_CoolWhite.setIndependentResumeFlag(true);
 			uiTextSkillName = new UIWrapText(uiCanvas);
 			addOptionalUIAndInstantiate(uiTextSkillName);
 			uiTextSkillName.setFontSize(22);
-			uiTextSkillName.setIndependentColorFlag(flag: true);
-			uiTextSkillName.setIndependentResumeFlag(flag: true);
+			uiTextSkillName.setIndependentColorFlag(true);
+			uiTextSkillName.setIndependentResumeFlag(true);
 			uiTextSkillName.setSuspendImmediately();
 			uiTextAllTime = new UIImageNumber(UICanvasManager.getInstance().getCanvas(11));
-			uiTextAllTime.setDrawLeftSideZero(flag: false, judgeLastOnly: true);
+			uiTextAllTime.setDrawLeftSideZero(false, true);
 			uiTextAllTime.setDigitMax(2);
 			uiTextAllTime.setType(UIImageNumber.TYPE.PLAYER_CASTTIME);
 			addOptionalUIAndInstantiate(uiTextAllTime);
 			uiTextAllMsTime = new UIImageNumber(UICanvasManager.getInstance().getCanvas(11));
-			uiTextAllMsTime.setDrawLeftSideZero(flag: false, judgeLastOnly: true);
+			uiTextAllMsTime.setDrawLeftSideZero(false, true);
 			uiTextAllMsTime.setDigitMax(1);
 			uiTextAllMsTime.setDrawZoom(0.8f);
 			uiTextAllMsTime.setType(UIImageNumber.TYPE.PLAYER_CASTTIME);
@@ -259,25 +259,25 @@ namespace Briletro
 			uiImageCastAndEffectAndCooldownBarBase.setNinePatchBorder(8f, 0f, 8f, 0f);
 			uiImageCastAndEffectAndCooldownBarBase.setSize(72, 16);
 			uiImageCastAndEffectAndCooldownBarBase.setOpenCloseAnimation(OPEN_CLOSE_ANIMATION.FADE);
-			uiImageCastAndEffectAndCooldownBarBase.setIndependentResumeFlag(flag: true);
+			uiImageCastAndEffectAndCooldownBarBase.setIndependentResumeFlag(true);
 			uiImageCastAndEffectAndCooldownBarBase.setSuspendImmediately();
 			uiImageCastBar = new UIWrapImage(UICanvasManager.getInstance().getCanvas(11), UICanvas.PARTS_TYPE.IMAGE);
 			addOptionalUIAndInstantiate(uiImageCastBar);
 			uiImageCastBar.setColor(Color.blue);
 			uiImageCastBar.setOpenCloseAnimation(OPEN_CLOSE_ANIMATION.FADE);
-			uiImageCastBar.setIndependentResumeFlag(flag: true);
+			uiImageCastBar.setIndependentResumeFlag(true);
 			uiImageCastBar.setSuspendImmediately();
 			uiImageEffectBar = new UIWrapImage(UICanvasManager.getInstance().getCanvas(11), UICanvas.PARTS_TYPE.IMAGE);
 			addOptionalUIAndInstantiate(uiImageEffectBar);
 			uiImageEffectBar.setColor(Color.red);
 			uiImageEffectBar.setOpenCloseAnimation(OPEN_CLOSE_ANIMATION.FADE);
-			uiImageEffectBar.setIndependentResumeFlag(flag: true);
+			uiImageEffectBar.setIndependentResumeFlag(true);
 			uiImageEffectBar.setSuspendImmediately();
 			uiImageCooldownBar = new UIWrapImage(UICanvasManager.getInstance().getCanvas(11), UICanvas.PARTS_TYPE.IMAGE);
 			addOptionalUIAndInstantiate(uiImageCooldownBar);
 			uiImageCooldownBar.setColor(Color.green);
 			uiImageCooldownBar.setOpenCloseAnimation(OPEN_CLOSE_ANIMATION.FADE);
-			uiImageCooldownBar.setIndependentResumeFlag(flag: true);
+			uiImageCooldownBar.setIndependentResumeFlag(true);
 			uiImageCooldownBar.setSuspendImmediately();
 			optFuncVibration = new UIOptFuncVibration(this);
 			addOptionalfunction(optFuncVibration);
@@ -290,10 +290,10 @@ namespace Briletro
 			uiEffect[5] = createEffect(uiControlPanel.uiBattle.battleResource.uiSkillCooldownEffectResource.GetResource());
 			uiEffect[6] = createEffect(uiControlPanel.uiBattle.battleResource.uiSkillChargeEffectResource.GetResource());
 			uiEffect[7] = createEffect(uiControlPanel.uiBattle.battleResource.uiSkillUsingEffectResource.GetResource());
-			uiEffect[0].setScale(2f, 2f, flag: true);
+			uiEffect[0].setScale(2f, 2f, true);
 			uiEffect[4].suspendForceReset = false;
-			uiEffect[5].setScale(PushedScale, PushedScale, flag: true);
-			uiEffect[6].setScale(PushedScale, PushedScale, flag: true);
+			uiEffect[5].setScale(PushedScale, PushedScale, true);
+			uiEffect[6].setScale(PushedScale, PushedScale, true);
 		}
 
 		protected override void afterInstantiateOrResume(bool instantiate)
@@ -343,7 +343,7 @@ namespace Briletro
 				setAlphaColor(num);
 				if (mode == MODE.OPENING)
 				{
-					setScale(num, num, flag: false);
+					setScale(num, num, false);
 				}
 				break;
 			}
@@ -541,7 +541,7 @@ namespace Briletro
 					vanishingCount = 0f;
 					vanishingFlag = false;
 					setAlphaColor(1f);
-					uiImageSkillIcon.changeImageEnabled(flag: false);
+					uiImageSkillIcon.changeImageEnabled(false);
 					uiImageSkillIcon.setImageResource(nextSkillImage);
 				}
 			}
@@ -965,7 +965,7 @@ namespace Briletro
 					uiEffect[2].setSuspendImmediately();
 					break;
 				case ElementalWeakType.Weak:
-					uiEffect[2].setScale(PushedScale, PushedScale, flag: true);
+					uiEffect[2].setScale(PushedScale, PushedScale, true);
 					resumeEffect(EFFECT.AVOID, absolutelyRestart: false);
 					break;
 				case ElementalWeakType.ReverseWeak:
@@ -1017,7 +1017,7 @@ namespace Briletro
 					this.nextSkillImage = nextSkillImage;
 					if (!vanishingFlag)
 					{
-						uiImageSkillIcon.changeImageEnabled(flag: false);
+						uiImageSkillIcon.changeImageEnabled(false);
 						uiImageSkillIcon.setImageResource(nextSkillImage);
 					}
 					else
@@ -1056,7 +1056,7 @@ namespace Briletro
 			if (comboRotate > 90f && nextComboSkillIcon.Length != 0)
 			{
 				IResource imageResource = uiControlPanel.uiBattle.uiResourceManager.startLoading(nextComboSkillIcon);
-				uiImageSkillIcon.changeImageEnabled(flag: false);
+				uiImageSkillIcon.changeImageEnabled(false);
 				uiImageSkillIcon.setImageResource(imageResource);
 				nextComboSkillIcon = string.Empty;
 			}
@@ -1236,7 +1236,7 @@ namespace Briletro
 			// Starts a 0.3-second ease from scale 1.5 back to 1.0, which updatePushedScale drives
 			// each frame.
 			pushedScaleTime = 0.3f;
-			setScale(1.5f, 1.5f, flag: false);
+			setScale(1.5f, 1.5f, false);
 		}
 
 		public void finishUsingSkillAnimation()
@@ -1488,7 +1488,7 @@ namespace Briletro
 			// Quadratic ease-in from 1.5 down to 1.0. Halfway through, t is 0.5, the eased value
 			// is 0.25, and the scale is 1.375.
 			float num = 1.5f - EaseHelper.QuadEaseIn(1f - t) * 0.5f;
-			setScale(num, num, flag: false);
+			setScale(num, num, false);
 		}
 
 		private UIWrapEffect createEffect(Object res)
@@ -1496,9 +1496,9 @@ namespace Briletro
 			UIWrapEffect uIWrapEffect = new UIWrapEffect(uiCanvas);
 			uIWrapEffect.setPrefab(res);
 			addOptionalUIAndInstantiate(uIWrapEffect);
-			uIWrapEffect.setIndependentResumeFlag(flag: true);
-			uIWrapEffect.setIndependentScaleFlag(flag: true);
-			uIWrapEffect.setIndependentColorFlag(flag: true);
+			uIWrapEffect.setIndependentResumeFlag(true);
+			uIWrapEffect.setIndependentScaleFlag(true);
+			uIWrapEffect.setIndependentColorFlag(true);
 			uIWrapEffect.setSuspendImmediately();
 			return uIWrapEffect;
 		}
