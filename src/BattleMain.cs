@@ -26,6 +26,7 @@ namespace Briletro
 		public BattleEffectController effectController = new BattleEffectController();
 		public BattleSoundCache soundCache = new BattleSoundCache();
 		public UIBattle uiBattle;
+		public FieldMain field { get { return _field; } }
 
 		public void Start(FieldMain field, int enemyPartyId, int tutorialId, EncountInfo encountInfo, BattleResource battleResource)
 		{
