@@ -16,6 +16,8 @@ namespace Briletro
 		BuffEffectGroupOver,
 		DualWeaponMainEquippedWeaponFamily,
 		DualWeaponSubEquippedWeaponFamily,
-		Constant
+		Constant,
+		None = Always,
+		Empty = Always
 	}
 }

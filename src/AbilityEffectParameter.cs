@@ -82,6 +82,11 @@ namespace Briletro
 		SubEquip,
 		DeckNumberAddition,
 		DualWeaponEnabled,
-		EndNonBattleBuff
+		EndNonBattleBuff,
+		Empty = None,
+		MyAttackPhysical = 200,	// UIPassiveList: 200 から 8 種
+		// nothing in src fixes these numbers: numbered after the existing values in the order callers use them
+		MyResistBuff = EndNonBattleBuff + 1,
+		MyResistSpecial
 	}
 }
