@@ -96,7 +96,7 @@ namespace Briletro
 
             }else if(_generalParameter.housingMenu.selectMenu.GetPushedCreateButton()) {
 				// Placement needs a buildable cursor; otherwise the button does nothing.
-				if (_generalParameter.cursorController.cursorState == CursorConst.CURSOR_BUILDABLE) {
+				if (_generalParameter.cursorController.cursorState == CursorController.CursorState.Locatable) {
 					
 					//コマンドをセットして配置
 					var command = new HousingEditCommand_MoveBlock( 

@@ -86,7 +86,7 @@ namespace Briletro
             } else if(_generalParameter.housingMenu.selectMenu.GetPushedCreateButton()) {
 				// Creation needs a buildable cursor, a placeable selected block and room left
 				// under the category limit; otherwise the button does nothing.
-				if(_generalParameter.cursorController.cursorState == CursorConst.CURSOR_BUILDABLE &&
+				if(_generalParameter.cursorController.cursorState == CursorController.CursorState.Locatable &&
 				   CanLocateSelectedBlock() && CheckLocateLimit( _generalParameter.tempBlock.objectCategory ) == true )
 				{
 					CreateBlock(
