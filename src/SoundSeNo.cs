@@ -1,0 +1,8 @@
+// Stands in for the missing SoundSeNo: sound effect cue numbers by name (Decide is 1004, the cue UIMenuButton plays when pressed).
+namespace Briletro
+{
+	public enum SoundSeNo
+	{
+		SeNo_Decide = 1004,
+	}
+}
