@@ -14,6 +14,7 @@ namespace Briletro
 			SUCSESS = 0,
 			ITEM_BAG_FULL = 1,
 			NOT_FOUND_REWARD = 2,
+			OK = SUCSESS,
 		}
 
 		public AchievementGetRewardResult Result;

@@ -51,6 +51,8 @@ namespace Briletro
             PaletteA,
             PaletteB,
             Secret,
+            Empty = PaletteA,   // 空き部屋: Create のある A
+            Exist = PaletteB,   // 部屋あり: Edit のある B
         }
 
         /// <summary>
