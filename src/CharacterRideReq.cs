@@ -41,13 +41,13 @@ namespace Briletro
 					// Three parameters are written here; code 2 is skipped, so the item array may
 					// be null.
 					writer.WriteParameterCount(3);
-					writer.WriteParameterCode((short)ParameterCode.Operation);
+					writer.WriteParameterCode((byte)ParameterCode.Operation);
 					writer.WriteByte((byte)Operation);
-					writer.WriteParameterCode((short)ParameterCode.RideCharacterId);
+					writer.WriteParameterCode((byte)ParameterCode.RideCharacterId);
 					writer.WriteInt(RideCharacter);
 
 
-					writer.WriteParameterCode((short)ParameterCode.RideCharacterLookId);
+					writer.WriteParameterCode((byte)ParameterCode.RideCharacterLookId);
 					writer.WriteInt(RideCharacterLookId);
 					break;
 				case CharacterRideOperationCode.OpenRideCharacter:					// 騎獣キャラクター開放
@@ -57,14 +57,14 @@ namespace Briletro
 					// Four parameters are written; the item ID array must be set, as a null array
 					// throws on Length.
 					writer.WriteParameterCount(4);
-					writer.WriteParameterCode((short)ParameterCode.Operation);
+					writer.WriteParameterCode((byte)ParameterCode.Operation);
 					writer.WriteByte((byte)Operation);
-					writer.WriteParameterCode((short)ParameterCode.RideCharacterId);
+					writer.WriteParameterCode((byte)ParameterCode.RideCharacterId);
 					writer.WriteInt(RideCharacter);
-					writer.WriteParameterCode((short)ParameterCode.ItemUniqueId);
+					writer.WriteParameterCode((byte)ParameterCode.ItemUniqueId);
 					writer.WriteLongArray(ItemUniqueId, 0, ItemUniqueId.Length);
 
-					writer.WriteParameterCode((short)ParameterCode.RideCharacterLookId);
+					writer.WriteParameterCode((byte)ParameterCode.RideCharacterLookId);
 					writer.WriteInt(RideCharacterLookId);
 					break;
 			}

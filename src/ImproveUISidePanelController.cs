@@ -242,7 +242,7 @@ namespace Briletro
 				// unchanged.
 				if (_fieldBuffMenu.GetPushedFlagBackButton())
 				{
-					SoundManager.PlaySE(1001u);
+					SoundManager.PlaySE(1001);
 					_fieldBuffMenu.StartCloseAnimation();
 					_isOpenBuffMenu = false;
 					_panelDataList[_panelCount - 1].PopOverPanel();
@@ -258,7 +258,7 @@ namespace Briletro
 			{
 				if (_mainMenuButton.GetPushedFlag())
 				{
-					SoundManager.PlaySE(1004u);
+					SoundManager.PlaySE(1004);
 					if (_mainMenu == null)
 					{
 						_mainMenu = new ImproveSidePanelMainMenu(_field, _uiField, _message);
@@ -267,7 +267,7 @@ namespace Briletro
 				}
 				else if (_subMenuButton.GetPushedFlag())
 				{
-					SoundManager.PlaySE(1004u);
+					SoundManager.PlaySE(1004);
 					if (_subMenu == null)
 					{
 						_subMenu = new ImproveSidePanelNaviMenu(_field, _uiField, _message);
@@ -278,7 +278,7 @@ namespace Briletro
 				{
 					if (_field.userData.courseManager.isAnyCourse())
 					{
-						SoundManager.PlaySE(1004u);
+						SoundManager.PlaySE(1004);
 						if (_courseMenu == null)
 						{
 							_courseMenu = new ImproveSidePanelCourseMenu(_field, _uiField, _message);
@@ -294,7 +294,7 @@ namespace Briletro
 					{
 						return;
 					}
-					SoundManager.PlaySE(1004u);
+					SoundManager.PlaySE(1004);
 					_field.sceneDirector.TransitionQuestMenuMode(true);
 				}
 				// Back leads to logout only when no group battle runs, no logout menu already

@@ -35,6 +35,12 @@ namespace Briletro
 			Walk = 0,
 			Edit = 1,
 			PreviewEdit = 2,
+			// Names the preview buttons and the button row use; ALL, Default and DoHide leave the panels as they are.
+			Home = Walk,
+			EDIT = Edit,
+			ALL = 3,
+			Default = 4,
+			DoHide = 5,
 		}
 
 		//--------------------------------------------------------------------

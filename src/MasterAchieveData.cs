@@ -20,6 +20,11 @@ namespace Briletro
 		public int rewardKariGold;
 		public int rewardTitleID;
 		public RewardItemData[] rewardItemDataAry;
+		public int sortId;
+		public string BeforeTitle;
+		public string BeforeDescription;
+		public string AfterTitle;
+		public string AfterDescription;
 	}
 
 	public class MasterAchieveData
@@ -93,6 +98,11 @@ namespace Briletro
 					item.Count = stream.ReadInt();
 					record.rewardItemDataAry[k] = item;
 				}
+				record.sortId = stream.ReadInt();
+				record.BeforeTitle = stream.ReadCompressedUTF16();
+				record.BeforeDescription = stream.ReadCompressedUTF16();
+				record.AfterTitle = stream.ReadCompressedUTF16();
+				record.AfterDescription = stream.ReadCompressedUTF16();
 				tmprecords[j] = record;
 			}
 			records = tmprecords;

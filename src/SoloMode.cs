@@ -10,6 +10,7 @@ namespace Briletro
 		Solo = 1,
 		Bond = 2,
 		UserChannel = 3,
-		Cancel = 0x100
+		Cancel = 0x100,
+		None
 	}
 }
