@@ -88,6 +88,12 @@ namespace Briletro
             return null;
         }
 
+        // Item of a one-column list, by row; null when the row has none.
+        public LegacyUIRoomingViewItem GetItem(int row)
+        {
+            return this.GetGridItem(0, row);
+        }
+
         public List<LegacyUIRoomingViewItem> GetItems()
         {
             return this._gridView.GetItems();

@@ -123,7 +123,7 @@ namespace Briletro {
                 _dict.Clear();
 
                 HousingRoomUnlockData[] wk_roomUnlock = masterDatas.masterHousingRoomUnlockData.records;
-                for (LegacyUIRoomingEditSelection.ListId lisId = LegacyUIRoomingEditSelection.ListId.RoomGrade; lisId <= LegacyUIRoomingEditSelection.ListId.RoomBGM; ++lisId) {
+                for (LegacyUIRoomingEditSelection.ListId lisId = LegacyUIRoomingEditSelection.ListId.RoomGrade; lisId <= LegacyUIRoomingEditSelection.ListId.RoomBgm; ++lisId) {
                     List<LegacyUIRoomingViewItem> items = uiSelection[lisId].GetItems();
                     HousingNpcuiChoiceData[] choiceTable = uiSelection.SelectionChoiceTable[(int)lisId];
                     for (int index = 0; index < items.Count; ++index) {
