@@ -11,5 +11,6 @@ public enum BondRoleCategory {
 	/// ギルドメンバー
 	/// </summary>
 	BOND_MEMBER = 1,
+	Leader = BOND_LEADER,
 }
 }

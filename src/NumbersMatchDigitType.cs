@@ -10,5 +10,8 @@ namespace Briletro {
         Three = 3,
         Four = 4,
         NotMatch = 101,
+        // Reward-table names for the matched-digit headers: one digit up to the full four.
+        Num1 = One,
+        JackpotNum3 = Four,
     }
 }

@@ -11,5 +11,6 @@ namespace Briletro
 		EarthElemental = 3,
 		WindElemental = 4,
 		Zell = 5,
+		None = NoneElemental,
 	}
 }

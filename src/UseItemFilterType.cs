@@ -110,5 +110,7 @@ namespace Briletro
         /// materials, furniture and room blueprints.
         /// </summary>
         Housing         = BuildingMaterial | Furniture | RoomBlueprint,
+        UseItem         = Consume,
+        BuildupMaterial = Buildup,
     }
 }

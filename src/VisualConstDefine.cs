@@ -21,7 +21,9 @@ namespace Briletro
 		/// <summary> パートナー </summary>
 		VisiblePartner,
 		/// <summary> Maxの値 </summary>
-		Max
+		Max,
+		/// <summary> 非表示 (Invisible と同じ) </summary>
+		Hidden = Invisible,
 	}
 
 	/// <summary>
