@@ -73,6 +73,7 @@ namespace Briletro
 			Bag = 0,		// アイテムボックス
 			Storage,		// 倉庫
 			Dresser,		// ドレッサー
+			Normal = Bag,
 		}
 
 		public long itemUniqueId;

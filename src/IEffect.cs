@@ -11,6 +11,12 @@ public abstract class IEffect : MonoBehaviour
     // 再生終了時に呼ばれる
     public EffectFinishedCallback EffectFinished;
 
+    // 描画レイヤー番号 (UI は他の UI エフェクトと同じ 5)
+    public static class RenderLayer
+    {
+        public const int UI_Normal = 5;
+    }
+
     private bool _isAutoDestroy;
     private bool _isLoop;
 

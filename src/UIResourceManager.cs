@@ -15,6 +15,11 @@ namespace Briletro {
 		private string imagePath;
 		private int resourceId=1;										// î‘çÜÇégÇ¢å¸ÇØÇ…ë´Ç∑ÇÊÇ§Ç…
 
+		// Cache sizes of the screens that name theirs: the card information loads image, alpha and frame.
+		public enum ID {
+			AlstCardInfo = 3,
+		}
+
 		public UIResourceManager(int size, string imagePath){
 			managedFile = new ManagedFile[size];
 			this.imagePath = imagePath;

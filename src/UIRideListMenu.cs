@@ -12,7 +12,8 @@ namespace Briletro {
     public class UIRideListMenu : IUIAnimationLoop, LegacyUITableViewListener {
         public enum WindowButtonIndex {
             Filter,
-            Max
+            Max,
+            SortFilter = Filter,
         }
         private const int Width         = 552;
         private const int Height        = 636;
