@@ -8,6 +8,7 @@ namespace Briletro
 		public int exp;
 		public int limitBreakCount;
 		public int nowAvatarLookId;
+		public int[] openLookIds;
 		public bool isActive;
 
 		// 騎乗に登録されているか

@@ -34,6 +34,7 @@ namespace Briletro
 				status.exp = p.Exp;
 				status.limitBreakCount = p.LimitBreak;
 				status.nowAvatarLookId = p.NowLookId;
+				status.openLookIds = p.OpenLookIds;
 				status.isActive = p.IsActive;
 				_statusList.Add(status);
 				if (p.IsActive)

@@ -17,5 +17,6 @@ namespace Briletro
 		public AvatarPetData avatarPetData;
 		public bool selected;
 		public bool hasRideSkin;
+		public bool equipped;
 	}
 }
