@@ -15,6 +15,12 @@ namespace Briletro
 			itemUniqueIds[index] = itemUniqueId;
 		}
 
+		// Whether the item sits in any slot (0 never counts).
+		public bool IsEquipped(long itemUniqueId)
+		{
+			return itemUniqueId != 0 && System.Array.IndexOf(itemUniqueIds, itemUniqueId) >= 0;
+		}
+
 		public long GetItemUniqueId(EquipsIndex index)
 		{
 			return itemUniqueIds[(int)index];

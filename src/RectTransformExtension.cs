@@ -165,7 +165,7 @@ namespace Briletro
         /// The result is the smaller of the horizontal and vertical scale ratios, so the bounds fit
         /// within viewSize on both axes.
         /// </summary>
-        public static void ScreenToWorldScale(UnityEngine.RectTransform rectTransform, UnityEngine.Camera camera, UnityEngine.Vector3 bounds, UnityEngine.Vector2 viewSize, out float scale)
+        public static void ScreenToWorldScale(this UnityEngine.RectTransform rectTransform, UnityEngine.Camera camera, UnityEngine.Vector3 bounds, UnityEngine.Vector2 viewSize, out float scale)
         {
             var rectSize = rectTransform.rect.size;
             var height = camera.orthographicSize;
