@@ -136,6 +136,11 @@ namespace Briletro
 			{
 				fields.Add(new KeyValuePair<string, string>(name, value ?? string.Empty));
 			}
+
+			public void AddField(string name, int value)
+			{
+				AddField(name, value.ToString());
+			}
 		}
 	}
 }
