@@ -170,7 +170,7 @@ namespace Briletro
 			_listMenu.AddData((int)ItemType.Information, _message.systemMenuMessage.GetMessage(209)); //お知らせ
 
 			// Help and FAQ are listed only for Japanese; other languages get neither entry.
-			if (saveData.language == LanguageType.JA)
+			if (saveData.language == Language.Japanese)
 			{
 				_listMenu.AddData((int)ItemType.Help, _message.systemMenuMessage.GetMessage(210)); //ヘルプ
 				_listMenu.AddData((int)ItemType.FAQ, _message.systemMenuMessage.GetMessage(215)); //よくある質問
