@@ -212,7 +212,7 @@ namespace Briletro
 
             _undoButton.SetPosition(0.0f, 0.0f);
             // Pushes the undo button 10 units along its forward axis after positioning.
-            _undoButton.GetTransform().localPosition = _undoButton.GetPosition() + Vector3.forward * 10.0f;
+            _undoButton.GetTransform().localPosition = (Vector3)_undoButton.GetPosition() + Vector3.forward * 10.0f;
         }
 
         /// <summary>

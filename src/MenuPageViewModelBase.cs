@@ -18,6 +18,7 @@ namespace Briletro
 		public ParentActivity ParentActivity;
 		public GameObject ScrollViewObject;
 		public LegacyUITableView ScrollView;
+		public RectTransform ItemContentRectTransform;
 		public bool IsShowingThisPage;
 
 		private PageState _state = PageState.None;
