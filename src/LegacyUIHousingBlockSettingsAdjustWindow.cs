@@ -141,6 +141,11 @@ namespace Briletro
 				} 
 		}
 
+		public bool GetPushedFlagCloseButton ()
+		{
+				return _window.GetButton (WindowButtonClose).GetPushedFlag ();
+		}
+
 		public void Close ()
 		{
 				SoundManager.PlaySE (1004);

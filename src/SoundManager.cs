@@ -455,6 +455,31 @@ namespace Briletro
             return false;
         }
 
+        // BGMトラックをまとめてフェードアウトさせる (MusicPlayer.Stop)
+        public static void StopBGM(float fade)
+        {
+            for (int i = BGMStartIndex; i < BGMEndIndex; i++)
+            {
+                if (_tracks[i].GetState() != SoundTrack.StateId.None)
+                {
+                    _tracks[i].StopFade(fade);
+                }
+            }
+        }
+
+        // フェードアウト中も含めて、BGMトラックが鳴っているか
+        public static bool IsActiveBGM()
+        {
+            for (int i = BGMStartIndex; i < BGMEndIndex; i++)
+            {
+                if (_tracks[i].GetState() != SoundTrack.StateId.None)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         public static bool IsActiveTrack(int soundId)
         {
             if (soundId == InvalidSoundId)
