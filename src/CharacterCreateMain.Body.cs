@@ -134,8 +134,8 @@ namespace Briletro
 
 		private CharacterCreatePresetData _presetData = new CharacterCreatePresetData();
 		private CharacterCreatePresetReloadData[] _presetReloadDatas = { new CharacterCreatePresetReloadData(), new CharacterCreatePresetReloadData() };
-		private HumanAvatarData[] _maleAvatarDatas = { new HumanAvatarData(), new HumanAvatarData(), new HumanAvatarData() };
-		private HumanAvatarData[] _femaleAvatarDatas = { new HumanAvatarData(), new HumanAvatarData(), new HumanAvatarData() };
+		private HumanAvatarData[] _maleAvatarDatas = { new HumanAvatarData(), new HumanAvatarData(), new HumanAvatarData(), new HumanAvatarData() };
+		private HumanAvatarData[] _femaleAvatarDatas = { new HumanAvatarData(), new HumanAvatarData(), new HumanAvatarData(), new HumanAvatarData() };
 		private HumanAvatarData _currentAvatarData;
 		private EditModel _editModel = new EditModel();
 		private CharacterCreateModel[] _baseModels;
@@ -262,6 +262,7 @@ namespace Briletro
 		{
 			_characterCreateResources.createFaceList(_masterDatas.masterFaceData, _saveData, _userData);
 			_characterCreateResources.createHairList(_masterDatas.masterHairData, _saveData, _userData);
+			_masterDatas.masterPresetCharacterData.Load(_resources.GetResource((int)CharacterCreateResourceType.BinPreset).GetResource());
 			_presetData.LoadPresetFromMaster(_masterDatas.masterPresetCharacterData, _characterCreateResources);
 			SetDefaultAvatars();
 		}

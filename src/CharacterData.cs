@@ -3,6 +3,9 @@ namespace Briletro
 {
 	public class CharacterData
 	{
+		// SaveData.GetEquipCharacterId answers 0 when no character equips the item
+		public enum Id { INVALID = 0 }
+
 		public int id;
 		public string name;
 		public HumanAvatarData humanAvatar;

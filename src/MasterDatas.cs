@@ -127,6 +127,7 @@ namespace Briletro
 		public MasterEmotionScriptData masterEmotionScriptData = new MasterEmotionScriptData();
 		public MasterFaceData		masterFaceData = new MasterFaceData();
 		public MasterHairData		masterHairData = new MasterHairData();
+		public MasterPresetCharacterData masterPresetCharacterData = new MasterPresetCharacterData();
 		/// <summary>
 		/// Front, back and added hair here are separate instances of the hair table, kept apart
 		/// from the avatar hair tables above.

@@ -1,0 +1,392 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace Briletro
+{
+	/// <summary>
+	/// キャラクター作成: 画面とモデルの組み立て (Init)、開始ページ (Open)、背景タップ、マウス操作、
+	/// 顔・髪の変更後の反映、詳細ページの項目切り替え
+	/// </summary>
+	public partial class CharacterCreateMain : IScene
+	{
+		// 通常モードで通るページの順 (体型のページを飛ばす)
+		private static readonly CharacterCreateMode[] NormalModeTable = {
+			CharacterCreateMode.Gender, CharacterCreateMode.Preset, CharacterCreateMode.ModeSelect, CharacterCreateMode.Age, CharacterCreateMode.Face,
+			CharacterCreateMode.Hair, CharacterCreateMode.Detail, CharacterCreateMode.Detail1, CharacterCreateMode.Detail2, CharacterCreateMode.Voice, CharacterCreateMode.NameInput, CharacterCreateMode.FinalConfirm };
+		// 既にいるキャラクターの見た目の変更 (美容院・パートナーのコーディネート): 性別・プリセット・名前のページは無い
+		private static readonly CharacterCreateMode[] PartnerNormalModeTable = {
+			CharacterCreateMode.ModeSelect, CharacterCreateMode.Age, CharacterCreateMode.Face,
+			CharacterCreateMode.Hair, CharacterCreateMode.Detail, CharacterCreateMode.Detail1, CharacterCreateMode.Detail2, CharacterCreateMode.Voice, CharacterCreateMode.FinalConfirm };
+		private static readonly CharacterCreateMode[] PartnerExtensionModeTable = {
+			CharacterCreateMode.ModeSelect, CharacterCreateMode.Age, CharacterCreateMode.Shape, CharacterCreateMode.Face,
+			CharacterCreateMode.Hair, CharacterCreateMode.Detail, CharacterCreateMode.Detail1, CharacterCreateMode.Detail2, CharacterCreateMode.Voice, CharacterCreateMode.FinalConfirm };
+
+		private int prevVoiceId;
+		private Vector3 _prevMousePosition;
+
+		private Object Res(CharacterCreateResourceType type)
+		{
+			return _resources.GetResource((int)type).GetResource();
+		}
+
+		// プレハブを root の下に複製し、子にボタンのプレハブを count 個並べてから部品を付ける
+		private T CreateView<T>(CharacterCreateResourceType prefab, string name, int count) where T : Component
+		{
+			var go = (GameObject)Object.Instantiate(Res(prefab));
+			go.name = name;
+			go.transform.SetParent(_menuUI.root.transform, false);
+			var buttonPrefab = Res(CharacterCreateResourceType.PrefabButton);
+			for (int i = 0; i < count; i++) {
+				var child = (GameObject)Object.Instantiate(buttonPrefab);
+				child.transform.SetParent(go.transform, false);
+			}
+			var view = go.GetComponent<T>();
+			go.SetActive(false);
+			return view;
+		}
+
+		private LegacyUIButton[] ChildButtons(Component view, LegacyUIControl.PointerUpInsideCallback click)
+		{
+			var buttons = new LegacyUIButton[view.transform.childCount];
+			for (int i = 0; i < buttons.Length; i++) {
+				buttons[i] = view.transform.GetChild(i).GetComponent<LegacyUIButton>();
+				buttons[i].SetViewTag(i);
+				buttons[i].pointerUpInside = click;
+			}
+			return buttons;
+		}
+
+		private LegacyUICharacterCreateButtons CreateButtons(string name, int count, LegacyUIControl.PointerUpInsideCallback click)
+		{
+			var window = CreateView<LegacyUICharacterCreateButtons>(CharacterCreateResourceType.PrefabLabelButton, name, count);
+			window.buttons = ChildButtons(window, click);
+			window.SetSelectIndex(-1);
+			return window;
+		}
+
+		private LegacyUIScrollButtons CreateScrollButtons(string name, int count, LegacyUIScrollView.PointerUpInsideCallback click)
+		{
+			var window = CreateView<LegacyUIScrollButtons>(CharacterCreateResourceType.PrefabButtonScroll, name, count);
+			window.buttons = ChildButtons(window, null);
+			window.pointerUpInside = click;
+			window.SetSelectIndex(-1);
+			return window;
+		}
+
+		private LegacyUICharacterCreateSliders CreateSliders(string name, int count, LegacyUISlider.ValueChangedCallback changed, LegacyUIControl.PointerUpInsideCallback restore)
+		{
+			var window = CreateView<LegacyUICharacterCreateSliders>(CharacterCreateResourceType.PrefabSlider, name, 0);
+			window.sliders = new LegacyUICharacterCreateSlider[count];
+			for (int i = 0; i < count; i++) {
+				window.sliders[i] = CreateView<LegacyUICharacterCreateSlider>(CharacterCreateResourceType.PrefabSlider, name + i, 0);
+				window.sliders[i].transform.SetParent(window.transform, false);
+				window.sliders[i].gameObject.SetActive(true);
+			}
+			CharacterCreateUtil.InitSliders(window, -100, 100, changed, OnClickExchange, restore);
+			return window;
+		}
+
+		private LegacyUICharacterCreateSlider CreateSlider(string name, float min, float max, LegacyUISlider.ValueChangedCallback changed)
+		{
+			var window = CreateView<LegacyUICharacterCreateSlider>(CharacterCreateResourceType.PrefabSlider, name, 0);
+			window.slider.SetRange(min, max);
+			window.slider.SetStep(1);
+			window.slider.valueChanged = changed;
+			return window;
+		}
+
+		private LegacyUICharacterCreateSquareSlider CreateSquareSlider(string name, LegacyUISquareSlider.ValueChangedCallback changed)
+		{
+			var window = CreateView<LegacyUICharacterCreateSquareSlider>(CharacterCreateResourceType.PrefabSquareSlider, name, 0);
+			window.slider.valueChanged = changed;
+			return window;
+		}
+
+		private void Init()
+		{
+			_message = new Message();
+			_message.Load(Res(CharacterCreateResourceType.BinMessage));
+
+			_menuUI = new CharacterCreateMenuUI(UICanvasManager.getInstance().getCanvas(28).canvasTransform);
+			var ui = _menuUI;
+			ui._title = CreateView<LegacyUICharacterCreateTitle>(CharacterCreateResourceType.PrefabLabelButton, "Title", 0);
+			ui._title.CreateObjects(_uiCreator);
+			ui._title.gameObject.SetActive(true);
+			ui._pageControl = CreateView<LegacyUICharacterCreateSideButtons>(CharacterCreateResourceType.PrefabButton, "PageControl", LegacyUICharacterCreateSideButtons.ButtonCount);
+			ui._pageControl.buttons = ChildButtons(ui._pageControl, null);
+			CharacterCreateUtil.InitSideButtons(ui._pageControl, null, OnClickCursor);
+			ui._pageControl.gameObject.SetActive(true);
+			ui._pageDot = CreateView<LegacyUIPageControl>(CharacterCreateResourceType.PrefabPageDot, "PageDot", 0);
+			ui._pageDot.gameObject.SetActive(true);
+			ui._helps = new[] { CreateView<LegacyUICharacterCreateHelp>(CharacterCreateResourceType.PrefabLabelButton, "Help0", 0),
+				CreateView<LegacyUICharacterCreateHelp>(CharacterCreateResourceType.PrefabLabelButton, "Help1", 0) };
+			ui._alert = CreateView<LegacyUIAlertController>(CharacterCreateResourceType.PrefabAlert, "Alert", 0);
+			ui._exchangeButton = CreateView<LegacyUIButton>(CharacterCreateResourceType.PrefabButton, "Exchange", 0);
+			ui._exchangeButton.pointerUpInside = OnClickExchange;
+			ui._restoreButton = CreateView<LegacyUIButton>(CharacterCreateResourceType.PrefabButton, "Restore", 0);
+			ui._restoreButton.pointerUpInside = OnClickRestore;
+
+			ui._genderWindow = CreateButtons("Gender", 2, OnClickGender);
+			ui._presetWindow = CreateButtons("Preset", 4, OnClickPreset);
+			ui._presetReloadImage = ui._presetWindow.buttons[3].GetComponent<Sprite>();
+			ui._modeSelectWindow = CreateButtons("ModeSelect", 2, OnClickModeSelect);
+			ui._modeSelectWindow.SetSelectIndex(0);
+
+			var avatar = new HumanAvatarData();
+			ui._ageWindow = CreateSlider("Age", -100, 100, OnValueChangedAge);
+			ui._simpleAgeWindow = CreateButtons("SimpleAge", 3, OnClickSimpleAge);
+			ui._shapeWindow = CreateSquareSlider("Shape", OnValueChangedShape);
+			ui._bodyShapeDisplay = CreateView<LegacyUICharacterCreateBodyShape>(CharacterCreateResourceType.PrefabLabelButton, "BodyShape", 0);
+			ui._breastSizeWindow = CreateSlider("BreastSize", -100, 100, OnValueChangedBreastSize);
+			ui._simpleBreastSizeWindow = CreateButtons("SimpleBreastSize", 3, OnClickSimpleBreastSize);
+			ui._muscleMassWindow = CreateSlider("MuscleMass", -100, 100, OnValueChangedMuscleMass);
+			ui._simpleMuscleMassWindow = CreateButtons("SimpleMuscleMass", 3, OnClickSimpleMuscleMass);
+			ui._skinColorWindow = CreateSliders("SkinColor", 3, OnValueChangedSkinColor, OnClickSkinColorRestore);
+			ui._simpleSkinColorWindow = CreateScrollButtons("SimpleSkinColor", CharacterCreateConstant.SkinColors.Length, OnClickSimpleSkinColor);
+
+			ui._hairColorWindow = CreateSliders("HairColor", 3, OnValueChangedHairColor, OnClickHairColorRestore);
+			ui._simpleHairColorWindow = CreateScrollButtons("SimpleHairColor", CharacterCreateConstant.HairColors.Length, OnClickSimpleHairColor);
+			ui._hairSubColorWindow = CreateSliders("HairSubColor", 3, OnValueChangedHairSubColor, OnClickHairSubColorRestore);
+			ui._simpleHairSubColorWindow = CreateScrollButtons("SimpleHairSubColor", CharacterCreateConstant.HairSubColors.Length, OnClickSimpleHairSubColor);
+			ui._hairShadeAddColorWindow = CreateSliders("HairShadeAddColor", 3, OnValueChangedHairShadeAddColor, OnClickHairShadeAddColorRestore);
+			ui._simpleHairShadeAddColorWindow = CreateScrollButtons("SimpleHairShadeAddColor", CharacterCreateConstant.HairShadeAddColors.Length, OnClickSimpleHairShadeAddColor);
+			ui._hairAdjustWindow = CreateSliders("HairAdjust", avatar.hairAdjusts.Length, OnValueChangedHairAdjust, OnClickHairAdjustRestore);
+
+			ui._detailWindow = CreateButtons("Detail", (int)CharacterCreateDetailMode.Max, OnClickDetail);
+			ui._detail1Window = CreateButtons("Detail1", (int)CharacterCreateDetail1Mode.Max, OnClickDetail1);
+			ui._detail2Window = CreateButtons("Detail2", (int)CharacterCreateDetail2Mode.Max, OnClickDetail2);
+			ui._leftEyeColorWindow = CreateSliders("LeftEyeColor", 3, OnValueChangedLeftEyeColor, OnClickEyeColorRestore);
+			ui._simpleLeftEyeColorWindow = CreateScrollButtons("SimpleLeftEyeColor", CharacterCreateConstant.EyeColors.Length, OnClickSimpleLeftEyeColor);
+			ui._rightEyeColorWindow = CreateSliders("RightEyeColor", 3, OnValueChangedRightEyeColor, OnClickEyeColorRestore);
+			ui._simpleRightEyeColorWindow = CreateScrollButtons("SimpleRightEyeColor", CharacterCreateConstant.EyeColors.Length, OnClickSimpleRightEyeColor);
+			ui._oddEyeOnOffButton = CreateView<LegacyUIButton>(CharacterCreateResourceType.PrefabButton, "OddEye", 0);
+			ui._oddEyeOnOffButton.pointerUpInside = OnClickOddEyeEnable;
+			ui._leftSideOddEyeButton = CreateView<LegacyUIButton>(CharacterCreateResourceType.PrefabButton, "LeftSideOddEye", 0);
+			ui._leftSideOddEyeButton.pointerUpInside = OnClickLeftSideOddEye;
+			ui._rightSideOddEyeButton = CreateView<LegacyUIButton>(CharacterCreateResourceType.PrefabButton, "RightSideOddEye", 0);
+			ui._rightSideOddEyeButton.pointerUpInside = OnClickRightSideOddEye;
+			ui._eyeSizeWindow = CreateSliders("EyeSize", 2, OnValueChangedEyeSize, OnClickEyeSizeRestore);
+			ui._eyePositionWindow = CreateSquareSlider("EyePosition", OnValueChangedEyePosition);
+			ui._eyebrowShapeWindow = CreateSliders("EyebrowShape", avatar.eyebrowShapes.Length, OnValueChangedEyebrowShape, OnClickEyebrowShapeRestore);
+			ui._eyebrowColorWindow = CreateSliders("EyebrowColor", 3, OnValueChangedEyebrowColor, OnClickEyebrowColorRestore);
+			ui._simpleEyebrowColorWindow = CreateScrollButtons("SimpleEyebrowColor", CharacterCreateConstant.EyebrowColors.Length, OnClickSimpleEyebrowColor);
+			ui._noseShapeWindow = CreateSliders("NoseShape", avatar.noseShapes.Length, OnValueChangedNoseShape, OnClickNoseShapeRestore);
+			ui._noseAdjustWindow = CreateSliders("NoseAdjust", 2, OnValueChangedNoseAdjust, OnClickNoseAdjustRestore);
+			ui._mouthAdjustWindow = CreateSliders("MouthAdjust", 2, OnValueChangedMouthAdjust, OnClickMouthAdjustRestore);
+
+			ui._voiceSelectWindow = CreateButtons("Voice", CharacterCreateConstant.SampleVoiceNumMale.Length, OnClickVoice);
+			ui._nameWindow = CreateView<LegacyUICharacterCreateName>(CharacterCreateResourceType.PrefabNamePlate, "Name", 0);
+			ui._nameWindow.button.pointerUpInside = OnClickNameOK;
+			ui._nameWindow.textField.editingChanged = OnEditingChangedTextField;
+			ui._nameWindow.textField.editingDidBegin = OnEditingDidBeginTextField;
+			ui._finalConfirmWindow = CreateView<LegacyUIButton>(CharacterCreateResourceType.PrefabButton, "FinalConfirm", 0);
+			ui._finalConfirmWindow.pointerUpInside = OnClickFinalConfirmOK;
+
+			// 背景とモデルのタップ・ドラッグ
+			var mainArea = CreateView<LegacyUIView>(CharacterCreateResourceType.PrefabRawImageScroll, "MainArea", 0);
+			mainArea.gameObject.SetActive(true);
+			_mainAreaGesture.SetView(mainArea);
+			_modelAreaGesture.SetView(mainArea);
+			_modelAreaGesture.drag = OnDragModel;
+			SetMainAreaGestureEnabled(false);
+			SetModelGestureEnabled(false);
+
+			_charaCamera = new CharacterCreateCamera(CameraManager.Camera);
+
+			// 性別ごとの部品を読み込み順 (CharacterCreateResources.loadStart) に引く
+			var res = _characterCreateResources;
+			int start = (int)CharacterCreateResourceType.Max + res.maleFaces.Count + res.femaleFaces.Count + res.maleHairs.Count + res.femaleHairs.Count
+				+ res.maleFrontHairs.Count + res.femaleFrontHairs.Count + res.maleBackHairs.Count + res.femaleBackHairs.Count + res.maleAddHairs.Count + res.femaleAddHairs.Count;
+			var male = new CharaCreateParam { animationGroup = new[] { 0 }, animationNames = CharacterCreateConstant.MaleAnimationNames };
+			var female = new CharaCreateParam { animationGroup = new[] { 0 }, animationNames = CharacterCreateConstant.FemaleAnimationNames };
+			male.animations = CharacterCreateUtil.CreateAnimationList(CharacterCreateConstant.MaleAnimationNames, ref start, _resources);
+			female.animations = CharacterCreateUtil.CreateAnimationList(CharacterCreateConstant.FemaleAnimationNames, ref start, _resources);
+			male.tops = CharacterCreateUtil.CreateTopPartsList(CharacterCreateConstant.MaleTops, ref start, _resources);
+			female.tops = CharacterCreateUtil.CreateTopPartsList(CharacterCreateConstant.FemaleTops, ref start, _resources);
+			male.bottoms = CharacterCreateUtil.CreateBottomPartsList(CharacterCreateConstant.MaleBottoms, ref start, _resources);
+			female.bottoms = CharacterCreateUtil.CreateBottomPartsList(CharacterCreateConstant.FemaleBottoms, ref start, _resources);
+			male.faces = CharacterCreateUtil.CreateFacePartsList(res.maleFaces, ref start, _resources);
+			female.faces = CharacterCreateUtil.CreateFacePartsList(res.femaleFaces, ref start, _resources);
+			male.hairs = CharacterCreateUtil.CreateHairPartsList(res.maleHairs, ref start, _resources);
+			female.hairs = CharacterCreateUtil.CreateHairPartsList(res.femaleHairs, ref start, _resources);
+			male.frontHairs = CharacterCreateUtil.CreateHairPartsList(res.maleFrontHairs, ref start, _resources);
+			female.frontHairs = CharacterCreateUtil.CreateHairPartsList(res.femaleFrontHairs, ref start, _resources);
+			male.backHairs = CharacterCreateUtil.CreateHairPartsList(res.maleBackHairs, ref start, _resources);
+			female.backHairs = CharacterCreateUtil.CreateHairPartsList(res.femaleBackHairs, ref start, _resources);
+			male.addHairs = CharacterCreateUtil.CreateHairPartsList(res.maleAddHairs, ref start, _resources);
+			female.addHairs = CharacterCreateUtil.CreateHairPartsList(res.femaleAddHairs, ref start, _resources);
+
+			// 顔と髪のリストは性別ごとの数だけボタンを持つ。開いている性別の方が current になる
+			_maleFaceWindow = CreateScrollButtons("MaleFace", res.maleFaces.Count, OnClickFace);
+			_femaleFaceWindow = CreateScrollButtons("FemaleFace", res.femaleFaces.Count, OnClickFace);
+			_maleHairWindow = CreateScrollButtons("MaleHair", res.maleHairs.Count, OnClickHair);
+			_femaleHairWindow = CreateScrollButtons("FemaleHair", res.femaleHairs.Count, OnClickHair);
+
+			_baseModels = new[] { CreateModel(ref male, _maleAvatarDatas[1], GenderType.Male), CreateModel(ref female, _femaleAvatarDatas[1], GenderType.Female) };
+			_currentPresetModels = new CharacterCreateModel[3];
+			CharacterData charaData = GetCreatingCharacterData();
+			bool femaleFirst = charaData != null && charaData.saveHumanAvatar.gender == GenderType.Female;
+			for (int i = 0; i < _currentPresetModels.Length; i++) {
+				_currentPresetModels[i] = femaleFirst ? CreateModel(ref female, _femaleAvatarDatas[i], GenderType.Female) : CreateModel(ref male, _maleAvatarDatas[i], GenderType.Male);
+			}
+			_editModel.presetModel = _currentPresetModels[0];
+
+			// 既にキャラクターがいる時はその性別で始める
+			int gender = femaleFirst ? 1 : 0;
+			if (charaData != null) {
+				_menuUI._genderWindow.SetSelectIndex(gender);
+				SetGender((GenderType)gender);
+			}
+			SetGenderWindows(gender);
+			SetPageDotMax();
+		}
+
+		private LegacyUIScrollButtons _maleFaceWindow;
+		private LegacyUIScrollButtons _femaleFaceWindow;
+		private LegacyUIScrollButtons _maleHairWindow;
+		private LegacyUIScrollButtons _femaleHairWindow;
+
+		private void SetGenderWindows(int gender)
+		{
+			_currentFaceWindow = gender == 1 ? _femaleFaceWindow : _maleFaceWindow;
+			_currentHairWindow = gender == 1 ? _femaleHairWindow : _maleHairWindow;
+		}
+
+		private CharacterCreateModel CreateModel(ref CharaCreateParam param, HumanAvatarData avatarData, GenderType gender)
+		{
+			param.avatarData = avatarData ?? new HumanAvatarData { gender = gender };
+			return CharacterCreateUtil.CreateChara(ref param, _masterDatas);
+		}
+
+		// 起動の種類で最初のページを決めて、フェードを明ける
+		private void Open()
+		{
+			_fade.FadeOut(0.3f, _fade.GetCurrentColor(), Color.clear);
+			switch (_bootType) {
+			case CharacterCreateType.Default:
+			case CharacterCreateType.DefaultPartner:
+				SetMode(CharacterCreateMode.Gender, CharacterCreateMode.None, CharacterCreateMode.Preset);
+				break;
+			case CharacterCreateType.PlayerRename:
+			case CharacterCreateType.PartnerRename:
+			case CharacterCreateType.PartnerName:
+				SetMode(CharacterCreateMode.NameInput, CharacterCreateMode.None, CharacterCreateMode.None);
+				break;
+			default:
+				SetMode(CharacterCreateMode.ModeSelect, CharacterCreateMode.None, CharacterCreateMode.Age);
+				break;
+			}
+		}
+
+		// 背景のタップ: 当たったモデルの性別を選ぶ
+		private void OnTapGender(LegacyUIGestureRecognizer sender, LegacyUITapEvent e)
+		{
+			int index = HitModel(_baseModels, e.position);
+			if (index != -1) SelectGender(index);
+		}
+
+		private void OnTapPreset(LegacyUIGestureRecognizer sender, LegacyUITapEvent e)
+		{
+			int index = HitModel(_currentPresetModels, e.position);
+			if (index != -1) SelectPreset(index);
+		}
+
+		private int HitModel(CharacterCreateModel[] models, Vector2 position)
+		{
+			var camera = _charaCamera.GetCamera();
+			var ray = camera.ScreenPointToRay(position);
+			RaycastHit hit;
+			for (int i = 0; i < models.Length; i++) {
+				var collider = models[i].GetTransform().GetComponent<Collider>();
+				if (collider != null && collider.Raycast(ray, out hit, camera.farClipPlane - camera.nearClipPlane)) return i;
+			}
+			return -1;
+		}
+
+		// PC のマウス: 右ボタンのドラッグでモデルを回し、ホイールでカメラを寄せる
+		private void UpdateMouse()
+		{
+			Vector3 position = InputManager.GetMousePosition();
+			if (InputManager.GetMouseButtonHold(1) && !InputManager.GetMouseButtonDown(1)) {
+				RotateModel(position - _prevMousePosition);
+			}
+			_prevMousePosition = position;
+			float wheel = InputManager.GetMouseDeltaWheel();
+			if (wheel != 0.0f) {
+				_charaCamera.SetDistance(Mathf.Clamp(_charaCamera.GetDistance() - wheel * 0.1f, 0.3f, 3.0f));
+			}
+		}
+
+		// 顔を替えた後: 顔の細部をまだいじっていなければ細部を初期値に戻し、目・眉・肌の色を掛け直す
+		private void UpdateFace(CharacterCreateModel model, bool resetDetail)
+		{
+			if (resetDetail) {
+				var face = model.custom.faceModule;
+				face.SetNoseSize(0);
+				face.SetNosePosition(0);
+				face.SetMouthWidthSize(0);
+				face.SetMouthPosition(0);
+				face.SetEyeHeightSize(0);
+				face.SetEyeWidthSize(0);
+				face.SetEyeDistance(0);
+				face.SetEyeHeight(0);
+			}
+			model.SetLeftEyeColor(model.GetLeftEyeColor());
+			model.SetRightEyeColor(model.GetRightEyeColor());
+			model.SetEyebrowColor(model.GetEyebrowColor());
+			model.SetSkinColor(model.GetSkinColor());
+			model.NeedScale();
+		}
+
+		// 髪を替えた後: 髪の色を新しい髪に掛け直す
+		private void UpdateHair(CharacterCreateModel model)
+		{
+			model.SetHairColor(model.GetHairColor());
+			model.SetHairSubColor(model.GetHairSubColor());
+			model.SetHairShadeAddColor(model.GetHairShadeAddColor());
+			model.NeedScale();
+		}
+
+		// プリセットを決めた時: プリセットの見た目を基本モデルへ写し、顔・髪の選択をそれに合わせる
+		private void UpdateCustomParam()
+		{
+			int gender = _menuUI._genderWindow.GetSelectIndex();
+			SetGenderWindows(gender);
+			CharacterCreateUtil.PresetReloadForRestore(_editModel.baseModel, _currentAvatarData);
+			_currentFaceWindow.SetSelectIndex(_currentAvatarData.faceId);
+			_currentHairWindow.SetSelectIndex(_currentAvatarData.hairId);
+			_firstFaceCustomize[gender] = false;
+			PlayRandomEmotion(_editModel.baseModel);
+		}
+
+		// 詳細ページの項目を切り替える: 選んだ項目のパネルだけを右に出す
+		private void SetDetailMode(CharacterCreateDetailMode mode, bool animation)
+		{
+			LegacyUIView[] views = { _currentHairColorWindow ?? _menuUI._hairColorWindow, _currentEyeColorWindow ?? _menuUI._leftEyeColorWindow,
+				_currentSkinColorWindow ?? _menuUI._skinColorWindow, _menuUI._breastSizeWindow, _menuUI._muscleMassWindow };
+			ShowDetailView(views, (int)mode, animation);
+		}
+
+		private void SetDetail1Mode(CharacterCreateDetail1Mode mode, bool animation)
+		{
+			LegacyUIView[] views = { _currentHairSubColorWindow ?? _menuUI._hairSubColorWindow, _currentHairShadeAddColorWindow ?? _menuUI._hairShadeAddColorWindow,
+				_menuUI._hairAdjustWindow, _menuUI._noseAdjustWindow, _menuUI._noseShapeWindow };
+			ShowDetailView(views, (int)mode, animation);
+		}
+
+		private void SetDetail2Mode(CharacterCreateDetail2Mode mode, bool animation)
+		{
+			LegacyUIView[] views = { _menuUI._eyeSizeWindow, _menuUI._eyePositionWindow, _currentEyebrowColorWindow ?? _menuUI._eyebrowColorWindow,
+				_menuUI._eyebrowShapeWindow, _menuUI._mouthAdjustWindow };
+			ShowDetailView(views, (int)mode, animation);
+		}
+
+		private void ShowDetailView(LegacyUIView[] views, int index, bool animation)
+		{
+			for (int i = 0; i < views.Length; i++) {
+				if (i != index && views[i].gameObject.activeSelf) OutRightPanel(views[i], !animation);
+			}
+			if (index >= 0 && index < views.Length) InRightPanel(views[index], !animation);
+		}
+	}
+}
