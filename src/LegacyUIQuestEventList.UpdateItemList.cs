@@ -41,6 +41,29 @@ namespace Briletro {
 
 		}
 
+		// 期間限定クエスト（デイリー・ウィークリー・イベント）を受注中か受注可能なら行に加える
+		private void UpdateItemListForQuest(MasterDatas masterDatas, SaveData saveData, UserData userData) {
+			long nowTime = _fieldContext.serverDateTime.Ticks;
+			foreach (QuestData questData in masterDatas.masterQuestData.records) {
+				if (questData.questCategory != QuestCategory.Daily && questData.questCategory != QuestCategory.Weekly && questData.questCategory != QuestCategory.Event) {
+					continue;
+				}
+				UIQuestItemData data = new UIQuestItemData(questData);
+				data.isOffer = saveData.IsQuestOffer(questData.id);
+				data.needQuestAllComplete = LegacyUIQuestList.IsNeedQuestAllComplete(questData, masterDatas, saveData);
+				if (!data.isOffer && (!data.needQuestAllComplete || (saveData.IsQuestComplete(questData.clearBitNum) && !questData.IsRepeat()))) {
+					continue;
+				}
+				if (!GetQuestInterval(questData, nowTime, masterDatas, saveData, out data.limitDay, out data.limitHour, out data.limitMinute)) {
+					continue;
+				}
+				data.selected = (questData.id == _navigateId);
+				SetQuestProgress(data, masterDatas, userData);
+				SetKeyQuest(data);
+				_scrollArea.AddData(new UIQuestEventItemData(data));
+			}
+		}
+
 
 		private List<QuestEventData> filteredListForCategory(List<QuestEventData> list) {
 			List<QuestEventData> filteredList = new List<QuestEventData>();

@@ -147,6 +147,68 @@ namespace Briletro
             }
         }
         
+        // Rebuilds the rows for _listType: each quest of its categories that is offered, or not yet
+        // cleared (or repeatable) with its needed quests and flag done, passing the filters.
+        public void UpdateItemList(MasterDatas masterDatas, SaveData saveData, UserData userData)
+        {
+            ClearMenu();
+            long nowTime = _fieldContext.serverDateTime.Ticks;
+            foreach (QuestData questData in masterDatas.masterQuestData.records){
+                if (!IsListQuest(questData)){
+                    continue;
+                }
+                UIQuestItemData data = new UIQuestItemData(questData);
+                data.isOffer = saveData.IsQuestOffer(questData.id);
+                data.needQuestAllComplete = IsNeedQuestAllComplete(questData, masterDatas, saveData);
+                if (!data.isOffer && (!data.needQuestAllComplete || (saveData.IsQuestComplete(questData.clearBitNum) && !questData.IsRepeat()))){
+                    continue;
+                }
+                if (!GetQuestInterval(questData, nowTime, masterDatas, saveData, out data.limitDay, out data.limitHour, out data.limitMinute)){
+                    continue;
+                }
+                data.selected = (questData.id == _navigateId);
+                SetQuestProgress(data, masterDatas, userData);
+                SetKeyQuest(data);
+                _scrollArea.AddData(data);
+            }
+            Sort();
+            _window.SetCount(_scrollArea.GetDataCount().ToString());
+            CreateList();
+        }
+        
+        private bool IsListQuest(QuestData questData)
+        {
+            QuestCategory category = questData.questCategory;
+            if (_listType == ListType.Event){
+                return category == QuestCategory.Daily || category == QuestCategory.Weekly || category == QuestCategory.Event;
+            }
+            if (category != QuestCategory.Sub && category != QuestCategory.Job
+                && (category != QuestCategory.Main || _listType != ListType.MainQuest)){
+                return false;
+            }
+            // No filter, or All, keeps every quest; otherwise one chosen filter must match.
+            bool match = _filterList.Length == 0;
+            for (int i = 0; i < _filterList.Length; i++){
+                QuestFilterType type = (QuestFilterType)_filterList[i].type;
+                match |= type == QuestFilterType.All || (int)type == (int)category
+                         || (type == QuestFilterType.Key && questData.IsKeyQuest());
+            }
+            return match;
+        }
+        
+        // needClearQuestIds cleared (by their clear bits), each joined to the ones before it by its
+        // operator (Or, else And), id 0 ending the list; and the needed global flag, if any, set.
+        public static bool IsNeedQuestAllComplete(QuestData questData, MasterDatas masterDatas, SaveData saveData)
+        {
+            bool result = true;
+            for (int i = 0; i < questData.needClearQuestIds.Length && questData.needClearQuestIds[i] != 0; i++){
+                QuestData needQuest = masterDatas.masterQuestData.GetById(questData.needClearQuestIds[i]);
+                bool complete = needQuest != null && saveData.IsQuestComplete(needQuest.clearBitNum);
+                result = (i > 0 && questData.needClearQuestLogicalOperators[i] == QuestLogicalOperator.Or) ? (result || complete) : (result && complete);
+            }
+            return result && (questData.needGlobalFlagBitNum == 0 || saveData.IsGlobalFlag(questData.needGlobalFlagBitNum));
+        }
+        
         public void SetPosition(float x, float y)
         {
             _animObject.SetPosition(x, y);

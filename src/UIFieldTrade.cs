@@ -107,6 +107,25 @@ namespace Briletro
 			setTradeData(TradeType.None, receive, null);
 		}
 
+		// The server's trade event: what it gives and what it takes, as TradeMenuMain reads them
+		public void setTradeData(TradeEvent packet)
+		{
+			setTradeData(packet.tradeType, packet.tradeGet, packet.tradeLose);
+		}
+
+		public void setTradeData(TradeType tradeType, TradePacketParameter receive, TradePacketParameter dispatch)
+		{
+			setTradeData(tradeType, ToTradeData(receive), ToTradeData(dispatch));
+		}
+
+		static TradeData ToTradeData(TradePacketParameter packet)
+		{
+			if (packet == null) return null;
+			TradeData data = new TradeData();
+			data.FromPacket(packet);
+			return data;
+		}
+
 		public void setTradeData(TradeType tradeType, TradeData receive, TradeData dispatch)
 		{
 			_tradeData[0] = receive;
