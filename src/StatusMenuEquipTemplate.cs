@@ -1036,7 +1036,7 @@ namespace Briletro
 				else
 				{
 					// アイテムがあった場合はメンバーが現在装備しているのかチェック
-					EquipsIndex index;
+					ItemEquipType index;
 					int subIndex;
 					int characterIdOfTarget = _menuContext.saveData.GetEquipCharacterId(itemData.uniqueId, out index, out subIndex);
 					// An id of 0 means no member wears the item. An item already worn by the
@@ -1105,7 +1105,7 @@ namespace Briletro
 				else
 				{
 					// アイテムがあった場合はメンバーが現在装備しているのかチェック
-					EquipsIndex index;
+					ItemEquipType index;
 					int subIndex;
 					int characterId = _menuContext.saveData.GetEquipCharacterId(itemData.uniqueId, out index, out subIndex);
 					// Any item reported as equipped flags its holder, and it is not equipped here,

@@ -472,6 +472,24 @@ namespace Briletro
             _tabWindow.SetActive(false);
         }
 
+        public void StartOpenAnimation()
+        {
+            _tabWindow.StartOpenAnimation();
+        }
+
+        public void StartCloseAnimation()
+        {
+            _tabWindow.StartCloseAnimation();
+        }
+
+        /// <summary>
+        /// Rebuilds the list from the bag; the empty mode set by OpenEmptyList stays in force.
+        /// </summary>
+        public void UpdateList(bool prevScrollPos)
+        {
+            UpdateItemListByBag(prevScrollPos);
+        }
+
         /// <summary>
         /// 選択されたデータを取得
         /// </summary>
