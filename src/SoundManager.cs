@@ -308,6 +308,11 @@ namespace Briletro
             return PlayCue(cueId, BusSE, false, seCueSheet, SEStartIndex, SEEndIndex);
         }
 
+        public static int PlaySE(uint cueId)
+        {
+            return PlaySE((int)cueId);
+        }
+
         public static int PrepareSE(int cueId)
         {
             return PlayCue(cueId, BusSE, true, seCueSheet, SEStartIndex, SEEndIndex);

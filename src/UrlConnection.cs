@@ -101,9 +101,11 @@ namespace Briletro
 				try
 				{
 					HttpRequestMessage request;
-					if (_type == UrlConnectionType.PostAndHeader || _body.fields.Count > 0)
+					byte[] body = _body.data;
+					if (_type == UrlConnectionType.PostAndHeader || body.Length > 0)
 					{
-						request = new HttpRequestMessage(HttpMethod.Post, _url) { Content = new FormUrlEncodedContent(_body.fields) };
+						request = new HttpRequestMessage(HttpMethod.Post, _url) { Content = new ByteArrayContent(body) };
+						request.Content.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/x-www-form-urlencoded");
 					}
 					else
 					{
@@ -128,19 +130,14 @@ namespace Briletro
 			}
 		}
 
-		public class HttpBody
+		public static string EscapeURL(string s)
 		{
-			public List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+			return System.Net.WebUtility.UrlEncode(s);
+		}
 
-			public void AddField(string name, string value)
-			{
-				fields.Add(new KeyValuePair<string, string>(name, value ?? string.Empty));
-			}
-
-			public void AddField(string name, int value)
-			{
-				AddField(name, value.ToString());
-			}
+		// The form a request sends: fields in the order added, sent as its url-encoded data.
+		public class HttpBody : UnityEngine.WWWForm
+		{
 		}
 	}
 }

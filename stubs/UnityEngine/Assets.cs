@@ -106,5 +106,7 @@ namespace UnityEngine
 		readonly List<KeyValuePair<string, string>> _fields = new List<KeyValuePair<string, string>>();
 		public void AddField(string fieldName, string value) { _fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
 		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
+		// 送る本文: name=value を & でつなぎ、フォームの URL エンコードをしたもの
+		public byte[] data { get { return Encoding.UTF8.GetBytes(string.Join("&", _fields.ConvertAll(f => System.Net.WebUtility.UrlEncode(f.Key) + "=" + System.Net.WebUtility.UrlEncode(f.Value)))); } }
 	}
 }
