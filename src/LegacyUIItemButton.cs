@@ -33,6 +33,7 @@ namespace Briletro
 		private LegacyUIRawImage _elementalIconImage;
 		private LegacyUIRawImage _lockImage;
 		private LegacyUIRawImage _acceAdjustImage;
+		private LegacyUIRawImage _helpImage;
 		private CustomText _itemName;
 		private CustomText _itemStack;
 		private CustomText _itemExplanation;
@@ -106,6 +107,9 @@ namespace Briletro
 			_slotText = CreateText(RectTransformAnchor.RightBottom, TextAnchor.MiddleCenter, 16, normalTextColor, 80f, 16f, -(36f + 40f), 12f + 8f, uiCreator);
 			_buttonText = CreateText(RectTransformAnchor.RightBottom, TextAnchor.MiddleCenter, 22, UIGlobal.NORMAL_TEXT_COLOR_WHITE, 66f, 22f, -(44f + 33f), 47f + 11f, uiCreator);
 			_buttonText.SetOutlineEnabled(true);
+			_helpImage = CreateImage(LegacyUIRawImage.ImageType.ClipRect, UIResource.getResource(UIPreset.GetLocalizeTexture()), RectTransformAnchor.LeftTop, 32f, 32f, 24f, -30f, uiCreator);
+			_helpImage.SetUVPixel(112, 304, 32, 32);
+			_helpImage.SetActive(false);
 			this.SetSize(512f, 136f);
 		}
 
@@ -134,6 +138,7 @@ namespace Briletro
 			_itemLevel = transform.GetChild(num++).GetComponent<CustomText>();
 			_slotText = transform.GetChild(num++).GetComponent<CustomText>();
 			_buttonText = transform.GetChild(num++).GetComponent<CustomText>();
+			_helpImage = new LegacyUIRawImage(transform.GetChild(num++).GetComponent<RawImage>());
 		}
 
 		public override void SetSize(float _width, float _height)
@@ -249,6 +254,12 @@ namespace Briletro
 		public void SetSelected(bool b)
 		{
 			_selectedImage.SetActive(b);
+		}
+
+		// ヘルプ(?)印の表示
+		public void SetHelp(bool b)
+		{
+			_helpImage.SetActive(b);
 		}
 
 		public void SetColor(Color color)
