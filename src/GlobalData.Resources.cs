@@ -41,6 +41,12 @@ namespace Briletro
 		{
 			if (characterCreateResources == null) {
 				characterCreateResources = new CharacterCreateResources();
+				// loadStart reads every choice list, so they are built first (no user data before creation).
+				characterCreateResources.createFaceList(masterDatas.masterFaceData, saveData, null);
+				characterCreateResources.createHairList(masterDatas.masterHairData, saveData, null);
+				characterCreateResources.createFrontHairList(masterDatas.masterHairData, null);
+				characterCreateResources.createBackHairList(masterDatas.masterHairData, null);
+				characterCreateResources.createAddHairList(masterDatas.masterHairData, null);
 				characterCreateResources.loadStart(saveData, masterDatas);
 			}
 		}

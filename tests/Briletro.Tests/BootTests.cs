@@ -5,8 +5,11 @@ using Xunit;
 namespace Briletro.Tests
 {
 	// Job 1: boot loads the save data and config from the player's data folder and applies them.
+	[Collection("GameMain")]
 	public class BootTests
 	{
+		class EntryPoint : MonoBehaviour { }
+
 		[Fact]
 		public void BootLoadsSaveDataAndConfigFromDataFolder()
 		{
@@ -14,6 +17,8 @@ namespace Briletro.Tests
 			Directory.CreateDirectory(dir);
 			Application.persistentDataPath = dir;
 
+			// As GameMain's Awake: the device layer (sound buses included) first, with GameMain as its entry point.
+			Hardware.Initialize(new HardwareInitParam { entryPoint = new GameObject("GameMain").AddComponent<EntryPoint>() });
 			// A previous run: GameMain's start made the game data, the config was changed from its default and saved on quit.
 			GlobalData.Initialize(new LegacyUICreatorResources());
 			GlobalData.saveData.configData.SetDefault();

@@ -1,7 +1,9 @@
 using System.Reflection;
 using Briletro;
+using UnityEngine;
 using Xunit;
 
+[Collection("GameMain")]
 public class CharacterCreateTests
 {
 	static object Field(object o, string name)
@@ -9,13 +11,20 @@ public class CharacterCreateTests
 		return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 	}
 
+	// GameMain made as the player makes it: its Awake sets up the canvas, UI and game data.
+	static GameMain NewGameMain()
+	{
+		return new GameObject("GameMain").AddComponent<GameMain>();
+	}
+
 	[Fact]
 	public void CreationStartedAsGameMainStartsItEntersLoading()
 	{
-		var saveData = new SaveData();
-		var create = new CharacterCreateMain();
-		create.Start(CharacterCreateType.Default, true, new LegacyUICanvasAutorotation(), MapManager.GetInstance(), null, null, false, new MasterDatas(),
-			saveData, null, new Message(), null);
+		var main = NewGameMain();
+		var setState = typeof(GameMain).GetMethod("SetState", BindingFlags.NonPublic | BindingFlags.Instance);
+		setState.Invoke(main, new[] { System.Enum.Parse(setState.GetParameters()[0].ParameterType, "CharacterCreate") });
+		var create = (CharacterCreateMain)Field(main, "characterCreate");
+		Object.Destroy(main.gameObject);
 
 		var machine = Field(create, "_stateMachine");
 		var state = machine.GetType().GetMethod("GetCurrentState").Invoke(machine, null);
@@ -27,9 +36,14 @@ public class CharacterCreateTests
 	[Fact]
 	public void BeautySalonEditsTheExistingCharacter()
 	{
+		var main = NewGameMain();
+		var uiCreator = (LegacyUICreator)Field(main, "uiCreator");
+		// As the field starts it: resources inherited, the field's loading screen handed over.
+		var loading = new UILoadingScreen(UICanvasManager.getInstance().getCanvas((int)UICanvasManager.CANVAS.FULL_SCREEN_FRONT), new Message(), new MasterDatas(), new SaveData(), uiCreator);
 		var create = new CharacterCreateMain();
-		create.Start(CharacterCreateType.BeautySalonForPlayer, false, new LegacyUICanvasAutorotation(), MapManager.GetInstance(), null, null, true, new MasterDatas(),
-			new SaveData(), null, new Message(), null);
+		create.Start(CharacterCreateType.BeautySalonForPlayer, false, (LegacyUICanvasAutorotation)Field(main, "mainCanvasOrientation"), MapManager.GetInstance(), null, loading, true, new MasterDatas(),
+			new SaveData(), null, new Message(), uiCreator);
+		Object.Destroy(main.gameObject);
 		var method = typeof(CharacterCreateMain).GetMethod("GetCreatingCharacterData", BindingFlags.NonPublic | BindingFlags.Instance);
 		Assert.NotNull(method.Invoke(create, null));
 	}
