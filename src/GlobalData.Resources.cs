@@ -19,6 +19,10 @@ namespace Briletro
 			messageResource = new MessageResource();
 			fieldResource = new FieldResource();
 			battleResource = new BattleResource();
+			// The sound cue sheets' assets are not in this port: each table loads empty, so a cue plays nothing.
+			SoundManager.LoadBGMCueSheet(null, string.Empty);
+			SoundManager.LoadSECueSheet(null, string.Empty);
+			SoundManager.LoadAmbientCueSheet(null, string.Empty);
 		}
 
 		static partial void TerminateResources()

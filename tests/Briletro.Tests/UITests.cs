@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Briletro.Tests
@@ -39,6 +40,55 @@ namespace Briletro.Tests
 			group.Update();
 
 			Assert.Equal(new[] { false }, ends);
+		}
+
+		[Fact]
+		public void PopupYesButtonReportsYesToItsCaller()
+		{
+			// As GameMain.Awake: the hardware subsystems (sound among them), the UI camera and canvas, game data, the creator, then UIGlobal.
+			Hardware.Initialize(new HardwareInitParam { entryPoint = new GameObject("GameMain").AddComponent<EntryPoint>() });
+			var camera = new GameObject("UICamera").AddComponent<Camera>();
+			var canvas = new GameObject("Canvas").AddComponent<Canvas>();
+			canvas.worldCamera = camera;
+			var resources = new LegacyUICreatorResources();
+			GlobalData.Initialize(resources);
+			UIGlobal.Initialize(camera, canvas, new LegacyUICreator(resources));
+			UIPreset.Initialize();
+			// The alert screen's images, as it loads them before it opens popups.
+			UIResource.alertInit(GlobalData.saveData);
+			for (int i = 0; i < 10 && !UIResource.alertCheckLoadingFinished(); i++) {
+				Step();
+			}
+
+			var popup = UIPopupWindow.createNewPopupWindowWithNoYes("title", "message", "No", "Yes");
+			UIGlobal.uiManager.instantiateAndAdd(popup);
+			// Its fade-in (0.2 s) ends before the player clicks.
+			for (int i = 0; i < 10; i++) {
+				Step();
+			}
+			Assert.Equal(UIPopupWindow.NONE, popup.getResult());
+
+			// The player's click on the Yes button, as the event system delivers it.
+			var yes = popup.getButton((int)PopupWindowWithNoYes.StateId.Yes).getObjButton().gameObject;
+			var data = new PointerEventData(EventSystem.current) { clickCount = 1 };
+			ExecuteEvents.ExecuteHierarchy(yes, data, ExecuteEvents.pointerDownHandler);
+			data.pointerPress = yes;
+			ExecuteEvents.ExecuteHierarchy(yes, data, ExecuteEvents.pointerUpHandler);
+			ExecuteEvents.ExecuteHierarchy(yes, data, ExecuteEvents.pointerClickHandler);
+			Step();
+
+			Assert.Equal(UIPopupWindow.YES, popup.getResult());
+		}
+
+		private class EntryPoint : MonoBehaviour { }
+
+		// One frame as GameMain.Update runs the UI.
+		private static void Step()
+		{
+			EngineLoop.Step(1f / 30f);
+			ResourceManager.Update();
+			UICanvasManager.getInstance().update();
+			UIGlobal.uiManager.update();
 		}
 
 		[Fact]
