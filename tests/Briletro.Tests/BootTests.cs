@@ -2,6 +2,9 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
+// The engine stand-in and the game's data are static, as in the engine: the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Briletro.Tests
 {
 	// Job 1: boot loads the save data and config from the player's data folder and applies them.

@@ -24,7 +24,7 @@ namespace Briletro.Tests
 				EngineLoop.Step(1f / 30f);
 				logoShown |= Field(main, "state").ToString() == "Logo";
 			}
-			Object.Destroy(main.gameObject);
+			Object.DestroyImmediate(main.gameObject);
 
 			Assert.True(logoShown);
 			Assert.Equal("Title", Field(main, "state").ToString());
