@@ -5,94 +5,24 @@ namespace Briletro
 	/// <summary>
 	/// The menu for giving the partner a present.
 	/// </summary>
-	public class PartnerPresentMenuMain : ISidePanelMenu, IScene
+	public class PartnerPresentMenuMain : SidePanelMenuMain
 	{
-		private enum StateId { Null, Init, Update, Release }
 		private enum MenuType { Present, Back }
 
-		private StateId _state = StateId.Null;
-		private MenuType _menuType;
-		private FieldContext _fieldContext;
-		private FieldMessageResource _message;
-
 		public PartnerPresentMenuMain()
+			: base((int)MenuType.Back)
 		{
-			DebugGCWatcher.Register(this);
 		}
 
 		public void Start(FieldContext fieldContext, FieldMain field, MasterDatas masterDatas, SaveData saveData, UserData userData, GameConfigData gameConfigData, FieldTutorialContext tutorialContext, LegacyUICreator uiCreator)
 		{
-			_fieldContext = fieldContext;
-			_message = fieldContext.messageResource;
-			SetState(StateId.Init);
+			Begin(fieldContext);
 		}
 
-		public void Update()
+		protected override int PushButtons(SidePanelData panelData)
 		{
-			switch (_state) {
-			case StateId.Init: Init(); break;
-			case StateId.Release: StateRelease(); break;
-			}
-		}
-
-		/// <summary>
-		/// Nothing of its own to free: the side panel goes with the field's UI.
-		/// </summary>
-		public void Destroy()
-		{
-		}
-
-		public bool IsFinished()
-		{
-			return _state == StateId.Null;
-		}
-
-		public void OnPointerUpMenuButton(ImproveUISidePanel panel, int tag)
-		{
-			if ((MenuType)tag == MenuType.Back) {
-				BackRootMenu();
-				return;
-			}
-			_menuType = (MenuType)tag;
-		}
-
-		public void OnPointerUpMenuBackButton(bool close)
-		{
-			BackRootMenu();
-		}
-
-		private void SetState(StateId state)
-		{
-			_state = state;
-		}
-
-		/// <summary>
-		/// Pushes this menu's side panel: one button a page, the first one selected.
-		/// </summary>
-		private void Init()
-		{
-			SidePanelData panelData = new SidePanelData(this);
 			panelData.PushButtonData((int)MenuType.Present, SideMenuIcon.Character, _message.presentMenuMessage.GetMessage(1));
-			_fieldContext.uiField.uiImproveSidePanel.PushPanel(panelData);
-			_menuType = MenuType.Present;
-			SetState(StateId.Update);
-		}
-
-		/// <summary>
-		/// Pops the panel pushed in Init; only from Update, so the panel is popped once.
-		/// </summary>
-		private void BackRootMenu()
-		{
-			if (_state != StateId.Update) {
-				return;
-			}
-			_fieldContext.uiField.uiImproveSidePanel.PopPanel();
-			SetState(StateId.Release);
-		}
-
-		private void StateRelease()
-		{
-			SetState(StateId.Null);
+			return (int)MenuType.Present;
 		}
 	}
 }
