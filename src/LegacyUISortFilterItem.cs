@@ -4,7 +4,7 @@ namespace Briletro
 	/// アイテム一覧のソート・フィルタポップアップ。フィルタは種類と属性の2グループで、
 	/// グループ内は選んだどれかに合えば残し、選択のあるグループすべてに合うものだけ残す。
 	/// </summary>
-	public class LegacyUISortFilterItem
+	public class LegacyUISortFilterItem : LegacyUISortFilterBase
 	{
 		private enum SortFilterType
 		{
@@ -24,49 +24,15 @@ namespace Briletro
 		// フィルタ名はフィールドメッセージ FilterTextMessageBase + ItemFilterType
 		private const int FilterTextMessageBase = 5900;
 
-		private FieldMessageResource _message;
-		private LegacyUISortFilterPopup _popup;
 		private SortFilterType _sortFilterType;
 
 		public LegacyUISortFilterItem(SortFilterTypeCategory type, UICanvas uiCanvas, FieldMessageResource message, LegacyUICreator uiCreator)
+			: base(type, uiCanvas, message, uiCreator)
 		{
-			_message = message;
-			_popup = new LegacyUISortFilterPopup(type, uiCanvas, message, uiCreator);
 		}
 
-		public void Destroy()
-		{
-			if (null != _popup)
-			{
-				_popup.Destroy();
-				_popup = null;
-			}
-			_message = null;
-		}
-
-		public void Update() { _popup.Update(); }
-		public LegacyUIPopupWindow.PushedButtonType GetPushedButtonType() { return _popup.GetPushedButtonType(); }
-		public bool IsActive() { return _popup.IsActive(); }
-		public void SetEnableControl(bool b) { _popup.SetEnabled(b); }
-		public void RestoreSelectedIndex() { _popup.RestoreSelectedIndex(); }
 		public void DeselectAll() { _popup.DeselectAll(); }
 		public void SetSortFilterTypeCategory(SortFilterTypeCategory category) { _popup.SetSortFilterTypeCategory(category); }
-
-		public void Open()
-		{
-			_popup.UpdateItemList();
-			_popup.StartOpenAnimation();
-		}
-
-		public void Close()
-		{
-			_popup.StartCloseAnimation();
-		}
-
-		public SortFilterTypeData[] GetFilterData() { return _popup.GetSelectDataArray(); }
-		public void SetFilterData(SortFilterTypeData[] list) { _popup.SetSelectList(list); }
-		public int GetSelectedType() { return _popup.GetSelectedType(); }
-		public void SetSelectedIndexByTag(int tag) { _popup.SetSelectedIndexByTag(tag); }
 
 		public void CreateItemSortText()
 		{
