@@ -67,7 +67,7 @@ namespace Briletro
 			_scrollArea.CreateScrollAreaObject(LegacyUIScrollbar.ScrollDirection.Vertical, 512, 136, 512, 448, this, uiCreator);
 			_scrollArea.updateItemCallBack = UpdateItem;
 			_scrollArea.SetReuse(true);
-			CreateMenuItems(5, uiCreator);
+			CreateMenuItems(_scrollArea, 5, _message, uiCreator);
 			CreateButtons();
 			if ((layoutFlag & LayoutFlag.PageControl) != 0)
 			{
@@ -296,25 +296,26 @@ namespace Briletro
 			}
 		}
 
-		private void CreateMenuItems(int num, LegacyUICreator uiCreator)
+		/// <summary>行のボタンを num 個作る(1個目を作り、残りはその複製)。取引の一覧も使う</summary>
+		internal static void CreateMenuItems(LegacyUIListBase<UIItemListData, LegacyUIItemButton> scrollArea, int num, FieldMessageResource message, LegacyUICreator uiCreator)
 		{
-			_scrollArea.CreateMenuItems(num);
-			RectTransform content = _scrollArea.GetContentRectTransform();
+			scrollArea.CreateMenuItems(num);
+			RectTransform content = scrollArea.GetContentRectTransform();
 			for (int i = 0; i < num; i++)
 			{
 				LegacyUIItemButton button;
 				if (i < 1)
 				{
-					button = new LegacyUIItemButton(content, _message);
+					button = new LegacyUIItemButton(content, message);
 					button.CreateObjects(uiCreator);
 				}
 				else
 				{
-					GameObject go = Object.Instantiate<GameObject>(_scrollArea.GetItem(0).gameObject);
-					button = new LegacyUIItemButton(_message);
+					GameObject go = Object.Instantiate<GameObject>(scrollArea.GetItem(0).gameObject);
+					button = new LegacyUIItemButton(message);
 					button.Duplicate(content, go);
 				}
-				_scrollArea.AddScrollItem(button);
+				scrollArea.AddScrollItem(button);
 			}
 		}
 

@@ -49,7 +49,7 @@ namespace Briletro
 			_scrollArea.CreateScrollAreaObject(LegacyUIScrollbar.ScrollDirection.Vertical, 512, 136, 512, 512, this, uiCreator);
 			_scrollArea.updateItemCallBack = UpdateItem;
 			_scrollArea.SetReuse(true);
-			CreateMenuItems(5, uiCreator);
+			LegacyUIItemList.CreateMenuItems(_scrollArea, 5, _message, uiCreator);
 			CreateButtons();
 			SetSize(552f, 636f);
 		}
@@ -303,28 +303,6 @@ namespace Briletro
 					pointerUpCallBack(item.itemData.selected ? LegacyUIItemButton.ButtonType.Remove : LegacyUIItemButton.ButtonType.Select, item.itemData);
 				}
 				break;
-			}
-		}
-
-		private void CreateMenuItems(int num, LegacyUICreator uiCreator)
-		{
-			_scrollArea.CreateMenuItems(num);
-			RectTransform content = _scrollArea.GetContentRectTransform();
-			for (int i = 0; i < num; i++)
-			{
-				LegacyUIItemButton button;
-				if (i < 1)
-				{
-					button = new LegacyUIItemButton(content, _message);
-					button.CreateObjects(uiCreator);
-				}
-				else
-				{
-					GameObject go = Object.Instantiate<GameObject>(_scrollArea.GetItem(0).gameObject);
-					button = new LegacyUIItemButton(_message);
-					button.Duplicate(content, go);
-				}
-				_scrollArea.AddScrollItem(button);
 			}
 		}
 
