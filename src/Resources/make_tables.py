@@ -5,6 +5,8 @@ then per record int id and a string (7-bit varint byte length + bytes).
   config/*.txt   -> *.bytes  (platform config table: id, UTF-8 text)
   messages/*/*.txt -> *.msg  (message table: id, UTF-16LE text)
 Source lines: id<TAB>text ('#' starts a comment line; '\\n' in text is a line break).
+  master/*.txt   -> *.bin    (avatar tables character creation reads, newest version of each loader;
+                              one record a line, columns by tabs, in the order its loader reads them)
 Run: python3 src/Resources/make_tables.py"""
 import os, struct, glob
 
@@ -37,6 +39,35 @@ def write(src, dst, encoding):
 		data += struct.pack("<i", key) + varint(len(raw)) + raw
 	open(dst, "wb").write(data)
 
+# Column kinds: i int, b byte, h short, f float, s UTF-8 string, l byte count then ints (comma list).
+def pack(kind, text):
+	if kind == "s":
+		raw = text.encode("utf-8")
+		return varint(len(raw)) + raw
+	if kind == "l":
+		ids = [int(v) for v in text.split(",") if v]
+		return struct.pack("<B%di" % len(ids), len(ids), *ids)
+	return struct.pack("<" + kind, float(text) if kind == "f" else int(text))
+
+def write_rows(name, version, kinds):
+	src = os.path.join(HERE, "master", name + ".txt")
+	rows = [l.rstrip("\n").split("\t") for l in open(src, encoding="utf-8") if l.strip() and not l.startswith("#")]
+	rows.sort(key=lambda r: int(r[0]))
+	data = bytearray(struct.pack("<iii", 0, version, len(rows)))
+	for row in rows:
+		for kind, text in zip(kinds, row):
+			data += pack(kind, text)
+	open(src[:-4] + ".bin", "wb").write(data)
+
+def face(): write_rows("face", 1, "ibihhbh")
+def hair(): write_rows("hair", 1, "ibihhbh")
+def avatar_face(): write_rows("avatar_face", 3, "issssb")
+def avatar_hair(): write_rows("avatar_hair", 2, "issssb")
+def avatar_top(): write_rows("avatar_top", 4, "issssbbfbl")
+def avatar_bottom(): write_rows("avatar_bottom", 4, "issssbbfbl")
+
+for table in (face, hair, avatar_face, avatar_hair, avatar_top, avatar_bottom):
+	table()
 for src in glob.glob(os.path.join(HERE, "config", "*.txt")):
 	write(src, src[:-4] + ".bytes", "utf-8")
 for src in glob.glob(os.path.join(HERE, "messages", "*", "*.txt")):
