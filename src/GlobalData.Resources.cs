@@ -1,3 +1,5 @@
+using UnityEngine;
+
 namespace Briletro
 {
 	/// <summary>
@@ -19,6 +21,13 @@ namespace Briletro
 			messageResource = new MessageResource();
 			fieldResource = new FieldResource();
 			battleResource = new BattleResource();
+			// The tables character creation reads (src/Resources/master, made by make_tables.py).
+			masterDatas.masterFaceData.Load(Resources.Load<TextAsset>("master/face.bin"));
+			masterDatas.masterHairData.Load(Resources.Load<TextAsset>("master/hair.bin"));
+			masterDatas.masterAvatarFaceData.Load(Resources.Load<TextAsset>("master/avatar_face.bin"));
+			masterDatas.masterAvatarHairData.Load(Resources.Load<TextAsset>("master/avatar_hair.bin"));
+			masterDatas.masterAvatarTopData.Load(Resources.Load<TextAsset>("master/avatar_top.bin"));
+			masterDatas.masterAvatarBottomData.Load(Resources.Load<TextAsset>("master/avatar_bottom.bin"));
 			// The sound cue sheets' assets are not in this port: each table loads empty, so a cue plays nothing.
 			SoundManager.LoadBGMCueSheet(null, string.Empty);
 			SoundManager.LoadSECueSheet(null, string.Empty);
