@@ -253,6 +253,12 @@ namespace Briletro
 		private void LoadRequest()
 		{
 			if (!_inheritResource || _characterCreateResources.getResourceLoader() == null) {
+				// loadStart reads every choice list, so they are built first.
+				_characterCreateResources.createFaceList(_masterDatas.masterFaceData, _saveData, _userData);
+				_characterCreateResources.createHairList(_masterDatas.masterHairData, _saveData, _userData);
+				_characterCreateResources.createFrontHairList(_masterDatas.masterHairData, _userData);
+				_characterCreateResources.createBackHairList(_masterDatas.masterHairData, _userData);
+				_characterCreateResources.createAddHairList(_masterDatas.masterHairData, _userData);
 				_characterCreateResources.loadStart(_saveData, _masterDatas);
 			}
 			_resources = _characterCreateResources.getResourceLoader();
