@@ -24,7 +24,7 @@ public class CharacterCreateTests
 		var setState = typeof(GameMain).GetMethod("SetState", BindingFlags.NonPublic | BindingFlags.Instance);
 		setState.Invoke(main, new[] { System.Enum.Parse(setState.GetParameters()[0].ParameterType, "CharacterCreate") });
 		var create = (CharacterCreateMain)Field(main, "characterCreate");
-		Object.Destroy(main.gameObject);
+		Object.DestroyImmediate(main.gameObject);
 
 		var machine = Field(create, "_stateMachine");
 		var state = machine.GetType().GetMethod("GetCurrentState").Invoke(machine, null);
@@ -40,10 +40,12 @@ public class CharacterCreateTests
 		var uiCreator = (LegacyUICreator)Field(main, "uiCreator");
 		// As the field starts it: resources inherited, the field's loading screen handed over.
 		var loading = new UILoadingScreen(UICanvasManager.getInstance().getCanvas((int)UICanvasManager.CANVAS.FULL_SCREEN_FRONT), new Message(), new MasterDatas(), new SaveData(), uiCreator);
+		loading.setSuspendImmediately();
+		UIGlobal.uiManager.instantiateAndAdd(loading);
 		var create = new CharacterCreateMain();
 		create.Start(CharacterCreateType.BeautySalonForPlayer, false, (LegacyUICanvasAutorotation)Field(main, "mainCanvasOrientation"), MapManager.GetInstance(), null, loading, true, new MasterDatas(),
 			new SaveData(), null, new Message(), uiCreator);
-		Object.Destroy(main.gameObject);
+		Object.DestroyImmediate(main.gameObject);
 		var method = typeof(CharacterCreateMain).GetMethod("GetCreatingCharacterData", BindingFlags.NonPublic | BindingFlags.Instance);
 		Assert.NotNull(method.Invoke(create, null));
 	}
