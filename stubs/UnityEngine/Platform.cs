@@ -1,4 +1,4 @@
-// Stand-in for the game engine: the Java bridge of the mobile platform and the gyroscope. The platform is desktop, so Java calls answer default values.
+// Stand-in for the game engine: the Java bridge of the mobile platform and the gyroscope. The platform is desktop, so Java calls answer default values, and the display metrics the desktop screen's.
 using System;
 
 namespace UnityEngine
@@ -10,7 +10,12 @@ namespace UnityEngine
 		public void Call(string methodName, params object[] args) { }
 		public ReturnType Call<ReturnType>(string methodName, params object[] args) { return default(ReturnType); }
 		public void CallStatic(string methodName, params object[] args) { }
-		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return default(ReturnType); }
+		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
+		{
+			// The game's display plugin answers width, height, ydpi, xdpi: here the desktop screen's.
+			if (methodName == "getDisplayMetrics") return (ReturnType)(object)new float[] { Screen.width, Screen.height, Screen.dpi, Screen.dpi };
+			return default(ReturnType);
+		}
 		public FieldType GetStatic<FieldType>(string fieldName) { return default(FieldType); }
 		public void Dispose() { }
 	}

@@ -220,6 +220,8 @@ namespace UnityEngine
 		public Vector2 mainTextureOffset { get; set; }
 		public Vector2 mainTextureScale { get; set; } = new Vector2(1f, 1f);
 		public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
+		// 読み込まれたプレースホルダーのマテリアルもプロパティ表を持つ
+		Material() : this((Shader)null) { }
 		public Material(Material source)
 		{
 			shader = source.shader;
