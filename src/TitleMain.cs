@@ -1,10 +1,28 @@
+using UnityEngine;
+using UnityEngine.UI;
+
 namespace Briletro
 {
 	/// <summary>
-	/// タイトルシーン。サインインからゲーム開始までを進める (進行はタイトルの流れを持つ issue が埋める)
+	/// タイトルシーン。設定の読み直し (TitleLoadFlow)、画面タッチでサインイン (Authenticate)、
+	/// その認証での起動チェックとサーバー時刻 (TitleBootFlow)、通ればゲーム開始として終わる
 	/// </summary>
 	public class TitleMain : IScene
 	{
+		private enum StateId
+		{
+			Null,
+			Load,
+			BootCheck,
+			Touch,
+			Login,
+			Alert,
+			Release,
+		}
+
+		private StateId _state;
+		private StateId _stateAfterAlert;
+
 		private LegacyUICanvasAutorotation _canvasOrientation;
 		private NetworkClient _networkClient;
 		private ServerTime _serverTime;
@@ -15,6 +33,15 @@ namespace Briletro
 		private SaveData _saveData;
 		private GameConfigData _gameConfigData;
 		private LegacyUICreator _uiCreator;
+
+		private TitleLoadFlow _loadFlow;
+		private TitleBootFlow _bootFlow;
+
+		private RawImage _bg;
+		private Text _version;
+		private CanvasPartsButtonComponent _touchButton;
+		private LegacyUIConnectingIcon _connectingIcon;
+		private UIPopupWindow _alert;
 
 		private bool _finished;
 		private bool _paused;
@@ -33,15 +60,45 @@ namespace Briletro
 			_gameConfigData = gameConfigData;
 			_uiCreator = uiCreator;
 			_finished = false;
+
+			UIResource.titleInit(_saveData);
+			_loadFlow = new TitleLoadFlow();
+			_loadFlow.Start(_gameConfigData, _saveData);
+			SetState(StateId.Load);
 		}
 
 		public void Destroy()
 		{
+			if (_alert != null)
+			{
+				_alert.setDestroyImmediately();
+				_alert = null;
+			}
+			if (_connectingIcon != null)
+			{
+				_connectingIcon.Destroy();
+				_connectingIcon = null;
+			}
+			if (_bg != null)
+			{
+				Object.Destroy(_bg.gameObject);
+				_bg = null;
+				_version = null;
+				_touchButton = null;
+			}
 		}
 
-		// タイトルはプレイヤーがゲームを始めるまで待つ
 		public void Update()
 		{
+			switch (_state)
+			{
+			case StateId.Load:		StateLoad();		break;
+			case StateId.BootCheck:	StateBootCheck();	break;
+			case StateId.Touch:		StateTouch();		break;
+			case StateId.Login:		StateLogin();		break;
+			case StateId.Alert:		StateAlert();		break;
+			case StateId.Release:	StateRelease();		break;
+			}
 		}
 
 		public bool IsFinished()
@@ -52,6 +109,169 @@ namespace Briletro
 		public void OnApplicationPause(bool pauseStatus)
 		{
 			_paused = pauseStatus;
+		}
+
+		private void SetState(StateId state)
+		{
+			_state = state;
+			switch (_state)
+			{
+			case StateId.BootCheck:
+				_connectingIcon.Show();
+				_bootFlow = new TitleBootFlow();
+				_bootFlow.Start(_gameConfigData, _serverTime, _authenticate, Application.version);
+				break;
+			case StateId.Touch:
+				_touchButton.isClicked = false;
+				break;
+			case StateId.Login:
+				// 認証はサインインを始めるときに用意する (TitleContact と同じ)
+				if (!_authenticate.IsReady())
+				{
+					_authenticate.Initialize(_gameConfigData, _saveData.language);
+				}
+				_authenticate.Login();
+				break;
+			}
+		}
+
+		// 設定の読み直しとタイトル画像の読み込みを待ち、画面を作る
+		private void StateLoad()
+		{
+			_loadFlow.Update();
+			if (_loadFlow.IsFinished() && UIResource.titleCheckLoadingFinished())
+			{
+				CreateScreen();
+				SetState(StateId.Touch);
+			}
+		}
+
+		private void StateBootCheck()
+		{
+			_bootFlow.Update();
+			if (!_bootFlow.IsFinished())
+			{
+				return;
+			}
+			_connectingIcon.Hide();
+			if (_bootFlow.IsNetworkError())
+			{
+				ShowAlert(CommonMsgNo.TITLE_MSG_ALERT_COMMUNI_ERROR, StateId.BootCheck);
+			}
+			else if (_bootFlow.IsGameMaintenance())
+			{
+				ShowAlert(CommonMsgNo.TITLE_MSG_ALERT_MAINTENANCE, StateId.BootCheck);
+			}
+			else if (_bootFlow.IsBanRefundError())
+			{
+				ShowAlert(CommonMsgNo.TITLE_MSG_ALERT_BAN, StateId.BootCheck);
+			}
+			else
+			{
+				SetState(StateId.Release);
+			}
+		}
+
+		// 画面のタッチでサインインへ
+		private void StateTouch()
+		{
+			if (_touchButton.isClicked && !_paused)
+			{
+				SetState(StateId.Login);
+			}
+		}
+
+		private void StateLogin()
+		{
+			if (!_authenticate.IsLoginDone())
+			{
+				return;
+			}
+			// 起動チェックの通信はこの認証で送る
+			if (_authenticate.GetAuthResultCode() == GarnorexAuthResultCode.Success)
+			{
+				SetState(StateId.BootCheck);
+			}
+			else
+			{
+				ShowAlert(CommonMsgNo.TITLE_MSG_ALERT_COMMUNI_ERROR, StateId.Touch);
+			}
+		}
+
+		// OK で閉じたら次へ
+		private void StateAlert()
+		{
+			if (_alert.getSuspendFlag())
+			{
+				if (_alert.getSuspendedFlagWithOutClosing())
+				{
+					SetState(_stateAfterAlert);
+				}
+			}
+			else if (_alert.getResult() != -1)
+			{
+				_alert.setSuspendImmediately();
+			}
+		}
+
+		private void StateRelease()
+		{
+			Destroy();
+			UIResource.release();
+			_finished = true;
+			SetState(StateId.Null);
+		}
+
+		private void CreateScreen()
+		{
+			UIResource.addAlphaSplitMaterial(UIResource.NUM.TITLE_COMMON_2, UIResource.NUM.TITLE_COMMON_2_ALPHA, _uiCreator);
+			UIResource.addAlphaSplitMaterial(UIResource.NUM.TITLE_COMMON_LOCALIZE_2, UIResource.NUM.TITLE_COMMON_LOCALIZE_2_ALPHA, _uiCreator);
+			UIResource.addAlphaSplitMaterial(UIResource.NUM.TITLE_COMMON_3, UIResource.NUM.TITLE_COMMON_3_ALPHA, _uiCreator);
+			UIResource.addAlphaSplitMaterial(UIResource.NUM.TITLE_COMMON_LOCALIZE_3, UIResource.NUM.TITLE_COMMON_LOCALIZE_3_ALPHA, _uiCreator);
+
+			Transform canvas = UICanvasManager.getInstance().getCanvas(0).canvasTransform;
+			_bg = _uiCreator.CreateRawImage();
+			_bg.gameObject.name = "Title";
+			_bg.rectTransform.SetParent(canvas, false);
+			_bg.texture = UIResource.getResource(UIResource.NUM.TITLE_BG) as Texture;
+			_bg.rectTransform.anchorMin = Vector2.zero;
+			_bg.rectTransform.anchorMax = Vector2.one;
+			_bg.rectTransform.sizeDelta = Vector2.zero;
+
+			_version = _uiCreator.CreateText();
+			_version.gameObject.name = "Version";
+			_version.rectTransform.SetParent(_bg.rectTransform, false);
+			_version.text = _commonMessage.GetMessage(CommonMsgNo.TITLE_MSG_APPLICATION_VERSION) + " " + Application.version;
+
+			// 画面全体がタッチを受ける
+			_touchButton = _uiCreator.CreateButton();
+			_touchButton.gameObject.name = "Touch";
+			RectTransform touch = _touchButton.GetComponent<RectTransform>();
+			touch.SetParent(_bg.rectTransform, false);
+			touch.anchorMin = Vector2.zero;
+			touch.anchorMax = Vector2.one;
+			touch.sizeDelta = Vector2.zero;
+
+			_connectingIcon = new LegacyUIConnectingIcon();
+			_connectingIcon.Create(UICanvasManager.getInstance().getCanvas((int)UICanvasCamera.FixedNormal).canvasTransform, _uiCreator);
+		}
+
+		private void ShowAlert(int messageId, StateId next)
+		{
+			string msg = _commonMessage.GetMessage(messageId);
+			if (_alert == null)
+			{
+				_alert = UIPopupWindow.createNewPopupWindowWithOK(string.Empty, msg, _commonMessage.GetMessage(Message.ID.ALERT_COMMON_OK));
+				UIGlobal.uiManager.instantiateAndAdd(_alert);
+			}
+			else
+			{
+				_alert.resume();
+			}
+			_alert.setText(msg);
+			_alert.setDefaultPosition();
+			_stateAfterAlert = next;
+			_state = StateId.Alert;
 		}
 	}
 }

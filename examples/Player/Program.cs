@@ -30,7 +30,14 @@ public static class Program
 				{
 					case "frames":
 						int n = words.Length > 1 ? int.Parse(words[1]) : 1;
-						for (int i = 0; i < n && !EngineLoop.QuitRequested; i++) EngineLoop.Step(FrameTime);
+						// As the engine: one frame each 1/30 s of real time, so web and server replies arrive between frames.
+						var clock = System.Diagnostics.Stopwatch.StartNew();
+						for (int i = 0; i < n && !EngineLoop.QuitRequested; i++)
+						{
+							EngineLoop.Step(FrameTime);
+							int wait = (int)((i + 1) * FrameTime * 1000f - clock.ElapsedMilliseconds);
+							if (wait > 0) System.Threading.Thread.Sleep(wait);
+						}
 						Console.WriteLine("frame " + Time.frameCount);
 						break;
 					case "click": Click(Target(words)); break;

@@ -329,6 +329,9 @@ namespace UnityEngine
 			format = textureFormat;
 			_pixels = new Color[width * height];
 		}
+		static Texture2D _white;
+		// 何も貼られていないグラフィックが描く白の 4x4
+		internal static Texture2D whiteTexture { get { if (_white == null) { _white = new Texture2D(4, 4); for (int i = 0; i < 16; i++) _white._pixels[i] = Color.white; } return _white; } }
 		// 描かれたものがない画面から読むので、範囲内は不透明の黒になる
 		public void ReadPixels(Rect source, int destX, int destY)
 		{

@@ -17,7 +17,7 @@ namespace UnityEngine.UI
 		public virtual Color color { get { return _color; } set { if (_color == value) return; _color = value; SetVerticesDirty(); } }
 		public virtual bool raycastTarget { get; set; } = true;
 		public virtual Material material { get { return _material; } set { if (_material == value) return; _material = value; SetMaterialDirty(); } }
-		public virtual Texture mainTexture { get { return material != null ? material.mainTexture : null; } }
+		public virtual Texture mainTexture { get { return material != null && material.mainTexture != null ? material.mainTexture : Texture2D.whiteTexture; } }
 		public RectTransform rectTransform { get { return transform as RectTransform; } }
 		public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
 		public CanvasRenderer canvasRenderer { get { return GetComponent<CanvasRenderer>(); } }
