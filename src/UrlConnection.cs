@@ -96,7 +96,7 @@ namespace Briletro
 
 		private async Task Run()
 		{
-			for (int attempt = 0; attempt <= _retryCount; ++attempt)
+			for (int attempt = 0; _retryCount < 0 || attempt <= _retryCount; ++attempt)
 			{
 				try
 				{

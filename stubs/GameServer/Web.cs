@@ -67,6 +67,11 @@ namespace GameServer
 			{
 				return PlatformConfig();
 			}
+			if (path.EndsWith("/manifest/root.mfs"))
+			{
+				// The asset manifest (int count, then name and hash each): no asset groups are served here
+				return new byte[4];
+			}
 			if (path.EndsWith("/auth_create"))
 			{
 				return Text(Guid.NewGuid().ToString("N"));

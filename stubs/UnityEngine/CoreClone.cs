@@ -189,5 +189,39 @@ namespace UnityEngine
 			}
 			finally { _fillDepth--; }
 		}
+
+		// A prefab kept in src/Resources as text: a placeholder whose listed parts carry components, one a line:
+		// "path<TAB>Type[<TAB>field=value;...]" ("." is the root; a value "@path" is the object there, or its component
+		// of the field's type). A component given its fields keeps only those; one without is filled as placeholders.
+		internal static GameObject PrefabFromText(string name, string[] lines)
+		{
+			var root = PlaceholderObject(name);
+			foreach (var line in lines)
+			{
+				if (line.Trim().Length == 0 || line.StartsWith("#")) continue;
+				var part = line.Split('\t');
+				var go = At(root, part[0]);
+				Type type = null;
+				foreach (var a in AppDomain.CurrentDomain.GetAssemblies()) if ((type = a.GetType(part[1])) != null) break;
+				go._placeholder = part.Length < 3;
+				var c = go.AddComponent(type);
+				go._placeholder = true;
+				if (part.Length < 3) continue;
+				foreach (var kv in part[2].Split(';'))
+				{
+					int eq = kv.IndexOf('=');
+					var f = type.GetField(kv.Substring(0, eq), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+					string v = kv.Substring(eq + 1);
+					var ft = f.FieldType;
+					object value;
+					if (v.StartsWith("@")) value = ft == typeof(GameObject) ? (object)At(root, v.Substring(1)) : At(root, v.Substring(1)).GetComponent(ft);
+					else if (ft.IsEnum) value = Enum.Parse(ft, v);
+					else value = Convert.ChangeType(v, ft, System.Globalization.CultureInfo.InvariantCulture);
+					f.SetValue(c, value);
+				}
+			}
+			return root;
+		}
+		static GameObject At(GameObject root, string path) { return path == "." ? root : root.transform.Find(path).gameObject; }
 	}
 }

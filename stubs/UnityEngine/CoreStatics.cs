@@ -113,8 +113,9 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		// A file asked for with its own extension (messages/zh_cn/common.msg) is taken as it is.
-		static readonly string[] TextExtensions = { "", ".txt", ".bytes", ".json", ".csv", ".xml", ".html", ".htm", ".yaml", ".fnt" };
+		// A file asked for with its own extension (messages/zh_cn/common.msg) is taken as it is; a table (.bytes) before
+		// the text it is made from (.txt) beside it.
+		static readonly string[] TextExtensions = { "", ".bytes", ".txt", ".json", ".csv", ".xml", ".html", ".htm", ".yaml", ".fnt" };
 		static readonly Dictionary<string, Object> _loaded = new Dictionary<string, Object>();
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
@@ -124,7 +125,10 @@ namespace UnityEngine
 			string key = systemTypeInstance.FullName + ":" + path;
 			if (_loaded.TryGetValue(key, out var hit) && hit) return hit;
 			Object asset = null;
-			if (systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
+			string prefab = Path.Combine(EngineLoop.ResourcesFolder, path + ".prefab");
+			if (systemTypeInstance.IsAssignableFrom(typeof(GameObject)) && File.Exists(prefab))
+				asset = EngineClone.PrefabFromText(Path.GetFileName(path), File.ReadAllLines(prefab));
+			if (asset == null && systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
 				foreach (var ext in TextExtensions)
 				{
 					string file = Path.Combine(EngineLoop.ResourcesFolder, path + ext);
