@@ -39,7 +39,7 @@ namespace Briletro
 		public UpdateAvatar updateAvatar;
 		public QuestManager questManager;
 		public NavigateInfo navigateInfo;
-		public GroupFinderInfoList groupFinderInfoList;
+		public GroupFinderInfoList groupFinderInfoList = new GroupFinderInfoList();
 		public MatchingInfo matchingInfo;
 		public EncountInfo encountInfo = new EncountInfo();
 		public MapScriptPlayer mapScriptPlayer;
