@@ -94,6 +94,7 @@ namespace Briletro
 		private float _partnerTalkInterval;
 		private bool _finished;
 		private bool _paused;
+		private bool _enterFieldSent;
 		// ハウジングの部屋・グループコンテンツへ入る前の位置 (出るときに戻る)
 		private int _returnMapId;
 		private Vector3 _returnPosition;
@@ -127,6 +128,8 @@ namespace Briletro
 			fieldContext.characterLoader = new CharacterLoader(fieldContext.shadowManager, fieldContext.mapManager, masterDatas, saveData);
 			updateAvatar = new UpdateAvatar(fieldContext.characterLoader);
 
+			// キャラクター確認の接続は切れているので、フィールド用につなぎ直す
+			networkClient.Connect(gameConfigData.GetGameServerHost(), NetworkProtocol.Tcp);
 			netField = new NetworkControllerForField(networkClient.peer, new EventPacketQueue());
 			fieldContext.sendBuffer = netField.sendBuffer;
 			_netReceiver = new FieldNetworkReceiver(this);
@@ -322,15 +325,32 @@ namespace Briletro
 			return true;
 		}
 
+		// つながったらログインとフィールド入場を送り、入場の応答で歩行へ
 		private void StateLoad()
 		{
-			if (startFieldId < 0)
+			if (!_enterFieldSent)
 			{
-				startFieldId = saveData.fieldData.mapId;
+				if (!_networkClient.peer.Connected)
+				{
+					return;
+				}
+				if (startFieldId < 0)
+				{
+					startFieldId = saveData.fieldData.mapId;
+				}
+				_networkClient.peer.Send(new LoginReq(new AuthReqParameter(authenticate.GetAuthMethod(), authenticate.GetAuthId(), authenticate.GetPlatform(), authenticate.GetGarnorexAuthOrigin())));
+				netField.SendEnterField(startFieldId);
+				_enterFieldSent = true;
+				return;
 			}
-			netField.StartEnterField();
-			netField.SendEnterField(startFieldId);
-			TransitionWalkStart();
+			EnterFieldEvent entered = netField.PopEnterFieldEvent();
+			if (entered != null)
+			{
+				// 入場した後はフィールド用の送信バッファ (歩行など) を送る
+				netField.StartEnterField();
+				saveData.fieldData.mapId = entered.mapId;
+				TransitionWalkStart();
+			}
 		}
 
 		public void TransitionWalkStart()
