@@ -331,16 +331,10 @@ namespace Briletro
 		{
 			Inventory inventory = _field.userData.inventory;
 			inventory.bag = new ItemBag();
-			if (packet.itemBag != null)
+			if (packet.itemBag != null && packet.itemBag.itemDatas != null)
 			{
-				inventory.bag.maxNum = packet.itemBag.bagMax;
-				if (packet.itemBag.itemDatas != null)
-				{
-					foreach (ItemDataPacketParameter item in packet.itemBag.itemDatas)
-					{
-						inventory.bag.AddItem(item);
-					}
-				}
+				// 袋の中身をサーバーの状態で置き換える
+				inventory.bag.FromPacket(packet.itemBag);
 			}
 			inventory.gold.money = packet.gold;
 			inventory.gem.money = packet.gem;

@@ -257,7 +257,9 @@ namespace GameServer
 			var items = new List<EventBuilder>();
 			foreach (JsonElement item in World.items.EnumerateArray())
 			{
-				items.Add(new EventBuilder(0).Add(4, (long)(items.Count + 1)).Add(5, item.GetProperty("id").GetInt32()).Add(6, item.GetProperty("count").GetInt32()));
+				// obtained and used times (13, 14) are not kept by the world file: 0 ticks; no customisation (15)
+				items.Add(new EventBuilder(0).Add(4, (long)(items.Count + 1)).Add(5, item.GetProperty("id").GetInt32()).Add(6, item.GetProperty("count").GetInt32())
+					.Add(13, new EventBuilder(0).Add(230, 0L)).Add(14, new EventBuilder(0).Add(230, 0L)).Add(15, new EventBuilder[0]));
 			}
 			var bag = new EventBuilder(0).Add(35, World.bagMax).Add(16, items.ToArray());
 			return new EventBuilder(EvInventoryAllGet).Add(0, bag).Add(1, World.gold).ToArray();
