@@ -41,6 +41,12 @@ namespace Briletro
 		{
 			if (characterCreateResources == null) {
 				characterCreateResources = new CharacterCreateResources();
+				// 作る前なのでユーザーデータなし: 選べる顔と髪の一覧を作ってから、そのアイコンを読む
+				characterCreateResources.createFaceList(masterDatas.masterFaceData, saveData, null);
+				characterCreateResources.createHairList(masterDatas.masterHairData, saveData, null);
+				characterCreateResources.createFrontHairList(masterDatas.masterHairData, null);
+				characterCreateResources.createBackHairList(masterDatas.masterHairData, null);
+				characterCreateResources.createAddHairList(masterDatas.masterHairData, null);
 				characterCreateResources.loadStart(saveData, masterDatas);
 			}
 		}
