@@ -220,6 +220,8 @@ namespace UnityEngine
 		public Vector2 mainTextureOffset { get; set; }
 		public Vector2 mainTextureScale { get; set; } = new Vector2(1f, 1f);
 		public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
+		// 読み込まれたプレースホルダーのマテリアルもプロパティ表を持つ
+		Material() : this((Shader)null) { }
 		public Material(Material source)
 		{
 			shader = source.shader;
@@ -327,6 +329,9 @@ namespace UnityEngine
 			format = textureFormat;
 			_pixels = new Color[width * height];
 		}
+		static Texture2D _white;
+		// 何も貼られていないグラフィックが描く白の 4x4
+		internal static Texture2D whiteTexture { get { if (_white == null) { _white = new Texture2D(4, 4); for (int i = 0; i < 16; i++) _white._pixels[i] = Color.white; } return _white; } }
 		// 描かれたものがない画面から読むので、範囲内は不透明の黒になる
 		public void ReadPixels(Rect source, int destX, int destY)
 		{
