@@ -28,6 +28,7 @@ namespace Briletro
 			masterDatas.masterAvatarHairData.Load(Resources.Load<TextAsset>("master/avatar_hair.bin"));
 			masterDatas.masterAvatarTopData.Load(Resources.Load<TextAsset>("master/avatar_top.bin"));
 			masterDatas.masterAvatarBottomData.Load(Resources.Load<TextAsset>("master/avatar_bottom.bin"));
+			masterDatas.masterMapData.Load(Resources.Load<TextAsset>("master/map.bin"));
 			// The sound cue sheets' assets are not in this port: each table loads empty, so a cue plays nothing.
 			SoundManager.LoadBGMCueSheet(null, string.Empty);
 			SoundManager.LoadSECueSheet(null, string.Empty);

@@ -7,6 +7,7 @@ then per record int id and a string (7-bit varint byte length + bytes).
 Source lines: id<TAB>text ('#' starts a comment line; '\\n' in text is a line break).
   master/*.txt   -> *.bin    (avatar tables character creation reads, newest version of each loader;
                               one record a line, columns by tabs, in the order its loader reads them)
+  system/character_preset.txt -> .bin (preset avatars, MasterPresetCharacterData v2, same row format)
 Run: python3 src/Resources/make_tables.py"""
 import os, struct, glob
 
@@ -39,8 +40,12 @@ def write(src, dst, encoding):
 		data += struct.pack("<i", key) + varint(len(raw)) + raw
 	open(dst, "wb").write(data)
 
-# Column kinds: i int, b byte, h short, f float, s UTF-8 string, l byte count then ints (comma list).
+# Column kinds: i int, b byte, h short, f float, s UTF-8 string, l byte count then ints (comma list),
+# a signed bytes, c unsigned bytes (comma lists with no count; c is a colour r,g,b,a).
 def pack(kind, text):
+	if kind in "ac":
+		vals = [int(v) for v in text.split(",")]
+		return struct.pack("<%d%s" % (len(vals), "b" if kind == "a" else "B"), *vals)
 	if kind == "s":
 		raw = text.encode("utf-8")
 		return varint(len(raw)) + raw
@@ -49,8 +54,8 @@ def pack(kind, text):
 		return struct.pack("<B%di" % len(ids), len(ids), *ids)
 	return struct.pack("<" + kind, float(text) if kind == "f" else int(text))
 
-def write_rows(name, version, kinds):
-	src = os.path.join(HERE, "master", name + ".txt")
+def write_rows(name, version, kinds, folder="master"):
+	src = os.path.join(HERE, folder, name + ".txt")
 	rows = [l.rstrip("\n").split("\t") for l in open(src, encoding="utf-8") if l.strip() and not l.startswith("#")]
 	rows.sort(key=lambda r: int(r[0]))
 	data = bytearray(struct.pack("<iii", 0, version, len(rows)))
@@ -65,8 +70,10 @@ def avatar_face(): write_rows("avatar_face", 3, "issssb")
 def avatar_hair(): write_rows("avatar_hair", 2, "issssb")
 def avatar_top(): write_rows("avatar_top", 4, "issssbbfbl")
 def avatar_bottom(): write_rows("avatar_bottom", 4, "issssbbfbl")
+def map(): write_rows("map", 3, "iiiihhsssissssssffffffhhbhh")
+def character_preset(): write_rows("character_preset", 2, "ibiibbbabbbbabbbbbbaccccccc", "system")
 
-for table in (face, hair, avatar_face, avatar_hair, avatar_top, avatar_bottom):
+for table in (face, hair, avatar_face, avatar_hair, avatar_top, avatar_bottom, map, character_preset):
 	table()
 for src in glob.glob(os.path.join(HERE, "config", "*.txt")):
 	write(src, src[:-4] + ".bytes", "utf-8")
