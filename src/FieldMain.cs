@@ -144,6 +144,10 @@ namespace Briletro
 			vrUIManager = new GameObject("VRUIManager").AddComponent<VRUIManager>();
 			vrUIManager.SetActive(false);
 
+			fieldContext.messageResource = new FieldMessageResource();
+			fieldContext.messageResource.Load(saveData);
+			UIResource.commonInit(saveData);
+			UIResource.fieldInit(saveData);
 			SetState(FieldState.Load);
 		}
 
@@ -342,6 +346,15 @@ namespace Briletro
 				netField.SendEnterField(startFieldId);
 				_enterFieldSent = true;
 				return;
+			}
+			if (uiCommon == null)
+			{
+				if (!fieldContext.messageResource.IsReady() || !UIResource.commonCheckLoadingFinished() || !UIResource.fieldCheckLoadingFinished())
+				{
+					return;
+				}
+				fieldContext.messageResource.Apply();
+				CreateFieldUI();
 			}
 			EnterFieldEvent entered = netField.PopEnterFieldEvent();
 			if (entered != null)
@@ -657,6 +670,20 @@ namespace Briletro
 		}
 
 		// ---- UI ----
+		// 共通 UI (ログウィンドウ、ポップアップ、システムボタン) とフィールド画面の UI を作る
+		private void CreateFieldUI()
+		{
+			UICanvasManager canvases = UICanvasManager.getInstance();
+			uiCommon = new UICommonField(canvases.getCanvas((int)UICanvasManager.CANVAS.SYSTEM_BUTTON));
+			UIGlobal.uiManager.instantiateAndAdd(uiCommon);
+			uiCommon.createLoading(_messageResource.commonMessage, masterDatas, saveData, uiCreator);
+			uiCommon.createField(fieldContext, fieldContext.messageResource, saveData.chatLogMessages, masterDatas, saveData, userData, gameConfigData, uiCreator);
+			fieldContext.uiLogWindowController = uiCommon.uiLogWindowController;
+			fieldContext.uiField = new UIField(canvases.getCanvas(UICanvasManager.UICanvasType.Field));
+			UIGlobal.uiManager.instantiateAndAdd(fieldContext.uiField);
+			fieldContext.uiField.createField(this, fieldContext.messageResource, uiCreator);
+		}
+
 		public void ShowFieldUI(bool withCommon)
 		{
 			fieldContext.uiField.resume();
