@@ -8,7 +8,7 @@ namespace UnityEngine
 		public string className { get; private set; }
 		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
 		public void Call(string methodName, params object[] args) { }
-		public ReturnType Call<ReturnType>(string methodName, params object[] args) { return default(ReturnType); }
+		public ReturnType Call<ReturnType>(string methodName, params object[] args) { return Blank<ReturnType>(methodName); }
 		public void CallStatic(string methodName, params object[] args) { }
 		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
 		{
@@ -16,7 +16,9 @@ namespace UnityEngine
 			if (methodName == "getDisplayMetrics") return (ReturnType)(object)new float[] { Screen.width, Screen.height, Screen.dpi, Screen.dpi };
 			return default(ReturnType);
 		}
-		public FieldType GetStatic<FieldType>(string fieldName) { return default(FieldType); }
+		public FieldType GetStatic<FieldType>(string fieldName) { return Blank<FieldType>(fieldName); }
+		// No device behind: a Java object asked for is a blank one whose calls answer default values.
+		static T Blank<T>(string name) { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(name) : default(T); }
 		public void Dispose() { }
 	}
 
