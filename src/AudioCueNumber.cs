@@ -4,6 +4,6 @@ namespace Briletro
 	public static class AudioCueNumber
 	{
 		// 決定 (the cue the other sort and filter buttons play)
-		public const int UI_System_Determination = 1004;
+		public const int UI_System_Determination = SoundConstant.SE_UI_SCREEN_OK;
 	}
 }

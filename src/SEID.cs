@@ -5,6 +5,6 @@ namespace Briletro
 	/// </summary>
 	public static class SEID
 	{
-		public const int CHANGING_UI_SETTINGS_2 = 1004;
+		public const int CHANGING_UI_SETTINGS_2 = SoundConstant.SE_UI_SCREEN_OK;
 	}
 }

@@ -4,6 +4,6 @@ namespace Briletro
 	public static class SEList
 	{
 		// 決定 (the cue other decide and open buttons play)
-		public const int DecideButton = 1004;
+		public const int DecideButton = SoundConstant.SE_UI_SCREEN_OK;
 	}
 }

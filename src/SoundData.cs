@@ -5,7 +5,7 @@ namespace Briletro
 	{
 		public static class Id
 		{
-			public const int SE_1004_OK = 1004;
+			public const int SE_1004_OK = SoundConstant.SE_UI_SCREEN_OK;
 		}
 	}
 }

@@ -3,6 +3,6 @@ namespace Briletro
 {
 	public enum SoundSeNo
 	{
-		SeNo_Decide = 1004,
+		SeNo_Decide = SoundConstant.SE_UI_SCREEN_OK,
 	}
 }
