@@ -125,7 +125,22 @@ namespace Briletro
 			sceneDirector = new FieldSceneDirector(this);
 			fieldContext.canvasOrientation = canvasOrientation;
 			fieldContext.serverDateTime = serverTime.GetServerDateTime();
+			fieldContext.characterManager = new CharacterManager();
+			fieldContext.shadowManager = new CharacterShadowManager();
+			fieldContext.mapManager = new MapManager();
+			fieldContext.mapObjectResource = new MapObjectResource();
+			fieldContext.actionPointManager = new MapActionPointManager();
+			fieldContext.triggerManager = new TriggerManager();
+			fieldContext.routeTableManager = new RouteTableManager();
+			fieldContext.warehouseManager = new WarehouseManager(fieldContext, userData);
+			fieldContext.housingManager = new HousingManager();
+			fieldContext.groupBattleInfo = new GroupBattleInfo();
+			fieldContext.pvpManager = new PvPManager();
+			fieldContext.raidRewardAnnounceList = new RaidRewardAnnounceList();
+			fieldContext.achievementInfoList = new AchievementInfoList();
 			fieldContext.characterLoader = new CharacterLoader(fieldContext.shadowManager, fieldContext.mapManager, masterDatas, saveData);
+			leaderInput = new CharacterInput(saveData.configData);
+			navigateInfo = new NavigateInfo(this);
 			updateAvatar = new UpdateAvatar(fieldContext.characterLoader);
 
 			// キャラクター確認の接続は切れているので、フィールド用につなぎ直す
@@ -355,6 +370,13 @@ namespace Briletro
 				}
 				fieldContext.messageResource.Apply();
 				CreateFieldUI();
+				questManager = new QuestManager(this, fieldContext.messageResource.fieldMessage);
+				serverMessenger = new ServerMessenger(uiCommon.uiInformationMessage);
+			}
+			// 進行データ (フラグ) が届くまで入場を待つ
+			if (saveData.flags == null)
+			{
+				return;
 			}
 			EnterFieldEvent entered = netField.PopEnterFieldEvent();
 			if (entered != null)
@@ -362,6 +384,9 @@ namespace Briletro
 				// 入場した後はフィールド用の送信バッファ (歩行など) を送る
 				netField.StartEnterField();
 				saveData.fieldData.mapId = entered.mapId;
+				// クエストイベントとミッションの記録は進行データのフラグにある
+				fieldContext.questEventManager = new QuestEventManager(masterDatas, saveData);
+				fieldContext.missionManager = new MissionAchievementManager(masterDatas, saveData, fieldContext.serverDateTime);
 				TransitionWalkStart();
 			}
 		}

@@ -21,14 +21,16 @@ namespace Briletro
 			messageResource = new MessageResource();
 			fieldResource = new FieldResource();
 			battleResource = new BattleResource();
-			// The tables character creation reads (src/Resources/master, made by make_tables.py).
-			masterDatas.masterFaceData.Load(Resources.Load<TextAsset>("master/face.bin"));
-			masterDatas.masterHairData.Load(Resources.Load<TextAsset>("master/hair.bin"));
-			masterDatas.masterAvatarFaceData.Load(Resources.Load<TextAsset>("master/avatar_face.bin"));
-			masterDatas.masterAvatarHairData.Load(Resources.Load<TextAsset>("master/avatar_hair.bin"));
-			masterDatas.masterAvatarTopData.Load(Resources.Load<TextAsset>("master/avatar_top.bin"));
-			masterDatas.masterAvatarBottomData.Load(Resources.Load<TextAsset>("master/avatar_bottom.bin"));
-			masterDatas.masterMapData.Load(Resources.Load<TextAsset>("master/map.bin"));
+			// Every master table from master/<name>.bin (masterAvatarFaceData: avatar_face; src/Resources/master, made by
+			// make_tables.py); a table whose file is not there is given none and stays empty, as a failed load leaves it.
+			foreach (var field in typeof(MasterDatas).GetFields())
+			{
+				var load = field.FieldType.GetMethod("Load", new[] { typeof(Object) });
+				if (load == null) continue;
+				string name = System.Text.RegularExpressions.Regex.Replace(field.Name.Substring(6, field.Name.Length - 10), "(?<=.)([A-Z])", "_$1").ToLowerInvariant();
+				TextAsset asset = Resources.Load<TextAsset>("master/" + name + ".bin");
+				load.Invoke(field.GetValue(masterDatas), new object[] { asset != null && asset.bytes != null && asset.bytes.Length > 0 ? asset : null });
+			}
 			// The sound cue sheets' assets are not in this port: each table loads empty, so a cue plays nothing.
 			SoundManager.LoadBGMCueSheet(null, string.Empty);
 			SoundManager.LoadSECueSheet(null, string.Empty);
