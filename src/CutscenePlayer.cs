@@ -44,7 +44,7 @@ namespace Briletro
 			_started = false;
 		}
 
-		// 読み込めたら開始関数を呼び、スクリプトカメラが終わるまで再生中
+		// 読み込めたら開始関数を呼び、スクリプトカメラが終わるまで再生中。CameraWait で止まったスクリプトはカメラが終わったら続ける
 		public void Update()
 		{
 			if (!_run || _script == null)
@@ -58,6 +58,11 @@ namespace Briletro
 			}
 			if (!CameraManager.IsScriptCameraProcess())
 			{
+				if (_script.IsWait())
+				{
+					_script.Resume();
+					return;
+				}
 				Finish();
 			}
 		}

@@ -7,13 +7,17 @@ namespace Briletro
 {
 	/// <summary>
 	/// One Lua state with native commands registered in it. Each run (the script body, a global
-	/// function) goes in its own coroutine, so a command may yield; a yielded run stays suspended.
+	/// function) goes in its own coroutine, so a command may yield; a yielded run stays suspended
+	/// until Resume (the players resume it when what it waits for has ended).
 	/// </summary>
 	public class LuaScript
 	{
 		private Lua _lua;
 		// The delegates handed to Lua are kept here so they live as long as the state.
 		private List<LuaFunction> _functions = new List<LuaFunction>();
+		// The run suspended by a wait (CameraWait), kept in the registry so Lua does not collect it.
+		private Lua _waitThread;
+		private int _waitRef;
 
 		public void Create()
 		{
@@ -70,8 +74,24 @@ namespace Briletro
 			Run(thread, args.Length);
 		}
 
+		public bool IsWait()
+		{
+			return _waitThread != null;
+		}
+
+		// Continues the suspended run; the values it yielded are dropped.
+		public void Resume()
+		{
+			Lua thread = _waitThread;
+			_waitThread = null;
+			_lua.RawGetInteger(LuaRegistry.Index, _waitRef);
+			_lua.Unref(LuaRegistry.Index, _waitRef);
+			Run(thread, 0);
+		}
+
 		public void Destroy()
 		{
+			_waitThread = null;
 			_lua.Close();
 			_lua = null;
 			_functions.Clear();
@@ -81,7 +101,14 @@ namespace Briletro
 		{
 			int results;
 			LuaStatus status = thread.Resume(null, argCount, out results);
-			Check(thread, status == LuaStatus.Yield ? LuaStatus.OK : status);
+			if (status == LuaStatus.Yield)
+			{
+				thread.Pop(results);
+				_waitThread = thread;
+				_waitRef = _lua.Ref(LuaRegistry.Index);
+				return;
+			}
+			Check(thread, status);
 			// Dropping the coroutine from the main stack lets Lua collect it.
 			_lua.Pop(1);
 		}
