@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Briletro.Tests
 {
-	// Issue 6 / job 51: a camera script runs in Lua (KeraLua) with the camera commands registered, as CutscenePlayer runs it.
+	// Issues 6, 16 / job 51: a camera script runs in Lua (KeraLua) with the camera commands registered, as CutscenePlayer runs it.
 	public class LuaTests
 	{
 		private static void InitCamera()
