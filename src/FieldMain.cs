@@ -123,11 +123,12 @@ namespace Briletro
 			_finished = false;
 
 			sceneDirector = new FieldSceneDirector(this);
+			CameraManager.CameraField.field = this;
 			fieldContext.canvasOrientation = canvasOrientation;
 			fieldContext.serverDateTime = serverTime.GetServerDateTime();
 			fieldContext.characterManager = new CharacterManager();
 			fieldContext.shadowManager = new CharacterShadowManager();
-			fieldContext.mapManager = new MapManager();
+			fieldContext.mapManager = MapManager.GetInstance();
 			fieldContext.mapObjectResource = new MapObjectResource();
 			fieldContext.actionPointManager = new MapActionPointManager();
 			fieldContext.triggerManager = new TriggerManager();
@@ -384,6 +385,7 @@ namespace Briletro
 				// 入場した後はフィールド用の送信バッファ (歩行など) を送る
 				netField.StartEnterField();
 				saveData.fieldData.mapId = entered.mapId;
+				fieldContext.mapManager.ChangeMap(entered.mapId, fieldContext.GetCurrentDayNightTime(), masterDatas);
 				// クエストイベントとミッションの記録は進行データのフラグにある
 				fieldContext.questEventManager = new QuestEventManager(masterDatas, saveData);
 				fieldContext.missionManager = new MissionAchievementManager(masterDatas, saveData, fieldContext.serverDateTime);
@@ -408,6 +410,12 @@ namespace Briletro
 		private void StateWalkStart()
 		{
 			ReceivePacketNoStateChange();
+			// プレイヤーキャラクター (ステータスで届いた ID と名前) がリーダー
+			CharacterData player = saveData.GetPlayer();
+			if (GetLeaderCharacter() == null && player.id != 0)
+			{
+				fieldContext.characterManager.AddLeaderCharacter(Vector3.zero, 0.0f, player.id, player.humanAvatar != null ? new CharacterHumanAvatarData(player.humanAvatar) : null, player.name);
+			}
 			TransitionWalkNormal();
 		}
 

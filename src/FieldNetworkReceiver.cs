@@ -224,7 +224,14 @@ namespace Briletro
 			}
 			for (int i = 0; i < packet.playerStatuses.Length && i < _field.saveData.characterDatas.Length; i++)
 			{
-				_field.saveData.characterDatas[i].status.FromPacket(packet.playerStatuses[i]);
+				CharacterData data = _field.saveData.characterDatas[i];
+				data.id = packet.playerStatuses[i].characterId;
+				data.name = packet.playerStatuses[i].name;
+				if (data.status == null)
+				{
+					data.status = new CharacterStatus();
+				}
+				data.status.FromPacket(packet.playerStatuses[i]);
 			}
 			_field.saveData.leaderCharacterIndex = packet.LeaderIndex;
 		}

@@ -42,7 +42,7 @@ public static class Program
 						break;
 					case "click": Click(Target(words)); break;
 					case "type": TypeInto(Target(words), words.Length > 2 ? words[2] : ""); break;
-					case "tree": foreach (var root in EngineLoop.RootObjects) Print(root.transform, 0); break;
+					case "tree": { var roots = EngineLoop.RootObjects; for (int i = 0; i < roots.Length; i++) Print(roots[i].transform, 0, i); } break;
 					case "quit": EngineLoop.QuitRequested = true; break;
 					default: Console.WriteLine("unknown command: " + words[0]); break;
 				}
@@ -77,9 +77,21 @@ public static class Program
 
 	static GameObject Target(string[] words)
 	{
-		var go = words.Length > 1 ? GameObject.Find(words[1]) : null;
+		var go = words.Length > 1 ? (words[1].Contains('#') ? ByIndex(words[1]) : GameObject.Find(words[1])) : null;
 		if (go == null) throw new ArgumentException("no active object at " + (words.Length > 1 ? words[1] : "(no path)"));
 		return go;
+	}
+
+	// A path of child numbers as `tree` prints them ("#3/#0/#2": the root object numbered 3, its first child, that one's third).
+	static GameObject ByIndex(string path)
+	{
+		Transform t = null;
+		foreach (var part in path.Split('/'))
+		{
+			int i = int.Parse(part.TrimStart('#'));
+			t = t == null ? EngineLoop.RootObjects[i].transform : t.GetChild(i);
+		}
+		return t.gameObject;
 	}
 
 	// As the event system after a hit: each event goes to the handlers of the nearest object up the hierarchy that has one.
@@ -131,13 +143,13 @@ public static class Program
 		if (target != null) target.GetType().GetMethod(method, Array.ConvertAll(args, a => a.GetType()))?.Invoke(target, args);
 	}
 
-	static void Print(Transform t, int depth)
+	static void Print(Transform t, int depth, int index)
 	{
 		if (!t.gameObject.activeSelf) return;
-		string line = new string(' ', depth * 2) + t.name;
+		string line = new string(' ', depth * 2) + "#" + index + " " + t.name;
 		foreach (var text in t.GetComponents<UnityEngine.UI.Text>())
 			line += " \"" + (text.GetType().GetProperty("text")?.GetValue(text) as string ?? "").Replace("\n", "\\n") + "\"";
 		Console.WriteLine(line);
-		for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth + 1);
+		for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth + 1, i);
 	}
 }

@@ -15,7 +15,7 @@ namespace GameServer
 	{
 		// Request and event codes, as the client numbers them
 		private const byte ReqLogin = 91, ReqLogin2 = 94, ReqLoginPlus = 131, ReqCharacterList = 120, ReqPing = 121, ReqCreateCharacter = 128, ReqEnterField = 205, ReqMove = 111;
-		private const byte EvCharacterList = 120, EvPing = 121, EvCreateCharacter = 128, EvEnterField = 129, EvLogin = 191, EvFieldEntrant = 92, EvInventoryAllGet = 50;
+		private const byte EvCharacterList = 120, EvPing = 121, EvCreateCharacter = 128, EvEnterField = 129, EvLogin = 191, EvFieldEntrant = 92, EvInventoryAllGet = 50, EvStatus = 133;
 		private const byte ReqStoryProgressUpdate = 202, ReqContactBlock = 100;
 		private const byte EvStoryProgress = 138, EvFriendCollection = 239, EvBondGetActive = 189, EvContactBlock = 100;
 		private const byte BlockOp = 1, BlockCancelOp = 2, BlockListInfoOp = 3, BlockSuccess = 0, FriendSuccess = 1, FriendStateFriend = 1;
@@ -145,6 +145,7 @@ namespace GameServer
 					if (entered)
 					{
 						events.Add(InventoryAllGet());
+						events.Add(Status(c));
 						events.AddRange(FieldEntrants(mapId));
 						events.Add(new EventBuilder(EvStoryProgress).Add(205, new EventBuilder(0).Add(203, c.flags).Add(204, c.offerQuests)).ToArray());
 						events.Add(FriendCollection());
@@ -252,6 +253,14 @@ namespace GameServer
 		}
 
 		/// <summary>The bag and money of the world file (item unique ids are their place in the list, from 1).</summary>
+		/// <summary>The account's character as the only one of the party and its leader: id, name, level 1, nothing equipped, no skills.</summary>
+		private static byte[] Status(World.Character c)
+		{
+			var status = new EventBuilder(0).Add(30, c.objectId).Add(91, c.name).Add(53, 1).Add(225, new EventBuilder(0)).Add(37, new EventBuilder[0])
+				.Add(63, new EventBuilder[0]).Add(44, new long[0]).Add(243, new long[0]).Add(252, new long[0]).Add(2, new EventBuilder[0]);
+			return new EventBuilder(EvStatus).Add(1, 0).Add(224, new[] { status }).ToArray();
+		}
+
 		private static byte[] InventoryAllGet()
 		{
 			var items = new List<EventBuilder>();

@@ -11,6 +11,8 @@ namespace GameServer
 		{
 			public string originalId { get; set; }
 			public string name { get; set; }
+			// the character's id on the network (its field object id)
+			public int objectId { get; set; }
 			public int mapId { get; set; }
 			public float[] position { get; set; }
 			public float rotationY { get; set; }
@@ -81,7 +83,7 @@ namespace GameServer
 				{
 					++_nextCharacter;
 				}
-				a.characters.Add(new Character { originalId = "c-" + _nextCharacter.ToString("D4"), name = name, mapId = startMapId });
+				a.characters.Add(new Character { originalId = "c-" + _nextCharacter.ToString("D4"), objectId = 100 + _nextCharacter, name = name, mapId = startMapId });
 				return true;
 			}
 		}
