@@ -11,7 +11,7 @@ using ExitGames.Client.Photon;
 
 namespace GameServer
 {
-	public static class Server
+	public static partial class Server
 	{
 		// Request and event codes, as the client numbers them
 		private const byte ReqLogin = 91, ReqLogin2 = 94, ReqLoginPlus = 131, ReqCharacterList = 120, ReqPing = 121, ReqCreateCharacter = 128, ReqEnterField = 205, ReqMove = 111;
@@ -201,9 +201,25 @@ namespace GameServer
 			case ReqPing:
 				events.Add(new EventBuilder(EvPing).ToArray());
 				break;
+			default:
+				// The field menus' requests, each part in its own file (Server.<part>.cs)
+				AnswerCharacterMenus(request, account, events);
+				AnswerItemMenus(request, account, events);
+				AnswerSocialMenus(request, account, events);
+				AnswerWorldMenus(request, account, events);
+				AnswerMiniGames(request, account, events);
+				AnswerFieldPlay(request, account, events);
+				break;
 			}
 			return events;
 		}
+
+		static partial void AnswerCharacterMenus(Packet request, string account, List<byte[]> events);
+		static partial void AnswerItemMenus(Packet request, string account, List<byte[]> events);
+		static partial void AnswerSocialMenus(Packet request, string account, List<byte[]> events);
+		static partial void AnswerWorldMenus(Packet request, string account, List<byte[]> events);
+		static partial void AnswerMiniGames(Packet request, string account, List<byte[]> events);
+		static partial void AnswerFieldPlay(Packet request, string account, List<byte[]> events);
 
 		private static byte[] Bytes(object[] values)
 		{
