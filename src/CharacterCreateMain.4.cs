@@ -20,6 +20,7 @@ namespace Briletro {
 				// When resources are inherited no loading screen is created here, yet later steps
 				// call _uiLoadingScreen unconditionally, so one must already be set on that path.
 				if (!context._inheritResource) {
+					UIResource.commonInit(context._saveData);
 					context._uiLoadingScreen = new UILoadingScreen(UICanvasManager.getInstance().getCanvas(29), context._commonMessage, context._masterDatas, context._saveData, context._uiCreator);
 
 					UIGlobal.uiManager.instantiateAndAdd(context._uiLoadingScreen);

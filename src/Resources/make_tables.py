@@ -8,6 +8,8 @@ Source lines: id<TAB>text ('#' starts a comment line; '\\n' in text is a line br
   master/*.txt   -> *.bin    (avatar tables character creation reads, newest version of each loader;
                               one record a line, columns by tabs, in the order its loader reads them)
   system/character_preset.txt -> .bin (preset avatars, MasterPresetCharacterData v2, same row format)
+  animations/anim_group.txt -> .bytes (animation groups, AnimationGroupList v1: id, next id, loop, clip names)
+  models/player/*/bone_data.txt -> .bytes (HumanBoneData: count, then bone name and min/max scales; no header)
 Run: python3 src/Resources/make_tables.py"""
 import os, struct, glob
 
@@ -73,7 +75,24 @@ def avatar_bottom(): write_rows("avatar_bottom", 4, "issssbbfbl")
 def map(): write_rows("map", 3, "iiiihhsssissssssffffffhhbhh")
 def character_preset(): write_rows("character_preset", 2, "ibiibbbabbbbabbbbbbaccccccc", "system")
 
-for table in (face, hair, avatar_face, avatar_hair, avatar_top, avatar_bottom, map, character_preset):
+def anim_group():
+	src = os.path.join(HERE, "animations", "anim_group.txt")
+	rows = sorted([l.rstrip("\n").split("\t") for l in open(src, encoding="utf-8") if l.strip() and not l.startswith("#")], key=lambda r: int(r[0]))
+	data = bytearray(struct.pack("<iii", 0, 1, len(rows)))
+	for row in rows:
+		names = row[3].split(",")
+		data += struct.pack("<ii?i", int(row[0]), int(row[1]), row[2] == "1", len(names)) + b"".join(pack("s", n) for n in names)
+	open(src[:-4] + ".bytes", "wb").write(data)
+
+def bone_data():
+	for src in glob.glob(os.path.join(HERE, "models", "player", "*", "bone_data.txt")):
+		rows = [l.rstrip("\n").split("\t") for l in open(src, encoding="utf-8") if l.strip() and not l.startswith("#")]
+		data = bytearray(struct.pack("<i", len(rows)))
+		for row in rows:
+			data += pack("s", row[0]) + b"".join(pack("f", v) for v in row[1:25])
+		open(src[:-4] + ".bytes", "wb").write(data)
+
+for table in (face, hair, avatar_face, avatar_hair, avatar_top, avatar_bottom, map, character_preset, anim_group, bone_data):
 	table()
 for src in glob.glob(os.path.join(HERE, "config", "*.txt")):
 	write(src, src[:-4] + ".bytes", "utf-8")

@@ -30,25 +30,13 @@ namespace UnityEngine
 		public static AssetBundleCreateRequest LoadFromFileAsync(string path) { return new AssetBundleCreateRequest(LoadFromFile(path)); }
 		public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { return new AssetBundleCreateRequest(LoadFromMemory(binary)); }
 		public string[] GetAllAssetNames() { return _assetName != null ? new[] { _assetName } : new string[0]; }
-		public Object LoadAsset(string name) { return LoadAsset(name, TypeOf(name)); }
+		public Object LoadAsset(string name) { return LoadAsset(name, EngineClone.AssetTypeOf(name)); }
 		public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
 		public Object LoadAsset(string name, Type type)
 		{
 			if (_assetName == null) return null;
 			string ext = Path.GetExtension(name);
 			return Resources.Load(ext.Length > 0 ? name.Substring(0, name.Length - ext.Length) : name, type);
-		}
-		// 拡張子から資産の種類を決める。分からなければ GameObject
-		static Type TypeOf(string name)
-		{
-			switch (Path.GetExtension(name).ToLowerInvariant()) {
-			case ".png": case ".jpg": case ".tga": case ".psd": return typeof(Texture2D);
-			case ".anim": return typeof(AnimationClip);
-			case ".wav": case ".ogg": case ".mp3": return typeof(AudioClip);
-			case ".mat": return typeof(Material);
-			case ".txt": case ".bytes": case ".json": case ".csv": return typeof(TextAsset);
-			default: return typeof(GameObject);
-			}
 		}
 		public void Unload(bool unloadAllLoadedObjects)
 		{

@@ -140,8 +140,23 @@ namespace UnityEngine
 			g.transform.SetParentCore(parent);
 			return g.transform;
 		}
+		// The kind of an asset asked for without a type, as the engine knows it from the asset itself: by the
+		// extension, else by the folder the project keeps that kind in (animations/ holds clips); else a GameObject.
+		internal static Type AssetTypeOf(string path)
+		{
+			switch (System.IO.Path.GetExtension(path).ToLowerInvariant()) {
+			case ".png": case ".jpg": case ".tga": case ".psd": return typeof(Texture2D);
+			case ".anim": return typeof(AnimationClip);
+			case ".wav": case ".ogg": case ".mp3": return typeof(AudioClip);
+			case ".mat": return typeof(Material);
+			case ".txt": case ".bytes": case ".json": case ".csv": return typeof(TextAsset);
+			}
+			return path.Replace('\\', '/').ToLowerInvariant().StartsWith("animations/") ? typeof(AnimationClip) : typeof(GameObject);
+		}
 		internal static Object PlaceholderAsset(Type type, string name)
 		{
+			// A sprite always has a texture: a blank one of the sprite's size.
+			if (type == typeof(Sprite)) return Sprite.Create(new Texture2D(4, 4) { name = name }, new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f), 100f, 0, SpriteMeshType.FullRect);
 			if (type == typeof(Object) || type == typeof(GameObject)) return PlaceholderObject(name);
 			if (typeof(Component).IsAssignableFrom(type)) return PlaceholderObject(name).GetComponent(type);
 			var concrete = Concrete(type);

@@ -134,7 +134,8 @@ namespace UnityEngine
 					string file = Path.Combine(EngineLoop.ResourcesFolder, path + ext);
 					if (File.Exists(file)) { asset = new TextAsset(File.ReadAllBytes(file)) { _name = Path.GetFileName(path) }; break; }
 				}
-			if (asset == null) asset = EngineClone.PlaceholderAsset(systemTypeInstance, Path.GetFileName(path));
+			// Asked without a type, a missing asset is a blank one of the kind its name tells.
+			if (asset == null) asset = EngineClone.PlaceholderAsset(systemTypeInstance == typeof(Object) ? EngineClone.AssetTypeOf(path) : systemTypeInstance, Path.GetFileName(path));
 			return _loaded[key] = asset;
 		}
 		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
