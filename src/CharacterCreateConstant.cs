@@ -40,6 +40,8 @@ namespace Briletro
 
 		public static readonly string[] MaleAnimationNames = { "idle1" };
 		public static readonly string[] FemaleAnimationNames = { "idle1" };
+		// モデルのアニメーショングループ (animations/anim_group の id): 0 番が待機、1 番が感情 (終われば待機へ)
+		public static readonly int[] AnimationGroups = { 1, 2 };
 
 		// ボイスの種類ごとのサンプル数 (種類は1から)
 		public static readonly int[] SampleVoiceNumMale = { 1, 1, 1 };

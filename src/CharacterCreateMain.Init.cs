@@ -197,8 +197,8 @@ namespace Briletro
 			var res = _characterCreateResources;
 			int start = (int)CharacterCreateResourceType.Max + res.maleFaces.Count + res.femaleFaces.Count + res.maleHairs.Count + res.femaleHairs.Count
 				+ res.maleFrontHairs.Count + res.femaleFrontHairs.Count + res.maleBackHairs.Count + res.femaleBackHairs.Count + res.maleAddHairs.Count + res.femaleAddHairs.Count;
-			var male = new CharaCreateParam { animationGroup = new[] { 0 }, animationNames = CharacterCreateConstant.MaleAnimationNames };
-			var female = new CharaCreateParam { animationGroup = new[] { 0 }, animationNames = CharacterCreateConstant.FemaleAnimationNames };
+			var male = new CharaCreateParam { animationGroup = CharacterCreateConstant.AnimationGroups, animationNames = CharacterCreateConstant.MaleAnimationNames };
+			var female = new CharaCreateParam { animationGroup = CharacterCreateConstant.AnimationGroups, animationNames = CharacterCreateConstant.FemaleAnimationNames };
 			male.animations = CharacterCreateUtil.CreateAnimationList(CharacterCreateConstant.MaleAnimationNames, ref start, _resources);
 			female.animations = CharacterCreateUtil.CreateAnimationList(CharacterCreateConstant.FemaleAnimationNames, ref start, _resources);
 			male.tops = CharacterCreateUtil.CreateTopPartsList(CharacterCreateConstant.MaleTops, ref start, _resources);

@@ -77,9 +77,25 @@ public static class Program
 
 	static GameObject Target(string[] words)
 	{
-		var go = words.Length > 1 ? GameObject.Find(words[1]) : null;
+		var go = words.Length > 1 ? Find(words[1]) : null;
 		if (go == null) throw new ArgumentException("no active object at " + (words.Length > 1 ? words[1] : "(no path)"));
 		return go;
+	}
+
+	// As GameObject.Find; else PATH's first part is found anywhere and each later part among the active children
+	// of the one before, a part NAME[N] being the N-th (from 0) active child of that name.
+	static GameObject Find(string path)
+	{
+		if (!path.EndsWith("]")) { var go = GameObject.Find(path); if (go != null || path.IndexOf('/') < 0) return go; }
+		int slash = path.LastIndexOf('/');
+		var parent = slash > 0 ? Find(path.Substring(0, slash)) : null;
+		if (parent == null) return null;
+		string name = path.Substring(slash + 1);
+		int n = 0, open = name.LastIndexOf('[');
+		if (open > 0 && name.EndsWith("]")) { n = int.Parse(name.Substring(open + 1, name.Length - open - 2)); name = name.Substring(0, open); }
+		foreach (Transform c in parent.transform)
+			if (c.gameObject.activeInHierarchy && c.name == name && n-- == 0) return c.gameObject;
+		return null;
 	}
 
 	// As the event system after a hit: each event goes to the handlers of the nearest object up the hierarchy that has one.
