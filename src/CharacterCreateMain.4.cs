@@ -1179,5 +1179,101 @@ namespace Briletro {
 				context.StoreAvatarData();
 			}
 		}
+
+		// 音声のページから: 選んだモードのページの順に送る
+		private partial class StateVoice {
+			protected override void OutWait(CharacterCreateMain context) {
+				if (context._uiAnimationGroup.IsPlay(context._uiAnimationList.GetAnimationId(context._menuUI._voiceSelectWindow))) {
+					return;
+				}
+
+				base.OutWait(context);
+				context.TurnPage();
+			}
+		}
+
+		/// <summary>
+		/// 専用の状態を持たないページ (体型・髪・詳細・名前・最終確認): そのページのパネルを右に出し、
+		/// 編集中の基本モデルを映して、抜けたら選んだモードのページの順に送る
+		/// </summary>
+		private class StatePage : StateUpdate {
+			private System.Func<CharacterCreateMain, LegacyUIView[]> _panels;
+			private LegacyUIView[] _shown;
+
+			public StatePage(System.Func<CharacterCreateMain, LegacyUIView[]> panels) {
+				_panels = panels;
+			}
+
+			// 全身を映す (年齢のページと同じ位置)
+			public override void UpdateRootPosition(CharacterCreateMain context) {
+				CharacterCreateModel model = context._editModel.current;
+				Vector3 restPosition = new Vector3(Hardware.IsLandscape() ? 0.2f : 0.1f, model.modelObject.GetHeightOffset(), -2.0f);
+				Vector3 charaCameraPosition = new Vector3(0.0f, 0.2f - model.modelObject.GetHeadOffset() / 2, 1.7f);
+				context._editModel.SetRootPosition(restPosition);
+				context._charaCameraPosition = charaCameraPosition;
+				context._charaCameraLookAtPosition = new Vector3(0.0f, charaCameraPosition.y + CharacterCreateConstant.CharaCameraLookAtOffset.y, 0.0f);
+			}
+
+			protected override void In(CharacterCreateMain context, bool right) {
+				context._editModel.current = context._editModel.baseModel;
+
+				base.In(context, right);
+
+				context.MoveCharaCamera();
+				_shown = _panels(context);
+				foreach (LegacyUIView view in _shown) {
+					context.InRightPanel(view);
+				}
+				context.StoreAvatarData();
+			}
+
+			protected override void InWait(CharacterCreateMain context) {
+				if (context._uiAnimationGroup.IsPlay(context._uiAnimationList.GetAnimationId(_shown[0]))) {
+					return;
+				}
+
+				context.SetModelGestureEnabled(true);
+				context._modelAreaGesture.tap = context.OnTapModel;
+
+				base.InWait(context);
+			}
+
+			protected override void Update(CharacterCreateMain context) {
+				context.UpdateMouse();
+			}
+
+			protected override void Out(CharacterCreateMain context, bool right) {
+				base.Out(context, right);
+
+				foreach (LegacyUIView view in _shown) {
+					context.OutRightPanel(view);
+				}
+				context.SetModelGestureEnabled(false);
+				context._modelAreaGesture.tap = null;
+				context.StoreAvatarData();
+			}
+
+			protected override void OutWait(CharacterCreateMain context) {
+				if (context._uiAnimationGroup.IsPlay(context._uiAnimationList.GetAnimationId(_shown[0]))) {
+					return;
+				}
+
+				base.OutWait(context);
+				context.TurnPage();
+			}
+		}
+
+		// 次 (または前) のページへ: 起動の種類と選んだモードのページの順 (SetCurrentPage と同じ表) で前後を決める
+		private void TurnPage() {
+			bool extension = _menuUI._modeSelectWindow.GetSelectIndex() != 0;
+			CharacterCreateMode[] table = _bootType == CharacterCreateType.Default ? (extension ? ExtensionModeTable : NormalModeTable)
+				: _bootType == CharacterCreateType.DefaultPartner ? (extension ? PartnerExtensionModeTable2 : PartnerNormalModeTable2)
+				: (extension ? PartnerExtensionModeTable : PartnerNormalModeTable);
+			int index = System.Array.IndexOf(table, _nextPage ? _nextMode : _prevMode);
+			if (index < 0) {
+				return;
+			}
+			SetMode(table[index], index > 0 ? table[index - 1] : CharacterCreateMode.None, index + 1 < table.Length ? table[index + 1] : CharacterCreateMode.None);
+		}
 	}
 }

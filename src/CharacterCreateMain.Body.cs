@@ -190,11 +190,14 @@ namespace Briletro
 			states[(int)CharacterCreate.State.Age] = new StateAge();
 			states[(int)CharacterCreate.State.Face] = new StateFace();
 			states[(int)CharacterCreate.State.Voice] = new StateVoice();
-			// 専用の状態を持たないページは基本のページ送りだけ
-			foreach (var state in new[] { CharacterCreate.State.Shape, CharacterCreate.State.Hair, CharacterCreate.State.Detail, CharacterCreate.State.Detail1,
-				CharacterCreate.State.Detail2, CharacterCreate.State.NameInput, CharacterCreate.State.FinalConfirm }) {
-				states[(int)state] = new StateUpdate();
-			}
+			// 専用の状態を持たないページ: 出すパネルだけが違う (詳細のページは項目のボタンと選んだ項目のパネル)
+			states[(int)CharacterCreate.State.Shape] = new StatePage(c => new LegacyUIView[] { c._menuUI._shapeWindow, c._menuUI._bodyShapeDisplay });
+			states[(int)CharacterCreate.State.Hair] = new StatePage(c => new LegacyUIView[] { c._currentHairWindow, c._menuUI._restoreButton });
+			states[(int)CharacterCreate.State.Detail] = new StatePage(c => new LegacyUIView[] { c._menuUI._detailWindow, c._menuUI._exchangeButton, c._menuUI._restoreButton });
+			states[(int)CharacterCreate.State.Detail1] = new StatePage(c => new LegacyUIView[] { c._menuUI._detail1Window, c._menuUI._exchangeButton, c._menuUI._restoreButton });
+			states[(int)CharacterCreate.State.Detail2] = new StatePage(c => new LegacyUIView[] { c._menuUI._detail2Window, c._menuUI._exchangeButton, c._menuUI._restoreButton });
+			states[(int)CharacterCreate.State.NameInput] = new StatePage(c => new LegacyUIView[] { c._menuUI._nameWindow });
+			states[(int)CharacterCreate.State.FinalConfirm] = new StatePage(c => new LegacyUIView[] { c._menuUI._finalConfirmWindow });
 			states[(int)CharacterCreate.State.Change] = new StateRelease();
 			_stateMachine = new StateMachine(this, states);
 			_stateMachine.Transition((int)CharacterCreate.State.Load);

@@ -68,7 +68,10 @@ namespace Briletro
 		{
 			var window = CreateView<LegacyUIScrollButtons>(CharacterCreateResourceType.PrefabButtonScroll, name, count);
 			window.buttons = ChildButtons(window, null);
-			window.pointerUpInside = click;
+			// 矢印とスクロールバーは作成画面の画像から (InitButtons の InitList が使う)
+			window.CreateScrollArrows(Res(CharacterCreateResourceType.TexCreate), _uiCreator);
+			window.CreateScrollbar(Res(CharacterCreateResourceType.TexCreate), _uiCreator);
+			CharacterCreateUtil.InitButtons(window, count, click, null);
 			window.SetSelectIndex(-1);
 			return window;
 		}
@@ -137,6 +140,8 @@ namespace Briletro
 			ui._simpleAgeWindow = CreateButtons("SimpleAge", 3, OnClickSimpleAge);
 			ui._shapeWindow = CreateSquareSlider("Shape", OnValueChangedShape);
 			ui._bodyShapeDisplay = CreateView<LegacyUICharacterCreateBodyShape>(CharacterCreateResourceType.PrefabLabelButton, "BodyShape", 0);
+			ui._bodyShapeDisplay.CreateObjects(_uiCreator);
+			ui._bodyShapeDisplay.SetMessage(_message);
 			ui._breastSizeWindow = CreateSlider("BreastSize", -100, 100, OnValueChangedBreastSize);
 			ui._simpleBreastSizeWindow = CreateButtons("SimpleBreastSize", 3, OnClickSimpleBreastSize);
 			ui._muscleMassWindow = CreateSlider("MuscleMass", -100, 100, OnValueChangedMuscleMass);
@@ -179,6 +184,8 @@ namespace Briletro
 			ui._nameWindow.button.pointerUpInside = OnClickNameOK;
 			ui._nameWindow.textField.editingChanged = OnEditingChangedTextField;
 			ui._nameWindow.textField.editingDidBegin = OnEditingDidBeginTextField;
+			ui._nameWindow.textField.shouldReturn = SelectNameOK;
+			ui._nameWindow.inputView.SetTextField(ui._nameWindow.textField);
 			ui._finalConfirmWindow = CreateView<LegacyUIButton>(CharacterCreateResourceType.PrefabButton, "FinalConfirm", 0);
 			ui._finalConfirmWindow.pointerUpInside = OnClickFinalConfirmOK;
 

@@ -87,6 +87,7 @@ namespace Briletro
 					this._menuUI._pageControl.RButton().SetEnabled(true);
 				}
 			}
+			_menuUI._genderWindow.SetSelectIndex(index);
 			this._playSEId = 1004;
 			// (GenderType)index assumes view tags 0 and 1 match the enum. Elsewhere, index 0 is
 			// treated as male.
