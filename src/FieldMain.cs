@@ -414,7 +414,9 @@ namespace Briletro
 			CharacterData player = saveData.GetPlayer();
 			if (GetLeaderCharacter() == null && player.id != 0)
 			{
-				fieldContext.characterManager.AddLeaderCharacter(Vector3.zero, 0.0f, player.id, player.humanAvatar != null ? new CharacterHumanAvatarData(player.humanAvatar) : null, player.name);
+				Character added = fieldContext.characterManager.AddLeaderCharacter(Vector3.zero, 0.0f, player.id, player.humanAvatar != null ? new CharacterHumanAvatarData(player.humanAvatar) : null, player.name);
+				// 見た目の届かないリーダーには読み込むモデルがない
+				added.useModelObject = player.humanAvatar != null;
 			}
 			TransitionWalkNormal();
 		}

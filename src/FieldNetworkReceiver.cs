@@ -44,6 +44,8 @@ namespace Briletro
 			if (character == null)
 			{
 				character = AddFieldCharacter(e, position);
+				// 見た目の届かないキャラクターには読み込むモデルがない
+				if (character != null && character.avatarData == null) character.useModelObject = false;
 			}
 			else
 			{

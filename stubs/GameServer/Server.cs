@@ -287,7 +287,7 @@ namespace GameServer
 					.Add(13, new EventBuilder(0).Add(230, 0L)).Add(14, new EventBuilder(0).Add(230, 0L)).Add(15, new EventBuilder[0]));
 			}
 			var bag = new EventBuilder(0).Add(35, World.bagMax).Add(16, items.ToArray());
-			return new EventBuilder(EvInventoryAllGet).Add(0, bag).Add(1, World.gold).ToArray();
+			return new EventBuilder(EvInventoryAllGet).Add(0, bag).Add(1, World.gold).Add(4, World.casinoMedal).ToArray();
 		}
 
 		/// <summary>One FieldEntrant event for each character the world file places on the map.</summary>

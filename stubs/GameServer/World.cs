@@ -37,6 +37,7 @@ namespace GameServer
 		public JsonElement bond { get; set; }
 		public JsonElement party { get; set; }
 		public int gold { get; set; }
+		public int casinoMedal { get; set; }
 		public int bagMax { get; set; }
 		public int blockUpperLimit { get; set; }
 		public Dictionary<string, string> platformConfig { get; set; } = new Dictionary<string, string>();
