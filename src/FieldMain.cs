@@ -95,6 +95,8 @@ namespace Briletro
 		private bool _finished;
 		private bool _paused;
 		private bool _enterFieldSent;
+		// 入場したマップのオブジェクト表とマップスクリプトを読み込み中
+		private bool _mapObjectLoading;
 		// ハウジングの部屋・グループコンテンツへ入る前の位置 (出るときに戻る)
 		private int _returnMapId;
 		private Vector3 _returnPosition;
@@ -373,6 +375,10 @@ namespace Briletro
 				CreateFieldUI();
 				questManager = new QuestManager(this, fieldContext.messageResource.fieldMessage);
 				serverMessenger = new ServerMessenger(uiCommon.uiInformationMessage);
+				// マップ・アクター・ハウジングのスクリプトはクエストと同じく、それぞれのスクリプトイベントプレイヤーで動く
+				mapScriptPlayer = new MapScriptPlayer(CreateScriptEventPlayer());
+				sceneList.actorScriptPlayer = new ActorScriptPlayer(CreateScriptEventPlayer());
+				sceneList.housingScriptPlayer = new HousingScriptPlayer(CreateScriptEventPlayer());
 			}
 			// 進行データ (フラグ) が届くまで入場を待つ
 			if (saveData.flags == null)
@@ -389,8 +395,30 @@ namespace Briletro
 				// クエストイベントとミッションの記録は進行データのフラグにある
 				fieldContext.questEventManager = new QuestEventManager(masterDatas, saveData);
 				fieldContext.missionManager = new MissionAchievementManager(masterDatas, saveData, fieldContext.serverDateTime);
+				// マップのオブジェクト表 (NPC、トリガーなど) とマップスクリプトを読み込む
+				MapData mapData = fieldContext.mapManager.mapData;
+				fieldContext.mapObjectResource.LoadRequest(mapData.npcName, mapData.gimmickName, mapData.actionEventName, mapData.triggerName, mapData.dynamicsName, mapData.ambientName);
+				mapScriptPlayer.LoadRequest(entered.mapId, mapData.scriptId);
+				_mapObjectLoading = true;
+			}
+			// 読み込めたらトリガーを作り、マップに入ったときのスクリプトを始めて歩行へ (スクリプトは歩行中に回る)
+						if (_mapObjectLoading && fieldContext.mapObjectResource.IsReady() && mapScriptPlayer.IsReady())
+			{
+				_mapObjectLoading = false;
+				fieldContext.mapObjectResource.Apply();
+				fieldContext.triggerManager.Create(fieldContext.mapObjectResource.masterTriggerData);
+				mapScriptPlayer.Apply();
+				mapScriptPlayer.Enter();
+				// カメラはマップが揃ってから動く (メニューを閉じたときと同じく active で)
+				CameraManager.active = true;
 				TransitionWalkStart();
 			}
+		}
+
+		private ScriptEventPlayer CreateScriptEventPlayer()
+		{
+			return new ScriptEventPlayer(uiCommon.uiPopupMessageManager, fieldContext.messageResource.fieldMessage, fieldContext.characterManager, fieldContext.mapManager,
+				questManager, sceneList, this, uiCreator, masterDatas, saveData, userData);
 		}
 
 		public void TransitionWalkStart()

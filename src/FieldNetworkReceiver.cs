@@ -81,7 +81,18 @@ namespace Briletro
 					}
 					return characterManager.AddFieldEnemy(position, e.rotationY, e.objectId, avatarData, e.name, e.ableToEnterBattle);
 				case ObjectType.NonPlayer:
-					return characterManager.AddFieldNPC(position, e.rotationY, e.objectId, avatarData, e.name);
+				{
+					// マップの NPC 表にある NPC は、そのスクリプトとメッセージを持つ
+					Character npc = characterManager.AddFieldNPC(position, e.rotationY, e.objectId, avatarData, e.name);
+					MapNpcData npcData = _field.fieldContext.mapObjectResource.masterNpcData.GetById(e.objectId);
+					if (npcData != null)
+					{
+						npc.SetScriptPath(npcData.scriptName);
+						npc.scriptId = npcData.scriptId;
+						npc.LoadMessage();
+					}
+					return npc;
+				}
 				case ObjectType.Pet:
 					return characterManager.AddPetCharacter(position, e.rotationY, e.objectId, avatarData, e.name);
 				default:

@@ -75,6 +75,16 @@ def character_preset(): write_rows("character_preset", 2, "ibiibbbabbbbabbbbbbac
 
 for table in (face, hair, avatar_face, avatar_hair, avatar_top, avatar_bottom, map, character_preset):
 	table()
+# map scripts (MasterScriptEventData v2, one command a row): id timing label logicalOperator conditionType conditionArg1
+# conditionArg2 compOperator compValue executeType executeValue1..5
+def map_script(): write_rows("map_script", 2, "ibbbbiibibiiiii")
+map_script()
+# cutscenes (MasterCutsceneData v3): id category categoryID globalFlag flags scriptName (title, description: empty)
+def cutscene(): write_rows("cutscene", 3, "ibihbsbb")
+cutscene()
+# map 1001's NPCs (MasterMapNpcData v2): id nameId avatarId position x y z rotationY flags iconType npcPcIndex fieldAIId scriptName scriptId
+def npc_1001(): write_rows("npc_1001", 2, "iiifffhbbbisi", "system")
+npc_1001()
 for src in glob.glob(os.path.join(HERE, "config", "*.txt")):
 	write(src, src[:-4] + ".bytes", "utf-8")
 for src in glob.glob(os.path.join(HERE, "messages", "*", "*.txt")):
