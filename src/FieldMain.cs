@@ -402,7 +402,7 @@ namespace Briletro
 				_mapObjectLoading = true;
 			}
 			// 読み込めたらトリガーを作り、マップに入ったときのスクリプトを始めて歩行へ (スクリプトは歩行中に回る)
-						if (_mapObjectLoading && fieldContext.mapObjectResource.IsReady() && mapScriptPlayer.IsReady())
+			if (_mapObjectLoading && fieldContext.mapObjectResource.IsReady() && mapScriptPlayer.IsReady())
 			{
 				_mapObjectLoading = false;
 				fieldContext.mapObjectResource.Apply();
