@@ -24,6 +24,7 @@ namespace Briletro.Tests
 
 		public static GameMain Start()
 		{
+			Clear();
 			EngineLoop.DataFolder = Path.Combine(Path.GetTempPath(), "briletro-play-" + System.Guid.NewGuid().ToString("N"));
 			GameServer.Server.Start(ConfigValue("101"));
 			GameServer.Web.Start(new System.Uri(ConfigValue("9002")).GetLeftPart(System.UriPartial.Authority) + "/");
@@ -72,8 +73,15 @@ namespace Briletro.Tests
 		public static void Stop(GameMain main)
 		{
 			Object.DestroyImmediate(main.gameObject);
+			Clear();
 			GameServer.Server.Stop();
 			GameServer.Web.Stop();
+		}
+
+		// What other tests left in the scene goes, as when the program starts anew.
+		static void Clear()
+		{
+			foreach (var root in EngineLoop.RootObjects) Object.DestroyImmediate(root);
 		}
 
 		// Down, up and click, each to the nearest object up the hierarchy that takes it (a LegacyUI button: its collider child).

@@ -76,8 +76,13 @@ namespace Briletro.Tests
 			ExecuteEvents.ExecuteHierarchy(yes, data, ExecuteEvents.pointerUpHandler);
 			ExecuteEvents.ExecuteHierarchy(yes, data, ExecuteEvents.pointerClickHandler);
 			Step();
+			int result = popup.getResult();
+			// As GameMain.OnDestroy, so the next test's game starts without this popup.
+			UIGlobal.uiManager.absoluteDeleteAll();
+			UIGlobal.Terminate();
+			GlobalData.Terminate();
 
-			Assert.Equal(UIPopupWindow.YES, popup.getResult());
+			Assert.Equal(UIPopupWindow.YES, result);
 		}
 
 		private class EntryPoint : MonoBehaviour { }
