@@ -283,6 +283,7 @@ namespace Briletro
         public void CreateDisplayName(string displayName)
         {
             this.displayName = displayName;
+            selfObject.name = displayName ?? selfObject.name;
         }
         public int GetAnimationGroupId()
         {

@@ -660,6 +660,7 @@ namespace Briletro
 			character.selfObject = go;
 			character.selfTransform = go.transform;
 			character.Create();
+			character.SetField();
 			character.Position = position;
 			character.Rotation = rotation;
 			character.SetNetworkId(id);

@@ -89,6 +89,8 @@ namespace Briletro
 		private Vector3 _requestPosition;
 		private float _requestRotationY;
 		private int _battleEnemyPartyId;
+		private EnterBattleEvent _enterBattle;
+		private int _symbolBattleRequestId;
 		private int _battleTutorialId;
 		private float _neglectTime;
 		private float _partnerTalkInterval;
@@ -403,19 +405,26 @@ namespace Briletro
 		public void WalkStart()
 		{
 			uiFieldControlEnabled = true;
+			leaderInput.SetEnabled(true);
 			SetCharactersVisible(true);
 			ResetNeglectTime();
 		}
 
 		private void StateWalkStart()
 		{
-			ReceivePacketNoStateChange();
-			// プレイヤーキャラクター (ステータスで届いた ID と名前) がリーダー
+			// プレイヤーキャラクター (ステータスで届いた ID と名前) がリーダー。サーバーにある位置は自分の移動イベントで届く
+			_netPartyUpdater.Update();
 			CharacterData player = saveData.GetPlayer();
-			if (GetLeaderCharacter() == null && player.id != 0)
+			if (player.id == 0)
+			{
+				// ステータスがまだ届いていない
+				return;
+			}
+			if (GetLeaderCharacter() == null)
 			{
 				fieldContext.characterManager.AddLeaderCharacter(Vector3.zero, 0.0f, player.id, player.humanAvatar != null ? new CharacterHumanAvatarData(player.humanAvatar) : null, player.name);
 			}
+			ReceivePacketNoStateChange();
 			TransitionWalkNormal();
 		}
 
@@ -435,12 +444,68 @@ namespace Briletro
 			{
 				return;
 			}
+			// シンボルとの戦闘が決まった (TrySymbolBattle の応答)
+			EnterBattleEvent enterBattle = netField.PopEnterBattleEvent();
+			if (enterBattle != null)
+			{
+				_enterBattle = enterBattle;
+				StartBattle(enterBattle.enemyPartyId);
+				return;
+			}
 			_neglectTime += Time.deltaTime;
 			UpdatePartnerTalkInterval(Time.deltaTime);
 			Character leader = GetLeaderCharacter();
 			if (leader != null)
 			{
+				UpdateLeaderInput(leader);
+			}
+			// 見た目 (アバター) はまだ届かないので、モデルは読まずに動かす
+			fieldContext.characterManager.Update(fieldContext.characterLoader, false);
+			if (leader != null)
+			{
 				netWalkUpdater.SendMoveRegularInterval(leader);
+				CheckSymbolEncount(leader);
+			}
+		}
+
+		// リーダーの操作: 入力 (タッチのドラッグ、キー) の向きへ歩かせる
+		private void UpdateLeaderInput(Character leader)
+		{
+			leaderInput.Execute(leader);
+			Vector2 move = leaderInput.moveVector;
+			Vector3 position;
+			Quaternion rotation;
+			CharacterMotionStateType motionState = leader.GetMotionState();
+			bool changeStatus = CharacterMoveCalculator.CalcInputMove(out position, out rotation, ref motionState, new Vector3(move.x, 0.0f, move.y), leader.isAutoRun, leader, CameraManager.Camera, saveData.configData);
+			if (motionState != CharacterMotionStateType.None)
+			{
+				leader.SetNextMotion(motionState);
+			}
+			if (changeStatus)
+			{
+				leader.InputNextStatus(position, rotation);
+				ResetNeglectTime();
+			}
+			leaderInput.ResetCameraStick();
+		}
+
+		// シンボル (フィールドの敵) の会敵距離に入ったら戦闘を申し込む (応答の EnterBattle を待つ)
+		private void CheckSymbolEncount(Character leader)
+		{
+			for (int i = 0; i < fieldContext.characterManager.GetCharacterCount(); i++)
+			{
+				Character enemy = fieldContext.characterManager.GetCharacterByIndex(i);
+				if (!enemy.IsEnemy || enemy.NetworkId == _symbolBattleRequestId || !enemy.IsValidSymbolEncounter(userData))
+				{
+					continue;
+				}
+				if ((enemy.Position - leader.Position).sqrMagnitude <= enemy.encountDistance * enemy.encountDistance)
+				{
+					_symbolBattleRequestId = enemy.NetworkId;
+					encountInfo.encountEnemyPosition = enemy.Position;
+					fieldContext.sendBuffer.SendTrySymbolBattle(enemy.NetworkId, userData.IsSoloMode());
+					return;
+				}
 			}
 		}
 
@@ -712,9 +777,33 @@ namespace Briletro
 			uiCommon.createLoading(_messageResource.commonMessage, masterDatas, saveData, uiCreator);
 			uiCommon.createField(fieldContext, fieldContext.messageResource, saveData.chatLogMessages, masterDatas, saveData, userData, gameConfigData, uiCreator);
 			fieldContext.uiLogWindowController = uiCommon.uiLogWindowController;
-			fieldContext.uiField = new UIField(canvases.getCanvas(UICanvasManager.UICanvasType.Field));
+			UICanvas fieldCanvas = canvases.getCanvas(UICanvasManager.UICanvasType.Field);
+			CreateTouchPanel(fieldCanvas);
+			fieldContext.uiField = new UIField(fieldCanvas);
 			UIGlobal.uiManager.instantiateAndAdd(fieldContext.uiField);
 			fieldContext.uiField.createField(this, fieldContext.messageResource, uiCreator);
+		}
+
+		// 画面全体のタッチ (リーダーの移動とカメラ) を受けるパネルと、ドラッグ中の操作スティック
+		private void CreateTouchPanel(UICanvas canvas)
+		{
+			var panelObject = new GameObject("FieldTouchPanel", typeof(RectTransform));
+			RectTransform rt = panelObject.transform as RectTransform;
+			rt.SetParent(canvas.canvasTransform, false);
+			rt.SetAnchor(RectTransformAnchor.StretchAll);
+			rt.sizeDelta = Vector2.zero;
+			uiTouchPanel = panelObject.AddComponent<LegacyUIFieldTouchPanel>();
+			uiTouchPanel.inputController = leaderInput;
+			uiTouchPanel.field = this;
+			uiTouchPanel.uiPopupMessageManager = uiCommon.uiPopupMessageManager;
+			uiTouchPanel.uiFieldTargetMenu = new UIFieldTargetMenu(canvas, fieldContext.characterManager);
+			UIGlobal.uiManager.instantiateAndAdd(uiTouchPanel.uiFieldTargetMenu);
+			uiTouchPanel.Resize(_canvasOrientation);
+			_canvasOrientation.didChangeNotification += uiTouchPanel.Resize;
+			leaderInput.uiControlStick = new UIFieldControlStick(canvas);
+			UIGlobal.uiManager.instantiateAndAdd(leaderInput.uiControlStick);
+			leaderInput.uiControlStick.endDrag();
+			leaderInput.Init();
 		}
 
 		public void ShowFieldUI(bool withCommon)

@@ -17,7 +17,7 @@ public static class Program
 		if (gameMainType == null) { Console.WriteLine("Briletro.GameMain is not in the build"); return 1; }
 		StartServer();
 		new GameObject("GameMain").AddComponent(gameMainType);
-		Console.WriteLine("ready; commands: frames N | click PATH | type PATH TEXT | tree | quit");
+		Console.WriteLine("ready; commands: frames N | click PATH | drag PATH DX DY N | type PATH TEXT | tree | quit");
 
 		string line;
 		while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)
@@ -29,18 +29,11 @@ public static class Program
 				switch (words[0])
 				{
 					case "frames":
-						int n = words.Length > 1 ? int.Parse(words[1]) : 1;
-						// As the engine: one frame each 1/30 s of real time, so web and server replies arrive between frames.
-						var clock = System.Diagnostics.Stopwatch.StartNew();
-						for (int i = 0; i < n && !EngineLoop.QuitRequested; i++)
-						{
-							EngineLoop.Step(FrameTime);
-							int wait = (int)((i + 1) * FrameTime * 1000f - clock.ElapsedMilliseconds);
-							if (wait > 0) System.Threading.Thread.Sleep(wait);
-						}
+						Step(words.Length > 1 ? int.Parse(words[1]) : 1);
 						Console.WriteLine("frame " + Time.frameCount);
 						break;
 					case "click": Click(Target(words)); break;
+					case "drag": Drag(line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries)); break;
 					case "type": TypeInto(Target(words), words.Length > 2 ? words[2] : ""); break;
 					case "tree": { var roots = EngineLoop.RootObjects; for (int i = 0; i < roots.Length; i++) Print(roots[i].transform, 0, i); } break;
 					case "quit": EngineLoop.QuitRequested = true; break;
@@ -51,6 +44,18 @@ public static class Program
 		}
 		EngineLoop.SendToAll("OnApplicationQuit");
 		return 0;
+	}
+
+	// As the engine: one frame each 1/30 s of real time, so web and server replies arrive between frames.
+	static void Step(int n)
+	{
+		var clock = System.Diagnostics.Stopwatch.StartNew();
+		for (int i = 0; i < n && !EngineLoop.QuitRequested; i++)
+		{
+			EngineLoop.Step(FrameTime);
+			int wait = (int)((i + 1) * FrameTime * 1000f - clock.ElapsedMilliseconds);
+			if (wait > 0) System.Threading.Thread.Sleep(wait);
+		}
 	}
 
 	// The server stand-in listens at the game config's game-server address (this machine), before the first frame.
@@ -97,6 +102,36 @@ public static class Program
 	// As the event system after a hit: each event goes to the handlers of the nearest object up the hierarchy that has one.
 	static void Click(GameObject go)
 	{
+		var data = Press(go);
+		var down = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
+		data.pointerPress = down ?? go;
+		var up = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
+		var click = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerClickHandler);
+		Console.WriteLine("clicked " + go.name + " (down " + Name(down) + ", up " + Name(up) + ", click " + Name(click) + ")");
+	}
+	static string Name(GameObject go) { return go != null ? go.name : "-"; }
+
+	// "drag PATH DX DY N": press on the object, drag the pointer DX, DY screen pixels away and hold it there N frames, then release.
+	static void Drag(string[] words)
+	{
+		GameObject go = Target(words);
+		var data = Press(go);
+		Vector2 to = data.pressPosition + new Vector2(float.Parse(words[2]), float.Parse(words[3]));
+		ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
+		data.pointerDrag = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.beginDragHandler) ?? go;
+		data.dragging = true;
+		data.delta = to - data.position;
+		data.position = to;
+		ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.dragHandler);
+		Step(int.Parse(words[4]));
+		ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.endDragHandler);
+		ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
+		Console.WriteLine("dragged " + go.name + " to " + to + " (drag " + Name(data.pointerDrag) + ")");
+	}
+
+	// A pointer pressed on the object, as the event system makes it after a hit.
+	static PointerEventData Press(GameObject go)
+	{
 		var data = new PointerEventData(EventSystem.current);
 		// The hit is taken by the raycaster on the camera of the object's canvas (else the highest camera drawing its layer), at its screen point.
 		var canvas = go.GetComponentInParent<Canvas>();
@@ -116,13 +151,8 @@ public static class Program
 		data.pointerPressRaycast = hit;
 		data.clickCount = 1;
 		data.clickTime = Time.unscaledTime;
-		var down = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
-		data.pointerPress = down ?? go;
-		var up = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
-		var click = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerClickHandler);
-		Console.WriteLine("clicked " + go.name + " (down " + Name(down) + ", up " + Name(up) + ", click " + Name(click) + ")");
+		return data;
 	}
-	static string Name(GameObject go) { return go != null ? go.name : "-"; }
 
 	static void TypeInto(GameObject go, string text)
 	{
@@ -147,6 +177,8 @@ public static class Program
 	{
 		if (!t.gameObject.activeSelf) return;
 		string line = new string(' ', depth * 2) + "#" + index + " " + t.name;
+		// A world object (not UI) at the top shows where it stands.
+		if (depth == 0 && !(t is RectTransform) && t.childCount == 0) line += " @" + t.position;
 		foreach (var text in t.GetComponents<UnityEngine.UI.Text>())
 			line += " \"" + (text.GetType().GetProperty("text")?.GetValue(text) as string ?? "").Replace("\n", "\\n") + "\"";
 		Console.WriteLine(line);

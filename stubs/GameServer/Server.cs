@@ -90,7 +90,9 @@ namespace GameServer
 							byte[] request = parameters.ContainsKey(0) ? parameters[0] as byte[] : null;
 							if (request != null)
 							{
-								foreach (byte[] ev in Answer(Packet.Read(request), ref account))
+								List<byte[]> answer = Answer(Packet.Read(request), ref account);
+								Join(stream, account);
+								foreach (byte[] ev in answer)
 								{
 									var ms = new MemoryStream();
 									ms.WriteByte(PhotonPeer.FrameEvent);
@@ -107,6 +109,10 @@ namespace GameServer
 				}
 				catch (IOException)
 				{
+				}
+				finally
+				{
+					Leave(stream);
 				}
 			}
 		}
@@ -147,6 +153,7 @@ namespace GameServer
 						events.Add(InventoryAllGet());
 						events.Add(Status(c));
 						events.AddRange(FieldEntrants(mapId));
+						events.AddRange(FieldPlayers(account, c, mapId));
 						events.Add(new EventBuilder(EvStoryProgress).Add(205, new EventBuilder(0).Add(203, c.flags).Add(204, c.offerQuests)).ToArray());
 						events.Add(FriendCollection());
 						events.Add(BondGetActive(c));
@@ -195,6 +202,7 @@ namespace GameServer
 					if (position != null)
 					{
 						World.MoveCharacter(account, new[] { position.Get(158, 0f), position.Get(159, 0f), position.Get(160, 0f) }, request.Get(113, 0f));
+						BroadcastMove(account);
 					}
 					break;
 				}
@@ -306,7 +314,7 @@ namespace GameServer
 				var position = new EventBuilder(0).Add(158, p[0].GetSingle()).Add(159, p[1].GetSingle()).Add(160, p[2].GetSingle());
 				events.Add(new EventBuilder(EvFieldEntrant).Add(30, e.GetProperty("objectId").GetInt32()).Add(31, e.GetProperty("objectType").GetInt32())
 					.Add(91, e.GetProperty("name").GetString()).Add(111, position).Add(113, e.GetProperty("rotationY").GetSingle())
-					.Add(102, e.GetProperty("level").GetInt32()).ToArray());
+					.Add(102, e.GetProperty("level").GetInt32()).Add(165, e.GetProperty("objectType").GetInt32() == ObjFieldEnemy).ToArray());
 			}
 			return events;
 		}
@@ -319,6 +327,14 @@ namespace GameServer
 		}
 
 		private static void WriteFrame(NetworkStream stream, byte[] body)
+		{
+			lock (stream)
+			{
+				WriteFrameLocked(stream, body);
+			}
+		}
+
+		private static void WriteFrameLocked(NetworkStream stream, byte[] body)
 		{
 			var frame = new byte[4 + body.Length];
 			int p = 0;

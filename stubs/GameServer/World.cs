@@ -36,6 +36,8 @@ namespace GameServer
 		public JsonElement friends { get; set; }
 		public JsonElement bond { get; set; }
 		public JsonElement party { get; set; }
+		// the characters' battle: hit points and skills (id, power)
+		public JsonElement battle { get; set; }
 		public int gold { get; set; }
 		public int bagMax { get; set; }
 		public int blockUpperLimit { get; set; }
