@@ -17,6 +17,7 @@ namespace Briletro
 		private float _allStopTime;				// スキル演出中など全員停止している残り時間
 		private bool _finished;
 		private BattleResult _result;
+		private int[] _skillIds;
 
 		public Vector3 encountPosition;
 		public Vector3 encountPlayerPosition;
@@ -44,6 +45,39 @@ namespace Briletro
 				encountPosition = leader.Position;
 				AddCharacter(leader);
 			}
+			// スキルパネルのエフェクトを読み、入場をサーバーへ知らせる (戦闘画面は読み終えてから出す)
+			if (battleResource.uiSkillDecideEffectResource == null)
+			{
+				battleResource.uiSkillDecideEffectResource = ResourceManager.Load("effects/ui_battle_skill_decide");
+				battleResource.uiSkillVanishingEffectResource = ResourceManager.Load("effects/ui_battle_skill_vanishing");
+				battleResource.uiAvoidDefenseEffectResource = ResourceManager.Load("effects/ui_battle_avoid_defense");
+				battleResource.uiChangeComboEffectResource = ResourceManager.Load("effects/ui_battle_change_combo");
+				battleResource.uiSkillCriticalDecideEffectResource = ResourceManager.Load("effects/ui_battle_skill_critical_decide");
+				battleResource.uiSkillCooldownEffectResource = ResourceManager.Load("effects/ui_battle_skill_cooldown");
+				battleResource.uiSkillChargeEffectResource = ResourceManager.Load("effects/ui_battle_skill_charge");
+				battleResource.uiSkillUsingEffectResource = ResourceManager.Load("effects/ui_battle_skill_using");
+			}
+			field.fieldContext.sendBuffer.SendEnterBattleAck();
+		}
+
+		// 入場 (EnterBattleEvent) で届いた使えるスキル: 戦闘画面ができたらパネルに並べる
+		public void SetSkills(int[] skillIds)
+		{
+			_skillIds = skillIds;
+		}
+
+		private void CreateUI()
+		{
+			uiBattle = new UIBattle(UICanvasManager.getInstance().getCanvas(UICanvasManager.CanvasNumber.BATTLE_2D), _battleResource);
+			UIGlobal.uiManager.instantiateAndAdd(uiBattle);
+			UIBattleSkillPanel[] panels = uiBattle.uiControlPanel.uiSkillPanel;
+			for (int i = 0; i < panels.Length && _skillIds != null && i < _skillIds.Length; i++)
+			{
+				panels[i].eachBattleInit();
+				panels[i].setSkillData(this, new BattleSkillData(_skillIds[i], _field.masterDatas.masterSkillData.GetById(_skillIds[i])), _field.saveData);
+				panels[i].setPanelStep(UIBattleSkillPanel.SKILLPANEL_STEP.READY);
+				panels[i].checkEnablePush(this);
+			}
 		}
 
 		public void Update()
@@ -60,6 +94,53 @@ namespace Briletro
 				}
 			}
 			effectController.Update();
+			if (uiBattle == null && _battleResource.uiSkillUsingEffectResource.IsReady() && _battleResource.uiSkillDecideEffectResource.IsReady())
+			{
+				CreateUI();
+			}
+			if (uiBattle == null || _finished) return;
+			// 押されたパネルのスキルを狙いの敵へ使う (結果はサーバーの行動イベントで届く)
+			UIBattleSkillPanel[] panels = uiBattle.uiControlPanel.uiSkillPanel;
+			for (int i = 0; i < panels.Length; i++)
+			{
+				panels[i].calledEveryFrame(this, _field.masterDatas, _field.saveData, _field.userData);
+				if (!panels[i].getPushedFlag() || panels[i].getSkillId() == 0) continue;
+				panels[i].setDecidedFlag(false);
+				Character current = GetCurrentCharacter();
+				InitTarget();
+				Character target = current == null ? null : current.battleContext.GetLookAtTarget();
+				if (target == null) continue;
+				_field.fieldContext.sendBuffer.SendBattleSelect(current.NetworkId, panels[i].getSkillId(), target.NetworkId, 0, 0, false, false);
+				panels[i].setPanelStep(UIBattleSkillPanel.SKILLPANEL_STEP.CAST);
+			}
+		}
+
+		// 行動 (ActionEvent): 対象ごとのダメージを体力から引く
+		public void OnRecvAction(ActionEvent packet)
+		{
+			var action = new ActionData();
+			action.FromPacket(packet);
+			for (int i = 0; i < action.results.Length; i++)
+			{
+				Character target = GetCharacterById(action.results[i].targetId);
+				if (target == null) continue;
+				foreach (ParameterEffectInfo effect in action.results[i].effectInfos)
+				{
+					if (effect.type == ParameterEffectType.Damage)
+					{
+						target.AddHitPoint(-effect.value1);
+					}
+				}
+				target.isDead = target.IsHitPointEmpty();
+			}
+		}
+
+		// 戦闘の終わりの報酬 (ActionFinishedEvent): お金は財布へ
+		public void OnRecvActionFinished(ActionFinishedEvent packet)
+		{
+			_result.gold = packet.gold;
+			_result.baseExp = packet.baseExp;
+			_field.userData.inventory.gold.money += packet.gold;
 		}
 
 		public bool IsFinished()
@@ -69,6 +150,12 @@ namespace Briletro
 
 		public void Destroy()
 		{
+			if (uiBattle != null)
+			{
+				uiBattle.setDestroyImmediately();
+				UIGlobal.uiManager.delete(uiBattle);
+				uiBattle = null;
+			}
 			skillScriptCache.Destroy();
 			effectController.Destroy();
 			soundCache.Destroy();
@@ -79,6 +166,7 @@ namespace Briletro
 		public void AddCharacter(Character character)
 		{
 			if (_characters.Contains(character)) return;
+			character.InitBattleContext();
 			character.battleContext.battle = this;
 			_characters.Add(character);
 		}

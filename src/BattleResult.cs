@@ -5,5 +5,7 @@ namespace Briletro
 	{
 		public BattleResultType resultType;
 		public int[] enemyIds;
+		public int baseExp;
+		public int gold;
 	}
 }

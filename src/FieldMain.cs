@@ -687,6 +687,11 @@ namespace Briletro
 			netField.InvisibleSymbolForStartBattle();
 			sceneList.battle = new BattleMain();
 			sceneList.battle.Start(this, _battleEnemyPartyId, _battleTutorialId, encountInfo, _battleResource);
+			if (_enterBattle != null)
+			{
+				sceneList.battle.SetSkills(_enterBattle.skillIds);
+				_enterBattle = null;
+			}
 			SetState(FieldState.Battle);
 		}
 
@@ -705,6 +710,7 @@ namespace Briletro
 			sceneList.battle.Destroy();
 			sceneList.battle = null;
 			netField.VisibleForEndBattle();
+			_symbolBattleRequestId = 0;
 			TransitionWalkStart();
 		}
 

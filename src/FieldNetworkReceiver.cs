@@ -172,6 +172,8 @@ namespace Briletro
 			Character character = FindFieldCharacter(packet.objectId);
 			if (character != null)
 			{
+				character.maxHitPoint = packet.maxHitPoint;
+				character.SetHitPoint(packet.hitPoint);
 				scenes.battle.AddCharacter(character);
 			}
 		}
@@ -209,8 +211,21 @@ namespace Briletro
 		}
 
 		public void OnRecvBattleSelectEvent(BattleSelectEvent packet) { }
-		public void OnRecvActionEvent(ActionEvent packet) { }
-		public void OnRecvActionFinishedEvent(ActionFinishedEvent packet) { }
+		public void OnRecvActionEvent(ActionEvent packet)
+		{
+			if (scenes.battle != null)
+			{
+				scenes.battle.OnRecvAction(packet);
+			}
+		}
+
+		public void OnRecvActionFinishedEvent(ActionFinishedEvent packet)
+		{
+			if (scenes.battle != null)
+			{
+				scenes.battle.OnRecvActionFinished(packet);
+			}
+		}
 		public void OnRecvRaidInformationEvent(RaidInformationEvent packet) { }
 		public void OnRecvResurrectionChoicesEvent(ResurrectionChoicesEvent packet) { }
 		public void OnRecvResurrectionChoicesReplyEvent(ResurrectionChoicesReplyEvent packet) { }

@@ -54,6 +54,13 @@ namespace Briletro
 		public MasterJobSkillPassiveData masterJobSkillPassiveData = new MasterJobSkillPassiveData();
 		public MasterSkillLevelUpData masterSkillLevelUpData = new MasterSkillLevelUpData();
 
+		// スキルはカードとジョブのパッシブの二つの表から引く
+		public MasterDatas()
+		{
+			masterSkillData.masterCardData = masterCardData;
+			masterSkillData.masterJobSkillPassiveData = masterJobSkillPassiveData;
+		}
+
 		public MasterJobFamilyRelationData	masterJobFamilyRelationData	= new MasterJobFamilyRelationData();
 		public MasterWeaponFamilyRelationData	masterWeaponFamilyRelationData	= new MasterWeaponFamilyRelationData();
 		public MasterComplexWeaponFamilyData masterComplexWeaponFamilyData = new MasterComplexWeaponFamilyData();

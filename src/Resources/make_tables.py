@@ -41,13 +41,13 @@ def write(src, dst, encoding):
 	open(dst, "wb").write(data)
 
 # Column kinds: i int, b byte, h short, f float, s UTF-8 string, l byte count then ints (comma list),
-# a signed bytes, c unsigned bytes (comma lists with no count; c is a colour r,g,b,a).
+# a signed bytes, c unsigned bytes (comma lists with no count; c is a colour r,g,b,a), u UTF-16LE string.
 def pack(kind, text):
 	if kind in "ac":
 		vals = [int(v) for v in text.split(",")]
 		return struct.pack("<%d%s" % (len(vals), "b" if kind == "a" else "B"), *vals)
-	if kind == "s":
-		raw = text.encode("utf-8")
+	if kind in "su":
+		raw = text.encode("utf-8" if kind == "s" else "utf-16-le")
 		return varint(len(raw)) + raw
 	if kind == "l":
 		ids = [int(v) for v in text.split(",") if v]
@@ -72,9 +72,11 @@ def avatar_top(): write_rows("avatar_top", 4, "issssbbfbl")
 def avatar_bottom(): write_rows("avatar_bottom", 4, "issssbbfbl")
 def map(): write_rows("map", 3, "iiiihhsssissssssffffffhhbhh")
 def character_preset(): write_rows("character_preset", 2, "ibiibbbabbbbabbbbbbaccccccc", "system")
+def card(): write_rows("card", 1, "iuubbibbsbbbbbiibiiiiiiiiiiiiiiii")
 
 for table in (face, hair, avatar_face, avatar_hair, avatar_top, avatar_bottom, map, character_preset):
 	table()
+card()
 for src in glob.glob(os.path.join(HERE, "config", "*.txt")):
 	write(src, src[:-4] + ".bytes", "utf-8")
 for src in glob.glob(os.path.join(HERE, "messages", "*", "*.txt")):
