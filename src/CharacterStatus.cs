@@ -57,8 +57,8 @@ public class CharacterStatus {
 	public CharacterJob jobData = new CharacterJob();
 
 	public RidePassiveList ridePassive = new RidePassiveList();
-	public ActiveFieldBuff fieldBuff;
-	public ActiveBondBuff bondBuff;
+	public ActiveFieldBuff fieldBuff = new ActiveFieldBuff();
+	public ActiveBondBuff bondBuff = new ActiveBondBuff();
 
 	public void FromPacket (PlayerStatusPacket packet) {
 		hitPoint = packet.hitPoint;

@@ -712,6 +712,8 @@ namespace Briletro
 			uiCommon.createLoading(_messageResource.commonMessage, masterDatas, saveData, uiCreator);
 			uiCommon.createField(fieldContext, fieldContext.messageResource, saveData.chatLogMessages, masterDatas, saveData, userData, gameConfigData, uiCreator);
 			fieldContext.uiLogWindowController = uiCommon.uiLogWindowController;
+			fieldContext.connectingIcon = new LegacyUIConnectingIcon();
+			fieldContext.connectingIcon.Create(canvases.getCanvas((int)UICanvasCamera.FixedNormal).canvasTransform, uiCreator);
 			fieldContext.uiField = new UIField(canvases.getCanvas(UICanvasManager.UICanvasType.Field));
 			UIGlobal.uiManager.instantiateAndAdd(fieldContext.uiField);
 			fieldContext.uiField.createField(this, fieldContext.messageResource, uiCreator);

@@ -232,6 +232,12 @@ namespace Briletro
 					data.status = new CharacterStatus();
 				}
 				data.status.FromPacket(packet.playerStatuses[i]);
+				_field.saveData.SetPartyMemberId(i, data.id);
+				if (packet.playerStatuses[i].avatarLook != null && packet.playerStatuses[i].avatarLook.humanAvatar != null)
+				{
+					data.humanAvatar = new HumanAvatarData();
+					data.humanAvatar.FromPacket(packet.playerStatuses[i].avatarLook.humanAvatar);
+				}
 			}
 			_field.saveData.leaderCharacterIndex = packet.LeaderIndex;
 		}

@@ -44,6 +44,7 @@ namespace Briletro
 		{
 			characterLoadAndGesture.Init(_uiCanvas.getOrderInLayer(), _uiCanvas.getWorldCamera());
 			characterLoadAndGesture.characterStoreDatas = CreateCharacterStoreDatas();
+			characterLoadAndGesture.modelDragArea = _uiCreator.CreateGestureView(_uiCanvas.canvasTransform, characterLoadAndGesture.modelAreaGesture);
 
 			RectTransform parent = _uiCanvas.canvasTransform;
 			uiCharacterSelect = new UICharacterSelectMenu(parent, _context, _uiCreator);
@@ -124,6 +125,7 @@ namespace Briletro
 		public void Destroy()
 		{
 			if (bg != null) { bg.Destroy(); bg = null; }
+			if (characterLoadAndGesture.modelDragArea != null) { Object.DestroyImmediate(characterLoadAndGesture.modelDragArea.gameObject); characterLoadAndGesture.modelDragArea = null; }
 			if (uiCharacterSelect != null) { uiCharacterSelect.Destroy(); uiCharacterSelect = null; }
 			if (uiProfileWindow != null) { uiProfileWindow.Destroy(); uiProfileWindow = null; }
 			if (uiMoneyHeader != null) { uiMoneyHeader.Destroy(); uiMoneyHeader = null; }

@@ -140,6 +140,16 @@ namespace GameServer
 					_body.Write(BitConverter.GetBytes(x));
 				}
 				break;
+			case int[] v:
+				_body.WriteByte(9);
+				_body.WriteByte(3);
+				_body.WriteByte((byte)v.Length);
+				_body.WriteByte((byte)(v.Length >> 8));
+				foreach (int x in v)
+				{
+					_body.Write(BitConverter.GetBytes(x));
+				}
+				break;
 			case long v: _body.WriteByte(4); _body.Write(BitConverter.GetBytes(v)); break;
 			case float v: _body.WriteByte(5); _body.Write(BitConverter.GetBytes(v)); break;
 			case EventBuilder v: _body.WriteByte(80); _body.Write(v.ToArray()); break;

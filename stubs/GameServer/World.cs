@@ -20,6 +20,13 @@ namespace GameServer
 			public byte[] flags = new byte[0];
 			public byte[] offerQuests = new byte[0];
 			public List<int> blocked = new List<int>();
+			// job, learned skills (id, level), skill decks (slots of skill ids) and equipped item unique ids (by EquipsIndex), kept while the server runs
+			public int jobId = 1, jobLevel = 1, currentDeck;
+			public List<int[]> skills = new List<int[]>();
+			public int[][] decks = { new int[6], new int[6], new int[6] };
+			public long[] equips = new long[8], avatarEquips = new long[8];
+			public string mood = string.Empty;
+			public Dictionary<int, int> jobLevels = new Dictionary<int, int>();
 		}
 
 		public class Account
@@ -36,6 +43,7 @@ namespace GameServer
 		public JsonElement friends { get; set; }
 		public JsonElement bond { get; set; }
 		public JsonElement party { get; set; }
+		public int[] jobs { get; set; } = new int[0];
 		public int gold { get; set; }
 		public int bagMax { get; set; }
 		public int blockUpperLimit { get; set; }

@@ -1,0 +1,61 @@
+// Stand-in for the game's server: the character menus' requests (status, equipment, skills, partner, job change, ride).
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json;
+
+namespace GameServer
+{
+	public static partial class Server
+	{
+		private const byte ReqJobList = 40, ReqJobChange = 41, ReqOtherMood = 66, ReqMoodChange = 241, ReqBondMyList = 183;
+		private const byte EvJobList = 40, EvOtherMood = 66, EvMyMood = 250, EvBondMyList = 183;
+
+		static partial void AnswerCharacterMenus(Packet request, string account, List<byte[]> events)
+		{
+			World.Character c = World.FindCharacter(account);
+			if (c == null)
+			{
+				return;
+			}
+			switch (request.Code)
+			{
+			case ReqJobList:
+				events.Add(JobList(c));
+				break;
+			case ReqOtherMood:
+				events.Add(new EventBuilder(EvOtherMood).Add(32, c.objectId).Add(10, c.mood).Add(2, string.Empty).Add(3, c.jobId).ToArray());
+				break;
+			case ReqBondMyList:
+				{
+					// the status menu asks for the active bond's name: the world's bond, active, when the character is a member
+					var bonds = new List<EventBuilder>();
+					JsonElement members;
+					if (World.bond.ValueKind == JsonValueKind.Object && World.bond.TryGetProperty("members", out members)
+						&& members.EnumerateArray().Any(m => m.GetString() == c.originalId))
+					{
+						bonds.Add(new EventBuilder(0).Add(0, World.bond.GetProperty("id").GetInt32()).Add(1, World.bond.GetProperty("name").GetString())
+							.Add(2, members.GetArrayLength()).Add(4, true).Add(5, 1));
+					}
+					events.Add(new EventBuilder(EvBondMyList).Add(0, 0).Add(1, 1).Add(2, bonds.ToArray()).ToArray());
+					break;
+				}
+			case ReqMoodChange:
+				c.mood = request.Get<string>(10, string.Empty);
+				events.Add(new EventBuilder(EvMyMood).Add(10, c.mood).ToArray());
+				break;
+			}
+		}
+
+		/// <summary>The world's jobs, each with the level the character has reached in it (1 when never taken).</summary>
+		private static byte[] JobList(World.Character c)
+		{
+			var jobs = new List<EventBuilder>();
+			foreach (int id in World.jobs)
+			{
+				int level;
+				jobs.Add(new EventBuilder(0).Add(52, id).Add(53, id == c.jobId ? c.jobLevel : c.jobLevels.TryGetValue(id, out level) ? level : 1).Add(54, 0));
+			}
+			return new EventBuilder(EvJobList).Add(52, jobs.ToArray()).ToArray();
+		}
+	}
+}
