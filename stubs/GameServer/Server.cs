@@ -309,7 +309,7 @@ namespace GameServer
 				var position = new EventBuilder(0).Add(158, p[0].GetSingle()).Add(159, p[1].GetSingle()).Add(160, p[2].GetSingle());
 				events.Add(new EventBuilder(EvFieldEntrant).Add(30, e.GetProperty("objectId").GetInt32()).Add(31, e.GetProperty("objectType").GetInt32())
 					.Add(91, e.GetProperty("name").GetString()).Add(111, position).Add(113, e.GetProperty("rotationY").GetSingle())
-					.Add(102, e.GetProperty("level").GetInt32()).ToArray());
+					.Add(102, e.GetProperty("level").GetInt32()).Add(212, new EventBuilder(0).Add(92, (byte)1).Add(154, new EventBuilder(0))).ToArray());
 			}
 			return events;
 		}
