@@ -813,6 +813,8 @@ namespace Briletro
 			uiCommon.createLoading(_messageResource.commonMessage, masterDatas, saveData, uiCreator);
 			uiCommon.createField(fieldContext, fieldContext.messageResource, saveData.chatLogMessages, masterDatas, saveData, userData, gameConfigData, uiCreator);
 			fieldContext.uiLogWindowController = uiCommon.uiLogWindowController;
+			fieldContext.connectingIcon = new LegacyUIConnectingIcon();
+			fieldContext.connectingIcon.Create(canvases.getCanvas((int)UICanvasCamera.FixedNormal).canvasTransform, uiCreator);
 			UICanvas fieldCanvas = canvases.getCanvas(UICanvasManager.UICanvasType.Field);
 			CreateTouchPanel(fieldCanvas);
 			fieldContext.uiField = new UIField(fieldCanvas);

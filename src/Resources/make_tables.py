@@ -75,6 +75,7 @@ def avatar_bottom(): write_rows("avatar_bottom", 4, "issssbbfbl")
 def map(): write_rows("map", 3, "iiiihhsssissssssffffffhhbhh")
 def character_preset(): write_rows("character_preset", 2, "ibiibbbabbbbabbbbbbaccccccc", "system")
 def card(): write_rows("card", 1, "iuubbibbsbbbbbiibiiiiiiiiiiiiiiii")
+def job(): write_rows("job", 4, "iuuuibb")
 
 def anim_group():
 	src = os.path.join(HERE, "animations", "anim_group.txt")
@@ -106,6 +107,7 @@ cutscene()
 def npc_1001(): write_rows("npc_1001", 2, "iiifffhbbbisi", "system")
 npc_1001()
 card()
+job()
 for src in glob.glob(os.path.join(HERE, "config", "*.txt")):
 	write(src, src[:-4] + ".bytes", "utf-8")
 for src in glob.glob(os.path.join(HERE, "messages", "*", "*.txt")):
