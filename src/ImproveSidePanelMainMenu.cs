@@ -21,6 +21,7 @@ namespace Briletro
 			Bond,
 			Achieve,
 			System,
+			Other,
 		}
 
 		private FieldMain _field;
@@ -48,11 +49,19 @@ namespace Briletro
 			data.PushButtonData((int)SideMenuIndex.Item, SideMenuIcon.General, _message.systemMenuMessage.GetMessage(5));
 			data.PushButtonData((int)SideMenuIndex.WorldMap, SideMenuIcon.General, _message.systemMenuMessage.GetMessage(211));
 			data.PushButtonData((int)SideMenuIndex.Friend, SideMenuIcon.General, _message.systemMenuMessage.GetMessage(9));
+			// A panel holds six buttons (SidePanelData): the rest are on a second page behind Other, as the navi menu does
+			data.PushButtonData((int)SideMenuIndex.Other, SideMenuIcon.General, _message.systemMenuMessage.GetMessage(222));
+			sidePanel.PushPanel(data);
+		}
+
+		private void OpenOther()
+		{
+			SidePanelData data = new SidePanelData(this);
 			data.PushButtonData((int)SideMenuIndex.Party, SideMenuIcon.General, _message.systemMenuMessage.GetMessage(223));
 			data.PushButtonData((int)SideMenuIndex.Bond, SideMenuIcon.General, _message.systemMenuMessage.GetMessage(101));
 			data.PushButtonData((int)SideMenuIndex.Achieve, SideMenuIcon.General, _message.systemMenuMessage.GetMessage(206));
 			data.PushButtonData((int)SideMenuIndex.System, SideMenuIcon.General, _message.systemMenuMessage.GetMessage(102));
-			sidePanel.PushPanel(data);
+			_sidePanel.PushPanel(data);
 		}
 
 		public void OnPointerUpMenuButton(ImproveUISidePanel panel, int index)
@@ -90,6 +99,9 @@ namespace Briletro
 					break;
 				case SideMenuIndex.System:
 					_field.sceneDirector.TransitionSystemMenuMode();
+					break;
+				case SideMenuIndex.Other:
+					OpenOther();
 					break;
 			}
 		}
