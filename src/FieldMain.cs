@@ -142,6 +142,7 @@ namespace Briletro
 			fieldContext.characterLoader = new CharacterLoader(fieldContext.shadowManager, fieldContext.mapManager, masterDatas, saveData);
 			leaderInput = new CharacterInput(saveData.configData);
 			navigateInfo = new NavigateInfo(this);
+			fieldContext.navigateManager = new NavigateManager(new NavigateArrow(new GameObject("NavigateArrow")), new WayPointManager(), fieldContext.triggerManager, fieldContext.mapObjectResource, this, fieldContext.characterManager);
 			updateAvatar = new UpdateAvatar(fieldContext.characterLoader);
 
 			// キャラクター確認の接続は切れているので、フィールド用につなぎ直す
@@ -414,7 +415,9 @@ namespace Briletro
 			CharacterData player = saveData.GetPlayer();
 			if (GetLeaderCharacter() == null && player.id != 0)
 			{
-				fieldContext.characterManager.AddLeaderCharacter(Vector3.zero, 0.0f, player.id, player.humanAvatar != null ? new CharacterHumanAvatarData(player.humanAvatar) : null, player.name);
+				Character added = fieldContext.characterManager.AddLeaderCharacter(Vector3.zero, 0.0f, player.id, player.humanAvatar != null ? new CharacterHumanAvatarData(player.humanAvatar) : null, player.name);
+				// 見た目が届かなければ読み込むモデルがない
+				added.useModelObject = player.humanAvatar != null;
 			}
 			TransitionWalkNormal();
 		}
@@ -576,7 +579,8 @@ namespace Briletro
 				_requestMapId = 0;
 			}
 			_mapChangeRequest = false;
-			TransitionWalkStart();
+			// 移動先への入場の応答を待つ (StateLoad がマップを読み替える)
+			SetState(FieldState.Load);
 		}
 
 		// クエストイベントを抜けて出発地点へ戻る (出発時に QuestEventManager が保存した位置)

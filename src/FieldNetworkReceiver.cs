@@ -44,6 +44,11 @@ namespace Briletro
 			if (character == null)
 			{
 				character = AddFieldCharacter(e, position);
+				// 見た目が届かなかったキャラクターは読み込むモデルがない
+				if (character != null && character.avatarData == null)
+				{
+					character.useModelObject = false;
+				}
 			}
 			else
 			{
@@ -864,6 +869,7 @@ namespace Briletro
 		public void OnRecvTraveledWorldMapListEvent(TraveledWorldMapListEvent packet)
 		{
 			if (scenes.questMenu != null) scenes.questMenu.OnRecvTraveledWorldMapListEvent(packet);
+			if (scenes.worldMapMenu != null) scenes.worldMapMenu.OnRecvTraveledWorldMapListEvent(packet);
 		}
 
 		// ---- ガチャ・ショップ ----

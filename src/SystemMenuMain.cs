@@ -113,6 +113,8 @@ namespace Briletro
 		{
 			if (_modePopup != null) { _modePopup.setDestroyImmediately(); _modePopup = null; }
 			if (_uiSystemMenu != null) { _uiSystemMenu.Destroy(); _uiSystemMenu = null; }
+			// 押したときに止めたサイドパネルを戻す
+			_field.fieldContext.uiField.uiImproveSidePanel.TotalizedEnableStatedChanged(true);
 			_finished = true;
 		}
 

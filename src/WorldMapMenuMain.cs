@@ -126,6 +126,8 @@ namespace Briletro
 		{
 			if (_alert != null) { _alert.setDestroyImmediately(); _alert = null; }
 			if (_popup != null) { _popup.setDestroyImmediately(); _popup = null; }
+			// サイドパネルから開いたときは押したときに止めたパネルを戻す
+			_fieldContext.uiField.uiImproveSidePanel.TotalizedEnableStatedChanged(true);
 			_finished = true;
 		}
 

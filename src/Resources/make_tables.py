@@ -72,9 +72,13 @@ def avatar_top(): write_rows("avatar_top", 4, "issssbbfbl")
 def avatar_bottom(): write_rows("avatar_bottom", 4, "issssbbfbl")
 def map(): write_rows("map", 3, "iiiihhsssissssssffffffhhbhh")
 def character_preset(): write_rows("character_preset", 2, "ibiibbbabbbbabbbbbbaccccccc", "system")
+def warp(): write_rows("warp", 1, "iii")
+def map_pos(): write_rows("map_pos", 1, "iifffh")
 
 for table in (face, hair, avatar_face, avatar_hair, avatar_top, avatar_bottom, map, character_preset):
 	table()
+warp()
+map_pos()
 for src in glob.glob(os.path.join(HERE, "config", "*.txt")):
 	write(src, src[:-4] + ".bytes", "utf-8")
 for src in glob.glob(os.path.join(HERE, "messages", "*", "*.txt")):

@@ -130,6 +130,16 @@ namespace GameServer
 			case int v when v >= sbyte.MinValue && v <= sbyte.MaxValue: _body.WriteByte(10); _body.WriteByte((byte)(sbyte)v); break;
 			case int v when v >= short.MinValue && v <= short.MaxValue: _body.WriteByte(2); _body.Write(BitConverter.GetBytes((short)v)); break;
 			case int v: _body.WriteByte(3); _body.Write(BitConverter.GetBytes(v)); break;
+			case int[] v:
+				_body.WriteByte(9);
+				_body.WriteByte(3);
+				_body.WriteByte((byte)v.Length);
+				_body.WriteByte((byte)(v.Length >> 8));
+				foreach (int x in v)
+				{
+					_body.Write(BitConverter.GetBytes(x));
+				}
+				break;
 			case long[] v:
 				_body.WriteByte(9);
 				_body.WriteByte(4);

@@ -16,6 +16,8 @@ namespace GameServer
 			public int mapId { get; set; }
 			public float[] position { get; set; }
 			public float rotationY { get; set; }
+			// story flags the character starts with (bit numbers as the client's SaveData numbers them), made into flags at load
+			public List<int> flagBits { get; set; } = new List<int>();
 			// kept while the server runs (fields are not read from the world file)
 			public byte[] flags = new byte[0];
 			public byte[] offerQuests = new byte[0];
@@ -36,6 +38,7 @@ namespace GameServer
 		public JsonElement friends { get; set; }
 		public JsonElement bond { get; set; }
 		public JsonElement party { get; set; }
+		public JsonElement warps { get; set; }
 		public int gold { get; set; }
 		public int bagMax { get; set; }
 		public int blockUpperLimit { get; set; }
@@ -50,6 +53,17 @@ namespace GameServer
 			foreach (Account a in world.accounts)
 			{
 				world._nextCharacter += a.characters.Count;
+				foreach (Character c in a.characters)
+				{
+					foreach (int bit in c.flagBits)
+					{
+						if (c.flags.Length <= bit >> 3)
+						{
+							System.Array.Resize(ref c.flags, (bit >> 3) + 1);
+						}
+						c.flags[bit >> 3] |= (byte)(1 << (bit & 7));
+					}
+				}
 			}
 			return world;
 		}
