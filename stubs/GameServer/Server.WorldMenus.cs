@@ -85,6 +85,7 @@ namespace GameServer
 		/// <summary>Moves the character to the map and answers as a field entry does: the entry and the map's characters.</summary>
 		private static void EnterMap(World.Character c, int mapId, List<byte[]> events)
 		{
+			Traveled(c);
 			c.mapId = mapId;
 			Traveled(c);
 			events.Add(new EventBuilder(EvEnterField).Add(221, true).Add(17, mapId).Add(0, World.ChannelOf(mapId)).ToArray());
