@@ -572,6 +572,8 @@ namespace Briletro
 
 		private void StateMapChangeRequest()
 		{
+			// 移動の要求はフィールド外の送信バッファで送る (入場の応答で StateLoad がフィールド用に戻す)
+			netField.StartExitField();
 			if (_requestMapId > 0)
 			{
 				netField.SendReplaceField(_requestMapId, _requestPosition, _requestRotationY);
