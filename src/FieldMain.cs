@@ -146,6 +146,7 @@ namespace Briletro
 			fieldContext.characterLoader = new CharacterLoader(fieldContext.shadowManager, fieldContext.mapManager, masterDatas, saveData);
 			leaderInput = new CharacterInput(saveData.configData);
 			navigateInfo = new NavigateInfo(this);
+			fieldContext.navigateManager = new NavigateManager(new NavigateArrow(new GameObject("NavigateArrow")), new WayPointManager(), fieldContext.triggerManager, fieldContext.mapObjectResource, this, fieldContext.characterManager);
 			updateAvatar = new UpdateAvatar(fieldContext.characterLoader);
 
 			// キャラクター確認の接続は切れているので、フィールド用につなぎ直す
@@ -664,6 +665,8 @@ namespace Briletro
 
 		private void StateMapChangeRequest()
 		{
+			// 移動の要求はフィールド外の送信バッファで送る (入場の応答で StateLoad がフィールド用に戻す)
+			netField.StartExitField();
 			if (_requestMapId > 0)
 			{
 				netField.SendReplaceField(_requestMapId, _requestPosition, _requestRotationY);
@@ -671,7 +674,8 @@ namespace Briletro
 				_requestMapId = 0;
 			}
 			_mapChangeRequest = false;
-			TransitionWalkStart();
+			// 移動先への入場の応答を待つ (StateLoad がマップを読み替える)
+			SetState(FieldState.Load);
 		}
 
 		// クエストイベントを抜けて出発地点へ戻る (出発時に QuestEventManager が保存した位置)

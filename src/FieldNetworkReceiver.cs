@@ -898,6 +898,7 @@ namespace Briletro
 		public void OnRecvTraveledWorldMapListEvent(TraveledWorldMapListEvent packet)
 		{
 			if (scenes.questMenu != null) scenes.questMenu.OnRecvTraveledWorldMapListEvent(packet);
+			if (scenes.worldMapMenu != null) scenes.worldMapMenu.OnRecvTraveledWorldMapListEvent(packet);
 		}
 
 		// ---- ガチャ・ショップ ----

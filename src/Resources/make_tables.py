@@ -76,6 +76,8 @@ def map(): write_rows("map", 3, "iiiihhsssissssssffffffhhbhh")
 def character_preset(): write_rows("character_preset", 2, "ibiibbbabbbbabbbbbbaccccccc", "system")
 def card(): write_rows("card", 1, "iuubbibbsbbbbbiibiiiiiiiiiiiiiiii")
 def job(): write_rows("job", 4, "iuuuibb")
+def warp(): write_rows("warp", 1, "iii")
+def map_pos(): write_rows("map_pos", 1, "iifffh")
 
 def anim_group():
 	src = os.path.join(HERE, "animations", "anim_group.txt")
@@ -108,6 +110,8 @@ def npc_1001(): write_rows("npc_1001", 2, "iiifffhbbbisi", "system")
 npc_1001()
 card()
 job()
+warp()
+map_pos()
 for src in glob.glob(os.path.join(HERE, "config", "*.txt")):
 	write(src, src[:-4] + ".bytes", "utf-8")
 for src in glob.glob(os.path.join(HERE, "messages", "*", "*.txt")):
