@@ -384,6 +384,7 @@ namespace Briletro
 			if (scenes.rideHarvest != null) scenes.rideHarvest.OnRecvInventoryUpdateEvent(packet);
 			if (scenes.gachaTutorial != null) scenes.gachaTutorial.OnRecvInventoryUpdateEventForQuestReward(packet);
 			if (scenes.tradeMenu != null) scenes.tradeMenu.OnRecvInventoryUpdateEvent(packet);
+			if (scenes.itemMenu != null) scenes.itemMenu.OnRecvInventoryUpdateEventForItemUse(packet);
 		}
 
 		private static void ApplyItems(TradePacketParameter trade, Inventory inventory, int sign)

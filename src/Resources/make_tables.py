@@ -41,8 +41,15 @@ def write(src, dst, encoding):
 	open(dst, "wb").write(data)
 
 # Column kinds: i int, b byte, h short, f float, s UTF-8 string, l byte count then ints (comma list),
-# a signed bytes, c unsigned bytes (comma lists with no count; c is a colour r,g,b,a).
+# a signed bytes, c unsigned bytes (comma lists with no count; c is a colour r,g,b,a), n ints (comma list, no count),
+# u UTF-16LE string.
 def pack(kind, text):
+	if kind == "n":
+		vals = [int(v) for v in text.split(",")]
+		return struct.pack("<%di" % len(vals), *vals)
+	if kind == "u":
+		raw = text.encode("utf-16-le")
+		return varint(len(raw)) + raw
 	if kind in "ac":
 		vals = [int(v) for v in text.split(",")]
 		return struct.pack("<%d%s" % (len(vals), "b" if kind == "a" else "B"), *vals)
@@ -71,10 +78,12 @@ def avatar_hair(): write_rows("avatar_hair", 2, "issssb")
 def avatar_top(): write_rows("avatar_top", 4, "issssbbfbl")
 def avatar_bottom(): write_rows("avatar_bottom", 4, "issssbbfbl")
 def map(): write_rows("map", 3, "iiiihhsssissssssffffffhhbhh")
+def item(): write_rows("item", 4, "iuuhhhbhhhhbbibbniiiiihhbhiii")
 def character_preset(): write_rows("character_preset", 2, "ibiibbbabbbbabbbbbbaccccccc", "system")
 
 for table in (face, hair, avatar_face, avatar_hair, avatar_top, avatar_bottom, map, character_preset):
 	table()
+item()
 for src in glob.glob(os.path.join(HERE, "config", "*.txt")):
 	write(src, src[:-4] + ".bytes", "utf-8")
 for src in glob.glob(os.path.join(HERE, "messages", "*", "*.txt")):

@@ -144,7 +144,7 @@ namespace GameServer
 					events.Add(new EventBuilder(EvEnterField).Add(221, entered).Add(17, mapId).Add(0, channel).ToArray());
 					if (entered)
 					{
-						events.Add(InventoryAllGet());
+						events.Add(InventoryAllGet(c));
 						events.Add(Status(c));
 						events.AddRange(FieldEntrants(mapId));
 						events.Add(new EventBuilder(EvStoryProgress).Add(205, new EventBuilder(0).Add(203, c.flags).Add(204, c.offerQuests)).ToArray());
@@ -277,17 +277,16 @@ namespace GameServer
 			return new EventBuilder(EvStatus).Add(1, 0).Add(224, new[] { status }).ToArray();
 		}
 
-		private static byte[] InventoryAllGet()
+		private static byte[] InventoryAllGet(World.Character c)
 		{
 			var items = new List<EventBuilder>();
-			foreach (JsonElement item in World.items.EnumerateArray())
+			Bag bag = BagOf(c);
+			foreach (BagItem item in bag.items)
 			{
-				// obtained and used times (13, 14) are not kept by the world file: 0 ticks; no customisation (15)
-				items.Add(new EventBuilder(0).Add(4, (long)(items.Count + 1)).Add(5, item.GetProperty("id").GetInt32()).Add(6, item.GetProperty("count").GetInt32())
-					.Add(13, new EventBuilder(0).Add(230, 0L)).Add(14, new EventBuilder(0).Add(230, 0L)).Add(15, new EventBuilder[0]));
+				items.Add(ItemParameter(item, item.count));
 			}
-			var bag = new EventBuilder(0).Add(35, World.bagMax).Add(16, items.ToArray());
-			return new EventBuilder(EvInventoryAllGet).Add(0, bag).Add(1, World.gold).ToArray();
+			var bagParam = new EventBuilder(0).Add(35, World.bagMax).Add(16, items.ToArray());
+			return new EventBuilder(EvInventoryAllGet).Add(0, bagParam).Add(1, bag.gold).ToArray();
 		}
 
 		/// <summary>One FieldEntrant event for each character the world file places on the map.</summary>
