@@ -7,7 +7,7 @@ namespace Briletro
 		public static class Id
 		{
 			public const int SelectItem = 3001;	// アイテム選択
-			public const int Used = 3002;		// {0}を使用した
+			public const int Used = 3002;		// <x0>を使用した
 			public const int UseFailed = 3003;	// 使用できなかった
 			public const int Use = 3004;		// 使用
 			public const int CannotUse = 3005;	// ここでは使用できないアイテム

@@ -31,7 +31,6 @@ namespace Briletro
 		private LegacyUIItemList _itemList;
 		private LegacyUISortFilterItem _sortPopup;
 		private UIControllableObserver _observer;
-		private UIPopupWindow _popup;
 		// the item whose use request is in flight (null when none)
 		private UniqueItemData _usingItem;
 
@@ -70,17 +69,6 @@ namespace Briletro
 				CloseList();
 				return;
 			}
-			if (_popup != null)
-			{
-				// the message's OK closes it and gives the list back
-				if (_popup.getSuspendFlag() || _popup.getResult() == UIPopupWindow.NONE)
-				{
-					return;
-				}
-				_popup.setDestroyImmediately();
-				_popup = null;
-				_itemList.SetEnableControl(true);
-			}
 			_itemList.Update();
 			if (_sortPopup != null)
 			{
@@ -115,6 +103,7 @@ namespace Briletro
 			bool success = packet.responseCode == InventoryUpdateEvent.RESPONSE_CODE.NO_ERROR;
 			ShowMessage(success ? TextUtil.Replace(_message.itemMenuMessage.GetMessage(FieldItemMenuMessage.Id.Used), itemData.name) : _message.itemMenuMessage.GetMessage(FieldItemMenuMessage.Id.UseFailed));
 			UpdateItemList();
+			_itemList.SetEnableControl(true);
 		}
 
 		protected override int PushButtons(SidePanelData panelData)
@@ -246,18 +235,11 @@ namespace Briletro
 
 		private void ShowMessage(string text)
 		{
-			_popup = UIPopupWindow.createNewPopupWindowWithOK(_message.itemMenuMessage.GetMessage(1), text, _message.commonMessage.GetMessage(101));
-			UIGlobal.uiManager.instantiateAndAdd(_popup);
-			_itemList.SetEnableControl(false);
+			_field.uiCommon.uiPopupMessageManager.setReservedOutSideScreenMessage(text);
 		}
 
 		private void CloseList()
 		{
-			if (_popup != null)
-			{
-				_popup.setDestroyImmediately();
-				_popup = null;
-			}
 			if (_sortPopup != null)
 			{
 				_sortPopup.Destroy();

@@ -1,0 +1,100 @@
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace Briletro.Tests
+{
+	// The program as the player runs it: the server stand-ins at the game config's addresses, GameMain made as the
+	// engine makes it from its scene, frames of 1/30 s in real time, and the player's clicks and typing.
+	public static class Play
+	{
+		public static object Get(object o, string name)
+		{
+			return o.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+		}
+
+		public static string ConfigValue(string key)
+		{
+			foreach (var line in File.ReadAllLines(Path.Combine(EngineLoop.ResourcesFolder, "config", "game_config.txt")))
+				if (line.StartsWith(key + "\t")) return line.Substring(key.Length + 1).Trim();
+			return null;
+		}
+
+		public static GameMain Start()
+		{
+			EngineLoop.DataFolder = Path.Combine(Path.GetTempPath(), "briletro-play-" + System.Guid.NewGuid().ToString("N"));
+			GameServer.Server.Start(ConfigValue("101"));
+			GameServer.Web.Start(new System.Uri(ConfigValue("9002")).GetLeftPart(System.UriPartial.Authority) + "/");
+			return new GameObject("GameMain").AddComponent<GameMain>();
+		}
+
+		// From the start through the title's sign-in with a typed phone account, to GameMain's state stateName.
+		public static GameMain SignIn(string phone, string stateName)
+		{
+			GameMain main = Start();
+			Until(main, () => GameObject.Find("Touch") != null);
+			Click(GameObject.Find("Touch"));
+			Until(main, () => GameObject.Find("btnChooseNorvelin") != null);
+			Click(GameObject.Find("btnChooseNorvelin"));
+			Until(main, () => GameObject.Find("inputPhoneNumber") != null);
+			Type(GameObject.Find("inputPhoneNumber"), phone);
+			Type(GameObject.Find("inputPW"), "secret");
+			Click(GameObject.Find("btnOK"));
+			Until(main, () => Get(main, "state").ToString() == stateName);
+			return main;
+		}
+
+		// To the field as 13800000001 (whose character is in world.json), walking.
+		public static FieldMain ToField(out GameMain main)
+		{
+			main = SignIn("13800000001", "Field");
+			var field = (FieldMain)Get(main, "field");
+			Until(main, () => field.GetState() == FieldState.WalkNormal);
+			return field;
+		}
+
+		public static void Until(GameMain main, System.Func<bool> done, int maxFrames = 900)
+		{
+			for (int i = 0; i < maxFrames && !done(); i++) Frames(1);
+		}
+
+		public static void Frames(int n)
+		{
+			for (int i = 0; i < n; i++)
+			{
+				EngineLoop.Step(1f / 30f);
+				Thread.Sleep(2);
+			}
+		}
+
+		public static void Stop(GameMain main)
+		{
+			Object.DestroyImmediate(main.gameObject);
+			GameServer.Server.Stop();
+			GameServer.Web.Stop();
+		}
+
+		// Down, up and click, each to the nearest object up the hierarchy that takes it (a LegacyUI button: its collider child).
+		public static void Click(GameObject go)
+		{
+			var data = new PointerEventData(EventSystem.current) { clickCount = 1 };
+			data.pointerPress = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler) ?? go;
+			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
+			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerClickHandler);
+		}
+
+		public static void Click(LegacyUIRawImageButton button)
+		{
+			Click(button.gameObject.transform.GetChild(2).gameObject);
+		}
+
+		public static void Type(GameObject go, string text)
+		{
+			var field = go.GetComponent<UnityEngine.UI.InputField>();
+			field.text = text;
+			field.onEndEdit.Invoke(text);
+		}
+	}
+}
