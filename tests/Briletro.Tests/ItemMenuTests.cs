@@ -14,7 +14,7 @@ namespace Briletro.Tests
 		{
 			FieldMain field = Play.ToField(out GameMain main);
 			ItemBag bag = field.userData.inventory.bag;
-			Play.Click(GameObject.Find("Canvas").transform.GetChild(10).GetChild(0).GetChild(2).gameObject);	// the side panel's menu button
+			Play.Click(GameObject.Find("SidePanelController").transform.parent.GetChild(0).GetChild(2).gameObject);	// the side panel's menu button
 			Play.Frames(20);
 			Play.Click(SidePanelButton(3));	// Item
 			Play.Until(main, () => field.sceneList.itemMenu != null && GameObject.Find("ItemList") != null);
