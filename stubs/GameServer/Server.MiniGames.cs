@@ -7,7 +7,7 @@ namespace GameServer
 {
 	public static partial class Server
 	{
-		private const byte ReqCasinoBlackjack = 109, EvCasinoBlackjack = 109, EvInventoryUpdate = 51;
+		private const byte ReqCasinoBlackjack = 109, EvCasinoBlackjack = 109;
 		// CasinoBlackjackOperationCode, CasinoBlackjackResult, CasinoBlackjackActionType as the client numbers them
 		private const byte BjEnter = 1, BjPlay = 2, BjHit = 3, BjStand = 4, BjJudgment = 5, BjAgain = 6, BjChangeBet = 7, BjExit = 8;
 		private const byte BjSuccess = 0, BjPlayerWin = 1, BjDealerWin = 2, BjDraw = 3, BjFailure = 4, BjNotHaveCost = 5;
