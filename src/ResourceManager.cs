@@ -575,6 +575,7 @@ namespace Briletro
                 if (result != null)
                 {
                     resource.resource = result;
+                    resource.allAsset = new UnityEngine.Object[] { result };
                     resultCode = new Result(ResultCode.Success);
                 }
                 else

@@ -82,7 +82,7 @@ public static class Program
 
 	static GameObject Target(string[] words)
 	{
-		var go = words.Length > 1 ? (words[1].Contains('#') ? ByIndex(words[1]) : Find(words[1])) : null;
+		var go = words.Length < 2 ? null : words[1].StartsWith("=") ? ByText(words[1].Substring(1)) : words[1].Contains('#') ? ByIndex(words[1]) : Find(words[1]);
 		if (go == null) throw new ArgumentException("no active object at " + (words.Length > 1 ? words[1] : "(no path)"));
 		return go;
 	}
@@ -97,6 +97,22 @@ public static class Program
 			t = t == null ? EngineLoop.RootObjects[i].transform : t.GetChild(i);
 		}
 		return t.gameObject;
+	}
+
+	// "=TEXT": the active object showing TEXT, or where its button takes the click (a LegacyUI button's collider child).
+	static GameObject ByText(string text)
+	{
+		foreach (var t in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>())
+		{
+			if (!t.gameObject.activeInHierarchy || t.text != text) continue;
+			for (var p = t.transform; p != null; p = p.parent)
+			{
+				if (p.GetComponent<IPointerClickHandler>() != null) return p.gameObject;
+				foreach (Transform c in p) if (c.gameObject.activeInHierarchy && c.GetComponent<IPointerClickHandler>() != null) return c.gameObject;
+			}
+			return t.gameObject;
+		}
+		return null;
 	}
 
 	// As GameObject.Find; else PATH's first part is found anywhere and each later part among the active children

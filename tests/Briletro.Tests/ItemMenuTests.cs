@@ -14,9 +14,7 @@ namespace Briletro.Tests
 		{
 			FieldMain field = Play.ToField(out GameMain main);
 			ItemBag bag = field.userData.inventory.bag;
-			Play.Click(GameObject.Find("SidePanelController").transform.parent.GetChild(0).GetChild(2).gameObject);	// the side panel's menu button
-			Play.Frames(20);
-			Play.Click(SidePanelButton(3));	// Item
+			Play.SideMenu(field, "道具");
 			Play.Until(main, () => field.sceneList.itemMenu != null && GameObject.Find("ItemList") != null);
 			Play.Frames(10);
 			int potions = bag.GetItemDataByMstId(100001).stack;
@@ -46,13 +44,6 @@ namespace Briletro.Tests
 			Assert.Equal(ItemMenuMain.MenuResult.Status, ItemMenuMain.GetMenuResult(item));
 			item.itemEffects[0].type = CommandEffectType.AddCureHitPoint;
 			Assert.Equal(ItemMenuMain.MenuResult.None, ItemMenuMain.GetMenuResult(item));
-		}
-
-		// A button of the side panel's top page
-		private static GameObject SidePanelButton(int button)
-		{
-			Transform controller = GameObject.Find("SidePanelController").transform;
-			return controller.GetChild(controller.childCount - 1).GetChild(button).GetChild(2).gameObject;
 		}
 
 		// A row's Use button, hit as the event system hits it: through the UI camera at its screen point.

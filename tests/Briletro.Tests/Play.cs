@@ -47,10 +47,10 @@ namespace Briletro.Tests
 			return main;
 		}
 
-		// To the field as 13800000001 (whose character is in world.json), walking.
-		public static FieldMain ToField(out GameMain main)
+		// To the field as 13800000001 (whose character is in world.json, and has seen map 1001's enter script), walking.
+		public static FieldMain ToField(out GameMain main, string phone = "13800000001")
 		{
-			main = SignIn("13800000001", "Field");
+			main = SignIn(phone, "Field");
 			var field = (FieldMain)Get(main, "field");
 			Until(main, () => field.GetState() == FieldState.WalkNormal);
 			return field;
@@ -78,10 +78,12 @@ namespace Briletro.Tests
 			GameServer.Web.Stop();
 		}
 
-		// What other tests left in the scene goes, as when the program starts anew.
+		// What other tests left goes, as when the program starts anew.
 		static void Clear()
 		{
 			foreach (var root in EngineLoop.RootObjects) Object.DestroyImmediate(root);
+			// The canvas manager lives as long as the process (createInstance keeps the first one): a new program gets its own.
+			typeof(UICanvasManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		}
 
 		// Down, up and click, each to the nearest object up the hierarchy that takes it (a LegacyUI button: its collider child).
@@ -91,6 +93,30 @@ namespace Briletro.Tests
 			data.pointerPress = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler) ?? go;
 			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
 			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerClickHandler);
+		}
+
+		// The side panel's menu button, then the panel's button showing text (as the player's `click =TEXT`).
+		public static void SideMenu(FieldMain field, string text)
+		{
+			Frames(10);
+			Click((LegacyUIRawImageButton)Get(field.fieldContext.uiField.uiImproveSidePanel, "_mainMenuButton"));
+			Frames(20);
+			ClickText(text);
+		}
+
+		// The active object showing text, or where its button takes the click (a LegacyUI button's collider child).
+		public static void ClickText(string text)
+		{
+			foreach (var t in Object.FindObjectsOfType<UnityEngine.UI.Text>())
+			{
+				if (!t.gameObject.activeInHierarchy || t.text != text) continue;
+				for (var p = t.transform; p != null; p = p.parent)
+				{
+					if (p.GetComponent<IPointerClickHandler>() != null) { Click(p.gameObject); return; }
+					foreach (Transform c in p) if (c.gameObject.activeInHierarchy && c.GetComponent<IPointerClickHandler>() != null) { Click(c.gameObject); return; }
+				}
+			}
+			throw new System.ArgumentException("no active button showing " + text);
 		}
 
 		public static void Click(LegacyUIRawImageButton button)

@@ -11,7 +11,7 @@ namespace Briletro.Tests
 		[Fact]
 		public void MapEnterScriptMovesTheCameraThenAsksItsChoice()
 		{
-			FieldMain field = Play.ToField(out GameMain main);
+			FieldMain field = Play.ToField(out GameMain main, "13800000003");	// Mio has not seen it yet
 			Play.Until(main, () => field.GetState() == FieldState.SelectChoiceMode, 300);
 			FieldState state = field.GetState();
 			Vector3 camera = CameraManager.CameraPos;
