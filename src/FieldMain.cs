@@ -95,6 +95,8 @@ namespace Briletro
 		private bool _finished;
 		private bool _paused;
 		private bool _enterFieldSent;
+		// 釣り場・採掘場に手の届く距離 (m)
+		private const float ActionPointReach = 2.0f;
 		// 入場したマップのオブジェクト表とマップスクリプトを読み込み中
 		private bool _mapObjectLoading;
 		// ハウジングの部屋・グループコンテンツへ入る前の位置 (出るときに戻る)
@@ -407,6 +409,7 @@ namespace Briletro
 				_mapObjectLoading = false;
 				fieldContext.mapObjectResource.Apply();
 				fieldContext.triggerManager.Create(fieldContext.mapObjectResource.masterTriggerData);
+				CreateActionPoints(saveData.fieldData.mapId);
 				mapScriptPlayer.Apply();
 				mapScriptPlayer.Enter();
 				// カメラはマップが揃ってから動く (メニューを閉じたときと同じく active で)
@@ -704,6 +707,63 @@ namespace Briletro
 		{
 			ResetNeglectTime();
 			uiCommon.uiPopupMessageManager.OnPointerClick(position, Camera.main);
+			if (_state == FieldState.WalkNormal)
+			{
+				ActivateActionPoint();
+			}
+		}
+
+		// マップ表の釣り場と採掘場をアクションポイントとして置く
+		private void CreateActionPoints(int mapId)
+		{
+			MapActionPointManager points = fieldContext.actionPointManager;
+			points.Clear();
+			points.Init(fieldResource);
+			List<FishingData> fishings = masterDatas.masterFishingData.GetListByMapId(mapId);
+			for (int i = 0; fishings != null && i < fishings.Count; i++)
+			{
+				MapActionPoint point = points.CreateFishing(fishings[i].fishingId, CharacterType.Fishing, ref fishings[i].position, fishings[i].rotationY, string.Empty, fishings[i].IsIconVisible());
+				point.SetIconVisible(fishings[i].IsIconVisible());
+				point.SetFishingData(fishings[i]);
+				point.SetField(this);
+			}
+			List<MiningData> minings = masterDatas.masterMiningData.GetListByMapId(mapId);
+			for (int i = 0; minings != null && i < minings.Count; i++)
+			{
+				MapActionPoint point = points.CreateMiningEvent(minings[i].miningId, CharacterType.Mining, ref minings[i].position, minings[i].rotationY, string.Empty, minings[i].IsObjectVisible());
+				point.SetIconVisible(minings[i].IsIconVisible());
+				point.SetMiningData(minings[i]);
+				point.SetField(this);
+			}
+		}
+
+		// 歩行中のタップ: リーダーの手の届く (ActionPointReach 以内の) 一番近い釣り場・採掘場を始める
+		private void ActivateActionPoint()
+		{
+			Character leader = GetLeaderCharacter();
+			if (leader == null)
+			{
+				return;
+			}
+			MapActionPoint nearest = null;
+			float nearestLength = ActionPointReach * ActionPointReach;
+			foreach (MapActionPointList list in new[] { fieldContext.actionPointManager.fishings, fieldContext.actionPointManager.miningEvents })
+			{
+				for (int i = 0; i < list.GetCount(); i++)
+				{
+					MapActionPoint point = list.GetByIndex(i);
+					float length = (point.GetPosition() - leader.Position).sqrMagnitude;
+					if (point.CanActivate() && length <= nearestLength)
+					{
+						nearestLength = length;
+						nearest = point;
+					}
+				}
+			}
+			if (nearest != null)
+			{
+				nearest.OnActivate();
+			}
 		}
 
 		// ---- キャラクターの読み込みと表示 ----

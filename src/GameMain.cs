@@ -898,6 +898,8 @@ namespace Briletro
 
 				// フィールド
 				case StateId.Field:
+				// フィールドのエフェクト・モデル (アクションポイントの印など) を読み込む
+				GlobalData.fieldResource.Load();
 				field = new FieldMain();
 				field.Start(mainCanvasOrientation, networkClient, serverTime, authenticate, purchaser, trackingTool, pushTool, GlobalData.masterDatas, GlobalData.saveData, userData, GlobalData.gameConfigData,
 					uiCreator, GlobalData.messageResource, GlobalData.fieldResource, GlobalData.battleResource);

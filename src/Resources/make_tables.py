@@ -43,8 +43,15 @@ def write(src, dst, encoding):
 	open(dst, "wb").write(data)
 
 # Column kinds: i int, b byte, h short, f float, s UTF-8 string, l byte count then ints (comma list),
-# a signed bytes, c unsigned bytes (comma lists with no count; c is a colour r,g,b,a).
+# a signed bytes, c unsigned bytes (comma lists with no count; c is a colour r,g,b,a), n ints (comma list, no count),
+# u UTF-16LE string.
 def pack(kind, text):
+	if kind == "n":
+		vals = [int(v) for v in text.split(",")]
+		return struct.pack("<%di" % len(vals), *vals)
+	if kind == "u":
+		raw = text.encode("utf-16-le")
+		return varint(len(raw)) + raw
 	if kind in "ac":
 		vals = [int(v) for v in text.split(",")]
 		return struct.pack("<%d%s" % (len(vals), "b" if kind == "a" else "B"), *vals)
@@ -108,3 +115,17 @@ for src in glob.glob(os.path.join(HERE, "config", "*.txt")):
 	write(src, src[:-4] + ".bytes", "utf-8")
 for src in glob.glob(os.path.join(HERE, "messages", "*", "*.txt")):
 	write(src, src[:-4] + ".msg", "utf-16-le")
+# fishing and mining points of a map (MasterFishingData v1, MasterMiningData v2), rows as the headers of their .txt say
+def fishing(): write_rows("fishing", 1, "iifffhiffffffbb")
+fishing()
+def mining(): write_rows("mining", 2, "iifffhfffb")
+mining()
+def item(): write_rows("item", 4, "iuuhhhbhhhhbbibbniiiiihhbhiii")
+item()
+# fishing baits, drops and rewards (MasterFishingBaitData, MasterFishingDropData, MasterFishingRewardData v1)
+def fishing_bait(): write_rows("fishing_bait", 1, "iiii")
+fishing_bait()
+def fishing_drop(): write_rows("fishing_drop", 1, "iiiibi")
+fishing_drop()
+def fishing_reward(): write_rows("fishing_reward", 1, "iii")
+fishing_reward()
