@@ -394,6 +394,7 @@ namespace Briletro
 			if (scenes.housingMenu != null) scenes.housingMenu.OnRecvInventoryUpdateEvent(packet);
 			if (scenes.roulette != null) scenes.roulette.OnRecvInventoryUpdateEvent(packet);
 			if (scenes.blackjack != null) scenes.blackjack.OnRecvInventoryUpdateEvent(packet);
+			if (scenes.mining != null) scenes.mining.OnRecvInventoryUpdateEvent(packet);
 			if (scenes.rideHarvest != null) scenes.rideHarvest.OnRecvInventoryUpdateEvent(packet);
 			if (scenes.gachaTutorial != null) scenes.gachaTutorial.OnRecvInventoryUpdateEventForQuestReward(packet);
 			if (scenes.tradeMenu != null) scenes.tradeMenu.OnRecvInventoryUpdateEvent(packet);

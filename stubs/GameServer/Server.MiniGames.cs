@@ -1,5 +1,5 @@
-// Stand-in for the game's server: the mini-games' requests (casino blackjack), answered from the world's medals and each
-// account's table, kept while the server runs.
+// Stand-in for the game's server: the mini-games' requests (casino blackjack, fishing, mining), answered from the world's
+// medals and bag and each account's table, kept while the server runs.
 using System;
 using System.Collections.Generic;
 
@@ -24,6 +24,10 @@ namespace GameServer
 
 		private static readonly Dictionary<string, BlackjackTable> _blackjack = new Dictionary<string, BlackjackTable>();
 		private static readonly Random _random = new Random();
+		private const byte ReqTryFishing = 144, ReqTryMining = 165, InventoryFailure = 2;
+		// the bag's items (by unique id, their place in the world's list from 1) used up while the server runs
+		private static readonly Dictionary<long, int> _used = new Dictionary<long, int>();
+		private static long _lastUniqueId = 1000;
 
 		static partial void AnswerMiniGames(Packet request, string account, List<byte[]> events)
 		{
@@ -35,7 +39,62 @@ namespace GameServer
 					AnswerBlackjack(request, account, events);
 				}
 				break;
+			case ReqTryFishing:
+				// the catch is the client's draw; the server takes one bait for it
+				lock (_used)
+				{
+					events.Add(UseItem(request.Get(0, 0L), 0, 0));
+				}
+				break;
+			case ReqTryMining:
+				// one swing of the tool (kept) gives the item the client's drop names
+				lock (_used)
+				{
+					long tool = request.Get(0, 0L);
+					events.Add(ItemCount(tool) > 0 ? ItemUpdate(new EventBuilder(0).Add(44, new[] { Item(0, request.GetInt(1), 1) }), new EventBuilder(0)) : ItemFailure());
+				}
+				break;
 			}
+		}
+
+		/// <summary>Takes one of the bag's item (refused when none is left) and gives itemId (none when 0).</summary>
+		private static byte[] UseItem(long uniqueId, int itemId, int count)
+		{
+			if (ItemCount(uniqueId) <= 0)
+			{
+				return ItemFailure();
+			}
+			_used[uniqueId] = _used.GetValueOrDefault(uniqueId) + 1;
+			var lose = new EventBuilder(0).Add(44, new[] { Item(uniqueId, World.items[(int)uniqueId - 1].GetProperty("id").GetInt32(), 1) });
+			var get = itemId != 0 ? new EventBuilder(0).Add(44, new[] { Item(0, itemId, count) }) : new EventBuilder(0);
+			return ItemUpdate(get, lose);
+		}
+
+		/// <summary>How many of the bag's item with this unique id are left (0 when there is none).</summary>
+		private static int ItemCount(long uniqueId)
+		{
+			if (uniqueId < 1 || uniqueId > World.items.GetArrayLength())
+			{
+				return 0;
+			}
+			return World.items[(int)uniqueId - 1].GetProperty("count").GetInt32() - _used.GetValueOrDefault(uniqueId);
+		}
+
+		/// <summary>An item as the bag reads it: unique id (a new item: the next from 1001), item id, stack.</summary>
+		private static EventBuilder Item(long uniqueId, int itemId, int stack)
+		{
+			return new EventBuilder(0).Add(4, uniqueId != 0 ? uniqueId : ++_lastUniqueId).Add(5, itemId).Add(6, stack)
+				.Add(13, new EventBuilder(0).Add(230, 0L)).Add(14, new EventBuilder(0).Add(230, 0L)).Add(15, new EventBuilder[0]);
+		}
+
+		private static byte[] ItemUpdate(EventBuilder get, EventBuilder lose)
+		{
+			return new EventBuilder(EvInventoryUpdate).Add(229, (byte)0).Add(72, get).Add(73, lose).Add(74, new EventBuilder(0)).ToArray();
+		}
+
+		private static byte[] ItemFailure()
+		{
+			return new EventBuilder(EvInventoryUpdate).Add(229, InventoryFailure).ToArray();
 		}
 
 		private static void AnswerBlackjack(Packet request, string account, List<byte[]> events)

@@ -3,8 +3,95 @@ using Xunit;
 
 namespace Briletro.Tests
 {
+	[Collection("GameMain")]
 	public class MiniGameTests
 	{
+		// The field as the player walks it: map 1001's enter script answered (its first choice) and done.
+		static FieldMain Walking(out GameMain main)
+		{
+			FieldMain field = Play.ToField(out main);
+			Play.Until(main, () => field.GetState() == FieldState.SelectChoiceMode, 300);
+			var choices = (UIScriptChoices)Play.Get(field.sceneList.scriptChoicesMenu, "_uiScriptChoices");
+			Play.Frames(10);
+			Play.Click(choices._uiChoicesPopup.getButton(0).getObjButton().gameObject);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 300);
+			Play.Frames(120);
+			return field;
+		}
+
+		// The field's touch panel (made here as the field makes it while the field builds none yet).
+		static GameObject TouchPanel(FieldMain field)
+		{
+			if (field.uiTouchPanel == null)
+			{
+				var panel = new GameObject("FieldTouchPanel", typeof(RectTransform)).AddComponent<LegacyUIFieldTouchPanel>();
+				panel.field = field;
+				panel.inputController = field.leaderInput;
+				panel.uiPopupMessageManager = field.uiCommon.uiPopupMessageManager;
+				panel.uiFieldTargetMenu = new UIFieldTargetMenu(UICanvasManager.getInstance().getCanvas(UICanvasManager.UICanvasType.Field), field.fieldContext.characterManager);
+				field.uiTouchPanel = panel;
+			}
+			if (field.fieldContext.connectingIcon == null)
+			{
+				// and its connecting icon, made with the field's UI on the menus' branches
+				field.fieldContext.connectingIcon = new LegacyUIConnectingIcon();
+				field.fieldContext.connectingIcon.Create(UICanvasManager.getInstance().getCanvas((int)UICanvasCamera.FixedNormal).canvasTransform, field.uiCreator);
+			}
+			return field.uiTouchPanel.gameObject;
+		}
+
+		static void Answer(UIPopupWindow popup, int button)
+		{
+			Play.Frames(10);
+			Play.Click(popup.getButton(button).getObjButton().gameObject);
+			Play.Frames(10);
+		}
+
+		static int Count(ItemBag bag, int itemId)
+		{
+			int count = 0;
+			for (int i = 0; i < bag.itemNum; i++)
+			{
+				count += bag.items[i].itemId == itemId ? bag.items[i].stack : 0;
+			}
+			return count;
+		}
+
+		// Jobs 40, 41: a tap on the field with the leader by map 1001's fishing point fishes (a tap on the bite lands the
+		// drop table's catch, the server takes a bait), by its mining point mines (confirmed: the server gives the drop).
+		[Fact]
+		public void FieldTapFishesAndMinesAtTheMapsPoints()
+		{
+			FieldMain field = Walking(out GameMain main);
+			ItemBag bag = field.userData.inventory.bag;
+			GameObject panel = TouchPanel(field);
+			Play.Click(panel);
+			FieldState fishing = field.GetState();
+			Play.Until(main, () => Play.Get(field.sceneList.fishing, "_state").ToString() == "Hit", 120);
+			Play.Click(panel);
+			var result = (UIPopupWindow)Play.Get(field.sceneList.fishing, "_popup");
+			Play.Frames(10);
+			bool caught = System.Array.Exists(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "兽骨");
+			int baits = Count(bag, 100003);
+			Answer(result, 0);
+			FieldState afterFishing = field.GetState();
+
+			field.GetLeaderCharacter().Position = new Vector3(-1.5f, 0f, 0f);
+			Play.Click(panel);
+			FieldState mining = field.GetState();
+			Answer((UIPopupWindow)Play.Get(field.sceneList.mining, "_popup"), (int)PopupWindowWithNoYes.StateId.Yes);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
+			int bones = Count(bag, 100002);
+			FieldState afterMining = field.GetState();
+			Play.Stop(main);
+
+			Assert.Equal((FieldState.Fishing, FieldState.WalkNormal), (fishing, afterFishing));
+			Assert.True(caught);
+			Assert.Equal(2, baits);
+			Assert.Equal((FieldState.Mining, FieldState.WalkNormal), (mining, afterMining));
+			Assert.Equal(2, bones);
+		}
+
 		static CasinoRouletteBetPointParameter Bet(BettingRule rule, int index)
 		{
 			return new CasinoRouletteBetPointParameter { rule = rule, index = (byte)index };
