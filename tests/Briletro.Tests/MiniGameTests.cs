@@ -3,8 +3,61 @@ using Xunit;
 
 namespace Briletro.Tests
 {
+	[Collection("GameMain")]
 	public class MiniGameTests
 	{
+		static void Answer(UIPopupWindow popup, int button)
+		{
+			Play.Frames(10);
+			Play.Click(popup.getButton(button).getObjButton().gameObject);
+			Play.Frames(10);
+		}
+
+		static int Count(ItemBag bag, int itemId)
+		{
+			int count = 0;
+			for (int i = 0; i < bag.itemNum; i++)
+			{
+				count += bag.items[i].itemId == itemId ? bag.items[i].stack : 0;
+			}
+			return count;
+		}
+
+		// Jobs 40, 41: a tap on the field with the leader by map 1001's fishing point fishes (a tap on the bite lands the
+		// drop table's catch, the server takes a bait), by its mining point mines (confirmed: the server gives the drop).
+		[Fact]
+		public void FieldTapFishesAndMinesAtTheMapsPoints()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			ItemBag bag = field.userData.inventory.bag;
+			GameObject panel = field.uiTouchPanel.gameObject;
+			Play.Click(panel);
+			FieldState fishing = field.GetState();
+			Play.Until(main, () => Play.Get(field.sceneList.fishing, "_state").ToString() == "Hit", 120);
+			Play.Click(panel);
+			var result = (UIPopupWindow)Play.Get(field.sceneList.fishing, "_popup");
+			Play.Frames(10);
+			bool caught = System.Array.Exists(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "兽骨");
+			int baits = Count(bag, 100003);
+			Answer(result, 0);
+			FieldState afterFishing = field.GetState();
+
+			field.GetLeaderCharacter().Position = new Vector3(-1.5f, 0f, 0f);
+			Play.Click(panel);
+			FieldState mining = field.GetState();
+			Answer((UIPopupWindow)Play.Get(field.sceneList.mining, "_popup"), (int)PopupWindowWithNoYes.StateId.Yes);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
+			int bones = Count(bag, 100002);
+			FieldState afterMining = field.GetState();
+			Play.Stop(main);
+
+			Assert.Equal((FieldState.Fishing, FieldState.WalkNormal), (fishing, afterFishing));
+			Assert.True(caught);
+			Assert.Equal(2, baits);
+			Assert.Equal((FieldState.Mining, FieldState.WalkNormal), (mining, afterMining));
+			Assert.Equal(2, bones);
+		}
+
 		static CasinoRouletteBetPointParameter Bet(BettingRule rule, int index)
 		{
 			return new CasinoRouletteBetPointParameter { rule = rule, index = (byte)index };
