@@ -1193,7 +1193,7 @@ namespace Briletro {
 		}
 
 		/// <summary>
-		/// 専用の状態を持たないページ (体型・髪・詳細・名前・最終確認): そのページのパネルを右に出し、
+		/// 専用の状態を持たないページ (体型・髪・詳細・最終確認。名前は StateNameInput): そのページのパネルを右に出し、
 		/// 編集中の基本モデルを映して、抜けたら選んだモードのページの順に送る
 		/// </summary>
 		private class StatePage : StateUpdate {
@@ -1260,6 +1260,27 @@ namespace Briletro {
 
 				base.OutWait(context);
 				context.TurnPage();
+			}
+		}
+
+		// 名前のページ: 開く時にキーボードを出し (ソフトウェアキーボードが使えなければ画面のキーボード)、毎フレーム見て、抜ける時に隠す
+		private class StateNameInput : StatePage {
+			public StateNameInput() : base(c => new LegacyUIView[] { c._menuUI._nameWindow }) {
+			}
+
+			protected override void In(CharacterCreateMain context, bool right) {
+				base.In(context, right);
+				context.OpenKeyboard();
+			}
+
+			protected override void Update(CharacterCreateMain context) {
+				base.Update(context);
+				context.UpdateKeyboard();
+			}
+
+			protected override void Out(CharacterCreateMain context, bool right) {
+				base.Out(context, right);
+				context._menuUI._nameWindow.inputView.Hide();
 			}
 		}
 

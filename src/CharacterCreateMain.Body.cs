@@ -196,7 +196,7 @@ namespace Briletro
 			states[(int)CharacterCreate.State.Detail] = new StatePage(c => new LegacyUIView[] { c._menuUI._detailWindow, c._menuUI._exchangeButton, c._menuUI._restoreButton });
 			states[(int)CharacterCreate.State.Detail1] = new StatePage(c => new LegacyUIView[] { c._menuUI._detail1Window, c._menuUI._exchangeButton, c._menuUI._restoreButton });
 			states[(int)CharacterCreate.State.Detail2] = new StatePage(c => new LegacyUIView[] { c._menuUI._detail2Window, c._menuUI._exchangeButton, c._menuUI._restoreButton });
-			states[(int)CharacterCreate.State.NameInput] = new StatePage(c => new LegacyUIView[] { c._menuUI._nameWindow });
+			states[(int)CharacterCreate.State.NameInput] = new StateNameInput();
 			states[(int)CharacterCreate.State.FinalConfirm] = new StatePage(c => new LegacyUIView[] { c._menuUI._finalConfirmWindow });
 			states[(int)CharacterCreate.State.Change] = new StateRelease();
 			_stateMachine = new StateMachine(this, states);

@@ -186,6 +186,7 @@ namespace Briletro
 			ui._nameWindow.textField.editingDidBegin = OnEditingDidBeginTextField;
 			ui._nameWindow.textField.shouldReturn = SelectNameOK;
 			ui._nameWindow.inputView.SetTextField(ui._nameWindow.textField);
+			ui._nameWindow.softwareKeyboard = new SoftwareKeyboard();
 			ui._finalConfirmWindow = CreateView<LegacyUIButton>(CharacterCreateResourceType.PrefabButton, "FinalConfirm", 0);
 			ui._finalConfirmWindow.pointerUpInside = OnClickFinalConfirmOK;
 

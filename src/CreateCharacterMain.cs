@@ -124,7 +124,7 @@ namespace Briletro
 			{
 				CharacterData player = _saveData.characterDatas[0];
 				AuthReqParameter auth = new AuthReqParameter(_authenticate.GetAuthMethod(), _authenticate.GetAuthId(), _authenticate.GetPlatform(), _authenticate.GetGarnorexAuthOrigin());
-				peer.Send(new CreateCharacterReq(player.name, player.humanAvatar.ToPacket(_gameConfigData), auth));
+				peer.Send(new CreateCharacterReq(player.name, player.saveHumanAvatar.ToPacket(_gameConfigData), auth));
 				peer.FlushSendBuffer();
 				SetState(StateId.WaitCreateCharacter);
 			}

@@ -116,6 +116,8 @@ public static class Program
 		var data = new PointerEventData(EventSystem.current);
 		// The hit is taken by the raycaster on the camera of the object's canvas (else the highest camera drawing its layer), at its screen point.
 		var canvas = go.GetComponentInParent<Canvas>();
+		// A canvas inside another draws with its root canvas's camera.
+		while (canvas != null && !canvas.isRootCanvas) canvas = canvas.transform.parent.GetComponentInParent<Canvas>();
 		BaseRaycaster module = null;
 		foreach (var r in UnityEngine.Object.FindObjectsOfType<BaseRaycaster>())
 		{
@@ -142,11 +144,35 @@ public static class Program
 
 	static void TypeInto(GameObject go, string text)
 	{
-		var field = go.GetComponent<UnityEngine.UI.InputField>();
-		if (field == null) throw new ArgumentException(go.name + " has no InputField");
+		var fields = go.GetComponents<UnityEngine.UI.InputField>();
+		var field = fields.Length > 0 ? fields[0] : null;
+		if (field == null)
+		{
+			TypeKeys(text);
+			Console.WriteLine("typed keys into " + go.name + " (frame " + Time.frameCount + ")");
+			return;
+		}
 		field.GetType().GetProperty("text").SetValue(field, text);
 		Invoke(Member(field, "onEndEdit"), "Invoke", text);
 		Console.WriteLine("typed into " + go.name);
+	}
+
+	// The game's own text field takes the keyboard itself: each character's key (Shift held for a capital) is
+	// pressed for a frame and released, then Return.
+	static void TypeKeys(string text)
+	{
+		foreach (char c in text + "\r")
+		{
+			KeyCode key = c == '\r' ? KeyCode.Return : c == ' ' ? KeyCode.Space : char.IsDigit(c) ? KeyCode.Alpha0 + (c - '0')
+				: c >= 'a' && c <= 'z' || c >= 'A' && c <= 'Z' ? KeyCode.A + (char.ToLowerInvariant(c) - 'a') : throw new ArgumentException("no key for " + c);
+			bool shift = char.IsUpper(c);
+			if (shift) Input.PressKey(KeyCode.LeftShift);
+			Input.PressKey(key);
+			EngineLoop.Step(FrameTime);
+			Input.ReleaseKey(key);
+			if (shift) Input.ReleaseKey(KeyCode.LeftShift);
+			EngineLoop.Step(FrameTime);
+		}
 	}
 
 	static object Member(object o, string name)

@@ -54,6 +54,7 @@ namespace UnityEngine
 			CullingGroup.UpdateAll();
 			StepCoroutines(true);
 			ProcessDestroyQueue();
+			Input.EndFrame();
 		}
 
 		// Sends a message (e.g. OnApplicationPause, OnApplicationQuit) to every awake behaviour of the scene.

@@ -247,9 +247,15 @@ namespace UnityEngine
 		public static Vector2 mouseScrollDelta { get; private set; }
 		public static int touchCount { get { return _touches.Length; } }
 		public static Touch GetTouch(int index) { return _touches[index]; }
-		public static bool GetKey(KeyCode key) { return false; }
-		public static bool GetKeyDown(KeyCode key) { return false; }
-		public static bool GetKeyUp(KeyCode key) { return false; }
+		// The keys the host presses and releases (the player's typing): held ones, and those pressed or released
+		// since the last frame ended.
+		static readonly HashSet<KeyCode> _held = new HashSet<KeyCode>(), _down = new HashSet<KeyCode>(), _up = new HashSet<KeyCode>();
+		public static void PressKey(KeyCode key) { if (_held.Add(key)) _down.Add(key); }
+		public static void ReleaseKey(KeyCode key) { if (_held.Remove(key)) _up.Add(key); }
+		internal static void EndFrame() { _down.Clear(); _up.Clear(); }
+		public static bool GetKey(KeyCode key) { return _held.Contains(key); }
+		public static bool GetKeyDown(KeyCode key) { return _down.Contains(key); }
+		public static bool GetKeyUp(KeyCode key) { return _up.Contains(key); }
 		public static bool GetMouseButton(int button) { return false; }
 		public static bool GetMouseButtonDown(int button) { return false; }
 	}

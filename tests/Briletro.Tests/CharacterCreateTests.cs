@@ -1,5 +1,6 @@
 using System.Reflection;
 using Briletro;
+using Briletro.Tests;
 using UnityEngine;
 using Xunit;
 
@@ -52,8 +53,41 @@ public class CharacterCreateTests
 		Object.DestroyImmediate(main.gameObject);
 
 		Assert.Equal(GenderType.Female, ((HumanAvatarData)Field(create, "_currentAvatarData")).gender);
-		Assert.Equal(new[] { "StateAge", "StateFace", "StatePage", "StatePage", "StatePage", "StatePage", "StateVoice", "StatePage" }, pages);
+		Assert.Equal(new[] { "StateAge", "StateFace", "StatePage", "StatePage", "StatePage", "StatePage", "StateVoice", "StateNameInput" }, pages);
 		Assert.True(ui._nameWindow.gameObject.activeSelf);
+	}
+
+	// Jobs 6 and 7 as the player goes from the title: choices, a typed name (an empty one is refused: no confirm alert),
+	// the alert's Yes; the character registered with the server is found by the check and leads in the field.
+	[Fact]
+	public void CreationRegistersTheNamedCharacterWhichEntersTheFieldAsLeader()
+	{
+		GameMain main = Play.SignIn("13800000002", "CharacterCreate");
+		var create = (CharacterCreateMain)Play.Get(main, "characterCreate");
+		Play.Until(main, () => Page(create) == "StateGender");
+		Play.Frames(20);
+		var ui = (CharacterCreateMenuUI)Field(create, "_menuUI");
+		LegacyUIButton right = ui._pageControl.buttons[1];
+		foreach (var button in new[] { ui._genderWindow.buttons[1], right, ui._presetWindow.buttons[0], right, ui._modeSelectWindow.buttons[0], right, right, right, right, right, right, right, right }) {
+			Play.Click(button.gameObject);
+			Play.Frames(20);
+		}
+		Play.Keys("");
+		Play.Frames(10);
+		bool refused = !ui._alert.gameObject.activeSelf && Page(create) == "StateNameInput";
+		Play.Keys("Mio");
+		Play.Frames(10);
+		Play.Click(ui._alert.transform.GetChild(0).GetChild(2).gameObject);	// the alert's labels: title, No, Yes
+		FieldMain field = null;
+		Play.Until(main, () => (field = Play.Get(main, "field") as FieldMain) != null && field.GetState() == FieldState.WalkNormal, 1500);
+		GameServer.World.Character registered = GameServer.Server.World.FindCharacter("norvelinpf_13800000002");
+		Character leader = field.GetLeaderCharacter();
+		Play.Stop(main);
+
+		Assert.True(refused);
+		Assert.Equal("Mio", registered.name);
+		Assert.Equal(registered.objectId, leader.NetworkId);
+		Assert.Equal("Mio", field.saveData.GetPlayer().name);
 	}
 
 	[Fact]

@@ -25,6 +25,8 @@ namespace Briletro.Tests
 		public static GameMain Start()
 		{
 			EngineLoop.DataFolder = Path.Combine(Path.GetTempPath(), "briletro-play-" + System.Guid.NewGuid().ToString("N"));
+			// A new program has no canvases yet (those of a GameMain made before are gone with it).
+			typeof(UICanvasManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			GameServer.Server.Start(ConfigValue("101"));
 			GameServer.Web.Start(new System.Uri(ConfigValue("9002")).GetLeftPart(System.UriPartial.Authority) + "/");
 			return new GameObject("GameMain").AddComponent<GameMain>();
@@ -76,10 +78,18 @@ namespace Briletro.Tests
 			GameServer.Web.Stop();
 		}
 
-		// Down, up and click, each to the nearest object up the hierarchy that takes it (a LegacyUI button: its collider child).
+		// Down, up and click at the object's screen point (seen by its root canvas's camera), each to the nearest object up
+		// the hierarchy that takes it (a LegacyUI button: its collider child).
 		public static void Click(GameObject go)
 		{
 			var data = new PointerEventData(EventSystem.current) { clickCount = 1 };
+			Canvas canvas = go.GetComponentInParent<Canvas>();
+			while (canvas != null && !canvas.isRootCanvas) canvas = canvas.transform.parent.GetComponentInParent<Canvas>();
+			if (canvas != null && canvas.worldCamera != null)
+			{
+				data.position = canvas.worldCamera.WorldToScreenPoint(go.transform.position);
+				data.pointerPressRaycast = new RaycastResult { gameObject = go, module = canvas.worldCamera.GetComponent<BaseRaycaster>() };
+			}
 			data.pointerPress = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler) ?? go;
 			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
 			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerClickHandler);
@@ -88,6 +98,22 @@ namespace Briletro.Tests
 		public static void Click(LegacyUIRawImageButton button)
 		{
 			Click(button.gameObject.transform.GetChild(2).gameObject);
+		}
+
+		// Typing on the keyboard, which the game's own text field takes: each character's key (Shift for a capital) down
+		// for a frame, then Return.
+		public static void Keys(string text)
+		{
+			foreach (char c in text + "\r")
+			{
+				KeyCode key = c == '\r' ? KeyCode.Return : char.IsDigit(c) ? KeyCode.Alpha0 + (c - '0') : KeyCode.A + (char.ToLowerInvariant(c) - 'a');
+				if (char.IsUpper(c)) Input.PressKey(KeyCode.LeftShift);
+				Input.PressKey(key);
+				Frames(1);
+				Input.ReleaseKey(key);
+				Input.ReleaseKey(KeyCode.LeftShift);
+				Frames(1);
+			}
 		}
 
 		public static void Type(GameObject go, string text)
