@@ -715,6 +715,8 @@ namespace Briletro
 			fieldContext.uiField = new UIField(canvases.getCanvas(UICanvasManager.UICanvasType.Field));
 			UIGlobal.uiManager.instantiateAndAdd(fieldContext.uiField);
 			fieldContext.uiField.createField(this, fieldContext.messageResource, uiCreator);
+			fieldContext.connectingIcon = new LegacyUIConnectingIcon();
+			fieldContext.connectingIcon.Create(canvases.getCanvas((int)UICanvasCamera.FixedNormal).canvasTransform, uiCreator);
 		}
 
 		public void ShowFieldUI(bool withCommon)

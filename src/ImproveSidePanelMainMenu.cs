@@ -77,7 +77,8 @@ namespace Briletro
 					_field.sceneDirector.TransitionWorldMapMenuMode(true);
 					break;
 				case SideMenuIndex.Friend:
-					_field.sceneDirector.TransitionFriendListMode(true);
+					// the community menu holds the friend, bond and party lists (the panel shows six buttons, so Bond has none of its own)
+					_field.sceneDirector.TransitionCommunityMenuMode();
 					break;
 				case SideMenuIndex.Party:
 					_field.sceneDirector.TransitionPartyMenuMode(true);

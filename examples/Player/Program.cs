@@ -100,6 +100,8 @@ public static class Program
 		var data = new PointerEventData(EventSystem.current);
 		// The hit is taken by the raycaster on the camera of the object's canvas (else the highest camera drawing its layer), at its screen point.
 		var canvas = go.GetComponentInParent<Canvas>();
+		// a nested canvas draws with its root canvas's camera
+		while (canvas != null && !canvas.isRootCanvas) canvas = canvas.transform.parent.GetComponentInParent<Canvas>();
 		BaseRaycaster module = null;
 		foreach (var r in UnityEngine.Object.FindObjectsOfType<BaseRaycaster>())
 		{

@@ -148,7 +148,7 @@ namespace GameServer
 						events.Add(Status(c));
 						events.AddRange(FieldEntrants(mapId));
 						events.Add(new EventBuilder(EvStoryProgress).Add(205, new EventBuilder(0).Add(203, c.flags).Add(204, c.offerQuests)).ToArray());
-						events.Add(FriendCollection());
+						events.Add(FriendCollection(c));
 						events.Add(BondGetActive(c));
 						events.Add(BlockList(c, BlockListInfoOp, c.blocked));
 					}
@@ -226,14 +226,19 @@ namespace GameServer
 			return values == null ? new byte[0] : Array.ConvertAll(values, v => Convert.ToByte(v));
 		}
 
-		/// <summary>The world file's friends, each a mutual friend (friend ids are their place in the list, from 1).</summary>
-		private static byte[] FriendCollection()
+		/// <summary>The world file's friends, each a mutual friend logged in (server 1) since now (friend ids are their place in the list, from 1).</summary>
+		private static byte[] FriendCollection(World.Character c)
 		{
 			var friends = new List<EventBuilder>();
+			int place = 0;
 			foreach (JsonElement f in World.friends.EnumerateArray())
 			{
-				var baseParam = new EventBuilder(0).Add(1, friends.Count + 1).Add(2, f.GetProperty("id").GetInt32()).Add(3, (byte)FriendStateFriend).Add(4, f.GetProperty("name").GetString());
-				friends.Add(new EventBuilder(0).Add(5, baseParam).Add(14, 0));
+				if (Unfriended(c, ++place))
+				{
+					continue;
+				}
+				var baseParam = new EventBuilder(0).Add(1, place).Add(2, f.GetProperty("id").GetInt32()).Add(3, (byte)FriendStateFriend).Add(4, f.GetProperty("name").GetString());
+				friends.Add(new EventBuilder(0).Add(5, baseParam).Add(6, 1).Add(7, new EventBuilder(0).Add(230, DateTime.UtcNow.Ticks)).Add(14, 0));
 			}
 			return new EventBuilder(EvFriendCollection).Add(1, (byte)FriendSuccess).Add(2, friends.ToArray()).ToArray();
 		}

@@ -1,0 +1,221 @@
+// Stand-in for the game's server: the social menus' requests (friends and friend talk, party, bond), answered from
+// world.json and what the player changes while the server runs.
+using System;
+using System.Collections.Generic;
+using System.Text.Json;
+
+namespace GameServer
+{
+	public static partial class Server
+	{
+		private const byte ReqPartyList = 3, ReqPartyLeave = 4, ReqFriendRelation = 235, ReqFriendTalk = 236, ReqFriendPastLog = 239, ReqFriendUnreadLog = 240, ReqFriendMakeAlreadyRead = 242;
+		private const byte EvPartyList = 3, EvPartyLeave = 4, EvFriendTalkList = 240, EvFriendDifference = 241, EvFriendTalkPushNotice = 243;
+		private const byte FriendRequestRelation = 2, FriendStateRefused = 0, FriendFailure = 5, TalkSpeaker = 0, TalkUnread = 1, TalkRead = 2;
+		private const byte PartySuccess = 1, PartyNotFound = 2, PartyNotFoundPlayer = 3;
+
+		private class Talk
+		{
+			public long id;
+			public string message;
+			public byte state;
+			public long ticks;
+		}
+
+		// per character (original id): talk lines by friend id, friend ids the player removed
+		private static readonly Dictionary<string, Dictionary<int, List<Talk>>> _talks = new Dictionary<string, Dictionary<int, List<Talk>>>();
+		private static readonly Dictionary<string, HashSet<int>> _unfriended = new Dictionary<string, HashSet<int>>();
+		// the world's party (original ids) as the players change it
+		private static List<string> _party;
+		private static long _nextTalkId = 1;
+		// the world these are kept for (a new start of the server begins them again)
+		private static World _stateOf;
+
+		static partial void AnswerSocialMenus(Packet request, string account, List<byte[]> events)
+		{
+			World.Character c = World.FindCharacter(account);
+			if (c == null)
+			{
+				return;
+			}
+			lock (World)
+			{
+				if (_stateOf != World)
+				{
+					_stateOf = World;
+					_talks.Clear();
+					_unfriended.Clear();
+					_party = null;
+				}
+				switch (request.Code)
+				{
+				case ReqFriendUnreadLog:
+				case ReqFriendPastLog:
+					{
+						// unread lines, or the read ones before the upper limit (newest last), at most the number asked
+						int friendId = request.GetInt(1);
+						bool unread = request.Code == ReqFriendUnreadLog;
+						Packet upper = request.Get<Packet>(16, null);
+						long limit = upper != null ? upper.Get(230, long.MaxValue) : long.MaxValue;
+						var lines = new List<EventBuilder>();
+						foreach (Talk t in TalksOf(c, friendId))
+						{
+							if (unread ? t.state == TalkUnread : t.state != TalkUnread && t.ticks <= limit)
+							{
+								lines.Add(TalkParam(t));
+							}
+						}
+						int max = request.GetInt(unread ? 18 : 17);
+						if (lines.Count > max)
+						{
+							lines.RemoveRange(0, lines.Count - max);
+						}
+						events.Add(new EventBuilder(EvFriendTalkList).Add(1, (byte)FriendSuccess).Add(2, friendId).Add(4, lines.ToArray()).ToArray());
+						break;
+					}
+				case ReqFriendMakeAlreadyRead:
+					foreach (Talk t in TalksOf(c, request.GetInt(1)))
+					{
+						if (t.state == TalkUnread)
+						{
+							t.state = TalkRead;
+						}
+					}
+					break;
+				case ReqFriendTalk:
+					{
+						// the line comes back to the speaker as a pushed talk line
+						var t = new Talk { id = _nextTalkId++, message = request.Get<string>(10, string.Empty), state = TalkSpeaker, ticks = DateTime.UtcNow.Ticks };
+						TalksOf(c, request.GetInt(1)).Add(t);
+						events.Add(new EventBuilder(EvFriendTalkPushNotice).Add(2, request.GetInt(1)).Add(4, TalkParam(t)).ToArray());
+						break;
+					}
+				case ReqFriendRelation:
+					{
+						// only a removal (refused) is asked by the menus; an unknown friend is refused
+						int friendId = request.GetInt(1);
+						JsonElement f = FriendOf(c, friendId);
+						bool ok = f.ValueKind == JsonValueKind.Object && request.Get<byte>(3, 1) == FriendStateRefused;
+						var answer = new EventBuilder(EvFriendDifference).Add(0, FriendRequestRelation).Add(1, ok ? (byte)FriendSuccess : FriendFailure);
+						if (ok)
+						{
+							UnfriendedOf(c).Add(friendId);
+							answer.Add(3, new EventBuilder(0).Add(5, new EventBuilder(0).Add(1, friendId).Add(2, f.GetProperty("id").GetInt32()).Add(3, FriendStateRefused).Add(4, f.GetProperty("name").GetString())));
+						}
+						events.Add(answer.ToArray());
+						break;
+					}
+				case ReqPartyList:
+					{
+						var members = new List<EventBuilder>();
+						foreach (string id in PartyOf(c))
+						{
+							World.Character m = CharacterOf(id);
+							members.Add(new EventBuilder(0).Add(101, m.objectId).Add(103, m.name).Add(52, 1).Add(105, 1).Add(104, m.mapId).Add(106, 0));
+						}
+						events.Add(new EventBuilder(EvPartyList).Add(0, members.ToArray()).Add(1, (byte)World.party.GetProperty("max").GetInt32()).ToArray());
+						break;
+					}
+				case ReqPartyLeave:
+					{
+						// a member leaves, or the leader removes one; a party of one is no party
+						List<string> party = PartyOf(c);
+						World.Character target = null;
+						foreach (string id in party)
+						{
+							if (CharacterOf(id).objectId == request.GetInt(0))
+							{
+								target = CharacterOf(id);
+							}
+						}
+						byte result = party.Count < 2 ? PartyNotFound : target == null || (target != c && World.party.GetProperty("leader").GetString() != c.originalId) ? PartyNotFoundPlayer : PartySuccess;
+						if (result == PartySuccess)
+						{
+							_party.Remove(target.originalId);
+						}
+						events.Add(new EventBuilder(EvPartyLeave).Add(0, result).ToArray());
+						break;
+					}
+				}
+			}
+		}
+
+		private static EventBuilder TalkParam(Talk t)
+		{
+			return new EventBuilder(0).Add(20, t.id).Add(10, t.message).Add(19, t.state).Add(11, new EventBuilder(0).Add(230, t.ticks));
+		}
+
+		/// <summary>The talk with a friend (friend id: place in the world's list, from 1), the friend's world lines first, unread.</summary>
+		private static List<Talk> TalksOf(World.Character c, int friendId)
+		{
+			Dictionary<int, List<Talk>> talks;
+			if (!_talks.TryGetValue(c.originalId, out talks))
+			{
+				_talks[c.originalId] = talks = new Dictionary<int, List<Talk>>();
+			}
+			List<Talk> lines;
+			if (!talks.TryGetValue(friendId, out lines))
+			{
+				talks[friendId] = lines = new List<Talk>();
+				JsonElement f = FriendOf(c, friendId), said;
+				if (f.ValueKind == JsonValueKind.Object && f.TryGetProperty("talk", out said))
+				{
+					foreach (JsonElement line in said.EnumerateArray())
+					{
+						lines.Add(new Talk { id = _nextTalkId++, message = line.GetString(), state = TalkUnread, ticks = DateTime.UtcNow.Ticks });
+					}
+				}
+			}
+			return lines;
+		}
+
+		private static JsonElement FriendOf(World.Character c, int friendId)
+		{
+			return friendId >= 1 && friendId <= World.friends.GetArrayLength() && !Unfriended(c, friendId) ? World.friends[friendId - 1] : default(JsonElement);
+		}
+
+		private static HashSet<int> UnfriendedOf(World.Character c)
+		{
+			HashSet<int> ids;
+			if (!_unfriended.TryGetValue(c.originalId, out ids))
+			{
+				_unfriended[c.originalId] = ids = new HashSet<int>();
+			}
+			return ids;
+		}
+
+		private static bool Unfriended(World.Character c, int friendId)
+		{
+			lock (World)
+			{
+				return _stateOf == World && UnfriendedOf(c).Contains(friendId);
+			}
+		}
+
+		/// <summary>The world's party when the character is in it, else the character alone.</summary>
+		private static List<string> PartyOf(World.Character c)
+		{
+			if (_party == null)
+			{
+				_party = new List<string>();
+				foreach (JsonElement id in World.party.GetProperty("members").EnumerateArray())
+				{
+					_party.Add(id.GetString());
+				}
+			}
+			return _party.Contains(c.originalId) ? _party : new List<string> { c.originalId };
+		}
+
+		private static World.Character CharacterOf(string originalId)
+		{
+			foreach (World.Account a in World.accounts)
+			{
+				World.Character m = a.characters.Find(x => x.originalId == originalId);
+				if (m != null)
+				{
+					return m;
+				}
+			}
+			return null;
+		}
+	}
+}
