@@ -42,7 +42,7 @@ def write(src, dst, encoding):
 		data += struct.pack("<i", key) + varint(len(raw)) + raw
 	open(dst, "wb").write(data)
 
-# Column kinds: i int, b byte, h short, f float, s UTF-8 string, l byte count then ints (comma list),
+# Column kinds: i int, b byte, h short, f float, s UTF-8 string, u UTF-16 string, l byte count then ints (comma list),
 # a signed bytes, c unsigned bytes (comma lists with no count; c is a colour r,g,b,a).
 def pack(kind, text):
 	if kind in "ac":
@@ -50,6 +50,9 @@ def pack(kind, text):
 		return struct.pack("<%d%s" % (len(vals), "b" if kind == "a" else "B"), *vals)
 	if kind == "s":
 		raw = text.encode("utf-8")
+		return varint(len(raw)) + raw
+	if kind == "u":
+		raw = text.encode("utf-16-le")
 		return varint(len(raw)) + raw
 	if kind == "l":
 		ids = [int(v) for v in text.split(",") if v]
@@ -73,6 +76,7 @@ def avatar_hair(): write_rows("avatar_hair", 2, "issssb")
 def avatar_top(): write_rows("avatar_top", 4, "issssbbfbl")
 def avatar_bottom(): write_rows("avatar_bottom", 4, "issssbbfbl")
 def map(): write_rows("map", 3, "iiiihhsssissssssffffffhhbhh")
+def job(): write_rows("job", 4, "iuuuibb")
 def character_preset(): write_rows("character_preset", 2, "ibiibbbabbbbabbbbbbaccccccc", "system")
 
 def anim_group():
@@ -94,6 +98,7 @@ def bone_data():
 
 for table in (face, hair, avatar_face, avatar_hair, avatar_top, avatar_bottom, map, character_preset, anim_group, bone_data):
 	table()
+job()
 for src in glob.glob(os.path.join(HERE, "config", "*.txt")):
 	write(src, src[:-4] + ".bytes", "utf-8")
 for src in glob.glob(os.path.join(HERE, "messages", "*", "*.txt")):
