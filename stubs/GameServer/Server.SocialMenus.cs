@@ -12,6 +12,10 @@ namespace GameServer
 		private const byte EvPartyList = 3, EvPartyLeave = 4, EvFriendTalkList = 240, EvFriendDifference = 241, EvFriendTalkPushNotice = 243;
 		private const byte FriendRequestRelation = 2, FriendStateRefused = 0, FriendFailure = 5, TalkSpeaker = 0, TalkUnread = 1, TalkRead = 2;
 		private const byte PartySuccess = 1, PartyNotFound = 2, PartyNotFoundPlayer = 3;
+		private const byte ReqBondLeave = 182, ReqBondMyList = 183, ReqBondDetail = 184, ReqBondChangeActive = 185;
+		private const byte EvBondLeave = 182, EvBondMyList = 183, EvBondDetail = 184, EvBondChangeActive = 185;
+		// results of the bond answers (0 success; 2 no such bond, 3 not a member); the max number of bonds one belongs to
+		private const int BondSuccess = 0, BondNotFound = 2, BondNotMember = 3, BondAffiliationMax = 1;
 
 		private class Talk
 		{
@@ -24,8 +28,10 @@ namespace GameServer
 		// per character (original id): talk lines by friend id, friend ids the player removed
 		private static readonly Dictionary<string, Dictionary<int, List<Talk>>> _talks = new Dictionary<string, Dictionary<int, List<Talk>>>();
 		private static readonly Dictionary<string, HashSet<int>> _unfriended = new Dictionary<string, HashSet<int>>();
-		// the world's party (original ids) as the players change it
-		private static List<string> _party;
+		// the world's party and bond members (original ids; the bond's first member leads) as the players change them
+		private static List<string> _party, _bond;
+		// members who stopped their activity in the bond
+		private static readonly HashSet<string> _bondResting = new HashSet<string>();
 		private static long _nextTalkId = 1;
 		// the world these are kept for (a new start of the server begins them again)
 		private static World _stateOf;
@@ -39,13 +45,7 @@ namespace GameServer
 			}
 			lock (World)
 			{
-				if (_stateOf != World)
-				{
-					_stateOf = World;
-					_talks.Clear();
-					_unfriended.Clear();
-					_party = null;
-				}
+				ResetIfNewWorld();
 				switch (request.Code)
 				{
 				case ReqFriendUnreadLog:
@@ -135,7 +135,99 @@ namespace GameServer
 						events.Add(new EventBuilder(EvPartyLeave).Add(0, result).ToArray());
 						break;
 					}
+				case ReqBondMyList:
+					{
+						var bonds = new List<EventBuilder>();
+						if (BondMembers().Contains(c.originalId))
+						{
+							bonds.Add(BondParam(!_bondResting.Contains(c.originalId)));
+						}
+						events.Add(new EventBuilder(EvBondMyList).Add(0, BondSuccess).Add(1, BondAffiliationMax).Add(2, bonds.ToArray()).ToArray());
+						break;
+					}
+				case ReqBondDetail:
+					{
+						int result = BondResult(c, request.GetInt(0));
+						var answer = new EventBuilder(EvBondDetail).Add(0, result);
+						if (result == BondSuccess)
+						{
+							var members = new List<EventBuilder>();
+							foreach (string id in BondMembers())
+							{
+								World.Character m = CharacterOf(id);
+								members.Add(new EventBuilder(0).Add(0, m.objectId).Add(1, m.name).Add(2, 0).Add(3, members.Count == 0 ? 0 : 1).Add(4, string.Empty).Add(5, m.objectId));
+							}
+							answer.Add(1, members.ToArray()).Add(2, c.objectId);
+						}
+						events.Add(answer.ToArray());
+						break;
+					}
+				case ReqBondChangeActive:
+					{
+						// asked for the bond the member is active in, the activity stops; else it starts
+						int result = BondResult(c, request.GetInt(0));
+						if (result == BondSuccess && !_bondResting.Add(c.originalId))
+						{
+							_bondResting.Remove(c.originalId);
+						}
+						events.Add(new EventBuilder(EvBondChangeActive).Add(0, result).ToArray());
+						break;
+					}
+				case ReqBondLeave:
+					{
+						int result = BondResult(c, request.GetInt(0));
+						if (result == BondSuccess)
+						{
+							_bond.Remove(c.originalId);
+						}
+						events.Add(new EventBuilder(EvBondLeave).Add(0, result).ToArray());
+						break;
+					}
 				}
+			}
+		}
+
+		private static void ResetIfNewWorld()
+		{
+			if (_stateOf != World)
+			{
+				_stateOf = World;
+				_talks.Clear();
+				_unfriended.Clear();
+				_party = null;
+				_bond = null;
+				_bondResting.Clear();
+			}
+		}
+
+		/// <summary>The world's bond (level, member count and limit from world.json), active or not for the one asking.</summary>
+		private static EventBuilder BondParam(bool active)
+		{
+			JsonElement b = World.bond;
+			return new EventBuilder(0).Add(0, b.GetProperty("id").GetInt32()).Add(1, b.GetProperty("name").GetString()).Add(2, BondMembers().Count)
+				.Add(3, b.GetProperty("memberMax").GetInt32()).Add(4, active).Add(5, b.GetProperty("level").GetInt32()).Add(6, b.GetProperty("maxLevel").GetInt32())
+				.Add(7, 0L).Add(8, 0L);
+		}
+
+		private static int BondResult(World.Character c, int bondId)
+		{
+			return bondId != World.bond.GetProperty("id").GetInt32() ? BondNotFound : !BondMembers().Contains(c.originalId) ? BondNotMember : BondSuccess;
+		}
+
+		private static List<string> BondMembers()
+		{
+			lock (World)
+			{
+				ResetIfNewWorld();
+				if (_bond == null)
+				{
+					_bond = new List<string>();
+					foreach (JsonElement id in World.bond.GetProperty("members").EnumerateArray())
+					{
+						_bond.Add(id.GetString());
+					}
+				}
+				return _bond;
 			}
 		}
 
@@ -187,7 +279,8 @@ namespace GameServer
 		{
 			lock (World)
 			{
-				return _stateOf == World && UnfriendedOf(c).Contains(friendId);
+				ResetIfNewWorld();
+				return UnfriendedOf(c).Contains(friendId);
 			}
 		}
 

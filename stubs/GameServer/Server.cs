@@ -243,16 +243,16 @@ namespace GameServer
 			return new EventBuilder(EvFriendCollection).Add(1, (byte)FriendSuccess).Add(2, friends.ToArray()).ToArray();
 		}
 
-		/// <summary>The world file's bond when the character is a member (its first member leads), else no bond (0).</summary>
+		/// <summary>The world file's bond when the character is a member (its first member leads; members as they leave), else no bond (0).</summary>
 		private static byte[] BondGetActive(World.Character c)
 		{
 			int bondId = 0, role = 1;
-			JsonElement members;
-			if (World.bond.ValueKind == JsonValueKind.Object && World.bond.TryGetProperty("members", out members))
+			if (World.bond.ValueKind == JsonValueKind.Object)
 			{
-				for (int i = 0; i < members.GetArrayLength(); i++)
+				List<string> members = BondMembers();
+				for (int i = 0; i < members.Count; i++)
 				{
-					if (members[i].GetString() == c.originalId)
+					if (members[i] == c.originalId)
 					{
 						bondId = World.bond.GetProperty("id").GetInt32();
 						role = i == 0 ? 0 : 1;
