@@ -83,7 +83,18 @@ namespace Briletro
 					}
 					return characterManager.AddFieldEnemy(position, e.rotationY, e.objectId, avatarData, e.name, e.ableToEnterBattle);
 				case ObjectType.NonPlayer:
-					return characterManager.AddFieldNPC(position, e.rotationY, e.objectId, avatarData, e.name);
+				{
+					// マップの NPC 表にある NPC は、そのスクリプトとメッセージを持つ
+					Character npc = characterManager.AddFieldNPC(position, e.rotationY, e.objectId, avatarData, e.name);
+					MapNpcData npcData = _field.fieldContext.mapObjectResource.masterNpcData.GetById(e.objectId);
+					if (npcData != null)
+					{
+						npc.SetScriptPath(npcData.scriptName);
+						npc.scriptId = npcData.scriptId;
+						npc.LoadMessage();
+					}
+					return npc;
+				}
 				case ObjectType.Pet:
 					return characterManager.AddPetCharacter(position, e.rotationY, e.objectId, avatarData, e.name);
 				default:
@@ -174,6 +185,8 @@ namespace Briletro
 			Character character = FindFieldCharacter(packet.objectId);
 			if (character != null)
 			{
+				character.maxHitPoint = packet.maxHitPoint;
+				character.SetHitPoint(packet.hitPoint);
 				scenes.battle.AddCharacter(character);
 			}
 		}
@@ -211,8 +224,21 @@ namespace Briletro
 		}
 
 		public void OnRecvBattleSelectEvent(BattleSelectEvent packet) { }
-		public void OnRecvActionEvent(ActionEvent packet) { }
-		public void OnRecvActionFinishedEvent(ActionFinishedEvent packet) { }
+		public void OnRecvActionEvent(ActionEvent packet)
+		{
+			if (scenes.battle != null)
+			{
+				scenes.battle.OnRecvAction(packet);
+			}
+		}
+
+		public void OnRecvActionFinishedEvent(ActionFinishedEvent packet)
+		{
+			if (scenes.battle != null)
+			{
+				scenes.battle.OnRecvActionFinished(packet);
+			}
+		}
 		public void OnRecvRaidInformationEvent(RaidInformationEvent packet) { }
 		public void OnRecvResurrectionChoicesEvent(ResurrectionChoicesEvent packet) { }
 		public void OnRecvResurrectionChoicesReplyEvent(ResurrectionChoicesReplyEvent packet) { }
@@ -234,6 +260,12 @@ namespace Briletro
 					data.status = new CharacterStatus();
 				}
 				data.status.FromPacket(packet.playerStatuses[i]);
+				_field.saveData.SetPartyMemberId(i, data.id);
+				if (packet.playerStatuses[i].avatarLook != null && packet.playerStatuses[i].avatarLook.humanAvatar != null)
+				{
+					data.humanAvatar = new HumanAvatarData();
+					data.humanAvatar.FromPacket(packet.playerStatuses[i].avatarLook.humanAvatar);
+				}
 			}
 			_field.saveData.leaderCharacterIndex = packet.LeaderIndex;
 		}

@@ -42,17 +42,14 @@ def write(src, dst, encoding):
 		data += struct.pack("<i", key) + varint(len(raw)) + raw
 	open(dst, "wb").write(data)
 
-# Column kinds: i int, b byte, h short, f float, s UTF-8 string, u UTF-16 string, l byte count then ints (comma list),
-# a signed bytes, c unsigned bytes (comma lists with no count; c is a colour r,g,b,a).
+# Column kinds: i int, b byte, h short, f float, s UTF-8 string, l byte count then ints (comma list),
+# a signed bytes, c unsigned bytes (comma lists with no count; c is a colour r,g,b,a), u UTF-16LE string.
 def pack(kind, text):
 	if kind in "ac":
 		vals = [int(v) for v in text.split(",")]
 		return struct.pack("<%d%s" % (len(vals), "b" if kind == "a" else "B"), *vals)
-	if kind == "s":
-		raw = text.encode("utf-8")
-		return varint(len(raw)) + raw
-	if kind == "u":
-		raw = text.encode("utf-16-le")
+	if kind in "su":
+		raw = text.encode("utf-8" if kind == "s" else "utf-16-le")
 		return varint(len(raw)) + raw
 	if kind == "l":
 		ids = [int(v) for v in text.split(",") if v]
@@ -76,8 +73,9 @@ def avatar_hair(): write_rows("avatar_hair", 2, "issssb")
 def avatar_top(): write_rows("avatar_top", 4, "issssbbfbl")
 def avatar_bottom(): write_rows("avatar_bottom", 4, "issssbbfbl")
 def map(): write_rows("map", 3, "iiiihhsssissssssffffffhhbhh")
-def job(): write_rows("job", 4, "iuuuibb")
 def character_preset(): write_rows("character_preset", 2, "ibiibbbabbbbabbbbbbaccccccc", "system")
+def card(): write_rows("card", 1, "iuubbibbsbbbbbiibiiiiiiiiiiiiiiii")
+def job(): write_rows("job", 4, "iuuuibb")
 
 def anim_group():
 	src = os.path.join(HERE, "animations", "anim_group.txt")
@@ -98,6 +96,17 @@ def bone_data():
 
 for table in (face, hair, avatar_face, avatar_hair, avatar_top, avatar_bottom, map, character_preset, anim_group, bone_data):
 	table()
+# map scripts (MasterScriptEventData v2, one command a row): id timing label logicalOperator conditionType conditionArg1
+# conditionArg2 compOperator compValue executeType executeValue1..5
+def map_script(): write_rows("map_script", 2, "ibbbbiibibiiiii")
+map_script()
+# cutscenes (MasterCutsceneData v3): id category categoryID globalFlag flags scriptName (title, description: empty)
+def cutscene(): write_rows("cutscene", 3, "ibihbsbb")
+cutscene()
+# map 1001's NPCs (MasterMapNpcData v2): id nameId avatarId position x y z rotationY flags iconType npcPcIndex fieldAIId scriptName scriptId
+def npc_1001(): write_rows("npc_1001", 2, "iiifffhbbbisi", "system")
+npc_1001()
+card()
 job()
 for src in glob.glob(os.path.join(HERE, "config", "*.txt")):
 	write(src, src[:-4] + ".bytes", "utf-8")

@@ -90,7 +90,9 @@ namespace GameServer
 							byte[] request = parameters.ContainsKey(0) ? parameters[0] as byte[] : null;
 							if (request != null)
 							{
-								foreach (byte[] ev in Answer(Packet.Read(request), ref account))
+								List<byte[]> answer = Answer(Packet.Read(request), ref account);
+								Join(stream, account);
+								foreach (byte[] ev in answer)
 								{
 									var ms = new MemoryStream();
 									ms.WriteByte(PhotonPeer.FrameEvent);
@@ -107,6 +109,10 @@ namespace GameServer
 				}
 				catch (IOException)
 				{
+				}
+				finally
+				{
+					Leave(stream);
 				}
 			}
 		}
@@ -147,6 +153,7 @@ namespace GameServer
 						events.Add(InventoryAllGet());
 						events.Add(Status(c));
 						events.AddRange(FieldEntrants(mapId));
+						events.AddRange(FieldPlayers(account, c, mapId));
 						events.Add(new EventBuilder(EvStoryProgress).Add(205, new EventBuilder(0).Add(203, c.flags).Add(204, c.offerQuests)).ToArray());
 						events.Add(FriendCollection(c));
 						events.Add(BondGetActive(c));
@@ -195,6 +202,7 @@ namespace GameServer
 					if (position != null)
 					{
 						World.MoveCharacter(account, new[] { position.Get(158, 0f), position.Get(159, 0f), position.Get(160, 0f) }, request.Get(113, 0f));
+						BroadcastMove(account);
 					}
 					break;
 				}
@@ -274,11 +282,14 @@ namespace GameServer
 		}
 
 		/// <summary>The bag and money of the world file (item unique ids are their place in the list, from 1).</summary>
-		/// <summary>The account's character as the only one of the party and its leader: id, name, level 1, nothing equipped, no skills.</summary>
+		/// <summary>The account's character as the only one of the party and its leader: id, name, job, skills, skill decks and equipment.</summary>
 		private static byte[] Status(World.Character c)
 		{
-			var status = new EventBuilder(0).Add(30, c.objectId).Add(91, c.name).Add(53, 1).Add(225, new EventBuilder(0)).Add(37, new EventBuilder[0])
-				.Add(63, new EventBuilder[0]).Add(44, new long[0]).Add(243, new long[0]).Add(252, new long[0]).Add(2, new EventBuilder[0]);
+			var status = new EventBuilder(0).Add(30, c.objectId).Add(91, c.name).Add(52, c.jobId).Add(53, c.jobLevel).Add(225, new EventBuilder(0))
+				.Add(37, c.skills.ConvertAll(k => new EventBuilder(0).Add(37, k[0]).Add(36, k[1])).ToArray()).Add(64, c.currentDeck)
+				.Add(63, Array.ConvertAll(c.decks, d => new EventBuilder(0).Add(61, 0).Add(62, string.Empty).Add(37, d))).Add(0, c.decks[0].Length).Add(1, c.decks.Length)
+				.Add(44, c.equips).Add(243, new long[0]).Add(252, c.avatarEquips).Add(2, new EventBuilder[0])
+				.Add(212, new EventBuilder(0).Add(92, (byte)1).Add(154, new EventBuilder(0)));
 			return new EventBuilder(EvStatus).Add(1, 0).Add(224, new[] { status }).ToArray();
 		}
 
@@ -311,7 +322,7 @@ namespace GameServer
 				var position = new EventBuilder(0).Add(158, p[0].GetSingle()).Add(159, p[1].GetSingle()).Add(160, p[2].GetSingle());
 				events.Add(new EventBuilder(EvFieldEntrant).Add(30, e.GetProperty("objectId").GetInt32()).Add(31, e.GetProperty("objectType").GetInt32())
 					.Add(91, e.GetProperty("name").GetString()).Add(111, position).Add(113, e.GetProperty("rotationY").GetSingle())
-					.Add(102, e.GetProperty("level").GetInt32()).ToArray());
+					.Add(102, e.GetProperty("level").GetInt32()).Add(212, new EventBuilder(0).Add(92, (byte)1).Add(154, new EventBuilder(0))).Add(165, e.GetProperty("objectType").GetInt32() == ObjFieldEnemy).ToArray());
 			}
 			return events;
 		}
@@ -324,6 +335,14 @@ namespace GameServer
 		}
 
 		private static void WriteFrame(NetworkStream stream, byte[] body)
+		{
+			lock (stream)
+			{
+				WriteFrameLocked(stream, body);
+			}
+		}
+
+		private static void WriteFrameLocked(NetworkStream stream, byte[] body)
 		{
 			var frame = new byte[4 + body.Length];
 			int p = 0;
