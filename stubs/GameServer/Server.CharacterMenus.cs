@@ -7,8 +7,9 @@ namespace GameServer
 {
 	public static partial class Server
 	{
-		private const byte ReqJobList = 40, ReqJobChange = 41, ReqOtherMood = 66, ReqMoodChange = 241, ReqBondMyList = 183;
-		private const byte EvJobList = 40, EvOtherMood = 66, EvMyMood = 250, EvBondMyList = 183;
+		// the bond list (ReqBondMyList, the status menu's active bond name) is answered with the bond menu's (Server.SocialMenus.cs)
+		private const byte ReqJobList = 40, ReqJobChange = 41, ReqOtherMood = 66, ReqMoodChange = 241;
+		private const byte EvJobList = 40, EvOtherMood = 66, EvMyMood = 250;
 
 		static partial void AnswerCharacterMenus(Packet request, string account, List<byte[]> events)
 		{
@@ -25,20 +26,6 @@ namespace GameServer
 			case ReqOtherMood:
 				events.Add(new EventBuilder(EvOtherMood).Add(32, c.objectId).Add(10, c.mood).Add(2, string.Empty).Add(3, c.jobId).ToArray());
 				break;
-			case ReqBondMyList:
-				{
-					// the status menu asks for the active bond's name: the world's bond, active, when the character is a member
-					var bonds = new List<EventBuilder>();
-					JsonElement members;
-					if (World.bond.ValueKind == JsonValueKind.Object && World.bond.TryGetProperty("members", out members)
-						&& members.EnumerateArray().Any(m => m.GetString() == c.originalId))
-					{
-						bonds.Add(new EventBuilder(0).Add(0, World.bond.GetProperty("id").GetInt32()).Add(1, World.bond.GetProperty("name").GetString())
-							.Add(2, members.GetArrayLength()).Add(4, true).Add(5, 1));
-					}
-					events.Add(new EventBuilder(EvBondMyList).Add(0, 0).Add(1, 1).Add(2, bonds.ToArray()).ToArray());
-					break;
-				}
 			case ReqMoodChange:
 				c.mood = request.Get<string>(10, string.Empty);
 				events.Add(new EventBuilder(EvMyMood).Add(10, c.mood).ToArray());

@@ -1,11 +1,113 @@
 using System;
+using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Briletro.Tests
 {
-	// Jobs 26, 33: the rules the community and bond screens rest on.
+	// Jobs 26, 33, 37: the community menu (friends, bond, party) from the side panel, and the rules its screens rest on.
+	[Collection("GameMain")]
 	public class SocialTests
 	{
+		// The field's side panel canvas (14; child 10 of the UI canvas) and its children by number, as the player's tree prints them.
+		static GameObject Panel(params int[] path)
+		{
+			Transform t = UICanvasManager.getInstance().getCanvas(14).canvasTransform;
+			foreach (int i in path) t = t.GetChild(i);
+			return t.gameObject;
+		}
+
+		// A screen of the side panel canvas by name (its list's first item: ScrollArea or TableView, content, item).
+		static GameObject Screen(string name) { return Panel().transform.Find(name).gameObject; }
+
+		// A click as the player program delivers it: the hit of the root canvas's camera at the object's screen point (table views check it).
+		static void Click(GameObject go)
+		{
+			Canvas canvas = Panel().transform.parent.GetComponent<Canvas>();
+			BaseRaycaster module = Array.Find(UnityEngine.Object.FindObjectsOfType<BaseRaycaster>(), r => r.eventCamera == canvas.worldCamera);
+			Vector2 at = module.eventCamera.WorldToScreenPoint(go.transform.position);
+			var hit = new RaycastResult { gameObject = go, module = module, screenPosition = at };
+			var data = new PointerEventData(EventSystem.current) { position = at, pressPosition = at, pointerCurrentRaycast = hit, pointerPressRaycast = hit, clickCount = 1 };
+			data.pointerPress = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler) ?? go;
+			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
+			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerClickHandler);
+			Play.Frames(30);
+		}
+
+		static void Yes(object menu, string popup)
+		{
+			Click(((UIPopupWindow)Play.Get(menu, popup)).getButton((int)PopupWindowWithNoYes.StateId.Yes).getObjButton().gameObject);
+		}
+
+		static string Texts(GameObject go)
+		{
+			return string.Join("|", Array.ConvertAll(go.GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text));
+		}
+
+		// The side panel's menu button, then its Friend button: the community menu (friend, bond and party buttons).
+		static CommunityMenuMain OpenCommunity(FieldMain field)
+		{
+			Play.Frames(20);
+			foreach (Transform c in Panel().transform) Console.WriteLine("DBG " + c.name + " " + c.childCount + " " + c.gameObject.activeSelf);
+			Console.WriteLine("DBG state " + field.GetState());
+			Click(Panel(0, 2));
+			Click(Panel(8, 1, 5, 2));
+			return field.sceneList.communityMenu;
+		}
+
+		[Fact]
+		public void FriendTalkShowsTheFriendsUnreadLineAndClosesBackToTheField()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			CommunityMenuMain community = OpenCommunity(field);
+			Click(Panel(16, 0, 0, 0, 0, 0));
+			string list = Texts(Screen("FriendList"));
+			Click(Screen("FriendList").transform.Find("SimpleButtonListMenu").GetChild(0).GetChild(0).GetChild(0).GetChild(0).GetChild(0).gameObject);
+			string talk = Texts(Screen("FriendTalk"));
+			Click(Screen("FriendTalk").transform.GetChild(0).GetChild(5).GetChild(2).gameObject);
+			Click(Screen("FriendList").transform.GetChild(0).GetChild(5).GetChild(2).gameObject);
+			Click(Panel(8, 1, 8, 2));
+			FieldState state = field.GetState();
+			Play.Stop(main);
+
+			Assert.NotNull(community);
+			Assert.Contains("Beno", list);
+			Assert.Contains("Beno|", talk);
+			Assert.Contains("你好！今晚一起打副本吗？", talk);
+			Assert.Equal(FieldState.WalkNormal, state);
+		}
+
+		[Fact]
+		public void PartyMemberLeavesAndBondActivityStopsThroughTheServer()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			CommunityMenuMain community = OpenCommunity(field);
+			Click(Panel(8, 1, 3, 2));
+			Click(Panel(16, 0, 0, 0, 0, 0));
+			object party = Play.Get(community, "_partyMenuMain");
+			GameObject partyList = Panel(24);
+			string members = Texts(partyList);
+			// Rika's own row offers leaving; Yes sends it and the alert tells the result.
+			Click(partyList.transform.GetChild(1).GetChild(0).GetChild(1).GetChild(2).gameObject);
+			Yes(party, "_confirm");
+			string left = Texts(Panel().transform.parent.GetChild(11).gameObject);
+
+			Click(Panel(8, 1, 2, 2));
+			Click(Panel(16, 0, 0, 0, 0, 0));
+			object bond = Play.Get(community, "_bondMenuMain");
+			string bonds = Texts(Screen("BondList"));
+			Click(Screen("BondList").transform.GetChild(1).GetChild(0).GetChild(0).GetChild(9).gameObject);
+			Yes(bond, "confirmWindow");
+			string stopped = Texts(Panel().transform.parent.GetChild(11).gameObject);
+			Play.Stop(main);
+
+			Assert.Contains("Aira|ID：101", members);
+			Assert.Contains("Rika|ID：102|战士 Lv1　|退出", members);
+			Assert.Contains("已退出队伍。", left);
+			Assert.Contains("Dawn|Lv|停止活动", bonds);
+			Assert.Contains("已停止在羁绊“Dawn”中的活动。", stopped);
+			Assert.False(field.userData.activeBondData.IsActiveBond());
+		}
 		static FriendParameter Friend(int friendId, int partnerId, FriendState state, int day, int unread = 0)
 		{
 			var p = new FriendParameter();
