@@ -418,6 +418,7 @@ namespace Briletro
 			if (scenes.rideHarvest != null) scenes.rideHarvest.OnRecvInventoryUpdateEvent(packet);
 			if (scenes.gachaTutorial != null) scenes.gachaTutorial.OnRecvInventoryUpdateEventForQuestReward(packet);
 			if (scenes.tradeMenu != null) scenes.tradeMenu.OnRecvInventoryUpdateEvent(packet);
+			if (scenes.itemMenu != null) scenes.itemMenu.OnRecvInventoryUpdateEventForItemUse(packet);
 		}
 
 		private static void ApplyItems(TradePacketParameter trade, Inventory inventory, int sign)
@@ -898,6 +899,7 @@ namespace Briletro
 		public void OnRecvTraveledWorldMapListEvent(TraveledWorldMapListEvent packet)
 		{
 			if (scenes.questMenu != null) scenes.questMenu.OnRecvTraveledWorldMapListEvent(packet);
+			if (scenes.worldMapMenu != null) scenes.worldMapMenu.OnRecvTraveledWorldMapListEvent(packet);
 		}
 
 		// ---- ガチャ・ショップ ----
