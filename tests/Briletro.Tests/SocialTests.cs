@@ -9,16 +9,27 @@ namespace Briletro.Tests
 	[Collection("GameMain")]
 	public class SocialTests
 	{
-		// The field's side panel canvas (14; child 10 of the UI canvas) and its children by number, as the player's tree prints them.
+		static Transform _panel;
+
+		// The field's canvas (the side panel's, 14) and its children by number, as the player's tree prints them.
 		static GameObject Panel(params int[] path)
 		{
-			Transform t = UICanvasManager.getInstance().getCanvas(14).canvasTransform;
+			Transform t = _panel;
 			foreach (int i in path) t = t.GetChild(i);
 			return t.gameObject;
 		}
 
-		// A screen of the side panel canvas by name (its list's first item: ScrollArea or TableView, content, item).
-		static GameObject Screen(string name) { return Panel().transform.Find(name).gameObject; }
+		// A screen of the side panel canvas by name, else the newest one; a list's first item (scroll area, table view, content, item).
+		static GameObject Screen(string name = null)
+		{
+			Transform t = Panel().transform;
+			return (name != null ? t.Find(name) : t.GetChild(t.childCount - 1)).gameObject;
+		}
+
+		static GameObject FirstItem(GameObject list) { return list.transform.GetChild(0).GetChild(0).GetChild(0).GetChild(0).GetChild(0).gameObject; }
+
+		// The current side panel's button n (its collider, the third child).
+		static GameObject Side(int n) { return Screen("SidePanelController").transform.GetChild(1).GetChild(n).GetChild(2).gameObject; }
 
 		// A click as the player program delivers it: the hit of the root canvas's camera at the object's screen point (table views check it).
 		static void Click(GameObject go)
@@ -45,13 +56,13 @@ namespace Briletro.Tests
 		}
 
 		// The side panel's menu button, then its Friend button: the community menu (friend, bond and party buttons).
-		static CommunityMenuMain OpenCommunity(FieldMain field)
+		static CommunityMenuMain OpenCommunity(GameMain main, FieldMain field)
 		{
-			Play.Frames(20);
-			foreach (Transform c in Panel().transform) Console.WriteLine("DBG " + c.name + " " + c.childCount + " " + c.gameObject.activeSelf);
-			Console.WriteLine("DBG state " + field.GetState());
-			Click(Panel(0, 2));
-			Click(Panel(8, 1, 5, 2));
+			_panel = field.fieldContext.uiField.getCanvasManager().canvasTransform;
+			Play.Until(main, () => _panel.Find("RawImageButton(Clone)") != null);
+			Transform menu = Panel().transform.Find("RawImageButton(Clone)");	// the field's first button: the side panel's
+			Click(menu.GetChild(2).gameObject);
+			Click(Side(5));
 			return field.sceneList.communityMenu;
 		}
 
@@ -59,14 +70,14 @@ namespace Briletro.Tests
 		public void FriendTalkShowsTheFriendsUnreadLineAndClosesBackToTheField()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
-			CommunityMenuMain community = OpenCommunity(field);
-			Click(Panel(16, 0, 0, 0, 0, 0));
+			CommunityMenuMain community = OpenCommunity(main, field);
+			Click(FirstItem(Screen("SimpleButtonListMenu")));
 			string list = Texts(Screen("FriendList"));
-			Click(Screen("FriendList").transform.Find("SimpleButtonListMenu").GetChild(0).GetChild(0).GetChild(0).GetChild(0).GetChild(0).gameObject);
+			Click(FirstItem(Screen("FriendList").transform.Find("SimpleButtonListMenu").gameObject));
 			string talk = Texts(Screen("FriendTalk"));
 			Click(Screen("FriendTalk").transform.GetChild(0).GetChild(5).GetChild(2).gameObject);
 			Click(Screen("FriendList").transform.GetChild(0).GetChild(5).GetChild(2).gameObject);
-			Click(Panel(8, 1, 8, 2));
+			Click(Side(8));
 			FieldState state = field.GetState();
 			Play.Stop(main);
 
@@ -81,19 +92,21 @@ namespace Briletro.Tests
 		public void PartyMemberLeavesAndBondActivityStopsThroughTheServer()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
-			CommunityMenuMain community = OpenCommunity(field);
-			Click(Panel(8, 1, 3, 2));
-			Click(Panel(16, 0, 0, 0, 0, 0));
+			CommunityMenuMain community = OpenCommunity(main, field);
+			Click(Side(3));
+			Console.WriteLine("DBG1 " + Texts(Screen("SidePanelController")) + " / " + Texts(Screen("SimpleButtonListMenu")));
+			Click(FirstItem(Screen("SimpleButtonListMenu")));
+			Console.WriteLine("DBG2 " + Texts(Screen()) + " " + field.GetState());
 			object party = Play.Get(community, "_partyMenuMain");
-			GameObject partyList = Panel(24);
+			GameObject partyList = Screen();
 			string members = Texts(partyList);
 			// Rika's own row offers leaving; Yes sends it and the alert tells the result.
 			Click(partyList.transform.GetChild(1).GetChild(0).GetChild(1).GetChild(2).gameObject);
 			Yes(party, "_confirm");
 			string left = Texts(Panel().transform.parent.GetChild(11).gameObject);
 
-			Click(Panel(8, 1, 2, 2));
-			Click(Panel(16, 0, 0, 0, 0, 0));
+			Click(Side(2));
+			Click(FirstItem(Screen("SimpleButtonListMenu")));
 			object bond = Play.Get(community, "_bondMenuMain");
 			string bonds = Texts(Screen("BondList"));
 			Click(Screen("BondList").transform.GetChild(1).GetChild(0).GetChild(0).GetChild(9).gameObject);
