@@ -284,6 +284,16 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>The world's party as the players changed it (original ids).</summary>
+		public static List<string> PartyMembers()
+		{
+			lock (World)
+			{
+				ResetIfNewWorld();
+				return new List<string>(_party ?? new List<string>());
+			}
+		}
+
 		/// <summary>The world's party when the character is in it, else the character alone.</summary>
 		private static List<string> PartyOf(World.Character c)
 		{

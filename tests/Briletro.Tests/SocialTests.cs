@@ -11,30 +11,19 @@ namespace Briletro.Tests
 	{
 		static Transform _panel;
 
-		// The field's canvas (the side panel's, 14) and its children by number, as the player's tree prints them.
-		static GameObject Panel(params int[] path)
-		{
-			Transform t = _panel;
-			foreach (int i in path) t = t.GetChild(i);
-			return t.gameObject;
-		}
-
-		// A screen of the side panel canvas by name, else the newest one; a list's first item (scroll area, table view, content, item).
+		// A screen of the field's canvas (the side panel's, 14) by name, else the newest one.
 		static GameObject Screen(string name = null)
 		{
-			Transform t = Panel().transform;
-			return (name != null ? t.Find(name) : t.GetChild(t.childCount - 1)).gameObject;
+			return (name != null ? _panel.Find(name) : _panel.GetChild(_panel.childCount - 1)).gameObject;
 		}
 
+		// A list's first item (scroll area, table view, content, item, its image).
 		static GameObject FirstItem(GameObject list) { return list.transform.GetChild(0).GetChild(0).GetChild(0).GetChild(0).GetChild(0).gameObject; }
-
-		// The current side panel's button n (its collider, the third child).
-		static GameObject Side(int n) { return Screen("SidePanelController").transform.GetChild(1).GetChild(n).GetChild(2).gameObject; }
 
 		// A click as the player program delivers it: the hit of the root canvas's camera at the object's screen point (table views check it).
 		static void Click(GameObject go)
 		{
-			Canvas canvas = Panel().transform.parent.GetComponent<Canvas>();
+			Canvas canvas = _panel.parent.GetComponent<Canvas>();
 			BaseRaycaster module = Array.Find(UnityEngine.Object.FindObjectsOfType<BaseRaycaster>(), r => r.eventCamera == canvas.worldCamera);
 			Vector2 at = module.eventCamera.WorldToScreenPoint(go.transform.position);
 			var hit = new RaycastResult { gameObject = go, module = module, screenPosition = at };
@@ -45,9 +34,10 @@ namespace Briletro.Tests
 			Play.Frames(30);
 		}
 
-		static void Yes(object menu, string popup)
+		static void ClickText(string text)
 		{
-			Click(((UIPopupWindow)Play.Get(menu, popup)).getButton((int)PopupWindowWithNoYes.StateId.Yes).getObjButton().gameObject);
+			Play.ClickText(text);
+			Play.Frames(30);
 		}
 
 		static string Texts(GameObject go)
@@ -55,14 +45,25 @@ namespace Briletro.Tests
 			return string.Join("|", Array.ConvertAll(go.GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text));
 		}
 
-		// The side panel's menu button, then its Friend button: the community menu (friend, bond and party buttons).
-		static CommunityMenuMain OpenCommunity(GameMain main, FieldMain field)
+		// A popup's Yes button (the menu's own popup).
+		static void Yes(object menu, string popup, int button = (int)PopupWindowWithNoYes.StateId.Yes)
+		{
+			Play.Click(((UIPopupWindow)Play.Get(menu, popup)).getButton(button).getObjButton().gameObject);
+			Play.Frames(30);
+		}
+
+		// The texts on the screen (a popup's among them).
+		static string Shown()
+		{
+			return "|" + string.Join("|", Array.ConvertAll(Array.FindAll(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.gameObject.activeInHierarchy), t => t.text)) + "|";
+		}
+
+		// The side panel's Friend button: the community menu (friend, bond and party buttons).
+		static CommunityMenuMain OpenCommunity(FieldMain field)
 		{
 			_panel = field.fieldContext.uiField.getCanvasManager().canvasTransform;
-			Play.Until(main, () => _panel.Find("RawImageButton(Clone)") != null);
-			Transform menu = Panel().transform.Find("RawImageButton(Clone)");	// the field's first button: the side panel's
-			Click(menu.GetChild(2).gameObject);
-			Click(Side(5));
+			Play.SideMenu(field, "好友");
+			Play.Frames(30);
 			return field.sceneList.communityMenu;
 		}
 
@@ -70,14 +71,14 @@ namespace Briletro.Tests
 		public void FriendTalkShowsTheFriendsUnreadLineAndClosesBackToTheField()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
-			CommunityMenuMain community = OpenCommunity(main, field);
-			Click(FirstItem(Screen("SimpleButtonListMenu")));
+			CommunityMenuMain community = OpenCommunity(field);
+			Click(FirstItem(Screen("SimpleButtonListMenu")));	// 聊天
 			string list = Texts(Screen("FriendList"));
-			Click(FirstItem(Screen("FriendList").transform.Find("SimpleButtonListMenu").gameObject));
+			Click(FirstItem(Screen("FriendList").transform.Find("SimpleButtonListMenu").gameObject));	// Beno
 			string talk = Texts(Screen("FriendTalk"));
-			Click(Screen("FriendTalk").transform.GetChild(0).GetChild(5).GetChild(2).gameObject);
+			Click(Screen("FriendTalk").transform.GetChild(0).GetChild(5).GetChild(2).gameObject);	// its close button
 			Click(Screen("FriendList").transform.GetChild(0).GetChild(5).GetChild(2).gameObject);
-			Click(Side(8));
+			ClickText("返回");
 			FieldState state = field.GetState();
 			Play.Stop(main);
 
@@ -89,38 +90,44 @@ namespace Briletro.Tests
 		}
 
 		[Fact]
-		public void PartyMemberLeavesAndBondActivityStopsThroughTheServer()
+		public void PartyMemberLeavesThroughTheServer()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
-			CommunityMenuMain community = OpenCommunity(main, field);
-			Click(Side(3));
-			Console.WriteLine("DBG1 " + Texts(Screen("SidePanelController")) + " / " + Texts(Screen("SimpleButtonListMenu")));
-			Click(FirstItem(Screen("SimpleButtonListMenu")));
-			Console.WriteLine("DBG2 " + Texts(Screen()) + " " + field.GetState());
-			object party = Play.Get(community, "_partyMenuMain");
+			CommunityMenuMain community = OpenCommunity(field);
+			ClickText("队伍");
+			Click(FirstItem(Screen("SimpleButtonListMenu")));	// 队伍成员
 			GameObject partyList = Screen();
 			string members = Texts(partyList);
 			// Rika's own row offers leaving; Yes sends it and the alert tells the result.
 			Click(partyList.transform.GetChild(1).GetChild(0).GetChild(1).GetChild(2).gameObject);
-			Yes(party, "_confirm");
-			string left = Texts(Panel().transform.parent.GetChild(11).gameObject);
-
-			Click(Side(2));
-			Click(FirstItem(Screen("SimpleButtonListMenu")));
-			object bond = Play.Get(community, "_bondMenuMain");
-			string bonds = Texts(Screen("BondList"));
-			Click(Screen("BondList").transform.GetChild(1).GetChild(0).GetChild(0).GetChild(9).gameObject);
-			Yes(bond, "confirmWindow");
-			string stopped = Texts(Panel().transform.parent.GetChild(11).gameObject);
+			Yes(Play.Get(community, "_partyMenuMain"), "_confirm");
+			string left = Shown();
 			Play.Stop(main);
 
 			Assert.Contains("Aira|ID：101", members);
-			Assert.Contains("Rika|ID：102|战士 Lv1　|退出", members);
-			Assert.Contains("已退出队伍。", left);
+			Assert.Contains("Rika|ID：102|战士 Lv1　晨曦镇|退出", members);
+			Assert.Contains("|已退出队伍。|", left);
+			Assert.DoesNotContain("c-0002", GameServer.Server.PartyMembers());
+		}
+
+		[Fact]
+		public void BondActivityStopsThroughTheServer()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			CommunityMenuMain community = OpenCommunity(field);
+			ClickText("羁绊");
+			Click(FirstItem(Screen("SimpleButtonListMenu")));	// 切换羁绊
+			string bonds = Texts(Screen("BondList"));
+			Click(Screen("BondList").transform.GetChild(1).GetChild(0).GetChild(0).GetChild(9).gameObject);	// 停止活动
+			Yes(Play.Get(community, "_bondMenuMain"), "confirmWindow");
+			string stopped = Shown();
+			Play.Stop(main);
+
 			Assert.Contains("Dawn|Lv|停止活动", bonds);
-			Assert.Contains("已停止在羁绊“Dawn”中的活动。", stopped);
+			Assert.Contains("|已停止在羁绊“Dawn”中的活动。|", stopped);
 			Assert.False(field.userData.activeBondData.IsActiveBond());
 		}
+
 		static FriendParameter Friend(int friendId, int partnerId, FriendState state, int day, int unread = 0)
 		{
 			var p = new FriendParameter();
