@@ -86,7 +86,8 @@ namespace Briletro
 					_field.sceneDirector.TransitionWorldMapMenuMode(true);
 					break;
 				case SideMenuIndex.Friend:
-					_field.sceneDirector.TransitionFriendListMode(true);
+					// the community menu: the friend list with the bond and party lists beside it (nothing else opens it)
+					_field.sceneDirector.TransitionCommunityMenuMode();
 					break;
 				case SideMenuIndex.Party:
 					_field.sceneDirector.TransitionPartyMenuMode(true);

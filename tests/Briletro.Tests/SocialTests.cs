@@ -1,11 +1,133 @@
 using System;
+using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Briletro.Tests
 {
-	// Jobs 26, 33: the rules the community and bond screens rest on.
+	// Jobs 26, 33, 37: the community menu (friends, bond, party) from the side panel, and the rules its screens rest on.
+	[Collection("GameMain")]
 	public class SocialTests
 	{
+		static Transform _panel;
+
+		// A screen of the field's canvas (the side panel's, 14) by name, else the newest one.
+		static GameObject Screen(string name = null)
+		{
+			return (name != null ? _panel.Find(name) : _panel.GetChild(_panel.childCount - 1)).gameObject;
+		}
+
+		// A list's first item (scroll area, table view, content, item, its image).
+		static GameObject FirstItem(GameObject list) { return list.transform.GetChild(0).GetChild(0).GetChild(0).GetChild(0).GetChild(0).gameObject; }
+
+		// A click as the player program delivers it: the hit of the root canvas's camera at the object's screen point (table views check it).
+		static void Click(GameObject go)
+		{
+			Canvas canvas = _panel.parent.GetComponent<Canvas>();
+			BaseRaycaster module = Array.Find(UnityEngine.Object.FindObjectsOfType<BaseRaycaster>(), r => r.eventCamera == canvas.worldCamera);
+			Vector2 at = module.eventCamera.WorldToScreenPoint(go.transform.position);
+			var hit = new RaycastResult { gameObject = go, module = module, screenPosition = at };
+			var data = new PointerEventData(EventSystem.current) { position = at, pressPosition = at, pointerCurrentRaycast = hit, pointerPressRaycast = hit, clickCount = 1 };
+			data.pointerPress = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler) ?? go;
+			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
+			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerClickHandler);
+			Play.Frames(30);
+		}
+
+		static void ClickText(string text)
+		{
+			Play.ClickText(text);
+			Play.Frames(30);
+		}
+
+		static string Texts(GameObject go)
+		{
+			return string.Join("|", Array.ConvertAll(go.GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text));
+		}
+
+		// A popup's Yes button (the menu's own popup).
+		static void Yes(object menu, string popup, int button = (int)PopupWindowWithNoYes.StateId.Yes)
+		{
+			Play.Click(((UIPopupWindow)Play.Get(menu, popup)).getButton(button).getObjButton().gameObject);
+			Play.Frames(30);
+		}
+
+		// The texts on the screen (a popup's among them).
+		static string Shown()
+		{
+			return "|" + string.Join("|", Array.ConvertAll(Array.FindAll(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.gameObject.activeInHierarchy), t => t.text)) + "|";
+		}
+
+		// The side panel's Friend button: the community menu (friend, bond and party buttons).
+		static CommunityMenuMain OpenCommunity(FieldMain field)
+		{
+			_panel = field.fieldContext.uiField.getCanvasManager().canvasTransform;
+			Play.SideMenu(field, "好友");
+			Play.Frames(30);
+			return field.sceneList.communityMenu;
+		}
+
+		[Fact]
+		public void FriendTalkShowsTheFriendsUnreadLineAndClosesBackToTheField()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			CommunityMenuMain community = OpenCommunity(field);
+			Click(FirstItem(Screen("SimpleButtonListMenu")));	// 聊天
+			string list = Texts(Screen("FriendList"));
+			Click(FirstItem(Screen("FriendList").transform.Find("SimpleButtonListMenu").gameObject));	// Beno
+			string talk = Texts(Screen("FriendTalk"));
+			Click(Screen("FriendTalk").transform.GetChild(0).GetChild(5).GetChild(2).gameObject);	// its close button
+			Click(Screen("FriendList").transform.GetChild(0).GetChild(5).GetChild(2).gameObject);
+			ClickText("返回");
+			FieldState state = field.GetState();
+			Play.Stop(main);
+
+			Assert.NotNull(community);
+			Assert.Contains("Beno", list);
+			Assert.Contains("Beno|", talk);
+			Assert.Contains("你好！今晚一起打副本吗？", talk);
+			Assert.Equal(FieldState.WalkNormal, state);
+		}
+
+		[Fact]
+		public void PartyMemberLeavesThroughTheServer()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			CommunityMenuMain community = OpenCommunity(field);
+			ClickText("队伍");
+			Click(FirstItem(Screen("SimpleButtonListMenu")));	// 队伍成员
+			GameObject partyList = Screen();
+			string members = Texts(partyList);
+			// Rika's own row offers leaving; Yes sends it and the alert tells the result.
+			Click(partyList.transform.GetChild(1).GetChild(0).GetChild(1).GetChild(2).gameObject);
+			Yes(Play.Get(community, "_partyMenuMain"), "_confirm");
+			string left = Shown();
+			Play.Stop(main);
+
+			Assert.Contains("Aira|ID：101", members);
+			Assert.Contains("Rika|ID：102|战士 Lv1　晨曦镇|退出", members);
+			Assert.Contains("|已退出队伍。|", left);
+			Assert.DoesNotContain("c-0002", GameServer.Server.PartyMembers());
+		}
+
+		[Fact]
+		public void BondActivityStopsThroughTheServer()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			CommunityMenuMain community = OpenCommunity(field);
+			ClickText("羁绊");
+			Click(FirstItem(Screen("SimpleButtonListMenu")));	// 切换羁绊
+			string bonds = Texts(Screen("BondList"));
+			Click(Screen("BondList").transform.GetChild(1).GetChild(0).GetChild(0).GetChild(9).gameObject);	// 停止活动
+			Yes(Play.Get(community, "_bondMenuMain"), "confirmWindow");
+			string stopped = Shown();
+			Play.Stop(main);
+
+			Assert.Contains("Dawn|Lv|停止活动", bonds);
+			Assert.Contains("|已停止在羁绊“Dawn”中的活动。|", stopped);
+			Assert.False(field.userData.activeBondData.IsActiveBond());
+		}
+
 		static FriendParameter Friend(int friendId, int partnerId, FriendState state, int day, int unread = 0)
 		{
 			var p = new FriendParameter();
