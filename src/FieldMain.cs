@@ -478,6 +478,12 @@ namespace Briletro
 			{
 				return;
 			}
+			// 話しかけた NPC (アクター) のスクリプトもマップスクリプトと同じく歩行を止めて回る (開いた画面から戻るとその続き)
+			if (sceneList.actorScriptPlayer != null && sceneList.actorScriptPlayer.IsRun())
+			{
+				sceneList.actorScriptPlayer.Update();
+				return;
+			}
 			// シンボルとの戦闘が決まった (TrySymbolBattle の応答)
 			EnterBattleEvent enterBattle = netField.PopEnterBattleEvent();
 			if (enterBattle != null)
@@ -782,7 +788,7 @@ namespace Briletro
 		{
 			ResetNeglectTime();
 			uiCommon.uiPopupMessageManager.OnPointerClick(position, Camera.main);
-			if (_state == FieldState.WalkNormal)
+			if (_state == FieldState.WalkNormal && !ActivateActor())
 			{
 				ActivateActionPoint();
 			}
@@ -810,6 +816,34 @@ namespace Briletro
 				point.SetMiningData(minings[i]);
 				point.SetField(this);
 			}
+		}
+
+		// 歩行中のタップ: リーダーの手の届く一番近い、話しかけられる (スクリプトの起動タイミングが動く) NPC のスクリプトを始める。始めたら true
+		private bool ActivateActor()
+		{
+			Character leader = GetLeaderCharacter();
+			if (leader == null || sceneList.actorScriptPlayer == null || sceneList.actorScriptPlayer.IsRun())
+			{
+				return false;
+			}
+			Character nearest = null;
+			float nearestLength = ActionPointReach * ActionPointReach;
+			for (int i = 0; i < fieldContext.characterManager.GetCharacterCount(); i++)
+			{
+				Character actor = fieldContext.characterManager.GetCharacterByIndex(i);
+				float length = (actor.Position - leader.Position).sqrMagnitude;
+				if (actor != leader && actor.CanActivate() && length <= nearestLength && sceneList.actorScriptPlayer.IsActivate(actor.NetworkId, actor.scriptId))
+				{
+					nearestLength = length;
+					nearest = actor;
+				}
+			}
+			if (nearest == null)
+			{
+				return false;
+			}
+			sceneList.actorScriptPlayer.Start(nearest);
+			return true;
 		}
 
 		// 歩行中のタップ: リーダーの手の届く (ActionPointReach 以内の) 一番近い釣り場・採掘場を始める

@@ -116,6 +116,9 @@ cutscene()
 # map 1001's NPCs (MasterMapNpcData v2): id nameId avatarId position x y z rotationY flags iconType npcPcIndex fieldAIId scriptName scriptId
 def npc_1001(): write_rows("npc_1001", 2, "iiifffhbbbisi", "system")
 npc_1001()
+# actor scripts (MasterScriptEventData v2, as map_script; timing and execute type unsigned bytes): the NPCs' scripts started when talked to
+def actor_script(): write_rows("actor_script", 2, "iBbbbiibiBiiiii")
+actor_script()
 card()
 job()
 warp()
