@@ -818,13 +818,18 @@ namespace Briletro
 			}
 		}
 
-		// 歩行中のタップ: リーダーの手の届く一番近い、話しかけられる (スクリプトの起動タイミングが動く) NPC のスクリプトを始める。始めたら true
+		// 歩行中のタップ: リーダーの手の届く一番近い、話しかけられる (スクリプトの起動タイミングが動く) NPC のスクリプトを始める。
+		// 始めたとき、また NPC のスクリプトが動いている間 (タップはそれが取る) true
 		private bool ActivateActor()
 		{
 			Character leader = GetLeaderCharacter();
-			if (leader == null || sceneList.actorScriptPlayer == null || sceneList.actorScriptPlayer.IsRun())
+			if (leader == null || sceneList.actorScriptPlayer == null)
 			{
 				return false;
+			}
+			if (sceneList.actorScriptPlayer.IsRun())
+			{
+				return true;
 			}
 			Character nearest = null;
 			float nearestLength = ActionPointReach * ActionPointReach;
