@@ -206,7 +206,7 @@ namespace UnityEngine
 		}
 
 		// A prefab kept in src/Resources as text: a placeholder whose listed parts carry components, one a line:
-		// "path<TAB>Type[<TAB>field=value;...]" ("." is the root; a value "@path" is the object there, or its component
+		// "path<TAB>Type[<TAB>field=value;...]" ("." is the root; a Vector2 is "x,y"; a value "@path" is the object there, or its component
 		// of the field's type). A component given its fields keeps only those; one without is filled as placeholders.
 		internal static GameObject PrefabFromText(string name, string[] lines)
 		{
@@ -231,6 +231,7 @@ namespace UnityEngine
 					object value;
 					if (v.StartsWith("@")) value = ft == typeof(GameObject) ? (object)At(root, v.Substring(1)) : At(root, v.Substring(1)).GetComponent(ft);
 					else if (ft.IsEnum) value = Enum.Parse(ft, v);
+					else if (ft == typeof(Vector2)) { var xy = v.Split(','); value = new Vector2(float.Parse(xy[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(xy[1], System.Globalization.CultureInfo.InvariantCulture)); }
 					else value = Convert.ChangeType(v, ft, System.Globalization.CultureInfo.InvariantCulture);
 					f.SetValue(c, value);
 				}
