@@ -144,3 +144,6 @@ def mining_tool(): write_rows("mining_tool", 1, "iiii")
 mining_tool()
 def mining_drop(): write_rows("mining_drop", 1, "iibi")
 mining_drop()
+
+def quest(): write_rows("quest", 1, "isbuuhbiiii")
+quest()

@@ -9,8 +9,21 @@ namespace GameServer
 	public static partial class Server
 	{
 		private const byte ReqInventoryUpdate = 51, EvInventoryUpdate = 51;
-		private const int TradeItemUse = 10;
+		private const byte ReqReferenceStoreBox = 33, ReqPresentBoxPage = 151, ReqRecieveDelivery = 248, EvDeliveryBox = 248;
+		private const int TradeItemUse = 10, TradeRecieveDelivery = 248;
 		private const byte InventorySuccess = 0, InventoryFailure = 4;
+		private const byte InventoryBagIsFull = 1;
+		// sort kinds of the present box page request (SortItemPresentBoxParameter): category (item id) and obtained, asc/desc
+		private const int SortAscendCategory = 0, SortDescendCategory = 1, SortDescendObtained = 3;
+		private const byte LoginBonusDistribution = 6;
+
+		public class Present
+		{
+			public long boxId;
+			public int itemId;
+			public int count;
+			public int gold;
+		}
 
 		public class BagItem
 		{
@@ -24,6 +37,7 @@ namespace GameServer
 			public List<BagItem> items = new List<BagItem>();
 			public int gold;
 			public long nextUniqueId = 1;
+			public List<Present> presents = new List<Present>();
 		}
 
 		private static readonly ConditionalWeakTable<World.Character, Bag> _bags = new ConditionalWeakTable<World.Character, Bag>();
@@ -40,6 +54,13 @@ namespace GameServer
 					foreach (JsonElement item in World.items.EnumerateArray())
 					{
 						bag.items.Add(new BagItem { uniqueId = bag.nextUniqueId++, id = item.GetProperty("id").GetInt32(), count = item.GetProperty("count").GetInt32() });
+					}
+					if (World.presents.ValueKind == JsonValueKind.Array)
+					{
+						foreach (JsonElement p in World.presents.EnumerateArray())
+						{
+							bag.presents.Add(new Present { boxId = p.GetProperty("boxId").GetInt64(), itemId = Int(p, "itemId"), count = Int(p, "count"), gold = Int(p, "gold") });
+						}
 					}
 					_bags.Add(c, bag);
 				}
@@ -83,7 +104,97 @@ namespace GameServer
 					events.Add(ev.ToArray());
 					break;
 				}
+			case ReqPresentBoxPage:
+				{
+					// the page of the box asked for (start to end index) in the sort asked for; filters are not applied
+					Bag bag = BagOf(c);
+					List<Present> sorted;
+					lock (bag)
+					{
+						sorted = new List<Present>(bag.presents);
+					}
+					int sort = request.GetInt(2);
+					if (sort == SortAscendCategory || sort == SortDescendCategory)
+					{
+						sorted.Sort((a, b) => a.itemId != b.itemId ? a.itemId.CompareTo(b.itemId) : a.boxId.CompareTo(b.boxId));
+					}
+					if (sort == SortDescendObtained || sort == SortDescendCategory)
+					{
+						sorted.Reverse();
+					}
+					int start = System.Math.Max(0, request.GetInt(0)), end = System.Math.Min(sorted.Count - 1, request.GetInt(1));
+					events.Add(DeliveryBox(sorted.GetRange(start, System.Math.Max(0, end - start + 1)), sorted.Count));
+					break;
+				}
+			case ReqReferenceStoreBox:
+				{
+					Bag bag = BagOf(c);
+					lock (bag)
+					{
+						events.Add(DeliveryBox(new List<Present>(bag.presents), bag.presents.Count));
+					}
+					break;
+				}
+			case ReqRecieveDelivery:
+				{
+					// the present goes into the bag (a stack held grows, else a new item) or the gold; a box id not there fails,
+					// a new item with the bag at its limit is refused as full
+					Bag bag = BagOf(c);
+					long boxId = request.Get<long>(50, 0L);
+					var ev = new EventBuilder(EvInventoryUpdate).Add(71, TradeRecieveDelivery);
+					lock (bag)
+					{
+						Present present = bag.presents.Find(x => x.boxId == boxId);
+						BagItem held = present == null ? null : bag.items.Find(x => x.id == present.itemId);
+						if (present == null)
+						{
+							ev.Add(229, InventoryFailure);
+						}
+						else if (present.itemId != 0 && held == null && bag.items.Count >= World.bagMax)
+						{
+							ev.Add(229, InventoryBagIsFull);
+						}
+						else
+						{
+							bag.presents.Remove(present);
+							bag.gold += present.gold;
+							var get = new EventBuilder(0).Add(41, present.gold);
+							if (held != null)
+							{
+								held.count += present.count;
+								ev.Add(74, new EventBuilder(0).Add(44, new[] { ItemParameter(held, held.count) }));
+							}
+							else if (present.itemId != 0)
+							{
+								held = new BagItem { uniqueId = bag.nextUniqueId++, id = present.itemId, count = present.count };
+								bag.items.Add(held);
+								get.Add(44, new[] { ItemParameter(held, held.count) });
+							}
+							ev.Add(229, InventorySuccess).Add(72, get);
+						}
+					}
+					events.Add(ev.ToArray());
+					break;
+				}
 			}
+		}
+
+		private static int Int(JsonElement e, string name)
+		{
+			JsonElement v;
+			return e.TryGetProperty(name, out v) ? v.GetInt32() : 0;
+		}
+
+		/// <summary>The box's presents as the client's ReferenceDeliveryBoxEvent reads them (each a distribution bonus), with the box's count.</summary>
+		private static byte[] DeliveryBox(List<Present> presents, int count)
+		{
+			var list = new List<EventBuilder>();
+			foreach (Present p in presents)
+			{
+				var contents = new EventBuilder(0).Add(45, p.itemId).Add(47, p.count).Add(41, p.gold);
+				list.Add(new EventBuilder(0).Add(176, p.boxId).Add(175, LoginBonusDistribution).Add(178, contents));
+			}
+			return new EventBuilder(EvDeliveryBox).Add(52, list.ToArray()).Add(1, count).ToArray();
 		}
 
 		/// <summary>An item as the client's ItemDataPacketParameter reads it, with the given stack.</summary>

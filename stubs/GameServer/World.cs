@@ -49,6 +49,8 @@ namespace GameServer
 		public JsonElement battle { get; set; }
 		public int[] jobs { get; set; } = new int[0];
 		public JsonElement warps { get; set; }
+		// the present box each character starts with: box id, item id and count or gold
+		public JsonElement presents { get; set; }
 		public int gold { get; set; }
 		public int casinoMedal { get; set; }
 		public int bagMax { get; set; }

@@ -46,6 +46,53 @@ namespace Briletro.Tests
 			Assert.Equal(ItemMenuMain.MenuResult.None, ItemMenuMain.GetMenuResult(item));
 		}
 
+		// Job 27: the navi menu's Other, then 礼物箱 opens the present box with the server's presents; a row's 领取 and the
+		// confirm's Yes take the present (the server moves it into the bag, the box shows one fewer); Back closes to the field.
+		[Fact]
+		public void PresentBoxFromTheNaviMenuTakesAPresentIntoTheBag()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			ItemBag bag = field.userData.inventory.bag;
+			int potions = bag.GetItemDataByMstId(100001).stack;
+			Play.Frames(10);
+			Play.Click((LegacyUIRawImageButton)Play.Get(field.fieldContext.uiField.uiImproveSidePanel, "_subMenuButton"));
+			Play.Frames(20);
+			Play.ClickText("其他");
+			Play.Frames(20);
+			Play.ClickText("礼物箱");
+			PresentBoxMenuMain menu = null;
+			Play.Until(main, () => (menu = field.sceneList.presentBoxMenu) != null && Play.Get(menu, "_state").ToString() == "Update");
+			int presents = field.userData.presentBox.GetItemCount();
+			ClickLabel("领取");	// the first row: 回复药 x3
+			Play.Frames(10);
+			Play.Click(ButtonOf(((UIMenuButton[])Play.Get(Play.Get(menu, "_trade"), "_buttons"))[0]));
+			Play.Until(main, () => bag.GetItemDataByMstId(100001).stack != potions, 120);
+			Play.Frames(10);
+			int left = field.userData.presentBox.GetItemCount();
+			int stack = bag.GetItemDataByMstId(100001).stack;
+			menu.OnPointerUpMenuBackButton(true);	// the side panel's Back
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
+			FieldState state = field.GetState();
+			Play.Stop(main);
+
+			Assert.Equal(2, presents);
+			Assert.Equal(1, left);
+			Assert.Equal(potions + 3, stack);
+			Assert.Equal(FieldState.WalkNormal, state);
+		}
+
+		private static void ClickLabel(string text)
+		{
+			foreach (var t in Object.FindObjectsOfType<UnityEngine.UI.Text>())
+				if (t.text == text && t.gameObject.activeInHierarchy) { Play.Click(t.gameObject); return; }
+			throw new System.ArgumentException("no label " + text);
+		}
+
+		private static GameObject ButtonOf(UIMenuButton button)
+		{
+			return ((CanvasPartsBase)Play.Get(Play.Get(button, "uiButton"), "objButton")).gameObject;
+		}
+
 		// A row's Use button, hit as the event system hits it: through the UI camera at its screen point.
 		private static void ClickRow(int row)
 		{
