@@ -47,6 +47,8 @@ def write(src, dst, encoding):
 # u UTF-16LE string.
 def pack(kind, text):
 	if kind == "n":
+		if not text:
+			return b""
 		vals = [int(v) for v in text.split(",")]
 		return struct.pack("<%di" % len(vals), *vals)
 	if kind == "u":
@@ -147,3 +149,8 @@ mining_drop()
 
 def quest(): write_rows("quest", 1, "isbuuhbiiii")
 quest()
+
+def npc_shop(): write_rows("npc_shop", 1, "iiuiii")
+npc_shop()
+def quest_reward(): write_rows("quest_reward", 2, "iiiiiiiiiiilbnlibn")
+quest_reward()

@@ -9,6 +9,7 @@ namespace GameServer
 	public static partial class Server
 	{
 		private const byte ReqInventoryUpdate = 51, EvInventoryUpdate = 51;
+		private const byte ReqNpcShopCharge = 166, EvNpcShopCharge = 166;
 		private const byte ReqReferenceStoreBox = 33, ReqPresentBoxPage = 151, ReqRecieveDelivery = 248, EvDeliveryBox = 248;
 		private const int TradeItemUse = 10, TradeRecieveDelivery = 248;
 		private const byte InventorySuccess = 0, InventoryFailure = 4;
@@ -126,6 +127,10 @@ namespace GameServer
 					events.Add(DeliveryBox(sorted.GetRange(start, System.Math.Max(0, end - start + 1)), sorted.Count));
 					break;
 				}
+			case ReqNpcShopCharge:
+				// the shop's trades have no purchase limits: no charges
+				events.Add(new EventBuilder(EvNpcShopCharge).Add(0, new EventBuilder[0]).ToArray());
+				break;
 			case ReqReferenceStoreBox:
 				{
 					Bag bag = BagOf(c);
