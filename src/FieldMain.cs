@@ -168,6 +168,7 @@ namespace Briletro
 			vrUIManager.SetActive(false);
 
 			fieldContext.messageResource = new FieldMessageResource();
+			fieldContext.messageResource.commonMessage = _messageResource.commonMessage;
 			fieldContext.messageResource.Load(saveData);
 			UIResource.commonInit(saveData);
 			UIResource.fieldInit(saveData);

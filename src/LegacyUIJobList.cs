@@ -175,6 +175,8 @@ namespace Briletro
 			jobButton.SetButtonType(_listType == ListType.JobQuestList ? LegacyUIJobButton.ButtonType.Offer : LegacyUIJobButton.ButtonType.Change);
 			CharacterStatus status = _saveData.GetCharacterStatus(_saveData.GetPlayer().id);
 			jobButton.SetEquipType(status != null && status.growth.jobId == data.masterData.id ? UIJobListData.EquipType.My : UIJobListData.EquipType.None);
+			// 今のジョブには転職できない (受注ボタンはどの行も押せる)
+			jobButton.SetEnabled(_listType == ListType.JobQuestList || status == null || status.growth.jobId != data.masterData.id);
 			jobButton.SetSelected(data == _selectedData);
 		}
 

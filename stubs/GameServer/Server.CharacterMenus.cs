@@ -22,6 +22,21 @@ namespace GameServer
 			case ReqJobList:
 				events.Add(JobList(c));
 				break;
+			case ReqJobChange:
+				{
+					// the job left keeps its level; the new job goes on at the level reached in it (1 when never taken)
+					int jobId = request.Get<int>(52, c.jobId), level;
+					if (!World.jobs.Contains(jobId))
+					{
+						break;
+					}
+					c.jobLevels[c.jobId] = c.jobLevel;
+					c.jobLevel = c.jobLevels.TryGetValue(jobId, out level) ? level : 1;
+					c.jobId = jobId;
+					events.Add(Status(c));
+					events.Add(JobList(c));
+					break;
+				}
 			case ReqOtherMood:
 				events.Add(new EventBuilder(EvOtherMood).Add(32, c.objectId).Add(10, c.mood).Add(2, string.Empty).Add(3, c.jobId).ToArray());
 				break;

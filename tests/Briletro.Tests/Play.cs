@@ -96,6 +96,7 @@ namespace Briletro.Tests
 			if (canvas != null && canvas.worldCamera != null)
 			{
 				data.position = canvas.worldCamera.WorldToScreenPoint(go.transform.position);
+				data.pressPosition = data.position;
 				data.pointerPressRaycast = new RaycastResult { gameObject = go, module = canvas.worldCamera.GetComponent<BaseRaycaster>() };
 			}
 			data.pointerPress = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler) ?? go;
