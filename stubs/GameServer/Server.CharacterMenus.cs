@@ -7,7 +7,7 @@ namespace GameServer
 {
 	public static partial class Server
 	{
-		private const byte ReqJobList = 40, ReqJobChange = 41, ReqOtherMood = 66, ReqMoodChange = 241, ReqBondMyList = 183;
+		private const byte ReqJobList = 40, ReqJobChange = 41, ReqEquip = 122, ReqEquip2 = 136, ReqOtherMood = 66, ReqMoodChange = 241, ReqBondMyList = 183;
 		private const byte EvJobList = 40, EvOtherMood = 66, EvMyMood = 250, EvBondMyList = 183;
 
 		static partial void AnswerCharacterMenus(Packet request, string account, List<byte[]> events)
@@ -37,6 +37,14 @@ namespace GameServer
 					events.Add(JobList(c));
 					break;
 				}
+			case ReqEquip:
+			case ReqEquip2:
+				// the equipment the status menu confirmed (item unique ids by slot): kept for the character, no answer (the client has it)
+				if (request.Get<int>(30, 0) == c.objectId)
+				{
+					c.equips = System.Array.ConvertAll(request.Get<object[]>(44, new object[0]), v => (long)v);
+				}
+				break;
 			case ReqOtherMood:
 				events.Add(new EventBuilder(EvOtherMood).Add(32, c.objectId).Add(10, c.mood).Add(2, string.Empty).Add(3, c.jobId).ToArray());
 				break;

@@ -48,6 +48,9 @@ namespace GameServer
 		// the characters' battle: hit points and skills (id, power)
 		public JsonElement battle { get; set; }
 		public int[] jobs { get; set; } = new int[0];
+		// every character's partner (the party's second member): its name and job
+		public string partnerName { get; set; }
+		public int partnerJobId { get; set; } = 1;
 		public JsonElement warps { get; set; }
 		public int gold { get; set; }
 		public int casinoMedal { get; set; }
