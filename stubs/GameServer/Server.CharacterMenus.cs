@@ -8,7 +8,7 @@ namespace GameServer
 	public static partial class Server
 	{
 		// the bond list (ReqBondMyList, the status menu's active bond name) is answered with the bond menu's (Server.SocialMenus.cs)
-		private const byte ReqJobList = 40, ReqJobChange = 41, ReqOtherMood = 66, ReqMoodChange = 241;
+		private const byte ReqJobList = 40, ReqJobChange = 41, ReqEquip = 122, ReqEquip2 = 136, ReqOtherMood = 66, ReqMoodChange = 241;
 		private const byte EvJobList = 40, EvOtherMood = 66, EvMyMood = 250;
 
 		static partial void AnswerCharacterMenus(Packet request, string account, List<byte[]> events)
@@ -22,6 +22,29 @@ namespace GameServer
 			{
 			case ReqJobList:
 				events.Add(JobList(c));
+				break;
+			case ReqJobChange:
+				{
+					// the job left keeps its level; the new job goes on at the level reached in it (1 when never taken)
+					int jobId = request.Get<int>(52, c.jobId), level;
+					if (!World.jobs.Contains(jobId))
+					{
+						break;
+					}
+					c.jobLevels[c.jobId] = c.jobLevel;
+					c.jobLevel = c.jobLevels.TryGetValue(jobId, out level) ? level : 1;
+					c.jobId = jobId;
+					events.Add(Status(c));
+					events.Add(JobList(c));
+					break;
+				}
+			case ReqEquip:
+			case ReqEquip2:
+				// the equipment the status menu confirmed (item unique ids by slot): kept for the character, no answer (the client has it)
+				if (request.Get<int>(30, 0) == c.objectId)
+				{
+					c.equips = System.Array.ConvertAll(request.Get<object[]>(44, new object[0]), v => (long)v);
+				}
 				break;
 			case ReqOtherMood:
 				events.Add(new EventBuilder(EvOtherMood).Add(32, c.objectId).Add(10, c.mood).Add(2, string.Empty).Add(3, c.jobId).ToArray());

@@ -48,6 +48,9 @@ namespace GameServer
 		// the characters' battle: hit points and skills (id, power)
 		public JsonElement battle { get; set; }
 		public int[] jobs { get; set; } = new int[0];
+		// every character's partner (the party's second member): its name and job
+		public string partnerName { get; set; }
+		public int partnerJobId { get; set; } = 1;
 		public JsonElement warps { get; set; }
 		// the present box each character starts with: box id, item id and count or gold
 		public JsonElement presents { get; set; }
