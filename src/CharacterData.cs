@@ -17,7 +17,7 @@ namespace Briletro
 		public int innerTopId;
 		public int innerBottomId;
 		public int favorability;
-		public CharacterStatus status;
+		public CharacterStatus status = new CharacterStatus();
 		public CharacterInventory inventory = new CharacterInventory();
 	}
 }

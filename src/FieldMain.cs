@@ -168,6 +168,7 @@ namespace Briletro
 			vrUIManager.SetActive(false);
 
 			fieldContext.messageResource = new FieldMessageResource();
+			fieldContext.messageResource.commonMessage = _messageResource.commonMessage;
 			fieldContext.messageResource.Load(saveData);
 			UIResource.commonInit(saveData);
 			UIResource.fieldInit(saveData);
@@ -234,6 +235,7 @@ namespace Briletro
 				case FieldState.WorldMapMenuMode: sceneDirector.StateWorldMapMenuMode(); break;
 				case FieldState.HelpMenuMode: sceneDirector.StateHelpMenuMode(); break;
 				case FieldState.TradeMenuMode: sceneDirector.StateTradeMenuMode(); break;
+				case FieldState.TradeWithOtherPlayer: sceneDirector.StateTradeWithOtherPlayer(); break;
 				case FieldState.DuelMenuMode: sceneDirector.StateDuelMenuMode(); break;
 				case FieldState.PvPExitMenu: sceneDirector.StatePvPExitMenuMode(); break;
 				case FieldState.FriendListMode: sceneDirector.StateFriendListMode(); break;
@@ -476,6 +478,14 @@ namespace Briletro
 			}
 			if (MapScriptUpdate())
 			{
+				return;
+			}
+			// タップで選ばれた他のプレイヤーへのメニュー
+			Character target = uiTouchPanel.uiFieldTargetMenu.target;
+			uiTouchPanel.uiFieldTargetMenu.target = null;
+			if (target != null && target.IsPerson)
+			{
+				sceneDirector.TransitionTargetOPCMenuMode(target.NetworkId, target.GetDisplayName(), target.level);
 				return;
 			}
 			// シンボルとの戦闘が決まった (TrySymbolBattle の応答)

@@ -38,7 +38,7 @@ namespace Briletro
 				{
 					continue;
 				}
-				Vector2 screen = pressEventCamera.WorldToScreenPoint(c.Position);
+				Vector2 screen = CameraManager.Camera.WorldToScreenPoint(c.Position);
 				float length = (screen - position).sqrMagnitude;
 				if (length < nearestLength)
 				{

@@ -17,7 +17,7 @@ public static class Program
 		if (gameMainType == null) { Console.WriteLine("Briletro.GameMain is not in the build"); return 1; }
 		StartServer();
 		new GameObject("GameMain").AddComponent(gameMainType);
-		Console.WriteLine("ready; commands: frames N | click PATH | drag PATH DX DY N | type PATH TEXT | tree | quit");
+		Console.WriteLine("ready; commands: frames N | click PATH [AT] | drag PATH DX DY N | type PATH TEXT | tree | quit");
 
 		string line;
 		while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)
@@ -32,7 +32,7 @@ public static class Program
 						Step(words.Length > 1 ? int.Parse(words[1]) : 1);
 						Console.WriteLine("frame " + Time.frameCount);
 						break;
-					case "click": Click(Target(words)); break;
+					case "click": Click(Target(words), words.Length > 2 ? Find(words[2]) : null); break;
 					case "drag": Drag(line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries)); break;
 					case "type": TypeInto(Target(words), words.Length > 2 ? words[2] : ""); break;
 					case "tree": { var roots = EngineLoop.RootObjects; for (int i = 0; i < roots.Length; i++) Print(roots[i].transform, 0, i); } break;
@@ -132,9 +132,11 @@ public static class Program
 	}
 
 	// As the event system after a hit: each event goes to the handlers of the nearest object up the hierarchy that has one.
-	static void Click(GameObject go)
+	// With AT (a field object), the pointer is at AT's point on the main camera's screen (a tap on a character through the touch panel).
+	static void Click(GameObject go, GameObject at = null)
 	{
 		var data = Press(go);
+		if (at != null) data.position = data.pressPosition = Camera.main.WorldToScreenPoint(at.transform.position);
 		var down = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
 		data.pointerPress = down ?? go;
 		var up = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);

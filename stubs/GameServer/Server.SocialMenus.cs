@@ -1,5 +1,6 @@
-// Stand-in for the game's server: the social menus' requests (friends and friend talk, party, bond), answered from
-// world.json and what the player changes while the server runs.
+// Stand-in for the game's server: the social menus' requests (friends and friend talk, party, bond, trade and duel with
+// another player), answered from world.json and what the player changes while the server runs. The other player of a
+// trade or duel (a map's entrant) is played by the server: he accepts, offers the first item of his bag and confirms.
 using System;
 using System.Collections.Generic;
 using System.Text.Json;
@@ -16,6 +17,24 @@ namespace GameServer
 		private const byte EvBondLeave = 182, EvBondMyList = 183, EvBondDetail = 184, EvBondChangeActive = 185;
 		// results of the bond answers (0 success; 2 no such bond, 3 not a member); the max number of bonds one belongs to
 		private const int BondSuccess = 0, BondNotFound = 2, BondNotMember = 3, BondAffiliationMax = 1;
+		private const byte ReqTryPvPBattle = 142, ReqDealingStart = 225, ReqDealingProgress = 226, ReqDealingItemChoice = 227;
+		private const byte EvApplyPvPBattleInfo = 145, EvExitField = 130, EvDealingState = 225, EvDealingRefusal = 226;
+		// deal states and answers as the client numbers them; the inventory trade type of a deal; duel answers
+		private const int DealCancel = -1, DealItemChoice = 3, DealExecute = 5, DealCompletion = 7, DealingTradeType = 100;
+		private const int DealClaimant = 1, DealDifferentTrade = 8, DealPartnerMissing = 9;
+		private const byte DealCancelDontHaveItem = 6, PvPCancel = 0, PvPSuccess = 1, ObjOtherPlayer = 1;
+
+		private class Dealing
+		{
+			public int id, state;
+			public World.Character partner;
+			public Packet offer;
+		}
+
+		// per character (original id): the running deal; the map's other players as characters with bags (by object id)
+		private static readonly Dictionary<string, Dealing> _deals = new Dictionary<string, Dealing>();
+		private static readonly Dictionary<int, World.Character> _others = new Dictionary<int, World.Character>();
+		private static int _nextDealId = 1;
 
 		private class Talk
 		{
@@ -173,6 +192,71 @@ namespace GameServer
 						events.Add(new EventBuilder(EvBondChangeActive).Add(0, result).ToArray());
 						break;
 					}
+				case ReqDealingStart:
+					{
+						Dealing deal;
+						World.Character partner = OtherPlayer(c, request.GetInt(2));
+						int refusal = _deals.ContainsKey(c.originalId) ? DealDifferentTrade : partner == null ? DealPartnerMissing : 0;
+						if (refusal != 0)
+						{
+							events.Add(new EventBuilder(EvDealingRefusal).Add(1, 0).Add(6, DealClaimant).Add(7, refusal).ToArray());
+							break;
+						}
+						// the other player accepts: both choose items
+						_deals[c.originalId] = deal = new Dealing { id = _nextDealId++, state = DealItemChoice, partner = partner };
+						events.Add(new EventBuilder(EvDealingState).Add(1, deal.id).Add(2, partner.objectId).Add(3, deal.state).ToArray());
+						break;
+					}
+				case ReqDealingItemChoice:
+					{
+						Dealing deal;
+						if (_deals.TryGetValue(c.originalId, out deal) && deal.id == request.GetInt(1))
+						{
+							deal.offer = request.Get<Packet>(4, null);
+						}
+						break;
+					}
+				case ReqDealingProgress:
+					{
+						Dealing deal;
+						if (!_deals.TryGetValue(c.originalId, out deal) || deal.id != request.GetInt(1))
+						{
+							break;
+						}
+						int state = request.GetInt(3);
+						if (state == DealCancel)
+						{
+							_deals.Remove(c.originalId);
+						}
+						else if (state == DealItemChoice && deal.state == DealItemChoice)
+						{
+							// the other player offers one of his bag's first item, then both confirm
+							deal.state = DealExecute;
+							events.Add(new EventBuilder(EvDealingState).Add(1, deal.id).Add(2, deal.partner.objectId).Add(3, deal.state)
+								.Add(5, TradeParameter(PartnerOffer(deal), 0)).ToArray());
+						}
+						else if (state == DealExecute && deal.state == DealExecute)
+						{
+							_deals.Remove(c.originalId);
+							events.AddRange(ExecuteDeal(c, deal));
+						}
+						break;
+					}
+				case ReqTryPvPBattle:
+					{
+						// the other player accepts and both leave the field for the duel; asked with one's own id, it is withdrawn
+						int target = request.GetInt(0);
+						if (target != c.objectId)
+						{
+							bool accepted = OtherPlayer(c, target) != null;
+							events.Add(new EventBuilder(EvApplyPvPBattleInfo).Add(0, accepted ? PvPSuccess : PvPCancel).ToArray());
+							if (accepted)
+							{
+								events.Add(new EventBuilder(EvExitField).ToArray());
+							}
+						}
+						break;
+					}
 				case ReqBondLeave:
 					{
 						int result = BondResult(c, request.GetInt(0));
@@ -187,11 +271,90 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>The deal's exchange: the offered items (all still in the bag) go to the other's bag, else it is cancelled.</summary>
+		private static List<byte[]> ExecuteDeal(World.Character c, Dealing deal)
+		{
+			var events = new List<byte[]>();
+			Bag bag = BagOf(c), other = BagOf(deal.partner);
+			var given = new List<BagItem>();
+			foreach (object o in deal.offer != null ? deal.offer.Get<object[]>(44, new object[0]) : new object[0])
+			{
+				var p = (Packet)o;
+				BagItem item = bag.items.Find(x => x.uniqueId == p.Get<long>(4, 0L));
+				if (item == null || item.count < p.GetInt(6))
+				{
+					events.Add(new EventBuilder(EvDealingState).Add(1, deal.id).Add(2, deal.partner.objectId).Add(3, DealCancel).Add(6, DealCancelDontHaveItem).ToArray());
+					return events;
+				}
+				given.Add(new BagItem { uniqueId = item.uniqueId, id = item.id, count = p.GetInt(6) });
+			}
+			List<BagItem> received = PartnerOffer(deal);
+			var got = new List<BagItem>();
+			foreach (BagItem g in given)
+			{
+				Move(bag, other, g);
+			}
+			foreach (BagItem r in received)
+			{
+				got.Add(Move(other, bag, r));
+			}
+			events.Add(new EventBuilder(EvDealingState).Add(1, deal.id).Add(2, deal.partner.objectId).Add(3, DealCompletion)
+				.Add(4, TradeParameter(given, 0)).Add(5, TradeParameter(received, 0)).ToArray());
+			events.Add(new EventBuilder(EvInventoryUpdate).Add(229, InventorySuccess).Add(71, DealingTradeType).Add(70, deal.id)
+				.Add(72, TradeParameter(got, 0)).Add(73, TradeParameter(given, 0)).Add(74, TradeParameter(new List<BagItem>(), 0)).ToArray());
+			return events;
+		}
+
+		/// <summary>Moves a stack of an item from one bag to the other (a new item there, its unique id the other bag's); the item as it arrived.</summary>
+		private static BagItem Move(Bag from, Bag to, BagItem moved)
+		{
+			BagItem item = from.items.Find(x => x.uniqueId == moved.uniqueId);
+			if ((item.count -= moved.count) <= 0)
+			{
+				from.items.Remove(item);
+			}
+			var arrived = new BagItem { uniqueId = to.nextUniqueId++, id = moved.id, count = moved.count };
+			to.items.Add(arrived);
+			return arrived;
+		}
+
+		/// <summary>What the other player offers: one of the first item of his bag.</summary>
+		private static List<BagItem> PartnerOffer(Dealing deal)
+		{
+			Bag bag = BagOf(deal.partner);
+			return bag.items.Count == 0 ? new List<BagItem>() : new List<BagItem> { new BagItem { uniqueId = bag.items[0].uniqueId, id = bag.items[0].id, count = 1 } };
+		}
+
+		private static EventBuilder TradeParameter(List<BagItem> items, int gold)
+		{
+			return new EventBuilder(0).Add(44, items.ConvertAll(i => ItemParameter(i, i.count)).ToArray()).Add(41, gold);
+		}
+
+		/// <summary>Another player on the character's map (a map entrant of that type), as a character with a bag; else null.</summary>
+		private static World.Character OtherPlayer(World.Character c, int objectId)
+		{
+			foreach (JsonElement e in World.MapOf(c.mapId).GetProperty("entrants").EnumerateArray())
+			{
+				if (e.GetProperty("objectId").GetInt32() == objectId && e.GetProperty("objectType").GetInt32() == ObjOtherPlayer)
+				{
+					World.Character other;
+					if (!_others.TryGetValue(objectId, out other))
+					{
+						_others[objectId] = other = new World.Character { originalId = "entrant-" + objectId, objectId = objectId, name = e.GetProperty("name").GetString(), mapId = c.mapId };
+					}
+					return other;
+				}
+			}
+			return null;
+		}
+
 		private static void ResetIfNewWorld()
 		{
 			if (_stateOf != World)
 			{
 				_stateOf = World;
+				_deals.Clear();
+				_others.Clear();
 				_talks.Clear();
 				_unfriended.Clear();
 				_party = null;
