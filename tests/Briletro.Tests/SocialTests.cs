@@ -5,7 +5,8 @@ using Xunit;
 
 namespace Briletro.Tests
 {
-	// Jobs 26, 33, 37: the community menu (friends, bond, party) from the side panel, and the rules its screens rest on.
+	// Jobs 26, 33, 37, 39: the community menu (friends, bond, party) from the side panel, trade with another player touched in
+	// the field, and the rules their screens rest on.
 	[Collection("GameMain")]
 	public class SocialTests
 	{
@@ -126,6 +127,41 @@ namespace Briletro.Tests
 			Assert.Contains("Dawn|Lv|停止活动", bonds);
 			Assert.Contains("|已停止在羁绊“Dawn”中的活动。|", stopped);
 			Assert.False(field.userData.activeBondData.IsActiveBond());
+		}
+
+		[Fact]
+		public void TouchedPlayerTradesAnItemThroughTheServer()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			_panel = field.fieldContext.uiField.getCanvasManager().canvasTransform;
+			Play.Frames(10);
+			// a tap on Beno through the touch panel (at his point on the field camera's screen) opens his menu
+			Camera ui = _panel.parent.GetComponent<Canvas>().worldCamera;
+			var tap = new PointerEventData(EventSystem.current) { position = CameraManager.Camera.WorldToScreenPoint(GameObject.Find("Beno").transform.position), clickCount = 1 };
+			tap.pointerPressRaycast = new RaycastResult { gameObject = field.uiTouchPanel.gameObject, module = ui.GetComponent<BaseRaycaster>() };
+			ExecuteEvents.Execute(field.uiTouchPanel.gameObject, tap, ExecuteEvents.pointerClickHandler);
+			Play.Frames(30);
+			string menu = Shown();
+			ClickText("交易");
+			// Beno accepts; Rika gives 兽骨 (its row's select button), he offers a potion; both confirm
+			Transform row = Array.Find(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "兽骨" && t.gameObject.activeInHierarchy).transform.parent;
+			Click(row.GetChild(17).gameObject);
+			object trade = field.sceneList.tradeOPCMenuMain;
+			Play.Click(((UIFieldTradeOPCWindow)Play.Get(trade, "_uiTradeWindow")).getButton(0).getObjButton().gameObject);
+			Play.Frames(30);
+			Play.Click(((UIFieldTradeOPCWindow)Play.Get(trade, "_uiTradeWindow")).getButton(0).getObjButton().gameObject);
+			Play.Frames(30);
+			string done = Shown();
+			Yes(trade, "_popupWindow", 0);
+			FieldState state = field.GetState();
+			ItemBag bag = field.userData.inventory.bag;
+			Play.Stop(main);
+
+			Assert.Contains("|战士 Lv5　Beno|", menu);
+			Assert.Contains("|交易完成。|", done);
+			Assert.Equal(0, bag.CheckExistCountByMstId(100002));
+			Assert.Equal(6, bag.CheckExistCountByMstId(100001));
+			Assert.Equal(FieldState.WalkNormal, state);
 		}
 
 		static FriendParameter Friend(int friendId, int partnerId, FriendState state, int day, int unread = 0)
