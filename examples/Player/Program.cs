@@ -17,7 +17,7 @@ public static class Program
 		if (gameMainType == null) { Console.WriteLine("Briletro.GameMain is not in the build"); return 1; }
 		StartServer();
 		new GameObject("GameMain").AddComponent(gameMainType);
-		Console.WriteLine("ready; commands: frames N | click PATH | drag PATH DX DY N | type PATH TEXT | tree | quit");
+		Console.WriteLine("ready; commands: frames N | click PATH | drag PATH DX DY N [X Y] | type PATH TEXT | tree | quit");
 
 		string line;
 		while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)
@@ -143,11 +143,13 @@ public static class Program
 	}
 	static string Name(GameObject go) { return go != null ? go.name : "-"; }
 
-	// "drag PATH DX DY N": press on the object, drag the pointer DX, DY screen pixels away and hold it there N frames, then release.
+	// "drag PATH DX DY N [X Y]": press on the object (at screen point X, Y if given), drag the pointer DX, DY screen pixels away and
+	// hold it there N frames, then release.
 	static void Drag(string[] words)
 	{
 		GameObject go = Target(words);
 		var data = Press(go);
+		if (words.Length > 6) data.position = data.pressPosition = new Vector2(float.Parse(words[5]), float.Parse(words[6]));
 		Vector2 to = data.pressPosition + new Vector2(float.Parse(words[2]), float.Parse(words[3]));
 		ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
 		data.pointerDrag = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.beginDragHandler) ?? go;

@@ -7,12 +7,19 @@ namespace UnityEngine
 	[RequireComponent(typeof(RectTransform))]
 	public sealed class Canvas : Behaviour
 	{
-		public RenderMode renderMode { get; set; }
+		RenderMode _renderMode;
+		float _scaleFactor = 1f;
+		public RenderMode renderMode { get { return _renderMode; } set { _renderMode = value; DriveSize(); } }
 		public Camera worldCamera { get; set; }
 		public int sortingOrder { get; set; }
 		public bool overrideSorting { get; set; }
 		public bool pixelPerfect { get; set; }
-		public float scaleFactor { get; set; } = 1f;
+		public float scaleFactor { get { return _scaleFactor; } set { _scaleFactor = value; DriveSize(); } }
+		// The engine sizes a root canvas drawn on the screen to the screen, in canvas units (pixels over the scale factor).
+		void DriveSize()
+		{
+			if (transform is RectTransform rt && isRootCanvas && _renderMode != RenderMode.WorldSpace) rt.sizeDelta = new Vector2(Screen.width / _scaleFactor, Screen.height / _scaleFactor);
+		}
 		// No canvas above this one.
 		public bool isRootCanvas { get { var p = transform.parent; return p == null || p.GetComponentInParent<Canvas>() == null; } }
 	}
