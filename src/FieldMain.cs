@@ -417,6 +417,7 @@ namespace Briletro
 				mapScriptPlayer.Enter();
 				// カメラはマップが揃ってから動く (メニューを閉じたときと同じく active で)
 				CameraManager.active = true;
+				fieldContext.uiLogWindowController.Show(true);
 				TransitionWalkStart();
 			}
 		}
@@ -877,6 +878,8 @@ namespace Briletro
 			uiCommon.createLoading(_messageResource.commonMessage, masterDatas, saveData, uiCreator);
 			uiCommon.createField(fieldContext, fieldContext.messageResource, saveData.chatLogMessages, masterDatas, saveData, userData, gameConfigData, uiCreator);
 			fieldContext.uiLogWindowController = uiCommon.uiLogWindowController;
+			fieldContext.uiLogWindowController.SetField(this);
+			fieldContext.uiLogWindowController.SetSendBuffer(fieldContext.sendBuffer);
 			fieldContext.connectingIcon = new LegacyUIConnectingIcon();
 			fieldContext.connectingIcon.Create(canvases.getCanvas((int)UICanvasCamera.FixedNormal).canvasTransform, uiCreator);
 			UICanvas fieldCanvas = canvases.getCanvas(UICanvasManager.UICanvasType.Field);
