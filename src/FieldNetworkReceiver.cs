@@ -136,7 +136,13 @@ namespace Briletro
 		public void OnRecvMoveEvent(MoveEvent packet)
 		{
 			Character character = FindFieldCharacter(packet.objectId);
-			if (character != null)
+			if (character != null && packet.moveMode == MoveInterpolation.Teleportation)
+			{
+				// 瞬間移動 (入場したときの位置など): 歩かせずにそこへ置く
+				character.Position = ToVector3(packet.position);
+				character.Rotation = Quaternion.Euler(0.0f, packet.rotationY, 0.0f);
+			}
+			else if (character != null)
 			{
 				character.SetNextPosition(ToVector3(packet.position));
 				character.SetNextRotation(Quaternion.Euler(0.0f, packet.rotationY, 0.0f));

@@ -15,6 +15,7 @@ namespace GameServer
 		private const byte EvChat = 10, EvMove = 111, EvFieldLeaving = 93, EvEnterBattle = 196, EvExitBattle = 198, EvBattleEntrant = 126, EvBattleLeaving = 127,
 			EvAction = 102, EvActionFinished = 205;
 		private const int ObjUser = 1, ObjFieldEnemy = 3, EffectDamage = 2;
+		private const byte MoveTeleportation = 2;	// the move's mode: placed there, not walked (MoveInterpolation)
 
 		private class Battle
 		{
@@ -150,7 +151,7 @@ namespace GameServer
 			var events = new List<byte[]>();
 			if (c.position != null)
 			{
-				events.Add(Move(c));
+				events.Add(Move(c, MoveTeleportation));
 			}
 			lock (_joined)
 			{
@@ -179,7 +180,7 @@ namespace GameServer
 			World.Character c = World.FindCharacter(account);
 			if (c != null)
 			{
-				Broadcast(account, c.mapId, Move(c));
+				Broadcast(account, c.mapId, Move(c, 0));
 			}
 		}
 
@@ -204,10 +205,10 @@ namespace GameServer
 			}
 		}
 
-		private static byte[] Move(World.Character c)
+		private static byte[] Move(World.Character c, byte mode)
 		{
 			var position = new EventBuilder(0).Add(158, c.position[0]).Add(159, c.position[1]).Add(160, c.position[2]);
-			return new EventBuilder(EvMove).Add(30, c.objectId).Add(31, (byte)ObjUser).Add(112, position).Add(113, c.rotationY).Add(164, (byte)0).ToArray();
+			return new EventBuilder(EvMove).Add(30, c.objectId).Add(31, (byte)ObjUser).Add(112, position).Add(113, c.rotationY).Add(164, mode).ToArray();
 		}
 
 		private static byte[] Entrant(World.Character c)

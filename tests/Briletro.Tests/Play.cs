@@ -32,9 +32,10 @@ namespace Briletro.Tests
 		}
 
 		// From the start through the title's sign-in with a typed phone account, to GameMain's state stateName.
-		public static GameMain SignIn(string phone, string stateName)
+		public static GameMain SignIn(string phone, string stateName, System.Action started = null)
 		{
 			GameMain main = Start();
+			started?.Invoke();
 			Until(main, () => GameObject.Find("Touch") != null);
 			Click(GameObject.Find("Touch"));
 			Until(main, () => GameObject.Find("btnChooseNorvelin") != null);
@@ -48,9 +49,9 @@ namespace Briletro.Tests
 		}
 
 		// To the field as 13800000001 (whose character is in world.json, and has seen map 1001's enter script), walking.
-		public static FieldMain ToField(out GameMain main, string phone = "13800000001")
+		public static FieldMain ToField(out GameMain main, string phone = "13800000001", System.Action started = null)
 		{
-			main = SignIn(phone, "Field");
+			main = SignIn(phone, "Field", started);
 			var field = (FieldMain)Get(main, "field");
 			Until(main, () => field.GetState() == FieldState.WalkNormal);
 			return field;
@@ -101,6 +102,23 @@ namespace Briletro.Tests
 			data.pointerPress = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler) ?? go;
 			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
 			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerClickHandler);
+		}
+
+		// A finger pressed on go at screen point at, dragged by delta and held there for frames, then lifted (as the player's `drag`).
+		public static void Drag(GameObject go, Vector2 at, Vector2 delta, int frames)
+		{
+			Canvas canvas = go.GetComponentInParent<Canvas>();
+			while (!canvas.isRootCanvas) canvas = canvas.transform.parent.GetComponentInParent<Canvas>();
+			var hit = new RaycastResult { gameObject = go, module = canvas.worldCamera.GetComponent<BaseRaycaster>(), screenPosition = at };
+			var data = new PointerEventData(EventSystem.current) { position = at, pressPosition = at, pointerPressRaycast = hit, pointerCurrentRaycast = hit, pointerDrag = go };
+			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
+			data.dragging = true;
+			data.position = at + delta;
+			data.delta = delta;
+			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.dragHandler);
+			Frames(frames);
+			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.endDragHandler);
+			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
 		}
 
 		// The side panel's menu button, then the panel's button showing text (as the player's `click =TEXT`).
