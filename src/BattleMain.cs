@@ -78,6 +78,25 @@ namespace Briletro
 				panels[i].setPanelStep(UIBattleSkillPanel.SKILLPANEL_STEP.READY);
 				panels[i].checkEnablePush(this);
 			}
+			for (int i = 0; i < _characters.Count; i++)
+			{
+				ShowEnemyStatus(_characters[i]);
+			}
+		}
+
+		// 敵の頭上ステータス (名前と体力): 空いている枠に付け、上に横並びにする
+		private void ShowEnemyStatus(Character character)
+		{
+			if (uiBattle == null || Character.IsNullOrDestroy(character) || !character.IsEnemy) return;
+			UIBattleCharacterStatus[] statuses = uiBattle.uiEnemyStatusOnHead;
+			for (int i = 0; i < statuses.Length; i++)
+			{
+				if (statuses[i].getCharacterId() != 0 && statuses[i].getCharacterId() != character.NetworkId) continue;
+				statuses[i].setPosition(UICanvasManager.getInstance().getCanvas(UICanvasManager.CanvasNumber.BATTLE_2D).getWidth() * (i + 1) / (statuses.Length + 1), UIBattleCharacterStatus.Height * 3);
+				statuses[i].setCharacter(character);
+				statuses[i].resume();
+				return;
+			}
 		}
 
 		public void Update()
@@ -169,11 +188,20 @@ namespace Briletro
 			character.InitBattleContext();
 			character.battleContext.battle = this;
 			_characters.Add(character);
+			ShowEnemyStatus(character);
 		}
 
 		public void RemoveCharacter(Character character)
 		{
 			_characters.Remove(character);
+			for (int i = 0; uiBattle != null && i < uiBattle.uiEnemyStatusOnHead.Length; i++)
+			{
+				if (uiBattle.uiEnemyStatusOnHead[i].getCharacter() == character)
+				{
+					uiBattle.uiEnemyStatusOnHead[i].setCharacter(null);
+					uiBattle.uiEnemyStatusOnHead[i].setSuspend();
+				}
+			}
 		}
 
 		// バトル終了 (ExitBattleEvent): 結果を残してフィールドへ戻る

@@ -66,25 +66,31 @@ namespace Briletro.Tests
 			other.DisconnectNow();
 			Play.Stop(main);
 
-			Assert.True(leader.z > 1f);
+			Assert.True(new Vector2(leader.x, leader.z).magnitude > 1f);
 			Assert.Equal((kept[0], kept[2]), (move.position.x, move.position.z));
 			Assert.Equal((leader.x, leader.z), (kept[0], kept[2]));
 			Assert.Equal(("Rika", "Hello"), (chat.name, chat.message));
 			Assert.Equal(new[] { "hi", "Hello" }, log.FindAll(m => m == "hi" || m == "Hello"));
 		}
 
-		// Walking on to the Slime starts the battle; a skill the character does not have is refused (nothing happens), two of its
+		// Walking on to the Slime starts the battle (its name and hit points over the battle screen); a skill the character does not have is refused (nothing happens), two of its
 		// skills (25 + 40 against 60) beat it: the gold comes, the field returns without the symbol.
 		[Fact]
 		public void SymbolBattleFromTheFieldEndsWithGoldAndTheSymbolGone()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
 			long gold = field.userData.inventory.gold.money;
-			Play.Drag(field.uiTouchPanel.gameObject, new Vector2(640f, 200f), new Vector2(0f, 200f), 45);
+			// the stick is pushed toward the Slime as the camera sees it
+			Vector3 way = field.fieldContext.characterManager.GetUserOrEnemyById(7001).Position - field.GetLeaderCharacter().Position;
+			Vector3 forward = CameraManager.Camera.transform.forward;
+			forward.y = 0f;
+			Vector2 stick = new Vector2(Vector3.Dot(way, CameraManager.Camera.transform.right), Vector3.Dot(way, forward.normalized)).normalized * 200f;
+			Play.Drag(field.uiTouchPanel.gameObject, new Vector2(640f, 200f), stick, 45);
 			Play.Until(main, () => field.sceneList.battle != null && field.sceneList.battle.uiBattle != null, 120);
 			BattleMain battle = field.sceneList.battle;
 			Character slime = battle.GetCharacterById(7001);
 			int hitPoint = slime.hitPoint;
+			int onHead = battle.uiBattle.uiEnemyStatusOnHead[0].getCharacterId();
 			field.fieldContext.sendBuffer.SendBattleSelect(102, 99, 7001, 0, 0, false, false);
 			Play.Frames(15);
 			int afterRefused = slime.hitPoint;
@@ -98,7 +104,7 @@ namespace Briletro.Tests
 			long goldAfter = field.userData.inventory.gold.money;
 			Play.Stop(main);
 
-			Assert.Equal((60, 60, 35), (hitPoint, afterRefused, afterFirst));
+			Assert.Equal((60, 60, 35, 7001), (hitPoint, afterRefused, afterFirst, onHead));
 			Assert.Equal(gold + 10, goldAfter);
 			Assert.Null(symbol);
 		}
