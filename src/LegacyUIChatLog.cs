@@ -46,7 +46,7 @@ namespace Briletro
 				button.SetParent(transform);
 				button.tag = (int)RangeTabs[i];
 				button.SetSizeAndColliderSize(100f, UIChatLogDefine.CHAT_LOG_BAR_IMAGE_HEIGHT);
-				button.SetText(RangeTabs[i].ToString());
+				button.SetText(message.GetMessage(9004 + i));
 				_rangeButtons.Add(button);
 			}
 			_minimumButton = new LegacyUIRawImageButton(uiCreator);
