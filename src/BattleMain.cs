@@ -18,6 +18,7 @@ namespace Briletro
 		private bool _finished;
 		private BattleResult _result;
 		private int[] _skillIds;
+		private UIBattleDamageList _damageList;	// ダメージ数値などのポップアップ (戦闘画面ができたら)
 
 		public Vector3 encountPosition;
 		public Vector3 encountPlayerPosition;
@@ -70,6 +71,7 @@ namespace Briletro
 		{
 			uiBattle = new UIBattle(UICanvasManager.getInstance().getCanvas(UICanvasManager.CanvasNumber.BATTLE_2D), _battleResource);
 			UIGlobal.uiManager.instantiateAndAdd(uiBattle);
+			_damageList = new UIBattleDamageList(16, uiBattle, UICanvasManager.getInstance().getCanvas(UICanvasManager.CanvasNumber.BATTLE_2D));
 			UIBattleSkillPanel[] panels = uiBattle.uiControlPanel.uiSkillPanel;
 			for (int i = 0; i < panels.Length && _skillIds != null && i < _skillIds.Length; i++)
 			{
@@ -80,6 +82,7 @@ namespace Briletro
 			}
 			for (int i = 0; i < _characters.Count; i++)
 			{
+				_characters[i].battleContext.popupReserveList.uiDamageList = _damageList;
 				ShowEnemyStatus(_characters[i]);
 			}
 		}
@@ -148,6 +151,11 @@ namespace Briletro
 					if (effect.type == ParameterEffectType.Damage)
 					{
 						target.AddHitPoint(-effect.value1);
+						Character attacker = GetCharacterById(action.attackerId);
+						if (_damageList != null && attacker != null)
+						{
+							_damageList.createNewPopupDamage(UIBattle_DAMAGE_DISPLAY_TYPE.Number, attacker, target, effect.value1, 0, target.IsEnemy, effect.critical, effect.weak);
+						}
 					}
 				}
 				target.isDead = target.IsHitPointEmpty();
@@ -188,6 +196,7 @@ namespace Briletro
 			character.InitBattleContext();
 			character.battleContext.battle = this;
 			_characters.Add(character);
+			character.battleContext.popupReserveList.uiDamageList = _damageList;
 			ShowEnemyStatus(character);
 		}
 
