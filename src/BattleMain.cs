@@ -18,6 +18,7 @@ namespace Briletro
 		private bool _finished;
 		private BattleResult _result;
 		private int[] _skillIds;
+		private UIBattleDamageList _damageList;	// ダメージ数値などのポップアップ (戦闘画面ができたら)
 
 		public Vector3 encountPosition;
 		public Vector3 encountPlayerPosition;
@@ -70,6 +71,7 @@ namespace Briletro
 		{
 			uiBattle = new UIBattle(UICanvasManager.getInstance().getCanvas(UICanvasManager.CanvasNumber.BATTLE_2D), _battleResource);
 			UIGlobal.uiManager.instantiateAndAdd(uiBattle);
+			_damageList = new UIBattleDamageList(16, uiBattle, UICanvasManager.getInstance().getCanvas(UICanvasManager.CanvasNumber.BATTLE_2D));
 			UIBattleSkillPanel[] panels = uiBattle.uiControlPanel.uiSkillPanel;
 			for (int i = 0; i < panels.Length && _skillIds != null && i < _skillIds.Length; i++)
 			{
@@ -77,6 +79,26 @@ namespace Briletro
 				panels[i].setSkillData(this, new BattleSkillData(_skillIds[i], _field.masterDatas.masterSkillData.GetById(_skillIds[i])), _field.saveData);
 				panels[i].setPanelStep(UIBattleSkillPanel.SKILLPANEL_STEP.READY);
 				panels[i].checkEnablePush(this);
+			}
+			for (int i = 0; i < _characters.Count; i++)
+			{
+				_characters[i].battleContext.popupReserveList.uiDamageList = _damageList;
+				ShowEnemyStatus(_characters[i]);
+			}
+		}
+
+		// 敵の頭上ステータス (名前と体力): 空いている枠に付け、上に横並びにする
+		private void ShowEnemyStatus(Character character)
+		{
+			if (uiBattle == null || Character.IsNullOrDestroy(character) || !character.IsEnemy) return;
+			UIBattleCharacterStatus[] statuses = uiBattle.uiEnemyStatusOnHead;
+			for (int i = 0; i < statuses.Length; i++)
+			{
+				if (statuses[i].getCharacterId() != 0 && statuses[i].getCharacterId() != character.NetworkId) continue;
+				statuses[i].setPosition(UICanvasManager.getInstance().getCanvas(UICanvasManager.CanvasNumber.BATTLE_2D).getWidth() * (i + 1) / (statuses.Length + 1), UIBattleCharacterStatus.Height * 3);
+				statuses[i].setCharacter(character);
+				statuses[i].resume();
+				return;
 			}
 		}
 
@@ -129,6 +151,11 @@ namespace Briletro
 					if (effect.type == ParameterEffectType.Damage)
 					{
 						target.AddHitPoint(-effect.value1);
+						Character attacker = GetCharacterById(action.attackerId);
+						if (_damageList != null && attacker != null)
+						{
+							_damageList.createNewPopupDamage(UIBattle_DAMAGE_DISPLAY_TYPE.Number, attacker, target, effect.value1, 0, target.IsEnemy, effect.critical, effect.weak);
+						}
 					}
 				}
 				target.isDead = target.IsHitPointEmpty();
@@ -169,11 +196,21 @@ namespace Briletro
 			character.InitBattleContext();
 			character.battleContext.battle = this;
 			_characters.Add(character);
+			character.battleContext.popupReserveList.uiDamageList = _damageList;
+			ShowEnemyStatus(character);
 		}
 
 		public void RemoveCharacter(Character character)
 		{
 			_characters.Remove(character);
+			for (int i = 0; uiBattle != null && i < uiBattle.uiEnemyStatusOnHead.Length; i++)
+			{
+				if (uiBattle.uiEnemyStatusOnHead[i].getCharacter() == character)
+				{
+					uiBattle.uiEnemyStatusOnHead[i].setCharacter(null);
+					uiBattle.uiEnemyStatusOnHead[i].setSuspend();
+				}
+			}
 		}
 
 		// バトル終了 (ExitBattleEvent): 結果を残してフィールドへ戻る
