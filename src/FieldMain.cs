@@ -458,6 +458,10 @@ namespace Briletro
 				Character added = fieldContext.characterManager.AddLeaderCharacter(Vector3.zero, 0.0f, player.id, player.humanAvatar != null ? new CharacterHumanAvatarData(player.humanAvatar) : null, player.name);
 				// 見た目の届かないリーダーには読み込むモデルがない
 				added.useModelObject = player.humanAvatar != null;
+				// フィールドのカメラはリーダーを追う (Init と SetCharacter の後に切り替える)
+				CameraManager.CameraField.Init();
+				CameraManager.CameraField.SetCharacter(added);
+				CameraManager.SetFieldCamera(false);
 			}
 			ReceivePacketNoStateChange();
 			TransitionWalkNormal();
@@ -475,6 +479,8 @@ namespace Briletro
 			{
 				return;
 			}
+			// 見た目 (アバター) はまだ届かないので、モデルは読まずに動かす (スクリプトの間も: NPC のメッセージはここで読み終わる)
+			fieldContext.characterManager.Update(fieldContext.characterLoader, false);
 			if (MapScriptUpdate())
 			{
 				return;
@@ -500,8 +506,6 @@ namespace Briletro
 			{
 				UpdateLeaderInput(leader);
 			}
-			// 見た目 (アバター) はまだ届かないので、モデルは読まずに動かす
-			fieldContext.characterManager.Update(fieldContext.characterLoader, false);
 			if (leader != null)
 			{
 				netWalkUpdater.SendMoveRegularInterval(leader);
@@ -1097,6 +1101,7 @@ namespace Briletro
 
 		private void StateCutsceneMode()
 		{
+			UpdateCharacterAndLoad();
 			sceneList.cutscenePlayer.Update();
 			if (!sceneList.cutscenePlayer.IsRun())
 			{

@@ -239,6 +239,9 @@ public static class Program
 		if (depth == 0 && !(t is RectTransform) && t.childCount == 0) line += " @" + t.position;
 		foreach (var text in t.GetComponents<UnityEngine.UI.Text>())
 			line += " \"" + (text.GetType().GetProperty("text")?.GetValue(text) as string ?? "").Replace("\n", "\\n") + "\"";
+		// The project's own text graphics (the ruby text of message windows) keep their text behind GetText.
+		foreach (var g in t.GetComponents<UnityEngine.UI.MaskableGraphic>())
+			if (!(g is UnityEngine.UI.Text) && g.GetType().GetMethod("GetText", Type.EmptyTypes) is MethodInfo m) line += " \"" + (m.Invoke(g, null) as string ?? "").Replace("\n", "\\n") + "\"";
 		Console.WriteLine(line);
 		for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth + 1, i);
 	}

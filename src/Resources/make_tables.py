@@ -110,7 +110,7 @@ for table in (face, hair, avatar_face, avatar_hair, avatar_top, avatar_bottom, m
 	table()
 # map scripts (MasterScriptEventData v2, one command a row): id timing label logicalOperator conditionType conditionArg1
 # conditionArg2 compOperator compValue executeType executeValue1..5
-def map_script(): write_rows("map_script", 2, "ibbbbiibibiiiii")
+def map_script(): write_rows("map_script", 2, "iBbbbiibiBiiiii")
 map_script()
 # cutscenes (MasterCutsceneData v3): id category categoryID globalFlag flags scriptName (title, description: empty)
 def cutscene(): write_rows("cutscene", 3, "ibihbsbb")

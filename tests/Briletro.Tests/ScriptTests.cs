@@ -7,23 +7,46 @@ namespace Briletro.Tests
 	[Collection("GameMain")]
 	public class ScriptTests
 	{
-		// The enter script plays cutscene 1 (camera_wait: the camera moves to (2, 2, -3)), then opens its choice in job 11's menu.
+		// The line of the talk window (the popup manager's balloon) shown now.
+		static string TalkLine(FieldMain field)
+		{
+			object popup = Play.Get(field.uiCommon.uiPopupMessageManager, "current");
+			return popup == null ? null : (string)Play.Get(Play.Get(popup, "uiMessageWindow"), "text");
+		}
+
+		// Cutscene 1 (camera_wait: the camera moves to (2, 2, -3)), the guide's line in the talk window, the choice in job 11's
+		// menu; once chosen, the script resumes after its wait, the guide answers by the tag and the field walks again.
 		[Fact]
-		public void MapEnterScriptMovesTheCameraThenAsksItsChoice()
+		public void MapEnterScriptPlaysItsCutsceneTalksAsksAndRunsToItsEndWithTheFieldWalkingAgain()
 		{
 			FieldMain field = Play.ToField(out GameMain main, "13800000003");	// Mio has not seen it yet
-			Play.Until(main, () => field.GetState() == FieldState.SelectChoiceMode, 300);
-			FieldState state = field.GetState();
-			Vector3 camera = CameraManager.CameraPos;
+			Play.Until(main, () => field.GetState() == FieldState.CutsceneMode, 60);
+			Play.Until(main, () => field.GetState() != FieldState.CutsceneMode, 120);
+			Vector3 cutsceneEnd = CameraManager.CameraPos;
+			Play.Until(main, () => field.GetState() == FieldState.SelectChoiceMode, 120);
+			string line = TalkLine(field);
 			var choices = (UIScriptChoices)Play.Get(field.sceneList.scriptChoicesMenu, "_uiScriptChoices");
-			Character guide = field.fieldContext.characterManager.GetActorById(5001);
+			int[] tags = { choices._uiChoicesPopup.getButton(0).buttonTag, choices._uiChoicesPopup.getButton(1).buttonTag };
+			Play.Frames(15);	// the popup takes no press while it opens
+			Play.ClickText("好的");
+			Play.Until(main, () => TalkLine(field) == "Guide：那就跟我来吧。", 200);
+			string answer = TalkLine(field);
+			Play.Until(main, () => !field.mapScriptPlayer.IsRun(), 200);
+			Character leader = field.GetLeaderCharacter();
+			Vector3 before = leader.Position;
+			Input.PressKey(KeyCode.W);
+			Play.Frames(15);
+			Input.ReleaseKey(KeyCode.W);
+			Vector3 walked = leader.Position - before;
+			FieldState state = field.GetState();
 			Play.Stop(main);
 
-			Assert.Equal(FieldState.SelectChoiceMode, state);
-			Assert.Equal(new Vector3(2f, 2f, -3f), camera);
-			Assert.Equal(new[] { 1, 2 }, new[] { choices._uiChoicesPopup.getButton(0).buttonTag, choices._uiChoicesPopup.getButton(1).buttonTag });
-			// The server's NPC 5001 is in the map's NPC table, so it has the guide's lines the script speaks.
-			Assert.True(guide.HasMessage());
+			Assert.Equal(new Vector3(2f, 2f, -3f), cutsceneEnd);
+			Assert.Equal("Guide：欢迎来到这座城镇\n。", line);	// the balloon wraps past 24 bytes a line
+			Assert.Equal(new[] { 1, 2 }, tags);
+			Assert.Equal("Guide：那就跟我来吧。", answer);
+			Assert.Equal(FieldState.WalkNormal, state);
+			Assert.True(new Vector2(walked.x, walked.z).magnitude > 0.5f, "walked " + walked);
 		}
 	}
 }
