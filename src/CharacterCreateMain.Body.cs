@@ -255,7 +255,7 @@ namespace Briletro
 
 		private void LoadRequest()
 		{
-			if (!_inheritResource || _characterCreateResources.getResourceLoader() == null) {
+			if (!_inheritResource || _characterCreateResources.maleFaces == null) {
 				// loadStart reads every choice list, so they are built first.
 				_characterCreateResources.createFaceList(_masterDatas.masterFaceData, _saveData, _userData);
 				_characterCreateResources.createHairList(_masterDatas.masterHairData, _saveData, _userData);
@@ -390,6 +390,8 @@ namespace Briletro
 			_currentAvatarData.faceId = (male ? _characterCreateResources.maleFaces : _characterCreateResources.femaleFaces)[_currentAvatarData.faceId].id;
 			_currentAvatarData.hairId = (male ? _characterCreateResources.maleHairs : _characterCreateResources.femaleHairs)[_currentAvatarData.hairId].id;
 			charaData.saveHumanAvatar = _currentAvatarData;
+			// 今の見た目 (美容院の後にフィールドが送る) も同じにする
+			charaData.humanAvatar = new HumanAvatarData(_currentAvatarData);
 		}
 	}
 }

@@ -244,6 +244,7 @@ namespace Briletro
 			if (charaData != null) {
 				_menuUI._genderWindow.SetSelectIndex(gender);
 				SetGender((GenderType)gender);
+				_menuUI._nameWindow.textField.SetText(charaData.name);
 			}
 			SetGenderWindows(gender);
 			SetPageDotMax();

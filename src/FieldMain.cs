@@ -50,7 +50,7 @@ namespace Briletro
 		public UIFieldQuestTitle questEventClearTitle;
 		public UIPopupWindow questEventTimeOutAlert;
 		public SurpriseItemPresentList surpriseItemPresentList;
-		public ItemMenuResult itemMenuResult;
+		public ItemMenuResult itemMenuResult = new ItemMenuResult();
 		public AdvertisingResult comebackResult;
 		public AdvertisingResult advertisingResult;
 		public VRUIManager vrUIManager;
@@ -914,6 +914,9 @@ namespace Briletro
 			UICanvasManager canvases = UICanvasManager.getInstance();
 			uiCommon = new UICommonField(canvases.getCanvas((int)UICanvasManager.CANVAS.SYSTEM_BUTTON));
 			UIGlobal.uiManager.instantiateAndAdd(uiCommon);
+			fade = new UIFade(canvases.getCanvas(UICanvasManager.CanvasType.Common));
+			UIGlobal.uiManager.instantiateAndAdd(fade);
+			fade.ForceFadeIn();
 			uiCommon.createLoading(_messageResource.commonMessage, masterDatas, saveData, uiCreator);
 			uiCommon.createField(fieldContext, fieldContext.messageResource, saveData.chatLogMessages, masterDatas, saveData, userData, gameConfigData, uiCreator);
 			fieldContext.uiLogWindowController = uiCommon.uiLogWindowController;

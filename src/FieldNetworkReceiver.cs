@@ -265,6 +265,7 @@ namespace Briletro
 				{
 					data.humanAvatar = new HumanAvatarData();
 					data.humanAvatar.FromPacket(packet.playerStatuses[i].avatarLook.humanAvatar);
+					data.saveHumanAvatar.FromAvatarData(data.humanAvatar);
 				}
 			}
 			_field.saveData.leaderCharacterIndex = packet.LeaderIndex;

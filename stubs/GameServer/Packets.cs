@@ -153,6 +153,7 @@ namespace GameServer
 			case long v: _body.WriteByte(4); _body.Write(BitConverter.GetBytes(v)); break;
 			case float v: _body.WriteByte(5); _body.Write(BitConverter.GetBytes(v)); break;
 			case EventBuilder v: _body.WriteByte(80); _body.Write(v.ToArray()); break;
+			case Packet v: _body.WriteByte(80); WritePacket(v); break;
 			case EventBuilder[] v:
 				_body.WriteByte(9);
 				_body.WriteByte(80);
@@ -173,6 +174,41 @@ namespace GameServer
 					break;
 				}
 			default: throw new ArgumentException("value type not written: " + value);
+			}
+		}
+
+		// A request's packet sent back as it came: its values keep their types (an int stays 4 bytes, as the client's ReadInt reads it)
+		private void WritePacket(Packet p)
+		{
+			_body.WriteByte(p.Code);
+			_body.WriteByte((byte)p.Parameters.Count);
+			_body.WriteByte((byte)(p.Parameters.Count >> 8));
+			foreach (KeyValuePair<int, object> kv in p.Parameters)
+			{
+				_body.WriteByte((byte)kv.Key);
+				WriteAsCame(kv.Value, true);
+			}
+		}
+
+		private void WriteAsCame(object value, bool tagged)
+		{
+			switch (value)
+			{
+			case int v: if (tagged) _body.WriteByte(3); _body.Write(BitConverter.GetBytes(v)); break;
+			case byte v: if (tagged) _body.WriteByte(1); _body.WriteByte(v); break;
+			case long v: if (tagged) _body.WriteByte(4); _body.Write(BitConverter.GetBytes(v)); break;
+			case Packet v: if (tagged) _body.WriteByte(80); WritePacket(v); break;
+			case object[] v:
+				_body.WriteByte(9);
+				_body.WriteByte(v.Length == 0 ? (byte)3 : v[0] is Packet ? (byte)80 : v[0] is long ? (byte)4 : v[0] is byte ? (byte)1 : (byte)3);
+				_body.WriteByte((byte)v.Length);
+				_body.WriteByte((byte)(v.Length >> 8));
+				foreach (object x in v)
+				{
+					WriteAsCame(x, false);
+				}
+				break;
+			default: WriteValue(value); break;
 			}
 		}
 	}

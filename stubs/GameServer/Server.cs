@@ -133,7 +133,12 @@ namespace GameServer
 				}
 			case ReqCreateCharacter:
 				account = AccountOf(request);
-				events.Add(new EventBuilder(EvCreateCharacter).Add(1, World.CreateCharacter(account, request.Get<string>(91, null))).ToArray());
+				bool created = World.CreateCharacter(account, request.Get<string>(91, null));
+				if (created)
+				{
+					World.FindCharacter(account).look = request.Get<Packet>(154, null);
+				}
+				events.Add(new EventBuilder(EvCreateCharacter).Add(1, created).ToArray());
 				break;
 			case ReqLogin:
 			case ReqLogin2:
@@ -217,6 +222,7 @@ namespace GameServer
 				AnswerWorldMenus(request, account, events);
 				AnswerMiniGames(request, account, events);
 				AnswerFieldPlay(request, account, events);
+				AnswerDresser(request, account, events);
 				break;
 			}
 			return events;
@@ -228,6 +234,7 @@ namespace GameServer
 		static partial void AnswerWorldMenus(Packet request, string account, List<byte[]> events);
 		static partial void AnswerMiniGames(Packet request, string account, List<byte[]> events);
 		static partial void AnswerFieldPlay(Packet request, string account, List<byte[]> events);
+		static partial void AnswerDresser(Packet request, string account, List<byte[]> events);
 
 		private static byte[] Bytes(object[] values)
 		{
@@ -289,7 +296,7 @@ namespace GameServer
 				.Add(37, c.skills.ConvertAll(k => new EventBuilder(0).Add(37, k[0]).Add(36, k[1])).ToArray()).Add(64, c.currentDeck)
 				.Add(63, Array.ConvertAll(c.decks, d => new EventBuilder(0).Add(61, 0).Add(62, string.Empty).Add(37, d))).Add(0, c.decks[0].Length).Add(1, c.decks.Length)
 				.Add(44, c.equips).Add(243, new long[0]).Add(252, c.avatarEquips).Add(2, new EventBuilder[0])
-				.Add(212, new EventBuilder(0).Add(92, (byte)1).Add(154, new EventBuilder(0)));
+				.Add(212, new EventBuilder(0).Add(92, (byte)1).Add(154, c.look != null ? (object)c.look : new EventBuilder(0).Add(AvatarBodyParts, c.bodyParts ?? new int[0])));
 			if (World.partnerName == null)
 			{
 				return new EventBuilder(EvStatus).Add(1, 0).Add(224, new[] { status }).ToArray();

@@ -29,6 +29,10 @@ namespace GameServer
 			public long[] equips = new long[8], avatarEquips = new long[8];
 			public string mood = string.Empty;
 			public Dictionary<int, int> jobLevels = new Dictionary<int, int>();
+			// the look the client sent (creation, beauty salon) as it came, sent back in the status; null: none yet
+			public Packet look;
+			// until then, the world file's look: the avatar's body parts (face id, hair id, ... as the client's HumanAvatarData holds them)
+			public int[] bodyParts { get; set; }
 		}
 
 		public class Account
