@@ -80,6 +80,8 @@ namespace Briletro
 					failed += "\n" + select.itemData.name;
 				}
 			}
+			_selected.Clear();
+			_itemList.UpdateItemList(LegacyUIItemList.ListType.Warehouse, _userData.inventory.bag, IsExcludeItem);
 			Message message = _message.dresserMenuMessage;
 			ShowPopup(failed.Length == 0 ? message.GetMessage(DresserMsgNo.DRESSER_MENU_POPUP_TITLE_REGISTERED) : message.GetMessage(DresserMsgNo.DRESSER_MENU_POPUP_TITLE_ATTENTION),
 				failed.Length == 0 ? message.GetMessage(DresserMsgNo.DRESSER_MENU_POPUP_MSG_REGISTERED) : message.GetMessage(DresserMsgNo.DRESSER_MENU_POPUP_MSG_FAILURE) + "\n" + message.GetMessage(DresserMsgNo.DRESSER_MENU_POPUP_MSG_FAILURE_LIST) + failed, false);

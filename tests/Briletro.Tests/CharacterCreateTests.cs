@@ -1,7 +1,9 @@
+using System.IO;
 using System.Reflection;
 using Briletro;
 using Briletro.Tests;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 [Collection("GameMain")]
@@ -105,5 +107,93 @@ public class CharacterCreateTests
 		Object.DestroyImmediate(main.gameObject);
 		var method = typeof(CharacterCreateMain).GetMethod("GetCreatingCharacterData", BindingFlags.NonPublic | BindingFlags.Instance);
 		Assert.NotNull(method.Invoke(create, null));
+	}
+
+	// Job 5: a setting changed before creation (at the character check) is in the save data's config file once GameMain
+	// has passed the settings scene to creation.
+	[Fact]
+	public void SettingsMadeBeforeCreationAreKeptInTheSaveData()
+	{
+		GameMain main = Play.SignIn("13800000002", "CharacterCreatedCheck");
+		bool duel = !GlobalData.saveData.configData.IsDuelEnable();
+		GlobalData.saveData.configData.SetDuelEnable(duel);
+		Play.Until(main, () => Play.Get(main, "state").ToString() == "CharacterCreate");
+		var saved = new ConfigData();
+		saved.LoadBinary(File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "config.dat")));
+		Play.Stop(main);
+		Assert.Equal(duel, saved.IsDuelEnable());
+	}
+
+	// Job 12: the Beautician's script opens the beauty salon on the leader; a face chosen and confirmed is sent, the server
+	// keeps it and the field walks again with the leader's new look and old name.
+	[Fact]
+	public void BeautySalonFromTheFieldKeepsTheNewLook()
+	{
+		FieldMain field = Play.ToField(out GameMain main);
+		Character leader = field.GetLeaderCharacter();
+		leader.Position = new Vector3(4f, leader.Position.y, 1f);
+		Play.Click(GameObject.Find("FieldTouchPanel"));
+		CharacterCreateMain create = null;
+		Play.Until(main, () => (create = field.sceneList.characterCreate) != null && Page(create) == "StateModeSelect");
+		Play.Frames(20);
+		var ui = (CharacterCreateMenuUI)Field(create, "_menuUI");
+		LegacyUIButton right = ui._pageControl.buttons[1];
+		var face = ((LegacyUIScrollButtons)Field(create, "_maleFaceWindow")).buttons[1];	// male faces 1, 6, 9: face 6
+		foreach (var button in new[] { ui._modeSelectWindow.buttons[0], right, right, face, right, right, right, right, right, right, ui._finalConfirmWindow }) {
+			Play.Click(button.gameObject);
+			Play.Frames(20);
+		}
+		Play.Click(ui._alert.transform.GetChild(0).GetChild(2).gameObject);
+		Play.Until(main, () => field.sceneList.characterCreate == null && field.GetState() == FieldState.WalkNormal);
+		var look = GameServer.Server.World.FindCharacter("norvelinpf_13800000001").look;
+		CharacterData player = field.saveData.GetPlayer();
+		Play.Stop(main);
+		Assert.Equal(6, ((object[])look.Parameters[26])[0]);	// HumanAvatarPacket's body parts: face first
+		Assert.Equal((6, "Rika"), (player.humanAvatar.faceId, player.name));
+	}
+
+	// Job 12: the Dresser's script opens the dresser with the bag's dresser equipment (铁剑); chosen, decided and confirmed,
+	// it leaves the bag for the dresser (client and server) and the result's OK closes back to the field.
+	[Fact]
+	public void DresserFromItsNpcMovesTheChosenEquipmentIntoTheDresser()
+	{
+		FieldMain field = Play.ToField(out GameMain main);
+		Character leader = field.GetLeaderCharacter();
+		leader.Position = new Vector3(-4f, leader.Position.y, 1f);
+		Play.Click(GameObject.Find("FieldTouchPanel"));
+		Play.Until(main, () => GameObject.Find("ItemList") != null, 60);
+		Play.Frames(10);
+		ClickRowButton(GameObject.Find("ItemList").transform.GetChild(1).GetChild(0).GetChild(0).GetChild(0).GetChild(2).gameObject);
+		Play.ClickText("选择决定");
+		Play.Frames(10);
+		ClickPopup("是");
+		Play.Frames(30);
+		ClickPopup("OK");
+		Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 60);
+		var c = GameServer.Server.World.FindCharacter("norvelinpf_13800000001");
+		bool inServerBag = GameServer.Server.BagOf(c).items.Exists(i => i.id == 200001);
+		int inClientBag = field.userData.inventory.bag.CheckExistCountByMstId(200001);
+		Play.Stop(main);
+		Assert.False(inServerBag);
+		Assert.Equal(0, inClientBag);
+	}
+
+	// A row's button, hit as the event system hits it: through the UI camera at its screen point.
+	static void ClickRowButton(GameObject go)
+	{
+		var module = GameObject.Find("UICamera").GetComponent<BaseRaycaster>();
+		Vector2 position = module.eventCamera.WorldToScreenPoint(go.transform.position);
+		var hit = new RaycastResult { gameObject = go, module = module, screenPosition = position };
+		var data = new PointerEventData(EventSystem.current) { position = position, pressPosition = position, pointerPressRaycast = hit, pointerCurrentRaycast = hit };
+		ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
+		ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
+	}
+
+	// A popup window's button: the button object two before its label.
+	static void ClickPopup(string label)
+	{
+		foreach (var t in Object.FindObjectsOfType<UnityEngine.UI.Text>())
+			if (t.text == label && t.gameObject.activeInHierarchy) { Play.Click(t.transform.parent.GetChild(t.transform.GetSiblingIndex() - 2).gameObject); return; }
+		throw new System.ArgumentException("no popup button " + label);
 	}
 }
