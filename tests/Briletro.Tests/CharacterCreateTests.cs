@@ -138,13 +138,16 @@ public class CharacterCreateTests
 		Play.Frames(20);
 		var ui = (CharacterCreateMenuUI)Field(create, "_menuUI");
 		LegacyUIButton right = ui._pageControl.buttons[1];
-		var face = ((LegacyUIScrollButtons)Field(create, "_maleFaceWindow")).buttons[1];	// male faces 1, 6, 9: face 6
+		var faces = (LegacyUIScrollButtons)Field(create, "_maleFaceWindow");
+		var face = faces.buttons[1];	// male faces 1, 6, 9: face 6
 		foreach (var button in new[] { ui._modeSelectWindow.buttons[0], right, right, face, right, right, right, right, right, right, ui._finalConfirmWindow }) {
-			Play.Click(button.gameObject);
+			if (button == face) faces.pointerUpInside(face, null);	// as the face list hands on its button's click (its drag area takes the pointer)
+			else Play.Click(button.gameObject);
 			Play.Frames(20);
 		}
 		Play.Click(ui._alert.transform.GetChild(0).GetChild(2).gameObject);
 		Play.Until(main, () => field.sceneList.characterCreate == null && field.GetState() == FieldState.WalkNormal);
+		Play.Frames(10);
 		var look = GameServer.Server.World.FindCharacter("norvelinpf_13800000001").look;
 		CharacterData player = field.saveData.GetPlayer();
 		Play.Stop(main);
