@@ -103,6 +103,11 @@ namespace GameServer
 			BlackjackTable table;
 			_blackjack.TryGetValue(account ?? string.Empty, out table);
 			var answer = new EventBuilder(EvCasinoBlackjack).Add(0, op);
+			// the client sits down with its first play (it sends no enter)
+			if (op == BjPlay && table == null)
+			{
+				table = _blackjack[account ?? string.Empty] = new BlackjackTable();
+			}
 			if (op != BjEnter && table == null)
 			{
 				events.Add(answer.Add(1, BjFailure).ToArray());

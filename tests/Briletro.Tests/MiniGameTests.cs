@@ -58,6 +58,71 @@ namespace Briletro.Tests
 			Assert.Equal(2, bones);
 		}
 
+		// An NPC's script command as the script player runs it (its execute type and first value).
+		static void Execute(FieldMain field, ScriptEventExecuteType type, int value1 = 0)
+		{
+			object player = Play.Get(field.mapScriptPlayer, "_scriptEventPlayer");
+			var data = new ScriptEventTimingCommandData { executeType = type, executeValue1 = value1 };
+			player.GetType().GetMethod("ScriptEventExecute", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+				.Invoke(player, new object[] { 0, data, 0, 0 });
+		}
+
+		static string State(object game, string field) => Play.Get(game, field).ToString();
+
+		static int Best(BlackjackHand hand)
+		{
+			hand.GetHandSum(out int hard, out int soft);
+			return System.Math.Max(hard, soft);
+		}
+
+		// Job 46: the script's blackjack command opens the table with the world's 500 medals; chips of 100 stack to the
+		// medals held (a sixth is refused: not enough medals), a cancelled stack and a bet of 100 is dealt, the player
+		// stands, the dealer draws to 17 and the judgment pays twice the stake for a win, the stake back for a draw.
+		[Fact]
+		public void BlackjackDealsAStakeAndPaysTheJudgment()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Execute(field, ScriptEventExecuteType.Blackjack, 1);
+			FieldState mode = field.GetState();
+			object game = Play.Get(field.sceneList.blackjack, "_blackjackGame");
+			Play.Until(main, () => State(game, "_blackjackStateId") == "Bet", 120);
+			Play.Click((LegacyUIRawImageButton)Play.Get(Play.Get(game, "_betMenu"), "_pagerRight"));
+			var bet = (LegacyUIRawImageButton)Play.Get(game, "_betButton");
+			for (int i = 0; i < 6; i++)
+			{
+				Play.Click(bet);
+				Play.Frames(2);
+			}
+			string refused = State(game, "_alertType");
+			Answer((UIPopupWindow)Play.Get(game, "_alert"), 0);
+			Play.ClickText("取消");
+			Play.Frames(2);
+			Play.Click(bet);
+			Play.Frames(2);
+			Play.ClickText("开始");
+			Play.Until(main, () => State(game, "_blackjackStateId") == "PlayerTurn", 300);
+			Play.Frames(2);
+			if (State(game, "_blackjackStateId") == "PlayerTurn")
+			{
+				Play.ClickText("停牌");
+			}
+			Play.Until(main, () => State(game, "_blackjackStateId") == "ReplayCheck", 900);
+			int player = Best((BlackjackHand)Play.Get(game, "_playerHand")), dealer = Best((BlackjackHand)Play.Get(game, "_dealerHand"));
+			int medals = field.userData.inventory.casinoMedal.money;
+			Play.ClickText("退出");
+			Play.Frames(2);
+			Answer((UIPopupWindow)Play.Get(game, "_exitPopup"), (int)PopupWindowWithNoYes.StateId.Yes);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 300);
+			FieldState after = field.GetState();
+			Play.Stop(main);
+
+			Assert.Equal((FieldState.BlackjackMode, FieldState.WalkNormal), (mode, after));
+			Assert.Equal("NotEnoughMedal", refused);
+			Assert.True(dealer >= 17 || player > 21);
+			int paid = player > 21 ? 0 : dealer > 21 || player > dealer ? 200 : player == dealer ? 100 : 0;
+			Assert.Equal(400 + paid, medals);
+		}
+
 		static CasinoRouletteBetPointParameter Bet(BettingRule rule, int index)
 		{
 			return new CasinoRouletteBetPointParameter { rule = rule, index = (byte)index };
