@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the mini-games' requests (casino blackjack, fishing, mining), answered from the world's
+// Stand-in for the game's server: the mini-games' requests (casino blackjack and roulette, fishing, mining), answered from the world's
 // medals and bag and each account's table, kept while the server runs.
 using System;
 using System.Collections.Generic;
@@ -24,6 +24,24 @@ namespace GameServer
 
 		private static readonly Dictionary<string, BlackjackTable> _blackjack = new Dictionary<string, BlackjackTable>();
 		private static readonly Random _random = new Random();
+		private const byte ReqCasinoRoulette = 110, EvCasinoRoulette = 110;
+		// CasinoRouletteOperationCode, CasinoRouletteResult, CasinoRouletteRoomState, BettingRule as the client numbers them
+		private const byte RlEnter = 1, RlBet = 3, RlBetErasure = 4, RlStart = 5, RlReward = 6, RlRetry = 7, RlExit = 8;
+		private const byte RlSuccess = 0, RlFailure = 1, RlNotHaveBetAmount = 3, RlBetAmountOver = 4;
+		private const byte RlRoomBet = 0, RlRoomStart = 1, RlRoomReward = 2;
+		private const int RlBetSeconds = 10, RlRoundLimit = 5000;
+
+		/// <summary>One account's roulette room (the player alone at the table): its round and the bets (rule, index, medals).</summary>
+		private class RouletteRoom
+		{
+			public int id;
+			public byte state;
+			public long endTicks;
+			public byte result;
+			public List<(byte rule, byte index, int medal)> bets = new List<(byte, byte, int)>();
+		}
+
+		private static readonly Dictionary<string, RouletteRoom> _roulette = new Dictionary<string, RouletteRoom>();
 		private const byte ReqTryFishing = 144, ReqTryMining = 165;
 		// the bag's items (by unique id, their place in the world's list from 1) used up while the server runs
 		private static readonly Dictionary<long, int> _used = new Dictionary<long, int>();
@@ -37,6 +55,12 @@ namespace GameServer
 				lock (_blackjack)
 				{
 					AnswerBlackjack(request, account, events);
+				}
+				break;
+			case ReqCasinoRoulette:
+				lock (_roulette)
+				{
+					AnswerRoulette(request, account, events);
 				}
 				break;
 			case ReqTryFishing:
@@ -171,6 +195,150 @@ namespace GameServer
 				break;
 			}
 			events.Add(answer.ToArray());
+		}
+
+		private static void AnswerRoulette(Packet request, string account, List<byte[]> events)
+		{
+			byte op = Convert.ToByte(request.Parameters.GetValueOrDefault(0, (byte)0));
+			World.Character c = World.FindCharacter(account);
+			RouletteRoom room;
+			_roulette.TryGetValue(account ?? string.Empty, out room);
+			var answer = new EventBuilder(EvCasinoRoulette).Add(0, op);
+			if (c == null || (op != RlEnter && (room == null || request.GetInt(1) != room.id)))
+			{
+				events.Add(answer.Add(1, RlFailure).ToArray());
+				return;
+			}
+			var placed = new List<(byte rule, byte index, int medal)>();
+			byte result = RlSuccess;
+			switch (op)
+			{
+			case RlEnter:
+				room = _roulette[account] = new RouletteRoom { id = _roulette.Count + 1 };
+				NewRound(room);
+				break;
+			case RlBet:
+				{
+					var point = request.Get<Packet>(2, null);
+					int medal = point?.GetInt(2) ?? 0, total = 0;
+					room.bets.ForEach(b => total += b.medal);
+					// medals go on the table while the round takes bets, up to the medals held and 5000 a round
+					if (room.state != RlRoomBet)
+					{
+						result = RlFailure;
+					}
+					else if (medal <= 0 || medal > World.casinoMedal)
+					{
+						result = RlNotHaveBetAmount;
+					}
+					else if (total + medal > RlRoundLimit)
+					{
+						result = RlBetAmountOver;
+					}
+					else
+					{
+						placed.Add((Convert.ToByte(point.Parameters.GetValueOrDefault(0, (byte)0)), Convert.ToByte(point.Parameters.GetValueOrDefault(1, (byte)0)), medal));
+						room.bets.AddRange(placed);
+						World.casinoMedal -= medal;
+						events.Add(MedalUpdate(-medal));
+					}
+					break;
+				}
+			case RlBetErasure:
+			case RlExit:
+				{
+					int back = 0;
+					// erased bets go back while the round takes bets; who leaves loses what is on the table
+					if (room.state == RlRoomBet && op == RlBetErasure)
+					{
+						room.bets.ForEach(b => back += b.medal);
+					}
+					room.bets.Clear();
+					if (back > 0)
+					{
+						World.casinoMedal += back;
+						events.Add(MedalUpdate(back));
+					}
+					if (op == RlExit)
+					{
+						_roulette.Remove(account);
+					}
+					break;
+				}
+			case RlStart:
+				if (room.state == RlRoomBet)
+				{
+					room.state = RlRoomStart;
+					room.result = (byte)_random.Next(37);
+				}
+				break;
+			case RlReward:
+				if (room.state == RlRoomStart)
+				{
+					// a winning bet returns its medals times the rate, the bet included
+					int got = 0;
+					room.bets.ForEach(b => got += RouletteCovers(b.rule, b.index, room.result) ? b.medal * RouletteRate(b.rule) : 0);
+					room.bets.Clear();
+					room.state = RlRoomReward;
+					if (got > 0)
+					{
+						World.casinoMedal += got;
+						events.Add(MedalUpdate(got));
+					}
+				}
+				break;
+			case RlRetry:
+				if (room.state == RlRoomReward)
+				{
+					NewRound(room);
+				}
+				break;
+			}
+			var bets = placed.ConvertAll(b => new EventBuilder(0).Add(0, b.rule).Add(1, b.index).Add(2, b.medal)).ToArray();
+			var me = new EventBuilder(0).Add(0, c.objectId).Add(1, c.name).Add(2, bets).Add(3, World.casinoMedal);
+			var info = new EventBuilder(0).Add(0, room.id).Add(1, room.state).Add(2, new EventBuilder(0).Add(230, room.endTicks)).Add(3, room.result).Add(4, (byte)RlBetSeconds);
+			events.Add(answer.Add(1, result).Add(2, info).Add(3, new[] { me }).ToArray());
+		}
+
+		private static void NewRound(RouletteRoom room)
+		{
+			room.state = RlRoomBet;
+			room.endTicks = DateTime.UtcNow.AddSeconds(RlBetSeconds).Ticks;
+			room.bets.Clear();
+		}
+
+		/// <summary>Whether a bet covers the number (0 only a single on 0); indexes as the client's table numbers them.</summary>
+		private static bool RouletteCovers(byte rule, int index, int n)
+		{
+			int corner = 3 * (index / 2) + index % 2 + 1;
+			bool red = Array.IndexOf(new[] { 1, 3, 5, 7, 9, 12, 14, 16, 18, 19, 21, 23, 25, 27, 30, 32, 34, 36 }, n) >= 0;
+			if (n == 0)
+			{
+				return rule == 18 && index == 0;
+			}
+			switch (rule)
+			{
+			case 1: return red;
+			case 2: return !red;
+			case 3: return n % 2 == 1;
+			case 4: return n % 2 == 0;
+			case 5: return n >= 19;
+			case 6: return n <= 18;
+			case 7: case 8: case 9: return (n - 1) / 12 == rule - 7;
+			case 10: case 11: case 12: return (n - 1) % 3 == rule - 10;
+			case 13: return n >= 3 * index + 1 && n <= 3 * index + 6;
+			case 14: return n == corner || n == corner + 1 || n == corner + 3 || n == corner + 4;
+			case 15: return (n - 1) / 3 == index;
+			case 16: return n == index + 1 || n == index + 4;
+			case 17: return n == corner || n == corner + 1;
+			case 18: return n == index;
+			}
+			return false;
+		}
+
+		private static int RouletteRate(byte rule)
+		{
+			return rule == 18 ? 36 : rule == 16 || rule == 17 ? 18 : rule == 15 ? 12 : rule == 14 ? 9 : rule == 13 ? 6 : rule >= 7 ? 3 : 2;
 		}
 
 		/// <summary>Draws cards from the table's shoe (a fresh shuffled deck when it runs low) into the hand.</summary>

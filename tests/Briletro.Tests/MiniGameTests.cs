@@ -123,6 +123,57 @@ namespace Briletro.Tests
 			Assert.Equal(400 + paid, medals);
 		}
 
+		// A tap on the roulette table's area: pointer down and up on its gesture view where the camera sees the area.
+		static void Tap(object game, BettingRule rule, int index)
+		{
+			var view = ((LegacyUIView)Play.Get(Play.Get(game, "_collider"), "_gestureArea")).gameObject;
+			Vector2 at = CameraManager.Camera.WorldToScreenPoint(RouletteUtility.GetCenterPositionByBettingRuleAndIndex(rule, index));
+			var data = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { position = at, pressPosition = at };
+			UnityEngine.EventSystems.ExecuteEvents.ExecuteHierarchy(view, data, UnityEngine.EventSystems.ExecuteEvents.pointerDownHandler);
+			Play.Frames(1);
+			UnityEngine.EventSystems.ExecuteEvents.ExecuteHierarchy(view, data, UnityEngine.EventSystems.ExecuteEvents.pointerUpHandler);
+			Play.Frames(3);
+		}
+
+		// Job 47: the script's roulette command seats the player; chips of 100 on red and on 17 go on the table, a chip of
+		// 500 with 300 left is refused (not enough medals); the wheel's number pays each bet it covers times its rate.
+		[Fact]
+		public void RouletteTakesBetsAndPaysTheWinningNumber()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Execute(field, ScriptEventExecuteType.Roulette, 1);
+			FieldState mode = field.GetState();
+			object game = Play.Get(field.sceneList.roulette, "_rouletteGame");
+			Play.Until(main, () => State(game, "_state") == "Bet", 120);
+			Play.Frames(20);
+			object menu = Play.Get(game, "_betMenu");
+			Play.Click((LegacyUIRawImageButton)Play.Get(menu, "_pagerRight"));
+			Play.Frames(2);
+			Tap(game, BettingRule.Red, 0);
+			Play.Until(main, () => field.userData.inventory.casinoMedal.money == 400, 60);
+			Tap(game, BettingRule.Single, 17);
+			Play.Until(main, () => field.userData.inventory.casinoMedal.money == 300, 60);
+			int bet = field.userData.inventory.casinoMedal.money;
+			Play.Click((LegacyUIRawImageButton)Play.Get(menu, "_pagerLeft"));
+			Play.Frames(2);
+			Tap(game, BettingRule.Red, 0);
+			Play.Until(main, () => State(game, "_alertType") != "None", 60);
+			string refused = State(game, "_alertType");
+			Answer((UIPopupWindow)Play.Get(game, "_alert"), 0);
+			Play.Until(main, () => State(game, "_resultState") == "WaitResultEnd", 1500);
+			int number = (int)Play.Get(game, "_rouletteResult"), medals = field.userData.inventory.casinoMedal.money;
+			Play.ClickText("退出");
+			Play.Frames(2);
+			Answer((UIPopupWindow)Play.Get(game, "_exitPopup"), (int)PopupWindowWithNoYes.StateId.Yes);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 300);
+			FieldState after = field.GetState();
+			Play.Stop(main);
+
+			Assert.Equal((FieldState.RouletteMode, FieldState.WalkNormal), (mode, after));
+			Assert.Equal((300, "NotHaveBetAmount"), (bet, refused));
+			Assert.Equal(300 + (RouletteUtility.IsRed(number) && number != 0 ? 200 : 0) + (number == 17 ? 3600 : 0), medals);
+		}
+
 		static CasinoRouletteBetPointParameter Bet(BettingRule rule, int index)
 		{
 			return new CasinoRouletteBetPointParameter { rule = rule, index = (byte)index };
