@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the mini-games' requests (casino blackjack and roulette, fishing, mining), answered from the world's
+// Stand-in for the game's server: the mini-games' requests (casino blackjack, roulette and numbers, fishing, mining), answered from the world's
 // medals and bag and each account's table, kept while the server runs.
 using System;
 using System.Collections.Generic;
@@ -42,6 +42,14 @@ namespace GameServer
 		}
 
 		private static readonly Dictionary<string, RouletteRoom> _roulette = new Dictionary<string, RouletteRoom>();
+		private const byte ReqCasinoNumbers = 115, EvCasinoNumbers = 115;
+		// CasinoNumbersOperationCode, CasinoNumbersResult as the client numbers them
+		private const byte NbBuyList = 1, NbBuy = 2, NbReward = 3, NbExchangeList = 4;
+		private const byte NbSuccess = 0, NbNotFound = 2, NbNotHaveCost = 3, NbBuyLimit = 4, NbNotExchange = 6, NbNotReward = 7;
+		// each account's tickets by shop id (number, exchanged) and how many it exchanged; the periods run from the server's start
+		private static readonly Dictionary<(string, int), List<(byte[] number, bool exchanged)>> _tickets = new Dictionary<(string, int), List<(byte[], bool)>>();
+		private static readonly Dictionary<(string, int), int> _exchanged = new Dictionary<(string, int), int>();
+		private static readonly DateTime _numbersStart = DateTime.UtcNow;
 		private const byte ReqTryFishing = 144, ReqTryMining = 165;
 		// the bag's items (by unique id, their place in the world's list from 1) used up while the server runs
 		private static readonly Dictionary<long, int> _used = new Dictionary<long, int>();
@@ -61,6 +69,12 @@ namespace GameServer
 				lock (_roulette)
 				{
 					AnswerRoulette(request, account, events);
+				}
+				break;
+			case ReqCasinoNumbers:
+				lock (_tickets)
+				{
+					AnswerNumbers(request, account, events);
 				}
 				break;
 			case ReqTryFishing:
@@ -339,6 +353,96 @@ namespace GameServer
 		private static int RouletteRate(byte rule)
 		{
 			return rule == 18 ? 36 : rule == 16 || rule == 17 ? 18 : rule == 15 ? 12 : rule == 14 ? 9 : rule == 13 ? 6 : rule >= 7 ? 3 : 2;
+		}
+
+		private static void AnswerNumbers(Packet request, string account, List<byte[]> events)
+		{
+			byte op = Convert.ToByte(request.Parameters.GetValueOrDefault(0, (byte)0));
+			int id = request.GetInt(1);
+			var answer = new EventBuilder(EvCasinoNumbers).Add(0, op);
+			System.Text.Json.JsonElement shop = default;
+			foreach (var n in World.numbers.EnumerateArray())
+			{
+				shop = n.GetProperty("id").GetInt32() == id ? n : shop;
+			}
+			if (shop.ValueKind == System.Text.Json.JsonValueKind.Undefined)
+			{
+				events.Add(answer.Add(1, NbNotFound).ToArray());
+				return;
+			}
+			var key = (account ?? string.Empty, id);
+			if (!_tickets.TryGetValue(key, out var tickets))
+			{
+				tickets = _tickets[key] = new List<(byte[], bool)>();
+			}
+			byte[] result = new byte[4], picked = Array.ConvertAll((request.Get<object[]>(2, null) ?? new object[0]), v => Convert.ToByte(v));
+			for (int i = 0; i < 4; i++)
+			{
+				result[i] = (byte)shop.GetProperty("result")[i].GetInt32();
+			}
+			var list = tickets;
+			byte answerResult = NbSuccess;
+			switch (op)
+			{
+			case NbBuy:
+				{
+					// each ticket costs more than the last, up to the shop's limit a round
+					int cost = shop.GetProperty("baseCost").GetInt32() + shop.GetProperty("increaseCost").GetInt32() * tickets.Count;
+					if (tickets.Count >= shop.GetProperty("limit").GetInt32())
+					{
+						answerResult = NbBuyLimit;
+					}
+					else if (World.casinoMedal < cost)
+					{
+						answerResult = NbNotHaveCost;
+					}
+					else
+					{
+						tickets.Add((picked, false));
+						World.casinoMedal -= cost;
+						events.Add(MedalUpdate(-cost));
+					}
+					list = answerResult == NbSuccess ? tickets.GetRange(tickets.Count - 1, 1) : new List<(byte[], bool)>();
+					break;
+				}
+			case NbReward:
+				{
+					// the prize goes by how many of the last digits match the drawn number
+					int at = tickets.FindIndex(t => !t.exchanged && t.number.Length == 4 && System.Linq.Enumerable.SequenceEqual(t.number, picked));
+					int digits = 0;
+					while (digits < 4 && at >= 0 && picked[3 - digits] == result[3 - digits])
+					{
+						digits++;
+					}
+					int medals = shop.GetProperty("rewards")[digits].GetInt32();
+					if (at < 0)
+					{
+						answerResult = NbNotExchange;
+					}
+					else if (medals <= 0)
+					{
+						answerResult = NbNotReward;
+					}
+					else
+					{
+						tickets[at] = (picked, true);
+						_exchanged[key] = _exchanged.GetValueOrDefault(key) + 1;
+						World.casinoMedal += medals;
+						events.Add(MedalUpdate(medals));
+					}
+					list = new List<(byte[], bool)>();
+					break;
+				}
+			}
+			answer.Add(1, answerResult).Add(2, list.ConvertAll(t => new EventBuilder(0).Add(0, t.number).Add(1, t.exchanged)).ToArray())
+				.Add(3, new EventBuilder(0).Add(230, _numbersStart.AddDays(7).Ticks)).Add(5, op == NbBuy || op == NbBuyList ? tickets.Count : _exchanged.GetValueOrDefault(key))
+				.Add(6, shop.GetProperty("heldTimes").GetInt32()).Add(7, new EventBuilder(0).Add(230, _numbersStart.AddDays(14).Ticks));
+			if (op != NbBuyList && op != NbBuy)
+			{
+				// the drawn number is told where tickets are exchanged
+				answer.Add(4, result);
+			}
+			events.Add(answer.ToArray());
 		}
 
 		/// <summary>Draws cards from the table's shoe (a fresh shuffled deck when it runs low) into the hand.</summary>

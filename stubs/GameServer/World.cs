@@ -51,6 +51,8 @@ namespace GameServer
 		public JsonElement warps { get; set; }
 		public int gold { get; set; }
 		public int casinoMedal { get; set; }
+		// numbers shops: round, tickets an account may buy, price (rising by each ticket), drawn number, medals by digits matched
+		public JsonElement numbers { get; set; }
 		public int bagMax { get; set; }
 		public int blockUpperLimit { get; set; }
 		public Dictionary<string, string> platformConfig { get; set; } = new Dictionary<string, string>();

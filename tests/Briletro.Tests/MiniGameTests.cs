@@ -123,16 +123,21 @@ namespace Briletro.Tests
 			Assert.Equal(400 + paid, medals);
 		}
 
-		// A tap on the roulette table's area: pointer down and up on its gesture view where the camera sees the area.
-		static void Tap(object game, BettingRule rule, int index)
+		// A tap on a gesture view at a screen point: pointer down, then up the next frame.
+		static void Tap(GameObject view, Vector2 at)
 		{
-			var view = ((LegacyUIView)Play.Get(Play.Get(game, "_collider"), "_gestureArea")).gameObject;
-			Vector2 at = CameraManager.Camera.WorldToScreenPoint(RouletteUtility.GetCenterPositionByBettingRuleAndIndex(rule, index));
 			var data = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { position = at, pressPosition = at };
 			UnityEngine.EventSystems.ExecuteEvents.ExecuteHierarchy(view, data, UnityEngine.EventSystems.ExecuteEvents.pointerDownHandler);
 			Play.Frames(1);
 			UnityEngine.EventSystems.ExecuteEvents.ExecuteHierarchy(view, data, UnityEngine.EventSystems.ExecuteEvents.pointerUpHandler);
 			Play.Frames(3);
+		}
+
+		// A tap on the roulette table's area where the camera sees it.
+		static void Tap(object game, BettingRule rule, int index)
+		{
+			var view = ((LegacyUIView)Play.Get(Play.Get(game, "_collider"), "_gestureArea")).gameObject;
+			Tap(view, CameraManager.Camera.WorldToScreenPoint(RouletteUtility.GetCenterPositionByBettingRuleAndIndex(rule, index)));
 		}
 
 		// Job 47: the script's roulette command seats the player; chips of 100 on red and on 17 go on the table, a chip of
@@ -172,6 +177,55 @@ namespace Briletro.Tests
 			Assert.Equal((FieldState.RouletteMode, FieldState.WalkNormal), (mode, after));
 			Assert.Equal((300, "NotHaveBetAmount"), (bet, refused));
 			Assert.Equal(300 + (RouletteUtility.IsRed(number) && number != 0 ? 200 : 0) + (number == 17 ? 3600 : 0), medals);
+		}
+
+		// Job 48: the script's numbers command opens the shop (round 1, 100 medals a ticket, 3 a round); a ticket with a
+		// digit left open is refused, one of 5 6 7 8 is bought (the list holds it, the next costs 150); the exchange command
+		// opens the exchange with the drawn 1 2 3 4.
+		[Fact]
+		public void NumbersShopSellsPickedTicketsAtRisingCost()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Execute(field, ScriptEventExecuteType.NumbersBuy, 1);
+			NumbersShopMenuMain shop = field.sceneList.numbersShopMenu;
+			Play.Until(main, () => State(shop, "_state") == "Update", 120);
+			Play.Frames(20);
+			Play.ClickText("购买");
+			Play.Frames(20);
+			object ticket = Play.Get(shop, "_ticket");
+			var view = ((LegacyUIView)Play.Get(Play.Get(ticket, "_gesture"), "_gestureArea")).gameObject;
+			var digits = (LegacyUIRawImage[])Play.Get(ticket, "_ticketSelectNumber");
+			Camera camera = UICanvasManager.getInstance().getCanvas(26).getWorldCamera();
+			for (int row = 0; row < 4; row++)
+			{
+				Tap(view, camera.WorldToScreenPoint(digits[row * 10 + 5 + row].GetRectTransform().position));
+				if (row == 2)
+				{
+					Play.ClickText("决定");
+					Play.Frames(3);
+					Answer((UIPopupWindow)Play.Get(shop, "_alert"), 0);
+				}
+			}
+			string picked = string.Join("", (byte[])Play.Get(ticket, "_number"));
+			Play.ClickText("决定");
+			Play.Frames(3);
+			Answer((UIPopupWindow)Play.Get(shop, "_confirm"), (int)PopupWindowWithNoYes.StateId.Yes);
+			Play.Until(main, () => State(shop, "_state") == "Alert", 60);
+			Answer((UIPopupWindow)Play.Get(shop, "_alert"), 0);
+			int medals = field.userData.inventory.casinoMedal.money;
+			var information = (LegacyUINumbersShopInformation)Play.Get(shop, "_information");
+			int bought = ((LegacyUINumbersTicketItemList)Play.Get(shop, "_ticketList")).GetNumbersCount(), next = information.GetCost();
+			Play.ClickText("关闭");
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
+			FieldState after = field.GetState();
+			Execute(field, ScriptEventExecuteType.NumbersExchange, 1);
+			Play.Until(main, () => State(field.sceneList.numbersShopMenu, "_state") == "Update", 120);
+			bool drawn = System.Array.Exists(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text.StartsWith("中奖号码1234"));
+			Play.Stop(main);
+
+			Assert.Equal(("5678", 400, 1, 150), (picked, medals, bought, next));
+			Assert.Equal(FieldState.WalkNormal, after);
+			Assert.True(drawn);
 		}
 
 		static CasinoRouletteBetPointParameter Bet(BettingRule rule, int index)
