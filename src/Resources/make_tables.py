@@ -151,3 +151,8 @@ def casino_numbers_reward(): write_rows("casino_numbers_reward", 1, "iibiiiiiii"
 casino_numbers_reward()
 def casino_numbers_bonus(): write_rows("casino_numbers_bonus", 1, "iiibi")
 casino_numbers_bonus()
+# housing room expansions and the unlocks they take (MasterHousingNpcuiExpandData, MasterHousingRoomUnlockData v1; one element an unlock)
+def housing_npcui_expand(): write_rows("housing_npcui_expand", 1, "iiiii")
+housing_npcui_expand()
+def housing_room_unlock(): write_rows("housing_room_unlock", 1, "iibbi")
+housing_room_unlock()

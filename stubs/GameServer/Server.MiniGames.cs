@@ -50,6 +50,13 @@ namespace GameServer
 		private static readonly Dictionary<(string, int), List<(byte[] number, bool exchanged)>> _tickets = new Dictionary<(string, int), List<(byte[], bool)>>();
 		private static readonly Dictionary<(string, int), int> _exchanged = new Dictionary<(string, int), int>();
 		private static readonly DateTime _numbersStart = DateTime.UtcNow;
+		private const byte ReqHousingFlagUnLock = 162, EvHousingFlagUnLock = 163;
+		// the housing unlocks each account was given (the free ones the housing menu asks for), kept while the server runs
+		private static readonly Dictionary<string, List<int>> _housingUnlocked = new Dictionary<string, List<int>>();
+		private const byte ReqRoomsData = 158, EvRoomsData = 160;
+		// each account's housing rooms (floor, number, grade, name, entrance); an account starts with its entrance room 1-1
+		private static readonly Dictionary<string, List<(byte floor, byte number, byte grade, string name, bool entrance)>> _rooms =
+			new Dictionary<string, List<(byte, byte, byte, string, bool)>>();
 		private const byte ReqTryFishing = 144, ReqTryMining = 165;
 		// the bag's items (by unique id, their place in the world's list from 1) used up while the server runs
 		private static readonly Dictionary<long, int> _used = new Dictionary<long, int>();
@@ -75,6 +82,30 @@ namespace GameServer
 				lock (_tickets)
 				{
 					AnswerNumbers(request, account, events);
+				}
+				break;
+			case ReqHousingFlagUnLock:
+				lock (_housingUnlocked)
+				{
+					if (!_housingUnlocked.TryGetValue(account ?? string.Empty, out var unlocked))
+					{
+						unlocked = _housingUnlocked[account ?? string.Empty] = new List<int>();
+					}
+					int unlockId = request.GetInt(0);
+					bool given = unlockId > 0 && !unlocked.Contains(unlockId);
+					if (given)
+					{
+						unlocked.Add(unlockId);
+					}
+					events.Add(new EventBuilder(EvHousingFlagUnLock).Add(0, given).ToArray());
+				}
+				break;
+			case ReqRoomsData:
+				lock (_rooms)
+				{
+					events.Add(new EventBuilder(EvRoomsData).Add(0, RoomsOf(account).ConvertAll(r => new EventBuilder(0).Add(0, (r.floor << 16) | r.number)
+						.Add(1, r.floor).Add(2, r.number).Add(3, r.grade).Add(4, 0).Add(5, r.name).Add(6, r.entrance).Add(7, (byte)0)
+						.Add(8, 1).Add(9, 1).Add(10, 1).Add(11, 1).Add(12, 0).Add(13, 0)).ToArray()).ToArray());
 				}
 				break;
 			case ReqTryFishing:
@@ -443,6 +474,15 @@ namespace GameServer
 				answer.Add(4, result);
 			}
 			events.Add(answer.ToArray());
+		}
+
+		private static List<(byte floor, byte number, byte grade, string name, bool entrance)> RoomsOf(string account)
+		{
+			if (!_rooms.TryGetValue(account ?? string.Empty, out var rooms))
+			{
+				rooms = _rooms[account ?? string.Empty] = new List<(byte, byte, byte, string, bool)> { (1, 1, 1, "玄关", true) };
+			}
+			return rooms;
 		}
 
 		/// <summary>Draws cards from the table's shoe (a fresh shuffled deck when it runs low) into the hand.</summary>

@@ -228,6 +228,69 @@ namespace Briletro.Tests
 			Assert.True(drawn);
 		}
 
+		// Job 45: the script's housing command opens the housing menu (the free unlocks asked of the server first); 编辑房间
+		// opens the room editor with the rooms the server keeps (the entrance room 玄关), 返回 leaves it, 关闭 the menu.
+		[Fact]
+		public void HousingMenuEditsTheServersRooms()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Execute(field, ScriptEventExecuteType.Housing);
+			HousingMenuMain menu = field.sceneList.housingMenu;
+			Play.Until(main, () => State(menu, "_state") == "Update", 120);
+			Play.Frames(10);
+			Play.ClickText("编辑房间");
+			Play.Until(main, () => State(menu, "_state") == "Update" && System.Array.Exists(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "玄关"), 120);
+			bool room = System.Array.Exists(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "玄关");
+			Play.Frames(20);
+			Play.ClickText("返回");
+			System.Func<bool> shown = () => System.Array.Exists(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.gameObject.activeInHierarchy && t.text == "玄关");
+			Play.Until(main, () => !shown(), 60);
+			bool editorClosed = !shown();
+			Play.Frames(20);
+			Play.ClickText("关闭");
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
+			FieldState after = field.GetState();
+			Play.Stop(main);
+
+			Assert.Equal((true, true), (room, editorClosed));
+			Assert.Equal(FieldState.WalkNormal, after);
+		}
+
+		// Undo and redo of housing edits: an undo steps back one command, a new command drops what was undone, the history
+		// keeps the last ten.
+		[Fact]
+		public void HousingEditHistoryUndoesRedoesAndKeepsTen()
+		{
+			var log = new System.Collections.Generic.List<string>();
+			var list = new HousingEditCommandList();
+			for (int i = 1; i <= 12; i++)
+			{
+				list.Invoke(new Step(log, i));
+			}
+			list.Undo();
+			list.Undo();
+			list.Redo();
+			list.Invoke(new Step(log, 13));
+			bool redoAfterNew = list.CanRedo();
+			for (int i = 0; i < 12; i++)
+			{
+				list.Undo();
+			}
+			Assert.Equal("undo 12,undo 11,redo 11,undo 13,undo 11,undo 10,undo 9,undo 8,undo 7,undo 6,undo 5,undo 4,undo 3", string.Join(",", log.FindAll(l => !l.StartsWith("do"))));
+			Assert.False(redoAfterNew);
+			Assert.False(list.CanUndo());
+		}
+
+		class Step : IHousingEditCommand
+		{
+			readonly System.Collections.Generic.List<string> _log;
+			readonly int _n;
+			public Step(System.Collections.Generic.List<string> log, int n) { _log = log; _n = n; }
+			public void Invoke() => _log.Add("do " + _n);
+			public void Undo() => _log.Add("undo " + _n);
+			public void Redo() => _log.Add("redo " + _n);
+		}
+
 		static CasinoRouletteBetPointParameter Bet(BettingRule rule, int index)
 		{
 			return new CasinoRouletteBetPointParameter { rule = rule, index = (byte)index };
