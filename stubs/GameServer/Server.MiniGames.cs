@@ -57,6 +57,10 @@ namespace GameServer
 		// each account's housing rooms (floor, number, grade, name, entrance); an account starts with its entrance room 1-1
 		private static readonly Dictionary<string, List<(byte floor, byte number, byte grade, string name, bool entrance)>> _rooms =
 			new Dictionary<string, List<(byte, byte, byte, string, bool)>>();
+		private const byte ReqHousingFavorite = 12, EvHousingFavorite = 12, ReqSearchRoomList = 159, EvSearchRoomList = 161;
+		// SearchRoomListCategory as the client numbers it; each account's favourite rooms (their owners' character ids)
+		private const int SearchFriend = 0, SearchBond = 1, SearchRandom = 2, SearchFavorite = 3;
+		private static readonly Dictionary<string, List<int>> _favoriteRooms = new Dictionary<string, List<int>>();
 		private const byte ReqTryFishing = 144, ReqTryMining = 165;
 		// the bag's items (by unique id, their place in the world's list from 1) used up while the server runs
 		private static readonly Dictionary<long, int> _used = new Dictionary<long, int>();
@@ -106,6 +110,13 @@ namespace GameServer
 					events.Add(new EventBuilder(EvRoomsData).Add(0, RoomsOf(account).ConvertAll(r => new EventBuilder(0).Add(0, (r.floor << 16) | r.number)
 						.Add(1, r.floor).Add(2, r.number).Add(3, r.grade).Add(4, 0).Add(5, r.name).Add(6, r.entrance).Add(7, (byte)0)
 						.Add(8, 1).Add(9, 1).Add(10, 1).Add(11, 1).Add(12, 0).Add(13, 0)).ToArray()).ToArray());
+				}
+				break;
+			case ReqSearchRoomList:
+			case ReqHousingFavorite:
+				lock (_favoriteRooms)
+				{
+					AnswerRoomVisits(request, account, events);
 				}
 				break;
 			case ReqTryFishing:
@@ -483,6 +494,69 @@ namespace GameServer
 				rooms = _rooms[account ?? string.Empty] = new List<(byte, byte, byte, string, bool)> { (1, 1, 1, "玄关", true) };
 			}
 			return rooms;
+		}
+
+		/// <summary>Rooms to visit by category (friends, the bond's members, the world's other characters, favourites), at
+		/// most the number asked; a favourite added or removed by its owner's id.</summary>
+		private static void AnswerRoomVisits(Packet request, string account, List<byte[]> events)
+		{
+			World.Character me = World.FindCharacter(account);
+			if (!_favoriteRooms.TryGetValue(account ?? string.Empty, out var favorites))
+			{
+				favorites = _favoriteRooms[account ?? string.Empty] = new List<int>();
+			}
+			var owners = new List<(int id, string name, string originalId)>();
+			foreach (World.Account a in World.accounts)
+			{
+				foreach (World.Character c in a.characters)
+				{
+					owners.Add((c.objectId, c.name, c.originalId));
+				}
+			}
+			foreach (var f in World.friends.EnumerateArray())
+			{
+				if (!owners.Exists(o => o.id == f.GetProperty("id").GetInt32()))
+				{
+					owners.Add((f.GetProperty("id").GetInt32(), f.GetProperty("name").GetString(), f.GetProperty("originalId").GetString()));
+				}
+			}
+			owners.RemoveAll(o => me != null && o.id == me.objectId);
+			if (request.Code == ReqHousingFavorite)
+			{
+				int owner = request.GetInt(0);
+				int at = owners.FindIndex(o => o.id == owner);
+				bool add = request.Get(1, false);
+				bool done = at >= 0 && add != favorites.Contains(owner);
+				if (done && add)
+				{
+					favorites.Add(owner);
+				}
+				else if (done)
+				{
+					favorites.Remove(owner);
+				}
+				events.Add(new EventBuilder(EvHousingFavorite).Add(0, done ? (byte)0 : (byte)1).Add(1, at >= 0 ? owners[at].name : string.Empty).ToArray());
+				return;
+			}
+			var bond = new List<string>();
+			foreach (var m in World.bond.GetProperty("members").EnumerateArray())
+			{
+				bond.Add(m.GetString());
+			}
+			var friendIds = new List<int>();
+			foreach (var f in World.friends.EnumerateArray())
+			{
+				friendIds.Add(f.GetProperty("id").GetInt32());
+			}
+			int category = request.GetInt(0);
+			var found = owners.FindAll(o => category == SearchFriend ? friendIds.Contains(o.id) : category == SearchBond ? bond.Contains(o.originalId)
+				: category == SearchFavorite ? favorites.Contains(o.id) : category == SearchRandom);
+			if (category == SearchRandom)
+			{
+				found.Sort((x, y) => _random.Next(3) - 1);
+			}
+			found = found.GetRange(0, Math.Min(found.Count, Math.Max(1, request.GetInt(1))));
+			events.Add(new EventBuilder(EvSearchRoomList).Add(0, found.ConvertAll(o => new EventBuilder(0).Add(0, o.id).Add(1, o.name)).ToArray()).ToArray());
 		}
 
 		/// <summary>Draws cards from the table's shoe (a fresh shuffled deck when it runs low) into the hand.</summary>

@@ -229,7 +229,8 @@ namespace Briletro.Tests
 		}
 
 		// Job 45: the script's housing command opens the housing menu (the free unlocks asked of the server first); 编辑房间
-		// opens the room editor with the rooms the server keeps (the entrance room 玄关), 返回 leaves it, 关闭 the menu.
+		// opens the room editor with the rooms the server keeps (the entrance room 玄关), 返回 leaves it, 关闭 the menu;
+		// 参观房间, 好友的房间 lists the friends' rooms the server finds (Beno's).
 		[Fact]
 		public void HousingMenuEditsTheServersRooms()
 		{
@@ -250,9 +251,18 @@ namespace Briletro.Tests
 			Play.ClickText("关闭");
 			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
 			FieldState after = field.GetState();
+			Execute(field, ScriptEventExecuteType.Housing);
+			menu = field.sceneList.housingMenu;
+			Play.Until(main, () => State(menu, "_state") == "Update", 120);
+			Play.Frames(10);
+			Play.ClickText("参观房间");
+			Play.Frames(20);
+			Play.ClickText("好友的房间");
+			Play.Until(main, () => System.Array.Exists(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.gameObject.activeInHierarchy && t.text == "Beno"), 120);
+			bool friend = System.Array.Exists(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.gameObject.activeInHierarchy && t.text == "Beno");
 			Play.Stop(main);
 
-			Assert.Equal((true, true), (room, editorClosed));
+			Assert.Equal((true, true, true), (room, editorClosed, friend));
 			Assert.Equal(FieldState.WalkNormal, after);
 		}
 
