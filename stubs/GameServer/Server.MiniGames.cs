@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the mini-games' requests (casino blackjack, fishing, mining), answered from the world's
+// Stand-in for the game's server: the mini-games' requests (casino blackjack, roulette and numbers, fishing, mining), answered from the world's
 // medals and bag and each account's table, kept while the server runs.
 using System;
 using System.Collections.Generic;
@@ -24,6 +24,43 @@ namespace GameServer
 
 		private static readonly Dictionary<string, BlackjackTable> _blackjack = new Dictionary<string, BlackjackTable>();
 		private static readonly Random _random = new Random();
+		private const byte ReqCasinoRoulette = 110, EvCasinoRoulette = 110;
+		// CasinoRouletteOperationCode, CasinoRouletteResult, CasinoRouletteRoomState, BettingRule as the client numbers them
+		private const byte RlEnter = 1, RlBet = 3, RlBetErasure = 4, RlStart = 5, RlReward = 6, RlRetry = 7, RlExit = 8;
+		private const byte RlSuccess = 0, RlFailure = 1, RlNotHaveBetAmount = 3, RlBetAmountOver = 4;
+		private const byte RlRoomBet = 0, RlRoomStart = 1, RlRoomReward = 2;
+		private const int RlBetSeconds = 10, RlRoundLimit = 5000;
+
+		/// <summary>One account's roulette room (the player alone at the table): its round and the bets (rule, index, medals).</summary>
+		private class RouletteRoom
+		{
+			public int id;
+			public byte state;
+			public long endTicks;
+			public byte result;
+			public List<(byte rule, byte index, int medal)> bets = new List<(byte, byte, int)>();
+		}
+
+		private static readonly Dictionary<string, RouletteRoom> _roulette = new Dictionary<string, RouletteRoom>();
+		private const byte ReqCasinoNumbers = 115, EvCasinoNumbers = 115;
+		// CasinoNumbersOperationCode, CasinoNumbersResult as the client numbers them
+		private const byte NbBuyList = 1, NbBuy = 2, NbReward = 3, NbExchangeList = 4;
+		private const byte NbSuccess = 0, NbNotFound = 2, NbNotHaveCost = 3, NbBuyLimit = 4, NbNotExchange = 6, NbNotReward = 7;
+		// each account's tickets by shop id (number, exchanged) and how many it exchanged; the periods run from the server's start
+		private static readonly Dictionary<(string, int), List<(byte[] number, bool exchanged)>> _tickets = new Dictionary<(string, int), List<(byte[], bool)>>();
+		private static readonly Dictionary<(string, int), int> _exchanged = new Dictionary<(string, int), int>();
+		private static readonly DateTime _numbersStart = DateTime.UtcNow;
+		private const byte ReqHousingFlagUnLock = 162, EvHousingFlagUnLock = 163;
+		// the housing unlocks each account was given (the free ones the housing menu asks for), kept while the server runs
+		private static readonly Dictionary<string, List<int>> _housingUnlocked = new Dictionary<string, List<int>>();
+		private const byte ReqRoomsData = 158, EvRoomsData = 160;
+		// each account's housing rooms (floor, number, grade, name, entrance); an account starts with its entrance room 1-1
+		private static readonly Dictionary<string, List<(byte floor, byte number, byte grade, string name, bool entrance)>> _rooms =
+			new Dictionary<string, List<(byte, byte, byte, string, bool)>>();
+		private const byte ReqHousingFavorite = 12, EvHousingFavorite = 12, ReqSearchRoomList = 159, EvSearchRoomList = 161;
+		// SearchRoomListCategory as the client numbers it; each account's favourite rooms (their owners' character ids)
+		private const int SearchFriend = 0, SearchBond = 1, SearchRandom = 2, SearchFavorite = 3;
+		private static readonly Dictionary<string, List<int>> _favoriteRooms = new Dictionary<string, List<int>>();
 		private const byte ReqTryFishing = 144, ReqTryMining = 165;
 		// the bag's items (by unique id, their place in the world's list from 1) used up while the server runs
 		private static readonly Dictionary<long, int> _used = new Dictionary<long, int>();
@@ -37,6 +74,49 @@ namespace GameServer
 				lock (_blackjack)
 				{
 					AnswerBlackjack(request, account, events);
+				}
+				break;
+			case ReqCasinoRoulette:
+				lock (_roulette)
+				{
+					AnswerRoulette(request, account, events);
+				}
+				break;
+			case ReqCasinoNumbers:
+				lock (_tickets)
+				{
+					AnswerNumbers(request, account, events);
+				}
+				break;
+			case ReqHousingFlagUnLock:
+				lock (_housingUnlocked)
+				{
+					if (!_housingUnlocked.TryGetValue(account ?? string.Empty, out var unlocked))
+					{
+						unlocked = _housingUnlocked[account ?? string.Empty] = new List<int>();
+					}
+					int unlockId = request.GetInt(0);
+					bool given = unlockId > 0 && !unlocked.Contains(unlockId);
+					if (given)
+					{
+						unlocked.Add(unlockId);
+					}
+					events.Add(new EventBuilder(EvHousingFlagUnLock).Add(0, given).ToArray());
+				}
+				break;
+			case ReqRoomsData:
+				lock (_rooms)
+				{
+					events.Add(new EventBuilder(EvRoomsData).Add(0, RoomsOf(account).ConvertAll(r => new EventBuilder(0).Add(0, (r.floor << 16) | r.number)
+						.Add(1, r.floor).Add(2, r.number).Add(3, r.grade).Add(4, 0).Add(5, r.name).Add(6, r.entrance).Add(7, (byte)0)
+						.Add(8, 1).Add(9, 1).Add(10, 1).Add(11, 1).Add(12, 0).Add(13, 0)).ToArray()).ToArray());
+				}
+				break;
+			case ReqSearchRoomList:
+			case ReqHousingFavorite:
+				lock (_favoriteRooms)
+				{
+					AnswerRoomVisits(request, account, events);
 				}
 				break;
 			case ReqTryFishing:
@@ -103,6 +183,11 @@ namespace GameServer
 			BlackjackTable table;
 			_blackjack.TryGetValue(account ?? string.Empty, out table);
 			var answer = new EventBuilder(EvCasinoBlackjack).Add(0, op);
+			// the client sits down with its first play (it sends no enter)
+			if (op == BjPlay && table == null)
+			{
+				table = _blackjack[account ?? string.Empty] = new BlackjackTable();
+			}
 			if (op != BjEnter && table == null)
 			{
 				events.Add(answer.Add(1, BjFailure).ToArray());
@@ -166,6 +251,312 @@ namespace GameServer
 				break;
 			}
 			events.Add(answer.ToArray());
+		}
+
+		private static void AnswerRoulette(Packet request, string account, List<byte[]> events)
+		{
+			byte op = Convert.ToByte(request.Parameters.GetValueOrDefault(0, (byte)0));
+			World.Character c = World.FindCharacter(account);
+			RouletteRoom room;
+			_roulette.TryGetValue(account ?? string.Empty, out room);
+			var answer = new EventBuilder(EvCasinoRoulette).Add(0, op);
+			if (c == null || (op != RlEnter && (room == null || request.GetInt(1) != room.id)))
+			{
+				events.Add(answer.Add(1, RlFailure).ToArray());
+				return;
+			}
+			var placed = new List<(byte rule, byte index, int medal)>();
+			byte result = RlSuccess;
+			switch (op)
+			{
+			case RlEnter:
+				room = _roulette[account] = new RouletteRoom { id = _roulette.Count + 1 };
+				NewRound(room);
+				break;
+			case RlBet:
+				{
+					var point = request.Get<Packet>(2, null);
+					int medal = point?.GetInt(2) ?? 0, total = 0;
+					room.bets.ForEach(b => total += b.medal);
+					// medals go on the table while the round takes bets, up to the medals held and 5000 a round
+					if (room.state != RlRoomBet)
+					{
+						result = RlFailure;
+					}
+					else if (medal <= 0 || medal > World.casinoMedal)
+					{
+						result = RlNotHaveBetAmount;
+					}
+					else if (total + medal > RlRoundLimit)
+					{
+						result = RlBetAmountOver;
+					}
+					else
+					{
+						placed.Add((Convert.ToByte(point.Parameters.GetValueOrDefault(0, (byte)0)), Convert.ToByte(point.Parameters.GetValueOrDefault(1, (byte)0)), medal));
+						room.bets.AddRange(placed);
+						World.casinoMedal -= medal;
+						events.Add(MedalUpdate(-medal));
+					}
+					break;
+				}
+			case RlBetErasure:
+			case RlExit:
+				{
+					int back = 0;
+					// erased bets go back while the round takes bets; who leaves loses what is on the table
+					if (room.state == RlRoomBet && op == RlBetErasure)
+					{
+						room.bets.ForEach(b => back += b.medal);
+					}
+					room.bets.Clear();
+					if (back > 0)
+					{
+						World.casinoMedal += back;
+						events.Add(MedalUpdate(back));
+					}
+					if (op == RlExit)
+					{
+						_roulette.Remove(account);
+					}
+					break;
+				}
+			case RlStart:
+				if (room.state == RlRoomBet)
+				{
+					room.state = RlRoomStart;
+					room.result = (byte)_random.Next(37);
+				}
+				break;
+			case RlReward:
+				if (room.state == RlRoomStart)
+				{
+					// a winning bet returns its medals times the rate, the bet included
+					int got = 0;
+					room.bets.ForEach(b => got += RouletteCovers(b.rule, b.index, room.result) ? b.medal * RouletteRate(b.rule) : 0);
+					room.bets.Clear();
+					room.state = RlRoomReward;
+					if (got > 0)
+					{
+						World.casinoMedal += got;
+						events.Add(MedalUpdate(got));
+					}
+				}
+				break;
+			case RlRetry:
+				if (room.state == RlRoomReward)
+				{
+					NewRound(room);
+				}
+				break;
+			}
+			var bets = placed.ConvertAll(b => new EventBuilder(0).Add(0, b.rule).Add(1, b.index).Add(2, b.medal)).ToArray();
+			var me = new EventBuilder(0).Add(0, c.objectId).Add(1, c.name).Add(2, bets).Add(3, World.casinoMedal);
+			var info = new EventBuilder(0).Add(0, room.id).Add(1, room.state).Add(2, new EventBuilder(0).Add(230, room.endTicks)).Add(3, room.result).Add(4, (byte)RlBetSeconds);
+			events.Add(answer.Add(1, result).Add(2, info).Add(3, new[] { me }).ToArray());
+		}
+
+		private static void NewRound(RouletteRoom room)
+		{
+			room.state = RlRoomBet;
+			room.endTicks = DateTime.UtcNow.AddSeconds(RlBetSeconds).Ticks;
+			room.bets.Clear();
+		}
+
+		/// <summary>Whether a bet covers the number (0 only a single on 0); indexes as the client's table numbers them.</summary>
+		private static bool RouletteCovers(byte rule, int index, int n)
+		{
+			int corner = 3 * (index / 2) + index % 2 + 1;
+			bool red = Array.IndexOf(new[] { 1, 3, 5, 7, 9, 12, 14, 16, 18, 19, 21, 23, 25, 27, 30, 32, 34, 36 }, n) >= 0;
+			if (n == 0)
+			{
+				return rule == 18 && index == 0;
+			}
+			switch (rule)
+			{
+			case 1: return red;
+			case 2: return !red;
+			case 3: return n % 2 == 1;
+			case 4: return n % 2 == 0;
+			case 5: return n >= 19;
+			case 6: return n <= 18;
+			case 7: case 8: case 9: return (n - 1) / 12 == rule - 7;
+			case 10: case 11: case 12: return (n - 1) % 3 == rule - 10;
+			case 13: return n >= 3 * index + 1 && n <= 3 * index + 6;
+			case 14: return n == corner || n == corner + 1 || n == corner + 3 || n == corner + 4;
+			case 15: return (n - 1) / 3 == index;
+			case 16: return n == index + 1 || n == index + 4;
+			case 17: return n == corner || n == corner + 1;
+			case 18: return n == index;
+			}
+			return false;
+		}
+
+		private static int RouletteRate(byte rule)
+		{
+			return rule == 18 ? 36 : rule == 16 || rule == 17 ? 18 : rule == 15 ? 12 : rule == 14 ? 9 : rule == 13 ? 6 : rule >= 7 ? 3 : 2;
+		}
+
+		private static void AnswerNumbers(Packet request, string account, List<byte[]> events)
+		{
+			byte op = Convert.ToByte(request.Parameters.GetValueOrDefault(0, (byte)0));
+			int id = request.GetInt(1);
+			var answer = new EventBuilder(EvCasinoNumbers).Add(0, op);
+			System.Text.Json.JsonElement shop = default;
+			foreach (var n in World.numbers.EnumerateArray())
+			{
+				shop = n.GetProperty("id").GetInt32() == id ? n : shop;
+			}
+			if (shop.ValueKind == System.Text.Json.JsonValueKind.Undefined)
+			{
+				events.Add(answer.Add(1, NbNotFound).ToArray());
+				return;
+			}
+			var key = (account ?? string.Empty, id);
+			if (!_tickets.TryGetValue(key, out var tickets))
+			{
+				tickets = _tickets[key] = new List<(byte[], bool)>();
+			}
+			byte[] result = new byte[4], picked = Array.ConvertAll((request.Get<object[]>(2, null) ?? new object[0]), v => Convert.ToByte(v));
+			for (int i = 0; i < 4; i++)
+			{
+				result[i] = (byte)shop.GetProperty("result")[i].GetInt32();
+			}
+			var list = tickets;
+			byte answerResult = NbSuccess;
+			switch (op)
+			{
+			case NbBuy:
+				{
+					// each ticket costs more than the last, up to the shop's limit a round
+					int cost = shop.GetProperty("baseCost").GetInt32() + shop.GetProperty("increaseCost").GetInt32() * tickets.Count;
+					if (tickets.Count >= shop.GetProperty("limit").GetInt32())
+					{
+						answerResult = NbBuyLimit;
+					}
+					else if (World.casinoMedal < cost)
+					{
+						answerResult = NbNotHaveCost;
+					}
+					else
+					{
+						tickets.Add((picked, false));
+						World.casinoMedal -= cost;
+						events.Add(MedalUpdate(-cost));
+					}
+					list = answerResult == NbSuccess ? tickets.GetRange(tickets.Count - 1, 1) : new List<(byte[], bool)>();
+					break;
+				}
+			case NbReward:
+				{
+					// the prize goes by how many of the last digits match the drawn number
+					int at = tickets.FindIndex(t => !t.exchanged && t.number.Length == 4 && System.Linq.Enumerable.SequenceEqual(t.number, picked));
+					int digits = 0;
+					while (digits < 4 && at >= 0 && picked[3 - digits] == result[3 - digits])
+					{
+						digits++;
+					}
+					int medals = shop.GetProperty("rewards")[digits].GetInt32();
+					if (at < 0)
+					{
+						answerResult = NbNotExchange;
+					}
+					else if (medals <= 0)
+					{
+						answerResult = NbNotReward;
+					}
+					else
+					{
+						tickets[at] = (picked, true);
+						_exchanged[key] = _exchanged.GetValueOrDefault(key) + 1;
+						World.casinoMedal += medals;
+						events.Add(MedalUpdate(medals));
+					}
+					list = new List<(byte[], bool)>();
+					break;
+				}
+			}
+			answer.Add(1, answerResult).Add(2, list.ConvertAll(t => new EventBuilder(0).Add(0, t.number).Add(1, t.exchanged)).ToArray())
+				.Add(3, new EventBuilder(0).Add(230, _numbersStart.AddDays(7).Ticks)).Add(5, op == NbBuy || op == NbBuyList ? tickets.Count : _exchanged.GetValueOrDefault(key))
+				.Add(6, shop.GetProperty("heldTimes").GetInt32()).Add(7, new EventBuilder(0).Add(230, _numbersStart.AddDays(14).Ticks));
+			if (op != NbBuyList && op != NbBuy)
+			{
+				// the drawn number is told where tickets are exchanged
+				answer.Add(4, result);
+			}
+			events.Add(answer.ToArray());
+		}
+
+		private static List<(byte floor, byte number, byte grade, string name, bool entrance)> RoomsOf(string account)
+		{
+			if (!_rooms.TryGetValue(account ?? string.Empty, out var rooms))
+			{
+				rooms = _rooms[account ?? string.Empty] = new List<(byte, byte, byte, string, bool)> { (1, 1, 1, "玄关", true) };
+			}
+			return rooms;
+		}
+
+		/// <summary>Rooms to visit by category (friends, the bond's members, the world's other characters, favourites), at
+		/// most the number asked; a favourite added or removed by its owner's id.</summary>
+		private static void AnswerRoomVisits(Packet request, string account, List<byte[]> events)
+		{
+			World.Character me = World.FindCharacter(account);
+			if (!_favoriteRooms.TryGetValue(account ?? string.Empty, out var favorites))
+			{
+				favorites = _favoriteRooms[account ?? string.Empty] = new List<int>();
+			}
+			var owners = new List<(int id, string name, string originalId)>();
+			foreach (World.Account a in World.accounts)
+			{
+				foreach (World.Character c in a.characters)
+				{
+					owners.Add((c.objectId, c.name, c.originalId));
+				}
+			}
+			foreach (var f in World.friends.EnumerateArray())
+			{
+				if (!owners.Exists(o => o.id == f.GetProperty("id").GetInt32()))
+				{
+					owners.Add((f.GetProperty("id").GetInt32(), f.GetProperty("name").GetString(), f.GetProperty("originalId").GetString()));
+				}
+			}
+			owners.RemoveAll(o => me != null && o.id == me.objectId);
+			if (request.Code == ReqHousingFavorite)
+			{
+				int owner = request.GetInt(0);
+				int at = owners.FindIndex(o => o.id == owner);
+				bool add = request.Get(1, false);
+				bool done = at >= 0 && add != favorites.Contains(owner);
+				if (done && add)
+				{
+					favorites.Add(owner);
+				}
+				else if (done)
+				{
+					favorites.Remove(owner);
+				}
+				events.Add(new EventBuilder(EvHousingFavorite).Add(0, done ? (byte)0 : (byte)1).Add(1, at >= 0 ? owners[at].name : string.Empty).ToArray());
+				return;
+			}
+			var bond = new List<string>();
+			foreach (var m in World.bond.GetProperty("members").EnumerateArray())
+			{
+				bond.Add(m.GetString());
+			}
+			var friendIds = new List<int>();
+			foreach (var f in World.friends.EnumerateArray())
+			{
+				friendIds.Add(f.GetProperty("id").GetInt32());
+			}
+			int category = request.GetInt(0);
+			var found = owners.FindAll(o => category == SearchFriend ? friendIds.Contains(o.id) : category == SearchBond ? bond.Contains(o.originalId)
+				: category == SearchFavorite ? favorites.Contains(o.id) : category == SearchRandom);
+			if (category == SearchRandom)
+			{
+				found.Sort((x, y) => _random.Next(3) - 1);
+			}
+			found = found.GetRange(0, Math.Min(found.Count, Math.Max(1, request.GetInt(1))));
+			events.Add(new EventBuilder(EvSearchRoomList).Add(0, found.ConvertAll(o => new EventBuilder(0).Add(0, o.id).Add(1, o.name)).ToArray()).ToArray());
 		}
 
 		/// <summary>Draws cards from the table's shoe (a fresh shuffled deck when it runs low) into the hand.</summary>
