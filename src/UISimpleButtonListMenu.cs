@@ -72,6 +72,8 @@ namespace Briletro
 			for (int i = 0; i < count; ++i)
 			{
 				UISystemMenuItem item = new UISystemMenuItem(content);
+				// the table view places rows from the content's top left (its own anchor would put them half a list lower)
+				item.SetAnchor(RectTransformAnchor.TopLeft);
 				item.CreateObjects(_uiCreator);
 				_scrollArea.AddScrollItem(item);
 			}

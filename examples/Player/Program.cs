@@ -99,7 +99,8 @@ public static class Program
 		return t.gameObject;
 	}
 
-	// "=TEXT": the active object showing TEXT, or where its button takes the click (a LegacyUI button's collider child), looked for up to two levels up.
+	// "=TEXT": the active object showing TEXT, or where its button takes the click (a LegacyUI button's collider child), looked for up to two levels up;
+	// among siblings the one under the text first (a popup's parts lie side by side).
 	static GameObject ByText(string text)
 	{
 		foreach (var t in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>())
@@ -108,7 +109,14 @@ public static class Program
 			for (var p = t.transform; p != null && p != t.transform.parent?.parent?.parent; p = p.parent)
 			{
 				if (p.GetComponent<IPointerClickHandler>() != null) return p.gameObject;
-				foreach (Transform c in p) if (c.gameObject.activeInHierarchy && c.GetComponent<IPointerClickHandler>() != null) return c.gameObject;
+				Transform first = null;
+				foreach (Transform c in p)
+				{
+					if (!c.gameObject.activeInHierarchy || c.GetComponent<IPointerClickHandler>() == null) continue;
+					if (c is RectTransform r && r.rect.Contains((Vector2)r.InverseTransformPoint(t.transform.position))) return c.gameObject;
+					first = first ?? c;
+				}
+				if (first != null) return first.gameObject;
 			}
 			return t.gameObject;
 		}
