@@ -401,6 +401,7 @@ namespace Briletro
 				}
 			}
 			if (scenes.statusMenu != null) { scenes.statusMenu.OnRecvInventoryUpdateEventForItemUse(packet); scenes.statusMenu.OnRecvInventoryUpdateEventForRideMenu(packet); }
+			if (scenes.skillMenu != null) scenes.skillMenu.OnRecvInventoryUpdateEvent(packet);
 			if (scenes.questReward != null) scenes.questReward.OnRecvInventoryUpdateEventForQuestReward(packet);
 			if (scenes.questMenu != null) scenes.questMenu.OnRecvInventoryUpdateEventForQuestReward(packet);
 			if (scenes.harvestTutorial != null) scenes.harvestTutorial.OnRecvInventoryUpdateEventForQuestReward(packet);

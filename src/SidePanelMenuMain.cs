@@ -45,6 +45,7 @@ namespace Briletro
 		{
 			switch (_state) {
 			case StateId.Init: Init(); break;
+			case StateId.Update: UpdateMenu(); break;
 			case StateId.Release: StateRelease(); break;
 			}
 		}
@@ -68,6 +69,25 @@ namespace Briletro
 				return;
 			}
 			_menuType = tag;
+			OnSelect(tag);
+		}
+
+		/// <summary>
+		/// A page's button was chosen (not Back); a menu with screens of its own opens the page's screen here.
+		/// </summary>
+		protected virtual void OnSelect(int tag)
+		{
+		}
+
+		/// <summary>
+		/// Each frame while the menu is open; closes its screens when the panel is popped.
+		/// </summary>
+		protected virtual void UpdateMenu()
+		{
+		}
+
+		protected virtual void OnClose()
+		{
 		}
 
 		public void OnPointerUpMenuBackButton(bool close)
@@ -101,6 +121,7 @@ namespace Briletro
 				return;
 			}
 			_fieldContext.uiField.uiImproveSidePanel.PopPanel();
+			OnClose();
 			SetState(StateId.Release);
 		}
 

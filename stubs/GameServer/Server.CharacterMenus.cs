@@ -10,6 +10,8 @@ namespace GameServer
 		// the bond list (ReqBondMyList, the status menu's active bond name) is answered with the bond menu's (Server.SocialMenus.cs)
 		private const byte ReqJobList = 40, ReqJobChange = 41, ReqEquip = 122, ReqEquip2 = 136, ReqOtherMood = 66, ReqMoodChange = 241;
 		private const byte EvJobList = 40, EvOtherMood = 66, EvMyMood = 250;
+		private const byte ReqDeckChoice = 124;
+		private const int TradeSkillLevelUp = 70;
 
 		static partial void AnswerCharacterMenus(Packet request, string account, List<byte[]> events)
 		{
@@ -46,6 +48,35 @@ namespace GameServer
 					c.equips = System.Array.ConvertAll(request.Get<object[]>(44, new object[0]), v => (long)v);
 				}
 				break;
+			case ReqDeckChoice:
+				{
+					// the deck sent is kept in the slot asked for and the selected one becomes current; the answer is the party's status
+					var deck = request.Get<Packet>(63, null);
+					int index = request.GetInt(60), id = request.GetInt(30);
+					object[] ids = deck == null ? null : deck.Get<object[]>(37, null);
+					if (ids == null || (id != c.objectId && id != c.objectId + 100000) || index < 0 || index >= (id == c.objectId ? c.decks.Length : 1))
+					{
+						break;
+					}
+					int[] slots = System.Array.ConvertAll(ids, v => System.Convert.ToInt32(v));
+					if (id == c.objectId)
+					{
+						c.decks[index] = slots;
+						c.currentDeck = request.GetInt(64);
+					}
+					else
+					{
+						c.partnerDeck = slots;
+					}
+					events.Add(Status(c));
+					break;
+				}
+			case ReqInventoryUpdate:
+				if (request.GetInt(71) == TradeSkillLevelUp)
+				{
+					events.Add(SkillLevelUp(c, request.GetInt(70)));
+				}
+				break;
 			case ReqOtherMood:
 				events.Add(new EventBuilder(EvOtherMood).Add(32, c.objectId).Add(10, c.mood).Add(2, string.Empty).Add(3, c.jobId).ToArray());
 				break;
@@ -53,6 +84,50 @@ namespace GameServer
 				c.mood = request.Get<string>(10, string.Empty);
 				events.Add(new EventBuilder(EvMyMood).Add(10, c.mood).ToArray());
 				break;
+			}
+		}
+
+		/// <summary>
+		/// A skill's next level: the world's cost of that level (gold and an item) is taken from the bag; a skill not
+		/// learned, at its last level, or whose cost the bag does not hold fails.
+		/// </summary>
+		private static byte[] SkillLevelUp(World.Character c, int skillId)
+		{
+			var ev = new EventBuilder(EvInventoryUpdate).Add(71, TradeSkillLevelUp).Add(70, skillId);
+			int[] skill = c.skills.Find(k => k[0] == skillId);
+			JsonElement cost = default(JsonElement);
+			if (skill != null)
+			{
+				foreach (JsonElement row in World.skillLevelUp.EnumerateArray())
+				{
+					if (row.GetProperty("level").GetInt32() == skill[1] + 1)
+					{
+						cost = row;
+					}
+				}
+			}
+			Bag bag = BagOf(c);
+			lock (bag)
+			{
+				int gold = cost.ValueKind == JsonValueKind.Object ? Int(cost, "gold") : 0, itemId = cost.ValueKind == JsonValueKind.Object ? Int(cost, "itemId") : 0, count = itemId != 0 ? Int(cost, "count") : 0;
+				BagItem item = bag.items.Find(x => x.id == itemId);
+				if (cost.ValueKind != JsonValueKind.Object || bag.gold < gold || (count > 0 && (item == null || item.count < count)))
+				{
+					return ev.Add(229, InventoryFailure).ToArray();
+				}
+				bag.gold -= gold;
+				var lose = new EventBuilder(0).Add(41, gold);
+				if (count > 0)
+				{
+					item.count -= count;
+					if (item.count <= 0)
+					{
+						bag.items.Remove(item);
+					}
+					lose.Add(44, new[] { ItemParameter(item, count) });
+				}
+				skill[1]++;
+				return ev.Add(229, InventorySuccess).Add(72, new EventBuilder(0).Add(9, new[] { skillId })).Add(73, lose).ToArray();
 			}
 		}
 

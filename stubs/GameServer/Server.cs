@@ -297,7 +297,7 @@ namespace GameServer
 			// the partner's id: the character's own plus 100000
 			var partner = new EventBuilder(0).Add(30, c.objectId + 100000).Add(91, World.partnerName).Add(52, World.partnerJobId).Add(53, 1).Add(225, new EventBuilder(0))
 				.Add(37, c.skills.ConvertAll(k => new EventBuilder(0).Add(37, k[0]).Add(36, k[1])).ToArray()).Add(64, 0)
-				.Add(63, new[] { new EventBuilder(0).Add(61, 0).Add(62, string.Empty).Add(37, c.decks[0]) }).Add(0, c.decks[0].Length).Add(1, 1)
+				.Add(63, new[] { new EventBuilder(0).Add(61, 0).Add(62, string.Empty).Add(37, c.partnerDeck) }).Add(0, c.partnerDeck.Length).Add(1, 1)
 				.Add(44, new long[c.equips.Length]).Add(243, new long[0]).Add(252, new long[c.avatarEquips.Length]).Add(2, new EventBuilder[0])
 				.Add(212, new EventBuilder(0).Add(92, (byte)1).Add(154, new EventBuilder(0)));
 			return new EventBuilder(EvStatus).Add(1, 0).Add(224, new[] { status, partner }).ToArray();

@@ -22,10 +22,11 @@ namespace GameServer
 			public byte[] flags = new byte[0];
 			public byte[] offerQuests = new byte[0];
 			public List<int> blocked = new List<int>();
-			// job, learned skills (id, level), skill decks (slots of skill ids) and equipped item unique ids (by EquipsIndex), kept while the server runs
+			// job, learned skills (id, level; from the world file), skill decks (slots of skill ids) and equipped item unique ids (by EquipsIndex), kept while the server runs
 			public int jobId = 1, jobLevel = 1, currentDeck;
-			public List<int[]> skills = new List<int[]>();
-			public int[][] decks = { new int[6], new int[6], new int[6] };
+			public List<int[]> skills { get; set; } = new List<int[]>();
+			public int[][] decks { get; set; } = { new int[6], new int[6], new int[6] };
+			public int[] partnerDeck = new int[6];
 			public long[] equips = new long[8], avatarEquips = new long[8];
 			public string mood = string.Empty;
 			public Dictionary<int, int> jobLevels = new Dictionary<int, int>();
@@ -48,6 +49,8 @@ namespace GameServer
 		// the characters' battle: hit points and skills (id, power)
 		public JsonElement battle { get; set; }
 		public int[] jobs { get; set; } = new int[0];
+		// what each skill level costs (the same for every skill, as the client's master/skill_level_up.txt): level, gold, item id and count
+		public JsonElement skillLevelUp { get; set; }
 		// every character's partner (the party's second member): its name and job
 		public string partnerName { get; set; }
 		public int partnerJobId { get; set; } = 1;
