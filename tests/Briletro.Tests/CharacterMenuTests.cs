@@ -82,6 +82,47 @@ namespace Briletro.Tests
 			Assert.Equal(FieldState.WalkNormal, state);
 		}
 
+		// Job 14 from the side panel: deck 3 (empty) is refused; deck 2 gets 快击 and becomes current (the server keeps it);
+		// 斩击's level-up takes 100 gold and a 兽骨 (server and bag), then the next level's two 兽骨 are lacking: 升级 disabled.
+		[Fact]
+		public void SkillMenuEditsTheDeckAndLevelsASkillUp()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			var rika = GameServer.Server.World.FindCharacter("norvelinpf_13800000001");
+			Play.SideMenu(field, "技能");
+			Play.Frames(30);
+			Play.ClickText("编辑主角技能组");
+			Play.Frames(10);
+			Play.ClickText("3");
+			Play.Frames(3);
+			Play.ClickText("确定");
+			Play.Frames(10);
+			bool refused = Showing("技能组中没有技能。") != null;
+			Play.ClickText("2");
+			Play.Frames(3);
+			Play.ClickText("快击");
+			Play.Frames(3);
+			Play.ClickText("确定");
+			Play.Until(main, () => rika.currentDeck == 1);
+			Play.Frames(10);
+			int current = field.saveData.GetPlayer().status.statusSkill.currentSkillDeckIndex;
+			Play.ClickText("技能升级");
+			Play.Frames(10);
+			Play.ClickText("升级");
+			Play.Until(main, () => Showing("斩击  Lv 2 / 3") != null);
+			Play.Frames(3);
+			bool enabled = ((LegacyUIRawImageButton)Play.Get(Play.Get(field.sceneList.skillMenu, "_levelUp"), "_levelUpButton")).GetEnableControl();
+			int gold = field.userData.inventory.gold.money;
+			Play.Stop(main);
+
+			Assert.True(refused);
+			Assert.Equal(new[] { 3, 0, 0, 0, 0, 0 }, rika.decks[1]);
+			Assert.Equal(1, current);
+			Assert.Equal(2, rika.skills[0][1]);
+			Assert.Equal(900, gold);
+			Assert.False(enabled);
+		}
+
 		class SoundHost : MonoBehaviour { }
 
 		static T Ask<T>(PeerConnection peer, RequestPacketBase req, EventCode code) where T : EventPacketBase, new()
