@@ -365,6 +365,7 @@ namespace Briletro
 			{
 				status.buildData.FromPacket(packet);
 			}
+			if (scenes.partnerBuildupMenu != null) scenes.partnerBuildupMenu.OnRecvPartnerBuildStateEvent();
 		}
 
 		// ---- 持ち物 ----
@@ -402,6 +403,7 @@ namespace Briletro
 			}
 			if (scenes.statusMenu != null) { scenes.statusMenu.OnRecvInventoryUpdateEventForItemUse(packet); scenes.statusMenu.OnRecvInventoryUpdateEventForRideMenu(packet); }
 			if (scenes.skillMenu != null) scenes.skillMenu.OnRecvInventoryUpdateEvent(packet);
+			if (scenes.partnerPresentMenu != null) scenes.partnerPresentMenu.OnRecvInventoryUpdateEvent(packet);
 			if (scenes.questReward != null) scenes.questReward.OnRecvInventoryUpdateEventForQuestReward(packet);
 			if (scenes.questMenu != null) scenes.questMenu.OnRecvInventoryUpdateEventForQuestReward(packet);
 			if (scenes.harvestTutorial != null) scenes.harvestTutorial.OnRecvInventoryUpdateEventForQuestReward(packet);
@@ -631,10 +633,24 @@ namespace Briletro
 		public void OnRecvSetJewelEvent(SetJewelEvent packet) { }
 		public void OnRecvRefiningJewelEvent(RefiningJewelEvent packet) { }
 		public void OnRecvRefiningJewelSuccessRateEvent(RefiningJewelSuccessRateEvent packet) { }
-		public void OnRecvPartnerBuildUpEvent(PartnerBuildUpEvent packet) { }
-		public void OnRecvPartnerBuildResetEvent(PartnerBuildResetEvent packet) { }
+		// 強化で使った素材を鞄から除き (個数の変わったものは新しい個数に), メニューへ渡す
+		public void OnRecvPartnerBuildUpEvent(PartnerBuildUpEvent packet)
+		{
+			ItemBag bag = _field.userData.inventory.bag;
+			if (packet.ChangeItem != null) foreach (ItemDataPacketParameter item in packet.ChangeItem) bag.ChangeItem(item);
+			if (packet.LoseItem != null) foreach (ItemDataPacketParameter item in packet.LoseItem) bag.RemoveItem(item.itemUniqueId);
+			if (scenes.partnerBuildupMenu != null) scenes.partnerBuildupMenu.OnRecvPartnerBuildUpEvent(packet);
+		}
+		public void OnRecvPartnerBuildResetEvent(PartnerBuildResetEvent packet)
+		{
+			if (scenes.partnerBuildupMenu != null) scenes.partnerBuildupMenu.OnRecvPartnerBuildResetEvent(packet);
+		}
 		public void OnRecvPartnerLimitBreakEvent(PartnerBuildUpLimitBreakEvent packet) { }
-		public void OnRecvPartnerFavorAbilityEvent(PartnerFavorAbilityEvent packet) { }
+		public void OnRecvPartnerFavorAbilityEvent(PartnerFavorAbilityEvent packet)
+		{
+			_field.saveData.GetPartner().favorability = packet.FavorAbilityRate;
+			if (scenes.partnerPresentMenu != null) scenes.partnerPresentMenu.OnRecvPartnerFavorAbilityEvent();
+		}
 		public void OnRecvPartnerActionsEvent(PartnerActionsEvent packet) { }
 		public void OnRecvManyPartnerActionsEvent(ManyPartnerActionsEvent packet) { }
 		public void OnRecvPartnerActionsBigDataEvent(PartnerActionsBigDataEvent packet) { }

@@ -10,8 +10,9 @@ namespace GameServer
 		// the bond list (ReqBondMyList, the status menu's active bond name) is answered with the bond menu's (Server.SocialMenus.cs)
 		private const byte ReqJobList = 40, ReqJobChange = 41, ReqEquip = 122, ReqEquip2 = 136, ReqOtherMood = 66, ReqMoodChange = 241;
 		private const byte EvJobList = 40, EvOtherMood = 66, EvMyMood = 250;
-		private const byte ReqDeckChoice = 124;
-		private const int TradeSkillLevelUp = 70;
+		private const byte ReqDeckChoice = 124, ReqPartnerBuildUp = 64, ReqPartnerPresent = 67, ReqPartnerBuildState = 68, ReqPartnerBuildReset = 70;
+		private const byte EvPartnerBuildUp = 64, EvPartnerBuildState = 68, EvPartnerBuildReset = 85, EvPartnerFavor = 55;
+		private const int TradeSkillLevelUp = 70, TradeItemPresent = 11;
 
 		static partial void AnswerCharacterMenus(Packet request, string account, List<byte[]> events)
 		{
@@ -77,6 +78,54 @@ namespace GameServer
 					events.Add(SkillLevelUp(c, request.GetInt(70)));
 				}
 				break;
+			case ReqPartnerBuildState:
+				events.Add(PartnerBuildState(c));
+				break;
+			case ReqPartnerBuildUp:
+				{
+					// each item given adds its world value to its parameter and to the build value, which may not pass the limit
+					var change = new List<EventBuilder>();
+					var lose = new List<EventBuilder>();
+					bool result = PartnerUse(c, request, "partnerBuildItems", (row, stack) =>
+					{
+						if (c.partnerBuildValue + Int(row, "value") * stack > World.partnerBuildLimit)
+						{
+							return false;
+						}
+						c.partnerBuild[Int(row, "param")] += Int(row, "value") * stack;
+						c.partnerBuildValue += Int(row, "value") * stack;
+						return true;
+					}, change, lose);
+					events.Add(new EventBuilder(EvPartnerBuildUp).Add(0, result).Add(1, change.ToArray()).Add(2, lose.ToArray()).ToArray());
+					events.Add(PartnerBuildState(c));
+					break;
+				}
+			case ReqPartnerBuildReset:
+				c.partnerBuild = new int[5];
+				c.partnerBuildValue = 0;
+				events.Add(new EventBuilder(EvPartnerBuildReset).Add(0, true).Add(1, World.partnerBuildLimit).ToArray());
+				events.Add(PartnerBuildState(c));
+				break;
+			case ReqPartnerPresent:
+				{
+					// a present the partner likes (the world's favorability for the item) raises its favorability; the item leaves the bag
+					var change = new List<EventBuilder>();
+					var lose = new List<EventBuilder>();
+					bool result = PartnerUse(c, request, "partnerPresents", (row, stack) =>
+					{
+						c.partnerFavorability += Int(row, "favorability") * stack;
+						return true;
+					}, change, lose);
+					change.AddRange(lose);
+					var ev = new EventBuilder(EvInventoryUpdate).Add(229, result ? InventorySuccess : InventoryFailure).Add(71, TradeItemPresent).Add(70, 0);
+					if (result)
+					{
+						ev.Add(73, new EventBuilder(0).Add(44, change.ToArray()));
+					}
+					events.Add(ev.ToArray());
+					events.Add(new EventBuilder(EvPartnerFavor).Add(0, c.partnerFavorability).ToArray());
+					break;
+				}
 			case ReqOtherMood:
 				events.Add(new EventBuilder(EvOtherMood).Add(32, c.objectId).Add(10, c.mood).Add(2, string.Empty).Add(3, c.jobId).ToArray());
 				break;
@@ -128,6 +177,50 @@ namespace GameServer
 				}
 				skill[1]++;
 				return ev.Add(229, InventorySuccess).Add(72, new EventBuilder(0).Add(9, new[] { skillId })).Add(73, lose).ToArray();
+			}
+		}
+
+		/// <summary>The partner's build: limit break (none), limit, the parameters built (life, power, vitality, magic power, magic vitality) and value.</summary>
+		private static byte[] PartnerBuildState(World.Character c)
+		{
+			int[] b = c.partnerBuild;
+			var state = new EventBuilder(0).Add(59, b[0]).Add(57, b[1]).Add(58, b[2]).Add(65, b[3]).Add(66, b[4]);
+			return new EventBuilder(EvPartnerBuildState).Add(0, 0).Add(1, World.partnerBuildLimit).Add(2, state).Add(3, 0).Add(4, c.partnerBuildValue).ToArray();
+		}
+
+		/// <summary>
+		/// Gives the partner the items of the request (unique id 0 or 44, stack 1 or 6; each a row of the world's table),
+		/// taken from the bag: the changed stacks and the items used up are listed. Fails, changing nothing more, at an item
+		/// not in the bag or the table, a stack the bag lacks, or one the rule refuses.
+		/// </summary>
+		private static bool PartnerUse(World.Character c, Packet request, string table, System.Func<JsonElement, int, bool> use, List<EventBuilder> change, List<EventBuilder> lose)
+		{
+			Bag bag = BagOf(c);
+			lock (bag)
+			{
+				foreach (object o in request.Get<object[]>(0, new object[0]))
+				{
+					var p = (Packet)o;
+					long uniqueId = System.Convert.ToInt64(p.Parameters.ContainsKey(0) ? p.Parameters[0] : p.Get<object>(44, 0L));
+					int stack = System.Convert.ToInt32(p.Parameters.ContainsKey(1) ? p.Parameters[1] : p.Get<object>(6, 0));
+					BagItem item = bag.items.Find(x => x.uniqueId == uniqueId);
+					JsonElement row = item == null ? default(JsonElement) : World.Table(table).FirstOrDefault(r => Int(r, "itemId") == item.id);
+					if (item == null || stack <= 0 || item.count < stack || row.ValueKind != JsonValueKind.Object || !use(row, stack))
+					{
+						return false;
+					}
+					item.count -= stack;
+					if (item.count == 0)
+					{
+						bag.items.Remove(item);
+						lose.Add(ItemParameter(item, stack));
+					}
+					else
+					{
+						change.Add(ItemParameter(item, item.count));
+					}
+				}
+				return true;
 			}
 		}
 

@@ -27,6 +27,9 @@ namespace GameServer
 			public List<int[]> skills { get; set; } = new List<int[]>();
 			public int[][] decks { get; set; } = { new int[6], new int[6], new int[6] };
 			public int[] partnerDeck = new int[6];
+			// the partner's build (life, power, vitality, magic power, magic vitality), its build value and favorability
+			public int[] partnerBuild = new int[5];
+			public int partnerBuildValue, partnerFavorability;
 			public long[] equips = new long[8], avatarEquips = new long[8];
 			public string mood = string.Empty;
 			public Dictionary<int, int> jobLevels = new Dictionary<int, int>();
@@ -54,6 +57,10 @@ namespace GameServer
 		// every character's partner (the party's second member): its name and job
 		public string partnerName { get; set; }
 		public int partnerJobId { get; set; } = 1;
+		// the partner's build limit, the build-up items (item id, parameter index, value) and the presents it likes (item id, favorability)
+		public int partnerBuildLimit { get; set; }
+		public JsonElement partnerBuildItems { get; set; }
+		public JsonElement partnerPresents { get; set; }
 		public JsonElement warps { get; set; }
 		// the present box each character starts with: box id, item id and count or gold
 		public JsonElement presents { get; set; }
@@ -85,6 +92,13 @@ namespace GameServer
 				}
 			}
 			return world;
+		}
+
+		/// <summary>The rows of one of the world file's tables by its name (none when it is not there).</summary>
+		public IEnumerable<JsonElement> Table(string name)
+		{
+			JsonElement table = (JsonElement)GetType().GetProperty(name).GetValue(this);
+			return table.ValueKind == JsonValueKind.Array ? table.EnumerateArray() : new JsonElement[0];
 		}
 
 		/// <summary>The account's first character, or null when it has none (an unknown account has none).</summary>
