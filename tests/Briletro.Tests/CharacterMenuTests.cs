@@ -123,6 +123,54 @@ namespace Briletro.Tests
 			Assert.False(enabled);
 		}
 
+		// Job 15 from the navi menu: 培养's 强化 uses 力量果实 (4 each, limit 10): twice, the third refused by the server;
+		// 重置 clears the build; 礼物's 赠送 gives 花束 (the server takes it from the bag, favorability 10).
+		[Fact]
+		public void PartnerBuildUpAndPresentFromTheNaviMenu()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			var rika = GameServer.Server.World.FindCharacter("norvelinpf_13800000001");
+			System.Action<string> navi = text =>
+			{
+				Play.Frames(10);
+				Play.Click((LegacyUIRawImageButton)Play.Get(field.fieldContext.uiField.uiImproveSidePanel, "_subMenuButton"));
+				Play.Frames(20);
+				Play.ClickText(text);
+				Play.Frames(30);
+			};
+			navi("培养");
+			Play.ClickText("强化");
+			Play.Frames(20);
+			Play.ClickText("力量果实×3");
+			for (int i = 0; i < 3; i++) { Play.Frames(3); Play.ClickText("使用"); Play.Frames(2); Play.Until(main, () => !(bool)Play.Get(field.sceneList.partnerBuildupMenu, "_waiting")); }
+			Play.Frames(10);
+			Play.Until(main, () => Showing("强化失败。") != null && Showing("Lily  强化值 8 / 10") != null, 60);
+			bool refused = Showing("强化失败。") != null && Showing("Lily  强化值 8 / 10") != null;
+			int power = rika.partnerBuild[1];
+			Play.ClickText("重置");
+			Play.Frames(10);
+			Play.Click(GameObject.Find("PartnerBuildUp").transform.GetChild(4).GetChild(2).gameObject);	// the window's 重置
+			Play.Until(main, () => Showing("已重置。") != null && Showing("Lily  强化值 0 / 10") != null);
+			int reset = rika.partnerBuildValue + field.saveData.GetPartner().status.buildData.buildValue;
+			Play.ClickText("返回");
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
+			navi("礼物");
+			Play.ClickText("赠送礼物");
+			Play.Frames(20);
+			Play.ClickText("花束×2");
+			Play.Frames(3);
+			Play.ClickText("赠送");
+			Play.Until(main, () => Showing("好感度 10") != null);
+			int flowers = field.userData.inventory.bag.GetItemDataByMstId(100006).stack;
+			Play.Stop(main);
+
+			Assert.True(refused);
+			Assert.Equal(8, power);
+			Assert.Equal(0, reset);
+			Assert.Equal(1, flowers);
+			Assert.Equal(10, rika.partnerFavorability);
+		}
+
 		class SoundHost : MonoBehaviour { }
 
 		static T Ask<T>(PeerConnection peer, RequestPacketBase req, EventCode code) where T : EventPacketBase, new()
