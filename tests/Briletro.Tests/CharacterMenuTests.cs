@@ -142,9 +142,13 @@ namespace Briletro.Tests
 			Play.ClickText("强化");
 			Play.Frames(20);
 			Play.ClickText("力量果实×3");
-			for (int i = 0; i < 3; i++) { Play.Frames(3); Play.ClickText("使用"); Play.Frames(2); Play.Until(main, () => !(bool)Play.Get(field.sceneList.partnerBuildupMenu, "_waiting")); }
+			foreach (string shown in new[] { "Lily  强化值 4 / 10", "Lily  强化值 8 / 10", "强化失败。" })
+			{
+				Play.Frames(3);
+				Play.ClickText("使用");
+				Play.Until(main, () => Showing(shown) != null && !(bool)Play.Get(field.sceneList.partnerBuildupMenu, "_waiting"));
+			}
 			Play.Frames(10);
-			Play.Until(main, () => Showing("强化失败。") != null && Showing("Lily  强化值 8 / 10") != null, 60);
 			bool refused = Showing("强化失败。") != null && Showing("Lily  强化值 8 / 10") != null;
 			int power = rika.partnerBuild[1];
 			Play.ClickText("重置");
