@@ -10,6 +10,9 @@ namespace GameServer
 		// the bond list (ReqBondMyList, the status menu's active bond name) is answered with the bond menu's (Server.SocialMenus.cs)
 		private const byte ReqJobList = 40, ReqJobChange = 41, ReqEquip = 122, ReqEquip2 = 136, ReqOtherMood = 66, ReqMoodChange = 241;
 		private const byte EvJobList = 40, EvOtherMood = 66, EvMyMood = 250;
+		private const byte ReqDeckChoice = 124, ReqPartnerBuildUp = 64, ReqPartnerPresent = 67, ReqPartnerBuildState = 68, ReqPartnerBuildReset = 70;
+		private const byte EvPartnerBuildUp = 64, EvPartnerBuildState = 68, EvPartnerBuildReset = 85, EvPartnerFavor = 55;
+		private const int TradeSkillLevelUp = 70, TradeItemPresent = 11;
 
 		static partial void AnswerCharacterMenus(Packet request, string account, List<byte[]> events)
 		{
@@ -46,6 +49,83 @@ namespace GameServer
 					c.equips = System.Array.ConvertAll(request.Get<object[]>(44, new object[0]), v => (long)v);
 				}
 				break;
+			case ReqDeckChoice:
+				{
+					// the deck sent is kept in the slot asked for and the selected one becomes current; the answer is the party's status
+					var deck = request.Get<Packet>(63, null);
+					int index = request.GetInt(60), id = request.GetInt(30);
+					object[] ids = deck == null ? null : deck.Get<object[]>(37, null);
+					if (ids == null || (id != c.objectId && id != c.objectId + 100000) || index < 0 || index >= (id == c.objectId ? c.decks.Length : 1))
+					{
+						break;
+					}
+					int[] slots = System.Array.ConvertAll(ids, v => System.Convert.ToInt32(v));
+					if (id == c.objectId)
+					{
+						c.decks[index] = slots;
+						c.currentDeck = request.GetInt(64);
+					}
+					else
+					{
+						c.partnerDeck = slots;
+					}
+					events.Add(Status(c));
+					break;
+				}
+			case ReqInventoryUpdate:
+				if (request.GetInt(71) == TradeSkillLevelUp)
+				{
+					events.Add(SkillLevelUp(c, request.GetInt(70)));
+				}
+				break;
+			case ReqPartnerBuildState:
+				events.Add(PartnerBuildState(c));
+				break;
+			case ReqPartnerBuildUp:
+				{
+					// each item given adds its world value to its parameter and to the build value, which may not pass the limit
+					var change = new List<EventBuilder>();
+					var lose = new List<EventBuilder>();
+					bool result = PartnerUse(c, request, "partnerBuildItems", (row, stack) =>
+					{
+						if (c.partnerBuildValue + Int(row, "value") * stack > World.partnerBuildLimit)
+						{
+							return false;
+						}
+						c.partnerBuild[Int(row, "param")] += Int(row, "value") * stack;
+						c.partnerBuildValue += Int(row, "value") * stack;
+						return true;
+					}, change, lose);
+					events.Add(new EventBuilder(EvPartnerBuildUp).Add(0, result).Add(1, change.ToArray()).Add(2, lose.ToArray()).ToArray());
+					events.Add(PartnerBuildState(c));
+					break;
+				}
+			case ReqPartnerBuildReset:
+				c.partnerBuild = new int[5];
+				c.partnerBuildValue = 0;
+				events.Add(new EventBuilder(EvPartnerBuildReset).Add(0, true).Add(1, World.partnerBuildLimit).ToArray());
+				events.Add(PartnerBuildState(c));
+				break;
+			case ReqPartnerPresent:
+				{
+					// a present the partner likes (the world's favorability for the item) raises its favorability; the item leaves the bag
+					var change = new List<EventBuilder>();
+					var lose = new List<EventBuilder>();
+					bool result = PartnerUse(c, request, "partnerPresents", (row, stack) =>
+					{
+						c.partnerFavorability += Int(row, "favorability") * stack;
+						return true;
+					}, change, lose);
+					change.AddRange(lose);
+					var ev = new EventBuilder(EvInventoryUpdate).Add(229, result ? InventorySuccess : InventoryFailure).Add(71, TradeItemPresent).Add(70, 0);
+					if (result)
+					{
+						ev.Add(73, new EventBuilder(0).Add(44, change.ToArray()));
+					}
+					events.Add(ev.ToArray());
+					events.Add(new EventBuilder(EvPartnerFavor).Add(0, c.partnerFavorability).ToArray());
+					break;
+				}
 			case ReqOtherMood:
 				events.Add(new EventBuilder(EvOtherMood).Add(32, c.objectId).Add(10, c.mood).Add(2, string.Empty).Add(3, c.jobId).ToArray());
 				break;
@@ -53,6 +133,94 @@ namespace GameServer
 				c.mood = request.Get<string>(10, string.Empty);
 				events.Add(new EventBuilder(EvMyMood).Add(10, c.mood).ToArray());
 				break;
+			}
+		}
+
+		/// <summary>
+		/// A skill's next level: the world's cost of that level (gold and an item) is taken from the bag; a skill not
+		/// learned, at its last level, or whose cost the bag does not hold fails.
+		/// </summary>
+		private static byte[] SkillLevelUp(World.Character c, int skillId)
+		{
+			var ev = new EventBuilder(EvInventoryUpdate).Add(71, TradeSkillLevelUp).Add(70, skillId);
+			int[] skill = c.skills.Find(k => k[0] == skillId);
+			JsonElement cost = default(JsonElement);
+			if (skill != null)
+			{
+				foreach (JsonElement row in World.skillLevelUp.EnumerateArray())
+				{
+					if (row.GetProperty("level").GetInt32() == skill[1] + 1)
+					{
+						cost = row;
+					}
+				}
+			}
+			Bag bag = BagOf(c);
+			lock (bag)
+			{
+				int gold = cost.ValueKind == JsonValueKind.Object ? Int(cost, "gold") : 0, itemId = cost.ValueKind == JsonValueKind.Object ? Int(cost, "itemId") : 0, count = itemId != 0 ? Int(cost, "count") : 0;
+				BagItem item = bag.items.Find(x => x.id == itemId);
+				if (cost.ValueKind != JsonValueKind.Object || bag.gold < gold || (count > 0 && (item == null || item.count < count)))
+				{
+					return ev.Add(229, InventoryFailure).ToArray();
+				}
+				bag.gold -= gold;
+				var lose = new EventBuilder(0).Add(41, gold);
+				if (count > 0)
+				{
+					item.count -= count;
+					if (item.count <= 0)
+					{
+						bag.items.Remove(item);
+					}
+					lose.Add(44, new[] { ItemParameter(item, count) });
+				}
+				skill[1]++;
+				return ev.Add(229, InventorySuccess).Add(72, new EventBuilder(0).Add(9, new[] { skillId })).Add(73, lose).ToArray();
+			}
+		}
+
+		/// <summary>The partner's build: limit break (none), limit, the parameters built (life, power, vitality, magic power, magic vitality) and value.</summary>
+		private static byte[] PartnerBuildState(World.Character c)
+		{
+			int[] b = c.partnerBuild;
+			var state = new EventBuilder(0).Add(59, b[0]).Add(57, b[1]).Add(58, b[2]).Add(65, b[3]).Add(66, b[4]);
+			return new EventBuilder(EvPartnerBuildState).Add(0, 0).Add(1, World.partnerBuildLimit).Add(2, state).Add(3, 0).Add(4, c.partnerBuildValue).ToArray();
+		}
+
+		/// <summary>
+		/// Gives the partner the items of the request (unique id 0 or 44, stack 1 or 6; each a row of the world's table),
+		/// taken from the bag: the changed stacks and the items used up are listed. Fails, changing nothing more, at an item
+		/// not in the bag or the table, a stack the bag lacks, or one the rule refuses.
+		/// </summary>
+		private static bool PartnerUse(World.Character c, Packet request, string table, System.Func<JsonElement, int, bool> use, List<EventBuilder> change, List<EventBuilder> lose)
+		{
+			Bag bag = BagOf(c);
+			lock (bag)
+			{
+				foreach (object o in request.Get<object[]>(0, new object[0]))
+				{
+					var p = (Packet)o;
+					long uniqueId = System.Convert.ToInt64(p.Parameters.ContainsKey(0) ? p.Parameters[0] : p.Get<object>(44, 0L));
+					int stack = System.Convert.ToInt32(p.Parameters.ContainsKey(1) ? p.Parameters[1] : p.Get<object>(6, 0));
+					BagItem item = bag.items.Find(x => x.uniqueId == uniqueId);
+					JsonElement row = item == null ? default(JsonElement) : World.Table(table).FirstOrDefault(r => Int(r, "itemId") == item.id);
+					if (item == null || stack <= 0 || item.count < stack || row.ValueKind != JsonValueKind.Object || !use(row, stack))
+					{
+						return false;
+					}
+					item.count -= stack;
+					if (item.count == 0)
+					{
+						bag.items.Remove(item);
+						lose.Add(ItemParameter(item, stack));
+					}
+					else
+					{
+						change.Add(ItemParameter(item, item.count));
+					}
+				}
+				return true;
 			}
 		}
 

@@ -22,10 +22,14 @@ namespace GameServer
 			public byte[] flags = new byte[0];
 			public byte[] offerQuests = new byte[0];
 			public List<int> blocked = new List<int>();
-			// job, learned skills (id, level), skill decks (slots of skill ids) and equipped item unique ids (by EquipsIndex), kept while the server runs
+			// job, learned skills (id, level; from the world file), skill decks (slots of skill ids) and equipped item unique ids (by EquipsIndex), kept while the server runs
 			public int jobId = 1, jobLevel = 1, currentDeck;
-			public List<int[]> skills = new List<int[]>();
-			public int[][] decks = { new int[6], new int[6], new int[6] };
+			public List<int[]> skills { get; set; } = new List<int[]>();
+			public int[][] decks { get; set; } = { new int[6], new int[6], new int[6] };
+			public int[] partnerDeck = new int[6];
+			// the partner's build (life, power, vitality, magic power, magic vitality), its build value and favorability
+			public int[] partnerBuild = new int[5];
+			public int partnerBuildValue, partnerFavorability;
 			public long[] equips = new long[8], avatarEquips = new long[8];
 			public string mood = string.Empty;
 			public Dictionary<int, int> jobLevels = new Dictionary<int, int>();
@@ -52,9 +56,15 @@ namespace GameServer
 		// the characters' battle: hit points and skills (id, power)
 		public JsonElement battle { get; set; }
 		public int[] jobs { get; set; } = new int[0];
+		// what each skill level costs (the same for every skill, as the client's master/skill_level_up.txt): level, gold, item id and count
+		public JsonElement skillLevelUp { get; set; }
 		// every character's partner (the party's second member): its name and job
 		public string partnerName { get; set; }
 		public int partnerJobId { get; set; } = 1;
+		// the partner's build limit, the build-up items (item id, parameter index, value) and the presents it likes (item id, favorability)
+		public int partnerBuildLimit { get; set; }
+		public JsonElement partnerBuildItems { get; set; }
+		public JsonElement partnerPresents { get; set; }
 		public JsonElement warps { get; set; }
 		// the present box each character starts with: box id, item id and count or gold
 		public JsonElement presents { get; set; }
@@ -88,6 +98,13 @@ namespace GameServer
 				}
 			}
 			return world;
+		}
+
+		/// <summary>The rows of one of the world file's tables by its name (none when it is not there).</summary>
+		public IEnumerable<JsonElement> Table(string name)
+		{
+			JsonElement table = (JsonElement)GetType().GetProperty(name).GetValue(this);
+			return table.ValueKind == JsonValueKind.Array ? table.EnumerateArray() : new JsonElement[0];
 		}
 
 		/// <summary>The account's first character, or null when it has none (an unknown account has none).</summary>

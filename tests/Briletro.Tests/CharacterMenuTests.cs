@@ -82,6 +82,99 @@ namespace Briletro.Tests
 			Assert.Equal(FieldState.WalkNormal, state);
 		}
 
+		// Job 14 from the side panel: deck 3 (empty) is refused; deck 2 gets 快击 and becomes current (the server keeps it);
+		// 斩击's level-up takes 100 gold and a 兽骨 (server and bag), then the next level's two 兽骨 are lacking: 升级 disabled.
+		[Fact]
+		public void SkillMenuEditsTheDeckAndLevelsASkillUp()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			var rika = GameServer.Server.World.FindCharacter("norvelinpf_13800000001");
+			Play.SideMenu(field, "技能");
+			Play.Frames(30);
+			Play.ClickText("编辑主角技能组");
+			Play.Frames(10);
+			Play.ClickText("3");
+			Play.Frames(3);
+			Play.ClickText("确定");
+			Play.Frames(10);
+			bool refused = Showing("技能组中没有技能。") != null;
+			Play.ClickText("2");
+			Play.Frames(3);
+			Play.ClickText("快击");
+			Play.Frames(3);
+			Play.ClickText("确定");
+			Play.Until(main, () => rika.currentDeck == 1);
+			Play.Frames(10);
+			int current = field.saveData.GetPlayer().status.statusSkill.currentSkillDeckIndex;
+			Play.ClickText("技能升级");
+			Play.Frames(10);
+			Play.ClickText("升级");
+			Play.Until(main, () => Showing("斩击  Lv 2 / 3") != null);
+			Play.Frames(3);
+			bool enabled = ((LegacyUIRawImageButton)Play.Get(Play.Get(field.sceneList.skillMenu, "_levelUp"), "_levelUpButton")).GetEnableControl();
+			int gold = field.userData.inventory.gold.money;
+			Play.Stop(main);
+
+			Assert.True(refused);
+			Assert.Equal(new[] { 3, 0, 0, 0, 0, 0 }, rika.decks[1]);
+			Assert.Equal(1, current);
+			Assert.Equal(2, rika.skills[0][1]);
+			Assert.Equal(900, gold);
+			Assert.False(enabled);
+		}
+
+		// Job 15 from the navi menu: 培养's 强化 uses 力量果实 (4 each, limit 10): twice, the third refused by the server;
+		// 重置 clears the build; 礼物's 赠送 gives 花束 (the server takes it from the bag, favorability 10).
+		[Fact]
+		public void PartnerBuildUpAndPresentFromTheNaviMenu()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			var rika = GameServer.Server.World.FindCharacter("norvelinpf_13800000001");
+			System.Action<string> navi = text =>
+			{
+				Play.Frames(10);
+				Play.Click((LegacyUIRawImageButton)Play.Get(field.fieldContext.uiField.uiImproveSidePanel, "_subMenuButton"));
+				Play.Frames(20);
+				Play.ClickText(text);
+				Play.Frames(30);
+			};
+			navi("培养");
+			Play.ClickText("强化");
+			Play.Frames(20);
+			Play.ClickText("力量果实×3");
+			foreach (string shown in new[] { "Lily  强化值 4 / 10", "Lily  强化值 8 / 10", "强化失败。" })
+			{
+				Play.Frames(3);
+				Play.ClickText("使用");
+				Play.Until(main, () => Showing(shown) != null && !(bool)Play.Get(field.sceneList.partnerBuildupMenu, "_waiting"));
+			}
+			Play.Frames(10);
+			bool refused = Showing("强化失败。") != null && Showing("Lily  强化值 8 / 10") != null;
+			int power = rika.partnerBuild[1];
+			Play.ClickText("重置");
+			Play.Frames(10);
+			Play.Click(GameObject.Find("PartnerBuildUp").transform.GetChild(4).GetChild(2).gameObject);	// the window's 重置
+			Play.Until(main, () => Showing("已重置。") != null && Showing("Lily  强化值 0 / 10") != null);
+			int reset = rika.partnerBuildValue + field.saveData.GetPartner().status.buildData.buildValue;
+			Play.ClickText("返回");
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
+			navi("礼物");
+			Play.ClickText("赠送礼物");
+			Play.Frames(20);
+			Play.ClickText("花束×2");
+			Play.Frames(3);
+			Play.ClickText("赠送");
+			Play.Until(main, () => Showing("好感度 10") != null);
+			int flowers = field.userData.inventory.bag.GetItemDataByMstId(100006).stack;
+			Play.Stop(main);
+
+			Assert.True(refused);
+			Assert.Equal(8, power);
+			Assert.Equal(0, reset);
+			Assert.Equal(1, flowers);
+			Assert.Equal(10, rika.partnerFavorability);
+		}
+
 		class SoundHost : MonoBehaviour { }
 
 		static T Ask<T>(PeerConnection peer, RequestPacketBase req, EventCode code) where T : EventPacketBase, new()
