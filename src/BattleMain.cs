@@ -27,6 +27,7 @@ namespace Briletro
 		public BattleEffectController effectController = new BattleEffectController();
 		public BattleSoundCache soundCache = new BattleSoundCache();
 		public UIBattle uiBattle;
+		public BattleRegulationFlag regulation;
 		public FieldMain field { get { return _field; } }
 
 		public void Start(FieldMain field, int enemyPartyId, int tutorialId, EncountInfo encountInfo, BattleResource battleResource)
@@ -246,7 +247,8 @@ namespace Briletro
 			for (int i = 0; i < _characters.Count; i++)
 			{
 				Character c = _characters[i];
-				if (Character.IsNullOrDestroy(c) || c.isDead || c.IsEnemy == current.IsEnemy) continue;
+				// 決闘 (PvPBattle) では自分以外の相手を狙う
+				if (Character.IsNullOrDestroy(c) || c.isDead || c == current || ((regulation & BattleRegulationFlag.PvPBattle) == 0 && c.IsEnemy == current.IsEnemy)) continue;
 				float distance = (c.Position - current.Position).sqrMagnitude;
 				if (distance < nearestDistance)
 				{

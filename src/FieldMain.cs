@@ -743,6 +743,7 @@ namespace Briletro
 			if (_enterBattle != null)
 			{
 				sceneList.battle.SetSkills(_enterBattle.skillIds);
+				sceneList.battle.regulation = _enterBattle.battleRegulation;
 				_enterBattle = null;
 			}
 			SetState(FieldState.Battle);
@@ -760,11 +761,20 @@ namespace Briletro
 
 		private void StateAfterBattleScript()
 		{
+			BattleResult result;
+			sceneList.battle.GetResult(out result);
+			bool duel = (sceneList.battle.regulation & BattleRegulationFlag.PvPBattle) != 0;
 			sceneList.battle.Destroy();
 			sceneList.battle = null;
 			netField.VisibleForEndBattle();
 			_symbolBattleRequestId = 0;
 			TransitionWalkStart();
+			// 決闘の後: 勝敗を知らせ、決闘場を出るか聞く
+			if (duel && fieldContext.pvpManager.GetWarpInfo().GetPvPFlag() != PvPFlag.None)
+			{
+				uiCommon.uiInformationMessage.AddServerMessage(fieldContext.messageResource.fieldMessage.GetMessage(result.resultType == BattleResultType.Lose ? 6333 : 6332), ServerMessageType.ClientSystem, 0);
+				sceneDirector.TransitionPvPExitMenuMode();
+			}
 		}
 
 		// マップスクリプトが動いている間 true
@@ -1169,6 +1179,13 @@ namespace Briletro
 			fieldContext.pvpManager.InitPvPFlag();
 			fieldContext.pvpManager.Save();
 			MapChangeForEvent(warpInfo.GetMapId(), warpInfo.GetPosition(), warpInfo.GetRotation());
+		}
+
+		// 決闘の承諾でサーバーがフィールドから出した: 決闘場への入場 (EnterField) を待つ
+		public void MapChangeForPvP()
+		{
+			_mapChangeRequest = true;
+			SetState(FieldState.MapChangeRequest);
 		}
 
 		public void MapChangeForHousingRoom(int houseInfoId, int roomId, int portalId)

@@ -178,11 +178,12 @@ namespace Briletro
 		// ---- 戦闘 ----
 		public void OnRecvBattleEntrantEvent(BattleEntrantEvent packet)
 		{
-			if (scenes.battle == null || characterManager == null || scenes.battle.GetCharacterById(packet.objectId) != null)
+			if (scenes.battle == null || characterManager == null)
 			{
 				return;
 			}
-			Character character = FindFieldCharacter(packet.objectId);
+			// 戦闘を始めたリーダーも体力はこのイベントで届く
+			Character character = scenes.battle.GetCharacterById(packet.objectId) ?? FindFieldCharacter(packet.objectId);
 			if (character != null)
 			{
 				character.maxHitPoint = packet.maxHitPoint;
@@ -219,6 +220,11 @@ namespace Briletro
 				{
 					resultType = BattleResultType.Escape;
 				}
+			}
+			Character current = scenes.battle.GetCurrentCharacter();
+			if (current != null && current.isDead)
+			{
+				resultType = BattleResultType.Lose;
 			}
 			scenes.battle.Finish(resultType);
 		}

@@ -3004,6 +3004,11 @@ namespace Briletro
 			{
 				_field.sceneList.duelMenu = null;
 				TransitionPopStateBySimpleScreenMenuMode();
+				// A duel that was not cancelled keeps its return point: the server has moved the player to the PvP field.
+				if(_field.fieldContext.pvpManager.GetWarpInfo().GetPvPFlag() != PvPFlag.None)
+				{
+					_field.MapChangeForPvP();
+				}
 			}
 			
 			UpdateSimpleScreenMenu();

@@ -23,6 +23,8 @@ namespace GameServer
 		private const int DealCancel = -1, DealItemChoice = 3, DealExecute = 5, DealCompletion = 7, DealingTradeType = 100;
 		private const int DealClaimant = 1, DealDifferentTrade = 8, DealPartnerMissing = 9;
 		private const byte DealCancelDontHaveItem = 6, PvPCancel = 0, PvPSuccess = 1, ObjOtherPlayer = 1;
+		// the battle regulation of a duel (BattleRegulationFlag.PvPBattle)
+		private const int PvPRegulation = 1 << 15;
 
 		private class Dealing
 		{
@@ -35,6 +37,15 @@ namespace GameServer
 		private static readonly Dictionary<string, Dealing> _deals = new Dictionary<string, Dealing>();
 		private static readonly Dictionary<int, World.Character> _others = new Dictionary<int, World.Character>();
 		private static int _nextDealId = 1;
+
+		private class Duel
+		{
+			public World.Character other;
+			public int hitPoint, otherHitPoint, otherLevel;
+		}
+
+		// per character (original id): the duel being fought on the PvP field
+		private static readonly Dictionary<string, Duel> _duels = new Dictionary<string, Duel>();
 
 		private class Talk
 		{
@@ -248,12 +259,42 @@ namespace GameServer
 						int target = request.GetInt(0);
 						if (target != c.objectId)
 						{
-							bool accepted = OtherPlayer(c, target) != null;
+							World.Character other = OtherPlayer(c, target);
+							JsonElement pvpMap = PvPMap();
+							bool accepted = other != null && pvpMap.ValueKind == JsonValueKind.Object;
 							events.Add(new EventBuilder(EvApplyPvPBattleInfo).Add(0, accepted ? PvPSuccess : PvPCancel).ToArray());
 							if (accepted)
 							{
-								events.Add(new EventBuilder(EvExitField).ToArray());
+								StartDuel(c, other, pvpMap.GetProperty("id").GetInt32(), events);
 							}
+						}
+						break;
+					}
+				case ReqBattleSelect:
+					{
+						// the duel's blow: the skill's power on the other player, who strikes back with his level's worth; the first at 0 loses
+						Duel duel;
+						int power = SkillPower(request.GetInt(84));
+						if (!_duels.TryGetValue(c.originalId, out duel) || request.GetInt(30) != c.objectId || request.GetInt(32) != duel.other.objectId || power == 0)
+						{
+							break;
+						}
+						int damage = request.Get(82, false) ? power * 2 : power;
+						duel.otherHitPoint = Math.Max(0, duel.otherHitPoint - damage);
+						events.Add(Action(c.objectId, request.GetInt(84), duel.other.objectId, damage));
+						if (duel.otherHitPoint > 0)
+						{
+							duel.hitPoint = Math.Max(0, duel.hitPoint - duel.otherLevel * 3);
+							events.Add(Action(duel.other.objectId, 0, c.objectId, duel.otherLevel * 3));
+						}
+						if (duel.otherHitPoint == 0 || duel.hitPoint == 0)
+						{
+							_duels.Remove(c.originalId);
+							if (duel.otherHitPoint == 0)
+							{
+								events.Add(new EventBuilder(EvBattleLeaving).Add(30, duel.other.objectId).Add(31, (byte)ObjUser).ToArray());
+							}
+							events.Add(new EventBuilder(EvExitBattle).ToArray());
 						}
 						break;
 					}
@@ -269,6 +310,48 @@ namespace GameServer
 					}
 				}
 			}
+		}
+
+		/// <summary>The accepted duel: both leave the field for the PvP field (the other player beside the character) and fight there with the world's
+		/// battle skills; the other player has ten hit points a level.</summary>
+		private static void StartDuel(World.Character c, World.Character other, int pvpMapId, List<byte[]> events)
+		{
+			int level = 1;
+			foreach (JsonElement e in World.MapOf(c.mapId).GetProperty("entrants").EnumerateArray())
+			{
+				if (e.GetProperty("objectId").GetInt32() == other.objectId)
+				{
+					level = e.GetProperty("level").GetInt32();
+				}
+			}
+			var duel = new Duel { other = other, hitPoint = World.battle.GetProperty("hitPoint").GetInt32(), otherHitPoint = level * 10, otherLevel = level };
+			_duels[c.originalId] = duel;
+			events.Add(new EventBuilder(EvExitField).ToArray());
+			EnterMap(c, pvpMapId, events);
+			var position = new EventBuilder(0).Add(158, 0f).Add(159, 0f).Add(160, 3f);
+			events.Add(new EventBuilder(EvFieldEntrant).Add(30, other.objectId).Add(31, (byte)ObjUser).Add(91, other.name).Add(111, position).Add(113, 180f).Add(102, level).ToArray());
+			var skills = new List<int>();
+			foreach (JsonElement skill in World.battle.GetProperty("skills").EnumerateArray())
+			{
+				skills.Add(skill.GetProperty("id").GetInt32());
+			}
+			events.Add(new EventBuilder(EvEnterBattle).Add(33, new[] { c.objectId, other.objectId }).Add(120, PvPRegulation).Add(37, skills.ToArray()).Add(61, 0).ToArray());
+			events.Add(new EventBuilder(EvBattleEntrant).Add(30, c.objectId).Add(31, (byte)ObjUser).Add(91, c.name).Add(118, duel.hitPoint).Add(119, duel.hitPoint).ToArray());
+			events.Add(new EventBuilder(EvBattleEntrant).Add(30, other.objectId).Add(31, (byte)ObjUser).Add(91, other.name).Add(118, duel.otherHitPoint).Add(119, duel.otherHitPoint).ToArray());
+		}
+
+		/// <summary>The world's PvP field (the map marked pvp), else default.</summary>
+		private static JsonElement PvPMap()
+		{
+			JsonElement pvp;
+			foreach (JsonElement m in World.maps.EnumerateArray())
+			{
+				if (m.TryGetProperty("pvp", out pvp) && pvp.GetBoolean())
+				{
+					return m;
+				}
+			}
+			return default(JsonElement);
 		}
 
 		/// <summary>The deal's exchange: the offered items (all still in the bag) go to the other's bag, else it is cancelled.</summary>
@@ -354,6 +437,7 @@ namespace GameServer
 			{
 				_stateOf = World;
 				_deals.Clear();
+				_duels.Clear();
 				_others.Clear();
 				_talks.Clear();
 				_unfriended.Clear();

@@ -5,8 +5,8 @@ using Xunit;
 
 namespace Briletro.Tests
 {
-	// Jobs 26, 33, 37, 39: the community menu (friends, bond, party) from the side panel, trade with another player touched in
-	// the field, and the rules their screens rest on.
+	// Jobs 26, 33, 37, 39, 44: the community menu (friends, bond, party) from the side panel, trade and duel with another player
+	// touched in the field, and the rules their screens rest on.
 	[Collection("GameMain")]
 	public class SocialTests
 	{
@@ -57,6 +57,16 @@ namespace Briletro.Tests
 		static string Shown()
 		{
 			return "|" + string.Join("|", Array.ConvertAll(Array.FindAll(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.gameObject.activeInHierarchy), t => t.text)) + "|";
+		}
+
+		// A tap on Beno through the touch panel (at his point on the field camera's screen): his menu.
+		static void TapBeno(FieldMain field)
+		{
+			Camera ui = _panel.parent.GetComponent<Canvas>().worldCamera;
+			var tap = new PointerEventData(EventSystem.current) { position = CameraManager.Camera.WorldToScreenPoint(GameObject.Find("Beno").transform.position), clickCount = 1 };
+			tap.pointerPressRaycast = new RaycastResult { gameObject = field.uiTouchPanel.gameObject, module = ui.GetComponent<BaseRaycaster>() };
+			ExecuteEvents.Execute(field.uiTouchPanel.gameObject, tap, ExecuteEvents.pointerClickHandler);
+			Play.Frames(30);
 		}
 
 		// The side panel's Friend button: the community menu (friend, bond and party buttons).
@@ -136,11 +146,7 @@ namespace Briletro.Tests
 			_panel = field.fieldContext.uiField.getCanvasManager().canvasTransform;
 			Play.Frames(10);
 			// a tap on Beno through the touch panel (at his point on the field camera's screen) opens his menu
-			Camera ui = _panel.parent.GetComponent<Canvas>().worldCamera;
-			var tap = new PointerEventData(EventSystem.current) { position = CameraManager.Camera.WorldToScreenPoint(GameObject.Find("Beno").transform.position), clickCount = 1 };
-			tap.pointerPressRaycast = new RaycastResult { gameObject = field.uiTouchPanel.gameObject, module = ui.GetComponent<BaseRaycaster>() };
-			ExecuteEvents.Execute(field.uiTouchPanel.gameObject, tap, ExecuteEvents.pointerClickHandler);
-			Play.Frames(30);
+			TapBeno(field);
 			string menu = Shown();
 			ClickText("交易");
 			// Beno accepts; Rika gives 兽骨 (its row's select button), he offers a potion; both confirm
@@ -162,6 +168,38 @@ namespace Briletro.Tests
 			Assert.Equal(0, bag.CheckExistCountByMstId(100002));
 			Assert.Equal(6, bag.CheckExistCountByMstId(100001));
 			Assert.Equal(FieldState.WalkNormal, state);
+		}
+
+		[Fact]
+		public void AcceptedDuelIsFoughtOnThePvPFieldAndItsExitMenuReturnsToTheField()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			_panel = field.fieldContext.uiField.getCanvasManager().canvasTransform;
+			Play.Frames(10);
+			TapBeno(field);
+			// the menu's buttons lie beside their texts: 决斗's is two before it
+			Transform duel = Array.Find(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "决斗").transform;
+			Play.Click(duel.parent.GetChild(duel.GetSiblingIndex() - 2).gameObject);
+			Play.Frames(30);
+			Yes(field.sceneList.duelMenu, "uiDuelPopup");
+			// the server moves both to the PvP field and starts the duel there
+			Play.Until(main, () => field.sceneList.battle != null && field.sceneList.battle.uiBattle != null);
+			int pvpMap = field.fieldContext.mapManager.mapId;
+			for (int i = 0; i < 6 && field.sceneList.battle != null; i++)
+			{
+				Click(_panel.GetChild(19 + 8 * (i % 2)).gameObject);	// the first and second skill panels
+			}
+			Play.Frames(20);
+			string exit = Shown();
+			Yes(field.sceneList.pvpExitMenu, "uiPopup");
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal);
+			int back = field.fieldContext.mapManager.mapId;
+			Play.Stop(main);
+
+			Assert.Equal(1003, pvpMap);
+			Assert.Contains("|决斗胜利！|", exit);
+			Assert.Contains("|要离开决斗场，回到原来的地方吗？|", exit);
+			Assert.Equal(1001, back);
 		}
 
 		static FriendParameter Friend(int friendId, int partnerId, FriendState state, int day, int unread = 0)
