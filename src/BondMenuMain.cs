@@ -817,6 +817,11 @@ public class BondMenuMain : ISidePanelMenu, UIControllableObserverListner, IPost
 		// Init moves straight to Update, not WaitInitAnimation. The group list is first fetched
 		// when TransitionBondChange is called.
 		SetState(StateId.Update);
+		// サイドパネルから単独で開いたときは、自分のルートメニューを積んで一覧を取りに行く
+		if (!_isBootCommunityMenu) {
+			CreateRootMenu();
+			SetState(StateId.WaitInitAnimation);
+		}
 
 
 		// ブンボンメッセージから始まるなら

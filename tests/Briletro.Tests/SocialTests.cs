@@ -140,6 +140,24 @@ namespace Briletro.Tests
 		}
 
 		[Fact]
+		public void SidePanelPageTwoBondListsTheBondAndItsBackClosesIt()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Play.SideMenu(field, "其他");
+			Play.Frames(20);
+			ClickText("羁绊");
+			string bonds = Shown();
+			Transform panels = GameObject.Find("SidePanelController").transform;
+			Play.Click(panels.GetChild(panels.childCount - 1).GetChild(8).GetChild(2).gameObject);	// the bond menu's own panel: 返回
+			Play.Frames(30);
+			FieldState state = field.GetState();
+			Play.Stop(main);
+
+			Assert.Contains("|Dawn|Lv|停止活动|", bonds);
+			Assert.NotEqual(FieldState.BondMenuMode, state);
+		}
+
+		[Fact]
 		public void TouchedPlayerTradesAnItemThroughTheServer()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
