@@ -127,13 +127,13 @@ namespace Briletro.Tests
 			Frames(10);
 			Click((LegacyUIRawImageButton)Get(field.fieldContext.uiField.uiImproveSidePanel, "_mainMenuButton"));
 			Frames(20);
-			ClickText(text);
+			ClickText(text, GameObject.Find("SidePanelController").transform);
 		}
 
-		// The active object showing text, or where its button takes the click (a LegacyUI button's collider child).
-		public static void ClickText(string text)
+		// The active object showing text (under within, if given), or where its button takes the click (a LegacyUI button's collider child).
+		public static void ClickText(string text, Transform within = null)
 		{
-			foreach (var t in Object.FindObjectsOfType<UnityEngine.UI.Text>())
+			foreach (var t in within != null ? within.GetComponentsInChildren<UnityEngine.UI.Text>() : Object.FindObjectsOfType<UnityEngine.UI.Text>())
 			{
 				if (!t.gameObject.activeInHierarchy || t.text != text) continue;
 				for (var p = t.transform; p != null && p != t.transform.parent?.parent?.parent; p = p.parent)

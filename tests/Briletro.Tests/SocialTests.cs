@@ -145,7 +145,8 @@ namespace Briletro.Tests
 			FieldMain field = Play.ToField(out GameMain main);
 			Play.SideMenu(field, "其他");
 			Play.Frames(20);
-			ClickText("羁绊");
+			Play.ClickText("羁绊", GameObject.Find("SidePanelController").transform);	// not the chat log's tab
+			Play.Frames(30);
 			string bonds = Shown();
 			Transform panels = GameObject.Find("SidePanelController").transform;
 			Play.Click(panels.GetChild(panels.childCount - 1).GetChild(8).GetChild(2).gameObject);	// the bond menu's own panel: 返回
