@@ -168,6 +168,7 @@ namespace Briletro
 			vrUIManager.SetActive(false);
 
 			fieldContext.messageResource = new FieldMessageResource();
+			fieldContext.messageResource.commonMessage = _messageResource.commonMessage;
 			fieldContext.messageResource.Load(saveData);
 			UIResource.commonInit(saveData);
 			UIResource.fieldInit(saveData);
@@ -298,6 +299,12 @@ namespace Briletro
 				case FieldState.AlstCardMenuMode: sceneDirector.StateAlstCardMenuMode(); break;
 				case FieldState.RideStartMode: sceneDirector.StateRideStartMode(); break;
 				case FieldState.RideHarvestMode: sceneDirector.StateRideHarvestMode(); break;
+			}
+			if (_finished)
+			{
+				// logged out: the field's menus and characters go with it
+				Destroy();
+				fieldContext.characterManager.Destroy();
 			}
 		}
 

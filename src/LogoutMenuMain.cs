@@ -1,4 +1,4 @@
-// Stands in for the missing logout menu: asks yes/no, and a yes ends the field so GameMain returns to the title
+// Stands in for the missing logout menu: asks yes/no; a yes tells the server, and its answer ends the field so GameMain returns to the title
 namespace Briletro
 {
 	public class LogoutMenuMain : IScene
@@ -7,17 +7,20 @@ namespace Briletro
 		{
 			Null,
 			Select,
+			WaitLogout,
 		}
 
 		private StateId _state;
 		private bool _bootSystemMenu;
 		private FieldMain _field;
+		private FieldContext _fieldContext;
 		private UIPopupWindow _alertYesNo;
 
 		public void Start(bool bootSystemMenu, FieldMain field, FieldContext fieldContext)
 		{
 			_bootSystemMenu = bootSystemMenu;
 			_field = field;
+			_fieldContext = fieldContext;
 
 			FieldMessageResource message = fieldContext.messageResource;
 			string title = message.systemMenuMessage.GetMessage(109);
@@ -28,14 +31,23 @@ namespace Briletro
 
 		public void Update()
 		{
+			if (_state == StateId.WaitLogout) {
+				if (_field.netField.PopLogoutEvent() != null) {
+					_field.Logout();
+					Destroy();
+				}
+				return;
+			}
 			if (_state != StateId.Select || _alertYesNo.getSuspendFlag()) {
 				return;
 			}
 			// 1: はい (ログアウト), 0: いいえ
 			int result = _alertYesNo.getResult();
 			if (result == 1) {
-				_field.Logout();
-				Destroy();
+				_alertYesNo.setDestroyImmediately();
+				_alertYesNo = null;
+				_fieldContext.sendBuffer.SendLogout();
+				_state = StateId.WaitLogout;
 			}
 			else if (result == 0) {
 				Destroy();

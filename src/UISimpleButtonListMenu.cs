@@ -61,7 +61,7 @@ namespace Briletro
 		}
 
 		/// <summary>
-		/// One button view a data row; the area shows them all without scrolling.
+		/// One button view a data row; the area shows them all, or scrolls (drag) when they are taller than the size set before.
 		/// </summary>
 		public void CreateList()
 		{
@@ -69,17 +69,22 @@ namespace Briletro
 			_scrollArea.ClearMenuItem();
 			_scrollArea.CreateMenuItems(count);
 			RectTransform content = _scrollArea.GetContentRectTransform();
+			// the table lays its rows from the content's top edge down, and a scroll of 0 is the content's top at the area's top
+			content.SetAnchor(RectTransformAnchor.TopCenter);
+			content.pivot = new Vector2(0.5f, 1.0f);
 			for (int i = 0; i < count; ++i)
 			{
 				UISystemMenuItem item = new UISystemMenuItem(content);
+				item.GetTransform().SetAnchor(RectTransformAnchor.TopLeft);
 				item.CreateObjects(_uiCreator);
 				_scrollArea.AddScrollItem(item);
 			}
 			float height = count * UISystemMenuItem.Height;
-			_scrollArea.SetScrollAreaSize(UISystemMenuItem.Width, height);
+			float areaHeight = GetSize().y > Margin * 2 ? Mathf.Min(height, GetSize().y - Margin * 2) : height;
+			_scrollArea.SetScrollAreaSize(UISystemMenuItem.Width, areaHeight);
 			_scrollArea.SetContentSize(UISystemMenuItem.Width, height);
 			_scrollArea.InitList();
-			SetSize(UISystemMenuItem.Width + Margin * 2, height + Margin * 2);
+			SetSize(UISystemMenuItem.Width + Margin * 2, areaHeight + Margin * 2);
 		}
 
 		public void UpdateItem(int startIndex, int allIndex)

@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the world and system menus' requests (world map, warps, play mode).
+// Stand-in for the game's server: the world and system menus' requests (world map, warps, play mode, logout).
 using System.Collections.Generic;
 using System.Text.Json;
 
@@ -6,8 +6,8 @@ namespace GameServer
 {
 	public static partial class Server
 	{
-		private const byte ReqTraveledWorldMapList = 87, ReqReplaceField = 95, ReqNewReplaceField = 96, ReqSoloMode = 204;
-		private const byte EvTraveledWorldMapList = 74, EvSoloMode = 134, EvReplaceField = 195;
+		private const byte ReqTraveledWorldMapList = 87, ReqLogout = 93, ReqReplaceField = 95, ReqNewReplaceField = 96, ReqSoloMode = 204;
+		private const byte EvTraveledWorldMapList = 74, EvSoloMode = 134, EvLogout = 193, EvReplaceField = 195;
 
 		// the maps each character has been on while the server runs (the map it started on counts)
 		private static readonly Dictionary<string, List<int>> _traveled = new Dictionary<string, List<int>>();
@@ -58,6 +58,9 @@ namespace GameServer
 					events.Add(new EventBuilder(EvReplaceField).Add(1, true).Add(41, World.gold).ToArray());
 					EnterMap(c, request.GetInt(17), events);
 				}
+				break;
+			case ReqLogout:
+				events.Add(new EventBuilder(EvLogout).ToArray());
 				break;
 			case ReqSoloMode:
 				events.Add(new EventBuilder(EvSoloMode).Add(210, request.Get<byte>(210, 0)).ToArray());

@@ -51,8 +51,9 @@ namespace UnityEngine.UI
 
 	// Holds its content and settings; the normalized position is where the content stands in this object's rect
 	// (0 = left / bottom edges together, 1 = right / top edges together), and setting it moves the content.
+	// A drag moves the content with the pointer along the axes it scrolls; unless unrestricted, it stays within the view.
 	[RequireComponent(typeof(RectTransform))]
-	public class ScrollRect : UIBehaviour
+	public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 	{
 		public enum MovementType { Unrestricted, Elastic, Clamped }
 		public class ScrollRectEvent : UnityEvent<Vector2> { }
@@ -65,6 +66,37 @@ namespace UnityEngine.UI
 		public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
 
 		public void StopMovement() { velocity = Vector2.zero; }
+
+		Vector2 _dragStartCursor, _dragStartContent;
+		bool _dragging;
+
+		public void OnBeginDrag(PointerEventData eventData)
+		{
+			_dragging = content != null && IsActive() && RectTransformUtility.ScreenPointToLocalPointInRectangle((RectTransform)transform, eventData.position, eventData.pressEventCamera, out _dragStartCursor);
+			if (_dragging) _dragStartContent = content.anchoredPosition;
+		}
+
+		public void OnDrag(PointerEventData eventData)
+		{
+			if (!_dragging || !RectTransformUtility.ScreenPointToLocalPointInRectangle((RectTransform)transform, eventData.position, eventData.pressEventCamera, out Vector2 cursor)) return;
+			Vector2 to = _dragStartContent + (cursor - _dragStartCursor);
+			Vector2 now = content.anchoredPosition;
+			content.anchoredPosition = new Vector2(horizontal ? to.x : now.x, vertical ? to.y : now.y);
+			if (movementType != MovementType.Unrestricted)
+			{
+				for (int axis = 0; axis < 2; axis++)
+				{
+					Edges(axis, out float cMin, out float cSize, out float vMin, out float vSize);
+					// content no larger than the view stays where it was
+					if (cSize <= vSize) { Vector2 a = content.anchoredPosition; if (axis == 0) a.x = _dragStartContent.x; else a.y = _dragStartContent.y; content.anchoredPosition = a; continue; }
+					float n = (vMin - cMin) / (cSize - vSize);
+					if (n < 0f || n > 1f) SetNormalized(System.Math.Clamp(n, 0f, 1f), axis);
+				}
+			}
+			onValueChanged.Invoke(normalizedPosition);
+		}
+
+		public void OnEndDrag(PointerEventData eventData) { _dragging = false; }
 
 		public Vector2 normalizedPosition
 		{

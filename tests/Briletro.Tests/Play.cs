@@ -95,7 +95,7 @@ namespace Briletro.Tests
 			while (canvas != null && !canvas.isRootCanvas) canvas = canvas.transform.parent.GetComponentInParent<Canvas>();
 			if (canvas != null && canvas.worldCamera != null)
 			{
-				data.position = canvas.worldCamera.WorldToScreenPoint(go.transform.position);
+				data.position = data.pressPosition = canvas.worldCamera.WorldToScreenPoint(go.transform.position);
 				data.pointerPressRaycast = new RaycastResult { gameObject = go, module = canvas.worldCamera.GetComponent<BaseRaycaster>() };
 			}
 			data.pointerPress = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler) ?? go;

@@ -1,4 +1,6 @@
 using Briletro;
+using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Briletro.Tests
@@ -38,6 +40,59 @@ namespace Briletro.Tests
 			Assert.Equal(900, paid.AfterGold);
 			Assert.Equal(1002, entered.mapId);
 			Assert.Equal(new[] { 1001, 1002 }, traveled.TraveledMapIds);
+		}
+		// Job 25: the system menu's list (second side panel page, 系统) is taller than the menu; its last row, 登出, lies
+		// below the list's touch area until the list is dragged up; its Yes tells the server, whose answer ends the field
+		// and the title comes back
+		[Fact]
+		public void LogoutFromTheSystemMenuReturnsToTheTitle()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Play.SideMenu(field, "其他");
+			Play.Frames(20);
+			Play.ClickText("系统");
+			Play.Frames(20);
+			Play.Click(Row("登出"));
+			Play.Frames(5);
+			Assert.Null(field.sceneList.logoutMenu);
+
+			DragUp(Object.FindObjectOfType<LegacyUITableView>().gameObject, 6000);
+			Play.Click(Row("登出"));
+			Play.Frames(20);
+			UIPopupWindow alert = (UIPopupWindow)Play.Get(field.sceneList.logoutMenu, "_alertYesNo");
+			Play.Click(((CanvasPartsBase)Play.Get(Play.Get(alert.getButton(1), "uiButton"), "objButton")).gameObject);
+			Play.Until(main, () => GameObject.Find("Title") != null);
+			bool title = GameObject.Find("Title") != null, menuLeft = GameObject.Find("SimpleButtonListMenu") != null;
+			Play.Stop(main);
+
+			Assert.True(field.IsFinished());
+			Assert.True(title);
+			Assert.False(menuLeft);
+		}
+
+		// A list's row showing text (the list takes the press)
+		private static GameObject Row(string text)
+		{
+			foreach (var t in Object.FindObjectsOfType<UnityEngine.UI.Text>())
+				if (t.gameObject.activeInHierarchy && t.text == text) return t.gameObject;
+			return null;
+		}
+
+		// The pointer pressed on the object's screen point and dragged dy screen pixels up, as the event system sends it.
+		private static void DragUp(GameObject go, float dy)
+		{
+			Canvas canvas = go.GetComponentInParent<Canvas>();
+			while (!canvas.isRootCanvas) canvas = canvas.transform.parent.GetComponentInParent<Canvas>();
+			Vector2 at = canvas.worldCamera.WorldToScreenPoint(go.transform.position);
+			var data = new PointerEventData(EventSystem.current) { position = at, pressPosition = at };
+			data.pointerPressRaycast = new RaycastResult { gameObject = go, module = canvas.worldCamera.GetComponent<BaseRaycaster>() };
+			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
+			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.beginDragHandler);
+			data.position = at + new Vector2(0, dy);
+			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.dragHandler);
+			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.endDragHandler);
+			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
+			Play.Frames(2);
 		}
 	}
 }
