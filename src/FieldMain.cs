@@ -386,6 +386,7 @@ namespace Briletro
 				fieldContext.messageResource.Apply();
 				CreateFieldUI();
 				questManager = new QuestManager(this, fieldContext.messageResource.fieldMessage);
+				partnerAction = new PartnerAction(questManager, this, masterDatas, saveData, userData);
 				serverMessenger = new ServerMessenger(uiCommon.uiInformationMessage);
 				// マップ・アクター・ハウジングのスクリプトはクエストと同じく、それぞれのスクリプトイベントプレイヤーで動く
 				mapScriptPlayer = new MapScriptPlayer(CreateScriptEventPlayer());

@@ -42,7 +42,8 @@ def write(src, dst, encoding):
 		data += struct.pack("<i", key) + varint(len(raw)) + raw
 	open(dst, "wb").write(data)
 
-# Column kinds: i int, b byte, h short, f float, s UTF-8 string, l byte count then ints (comma list),
+# Column kinds: i int, b byte, h short, f float, s UTF-8 string, l byte count then ints (comma list), p byte count then
+# int pairs (comma list of a:b),
 # a signed bytes, c unsigned bytes (comma lists with no count; c is a colour r,g,b,a), n ints (comma list, no count),
 # u UTF-16LE string.
 def pack(kind, text):
@@ -58,6 +59,9 @@ def pack(kind, text):
 	if kind in "su":
 		raw = text.encode("utf-8" if kind == "s" else "utf-16-le")
 		return varint(len(raw)) + raw
+	if kind == "p":
+		pairs = [[int(x) for x in v.split(":")] for v in text.split(",") if v]
+		return struct.pack("<B", len(pairs)) + b"".join(struct.pack("<ii", *p) for p in pairs)
 	if kind == "l":
 		ids = [int(v) for v in text.split(",") if v]
 		return struct.pack("<B%di" % len(ids), len(ids), *ids)
@@ -144,3 +148,7 @@ def mining_tool(): write_rows("mining_tool", 1, "iiii")
 mining_tool()
 def mining_drop(): write_rows("mining_drop", 1, "iibi")
 mining_drop()
+# achievements (MasterAchieveData v1): id category iconId conditionCount zell gem kariGold titleId rewardItems(p) sortId
+# beforeTitle beforeDescription afterTitle afterDescription
+def achieve(): write_rows("achieve", 1, "iiiiiiiipiuuuu")
+achieve()

@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the world and system menus' requests (world map, warps, play mode, logout).
+// Stand-in for the game's server: the world and system menus' requests (world map, warps, play mode, logout, achievements).
 using System.Collections.Generic;
 using System.Text.Json;
 
@@ -6,11 +6,16 @@ namespace GameServer
 {
 	public static partial class Server
 	{
+		private const byte ReqAchievementMidList = 88, ReqAchievementGetReward = 89, ReqAchievementCompleteList = 90;
+		private const byte EvAchievementGetReward = 76, EvAchievementMidList = 77, EvAchievementCompleteList = 79;
+		private const int RewardOk = 0, RewardNotFound = 2;
 		private const byte ReqTraveledWorldMapList = 87, ReqLogout = 93, ReqReplaceField = 95, ReqNewReplaceField = 96, ReqSoloMode = 204;
 		private const byte EvTraveledWorldMapList = 74, EvSoloMode = 134, EvLogout = 193, EvReplaceField = 195;
 
 		// the maps each character has been on while the server runs (the map it started on counts)
 		private static readonly Dictionary<string, List<int>> _traveled = new Dictionary<string, List<int>>();
+		// the achievements whose reward each character has taken while the server runs
+		private static readonly Dictionary<string, List<int>> _collected = new Dictionary<string, List<int>>();
 
 		static partial void AnswerWorldMenus(Packet request, string account, List<byte[]> events)
 		{
@@ -59,12 +64,82 @@ namespace GameServer
 					EnterMap(c, request.GetInt(17), events);
 				}
 				break;
+			case ReqAchievementMidList:
+				{
+					// the world's achievements whose reward is not taken, with their progress
+					var list = new List<EventBuilder>();
+					foreach (JsonElement a in World.achievements.EnumerateArray())
+					{
+						if (!Collected(c).Contains(a.GetProperty("id").GetInt32()))
+						{
+							list.Add(new EventBuilder(0).Add(0, a.GetProperty("id").GetInt32()).Add(1, a.GetProperty("state").GetInt32()).Add(2, false));
+						}
+					}
+					events.Add(new EventBuilder(EvAchievementMidList).Add(0, list.ToArray()).ToArray());
+					break;
+				}
+			case ReqAchievementCompleteList:
+				events.Add(new EventBuilder(EvAchievementCompleteList).Add(0, Collected(c).ToArray()).ToArray());
+				break;
+			case ReqAchievementGetReward:
+				{
+					// the reward of an achievement met and not yet taken: its gold goes to the purse, its items to the bag
+					int id = request.GetInt(0);
+					JsonElement met = default;
+					foreach (JsonElement a in World.achievements.EnumerateArray())
+					{
+						if (a.GetProperty("id").GetInt32() == id && a.GetProperty("state").GetInt32() >= a.GetProperty("condition").GetInt32())
+						{
+							met = a;
+						}
+					}
+					List<int> collected = Collected(c);
+					bool ok;
+					lock (collected)
+					{
+						ok = met.ValueKind == JsonValueKind.Object && !collected.Contains(id);
+						if (ok)
+						{
+							collected.Add(id);
+						}
+					}
+					if (ok)
+					{
+						int gold = met.GetProperty("gold").GetInt32();
+						lock (World)
+						{
+							World.gold += gold;
+						}
+						var items = new List<EventBuilder>();
+						foreach (JsonElement item in met.GetProperty("items").EnumerateArray())
+						{
+							items.Add(Item(0, item[0].GetInt32(), item[1].GetInt32()));
+						}
+						var get = new EventBuilder(0).Add(41, gold).Add(44, items.ToArray());
+						events.Add(new EventBuilder(EvInventoryUpdate).Add(229, (byte)0).Add(72, get).Add(73, new EventBuilder(0)).Add(74, new EventBuilder(0)).ToArray());
+					}
+					events.Add(new EventBuilder(EvAchievementGetReward).Add(0, ok ? RewardOk : RewardNotFound).ToArray());
+					break;
+				}
 			case ReqLogout:
 				events.Add(new EventBuilder(EvLogout).ToArray());
 				break;
 			case ReqSoloMode:
 				events.Add(new EventBuilder(EvSoloMode).Add(210, request.Get<byte>(210, 0)).ToArray());
 				break;
+			}
+		}
+
+		private static List<int> Collected(World.Character c)
+		{
+			lock (_collected)
+			{
+				List<int> ids;
+				if (!_collected.TryGetValue(c.originalId, out ids))
+				{
+					_collected[c.originalId] = ids = new List<int>();
+				}
+				return ids;
 			}
 		}
 

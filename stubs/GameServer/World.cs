@@ -49,6 +49,7 @@ namespace GameServer
 		public JsonElement battle { get; set; }
 		public int[] jobs { get; set; } = new int[0];
 		public JsonElement warps { get; set; }
+		public JsonElement achievements { get; set; }
 		public int gold { get; set; }
 		public int casinoMedal { get; set; }
 		public int bagMax { get; set; }

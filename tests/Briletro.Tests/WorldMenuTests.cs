@@ -60,7 +60,7 @@ namespace Briletro.Tests
 			Play.Click(Row("登出"));
 			Play.Frames(20);
 			UIPopupWindow alert = (UIPopupWindow)Play.Get(field.sceneList.logoutMenu, "_alertYesNo");
-			Play.Click(((CanvasPartsBase)Play.Get(Play.Get(alert.getButton(1), "uiButton"), "objButton")).gameObject);
+			Play.Click(ButtonObject(alert.getButton(1)));
 			Play.Until(main, () => GameObject.Find("Title") != null);
 			bool title = GameObject.Find("Title") != null, menuLeft = GameObject.Find("SimpleButtonListMenu") != null;
 			Play.Stop(main);
@@ -70,12 +70,52 @@ namespace Briletro.Tests
 			Assert.False(menuLeft);
 		}
 
+		// Job 31: 成就 (second side panel page) opens the quest menu on the achievements the server lists with their
+		// progress; a met one's 领取 shows its reward, whose 领取 button takes it (gold and item to the bag), and the
+		// row moves to the achieved list; a second claim of it is refused
+		[Fact]
+		public void AchievementRewardIsTakenOnceAndMovesToTheAchievedList()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Play.SideMenu(field, "其他");
+			Play.Frames(20);
+			Play.ClickText("成就");
+			Play.Until(main, () => field.sceneList.questMenu != null);
+			QuestMenuMain menu = field.sceneList.questMenu;
+			Play.Until(main, () => Play.Get(menu, "_achieveState").ToString() == "DispActiveAchieve");
+			Play.Click(Row("领取"));
+			Play.Frames(20);
+			Play.Click(ButtonObject(((UIMenuButton[])Play.Get(Play.Get(menu, "_uiTrade"), "_buttons"))[0]));
+			Play.Until(main, () => field.userData.inventory.gold.money != 1000);
+			int gold = field.userData.inventory.gold.money, potions = field.userData.inventory.bag.CheckExistCountByMstId(100001);
+			Play.Frames(10);
+			bool metRowLeft = Row("晨曦镇的访客") != null, taken = Row("已领取奖励。") != null;
+
+			// the reward again: the server finds none
+			field.fieldContext.sendBuffer.SendAchievementGetRewardReq(1);
+			Play.Until(main, () => Row("没有可领取的奖励。") != null, 60);
+			bool refused = Row("没有可领取的奖励。") != null;
+			Play.Stop(main);
+
+			Assert.Equal(1100, gold);
+			Assert.Equal(6, potions);
+			Assert.False(metRowLeft);
+			Assert.True(taken);
+			Assert.True(refused);
+		}
+
 		// A list's row showing text (the list takes the press)
 		private static GameObject Row(string text)
 		{
 			foreach (var t in Object.FindObjectsOfType<UnityEngine.UI.Text>())
 				if (t.gameObject.activeInHierarchy && t.text == text) return t.gameObject;
 			return null;
+		}
+
+		// Where a UIMenuButton takes the click
+		private static GameObject ButtonObject(UIMenuButton button)
+		{
+			return ((CanvasPartsBase)Play.Get(Play.Get(button, "uiButton"), "objButton")).gameObject;
 		}
 
 		// The pointer pressed on the object's screen point and dragged dy screen pixels up, as the event system sends it.
