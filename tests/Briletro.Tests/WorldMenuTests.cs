@@ -104,6 +104,28 @@ namespace Briletro.Tests
 			Assert.True(refused);
 		}
 
+		// Job 11: map 1001's enter script asks Mio (13800000003) its choice; 不用了 (tag 2) closes the choice, the field walks
+		// again and the script goes on: the guide answers that tag (line 3)
+		[Fact]
+		public void ScriptChoiceClosesAndTheScriptAnswersTheTagPicked()
+		{
+			FieldMain field = Play.ToField(out GameMain main, "13800000003");
+			Play.Until(main, () => field.GetState() == FieldState.SelectChoiceMode, 300);
+			Play.Frames(20);
+			var choices = (UIScriptChoices)Play.Get(field.sceneList.scriptChoicesMenu, "_uiScriptChoices");
+			Play.Click(ButtonObject(choices._uiChoicesPopup.getButton(1)));
+			Play.Frames(10);
+			object balloon = Play.Get(field.uiCommon.uiPopupMessageManager, "current");
+			string said = balloon != null ? (string)Play.Get(Play.Get(balloon, "uiMessageWindow"), "text") : null;
+			FieldState state = field.GetState();
+			bool closed = field.sceneList.scriptChoicesMenu == null;
+			Play.Stop(main);
+
+			Assert.True(closed);
+			Assert.Equal(FieldState.WalkNormal, state);
+			Assert.Equal("Guide：有需要再来找我。", said);
+		}
+
 		// A list's row showing text (the list takes the press)
 		private static GameObject Row(string text)
 		{
