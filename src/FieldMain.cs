@@ -486,6 +486,10 @@ namespace Briletro
 			{
 				return;
 			}
+			if (UpdateScreenShot())
+			{
+				return;
+			}
 			// シンボルとの戦闘が決まった (TrySymbolBattle の応答)
 			EnterBattleEvent enterBattle = netField.PopEnterBattleEvent();
 			if (enterBattle != null)

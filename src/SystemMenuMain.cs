@@ -37,6 +37,8 @@ namespace Briletro
 		{
 			switch ((UISystemMenu.ItemType)data.itemType) {
 			case UISystemMenu.ItemType.ChangeMode: OpenModePopup(); break;
+			// 閉じてから撮る (撮り終えるとメニューの状態からサイドパネルへ戻る)
+			case UISystemMenu.ItemType.ScreenShot: Destroy(); _field.TransitionScreenshotMode(ScreenshotType.Default); break;
 			case UISystemMenu.ItemType.VR: _field.sceneDirector.TransitionVRSelectMode(true); break;
 			case UISystemMenu.ItemType.Config:
 			case UISystemMenu.ItemType.ConfigCamera:

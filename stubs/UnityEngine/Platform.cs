@@ -6,15 +6,23 @@ namespace UnityEngine
 	public class AndroidJavaObject : IDisposable
 	{
 		public string className { get; private set; }
-		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+		readonly object[] _args;
+		public AndroidJavaObject(string className, params object[] args) { this.className = className; _args = args; }
 		public void Call(string methodName, params object[] args) { }
-		public ReturnType Call<ReturnType>(string methodName, params object[] args) { return Blank<ReturnType>(methodName); }
+		public ReturnType Call<ReturnType>(string methodName, params object[] args)
+		{
+			// a java.io.File's toString is its path
+			if (methodName == "toString" && className == "java.io.File") return (ReturnType)_args[0];
+			return Blank<ReturnType>(methodName);
+		}
 		public void CallStatic(string methodName, params object[] args) { }
 		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
 		{
 			// The game's display plugin answers width, height, ydpi, xdpi: here the desktop screen's.
 			if (methodName == "getDisplayMetrics") return (ReturnType)(object)new float[] { Screen.width, Screen.height, Screen.dpi, Screen.dpi };
-			return default(ReturnType);
+			// the device's shared storage is the data folder
+			if (methodName == "getExternalStorageDirectory") return (ReturnType)(object)new AndroidJavaObject("java.io.File", EngineLoop.DataFolder);
+			return Blank<ReturnType>(methodName);
 		}
 		public FieldType GetStatic<FieldType>(string fieldName) { return Blank<FieldType>(fieldName); }
 		// No device behind: a Java object asked for is a blank one whose calls answer default values.

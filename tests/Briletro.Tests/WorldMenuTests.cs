@@ -126,6 +126,27 @@ namespace Briletro.Tests
 			Assert.Equal("Guide：有需要再来找我。", said);
 		}
 
+		// Job 54: the system menu's 截图 closes the menu and saves the screen as a PNG in the device's camera folder (the
+		// data folder's DCIM/Camera); the field is back on the side panel
+		[Fact]
+		public void ScreenshotFromTheSystemMenuSavesAPicture()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Play.SideMenu(field, "其他");
+			Play.Frames(20);
+			Play.ClickText("系统");
+			Play.Frames(20);
+			Play.Click(Row("截图"));
+			Play.Until(main, () => field.GetState() != FieldState.SystemMenuMode && field.GetState() != FieldState.ScreenshotMode, 60);
+			string folder = System.IO.Path.Combine(EngineLoop.DataFolder, "DCIM", "Camera");
+			string[] saved = System.IO.Directory.Exists(folder) ? System.IO.Directory.GetFiles(folder, "screenshot_*.png") : new string[0];
+			bool menuLeft = GameObject.Find("SimpleButtonListMenu") != null;
+			Play.Stop(main);
+
+			Assert.Single(saved);
+			Assert.False(menuLeft);
+		}
+
 		// A list's row showing text (the list takes the press)
 		private static GameObject Row(string text)
 		{
