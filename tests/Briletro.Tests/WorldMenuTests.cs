@@ -147,6 +147,33 @@ namespace Briletro.Tests
 			Assert.False(menuLeft);
 		}
 
+		// Job 24: the system menu's 公告 (dragged into the list's touch area) opens the information page in the web view titled
+		// 公告 (network error checks off while it is open); its × closes it back to the system menu
+		[Fact]
+		public void InformationPageOpensFromTheSystemMenuAndClosesBackToIt()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Play.SideMenu(field, "其他");
+			Play.Frames(20);
+			Play.ClickText("系统");
+			Play.Frames(20);
+			DragUp(Object.FindObjectOfType<LegacyUITableView>().gameObject, 6000);
+			Play.Click(Row("公告"));
+			Play.Until(main, () => field.sceneList.helpMenu != null && Play.Get(field.sceneList.helpMenu, "_uiWebView") != null, 30);
+			Play.Frames(10);
+			HelpMenuMain help = field.sceneList.helpMenu;
+			object page = Play.Get(help, "_uiWebView");
+			bool titled = (string)Play.Get(page, "title") == "公告" && field.fieldContext.networkErrorCheckDisabled;
+			Play.Click(ButtonObject((UIMenuButton)Play.Get(page, "uiCloseButton")));
+			Play.Until(main, () => field.GetState() == FieldState.SystemMenuMode, 30);
+			bool closed = help.IsFinished() && field.sceneList.helpMenu == null, checks = !field.fieldContext.networkErrorCheckDisabled;
+			Play.Stop(main);
+
+			Assert.True(titled);
+			Assert.True(closed);
+			Assert.True(checks);
+		}
+
 		// A list's row showing text (the list takes the press)
 		private static GameObject Row(string text)
 		{
