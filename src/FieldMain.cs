@@ -97,6 +97,7 @@ namespace Briletro
 		private bool _finished;
 		private bool _paused;
 		private bool _enterFieldSent;
+		private List<LoginBonusParameter> _loginBonuses;
 		// 釣り場・採掘場に手の届く距離 (m)
 		private const float ActionPointReach = 2.0f;
 		// 入場したマップのオブジェクト表とマップスクリプトを読み込み中
@@ -398,6 +399,12 @@ namespace Briletro
 			{
 				return;
 			}
+			// ログインの応答: その日のログインボーナスは歩き始めたら見せる
+			LoginEvent login = netField.PopLoginEvent();
+			if (login != null && login.BonusItems != null && login.BonusItems.Length > 0)
+			{
+				_loginBonuses = new List<LoginBonusParameter>(login.BonusItems);
+			}
 			EnterFieldEvent entered = netField.PopEnterFieldEvent();
 			if (entered != null)
 			{
@@ -426,6 +433,11 @@ namespace Briletro
 				// カメラはマップが揃ってから動く (メニューを閉じたときと同じく active で)
 				CameraManager.active = true;
 				TransitionWalkStart();
+				if (_loginBonuses != null)
+				{
+					sceneDirector.TransitionLoginBonusMode(_loginBonuses);
+					_loginBonuses = null;
+				}
 			}
 		}
 

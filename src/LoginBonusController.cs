@@ -50,9 +50,11 @@ namespace Briletro
 			Close();
 			LoginBonusCatalogParameter contents = bonus.Contents;
 			string text = contents.Message;
-			if (contents.ItemMstId != 0) text += "\nItem " + contents.ItemMstId + " x" + contents.ItemStack;
-			if (contents.Gold != 0) text += "\nGold " + contents.Gold;
-			if (contents.Gem != 0) text += "\nGem " + contents.Gem;
+			// 貰えるもの: 道具名と数、お金は取引の窓と同じ見出しで
+			ItemData item = contents.ItemMstId != 0 ? GlobalData.masterDatas.masterItemData.GetById(contents.ItemMstId) : null;
+			if (contents.ItemMstId != 0) text += "\n" + (item != null ? item.name : contents.ItemMstId.ToString()) + " ×" + contents.ItemStack;
+			if (contents.Gold != 0) text += "\n" + _message.fieldMessage.GetMessage(1631) + " " + contents.Gold;
+			if (contents.Gem != 0) text += "\n" + _message.fieldMessage.GetMessage(1634) + " " + contents.Gem;
 			if (contents.CasinoMedal != 0) text += "\nMedal " + contents.CasinoMedal;
 			stampCard = new StampCard(contents.Title, text, _message.commonMessage.GetMessage(101));
 		}

@@ -52,6 +52,10 @@ namespace Briletro {
             return this.topReceiveBuffer.PopEventPacket<EnterFieldEvent>(EventCode.EnterField);
         }
 
+        public LoginEvent PopLoginEvent() {
+            return this.topReceiveBuffer.PopEventPacket<LoginEvent>(EventCode.Login);
+        }
+
         public LogoutEvent PopLogoutEvent() {
             return this.topReceiveBuffer.PopEventPacket<LogoutEvent>(EventCode.Logout);
         }
@@ -755,6 +759,7 @@ namespace Briletro {
                         }
                     case EventCode.EnterField:
                     case EventCode.Location:
+                    case EventCode.Login:
                     case EventCode.Logout: {
 						netCtrl.topReceiveBuffer.Add(netCtrl.receiveEventList.PopEvent());
 						break;

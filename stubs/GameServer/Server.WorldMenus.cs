@@ -1,4 +1,5 @@
-// Stand-in for the game's server: the world and system menus' requests (world map, warps, play mode, logout, achievements).
+// Stand-in for the game's server: the world and system menus' requests (world map, warps, play mode, logout, achievements,
+// the login bonus).
 using System.Collections.Generic;
 using System.Text.Json;
 
@@ -16,6 +17,8 @@ namespace GameServer
 		private static readonly Dictionary<string, List<int>> _traveled = new Dictionary<string, List<int>>();
 		// the achievements whose reward each character has taken while the server runs
 		private static readonly Dictionary<string, List<int>> _collected = new Dictionary<string, List<int>>();
+		// the characters given the login bonus while the server runs
+		private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<World.Character, object> _bonusGiven = new System.Runtime.CompilerServices.ConditionalWeakTable<World.Character, object>();
 
 		static partial void AnswerWorldMenus(Packet request, string account, List<byte[]> events)
 		{
@@ -128,6 +131,34 @@ namespace GameServer
 				events.Add(new EventBuilder(EvSoloMode).Add(210, request.Get<byte>(210, 0)).ToArray());
 				break;
 			}
+		}
+
+		/// <summary>The world's login bonus, given to the characters it names on their first login while the server runs.</summary>
+		private static EventBuilder[] LoginBonuses(string account)
+		{
+			World.Character c = World.FindCharacter(account);
+			if (c == null || World.loginBonus.ValueKind != JsonValueKind.Object)
+			{
+				return new EventBuilder[0];
+			}
+			bool named = false;
+			foreach (JsonElement to in World.loginBonus.GetProperty("to").EnumerateArray())
+			{
+				named |= to.GetString() == c.originalId;
+			}
+			lock (_bonusGiven)
+			{
+				object given;
+				if (!named || _bonusGiven.TryGetValue(c, out given))
+				{
+					return new EventBuilder[0];
+				}
+				_bonusGiven.Add(c, c);
+			}
+			JsonElement b = World.loginBonus;
+			var contents = new EventBuilder(0).Add(45, b.GetProperty("itemId").GetInt32()).Add(47, b.GetProperty("stack").GetInt32()).Add(41, b.GetProperty("gold").GetInt32())
+				.Add(179, b.GetProperty("title").GetString()).Add(11, b.GetProperty("message").GetString()).Add(181, b.GetProperty("days").GetInt32());
+			return new[] { new EventBuilder(0).Add(176, b.GetProperty("boxId").GetInt64()).Add(175, (byte)0).Add(178, contents) };
 		}
 
 		private static List<int> Collected(World.Character c)

@@ -139,7 +139,7 @@ namespace GameServer
 			case ReqLogin2:
 			case ReqLoginPlus:
 				account = AccountOf(request);
-				events.Add(new EventBuilder(EvLogin).Add(1, World.FindCharacter(account) != null ? LoginSuccess : LoginFailure).Add(2, World.minimumNetworkVersion).ToArray());
+				events.Add(new EventBuilder(EvLogin).Add(1, World.FindCharacter(account) != null ? LoginSuccess : LoginFailure).Add(2, World.minimumNetworkVersion).Add(52, LoginBonuses(account)).ToArray());
 				break;
 			case ReqEnterField:
 				{

@@ -50,6 +50,7 @@ namespace GameServer
 		public int[] jobs { get; set; } = new int[0];
 		public JsonElement warps { get; set; }
 		public JsonElement achievements { get; set; }
+		public JsonElement loginBonus { get; set; }
 		public int gold { get; set; }
 		public int casinoMedal { get; set; }
 		public int bagMax { get; set; }

@@ -174,6 +174,26 @@ namespace Briletro.Tests
 			Assert.True(checks);
 		}
 
+		// Job 42: Yui (13800000004) is granted the world's login bonus; once the field is entered its card shows what it
+		// gives, and OK closes it to the walking field
+		[Fact]
+		public void LoginBonusCardShowsAtFieldEntryAndClosesToTheField()
+		{
+			GameMain main = Play.SignIn("13800000004", "Field");
+			var field = (FieldMain)Play.Get(main, "field");
+			Play.Until(main, () => field.GetState() == FieldState.LoginBonus);
+			Play.Frames(20);
+			bool shown = Row("登录奖励") != null && Row("回复药 ×2") != null && Row("金币 50") != null;
+			var card = (UIPopupWindow)Play.Get(field.uiTouchPanel.loginBonusController.stampCard, "_popup");
+			Play.Click(ButtonObject(card.getButton(0)));
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 60);
+			FieldState state = field.GetState();
+			Play.Stop(main);
+
+			Assert.True(shown);
+			Assert.Equal(FieldState.WalkNormal, state);
+		}
+
 		// A list's row showing text (the list takes the press)
 		private static GameObject Row(string text)
 		{
