@@ -594,9 +594,12 @@ namespace Briletro
 			return _netGroupFinderUpdater.Update();
 		}
 
+		// モードは入り直したチャンネルで効く: フィールド外の送信バッファに積み、今のマップの今の位置へ入り直す (その要求と一緒に送られる)
 		public void SendSoloMode(SoloMode soloMode)
 		{
 			netField.SendSoloMode(soloMode);
+			Character leader = GetLeaderCharacter();
+			MapChangeForEvent(saveData.fieldData.mapId, leader.Position, leader.GetRotationY());
 		}
 
 		public void SendStoryProgressUpdate()

@@ -194,6 +194,39 @@ namespace Briletro.Tests
 			Assert.Equal(FieldState.WalkNormal, state);
 		}
 
+		// Job 25, play mode: 切换模式 offers the modes not in force; 单人模式 goes to the server with the re-entry of this
+		// map, which answers the mode now in force; the field walks again, and the choice then offers 多人模式, not 单人模式
+		[Fact]
+		public void PlayModeChangeReentersTheMapInTheModePicked()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			string[] before = ModeChoices(field);
+			var popup = (UIPopupWindow)Play.Get(field.sceneList.systemMenu, "_modePopup");
+			for (int i = 0; i < popup.getCommandMax(); i++)
+				if (popup.getButton(i).buttonTag == (int)SystemMenuMain.ChangeModeResult.Solo) Play.Click(ButtonObject(popup.getButton(i)));
+			Play.Until(main, () => field.userData.channelType == SoloMode.Solo && field.GetState() == FieldState.WalkNormal, 120);
+			SoloMode mode = field.userData.channelType;
+			string[] after = ModeChoices(field);
+			Play.Stop(main);
+
+			Assert.Contains("单人模式", before);
+			Assert.Equal(SoloMode.Solo, mode);
+			Assert.Contains("多人模式", after);
+			Assert.DoesNotContain("单人模式", after);
+		}
+
+		// The system menu's mode choice (second side panel page, 系统, 切换模式): the modes it offers
+		private static string[] ModeChoices(FieldMain field)
+		{
+			Play.SideMenu(field, "其他");
+			Play.Frames(20);
+			Play.ClickText("系统");
+			Play.Frames(20);
+			Play.Click(Row("切换模式"));
+			Play.Frames(20);
+			return System.Array.FindAll(new[] { "多人模式", "单人模式", "羁绊模式" }, label => Row(label) != null);
+		}
+
 		// A list's row showing text (the list takes the press)
 		private static GameObject Row(string text)
 		{
