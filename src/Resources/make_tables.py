@@ -152,3 +152,7 @@ mining_drop()
 # beforeTitle beforeDescription afterTitle afterDescription
 def achieve(): write_rows("achieve", 1, "iiiiiiiipiuuuu")
 achieve()
+# quests (MasterQuestData v1): id messageName category title description clearBitNum flags intervalId scenarioType scenarioId
+# needClearQuestId
+def quest(): write_rows("quest", 1, "isbuuhbiiii")
+quest()
