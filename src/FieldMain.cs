@@ -50,7 +50,7 @@ namespace Briletro
 		public UIFieldQuestTitle questEventClearTitle;
 		public UIPopupWindow questEventTimeOutAlert;
 		public SurpriseItemPresentList surpriseItemPresentList;
-		public ItemMenuResult itemMenuResult;
+		public ItemMenuResult itemMenuResult = new ItemMenuResult();
 		public AdvertisingResult comebackResult;
 		public AdvertisingResult advertisingResult;
 		public VRUIManager vrUIManager;
@@ -236,6 +236,7 @@ namespace Briletro
 				case FieldState.WorldMapMenuMode: sceneDirector.StateWorldMapMenuMode(); break;
 				case FieldState.HelpMenuMode: sceneDirector.StateHelpMenuMode(); break;
 				case FieldState.TradeMenuMode: sceneDirector.StateTradeMenuMode(); break;
+				case FieldState.TradeWithOtherPlayer: sceneDirector.StateTradeWithOtherPlayer(); break;
 				case FieldState.DuelMenuMode: sceneDirector.StateDuelMenuMode(); break;
 				case FieldState.PvPExitMenu: sceneDirector.StatePvPExitMenuMode(); break;
 				case FieldState.FriendListMode: sceneDirector.StateFriendListMode(); break;
@@ -432,6 +433,7 @@ namespace Briletro
 				mapScriptPlayer.Enter();
 				// カメラはマップが揃ってから動く (メニューを閉じたときと同じく active で)
 				CameraManager.active = true;
+				fieldContext.uiLogWindowController.Show(true);
 				TransitionWalkStart();
 				if (_loginBonuses != null)
 				{
@@ -477,6 +479,10 @@ namespace Briletro
 				Character added = fieldContext.characterManager.AddLeaderCharacter(Vector3.zero, 0.0f, player.id, player.humanAvatar != null ? new CharacterHumanAvatarData(player.humanAvatar) : null, player.name);
 				// 見た目の届かないリーダーには読み込むモデルがない
 				added.useModelObject = player.humanAvatar != null;
+				// フィールドのカメラはリーダーを追う (Init と SetCharacter の後に切り替える)
+				CameraManager.CameraField.Init();
+				CameraManager.CameraField.SetCharacter(added);
+				CameraManager.SetFieldCamera(false);
 			}
 			ReceivePacketNoStateChange();
 			TransitionWalkNormal();
@@ -494,12 +500,28 @@ namespace Briletro
 			{
 				return;
 			}
+			// 見た目 (アバター) はまだ届かないので、モデルは読まずに動かす (スクリプトの間も: NPC のメッセージはここで読み終わる)
+			fieldContext.characterManager.Update(fieldContext.characterLoader, false);
 			if (MapScriptUpdate())
 			{
 				return;
 			}
 			if (UpdateScreenShot())
 			{
+				return;
+			}
+			// 話しかけた NPC (アクター) のスクリプトもマップスクリプトと同じく歩行を止めて回る (開いた画面から戻るとその続き)
+			if (sceneList.actorScriptPlayer != null && sceneList.actorScriptPlayer.IsRun())
+			{
+				sceneList.actorScriptPlayer.Update();
+				return;
+			}
+			// タップで選ばれた他のプレイヤーへのメニュー
+			Character target = uiTouchPanel.uiFieldTargetMenu.target;
+			uiTouchPanel.uiFieldTargetMenu.target = null;
+			if (target != null && target.IsPerson)
+			{
+				sceneDirector.TransitionTargetOPCMenuMode(target.NetworkId, target.GetDisplayName(), target.level);
 				return;
 			}
 			// シンボルとの戦闘が決まった (TrySymbolBattle の応答)
@@ -517,8 +539,6 @@ namespace Briletro
 			{
 				UpdateLeaderInput(leader);
 			}
-			// 見た目 (アバター) はまだ届かないので、モデルは読まずに動かす
-			fieldContext.characterManager.Update(fieldContext.characterLoader, false);
 			if (leader != null)
 			{
 				netWalkUpdater.SendMoveRegularInterval(leader);
@@ -809,7 +829,7 @@ namespace Briletro
 		{
 			ResetNeglectTime();
 			uiCommon.uiPopupMessageManager.OnPointerClick(position, Camera.main);
-			if (_state == FieldState.WalkNormal)
+			if (_state == FieldState.WalkNormal && !ActivateActor())
 			{
 				ActivateActionPoint();
 			}
@@ -837,6 +857,39 @@ namespace Briletro
 				point.SetMiningData(minings[i]);
 				point.SetField(this);
 			}
+		}
+
+		// 歩行中のタップ: リーダーの手の届く一番近い、話しかけられる (スクリプトの起動タイミングが動く) NPC のスクリプトを始める。
+		// 始めたとき、また NPC のスクリプトが動いている間 (タップはそれが取る) true
+		private bool ActivateActor()
+		{
+			Character leader = GetLeaderCharacter();
+			if (leader == null || sceneList.actorScriptPlayer == null)
+			{
+				return false;
+			}
+			if (sceneList.actorScriptPlayer.IsRun())
+			{
+				return true;
+			}
+			Character nearest = null;
+			float nearestLength = ActionPointReach * ActionPointReach;
+			for (int i = 0; i < fieldContext.characterManager.GetCharacterCount(); i++)
+			{
+				Character actor = fieldContext.characterManager.GetCharacterByIndex(i);
+				float length = (actor.Position - leader.Position).sqrMagnitude;
+				if (actor != leader && actor.CanActivate() && length <= nearestLength && sceneList.actorScriptPlayer.IsActivate(actor.NetworkId, actor.scriptId))
+				{
+					nearestLength = length;
+					nearest = actor;
+				}
+			}
+			if (nearest == null)
+			{
+				return false;
+			}
+			sceneList.actorScriptPlayer.Start(nearest);
+			return true;
 		}
 
 		// 歩行中のタップ: リーダーの手の届く (ActionPointReach 以内の) 一番近い釣り場・採掘場を始める
@@ -901,9 +954,14 @@ namespace Briletro
 			UICanvasManager canvases = UICanvasManager.getInstance();
 			uiCommon = new UICommonField(canvases.getCanvas((int)UICanvasManager.CANVAS.SYSTEM_BUTTON));
 			UIGlobal.uiManager.instantiateAndAdd(uiCommon);
+			fade = new UIFade(canvases.getCanvas(UICanvasManager.CanvasType.Common));
+			UIGlobal.uiManager.instantiateAndAdd(fade);
+			fade.ForceFadeIn();
 			uiCommon.createLoading(_messageResource.commonMessage, masterDatas, saveData, uiCreator);
 			uiCommon.createField(fieldContext, fieldContext.messageResource, saveData.chatLogMessages, masterDatas, saveData, userData, gameConfigData, uiCreator);
 			fieldContext.uiLogWindowController = uiCommon.uiLogWindowController;
+			fieldContext.uiLogWindowController.SetField(this);
+			fieldContext.uiLogWindowController.SetSendBuffer(fieldContext.sendBuffer);
 			fieldContext.connectingIcon = new LegacyUIConnectingIcon();
 			fieldContext.connectingIcon.Create(canvases.getCanvas((int)UICanvasCamera.FixedNormal).canvasTransform, uiCreator);
 			UICanvas fieldCanvas = canvases.getCanvas(UICanvasManager.UICanvasType.Field);
@@ -1084,6 +1142,7 @@ namespace Briletro
 
 		private void StateCutsceneMode()
 		{
+			UpdateCharacterAndLoad();
 			sceneList.cutscenePlayer.Update();
 			if (!sceneList.cutscenePlayer.IsRun())
 			{

@@ -17,7 +17,7 @@ public static class Program
 		if (gameMainType == null) { Console.WriteLine("Briletro.GameMain is not in the build"); return 1; }
 		StartServer();
 		new GameObject("GameMain").AddComponent(gameMainType);
-		Console.WriteLine("ready; commands: frames N | click PATH | drag PATH DX DY N | type PATH TEXT | tree | quit");
+		Console.WriteLine("ready; commands: frames N | click PATH [AT] | drag PATH DX DY N [X Y] | type PATH TEXT | tree | quit");
 
 		string line;
 		while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)
@@ -32,7 +32,7 @@ public static class Program
 						Step(words.Length > 1 ? int.Parse(words[1]) : 1);
 						Console.WriteLine("frame " + Time.frameCount);
 						break;
-					case "click": Click(Target(words)); break;
+					case "click": Click(Target(words), words.Length > 2 ? Find(words[2]) : null); break;
 					case "drag": Drag(line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries)); break;
 					case "type": TypeInto(Target(words), words.Length > 2 ? words[2] : ""); break;
 					case "tree": { var roots = EngineLoop.RootObjects; for (int i = 0; i < roots.Length; i++) Print(roots[i].transform, 0, i); } break;
@@ -99,16 +99,24 @@ public static class Program
 		return t.gameObject;
 	}
 
-	// "=TEXT": the active object showing TEXT, or where its button takes the click (a LegacyUI button's collider child).
+	// "=TEXT": the active object showing TEXT, or where its button takes the click (a LegacyUI button's collider child), looked for up to two levels up;
+	// among siblings the one under the text first (a popup's parts lie side by side).
 	static GameObject ByText(string text)
 	{
 		foreach (var t in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>())
 		{
 			if (!t.gameObject.activeInHierarchy || t.text != text) continue;
-			for (var p = t.transform; p != null; p = p.parent)
+			for (var p = t.transform; p != null && p != t.transform.parent?.parent?.parent; p = p.parent)
 			{
 				if (p.GetComponent<IPointerClickHandler>() != null) return p.gameObject;
-				foreach (Transform c in p) if (c.gameObject.activeInHierarchy && c.GetComponent<IPointerClickHandler>() != null) return c.gameObject;
+				Transform first = null;
+				foreach (Transform c in p)
+				{
+					if (!c.gameObject.activeInHierarchy || c.GetComponent<IPointerClickHandler>() == null) continue;
+					if (c is RectTransform r && r.rect.Contains((Vector2)r.InverseTransformPoint(t.transform.position))) return c.gameObject;
+					first = first ?? c;
+				}
+				if (first != null) return first.gameObject;
 			}
 			return t.gameObject;
 		}
@@ -132,9 +140,11 @@ public static class Program
 	}
 
 	// As the event system after a hit: each event goes to the handlers of the nearest object up the hierarchy that has one.
-	static void Click(GameObject go)
+	// With AT (a field object), the pointer is at AT's point on the main camera's screen (a tap on a character through the touch panel).
+	static void Click(GameObject go, GameObject at = null)
 	{
 		var data = Press(go);
+		if (at != null) data.position = data.pressPosition = Camera.main.WorldToScreenPoint(at.transform.position);
 		var down = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
 		data.pointerPress = down ?? go;
 		var up = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
@@ -143,11 +153,13 @@ public static class Program
 	}
 	static string Name(GameObject go) { return go != null ? go.name : "-"; }
 
-	// "drag PATH DX DY N": press on the object, drag the pointer DX, DY screen pixels away and hold it there N frames, then release.
+	// "drag PATH DX DY N [X Y]": press on the object (at screen point X, Y if given), drag the pointer DX, DY screen pixels away and
+	// hold it there N frames, then release.
 	static void Drag(string[] words)
 	{
 		GameObject go = Target(words);
 		var data = Press(go);
+		if (words.Length > 6) data.position = data.pressPosition = new Vector2(float.Parse(words[5]), float.Parse(words[6]));
 		Vector2 to = data.pressPosition + new Vector2(float.Parse(words[2]), float.Parse(words[3]));
 		ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
 		data.pointerDrag = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.beginDragHandler) ?? go;
@@ -239,6 +251,9 @@ public static class Program
 		if (depth == 0 && !(t is RectTransform) && t.childCount == 0) line += " @" + t.position;
 		foreach (var text in t.GetComponents<UnityEngine.UI.Text>())
 			line += " \"" + (text.GetType().GetProperty("text")?.GetValue(text) as string ?? "").Replace("\n", "\\n") + "\"";
+		// The project's own text graphics (the ruby text of message windows) keep their text behind GetText.
+		foreach (var g in t.GetComponents<UnityEngine.UI.MaskableGraphic>())
+			if (!(g is UnityEngine.UI.Text) && g.GetType().GetMethod("GetText", Type.EmptyTypes) is MethodInfo m) line += " \"" + (m.Invoke(g, null) as string ?? "").Replace("\n", "\\n") + "\"";
 		Console.WriteLine(line);
 		for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth + 1, i);
 	}

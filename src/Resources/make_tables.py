@@ -48,6 +48,8 @@ def write(src, dst, encoding):
 # u UTF-16LE string.
 def pack(kind, text):
 	if kind == "n":
+		if not text:
+			return b""
 		vals = [int(v) for v in text.split(",")]
 		return struct.pack("<%di" % len(vals), *vals)
 	if kind == "u":
@@ -112,7 +114,7 @@ for table in (face, hair, avatar_face, avatar_hair, avatar_top, avatar_bottom, m
 	table()
 # map scripts (MasterScriptEventData v2, one command a row): id timing label logicalOperator conditionType conditionArg1
 # conditionArg2 compOperator compValue executeType executeValue1..5
-def map_script(): write_rows("map_script", 2, "ibbbbiibibiiiii")
+def map_script(): write_rows("map_script", 2, "iBbbbiibiBiiiii")
 map_script()
 # cutscenes (MasterCutsceneData v3): id category categoryID globalFlag flags scriptName (title, description: empty)
 def cutscene(): write_rows("cutscene", 3, "ibihbsbb")
@@ -120,6 +122,9 @@ cutscene()
 # map 1001's NPCs (MasterMapNpcData v2): id nameId avatarId position x y z rotationY flags iconType npcPcIndex fieldAIId scriptName scriptId
 def npc_1001(): write_rows("npc_1001", 2, "iiifffhbbbisi", "system")
 npc_1001()
+# actor scripts (MasterScriptEventData v2, as map_script; timing and execute type unsigned bytes): the NPCs' scripts started when talked to
+def actor_script(): write_rows("actor_script", 2, "iBbbbiibiBiiiii")
+actor_script()
 card()
 job()
 warp()
@@ -148,11 +153,27 @@ def mining_tool(): write_rows("mining_tool", 1, "iiii")
 mining_tool()
 def mining_drop(): write_rows("mining_drop", 1, "iibi")
 mining_drop()
+
+def quest(): write_rows("quest", 1, "isbuuhbiiii")
+quest()
+
+def npc_shop(): write_rows("npc_shop", 1, "iiuiii")
+npc_shop()
+def quest_reward(): write_rows("quest_reward", 2, "iiiiiiiiiiilbnlibn")
+quest_reward()
+# the numbers shop, its rewards and exchange bonuses (MasterCasinoNumbersShopData, ...RewardData, ...BonusData v1)
+def casino_numbers_shop(): write_rows("casino_numbers_shop", 1, "iubbiii")
+casino_numbers_shop()
+def casino_numbers_reward(): write_rows("casino_numbers_reward", 1, "iibiiiiiii")
+casino_numbers_reward()
+def casino_numbers_bonus(): write_rows("casino_numbers_bonus", 1, "iiibi")
+casino_numbers_bonus()
+# housing room expansions and the unlocks they take (MasterHousingNpcuiExpandData, MasterHousingRoomUnlockData v1; one element an unlock)
+def housing_npcui_expand(): write_rows("housing_npcui_expand", 1, "iiiii")
+housing_npcui_expand()
+def housing_room_unlock(): write_rows("housing_room_unlock", 1, "iibbi")
+housing_room_unlock()
 # achievements (MasterAchieveData v1): id category iconId conditionCount zell gem kariGold titleId rewardItems(p) sortId
 # beforeTitle beforeDescription afterTitle afterDescription
 def achieve(): write_rows("achieve", 1, "iiiiiiiipiuuuu")
 achieve()
-# quests (MasterQuestData v1): id messageName category title description clearBitNum flags intervalId scenarioType scenarioId
-# needClearQuestId
-def quest(): write_rows("quest", 1, "isbuuhbiiii")
-quest()

@@ -7,8 +7,9 @@ namespace GameServer
 {
 	public static partial class Server
 	{
-		private const byte ReqJobList = 40, ReqJobChange = 41, ReqOtherMood = 66, ReqMoodChange = 241, ReqBondMyList = 183;
-		private const byte EvJobList = 40, EvOtherMood = 66, EvMyMood = 250, EvBondMyList = 183;
+		// the bond list (ReqBondMyList, the status menu's active bond name) is answered with the bond menu's (Server.SocialMenus.cs)
+		private const byte ReqJobList = 40, ReqJobChange = 41, ReqEquip = 122, ReqEquip2 = 136, ReqOtherMood = 66, ReqMoodChange = 241;
+		private const byte EvJobList = 40, EvOtherMood = 66, EvMyMood = 250;
 
 		static partial void AnswerCharacterMenus(Packet request, string account, List<byte[]> events)
 		{
@@ -22,23 +23,32 @@ namespace GameServer
 			case ReqJobList:
 				events.Add(JobList(c));
 				break;
+			case ReqJobChange:
+				{
+					// the job left keeps its level; the new job goes on at the level reached in it (1 when never taken)
+					int jobId = request.Get<int>(52, c.jobId), level;
+					if (!World.jobs.Contains(jobId))
+					{
+						break;
+					}
+					c.jobLevels[c.jobId] = c.jobLevel;
+					c.jobLevel = c.jobLevels.TryGetValue(jobId, out level) ? level : 1;
+					c.jobId = jobId;
+					events.Add(Status(c));
+					events.Add(JobList(c));
+					break;
+				}
+			case ReqEquip:
+			case ReqEquip2:
+				// the equipment the status menu confirmed (item unique ids by slot): kept for the character, no answer (the client has it)
+				if (request.Get<int>(30, 0) == c.objectId)
+				{
+					c.equips = System.Array.ConvertAll(request.Get<object[]>(44, new object[0]), v => (long)v);
+				}
+				break;
 			case ReqOtherMood:
 				events.Add(new EventBuilder(EvOtherMood).Add(32, c.objectId).Add(10, c.mood).Add(2, string.Empty).Add(3, c.jobId).ToArray());
 				break;
-			case ReqBondMyList:
-				{
-					// the status menu asks for the active bond's name: the world's bond, active, when the character is a member
-					var bonds = new List<EventBuilder>();
-					JsonElement members;
-					if (World.bond.ValueKind == JsonValueKind.Object && World.bond.TryGetProperty("members", out members)
-						&& members.EnumerateArray().Any(m => m.GetString() == c.originalId))
-					{
-						bonds.Add(new EventBuilder(0).Add(0, World.bond.GetProperty("id").GetInt32()).Add(1, World.bond.GetProperty("name").GetString())
-							.Add(2, members.GetArrayLength()).Add(4, true).Add(5, 1));
-					}
-					events.Add(new EventBuilder(EvBondMyList).Add(0, 0).Add(1, 1).Add(2, bonds.ToArray()).ToArray());
-					break;
-				}
 			case ReqMoodChange:
 				c.mood = request.Get<string>(10, string.Empty);
 				events.Add(new EventBuilder(EvMyMood).Add(10, c.mood).ToArray());

@@ -133,7 +133,12 @@ namespace GameServer
 				}
 			case ReqCreateCharacter:
 				account = AccountOf(request);
-				events.Add(new EventBuilder(EvCreateCharacter).Add(1, World.CreateCharacter(account, request.Get<string>(91, null))).ToArray());
+				bool created = World.CreateCharacter(account, request.Get<string>(91, null));
+				if (created)
+				{
+					World.FindCharacter(account).look = request.Get<Packet>(154, null);
+				}
+				events.Add(new EventBuilder(EvCreateCharacter).Add(1, created).ToArray());
 				break;
 			case ReqLogin:
 			case ReqLogin2:
@@ -155,7 +160,7 @@ namespace GameServer
 						events.AddRange(FieldEntrants(mapId));
 						events.AddRange(FieldPlayers(account, c, mapId));
 						events.Add(new EventBuilder(EvStoryProgress).Add(205, new EventBuilder(0).Add(203, c.flags).Add(204, c.offerQuests)).ToArray());
-						events.Add(FriendCollection());
+						events.Add(FriendCollection(c));
 						events.Add(BondGetActive(c));
 						events.Add(BlockList(c, BlockListInfoOp, c.blocked));
 					}
@@ -217,6 +222,7 @@ namespace GameServer
 				AnswerWorldMenus(request, account, events);
 				AnswerMiniGames(request, account, events);
 				AnswerFieldPlay(request, account, events);
+				AnswerDresser(request, account, events);
 				break;
 			}
 			return events;
@@ -228,34 +234,40 @@ namespace GameServer
 		static partial void AnswerWorldMenus(Packet request, string account, List<byte[]> events);
 		static partial void AnswerMiniGames(Packet request, string account, List<byte[]> events);
 		static partial void AnswerFieldPlay(Packet request, string account, List<byte[]> events);
+		static partial void AnswerDresser(Packet request, string account, List<byte[]> events);
 
 		private static byte[] Bytes(object[] values)
 		{
 			return values == null ? new byte[0] : Array.ConvertAll(values, v => Convert.ToByte(v));
 		}
 
-		/// <summary>The world file's friends, each a mutual friend (friend ids are their place in the list, from 1).</summary>
-		private static byte[] FriendCollection()
+		/// <summary>The world file's friends, each a mutual friend logged in (server 1) since now (friend ids are their place in the list, from 1).</summary>
+		private static byte[] FriendCollection(World.Character c)
 		{
 			var friends = new List<EventBuilder>();
+			int place = 0;
 			foreach (JsonElement f in World.friends.EnumerateArray())
 			{
-				var baseParam = new EventBuilder(0).Add(1, friends.Count + 1).Add(2, f.GetProperty("id").GetInt32()).Add(3, (byte)FriendStateFriend).Add(4, f.GetProperty("name").GetString());
-				friends.Add(new EventBuilder(0).Add(5, baseParam).Add(14, 0));
+				if (Unfriended(c, ++place))
+				{
+					continue;
+				}
+				var baseParam = new EventBuilder(0).Add(1, place).Add(2, f.GetProperty("id").GetInt32()).Add(3, (byte)FriendStateFriend).Add(4, f.GetProperty("name").GetString());
+				friends.Add(new EventBuilder(0).Add(5, baseParam).Add(6, 1).Add(7, new EventBuilder(0).Add(230, DateTime.UtcNow.Ticks)).Add(14, 0));
 			}
 			return new EventBuilder(EvFriendCollection).Add(1, (byte)FriendSuccess).Add(2, friends.ToArray()).ToArray();
 		}
 
-		/// <summary>The world file's bond when the character is a member (its first member leads), else no bond (0).</summary>
+		/// <summary>The world file's bond when the character is a member (its first member leads; members as they leave), else no bond (0).</summary>
 		private static byte[] BondGetActive(World.Character c)
 		{
 			int bondId = 0, role = 1;
-			JsonElement members;
-			if (World.bond.ValueKind == JsonValueKind.Object && World.bond.TryGetProperty("members", out members))
+			if (World.bond.ValueKind == JsonValueKind.Object)
 			{
-				for (int i = 0; i < members.GetArrayLength(); i++)
+				List<string> members = BondMembers();
+				for (int i = 0; i < members.Count; i++)
 				{
-					if (members[i].GetString() == c.originalId)
+					if (members[i] == c.originalId)
 					{
 						bondId = World.bond.GetProperty("id").GetInt32();
 						role = i == 0 ? 0 : 1;
@@ -277,15 +289,25 @@ namespace GameServer
 		}
 
 		/// <summary>The bag and money of the world file (item unique ids are their place in the list, from 1).</summary>
-		/// <summary>The account's character as the only one of the party and its leader: id, name, job, skills, skill decks and equipment.</summary>
+		/// <summary>The account's character, leader of the party, and its partner: id, name, job, skills, skill decks and equipment.</summary>
 		private static byte[] Status(World.Character c)
 		{
 			var status = new EventBuilder(0).Add(30, c.objectId).Add(91, c.name).Add(52, c.jobId).Add(53, c.jobLevel).Add(225, new EventBuilder(0))
 				.Add(37, c.skills.ConvertAll(k => new EventBuilder(0).Add(37, k[0]).Add(36, k[1])).ToArray()).Add(64, c.currentDeck)
 				.Add(63, Array.ConvertAll(c.decks, d => new EventBuilder(0).Add(61, 0).Add(62, string.Empty).Add(37, d))).Add(0, c.decks[0].Length).Add(1, c.decks.Length)
 				.Add(44, c.equips).Add(243, new long[0]).Add(252, c.avatarEquips).Add(2, new EventBuilder[0])
+				.Add(212, new EventBuilder(0).Add(92, (byte)1).Add(154, c.look != null ? (object)c.look : new EventBuilder(0).Add(AvatarBodyParts, c.bodyParts ?? new int[0])));
+			if (World.partnerName == null)
+			{
+				return new EventBuilder(EvStatus).Add(1, 0).Add(224, new[] { status }).ToArray();
+			}
+			// the partner's id: the character's own plus 100000
+			var partner = new EventBuilder(0).Add(30, c.objectId + 100000).Add(91, World.partnerName).Add(52, World.partnerJobId).Add(53, 1).Add(225, new EventBuilder(0))
+				.Add(37, c.skills.ConvertAll(k => new EventBuilder(0).Add(37, k[0]).Add(36, k[1])).ToArray()).Add(64, 0)
+				.Add(63, new[] { new EventBuilder(0).Add(61, 0).Add(62, string.Empty).Add(37, c.decks[0]) }).Add(0, c.decks[0].Length).Add(1, 1)
+				.Add(44, new long[c.equips.Length]).Add(243, new long[0]).Add(252, new long[c.avatarEquips.Length]).Add(2, new EventBuilder[0])
 				.Add(212, new EventBuilder(0).Add(92, (byte)1).Add(154, new EventBuilder(0)));
-			return new EventBuilder(EvStatus).Add(1, 0).Add(224, new[] { status }).ToArray();
+			return new EventBuilder(EvStatus).Add(1, 0).Add(224, new[] { status, partner }).ToArray();
 		}
 
 		private static byte[] InventoryAllGet(World.Character c)

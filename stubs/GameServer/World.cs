@@ -29,6 +29,10 @@ namespace GameServer
 			public long[] equips = new long[8], avatarEquips = new long[8];
 			public string mood = string.Empty;
 			public Dictionary<int, int> jobLevels = new Dictionary<int, int>();
+			// the look the client sent (creation, beauty salon) as it came, sent back in the status; null: none yet
+			public Packet look;
+			// until then, the world file's look: the avatar's body parts (face id, hair id, ... as the client's HumanAvatarData holds them)
+			public int[] bodyParts { get; set; }
 		}
 
 		public class Account
@@ -48,11 +52,18 @@ namespace GameServer
 		// the characters' battle: hit points and skills (id, power)
 		public JsonElement battle { get; set; }
 		public int[] jobs { get; set; } = new int[0];
+		// every character's partner (the party's second member): its name and job
+		public string partnerName { get; set; }
+		public int partnerJobId { get; set; } = 1;
 		public JsonElement warps { get; set; }
+		// the present box each character starts with: box id, item id and count or gold
+		public JsonElement presents { get; set; }
 		public JsonElement achievements { get; set; }
 		public JsonElement loginBonus { get; set; }
 		public int gold { get; set; }
 		public int casinoMedal { get; set; }
+		// numbers shops: round, tickets an account may buy, price (rising by each ticket), drawn number, medals by digits matched
+		public JsonElement numbers { get; set; }
 		public int bagMax { get; set; }
 		public int blockUpperLimit { get; set; }
 		public Dictionary<string, string> platformConfig { get; set; } = new Dictionary<string, string>();

@@ -58,6 +58,249 @@ namespace Briletro.Tests
 			Assert.Equal(2, bones);
 		}
 
+		// An NPC's script command as the script player runs it (its execute type and first value).
+		static void Execute(FieldMain field, ScriptEventExecuteType type, int value1 = 0)
+		{
+			object player = Play.Get(field.mapScriptPlayer, "_scriptEventPlayer");
+			var data = new ScriptEventTimingCommandData { executeType = type, executeValue1 = value1 };
+			player.GetType().GetMethod("ScriptEventExecute", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+				.Invoke(player, new object[] { 0, data, 0, 0 });
+		}
+
+		static string State(object game, string field) => Play.Get(game, field).ToString();
+
+		static int Best(BlackjackHand hand)
+		{
+			hand.GetHandSum(out int hard, out int soft);
+			return System.Math.Max(hard, soft);
+		}
+
+		// Job 46: the script's blackjack command opens the table with the world's 500 medals; chips of 100 stack to the
+		// medals held (a sixth is refused: not enough medals), a cancelled stack and a bet of 100 is dealt, the player
+		// stands, the dealer draws to 17 and the judgment pays twice the stake for a win, the stake back for a draw.
+		[Fact]
+		public void BlackjackDealsAStakeAndPaysTheJudgment()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Execute(field, ScriptEventExecuteType.Blackjack, 1);
+			FieldState mode = field.GetState();
+			object game = Play.Get(field.sceneList.blackjack, "_blackjackGame");
+			Play.Until(main, () => State(game, "_blackjackStateId") == "Bet", 120);
+			Play.Click((LegacyUIRawImageButton)Play.Get(Play.Get(game, "_betMenu"), "_pagerRight"));
+			var bet = (LegacyUIRawImageButton)Play.Get(game, "_betButton");
+			for (int i = 0; i < 6; i++)
+			{
+				Play.Click(bet);
+				Play.Frames(2);
+			}
+			string refused = State(game, "_alertType");
+			Answer((UIPopupWindow)Play.Get(game, "_alert"), 0);
+			Play.ClickText("取消");
+			Play.Frames(2);
+			Play.Click(bet);
+			Play.Frames(2);
+			Play.ClickText("开始");
+			Play.Until(main, () => State(game, "_blackjackStateId") == "PlayerTurn", 300);
+			Play.Frames(2);
+			if (State(game, "_blackjackStateId") == "PlayerTurn")
+			{
+				Play.ClickText("停牌");
+			}
+			Play.Until(main, () => State(game, "_blackjackStateId") == "ReplayCheck", 900);
+			int player = Best((BlackjackHand)Play.Get(game, "_playerHand")), dealer = Best((BlackjackHand)Play.Get(game, "_dealerHand"));
+			int medals = field.userData.inventory.casinoMedal.money;
+			Play.ClickText("退出");
+			Play.Frames(2);
+			Answer((UIPopupWindow)Play.Get(game, "_exitPopup"), (int)PopupWindowWithNoYes.StateId.Yes);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 300);
+			FieldState after = field.GetState();
+			Play.Stop(main);
+
+			Assert.Equal((FieldState.BlackjackMode, FieldState.WalkNormal), (mode, after));
+			Assert.Equal("NotEnoughMedal", refused);
+			Assert.True(dealer >= 17 || player > 21);
+			int paid = player > 21 ? 0 : dealer > 21 || player > dealer ? 200 : player == dealer ? 100 : 0;
+			Assert.Equal(400 + paid, medals);
+		}
+
+		// A tap on a gesture view at a screen point: pointer down, then up the next frame.
+		static void Tap(GameObject view, Vector2 at)
+		{
+			var data = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { position = at, pressPosition = at };
+			UnityEngine.EventSystems.ExecuteEvents.ExecuteHierarchy(view, data, UnityEngine.EventSystems.ExecuteEvents.pointerDownHandler);
+			Play.Frames(1);
+			UnityEngine.EventSystems.ExecuteEvents.ExecuteHierarchy(view, data, UnityEngine.EventSystems.ExecuteEvents.pointerUpHandler);
+			Play.Frames(3);
+		}
+
+		// A tap on the roulette table's area where the camera sees it.
+		static void Tap(object game, BettingRule rule, int index)
+		{
+			var view = ((LegacyUIView)Play.Get(Play.Get(game, "_collider"), "_gestureArea")).gameObject;
+			Tap(view, CameraManager.Camera.WorldToScreenPoint(RouletteUtility.GetCenterPositionByBettingRuleAndIndex(rule, index)));
+		}
+
+		// Job 47: the script's roulette command seats the player; chips of 100 on red and on 17 go on the table, a chip of
+		// 500 with 300 left is refused (not enough medals); the wheel's number pays each bet it covers times its rate.
+		[Fact]
+		public void RouletteTakesBetsAndPaysTheWinningNumber()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Execute(field, ScriptEventExecuteType.Roulette, 1);
+			FieldState mode = field.GetState();
+			object game = Play.Get(field.sceneList.roulette, "_rouletteGame");
+			Play.Until(main, () => State(game, "_state") == "Bet", 120);
+			Play.Frames(20);
+			object menu = Play.Get(game, "_betMenu");
+			Play.Click((LegacyUIRawImageButton)Play.Get(menu, "_pagerRight"));
+			Play.Frames(2);
+			Tap(game, BettingRule.Red, 0);
+			Play.Until(main, () => field.userData.inventory.casinoMedal.money == 400, 60);
+			Tap(game, BettingRule.Single, 17);
+			Play.Until(main, () => field.userData.inventory.casinoMedal.money == 300, 60);
+			int bet = field.userData.inventory.casinoMedal.money;
+			Play.Click((LegacyUIRawImageButton)Play.Get(menu, "_pagerLeft"));
+			Play.Frames(2);
+			Tap(game, BettingRule.Red, 0);
+			Play.Until(main, () => State(game, "_alertType") != "None", 60);
+			string refused = State(game, "_alertType");
+			Answer((UIPopupWindow)Play.Get(game, "_alert"), 0);
+			Play.Until(main, () => State(game, "_resultState") == "WaitResultEnd", 1500);
+			int number = (int)Play.Get(game, "_rouletteResult"), medals = field.userData.inventory.casinoMedal.money;
+			Play.ClickText("退出");
+			Play.Frames(2);
+			Answer((UIPopupWindow)Play.Get(game, "_exitPopup"), (int)PopupWindowWithNoYes.StateId.Yes);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 300);
+			FieldState after = field.GetState();
+			Play.Stop(main);
+
+			Assert.Equal((FieldState.RouletteMode, FieldState.WalkNormal), (mode, after));
+			Assert.Equal((300, "NotHaveBetAmount"), (bet, refused));
+			Assert.Equal(300 + (RouletteUtility.IsRed(number) && number != 0 ? 200 : 0) + (number == 17 ? 3600 : 0), medals);
+		}
+
+		// Job 48: the script's numbers command opens the shop (round 1, 100 medals a ticket, 3 a round); a ticket with a
+		// digit left open is refused, one of 5 6 7 8 is bought (the list holds it, the next costs 150); the exchange command
+		// opens the exchange with the drawn 1 2 3 4.
+		[Fact]
+		public void NumbersShopSellsPickedTicketsAtRisingCost()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Execute(field, ScriptEventExecuteType.NumbersBuy, 1);
+			NumbersShopMenuMain shop = field.sceneList.numbersShopMenu;
+			Play.Until(main, () => State(shop, "_state") == "Update", 120);
+			Play.Frames(20);
+			Play.ClickText("购买");
+			Play.Frames(20);
+			object ticket = Play.Get(shop, "_ticket");
+			var view = ((LegacyUIView)Play.Get(Play.Get(ticket, "_gesture"), "_gestureArea")).gameObject;
+			var digits = (LegacyUIRawImage[])Play.Get(ticket, "_ticketSelectNumber");
+			Camera camera = UICanvasManager.getInstance().getCanvas(26).getWorldCamera();
+			for (int row = 0; row < 4; row++)
+			{
+				Tap(view, camera.WorldToScreenPoint(digits[row * 10 + 5 + row].GetRectTransform().position));
+				if (row == 2)
+				{
+					Play.ClickText("决定");
+					Play.Frames(3);
+					Answer((UIPopupWindow)Play.Get(shop, "_alert"), 0);
+				}
+			}
+			string picked = string.Join("", (byte[])Play.Get(ticket, "_number"));
+			Play.ClickText("决定");
+			Play.Frames(3);
+			Answer((UIPopupWindow)Play.Get(shop, "_confirm"), (int)PopupWindowWithNoYes.StateId.Yes);
+			Play.Until(main, () => State(shop, "_state") == "Alert", 60);
+			Answer((UIPopupWindow)Play.Get(shop, "_alert"), 0);
+			int medals = field.userData.inventory.casinoMedal.money;
+			var information = (LegacyUINumbersShopInformation)Play.Get(shop, "_information");
+			int bought = ((LegacyUINumbersTicketItemList)Play.Get(shop, "_ticketList")).GetNumbersCount(), next = information.GetCost();
+			Play.ClickText("关闭");
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
+			FieldState after = field.GetState();
+			Execute(field, ScriptEventExecuteType.NumbersExchange, 1);
+			Play.Until(main, () => State(field.sceneList.numbersShopMenu, "_state") == "Update", 120);
+			bool drawn = System.Array.Exists(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text.StartsWith("中奖号码1234"));
+			Play.Stop(main);
+
+			Assert.Equal(("5678", 400, 1, 150), (picked, medals, bought, next));
+			Assert.Equal(FieldState.WalkNormal, after);
+			Assert.True(drawn);
+		}
+
+		// Job 45: the script's housing command opens the housing menu (the free unlocks asked of the server first); 编辑房间
+		// opens the room editor with the rooms the server keeps (the entrance room 玄关), 返回 leaves it, 关闭 the menu;
+		// 参观房间, 好友的房间 lists the friends' rooms the server finds (Beno's).
+		[Fact]
+		public void HousingMenuEditsTheServersRooms()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Execute(field, ScriptEventExecuteType.Housing);
+			HousingMenuMain menu = field.sceneList.housingMenu;
+			Play.Until(main, () => State(menu, "_state") == "Update", 120);
+			Play.Frames(10);
+			Play.ClickText("编辑房间");
+			Play.Until(main, () => State(menu, "_state") == "Update" && System.Array.Exists(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "玄关"), 120);
+			bool room = System.Array.Exists(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "玄关");
+			Play.Frames(20);
+			Play.ClickText("返回");
+			System.Func<bool> shown = () => System.Array.Exists(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.gameObject.activeInHierarchy && t.text == "玄关");
+			Play.Until(main, () => !shown(), 60);
+			bool editorClosed = !shown();
+			Play.Frames(20);
+			Play.ClickText("关闭");
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
+			FieldState after = field.GetState();
+			Execute(field, ScriptEventExecuteType.Housing);
+			menu = field.sceneList.housingMenu;
+			Play.Until(main, () => State(menu, "_state") == "Update", 120);
+			Play.Frames(10);
+			Play.ClickText("参观房间");
+			Play.Frames(20);
+			Play.ClickText("好友的房间");
+			Play.Until(main, () => System.Array.Exists(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.gameObject.activeInHierarchy && t.text == "Beno"), 120);
+			bool friend = System.Array.Exists(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.gameObject.activeInHierarchy && t.text == "Beno");
+			Play.Stop(main);
+
+			Assert.Equal((true, true, true), (room, editorClosed, friend));
+			Assert.Equal(FieldState.WalkNormal, after);
+		}
+
+		// Undo and redo of housing edits: an undo steps back one command, a new command drops what was undone, the history
+		// keeps the last ten.
+		[Fact]
+		public void HousingEditHistoryUndoesRedoesAndKeepsTen()
+		{
+			var log = new System.Collections.Generic.List<string>();
+			var list = new HousingEditCommandList();
+			for (int i = 1; i <= 12; i++)
+			{
+				list.Invoke(new Step(log, i));
+			}
+			list.Undo();
+			list.Undo();
+			list.Redo();
+			list.Invoke(new Step(log, 13));
+			bool redoAfterNew = list.CanRedo();
+			for (int i = 0; i < 12; i++)
+			{
+				list.Undo();
+			}
+			Assert.Equal("undo 12,undo 11,redo 11,undo 13,undo 11,undo 10,undo 9,undo 8,undo 7,undo 6,undo 5,undo 4,undo 3", string.Join(",", log.FindAll(l => !l.StartsWith("do"))));
+			Assert.False(redoAfterNew);
+			Assert.False(list.CanUndo());
+		}
+
+		class Step : IHousingEditCommand
+		{
+			readonly System.Collections.Generic.List<string> _log;
+			readonly int _n;
+			public Step(System.Collections.Generic.List<string> log, int n) { _log = log; _n = n; }
+			public void Invoke() => _log.Add("do " + _n);
+			public void Undo() => _log.Add("undo " + _n);
+			public void Redo() => _log.Add("redo " + _n);
+		}
+
 		static CasinoRouletteBetPointParameter Bet(BettingRule rule, int index)
 		{
 			return new CasinoRouletteBetPointParameter { rule = rule, index = (byte)index };

@@ -50,7 +50,7 @@ namespace Briletro.Tests
 			FieldMain field = Play.ToField(out GameMain main);
 			Play.SideMenu(field, "其他");
 			Play.Frames(20);
-			Play.ClickText("系统");
+			SidePanelButton("系统");
 			Play.Frames(20);
 			Play.Click(Row("登出"));
 			Play.Frames(5);
@@ -114,9 +114,8 @@ namespace Briletro.Tests
 			Play.Frames(20);
 			var choices = (UIScriptChoices)Play.Get(field.sceneList.scriptChoicesMenu, "_uiScriptChoices");
 			Play.Click(ButtonObject(choices._uiChoicesPopup.getButton(1)));
-			Play.Frames(10);
-			object balloon = Play.Get(field.uiCommon.uiPopupMessageManager, "current");
-			string said = balloon != null ? (string)Play.Get(Play.Get(balloon, "uiMessageWindow"), "text") : null;
+			Play.Until(main, () => Said(field) == "Guide：有需要再来找我。", 300);
+			string said = Said(field);
 			FieldState state = field.GetState();
 			bool closed = field.sceneList.scriptChoicesMenu == null;
 			Play.Stop(main);
@@ -134,7 +133,7 @@ namespace Briletro.Tests
 			FieldMain field = Play.ToField(out GameMain main);
 			Play.SideMenu(field, "其他");
 			Play.Frames(20);
-			Play.ClickText("系统");
+			SidePanelButton("系统");
 			Play.Frames(20);
 			Play.Click(Row("截图"));
 			Play.Until(main, () => field.GetState() != FieldState.SystemMenuMode && field.GetState() != FieldState.ScreenshotMode, 60);
@@ -155,7 +154,7 @@ namespace Briletro.Tests
 			FieldMain field = Play.ToField(out GameMain main);
 			Play.SideMenu(field, "其他");
 			Play.Frames(20);
-			Play.ClickText("系统");
+			SidePanelButton("系统");
 			Play.Frames(20);
 			DragUp(Object.FindObjectOfType<LegacyUITableView>().gameObject, 6000);
 			Play.Click(Row("公告"));
@@ -220,11 +219,29 @@ namespace Briletro.Tests
 		{
 			Play.SideMenu(field, "其他");
 			Play.Frames(20);
-			Play.ClickText("系统");
+			SidePanelButton("系统");
 			Play.Frames(20);
 			Play.Click(Row("切换模式"));
 			Play.Frames(20);
 			return System.Array.FindAll(new[] { "多人模式", "单人模式", "羁绊模式" }, label => Row(label) != null);
+		}
+
+		// The side panel's button showing text (the chat log has a 系统 tab too)
+		private static void SidePanelButton(string text)
+		{
+			foreach (var t in Object.FindObjectsOfType<UnityEngine.UI.Text>())
+			{
+				bool inPanel = false;
+				for (Transform p = t.transform; p != null; p = p.parent) inPanel |= p.name == "SidePanelController";
+				if (t.gameObject.activeInHierarchy && t.text == text && inPanel) Play.Click(t.transform.parent.GetChild(2).gameObject);
+			}
+		}
+
+		// The talk balloon open now (its window breaks the lines)
+		private static string Said(FieldMain field)
+		{
+			object balloon = Play.Get(field.uiCommon.uiPopupMessageManager, "current");
+			return balloon != null ? ((string)Play.Get(Play.Get(balloon, "uiMessageWindow"), "text")).Replace("\n", "") : null;
 		}
 
 		// A list's row showing text (the list takes the press)
