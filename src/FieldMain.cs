@@ -97,6 +97,7 @@ namespace Briletro
 		private bool _finished;
 		private bool _paused;
 		private bool _enterFieldSent;
+		private List<LoginBonusParameter> _loginBonuses;
 		// 釣り場・採掘場に手の届く距離 (m)
 		private const float ActionPointReach = 2.0f;
 		// 入場したマップのオブジェクト表とマップスクリプトを読み込み中
@@ -301,6 +302,12 @@ namespace Briletro
 				case FieldState.RideStartMode: sceneDirector.StateRideStartMode(); break;
 				case FieldState.RideHarvestMode: sceneDirector.StateRideHarvestMode(); break;
 			}
+			if (_finished)
+			{
+				// logged out: the field's menus and characters go with it
+				Destroy();
+				fieldContext.characterManager.Destroy();
+			}
 		}
 
 		// フィールドはログアウトするまで続く
@@ -381,6 +388,7 @@ namespace Briletro
 				fieldContext.messageResource.Apply();
 				CreateFieldUI();
 				questManager = new QuestManager(this, fieldContext.messageResource.fieldMessage);
+				partnerAction = new PartnerAction(questManager, this, masterDatas, saveData, userData);
 				serverMessenger = new ServerMessenger(uiCommon.uiInformationMessage);
 				// マップ・アクター・ハウジングのスクリプトはクエストと同じく、それぞれのスクリプトイベントプレイヤーで動く
 				mapScriptPlayer = new MapScriptPlayer(CreateScriptEventPlayer());
@@ -391,6 +399,12 @@ namespace Briletro
 			if (saveData.flags == null)
 			{
 				return;
+			}
+			// ログインの応答: その日のログインボーナスは歩き始めたら見せる
+			LoginEvent login = netField.PopLoginEvent();
+			if (login != null && login.BonusItems != null && login.BonusItems.Length > 0)
+			{
+				_loginBonuses = new List<LoginBonusParameter>(login.BonusItems);
 			}
 			EnterFieldEvent entered = netField.PopEnterFieldEvent();
 			if (entered != null)
@@ -421,6 +435,11 @@ namespace Briletro
 				CameraManager.active = true;
 				fieldContext.uiLogWindowController.Show(true);
 				TransitionWalkStart();
+				if (_loginBonuses != null)
+				{
+					sceneDirector.TransitionLoginBonusMode(_loginBonuses);
+					_loginBonuses = null;
+				}
 			}
 		}
 
@@ -484,6 +503,10 @@ namespace Briletro
 			// 見た目 (アバター) はまだ届かないので、モデルは読まずに動かす (スクリプトの間も: NPC のメッセージはここで読み終わる)
 			fieldContext.characterManager.Update(fieldContext.characterLoader, false);
 			if (MapScriptUpdate())
+			{
+				return;
+			}
+			if (UpdateScreenShot())
 			{
 				return;
 			}
@@ -591,9 +614,12 @@ namespace Briletro
 			return _netGroupFinderUpdater.Update();
 		}
 
+		// モードは入り直したチャンネルで効く: フィールド外の送信バッファに積み、今のマップの今の位置へ入り直す (その要求と一緒に送られる)
 		public void SendSoloMode(SoloMode soloMode)
 		{
 			netField.SendSoloMode(soloMode);
+			Character leader = GetLeaderCharacter();
+			MapChangeForEvent(saveData.fieldData.mapId, leader.Position, leader.GetRotationY());
 		}
 
 		public void SendStoryProgressUpdate()

@@ -68,6 +68,8 @@ namespace GameServer
 		public JsonElement warps { get; set; }
 		// the present box each character starts with: box id, item id and count or gold
 		public JsonElement presents { get; set; }
+		public JsonElement achievements { get; set; }
+		public JsonElement loginBonus { get; set; }
 		public int gold { get; set; }
 		public int casinoMedal { get; set; }
 		// numbers shops: round, tickets an account may buy, price (rising by each ticket), drawn number, medals by digits matched

@@ -1,4 +1,6 @@
 using Briletro;
+using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Briletro.Tests
@@ -38,6 +40,239 @@ namespace Briletro.Tests
 			Assert.Equal(900, paid.AfterGold);
 			Assert.Equal(1002, entered.mapId);
 			Assert.Equal(new[] { 1001, 1002 }, traveled.TraveledMapIds);
+		}
+		// Job 25: the system menu's list (second side panel page, 系统) is taller than the menu; its last row, 登出, lies
+		// below the list's touch area until the list is dragged up; its Yes tells the server, whose answer ends the field
+		// and the title comes back
+		[Fact]
+		public void LogoutFromTheSystemMenuReturnsToTheTitle()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Play.SideMenu(field, "其他");
+			Play.Frames(20);
+			SidePanelButton("系统");
+			Play.Frames(20);
+			Play.Click(Row("登出"));
+			Play.Frames(5);
+			Assert.Null(field.sceneList.logoutMenu);
+
+			DragUp(Object.FindObjectOfType<LegacyUITableView>().gameObject, 6000);
+			Play.Click(Row("登出"));
+			Play.Frames(20);
+			UIPopupWindow alert = (UIPopupWindow)Play.Get(field.sceneList.logoutMenu, "_alertYesNo");
+			Play.Click(ButtonObject(alert.getButton(1)));
+			Play.Until(main, () => GameObject.Find("Title") != null);
+			bool title = GameObject.Find("Title") != null, menuLeft = GameObject.Find("SimpleButtonListMenu") != null;
+			Play.Stop(main);
+
+			Assert.True(field.IsFinished());
+			Assert.True(title);
+			Assert.False(menuLeft);
+		}
+
+		// Job 31: 成就 (second side panel page) opens the quest menu on the achievements the server lists with their
+		// progress; a met one's 领取 shows its reward, whose 领取 button takes it (gold and item to the bag), and the
+		// row moves to the achieved list; a second claim of it is refused
+		[Fact]
+		public void AchievementRewardIsTakenOnceAndMovesToTheAchievedList()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Play.SideMenu(field, "其他");
+			Play.Frames(20);
+			Play.ClickText("成就");
+			Play.Until(main, () => field.sceneList.questMenu != null);
+			QuestMenuMain menu = field.sceneList.questMenu;
+			Play.Until(main, () => Play.Get(menu, "_achieveState").ToString() == "DispActiveAchieve");
+			Play.Click(Row("领取"));
+			Play.Frames(20);
+			Play.Click(ButtonObject(((UIMenuButton[])Play.Get(Play.Get(menu, "_uiTrade"), "_buttons"))[0]));
+			Play.Until(main, () => field.userData.inventory.gold.money != 1000);
+			int gold = field.userData.inventory.gold.money, potions = field.userData.inventory.bag.CheckExistCountByMstId(100001);
+			Play.Frames(10);
+			bool metRowLeft = Row("晨曦镇的访客") != null, taken = Row("已领取奖励。") != null;
+
+			// the reward again: the server finds none
+			field.fieldContext.sendBuffer.SendAchievementGetRewardReq(1);
+			Play.Until(main, () => Row("没有可领取的奖励。") != null, 60);
+			bool refused = Row("没有可领取的奖励。") != null;
+			Play.Stop(main);
+
+			Assert.Equal(1100, gold);
+			Assert.Equal(6, potions);
+			Assert.False(metRowLeft);
+			Assert.True(taken);
+			Assert.True(refused);
+		}
+
+		// Job 11: map 1001's enter script asks Mio (13800000003) its choice; 不用了 (tag 2) closes the choice, the field walks
+		// again and the script goes on: the guide answers that tag (line 3)
+		[Fact]
+		public void ScriptChoiceClosesAndTheScriptAnswersTheTagPicked()
+		{
+			FieldMain field = Play.ToField(out GameMain main, "13800000003");
+			Play.Until(main, () => field.GetState() == FieldState.SelectChoiceMode, 300);
+			Play.Frames(20);
+			var choices = (UIScriptChoices)Play.Get(field.sceneList.scriptChoicesMenu, "_uiScriptChoices");
+			Play.Click(ButtonObject(choices._uiChoicesPopup.getButton(1)));
+			Play.Until(main, () => Said(field) == "Guide：有需要再来找我。", 300);
+			string said = Said(field);
+			FieldState state = field.GetState();
+			bool closed = field.sceneList.scriptChoicesMenu == null;
+			Play.Stop(main);
+
+			Assert.True(closed);
+			Assert.Equal(FieldState.WalkNormal, state);
+			Assert.Equal("Guide：有需要再来找我。", said);
+		}
+
+		// Job 54: the system menu's 截图 closes the menu and saves the screen as a PNG in the device's camera folder (the
+		// data folder's DCIM/Camera); the field is back on the side panel
+		[Fact]
+		public void ScreenshotFromTheSystemMenuSavesAPicture()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Play.SideMenu(field, "其他");
+			Play.Frames(20);
+			SidePanelButton("系统");
+			Play.Frames(20);
+			Play.Click(Row("截图"));
+			Play.Until(main, () => field.GetState() != FieldState.SystemMenuMode && field.GetState() != FieldState.ScreenshotMode, 60);
+			string folder = System.IO.Path.Combine(EngineLoop.DataFolder, "DCIM", "Camera");
+			string[] saved = System.IO.Directory.Exists(folder) ? System.IO.Directory.GetFiles(folder, "screenshot_*.png") : new string[0];
+			bool menuLeft = GameObject.Find("SimpleButtonListMenu") != null;
+			Play.Stop(main);
+
+			Assert.Single(saved);
+			Assert.False(menuLeft);
+		}
+
+		// Job 24: the system menu's 公告 (dragged into the list's touch area) opens the information page in the web view titled
+		// 公告 (network error checks off while it is open); its × closes it back to the system menu
+		[Fact]
+		public void InformationPageOpensFromTheSystemMenuAndClosesBackToIt()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Play.SideMenu(field, "其他");
+			Play.Frames(20);
+			SidePanelButton("系统");
+			Play.Frames(20);
+			DragUp(Object.FindObjectOfType<LegacyUITableView>().gameObject, 6000);
+			Play.Click(Row("公告"));
+			Play.Until(main, () => field.sceneList.helpMenu != null && Play.Get(field.sceneList.helpMenu, "_uiWebView") != null, 30);
+			Play.Frames(10);
+			HelpMenuMain help = field.sceneList.helpMenu;
+			object page = Play.Get(help, "_uiWebView");
+			bool titled = (string)Play.Get(page, "title") == "公告" && field.fieldContext.networkErrorCheckDisabled;
+			Play.Click(ButtonObject((UIMenuButton)Play.Get(page, "uiCloseButton")));
+			Play.Until(main, () => field.GetState() == FieldState.SystemMenuMode, 30);
+			bool closed = help.IsFinished() && field.sceneList.helpMenu == null, checks = !field.fieldContext.networkErrorCheckDisabled;
+			Play.Stop(main);
+
+			Assert.True(titled);
+			Assert.True(closed);
+			Assert.True(checks);
+		}
+
+		// Job 42: Yui (13800000004) is granted the world's login bonus; once the field is entered its card shows what it
+		// gives, and OK closes it to the walking field
+		[Fact]
+		public void LoginBonusCardShowsAtFieldEntryAndClosesToTheField()
+		{
+			GameMain main = Play.SignIn("13800000004", "Field");
+			var field = (FieldMain)Play.Get(main, "field");
+			Play.Until(main, () => field.GetState() == FieldState.LoginBonus);
+			Play.Frames(20);
+			bool shown = Row("登录奖励") != null && Row("回复药 ×2") != null && Row("金币 50") != null;
+			var card = (UIPopupWindow)Play.Get(field.uiTouchPanel.loginBonusController.stampCard, "_popup");
+			Play.Click(ButtonObject(card.getButton(0)));
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 60);
+			FieldState state = field.GetState();
+			Play.Stop(main);
+
+			Assert.True(shown);
+			Assert.Equal(FieldState.WalkNormal, state);
+		}
+
+		// Job 25, play mode: 切换模式 offers the modes not in force; 单人模式 goes to the server with the re-entry of this
+		// map, which answers the mode now in force; the field walks again, and the choice then offers 多人模式, not 单人模式
+		[Fact]
+		public void PlayModeChangeReentersTheMapInTheModePicked()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			string[] before = ModeChoices(field);
+			var popup = (UIPopupWindow)Play.Get(field.sceneList.systemMenu, "_modePopup");
+			for (int i = 0; i < popup.getCommandMax(); i++)
+				if (popup.getButton(i).buttonTag == (int)SystemMenuMain.ChangeModeResult.Solo) Play.Click(ButtonObject(popup.getButton(i)));
+			Play.Until(main, () => field.userData.channelType == SoloMode.Solo && field.GetState() == FieldState.WalkNormal, 120);
+			SoloMode mode = field.userData.channelType;
+			string[] after = ModeChoices(field);
+			Play.Stop(main);
+
+			Assert.Contains("单人模式", before);
+			Assert.Equal(SoloMode.Solo, mode);
+			Assert.Contains("多人模式", after);
+			Assert.DoesNotContain("单人模式", after);
+		}
+
+		// The system menu's mode choice (second side panel page, 系统, 切换模式): the modes it offers
+		private static string[] ModeChoices(FieldMain field)
+		{
+			Play.SideMenu(field, "其他");
+			Play.Frames(20);
+			SidePanelButton("系统");
+			Play.Frames(20);
+			Play.Click(Row("切换模式"));
+			Play.Frames(20);
+			return System.Array.FindAll(new[] { "多人模式", "单人模式", "羁绊模式" }, label => Row(label) != null);
+		}
+
+		// The side panel's button showing text (the chat log has a 系统 tab too)
+		private static void SidePanelButton(string text)
+		{
+			foreach (var t in Object.FindObjectsOfType<UnityEngine.UI.Text>())
+			{
+				bool inPanel = false;
+				for (Transform p = t.transform; p != null; p = p.parent) inPanel |= p.name == "SidePanelController";
+				if (t.gameObject.activeInHierarchy && t.text == text && inPanel) Play.Click(t.transform.parent.GetChild(2).gameObject);
+			}
+		}
+
+		// The talk balloon open now (its window breaks the lines)
+		private static string Said(FieldMain field)
+		{
+			object balloon = Play.Get(field.uiCommon.uiPopupMessageManager, "current");
+			return balloon != null ? ((string)Play.Get(Play.Get(balloon, "uiMessageWindow"), "text")).Replace("\n", "") : null;
+		}
+
+		// A list's row showing text (the list takes the press)
+		private static GameObject Row(string text)
+		{
+			foreach (var t in Object.FindObjectsOfType<UnityEngine.UI.Text>())
+				if (t.gameObject.activeInHierarchy && t.text == text) return t.gameObject;
+			return null;
+		}
+
+		// Where a UIMenuButton takes the click
+		private static GameObject ButtonObject(UIMenuButton button)
+		{
+			return ((CanvasPartsBase)Play.Get(Play.Get(button, "uiButton"), "objButton")).gameObject;
+		}
+
+		// The pointer pressed on the object's screen point and dragged dy screen pixels up, as the event system sends it.
+		private static void DragUp(GameObject go, float dy)
+		{
+			Canvas canvas = go.GetComponentInParent<Canvas>();
+			while (!canvas.isRootCanvas) canvas = canvas.transform.parent.GetComponentInParent<Canvas>();
+			Vector2 at = canvas.worldCamera.WorldToScreenPoint(go.transform.position);
+			var data = new PointerEventData(EventSystem.current) { position = at, pressPosition = at };
+			data.pointerPressRaycast = new RaycastResult { gameObject = go, module = canvas.worldCamera.GetComponent<BaseRaycaster>() };
+			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
+			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.beginDragHandler);
+			data.position = at + new Vector2(0, dy);
+			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.dragHandler);
+			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.endDragHandler);
+			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
+			Play.Frames(2);
 		}
 	}
 }
