@@ -39,6 +39,7 @@ namespace Briletro
 		public LegacyUINpcShopItem(RectTransform parent)
 			: base(parent)
 		{
+			rectTransform.SetAnchor(RectTransformAnchor.TopLeft);
 		}
 
 		public void CreateObjects(LegacyUICreator uiCreator)

@@ -7,11 +7,11 @@ namespace Briletro
 		// uses) in the order NpcShopMain first uses them.
 		public static class NpcShopMenu
 		{
-			public const int ConfirmTradeTitle = 16;
-			public const int RewardFailMsg = 17;
-			public const int RewardSuccessMsg = 18;
-			public const int NumberInputTitle = 19;
-			public const int NumberInputMessage = 20;
+			public const int ConfirmTradeTitle = NpcShopMenuMsgNo.NPC_SHOP_MENU_MSG_TITLE_CHANGE;
+			public const int RewardFailMsg = NpcShopMenuMsgNo.NPC_SHOP_MENU_MSG_INFO_FAILED;
+			public const int RewardSuccessMsg = NpcShopMenuMsgNo.NPC_SHOP_MENU_MSG_INFO_SUCCESS;
+			public const int NumberInputTitle = NpcShopMenuMsgNo.NPC_SHOP_MENU_MSG_INPUT_NUMBER_TITLE;
+			public const int NumberInputMessage = NpcShopMenuMsgNo.NPC_SHOP_MENU_MSG_INPUT_NUMBER_CONTENT;
 		}
 
 		public static class Field

@@ -11,9 +11,11 @@ namespace GameServer
 		private const byte ReqInventoryUpdate = 51, EvInventoryUpdate = 51;
 		private const byte ReqNpcShopCharge = 166, EvNpcShopCharge = 166;
 		private const byte ReqReferenceStoreBox = 33, ReqPresentBoxPage = 151, ReqRecieveDelivery = 248, EvDeliveryBox = 248;
-		private const int TradeItemUse = 10, TradeRecieveDelivery = 248;
+		private const byte ReqTrade = 52, EvTrade = 52;
+		private const int TradeItemUse = 10, TradeQuestReward = 50, TradeRecieveDelivery = 248;
 		private const byte InventorySuccess = 0, InventoryFailure = 4;
-		private const byte InventoryBagIsFull = 1;
+		private const byte InventoryBagIsFull = 1, InventoryNotEnoughMoney = 2;
+		private const byte TradeSuccess = 0, TradeNotFoundQuestRewardId = 50;
 		// sort kinds of the present box page request (SortItemPresentBoxParameter): category (item id) and obtained, asc/desc
 		private const int SortAscendCategory = 0, SortDescendCategory = 1, SortDescendObtained = 3;
 		private const byte LoginBonusDistribution = 6;
@@ -78,6 +80,27 @@ namespace GameServer
 			}
 			switch (request.Code)
 			{
+			case ReqTrade:
+				{
+					// the trade's preview: what one trade of the quest reward gives and costs
+					if (request.GetInt(71) != TradeQuestReward)
+					{
+						break;
+					}
+					int id = request.GetInt(70);
+					JsonElement reward = QuestReward(id);
+					var ev = new EventBuilder(EvTrade).Add(71, TradeQuestReward).Add(70, id);
+					if (reward.ValueKind != JsonValueKind.Object)
+					{
+						events.Add(ev.Add(1, TradeNotFoundQuestRewardId).ToArray());
+						break;
+					}
+					events.Add(ev.Add(1, TradeSuccess).Add(72, TradePreview(reward, "items", "gold")).Add(73, TradePreview(reward, "costItems", "costGold")).ToArray());
+					break;
+				}
+			case ReqInventoryUpdate when request.GetInt(71) == TradeQuestReward:
+				events.Add(QuestRewardTrade(BagOf(c), request.GetInt(70)));
+				break;
 			case ReqInventoryUpdate:
 				{
 					int tradeType = request.GetInt(71);
@@ -182,6 +205,110 @@ namespace GameServer
 					break;
 				}
 			}
+		}
+
+		private static JsonElement QuestReward(int id)
+		{
+			if (World.questRewards.ValueKind == JsonValueKind.Array)
+			{
+				foreach (JsonElement r in World.questRewards.EnumerateArray())
+				{
+					if (r.GetProperty("id").GetInt32() == id)
+					{
+						return r;
+					}
+				}
+			}
+			return default(JsonElement);
+		}
+
+		/// <summary>A trade's items (as [id, count]) and gold as the client's TradePacketParameter reads them (items without unique ids).</summary>
+		private static EventBuilder TradePreview(JsonElement reward, string items, string gold)
+		{
+			var list = new List<EventBuilder>();
+			foreach (int[] item in Pairs(reward, items))
+			{
+				list.Add(ItemParameter(new BagItem { id = item[0] }, item[1]));
+			}
+			return new EventBuilder(0).Add(44, list.ToArray()).Add(41, Int(reward, gold));
+		}
+
+		private static List<int[]> Pairs(JsonElement e, string name)
+		{
+			var pairs = new List<int[]>();
+			JsonElement v;
+			if (e.TryGetProperty(name, out v))
+			{
+				foreach (JsonElement p in v.EnumerateArray())
+				{
+					pairs.Add(new[] { p[0].GetInt32(), p[1].GetInt32() });
+				}
+			}
+			return pairs;
+		}
+
+		/// <summary>
+		/// One trade of the quest reward: its gold and items are taken from the bag and its rewards put in (a stack held grows,
+		/// else a new item); refused when the reward is unknown, the bag lacks a cost, or a new item finds the bag full.
+		/// </summary>
+		private static byte[] QuestRewardTrade(Bag bag, int id)
+		{
+			JsonElement reward = QuestReward(id);
+			var ev = new EventBuilder(EvInventoryUpdate).Add(71, TradeQuestReward).Add(70, id);
+			if (reward.ValueKind != JsonValueKind.Object)
+			{
+				return ev.Add(229, InventoryFailure).ToArray();
+			}
+			lock (bag)
+			{
+				List<int[]> costs = Pairs(reward, "costItems"), gets = Pairs(reward, "items");
+				int costGold = Int(reward, "costGold");
+				if (bag.gold < costGold || costs.Exists(x => Count(bag, x[0]) < x[1]))
+				{
+					return ev.Add(229, InventoryNotEnoughMoney).ToArray();
+				}
+				if (bag.items.Count + gets.FindAll(x => Count(bag, x[0]) == 0).Count > World.bagMax)
+				{
+					return ev.Add(229, InventoryBagIsFull).ToArray();
+				}
+				var lose = new List<EventBuilder>();
+				var change = new List<EventBuilder>();
+				var get = new List<EventBuilder>();
+				foreach (int[] cost in costs)
+				{
+					BagItem item = bag.items.Find(x => x.id == cost[0]);
+					item.count -= cost[1];
+					if (item.count <= 0)
+					{
+						bag.items.Remove(item);
+					}
+					lose.Add(ItemParameter(item, cost[1]));
+				}
+				foreach (int[] g in gets)
+				{
+					BagItem item = bag.items.Find(x => x.id == g[0]);
+					if (item != null)
+					{
+						item.count += g[1];
+						change.Add(ItemParameter(item, item.count));
+					}
+					else
+					{
+						item = new BagItem { uniqueId = bag.nextUniqueId++, id = g[0], count = g[1] };
+						bag.items.Add(item);
+						get.Add(ItemParameter(item, item.count));
+					}
+				}
+				bag.gold += Int(reward, "gold") - costGold;
+				return ev.Add(229, InventorySuccess).Add(72, new EventBuilder(0).Add(44, get.ToArray()).Add(41, Int(reward, "gold")))
+					.Add(73, new EventBuilder(0).Add(44, lose.ToArray()).Add(41, costGold)).Add(74, new EventBuilder(0).Add(44, change.ToArray())).ToArray();
+			}
+		}
+
+		private static int Count(Bag bag, int itemId)
+		{
+			BagItem item = bag.items.Find(x => x.id == itemId);
+			return item == null ? 0 : item.count;
 		}
 
 		private static int Int(JsonElement e, string name)

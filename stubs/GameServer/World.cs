@@ -54,6 +54,8 @@ namespace GameServer
 		public JsonElement warps { get; set; }
 		// the present box each character starts with: box id, item id and count or gold
 		public JsonElement presents { get; set; }
+		// the trades the NPC shops offer (quest reward ids): what one trade costs (gold, items) and gives (gold, items as [id, count])
+		public JsonElement questRewards { get; set; }
 		public int gold { get; set; }
 		public int casinoMedal { get; set; }
 		public int bagMax { get; set; }
