@@ -420,6 +420,7 @@ namespace Briletro
 			if (scenes.gachaTutorial != null) scenes.gachaTutorial.OnRecvInventoryUpdateEventForQuestReward(packet);
 			if (scenes.tradeMenu != null) scenes.tradeMenu.OnRecvInventoryUpdateEvent(packet);
 			if (scenes.itemMenu != null) scenes.itemMenu.OnRecvInventoryUpdateEventForItemUse(packet);
+			if (packet.tradeType == TradeType.Storage) OnResItemStorage(packet.responseCode == InventoryUpdateEvent.RESPONSE_CODE.NO_ERROR, packet);
 		}
 
 		private static void ApplyItems(TradePacketParameter trade, Inventory inventory, int sign)

@@ -37,13 +37,13 @@ namespace Briletro
 		// 倉庫から受け取る
 		public void ReqItemStorageMoveReceive(ItemUniqueIdWithStackParameter[] receiveItems)
 		{
-			_fieldContext.sendBuffer.SendItemStorageMoveReq(null, receiveItems);
+			_fieldContext.sendBuffer.SendItemStorageMoveReq(new ItemUniqueIdWithStackParameter[0], receiveItems);
 		}
 
 		// 倉庫へ預ける
 		public void ReqItemStorageMoveSend(ItemUniqueIdWithStackParameter[] sendItems)
 		{
-			_fieldContext.sendBuffer.SendItemStorageMoveReq(sendItems, null);
+			_fieldContext.sendBuffer.SendItemStorageMoveReq(sendItems, new ItemUniqueIdWithStackParameter[0]);
 		}
 
 		public void VisibleConnectingIcon(bool visible)

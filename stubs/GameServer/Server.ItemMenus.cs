@@ -12,7 +12,8 @@ namespace GameServer
 		private const byte ReqNpcShopCharge = 166, EvNpcShopCharge = 166;
 		private const byte ReqReferenceStoreBox = 33, ReqPresentBoxPage = 151, ReqRecieveDelivery = 248, EvDeliveryBox = 248;
 		private const byte ReqTrade = 52, EvTrade = 52;
-		private const int TradeItemUse = 10, TradeQuestReward = 50, TradeRecieveDelivery = 248;
+		private const byte ReqItemStorageListPage = 147, ReqItemStorageMove = 148, ReqItemStorageNum = 149;
+		private const int TradeItemUse = 10, TradeQuestReward = 50, TradeStorage = 120, TradeRecieveDelivery = 248;
 		private const byte InventorySuccess = 0, InventoryFailure = 4;
 		private const byte InventoryBagIsFull = 1, InventoryNotEnoughMoney = 2;
 		private const byte TradeSuccess = 0, TradeNotFoundQuestRewardId = 50;
@@ -41,6 +42,8 @@ namespace GameServer
 			public int gold;
 			public long nextUniqueId = 1;
 			public List<Present> presents = new List<Present>();
+			// the warehouse: items moved out of the bag keep their unique ids
+			public List<BagItem> storage = new List<BagItem>();
 		}
 
 		private static readonly ConditionalWeakTable<World.Character, Bag> _bags = new ConditionalWeakTable<World.Character, Bag>();
@@ -150,6 +153,35 @@ namespace GameServer
 					events.Add(DeliveryBox(sorted.GetRange(start, System.Math.Max(0, end - start + 1)), sorted.Count));
 					break;
 				}
+			case ReqItemStorageNum:
+				{
+					Bag bag = BagOf(c);
+					lock (bag)
+					{
+						events.Add(new EventBuilder(ReqItemStorageNum).Add(0, true).Add(1, bag.storage.Count).Add(2, bag.storage.Count)
+							.Add(3, World.storageMax).Add(4, World.storageMax).Add(5, 0).Add(6, 0).ToArray());
+					}
+					break;
+				}
+			case ReqItemStorageListPage:
+				{
+					// the page asked for (start to end index, in the order stored); sort and filters are not applied
+					Bag bag = BagOf(c);
+					var items = new List<EventBuilder>();
+					int start = System.Math.Max(0, request.GetInt(0));
+					lock (bag)
+					{
+						for (int i = start; i <= request.GetInt(1) && i < bag.storage.Count; i++)
+						{
+							items.Add(ItemParameter(bag.storage[i], bag.storage[i].count));
+						}
+					}
+					events.Add(new EventBuilder(ReqItemStorageListPage).Add(0, true).Add(1, start).Add(2, items.ToArray()).ToArray());
+					break;
+				}
+			case ReqItemStorageMove:
+				events.Add(StorageMove(BagOf(c), request.Get<object[]>(0, new object[0]), request.Get<object[]>(1, new object[0])));
+				break;
 			case ReqNpcShopCharge:
 				// the shop's trades have no purchase limits: no charges
 				events.Add(new EventBuilder(EvNpcShopCharge).Add(0, new EventBuilder[0]).ToArray());
@@ -303,6 +335,87 @@ namespace GameServer
 				return ev.Add(229, InventorySuccess).Add(72, new EventBuilder(0).Add(44, get.ToArray()).Add(41, Int(reward, "gold")))
 					.Add(73, new EventBuilder(0).Add(44, lose.ToArray()).Add(41, costGold)).Add(74, new EventBuilder(0).Add(44, change.ToArray())).ToArray();
 			}
+		}
+
+		/// <summary>
+		/// Deposits (bag to warehouse) and withdrawals (warehouse to bag) of the stacks asked for: a stack held on the other side
+		/// grows, else the item moves there (a whole stack keeps its unique id). Refused whole when an item or its count is not
+		/// there, the warehouse has no slot for a new kind, or the bag is full.
+		/// </summary>
+		private static byte[] StorageMove(Bag bag, object[] deposits, object[] withdrawals)
+		{
+			var ev = new EventBuilder(EvInventoryUpdate).Add(71, TradeStorage);
+			lock (bag)
+			{
+				var lose = new List<EventBuilder>();
+				var change = new List<EventBuilder>();
+				var get = new List<EventBuilder>();
+				byte result = Move(bag, deposits, bag.items, bag.storage, World.storageMax, InventoryFailure, lose, change, null);
+				if (result == InventorySuccess)
+				{
+					result = Move(bag, withdrawals, bag.storage, bag.items, World.bagMax, InventoryBagIsFull, null, change, get);
+				}
+				ev.Add(229, result);
+				if (result == InventorySuccess)
+				{
+					ev.Add(72, new EventBuilder(0).Add(44, get.ToArray())).Add(73, new EventBuilder(0).Add(44, lose.ToArray())).Add(74, new EventBuilder(0).Add(44, change.ToArray()));
+				}
+			}
+			return ev.ToArray();
+		}
+
+		// moves the stacks from one list to the other; lose/change/get collect what the bag's side sees (null: not the bag)
+		private static byte Move(Bag bag, object[] moves, List<BagItem> from, List<BagItem> to, int toMax, byte full, List<EventBuilder> lose, List<EventBuilder> change, List<EventBuilder> get)
+		{
+			foreach (Packet move in moves)
+			{
+				long uniqueId = move.Get<long>(44, 0L);
+				int stack = move.GetInt(6);
+				BagItem item = from.Find(x => x.uniqueId == uniqueId);
+				if (item == null || stack <= 0 || stack > item.count)
+				{
+					return InventoryFailure;
+				}
+				BagItem held = to.Find(x => x.id == item.id);
+				if (held == null && to.Count >= toMax)
+				{
+					return full;
+				}
+			}
+			foreach (Packet move in moves)
+			{
+				long uniqueId = move.Get<long>(44, 0L);
+				int stack = move.GetInt(6);
+				BagItem item = from.Find(x => x.uniqueId == uniqueId);
+				BagItem held = to.Find(x => x.id == item.id);
+				item.count -= stack;
+				if (item.count <= 0)
+				{
+					from.Remove(item);
+				}
+				if (lose != null)
+				{
+					lose.Add(ItemParameter(item, stack));
+				}
+				if (held != null)
+				{
+					held.count += stack;
+					if (to == bag.items)
+					{
+						change.Add(ItemParameter(held, held.count));
+					}
+				}
+				else
+				{
+					held = new BagItem { uniqueId = item.count <= 0 ? item.uniqueId : bag.nextUniqueId++, id = item.id, count = stack };
+					to.Add(held);
+					if (get != null)
+					{
+						get.Add(ItemParameter(held, stack));
+					}
+				}
+			}
+			return InventorySuccess;
 		}
 
 		private static int Count(Bag bag, int itemId)

@@ -59,6 +59,8 @@ namespace GameServer
 		public int gold { get; set; }
 		public int casinoMedal { get; set; }
 		public int bagMax { get; set; }
+		// the warehouse's slots (kinds of item it holds)
+		public int storageMax { get; set; }
 		public int blockUpperLimit { get; set; }
 		public Dictionary<string, string> platformConfig { get; set; } = new Dictionary<string, string>();
 		public Dictionary<string, JsonElement> web { get; set; } = new Dictionary<string, JsonElement>();
