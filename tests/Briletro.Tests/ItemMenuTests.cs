@@ -81,6 +81,88 @@ namespace Briletro.Tests
 			Assert.Equal(FieldState.WalkNormal, state);
 		}
 
+		// Job 23: a tap by the shop NPC opens its shop; the first row's exchange asks the trade (50 gold for a potion), its
+		// 注册 buys (the server takes the gold from the bag it keeps and gives the potion), the alert's OK, then 关闭 goes back.
+		[Fact]
+		public void NpcShopBuysAPotionForGold()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Inventory inventory = field.userData.inventory;
+			int potions = inventory.bag.GetItemDataByMstId(100001).stack;
+			Character leader = field.GetLeaderCharacter();
+			leader.Position = new Vector3(-6f, leader.Position.y, -2f);
+			Play.Click(GameObject.Find("FieldTouchPanel"));
+			NpcShopMain shop = null;
+			Play.Until(main, () => (shop = field.sceneList.npcShopMenu) != null && Play.Get(shop, "_state").ToString() == "Update");
+			Play.Frames(5);
+			object row = ((System.Collections.IList)Play.Get(Play.Get(shop, "_uiNpcShopItemList"), "_itemList"))[0];
+			Play.Click(((LegacyUIRawImage)Play.Get(row, "_useButton")).GetRectTransform().gameObject);
+			Play.Until(main, () => Play.Get(shop, "_state").ToString() == "QuestRewardConfirm", 120);
+			Play.Click(ButtonOf(((UIMenuButton[])Play.Get(Play.Get(shop, "_trade"), "_buttons"))[0]));
+			Play.Until(main, () => Play.Get(shop, "_state").ToString() == "AlertToUpdate", 120);
+			(int, int) after = (inventory.bag.GetItemDataByMstId(100001).stack, inventory.gold.money);
+			var server = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001"));
+			Play.Frames(20);
+			Play.Click(ButtonOf(((UIPopupWindow)Play.Get(shop, "_alert")).getButton(0)));
+			Play.Until(main, () => Play.Get(shop, "_state").ToString() == "Update", 60);
+			Play.ClickText("关闭");
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
+			FieldState state = field.GetState();
+			Play.Stop(main);
+
+			Assert.Equal((potions + 1, 950), after);
+			Assert.Equal((potions + 1, 950), (server.items.Find(i => i.id == 100001).count, server.gold));
+			Assert.Equal(FieldState.WalkNormal, state);
+		}
+
+		// Job 19: a tap by the warehouse NPC opens the warehouse; 存入, a row's 选择 and the list's 存入 with the popup's 注册 move
+		// 兽骨 into the warehouse; 返回, 取出 and the same steps take it back into the bag (the server keeps both).
+		[Fact]
+		public void WarehouseDepositsAndWithdrawsAnItem()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			ItemBag bag = field.userData.inventory.bag;
+			var server = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001"));
+			Character leader = field.GetLeaderCharacter();
+			leader.Position = new Vector3(-4f, leader.Position.y, -2f);
+			Play.Click(GameObject.Find("FieldTouchPanel"));
+			Play.Until(main, () => field.GetState() == FieldState.Warehouse, 60);
+			Play.Frames(30);
+			Play.ClickText("存入");
+			Play.Frames(30);
+			MoveRow(main, field, 1);	// 兽骨
+			(bool, int, int) deposited = (bag.GetItemDataByMstId(100002) == null, server.storage.Count, field.userData.warehouse.GetAllItemCount());
+			Play.ClickText("返回");
+			Play.Frames(20);
+			Play.ClickText("取出");
+			Play.Frames(30);
+			MoveRow(main, field, 0);
+			(int, int) withdrawn = (bag.GetItemDataByMstId(100002).stack, server.storage.Count);
+			Play.ClickText("返回");
+			Play.Frames(20);
+			Play.ClickText("关闭");
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
+			FieldState state = field.GetState();
+			Play.Stop(main);
+
+			Assert.Equal((true, 1, 1), deposited);
+			Assert.Equal((1, 0), withdrawn);
+			Assert.Equal(FieldState.WalkNormal, state);
+		}
+
+		// The warehouse list's row: its 选择, the list's move button and the trade popup's 注册, until the server answers.
+		private static void MoveRow(GameMain main, FieldMain field, int row)
+		{
+			Transform list = GameObject.Find("ItemList").transform;
+			Play.Click(list.GetChild(1).GetChild(0).GetChild(0).GetChild(row).GetChild(17).gameObject);
+			Play.Frames(10);
+			Play.Click(list.GetChild(0).GetChild(5).GetChild(2).gameObject);
+			Play.Frames(20);
+			object popup = Play.Get(Play.Get(field.sceneList.warehouseMenu, "itemList"), "tradePopup");
+			Play.Click(ButtonOf(((UIMenuButton[])Play.Get(popup, "inputButton"))[0]));
+			Play.Frames(30);
+		}
+
 		private static void ClickLabel(string text)
 		{
 			foreach (var t in Object.FindObjectsOfType<UnityEngine.UI.Text>())
