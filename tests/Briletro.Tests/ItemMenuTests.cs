@@ -150,6 +150,39 @@ namespace Briletro.Tests
 			Assert.Equal(FieldState.WalkNormal, state);
 		}
 
+		// Job 52: a gem purchase through the field's purchaser (XYPay, set up with the signed-in user): the pay window's Alipay
+		// choice registers the purchase, which the billing stand-in refuses, so the purchase ends failed and nothing is paid.
+		[Fact]
+		public void GemPurchaseEndsNotPaid()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			var listener = new PurchaseListener();
+			field.purchaser.SetStorePurchaseListener(listener);
+			field.purchaser.Initialize();
+			NorbeMex.XYPay.GetInst().InitUserInfo("norvelinpf_13800000001", "token", "1", "1");
+			field.purchaser.Purchase("com.garnorex.alchemiastory_gem_1");
+			NorbeMex.XYPay.GetInst().ChoosePayMethod(NorbeMex.EPayMethod.eAli);
+			Play.Until(main, () => listener.failed != null, 120);
+			Play.Stop(main);
+
+			Assert.Equal(StorePurchaseFailureReason.PaymentDeclined, listener.failed);
+			Assert.False(listener.paid);
+		}
+
+		private class PurchaseListener : IStorePurchaseListener
+		{
+			public StorePurchaseFailureReason? failed;
+			public bool paid;
+			public void OnSetupSucceeded() { }
+			public void OnSetupFailed(StoreInitializationFailureReason reason) { }
+			public void OnRetrieveProductSucceeded(System.Collections.Generic.List<StoreProductData> products) { }
+			public void OnRetrieveProductFailed() { }
+			public void OnPurchaseSucceeded(StorePurchaseData purchase) { paid = true; }
+			public void OnPurchaseFailed(string productId, StorePurchaseFailureReason reason) { failed = reason; }
+			public void OnFinishTransactionSucceeded(string productId, string transactionId) { }
+			public void OnFinishTransactionFailed(string productId, string transactionId) { }
+		}
+
 		// The warehouse list's row: its 选择, the list's move button and the trade popup's 注册, until the server answers.
 		private static void MoveRow(GameMain main, FieldMain field, int row)
 		{
