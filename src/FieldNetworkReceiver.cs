@@ -420,6 +420,7 @@ namespace Briletro
 			if (scenes.gachaTutorial != null) scenes.gachaTutorial.OnRecvInventoryUpdateEventForQuestReward(packet);
 			if (scenes.tradeMenu != null) scenes.tradeMenu.OnRecvInventoryUpdateEvent(packet);
 			if (scenes.itemMenu != null) scenes.itemMenu.OnRecvInventoryUpdateEventForItemUse(packet);
+			if (scenes.itemSynthesisMenu != null) scenes.itemSynthesisMenu.OnRecvInventoryUpdateEvent(packet);
 			if (packet.tradeType == TradeType.Storage) OnResItemStorage(packet.responseCode == InventoryUpdateEvent.RESPONSE_CODE.NO_ERROR, packet);
 		}
 
@@ -475,11 +476,15 @@ namespace Briletro
 		public void OnRecvComposeListEvent(ComposeListEvent packet)
 		{
 			_field.userData.composeSlotList.FromPacket(packet);
+			if (scenes.itemSynthesisMenu != null) scenes.itemSynthesisMenu.OnRecvComposeListEvent(packet);
 		}
 
 		public void OnRecvComposeStartEvent(ComposeStartEvent packet) { }
 		public void OnRecvComposeCancelEvent(ComposeCancelEvent packet) { }
-		public void OnRecvRecipeListEvent(RecipeListEvent packet) { }
+		public void OnRecvRecipeListEvent(RecipeListEvent packet)
+		{
+			if (scenes.itemSynthesisMenu != null) scenes.itemSynthesisMenu.OnRecvRecipeListEvent(packet);
+		}
 
 		public void OnRecvTradeEvent(TradeEvent packet)
 		{

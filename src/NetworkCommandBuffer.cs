@@ -488,6 +488,20 @@ namespace Briletro
             AddPacket(req);
         }
         /// <summary>
+        /// アイテムつくる 制作開始 (レシピを空きスロットで作り始める)
+        /// </summary>
+        public void SendComposeStartInventory(int recipeId, int slotIndex)
+        {
+            InventoryUpdateReq req = new InventoryUpdateReq(
+                TradeType.ComposeStart,
+                recipeId,
+                slotIndex,
+                0,
+                0);
+
+            AddPacket(req);
+        }
+        /// <summary>
         /// アイテムつくる 成果物を受け取る処理上のリクエスト
         /// </summary>
         public void SendComposeGetInventory(int slotIndex)

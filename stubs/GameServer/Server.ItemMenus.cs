@@ -13,7 +13,9 @@ namespace GameServer
 		private const byte ReqReferenceStoreBox = 33, ReqPresentBoxPage = 151, ReqRecieveDelivery = 248, EvDeliveryBox = 248;
 		private const byte ReqTrade = 52, EvTrade = 52;
 		private const byte ReqItemStorageListPage = 147, ReqItemStorageMove = 148, ReqItemStorageNum = 149;
-		private const int TradeItemUse = 10, TradeQuestReward = 50, TradeStorage = 120, TradeRecieveDelivery = 248;
+		private const byte ReqRecipeList = 214, EvRecipeList = 218, EvComposeList = 212;
+		private const int TradeItemUse = 10, TradeQuestReward = 50, TradeComposeStart = 61, TradeComposeShortening = 63, TradeComposeGet = 69;
+		private const int TradeStorage = 120, TradeRecieveDelivery = 248;
 		private const byte InventorySuccess = 0, InventoryFailure = 4;
 		private const byte InventoryBagIsFull = 1, InventoryNotEnoughMoney = 2;
 		private const byte TradeSuccess = 0, TradeNotFoundQuestRewardId = 50;
@@ -44,6 +46,9 @@ namespace GameServer
 			public List<Present> presents = new List<Present>();
 			// the warehouse: items moved out of the bag keep their unique ids
 			public List<BagItem> storage = new List<BagItem>();
+			// the compose slots: the recipe made in each (0: empty) and when it is done
+			public int[] composeRecipes;
+			public System.DateTime[] composeDone;
 		}
 
 		private static readonly ConditionalWeakTable<World.Character, Bag> _bags = new ConditionalWeakTable<World.Character, Bag>();
@@ -104,6 +109,24 @@ namespace GameServer
 			case ReqInventoryUpdate when request.GetInt(71) == TradeQuestReward:
 				events.Add(QuestRewardTrade(BagOf(c), request.GetInt(70)));
 				break;
+			case ReqRecipeList:
+				{
+					var ids = new List<int>();
+					foreach (JsonElement r in World.recipes.EnumerateArray())
+					{
+						ids.Add(r.GetProperty("id").GetInt32());
+					}
+					events.Add(new EventBuilder(EvRecipeList).Add(0, ids.ToArray()).ToArray());
+					events.Add(ComposeList(BagOf(c)));
+					break;
+				}
+			case ReqInventoryUpdate when request.GetInt(71) == TradeComposeStart || request.GetInt(71) == TradeComposeGet || request.GetInt(71) == TradeComposeShortening:
+				{
+					Bag bag = BagOf(c);
+					events.Add(Compose(bag, request.GetInt(71), request.GetInt(70), request.GetInt(76)));
+					events.Add(ComposeList(bag));
+					break;
+				}
 			case ReqInventoryUpdate:
 				{
 					int tradeType = request.GetInt(71);
@@ -241,9 +264,14 @@ namespace GameServer
 
 		private static JsonElement QuestReward(int id)
 		{
-			if (World.questRewards.ValueKind == JsonValueKind.Array)
+			return FindById(World.questRewards, id);
+		}
+
+		private static JsonElement FindById(JsonElement list, int id)
+		{
+			if (list.ValueKind == JsonValueKind.Array)
 			{
-				foreach (JsonElement r in World.questRewards.EnumerateArray())
+				foreach (JsonElement r in list.EnumerateArray())
 				{
 					if (r.GetProperty("id").GetInt32() == id)
 					{
@@ -277,6 +305,92 @@ namespace GameServer
 				}
 			}
 			return pairs;
+		}
+
+		private static void ComposeSlots(Bag bag)
+		{
+			if (bag.composeRecipes == null)
+			{
+				bag.composeRecipes = new int[World.composeSlots];
+				bag.composeDone = new System.DateTime[World.composeSlots];
+			}
+		}
+
+		/// <summary>The compose slots as the client's ComposeListEvent reads them: recipe, minutes left (rounded up), item.</summary>
+		private static byte[] ComposeList(Bag bag)
+		{
+			var slots = new List<EventBuilder>();
+			lock (bag)
+			{
+				ComposeSlots(bag);
+				for (int i = 0; i < bag.composeRecipes.Length; i++)
+				{
+					int recipe = bag.composeRecipes[i];
+					int left = recipe == 0 ? 0 : (int)System.Math.Max(0, System.Math.Ceiling((bag.composeDone[i] - System.DateTime.UtcNow).TotalMinutes));
+					int item = recipe == 0 ? 0 : Pairs(FindById(World.recipes, recipe), "items")[0][0];
+					slots.Add(new EventBuilder(0).Add(235, recipe).Add(228, left).Add(45, item));
+				}
+			}
+			return new EventBuilder(EvComposeList).Add(237, slots.ToArray()).Add(239, World.composeSlots).ToArray();
+		}
+
+		/// <summary>
+		/// Starting a recipe in an empty slot takes its materials; taking a done slot's item gives it into the bag (a stack held
+		/// grows) and empties the slot; shortening costs gems, which no character holds here, so it is refused.
+		/// </summary>
+		private static byte[] Compose(Bag bag, int tradeType, int id, int slot)
+		{
+			var ev = new EventBuilder(EvInventoryUpdate).Add(71, tradeType).Add(70, id);
+			lock (bag)
+			{
+				ComposeSlots(bag);
+				if (tradeType == TradeComposeStart)
+				{
+					JsonElement recipe = FindById(World.recipes, id);
+					if (recipe.ValueKind != JsonValueKind.Object || slot < 0 || slot >= bag.composeRecipes.Length || bag.composeRecipes[slot] != 0)
+					{
+						return ev.Add(229, InventoryFailure).ToArray();
+					}
+					List<int[]> costs = Pairs(recipe, "costItems");
+					if (costs.Exists(x => Count(bag, x[0]) < x[1]))
+					{
+						return ev.Add(229, InventoryNotEnoughMoney).ToArray();
+					}
+					var lose = new List<EventBuilder>();
+					foreach (int[] cost in costs)
+					{
+						BagItem item = bag.items.Find(x => x.id == cost[0]);
+						item.count -= cost[1];
+						if (item.count <= 0)
+						{
+							bag.items.Remove(item);
+						}
+						lose.Add(ItemParameter(item, cost[1]));
+					}
+					bag.composeRecipes[slot] = id;
+					bag.composeDone[slot] = System.DateTime.UtcNow.AddMinutes(Int(recipe, "minutes"));
+					return ev.Add(229, InventorySuccess).Add(73, new EventBuilder(0).Add(44, lose.ToArray())).ToArray();
+				}
+				if (tradeType != TradeComposeGet || id < 0 || id >= bag.composeRecipes.Length || bag.composeRecipes[id] == 0 || bag.composeDone[id] > System.DateTime.UtcNow)
+				{
+					return ev.Add(229, tradeType == TradeComposeShortening ? InventoryNotEnoughMoney : InventoryFailure).ToArray();
+				}
+				int[] made = Pairs(FindById(World.recipes, bag.composeRecipes[id]), "items")[0];
+				BagItem held = bag.items.Find(x => x.id == made[0]);
+				if (held == null && bag.items.Count >= World.bagMax)
+				{
+					return ev.Add(229, InventoryBagIsFull).ToArray();
+				}
+				bag.composeRecipes[id] = 0;
+				if (held != null)
+				{
+					held.count += made[1];
+					return ev.Add(229, InventorySuccess).Add(74, new EventBuilder(0).Add(44, new[] { ItemParameter(held, held.count) })).ToArray();
+				}
+				held = new BagItem { uniqueId = bag.nextUniqueId++, id = made[0], count = made[1] };
+				bag.items.Add(held);
+				return ev.Add(229, InventorySuccess).Add(72, new EventBuilder(0).Add(44, new[] { ItemParameter(held, held.count) })).ToArray();
+			}
 		}
 
 		/// <summary>

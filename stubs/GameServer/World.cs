@@ -56,6 +56,9 @@ namespace GameServer
 		public JsonElement presents { get; set; }
 		// the trades the NPC shops offer (quest reward ids): what one trade costs (gold, items) and gives (gold, items as [id, count])
 		public JsonElement questRewards { get; set; }
+		// the recipes every character knows: what one make gives and takes (as quest rewards), and its minutes; compose slots
+		public JsonElement recipes { get; set; }
+		public int composeSlots { get; set; }
 		public int gold { get; set; }
 		public int casinoMedal { get; set; }
 		public int bagMax { get; set; }
