@@ -150,6 +150,42 @@ namespace Briletro.Tests
 			Assert.Equal(FieldState.WalkNormal, state);
 		}
 
+		// Job 16: the navi menu's 道具合成 lists the server's recipes with the first (鱼饵 from 兽骨) selected; 制作 starts it (the
+		// server takes the bone), its 0 minutes done, 领取 takes the bait into the bag; 返回 and the navi menu's 关闭 close it.
+		[Fact]
+		public void ItemSynthesisMakesBaitFromABone()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			ItemBag bag = field.userData.inventory.bag;
+			int bait = bag.GetItemDataByMstId(100003).stack;
+			Play.Frames(10);
+			Play.Click((LegacyUIRawImageButton)Play.Get(field.fieldContext.uiField.uiImproveSidePanel, "_subMenuButton"));
+			Play.Frames(20);
+			Play.ClickText("道具合成");
+			ItemSynthesisMenuMain menu = null;
+			Play.Until(main, () => (menu = field.sceneList.itemSynthesisMenu) != null && Play.Get(menu, "_recipeInfo") != null);
+			Play.Frames(20);
+			Play.ClickText("制作");
+			Play.Until(main, () => bag.GetItemDataByMstId(100002) == null, 120);
+			Play.Frames(10);
+			Play.ClickText("领取");
+			Play.Until(main, () => bag.GetItemDataByMstId(100003).stack != bait, 120);
+			int made = bag.GetItemDataByMstId(100003).stack;
+			var server = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001"));
+			Play.Frames(10);
+			Play.ClickText("返回");
+			Play.Until(main, () => field.sceneList.itemSynthesisMenu == null, 120);
+			Play.Frames(20);
+			Play.ClickText("关闭");
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
+			FieldState state = field.GetState();
+			Play.Stop(main);
+
+			Assert.Equal(bait + 5, made);
+			Assert.Equal((bait + 5, false), (server.items.Find(i => i.id == 100003).count, server.items.Exists(i => i.id == 100002)));
+			Assert.Equal(FieldState.WalkNormal, state);
+		}
+
 		// Job 52: a gem purchase through the field's purchaser (XYPay, set up with the signed-in user): the pay window's Alipay
 		// choice registers the purchase, which the billing stand-in refuses, so the purchase ends failed and nothing is paid.
 		[Fact]
