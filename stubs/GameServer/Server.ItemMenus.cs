@@ -14,6 +14,8 @@ namespace GameServer
 		private const byte ReqTrade = 52, EvTrade = 52;
 		private const byte ReqItemStorageListPage = 147, ReqItemStorageMove = 148, ReqItemStorageNum = 149;
 		private const byte ReqRecipeList = 214, EvRecipeList = 218, EvComposeList = 212;
+		private const byte ReqBoxGachaItemList = 7, ReqBoxGachaReset = 8, ReqBoxGachaItemGet = 9;
+		private const int BoxGachaSuccess = 1, BoxGachaHaveNotCostItem = 2, BoxGachaEmpty = 3, BoxGachaBagFull = 4, TradeBoxGacha = 160;
 		private const int TradeItemUse = 10, TradeQuestReward = 50, TradeComposeStart = 61, TradeComposeShortening = 63, TradeComposeGet = 69;
 		private const int TradeStorage = 120, TradeRecieveDelivery = 248;
 		private const byte InventorySuccess = 0, InventoryFailure = 4;
@@ -49,6 +51,9 @@ namespace GameServer
 			// the compose slots: the recipe made in each (0: empty) and when it is done
 			public int[] composeRecipes;
 			public System.DateTime[] composeDone;
+			// the box gachas: prizes drawn (by lineup unique id) and resets, by box id
+			public Dictionary<int, Dictionary<int, int>> boxDrawn = new Dictionary<int, Dictionary<int, int>>();
+			public Dictionary<int, int> boxResets = new Dictionary<int, int>();
 		}
 
 		private static readonly ConditionalWeakTable<World.Character, Bag> _bags = new ConditionalWeakTable<World.Character, Bag>();
@@ -109,6 +114,31 @@ namespace GameServer
 			case ReqInventoryUpdate when request.GetInt(71) == TradeQuestReward:
 				events.Add(QuestRewardTrade(BagOf(c), request.GetInt(70)));
 				break;
+			case ReqBoxGachaItemList:
+				events.Add(BoxGachaItemList(BoxOf(BagOf(c), request.GetInt(0)), BagOf(c), request.GetInt(0)));
+				break;
+			case ReqBoxGachaItemGet:
+				BoxGachaDraw(BagOf(c), request.GetInt(0), request.GetInt(1), events);
+				break;
+			case ReqBoxGachaReset:
+				{
+					// a box is reset (its prizes back in it) once it is empty
+					Bag bag = BagOf(c);
+					int boxId = request.GetInt(0);
+					JsonElement box = FindById(World.boxGachas, boxId);
+					bool reset = false;
+					lock (bag)
+					{
+						if (box.ValueKind == JsonValueKind.Object && BoxLeft(box, BoxOf(bag, boxId)) == 0)
+						{
+							bag.boxDrawn[boxId].Clear();
+							bag.boxResets[boxId] = BoxResets(bag, boxId) + 1;
+							reset = true;
+						}
+					}
+					events.Add(new EventBuilder(ReqBoxGachaReset).Add(0, reset ? BoxGachaSuccess : 0).ToArray());
+					break;
+				}
 			case ReqRecipeList:
 				{
 					var ids = new List<int>();
@@ -305,6 +335,147 @@ namespace GameServer
 				}
 			}
 			return pairs;
+		}
+
+		private static Dictionary<int, int> BoxOf(Bag bag, int boxId)
+		{
+			lock (bag)
+			{
+				Dictionary<int, int> drawn;
+				if (!bag.boxDrawn.TryGetValue(boxId, out drawn))
+				{
+					bag.boxDrawn[boxId] = drawn = new Dictionary<int, int>();
+				}
+				return drawn;
+			}
+		}
+
+		private static int BoxResets(Bag bag, int boxId)
+		{
+			int n;
+			return bag.boxResets.TryGetValue(boxId, out n) ? n : 0;
+		}
+
+		// the prizes still in the box
+		private static int BoxLeft(JsonElement box, Dictionary<int, int> drawn)
+		{
+			int left = 0, n;
+			foreach (JsonElement p in box.GetProperty("prizes").EnumerateArray())
+			{
+				left += Int(p, "max") - (drawn.TryGetValue(Int(p, "id"), out n) ? n : 0);
+			}
+			return left;
+		}
+
+		private static byte[] BoxGachaItemList(Dictionary<int, int> drawn, Bag bag, int boxId)
+		{
+			var states = new List<EventBuilder>();
+			bool complete;
+			lock (bag)
+			{
+				foreach (KeyValuePair<int, int> d in drawn)
+				{
+					states.Add(new EventBuilder(0).Add(0, d.Key).Add(1, d.Value));
+				}
+				JsonElement box = FindById(World.boxGachas, boxId);
+				complete = box.ValueKind == JsonValueKind.Object && BoxLeft(box, drawn) == 0;
+			}
+			return new EventBuilder(ReqBoxGachaItemList).Add(0, states.ToArray()).Add(1, complete).Add(2, BoxResets(bag, boxId)).ToArray();
+		}
+
+		/// <summary>
+		/// Draws of the box, each for its cost item, picked by weight among the prizes left; the prizes go into the bag (a stack held
+		/// grows), and the draw that empties the box also gives its complete reward. Refused when the cost item is short, the box
+		/// is empty, or a new item finds the bag full. The draw's answer comes before the bag's update, as the menu waits for both.
+		/// </summary>
+		private static void BoxGachaDraw(Bag bag, int boxId, int count, List<byte[]> events)
+		{
+			JsonElement box = FindById(World.boxGachas, boxId);
+			var ev = new EventBuilder(ReqBoxGachaItemGet);
+			lock (bag)
+			{
+				Dictionary<int, int> drawn = BoxOf(bag, boxId);
+				JsonElement cost = box.ValueKind == JsonValueKind.Object ? box.GetProperty("costItem") : default(JsonElement);
+				if (box.ValueKind != JsonValueKind.Object || BoxLeft(box, drawn) == 0)
+				{
+					events.Add(ev.Add(0, BoxGachaEmpty).ToArray());
+					return;
+				}
+				count = System.Math.Min(System.Math.Max(count, 1), BoxLeft(box, drawn));
+				if (Count(bag, cost[0].GetInt32()) < cost[1].GetInt32() * count)
+				{
+					events.Add(ev.Add(0, BoxGachaHaveNotCostItem).ToArray());
+					return;
+				}
+				if (bag.items.Count + 3 > World.bagMax)
+				{
+					events.Add(ev.Add(0, BoxGachaBagFull).ToArray());
+					return;
+				}
+				var got = new List<EventBuilder>();
+				var gets = new List<int[]>();
+				for (int i = 0; i < count; i++)
+				{
+					int total = 0, n;
+					foreach (JsonElement p in box.GetProperty("prizes").EnumerateArray())
+					{
+						total += Int(p, "max") > (drawn.TryGetValue(Int(p, "id"), out n) ? n : 0) ? Int(p, "weight") : 0;
+					}
+					int pick = _random.Next(total);
+					foreach (JsonElement p in box.GetProperty("prizes").EnumerateArray())
+					{
+						int w = Int(p, "max") > (drawn.TryGetValue(Int(p, "id"), out n) ? n : 0) ? Int(p, "weight") : 0;
+						if (pick < w)
+						{
+							drawn[Int(p, "id")] = n + 1;
+							got.Add(new EventBuilder(0).Add(0, Int(p, "id")).Add(1, 1));
+							gets.Add(new[] { Int(p, "item"), Int(p, "count") });
+							break;
+						}
+						pick -= w;
+					}
+				}
+				var complete = new List<EventBuilder>();
+				var lose = new List<EventBuilder>();
+				var change = new List<EventBuilder>();
+				var get = new List<EventBuilder>();
+				if (BoxLeft(box, drawn) == 0)
+				{
+					JsonElement c = box.GetProperty("completeItem");
+					gets.Add(new[] { c[0].GetInt32(), c[1].GetInt32() });
+				}
+				BagItem costItem = bag.items.Find(x => x.id == cost[0].GetInt32());
+				costItem.count -= cost[1].GetInt32() * count;
+				if (costItem.count <= 0)
+				{
+					bag.items.Remove(costItem);
+				}
+				lose.Add(ItemParameter(costItem, cost[1].GetInt32() * count));
+				for (int i = 0; i < gets.Count; i++)
+				{
+					BagItem item = bag.items.Find(x => x.id == gets[i][0]);
+					if (item != null)
+					{
+						item.count += gets[i][1];
+						change.Add(ItemParameter(item, item.count));
+					}
+					else
+					{
+						item = new BagItem { uniqueId = bag.nextUniqueId++, id = gets[i][0], count = gets[i][1] };
+						bag.items.Add(item);
+						get.Add(ItemParameter(item, item.count));
+					}
+					if (i >= count)
+					{
+						complete.Add(ItemParameter(new BagItem { id = gets[i][0] }, gets[i][1]));
+					}
+				}
+				events.Add(ev.Add(0, BoxGachaSuccess).Add(1, got.ToArray()).Add(2, new EventBuilder[0])
+					.Add(3, new EventBuilder(0).Add(44, complete.ToArray())).Add(4, new EventBuilder(0).Add(44, new EventBuilder[0])).ToArray());
+				events.Add(new EventBuilder(EvInventoryUpdate).Add(229, InventorySuccess).Add(71, TradeBoxGacha).Add(70, boxId)
+					.Add(72, new EventBuilder(0).Add(44, get.ToArray())).Add(73, new EventBuilder(0).Add(44, lose.ToArray()))
+					.Add(74, new EventBuilder(0).Add(44, change.ToArray())).ToArray());
+			}
 		}
 
 		private static void ComposeSlots(Bag bag)

@@ -59,6 +59,9 @@ namespace GameServer
 		// the recipes every character knows: what one make gives and takes (as quest rewards), and its minutes; compose slots
 		public JsonElement recipes { get; set; }
 		public int composeSlots { get; set; }
+		// the box gachas: a draw's cost item, the prizes (lineup unique id, item, count a draw, how many in the box, weight), and
+		// the reward for emptying the box
+		public JsonElement boxGachas { get; set; }
 		public int gold { get; set; }
 		public int casinoMedal { get; set; }
 		public int bagMax { get; set; }
