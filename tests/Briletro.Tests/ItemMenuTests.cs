@@ -186,6 +186,35 @@ namespace Briletro.Tests
 			Assert.Equal(FieldState.WalkNormal, state);
 		}
 
+		// Job 36: a tap by the box gacha NPC opens box 1 (兽骨箱, four prizes); 兑换1次 and the trade's 注册 draw one prize for the
+		// bone (the server picks it by weight and puts it in the bag), its result's 注册 shows the box with three left.
+		[Fact]
+		public void BoxGachaDrawsAPrizeForABone()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			ItemBag bag = field.userData.inventory.bag;
+			int items = bag.GetItemDataByMstId(100001).stack + bag.GetItemDataByMstId(100003).stack + bag.GetItemDataByMstId(200001).stack;
+			Character leader = field.GetLeaderCharacter();
+			leader.Position = new Vector3(0f, leader.Position.y, -2f);
+			Play.Click(GameObject.Find("FieldTouchPanel"));
+			BoxGachaMenuMain menu = null;
+			Play.Until(main, () => (menu = field.sceneList.boxGachaMenu) != null && Play.Get(menu, "_state").ToString() == "Update");
+			Play.Frames(10);
+			Play.ClickText("兑换1次");
+			Play.Frames(20);
+			Play.Click(ButtonOf(((UIMenuButton[])Play.Get(Play.Get(menu, "_trade"), "_buttons"))[0]));
+			Play.Until(main, () => bag.GetItemDataByMstId(100002) == null, 120);
+			Play.Frames(20);
+			int now = bag.GetItemDataByMstId(100001).stack + bag.GetItemDataByMstId(100003).stack + bag.GetItemDataByMstId(200001).stack;
+			Play.Click(ButtonOf(((UIMenuButton[])Play.Get(Play.Get(menu, "_trade"), "_buttons"))[0]));
+			Play.Until(main, () => Play.Get(menu, "_state").ToString() == "Update", 60);
+			int left = ((UIBoxGachaData[])Play.Get(menu, "_uiBoxGachaDatas"))[0].GetTotalBuyLimitRemain();
+			Play.Stop(main);
+
+			Assert.True(now > items);
+			Assert.Equal(3, left);
+		}
+
 		// Job 52: a gem purchase through the field's purchaser (XYPay, set up with the signed-in user): the pay window's Alipay
 		// choice registers the purchase, which the billing stand-in refuses, so the purchase ends failed and nothing is paid.
 		[Fact]
