@@ -14,6 +14,9 @@ namespace GameServer
 		private const byte ReqTrade = 52, EvTrade = 52;
 		private const byte ReqItemStorageListPage = 147, ReqItemStorageMove = 148, ReqItemStorageNum = 149;
 		private const byte ReqRecipeList = 214, EvRecipeList = 218, EvComposeList = 212;
+		private const byte ReqAlstLottery = 97, LotteryNumberList = 1, LotteryPlay = 2;
+		private const byte LotterySuccess = 0, LotteryNotFound = 2, LotteryHaveNotCost = 3, LotteryLimit = 4;
+		private const int TradeAlstLottery = 180;
 		private const byte ReqBoxGachaItemList = 7, ReqBoxGachaReset = 8, ReqBoxGachaItemGet = 9;
 		private const int BoxGachaSuccess = 1, BoxGachaHaveNotCostItem = 2, BoxGachaEmpty = 3, BoxGachaBagFull = 4, TradeBoxGacha = 160;
 		private const int TradeItemUse = 10, TradeQuestReward = 50, TradeComposeStart = 61, TradeComposeShortening = 63, TradeComposeGet = 69;
@@ -54,6 +57,8 @@ namespace GameServer
 			// the box gachas: prizes drawn (by lineup unique id) and resets, by box id
 			public Dictionary<int, Dictionary<int, int>> boxDrawn = new Dictionary<int, Dictionary<int, int>>();
 			public Dictionary<int, int> boxResets = new Dictionary<int, int>();
+			// the lottery tickets bought (number, UTC ticks), by lottery id
+			public Dictionary<int, List<long[]>> tickets = new Dictionary<int, List<long[]>>();
 		}
 
 		private static readonly ConditionalWeakTable<World.Character, Bag> _bags = new ConditionalWeakTable<World.Character, Bag>();
@@ -113,6 +118,9 @@ namespace GameServer
 				}
 			case ReqInventoryUpdate when request.GetInt(71) == TradeQuestReward:
 				events.Add(QuestRewardTrade(BagOf(c), request.GetInt(70)));
+				break;
+			case ReqAlstLottery:
+				Lottery(BagOf(c), request.GetInt(0), request.GetInt(1), events);
 				break;
 			case ReqBoxGachaItemList:
 				events.Add(BoxGachaItemList(BoxOf(BagOf(c), request.GetInt(0)), BagOf(c), request.GetInt(0)));
@@ -335,6 +343,49 @@ namespace GameServer
 				}
 			}
 			return pairs;
+		}
+
+		/// <summary>
+		/// The lottery's tickets the character bought and how many more it may buy; buying one takes its gold (the bag's update
+		/// comes first, so the money shown is new) and gives a new six-digit number. Refused for an unknown lottery, too little
+		/// gold, or no tickets left to buy.
+		/// </summary>
+		private static void Lottery(Bag bag, int operation, int lotteryId, List<byte[]> events)
+		{
+			JsonElement lottery = FindById(World.lotteries, lotteryId);
+			var ev = new EventBuilder(ReqAlstLottery).Add(0, (byte)operation);
+			lock (bag)
+			{
+				List<long[]> tickets;
+				if (!bag.tickets.TryGetValue(lotteryId, out tickets))
+				{
+					bag.tickets[lotteryId] = tickets = new List<long[]>();
+				}
+				int left = lottery.ValueKind == JsonValueKind.Object ? Int(lottery, "tickets") - tickets.Count : 0;
+				if (operation == LotteryNumberList)
+				{
+					events.Add(ev.Add(1, LotterySuccess).Add(2, (byte)left).Add(3, tickets.ConvertAll(Ticket).ToArray()).ToArray());
+					return;
+				}
+				byte result = lottery.ValueKind != JsonValueKind.Object ? LotteryNotFound : left <= 0 ? LotteryLimit
+					: bag.gold < Int(lottery, "cost") ? LotteryHaveNotCost : LotterySuccess;
+				if (result != LotterySuccess)
+				{
+					events.Add(ev.Add(1, result).Add(2, (byte)System.Math.Max(0, left)).ToArray());
+					return;
+				}
+				bag.gold -= Int(lottery, "cost");
+				long[] ticket = { _random.Next(100000, 1000000), System.DateTime.UtcNow.Ticks };
+				tickets.Add(ticket);
+				events.Add(new EventBuilder(EvInventoryUpdate).Add(229, InventorySuccess).Add(71, TradeAlstLottery).Add(70, lotteryId)
+					.Add(73, new EventBuilder(0).Add(44, new EventBuilder[0]).Add(41, Int(lottery, "cost"))).ToArray());
+				events.Add(ev.Add(1, LotterySuccess).Add(2, (byte)(left - 1)).Add(3, new[] { Ticket(ticket) }).ToArray());
+			}
+		}
+
+		private static EventBuilder Ticket(long[] ticket)
+		{
+			return new EventBuilder(0).Add(0, (int)ticket[0]).Add(1, new EventBuilder(0).Add(230, ticket[1]));
 		}
 
 		private static Dictionary<int, int> BoxOf(Bag bag, int boxId)

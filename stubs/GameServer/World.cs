@@ -62,6 +62,8 @@ namespace GameServer
 		// the box gachas: a draw's cost item, the prizes (lineup unique id, item, count a draw, how many in the box, weight), and
 		// the reward for emptying the box
 		public JsonElement boxGachas { get; set; }
+		// the lottery shops: a ticket's gold and how many tickets a character may buy
+		public JsonElement lotteries { get; set; }
 		public int gold { get; set; }
 		public int casinoMedal { get; set; }
 		public int bagMax { get; set; }
