@@ -215,6 +215,38 @@ namespace Briletro.Tests
 			Assert.Equal(3, left);
 		}
 
+		// Job 36: a tap by the lottery NPC opens lottery 1 (幸运彩票, 100 gold a ticket); 购买彩票 and the trade's 注册 buy a ticket
+		// (the server takes the gold and gives a six-digit number), the alert's OK, then 关闭 goes back to the field.
+		[Fact]
+		public void LotteryShopBuysATicketForGold()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Character leader = field.GetLeaderCharacter();
+			leader.Position = new Vector3(2f, leader.Position.y, -2f);
+			Play.Click(GameObject.Find("FieldTouchPanel"));
+			LotteryShopMenuMain menu = null;
+			Play.Until(main, () => (menu = field.sceneList.lotteryShopMenu) != null && Play.Get(menu, "_state").ToString() == "Update");
+			Play.Frames(10);
+			Play.Click((LegacyUIRawImageButton)Play.Get(Play.Get(menu, "_uiLotteryShopInformation"), "_exchangeButton"));
+			Play.Frames(20);
+			Play.Click(ButtonOf(((UIMenuButton[])Play.Get(Play.Get(menu, "_trade"), "_buttons"))[0]));
+			Play.Until(main, () => Play.Get(menu, "_state").ToString() == "ExchangeAlertToUpdate", 120);
+			var tickets = ((UILotteryShopData)Play.Get(menu, "_uiLotteryShopData")).numberList;
+			(int, int) gold = (field.userData.inventory.gold.money, GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001")).gold);
+			Play.Frames(20);
+			Play.Click(ButtonOf(((UIPopupWindow)Play.Get(menu, "_alert")).getButton(0)));
+			Play.Until(main, () => Play.Get(menu, "_state").ToString() == "Update", 60);
+			Play.ClickText("关闭");
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
+			FieldState state = field.GetState();
+			Play.Stop(main);
+
+			Assert.Single(tickets);
+			Assert.InRange(tickets[0].number, 100000u, 999999u);
+			Assert.Equal((900, 900), gold);
+			Assert.Equal(FieldState.WalkNormal, state);
+		}
+
 		// Job 52: a gem purchase through the field's purchaser (XYPay, set up with the signed-in user): the pay window's Alipay
 		// choice registers the purchase, which the billing stand-in refuses, so the purchase ends failed and nothing is paid.
 		[Fact]
