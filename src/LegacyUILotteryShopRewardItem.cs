@@ -61,7 +61,9 @@ namespace Briletro
 				default:
 					// ヘッダーテキスト: 等級と一致した桁数 (the header text is the row's last child)
 					CustomText headerText = rectTransform.GetChild(rectTransform.childCount - 1).GetComponent<CustomText>();
-					headerText.text = string.Format("{0} : {1}", (int)data.rewardType, (int)data.digitType);
+					headerText.text = TextUtil.Replace(message.lotteryShopMenuMessage.GetMessage(LotteryShopMenuMsgNo.LOTTERY_SHOP_MENU_MSG_LINEUP_RANK_AND_DIGIT),
+						message.lotteryShopMenuMessage.GetMessage(LotteryShopMenuMsgNo.LOTTERY_SHOP_MENU_MSG_LINEUP_RANK_FIRST - (int)AlstLotteryRankType.First + (int)data.rewardType),
+						message.lotteryShopMenuMessage.GetMessage(LotteryShopMenuMsgNo.LOTTERY_SHOP_MENU_MSG_LINEUP_DIGIT_ONE - (int)AlstLotteryMatchDigitType.One + (int)data.digitType));
 					break;
 			}
 		}
