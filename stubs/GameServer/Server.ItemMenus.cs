@@ -11,9 +11,19 @@ namespace GameServer
 		private const byte ReqInventoryUpdate = 51, EvInventoryUpdate = 51;
 		private const byte ReqNpcShopCharge = 166, EvNpcShopCharge = 166;
 		private const byte ReqReferenceStoreBox = 33, ReqPresentBoxPage = 151, ReqRecieveDelivery = 248, EvDeliveryBox = 248;
-		private const int TradeItemUse = 10, TradeRecieveDelivery = 248;
+		private const byte ReqTrade = 52, EvTrade = 52;
+		private const byte ReqItemStorageListPage = 147, ReqItemStorageMove = 148, ReqItemStorageNum = 149;
+		private const byte ReqRecipeList = 214, EvRecipeList = 218, EvComposeList = 212;
+		private const byte ReqAlstLottery = 97, LotteryNumberList = 1, LotteryPlay = 2;
+		private const byte LotterySuccess = 0, LotteryNotFound = 2, LotteryHaveNotCost = 3, LotteryLimit = 4;
+		private const int TradeAlstLottery = 180;
+		private const byte ReqBoxGachaItemList = 7, ReqBoxGachaReset = 8, ReqBoxGachaItemGet = 9;
+		private const int BoxGachaSuccess = 1, BoxGachaHaveNotCostItem = 2, BoxGachaEmpty = 3, BoxGachaBagFull = 4, TradeBoxGacha = 160;
+		private const int TradeItemUse = 10, TradeQuestReward = 50, TradeComposeStart = 61, TradeComposeShortening = 63, TradeComposeGet = 69;
+		private const int TradeStorage = 120, TradeRecieveDelivery = 248;
 		private const byte InventorySuccess = 0, InventoryFailure = 4;
-		private const byte InventoryBagIsFull = 1;
+		private const byte InventoryBagIsFull = 1, InventoryNotEnoughMoney = 2;
+		private const byte TradeSuccess = 0, TradeNotFoundQuestRewardId = 50;
 		// sort kinds of the present box page request (SortItemPresentBoxParameter): category (item id) and obtained, asc/desc
 		private const int SortAscendCategory = 0, SortDescendCategory = 1, SortDescendObtained = 3;
 		private const byte LoginBonusDistribution = 6;
@@ -39,6 +49,16 @@ namespace GameServer
 			public int gold;
 			public long nextUniqueId = 1;
 			public List<Present> presents = new List<Present>();
+			// the warehouse: items moved out of the bag keep their unique ids
+			public List<BagItem> storage = new List<BagItem>();
+			// the compose slots: the recipe made in each (0: empty) and when it is done
+			public int[] composeRecipes;
+			public System.DateTime[] composeDone;
+			// the box gachas: prizes drawn (by lineup unique id) and resets, by box id
+			public Dictionary<int, Dictionary<int, int>> boxDrawn = new Dictionary<int, Dictionary<int, int>>();
+			public Dictionary<int, int> boxResets = new Dictionary<int, int>();
+			// the lottery tickets bought (number, UTC ticks), by lottery id
+			public Dictionary<int, List<long[]>> tickets = new Dictionary<int, List<long[]>>();
 		}
 
 		private static readonly ConditionalWeakTable<World.Character, Bag> _bags = new ConditionalWeakTable<World.Character, Bag>();
@@ -78,6 +98,73 @@ namespace GameServer
 			}
 			switch (request.Code)
 			{
+			case ReqTrade:
+				{
+					// the trade's preview: what one trade of the quest reward gives and costs
+					if (request.GetInt(71) != TradeQuestReward)
+					{
+						break;
+					}
+					int id = request.GetInt(70);
+					JsonElement reward = QuestReward(id);
+					var ev = new EventBuilder(EvTrade).Add(71, TradeQuestReward).Add(70, id);
+					if (reward.ValueKind != JsonValueKind.Object)
+					{
+						events.Add(ev.Add(1, TradeNotFoundQuestRewardId).ToArray());
+						break;
+					}
+					events.Add(ev.Add(1, TradeSuccess).Add(72, TradePreview(reward, "items", "gold")).Add(73, TradePreview(reward, "costItems", "costGold")).ToArray());
+					break;
+				}
+			case ReqInventoryUpdate when request.GetInt(71) == TradeQuestReward:
+				events.Add(QuestRewardTrade(BagOf(c), request.GetInt(70)));
+				break;
+			case ReqAlstLottery:
+				Lottery(BagOf(c), request.GetInt(0), request.GetInt(1), events);
+				break;
+			case ReqBoxGachaItemList:
+				events.Add(BoxGachaItemList(BoxOf(BagOf(c), request.GetInt(0)), BagOf(c), request.GetInt(0)));
+				break;
+			case ReqBoxGachaItemGet:
+				BoxGachaDraw(BagOf(c), request.GetInt(0), request.GetInt(1), events);
+				break;
+			case ReqBoxGachaReset:
+				{
+					// a box is reset (its prizes back in it) once it is empty
+					Bag bag = BagOf(c);
+					int boxId = request.GetInt(0);
+					JsonElement box = FindById(World.boxGachas, boxId);
+					bool reset = false;
+					lock (bag)
+					{
+						if (box.ValueKind == JsonValueKind.Object && BoxLeft(box, BoxOf(bag, boxId)) == 0)
+						{
+							bag.boxDrawn[boxId].Clear();
+							bag.boxResets[boxId] = BoxResets(bag, boxId) + 1;
+							reset = true;
+						}
+					}
+					events.Add(new EventBuilder(ReqBoxGachaReset).Add(0, reset ? BoxGachaSuccess : 0).ToArray());
+					break;
+				}
+			case ReqRecipeList:
+				{
+					var ids = new List<int>();
+					foreach (JsonElement r in World.recipes.EnumerateArray())
+					{
+						ids.Add(r.GetProperty("id").GetInt32());
+					}
+					events.Add(new EventBuilder(EvRecipeList).Add(0, ids.ToArray()).ToArray());
+					events.Add(ComposeList(BagOf(c)));
+					break;
+				}
+			case ReqInventoryUpdate when request.GetInt(71) == TradeComposeStart || request.GetInt(71) == TradeComposeGet || request.GetInt(71) == TradeComposeShortening:
+				{
+					Bag bag = BagOf(c);
+					events.Add(Compose(bag, request.GetInt(71), request.GetInt(70), request.GetInt(76)));
+					events.Add(ComposeList(bag));
+					break;
+				}
 			case ReqInventoryUpdate:
 				{
 					int tradeType = request.GetInt(71);
@@ -127,6 +214,35 @@ namespace GameServer
 					events.Add(DeliveryBox(sorted.GetRange(start, System.Math.Max(0, end - start + 1)), sorted.Count));
 					break;
 				}
+			case ReqItemStorageNum:
+				{
+					Bag bag = BagOf(c);
+					lock (bag)
+					{
+						events.Add(new EventBuilder(ReqItemStorageNum).Add(0, true).Add(1, bag.storage.Count).Add(2, bag.storage.Count)
+							.Add(3, World.storageMax).Add(4, World.storageMax).Add(5, 0).Add(6, 0).ToArray());
+					}
+					break;
+				}
+			case ReqItemStorageListPage:
+				{
+					// the page asked for (start to end index, in the order stored); sort and filters are not applied
+					Bag bag = BagOf(c);
+					var items = new List<EventBuilder>();
+					int start = System.Math.Max(0, request.GetInt(0));
+					lock (bag)
+					{
+						for (int i = start; i <= request.GetInt(1) && i < bag.storage.Count; i++)
+						{
+							items.Add(ItemParameter(bag.storage[i], bag.storage[i].count));
+						}
+					}
+					events.Add(new EventBuilder(ReqItemStorageListPage).Add(0, true).Add(1, start).Add(2, items.ToArray()).ToArray());
+					break;
+				}
+			case ReqItemStorageMove:
+				events.Add(StorageMove(BagOf(c), request.Get<object[]>(0, new object[0]), request.Get<object[]>(1, new object[0])));
+				break;
 			case ReqNpcShopCharge:
 				// the shop's trades have no purchase limits: no charges
 				events.Add(new EventBuilder(EvNpcShopCharge).Add(0, new EventBuilder[0]).ToArray());
@@ -182,6 +298,466 @@ namespace GameServer
 					break;
 				}
 			}
+		}
+
+		private static JsonElement QuestReward(int id)
+		{
+			return FindById(World.questRewards, id);
+		}
+
+		private static JsonElement FindById(JsonElement list, int id)
+		{
+			if (list.ValueKind == JsonValueKind.Array)
+			{
+				foreach (JsonElement r in list.EnumerateArray())
+				{
+					if (r.GetProperty("id").GetInt32() == id)
+					{
+						return r;
+					}
+				}
+			}
+			return default(JsonElement);
+		}
+
+		/// <summary>A trade's items (as [id, count]) and gold as the client's TradePacketParameter reads them (items without unique ids).</summary>
+		private static EventBuilder TradePreview(JsonElement reward, string items, string gold)
+		{
+			var list = new List<EventBuilder>();
+			foreach (int[] item in Pairs(reward, items))
+			{
+				list.Add(ItemParameter(new BagItem { id = item[0] }, item[1]));
+			}
+			return new EventBuilder(0).Add(44, list.ToArray()).Add(41, Int(reward, gold));
+		}
+
+		private static List<int[]> Pairs(JsonElement e, string name)
+		{
+			var pairs = new List<int[]>();
+			JsonElement v;
+			if (e.TryGetProperty(name, out v))
+			{
+				foreach (JsonElement p in v.EnumerateArray())
+				{
+					pairs.Add(new[] { p[0].GetInt32(), p[1].GetInt32() });
+				}
+			}
+			return pairs;
+		}
+
+		/// <summary>
+		/// The lottery's tickets the character bought and how many more it may buy; buying one takes its gold (the bag's update
+		/// comes first, so the money shown is new) and gives a new six-digit number. Refused for an unknown lottery, too little
+		/// gold, or no tickets left to buy.
+		/// </summary>
+		private static void Lottery(Bag bag, int operation, int lotteryId, List<byte[]> events)
+		{
+			JsonElement lottery = FindById(World.lotteries, lotteryId);
+			var ev = new EventBuilder(ReqAlstLottery).Add(0, (byte)operation);
+			lock (bag)
+			{
+				List<long[]> tickets;
+				if (!bag.tickets.TryGetValue(lotteryId, out tickets))
+				{
+					bag.tickets[lotteryId] = tickets = new List<long[]>();
+				}
+				int left = lottery.ValueKind == JsonValueKind.Object ? Int(lottery, "tickets") - tickets.Count : 0;
+				if (operation == LotteryNumberList)
+				{
+					events.Add(ev.Add(1, LotterySuccess).Add(2, (byte)left).Add(3, tickets.ConvertAll(Ticket).ToArray()).ToArray());
+					return;
+				}
+				byte result = lottery.ValueKind != JsonValueKind.Object ? LotteryNotFound : left <= 0 ? LotteryLimit
+					: bag.gold < Int(lottery, "cost") ? LotteryHaveNotCost : LotterySuccess;
+				if (result != LotterySuccess)
+				{
+					events.Add(ev.Add(1, result).Add(2, (byte)System.Math.Max(0, left)).ToArray());
+					return;
+				}
+				bag.gold -= Int(lottery, "cost");
+				long[] ticket = { _random.Next(100000, 1000000), System.DateTime.UtcNow.Ticks };
+				tickets.Add(ticket);
+				events.Add(new EventBuilder(EvInventoryUpdate).Add(229, InventorySuccess).Add(71, TradeAlstLottery).Add(70, lotteryId)
+					.Add(73, new EventBuilder(0).Add(44, new EventBuilder[0]).Add(41, Int(lottery, "cost"))).ToArray());
+				events.Add(ev.Add(1, LotterySuccess).Add(2, (byte)(left - 1)).Add(3, new[] { Ticket(ticket) }).ToArray());
+			}
+		}
+
+		private static EventBuilder Ticket(long[] ticket)
+		{
+			return new EventBuilder(0).Add(0, (int)ticket[0]).Add(1, new EventBuilder(0).Add(230, ticket[1]));
+		}
+
+		private static Dictionary<int, int> BoxOf(Bag bag, int boxId)
+		{
+			lock (bag)
+			{
+				Dictionary<int, int> drawn;
+				if (!bag.boxDrawn.TryGetValue(boxId, out drawn))
+				{
+					bag.boxDrawn[boxId] = drawn = new Dictionary<int, int>();
+				}
+				return drawn;
+			}
+		}
+
+		private static int BoxResets(Bag bag, int boxId)
+		{
+			int n;
+			return bag.boxResets.TryGetValue(boxId, out n) ? n : 0;
+		}
+
+		// the prizes still in the box
+		private static int BoxLeft(JsonElement box, Dictionary<int, int> drawn)
+		{
+			int left = 0, n;
+			foreach (JsonElement p in box.GetProperty("prizes").EnumerateArray())
+			{
+				left += Int(p, "max") - (drawn.TryGetValue(Int(p, "id"), out n) ? n : 0);
+			}
+			return left;
+		}
+
+		private static byte[] BoxGachaItemList(Dictionary<int, int> drawn, Bag bag, int boxId)
+		{
+			var states = new List<EventBuilder>();
+			bool complete;
+			lock (bag)
+			{
+				foreach (KeyValuePair<int, int> d in drawn)
+				{
+					states.Add(new EventBuilder(0).Add(0, d.Key).Add(1, d.Value));
+				}
+				JsonElement box = FindById(World.boxGachas, boxId);
+				complete = box.ValueKind == JsonValueKind.Object && BoxLeft(box, drawn) == 0;
+			}
+			return new EventBuilder(ReqBoxGachaItemList).Add(0, states.ToArray()).Add(1, complete).Add(2, BoxResets(bag, boxId)).ToArray();
+		}
+
+		/// <summary>
+		/// Draws of the box, each for its cost item, picked by weight among the prizes left; the prizes go into the bag (a stack held
+		/// grows), and the draw that empties the box also gives its complete reward. Refused when the cost item is short, the box
+		/// is empty, or a new item finds the bag full. The draw's answer comes before the bag's update, as the menu waits for both.
+		/// </summary>
+		private static void BoxGachaDraw(Bag bag, int boxId, int count, List<byte[]> events)
+		{
+			JsonElement box = FindById(World.boxGachas, boxId);
+			var ev = new EventBuilder(ReqBoxGachaItemGet);
+			lock (bag)
+			{
+				Dictionary<int, int> drawn = BoxOf(bag, boxId);
+				JsonElement cost = box.ValueKind == JsonValueKind.Object ? box.GetProperty("costItem") : default(JsonElement);
+				if (box.ValueKind != JsonValueKind.Object || BoxLeft(box, drawn) == 0)
+				{
+					events.Add(ev.Add(0, BoxGachaEmpty).ToArray());
+					return;
+				}
+				count = System.Math.Min(System.Math.Max(count, 1), BoxLeft(box, drawn));
+				if (Count(bag, cost[0].GetInt32()) < cost[1].GetInt32() * count)
+				{
+					events.Add(ev.Add(0, BoxGachaHaveNotCostItem).ToArray());
+					return;
+				}
+				if (bag.items.Count + 3 > World.bagMax)
+				{
+					events.Add(ev.Add(0, BoxGachaBagFull).ToArray());
+					return;
+				}
+				var got = new List<EventBuilder>();
+				var gets = new List<int[]>();
+				for (int i = 0; i < count; i++)
+				{
+					int total = 0, n;
+					foreach (JsonElement p in box.GetProperty("prizes").EnumerateArray())
+					{
+						total += Int(p, "max") > (drawn.TryGetValue(Int(p, "id"), out n) ? n : 0) ? Int(p, "weight") : 0;
+					}
+					int pick = _random.Next(total);
+					foreach (JsonElement p in box.GetProperty("prizes").EnumerateArray())
+					{
+						int w = Int(p, "max") > (drawn.TryGetValue(Int(p, "id"), out n) ? n : 0) ? Int(p, "weight") : 0;
+						if (pick < w)
+						{
+							drawn[Int(p, "id")] = n + 1;
+							got.Add(new EventBuilder(0).Add(0, Int(p, "id")).Add(1, 1));
+							gets.Add(new[] { Int(p, "item"), Int(p, "count") });
+							break;
+						}
+						pick -= w;
+					}
+				}
+				var complete = new List<EventBuilder>();
+				var lose = new List<EventBuilder>();
+				var change = new List<EventBuilder>();
+				var get = new List<EventBuilder>();
+				if (BoxLeft(box, drawn) == 0)
+				{
+					JsonElement c = box.GetProperty("completeItem");
+					gets.Add(new[] { c[0].GetInt32(), c[1].GetInt32() });
+				}
+				BagItem costItem = bag.items.Find(x => x.id == cost[0].GetInt32());
+				costItem.count -= cost[1].GetInt32() * count;
+				if (costItem.count <= 0)
+				{
+					bag.items.Remove(costItem);
+				}
+				lose.Add(ItemParameter(costItem, cost[1].GetInt32() * count));
+				for (int i = 0; i < gets.Count; i++)
+				{
+					BagItem item = bag.items.Find(x => x.id == gets[i][0]);
+					if (item != null)
+					{
+						item.count += gets[i][1];
+						change.Add(ItemParameter(item, item.count));
+					}
+					else
+					{
+						item = new BagItem { uniqueId = bag.nextUniqueId++, id = gets[i][0], count = gets[i][1] };
+						bag.items.Add(item);
+						get.Add(ItemParameter(item, item.count));
+					}
+					if (i >= count)
+					{
+						complete.Add(ItemParameter(new BagItem { id = gets[i][0] }, gets[i][1]));
+					}
+				}
+				events.Add(ev.Add(0, BoxGachaSuccess).Add(1, got.ToArray()).Add(2, new EventBuilder[0])
+					.Add(3, new EventBuilder(0).Add(44, complete.ToArray())).Add(4, new EventBuilder(0).Add(44, new EventBuilder[0])).ToArray());
+				events.Add(new EventBuilder(EvInventoryUpdate).Add(229, InventorySuccess).Add(71, TradeBoxGacha).Add(70, boxId)
+					.Add(72, new EventBuilder(0).Add(44, get.ToArray())).Add(73, new EventBuilder(0).Add(44, lose.ToArray()))
+					.Add(74, new EventBuilder(0).Add(44, change.ToArray())).ToArray());
+			}
+		}
+
+		private static void ComposeSlots(Bag bag)
+		{
+			if (bag.composeRecipes == null)
+			{
+				bag.composeRecipes = new int[World.composeSlots];
+				bag.composeDone = new System.DateTime[World.composeSlots];
+			}
+		}
+
+		/// <summary>The compose slots as the client's ComposeListEvent reads them: recipe, minutes left (rounded up), item.</summary>
+		private static byte[] ComposeList(Bag bag)
+		{
+			var slots = new List<EventBuilder>();
+			lock (bag)
+			{
+				ComposeSlots(bag);
+				for (int i = 0; i < bag.composeRecipes.Length; i++)
+				{
+					int recipe = bag.composeRecipes[i];
+					int left = recipe == 0 ? 0 : (int)System.Math.Max(0, System.Math.Ceiling((bag.composeDone[i] - System.DateTime.UtcNow).TotalMinutes));
+					int item = recipe == 0 ? 0 : Pairs(FindById(World.recipes, recipe), "items")[0][0];
+					slots.Add(new EventBuilder(0).Add(235, recipe).Add(228, left).Add(45, item));
+				}
+			}
+			return new EventBuilder(EvComposeList).Add(237, slots.ToArray()).Add(239, World.composeSlots).ToArray();
+		}
+
+		/// <summary>
+		/// Starting a recipe in an empty slot takes its materials; taking a done slot's item gives it into the bag (a stack held
+		/// grows) and empties the slot; shortening costs gems, which no character holds here, so it is refused.
+		/// </summary>
+		private static byte[] Compose(Bag bag, int tradeType, int id, int slot)
+		{
+			var ev = new EventBuilder(EvInventoryUpdate).Add(71, tradeType).Add(70, id);
+			lock (bag)
+			{
+				ComposeSlots(bag);
+				if (tradeType == TradeComposeStart)
+				{
+					JsonElement recipe = FindById(World.recipes, id);
+					if (recipe.ValueKind != JsonValueKind.Object || slot < 0 || slot >= bag.composeRecipes.Length || bag.composeRecipes[slot] != 0)
+					{
+						return ev.Add(229, InventoryFailure).ToArray();
+					}
+					List<int[]> costs = Pairs(recipe, "costItems");
+					if (costs.Exists(x => Count(bag, x[0]) < x[1]))
+					{
+						return ev.Add(229, InventoryNotEnoughMoney).ToArray();
+					}
+					var lose = new List<EventBuilder>();
+					foreach (int[] cost in costs)
+					{
+						BagItem item = bag.items.Find(x => x.id == cost[0]);
+						item.count -= cost[1];
+						if (item.count <= 0)
+						{
+							bag.items.Remove(item);
+						}
+						lose.Add(ItemParameter(item, cost[1]));
+					}
+					bag.composeRecipes[slot] = id;
+					bag.composeDone[slot] = System.DateTime.UtcNow.AddMinutes(Int(recipe, "minutes"));
+					return ev.Add(229, InventorySuccess).Add(73, new EventBuilder(0).Add(44, lose.ToArray())).ToArray();
+				}
+				if (tradeType != TradeComposeGet || id < 0 || id >= bag.composeRecipes.Length || bag.composeRecipes[id] == 0 || bag.composeDone[id] > System.DateTime.UtcNow)
+				{
+					return ev.Add(229, tradeType == TradeComposeShortening ? InventoryNotEnoughMoney : InventoryFailure).ToArray();
+				}
+				int[] made = Pairs(FindById(World.recipes, bag.composeRecipes[id]), "items")[0];
+				BagItem held = bag.items.Find(x => x.id == made[0]);
+				if (held == null && bag.items.Count >= World.bagMax)
+				{
+					return ev.Add(229, InventoryBagIsFull).ToArray();
+				}
+				bag.composeRecipes[id] = 0;
+				if (held != null)
+				{
+					held.count += made[1];
+					return ev.Add(229, InventorySuccess).Add(74, new EventBuilder(0).Add(44, new[] { ItemParameter(held, held.count) })).ToArray();
+				}
+				held = new BagItem { uniqueId = bag.nextUniqueId++, id = made[0], count = made[1] };
+				bag.items.Add(held);
+				return ev.Add(229, InventorySuccess).Add(72, new EventBuilder(0).Add(44, new[] { ItemParameter(held, held.count) })).ToArray();
+			}
+		}
+
+		/// <summary>
+		/// One trade of the quest reward: its gold and items are taken from the bag and its rewards put in (a stack held grows,
+		/// else a new item); refused when the reward is unknown, the bag lacks a cost, or a new item finds the bag full.
+		/// </summary>
+		private static byte[] QuestRewardTrade(Bag bag, int id)
+		{
+			JsonElement reward = QuestReward(id);
+			var ev = new EventBuilder(EvInventoryUpdate).Add(71, TradeQuestReward).Add(70, id);
+			if (reward.ValueKind != JsonValueKind.Object)
+			{
+				return ev.Add(229, InventoryFailure).ToArray();
+			}
+			lock (bag)
+			{
+				List<int[]> costs = Pairs(reward, "costItems"), gets = Pairs(reward, "items");
+				int costGold = Int(reward, "costGold");
+				if (bag.gold < costGold || costs.Exists(x => Count(bag, x[0]) < x[1]))
+				{
+					return ev.Add(229, InventoryNotEnoughMoney).ToArray();
+				}
+				if (bag.items.Count + gets.FindAll(x => Count(bag, x[0]) == 0).Count > World.bagMax)
+				{
+					return ev.Add(229, InventoryBagIsFull).ToArray();
+				}
+				var lose = new List<EventBuilder>();
+				var change = new List<EventBuilder>();
+				var get = new List<EventBuilder>();
+				foreach (int[] cost in costs)
+				{
+					BagItem item = bag.items.Find(x => x.id == cost[0]);
+					item.count -= cost[1];
+					if (item.count <= 0)
+					{
+						bag.items.Remove(item);
+					}
+					lose.Add(ItemParameter(item, cost[1]));
+				}
+				foreach (int[] g in gets)
+				{
+					BagItem item = bag.items.Find(x => x.id == g[0]);
+					if (item != null)
+					{
+						item.count += g[1];
+						change.Add(ItemParameter(item, item.count));
+					}
+					else
+					{
+						item = new BagItem { uniqueId = bag.nextUniqueId++, id = g[0], count = g[1] };
+						bag.items.Add(item);
+						get.Add(ItemParameter(item, item.count));
+					}
+				}
+				bag.gold += Int(reward, "gold") - costGold;
+				return ev.Add(229, InventorySuccess).Add(72, new EventBuilder(0).Add(44, get.ToArray()).Add(41, Int(reward, "gold")))
+					.Add(73, new EventBuilder(0).Add(44, lose.ToArray()).Add(41, costGold)).Add(74, new EventBuilder(0).Add(44, change.ToArray())).ToArray();
+			}
+		}
+
+		/// <summary>
+		/// Deposits (bag to warehouse) and withdrawals (warehouse to bag) of the stacks asked for: a stack held on the other side
+		/// grows, else the item moves there (a whole stack keeps its unique id). Refused whole when an item or its count is not
+		/// there, the warehouse has no slot for a new kind, or the bag is full.
+		/// </summary>
+		private static byte[] StorageMove(Bag bag, object[] deposits, object[] withdrawals)
+		{
+			var ev = new EventBuilder(EvInventoryUpdate).Add(71, TradeStorage);
+			lock (bag)
+			{
+				var lose = new List<EventBuilder>();
+				var change = new List<EventBuilder>();
+				var get = new List<EventBuilder>();
+				byte result = Move(bag, deposits, bag.items, bag.storage, World.storageMax, InventoryFailure, lose, change, null);
+				if (result == InventorySuccess)
+				{
+					result = Move(bag, withdrawals, bag.storage, bag.items, World.bagMax, InventoryBagIsFull, null, change, get);
+				}
+				ev.Add(229, result);
+				if (result == InventorySuccess)
+				{
+					ev.Add(72, new EventBuilder(0).Add(44, get.ToArray())).Add(73, new EventBuilder(0).Add(44, lose.ToArray())).Add(74, new EventBuilder(0).Add(44, change.ToArray()));
+				}
+			}
+			return ev.ToArray();
+		}
+
+		// moves the stacks from one list to the other; lose/change/get collect what the bag's side sees (null: not the bag)
+		private static byte Move(Bag bag, object[] moves, List<BagItem> from, List<BagItem> to, int toMax, byte full, List<EventBuilder> lose, List<EventBuilder> change, List<EventBuilder> get)
+		{
+			foreach (Packet move in moves)
+			{
+				long uniqueId = move.Get<long>(44, 0L);
+				int stack = move.GetInt(6);
+				BagItem item = from.Find(x => x.uniqueId == uniqueId);
+				if (item == null || stack <= 0 || stack > item.count)
+				{
+					return InventoryFailure;
+				}
+				BagItem held = to.Find(x => x.id == item.id);
+				if (held == null && to.Count >= toMax)
+				{
+					return full;
+				}
+			}
+			foreach (Packet move in moves)
+			{
+				long uniqueId = move.Get<long>(44, 0L);
+				int stack = move.GetInt(6);
+				BagItem item = from.Find(x => x.uniqueId == uniqueId);
+				BagItem held = to.Find(x => x.id == item.id);
+				item.count -= stack;
+				if (item.count <= 0)
+				{
+					from.Remove(item);
+				}
+				if (lose != null)
+				{
+					lose.Add(ItemParameter(item, stack));
+				}
+				if (held != null)
+				{
+					held.count += stack;
+					if (to == bag.items)
+					{
+						change.Add(ItemParameter(held, held.count));
+					}
+				}
+				else
+				{
+					held = new BagItem { uniqueId = item.count <= 0 ? item.uniqueId : bag.nextUniqueId++, id = item.id, count = stack };
+					to.Add(held);
+					if (get != null)
+					{
+						get.Add(ItemParameter(held, stack));
+					}
+				}
+			}
+			return InventorySuccess;
+		}
+
+		private static int Count(Bag bag, int itemId)
+		{
+			BagItem item = bag.items.Find(x => x.id == itemId);
+			return item == null ? 0 : item.count;
 		}
 
 		private static int Int(JsonElement e, string name)

@@ -70,11 +70,23 @@ namespace GameServer
 		public JsonElement presents { get; set; }
 		public JsonElement achievements { get; set; }
 		public JsonElement loginBonus { get; set; }
+		// the trades the NPC shops offer (quest reward ids): what one trade costs (gold, items) and gives (gold, items as [id, count])
+		public JsonElement questRewards { get; set; }
+		// the recipes every character knows: what one make gives and takes (as quest rewards), and its minutes; compose slots
+		public JsonElement recipes { get; set; }
+		public int composeSlots { get; set; }
+		// the box gachas: a draw's cost item, the prizes (lineup unique id, item, count a draw, how many in the box, weight), and
+		// the reward for emptying the box
+		public JsonElement boxGachas { get; set; }
+		// the lottery shops: a ticket's gold and how many tickets a character may buy
+		public JsonElement lotteries { get; set; }
 		public int gold { get; set; }
 		public int casinoMedal { get; set; }
 		// numbers shops: round, tickets an account may buy, price (rising by each ticket), drawn number, medals by digits matched
 		public JsonElement numbers { get; set; }
 		public int bagMax { get; set; }
+		// the warehouse's slots (kinds of item it holds)
+		public int storageMax { get; set; }
 		public int blockUpperLimit { get; set; }
 		public Dictionary<string, string> platformConfig { get; set; } = new Dictionary<string, string>();
 		public Dictionary<string, JsonElement> web { get; set; } = new Dictionary<string, JsonElement>();

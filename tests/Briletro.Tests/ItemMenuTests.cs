@@ -81,6 +81,218 @@ namespace Briletro.Tests
 			Assert.Equal(FieldState.WalkNormal, state);
 		}
 
+		// Job 23: a tap by the shop NPC opens its shop; the first row's exchange asks the trade (50 gold for a potion), its
+		// 注册 buys (the server takes the gold from the bag it keeps and gives the potion), the alert's OK, then 关闭 goes back.
+		[Fact]
+		public void NpcShopBuysAPotionForGold()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Inventory inventory = field.userData.inventory;
+			int potions = inventory.bag.GetItemDataByMstId(100001).stack;
+			Character leader = field.GetLeaderCharacter();
+			leader.Position = new Vector3(-6f, leader.Position.y, -2f);
+			Play.Click(GameObject.Find("FieldTouchPanel"));
+			NpcShopMain shop = null;
+			Play.Until(main, () => (shop = field.sceneList.npcShopMenu) != null && Play.Get(shop, "_state").ToString() == "Update");
+			Play.Frames(5);
+			object row = ((System.Collections.IList)Play.Get(Play.Get(shop, "_uiNpcShopItemList"), "_itemList"))[0];
+			Play.Click(((LegacyUIRawImage)Play.Get(row, "_useButton")).GetRectTransform().gameObject);
+			Play.Until(main, () => Play.Get(shop, "_state").ToString() == "QuestRewardConfirm", 120);
+			Play.Click(ButtonOf(((UIMenuButton[])Play.Get(Play.Get(shop, "_trade"), "_buttons"))[0]));
+			Play.Until(main, () => Play.Get(shop, "_state").ToString() == "AlertToUpdate", 120);
+			(int, int) after = (inventory.bag.GetItemDataByMstId(100001).stack, inventory.gold.money);
+			var server = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001"));
+			Play.Frames(20);
+			Play.Click(ButtonOf(((UIPopupWindow)Play.Get(shop, "_alert")).getButton(0)));
+			Play.Until(main, () => Play.Get(shop, "_state").ToString() == "Update", 60);
+			Play.ClickText("关闭");
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
+			FieldState state = field.GetState();
+			Play.Stop(main);
+
+			Assert.Equal((potions + 1, 950), after);
+			Assert.Equal((potions + 1, 950), (server.items.Find(i => i.id == 100001).count, server.gold));
+			Assert.Equal(FieldState.WalkNormal, state);
+		}
+
+		// Job 19: a tap by the warehouse NPC opens the warehouse; 存入, a row's 选择 and the list's 存入 with the popup's 注册 move
+		// 兽骨 into the warehouse; 返回, 取出 and the same steps take it back into the bag (the server keeps both).
+		[Fact]
+		public void WarehouseDepositsAndWithdrawsAnItem()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			ItemBag bag = field.userData.inventory.bag;
+			var server = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001"));
+			Character leader = field.GetLeaderCharacter();
+			leader.Position = new Vector3(-4f, leader.Position.y, -2f);
+			Play.Click(GameObject.Find("FieldTouchPanel"));
+			Play.Until(main, () => field.GetState() == FieldState.Warehouse, 60);
+			Play.Frames(30);
+			Play.ClickText("存入");
+			Play.Frames(30);
+			MoveRow(main, field, 1);	// 兽骨
+			(bool, int, int) deposited = (bag.GetItemDataByMstId(100002) == null, server.storage.Count, field.userData.warehouse.GetAllItemCount());
+			Play.ClickText("返回");
+			Play.Frames(20);
+			Play.ClickText("取出");
+			Play.Frames(30);
+			MoveRow(main, field, 0);
+			(int, int) withdrawn = (bag.GetItemDataByMstId(100002).stack, server.storage.Count);
+			Play.ClickText("返回");
+			Play.Frames(20);
+			Play.ClickText("关闭");
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
+			FieldState state = field.GetState();
+			Play.Stop(main);
+
+			Assert.Equal((true, 1, 1), deposited);
+			Assert.Equal((1, 0), withdrawn);
+			Assert.Equal(FieldState.WalkNormal, state);
+		}
+
+		// Job 16: the navi menu's 道具合成 lists the server's recipes with the first (鱼饵 from 兽骨) selected; 制作 starts it (the
+		// server takes the bone), its 0 minutes done, 领取 takes the bait into the bag; 返回 and the navi menu's 关闭 close it.
+		[Fact]
+		public void ItemSynthesisMakesBaitFromABone()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			ItemBag bag = field.userData.inventory.bag;
+			int bait = bag.GetItemDataByMstId(100003).stack;
+			Play.Frames(10);
+			Play.Click((LegacyUIRawImageButton)Play.Get(field.fieldContext.uiField.uiImproveSidePanel, "_subMenuButton"));
+			Play.Frames(20);
+			Play.ClickText("道具合成");
+			ItemSynthesisMenuMain menu = null;
+			Play.Until(main, () => (menu = field.sceneList.itemSynthesisMenu) != null && Play.Get(menu, "_recipeInfo") != null);
+			Play.Frames(20);
+			Play.ClickText("制作");
+			Play.Until(main, () => bag.GetItemDataByMstId(100002) == null, 120);
+			Play.Frames(10);
+			Play.ClickText("领取");
+			Play.Until(main, () => bag.GetItemDataByMstId(100003).stack != bait, 120);
+			int made = bag.GetItemDataByMstId(100003).stack;
+			var server = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001"));
+			Play.Frames(10);
+			Play.ClickText("返回");
+			Play.Until(main, () => field.sceneList.itemSynthesisMenu == null, 120);
+			Play.Frames(20);
+			Play.ClickText("关闭");
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
+			FieldState state = field.GetState();
+			Play.Stop(main);
+
+			Assert.Equal(bait + 5, made);
+			Assert.Equal((bait + 5, false), (server.items.Find(i => i.id == 100003).count, server.items.Exists(i => i.id == 100002)));
+			Assert.Equal(FieldState.WalkNormal, state);
+		}
+
+		// Job 36: a tap by the box gacha NPC opens box 1 (兽骨箱, four prizes); 兑换1次 and the trade's 注册 draw one prize for the
+		// bone (the server picks it by weight and puts it in the bag), its result's 注册 shows the box with three left.
+		[Fact]
+		public void BoxGachaDrawsAPrizeForABone()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			ItemBag bag = field.userData.inventory.bag;
+			int items = bag.GetItemDataByMstId(100001).stack + bag.GetItemDataByMstId(100003).stack + bag.GetItemDataByMstId(200001).stack;
+			Character leader = field.GetLeaderCharacter();
+			leader.Position = new Vector3(0f, leader.Position.y, -2f);
+			Play.Click(GameObject.Find("FieldTouchPanel"));
+			BoxGachaMenuMain menu = null;
+			Play.Until(main, () => (menu = field.sceneList.boxGachaMenu) != null && Play.Get(menu, "_state").ToString() == "Update");
+			Play.Frames(10);
+			Play.ClickText("兑换1次");
+			Play.Frames(20);
+			Play.Click(ButtonOf(((UIMenuButton[])Play.Get(Play.Get(menu, "_trade"), "_buttons"))[0]));
+			Play.Until(main, () => bag.GetItemDataByMstId(100002) == null, 120);
+			Play.Frames(20);
+			int now = bag.GetItemDataByMstId(100001).stack + bag.GetItemDataByMstId(100003).stack + bag.GetItemDataByMstId(200001).stack;
+			Play.Click(ButtonOf(((UIMenuButton[])Play.Get(Play.Get(menu, "_trade"), "_buttons"))[0]));
+			Play.Until(main, () => Play.Get(menu, "_state").ToString() == "Update", 60);
+			int left = ((UIBoxGachaData[])Play.Get(menu, "_uiBoxGachaDatas"))[0].GetTotalBuyLimitRemain();
+			Play.Stop(main);
+
+			Assert.True(now > items);
+			Assert.Equal(3, left);
+		}
+
+		// Job 36: a tap by the lottery NPC opens lottery 1 (幸运彩票, 100 gold a ticket); 购买彩票 and the trade's 注册 buy a ticket
+		// (the server takes the gold and gives a six-digit number), the alert's OK, then 关闭 goes back to the field.
+		[Fact]
+		public void LotteryShopBuysATicketForGold()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Character leader = field.GetLeaderCharacter();
+			leader.Position = new Vector3(2f, leader.Position.y, -2f);
+			Play.Click(GameObject.Find("FieldTouchPanel"));
+			LotteryShopMenuMain menu = null;
+			Play.Until(main, () => (menu = field.sceneList.lotteryShopMenu) != null && Play.Get(menu, "_state").ToString() == "Update");
+			Play.Frames(10);
+			Play.Click((LegacyUIRawImageButton)Play.Get(Play.Get(menu, "_uiLotteryShopInformation"), "_exchangeButton"));
+			Play.Frames(20);
+			Play.Click(ButtonOf(((UIMenuButton[])Play.Get(Play.Get(menu, "_trade"), "_buttons"))[0]));
+			Play.Until(main, () => Play.Get(menu, "_state").ToString() == "ExchangeAlertToUpdate", 120);
+			var tickets = ((UILotteryShopData)Play.Get(menu, "_uiLotteryShopData")).numberList;
+			(int, int) gold = (field.userData.inventory.gold.money, GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001")).gold);
+			Play.Frames(20);
+			Play.Click(ButtonOf(((UIPopupWindow)Play.Get(menu, "_alert")).getButton(0)));
+			Play.Until(main, () => Play.Get(menu, "_state").ToString() == "Update", 60);
+			Play.ClickText("关闭");
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
+			FieldState state = field.GetState();
+			Play.Stop(main);
+
+			Assert.Single(tickets);
+			Assert.InRange(tickets[0].number, 100000u, 999999u);
+			Assert.Equal((900, 900), gold);
+			Assert.Equal(FieldState.WalkNormal, state);
+		}
+
+		// Job 52: a gem purchase through the field's purchaser (XYPay, set up with the signed-in user): the pay window's Alipay
+		// choice registers the purchase, which the billing stand-in refuses, so the purchase ends failed and nothing is paid.
+		[Fact]
+		public void GemPurchaseEndsNotPaid()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			var listener = new PurchaseListener();
+			field.purchaser.SetStorePurchaseListener(listener);
+			field.purchaser.Initialize();
+			NorbeMex.XYPay.GetInst().InitUserInfo("norvelinpf_13800000001", "token", "1", "1");
+			field.purchaser.Purchase("com.garnorex.alchemiastory_gem_1");
+			NorbeMex.XYPay.GetInst().ChoosePayMethod(NorbeMex.EPayMethod.eAli);
+			Play.Until(main, () => listener.failed != null, 120);
+			Play.Stop(main);
+
+			Assert.Equal(StorePurchaseFailureReason.PaymentDeclined, listener.failed);
+			Assert.False(listener.paid);
+		}
+
+		private class PurchaseListener : IStorePurchaseListener
+		{
+			public StorePurchaseFailureReason? failed;
+			public bool paid;
+			public void OnSetupSucceeded() { }
+			public void OnSetupFailed(StoreInitializationFailureReason reason) { }
+			public void OnRetrieveProductSucceeded(System.Collections.Generic.List<StoreProductData> products) { }
+			public void OnRetrieveProductFailed() { }
+			public void OnPurchaseSucceeded(StorePurchaseData purchase) { paid = true; }
+			public void OnPurchaseFailed(string productId, StorePurchaseFailureReason reason) { failed = reason; }
+			public void OnFinishTransactionSucceeded(string productId, string transactionId) { }
+			public void OnFinishTransactionFailed(string productId, string transactionId) { }
+		}
+
+		// The warehouse list's row: its 选择, the list's move button and the trade popup's 注册, until the server answers.
+		private static void MoveRow(GameMain main, FieldMain field, int row)
+		{
+			Transform list = GameObject.Find("ItemList").transform;
+			Play.Click(list.GetChild(1).GetChild(0).GetChild(0).GetChild(row).GetChild(17).gameObject);
+			Play.Frames(10);
+			Play.Click(list.GetChild(0).GetChild(5).GetChild(2).gameObject);
+			Play.Frames(20);
+			object popup = Play.Get(Play.Get(field.sceneList.warehouseMenu, "itemList"), "tradePopup");
+			Play.Click(ButtonOf(((UIMenuButton[])Play.Get(popup, "inputButton"))[0]));
+			Play.Frames(30);
+		}
+
 		private static void ClickLabel(string text)
 		{
 			foreach (var t in Object.FindObjectsOfType<UnityEngine.UI.Text>())
