@@ -381,6 +381,7 @@ namespace Briletro
 				fieldContext.messageResource.Apply();
 				CreateFieldUI();
 				questManager = new QuestManager(this, fieldContext.messageResource.fieldMessage);
+				partnerAction = new PartnerAction(questManager, this, masterDatas, saveData, userData);
 				serverMessenger = new ServerMessenger(uiCommon.uiInformationMessage);
 				// マップ・アクター・ハウジングのスクリプトはクエストと同じく、それぞれのスクリプトイベントプレイヤーで動く
 				mapScriptPlayer = new MapScriptPlayer(CreateScriptEventPlayer());
@@ -493,12 +494,8 @@ namespace Briletro
 				sceneList.actorScriptPlayer.Update();
 				return;
 			}
-			// タップで選ばれた他のプレイヤーへのメニュー
-			Character target = uiTouchPanel.uiFieldTargetMenu.target;
-			uiTouchPanel.uiFieldTargetMenu.target = null;
-			if (target != null && target.IsPerson)
+			if (OpenTargetMenu())
 			{
-				sceneDirector.TransitionTargetOPCMenuMode(target.NetworkId, target.GetDisplayName(), target.level);
 				return;
 			}
 			// シンボルとの戦闘が決まった (TrySymbolBattle の応答)
@@ -521,6 +518,19 @@ namespace Briletro
 				netWalkUpdater.SendMoveRegularInterval(leader);
 				CheckSymbolEncount(leader);
 			}
+		}
+
+		// タップで選ばれた他のプレイヤーへのメニュー (歩行中と、それを教えるチュートリアルの間)
+		public bool OpenTargetMenu()
+		{
+			Character target = uiTouchPanel.uiFieldTargetMenu.target;
+			uiTouchPanel.uiFieldTargetMenu.target = null;
+			if (target != null && target.IsPerson)
+			{
+				sceneDirector.TransitionTargetOPCMenuMode(target.NetworkId, target.GetDisplayName(), target.level);
+				return true;
+			}
+			return false;
 		}
 
 		// リーダーの操作: 入力 (タッチのドラッグ、キー) の向きへ歩かせる

@@ -350,6 +350,7 @@ namespace Briletro
 					return;
 
 				_field.sceneList.friendTutorial.Update();
+				_field.OpenTargetMenu();
 
 				if(_field.sceneList.friendTutorial.IsFinished() == true)
 				{
@@ -413,6 +414,7 @@ namespace Briletro
 					return;
 
 				_field.sceneList.likeTutorial.Update();
+				_field.OpenTargetMenu();
 
 				if(_field.sceneList.likeTutorial.IsFinished() == true)
 				{

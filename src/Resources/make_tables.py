@@ -169,3 +169,6 @@ def housing_npcui_expand(): write_rows("housing_npcui_expand", 1, "iiiii")
 housing_npcui_expand()
 def housing_room_unlock(): write_rows("housing_room_unlock", 1, "iibbi")
 housing_room_unlock()
+
+def coordinate(): write_rows("coordinate", 1, "issssssbnacbs")
+coordinate()
