@@ -189,3 +189,6 @@ def lottery_shop(): write_rows("lottery_shop", 1, "iusssbbii")
 lottery_shop()
 def lottery_shop_item(): write_rows("lottery_shop_item", 1, "ib" + "ibbiiiiii" * 2)
 lottery_shop_item()
+
+def coordinate(): write_rows("coordinate", 1, "issssssbnacbs")
+coordinate()
