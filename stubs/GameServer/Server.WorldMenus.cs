@@ -14,7 +14,7 @@ namespace GameServer
 		private const byte EvTraveledWorldMapList = 74, EvSoloMode = 134, EvLogout = 193, EvReplaceField = 195;
 
 		// the maps each character has been on while the server runs (the map it started on counts)
-		private static readonly Dictionary<string, List<int>> _traveled = new Dictionary<string, List<int>>();
+		private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<World.Character, List<int>> _traveled = new System.Runtime.CompilerServices.ConditionalWeakTable<World.Character, List<int>>();
 		// the achievements whose reward each character has taken while the server runs
 		private static readonly Dictionary<string, List<int>> _collected = new Dictionary<string, List<int>>();
 		// the characters given the login bonus while the server runs
@@ -179,9 +179,9 @@ namespace GameServer
 			lock (_traveled)
 			{
 				List<int> maps;
-				if (!_traveled.TryGetValue(c.originalId, out maps))
+				if (!_traveled.TryGetValue(c, out maps))
 				{
-					_traveled[c.originalId] = maps = new List<int>();
+					_traveled.Add(c, maps = new List<int>());
 				}
 				if (!maps.Contains(c.mapId))
 				{
