@@ -101,7 +101,8 @@ namespace Briletro.Tests
 			Play.Frames(2);
 			Play.ClickText("开始");
 			Play.Until(main, () => State(game, "_blackjackStateId") == "PlayerTurn", 300);
-			Play.Frames(2);
+			// the stand button shows once the deal's animation is over (a hand of 21 goes on by itself)
+			Play.Until(main, () => State(game, "_blackjackStateId") != "PlayerTurn" || System.Array.Exists(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "停牌" && t.gameObject.activeInHierarchy), 120);
 			if (State(game, "_blackjackStateId") == "PlayerTurn")
 			{
 				Play.ClickText("停牌");

@@ -57,9 +57,11 @@ namespace Briletro.Tests
 			return field;
 		}
 
+		// Frames until done, at most maxFrames, but at least 2 s of real time (server answers come in real time).
 		public static void Until(GameMain main, System.Func<bool> done, int maxFrames = 900)
 		{
-			for (int i = 0; i < maxFrames && !done(); i++) Frames(1);
+			var clock = System.Diagnostics.Stopwatch.StartNew();
+			for (int i = 0; (i < maxFrames || clock.ElapsedMilliseconds < 2000) && !done(); i++) Frames(1);
 		}
 
 		public static void Frames(int n)
