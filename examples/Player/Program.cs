@@ -32,7 +32,7 @@ public static class Program
 						Step(words.Length > 1 ? int.Parse(words[1]) : 1);
 						Console.WriteLine("frame " + Time.frameCount);
 						break;
-					case "click": Click(Target(words), words.Length > 2 ? Find(words[2]) : null); break;
+					case "click": Click(Target(words), words.Length > 2 ? (words[2].Contains('#') ? ByIndex(words[2]) : Find(words[2])) : null); break;
 					case "drag": Drag(line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries)); break;
 					case "type": TypeInto(Target(words), words.Length > 2 ? words[2] : ""); break;
 					case "tree": { var roots = EngineLoop.RootObjects; for (int i = 0; i < roots.Length; i++) Print(roots[i].transform, 0, i); } break;
@@ -132,11 +132,12 @@ public static class Program
 	}
 
 	// As the event system after a hit: each event goes to the handlers of the nearest object up the hierarchy that has one.
-	// With AT (a field object), the pointer is at AT's point on the main camera's screen (a tap on a character through the touch panel).
+	// With AT (a field object), the pointer is at AT's point on the main camera's screen (a tap on a character through the touch panel);
+	// AT on a canvas: its point on the screen of its canvas's camera (a tap on a gesture view's spot).
 	static void Click(GameObject go, GameObject at = null)
 	{
 		var data = Press(go);
-		if (at != null) data.position = data.pressPosition = Camera.main.WorldToScreenPoint(at.transform.position);
+		if (at != null) data.position = data.pressPosition = at.GetComponentInParent<Canvas>() != null ? Press(at).position : (Vector2)Camera.main.WorldToScreenPoint(at.transform.position);
 		var down = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
 		data.pointerPress = down ?? go;
 		var up = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
