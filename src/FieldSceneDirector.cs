@@ -2910,6 +2910,10 @@ namespace Briletro
 				case TargetOPCMenuMain.MenuId.PartyInvite:
 					TransitionPartyInviteMenuMode(targetCharacterId);
 					break;
+				case TargetOPCMenuMain.MenuId.InviteAlstCardBattle:
+					TransitionAlstCardBattleInviteMode(targetCharacterId, targetCharacterName);
+					UpdateSimpleScreenMenu();
+					return;
 				}
 			}
 			

@@ -2,6 +2,7 @@
 // medals and bag and each account's table, kept while the server runs.
 using System;
 using System.Collections.Generic;
+using System.Text.Json;
 
 namespace GameServer
 {
@@ -61,6 +62,22 @@ namespace GameServer
 		// SearchRoomListCategory as the client numbers it; each account's favourite rooms (their owners' character ids)
 		private const int SearchFriend = 0, SearchBond = 1, SearchRandom = 2, SearchFavorite = 3;
 		private static readonly Dictionary<string, List<int>> _favoriteRooms = new Dictionary<string, List<int>>();
+		private const byte ReqAlstCardBattle = 114, EvAlstCardBattle = 114;
+		// AlstCardBattleOperationCode, AlstCardBattleResult as the client numbers them; the inviter plays blue
+		private const byte AcInvite = 1, AcInviteResult = 3, AcDeck = 4, AcCard = 5, AcJudge = 6, AcReward = 7, AcRetry = 8,
+			AcCardDeck = 9, AcCardList = 10, AcExit = 11;
+		private const byte AcSuccess = 0, AcFailure = 1, AcNoDeck = 4, AcNoCard = 5, AcCancel = 8;
+		private const int AcSeconds = 30;
+
+		/// <summary>One account's card battle against the invited player (the server plays his deck in order): hands and wins.</summary>
+		private class CardBattle
+		{
+			public int opponent;
+			public List<int> own, other;
+			public int ownWins, otherWins;
+		}
+
+		private static readonly Dictionary<string, CardBattle> _cardBattles = new Dictionary<string, CardBattle>();
 		private const byte ReqTryFishing = 144, ReqTryMining = 165;
 		// the bag's items (by unique id, their place in the world's list from 1) used up while the server runs
 		private static readonly Dictionary<long, int> _used = new Dictionary<long, int>();
@@ -124,6 +141,12 @@ namespace GameServer
 				lock (_used)
 				{
 					events.Add(UseItem(request.Get(0, 0L), 0, 0));
+				}
+				break;
+			case ReqAlstCardBattle:
+				lock (_cardBattles)
+				{
+					AnswerCardBattle(request, account, events);
 				}
 				break;
 			case ReqTryMining:
@@ -594,6 +617,154 @@ namespace GameServer
 		private static EventBuilder[] Cards(List<(int number, byte suit)> hand)
 		{
 			return hand.ConvertAll(c => new EventBuilder(0).Add(0, c.number).Add(1, c.suit)).ToArray();
+		}
+
+		private static void AnswerCardBattle(Packet request, string account, List<byte[]> events)
+		{
+			byte op = Convert.ToByte(request.Parameters.GetValueOrDefault(0, (byte)0));
+			var invite = request.Get<Packet>(1, null) ?? new Packet();
+			var answer = new EventBuilder(EvAlstCardBattle).Add(0, op);
+			var end = new EventBuilder(0).Add(230, DateTime.UtcNow.AddSeconds(AcSeconds).Ticks);
+			JsonElement decks = World.alstCards.GetProperty("decks");
+			_cardBattles.TryGetValue(account ?? string.Empty, out CardBattle battle);
+			switch (op)
+			{
+			case AcInvite:
+				{
+					// the invited player (an other player on the leader's map) takes it at once with his last deck
+					World.Character c = World.FindCharacter(account);
+					int target = invite.GetInt(0);
+					if (c == null || OtherPlayer(c, target) == null)
+					{
+						events.Add(answer.Add(1, AcFailure).ToArray());
+						break;
+					}
+					_cardBattles[account ?? string.Empty] = new CardBattle { opponent = target };
+					events.Add(answer.Add(1, AcSuccess).ToArray());
+					var accepted = new EventBuilder(0).Add(0, target).Add(1, Convert.ToByte(invite.Parameters.GetValueOrDefault(1, (byte)0))).Add(2, false).Add(3, true);
+					events.Add(new EventBuilder(EvAlstCardBattle).Add(0, AcInviteResult).Add(1, AcSuccess).Add(2, accepted).Add(8, end).ToArray());
+					break;
+				}
+			case AcCardDeck:
+				events.Add(answer.Add(1, AcSuccess).Add(7, DeckList(decks, decks.GetArrayLength() - 1)).ToArray());
+				break;
+			case AcCardList:
+				events.Add(answer.Add(1, AcSuccess).Add(6, CardIds(World.alstCards.GetProperty("cards"), 0)).ToArray());
+				break;
+			case AcDeck:
+				{
+					int number = request.GetInt(2);
+					if (battle == null || number >= decks.GetArrayLength() - 1)
+					{
+						events.Add(answer.Add(1, AcNoDeck).ToArray());
+						break;
+					}
+					battle.own = new List<int>(CardIds(decks[number].GetProperty("cards"), -1));
+					battle.other = new List<int>(CardIds(decks[decks.GetArrayLength() - 1].GetProperty("cards"), -1));
+					battle.ownWins = battle.otherWins = 0;
+					var chosen = new List<EventBuilder>(DeckList(decks, decks.GetArrayLength()));
+					events.Add(answer.Add(1, AcSuccess).Add(3, (byte)0).Add(7, new[] { chosen[number], chosen[chosen.Count - 1] }).Add(8, end).ToArray());
+					break;
+				}
+			case AcCard:
+				{
+					var picked = request.Get<object[]>(3, new object[0]);
+					int own = picked.Length > 0 ? Convert.ToInt32(picked[0]) : 0;
+					if (battle == null || battle.own == null || !battle.own.Remove(own) || battle.other.Count == 0)
+					{
+						events.Add(answer.Add(1, AcNoCard).ToArray());
+						break;
+					}
+					int other = battle.other[0];
+					battle.other.RemoveAt(0);
+					// a round's winner scores, a draw scores for both
+					int score = CardScore(own, other);
+					battle.ownWins += score >= 0 ? 1 : 0;
+					battle.otherWins += score <= 0 ? 1 : 0;
+					World.Character c = World.FindCharacter(account);
+					events.Add(answer.Add(1, AcSuccess).Add(6, new[] { own, other }).Add(4, new[] {
+						new EventBuilder(0).Add(0, c != null ? c.objectId : 0).Add(1, (byte)battle.ownWins).Add(2, new EventBuilder[0]),
+						new EventBuilder(0).Add(0, battle.opponent).Add(1, (byte)battle.otherWins).Add(2, new EventBuilder[0]) }).ToArray());
+					break;
+				}
+			case AcJudge:
+			case AcReward:
+				events.Add(answer.Add(1, battle != null ? AcSuccess : AcFailure).Add(8, end).ToArray());
+				break;
+			case AcRetry:
+				// the invited player plays again when asked; a refusal cancels the battle
+				events.Add(answer.Add(1, battle != null && invite.Get(3, false) ? AcSuccess : AcCancel).ToArray());
+				break;
+			case AcExit:
+				_cardBattles.Remove(account ?? string.Empty);
+				events.Add(answer.Add(1, AcSuccess).ToArray());
+				break;
+			}
+		}
+
+		/// <summary>The world's decks up to count, as the client reads them (name, card ids).</summary>
+		private static EventBuilder[] DeckList(JsonElement decks, int count)
+		{
+			var list = new List<EventBuilder>();
+			for (int i = 0; i < count; i++)
+			{
+				list.Add(new EventBuilder(0).Add(0, decks[i].GetProperty("name").GetString()).Add(1, CardIds(decks[i].GetProperty("cards"), -1)));
+			}
+			return list.ToArray();
+		}
+
+		/// <summary>A list's card ids (column: the id's place in each row of a table, -1 for a plain list of ids).</summary>
+		private static int[] CardIds(JsonElement list, int column)
+		{
+			var ids = new List<int>();
+			foreach (JsonElement e in list.EnumerateArray())
+			{
+				ids.Add(column < 0 ? e.GetInt32() : e[column].GetInt32());
+			}
+			return ids.ToArray();
+		}
+
+		/// <summary>1 when own beats other, -1 when it loses, 0 for a draw: the four stats (a card facing the element its own is
+		/// weak to has that stat halved, rounded up) each score for the higher card, for both on a tie.</summary>
+		private static int CardScore(int own, int other)
+		{
+			int[] a = CardStats(own), b = CardStats(other);
+			Weaken(a, b[1]);
+			Weaken(b, a[1]);
+			int score = 0;
+			for (int i = 0; i < 4; i++)
+			{
+				score += Math.Sign(a[2 + i] - b[2 + i]);
+			}
+			return Math.Sign(score);
+		}
+
+		/// <summary>Halves (rounded up) the stat of the card's element when the other card's element is the one it is weak to
+		/// (fire to water, water to earth, earth to wind, wind to fire).</summary>
+		private static void Weaken(int[] card, int otherElement)
+		{
+			if (card[1] > 0 && card[1] % 4 + 1 == otherElement)
+			{
+				card[1 + card[1]] = (card[1 + card[1]] + 1) / 2;
+			}
+		}
+
+		/// <summary>A card's row of the world's cards: id, element (0 none, 1-4 fire water earth wind), fire, water, earth, wind.</summary>
+		private static int[] CardStats(int id)
+		{
+			foreach (JsonElement e in World.alstCards.GetProperty("cards").EnumerateArray())
+			{
+				if (e[0].GetInt32() == id)
+				{
+					var row = new int[6];
+					for (int i = 0; i < 6; i++)
+					{
+						row[i] = e[i].GetInt32();
+					}
+					return row;
+				}
+			}
+			return new int[6];
 		}
 
 		/// <summary>An inventory update that gives (or, negative, takes) casino medals.</summary>

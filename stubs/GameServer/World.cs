@@ -62,6 +62,8 @@ namespace GameServer
 		public int casinoMedal { get; set; }
 		// numbers shops: round, tickets an account may buy, price (rising by each ticket), drawn number, medals by digits matched
 		public JsonElement numbers { get; set; }
+		// card battle: cards (id, element, fire, water, earth, wind) and decks (name, 5 card ids); the invited player plays the last deck
+		public JsonElement alstCards { get; set; }
 		public int bagMax { get; set; }
 		public int blockUpperLimit { get; set; }
 		public Dictionary<string, string> platformConfig { get; set; } = new Dictionary<string, string>();
