@@ -123,6 +123,56 @@ namespace Briletro.Tests
 			Assert.Equal(400 + paid, medals);
 		}
 
+		// Job 49: Beno's menu's 卡牌对战 opens the invite (the rule list's original rule, Yes); the server accepts as Beno, the
+		// battle deals the world's deck, Rika plays her cards in order against Beno's (5 6 7 8 4): the server's judge gives
+		// Beno round 1, draws (a point each) rounds 2 and 4, Rika round 3, so 3 to 3 ends it; no retry returns to the field.
+		[Fact]
+		public void CardBattleInvitedPlayerAcceptsAndTheServerJudgesRounds()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			field.sceneDirector.TransitionTargetOPCMenuMode(2, "Beno", 5);
+			Play.Until(main, () => Play.Get(field.sceneList.targetOPCMenu, "_popupWindow") != null, 120);
+			var menu = (UIPopupWindow)Play.Get(field.sceneList.targetOPCMenu, "_popupWindow");
+			int command = 0;
+			while (menu.getButton(command).buttonTag != (int)TargetOPCMenuMain.MenuId.InviteAlstCardBattle) command++;
+			Answer(menu, command);
+			object invite = field.sceneList.AlstCardBattleInviteMenu;
+			var rules = (LegacyUIAlstCardBattleRuleItemList)Play.Get(invite, "_ruleListWindow");
+			rules.onPointerUpCallBack(AlstCardBattleRule.Originalrule);
+			Answer((UIPopupWindow)Play.Get(invite, "_alert"), (int)PopupWindowWithNoYes.StateId.Yes);
+			Play.Until(main, () => field.GetState() == FieldState.AlstCardBattleMode, 120);
+			object game = Play.Get(field.sceneList.AlstCardBattle, "_alstCardBattleGame");
+			Play.Until(main, () => State(game, "_state") == "DeckSelect", 120);
+			Play.Frames(30);
+			Play.ClickText("決定");
+			Play.Frames(3);
+			Answer((UIPopupWindow)Play.Get(game, "_alert"), (int)PopupWindowWithNoYes.StateId.Yes);
+			var counts = new System.Collections.Generic.List<string>();
+			while (counts.Count < 5 && State(game, "_state") != "CheckRetry")
+			{
+				Play.Until(main, () => State(game, "_state") == "CardSelect" || State(game, "_state") == "CheckRetry", 900);
+				if (State(game, "_state") != "CardSelect") break;
+				Play.Frames(30);
+				object deck = Play.Get(game, "_ownDeck");
+				var card = ((System.Collections.Generic.List<LegacyUIAlstCard>)Play.Get(deck, "_card"))[0];
+				var tap = new LegacyUITapEvent { position = RectTransformUtility.WorldToScreenPoint(null, card.rectTransform.position) };
+				deck.GetType().GetMethod("OnTap", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(deck, new object[] { null, tap });
+				Play.Click((LegacyUIRawImageButton)Play.Get(deck, "_selectButton"));
+				Play.Frames(2);
+				Play.Until(main, () => State(game, "_state") != "WaitOtherPlayerCardSelect", 120);
+				var counter = (int[])Play.Get(Play.Get(game, "_victoryCounter"), "_victoryCounter");
+				counts.Add(counter[0] + ":" + counter[1]);
+			}
+			Play.Until(main, () => State(game, "_state") == "CheckRetry", 900);
+			Answer((UIPopupWindow)Play.Get(game, "_alert"), (int)PopupWindowWithNoYes.StateId.No);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 300);
+			FieldState after = field.GetState();
+			Play.Stop(main);
+
+			Assert.Equal("0:1 1:2 2:2 3:3", string.Join(" ", counts));
+			Assert.Equal(FieldState.WalkNormal, after);
+		}
+
 		// A tap on a gesture view at a screen point: pointer down, then up the next frame.
 		static void Tap(GameObject view, Vector2 at)
 		{
