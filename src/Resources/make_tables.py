@@ -192,3 +192,5 @@ lottery_shop_item()
 
 def coordinate(): write_rows("coordinate", 1, "issssssbnacbs")
 coordinate()
+def alst_card(): write_rows("alst_card", 1, "iubibbbbb")
+alst_card()
