@@ -906,8 +906,14 @@ namespace Briletro
 		}
 
 		// ---- 掲示板・実績・ワールドマップ ----
-		public void OnRecvNoticeBoardGetLogEvent(NoticeBoardGetLogEvent packet) { }
-		public void OnRecvNoticeBoardPostEvent(NoticeBoardPostEvent packet) { }
+		public void OnRecvNoticeBoardGetLogEvent(NoticeBoardGetLogEvent packet)
+		{
+			if (_field.sceneList.noticeBoard != null) _field.sceneList.noticeBoard.OnRecvNoticeBoardGetLogEvent(packet);
+		}
+		public void OnRecvNoticeBoardPostEvent(NoticeBoardPostEvent packet)
+		{
+			if (_field.sceneList.noticeBoard != null) _field.sceneList.noticeBoard.OnRecvNoticeBoardPostEvent(packet);
+		}
 		// 達成した実績 (報酬はまだ): クエストメニューが一覧から外すまで持つ
 		public void OnRecvAchievementInfoEvent(AchievementInfoEvent packet)
 		{

@@ -192,3 +192,5 @@ lottery_shop_item()
 
 def coordinate(): write_rows("coordinate", 1, "issssssbnacbs")
 coordinate()
+def notice_board(): write_rows("notice_board", 1, "iuibbi")
+notice_board()

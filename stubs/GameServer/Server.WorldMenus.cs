@@ -1,5 +1,5 @@
 // Stand-in for the game's server: the world and system menus' requests (world map, warps, play mode, logout, achievements,
-// the login bonus).
+// the login bonus, the notice boards).
 using System.Collections.Generic;
 using System.Text.Json;
 
@@ -12,6 +12,11 @@ namespace GameServer
 		private const int RewardOk = 0, RewardNotFound = 2;
 		private const byte ReqTraveledWorldMapList = 87, ReqLogout = 93, ReqReplaceField = 95, ReqNewReplaceField = 96, ReqSoloMode = 204;
 		private const byte EvTraveledWorldMapList = 74, EvSoloMode = 134, EvLogout = 193, EvReplaceField = 195;
+		private const byte ReqNoticeBoardPost = 244, ReqNoticeBoardGetLog = 245, EvNoticeBoardPost = 246, EvNoticeBoardGetLog = 247;
+		private const int PostOk = 0, PostFailed = 1;
+
+		// the posts on each notice board while the server runs (board id, text, signed name or empty, poster's object id)
+		private static readonly List<(int board, string text, string name, int poster)> _posts = new List<(int, string, string, int)>();
 
 		// the maps each character has been on while the server runs (the map it started on counts)
 		private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<World.Character, List<int>> _traveled = new System.Runtime.CompilerServices.ConditionalWeakTable<World.Character, List<int>>();
@@ -124,6 +129,39 @@ namespace GameServer
 					events.Add(new EventBuilder(EvAchievementGetReward).Add(0, ok ? RewardOk : RewardNotFound).ToArray());
 					break;
 				}
+			case ReqNoticeBoardGetLog:
+				{
+					var texts = new List<EventBuilder>();
+					lock (_posts)
+					{
+						foreach (var p in _posts)
+						{
+							if (p.board == request.GetInt(0))
+							{
+								texts.Add(NoticeBoardText(p.text, p.name, p.poster, c));
+							}
+						}
+					}
+					events.Add(new EventBuilder(EvNoticeBoardGetLog).Add(0, texts.ToArray()).ToArray());
+					break;
+				}
+			case ReqNoticeBoardPost:
+				{
+					// an empty post is refused; a signed one carries the character's name
+					string text = request.Get<string>(1, null);
+					if (string.IsNullOrWhiteSpace(text))
+					{
+						events.Add(new EventBuilder(EvNoticeBoardPost).Add(0, PostFailed).ToArray());
+						break;
+					}
+					string name = request.Get<bool>(2, false) ? c.name : string.Empty;
+					lock (_posts)
+					{
+						_posts.Add((request.GetInt(0), text, name, c.objectId));
+					}
+					events.Add(new EventBuilder(EvNoticeBoardPost).Add(0, PostOk).Add(1, NoticeBoardText(text, name, c.objectId, c)).ToArray());
+					break;
+				}
 			case ReqLogout:
 				events.Add(new EventBuilder(EvLogout).ToArray());
 				break;
@@ -159,6 +197,11 @@ namespace GameServer
 			var contents = new EventBuilder(0).Add(45, b.GetProperty("itemId").GetInt32()).Add(47, b.GetProperty("stack").GetInt32()).Add(41, b.GetProperty("gold").GetInt32())
 				.Add(179, b.GetProperty("title").GetString()).Add(11, b.GetProperty("message").GetString()).Add(181, b.GetProperty("days").GetInt32());
 			return new[] { new EventBuilder(0).Add(176, b.GetProperty("boxId").GetInt64()).Add(175, (byte)0).Add(178, contents) };
+		}
+
+		private static EventBuilder NoticeBoardText(string text, string name, int poster, World.Character reader)
+		{
+			return new EventBuilder(0).Add(107, text).Add(108, poster == reader.objectId).Add(91, name).Add(101, poster);
 		}
 
 		private static List<int> Collected(World.Character c)
