@@ -1,5 +1,5 @@
 // Stand-in for the game's server: the world and system menus' requests (world map, warps, play mode, logout, achievements,
-// the login bonus, the notice boards).
+// the login bonus, the notice boards, the home point).
 using System.Collections.Generic;
 using System.Text.Json;
 
@@ -14,6 +14,10 @@ namespace GameServer
 		private const byte EvTraveledWorldMapList = 74, EvSoloMode = 134, EvLogout = 193, EvReplaceField = 195;
 		private const byte ReqNoticeBoardPost = 244, ReqNoticeBoardGetLog = 245, EvNoticeBoardPost = 246, EvNoticeBoardGetLog = 247;
 		private const int PostOk = 0, PostFailed = 1;
+		private const byte ReqSetHomePoint = 112, EvSetHomePoint = 112;
+
+		// the home point each character has set as its respawn point while the server runs
+		private static readonly Dictionary<string, int> _homePoints = new Dictionary<string, int>();
 
 		// the posts on each notice board while the server runs (board id, text, signed name or empty, poster's object id)
 		private static readonly List<(int board, string text, string name, int poster)> _posts = new List<(int, string, string, int)>();
@@ -160,6 +164,24 @@ namespace GameServer
 						_posts.Add((request.GetInt(0), text, name, c.objectId));
 					}
 					events.Add(new EventBuilder(EvNoticeBoardPost).Add(0, PostOk).Add(1, NoticeBoardText(text, name, c.objectId, c)).ToArray());
+					break;
+				}
+			case ReqSetHomePoint:
+				{
+					// a home point of the world on the character's map becomes its respawn point
+					bool set = false;
+					foreach (JsonElement h in World.homePoints.EnumerateArray())
+					{
+						set |= h.GetProperty("id").GetInt32() == request.GetInt(0) && h.GetProperty("mapId").GetInt32() == c.mapId;
+					}
+					if (set)
+					{
+						lock (_homePoints)
+						{
+							_homePoints[c.originalId] = request.GetInt(0);
+						}
+					}
+					events.Add(new EventBuilder(EvSetHomePoint).Add(0, set).ToArray());
 					break;
 				}
 			case ReqLogout:

@@ -66,6 +66,8 @@ namespace GameServer
 		public JsonElement partnerBuildItems { get; set; }
 		public JsonElement partnerPresents { get; set; }
 		public JsonElement warps { get; set; }
+		// the home points (the map each is on) a character may set as its respawn point
+		public JsonElement homePoints { get; set; }
 		// the present box each character starts with: box id, item id and count or gold
 		public JsonElement presents { get; set; }
 		public JsonElement achievements { get; set; }
