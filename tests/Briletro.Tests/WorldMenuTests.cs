@@ -1,4 +1,5 @@
 using Briletro;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -273,6 +274,59 @@ namespace Briletro.Tests
 			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.endDragHandler);
 			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
 			Play.Frames(2);
+		}
+
+		// Job 22: the notice board NPC opens its board; a line typed in the board's input bar goes to the server and shows
+		// signed (name shown always: master/notice_board), and the board opened again shows it from the server's log
+		[Fact]
+		public void NoticeBoardPostsAndShowsTheLog()
+		{
+			var field = Play.ToField(out GameMain main);
+			Character leader = field.GetLeaderCharacter();
+			leader.Position = new Vector3(-5f, leader.Position.y, -5f);
+			Play.Click(GameObject.Find("FieldTouchPanel"));
+			Play.Until(main, () => field.GetState() == FieldState.NoticeBoard, 60);
+			Play.Click(GameObject.Find("NoticeBoardInput").transform.GetChild(1).gameObject);
+			Play.Keys("Hello");
+			Play.Until(main, () => ((System.Collections.Generic.List<string>)Play.Get(field.sceneList.noticeBoard, "_lines")).Count == 1, 60);
+			string posted = ((System.Collections.Generic.List<string>)Play.Get(field.sceneList.noticeBoard, "_lines"))[0];
+			Play.ClickText("OK");
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 60);
+			Play.Click(GameObject.Find("FieldTouchPanel"));
+			Play.Until(main, () => field.sceneList.noticeBoard != null && ((System.Collections.Generic.List<string>)Play.Get(field.sceneList.noticeBoard, "_lines")).Count == 1, 60);
+			string logged = ((System.Collections.Generic.List<string>)Play.Get(field.sceneList.noticeBoard, "_lines"))[0];
+			Play.Stop(main);
+
+			Assert.Equal("Rika：Hello", posted);
+			Assert.Equal(posted, logged);
+		}
+
+		// Job 38: the innkeeper's SetHomePoint asks, Yes sets the world's home point 1 on the server and OK keeps the
+		// leader's place as the respawn point
+		[Fact]
+		public void HomePointIsSetAsTheRespawnPoint()
+		{
+			var field = Play.ToField(out GameMain main);
+			Character leader = field.GetLeaderCharacter();
+			leader.Position = new Vector3(-6f, leader.Position.y, 1f);
+			Play.Click(GameObject.Find("FieldTouchPanel"));
+			Play.Until(main, () => field.GetState() == FieldState.SetHomePoint, 60);
+			Play.Frames(10);
+			// a popup's button is the object two before its label (the asking popup stays under the OK one)
+			System.Action<string> popup = label =>
+			{
+				Transform t = Object.FindObjectsOfType<UnityEngine.UI.Text>().Last(x => x.text == label).transform;
+				Play.Click(t.parent.GetChild(t.GetSiblingIndex() - 2).gameObject);
+			};
+			popup("是");
+			Play.Until(main, () => Object.FindObjectsOfType<UnityEngine.UI.Text>().Any(t => t.text == "归宿点已设定。"), 60);
+			Play.Frames(10);
+			popup("OK");
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 60);
+			(int, float) respawn = (field.saveData.fieldData.respawnMapId, field.saveData.fieldData.respawnPosition.x);
+			Play.Stop(main);
+
+			Assert.Equal((1001, -6f), respawn);
 		}
 	}
 }
