@@ -1,5 +1,5 @@
 // Stand-in for the game's server: the world and system menus' requests (world map, warps, play mode, logout, achievements,
-// the login bonus, the notice boards, the home point).
+// the login bonus, the notice boards, the home point, the fish dictionary).
 using System.Collections.Generic;
 using System.Text.Json;
 
@@ -14,7 +14,10 @@ namespace GameServer
 		private const byte EvTraveledWorldMapList = 74, EvSoloMode = 134, EvLogout = 193, EvReplaceField = 195;
 		private const byte ReqNoticeBoardPost = 244, ReqNoticeBoardGetLog = 245, EvNoticeBoardPost = 246, EvNoticeBoardGetLog = 247;
 		private const int PostOk = 0, PostFailed = 1;
-		private const byte ReqSetHomePoint = 112, EvSetHomePoint = 112;
+		private const byte ReqSetHomePoint = 112, EvSetHomePoint = 112, ReqFishingList = 146, EvFishingList = 146, ReqCaughtFish = 144;
+
+		// the fish each character has caught while the server runs: fish id -> largest, smallest size and count
+		private static readonly Dictionary<string, SortedDictionary<int, int[]>> _caught = new Dictionary<string, SortedDictionary<int, int[]>>();
 
 		// the home point each character has set as its respawn point while the server runs
 		private static readonly Dictionary<string, int> _homePoints = new Dictionary<string, int>();
@@ -184,6 +187,34 @@ namespace GameServer
 					events.Add(new EventBuilder(EvSetHomePoint).Add(0, set).ToArray());
 					break;
 				}
+			case ReqCaughtFish:
+				// a catch (answered by the mini-games' part): a drop the world names a fish goes in the character's dictionary
+				foreach (JsonElement d in World.fishDrops.EnumerateArray())
+				{
+					if (d.GetProperty("dropId").GetInt32() == request.GetInt(1))
+					{
+						lock (_caught)
+						{
+							int size = request.GetInt(3);
+							int[] fish = Caught(c).GetValueOrDefault(d.GetProperty("fishId").GetInt32()) ?? new[] { size, size, 0 };
+							Caught(c)[d.GetProperty("fishId").GetInt32()] = new[] { System.Math.Max(fish[0], size), System.Math.Min(fish[1], size), fish[2] + 1 };
+						}
+					}
+				}
+				break;
+			case ReqFishingList:
+				{
+					var list = new List<EventBuilder>();
+					lock (_caught)
+					{
+						foreach (var f in Caught(c))
+						{
+							list.Add(new EventBuilder(0).Add(0, f.Key).Add(1, f.Value[0]).Add(2, f.Value[1]).Add(3, f.Value[2]));
+						}
+					}
+					events.Add(new EventBuilder(EvFishingList).Add(0, list.ToArray()).ToArray());
+					break;
+				}
 			case ReqLogout:
 				events.Add(new EventBuilder(EvLogout).ToArray());
 				break;
@@ -224,6 +255,16 @@ namespace GameServer
 		private static EventBuilder NoticeBoardText(string text, string name, int poster, World.Character reader)
 		{
 			return new EventBuilder(0).Add(107, text).Add(108, poster == reader.objectId).Add(91, name).Add(101, poster);
+		}
+
+		private static SortedDictionary<int, int[]> Caught(World.Character c)
+		{
+			SortedDictionary<int, int[]> fish;
+			if (!_caught.TryGetValue(c.originalId, out fish))
+			{
+				_caught[c.originalId] = fish = new SortedDictionary<int, int[]>();
+			}
+			return fish;
 		}
 
 		private static List<int> Collected(World.Character c)

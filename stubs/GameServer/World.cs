@@ -68,6 +68,8 @@ namespace GameServer
 		public JsonElement warps { get; set; }
 		// the home points (the map each is on) a character may set as its respawn point
 		public JsonElement homePoints { get; set; }
+		// the fishing drops that are fish: drop id and the fish (master/fish) it is
+		public JsonElement fishDrops { get; set; }
 		// the present box each character starts with: box id, item id and count or gold
 		public JsonElement presents { get; set; }
 		public JsonElement achievements { get; set; }
