@@ -12,6 +12,8 @@ namespace Briletro
 
 		private UIPopupWindow _uiPopup;
 		private UIPopupWindow _uiAlert;
+		private UIPopupWindow _uiSignQuestion;
+		private string _pendingText;
 		private LegacyUIChatInputBar _uiChatInputBar;
 		private NoticeBoardData _data;
 		private int _noticeBoardId;
@@ -44,10 +46,20 @@ namespace Briletro
 			_uiChatInputBar.SetChatBarPosition();
 		}
 
+		// 名前の表示: しない / 必ず / 選択 (署名するか聞く)
 		private void Post(string text)
 		{
-			// 名前の表示: しない / 必ず / 選択 (選択は名前を添える)
-			_fieldContext.sendBuffer.SendNoticeBoardPost(_noticeBoardId, text, _data.NameDisp != NoticeBoardData.NameDispSetting.NoDisp);
+			if (_data.NameDisp != NoticeBoardData.NameDispSetting.Select)
+			{
+				_fieldContext.sendBuffer.SendNoticeBoardPost(_noticeBoardId, text, _data.NameDisp == NoticeBoardData.NameDispSetting.ForceDisp);
+			}
+			else if (_uiSignQuestion == null)
+			{
+				_pendingText = text;
+				_uiSignQuestion = UIPopupWindow.createNewPopupWindowWithNoYes(Message(NoticeBoardMsgNo.NOTICE_BOARD_MSG_WRITE_TITLE), Message(NoticeBoardMsgNo.NOTICE_BOARD_MSG_WRITE_NAME_QUESTION),
+					_fieldContext.messageResource.commonMessage.GetMessage(103), _fieldContext.messageResource.commonMessage.GetMessage(102));
+				UIGlobal.uiManager.instantiateAndAdd(_uiSignQuestion);
+			}
 		}
 
 		public void OnRecvNoticeBoardGetLogEvent(NoticeBoardGetLogEvent packet)
@@ -111,6 +123,12 @@ namespace Briletro
 
 		public void Update()
 		{
+			if (_uiSignQuestion != null && _uiSignQuestion.getResult() != UIPopupWindow.NONE)
+			{
+				_fieldContext.sendBuffer.SendNoticeBoardPost(_noticeBoardId, _pendingText, _uiSignQuestion.getResult() == UIPopupWindow.YES);
+				_uiSignQuestion.setDestroyImmediately();
+				_uiSignQuestion = null;
+			}
 			if (_uiAlert != null && _uiAlert.getResult() != UIPopupWindow.NONE)
 			{
 				_uiAlert.setDestroyImmediately();
@@ -129,6 +147,11 @@ namespace Briletro
 
 		public void Destroy()
 		{
+			if (_uiSignQuestion != null)
+			{
+				_uiSignQuestion.setDestroyImmediately();
+				_uiSignQuestion = null;
+			}
 			if (_uiAlert != null)
 			{
 				_uiAlert.setDestroyImmediately();
