@@ -1,5 +1,5 @@
 // Stand-in for the game's server: the world and system menus' requests (world map, warps, play mode, logout, achievements,
-// the login bonus).
+// the login bonus, the notice boards, the home point, the fish dictionary).
 using System.Collections.Generic;
 using System.Text.Json;
 
@@ -12,6 +12,18 @@ namespace GameServer
 		private const int RewardOk = 0, RewardNotFound = 2;
 		private const byte ReqTraveledWorldMapList = 87, ReqLogout = 93, ReqReplaceField = 95, ReqNewReplaceField = 96, ReqSoloMode = 204;
 		private const byte EvTraveledWorldMapList = 74, EvSoloMode = 134, EvLogout = 193, EvReplaceField = 195;
+		private const byte ReqNoticeBoardPost = 244, ReqNoticeBoardGetLog = 245, EvNoticeBoardPost = 246, EvNoticeBoardGetLog = 247;
+		private const int PostOk = 0, PostFailed = 1;
+		private const byte ReqSetHomePoint = 112, EvSetHomePoint = 112, ReqFishingList = 146, EvFishingList = 146, ReqCaughtFish = 144;
+
+		// the fish each character has caught while the server runs: fish id -> largest, smallest size and count
+		private static readonly Dictionary<string, SortedDictionary<int, int[]>> _caught = new Dictionary<string, SortedDictionary<int, int[]>>();
+
+		// the home point each character has set as its respawn point while the server runs
+		private static readonly Dictionary<string, int> _homePoints = new Dictionary<string, int>();
+
+		// the posts on each notice board while the server runs (board id, text, signed name or empty, poster's object id)
+		private static readonly List<(int board, string text, string name, int poster)> _posts = new List<(int, string, string, int)>();
 
 		// the maps each character has been on while the server runs (the map it started on counts)
 		private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<World.Character, List<int>> _traveled = new System.Runtime.CompilerServices.ConditionalWeakTable<World.Character, List<int>>();
@@ -124,6 +136,85 @@ namespace GameServer
 					events.Add(new EventBuilder(EvAchievementGetReward).Add(0, ok ? RewardOk : RewardNotFound).ToArray());
 					break;
 				}
+			case ReqNoticeBoardGetLog:
+				{
+					var texts = new List<EventBuilder>();
+					lock (_posts)
+					{
+						foreach (var p in _posts)
+						{
+							if (p.board == request.GetInt(0))
+							{
+								texts.Add(NoticeBoardText(p.text, p.name, p.poster, c));
+							}
+						}
+					}
+					events.Add(new EventBuilder(EvNoticeBoardGetLog).Add(0, texts.ToArray()).ToArray());
+					break;
+				}
+			case ReqNoticeBoardPost:
+				{
+					// an empty post is refused; a signed one carries the character's name
+					string text = request.Get<string>(1, null);
+					if (string.IsNullOrWhiteSpace(text))
+					{
+						events.Add(new EventBuilder(EvNoticeBoardPost).Add(0, PostFailed).ToArray());
+						break;
+					}
+					string name = request.Get<bool>(2, false) ? c.name : string.Empty;
+					lock (_posts)
+					{
+						_posts.Add((request.GetInt(0), text, name, c.objectId));
+					}
+					events.Add(new EventBuilder(EvNoticeBoardPost).Add(0, PostOk).Add(1, NoticeBoardText(text, name, c.objectId, c)).ToArray());
+					break;
+				}
+			case ReqSetHomePoint:
+				{
+					// a home point of the world on the character's map becomes its respawn point
+					bool set = false;
+					foreach (JsonElement h in World.homePoints.EnumerateArray())
+					{
+						set |= h.GetProperty("id").GetInt32() == request.GetInt(0) && h.GetProperty("mapId").GetInt32() == c.mapId;
+					}
+					if (set)
+					{
+						lock (_homePoints)
+						{
+							_homePoints[c.originalId] = request.GetInt(0);
+						}
+					}
+					events.Add(new EventBuilder(EvSetHomePoint).Add(0, set).ToArray());
+					break;
+				}
+			case ReqCaughtFish:
+				// a catch (answered by the mini-games' part): a drop the world names a fish goes in the character's dictionary
+				foreach (JsonElement d in World.fishDrops.EnumerateArray())
+				{
+					if (d.GetProperty("dropId").GetInt32() == request.GetInt(1))
+					{
+						lock (_caught)
+						{
+							int size = request.GetInt(3);
+							int[] fish = Caught(c).GetValueOrDefault(d.GetProperty("fishId").GetInt32()) ?? new[] { size, size, 0 };
+							Caught(c)[d.GetProperty("fishId").GetInt32()] = new[] { System.Math.Max(fish[0], size), System.Math.Min(fish[1], size), fish[2] + 1 };
+						}
+					}
+				}
+				break;
+			case ReqFishingList:
+				{
+					var list = new List<EventBuilder>();
+					lock (_caught)
+					{
+						foreach (var f in Caught(c))
+						{
+							list.Add(new EventBuilder(0).Add(0, f.Key).Add(1, f.Value[0]).Add(2, f.Value[1]).Add(3, f.Value[2]));
+						}
+					}
+					events.Add(new EventBuilder(EvFishingList).Add(0, list.ToArray()).ToArray());
+					break;
+				}
 			case ReqLogout:
 				events.Add(new EventBuilder(EvLogout).ToArray());
 				break;
@@ -159,6 +250,21 @@ namespace GameServer
 			var contents = new EventBuilder(0).Add(45, b.GetProperty("itemId").GetInt32()).Add(47, b.GetProperty("stack").GetInt32()).Add(41, b.GetProperty("gold").GetInt32())
 				.Add(179, b.GetProperty("title").GetString()).Add(11, b.GetProperty("message").GetString()).Add(181, b.GetProperty("days").GetInt32());
 			return new[] { new EventBuilder(0).Add(176, b.GetProperty("boxId").GetInt64()).Add(175, (byte)0).Add(178, contents) };
+		}
+
+		private static EventBuilder NoticeBoardText(string text, string name, int poster, World.Character reader)
+		{
+			return new EventBuilder(0).Add(107, text).Add(108, poster == reader.objectId).Add(91, name).Add(101, poster);
+		}
+
+		private static SortedDictionary<int, int[]> Caught(World.Character c)
+		{
+			SortedDictionary<int, int[]> fish;
+			if (!_caught.TryGetValue(c.originalId, out fish))
+			{
+				_caught[c.originalId] = fish = new SortedDictionary<int, int[]>();
+			}
+			return fish;
 		}
 
 		private static List<int> Collected(World.Character c)
