@@ -645,7 +645,23 @@ namespace Briletro
 		public void OnRecvNpcPcEvent(NpcPcEvent packet) { }
 
 		// ---- 鍛冶・パートナー育成 ----
-		public void OnRecvBuildUpEvent(BuildUpEvent packet) { }
+		public void OnRecvBuildUpEvent(BuildUpEvent packet)
+		{
+			if (packet.ChangeItems != null)
+			{
+				Inventory inventory = _field.userData.inventory;
+				ApplyItems(packet.ChangeItems.ItemGet, inventory, 1);
+				ApplyItems(packet.ChangeItems.ItemLose, inventory, -1);
+				if (packet.ChangeItems.ItemChange != null && packet.ChangeItems.ItemChange.itemDatas != null)
+				{
+					foreach (ItemDataPacketParameter item in packet.ChangeItems.ItemChange.itemDatas)
+					{
+						inventory.bag.ChangeItem(item);
+					}
+				}
+			}
+			if (scenes.blackSmith != null) scenes.blackSmith.OnRecvBuildUpEvent(packet);
+		}
 		public void OnRecvLimitBreakEvent(EquipLevelLimitBreakEvent packet) { }
 		public void OnRecvEquipAwakenEvent(EquipAwakenEvent packet) { }
 		public void OnRecvOpenJewelAttachmentEvent(OpenJewelAttachmentEvent packet) { }

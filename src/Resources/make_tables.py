@@ -192,3 +192,7 @@ lottery_shop_item()
 
 def coordinate(): write_rows("coordinate", 1, "issssssbnacbs")
 coordinate()
+def rarity_base(): write_rows("rarity_base", 2, "iiiiii")
+rarity_base()
+def equip_levelup(): write_rows("equip_levelup", 1, "iii")
+equip_levelup()

@@ -27,6 +27,8 @@ namespace GameServer
 		// sort kinds of the present box page request (SortItemPresentBoxParameter): category (item id) and obtained, asc/desc
 		private const int SortAscendCategory = 0, SortDescendCategory = 1, SortDescendObtained = 3;
 		private const byte LoginBonusDistribution = 6;
+		private const byte ReqBuildUp = 39, EvBuildUp = 39;
+		private const byte BuildupSuccess = 0, BuildupItemNotFound = 10, BuildupNotEnoughGold = 11;
 
 		public class Present
 		{
@@ -41,6 +43,9 @@ namespace GameServer
 			public long uniqueId;
 			public int id;
 			public int count;
+			// the equipment's build-up level and its exp toward the next
+			public int buildup;
+			public int exp;
 		}
 
 		public class Bag
@@ -242,6 +247,9 @@ namespace GameServer
 				}
 			case ReqItemStorageMove:
 				events.Add(StorageMove(BagOf(c), request.Get<object[]>(0, new object[0]), request.Get<object[]>(1, new object[0])));
+				break;
+			case ReqBuildUp:
+				events.Add(BuildUp(BagOf(c), request.Get<long>(0, 0L), request.Get<object[]>(1, new object[0])));
 				break;
 			case ReqNpcShopCharge:
 				// the shop's trades have no purchase limits: no charges
@@ -754,6 +762,68 @@ namespace GameServer
 			return InventorySuccess;
 		}
 
+		/// <summary>
+		/// The blacksmith's build-up: each material (one of its stack) gives its exp to the equipment, which goes up a level for
+		/// each next-level exp reached up to its cap; each level gained costs the equipment's gold. Refused when the equipment or a
+		/// material is not in the bag or gives nothing, or the gold is short.
+		/// </summary>
+		private static byte[] BuildUp(Bag bag, long targetId, object[] materialIds)
+		{
+			var ev = new EventBuilder(EvBuildUp);
+			lock (bag)
+			{
+				BagItem target = bag.items.Find(x => x.uniqueId == targetId);
+				JsonElement equip = target != null && World.buildUp.ValueKind == JsonValueKind.Object ? FindById(World.buildUp.GetProperty("equips"), target.id) : default;
+				List<int[]> gains = World.buildUp.ValueKind == JsonValueKind.Object ? Pairs(World.buildUp, "materials") : new List<int[]>();
+				var materials = new List<BagItem>();
+				foreach (object id in materialIds)
+				{
+					BagItem m = bag.items.Find(x => x.uniqueId == (long)id);
+					if (m == null || m == target || !gains.Exists(g => g[0] == m.id) || materials.FindAll(x => x == m).Count >= m.count)
+					{
+						return ev.Add(0, BuildupItemNotFound).ToArray();
+					}
+					materials.Add(m);
+				}
+				if (equip.ValueKind != JsonValueKind.Object || materials.Count == 0)
+				{
+					return ev.Add(0, BuildupItemNotFound).ToArray();
+				}
+				int level = target.buildup, exp = target.exp, maxLevel = Int(equip, "maxLevel");
+				foreach (BagItem m in materials)
+				{
+					exp += gains.Find(g => g[0] == m.id)[1];
+				}
+				JsonElement nextExp = equip.GetProperty("nextExp");
+				while (level < maxLevel && level < nextExp.GetArrayLength() && exp >= nextExp[level].GetInt32())
+				{
+					exp -= nextExp[level].GetInt32();
+					level++;
+				}
+				int cost = Int(equip, "cost") * (level - target.buildup);
+				if (bag.gold < cost)
+				{
+					return ev.Add(0, BuildupNotEnoughGold).ToArray();
+				}
+				var lose = new List<EventBuilder>();
+				foreach (BagItem m in materials)
+				{
+					m.count--;
+					if (m.count <= 0)
+					{
+						bag.items.Remove(m);
+					}
+					lose.Add(ItemParameter(m, 1));
+				}
+				bag.gold -= cost;
+				target.buildup = level;
+				target.exp = level < maxLevel ? exp : 0;
+				var diff = new EventBuilder(0).Add(78, new EventBuilder(0).Add(44, lose.ToArray()).Add(41, cost))
+					.Add(79, new EventBuilder(0).Add(44, new[] { ItemParameter(target, target.count) }));
+				return ev.Add(0, BuildupSuccess).Add(1, diff).ToArray();
+			}
+		}
+
 		private static int Count(Bag bag, int itemId)
 		{
 			BagItem item = bag.items.Find(x => x.id == itemId);
@@ -782,7 +852,7 @@ namespace GameServer
 		private static EventBuilder ItemParameter(BagItem item, int stack)
 		{
 			// obtained and used times (13, 14) are not kept: 0 ticks; no customisation (15)
-			return new EventBuilder(0).Add(4, item.uniqueId).Add(5, item.id).Add(6, stack)
+			return new EventBuilder(0).Add(4, item.uniqueId).Add(5, item.id).Add(6, stack).Add(7, item.buildup).Add(9, item.exp)
 				.Add(13, new EventBuilder(0).Add(230, 0L)).Add(14, new EventBuilder(0).Add(230, 0L)).Add(15, new EventBuilder[0]);
 		}
 	}

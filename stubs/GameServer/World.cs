@@ -80,6 +80,9 @@ namespace GameServer
 		public JsonElement boxGachas { get; set; }
 		// the lottery shops: a ticket's gold and how many tickets a character may buy
 		public JsonElement lotteries { get; set; }
+		// the blacksmith's build-up: by equipment, the gold a level, the level cap and the exp to each next level (as the
+		// client's rarity and level-up tables); the exp each material gives
+		public JsonElement buildUp { get; set; }
 		public int gold { get; set; }
 		public int casinoMedal { get; set; }
 		// numbers shops: round, tickets an account may buy, price (rising by each ticket), drawn number, medals by digits matched
