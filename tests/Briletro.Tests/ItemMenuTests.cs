@@ -115,6 +115,48 @@ namespace Briletro.Tests
 			Assert.Equal(FieldState.WalkNormal, state);
 		}
 
+		// Job 20: a tap by the Blacksmith NPC opens the blacksmith; 强化 lists the equipment, 铁剑's 选择 then 兽骨 shows the
+		// level and gold it gives (Lv 1, 50: rarity 3's build gold), the window's 强化 builds it (the server takes the gold and
+		// the material and raises the level); 返回 goes back.
+		[Fact]
+		public void BlacksmithBuildsTheIronSwordUpAtTheNpc()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Inventory inventory = field.userData.inventory;
+			Character leader = field.GetLeaderCharacter();
+			leader.Position = new Vector3(6f, leader.Position.y, -2f);
+			Play.Click(GameObject.Find("FieldTouchPanel"));
+			Play.Until(main, () => field.sceneList.blackSmith != null && !field.sceneList.blackSmith.isBusy());
+			Play.Frames(10);
+			Play.ClickText("强化");
+			Play.Frames(10);
+			Play.ClickText("铁剑×1");
+			Play.ClickText("选择");
+			Play.Frames(10);
+			Play.ClickText("兽骨×1");
+			Play.Frames(3);
+			string cost = Showing("Lv 1  消耗金币 50");
+			Play.Click((LegacyUIRawImageButton)Play.Get(Play.Get(field.sceneList.blackSmith, "_window"), "_actionButton"));
+			Play.Until(main, () => Showing("强化成功。") != null, 120);
+			(int, int, bool) after = (inventory.bag.GetItemDataByMstId(200001).buildup, inventory.gold.money, inventory.bag.GetItemDataByMstId(100002) == null);
+			var server = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001"));
+			field.sceneList.blackSmith.OnPointerUpMenuBackButton(true);	// the side panel's Back
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
+			FieldState state = field.GetState();
+			Play.Stop(main);
+
+			Assert.NotNull(cost);
+			Assert.Equal((1, 950, true), after);
+			Assert.Equal((1, 950, false), (server.items.Find(i => i.id == 200001).buildup, server.gold, server.items.Exists(i => i.id == 100002)));
+			Assert.Equal(FieldState.WalkNormal, state);
+		}
+
+		private static string Showing(string text)
+		{
+			foreach (var t in Object.FindObjectsOfType<UnityEngine.UI.Text>()) if (t.text == text && t.gameObject.activeInHierarchy) return text;
+			return null;
+		}
+
 		// Job 19: a tap by the warehouse NPC opens the warehouse; 存入, a row's 选择 and the list's 存入 with the popup's 注册 move
 		// 兽骨 into the warehouse; 返回, 取出 and the same steps take it back into the bag (the server keeps both).
 		[Fact]
