@@ -647,20 +647,26 @@ namespace Briletro
 		// ---- 鍛冶・パートナー育成 ----
 		public void OnRecvBuildUpEvent(BuildUpEvent packet)
 		{
-			if (packet.ChangeItems != null)
+			ApplyDiff(packet.ChangeItems);
+			if (scenes.blackSmith != null) scenes.blackSmith.OnRecvBuildUpEvent(packet);
+		}
+
+		private void ApplyDiff(InventoryDiffPacketParameter diff)
+		{
+			if (diff == null)
 			{
-				Inventory inventory = _field.userData.inventory;
-				ApplyItems(packet.ChangeItems.ItemGet, inventory, 1);
-				ApplyItems(packet.ChangeItems.ItemLose, inventory, -1);
-				if (packet.ChangeItems.ItemChange != null && packet.ChangeItems.ItemChange.itemDatas != null)
+				return;
+			}
+			Inventory inventory = _field.userData.inventory;
+			ApplyItems(diff.ItemGet, inventory, 1);
+			ApplyItems(diff.ItemLose, inventory, -1);
+			if (diff.ItemChange != null && diff.ItemChange.itemDatas != null)
+			{
+				foreach (ItemDataPacketParameter item in diff.ItemChange.itemDatas)
 				{
-					foreach (ItemDataPacketParameter item in packet.ChangeItems.ItemChange.itemDatas)
-					{
-						inventory.bag.ChangeItem(item);
-					}
+					inventory.bag.ChangeItem(item);
 				}
 			}
-			if (scenes.blackSmith != null) scenes.blackSmith.OnRecvBuildUpEvent(packet);
 		}
 		public void OnRecvLimitBreakEvent(EquipLevelLimitBreakEvent packet) { }
 		public void OnRecvEquipAwakenEvent(EquipAwakenEvent packet) { }
@@ -700,9 +706,13 @@ namespace Briletro
 		public void OnRecvBazarExhibitItemFixEvent(BazarExhibitItemFixEvent packet) { }
 		public void OnRecvBazarExhibitCancelEvent(BazarExhibitCancelEvent packet) { }
 		public void OnRecvBazarExhibitCancelFixEvent(BazarExhibitCancelFixEvent packet) { }
-		public void OnRecvBazarSearchItemEvent(BazarSearchItemEvent packet) { }
-		public void OnRecvBazarExhibitBuyEvent(BazarExhibitBuyEvent packet) { }
-		public void OnRecvBazarExhibitBuyFixEvent(BazarExhibitBuyFixEvent packet) { }
+		public void OnRecvBazarSearchItemEvent(BazarSearchItemEvent packet) { if (scenes.marketMenu != null) scenes.marketMenu.OnRecvBazarSearchItemEvent(packet); }
+		public void OnRecvBazarExhibitBuyEvent(BazarExhibitBuyEvent packet) { if (scenes.marketMenu != null) scenes.marketMenu.OnRecvBazarExhibitBuyEvent(packet); }
+		public void OnRecvBazarExhibitBuyFixEvent(BazarExhibitBuyFixEvent packet)
+		{
+			if (packet.result == BazarExhibitBuyFixEvent.BazarResultCode.Success) ApplyDiff(packet.InventoryDiff);
+			if (scenes.marketMenu != null) scenes.marketMenu.OnRecvBazarExhibitBuyFixEvent(packet);
+		}
 		public void OnRecvBazarCollectSoldPriceEvent(BazarCollectSoldPriceEvent packet) { }
 		public void OnRecvBazarCollectSoldPriceFixEvent(BazarCollectSoldPriceFixEvent packet) { }
 

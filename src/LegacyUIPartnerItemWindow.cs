@@ -85,6 +85,22 @@ namespace Briletro
 		/// </summary>
 		public void SetItems(ItemBag bag, MasterDatas masterDatas, System.Predicate<ItemData> take)
 		{
+			var items = new List<UniqueItemData>();
+			for (int i = 0; i < bag.itemNum; i++) {
+				UniqueItemData item = bag.GetItemDataByIndex(i);
+				ItemData data = item != null ? masterDatas.masterItemData.GetById(item.itemId) : null;
+				if (data != null && take(data)) {
+					items.Add(item);
+				}
+			}
+			SetItems(items, masterDatas, (item, data) => data.name + "×" + item.stack);
+		}
+
+		/// <summary>
+		/// The items given, each button showing its label; the one chosen (by unique id) stays chosen while it is there.
+		/// </summary>
+		public void SetItems(List<UniqueItemData> items, MasterDatas masterDatas, System.Func<UniqueItemData, ItemData, string> label)
+		{
 			long selected = GetSelected() != null ? GetSelected().uniqueId : 0;
 			foreach (LegacyUIRawImageButton button in _itemButtons) {
 				button.Destroy();
@@ -92,16 +108,12 @@ namespace Briletro
 			_itemButtons.Clear();
 			_items.Clear();
 			_selected = -1;
-			for (int i = 0; i < bag.itemNum; i++) {
-				UniqueItemData item = bag.GetItemDataByIndex(i);
-				ItemData data = item != null ? masterDatas.masterItemData.GetById(item.itemId) : null;
-				if (data == null || !take(data)) {
-					continue;
-				}
+			foreach (UniqueItemData item in items) {
+				ItemData data = masterDatas.masterItemData.GetById(item.itemId);
 				if (item.uniqueId == selected) {
 					_selected = _items.Count;
 				}
-				LegacyUIRawImageButton button = _uiCreator.CreateChoiceButton(_animObject.GetTransform(), _texture, 128, 64, data.name + "×" + item.stack);
+				LegacyUIRawImageButton button = _uiCreator.CreateChoiceButton(_animObject.GetTransform(), _texture, 128, 64, label(item, data));
 				button.SetPosition(-Width / 2 + 120 + (_items.Count % 3) * 200, Height / 2 - 150 - (_items.Count / 3) * 72);
 				_itemButtons.Add(button);
 				_items.Add(item);

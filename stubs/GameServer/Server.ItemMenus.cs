@@ -29,6 +29,10 @@ namespace GameServer
 		private const byte LoginBonusDistribution = 6;
 		private const byte ReqBuildUp = 39, EvBuildUp = 39;
 		private const byte BuildupSuccess = 0, BuildupItemNotFound = 10, BuildupNotEnoughGold = 11;
+		private const byte ReqBazarSearchItem = 219, EvBazarSearchItem = 224, ReqBazarExhibitBuy = 224, EvBazarExhibitBuy = 232;
+		private const byte ReqBazarExhibitBuyFix = 233, EvBazarExhibitBuyFix = 238;
+		private const int BazarSuccess = 0, BazarBagIsFull = 1, BazarNoExhibit = 4, BazarNotEnoughMoney = 5;
+		private const int SortAscendPrice = 2, SortDescendPrice = 3;
 
 		public class Present
 		{
@@ -65,6 +69,17 @@ namespace GameServer
 			// the lottery tickets bought (number, UTC ticks), by lottery id
 			public Dictionary<int, List<long[]>> tickets = new Dictionary<int, List<long[]>>();
 		}
+
+		public class Exhibit
+		{
+			public long exhibitId;
+			public int itemId;
+			public int stack;
+			public int price;
+		}
+
+		// the market's exhibits of the running world (the world file's at first); a bought one leaves
+		private static readonly ConditionalWeakTable<World, List<Exhibit>> _exhibits = new ConditionalWeakTable<World, List<Exhibit>>();
 
 		private static readonly ConditionalWeakTable<World.Character, Bag> _bags = new ConditionalWeakTable<World.Character, Bag>();
 
@@ -247,6 +262,13 @@ namespace GameServer
 				}
 			case ReqItemStorageMove:
 				events.Add(StorageMove(BagOf(c), request.Get<object[]>(0, new object[0]), request.Get<object[]>(1, new object[0])));
+				break;
+			case ReqBazarSearchItem:
+				events.Add(BazarSearch(request.GetInt(1), request.GetInt(2), request.GetInt(3), request.GetInt(4)));
+				break;
+			case ReqBazarExhibitBuy:
+			case ReqBazarExhibitBuyFix:
+				events.Add(BazarBuy(BagOf(c), request.Get<long>(1, 0L), request.Code == ReqBazarExhibitBuyFix));
 				break;
 			case ReqBuildUp:
 				events.Add(BuildUp(BagOf(c), request.Get<long>(0, 0L), request.Get<object[]>(1, new object[0])));
@@ -821,6 +843,89 @@ namespace GameServer
 				var diff = new EventBuilder(0).Add(78, new EventBuilder(0).Add(44, lose.ToArray()).Add(41, cost))
 					.Add(79, new EventBuilder(0).Add(44, new[] { ItemParameter(target, target.count) }));
 				return ev.Add(0, BuildupSuccess).Add(1, diff).ToArray();
+			}
+		}
+
+		private static List<Exhibit> Exhibits()
+		{
+			return _exhibits.GetValue(World, w =>
+			{
+				var exhibits = new List<Exhibit>();
+				if (w.bazar.ValueKind == JsonValueKind.Array)
+				{
+					foreach (JsonElement e in w.bazar.EnumerateArray())
+					{
+						exhibits.Add(new Exhibit { exhibitId = e.GetProperty("exhibitId").GetInt64(), itemId = Int(e, "itemId"), stack = Int(e, "stack"), price = Int(e, "price") });
+					}
+				}
+				return exhibits;
+			});
+		}
+
+		/// <summary>
+		/// The market's exhibits of one item, sorted by price (else as exhibited, the newest first for a descending sort), the page
+		/// from start (at most max), with the count of all.
+		/// </summary>
+		private static byte[] BazarSearch(int itemId, int sort, int start, int max)
+		{
+			lock (Exhibits())
+			{
+				List<Exhibit> found = Exhibits().FindAll(e => e.itemId == itemId);
+				if (sort == SortAscendPrice || sort == SortDescendPrice)
+				{
+					found.Sort((a, b) => sort == SortAscendPrice ? a.price.CompareTo(b.price) : b.price.CompareTo(a.price));
+				}
+				else if (sort % 2 == 1)
+				{
+					found.Reverse();
+				}
+				var page = found.GetRange(System.Math.Min(start, found.Count), System.Math.Max(0, System.Math.Min(max, found.Count - start)));
+				var items = page.ConvertAll(e => new EventBuilder(0).Add(20, e.exhibitId).Add(21, e.stack).Add(22, e.price).Add(23, 0)).ToArray();
+				return new EventBuilder(EvBazarSearchItem).Add(1, itemId).Add(2, 0).Add(3, items).Add(4, found.Count).ToArray();
+			}
+		}
+
+		/// <summary>
+		/// Buying an exhibit: the check shows what it gives and takes; the fix takes its price from the bag's gold, puts its items
+		/// in (a stack held grows, else a new item) and takes it off the market. Refused when it is gone, the gold is short or a new
+		/// item finds the bag full.
+		/// </summary>
+		private static byte[] BazarBuy(Bag bag, long exhibitId, bool fix)
+		{
+			var ev = new EventBuilder(fix ? EvBazarExhibitBuyFix : EvBazarExhibitBuy);
+			lock (Exhibits())
+			lock (bag)
+			{
+				Exhibit e = Exhibits().Find(x => x.exhibitId == exhibitId);
+				int result = e == null ? BazarNoExhibit : bag.gold < e.price ? BazarNotEnoughMoney
+					: Count(bag, e.itemId) == 0 && bag.items.Count >= World.bagMax ? BazarBagIsFull : BazarSuccess;
+				ev.Add(0, result);
+				if (result != BazarSuccess)
+				{
+					return ev.ToArray();
+				}
+				var goods = new BagItem { id = e.itemId, count = e.stack };
+				if (!fix)
+				{
+					return ev.Add(1, new EventBuilder(0).Add(0, new EventBuilder(0).Add(44, new[] { ItemParameter(goods, e.stack) }))
+						.Add(1, new EventBuilder(0).Add(41, e.price))).ToArray();
+				}
+				Exhibits().Remove(e);
+				bag.gold -= e.price;
+				var diff = new EventBuilder(0).Add(78, new EventBuilder(0).Add(41, e.price));
+				BagItem held = bag.items.Find(x => x.id == e.itemId);
+				if (held != null)
+				{
+					held.count += e.stack;
+					diff.Add(79, new EventBuilder(0).Add(44, new[] { ItemParameter(held, held.count) }));
+				}
+				else
+				{
+					goods.uniqueId = bag.nextUniqueId++;
+					bag.items.Add(goods);
+					diff.Add(75, new EventBuilder(0).Add(44, new[] { ItemParameter(goods, goods.count) }));
+				}
+				return ev.Add(1, diff).ToArray();
 			}
 		}
 

@@ -83,6 +83,8 @@ namespace GameServer
 		// the blacksmith's build-up: by equipment, the gold a level, the level cap and the exp to each next level (as the
 		// client's rarity and level-up tables); the exp each material gives
 		public JsonElement buildUp { get; set; }
+		// the market's exhibits of other sellers: exhibit id, item, count and price (gold); bought ones leave the running world
+		public JsonElement bazar { get; set; }
 		public int gold { get; set; }
 		public int casinoMedal { get; set; }
 		// numbers shops: round, tickets an account may buy, price (rising by each ticket), drawn number, medals by digits matched

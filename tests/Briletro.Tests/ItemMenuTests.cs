@@ -151,6 +151,45 @@ namespace Briletro.Tests
 			Assert.Equal(FieldState.WalkNormal, state);
 		}
 
+		// Job 18: a tap by the Market NPC opens the market; 购买 lists the market's items, 回复药's 选择 searches its exhibits
+		// (cheapest first), the 2 for 60's 购买 checks the price and a second 购买 buys it (the server takes the gold, gives the
+		// potions and takes the exhibit off: the search shows the other one only).
+		[Fact]
+		public void MarketSearchesAndBuysTheCheapestPotions()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Inventory inventory = field.userData.inventory;
+			int potions = inventory.bag.GetItemDataByMstId(100001).stack;
+			Character leader = field.GetLeaderCharacter();
+			leader.Position = new Vector3(-2f, leader.Position.y, -2f);
+			Play.Click(GameObject.Find("FieldTouchPanel"));
+			Play.Until(main, () => field.sceneList.marketMenu != null && Showing("购买") != null);
+			Play.Frames(10);
+			Play.ClickText("购买");
+			Play.Frames(10);
+			Play.ClickText("回复药");
+			Play.ClickText("选择");
+			Play.Until(main, () => Showing("回复药×2  60") != null, 120);
+			Play.ClickText("回复药×2  60");
+			object window = Play.Get(field.sceneList.marketMenu, "_window");
+			Play.Click((LegacyUIRawImageButton)Play.Get(window, "_actionButton"));
+			Play.Until(main, () => Showing("需要 60 金币。再按购买确认。") != null, 120);
+			Play.Click((LegacyUIRawImageButton)Play.Get(window, "_actionButton"));
+			Play.Until(main, () => Showing("购买成功。谢谢惠顾！") != null && Showing("回复药×5  200") != null, 120);
+			bool gone = Showing("回复药×2  60") == null;
+			(int, int) after = (inventory.bag.GetItemDataByMstId(100001).stack, inventory.gold.money);
+			var server = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001"));
+			field.sceneList.marketMenu.OnPointerUpMenuBackButton(true);	// the side panel's Back
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
+			FieldState state = field.GetState();
+			Play.Stop(main);
+
+			Assert.True(gone);
+			Assert.Equal((potions + 2, 940), after);
+			Assert.Equal((potions + 2, 940), (server.items.Find(i => i.id == 100001).count, server.gold));
+			Assert.Equal(FieldState.WalkNormal, state);
+		}
+
 		private static string Showing(string text)
 		{
 			foreach (var t in Object.FindObjectsOfType<UnityEngine.UI.Text>()) if (t.text == text && t.gameObject.activeInHierarchy) return text;
