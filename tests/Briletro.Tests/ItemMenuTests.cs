@@ -151,6 +151,23 @@ namespace Briletro.Tests
 			Assert.Equal(FieldState.WalkNormal, state);
 		}
 
+		// The build's rule: the material's exp climbs the levels of 铁剑's table (100, 150, ... 550 exp) up to rarity 3's cap 10,
+		// 50 gold each level gained; exp short of the next level gains none and costs nothing.
+		[Fact]
+		public void BuildUpClimbsTheLevelTableUpToTheRarityCap()
+		{
+			Play.ToField(out GameMain main);
+			MasterDatas m = GlobalData.masterDatas;
+			System.Func<int, int, BuildupParams> build = (level, exp) =>
+				BlackSmithMenuMain.GetBuildupParams(new UniqueItemData { itemId = 200001, buildup = level }, new ItemData { gainExp = exp }, m);
+			BuildupParams two = build(0, 300), none = build(8, 400), cap = build(8, 5000);
+			Play.Stop(main);
+
+			Assert.Equal((2, 100, false), (two.buildUpLevel, two.costGold, two.isLevelMax));
+			Assert.Equal((8, 0, false), (none.buildUpLevel, none.costGold, none.isLevelMax));
+			Assert.Equal((10, 100, true), (cap.buildUpLevel, cap.costGold, cap.isLevelMax));
+		}
+
 		// Job 18: a tap by the Market NPC opens the market; 购买 lists the market's items, 回复药's 选择 searches its exhibits
 		// (cheapest first), the 2 for 60's 购买 checks the price and a second 购买 buys it (the server takes the gold, gives the
 		// potions and takes the exhibit off: the search shows the other one only).
