@@ -645,7 +645,29 @@ namespace Briletro
 		public void OnRecvNpcPcEvent(NpcPcEvent packet) { }
 
 		// ---- 鍛冶・パートナー育成 ----
-		public void OnRecvBuildUpEvent(BuildUpEvent packet) { }
+		public void OnRecvBuildUpEvent(BuildUpEvent packet)
+		{
+			ApplyDiff(packet.ChangeItems);
+			if (scenes.blackSmith != null) scenes.blackSmith.OnRecvBuildUpEvent(packet);
+		}
+
+		private void ApplyDiff(InventoryDiffPacketParameter diff)
+		{
+			if (diff == null)
+			{
+				return;
+			}
+			Inventory inventory = _field.userData.inventory;
+			ApplyItems(diff.ItemGet, inventory, 1);
+			ApplyItems(diff.ItemLose, inventory, -1);
+			if (diff.ItemChange != null && diff.ItemChange.itemDatas != null)
+			{
+				foreach (ItemDataPacketParameter item in diff.ItemChange.itemDatas)
+				{
+					inventory.bag.ChangeItem(item);
+				}
+			}
+		}
 		public void OnRecvLimitBreakEvent(EquipLevelLimitBreakEvent packet) { }
 		public void OnRecvEquipAwakenEvent(EquipAwakenEvent packet) { }
 		public void OnRecvOpenJewelAttachmentEvent(OpenJewelAttachmentEvent packet) { }
@@ -684,9 +706,13 @@ namespace Briletro
 		public void OnRecvBazarExhibitItemFixEvent(BazarExhibitItemFixEvent packet) { }
 		public void OnRecvBazarExhibitCancelEvent(BazarExhibitCancelEvent packet) { }
 		public void OnRecvBazarExhibitCancelFixEvent(BazarExhibitCancelFixEvent packet) { }
-		public void OnRecvBazarSearchItemEvent(BazarSearchItemEvent packet) { }
-		public void OnRecvBazarExhibitBuyEvent(BazarExhibitBuyEvent packet) { }
-		public void OnRecvBazarExhibitBuyFixEvent(BazarExhibitBuyFixEvent packet) { }
+		public void OnRecvBazarSearchItemEvent(BazarSearchItemEvent packet) { if (scenes.marketMenu != null) scenes.marketMenu.OnRecvBazarSearchItemEvent(packet); }
+		public void OnRecvBazarExhibitBuyEvent(BazarExhibitBuyEvent packet) { if (scenes.marketMenu != null) scenes.marketMenu.OnRecvBazarExhibitBuyEvent(packet); }
+		public void OnRecvBazarExhibitBuyFixEvent(BazarExhibitBuyFixEvent packet)
+		{
+			if (packet.result == BazarExhibitBuyFixEvent.BazarResultCode.Success) ApplyDiff(packet.InventoryDiff);
+			if (scenes.marketMenu != null) scenes.marketMenu.OnRecvBazarExhibitBuyFixEvent(packet);
+		}
 		public void OnRecvBazarCollectSoldPriceEvent(BazarCollectSoldPriceEvent packet) { }
 		public void OnRecvBazarCollectSoldPriceFixEvent(BazarCollectSoldPriceFixEvent packet) { }
 

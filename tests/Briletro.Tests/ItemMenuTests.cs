@@ -115,6 +115,104 @@ namespace Briletro.Tests
 			Assert.Equal(FieldState.WalkNormal, state);
 		}
 
+		// Job 20: a tap by the Blacksmith NPC opens the blacksmith; 强化 lists the equipment, 铁剑's 选择 then 兽骨 shows the
+		// level and gold it gives (Lv 1, 50: rarity 3's build gold), the window's 强化 builds it (the server takes the gold and
+		// the material and raises the level); 返回 goes back.
+		[Fact]
+		public void BlacksmithBuildsTheIronSwordUpAtTheNpc()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Inventory inventory = field.userData.inventory;
+			Character leader = field.GetLeaderCharacter();
+			leader.Position = new Vector3(6f, leader.Position.y, -2f);
+			Play.Click(GameObject.Find("FieldTouchPanel"));
+			Play.Until(main, () => field.sceneList.blackSmith != null && !field.sceneList.blackSmith.isBusy());
+			Play.Frames(10);
+			Play.ClickText("强化");
+			Play.Frames(10);
+			Play.ClickText("铁剑×1");
+			Play.ClickText("选择");
+			Play.Frames(10);
+			Play.ClickText("兽骨×1");
+			Play.Frames(3);
+			string cost = Showing("Lv 1  消耗金币 50");
+			Play.Click((LegacyUIRawImageButton)Play.Get(Play.Get(field.sceneList.blackSmith, "_window"), "_actionButton"));
+			Play.Until(main, () => Showing("强化成功。") != null, 120);
+			(int, int, bool) after = (inventory.bag.GetItemDataByMstId(200001).buildup, inventory.gold.money, inventory.bag.GetItemDataByMstId(100002) == null);
+			var server = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001"));
+			field.sceneList.blackSmith.OnPointerUpMenuBackButton(true);	// the side panel's Back
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
+			FieldState state = field.GetState();
+			Play.Stop(main);
+
+			Assert.NotNull(cost);
+			Assert.Equal((1, 950, true), after);
+			Assert.Equal((1, 950, false), (server.items.Find(i => i.id == 200001).buildup, server.gold, server.items.Exists(i => i.id == 100002)));
+			Assert.Equal(FieldState.WalkNormal, state);
+		}
+
+		// The build's rule: the material's exp climbs the levels of 铁剑's table (100, 150, ... 550 exp) up to rarity 3's cap 10,
+		// 50 gold each level gained; exp short of the next level gains none and costs nothing.
+		[Fact]
+		public void BuildUpClimbsTheLevelTableUpToTheRarityCap()
+		{
+			Play.ToField(out GameMain main);
+			MasterDatas m = GlobalData.masterDatas;
+			System.Func<int, int, BuildupParams> build = (level, exp) =>
+				BlackSmithMenuMain.GetBuildupParams(new UniqueItemData { itemId = 200001, buildup = level }, new ItemData { gainExp = exp }, m);
+			BuildupParams two = build(0, 300), none = build(8, 400), cap = build(8, 5000);
+			Play.Stop(main);
+
+			Assert.Equal((2, 100, false), (two.buildUpLevel, two.costGold, two.isLevelMax));
+			Assert.Equal((8, 0, false), (none.buildUpLevel, none.costGold, none.isLevelMax));
+			Assert.Equal((10, 100, true), (cap.buildUpLevel, cap.costGold, cap.isLevelMax));
+		}
+
+		// Job 18: a tap by the Market NPC opens the market; 购买 lists the market's items, 回复药's 选择 searches its exhibits
+		// (cheapest first), the 2 for 60's 购买 checks the price and a second 购买 buys it (the server takes the gold, gives the
+		// potions and takes the exhibit off: the search shows the other one only).
+		[Fact]
+		public void MarketSearchesAndBuysTheCheapestPotions()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Inventory inventory = field.userData.inventory;
+			int potions = inventory.bag.GetItemDataByMstId(100001).stack;
+			Character leader = field.GetLeaderCharacter();
+			leader.Position = new Vector3(-2f, leader.Position.y, -2f);
+			Play.Click(GameObject.Find("FieldTouchPanel"));
+			Play.Until(main, () => field.sceneList.marketMenu != null && Showing("购买") != null);
+			Play.Frames(10);
+			Play.ClickText("购买");
+			Play.Frames(10);
+			Play.ClickText("回复药");
+			Play.ClickText("选择");
+			Play.Until(main, () => Showing("回复药×2  60") != null, 120);
+			Play.ClickText("回复药×2  60");
+			object window = Play.Get(field.sceneList.marketMenu, "_window");
+			Play.Click((LegacyUIRawImageButton)Play.Get(window, "_actionButton"));
+			Play.Until(main, () => Showing("需要 60 金币。再按购买确认。") != null, 120);
+			Play.Click((LegacyUIRawImageButton)Play.Get(window, "_actionButton"));
+			Play.Until(main, () => Showing("购买成功。谢谢惠顾！") != null && Showing("回复药×5  200") != null, 120);
+			bool gone = Showing("回复药×2  60") == null;
+			(int, int) after = (inventory.bag.GetItemDataByMstId(100001).stack, inventory.gold.money);
+			var server = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001"));
+			field.sceneList.marketMenu.OnPointerUpMenuBackButton(true);	// the side panel's Back
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
+			FieldState state = field.GetState();
+			Play.Stop(main);
+
+			Assert.True(gone);
+			Assert.Equal((potions + 2, 940), after);
+			Assert.Equal((potions + 2, 940), (server.items.Find(i => i.id == 100001).count, server.gold));
+			Assert.Equal(FieldState.WalkNormal, state);
+		}
+
+		private static string Showing(string text)
+		{
+			foreach (var t in Object.FindObjectsOfType<UnityEngine.UI.Text>()) if (t.text == text && t.gameObject.activeInHierarchy) return text;
+			return null;
+		}
+
 		// Job 19: a tap by the warehouse NPC opens the warehouse; 存入, a row's 选择 and the list's 存入 with the popup's 注册 move
 		// 兽骨 into the warehouse; 返回, 取出 and the same steps take it back into the bag (the server keeps both).
 		[Fact]
