@@ -3,6 +3,7 @@
 // trade or duel (a map's entrant) is played by the server: he accepts, offers the first item of his bag and confirms.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.Json;
 
 namespace GameServer
@@ -25,6 +26,9 @@ namespace GameServer
 		private const byte DealCancelDontHaveItem = 6, PvPCancel = 0, PvPSuccess = 1, ObjOtherPlayer = 1;
 		// the battle regulation of a duel (BattleRegulationFlag.PvPBattle)
 		private const int PvPRegulation = 1 << 15;
+		private const byte ReqRaidRanking = 22, ReqRaidReward = 23, ReqRaidListCount = 24;
+		// raid answers (RaidRewardEvent.RequestSuccess) and a reward's receive states (RaidRewardParameter.ReceivesStatus)
+		private const byte RaidSuccess = 0, RaidNotFound = 1, RaidInvalidStatus = 2, RaidStayReceive = 1, RaidDone = 5;
 
 		private class Dealing
 		{
@@ -58,6 +62,8 @@ namespace GameServer
 		// per character (original id): talk lines by friend id, friend ids the player removed
 		private static readonly Dictionary<string, Dictionary<int, List<Talk>>> _talks = new Dictionary<string, Dictionary<int, List<Talk>>>();
 		private static readonly Dictionary<string, HashSet<int>> _unfriended = new Dictionary<string, HashSet<int>>();
+		// per character (original id): the raids whose rewards were taken
+		private static readonly Dictionary<string, HashSet<long>> _raidsTaken = new Dictionary<string, HashSet<long>>();
 		// the world's party and bond members (original ids; the bond's first member leads) as the players change them
 		private static List<string> _party, _bond;
 		// members who stopped their activity in the bond
@@ -132,6 +138,46 @@ namespace GameServer
 							answer.Add(3, new EventBuilder(0).Add(5, new EventBuilder(0).Add(1, friendId).Add(2, f.GetProperty("id").GetInt32()).Add(3, FriendStateRefused).Add(4, f.GetProperty("name").GetString())));
 						}
 						events.Add(answer.ToArray());
+						break;
+					}
+				case ReqRaidListCount:
+					events.Add(new EventBuilder(ReqRaidListCount).Add(0, World.Table("raids").Count()).ToArray());
+					break;
+				case ReqRaidRanking:
+					{
+						// the page asked for (start index, count); newest first is the world file's order
+						var raids = new List<EventBuilder>();
+						foreach (JsonElement r in World.Table("raids").Skip(request.GetInt(0)).Take(request.GetInt(1)))
+						{
+							byte status = RaidTakenOf(c).Contains(r.GetProperty("raidId").GetInt64()) ? RaidDone : RaidStayReceive;
+							var rewards = new List<EventBuilder>();
+							foreach (JsonElement w in r.GetProperty("rewards").EnumerateArray())
+							{
+								var items = new EventBuilder[] { new EventBuilder(0).Add(5, Int(w, "itemId")).Add(6, Int(w, "count")) };
+								rewards.Add(new EventBuilder(0).Add(0, new EventBuilder(0).Add(44, items).Add(41, Int(w, "gold"))).Add(1, (byte)Int(w, "type")).Add(2, status));
+							}
+							raids.Add(new EventBuilder(0).Add(27, r.GetProperty("raidId").GetInt64()).Add(211, Int(r, "monster")).Add(28, rewards.ToArray())
+								.Add(29, new EventBuilder(0).Add(230, DateTime.UtcNow.Ticks)).Add(30, Int(r, "joinCount")).Add(31, (byte)Int(r, "destroyed")).Add(32, r.GetProperty("firstName").GetString()));
+						}
+						events.Add(new EventBuilder(ReqRaidRanking).Add(1, RaidSuccess).Add(26, raids.ToArray()).ToArray());
+						break;
+					}
+				case ReqRaidReward:
+					{
+						// the raid's rewards go to the present box once
+						long raidId = request.Get<long>(27, 0L);
+						JsonElement raid = World.Table("raids").FirstOrDefault(r => r.GetProperty("raidId").GetInt64() == raidId);
+						byte result = raid.ValueKind != JsonValueKind.Object ? RaidNotFound : !RaidTakenOf(c).Add(raidId) ? RaidInvalidStatus : RaidSuccess;
+						if (result == RaidSuccess)
+						{
+							Bag bag = BagOf(c);
+							foreach (JsonElement w in raid.GetProperty("rewards").EnumerateArray())
+							{
+								long boxId = bag.presents.Count == 0 ? 1 : bag.presents.Max(x => x.boxId) + 1;
+								bag.presents.Add(new Present { boxId = boxId, itemId = Int(w, "itemId"), count = Int(w, "count"), gold = Int(w, "gold") });
+							}
+						}
+						events.Add(new EventBuilder(ReqRaidReward).Add(1, result).ToArray());
 						break;
 					}
 				case ReqPartyList:
@@ -441,6 +487,7 @@ namespace GameServer
 				_others.Clear();
 				_talks.Clear();
 				_unfriended.Clear();
+				_raidsTaken.Clear();
 				_party = null;
 				_bond = null;
 				_bondResting.Clear();
@@ -518,6 +565,16 @@ namespace GameServer
 			if (!_unfriended.TryGetValue(c.originalId, out ids))
 			{
 				_unfriended[c.originalId] = ids = new HashSet<int>();
+			}
+			return ids;
+		}
+
+		private static HashSet<long> RaidTakenOf(World.Character c)
+		{
+			HashSet<long> ids;
+			if (!_raidsTaken.TryGetValue(c.originalId, out ids))
+			{
+				_raidsTaken[c.originalId] = ids = new HashSet<long>();
 			}
 			return ids;
 		}

@@ -68,6 +68,8 @@ namespace GameServer
 		public JsonElement warps { get; set; }
 		// the present box each character starts with: box id, item id and count or gold
 		public JsonElement presents { get; set; }
+		// the raids the characters joined: monster, joiners, whether it fell, first joiner, the rewards (type, item id, count, gold)
+		public JsonElement raids { get; set; }
 		public JsonElement achievements { get; set; }
 		public JsonElement loginBonus { get; set; }
 		// the trades the NPC shops offer (quest reward ids): what one trade costs (gold, items) and gives (gold, items as [id, count])
