@@ -305,5 +305,36 @@ namespace Briletro.Tests
 			Assert.Equal(300, bond.needNextZell);
 			Assert.Equal(40, bond.needNextPoint);
 		}
+		// Job 35: the navi menu's Other, 团队奖励 lists the server's raid (胜利, 查看奖励); its rewards (参加奖励 回复药 ×2, 最后一击奖励
+		// 金币 ×300), 领取奖励 sends them to the present box, which opens with them (2 presents + 2).
+		[Fact]
+		public void RaidRewardFromTheNaviMenuGoesToThePresentBox()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Play.Frames(10);
+			Play.Click((LegacyUIRawImageButton)Play.Get(field.fieldContext.uiField.uiImproveSidePanel, "_subMenuButton"));
+			Play.Frames(20);
+			Play.ClickText("其他");
+			Play.Frames(20);
+			Play.ClickText("团队奖励");
+			RaidRewardMenuMain menu = null;
+			Play.Until(main, () => (menu = field.sceneList.raidRewardMenu) != null && Play.Get(menu, "_state").ToString() == "RaidList");
+			Play.Frames(20);
+			string list = Shown();
+			_panel = field.fieldContext.uiField.getCanvasManager().canvasTransform;
+			Click(Array.Find(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.gameObject.activeInHierarchy && t.text == "查看奖励").gameObject);	// the table view takes it
+			string rewards = Shown();
+			ClickText("领取奖励");
+			Play.Until(main, () => field.sceneList.presentBoxMenu != null && Play.Get(field.sceneList.presentBoxMenu, "_state").ToString() == "Update");
+			int presents = field.userData.presentBox.GetItemCount();
+			Play.Stop(main);
+
+			Assert.Contains("|参加人数 3|", list);
+			Assert.Contains("|胜利|", list);
+			Assert.Contains("|参加奖励|", rewards);
+			Assert.Contains("|回复药 ×2|", rewards);
+			Assert.Contains("|金币 ×300|", rewards);
+			Assert.Equal(4, presents);
+		}
 	}
 }
