@@ -412,6 +412,8 @@ namespace Briletro
 				// 入場した後はフィールド用の送信バッファ (歩行など) を送る
 				netField.StartEnterField();
 				saveData.fieldData.mapId = entered.mapId;
+				userData.channelId = entered.channelId;
+				groupFinderInfoList.OnRecvEnterFieldEvent(entered);
 				fieldContext.mapManager.ChangeMap(entered.mapId, fieldContext.GetCurrentDayNightTime(), masterDatas);
 				// クエストイベントとミッションの記録は進行データのフラグにある
 				fieldContext.questEventManager = new QuestEventManager(masterDatas, saveData);
@@ -483,6 +485,9 @@ namespace Briletro
 				CameraManager.CameraField.Init();
 				CameraManager.CameraField.SetCharacter(added);
 				CameraManager.SetFieldCamera(false);
+				// パートナーはリーダーについて歩く
+				CharacterData partner = saveData.GetFollowingCharacter();
+				fieldContext.characterManager.AddFollowingCharacter(Vector3.zero, 0.0f, partner.id, partner.humanAvatar != null ? new CharacterHumanAvatarData(partner.humanAvatar) : null, partner.name).useModelObject = partner.humanAvatar != null;
 			}
 			ReceivePacketNoStateChange();
 			TransitionWalkNormal();

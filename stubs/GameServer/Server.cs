@@ -152,7 +152,7 @@ namespace GameServer
 					int mapId = request.GetInt(17) != 0 ? request.GetInt(17) : c != null ? c.mapId : World.startMapId;
 					int channel = World.ChannelOf(mapId);
 					bool entered = c != null && channel != 0;
-					events.Add(new EventBuilder(EvEnterField).Add(221, entered).Add(17, mapId).Add(0, channel).ToArray());
+					events.Add(new EventBuilder(EvEnterField).Add(221, entered).Add(17, mapId).Add(0, channel).Add(4, World.EnterFlagsOf(mapId)).ToArray());
 					if (entered)
 					{
 						events.Add(InventoryAllGet(c));

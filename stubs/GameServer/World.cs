@@ -218,5 +218,19 @@ namespace GameServer
 			}
 			return 0;
 		}
+
+		/// <summary>The map's field entry flags (EnterFieldFlag; 1: the group finder is open there), 0 when the map has none.</summary>
+		public int EnterFlagsOf(int mapId)
+		{
+			foreach (JsonElement m in maps.EnumerateArray())
+			{
+				JsonElement flags;
+				if (m.GetProperty("id").GetInt32() == mapId && m.TryGetProperty("enterFlags", out flags))
+				{
+					return flags.GetInt32();
+				}
+			}
+			return 0;
+		}
 	}
 }
