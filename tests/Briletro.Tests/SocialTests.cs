@@ -336,5 +336,32 @@ namespace Briletro.Tests
 			Assert.Contains("|金币 ×300|", rewards);
 			Assert.Equal(4, presents);
 		}
+		// Job 32: page two's 成就 opens the quest menu; its 组队招募 (the map allows it, the partner follows) lists the
+		// group finder table's content (地下城: 晨曦洞窟, 需要等级 1, 人数 4人); 关闭 goes back to the field.
+		[Fact]
+		public void GroupFinderFromTheQuestMenuListsItsContent()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Play.SideMenu(field, "其他");
+			Play.Frames(20);
+			Play.ClickText("成就", GameObject.Find("SidePanelController").transform);
+			Play.Until(main, () => field.sceneList.questMenu != null && Play.Get(field.sceneList.questMenu, "_state").ToString() == "AchieveMenu");
+			Play.Frames(40);
+			Play.ClickText("组队招募", GameObject.Find("SidePanelController").transform);
+			Play.Frames(20);
+			Play.Until(main, () => field.sceneList.questMenu != null && Play.Get(field.sceneList.questMenu, "_groupFinderMenu") is GroupFinderMenuMain menu && Play.Get(menu, "stateId").ToString() == "Update");
+			Play.Frames(20);
+			string shown = Shown();
+			Transform panels = GameObject.Find("SidePanelController").transform;
+			Play.ClickText("关闭", panels.GetChild(panels.childCount - 1));	// the group finder's panel (the newest)
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 300);
+			FieldState state = field.GetState();
+			Play.Stop(main);
+
+			Assert.Contains("|地下城|", shown);
+			Assert.Contains("|晨曦洞窟|需要等级 1|", shown);
+			Assert.Contains("|人数 4人|", shown);
+			Assert.Equal(FieldState.WalkNormal, state);
+		}
 	}
 }
