@@ -26,6 +26,8 @@ namespace GameServer
 		private const byte DealCancelDontHaveItem = 6, PvPCancel = 0, PvPSuccess = 1, ObjOtherPlayer = 1;
 		// the battle regulation of a duel (BattleRegulationFlag.PvPBattle)
 		private const int PvPRegulation = 1 << 15;
+		// the assistant application (its code 1: AssistantReqCode 0 apply, 1 cancel) and its answers (AssistanEventCode)
+		private const byte ReqAssistantApplication = 140, AssistantApply = 0, AssistantAccepted = 0, AssistantCancel = 1;
 		private const byte ReqRaidRanking = 22, ReqRaidReward = 23, ReqRaidListCount = 24;
 		// raid answers (RaidRewardEvent.RequestSuccess) and a reward's receive states (RaidRewardParameter.ReceivesStatus)
 		private const byte RaidSuccess = 0, RaidNotFound = 1, RaidInvalidStatus = 2, RaidStayReceive = 1, RaidDone = 5;
@@ -62,6 +64,8 @@ namespace GameServer
 		// per character (original id): talk lines by friend id, friend ids the player removed
 		private static readonly Dictionary<string, Dictionary<int, List<Talk>>> _talks = new Dictionary<string, Dictionary<int, List<Talk>>>();
 		private static readonly Dictionary<string, HashSet<int>> _unfriended = new Dictionary<string, HashSet<int>>();
+		// characters (original ids) waiting as assistants for another player's battle
+		private static readonly HashSet<string> _assistants = new HashSet<string>();
 		// per character (original id): the raids whose rewards were taken
 		private static readonly Dictionary<string, HashSet<long>> _raidsTaken = new Dictionary<string, HashSet<long>>();
 		// the world's party and bond members (original ids; the bond's first member leads) as the players change them
@@ -138,6 +142,21 @@ namespace GameServer
 							answer.Add(3, new EventBuilder(0).Add(5, new EventBuilder(0).Add(1, friendId).Add(2, f.GetProperty("id").GetInt32()).Add(3, FriendStateRefused).Add(4, f.GetProperty("name").GetString())));
 						}
 						events.Add(answer.ToArray());
+						break;
+					}
+				case ReqAssistantApplication:
+					{
+						// applying waits for a call for help (none comes from the world's players); cancelling leaves the wait
+						bool apply = request.Get<byte>(1, AssistantCancel) == AssistantApply;
+						if (apply)
+						{
+							_assistants.Add(c.originalId);
+						}
+						else
+						{
+							_assistants.Remove(c.originalId);
+						}
+						events.Add(new EventBuilder(ReqAssistantApplication).Add(1, apply ? AssistantAccepted : AssistantCancel).ToArray());
 						break;
 					}
 				case ReqRaidListCount:
@@ -488,6 +507,7 @@ namespace GameServer
 				_talks.Clear();
 				_unfriended.Clear();
 				_raidsTaken.Clear();
+				_assistants.Clear();
 				_party = null;
 				_bond = null;
 				_bondResting.Clear();

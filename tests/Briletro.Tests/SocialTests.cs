@@ -363,5 +363,31 @@ namespace Briletro.Tests
 			Assert.Contains("|人数 4人|", shown);
 			Assert.Equal(FieldState.WalkNormal, state);
 		}
+		// Job 43: a tap by the Tavern NPC runs its script's ReceiveAssistant: the confirm 助战; 是 applies (the server keeps
+		// Rika waiting as an assistant), the alert 已报名为助手… and its OK close back to the field.
+		[Fact]
+		public void TavernNpcAppliesAsAssistant()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Character leader = field.GetLeaderCharacter();
+			leader.Position = new Vector3(-6f, leader.Position.y, 0f);
+			Play.Click(GameObject.Find("FieldTouchPanel"));
+			ReceiveAssistantMenu menu = null;
+			Play.Until(main, () => (menu = field.sceneList.receiveAssistantMenu) != null && Play.Get(menu, "_state").ToString() == "Receive");
+			Play.Frames(30);
+			string confirm = Shown();
+			Yes(menu, "_confirm");
+			Play.Until(main, () => Play.Get(menu, "_state").ToString() == "WaitAlert", 120);
+			Play.Frames(30);
+			string alert = Shown();
+			Yes(menu, "_alert", 0);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 300);
+			FieldState state = field.GetState();
+			Play.Stop(main);
+
+			Assert.Contains("|要作为助手报名参加其他玩家的战斗吗？|", confirm);
+			Assert.Contains("|已报名为助手。有人求助时会通知你。|", alert);
+			Assert.Equal(FieldState.WalkNormal, state);
+		}
 	}
 }
