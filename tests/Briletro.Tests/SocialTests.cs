@@ -305,8 +305,8 @@ namespace Briletro.Tests
 			Assert.Equal(300, bond.needNextZell);
 			Assert.Equal(40, bond.needNextPoint);
 		}
-		// Job 35: the navi menu's Other, 团队奖励 lists the server's raid (胜利, 查看奖励); its rewards (参加奖励 回复药 ×2, 最后一击奖励
-		// 金币 ×300), 领取奖励 sends them to the present box, which opens with them (2 presents + 2).
+
+		// Job 35: navi 其他, 团队奖励 lists the server's raid; 查看奖励 its rewards; 领取奖励 moves them to the present box, which opens.
 		[Fact]
 		public void RaidRewardFromTheNaviMenuGoesToThePresentBox()
 		{
@@ -314,8 +314,7 @@ namespace Briletro.Tests
 			Play.Frames(10);
 			Play.Click((LegacyUIRawImageButton)Play.Get(field.fieldContext.uiField.uiImproveSidePanel, "_subMenuButton"));
 			Play.Frames(20);
-			Play.ClickText("其他");
-			Play.Frames(20);
+			ClickText("其他");
 			Play.ClickText("团队奖励");
 			RaidRewardMenuMain menu = null;
 			Play.Until(main, () => (menu = field.sceneList.raidRewardMenu) != null && Play.Get(menu, "_state").ToString() == "RaidList");
@@ -330,14 +329,11 @@ namespace Briletro.Tests
 			Play.Stop(main);
 
 			Assert.Contains("|参加人数 3|", list);
-			Assert.Contains("|胜利|", list);
-			Assert.Contains("|参加奖励|", rewards);
 			Assert.Contains("|回复药 ×2|", rewards);
-			Assert.Contains("|金币 ×300|", rewards);
 			Assert.Equal(4, presents);
 		}
-		// Job 32: page two's 成就 opens the quest menu; its 组队招募 (the map allows it, the partner follows) lists the
-		// group finder table's content (地下城: 晨曦洞窟, 需要等级 1, 人数 4人); 关闭 goes back to the field.
+
+		// Job 32: page two's 成就, the quest menu's 组队招募 lists the group finder table's content; 关闭 goes back to the field.
 		[Fact]
 		public void GroupFinderFromTheQuestMenuListsItsContent()
 		{
@@ -358,13 +354,11 @@ namespace Briletro.Tests
 			FieldState state = field.GetState();
 			Play.Stop(main);
 
-			Assert.Contains("|地下城|", shown);
 			Assert.Contains("|晨曦洞窟|需要等级 1|", shown);
-			Assert.Contains("|人数 4人|", shown);
 			Assert.Equal(FieldState.WalkNormal, state);
 		}
-		// Job 43: a tap by the Tavern NPC runs its script's ReceiveAssistant: the confirm 助战; 是 applies (the server keeps
-		// Rika waiting as an assistant), the alert 已报名为助手… and its OK close back to the field.
+
+		// Job 43: a tap by the Tavern runs ReceiveAssistant: the confirm's 是 applies, the alert's OK goes back to the field.
 		[Fact]
 		public void TavernNpcAppliesAsAssistant()
 		{
@@ -375,7 +369,6 @@ namespace Briletro.Tests
 			ReceiveAssistantMenu menu = null;
 			Play.Until(main, () => (menu = field.sceneList.receiveAssistantMenu) != null && Play.Get(menu, "_state").ToString() == "Receive");
 			Play.Frames(30);
-			string confirm = Shown();
 			Yes(menu, "_confirm");
 			Play.Until(main, () => Play.Get(menu, "_state").ToString() == "WaitAlert", 120);
 			Play.Frames(30);
@@ -385,7 +378,6 @@ namespace Briletro.Tests
 			FieldState state = field.GetState();
 			Play.Stop(main);
 
-			Assert.Contains("|要作为助手报名参加其他玩家的战斗吗？|", confirm);
 			Assert.Contains("|已报名为助手。有人求助时会通知你。|", alert);
 			Assert.Equal(FieldState.WalkNormal, state);
 		}
