@@ -72,6 +72,8 @@ namespace GameServer
 		public JsonElement fishDrops { get; set; }
 		// the present box each character starts with: box id, item id and count or gold
 		public JsonElement presents { get; set; }
+		// the raids the characters joined: monster, joiners, whether it fell, first joiner, the rewards (type, item id, count, gold)
+		public JsonElement raids { get; set; }
 		public JsonElement achievements { get; set; }
 		public JsonElement loginBonus { get; set; }
 		// the trades the NPC shops offer (quest reward ids): what one trade costs (gold, items) and gives (gold, items as [id, count])
@@ -223,6 +225,20 @@ namespace GameServer
 				if (m.GetProperty("id").GetInt32() == mapId)
 				{
 					return m.GetProperty("channelId").GetInt32();
+				}
+			}
+			return 0;
+		}
+
+		/// <summary>The map's field entry flags (EnterFieldFlag; 1: the group finder is open there), 0 when the map has none.</summary>
+		public int EnterFlagsOf(int mapId)
+		{
+			foreach (JsonElement m in maps.EnumerateArray())
+			{
+				JsonElement flags;
+				if (m.GetProperty("id").GetInt32() == mapId && m.TryGetProperty("enterFlags", out flags))
+				{
+					return flags.GetInt32();
 				}
 			}
 			return 0;

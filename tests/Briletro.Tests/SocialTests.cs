@@ -305,5 +305,81 @@ namespace Briletro.Tests
 			Assert.Equal(300, bond.needNextZell);
 			Assert.Equal(40, bond.needNextPoint);
 		}
+
+		// Job 35: navi 其他, 团队奖励 lists the server's raid; 查看奖励 its rewards; 领取奖励 moves them to the present box, which opens.
+		[Fact]
+		public void RaidRewardFromTheNaviMenuGoesToThePresentBox()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Play.Frames(10);
+			Play.Click((LegacyUIRawImageButton)Play.Get(field.fieldContext.uiField.uiImproveSidePanel, "_subMenuButton"));
+			Play.Frames(20);
+			ClickText("其他");
+			Play.ClickText("团队奖励");
+			RaidRewardMenuMain menu = null;
+			Play.Until(main, () => (menu = field.sceneList.raidRewardMenu) != null && Play.Get(menu, "_state").ToString() == "RaidList");
+			Play.Frames(20);
+			string list = Shown();
+			_panel = field.fieldContext.uiField.getCanvasManager().canvasTransform;
+			Click(Array.Find(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.gameObject.activeInHierarchy && t.text == "查看奖励").gameObject);	// the table view takes it
+			string rewards = Shown();
+			ClickText("领取奖励");
+			Play.Until(main, () => field.sceneList.presentBoxMenu != null && Play.Get(field.sceneList.presentBoxMenu, "_state").ToString() == "Update");
+			int presents = field.userData.presentBox.GetItemCount();
+			Play.Stop(main);
+
+			Assert.Contains("|参加人数 3|", list);
+			Assert.Contains("|回复药 ×2|", rewards);
+			Assert.Equal(4, presents);
+		}
+
+		// Job 32: page two's 成就, the quest menu's 组队招募 lists the group finder table's content; 关闭 goes back to the field.
+		[Fact]
+		public void GroupFinderFromTheQuestMenuListsItsContent()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Play.SideMenu(field, "其他");
+			Play.Frames(20);
+			Play.ClickText("成就", GameObject.Find("SidePanelController").transform);
+			Play.Until(main, () => field.sceneList.questMenu != null && Play.Get(field.sceneList.questMenu, "_state").ToString() == "AchieveMenu");
+			Play.Frames(40);
+			Play.ClickText("组队招募", GameObject.Find("SidePanelController").transform);
+			Play.Frames(20);
+			Play.Until(main, () => field.sceneList.questMenu != null && Play.Get(field.sceneList.questMenu, "_groupFinderMenu") is GroupFinderMenuMain menu && Play.Get(menu, "stateId").ToString() == "Update");
+			Play.Frames(20);
+			string shown = Shown();
+			Transform panels = GameObject.Find("SidePanelController").transform;
+			Play.ClickText("关闭", panels.GetChild(panels.childCount - 1));	// the group finder's panel (the newest)
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 300);
+			FieldState state = field.GetState();
+			Play.Stop(main);
+
+			Assert.Contains("|晨曦洞窟|需要等级 1|", shown);
+			Assert.Equal(FieldState.WalkNormal, state);
+		}
+
+		// Job 43: a tap by the Tavern runs ReceiveAssistant: the confirm's 是 applies, the alert's OK goes back to the field.
+		[Fact]
+		public void TavernNpcAppliesAsAssistant()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Character leader = field.GetLeaderCharacter();
+			leader.Position = new Vector3(-8f, leader.Position.y, 0f);
+			Play.Click(GameObject.Find("FieldTouchPanel"));
+			ReceiveAssistantMenu menu = null;
+			Play.Until(main, () => (menu = field.sceneList.receiveAssistantMenu) != null && Play.Get(menu, "_state").ToString() == "Receive");
+			Play.Frames(30);
+			Yes(menu, "_confirm");
+			Play.Until(main, () => Play.Get(menu, "_state").ToString() == "WaitAlert", 120);
+			Play.Frames(30);
+			string alert = Shown();
+			Yes(menu, "_alert", 0);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 300);
+			FieldState state = field.GetState();
+			Play.Stop(main);
+
+			Assert.Contains("|已报名为助手。有人求助时会通知你。|", alert);
+			Assert.Equal(FieldState.WalkNormal, state);
+		}
 	}
 }
