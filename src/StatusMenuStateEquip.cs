@@ -183,6 +183,7 @@ namespace Briletro
 				items[bag.itemNum + i] = item;
 			}
 
+			_menuUi.uiEquipItemListWindow.Open(_menuContext.tutorialContext != null ? _menuContext.tutorialContext.GetArg1() : 0);
 			_menuUi.uiEquipItemListWindow.UpdateItemListByExternal(items, false);
 			_stateId = StateId.Update;
 			_menuContext.fieldContext.connectingIcon.Hide();

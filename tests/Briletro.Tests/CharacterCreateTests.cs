@@ -181,6 +181,39 @@ public class CharacterCreateTests
 		Assert.Equal(0, inClientBag);
 	}
 
+	// Job 12 on: the dresser takes the costume (布衣); the status menu's avatar page (服装, flag 9) lists it from the
+	// dresser on the top slot and 装备 wears it: the leader's avatar equipment on the client and the server.
+	[Fact]
+	public void CostumeFromTheDresserIsWornFromTheAvatarPage()
+	{
+		FieldMain field = Play.ToField(out GameMain main);
+		Character leader = field.GetLeaderCharacter();
+		leader.Position = new Vector3(-4f, leader.Position.y, 1f);
+		Play.Click(GameObject.Find("FieldTouchPanel"));
+		Play.Until(main, () => GameObject.Find("ItemList") != null, 60);
+		Play.Frames(10);
+		ClickRowButton(GameObject.Find("ItemList").transform.GetChild(1).GetChild(0).GetChild(0).GetChild(1).GetChild(2).gameObject);
+		Play.ClickText("选择决定");
+		Play.Frames(10);
+		ClickPopup("是");
+		Play.Frames(30);
+		ClickPopup("OK");
+		Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 60);
+		Play.SideMenu(field, "状态");
+		Play.Until(main, () => field.sceneList.statusMenu != null && Play.Get(field.sceneList.statusMenu, "_state").ToString() == "Update");
+		Play.ClickText("服装");
+		Play.Frames(10);
+		Play.Click(GameObject.Find("UIEquipPartsMenu").transform.GetChild(3).GetChild(2).gameObject);	// the top slot
+		Play.Frames(20);
+		Play.Click(GameObject.Find("EquipTabWindow").transform.GetChild(3).GetChild(2).gameObject);	// 装备
+		Play.Frames(20);
+		long worn = field.saveData.GetCharacterStatus(field.saveData.GetPlayer().id).avatarData.itemUniqueIds[3];
+		long serverWorn = GameServer.Server.World.FindCharacter("norvelinpf_13800000001").avatarEquips[3];
+		Play.Stop(main);
+		Assert.Equal(8, worn);	// 布衣's unique id: its place in the world's bag
+		Assert.Equal(8, serverWorn);
+	}
+
 	// A row's button, hit as the event system hits it: through the UI camera at its screen point.
 	static void ClickRowButton(GameObject go)
 	{
