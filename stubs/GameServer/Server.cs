@@ -32,6 +32,11 @@ namespace GameServer
 		{
 			Stop();
 			World = World.Load(worldPath ?? Path.Combine(AppContext.BaseDirectory, "world.json"));
+			// A new world: what the parts kept of the last one's players (tables by account) goes with it.
+			foreach (var table in typeof(Server).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic))
+			{
+				(table.GetValue(null) as System.Collections.IDictionary)?.Clear();
+			}
 			int colon = address.LastIndexOf(':');
 			IPAddress host = Dns.GetHostAddresses(address.Substring(0, colon))[0];
 			_listener = new TcpListener(host, int.Parse(address.Substring(colon + 1)));
