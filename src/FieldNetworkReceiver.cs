@@ -1236,7 +1236,7 @@ namespace Briletro
 			}
 		}
 
-		public void OnRecvEnterRoomEvent(EnterRoomEvent packet) { }
+		public void OnRecvEnterRoomEvent(EnterRoomEvent packet) { _field.fieldContext.housingManager.OnRecvEnterRoomEvent(packet); }
 		public void OnRecvHousingRoomDividedTransEvent(HousingRoomDividedTransEvent packet) { }
 		public void OnRecvHousingFlagListEvent(HousingFlagListEvent packet) { }
 	}

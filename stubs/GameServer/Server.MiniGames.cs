@@ -58,6 +58,9 @@ namespace GameServer
 		// each account's housing rooms (floor, number, grade, name, entrance); an account starts with its entrance room 1-1
 		private static readonly Dictionary<string, List<(byte floor, byte number, byte grade, string name, bool entrance)>> _rooms =
 			new Dictionary<string, List<(byte, byte, byte, string, bool)>>();
+		// TryEnterHouseRoom answers EnterHouseRoomResult (1: entered); the room is told by EnterRoom, the map is the housing map 64
+		private const byte ReqTryEnterHouseRoom = 152, EvTryEnterHouseRoom = 152, EvEnterRoom = 157;
+		private const int HousingMapId = 64;
 		private const byte ReqHousingFavorite = 12, EvHousingFavorite = 12, ReqSearchRoomList = 159, EvSearchRoomList = 161;
 		// SearchRoomListCategory as the client numbers it; each account's favourite rooms (their owners' character ids)
 		private const int SearchFriend = 0, SearchBond = 1, SearchRandom = 2, SearchFavorite = 3;
@@ -127,6 +130,25 @@ namespace GameServer
 					events.Add(new EventBuilder(EvRoomsData).Add(0, RoomsOf(account).ConvertAll(r => new EventBuilder(0).Add(0, (r.floor << 16) | r.number)
 						.Add(1, r.floor).Add(2, r.number).Add(3, r.grade).Add(4, 0).Add(5, r.name).Add(6, r.entrance).Add(7, (byte)0)
 						.Add(8, 1).Add(9, 1).Add(10, 1).Add(11, 1).Add(12, 0).Add(13, 0)).ToArray()).ToArray());
+				}
+				break;
+			case ReqTryEnterHouseRoom:
+				lock (_rooms)
+				{
+					// one's own rooms by id (0: the entrance room); another's room is his entrance room as the world starts it
+					World.Character c = World.FindCharacter(account);
+					bool own = c != null && request.GetInt(0) == c.objectId;
+					var rooms = own ? RoomsOf(account) : new List<(byte floor, byte number, byte grade, string name, bool entrance)> { (1, 1, 1, "玄关", true) };
+					int at = rooms.FindIndex(r => request.GetInt(1) == 0 ? r.entrance : ((r.floor << 16) | r.number) == request.GetInt(1));
+					events.Add(new EventBuilder(EvTryEnterHouseRoom).Add(0, at >= 0 && c != null ? (byte)1 : (byte)0).ToArray());
+					if (at >= 0 && c != null)
+					{
+						var r = rooms[at];
+						events.Add(new EventBuilder(EvEnterRoom).Add(0, true).Add(1, new EventBuilder(0).Add(0, (r.floor << 16) | r.number).Add(1, r.floor)
+							.Add(2, r.number).Add(3, r.grade).Add(4, 0).Add(5, r.name).Add(6, r.entrance).Add(7, (byte)0).Add(8, 1).Add(9, 1).Add(10, 1)
+							.Add(11, 1).Add(12, 0).Add(13, 0)).Add(2, request.GetInt(2)).Add(5, false).ToArray());
+						EnterMap(c, HousingMapId, events);
+					}
 				}
 				break;
 			case ReqSearchRoomList:

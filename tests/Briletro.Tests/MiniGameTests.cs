@@ -317,6 +317,26 @@ namespace Briletro.Tests
 			Assert.Equal(FieldState.WalkNormal, after);
 		}
 
+		// Job 45: 编辑内部 on the entrance room enters it (the server's housing map 64, the room 玄关) and the field walks there.
+		[Fact]
+		public void HousingRoomEntersAndLeaves()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Execute(field, ScriptEventExecuteType.Housing);
+			HousingMenuMain menu = field.sceneList.housingMenu;
+			Play.Until(main, () => State(menu, "_state") == "Update", 120);
+			Play.Frames(10);
+			Play.ClickText("编辑房间");
+			Play.Until(main, () => System.Array.Exists(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "编辑内部"), 120);
+			Play.Frames(20);
+			Play.Click(System.Array.Find(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "编辑内部").gameObject);
+			Play.Until(main, () => field.fieldContext.mapManager.mapId == MapConstant.MAP_HOUSING && field.GetState() == FieldState.WalkNormal, 300);
+			var entered = (field.fieldContext.mapManager.mapId, field.fieldContext.housingManager.IsActive(), field.fieldContext.housingManager.GetHousingData().roomName, field.GetState());
+			Play.Stop(main);
+
+			Assert.Equal((MapConstant.MAP_HOUSING, true, "玄关", FieldState.WalkNormal), entered);
+		}
+
 		// Undo and redo of housing edits: an undo steps back one command, a new command drops what was undone, the history
 		// keeps the last ten.
 		[Fact]
