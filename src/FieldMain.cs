@@ -62,6 +62,8 @@ namespace Briletro
 		public LikeTargetList duelTargetList = new LikeTargetList();
 		public LikeTargetList followTargetList = new LikeTargetList();
 		public LikeTargetList roomLikeTargetList = new LikeTargetList();
+		// ハウジングの部屋にいる間のボタン (お気に入り・部屋の切り替え・退出)
+		private LegacyUIHousingRoomMenuButtons _housingRoomButtons;
 
 		// 通信
 		public NetworkControllerForField netField;
@@ -499,6 +501,17 @@ namespace Briletro
 			if (ReceivePacketStateChange())
 			{
 				return;
+			}
+			if (fieldContext.housingManager.IsActiveHousingMap(fieldContext.mapManager.mapId))
+			{
+				if (_housingRoomButtons == null)
+				{
+					_housingRoomButtons = new LegacyUIHousingRoomMenuButtons(UICanvasManager.getInstance().getCanvas(UICanvasManager.ELayerType.HOUSING_STATE), uiCreator, fieldContext.messageResource);
+				}
+				if (_housingRoomButtons.Update(this, roomLikeTargetList))
+				{
+					return;
+				}
 			}
 			// 見た目 (アバター) はまだ届かないので、モデルは読まずに動かす (スクリプトの間も: NPC のメッセージはここで読み終わる)
 			fieldContext.characterManager.Update(fieldContext.characterLoader, false);
@@ -1244,6 +1257,9 @@ namespace Briletro
 
 		public void ExitHousingRoom()
 		{
+			_housingRoomButtons?.Destroy();
+			_housingRoomButtons = null;
+			fieldContext.housingManager.Clear();
 			RequestMapChange(_returnMapId, _returnPosition, _returnRotationY);
 		}
 

@@ -317,7 +317,8 @@ namespace Briletro.Tests
 			Assert.Equal(FieldState.WalkNormal, after);
 		}
 
-		// Job 45: 编辑内部 on the entrance room enters it (the server's housing map 64, the room 玄关) and the field walks there.
+		// Job 45: 编辑内部 on the entrance room enters it (the server's housing map 64, the room 玄关) and the field walks there;
+		// the room's 退出 and 是 go back to map 1001.
 		[Fact]
 		public void HousingRoomEntersAndLeaves()
 		{
@@ -332,9 +333,16 @@ namespace Briletro.Tests
 			Play.Click(System.Array.Find(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "编辑内部").gameObject);
 			Play.Until(main, () => field.fieldContext.mapManager.mapId == MapConstant.MAP_HOUSING && field.GetState() == FieldState.WalkNormal, 300);
 			var entered = (field.fieldContext.mapManager.mapId, field.fieldContext.housingManager.IsActive(), field.fieldContext.housingManager.GetHousingData().roomName, field.GetState());
+			Play.Frames(10);
+			Play.ClickText("退出");
+			Play.Frames(30);
+			Play.Click(((UIPopupWindow)Play.Get(field.sceneList.housingRoomMenu, "uiPopup")).getButton((int)PopupWindowWithNoYes.StateId.Yes).getObjButton().gameObject);
+			Play.Until(main, () => field.fieldContext.mapManager.mapId == 1001 && field.GetState() == FieldState.WalkNormal, 300);
+			var back = (field.fieldContext.mapManager.mapId, field.fieldContext.housingManager.IsActive());
 			Play.Stop(main);
 
 			Assert.Equal((MapConstant.MAP_HOUSING, true, "玄关", FieldState.WalkNormal), entered);
+			Assert.Equal((1001, false), back);
 		}
 
 		// Undo and redo of housing edits: an undo steps back one command, a new command drops what was undone, the history
