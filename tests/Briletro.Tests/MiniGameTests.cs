@@ -317,6 +317,34 @@ namespace Briletro.Tests
 			Assert.Equal(FieldState.WalkNormal, after);
 		}
 
+		// Job 45: 编辑内部 on the entrance room enters it (the server's housing map 64, the room 玄关) and the field walks there;
+		// the room's 退出 and 是 go back to map 1001.
+		[Fact]
+		public void HousingRoomEntersAndLeaves()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Execute(field, ScriptEventExecuteType.Housing);
+			HousingMenuMain menu = field.sceneList.housingMenu;
+			Play.Until(main, () => State(menu, "_state") == "Update", 120);
+			Play.Frames(10);
+			Play.ClickText("编辑房间");
+			Play.Until(main, () => System.Array.Exists(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "编辑内部"), 120);
+			Play.Frames(20);
+			Play.Click(System.Array.Find(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "编辑内部").gameObject);
+			Play.Until(main, () => field.fieldContext.mapManager.mapId == MapConstant.MAP_HOUSING && field.GetState() == FieldState.WalkNormal, 300);
+			var entered = (field.fieldContext.mapManager.mapId, field.fieldContext.housingManager.IsActive(), field.fieldContext.housingManager.GetHousingData().roomName, field.GetState());
+			Play.Frames(10);
+			Play.ClickText("退出");
+			Play.Frames(30);
+			Play.Click(((UIPopupWindow)Play.Get(field.sceneList.housingRoomMenu, "uiPopup")).getButton((int)PopupWindowWithNoYes.StateId.Yes).getObjButton().gameObject);
+			Play.Until(main, () => field.fieldContext.mapManager.mapId == 1001 && field.GetState() == FieldState.WalkNormal, 300);
+			var back = (field.fieldContext.mapManager.mapId, field.fieldContext.housingManager.IsActive());
+			Play.Stop(main);
+
+			Assert.Equal((MapConstant.MAP_HOUSING, true, "玄关", FieldState.WalkNormal), entered);
+			Assert.Equal((1001, false), back);
+		}
+
 		// Undo and redo of housing edits: an undo steps back one command, a new command drops what was undone, the history
 		// keeps the last ten.
 		[Fact]
