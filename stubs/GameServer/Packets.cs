@@ -121,30 +121,21 @@ namespace GameServer
 			case byte v: _body.WriteByte(1); _body.WriteByte(v); break;
 			case short v: _body.WriteByte(2); _body.Write(BitConverter.GetBytes(v)); break;
 			case byte[] v:
-				_body.WriteByte(9);
-				_body.WriteByte(1);
-				_body.WriteByte((byte)v.Length);
-				_body.WriteByte((byte)(v.Length >> 8));
+				ArrayHeader(1, v.Length);
 				_body.Write(v);
 				break;
 			case int v when v >= sbyte.MinValue && v <= sbyte.MaxValue: _body.WriteByte(10); _body.WriteByte((byte)(sbyte)v); break;
 			case int v when v >= short.MinValue && v <= short.MaxValue: _body.WriteByte(2); _body.Write(BitConverter.GetBytes((short)v)); break;
 			case int v: _body.WriteByte(3); _body.Write(BitConverter.GetBytes(v)); break;
 			case int[] v:
-				_body.WriteByte(9);
-				_body.WriteByte(3);
-				_body.WriteByte((byte)v.Length);
-				_body.WriteByte((byte)(v.Length >> 8));
+				ArrayHeader(3, v.Length);
 				foreach (int x in v)
 				{
 					_body.Write(BitConverter.GetBytes(x));
 				}
 				break;
 			case long[] v:
-				_body.WriteByte(9);
-				_body.WriteByte(4);
-				_body.WriteByte((byte)v.Length);
-				_body.WriteByte((byte)(v.Length >> 8));
+				ArrayHeader(4, v.Length);
 				foreach (long x in v)
 				{
 					_body.Write(BitConverter.GetBytes(x));
@@ -155,10 +146,7 @@ namespace GameServer
 			case EventBuilder v: _body.WriteByte(80); _body.Write(v.ToArray()); break;
 			case Packet v: _body.WriteByte(80); WritePacket(v); break;
 			case EventBuilder[] v:
-				_body.WriteByte(9);
-				_body.WriteByte(80);
-				_body.WriteByte((byte)v.Length);
-				_body.WriteByte((byte)(v.Length >> 8));
+				ArrayHeader(80, v.Length);
 				foreach (EventBuilder packet in v)
 				{
 					_body.Write(packet.ToArray());
@@ -175,6 +163,15 @@ namespace GameServer
 				}
 			default: throw new ArgumentException("value type not written: " + value);
 			}
+		}
+
+		// An array: its type (9), its elements' type and their count (16 bits)
+		private void ArrayHeader(byte elementType, int length)
+		{
+			_body.WriteByte(9);
+			_body.WriteByte(elementType);
+			_body.WriteByte((byte)length);
+			_body.WriteByte((byte)(length >> 8));
 		}
 
 		// A request's packet sent back as it came: its values keep their types (an int stays 4 bytes, as the client's ReadInt reads it)
@@ -199,10 +196,7 @@ namespace GameServer
 			case long v: if (tagged) _body.WriteByte(4); _body.Write(BitConverter.GetBytes(v)); break;
 			case Packet v: if (tagged) _body.WriteByte(80); WritePacket(v); break;
 			case object[] v:
-				_body.WriteByte(9);
-				_body.WriteByte(v.Length == 0 ? (byte)3 : v[0] is Packet ? (byte)80 : v[0] is long ? (byte)4 : v[0] is byte ? (byte)1 : (byte)3);
-				_body.WriteByte((byte)v.Length);
-				_body.WriteByte((byte)(v.Length >> 8));
+				ArrayHeader(v.Length == 0 ? (byte)3 : v[0] is Packet ? (byte)80 : v[0] is long ? (byte)4 : v[0] is byte ? (byte)1 : (byte)3, v.Length);
 				foreach (object x in v)
 				{
 					WriteAsCame(x, false);
