@@ -99,7 +99,7 @@ namespace Briletro.Tests
 			if (canvas != null && canvas.worldCamera != null)
 			{
 				data.position = data.pressPosition = canvas.worldCamera.WorldToScreenPoint(go.transform.position);
-				data.pointerPressRaycast = new RaycastResult { gameObject = go, module = canvas.worldCamera.GetComponent<BaseRaycaster>() };
+				data.pointerPressRaycast = data.pointerCurrentRaycast = new RaycastResult { gameObject = go, module = canvas.worldCamera.GetComponent<BaseRaycaster>(), screenPosition = data.position };
 			}
 			data.pointerPress = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler) ?? go;
 			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);

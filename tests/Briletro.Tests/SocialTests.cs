@@ -24,14 +24,7 @@ namespace Briletro.Tests
 		// A click as the player program delivers it: the hit of the root canvas's camera at the object's screen point (table views check it).
 		static void Click(GameObject go)
 		{
-			Canvas canvas = _panel.parent.GetComponent<Canvas>();
-			BaseRaycaster module = Array.Find(UnityEngine.Object.FindObjectsOfType<BaseRaycaster>(), r => r.eventCamera == canvas.worldCamera);
-			Vector2 at = module.eventCamera.WorldToScreenPoint(go.transform.position);
-			var hit = new RaycastResult { gameObject = go, module = module, screenPosition = at };
-			var data = new PointerEventData(EventSystem.current) { position = at, pressPosition = at, pointerCurrentRaycast = hit, pointerPressRaycast = hit, clickCount = 1 };
-			data.pointerPress = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler) ?? go;
-			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
-			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerClickHandler);
+			Play.Click(go);
 			Play.Frames(30);
 		}
 
