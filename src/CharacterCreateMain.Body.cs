@@ -140,6 +140,7 @@ namespace Briletro
 		private EditModel _editModel = new EditModel();
 		private CharacterCreateModel[] _baseModels;
 		private CharacterCreateModel[] _currentPresetModels;
+		private CharacterCreateModel[][] _presetModels;
 		private int _prevPresetIndex = -1;
 		private bool[] _firstFaceCustomize = new bool[2];
 		private int _voiceType = 1;
@@ -281,9 +282,10 @@ namespace Briletro
 			_canvasOrientation.didChangeNotification -= Resize;
 			_commandContainer.RemoveAll();
 			if (_baseModels != null) foreach (var model in _baseModels) model.Destroy();
-			if (_currentPresetModels != null) foreach (var model in _currentPresetModels) model.Destroy();
+			if (_presetModels != null) foreach (var models in _presetModels) foreach (var model in models) model.Destroy();
 			_baseModels = null;
 			_currentPresetModels = null;
+			_presetModels = null;
 			if (_menuUI != null) {
 				_menuUI.Destroy();
 				_menuUI = null;
@@ -299,6 +301,7 @@ namespace Briletro
 			_currentAvatarData = (gender == GenderType.Male) ? _maleAvatarDatas[1] : _femaleAvatarDatas[1];
 			_editModel.baseModel = _baseModels[(int)gender];
 			_editModel.current = _editModel.baseModel;
+			_currentPresetModels = _presetModels[(int)gender];
 		}
 
 		// プリセットを選ぶ (-1 は選択なし)。選んだプリセットの見た目が編集中のアバターになる

@@ -76,7 +76,8 @@ namespace Briletro
 			return window;
 		}
 
-		private LegacyUICharacterCreateSliders CreateSliders(string name, int count, LegacyUISlider.ValueChangedCallback changed, LegacyUIControl.PointerUpInsideCallback restore)
+		// 色のスライダーは 0..360 (色相・彩度・明度・光沢、CharacterCreateUtil の乱数と SelectColorSlider が /360 で読む)
+		private LegacyUICharacterCreateSliders CreateSliders(string name, int count, LegacyUISlider.ValueChangedCallback changed, LegacyUIControl.PointerUpInsideCallback restore, float min = -100, float max = 100)
 		{
 			var window = CreateView<LegacyUICharacterCreateSliders>(CharacterCreateResourceType.PrefabSlider, name, 0);
 			window.sliders = new LegacyUICharacterCreateSlider[count];
@@ -85,7 +86,7 @@ namespace Briletro
 				window.sliders[i].transform.SetParent(window.transform, false);
 				window.sliders[i].gameObject.SetActive(true);
 			}
-			CharacterCreateUtil.InitSliders(window, -100, 100, changed, OnClickExchange, restore);
+			CharacterCreateUtil.InitSliders(window, min, max, changed, OnClickExchange, restore);
 			return window;
 		}
 
@@ -146,23 +147,23 @@ namespace Briletro
 			ui._simpleBreastSizeWindow = CreateButtons("SimpleBreastSize", 3, OnClickSimpleBreastSize);
 			ui._muscleMassWindow = CreateSlider("MuscleMass", -100, 100, OnValueChangedMuscleMass);
 			ui._simpleMuscleMassWindow = CreateButtons("SimpleMuscleMass", 3, OnClickSimpleMuscleMass);
-			ui._skinColorWindow = CreateSliders("SkinColor", 3, OnValueChangedSkinColor, OnClickSkinColorRestore);
+			ui._skinColorWindow = CreateSliders("SkinColor", (int)CharacterCreateColorSliderType.Max, OnValueChangedSkinColor, OnClickSkinColorRestore, 0, 360);
 			ui._simpleSkinColorWindow = CreateScrollButtons("SimpleSkinColor", CharacterCreateConstant.SkinColors.Length, OnClickSimpleSkinColor);
 
-			ui._hairColorWindow = CreateSliders("HairColor", 3, OnValueChangedHairColor, OnClickHairColorRestore);
+			ui._hairColorWindow = CreateSliders("HairColor", (int)CharacterCreateColorSliderType.Max, OnValueChangedHairColor, OnClickHairColorRestore, 0, 360);
 			ui._simpleHairColorWindow = CreateScrollButtons("SimpleHairColor", CharacterCreateConstant.HairColors.Length, OnClickSimpleHairColor);
-			ui._hairSubColorWindow = CreateSliders("HairSubColor", 3, OnValueChangedHairSubColor, OnClickHairSubColorRestore);
+			ui._hairSubColorWindow = CreateSliders("HairSubColor", (int)CharacterCreateColorSliderType.Max, OnValueChangedHairSubColor, OnClickHairSubColorRestore, 0, 360);
 			ui._simpleHairSubColorWindow = CreateScrollButtons("SimpleHairSubColor", CharacterCreateConstant.HairSubColors.Length, OnClickSimpleHairSubColor);
-			ui._hairShadeAddColorWindow = CreateSliders("HairShadeAddColor", 3, OnValueChangedHairShadeAddColor, OnClickHairShadeAddColorRestore);
+			ui._hairShadeAddColorWindow = CreateSliders("HairShadeAddColor", 3, OnValueChangedHairShadeAddColor, OnClickHairShadeAddColorRestore, 0, 360);
 			ui._simpleHairShadeAddColorWindow = CreateScrollButtons("SimpleHairShadeAddColor", CharacterCreateConstant.HairShadeAddColors.Length, OnClickSimpleHairShadeAddColor);
 			ui._hairAdjustWindow = CreateSliders("HairAdjust", avatar.hairAdjusts.Length, OnValueChangedHairAdjust, OnClickHairAdjustRestore);
 
 			ui._detailWindow = CreateButtons("Detail", (int)CharacterCreateDetailMode.Max, OnClickDetail);
 			ui._detail1Window = CreateButtons("Detail1", (int)CharacterCreateDetail1Mode.Max, OnClickDetail1);
 			ui._detail2Window = CreateButtons("Detail2", (int)CharacterCreateDetail2Mode.Max, OnClickDetail2);
-			ui._leftEyeColorWindow = CreateSliders("LeftEyeColor", 3, OnValueChangedLeftEyeColor, OnClickEyeColorRestore);
+			ui._leftEyeColorWindow = CreateSliders("LeftEyeColor", (int)CharacterCreateColorSliderType.Max, OnValueChangedLeftEyeColor, OnClickEyeColorRestore, 0, 360);
 			ui._simpleLeftEyeColorWindow = CreateScrollButtons("SimpleLeftEyeColor", CharacterCreateConstant.EyeColors.Length, OnClickSimpleLeftEyeColor);
-			ui._rightEyeColorWindow = CreateSliders("RightEyeColor", 3, OnValueChangedRightEyeColor, OnClickEyeColorRestore);
+			ui._rightEyeColorWindow = CreateSliders("RightEyeColor", (int)CharacterCreateColorSliderType.Max, OnValueChangedRightEyeColor, OnClickEyeColorRestore, 0, 360);
 			ui._simpleRightEyeColorWindow = CreateScrollButtons("SimpleRightEyeColor", CharacterCreateConstant.EyeColors.Length, OnClickSimpleRightEyeColor);
 			ui._oddEyeOnOffButton = CreateView<LegacyUIButton>(CharacterCreateResourceType.PrefabButton, "OddEye", 0);
 			ui._oddEyeOnOffButton.pointerUpInside = OnClickOddEyeEnable;
@@ -173,7 +174,7 @@ namespace Briletro
 			ui._eyeSizeWindow = CreateSliders("EyeSize", 2, OnValueChangedEyeSize, OnClickEyeSizeRestore);
 			ui._eyePositionWindow = CreateSquareSlider("EyePosition", OnValueChangedEyePosition);
 			ui._eyebrowShapeWindow = CreateSliders("EyebrowShape", avatar.eyebrowShapes.Length, OnValueChangedEyebrowShape, OnClickEyebrowShapeRestore);
-			ui._eyebrowColorWindow = CreateSliders("EyebrowColor", 3, OnValueChangedEyebrowColor, OnClickEyebrowColorRestore);
+			ui._eyebrowColorWindow = CreateSliders("EyebrowColor", (int)CharacterCreateColorSliderType.Max, OnValueChangedEyebrowColor, OnClickEyebrowColorRestore, 0, 360);
 			ui._simpleEyebrowColorWindow = CreateScrollButtons("SimpleEyebrowColor", CharacterCreateConstant.EyebrowColors.Length, OnClickSimpleEyebrowColor);
 			ui._noseShapeWindow = CreateSliders("NoseShape", avatar.noseShapes.Length, OnValueChangedNoseShape, OnClickNoseShapeRestore);
 			ui._noseAdjustWindow = CreateSliders("NoseAdjust", 2, OnValueChangedNoseAdjust, OnClickNoseAdjustRestore);
@@ -231,12 +232,15 @@ namespace Briletro
 			_femaleHairWindow = CreateScrollButtons("FemaleHair", res.femaleHairs.Count, OnClickHair);
 
 			_baseModels = new[] { CreateModel(ref male, _maleAvatarDatas[1], GenderType.Male), CreateModel(ref female, _femaleAvatarDatas[1], GenderType.Female) };
-			_currentPresetModels = new CharacterCreateModel[3];
+			// プリセットのモデルは性別ごとに 3 体 (選んだ性別の方が current になる)
+			_presetModels = new[] { new CharacterCreateModel[3], new CharacterCreateModel[3] };
 			CharacterData charaData = GetCreatingCharacterData();
 			bool femaleFirst = charaData != null && charaData.saveHumanAvatar.gender == GenderType.Female;
-			for (int i = 0; i < _currentPresetModels.Length; i++) {
-				_currentPresetModels[i] = femaleFirst ? CreateModel(ref female, _femaleAvatarDatas[i], GenderType.Female) : CreateModel(ref male, _maleAvatarDatas[i], GenderType.Male);
+			for (int i = 0; i < 3; i++) {
+				_presetModels[0][i] = CreateModel(ref male, _maleAvatarDatas[i], GenderType.Male);
+				_presetModels[1][i] = CreateModel(ref female, _femaleAvatarDatas[i], GenderType.Female);
 			}
+			_currentPresetModels = _presetModels[femaleFirst ? 1 : 0];
 			_editModel.presetModel = _currentPresetModels[0];
 
 			// 既にキャラクターがいる時はその性別で始める

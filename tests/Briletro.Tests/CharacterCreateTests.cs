@@ -92,6 +92,40 @@ public class CharacterCreateTests
 		Assert.Equal("Mio", field.saveData.GetPlayer().name);
 	}
 
+	// Job 6 from the title: the female preset chosen gives the avatar and the edited model the values it holds (system/
+	// character_preset.txt); on the detail page the hair colour's value slider, dragged by its thumb, sets the hair's colour.
+	[Fact]
+	public void PresetGivesItsValuesAndAColourSliderSetsTheHairColour()
+	{
+		GameMain main = Play.SignIn("13800000002", "CharacterCreate");
+		var create = (CharacterCreateMain)Play.Get(main, "characterCreate");
+		Play.Until(main, () => Page(create) == "StateGender");
+		Play.Frames(20);
+		var ui = (CharacterCreateMenuUI)Field(create, "_menuUI");
+		HumanAvatarData preset = ((HumanAvatarData[])Field(create, "_femaleAvatarDatas"))[2];
+		var held = (preset.faceId, preset.hairId, preset.age, preset.height, (Color)preset.hairColor, (Color)preset.skinColor);
+		LegacyUIButton right = ui._pageControl.buttons[1];
+		foreach (var button in new[] { ui._genderWindow.buttons[1], right, ui._presetWindow.buttons[2], right, ui._modeSelectWindow.buttons[0], right, right, right, right, ui._detailWindow.buttons[0] }) {
+			Play.Click(button.gameObject);
+			Play.Frames(20);
+		}
+		var avatar = (HumanAvatarData)Field(create, "_currentAvatarData");
+		var model = (CharacterCreateModel)Play.Get(Field(create, "_editModel"), "baseModel");
+		var applied = (avatar.faceId, avatar.hairId, avatar.age, avatar.height, (Color)avatar.hairColor, (Color)avatar.skinColor);
+		Color before = model.GetHairColor();
+		LegacyUICharacterCreateSlider[] sliders = ui._hairColorWindow.sliders;
+		var thumb = ((Component)Play.Get(sliders[2].slider, "_targetImage")).gameObject;
+		Play.Drag(thumb, GameObject.Find("UICamera").GetComponent<Camera>().WorldToScreenPoint(thumb.transform.position), new Vector2(20, 0), 2);
+		ColorExtension.SetHSV(sliders[0].slider.GetValue() / 360, sliders[1].slider.GetValue() / 360, sliders[2].slider.GetValue() / 360, out Color expected);
+		Color after = model.GetHairColor();
+		Play.Stop(main);
+
+		Assert.Equal(held, applied);
+		Assert.Equal((preset.faceId, (Color)preset.hairColor, preset.age), (model.GetFace(), before, model.custom.GetAge()));
+		Assert.NotEqual(before, after);
+		Assert.Equal((expected.r, expected.g, expected.b), (after.r, after.g, after.b));
+	}
+
 	[Fact]
 	public void BeautySalonEditsTheExistingCharacter()
 	{
