@@ -557,6 +557,12 @@ namespace Briletro
 			{
 				netWalkUpdater.SendMoveRegularInterval(leader);
 				CheckSymbolEncount(leader);
+				// マップのトリガーに歩いて入った: マップスクリプトのそのトリガーのイベント (MapTriggerEvent) を始める
+				MapTrigger entered = fieldContext.triggerManager.Enter(leader.Position);
+				if (entered != null && entered.data.triggerType == MapTriggerType.Map)
+				{
+					mapScriptPlayer.TriggerInEvent(entered.id);
+				}
 			}
 		}
 

@@ -47,6 +47,23 @@ namespace Briletro
 				_triggers[i].SetEffectVisible(visible);
 			}
 		}
+
+		// 歩くリーダーの位置: 今入った (前の位置では外にいた) 有効な接近で動くトリガーを返す (無ければ null)
+		public MapTrigger Enter(Vector3 position)
+		{
+			MapTrigger entered = null;
+			for (int i = 0; i < _triggers.Count; i++)
+			{
+				MapTrigger trigger = _triggers[i];
+				bool inside = trigger.data != null && trigger.IsInside(position);
+				if (inside && !trigger.inside && entered == null && trigger.IsEnabled() && trigger.data.triggerStartType == MapTriggerStartType.Approach)
+				{
+					entered = trigger;
+				}
+				trigger.inside = inside;
+			}
+			return entered;
+		}
 	}
 
 	// トリガー 1 つ: 有効かどうかと、その場所に出す演出
@@ -56,6 +73,25 @@ namespace Briletro
 		public MapTriggerData data;
 		protected GameObject _effect;
 		private bool _enabled = true;
+		public bool inside;
+
+		// 範囲 (data.radius: 立方体は各軸の半分の大きさ、球・円柱・カプセルは x が半径で y が高さの半分) に位置が入っているか。rotationY で Y 軸に回す
+		public bool IsInside(Vector3 position)
+		{
+			Vector3 d = Quaternion.Euler(0f, -data.rotationY, 0f) * (position - data.position);
+			switch (data.volumeType)
+			{
+			case TriggerVolumeType.Sphere:
+				return d.sqrMagnitude <= data.radius.x * data.radius.x;
+			case TriggerVolumeType.Cylinder:
+				return d.x * d.x + d.z * d.z <= data.radius.x * data.radius.x && Mathf.Abs(d.y) <= data.radius.y;
+			case TriggerVolumeType.Capsule:
+				d.y = Mathf.Max(0f, Mathf.Abs(d.y) - data.radius.y);
+				return d.sqrMagnitude <= data.radius.x * data.radius.x;
+			default:
+				return Mathf.Abs(d.x) <= data.radius.x && Mathf.Abs(d.y) <= data.radius.y && Mathf.Abs(d.z) <= data.radius.z;
+			}
+		}
 
 		public bool IsEnabled()
 		{

@@ -122,6 +122,9 @@ cutscene()
 # map 1001's NPCs (MasterMapNpcData v2): id nameId avatarId position x y z rotationY flags iconType npcPcIndex fieldAIId scriptName scriptId
 def npc_1001(): write_rows("npc_1001", 2, "iiifffhbbbisi", "system")
 npc_1001()
+# map 1001's triggers (MasterMapTriggerData v1): id volumeType position radius rotationY triggerType startType iconType effectType warpMapId warpPosition warpRotationY questId actorId leaderActionId partnerActionId
+def trigger_1001(): write_rows("trigger_1001", 1, "ibffffffhbbbbifffhiiii", "system")
+trigger_1001()
 # actor scripts (MasterScriptEventData v2, as map_script; timing and execute type unsigned bytes): the NPCs' scripts started when talked to
 def actor_script(): write_rows("actor_script", 2, "iBbbbiibiBiiiii")
 actor_script()
