@@ -48,5 +48,32 @@ namespace Briletro.Tests
 			Assert.Equal(FieldState.WalkNormal, state);
 			Assert.True(new Vector2(walked.x, walked.z).magnitude > 0.5f, "walked " + walked);
 		}
+
+		// Walking into map 1001's trigger 1 (system/trigger_1001.txt: a cylinder at (-2, 0, 2)) starts the map script's trigger event:
+		// the guide's line, a wait, the end; staying inside does not start it again.
+		[Fact]
+		public void WalkingIntoTheMapTriggerStartsItsScriptEvent()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Character leader = field.GetLeaderCharacter();
+			leader.Position = new Vector3(-2f, leader.Position.y, 0.3f);
+			Play.Frames(2);
+			bool before = field.mapScriptPlayer.IsRun();
+			Input.PressKey(KeyCode.W);
+			Play.Until(main, () => field.mapScriptPlayer.IsRun(), 60);
+			Input.ReleaseKey(KeyCode.W);
+			Play.Frames(10);
+			string line = TalkLine(field);
+			Play.Until(main, () => !field.mapScriptPlayer.IsRun(), 120);
+			Play.Frames(10);
+			bool again = field.mapScriptPlayer.IsRun();
+			Vector3 at = leader.Position;
+			Play.Stop(main);
+
+			Assert.False(before);
+			Assert.Equal("Guide：这边是广场，随便\n逛逛吧。", line);
+			Assert.False(again);
+			Assert.True(new Vector2(at.x + 2f, at.z - 2f).magnitude <= 1f, "at " + at);
+		}
 	}
 }
