@@ -7,15 +7,22 @@ namespace Briletro
 	/// The blacksmith: build equipment up or break its level limit, starting on the page the field asks for. IsBootSystemMenu tells the field whether it was opened from the system menu.
 	/// Build lists the bag's equipment; the one chosen then takes a material (an item giving exp): the material's exp raises the
 	/// level by the equipment's level-up table up to its rarity's cap, each level costing the rarity's build gold; 强化 sends it.
+	/// The other pages take the same two steps: limit break (a copy of the equipment, the rarity's limit break gold), slot
+	/// expand (a slot-expand tool opens the first closed slot), set core (a core into the first open empty slot), core level
+	/// up (a core refined with another of the same core).
 	/// </summary>
 	public class BlackSmithMenuMain : SidePanelMenuMain
 	{
-		private enum MenuType { BuildUp, LimitBreak, Back }
+		private enum MenuType { BuildUp, LimitBreak, SlotExpand, SetCore, CoreLevelUp, Back }
 
 		private bool _bootSystemMenu;
 		private BlackSmithBootType _firstPage;
-		// the build's success line: a message number after the screen's own, in first-use order
-		private const int MsgBuildSuccess = 37;
+		// the pages' success lines (build, limit break, slot expand, set core, core level up) and a failure: message numbers
+		// after the screen's own, in first-use order
+		private const int MsgBuildSuccess = 45, MsgLimitSuccess = 46, MsgExpandSuccess = 47, MsgSetCoreSuccess = 48, MsgCoreLevelUpSuccess = 49, MsgFailed = 50;
+		private static readonly int[] Titles = { BlackSmithMsgNo.TITLE_BUILD, BlackSmithMsgNo.TITLE_LIMIT, BlackSmithMsgNo.TITLE_EQUIP_SLOT_EXPAND, BlackSmithMsgNo.TITLE_EQUIP_SLOT_SET_CORE, BlackSmithMsgNo.TITLE_EQUIP_SLOT_CORE_LEVEL_UP };
+
+		private MenuType _page;
 
 		private MasterDatas _masterDatas;
 		private UserData _userData;
@@ -55,8 +62,9 @@ namespace Briletro
 
 		protected override int PushButtons(SidePanelData panelData)
 		{
-			panelData.PushButtonData((int)MenuType.BuildUp, SideMenuIcon.Item, _message.blacksmithMessage.GetMessage(BlackSmithMsgNo.TITLE_BUILD));
-			panelData.PushButtonData((int)MenuType.LimitBreak, SideMenuIcon.Item, _message.blacksmithMessage.GetMessage(BlackSmithMsgNo.TITLE_LIMIT));
+			for (int i = 0; i < Titles.Length; i++) {
+				panelData.PushButtonData(i, SideMenuIcon.Item, _message.blacksmithMessage.GetMessage(Titles[i]));
+			}
 			return (int)(_firstPage == BlackSmithBootType.LimitBreak ? MenuType.LimitBreak : MenuType.BuildUp);
 		}
 
@@ -68,9 +76,10 @@ namespace Briletro
 		protected override void OnSelect(int tag)
 		{
 			OnClose();
-			if (tag != (int)MenuType.BuildUp) {
+			if (tag >= Titles.Length) {
 				return;
 			}
+			_page = (MenuType)tag;
 			OpenWindow(null);
 		}
 
@@ -85,7 +94,7 @@ namespace Briletro
 			_target = target;
 			_material = null;
 			UICanvas canvas = UICanvasManager.getInstance().getCanvas(UICanvasManager.CanvasNumber.BATTLE_2D);
-			_window = new LegacyUIPartnerItemWindow(canvas, "BlackSmith", Msg.GetMessage(target == null ? BlackSmithMsgNo.SELECT : BlackSmithMsgNo.TITLE_BUILD), _uiCreator);
+			_window = new LegacyUIPartnerItemWindow(canvas, "BlackSmith", Msg.GetMessage(target == null ? BlackSmithMsgNo.SELECT : Titles[(int)_page]), _uiCreator);
 			Refresh(string.Empty);
 		}
 
@@ -95,20 +104,25 @@ namespace Briletro
 			if (_window == null) {
 				return;
 			}
+			ItemBag bag = _userData.inventory.bag;
 			if (_target == null) {
-				_window.SetItems(_userData.inventory.bag, _masterDatas, data => data.IsWeapon() || data.IsArmor());
+				_window.SetItems(Items(item => IsTarget(_page, item, item.GetItemData(_masterDatas), bag)), _masterDatas, Label);
 				if (info == string.Empty) {
 					info = Msg.GetMessage(_window.GetItemCount() == 0 ? BlackSmithMsgNo.DATA_EMPTY_MSG : BlackSmithMsgNo.BASE_EQUIOPLIST);
 				}
-				_window.SetTexts(Msg.GetMessage(BlackSmithMsgNo.TITLE_BUILD), string.Empty, info);
+				_window.SetTexts(Msg.GetMessage(Titles[(int)_page]), string.Empty, info);
 				return;
 			}
-			_window.SetItems(_userData.inventory.bag, _masterDatas, data => data.gainExp > 0);
+			_window.SetItems(Items(item => IsMaterial(_page, _target, item, item.GetItemData(_masterDatas))), _masterDatas, Label);
 			_material = _window.GetSelected();
 			ItemData itemData = _target.GetItemData(_masterDatas);
-			string title = itemData.name + "  " + TextUtil.Replace(Msg.GetMessage(BlackSmithMsgNo.LV), _target.buildup);
+			RarityBaseData rarity = _masterDatas.masterRarityBaseData.GetById(itemData.rareRank);
+			string title = Label(_target, itemData);
 			string state = string.Empty;
-			if (_material != null) {
+			if (_page == MenuType.LimitBreak && rarity != null) {
+				state = TextUtil.Replace(Msg.GetMessage(BlackSmithMsgNo.LV_LIMIT), rarity.GetItemLevelMax(_target.overLimit)) + "  " + TextUtil.Replace(Msg.GetMessage(BlackSmithMsgNo.COST_ZELL), rarity.LimitBreakCost);
+			}
+			else if (_page == MenuType.BuildUp && _material != null) {
 				BuildupParams param = GetBuildupParams(_target, _material.GetItemData(_masterDatas), _masterDatas);
 				state = TextUtil.Replace(Msg.GetMessage(BlackSmithMsgNo.LV), param.buildUpLevel) + "  " + TextUtil.Replace(Msg.GetMessage(BlackSmithMsgNo.COST_ZELL), param.costGold);
 			}
@@ -117,6 +131,81 @@ namespace Briletro
 			}
 			_window.SetTexts(title, state, info);
 			_window.SetActionEnabled(!_waiting);
+		}
+
+		private List<UniqueItemData> Items(System.Predicate<UniqueItemData> take)
+		{
+			var items = new List<UniqueItemData>();
+			for (int i = 0; i < _userData.inventory.bag.itemNum; i++) {
+				UniqueItemData item = _userData.inventory.bag.GetItemDataByIndex(i);
+				if (item != null && item.GetItemData(_masterDatas) != null && take(item)) {
+					items.Add(item);
+				}
+			}
+			return items;
+		}
+
+		// an item's button: name and count, an equipment's level (Lv), a slot's state as 孔 open/all
+		private string Label(UniqueItemData item, ItemData data)
+		{
+			string label = data.name + "×" + item.stack;
+			if (data.IsWeapon() || data.IsArmor() || data.IsEquipSlotCore()) {
+				label += " " + TextUtil.Replace(Msg.GetMessage(BlackSmithMsgNo.LV), item.buildup);
+			}
+			if (item.itemSlotDatas != null && item.itemSlotDatas.Length > 0) {
+				label += " " + TextUtil.Replace(Msg.GetMessage(BlackSmithMsgNo.ADD_NUM), System.Array.FindAll(item.itemSlotDatas, s => s.opened).Length, item.itemSlotDatas.Length);
+			}
+			return label;
+		}
+
+		/// <summary>
+		/// The page's first list: equipment that builds up (build, limit break with a copy of it in the bag), equipment with a
+		/// closed slot (expand) or an open empty one (set core), cores (level up).
+		/// </summary>
+		private static bool IsTarget(MenuType page, UniqueItemData item, ItemData data, ItemBag bag)
+		{
+			switch (page) {
+			case MenuType.BuildUp:
+				return data.IsWeapon() || data.IsArmor();
+			case MenuType.LimitBreak:
+				return data.equipLevelupId != 0 && bag.CheckExistCountByMstId(data.id) >= 2;
+			case MenuType.SlotExpand:
+				return FindSlot(item, false) >= 0;
+			case MenuType.SetCore:
+				return FindSlot(item, true) >= 0;
+			default:
+				return data.IsEquipSlotCore();
+			}
+		}
+
+		/// <summary>The page's materials for the target: exp items, a copy of the target, expand tools, cores, another of the core.</summary>
+		private static bool IsMaterial(MenuType page, UniqueItemData target, UniqueItemData item, ItemData data)
+		{
+			if (item.uniqueId == target.uniqueId) {
+				return false;
+			}
+			switch (page) {
+			case MenuType.BuildUp:
+				return data.gainExp > 0;
+			case MenuType.LimitBreak:
+			case MenuType.CoreLevelUp:
+				return item.itemId == target.itemId;
+			case MenuType.SlotExpand:
+				return data.itemCategory == ItemCategory.EquipSlotExpandTool;
+			default:
+				return data.IsEquipSlotCore();
+			}
+		}
+
+		/// <summary>The first slot closed (open false) or open and empty (open true); -1 when none.</summary>
+		public static int FindSlot(UniqueItemData item, bool open)
+		{
+			for (int i = 0; item.itemSlotDatas != null && i < item.itemSlotDatas.Length; i++) {
+				if (item.itemSlotDatas[i].opened == open && (!open || item.itemSlotDatas[i].uniqueId == 0)) {
+					return i;
+				}
+			}
+			return -1;
 		}
 
 		/// <summary>
@@ -165,6 +254,10 @@ namespace Briletro
 				_window.SetInfo(Msg.GetMessage(BlackSmithMsgNo.ALERT_NOMATERIAL));
 				return;
 			}
+			if (_page != MenuType.BuildUp) {
+				Send();
+				return;
+			}
 			BuildupParams param = GetBuildupParams(_target, _material.GetItemData(_masterDatas), _masterDatas);
 			if (_target.buildup >= param.buildUpLevel && param.isLevelMax) {
 				_window.SetInfo(Msg.GetMessage(BlackSmithMsgNo.FAILED_BUILD));
@@ -177,6 +270,70 @@ namespace Briletro
 				_fieldContext.sendBuffer.SendBuildUp(_target.uniqueId, new[] { _material.uniqueId });
 				_window.SetActionEnabled(false);
 			}
+		}
+
+		// the other pages' request; limit break first checks the breaks left and the gold as the code's list does
+		private void Send()
+		{
+			RarityBaseData rarity = _masterDatas.masterRarityBaseData.GetById(_target.GetItemData(_masterDatas).rareRank);
+			NetworkCommandBuffer send = _fieldContext.sendBuffer;
+			switch (_page) {
+			case MenuType.LimitBreak:
+				if (rarity == null || rarity.LimitBreakCount - _target.overLimit <= 0) {
+					_window.SetInfo(Msg.GetMessage(BlackSmithMsgNo.ALERT_LIMIT));
+					return;
+				}
+				if (_userData.inventory.gold.money < rarity.LimitBreakCost) {
+					_window.SetInfo(Msg.GetMessage(BlackSmithMsgNo.ALERT_LACK_ZELL));
+					return;
+				}
+				send.SendEquipLevelLimitBreak(_target.uniqueId, _material.uniqueId);
+				break;
+			case MenuType.SlotExpand:
+				send.SendOpenJewelAttachment(_target.uniqueId, _material.uniqueId, FindSlot(_target, false));
+				break;
+			case MenuType.SetCore:
+				send.SendSetJewel(_target.uniqueId, _material.uniqueId, FindSlot(_target, true));
+				break;
+			default:
+				send.SendRefiningJewel(_target.uniqueId, _material.uniqueId);
+				break;
+			}
+			_waiting = true;
+			_window.SetActionEnabled(false);
+		}
+
+		/// <summary>A page's answer: its success line, else the line for the failure given; the lists show the bag anew.</summary>
+		public void OnResult(bool success, int successMsg, int failureMsg)
+		{
+			_waiting = false;
+			if (_target != null) {
+				_target = _userData.inventory.bag.GetItemData(_target.uniqueId);
+			}
+			Refresh(Msg.GetMessage(success ? successMsg : failureMsg));
+		}
+
+		public void OnRecvLimitBreakEvent(EquipLevelLimitBreakEvent packet)
+		{
+			OnResult(packet.Result == EquipLevelLimitBreakResult.Succes, MsgLimitSuccess,
+				packet.Result == EquipLevelLimitBreakResult.NotEnoughGold ? BlackSmithMsgNo.ALERT_LACK_ZELL : packet.Result == EquipLevelLimitBreakResult.LimitBreakCounterOver ? BlackSmithMsgNo.ALERT_LIMIT : BlackSmithMsgNo.FAILED_LIMIT);
+		}
+
+		public void OnRecvOpenJewelAttachmentEvent(OpenJewelAttachmentEvent packet)
+		{
+			OnResult(packet.Result == OpenJewelAttachmentEvent.OpenJewelAttachmentResult.Success, MsgExpandSuccess,
+				packet.Result == OpenJewelAttachmentEvent.OpenJewelAttachmentResult.HaveNotZell ? BlackSmithMsgNo.ALERT_LACK_ZELL : MsgFailed);
+		}
+
+		public void OnRecvSetJewelEvent(SetJewelEvent packet)
+		{
+			OnResult(packet.Result == SetJewelEvent.SetJewelResult.Success, MsgSetCoreSuccess, MsgFailed);
+		}
+
+		public void OnRecvRefiningJewelEvent(RefiningJewelEvent packet)
+		{
+			OnResult(packet.Result == RefiningJewelEvent.RefiningJewelResult.Success, MsgCoreLevelUpSuccess,
+				packet.Result == RefiningJewelEvent.RefiningJewelResult.NotHaveMoney ? BlackSmithMsgNo.ALERT_LACK_ZELL : MsgFailed);
 		}
 
 		protected override void OnClose()

@@ -668,11 +668,11 @@ namespace Briletro
 				}
 			}
 		}
-		public void OnRecvLimitBreakEvent(EquipLevelLimitBreakEvent packet) { }
+		public void OnRecvLimitBreakEvent(EquipLevelLimitBreakEvent packet) { ApplyDiff(packet.ChangeItems); if (scenes.blackSmith != null) scenes.blackSmith.OnRecvLimitBreakEvent(packet); }
 		public void OnRecvEquipAwakenEvent(EquipAwakenEvent packet) { }
-		public void OnRecvOpenJewelAttachmentEvent(OpenJewelAttachmentEvent packet) { }
-		public void OnRecvSetJewelEvent(SetJewelEvent packet) { }
-		public void OnRecvRefiningJewelEvent(RefiningJewelEvent packet) { }
+		public void OnRecvOpenJewelAttachmentEvent(OpenJewelAttachmentEvent packet) { if (scenes.blackSmith != null) scenes.blackSmith.OnRecvOpenJewelAttachmentEvent(packet); }
+		public void OnRecvSetJewelEvent(SetJewelEvent packet) { if (scenes.blackSmith != null) scenes.blackSmith.OnRecvSetJewelEvent(packet); }
+		public void OnRecvRefiningJewelEvent(RefiningJewelEvent packet) { if (scenes.blackSmith != null) scenes.blackSmith.OnRecvRefiningJewelEvent(packet); }
 		public void OnRecvRefiningJewelSuccessRateEvent(RefiningJewelSuccessRateEvent packet) { }
 		// 強化で使った素材を鞄から除き (個数の変わったものは新しい個数に), メニューへ渡す
 		public void OnRecvPartnerBuildUpEvent(PartnerBuildUpEvent packet)

@@ -33,6 +33,13 @@ namespace GameServer
 		private const byte ReqBazarExhibitBuyFix = 233, EvBazarExhibitBuyFix = 238;
 		private const int BazarSuccess = 0, BazarBagIsFull = 1, BazarNoExhibit = 4, BazarNotEnoughMoney = 5;
 		private const int SortAscendPrice = 2, SortDescendPrice = 3;
+		private const byte ReqEquipLevelLimitBreak = 63, EvEquipLevelLimitBreak = 63;
+		private const byte LimitBreakSuccess = 0, LimitBreakFailure = 10, LimitBreakNotEnoughGold = 11, LimitBreakCounterOver = 12;
+		private const byte ReqOpenJewelAttachment = 26, ReqSetJewel = 27, ReqRefiningJewel = 28;
+		private const byte JewelOpenSuccess = 1, JewelOpenFailure = 2, JewelOpenHaveNotZell = 5, JewelOpenNotFoundItem = 6;
+		private const byte SetJewelFailure = 0, SetJewelSuccess = 1;
+		private const byte RefineSuccess = 1, RefineFailure = 2, RefineNotFoundItem = 3, RefineNotHaveMoney = 4;
+		private const int TradeOpenJewelAttachment = 150, TradeRefiningJewel = 151;
 
 		public class Present
 		{
@@ -50,6 +57,10 @@ namespace GameServer
 			// the equipment's build-up level and its exp toward the next
 			public int buildup;
 			public int exp;
+			// limit breaks done; the equipment's jewel slots (opened, and the jewel set in each: its unique id, 0 none)
+			public int limitBreak;
+			public bool[] slotOpen;
+			public long[] slotJewel;
 		}
 
 		public class Bag
@@ -94,7 +105,14 @@ namespace GameServer
 					bag = new Bag { gold = World.gold };
 					foreach (JsonElement item in World.items.EnumerateArray())
 					{
-						bag.items.Add(new BagItem { uniqueId = bag.nextUniqueId++, id = item.GetProperty("id").GetInt32(), count = item.GetProperty("count").GetInt32() });
+						var added = new BagItem { uniqueId = bag.nextUniqueId++, id = item.GetProperty("id").GetInt32(), count = item.GetProperty("count").GetInt32() };
+						int slots = Int(BuildUpEquip(added.id), "slots");
+						if (slots > 0)
+						{
+							added.slotOpen = new bool[slots];
+							added.slotJewel = new long[slots];
+						}
+						bag.items.Add(added);
 					}
 					if (World.presents.ValueKind == JsonValueKind.Array)
 					{
@@ -269,6 +287,16 @@ namespace GameServer
 			case ReqBazarExhibitBuy:
 			case ReqBazarExhibitBuyFix:
 				events.Add(BazarBuy(BagOf(c), request.Get<long>(1, 0L), request.Code == ReqBazarExhibitBuyFix));
+				break;
+			case ReqEquipLevelLimitBreak:
+				events.Add(LimitBreak(BagOf(c), request.Get<long>(0, 0L), request.Get<long>(1, 0L)));
+				break;
+			case ReqOpenJewelAttachment:
+			case ReqSetJewel:
+				Jewel(BagOf(c), request.Code, request.Get<long>(0, 0L), request.Get<long>(1, 0L), request.GetInt(2), events);
+				break;
+			case ReqRefiningJewel:
+				Refine(BagOf(c), request.Get<long>(0, 0L), request.Get<long>(1, 0L), events);
 				break;
 			case ReqBuildUp:
 				events.Add(BuildUp(BagOf(c), request.Get<long>(0, 0L), request.Get<object[]>(1, new object[0])));
@@ -811,7 +839,7 @@ namespace GameServer
 				{
 					return ev.Add(0, BuildupItemNotFound).ToArray();
 				}
-				int level = target.buildup, exp = target.exp, maxLevel = Int(equip, "maxLevel");
+				int level = target.buildup, exp = target.exp, maxLevel = Int(equip, "maxLevel") + target.limitBreak * Int(equip, "limitBreakUpLevel");
 				foreach (BagItem m in materials)
 				{
 					exp += gains.Find(g => g[0] == m.id)[1];
@@ -844,6 +872,136 @@ namespace GameServer
 					.Add(79, new EventBuilder(0).Add(44, new[] { ItemParameter(target, target.count) }));
 				return ev.Add(0, BuildupSuccess).Add(1, diff).ToArray();
 			}
+		}
+
+		private static JsonElement BuildUpEquip(int itemId)
+		{
+			return World.buildUp.ValueKind == JsonValueKind.Object ? FindById(World.buildUp.GetProperty("equips"), itemId) : default;
+		}
+
+		private static bool HasId(JsonElement e, string name, int id)
+		{
+			foreach (JsonElement v in e.GetProperty(name).EnumerateArray())
+			{
+				if (v.GetInt32() == id)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		private static void Take(Bag bag, BagItem item, List<EventBuilder> lose)
+		{
+			if (--item.count <= 0)
+			{
+				bag.items.Remove(item);
+			}
+			lose.Add(ItemParameter(item, 1));
+		}
+
+		/// <summary>
+		/// The limit break: a copy of the same equipment is used up and the equipment's level cap rises by the equipment's step,
+		/// for its gold. Refused when either is not in the bag (or not a copy), the breaks are at their most or the gold is short.
+		/// </summary>
+		private static byte[] LimitBreak(Bag bag, long targetId, long materialId)
+		{
+			var ev = new EventBuilder(EvEquipLevelLimitBreak);
+			lock (bag)
+			{
+				BagItem target = bag.items.Find(x => x.uniqueId == targetId);
+				BagItem material = bag.items.Find(x => x.uniqueId == materialId && x != target);
+				JsonElement equip = target != null ? BuildUpEquip(target.id) : default;
+				if (equip.ValueKind != JsonValueKind.Object || material == null || material.id != target.id)
+				{
+					return ev.Add(0, LimitBreakFailure).ToArray();
+				}
+				if (target.limitBreak >= Int(equip, "limitBreakMax"))
+				{
+					return ev.Add(0, LimitBreakCounterOver).ToArray();
+				}
+				int cost = Int(equip, "limitBreakCost");
+				if (bag.gold < cost)
+				{
+					return ev.Add(0, LimitBreakNotEnoughGold).ToArray();
+				}
+				var lose = new List<EventBuilder>();
+				Take(bag, material, lose);
+				bag.gold -= cost;
+				target.limitBreak++;
+				var diff = new EventBuilder(0).Add(78, new EventBuilder(0).Add(44, lose.ToArray()).Add(41, cost))
+					.Add(79, new EventBuilder(0).Add(44, new[] { ItemParameter(target, target.count) }));
+				return ev.Add(0, LimitBreakSuccess).Add(1, diff).ToArray();
+			}
+		}
+
+		/// <summary>
+		/// The equipment's jewel slots (world.json buildUp.jewels): opening the slot asked for uses up a tool for the open gold;
+		/// setting a jewel puts it (out of the bag) into an opened empty slot. The bag's change goes first as an inventory update.
+		/// </summary>
+		private static void Jewel(Bag bag, byte code, long equipId, long itemId, int slot, List<byte[]> events)
+		{
+			JsonElement jewels = World.buildUp.GetProperty("jewels");
+			bool open = code == ReqOpenJewelAttachment;
+			byte result;
+			lock (bag)
+			{
+				BagItem equip = bag.items.Find(x => x.uniqueId == equipId);
+				BagItem item = bag.items.Find(x => x.uniqueId == itemId && x != equip);
+				bool fits = equip != null && equip.slotOpen != null && slot >= 0 && slot < equip.slotOpen.Length && item != null
+					&& HasId(jewels, open ? "tools" : "cores", item.id)
+					&& (open ? !equip.slotOpen[slot] : equip.slotOpen[slot] && equip.slotJewel[slot] == 0);
+				int cost = open ? Int(jewels, "openCost") : 0;
+				result = !fits ? (open ? (item == null ? JewelOpenNotFoundItem : JewelOpenFailure) : SetJewelFailure)
+					: bag.gold < cost ? JewelOpenHaveNotZell : open ? JewelOpenSuccess : SetJewelSuccess;
+				if (result == JewelOpenSuccess || result == SetJewelSuccess)
+				{
+					var lose = new List<EventBuilder>();
+					Take(bag, item, lose);
+					bag.gold -= cost;
+					if (open)
+					{
+						equip.slotOpen[slot] = true;
+					}
+					else
+					{
+						equip.slotJewel[slot] = item.uniqueId;
+					}
+					events.Add(new EventBuilder(EvInventoryUpdate).Add(229, InventorySuccess).Add(71, TradeOpenJewelAttachment).Add(70, 0)
+						.Add(72, new EventBuilder(0).Add(44, new EventBuilder[0])).Add(73, new EventBuilder(0).Add(44, lose.ToArray()).Add(41, cost))
+						.Add(74, new EventBuilder(0).Add(44, new[] { ItemParameter(equip, equip.count) })).ToArray());
+				}
+			}
+			events.Add(new EventBuilder(code).Add(0, result).ToArray());
+		}
+
+		/// <summary>
+		/// Refining a jewel: another of the same jewel is used up and the base's level rises by one, for the refine gold, up to
+		/// the jewels' level cap (then it fails, nothing used).
+		/// </summary>
+		private static void Refine(Bag bag, long baseId, long materialId, List<byte[]> events)
+		{
+			JsonElement jewels = World.buildUp.GetProperty("jewels");
+			byte result;
+			lock (bag)
+			{
+				BagItem jewel = bag.items.Find(x => x.uniqueId == baseId);
+				BagItem material = bag.items.Find(x => x.uniqueId == materialId && x != jewel);
+				int cost = Int(jewels, "refineCost");
+				result = jewel == null || material == null || material.id != jewel.id || !HasId(jewels, "cores", jewel.id) ? RefineNotFoundItem
+					: jewel.buildup >= Int(jewels, "refineMax") ? RefineFailure : bag.gold < cost ? RefineNotHaveMoney : RefineSuccess;
+				if (result == RefineSuccess)
+				{
+					var lose = new List<EventBuilder>();
+					Take(bag, material, lose);
+					bag.gold -= cost;
+					jewel.buildup++;
+					events.Add(new EventBuilder(EvInventoryUpdate).Add(229, InventorySuccess).Add(71, TradeRefiningJewel).Add(70, 0)
+						.Add(72, new EventBuilder(0).Add(44, new EventBuilder[0])).Add(73, new EventBuilder(0).Add(44, lose.ToArray()).Add(41, cost))
+						.Add(74, new EventBuilder(0).Add(44, new[] { ItemParameter(jewel, jewel.count) })).ToArray());
+				}
+			}
+			events.Add(new EventBuilder(ReqRefiningJewel).Add(0, result).ToArray());
 		}
 
 		private static List<Exhibit> Exhibits()
@@ -938,7 +1096,7 @@ namespace GameServer
 		private static int Int(JsonElement e, string name)
 		{
 			JsonElement v;
-			return e.TryGetProperty(name, out v) ? v.GetInt32() : 0;
+			return e.ValueKind == JsonValueKind.Object && e.TryGetProperty(name, out v) ? v.GetInt32() : 0;
 		}
 
 		/// <summary>The box's presents as the client's ReferenceDeliveryBoxEvent reads them (each a distribution bonus), with the box's count.</summary>
@@ -957,8 +1115,18 @@ namespace GameServer
 		private static EventBuilder ItemParameter(BagItem item, int stack)
 		{
 			// obtained and used times (13, 14) are not kept: 0 ticks; no customisation (15)
-			return new EventBuilder(0).Add(4, item.uniqueId).Add(5, item.id).Add(6, stack).Add(7, item.buildup).Add(9, item.exp)
+			var p = new EventBuilder(0).Add(4, item.uniqueId).Add(5, item.id).Add(6, stack).Add(7, item.buildup).Add(9, item.exp).Add(8, item.limitBreak)
 				.Add(13, new EventBuilder(0).Add(230, 0L)).Add(14, new EventBuilder(0).Add(230, 0L)).Add(15, new EventBuilder[0]);
+			if (item.slotOpen != null)
+			{
+				var slots = new EventBuilder[item.slotOpen.Length];
+				for (int i = 0; i < slots.Length; i++)
+				{
+					slots[i] = new EventBuilder(0).Add(69, item.slotJewel[i]).Add(80, (byte)1).Add(94, item.slotOpen[i]);
+				}
+				p.Add(237, slots);
+			}
+			return p;
 		}
 	}
 }
