@@ -698,12 +698,12 @@ namespace Briletro
 
 		// ---- バザー ----
 		public void OnRecvBazarAccessEvent(BazarAccessEvent packet) { }
-		public void OnRecvBazarPersonalExhibitionEvent(BazarPersonalExhibitionEvent packet) { }
-		public void OnRecvBazarTradeInPriceEvent(BazarTradeInPriceEvent packet) { }
-		public void OnRecvBazarTradeInEvent(BazarTradeInEvent packet) { }
-		public void OnRecvBazarTradeInFixEvent(BazarTradeInFixEvent packet) { }
-		public void OnRecvBazarExhibitItemEvent(BazarExhibitItemEvent packet) { }
-		public void OnRecvBazarExhibitItemFixEvent(BazarExhibitItemFixEvent packet) { }
+		public void OnRecvBazarPersonalExhibitionEvent(BazarPersonalExhibitionEvent packet) { if (scenes.marketMenu != null) scenes.marketMenu.OnRecvBazarPersonalExhibitionEvent(packet); }
+		public void OnRecvBazarTradeInPriceEvent(BazarTradeInPriceEvent packet) { if (scenes.marketMenu != null) scenes.marketMenu.OnRecvBazarTradeInPriceEvent(packet); }
+		public void OnRecvBazarTradeInEvent(BazarTradeInEvent packet) { if (scenes.marketMenu != null) scenes.marketMenu.OnRecvBazarTradeInEvent(packet); }
+		public void OnRecvBazarTradeInFixEvent(BazarTradeInFixEvent packet) { if (packet.result == BazarTradeInFixEvent.BazarResultCode.Success) ApplyDiff(packet.DiffPacket); if (scenes.marketMenu != null) scenes.marketMenu.OnRecvBazarTradeInFixEvent(packet); }
+		public void OnRecvBazarExhibitItemEvent(BazarExhibitItemEvent packet) { if (scenes.marketMenu != null) scenes.marketMenu.OnRecvBazarExhibitItemEvent(packet); }
+		public void OnRecvBazarExhibitItemFixEvent(BazarExhibitItemFixEvent packet) { if (packet.result == BazarExhibitItemFixEvent.BazarResultCode.Success) ApplyDiff(packet.DiffPacket); if (scenes.marketMenu != null) scenes.marketMenu.OnRecvBazarExhibitItemFixEvent(packet); }
 		public void OnRecvBazarExhibitCancelEvent(BazarExhibitCancelEvent packet) { }
 		public void OnRecvBazarExhibitCancelFixEvent(BazarExhibitCancelFixEvent packet) { }
 		public void OnRecvBazarSearchItemEvent(BazarSearchItemEvent packet) { if (scenes.marketMenu != null) scenes.marketMenu.OnRecvBazarSearchItemEvent(packet); }
@@ -713,8 +713,8 @@ namespace Briletro
 			if (packet.result == BazarExhibitBuyFixEvent.BazarResultCode.Success) ApplyDiff(packet.InventoryDiff);
 			if (scenes.marketMenu != null) scenes.marketMenu.OnRecvBazarExhibitBuyFixEvent(packet);
 		}
-		public void OnRecvBazarCollectSoldPriceEvent(BazarCollectSoldPriceEvent packet) { }
-		public void OnRecvBazarCollectSoldPriceFixEvent(BazarCollectSoldPriceFixEvent packet) { }
+		public void OnRecvBazarCollectSoldPriceEvent(BazarCollectSoldPriceEvent packet) { if (scenes.marketMenu != null) scenes.marketMenu.OnRecvBazarCollectSoldPriceEvent(packet); }
+		public void OnRecvBazarCollectSoldPriceFixEvent(BazarCollectSoldPriceFixEvent packet) { if (packet.Result == BazarCollectSoldPriceFixEvent.BazarResultCode.Success) ApplyDiff(packet.InventoryDiff); if (scenes.marketMenu != null) scenes.marketMenu.OnRecvBazarCollectSoldPriceFixEvent(packet); }
 
 		// ---- 絆 ----
 		public void OnRecvBondCreateEvent(BondCreateEvent packet)

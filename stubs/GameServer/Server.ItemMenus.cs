@@ -1,6 +1,7 @@
 // Stand-in for the game's server: the item menus' requests (bag, item use), answered from the character's bag and money,
 // which start as the world file's items and gold and keep what the player changes while the server runs.
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Text.Json;
 
@@ -33,6 +34,11 @@ namespace GameServer
 		private const byte ReqBazarExhibitBuyFix = 233, EvBazarExhibitBuyFix = 238;
 		private const int BazarSuccess = 0, BazarBagIsFull = 1, BazarNoExhibit = 4, BazarNotEnoughMoney = 5;
 		private const int SortAscendPrice = 2, SortDescendPrice = 3;
+		private const byte ReqBazarTradeInPrice = 216, EvBazarTradeInPrice = 222, ReqBazarPersonalExhibition = 218, EvBazarPersonalExhibition = 223;
+		private const byte ReqBazarTradeIn = 220, EvBazarTradeIn = 228, ReqBazarTradeInFix = 229, EvBazarTradeInFix = 234;
+		private const byte ReqBazarExhibitItem = 217, EvBazarExhibitItem = 227, ReqBazarExhibitItemFix = 228, EvBazarExhibitItemFix = 233;
+		private const byte ReqBazarCollectSoldPrice = 221, EvBazarCollectSoldPrice = 229, ReqBazarCollectSoldPriceFix = 230, EvBazarCollectSoldPriceFix = 235;
+		private const int BazarFailure = 1, BazarNotFoundItem = 2, BazarSlotIsFull = 1, ExhibitNotFoundItem = 3, ExhibitSold = 1, ExhibitExhibition = 0, BazarExhibitQuota = 3;
 		private const byte ReqEquipLevelLimitBreak = 63, EvEquipLevelLimitBreak = 63;
 		private const byte LimitBreakSuccess = 0, LimitBreakFailure = 10, LimitBreakNotEnoughGold = 11, LimitBreakCounterOver = 12;
 		private const byte ReqOpenJewelAttachment = 26, ReqSetJewel = 27, ReqRefiningJewel = 28;
@@ -79,6 +85,10 @@ namespace GameServer
 			public Dictionary<int, int> boxResets = new Dictionary<int, int>();
 			// the lottery tickets bought (number, UTC ticks), by lottery id
 			public Dictionary<int, List<long[]>> tickets = new Dictionary<int, List<long[]>>();
+			// the market: the character's exhibits, and the trade-in or exhibit checked and waiting for its fix (null: none)
+			public List<Exhibit> exhibits;
+			public Exhibit pending;
+			public long pendingUniqueId;
 		}
 
 		public class Exhibit
@@ -87,6 +97,7 @@ namespace GameServer
 			public int itemId;
 			public int stack;
 			public int price;
+			public bool sold;
 		}
 
 		// the market's exhibits of the running world (the world file's at first); a bought one leaves
@@ -297,6 +308,31 @@ namespace GameServer
 				break;
 			case ReqRefiningJewel:
 				Refine(BagOf(c), request.Get<long>(0, 0L), request.Get<long>(1, 0L), events);
+				break;
+			case ReqBazarTradeInPrice:
+				{
+					var prices = new List<EventBuilder>();
+					foreach (object v in request.Get<object[]>(45, new object[0]))
+					{
+						int id = System.Convert.ToInt32(v);
+						int[] price = BazarPrice(id);
+						prices.Add(new EventBuilder(0).Add(1, id).Add(2, 0).Add(3, price == null).Add(30, price == null ? 0 : price[1]).Add(31, price == null ? 0 : price[2]));
+					}
+					events.Add(new EventBuilder(EvBazarTradeInPrice).Add(1, prices.ToArray()).ToArray());
+					break;
+				}
+			case ReqBazarPersonalExhibition:
+				events.Add(new EventBuilder(EvBazarPersonalExhibition).Add(1, 0).Add(2, OwnExhibits(BagOf(c))).Add(3, BazarExhibitQuota).ToArray());
+				break;
+			case ReqBazarTradeIn:
+			case ReqBazarExhibitItem:
+			case ReqBazarCollectSoldPrice:
+				events.Add(BazarCheck(BagOf(c), request));
+				break;
+			case ReqBazarTradeInFix:
+			case ReqBazarExhibitItemFix:
+			case ReqBazarCollectSoldPriceFix:
+				events.Add(BazarFix(BagOf(c), request.Code));
 				break;
 			case ReqBuildUp:
 				events.Add(BuildUp(BagOf(c), request.Get<long>(0, 0L), request.Get<object[]>(1, new object[0])));
@@ -1084,6 +1120,139 @@ namespace GameServer
 					diff.Add(75, new EventBuilder(0).Add(44, new[] { ItemParameter(goods, goods.count) }));
 				}
 				return ev.Add(1, diff).ToArray();
+			}
+		}
+
+		// [item, exhibit price, trade-in price] of the world's market prices; null: the market does not deal in it
+		private static int[] BazarPrice(int itemId)
+		{
+			if (World.bazarPrices.ValueKind == JsonValueKind.Array)
+			{
+				foreach (JsonElement p in World.bazarPrices.EnumerateArray())
+				{
+					if (p[0].GetInt32() == itemId)
+					{
+						return new[] { itemId, p[1].GetInt32(), p[2].GetInt32() };
+					}
+				}
+			}
+			return null;
+		}
+
+		private static List<Exhibit> Own(Bag bag)
+		{
+			if (bag.exhibits == null)
+			{
+				bag.exhibits = new List<Exhibit>();
+				if (World.bazarOwn.ValueKind == JsonValueKind.Array)
+				{
+					foreach (JsonElement e in World.bazarOwn.EnumerateArray())
+					{
+						bag.exhibits.Add(new Exhibit { exhibitId = e.GetProperty("exhibitId").GetInt64(), itemId = Int(e, "itemId"), stack = Int(e, "stack"), price = Int(e, "price"), sold = e.GetProperty("sold").GetBoolean() });
+					}
+				}
+			}
+			return bag.exhibits;
+		}
+
+		private static EventBuilder[] OwnExhibits(Bag bag)
+		{
+			lock (bag)
+			{
+				return Own(bag).ConvertAll(e => new EventBuilder(0).Add(10, e.exhibitId).Add(11, e.itemId).Add(12, e.stack).Add(13, e.price)
+					.Add(14, BazarPrice(e.itemId) == null ? 0 : BazarPrice(e.itemId)[1]).Add(15, 0).Add(16, e.sold ? ExhibitSold : ExhibitExhibition)).ToArray();
+			}
+		}
+
+		/// <summary>
+		/// The market's checks, kept until their fix: a trade-in (the stack given for its trade-in price each), an exhibit (the
+		/// stack at the price asked, in a free exhibit slot) and the collection of a sold exhibit's price. Refused when the item or
+		/// count is not in the bag, the market does not deal in it, the slots are full or nothing is sold.
+		/// </summary>
+		private static byte[] BazarCheck(Bag bag, Packet request)
+		{
+			byte code = request.Code;
+			var ev = new EventBuilder(code == ReqBazarTradeIn ? EvBazarTradeIn : code == ReqBazarExhibitItem ? EvBazarExhibitItem : EvBazarCollectSoldPrice);
+			lock (bag)
+			{
+				bag.pending = null;
+				if (code == ReqBazarCollectSoldPrice)
+				{
+					Exhibit sold = Own(bag).Find(e => e.exhibitId == request.Get<long>(1, 0L) && e.sold);
+					if (sold == null)
+					{
+						return ev.Add(0, BazarFailure).ToArray();
+					}
+					bag.pending = sold;
+					return ev.Add(0, BazarSuccess).Add(1, new EventBuilder(0).Add(0, new EventBuilder(0).Add(41, sold.price))).ToArray();
+				}
+				long uniqueId = request.Get<long>(1, 0L);
+				int stack = request.GetInt(2);
+				BagItem item = bag.items.Find(x => x.uniqueId == uniqueId);
+				int[] price = item == null ? null : BazarPrice(item.id);
+				if (item == null || price == null || stack <= 0 || stack > item.count)
+				{
+					return ev.Add(0, code == ReqBazarExhibitItem ? ExhibitNotFoundItem : BazarNotFoundItem).ToArray();
+				}
+				if (code == ReqBazarExhibitItem && Own(bag).Count >= BazarExhibitQuota)
+				{
+					return ev.Add(0, BazarSlotIsFull).ToArray();
+				}
+				int gold = code == ReqBazarTradeIn ? price[2] * stack : request.GetInt(3);
+				bag.pending = new Exhibit { itemId = item.id, stack = stack, price = gold };
+				bag.pendingUniqueId = uniqueId;
+				var lose = new EventBuilder(0).Add(44, new[] { ItemParameter(item, stack) });
+				return ev.Add(0, BazarSuccess).Add(1, new EventBuilder(0).Add(0, new EventBuilder(0).Add(41, code == ReqBazarTradeIn ? gold : 0)).Add(1, lose)).ToArray();
+			}
+		}
+
+		/// <summary>The fix of the check waiting: the items leave the bag (traded in for their gold, or onto the market as the
+		/// character's exhibit), or the sold exhibit's price comes into the bag and the exhibit leaves the list.</summary>
+		private static byte[] BazarFix(Bag bag, byte code)
+		{
+			var ev = new EventBuilder(code == ReqBazarTradeInFix ? EvBazarTradeInFix : code == ReqBazarExhibitItemFix ? EvBazarExhibitItemFix : EvBazarCollectSoldPriceFix);
+			lock (Exhibits())
+			lock (bag)
+			{
+				Exhibit pending = bag.pending;
+				bag.pending = null;
+				BagItem item = bag.items.Find(x => x.uniqueId == bag.pendingUniqueId);
+				bool collect = code == ReqBazarCollectSoldPriceFix;
+				if (pending == null || collect != Own(bag).Contains(pending) || !collect && (item == null || item.count < pending.stack))
+				{
+					return ev.Add(0, BazarFailure).ToArray();
+				}
+				var diff = new EventBuilder(0);
+				if (collect)
+				{
+					Own(bag).Remove(pending);
+					bag.gold += pending.price;
+					diff.Add(75, new EventBuilder(0).Add(41, pending.price));
+				}
+				else
+				{
+					item.count -= pending.stack;
+					if (item.count <= 0)
+					{
+						bag.items.Remove(item);
+					}
+					diff.Add(78, new EventBuilder(0).Add(44, new[] { ItemParameter(item, pending.stack) }));
+					if (code == ReqBazarTradeInFix)
+					{
+						bag.gold += pending.price;
+						diff.Add(75, new EventBuilder(0).Add(41, pending.price));
+						return ev.Add(0, BazarSuccess).Add(1, diff).ToArray();
+					}
+					long next = 1;
+					foreach (Exhibit e in Exhibits().Concat(Own(bag)))
+					{
+						next = System.Math.Max(next, e.exhibitId + 1);
+					}
+					pending.exhibitId = next;
+					Own(bag).Add(pending);
+					Exhibits().Add(pending);
+				}
+				return ev.Add(0, BazarSuccess).Add(1, diff).Add(2, true).Add(3, OwnExhibits(bag)).ToArray();
 			}
 		}
 

@@ -91,6 +91,9 @@ namespace GameServer
 		public JsonElement buildUp { get; set; }
 		// the market's exhibits of other sellers: exhibit id, item, count and price (gold); bought ones leave the running world
 		public JsonElement bazar { get; set; }
+		// the market's prices by item: [item, exhibit price, trade-in price]; the character's own exhibits at first (one sold)
+		public JsonElement bazarPrices { get; set; }
+		public JsonElement bazarOwn { get; set; }
 		public int gold { get; set; }
 		public int casinoMedal { get; set; }
 		// numbers shops: round, tickets an account may buy, price (rising by each ticket), drawn number, medals by digits matched
