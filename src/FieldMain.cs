@@ -49,7 +49,7 @@ namespace Briletro
 		public QuestEventPanel questEventPanel;
 		public UIFieldQuestTitle questEventClearTitle;
 		public UIPopupWindow questEventTimeOutAlert;
-		public SurpriseItemPresentList surpriseItemPresentList;
+		public SurpriseItemPresentList surpriseItemPresentList = new SurpriseItemPresentList();
 		public ItemMenuResult itemMenuResult = new ItemMenuResult();
 		public AdvertisingResult comebackResult;
 		public AdvertisingResult advertisingResult;
@@ -536,6 +536,12 @@ namespace Briletro
 			}
 			if (OpenTargetMenu())
 			{
+				return;
+			}
+			// 届いたサプライズアイテムプレゼント (SurpriseItemPresent イベント) を歩行中に順に見せる
+			if (surpriseItemPresentList.GetCount() > 0)
+			{
+				sceneDirector.TransitionSurpriseItemPresentMenuMode();
 				return;
 			}
 			// シンボルとの戦闘が決まった (TrySymbolBattle の応答)

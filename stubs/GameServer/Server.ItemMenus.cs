@@ -46,6 +46,7 @@ namespace GameServer
 		private const byte SetJewelFailure = 0, SetJewelSuccess = 1;
 		private const byte RefineSuccess = 1, RefineFailure = 2, RefineNotFoundItem = 3, RefineNotHaveMoney = 4;
 		private const int TradeOpenJewelAttachment = 150, TradeRefiningJewel = 151;
+		private const byte EvSurpriseItemPresent = 31, SurpriseItemEffectByField = 0;
 
 		public class Present
 		{
@@ -237,6 +238,32 @@ namespace GameServer
 					if (item != null)
 					{
 						ev.Add(73, new EventBuilder(0).Add(44, new[] { ItemParameter(item, 1) }));
+					}
+					// an item bringing a surprise present: the present goes into the bag with the use, then its news
+					JsonElement present = item == null || World.surprisePresents.ValueKind != JsonValueKind.Array ? default
+						: World.surprisePresents.EnumerateArray().FirstOrDefault(p => p[0].GetInt32() == item.id);
+					if (present.ValueKind == JsonValueKind.Array)
+					{
+						int giveId = present[1].GetInt32(), stack = present[2].GetInt32();
+						BagItem held;
+						lock (bag)
+						{
+							held = bag.items.Find(x => x.id == giveId);
+							if (held != null)
+							{
+								held.count += stack;
+								ev.Add(74, new EventBuilder(0).Add(44, new[] { ItemParameter(held, held.count) }));
+							}
+							else
+							{
+								held = new BagItem { uniqueId = bag.nextUniqueId++, id = giveId, count = stack };
+								bag.items.Add(held);
+								ev.Add(72, new EventBuilder(0).Add(44, new[] { ItemParameter(held, stack) }));
+							}
+						}
+						events.Add(ev.ToArray());
+						events.Add(new EventBuilder(EvSurpriseItemPresent).Add(0, SurpriseItemEffectByField).Add(1, giveId).Add(2, stack).Add(3, c.name).Add(4, item.id).ToArray());
+						break;
 					}
 					events.Add(ev.ToArray());
 					break;

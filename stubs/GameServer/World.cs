@@ -94,6 +94,8 @@ namespace GameServer
 		// the market's prices by item: [item, exhibit price, trade-in price]; the character's own exhibits at first (one sold)
 		public JsonElement bazarPrices { get; set; }
 		public JsonElement bazarOwn { get; set; }
+		// items whose use in the field brings a surprise present: [item used, item given, count]
+		public JsonElement surprisePresents { get; set; }
 		public int gold { get; set; }
 		public int casinoMedal { get; set; }
 		// numbers shops: round, tickets an account may buy, price (rising by each ticket), drawn number, medals by digits matched
