@@ -130,15 +130,16 @@ namespace Briletro.Tests
 			Play.Frames(10);
 			Play.ClickText("强化");
 			Play.Frames(10);
-			Play.ClickText("铁剑×1");
+			Pick(field.sceneList.blackSmith, 0);
 			Play.ClickText("选择");
 			Play.Frames(10);
+			long swordId = ((UniqueItemData)Play.Get(field.sceneList.blackSmith, "_target")).uniqueId;
 			Play.ClickText("兽骨×1");
 			Play.Frames(3);
 			string cost = Showing("Lv 1  消耗金币 50");
 			Play.Click((LegacyUIRawImageButton)Play.Get(Play.Get(field.sceneList.blackSmith, "_window"), "_actionButton"));
 			Play.Until(main, () => Showing("强化成功。") != null, 120);
-			(int, int, bool) after = (inventory.bag.GetItemDataByMstId(200001).buildup, inventory.gold.money, inventory.bag.GetItemDataByMstId(100002) == null);
+			(int, int, bool) after = (inventory.bag.GetItemData(swordId).buildup, inventory.gold.money, inventory.bag.GetItemDataByMstId(100002) == null);
 			var server = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001"));
 			field.sceneList.blackSmith.OnPointerUpMenuBackButton(true);	// the side panel's Back
 			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
@@ -147,7 +148,7 @@ namespace Briletro.Tests
 
 			Assert.NotNull(cost);
 			Assert.Equal((1, 950, true), after);
-			Assert.Equal((1, 950, false), (server.items.Find(i => i.id == 200001).buildup, server.gold, server.items.Exists(i => i.id == 100002)));
+			Assert.Equal((1, 950, false), (server.items.Find(i => i.uniqueId == swordId).buildup, server.gold, server.items.Exists(i => i.id == 100002)));
 			Assert.Equal(FieldState.WalkNormal, state);
 		}
 
@@ -205,6 +206,139 @@ namespace Briletro.Tests
 			Assert.Equal((potions + 2, 940), after);
 			Assert.Equal((potions + 2, 940), (server.items.Find(i => i.id == 100001).count, server.gold));
 			Assert.Equal(FieldState.WalkNormal, state);
+		}
+
+		// Job 20's other pages at the Blacksmith NPC, each a target then a material and the window's button: 突破 breaks 铁剑's
+		// limit with its copy (300 gold, cap 10 -> 15), 精炼 refines a 红宝石 with the other, 开孔 opens a slot with 开孔锥 (100),
+		// 镶嵌 sets the refined 红宝石 there; the server keeps each.
+		[Fact]
+		public void BlacksmithBreaksTheLimitRefinesOpensASlotAndSetsACore()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Inventory inventory = field.userData.inventory;
+			Character leader = field.GetLeaderCharacter();
+			leader.Position = new Vector3(6f, leader.Position.y, -2f);
+			Play.Click(GameObject.Find("FieldTouchPanel"));
+			Play.Until(main, () => field.sceneList.blackSmith != null && !field.sceneList.blackSmith.isBusy());
+			Play.Frames(10);
+			// each page, its target and its material (the window's n-th item button) and the success line
+			string[][] steps = { new[] { "突破", "0", "0", "突破成功。" }, new[] { "精炼", "0", "0", "精炼成功。" },
+				new[] { "开孔", "0", "0", "开孔成功。" }, new[] { "镶嵌", "0", "0", "镶嵌成功。" } };
+			var shown = new System.Collections.Generic.List<string>();
+			foreach (string[] step in steps)
+			{
+				Play.ClickText(step[0]);
+				Play.Frames(10);
+				Pick(field.sceneList.blackSmith, int.Parse(step[1]));
+				Play.ClickText("选择");
+				Play.Frames(10);
+				Pick(field.sceneList.blackSmith, int.Parse(step[2]));
+				Play.Frames(3);
+				Play.Click((LegacyUIRawImageButton)Play.Get(Play.Get(field.sceneList.blackSmith, "_window"), "_actionButton"));
+				Play.Until(main, () => Showing(step[3]) != null, 120);
+				shown.Add(Showing(step[3]));
+			}
+			UniqueItemData sword = inventory.bag.GetItemDataByMstId(200001);
+			var server = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001"));
+			var serverSword = server.items.Find(i => i.uniqueId == sword.uniqueId);
+			Play.Stop(main);
+
+			Assert.Equal(new[] { "突破成功。", "精炼成功。", "开孔成功。", "镶嵌成功。" }, shown);
+			Assert.Equal((1, 550, 1, 1), (sword.overLimit, inventory.gold.money, inventory.bag.CheckExistCountByMstId(200001), BlackSmithMenuMain.FindSlot(sword, false)));
+			Assert.True(sword.itemSlotDatas[0].opened && sword.itemSlotDatas[0].uniqueId != 0 && inventory.bag.GetItemDataByMstId(100008) == null);
+			Assert.Equal((1, 550, true), (serverSword.limitBreak, server.gold, server.items.Find(i => i.uniqueId == serverSword.slotJewel[0]) == null));
+		}
+
+		// The rules the pages rest on: a limit break raises the build's cap by rarity 3's step (10 -> 15 after one); a slot to
+		// open is the first closed, a core goes into the first open empty slot (none when all are set or closed).
+		[Fact]
+		public void LimitBreakRaisesTheBuildCapAndSlotsAreTakenInOrder()
+		{
+			Play.ToField(out GameMain main);
+			MasterDatas m = GlobalData.masterDatas;
+			BuildupParams capped = BlackSmithMenuMain.GetBuildupParams(new UniqueItemData { itemId = 200001, buildup = 10 }, new ItemData { gainExp = 5000 }, m);
+			BuildupParams broken = BlackSmithMenuMain.GetBuildupParams(new UniqueItemData { itemId = 200001, buildup = 10, overLimit = 1 }, new ItemData { gainExp = 5000 }, m);
+			Play.Stop(main);
+			System.Func<ItemSlotData[], UniqueItemData> equip = slots => new UniqueItemData { itemSlotDatas = slots };
+			var set = new ItemSlotData { opened = true, uniqueId = 5 };
+			var open = new ItemSlotData { opened = true };
+
+			Assert.Equal((10, 0), (capped.buildUpLevel, capped.costGold));
+			Assert.Equal((15, 250, true), (broken.buildUpLevel, broken.costGold, broken.isLevelMax));
+			Assert.Equal((1, 2), (BlackSmithMenuMain.FindSlot(equip(new[] { set, open, new ItemSlotData() }), true), BlackSmithMenuMain.FindSlot(equip(new[] { set, open, new ItemSlotData() }), false)));
+			Assert.Equal((-1, -1), (BlackSmithMenuMain.FindSlot(equip(new[] { set }), true), BlackSmithMenuMain.FindSlot(equip(null), false)));
+		}
+
+		// Job 18's selling at the Market NPC: 出售 lists Rika's sold exhibit (兽骨 80) and the bag at the market's prices; the sold
+		// one's 出售 twice collects its 80 gold, 回复药×5's twice exhibits it (出售中); 估价 then 兽骨's twice trades it in for 15.
+		[Fact]
+		public void MarketCollectsTheSoldPriceExhibitsAndTradesIn()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Inventory inventory = field.userData.inventory;
+			Character leader = field.GetLeaderCharacter();
+			leader.Position = new Vector3(-2f, leader.Position.y, -2f);
+			Play.Click(GameObject.Find("FieldTouchPanel"));
+			Play.Until(main, () => field.sceneList.marketMenu != null && Showing("出售") != null);
+			Play.Frames(10);
+			string[][] steps = { new[] { "出售", "兽骨×1  80 已售出", "可领取 80 金币。再按出售领取。", "已领取售出的金币。" },
+				new[] { null, "回复药×5  150", "以 150 金币出售。再按出售确认。", "已开始出售。" }, new[] { "估价", "兽骨×1  15", "可得 15 金币。再按估价确认。", "收购完成，谢谢！" } };
+			foreach (string[] step in steps)
+			{
+				if (step[0] != null)
+				{
+					Play.ClickText(step[0]);
+				}
+				Play.Until(main, () => Showing(step[1]) != null, 120);
+				Play.ClickText(step[1]);
+				for (int i = 2; i < 4; i++)
+				{
+					Play.Click((LegacyUIRawImageButton)Play.Get(Play.Get(field.sceneList.marketMenu, "_window"), "_actionButton"));
+					Play.Until(main, () => Showing(step[i]) != null, 120);
+				}
+			}
+			(int, bool, bool) after = (inventory.gold.money, inventory.bag.GetItemDataByMstId(100001) == null, inventory.bag.GetItemDataByMstId(100002) == null);
+			var server = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001"));
+			Play.Stop(main);
+
+			Assert.Equal((1095, true, true), after);
+			Assert.Equal((1095, 1), (server.gold, server.exhibits.FindAll(e => e.itemId == 100001 && !e.sold).Count));
+		}
+
+		// Jobs 30 and 27: the bag's sort popup's 稀有度（高） puts 惊喜礼盒 first, its Use brings a surprise present (回复药 ×2, the
+		// server's SurpriseItemPresent); the side panel's 返回 closes the bag and the walk shows the present (Rika, 回复药×2), OK ends it.
+		[Fact]
+		public void SortedBagUsesASurpriseBoxAndTheWalkShowsThePresent()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			ItemBag bag = field.userData.inventory.bag;
+			int potions = bag.GetItemDataByMstId(100001).stack;
+			Play.SideMenu(field, "道具");
+			Play.Until(main, () => field.sceneList.itemMenu != null && Showing("排序") != null);
+			Play.Frames(10);
+			Play.ClickText("排序");
+			Play.Until(main, () => Showing("稀有度（高）") != null, 60);
+			Press(System.Array.Find(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "稀有度（高）").gameObject);
+			Play.ClickText("注册");
+			Play.Frames(10);
+			bool first = System.Array.Exists(GameObject.Find("ItemList").transform.GetChild(1).GetChild(0).GetChild(0).GetChild(0).GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text == "惊喜礼盒");
+			ClickRow(0);
+			Play.Until(main, () => bag.GetItemDataByMstId(100009) == null, 120);
+			Play.ClickText("返回");
+			Play.Until(main, () => field.GetState() == FieldState.SurpriseItemPresentMenuMode && Showing("回复药×2") != null, 120);
+			Play.ClickText("OK");
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
+			int after = bag.GetItemDataByMstId(100001).stack;
+			Play.Stop(main);
+
+			Assert.True(first);
+			Assert.Equal(potions + 2, after);
+		}
+
+		// the blacksmith window's n-th item button
+		private static void Pick(BlackSmithMenuMain menu, int n)
+		{
+			Play.Click(((System.Collections.Generic.List<LegacyUIRawImageButton>)Play.Get(Play.Get(menu, "_window"), "_itemButtons"))[n]);
 		}
 
 		private static string Showing(string text)
@@ -291,7 +425,7 @@ namespace Briletro.Tests
 		{
 			FieldMain field = Play.ToField(out GameMain main);
 			ItemBag bag = field.userData.inventory.bag;
-			int items = bag.GetItemDataByMstId(100001).stack + bag.GetItemDataByMstId(100003).stack + bag.GetItemDataByMstId(200001).stack;
+			int items = bag.CheckExistCountByMstId(100001) + bag.CheckExistCountByMstId(100003) + bag.CheckExistCountByMstId(200001);
 			Character leader = field.GetLeaderCharacter();
 			leader.Position = new Vector3(0f, leader.Position.y, -2f);
 			Play.Click(GameObject.Find("FieldTouchPanel"));
@@ -303,7 +437,7 @@ namespace Briletro.Tests
 			Play.Click(ButtonOf(((UIMenuButton[])Play.Get(Play.Get(menu, "_trade"), "_buttons"))[0]));
 			Play.Until(main, () => bag.GetItemDataByMstId(100002) == null, 120);
 			Play.Frames(20);
-			int now = bag.GetItemDataByMstId(100001).stack + bag.GetItemDataByMstId(100003).stack + bag.GetItemDataByMstId(200001).stack;
+			int now = bag.CheckExistCountByMstId(100001) + bag.CheckExistCountByMstId(100003) + bag.CheckExistCountByMstId(200001);
 			Play.Click(ButtonOf(((UIMenuButton[])Play.Get(Play.Get(menu, "_trade"), "_buttons"))[0]));
 			Play.Until(main, () => Play.Get(menu, "_state").ToString() == "Update", 60);
 			int left = ((UIBoxGachaData[])Play.Get(menu, "_uiBoxGachaDatas"))[0].GetTotalBuyLimitRemain();
@@ -406,7 +540,12 @@ namespace Briletro.Tests
 		// A row's Use button, hit as the event system hits it: through the UI camera at its screen point.
 		private static void ClickRow(int row)
 		{
-			GameObject go = GameObject.Find("ItemList").transform.GetChild(1).GetChild(0).GetChild(0).GetChild(row).GetChild(2).gameObject;
+			Press(GameObject.Find("ItemList").transform.GetChild(1).GetChild(0).GetChild(0).GetChild(row).GetChild(2).gameObject);
+		}
+
+		// down and up on a table row's object (the table view takes them)
+		private static void Press(GameObject go)
+		{
 			var module = GameObject.Find("UICamera").GetComponent<BaseRaycaster>();
 			Vector2 position = module.eventCamera.WorldToScreenPoint(go.transform.position);
 			var hit = new RaycastResult { gameObject = go, module = module, screenPosition = position };
