@@ -174,11 +174,11 @@ public class CharacterCreateTests
 		ClickPopup("OK");
 		Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 60);
 		var c = GameServer.Server.World.FindCharacter("norvelinpf_13800000001");
-		bool inServerBag = GameServer.Server.BagOf(c).items.Exists(i => i.id == 200001);
+		int inServerBag = GameServer.Server.BagOf(c).items.FindAll(i => i.id == 200001).Count;
 		int inClientBag = field.userData.inventory.bag.CheckExistCountByMstId(200001);
 		Play.Stop(main);
-		Assert.False(inServerBag);
-		Assert.Equal(0, inClientBag);
+		Assert.Equal(1, inServerBag);	// of the two 铁剑 (the second for the blacksmith's limit break)
+		Assert.Equal(1, inClientBag);
 	}
 
 	// Job 12 on: the dresser takes the costume (布衣); the status menu's avatar page (服装, flag 9) lists it from the
