@@ -668,11 +668,11 @@ namespace Briletro
 				}
 			}
 		}
-		public void OnRecvLimitBreakEvent(EquipLevelLimitBreakEvent packet) { }
+		public void OnRecvLimitBreakEvent(EquipLevelLimitBreakEvent packet) { ApplyDiff(packet.ChangeItems); if (scenes.blackSmith != null) scenes.blackSmith.OnRecvLimitBreakEvent(packet); }
 		public void OnRecvEquipAwakenEvent(EquipAwakenEvent packet) { }
-		public void OnRecvOpenJewelAttachmentEvent(OpenJewelAttachmentEvent packet) { }
-		public void OnRecvSetJewelEvent(SetJewelEvent packet) { }
-		public void OnRecvRefiningJewelEvent(RefiningJewelEvent packet) { }
+		public void OnRecvOpenJewelAttachmentEvent(OpenJewelAttachmentEvent packet) { if (scenes.blackSmith != null) scenes.blackSmith.OnRecvOpenJewelAttachmentEvent(packet); }
+		public void OnRecvSetJewelEvent(SetJewelEvent packet) { if (scenes.blackSmith != null) scenes.blackSmith.OnRecvSetJewelEvent(packet); }
+		public void OnRecvRefiningJewelEvent(RefiningJewelEvent packet) { if (scenes.blackSmith != null) scenes.blackSmith.OnRecvRefiningJewelEvent(packet); }
 		public void OnRecvRefiningJewelSuccessRateEvent(RefiningJewelSuccessRateEvent packet) { }
 		// 強化で使った素材を鞄から除き (個数の変わったものは新しい個数に), メニューへ渡す
 		public void OnRecvPartnerBuildUpEvent(PartnerBuildUpEvent packet)
@@ -698,12 +698,12 @@ namespace Briletro
 
 		// ---- バザー ----
 		public void OnRecvBazarAccessEvent(BazarAccessEvent packet) { }
-		public void OnRecvBazarPersonalExhibitionEvent(BazarPersonalExhibitionEvent packet) { }
-		public void OnRecvBazarTradeInPriceEvent(BazarTradeInPriceEvent packet) { }
-		public void OnRecvBazarTradeInEvent(BazarTradeInEvent packet) { }
-		public void OnRecvBazarTradeInFixEvent(BazarTradeInFixEvent packet) { }
-		public void OnRecvBazarExhibitItemEvent(BazarExhibitItemEvent packet) { }
-		public void OnRecvBazarExhibitItemFixEvent(BazarExhibitItemFixEvent packet) { }
+		public void OnRecvBazarPersonalExhibitionEvent(BazarPersonalExhibitionEvent packet) { if (scenes.marketMenu != null) scenes.marketMenu.OnRecvBazarPersonalExhibitionEvent(packet); }
+		public void OnRecvBazarTradeInPriceEvent(BazarTradeInPriceEvent packet) { if (scenes.marketMenu != null) scenes.marketMenu.OnRecvBazarTradeInPriceEvent(packet); }
+		public void OnRecvBazarTradeInEvent(BazarTradeInEvent packet) { if (scenes.marketMenu != null) scenes.marketMenu.OnRecvBazarTradeInEvent(packet); }
+		public void OnRecvBazarTradeInFixEvent(BazarTradeInFixEvent packet) { if (packet.result == BazarTradeInFixEvent.BazarResultCode.Success) ApplyDiff(packet.DiffPacket); if (scenes.marketMenu != null) scenes.marketMenu.OnRecvBazarTradeInFixEvent(packet); }
+		public void OnRecvBazarExhibitItemEvent(BazarExhibitItemEvent packet) { if (scenes.marketMenu != null) scenes.marketMenu.OnRecvBazarExhibitItemEvent(packet); }
+		public void OnRecvBazarExhibitItemFixEvent(BazarExhibitItemFixEvent packet) { if (packet.result == BazarExhibitItemFixEvent.BazarResultCode.Success) ApplyDiff(packet.DiffPacket); if (scenes.marketMenu != null) scenes.marketMenu.OnRecvBazarExhibitItemFixEvent(packet); }
 		public void OnRecvBazarExhibitCancelEvent(BazarExhibitCancelEvent packet) { }
 		public void OnRecvBazarExhibitCancelFixEvent(BazarExhibitCancelFixEvent packet) { }
 		public void OnRecvBazarSearchItemEvent(BazarSearchItemEvent packet) { if (scenes.marketMenu != null) scenes.marketMenu.OnRecvBazarSearchItemEvent(packet); }
@@ -713,8 +713,8 @@ namespace Briletro
 			if (packet.result == BazarExhibitBuyFixEvent.BazarResultCode.Success) ApplyDiff(packet.InventoryDiff);
 			if (scenes.marketMenu != null) scenes.marketMenu.OnRecvBazarExhibitBuyFixEvent(packet);
 		}
-		public void OnRecvBazarCollectSoldPriceEvent(BazarCollectSoldPriceEvent packet) { }
-		public void OnRecvBazarCollectSoldPriceFixEvent(BazarCollectSoldPriceFixEvent packet) { }
+		public void OnRecvBazarCollectSoldPriceEvent(BazarCollectSoldPriceEvent packet) { if (scenes.marketMenu != null) scenes.marketMenu.OnRecvBazarCollectSoldPriceEvent(packet); }
+		public void OnRecvBazarCollectSoldPriceFixEvent(BazarCollectSoldPriceFixEvent packet) { if (packet.Result == BazarCollectSoldPriceFixEvent.BazarResultCode.Success) ApplyDiff(packet.InventoryDiff); if (scenes.marketMenu != null) scenes.marketMenu.OnRecvBazarCollectSoldPriceFixEvent(packet); }
 
 		// ---- 絆 ----
 		public void OnRecvBondCreateEvent(BondCreateEvent packet)

@@ -1,6 +1,7 @@
 // Stand-in for the game's server: the item menus' requests (bag, item use), answered from the character's bag and money,
 // which start as the world file's items and gold and keep what the player changes while the server runs.
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Text.Json;
 
@@ -33,6 +34,19 @@ namespace GameServer
 		private const byte ReqBazarExhibitBuyFix = 233, EvBazarExhibitBuyFix = 238;
 		private const int BazarSuccess = 0, BazarBagIsFull = 1, BazarNoExhibit = 4, BazarNotEnoughMoney = 5;
 		private const int SortAscendPrice = 2, SortDescendPrice = 3;
+		private const byte ReqBazarTradeInPrice = 216, EvBazarTradeInPrice = 222, ReqBazarPersonalExhibition = 218, EvBazarPersonalExhibition = 223;
+		private const byte ReqBazarTradeIn = 220, EvBazarTradeIn = 228, ReqBazarTradeInFix = 229, EvBazarTradeInFix = 234;
+		private const byte ReqBazarExhibitItem = 217, EvBazarExhibitItem = 227, ReqBazarExhibitItemFix = 228, EvBazarExhibitItemFix = 233;
+		private const byte ReqBazarCollectSoldPrice = 221, EvBazarCollectSoldPrice = 229, ReqBazarCollectSoldPriceFix = 230, EvBazarCollectSoldPriceFix = 235;
+		private const int BazarFailure = 1, BazarNotFoundItem = 2, BazarSlotIsFull = 1, ExhibitNotFoundItem = 3, ExhibitSold = 1, ExhibitExhibition = 0, BazarExhibitQuota = 3;
+		private const byte ReqEquipLevelLimitBreak = 63, EvEquipLevelLimitBreak = 63;
+		private const byte LimitBreakSuccess = 0, LimitBreakFailure = 10, LimitBreakNotEnoughGold = 11, LimitBreakCounterOver = 12;
+		private const byte ReqOpenJewelAttachment = 26, ReqSetJewel = 27, ReqRefiningJewel = 28;
+		private const byte JewelOpenSuccess = 1, JewelOpenFailure = 2, JewelOpenHaveNotZell = 5, JewelOpenNotFoundItem = 6;
+		private const byte SetJewelFailure = 0, SetJewelSuccess = 1;
+		private const byte RefineSuccess = 1, RefineFailure = 2, RefineNotFoundItem = 3, RefineNotHaveMoney = 4;
+		private const int TradeOpenJewelAttachment = 150, TradeRefiningJewel = 151;
+		private const byte EvSurpriseItemPresent = 31, SurpriseItemEffectByField = 0;
 
 		public class Present
 		{
@@ -50,6 +64,10 @@ namespace GameServer
 			// the equipment's build-up level and its exp toward the next
 			public int buildup;
 			public int exp;
+			// limit breaks done; the equipment's jewel slots (opened, and the jewel set in each: its unique id, 0 none)
+			public int limitBreak;
+			public bool[] slotOpen;
+			public long[] slotJewel;
 		}
 
 		public class Bag
@@ -68,6 +86,10 @@ namespace GameServer
 			public Dictionary<int, int> boxResets = new Dictionary<int, int>();
 			// the lottery tickets bought (number, UTC ticks), by lottery id
 			public Dictionary<int, List<long[]>> tickets = new Dictionary<int, List<long[]>>();
+			// the market: the character's exhibits, and the trade-in or exhibit checked and waiting for its fix (null: none)
+			public List<Exhibit> exhibits;
+			public Exhibit pending;
+			public long pendingUniqueId;
 		}
 
 		public class Exhibit
@@ -76,6 +98,7 @@ namespace GameServer
 			public int itemId;
 			public int stack;
 			public int price;
+			public bool sold;
 		}
 
 		// the market's exhibits of the running world (the world file's at first); a bought one leaves
@@ -94,7 +117,14 @@ namespace GameServer
 					bag = new Bag { gold = World.gold };
 					foreach (JsonElement item in World.items.EnumerateArray())
 					{
-						bag.items.Add(new BagItem { uniqueId = bag.nextUniqueId++, id = item.GetProperty("id").GetInt32(), count = item.GetProperty("count").GetInt32() });
+						var added = new BagItem { uniqueId = bag.nextUniqueId++, id = item.GetProperty("id").GetInt32(), count = item.GetProperty("count").GetInt32() };
+						int slots = Int(BuildUpEquip(added.id), "slots");
+						if (slots > 0)
+						{
+							added.slotOpen = new bool[slots];
+							added.slotJewel = new long[slots];
+						}
+						bag.items.Add(added);
 					}
 					if (World.presents.ValueKind == JsonValueKind.Array)
 					{
@@ -209,6 +239,32 @@ namespace GameServer
 					{
 						ev.Add(73, new EventBuilder(0).Add(44, new[] { ItemParameter(item, 1) }));
 					}
+					// an item bringing a surprise present: the present goes into the bag with the use, then its news
+					JsonElement present = item == null || World.surprisePresents.ValueKind != JsonValueKind.Array ? default
+						: World.surprisePresents.EnumerateArray().FirstOrDefault(p => p[0].GetInt32() == item.id);
+					if (present.ValueKind == JsonValueKind.Array)
+					{
+						int giveId = present[1].GetInt32(), stack = present[2].GetInt32();
+						BagItem held;
+						lock (bag)
+						{
+							held = bag.items.Find(x => x.id == giveId);
+							if (held != null)
+							{
+								held.count += stack;
+								ev.Add(74, new EventBuilder(0).Add(44, new[] { ItemParameter(held, held.count) }));
+							}
+							else
+							{
+								held = new BagItem { uniqueId = bag.nextUniqueId++, id = giveId, count = stack };
+								bag.items.Add(held);
+								ev.Add(72, new EventBuilder(0).Add(44, new[] { ItemParameter(held, stack) }));
+							}
+						}
+						events.Add(ev.ToArray());
+						events.Add(new EventBuilder(EvSurpriseItemPresent).Add(0, SurpriseItemEffectByField).Add(1, giveId).Add(2, stack).Add(3, c.name).Add(4, item.id).ToArray());
+						break;
+					}
 					events.Add(ev.ToArray());
 					break;
 				}
@@ -269,6 +325,41 @@ namespace GameServer
 			case ReqBazarExhibitBuy:
 			case ReqBazarExhibitBuyFix:
 				events.Add(BazarBuy(BagOf(c), request.Get<long>(1, 0L), request.Code == ReqBazarExhibitBuyFix));
+				break;
+			case ReqEquipLevelLimitBreak:
+				events.Add(LimitBreak(BagOf(c), request.Get<long>(0, 0L), request.Get<long>(1, 0L)));
+				break;
+			case ReqOpenJewelAttachment:
+			case ReqSetJewel:
+				Jewel(BagOf(c), request.Code, request.Get<long>(0, 0L), request.Get<long>(1, 0L), request.GetInt(2), events);
+				break;
+			case ReqRefiningJewel:
+				Refine(BagOf(c), request.Get<long>(0, 0L), request.Get<long>(1, 0L), events);
+				break;
+			case ReqBazarTradeInPrice:
+				{
+					var prices = new List<EventBuilder>();
+					foreach (object v in request.Get<object[]>(45, new object[0]))
+					{
+						int id = System.Convert.ToInt32(v);
+						int[] price = BazarPrice(id);
+						prices.Add(new EventBuilder(0).Add(1, id).Add(2, 0).Add(3, price == null).Add(30, price == null ? 0 : price[1]).Add(31, price == null ? 0 : price[2]));
+					}
+					events.Add(new EventBuilder(EvBazarTradeInPrice).Add(1, prices.ToArray()).ToArray());
+					break;
+				}
+			case ReqBazarPersonalExhibition:
+				events.Add(new EventBuilder(EvBazarPersonalExhibition).Add(1, 0).Add(2, OwnExhibits(BagOf(c))).Add(3, BazarExhibitQuota).ToArray());
+				break;
+			case ReqBazarTradeIn:
+			case ReqBazarExhibitItem:
+			case ReqBazarCollectSoldPrice:
+				events.Add(BazarCheck(BagOf(c), request));
+				break;
+			case ReqBazarTradeInFix:
+			case ReqBazarExhibitItemFix:
+			case ReqBazarCollectSoldPriceFix:
+				events.Add(BazarFix(BagOf(c), request.Code));
 				break;
 			case ReqBuildUp:
 				events.Add(BuildUp(BagOf(c), request.Get<long>(0, 0L), request.Get<object[]>(1, new object[0])));
@@ -811,7 +902,7 @@ namespace GameServer
 				{
 					return ev.Add(0, BuildupItemNotFound).ToArray();
 				}
-				int level = target.buildup, exp = target.exp, maxLevel = Int(equip, "maxLevel");
+				int level = target.buildup, exp = target.exp, maxLevel = Int(equip, "maxLevel") + target.limitBreak * Int(equip, "limitBreakUpLevel");
 				foreach (BagItem m in materials)
 				{
 					exp += gains.Find(g => g[0] == m.id)[1];
@@ -844,6 +935,136 @@ namespace GameServer
 					.Add(79, new EventBuilder(0).Add(44, new[] { ItemParameter(target, target.count) }));
 				return ev.Add(0, BuildupSuccess).Add(1, diff).ToArray();
 			}
+		}
+
+		private static JsonElement BuildUpEquip(int itemId)
+		{
+			return World.buildUp.ValueKind == JsonValueKind.Object ? FindById(World.buildUp.GetProperty("equips"), itemId) : default;
+		}
+
+		private static bool HasId(JsonElement e, string name, int id)
+		{
+			foreach (JsonElement v in e.GetProperty(name).EnumerateArray())
+			{
+				if (v.GetInt32() == id)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		private static void Take(Bag bag, BagItem item, List<EventBuilder> lose)
+		{
+			if (--item.count <= 0)
+			{
+				bag.items.Remove(item);
+			}
+			lose.Add(ItemParameter(item, 1));
+		}
+
+		/// <summary>
+		/// The limit break: a copy of the same equipment is used up and the equipment's level cap rises by the equipment's step,
+		/// for its gold. Refused when either is not in the bag (or not a copy), the breaks are at their most or the gold is short.
+		/// </summary>
+		private static byte[] LimitBreak(Bag bag, long targetId, long materialId)
+		{
+			var ev = new EventBuilder(EvEquipLevelLimitBreak);
+			lock (bag)
+			{
+				BagItem target = bag.items.Find(x => x.uniqueId == targetId);
+				BagItem material = bag.items.Find(x => x.uniqueId == materialId && x != target);
+				JsonElement equip = target != null ? BuildUpEquip(target.id) : default;
+				if (equip.ValueKind != JsonValueKind.Object || material == null || material.id != target.id)
+				{
+					return ev.Add(0, LimitBreakFailure).ToArray();
+				}
+				if (target.limitBreak >= Int(equip, "limitBreakMax"))
+				{
+					return ev.Add(0, LimitBreakCounterOver).ToArray();
+				}
+				int cost = Int(equip, "limitBreakCost");
+				if (bag.gold < cost)
+				{
+					return ev.Add(0, LimitBreakNotEnoughGold).ToArray();
+				}
+				var lose = new List<EventBuilder>();
+				Take(bag, material, lose);
+				bag.gold -= cost;
+				target.limitBreak++;
+				var diff = new EventBuilder(0).Add(78, new EventBuilder(0).Add(44, lose.ToArray()).Add(41, cost))
+					.Add(79, new EventBuilder(0).Add(44, new[] { ItemParameter(target, target.count) }));
+				return ev.Add(0, LimitBreakSuccess).Add(1, diff).ToArray();
+			}
+		}
+
+		/// <summary>
+		/// The equipment's jewel slots (world.json buildUp.jewels): opening the slot asked for uses up a tool for the open gold;
+		/// setting a jewel puts it (out of the bag) into an opened empty slot. The bag's change goes first as an inventory update.
+		/// </summary>
+		private static void Jewel(Bag bag, byte code, long equipId, long itemId, int slot, List<byte[]> events)
+		{
+			JsonElement jewels = World.buildUp.GetProperty("jewels");
+			bool open = code == ReqOpenJewelAttachment;
+			byte result;
+			lock (bag)
+			{
+				BagItem equip = bag.items.Find(x => x.uniqueId == equipId);
+				BagItem item = bag.items.Find(x => x.uniqueId == itemId && x != equip);
+				bool fits = equip != null && equip.slotOpen != null && slot >= 0 && slot < equip.slotOpen.Length && item != null
+					&& HasId(jewels, open ? "tools" : "cores", item.id)
+					&& (open ? !equip.slotOpen[slot] : equip.slotOpen[slot] && equip.slotJewel[slot] == 0);
+				int cost = open ? Int(jewels, "openCost") : 0;
+				result = !fits ? (open ? (item == null ? JewelOpenNotFoundItem : JewelOpenFailure) : SetJewelFailure)
+					: bag.gold < cost ? JewelOpenHaveNotZell : open ? JewelOpenSuccess : SetJewelSuccess;
+				if (result == JewelOpenSuccess || result == SetJewelSuccess)
+				{
+					var lose = new List<EventBuilder>();
+					Take(bag, item, lose);
+					bag.gold -= cost;
+					if (open)
+					{
+						equip.slotOpen[slot] = true;
+					}
+					else
+					{
+						equip.slotJewel[slot] = item.uniqueId;
+					}
+					events.Add(new EventBuilder(EvInventoryUpdate).Add(229, InventorySuccess).Add(71, TradeOpenJewelAttachment).Add(70, 0)
+						.Add(72, new EventBuilder(0).Add(44, new EventBuilder[0])).Add(73, new EventBuilder(0).Add(44, lose.ToArray()).Add(41, cost))
+						.Add(74, new EventBuilder(0).Add(44, new[] { ItemParameter(equip, equip.count) })).ToArray());
+				}
+			}
+			events.Add(new EventBuilder(code).Add(0, result).ToArray());
+		}
+
+		/// <summary>
+		/// Refining a jewel: another of the same jewel is used up and the base's level rises by one, for the refine gold, up to
+		/// the jewels' level cap (then it fails, nothing used).
+		/// </summary>
+		private static void Refine(Bag bag, long baseId, long materialId, List<byte[]> events)
+		{
+			JsonElement jewels = World.buildUp.GetProperty("jewels");
+			byte result;
+			lock (bag)
+			{
+				BagItem jewel = bag.items.Find(x => x.uniqueId == baseId);
+				BagItem material = bag.items.Find(x => x.uniqueId == materialId && x != jewel);
+				int cost = Int(jewels, "refineCost");
+				result = jewel == null || material == null || material.id != jewel.id || !HasId(jewels, "cores", jewel.id) ? RefineNotFoundItem
+					: jewel.buildup >= Int(jewels, "refineMax") ? RefineFailure : bag.gold < cost ? RefineNotHaveMoney : RefineSuccess;
+				if (result == RefineSuccess)
+				{
+					var lose = new List<EventBuilder>();
+					Take(bag, material, lose);
+					bag.gold -= cost;
+					jewel.buildup++;
+					events.Add(new EventBuilder(EvInventoryUpdate).Add(229, InventorySuccess).Add(71, TradeRefiningJewel).Add(70, 0)
+						.Add(72, new EventBuilder(0).Add(44, new EventBuilder[0])).Add(73, new EventBuilder(0).Add(44, lose.ToArray()).Add(41, cost))
+						.Add(74, new EventBuilder(0).Add(44, new[] { ItemParameter(jewel, jewel.count) })).ToArray());
+				}
+			}
+			events.Add(new EventBuilder(ReqRefiningJewel).Add(0, result).ToArray());
 		}
 
 		private static List<Exhibit> Exhibits()
@@ -929,6 +1150,139 @@ namespace GameServer
 			}
 		}
 
+		// [item, exhibit price, trade-in price] of the world's market prices; null: the market does not deal in it
+		private static int[] BazarPrice(int itemId)
+		{
+			if (World.bazarPrices.ValueKind == JsonValueKind.Array)
+			{
+				foreach (JsonElement p in World.bazarPrices.EnumerateArray())
+				{
+					if (p[0].GetInt32() == itemId)
+					{
+						return new[] { itemId, p[1].GetInt32(), p[2].GetInt32() };
+					}
+				}
+			}
+			return null;
+		}
+
+		private static List<Exhibit> Own(Bag bag)
+		{
+			if (bag.exhibits == null)
+			{
+				bag.exhibits = new List<Exhibit>();
+				if (World.bazarOwn.ValueKind == JsonValueKind.Array)
+				{
+					foreach (JsonElement e in World.bazarOwn.EnumerateArray())
+					{
+						bag.exhibits.Add(new Exhibit { exhibitId = e.GetProperty("exhibitId").GetInt64(), itemId = Int(e, "itemId"), stack = Int(e, "stack"), price = Int(e, "price"), sold = e.GetProperty("sold").GetBoolean() });
+					}
+				}
+			}
+			return bag.exhibits;
+		}
+
+		private static EventBuilder[] OwnExhibits(Bag bag)
+		{
+			lock (bag)
+			{
+				return Own(bag).ConvertAll(e => new EventBuilder(0).Add(10, e.exhibitId).Add(11, e.itemId).Add(12, e.stack).Add(13, e.price)
+					.Add(14, BazarPrice(e.itemId) == null ? 0 : BazarPrice(e.itemId)[1]).Add(15, 0).Add(16, e.sold ? ExhibitSold : ExhibitExhibition)).ToArray();
+			}
+		}
+
+		/// <summary>
+		/// The market's checks, kept until their fix: a trade-in (the stack given for its trade-in price each), an exhibit (the
+		/// stack at the price asked, in a free exhibit slot) and the collection of a sold exhibit's price. Refused when the item or
+		/// count is not in the bag, the market does not deal in it, the slots are full or nothing is sold.
+		/// </summary>
+		private static byte[] BazarCheck(Bag bag, Packet request)
+		{
+			byte code = request.Code;
+			var ev = new EventBuilder(code == ReqBazarTradeIn ? EvBazarTradeIn : code == ReqBazarExhibitItem ? EvBazarExhibitItem : EvBazarCollectSoldPrice);
+			lock (bag)
+			{
+				bag.pending = null;
+				if (code == ReqBazarCollectSoldPrice)
+				{
+					Exhibit sold = Own(bag).Find(e => e.exhibitId == request.Get<long>(1, 0L) && e.sold);
+					if (sold == null)
+					{
+						return ev.Add(0, BazarFailure).ToArray();
+					}
+					bag.pending = sold;
+					return ev.Add(0, BazarSuccess).Add(1, new EventBuilder(0).Add(0, new EventBuilder(0).Add(41, sold.price))).ToArray();
+				}
+				long uniqueId = request.Get<long>(1, 0L);
+				int stack = request.GetInt(2);
+				BagItem item = bag.items.Find(x => x.uniqueId == uniqueId);
+				int[] price = item == null ? null : BazarPrice(item.id);
+				if (item == null || price == null || stack <= 0 || stack > item.count)
+				{
+					return ev.Add(0, code == ReqBazarExhibitItem ? ExhibitNotFoundItem : BazarNotFoundItem).ToArray();
+				}
+				if (code == ReqBazarExhibitItem && Own(bag).Count >= BazarExhibitQuota)
+				{
+					return ev.Add(0, BazarSlotIsFull).ToArray();
+				}
+				int gold = code == ReqBazarTradeIn ? price[2] * stack : request.GetInt(3);
+				bag.pending = new Exhibit { itemId = item.id, stack = stack, price = gold };
+				bag.pendingUniqueId = uniqueId;
+				var lose = new EventBuilder(0).Add(44, new[] { ItemParameter(item, stack) });
+				return ev.Add(0, BazarSuccess).Add(1, new EventBuilder(0).Add(0, new EventBuilder(0).Add(41, code == ReqBazarTradeIn ? gold : 0)).Add(1, lose)).ToArray();
+			}
+		}
+
+		/// <summary>The fix of the check waiting: the items leave the bag (traded in for their gold, or onto the market as the
+		/// character's exhibit), or the sold exhibit's price comes into the bag and the exhibit leaves the list.</summary>
+		private static byte[] BazarFix(Bag bag, byte code)
+		{
+			var ev = new EventBuilder(code == ReqBazarTradeInFix ? EvBazarTradeInFix : code == ReqBazarExhibitItemFix ? EvBazarExhibitItemFix : EvBazarCollectSoldPriceFix);
+			lock (Exhibits())
+			lock (bag)
+			{
+				Exhibit pending = bag.pending;
+				bag.pending = null;
+				BagItem item = bag.items.Find(x => x.uniqueId == bag.pendingUniqueId);
+				bool collect = code == ReqBazarCollectSoldPriceFix;
+				if (pending == null || collect != Own(bag).Contains(pending) || !collect && (item == null || item.count < pending.stack))
+				{
+					return ev.Add(0, BazarFailure).ToArray();
+				}
+				var diff = new EventBuilder(0);
+				if (collect)
+				{
+					Own(bag).Remove(pending);
+					bag.gold += pending.price;
+					diff.Add(75, new EventBuilder(0).Add(41, pending.price));
+				}
+				else
+				{
+					item.count -= pending.stack;
+					if (item.count <= 0)
+					{
+						bag.items.Remove(item);
+					}
+					diff.Add(78, new EventBuilder(0).Add(44, new[] { ItemParameter(item, pending.stack) }));
+					if (code == ReqBazarTradeInFix)
+					{
+						bag.gold += pending.price;
+						diff.Add(75, new EventBuilder(0).Add(41, pending.price));
+						return ev.Add(0, BazarSuccess).Add(1, diff).ToArray();
+					}
+					long next = 1;
+					foreach (Exhibit e in Exhibits().Concat(Own(bag)))
+					{
+						next = System.Math.Max(next, e.exhibitId + 1);
+					}
+					pending.exhibitId = next;
+					Own(bag).Add(pending);
+					Exhibits().Add(pending);
+				}
+				return ev.Add(0, BazarSuccess).Add(1, diff).Add(2, true).Add(3, OwnExhibits(bag)).ToArray();
+			}
+		}
+
 		private static int Count(Bag bag, int itemId)
 		{
 			BagItem item = bag.items.Find(x => x.id == itemId);
@@ -938,7 +1292,7 @@ namespace GameServer
 		private static int Int(JsonElement e, string name)
 		{
 			JsonElement v;
-			return e.TryGetProperty(name, out v) ? v.GetInt32() : 0;
+			return e.ValueKind == JsonValueKind.Object && e.TryGetProperty(name, out v) ? v.GetInt32() : 0;
 		}
 
 		/// <summary>The box's presents as the client's ReferenceDeliveryBoxEvent reads them (each a distribution bonus), with the box's count.</summary>
@@ -957,8 +1311,18 @@ namespace GameServer
 		private static EventBuilder ItemParameter(BagItem item, int stack)
 		{
 			// obtained and used times (13, 14) are not kept: 0 ticks; no customisation (15)
-			return new EventBuilder(0).Add(4, item.uniqueId).Add(5, item.id).Add(6, stack).Add(7, item.buildup).Add(9, item.exp)
+			var p = new EventBuilder(0).Add(4, item.uniqueId).Add(5, item.id).Add(6, stack).Add(7, item.buildup).Add(9, item.exp).Add(8, item.limitBreak)
 				.Add(13, new EventBuilder(0).Add(230, 0L)).Add(14, new EventBuilder(0).Add(230, 0L)).Add(15, new EventBuilder[0]);
+			if (item.slotOpen != null)
+			{
+				var slots = new EventBuilder[item.slotOpen.Length];
+				for (int i = 0; i < slots.Length; i++)
+				{
+					slots[i] = new EventBuilder(0).Add(69, item.slotJewel[i]).Add(80, (byte)1).Add(94, item.slotOpen[i]);
+				}
+				p.Add(237, slots);
+			}
+			return p;
 		}
 	}
 }
