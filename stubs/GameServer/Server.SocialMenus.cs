@@ -31,6 +31,11 @@ namespace GameServer
 		private const byte ReqRaidRanking = 22, ReqRaidReward = 23, ReqRaidListCount = 24;
 		// raid answers (RaidRewardEvent.RequestSuccess) and a reward's receive states (RaidRewardParameter.ReceivesStatus)
 		private const byte RaidSuccess = 0, RaidNotFound = 1, RaidInvalidStatus = 2, RaidStayReceive = 1, RaidDone = 5;
+		// the group finder's request and answer (its operation 0 as GroupFinderOperationCode, the results and states as the client numbers
+		// them); entering the content is asked with EnterRoom; the seconds the group's members have to fix their entry
+		private const byte ReqGroupFinder = 13, EvGroupFinder = 13, ReqEnterRoom = 157, GfEntry = 1, GfEntryCancel = 2, GfFix = 3, GfFixCancel = 4, GfStateInfo = 5, GfContentExit = 6;
+		private const byte GfFailure = 0, GfChangeWaitMatching = 1, GfChangeEnterField = 2, GfCancelOwn = 3, GfNone = 0, GfSelectionFix = 1, GfWaitingOther = 2, GfExitField = 3;
+		private const int GfFixSeconds = 40;
 
 		private class Dealing
 		{
@@ -73,6 +78,17 @@ namespace GameServer
 		// members who stopped their activity in the bond
 		private static readonly HashSet<string> _bondResting = new HashSet<string>();
 		private static long _nextTalkId = 1;
+
+		private class GroupEntry
+		{
+			public JsonElement content;
+			public byte state;
+			public int members;
+			public bool inContent;
+		}
+
+		// per character (original id): the group finder content applied for, its group's state, whether the character is in it
+		private static readonly Dictionary<string, GroupEntry> _groupEntries = new Dictionary<string, GroupEntry>();
 		// the world these are kept for (a new start of the server begins them again)
 		private static World _stateOf;
 
@@ -363,6 +379,20 @@ namespace GameServer
 						}
 						break;
 					}
+				case ReqGroupFinder:
+					AnswerGroupFinder(c, request.Get<byte>(0, 0), request.GetInt(1), events);
+					break;
+				case ReqEnterRoom:
+					{
+						// the fixed group's members enter the content's map
+						GroupEntry entry;
+						if (_groupEntries.TryGetValue(c.originalId, out entry) && entry.state == GfExitField && !entry.inContent)
+						{
+							entry.inContent = true;
+							EnterMap(c, Int(entry.content, "mapId"), events);
+						}
+						break;
+					}
 				case ReqBondLeave:
 					{
 						int result = BondResult(c, request.GetInt(0));
@@ -375,6 +405,55 @@ namespace GameServer
 					}
 				}
 			}
+		}
+
+		/// <summary>The group finder's operations: an entry joins the world's players waiting for the content (the group is formed when they
+		/// are as many as it needs); the server plays the other members, who fix their entry at once.</summary>
+		private static void AnswerGroupFinder(World.Character c, byte op, int contentId, List<byte[]> events)
+		{
+			GroupEntry entry;
+			_groupEntries.TryGetValue(c.originalId, out entry);
+			bool ours = entry != null && Int(entry.content, "id") == contentId;
+			byte result = GfFailure;
+			if (op == GfEntry && entry == null)
+			{
+				JsonElement content = World.Table("groupFinders").FirstOrDefault(g => Int(g, "id") == contentId);
+				if (content.ValueKind == JsonValueKind.Object)
+				{
+					int members = Int(content, "waiting") + 1;
+					_groupEntries[c.originalId] = entry = new GroupEntry { content = content, members = members, state = members >= Int(content, "players") ? GfSelectionFix : GfNone };
+					result = GfChangeWaitMatching;
+				}
+			}
+			else if ((op == GfEntryCancel && ours && !entry.inContent) || (op == GfFixCancel && ours && entry.state == GfSelectionFix))
+			{
+				_groupEntries.Remove(c.originalId);
+				entry.state = GfNone;
+				result = GfCancelOwn;
+			}
+			else if (op == GfFix && ours && entry.state == GfSelectionFix)
+			{
+				entry.state = GfWaitingOther;
+				result = GfChangeEnterField;
+			}
+			else if (op == GfContentExit && ours && entry.inContent)
+			{
+				_groupEntries.Remove(c.originalId);
+				result = GfChangeEnterField;
+			}
+			events.Add(GroupFinderEvent(op, contentId, result, entry));
+			if (op == GfFix && result == GfChangeEnterField)
+			{
+				// the others have fixed theirs: the group leaves the field for the content
+				entry.state = GfExitField;
+				events.Add(GroupFinderEvent(GfStateInfo, contentId, GfChangeEnterField, entry));
+			}
+		}
+
+		private static byte[] GroupFinderEvent(byte op, int contentId, byte result, GroupEntry entry)
+		{
+			var answer = new EventBuilder(EvGroupFinder).Add(0, op).Add(1, contentId).Add(2, result).Add(3, entry != null ? entry.state : GfNone).Add(4, entry != null ? entry.members : 0);
+			return answer.Add(6, new EventBuilder(0).Add(230, DateTime.UtcNow.AddSeconds(GfFixSeconds).Ticks)).ToArray();
 		}
 
 		/// <summary>The accepted duel: both leave the field for the PvP field (the other player beside the character) and fight there with the world's
@@ -508,6 +587,7 @@ namespace GameServer
 				_unfriended.Clear();
 				_raidsTaken.Clear();
 				_assistants.Clear();
+				_groupEntries.Clear();
 				_party = null;
 				_bond = null;
 				_bondResting.Clear();

@@ -74,6 +74,8 @@ namespace GameServer
 		public JsonElement presents { get; set; }
 		// the raids the characters joined: monster, joiners, whether it fell, first joiner, the rewards (type, item id, count, gold)
 		public JsonElement raids { get; set; }
+		// the group finder's contents: its map, the players a group needs, the world's players already waiting for it
+		public JsonElement groupFinders { get; set; }
 		public JsonElement achievements { get; set; }
 		public JsonElement loginBonus { get; set; }
 		// the trades the NPC shops offer (quest reward ids): what one trade costs (gold, items) and gives (gold, items as [id, count])

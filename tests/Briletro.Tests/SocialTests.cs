@@ -326,9 +326,10 @@ namespace Briletro.Tests
 			Assert.Equal(4, presents);
 		}
 
-		// Job 32: page two's 成就, the quest menu's 组队招募 lists the group finder table's content; 关闭 goes back to the field.
+		// Job 32: page two's 成就, the quest menu's 组队招募 lists the group finder table's content; 参加 applies (the server's waiting
+		// players fill the group), the confirm's 参加 fixes the entry and the group enters the content's map.
 		[Fact]
-		public void GroupFinderFromTheQuestMenuListsItsContent()
+		public void GroupFinderFromTheQuestMenuAttendsItsContent()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
 			Play.SideMenu(field, "其他");
@@ -341,14 +342,21 @@ namespace Briletro.Tests
 			Play.Until(main, () => field.sceneList.questMenu != null && Play.Get(field.sceneList.questMenu, "_groupFinderMenu") is GroupFinderMenuMain menu && Play.Get(menu, "stateId").ToString() == "Update");
 			Play.Frames(20);
 			string shown = Shown();
-			Transform panels = GameObject.Find("SidePanelController").transform;
-			Play.ClickText("关闭", panels.GetChild(panels.childCount - 1));	// the group finder's panel (the newest)
-			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 300);
-			FieldState state = field.GetState();
+			ClickText("参加");
+			Yes(Play.Get(field.sceneList.questMenu, "_groupFinderMenu"), "uiPopup", 0);	// OK
+			Play.Until(main, () => field.GetState() == FieldState.GroupAttendConfirmMode && field.sceneList.groupFinderPopupMenu != null);
+			Play.Frames(30);
+			string confirm = Shown();
+			ClickText("参加");
+			Play.Until(main, () => field.fieldContext.mapManager.mapId == 1002 && field.GetState() == FieldState.WalkNormal);
+			bool matching = field.groupFinderInfoList.IsExitFieldState();
+			int map = field.fieldContext.mapManager.mapId;
 			Play.Stop(main);
 
 			Assert.Contains("|晨曦洞窟|需要等级 1|", shown);
-			Assert.Equal(FieldState.WalkNormal, state);
+			Assert.Contains("|人数 4/4|", confirm);
+			Assert.Equal(1002, map);
+			Assert.True(matching);
 		}
 
 		// Job 43: a tap by the Tavern runs ReceiveAssistant: the confirm's 是 applies, the alert's OK goes back to the field.
