@@ -20,6 +20,8 @@ namespace Briletro
 		private LegacyUIListBase<UISystemMenuItemData, UISystemMenuItem> _scrollArea;
 		private LegacyUICreator _uiCreator;
 		private bool _enableControl = true;
+		// the height the owner gave the menu (SetSize), which the list keeps within; 0: as tall as its rows
+		private float _maxHeight;
 
 		public UISimpleButtonListMenu(RectTransform parent, LegacyUICreator uiCreator)
 		{
@@ -81,11 +83,11 @@ namespace Briletro
 				_scrollArea.AddScrollItem(item);
 			}
 			float height = count * UISystemMenuItem.Height;
-			float areaHeight = GetSize().y > Margin * 2 ? Mathf.Min(height, GetSize().y - Margin * 2) : height;
+			float areaHeight = _maxHeight > Margin * 2 ? Mathf.Min(height, _maxHeight - Margin * 2) : height;
 			_scrollArea.SetScrollAreaSize(UISystemMenuItem.Width, areaHeight);
 			_scrollArea.SetContentSize(UISystemMenuItem.Width, height);
 			_scrollArea.InitList();
-			SetSize(UISystemMenuItem.Width + Margin * 2, areaHeight + Margin * 2);
+			_animationObject.SetSize(UISystemMenuItem.Width + Margin * 2, areaHeight + Margin * 2);
 		}
 
 		public void UpdateItem(int startIndex, int allIndex)
@@ -155,7 +157,7 @@ namespace Briletro
 			SetEnableControl(b);
 		}
 
-		public void SetSize(float width, float height) { _animationObject.SetSize(width, height); }
+		public void SetSize(float width, float height) { _maxHeight = height; _animationObject.SetSize(width, height); }
 		public Vector2 GetSize() { return _animationObject.GetSize(); }
 		public void SetPosition(float x, float y) { _animationObject.SetPosition(x, y); }
 		public void SetActive(bool b) { _animationObject.SetActive(b); }

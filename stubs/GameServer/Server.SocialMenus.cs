@@ -12,12 +12,17 @@ namespace GameServer
 	{
 		private const byte ReqPartyList = 3, ReqPartyLeave = 4, ReqFriendRelation = 235, ReqFriendTalk = 236, ReqFriendPastLog = 239, ReqFriendUnreadLog = 240, ReqFriendMakeAlreadyRead = 242;
 		private const byte EvPartyList = 3, EvPartyLeave = 4, EvFriendTalkList = 240, EvFriendDifference = 241, EvFriendTalkPushNotice = 243;
+		// FriendAttract (its partner id 2) is answered as FriendDifference or FriendRefusal (request 1 Attract; 3 no such partner, 9 already a friend)
+		private const byte ReqFriendAttract = 234, EvFriendRefusal = 242, FriendRequestAttract = 1, FriendPartnerMissing = 3, FriendAlreadyRegistered = 9;
 		private const byte FriendRequestRelation = 2, FriendStateRefused = 0, FriendFailure = 5, TalkSpeaker = 0, TalkUnread = 1, TalkRead = 2;
 		private const byte PartySuccess = 1, PartyNotFound = 2, PartyNotFoundPlayer = 3;
 		private const byte ReqBondLeave = 182, ReqBondMyList = 183, ReqBondDetail = 184, ReqBondChangeActive = 185;
 		private const byte EvBondLeave = 182, EvBondMyList = 183, EvBondDetail = 184, EvBondChangeActive = 185;
 		// results of the bond answers (0 success; 2 no such bond, 3 not a member); the max number of bonds one belongs to
 		private const int BondSuccess = 0, BondNotFound = 2, BondNotMember = 3, BondAffiliationMax = 1;
+		// the bond invite (target 0, bond 1) and its answer's results (BondInviteResponseResult)
+		private const byte ReqBondInvite = 186, EvBondInviteResponse = 190;
+		private const int InviteSuccess = 0, InviteNotFound = 1, InviteNotAffiliation = 2, InviteTargetAffiliate = 3, InviteNotLeader = 5, InviteBondLimit = 6;
 		private const byte ReqTryPvPBattle = 142, ReqDealingStart = 225, ReqDealingProgress = 226, ReqDealingItemChoice = 227;
 		private const byte EvApplyPvPBattleInfo = 145, EvExitField = 130, EvDealingState = 225, EvDealingRefusal = 226;
 		// deal states and answers as the client numbers them; the inventory trade type of a deal; duel answers
@@ -158,6 +163,46 @@ namespace GameServer
 							answer.Add(3, new EventBuilder(0).Add(5, new EventBuilder(0).Add(1, friendId).Add(2, f.GetProperty("id").GetInt32()).Add(3, FriendStateRefused).Add(4, f.GetProperty("name").GetString())));
 						}
 						events.Add(answer.ToArray());
+						break;
+					}
+				case ReqFriendAttract:
+					{
+						// the other player on the map (a friend of the world's list), played by the server, accepts at once: one the player
+						// removed is a friend again
+						int partnerId = request.GetInt(2), friendId = 0, place = 0;
+						foreach (JsonElement f in World.friends.EnumerateArray())
+						{
+							++place;
+							if (f.GetProperty("id").GetInt32() == partnerId)
+							{
+								friendId = place;
+							}
+						}
+						byte refusal = OtherPlayer(c, partnerId) == null || friendId == 0 ? FriendPartnerMissing : !Unfriended(c, friendId) ? FriendAlreadyRegistered : (byte)0;
+						if (refusal != 0)
+						{
+							events.Add(new EventBuilder(EvFriendRefusal).Add(0, FriendRequestAttract).Add(1, refusal).Add(2, friendId).ToArray());
+							break;
+						}
+						UnfriendedOf(c).Remove(friendId);
+						var friend = new EventBuilder(0).Add(1, friendId).Add(2, partnerId).Add(3, (byte)FriendStateFriend).Add(4, World.friends[friendId - 1].GetProperty("name").GetString());
+						events.Add(new EventBuilder(EvFriendDifference).Add(0, FriendRequestAttract).Add(1, (byte)FriendSuccess)
+							.Add(3, new EventBuilder(0).Add(5, friend).Add(6, 1).Add(7, new EventBuilder(0).Add(230, DateTime.UtcNow.Ticks)).Add(14, 0)).ToArray());
+						break;
+					}
+				case ReqBondInvite:
+					{
+						// the bond's leader invites another player on the map; the server, as him, accepts and he joins
+						World.Character target = OtherPlayer(c, request.GetInt(0));
+						List<string> members = BondMembers();
+						int result = target == null ? InviteNotFound : request.GetInt(1) != World.bond.GetProperty("id").GetInt32() || !members.Contains(c.originalId) ? InviteNotAffiliation
+							: members[0] != c.originalId ? InviteNotLeader : members.Contains(target.originalId) ? InviteTargetAffiliate
+							: members.Count >= World.bond.GetProperty("memberMax").GetInt32() ? InviteBondLimit : InviteSuccess;
+						if (result == InviteSuccess)
+						{
+							members.Add(target.originalId);
+						}
+						events.Add(new EventBuilder(EvBondInviteResponse).Add(0, result).Add(1, request.GetInt(1)).ToArray());
 						break;
 					}
 				case ReqAssistantApplication:
@@ -608,7 +653,8 @@ namespace GameServer
 			return bondId != World.bond.GetProperty("id").GetInt32() ? BondNotFound : !BondMembers().Contains(c.originalId) ? BondNotMember : BondSuccess;
 		}
 
-		private static List<string> BondMembers()
+		/// <summary>The world's bond members as the players changed them (original ids; another player on a map: entrant-id).</summary>
+		public static List<string> BondMembers()
 		{
 			lock (World)
 			{
@@ -712,8 +758,16 @@ namespace GameServer
 			return _party.Contains(c.originalId) ? _party : new List<string> { c.originalId };
 		}
 
+		/// <summary>A world character, or another player on a map as the server plays him (by original id); else null.</summary>
 		private static World.Character CharacterOf(string originalId)
 		{
+			foreach (World.Character other in _others.Values)
+			{
+				if (other.originalId == originalId)
+				{
+					return other;
+				}
+			}
 			foreach (World.Account a in World.accounts)
 			{
 				World.Character m = a.characters.Find(x => x.originalId == originalId);

@@ -62,6 +62,13 @@ namespace Briletro.Tests
 			Play.Frames(30);
 		}
 
+		// A command of Beno's menu: its button lies beside its text, two before it.
+		static void Choose(string text)
+		{
+			Transform t = Array.Find(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), x => x.text == text).transform;
+			Click(t.parent.GetChild(t.GetSiblingIndex() - 2).gameObject);
+		}
+
 		// The side panel's Friend button: the community menu (friend, bond and party buttons).
 		static CommunityMenuMain OpenCommunity(FieldMain field)
 		{
@@ -189,10 +196,7 @@ namespace Briletro.Tests
 			_panel = field.fieldContext.uiField.getCanvasManager().canvasTransform;
 			Play.Frames(10);
 			TapBeno(field);
-			// the menu's buttons lie beside their texts: 决斗's is two before it
-			Transform duel = Array.Find(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "决斗").transform;
-			Play.Click(duel.parent.GetChild(duel.GetSiblingIndex() - 2).gameObject);
-			Play.Frames(30);
+			Choose("决斗");
 			Yes(field.sceneList.duelMenu, "uiDuelPopup");
 			// the server moves both to the PvP field and starts the duel there
 			Play.Until(main, () => field.sceneList.battle != null && field.sceneList.battle.uiBattle != null);
@@ -212,6 +216,35 @@ namespace Briletro.Tests
 			Assert.Contains("|决斗胜利！|", exit);
 			Assert.Contains("|要离开决斗场，回到原来的地方吗？|", exit);
 			Assert.Equal(1001, back);
+		}
+
+		// Beno's menu: 邀请加入羁绊 (Rika leads Dawn) sends BondInvite, the server as Beno accepts and he joins; 加为好友 sends
+		// FriendAttract, refused as he is already her friend.
+		[Fact]
+		public void TouchedPlayerJoinsTheBondAndIsAlreadyAFriend()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			_panel = field.fieldContext.uiField.getCanvasManager().canvasTransform;
+			Play.Frames(10);
+			TapBeno(field);
+			Choose("邀请加入羁绊");
+			string invited = Shown();
+			Yes(field.sceneList.bondInviteMenu, "_alert", 0);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal);
+			TapBeno(field);
+			Choose("加为好友");
+			string refused = Shown();
+			Yes(field.sceneList.friendRegist, "uiPopupMsg", 0);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal);
+			FieldState state = field.GetState();
+			bool friend = field.userData.friendListData.IsFriend(2);
+			Play.Stop(main);
+
+			Assert.Contains("|已邀请Beno加入羁绊。|", invited);
+			Assert.Contains("entrant-2", GameServer.Server.BondMembers());
+			Assert.Contains("|对方已经是你的好友了。|", refused);
+			Assert.True(friend);
+			Assert.Equal(FieldState.WalkNormal, state);
 		}
 
 		static FriendParameter Friend(int friendId, int partnerId, FriendState state, int day, int unread = 0)
