@@ -189,10 +189,16 @@ namespace Briletro.Tests
 			Assert.Equal(FieldState.WalkNormal, state);
 		}
 
-		[Fact]
-		public void AcceptedDuelIsFoughtOnThePvPFieldAndItsExitMenuReturnsToTheField()
+		// Won, or lost when Rika has only the hit points of Beno's first strike back (15): either way the exit menu takes her back.
+		[Theory]
+		[InlineData(100, "|决斗胜利！|")]
+		[InlineData(15, "|决斗失败……|")]
+		public void AcceptedDuelIsFoughtOnThePvPFieldAndItsExitMenuReturnsToTheField(int hitPoint, string outcome)
 		{
 			FieldMain field = Play.ToField(out GameMain main);
+			var battle = System.Text.Json.Nodes.JsonNode.Parse(GameServer.Server.World.battle.GetRawText());
+			battle["hitPoint"] = hitPoint;
+			GameServer.Server.World.battle = System.Text.Json.JsonDocument.Parse(battle.ToJsonString()).RootElement;
 			_panel = field.fieldContext.uiField.getCanvasManager().canvasTransform;
 			Play.Frames(10);
 			TapBeno(field);
@@ -213,7 +219,7 @@ namespace Briletro.Tests
 			Play.Stop(main);
 
 			Assert.Equal(1003, pvpMap);
-			Assert.Contains("|决斗胜利！|", exit);
+			Assert.Contains(outcome, exit);
 			Assert.Contains("|要离开决斗场，回到原来的地方吗？|", exit);
 			Assert.Equal(1001, back);
 		}
