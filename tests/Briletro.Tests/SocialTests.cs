@@ -398,6 +398,31 @@ namespace Briletro.Tests
 			Assert.True(matching);
 		}
 
+		// The group finder's list: the matched content's events only (an id of 0 passes), the fix deadline kept when none comes,
+		// the fixing states, and the entry limit after one's own fix cancel, which Clear keeps.
+		[Fact]
+		public void GroupFinderInfoFiltersEventsAndLimitsEntries()
+		{
+			var info = new GroupFinderInfoList();
+			Assert.False(info.IsMatching());
+			info.SetContentInfo(1, GroupFinderState.SelectionFixMember, 4);
+			Assert.True(info.IsMatching() && info.IsFixGroupState() && !info.IsWaitingOtherFixMember());
+			info.OnRecvGroupFinderEvent(new GroupFinderEvent { MstGroupFinderId = 2, SelectionEndTime = new DateTimePacket(9) });
+			Assert.False(info.HasGroupFinderEvent());
+			info.OnRecvGroupFinderEvent(new GroupFinderEvent { MstGroupFinderId = 1, SelectionEndTime = new DateTimePacket(7) });
+			info.OnRecvGroupFinderEvent(new GroupFinderEvent { MstGroupFinderId = 0 });
+			Assert.Equal(7, info.GetFixEntryEndTimeTicks());
+			info.SetContentInfo(1, GroupFinderState.WaitingOtherFixMember, 4);
+			Assert.True(info.IsFixGroupState() && info.IsWaitingOtherFixMember());
+
+			info.SetEntryApplyLimit();
+			info.Clear();
+			Assert.False(info.IsMatching() || info.HasGroupFinderEvent());
+			Assert.True(info.IsEntryApplyLimited());
+			info.Update(60f);
+			Assert.False(info.IsEntryApplyLimited());
+		}
+
 		// Job 43: a tap by the Tavern runs ReceiveAssistant: the confirm's 是 applies, the alert's OK goes back to the field.
 		[Fact]
 		public void TavernNpcAppliesAsAssistant()
