@@ -37,7 +37,7 @@ namespace GameServer
 		// raid answers (RaidRewardEvent.RequestSuccess) and a reward's receive states (RaidRewardParameter.ReceivesStatus)
 		private const byte RaidSuccess = 0, RaidNotFound = 1, RaidInvalidStatus = 2, RaidStayReceive = 1, RaidDone = 5;
 		// the group finder's request and answer (its operation 0 as GroupFinderOperationCode, the results and states as the client numbers
-		// them); entering the content is asked with EnterRoom; the seconds the group's members have to fix their entry
+		// them); entering the content is asked with EnterRoom; the seconds a formed group's members have to fix their entry
 		private const byte ReqGroupFinder = 13, EvGroupFinder = 13, ReqEnterRoom = 157, GfEntry = 1, GfEntryCancel = 2, GfFix = 3, GfFixCancel = 4, GfStateInfo = 5, GfContentExit = 6;
 		private const byte GfFailure = 0, GfChangeWaitMatching = 1, GfChangeEnterField = 2, GfCancelOwn = 3, GfNone = 0, GfSelectionFix = 1, GfWaitingOther = 2, GfExitField = 3;
 		private const int GfFixSeconds = 40;
@@ -89,6 +89,7 @@ namespace GameServer
 			public JsonElement content;
 			public byte state;
 			public int members;
+			public long fixBy;
 			public bool inContent;
 		}
 
@@ -466,7 +467,8 @@ namespace GameServer
 				if (content.ValueKind == JsonValueKind.Object)
 				{
 					int members = Int(content, "waiting") + 1;
-					_groupEntries[c.originalId] = entry = new GroupEntry { content = content, members = members, state = members >= Int(content, "players") ? GfSelectionFix : GfNone };
+					_groupEntries[c.originalId] = entry = new GroupEntry { content = content, members = members, state = members >= Int(content, "players") ? GfSelectionFix : GfNone,
+						fixBy = DateTime.UtcNow.AddSeconds(GfFixSeconds).Ticks };
 					result = GfChangeWaitMatching;
 				}
 			}
@@ -476,7 +478,7 @@ namespace GameServer
 				entry.state = GfNone;
 				result = GfCancelOwn;
 			}
-			else if (op == GfFix && ours && entry.state == GfSelectionFix)
+			else if (op == GfFix && ours && entry.state == GfSelectionFix && DateTime.UtcNow.Ticks <= entry.fixBy)
 			{
 				entry.state = GfWaitingOther;
 				result = GfChangeEnterField;
@@ -498,7 +500,7 @@ namespace GameServer
 		private static byte[] GroupFinderEvent(byte op, int contentId, byte result, GroupEntry entry)
 		{
 			var answer = new EventBuilder(EvGroupFinder).Add(0, op).Add(1, contentId).Add(2, result).Add(3, entry != null ? entry.state : GfNone).Add(4, entry != null ? entry.members : 0);
-			return answer.Add(6, new EventBuilder(0).Add(230, DateTime.UtcNow.AddSeconds(GfFixSeconds).Ticks)).ToArray();
+			return (entry != null ? answer.Add(6, new EventBuilder(0).Add(230, entry.fixBy)) : answer).ToArray();
 		}
 
 		/// <summary>The accepted duel: both leave the field for the PvP field (the other player beside the character) and fight there with the world's
