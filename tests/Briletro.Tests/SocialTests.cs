@@ -62,6 +62,13 @@ namespace Briletro.Tests
 			Play.Frames(30);
 		}
 
+		// A command of Beno's menu: its button lies beside its text, two before it.
+		static void Choose(string text)
+		{
+			Transform t = Array.Find(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), x => x.text == text).transform;
+			Click(t.parent.GetChild(t.GetSiblingIndex() - 2).gameObject);
+		}
+
 		// The side panel's Friend button: the community menu (friend, bond and party buttons).
 		static CommunityMenuMain OpenCommunity(FieldMain field)
 		{
@@ -182,17 +189,20 @@ namespace Briletro.Tests
 			Assert.Equal(FieldState.WalkNormal, state);
 		}
 
-		[Fact]
-		public void AcceptedDuelIsFoughtOnThePvPFieldAndItsExitMenuReturnsToTheField()
+		// Won, or lost when Rika has only the hit points of Beno's first strike back (15): either way the exit menu takes her back.
+		[Theory]
+		[InlineData(100, "|决斗胜利！|")]
+		[InlineData(15, "|决斗失败……|")]
+		public void AcceptedDuelIsFoughtOnThePvPFieldAndItsExitMenuReturnsToTheField(int hitPoint, string outcome)
 		{
 			FieldMain field = Play.ToField(out GameMain main);
+			var battle = System.Text.Json.Nodes.JsonNode.Parse(GameServer.Server.World.battle.GetRawText());
+			battle["hitPoint"] = hitPoint;
+			GameServer.Server.World.battle = System.Text.Json.JsonDocument.Parse(battle.ToJsonString()).RootElement;
 			_panel = field.fieldContext.uiField.getCanvasManager().canvasTransform;
 			Play.Frames(10);
 			TapBeno(field);
-			// the menu's buttons lie beside their texts: 决斗's is two before it
-			Transform duel = Array.Find(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "决斗").transform;
-			Play.Click(duel.parent.GetChild(duel.GetSiblingIndex() - 2).gameObject);
-			Play.Frames(30);
+			Choose("决斗");
 			Yes(field.sceneList.duelMenu, "uiDuelPopup");
 			// the server moves both to the PvP field and starts the duel there
 			Play.Until(main, () => field.sceneList.battle != null && field.sceneList.battle.uiBattle != null);
@@ -209,9 +219,38 @@ namespace Briletro.Tests
 			Play.Stop(main);
 
 			Assert.Equal(1003, pvpMap);
-			Assert.Contains("|决斗胜利！|", exit);
+			Assert.Contains(outcome, exit);
 			Assert.Contains("|要离开决斗场，回到原来的地方吗？|", exit);
 			Assert.Equal(1001, back);
+		}
+
+		// Beno's menu: 邀请加入羁绊 (Rika leads Dawn) sends BondInvite, the server as Beno accepts and he joins; 加为好友 sends
+		// FriendAttract, refused as he is already her friend.
+		[Fact]
+		public void TouchedPlayerJoinsTheBondAndIsAlreadyAFriend()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			_panel = field.fieldContext.uiField.getCanvasManager().canvasTransform;
+			Play.Frames(10);
+			TapBeno(field);
+			Choose("邀请加入羁绊");
+			string invited = Shown();
+			Yes(field.sceneList.bondInviteMenu, "_alert", 0);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal);
+			TapBeno(field);
+			Choose("加为好友");
+			string refused = Shown();
+			Yes(field.sceneList.friendRegist, "uiPopupMsg", 0);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal);
+			FieldState state = field.GetState();
+			bool friend = field.userData.friendListData.IsFriend(2);
+			Play.Stop(main);
+
+			Assert.Contains("|已邀请Beno加入羁绊。|", invited);
+			Assert.Contains("entrant-2", GameServer.Server.BondMembers());
+			Assert.Contains("|对方已经是你的好友了。|", refused);
+			Assert.True(friend);
+			Assert.Equal(FieldState.WalkNormal, state);
 		}
 
 		static FriendParameter Friend(int friendId, int partnerId, FriendState state, int day, int unread = 0)
@@ -326,9 +365,10 @@ namespace Briletro.Tests
 			Assert.Equal(4, presents);
 		}
 
-		// Job 32: page two's 成就, the quest menu's 组队招募 lists the group finder table's content; 关闭 goes back to the field.
+		// Job 32: page two's 成就, the quest menu's 组队招募 lists the group finder table's content; 参加 applies (the server's waiting
+		// players fill the group), the confirm's 参加 fixes the entry and the group enters the content's map.
 		[Fact]
-		public void GroupFinderFromTheQuestMenuListsItsContent()
+		public void GroupFinderFromTheQuestMenuAttendsItsContent()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
 			Play.SideMenu(field, "其他");
@@ -341,14 +381,46 @@ namespace Briletro.Tests
 			Play.Until(main, () => field.sceneList.questMenu != null && Play.Get(field.sceneList.questMenu, "_groupFinderMenu") is GroupFinderMenuMain menu && Play.Get(menu, "stateId").ToString() == "Update");
 			Play.Frames(20);
 			string shown = Shown();
-			Transform panels = GameObject.Find("SidePanelController").transform;
-			Play.ClickText("关闭", panels.GetChild(panels.childCount - 1));	// the group finder's panel (the newest)
-			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 300);
-			FieldState state = field.GetState();
+			ClickText("参加");
+			Yes(Play.Get(field.sceneList.questMenu, "_groupFinderMenu"), "uiPopup", 0);	// OK
+			Play.Until(main, () => field.GetState() == FieldState.GroupAttendConfirmMode && field.sceneList.groupFinderPopupMenu != null);
+			Play.Frames(30);
+			string confirm = Shown();
+			ClickText("参加");
+			Play.Until(main, () => field.fieldContext.mapManager.mapId == 1002 && field.GetState() == FieldState.WalkNormal);
+			bool matching = field.groupFinderInfoList.IsExitFieldState();
+			int map = field.fieldContext.mapManager.mapId;
 			Play.Stop(main);
 
 			Assert.Contains("|晨曦洞窟|需要等级 1|", shown);
-			Assert.Equal(FieldState.WalkNormal, state);
+			Assert.Contains("|人数 4/4|", confirm);
+			Assert.Equal(1002, map);
+			Assert.True(matching);
+		}
+
+		// The group finder's list: the matched content's events only (an id of 0 passes), the fix deadline kept when none comes,
+		// the fixing states, and the entry limit after one's own fix cancel, which Clear keeps.
+		[Fact]
+		public void GroupFinderInfoFiltersEventsAndLimitsEntries()
+		{
+			var info = new GroupFinderInfoList();
+			Assert.False(info.IsMatching());
+			info.SetContentInfo(1, GroupFinderState.SelectionFixMember, 4);
+			Assert.True(info.IsMatching() && info.IsFixGroupState() && !info.IsWaitingOtherFixMember());
+			info.OnRecvGroupFinderEvent(new GroupFinderEvent { MstGroupFinderId = 2, SelectionEndTime = new DateTimePacket(9) });
+			Assert.False(info.HasGroupFinderEvent());
+			info.OnRecvGroupFinderEvent(new GroupFinderEvent { MstGroupFinderId = 1, SelectionEndTime = new DateTimePacket(7) });
+			info.OnRecvGroupFinderEvent(new GroupFinderEvent { MstGroupFinderId = 0 });
+			Assert.Equal(7, info.GetFixEntryEndTimeTicks());
+			info.SetContentInfo(1, GroupFinderState.WaitingOtherFixMember, 4);
+			Assert.True(info.IsFixGroupState() && info.IsWaitingOtherFixMember());
+
+			info.SetEntryApplyLimit();
+			info.Clear();
+			Assert.False(info.IsMatching() || info.HasGroupFinderEvent());
+			Assert.True(info.IsEntryApplyLimited());
+			info.Update(60f);
+			Assert.False(info.IsEntryApplyLimited());
 		}
 
 		// Job 43: a tap by the Tavern runs ReceiveAssistant: the confirm's 是 applies, the alert's OK goes back to the field.
