@@ -37,8 +37,8 @@ namespace GameServer
 					c.jobLevels[c.jobId] = c.jobLevel;
 					c.jobLevel = c.jobLevels.TryGetValue(jobId, out level) ? level : 1;
 					c.jobId = jobId;
+					// the answer is the status only: the job menu closes on Yes and asks the list again the next time it opens
 					events.Add(Status(c));
-					events.Add(JobList(c));
 					break;
 				}
 			case ReqEquip:

@@ -50,14 +50,15 @@ namespace Briletro.Tests
 			Assert.Equal(FieldState.WalkNormal, state);
 		}
 
-		// Job 21 as the job NPC's script starts it (ScriptEventPlayer.CallJobChange): the first-time guide, the job list
-		// of rank 1 (no change button on the current job), 魔法师 confirmed with Yes; the server keeps the new job.
+		// Job 21 from a tap by the JobMaster NPC (its script's ScriptEventPlayer.CallJobChange): the first-time guide, the job list
+		// of rank 1 (no change button on the current job), 魔法师 confirmed with Yes; the server keeps the new job, the menu closes.
 		[Fact]
 		public void JobChangeFromTheNpcScriptChangesTheJob()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
-			field.fieldContext.uiField.uiImproveSidePanel.PopAll();
-			field.sceneDirector.TransitionJobChangeMenuMode();
+			Character leader = field.GetLeaderCharacter();
+			leader.Position = new Vector3(4f, leader.Position.y, -2f);
+			Play.Click(GameObject.Find("FieldTouchPanel"));
 			Play.Until(main, () => Showing("×") != null);
 			Play.ClickText("×");
 			Play.Frames(10);
@@ -72,7 +73,9 @@ namespace Briletro.Tests
 			Play.Click(yes.transform.parent.GetChild(yes.transform.GetSiblingIndex() - 2).gameObject);	// the label's button
 			System.Func<int> job = () => field.saveData.GetCharacterStatus(field.saveData.GetPlayer().id).growth.jobId;
 			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && job() != 1, 120);
+			Play.Frames(10);
 			FieldState state = field.GetState();
+			bool listShown = Showing("一阶职业") != null;
 			int serverJob = GameServer.Server.World.FindCharacter("norvelinpf_13800000001").jobId;
 			Play.Stop(main);
 
@@ -80,6 +83,7 @@ namespace Briletro.Tests
 			Assert.Equal(2, job());
 			Assert.Equal(2, serverJob);
 			Assert.Equal(FieldState.WalkNormal, state);
+			Assert.False(listShown);
 		}
 
 		// Job 14 from the side panel: deck 3 (empty) is refused; deck 2 gets 快击 and becomes current (the server keeps it);
