@@ -524,7 +524,7 @@ namespace Briletro
 			{
 				return;
 			}
-			if (UpdateScreenShot())
+			if (UpdateScreenShot() || UpdateRideStart())
 			{
 				return;
 			}
@@ -1214,6 +1214,28 @@ namespace Briletro
 				return false;
 			}
 			TransitionScreenshotMode(ScreenshotType.Default);
+			return true;
+		}
+
+		// 騎乗に登録した騎獣があれば騎乗開始ボタン (騎乗中は降りる): 押されたら騎乗開始へ (true)
+		public bool UpdateRideStart()
+		{
+			LegacyUIRawImageButton button = uiCommon.uiRideStartButton;
+			if (button == null)
+			{
+				return false;
+			}
+			// SetActive clears a push, so only a change is set
+			if (button.IsActive() != userData.rideList.IsRideActive())
+			{
+				button.SetActive(userData.rideList.IsRideActive());
+			}
+			button.SetText(fieldContext.messageResource.rideMessage.GetMessage(userData.rideList.IsRiding() ? RideMsgNo.RIDE_BUTTON_END : RideMsgNo.RIDE_BUTTON_START));
+			if (!button.GetPushedFlag())
+			{
+				return false;
+			}
+			sceneDirector.TransitionRideStartMode();
 			return true;
 		}
 

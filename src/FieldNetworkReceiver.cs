@@ -611,6 +611,7 @@ namespace Briletro
 
 		public void OnRecvCharacterRideEvent(CharacterRideEvent packet)
 		{
+			_field.userData.rideList.FromPacket(packet);
 			if (scenes.statusMenu != null) scenes.statusMenu.OnRecvCharacterRideEvent(packet);
 			if (scenes.rideStart != null) scenes.rideStart.OnRecvCharacterRideEvent(packet);
 			if (scenes.rideHarvest != null) scenes.rideHarvest.OnRecvCharacterRideEvent(packet);

@@ -341,6 +341,7 @@ namespace Briletro
 				}
 
 				panelData.PushButtonData( (int)MenuType.Adjust, SideMenuIcon.General, _menuContext.message.statusMenuMessage.GetMessage( 10004 ) );
+				panelData.PushButtonData( (int)MenuType.Ride, SideMenuIcon.General, _menuContext.message.statusMenuMessage.GetMessage( 10005 ) );
 			}
 
 			ImproveUISidePanel panel = _menuContext.fieldContext.uiField.uiImproveSidePanel.PushPanel( panelData );

@@ -13,6 +13,8 @@ namespace GameServer
 		private const byte ReqDeckChoice = 124, ReqPartnerBuildUp = 64, ReqPartnerPresent = 67, ReqPartnerBuildState = 68, ReqPartnerBuildReset = 70;
 		private const byte EvPartnerBuildUp = 64, EvPartnerBuildState = 68, EvPartnerBuildReset = 85, EvPartnerFavor = 55;
 		private const int TradeSkillLevelUp = 70, TradeItemPresent = 11;
+		private const byte ReqCharacterRide = 14, EvCharacterRide = 14;
+		private const byte RideStart = 1, RideList = 2, RideSetActive = 11, RideSuccess = 1, RideNotFoundCharacter = 6;
 
 		static partial void AnswerCharacterMenus(Packet request, string account, List<byte[]> events)
 		{
@@ -126,6 +128,33 @@ namespace GameServer
 					events.Add(new EventBuilder(EvPartnerFavor).Add(0, c.partnerFavorability).ToArray());
 					break;
 				}
+			case ReqCharacterRide:
+				{
+					// the mounts opened (world.json rides): one is registered (active); riding starts on it or, on it while riding, ends
+					byte op = (byte)request.GetInt(0);
+					int mountId = request.GetInt(1);
+					if (op != RideList && op != RideStart && op != RideSetActive)
+					{
+						break;
+					}
+					if (op != RideList && !c.rides.Exists(r => r[0] == mountId))
+					{
+						events.Add(new EventBuilder(EvCharacterRide).Add(1, op).Add(2, RideNotFoundCharacter).ToArray());
+						break;
+					}
+					if (op == RideSetActive)
+					{
+						c.riding = false;
+						c.activeRide = c.activeRide == mountId ? 0 : mountId;
+					}
+					else if (op == RideStart)
+					{
+						c.riding = !(c.riding && c.activeRide == mountId);
+						c.activeRide = mountId;
+					}
+					events.Add(Rides(c, op));
+					break;
+				}
 			case ReqOtherMood:
 				events.Add(new EventBuilder(EvOtherMood).Add(32, c.objectId).Add(10, c.mood).Add(2, string.Empty).Add(3, c.jobId).ToArray());
 				break;
@@ -222,6 +251,14 @@ namespace GameServer
 				}
 				return true;
 			}
+		}
+
+		/// <summary>The answer to a ride operation: success and the character's mounts (id, level, exp, limit breaks, looks, look, riding, active).</summary>
+		public static byte[] Rides(World.Character c, byte op)
+		{
+			var rides = c.rides.ConvertAll(r => new EventBuilder(0).Add(0, r[0]).Add(1, r[1]).Add(2, 0).Add(3, (byte)r[2]).Add(4, new int[0]).Add(5, new int[0])
+				.Add(6, r[3]).Add(7, c.riding && c.activeRide == r[0]).Add(8, c.activeRide == r[0]));
+			return new EventBuilder(EvCharacterRide).Add(1, op).Add(2, RideSuccess).Add(3, rides.ToArray()).ToArray();
 		}
 
 		/// <summary>The world's jobs, each with the level the character has reached in it (1 when never taken).</summary>

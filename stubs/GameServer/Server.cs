@@ -168,6 +168,7 @@ namespace GameServer
 						events.Add(FriendCollection(c));
 						events.Add(BondGetActive(c));
 						events.Add(BlockList(c, BlockListInfoOp, c.blocked));
+						events.Add(Rides(c, RideList));
 					}
 					break;
 				}

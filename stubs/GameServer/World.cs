@@ -32,6 +32,10 @@ namespace GameServer
 			public int partnerBuildValue, partnerFavorability;
 			public long[] equips = new long[8], avatarEquips = new long[8];
 			public string mood = string.Empty;
+			// the mounts opened (mount id, level, limit breaks, look id; world file), the registered one (0: none) and whether it is ridden
+			public List<int[]> rides { get; set; } = new List<int[]>();
+			public int activeRide { get; set; }
+			public bool riding;
 			public Dictionary<int, int> jobLevels = new Dictionary<int, int>();
 			// the look the client sent (creation, beauty salon) as it came, sent back in the status; null: none yet
 			public Packet look;

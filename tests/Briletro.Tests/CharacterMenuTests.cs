@@ -179,6 +179,27 @@ namespace Briletro.Tests
 			Assert.Equal(10, rika.partnerFavorability);
 		}
 
+		// Job 50 from the field: Rika's registered mount (world.json rides) shows the field's ride button 骑乘; a push runs
+		// RideStartMain, the server starts the ride (下坐骑), a second push ends it; the field walks again between.
+		[Fact]
+		public void RideButtonStartsAndEndsTheRideFromTheField()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			var rika = GameServer.Server.World.FindCharacter("norvelinpf_13800000001");
+			LegacyUIRawImageButton button = field.uiCommon.uiRideStartButton;
+			Play.Until(main, () => Showing("骑乘") != null);
+			Play.Click(button);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && Showing("下坐骑") != null, 120);
+			bool riding = rika.riding && field.userData.rideList.IsRiding();
+			Play.Click(button);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && Showing("骑乘") != null, 120);
+			bool off = !rika.riding && !field.userData.rideList.IsRiding() && field.userData.rideList.IsRideActive();
+			Play.Stop(main);
+
+			Assert.True(riding);
+			Assert.True(off);
+		}
+
 		class SoundHost : MonoBehaviour { }
 
 		static T Ask<T>(PeerConnection peer, RequestPacketBase req, EventCode code) where T : EventPacketBase, new()
