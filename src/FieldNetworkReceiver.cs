@@ -687,7 +687,13 @@ namespace Briletro
 		{
 			if (scenes.partnerBuildupMenu != null) scenes.partnerBuildupMenu.OnRecvPartnerBuildResetEvent(packet);
 		}
-		public void OnRecvPartnerLimitBreakEvent(PartnerBuildUpLimitBreakEvent packet) { }
+		public void OnRecvPartnerLimitBreakEvent(PartnerBuildUpLimitBreakEvent packet)
+		{
+			ItemBag bag = _field.userData.inventory.bag;
+			if (packet.ChangeItem != null) foreach (ItemDataPacketParameter item in packet.ChangeItem) bag.ChangeItem(item);
+			if (packet.LoseItem != null) foreach (ItemDataPacketParameter item in packet.LoseItem) bag.RemoveItem(item.itemUniqueId);
+			if (scenes.partnerBuildupMenu != null) scenes.partnerBuildupMenu.OnRecvPartnerLimitBreakEvent(packet);
+		}
 		public void OnRecvPartnerFavorAbilityEvent(PartnerFavorAbilityEvent packet)
 		{
 			_field.saveData.GetPartner().favorability = packet.FavorAbilityRate;

@@ -11,6 +11,7 @@ namespace GameServer
 		private const byte ReqJobList = 40, ReqJobChange = 41, ReqEquip = 122, ReqEquip2 = 136, ReqOtherMood = 66, ReqMoodChange = 241;
 		private const byte EvJobList = 40, EvOtherMood = 66, EvMyMood = 250;
 		private const byte ReqDeckChoice = 124, ReqPartnerBuildUp = 64, ReqPartnerPresent = 67, ReqPartnerBuildState = 68, ReqPartnerBuildReset = 70;
+		private const byte ReqPartnerLimitBreak = 65, EvPartnerLimitBreak = 65;
 		private const byte EvPartnerBuildUp = 64, EvPartnerBuildState = 68, EvPartnerBuildReset = 85, EvPartnerFavor = 55;
 		private const int TradeSkillLevelUp = 70, TradeItemPresent = 11;
 		private const byte ReqCharacterRide = 14, EvCharacterRide = 14;
@@ -90,7 +91,7 @@ namespace GameServer
 					var lose = new List<EventBuilder>();
 					bool result = PartnerUse(c, request, "partnerBuildItems", (row, stack) =>
 					{
-						if (c.partnerBuildValue + Int(row, "value") * stack > World.partnerBuildLimit)
+						if (c.partnerBuildValue + Int(row, "value") * stack > PartnerBuildLimit(c))
 						{
 							return false;
 						}
@@ -105,9 +106,26 @@ namespace GameServer
 			case ReqPartnerBuildReset:
 				c.partnerBuild = new int[5];
 				c.partnerBuildValue = 0;
-				events.Add(new EventBuilder(EvPartnerBuildReset).Add(0, true).Add(1, World.partnerBuildLimit).ToArray());
+				events.Add(new EventBuilder(EvPartnerBuildReset).Add(0, true).Add(1, PartnerBuildLimit(c)).ToArray());
 				events.Add(PartnerBuildState(c));
 				break;
+			case ReqPartnerLimitBreak:
+				{
+					// the next break (world.json partnerLimitBreaks, step = breaks done + 1) takes its item and count; none past the last
+					var change = new List<EventBuilder>();
+					var lose = new List<EventBuilder>();
+					JsonElement step = World.Table("partnerLimitBreaks").FirstOrDefault(r => Int(r, "step") == c.partnerLimitBreak + 1);
+					var costs = new Packet();
+					costs.Parameters[0] = request.Get<object>(0, null) is Packet cost ? new object[] { cost } : new object[0];
+					bool result = step.ValueKind == JsonValueKind.Object && PartnerUse(c, costs, "partnerLimitBreaks", (row, stack) => Int(row, "itemId") == Int(step, "itemId") && stack == Int(step, "count"), change, lose);
+					if (result)
+					{
+						c.partnerLimitBreak++;
+					}
+					events.Add(new EventBuilder(EvPartnerLimitBreak).Add(0, result).Add(1, change.ToArray()).Add(2, lose.ToArray()).ToArray());
+					events.Add(PartnerBuildState(c));
+					break;
+				}
 			case ReqPartnerPresent:
 				{
 					// a present the partner likes (the world's favorability for the item) raises its favorability; the item leaves the bag
@@ -209,12 +227,18 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>The partner's build: limit break (none), limit, the parameters built (life, power, vitality, magic power, magic vitality) and value.</summary>
+		/// <summary>The partner's build limit: the world's, raised by each limit break done.</summary>
+		private static int PartnerBuildLimit(World.Character c)
+		{
+			return World.partnerBuildLimit + World.Table("partnerLimitBreaks").Where(r => Int(r, "step") <= c.partnerLimitBreak).Sum(r => Int(r, "limit"));
+		}
+
+		/// <summary>The partner's build: limit breaks done, limit, the parameters built (life, power, vitality, magic power, magic vitality) and value.</summary>
 		private static byte[] PartnerBuildState(World.Character c)
 		{
 			int[] b = c.partnerBuild;
 			var state = new EventBuilder(0).Add(59, b[0]).Add(57, b[1]).Add(58, b[2]).Add(65, b[3]).Add(66, b[4]);
-			return new EventBuilder(EvPartnerBuildState).Add(0, 0).Add(1, World.partnerBuildLimit).Add(2, state).Add(3, 0).Add(4, c.partnerBuildValue).ToArray();
+			return new EventBuilder(EvPartnerBuildState).Add(0, c.partnerLimitBreak).Add(1, PartnerBuildLimit(c)).Add(2, state).Add(3, World.Table("partnerLimitBreaks").Count()).Add(4, c.partnerBuildValue).ToArray();
 		}
 
 		/// <summary>

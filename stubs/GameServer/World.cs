@@ -29,7 +29,7 @@ namespace GameServer
 			public int[] partnerDeck = new int[6];
 			// the partner's build (life, power, vitality, magic power, magic vitality), its build value and favorability
 			public int[] partnerBuild = new int[5];
-			public int partnerBuildValue, partnerFavorability;
+			public int partnerBuildValue, partnerFavorability, partnerLimitBreak;
 			public long[] equips = new long[8], avatarEquips = new long[8];
 			public string mood = string.Empty;
 			// the mounts opened (mount id, level, limit breaks, look id; world file), the registered one (0: none) and whether it is ridden
@@ -69,6 +69,8 @@ namespace GameServer
 		public int partnerBuildLimit { get; set; }
 		public JsonElement partnerBuildItems { get; set; }
 		public JsonElement partnerPresents { get; set; }
+		// the partner's limit breaks (as the client's master/partner_limitbreak): step, the item and count it takes, the build limit it adds
+		public JsonElement partnerLimitBreaks { get; set; }
 		public JsonElement warps { get; set; }
 		// the home points (the map each is on) a character may set as its respawn point
 		public JsonElement homePoints { get; set; }

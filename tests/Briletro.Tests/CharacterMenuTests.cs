@@ -179,6 +179,40 @@ namespace Briletro.Tests
 			Assert.Equal(10, rika.partnerFavorability);
 		}
 
+		// Job 15's 突破 from the navi menu's 培养: break 1 takes one 突破石 (the server raises the build limit 10 -> 15); break 2 takes
+		// two, so the one left is refused by the client (突破材料不足。) and nothing is sent.
+		[Fact]
+		public void PartnerLimitBreakTakesTheStepsItemsAndRaisesTheLimit()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			var rika = GameServer.Server.World.FindCharacter("norvelinpf_13800000001");
+			Play.Frames(10);
+			Play.Click((LegacyUIRawImageButton)Play.Get(field.fieldContext.uiField.uiImproveSidePanel, "_subMenuButton"));
+			Play.Frames(20);
+			Play.ClickText("培养");
+			Play.Frames(30);
+			Play.ClickText("突破");
+			Play.Frames(20);
+			Play.ClickText("突破石×2");
+			Play.Frames(3);
+			GameObject action = GameObject.Find("PartnerBuildUp").transform.GetChild(4).GetChild(2).gameObject;
+			Play.Click(action);
+			Play.Until(main, () => Showing("Lily  突破 1 / 2") != null);
+			int limit = field.saveData.GetPartner().status.buildData.buildLimit;
+			Play.ClickText("突破石×1");
+			Play.Frames(3);
+			Play.Click(action);
+			Play.Frames(10);
+			bool refused = Showing("突破材料不足。") != null;
+			int stones = field.userData.inventory.bag.GetItemDataByMstId(100007).stack;
+			Play.Stop(main);
+
+			Assert.Equal(15, limit);
+			Assert.True(refused);
+			Assert.Equal(1, rika.partnerLimitBreak);
+			Assert.Equal(1, stones);
+		}
+
 		// Job 50 from the field: Rika's registered mount (world.json rides) shows the field's ride button 骑乘; a push runs
 		// RideStartMain, the server starts the ride (下坐骑), a second push ends it; the field walks again between.
 		[Fact]
