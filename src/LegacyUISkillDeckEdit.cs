@@ -6,7 +6,8 @@ namespace Briletro
 	/// <summary>
 	/// The skill menu's deck edit: the character's decks (one tab each), the chosen deck's slots and the skills it has.
 	/// A slot is chosen, then a skill sets it there (a skill already in the deck moves); 取下 empties the slot; 确定 makes
-	/// the deck the current one and sends it (a deck without skills is refused).
+	/// the deck the current one and sends it (a deck without skills is refused). The sort button turns the skills' order to the next
+	/// of the list's orders (UISkillListSort; equal keys keep id order) and shows its name.
 	/// </summary>
 	public class LegacyUISkillDeckEdit
 	{
@@ -29,6 +30,16 @@ namespace Briletro
 		private int[][] _decks;
 		private int _deckIndex;
 		private int _slotIndex;
+		private LegacyUIRawImageButton _sortButton;
+		private int _sortIndex;
+
+		// the orders the sort button turns through, each with its name (SkillMenuMsgNo 1311 default, 1301 obtained, ...)
+		private static readonly int[] SortMessages = { 1311, 1312, 1301, 1302, 1303, 1304, 1305, 1306, 1307, 1308 };
+		private static readonly System.Comparison<UISkillListData>[] SortOrders = {
+			UISkillListSort.CompareByIdAsc, UISkillListSort.CompareByIdDesc, UISkillListSort.CompareByObtainedTimeAsc, UISkillListSort.CompareByObtainedTimeDesc,
+			UISkillListSort.CompareByRareRankAsc, UISkillListSort.CompareByRareRankDesc, UISkillListSort.CompareByLevelAsc, UISkillListSort.CompareByLevelDesc,
+			UISkillListSort.CompareByAttackAsc, UISkillListSort.CompareByAttackDesc,
+		};
 
 		public LegacyUISkillDeckEdit(UICanvas uiCanvas, FieldMessageResource message, MasterDatas masterDatas, CharacterData chara, NetworkCommandBuffer sendBuffer, LegacyUICreator uiCreator)
 		{
@@ -69,7 +80,7 @@ namespace Briletro
 				UniqueSkillData have = statusSkill.haveSkills[i];
 				SkillData data = masterDatas.masterSkillData.GetById(have.skillId);
 				if (data != null) {
-					_list.Add(new UISkillListData(i, have, data));
+					_list.Add(new UISkillListData(i, have, data) { cardIndex = i });
 				}
 			}
 			_list.Sort(UISkillListSort.CompareByIdAsc);
@@ -80,6 +91,7 @@ namespace Briletro
 			}
 			_removeButton = CreateButton(parent, uiCreator, texture, message.skillMenuMessage.GetMessage(SkillMenuMsgNo.SKILL_MENU_MSG_HAVE_LIST_BUTTON_REMOVE), 160, -Height / 2 + 100);
 			_decideButton = CreateButton(parent, uiCreator, texture, message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_INPUT_NUMBER_DECISION), 300, -Height / 2 + 100);
+			_sortButton = CreateButton(parent, uiCreator, texture, message.skillMenuMessage.GetMessage(SortMessages[0]), -300, -Height / 2 + 100);
 			_animObject.SetActive(true);
 			Refresh();
 		}
@@ -139,6 +151,22 @@ namespace Briletro
 			if (_decideButton.GetPushedFlag()) {
 				Decide();
 			}
+			if (_sortButton.GetPushedFlag()) {
+				_sortIndex = (_sortIndex + 1) % SortOrders.Length;
+				Sort();
+			}
+		}
+
+		private void Sort()
+		{
+			System.Comparison<UISkillListData> order = SortOrders[_sortIndex];
+			_list.Sort((a, b) => order(a, b) != 0 ? order(a, b) : UISkillListSort.CompareByIdAsc(a, b));
+			for (int i = 0; i < _list.Count; i++) {
+				_list[i].buttonIndex = i;
+				_haveButtons[i].SetText(_list[i].masterData.name);
+			}
+			_sortButton.SetText(_message.skillMenuMessage.GetMessage(SortMessages[_sortIndex]));
+			Refresh();
 		}
 
 		/// <summary>

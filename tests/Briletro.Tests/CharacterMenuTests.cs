@@ -179,6 +179,37 @@ namespace Briletro.Tests
 			Assert.Equal(10, rika.partnerFavorability);
 		}
 
+		// Job 14's deck edit: the sort button turns the skills' order (UISkillListSort; ties by id): default ↓ puts 快击 first; on to
+		// attack ↓ (重击 40, 斩击 25, 快击 10), the button showing the order's name.
+		[Fact]
+		public void SkillDeckEditSortsTheSkillsByTheChosenOrder()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Play.SideMenu(field, "技能");
+			Play.Frames(30);
+			Play.ClickText("编辑主角技能组");
+			Play.Frames(10);
+			object edit = Play.Get(field.sceneList.skillMenu, "_deckEdit");
+			var sort = (LegacyUIRawImageButton)Play.Get(edit, "_sortButton");
+			var list = (System.Collections.Generic.List<UISkillListData>)Play.Get(edit, "_list");
+			System.Func<string> order = () => string.Join(" ", list.ConvertAll(d => d.masterData.name));
+			Play.Click(sort);
+			Play.Frames(3);
+			string byIdDesc = order();
+			for (int i = 0; i < 8; i++)
+			{
+				Play.Click(sort);
+				Play.Frames(3);
+			}
+			string byAttackDesc = order();
+			bool named = Showing("攻击力↓") != null;
+			Play.Stop(main);
+
+			Assert.Equal("快击 重击 斩击", byIdDesc);
+			Assert.Equal("重击 斩击 快击", byAttackDesc);
+			Assert.True(named);
+		}
+
 		// Job 15's 突破 from the navi menu's 培养: break 1 takes one 突破石 (the server raises the build limit 10 -> 15); break 2 takes
 		// two, so the one left is refused by the client (突破材料不足。) and nothing is sent.
 		[Fact]
