@@ -5,7 +5,8 @@ namespace Briletro
 	/// <summary>
 	/// Status menu state for the equipment and avatar pages. A released slot of the parts menu
 	/// (or the sub equip menu) opens the item list for it; a selected item is previewed on the
-	/// model, and the equip button confirms it and sends the change to the server.
+	/// model, and the equip button confirms it and sends the change to the server. The page's template button (装备模板) opens the
+	/// equip templates (StatusMenuEquipTemplate) in the item list's place.
 	/// </summary>
 	public class StatusMenuStateEquip : IStatusMenuState
 	{
@@ -69,6 +70,13 @@ namespace Briletro
 			_menuUi.uiEquipPartsMenu.pointerUpButtonCallBack = OnPointerUpEquipParts;
 			OpenSubEquipMenu();
 
+			if (_menuUi.equipTemplateButton == null)
+			{
+				_menuUi.equipTemplateButton = _uiCreator.CreateChoiceButton(_uiCanvas.canvasTransform, UIResource.getResource(UIPreset.GetCommonTexture()), 160, 56, _menuContext.message.statusMenuMessage.GetMessage(14001));
+				_menuUi.equipTemplateButton.SetPosition(-300, -300);
+			}
+			_menuUi.equipTemplateButton.SetActive(true);
+
 			if (_stateType == StateType.AvatarEquip && _menuContext.tutorialContext != null)
 			{
 				_menuContext.tutorialContext.TransitionSelectAccessory();
@@ -82,6 +90,7 @@ namespace Briletro
 			_equipTemplate.Close();
 			CloseItemList();
 			CloseSubEquipMenu();
+			_menuUi.equipTemplateButton.SetActive(false);
 			_menuMain.CloseEquipPartsMenu();
 			_menuMain.CloseEquipStatusMenu();
 
@@ -119,6 +128,12 @@ namespace Briletro
 			if (!_equipTemplate.IsFinished())
 			{
 				_equipTemplate.Update();
+				return;
+			}
+			if (_menuUi.equipTemplateButton.GetPushedFlag())
+			{
+				CreateItemList();
+				_equipTemplate.TransitionEquipTemplate();
 				return;
 			}
 
@@ -252,19 +267,7 @@ namespace Briletro
 
 		void OpenItemList()
 		{
-			if (_menuUi.uiEquipItemListWindow == null)
-			{
-				_menuUi.uiEquipItemListWindow = new UIEquipItemListMenu(_uiCanvas.canvasTransform, _menuContext, _uiResourceManager, _uiCreator);
-				_detailsMenu = new UIEquipItemDetailsMenu(_uiCanvas.canvasTransform, _menuContext, _uiResourceManager, _uiCreator);
-				_menuUi.uiEquipItemListWindow.SetDetailsMenu(_detailsMenu);
-				_detailsMenu.SetItemListMenu(_menuUi.uiEquipItemListWindow);
-
-				_menuUi.uiEquipItemListWindow.selectedCallBack = OnSelectedItem;
-				_menuUi.uiEquipItemListWindow.pointerUpEquipButtonCallBack = OnPointerUpEquipButton;
-				_detailsMenu.pointerUpEquipButtonCallBack = OnPointerUpEquipButton;
-				_detailsMenu.pointerUpOptionButtonCallBack = _menuMain.OnPointerUpItemDetailOptionButton;
-				_menuUi.LocateObjects();
-			}
+			CreateItemList();
 
 			if (_detailsMenu.IsActive())
 			{
@@ -291,6 +294,24 @@ namespace Briletro
 			if (!_menuUi.uiEquipItemListWindow.IsActive())
 			{
 				_menuUi.uiEquipItemListWindow.StartOpenAnimation();
+			}
+		}
+
+		// the item list window and its details, made once (the templates take its place, so they need it too)
+		void CreateItemList()
+		{
+			if (_menuUi.uiEquipItemListWindow == null)
+			{
+				_menuUi.uiEquipItemListWindow = new UIEquipItemListMenu(_uiCanvas.canvasTransform, _menuContext, _uiResourceManager, _uiCreator);
+				_detailsMenu = new UIEquipItemDetailsMenu(_uiCanvas.canvasTransform, _menuContext, _uiResourceManager, _uiCreator);
+				_menuUi.uiEquipItemListWindow.SetDetailsMenu(_detailsMenu);
+				_detailsMenu.SetItemListMenu(_menuUi.uiEquipItemListWindow);
+
+				_menuUi.uiEquipItemListWindow.selectedCallBack = OnSelectedItem;
+				_menuUi.uiEquipItemListWindow.pointerUpEquipButtonCallBack = OnPointerUpEquipButton;
+				_detailsMenu.pointerUpEquipButtonCallBack = OnPointerUpEquipButton;
+				_detailsMenu.pointerUpOptionButtonCallBack = _menuMain.OnPointerUpItemDetailOptionButton;
+				_menuUi.LocateObjects();
 			}
 		}
 

@@ -22,6 +22,7 @@ namespace Briletro
 		public UIEquipAdjustWindow uiEquipAdjustWindow;
 		public UIEquipItemListMenu uiEquipItemListWindow;
 		public UIEquipTemplateMenu uiEquipTemplateMenu;
+		public LegacyUIRawImageButton equipTemplateButton;
 
 		public UIPopupWindow okPopup;
 		public UIPopupWindow noYesPopup;
@@ -137,6 +138,7 @@ namespace Briletro
 			if (uiEquipAdjustWindow != null) { uiEquipAdjustWindow.Destroy(); uiEquipAdjustWindow = null; }
 			if (uiEquipItemListWindow != null) { uiEquipItemListWindow.Destroy(); uiEquipItemListWindow = null; }
 			if (uiEquipTemplateMenu != null) { uiEquipTemplateMenu.Destroy(); uiEquipTemplateMenu = null; }
+			if (equipTemplateButton != null) { equipTemplateButton.Destroy(); equipTemplateButton = null; }
 		}
 	}
 }

@@ -152,6 +152,15 @@ namespace GameServer
 					_body.Write(packet.ToArray());
 				}
 				break;
+			case string[] v:
+				ArrayHeader(8, v.Length);
+				foreach (string x in v)
+				{
+					byte[] b = Encoding.UTF8.GetBytes(x);
+					_body.Write(BitConverter.GetBytes((short)b.Length));
+					_body.Write(b);
+				}
+				break;
 			case string v:
 				{
 					byte[] s = Encoding.UTF8.GetBytes(v);

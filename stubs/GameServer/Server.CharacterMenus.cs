@@ -14,7 +14,8 @@ namespace GameServer
 		private const byte ReqPartnerLimitBreak = 65, EvPartnerLimitBreak = 65;
 		private const byte EvPartnerBuildUp = 64, EvPartnerBuildState = 68, EvPartnerBuildReset = 85, EvPartnerFavor = 55;
 		private const int TradeSkillLevelUp = 70, TradeItemPresent = 11;
-		private const byte ReqCharacterRide = 14, EvCharacterRide = 14;
+		private const byte ReqCharacterRide = 14, EvCharacterRide = 14, ReqEquipAll = 135, ReqEquipAll2 = 139, ReqEquipTemplate = 105, EvEquipTemplate = 105;
+		private const byte TemplateList = 1, TemplateGet = 2, TemplateSave = 3, TemplateDelete = 4, TemplateMove = 5, TemplateRename = 6, TemplateFailure = 254;
 		private const byte RideStart = 1, RideList = 2, RideSetActive = 11, RideSuccess = 1, RideNotFoundCharacter = 6;
 
 		static partial void AnswerCharacterMenus(Packet request, string account, List<byte[]> events)
@@ -146,6 +147,18 @@ namespace GameServer
 					events.Add(new EventBuilder(EvPartnerFavor).Add(0, c.partnerFavorability).ToArray());
 					break;
 				}
+			case ReqEquipAll:
+			case ReqEquipAll2:
+				// a whole set at once (an equip template applied): main and avatar equipment kept, no answer
+				if (request.GetInt(0) == c.objectId)
+				{
+					c.equips = System.Array.ConvertAll(request.Get<object[]>(1, new object[0]), v => (long)v);
+					c.avatarEquips = System.Array.ConvertAll(request.Get<object[]>(3, new object[0]), v => (long)v);
+				}
+				break;
+			case ReqEquipTemplate:
+				events.Add(EquipTemplate(c, request));
+				break;
 			case ReqCharacterRide:
 				{
 					// the mounts opened (world.json rides): one is registered (active); riding starts on it or, on it while riding, ends
@@ -275,6 +288,51 @@ namespace GameServer
 				}
 				return true;
 			}
+		}
+
+		/// <summary>
+		/// The equip templates (a name and the main and avatar equipment saved, up to world.json equipTemplateMax): the list of
+		/// names, one template, saving the character's equipment at a place (the next free one adds, a taken one is overwritten),
+		/// deleting, moving and renaming one; a place out of the list or a full list fails.
+		/// </summary>
+		private static byte[] EquipTemplate(World.Character c, Packet request)
+		{
+			byte op = (byte)request.GetInt(0);
+			int at = request.GetInt(1), to = request.GetInt(2);
+			string name = request.Get<string>(3, string.Empty);
+			var ev = new EventBuilder(EvEquipTemplate).Add(0, op);
+			var list = c.equipTemplates;
+			bool taken = at >= 0 && at < list.Count;
+			switch (op)
+			{
+			case TemplateList:
+				return ev.Add(1, (byte)0).Add(3, list.ConvertAll(t => t.name).ToArray()).Add(4, (byte)World.equipTemplateMax).ToArray();
+			case TemplateGet when taken:
+				return ev.Add(1, (byte)0).Add(2, new EventBuilder(0).Add(0, list[at].name).Add(1, list[at].main).Add(2, new long[0]).Add(3, list[at].avatar)).ToArray();
+			case TemplateSave when taken || (at == list.Count && at < World.equipTemplateMax):
+				var saved = new World.EquipTemplate { name = name, main = (long[])c.equips.Clone(), avatar = (long[])c.avatarEquips.Clone() };
+				if (taken)
+				{
+					list[at] = saved;
+				}
+				else
+				{
+					list.Add(saved);
+				}
+				return ev.Add(1, (byte)0).ToArray();
+			case TemplateDelete when taken:
+				list.RemoveAt(at);
+				return ev.Add(1, (byte)0).ToArray();
+			case TemplateMove when taken && to >= 0 && to < list.Count:
+				var moved = list[at];
+				list.RemoveAt(at);
+				list.Insert(to, moved);
+				return ev.Add(1, (byte)0).ToArray();
+			case TemplateRename when taken:
+				list[at].name = name;
+				return ev.Add(1, (byte)0).ToArray();
+			}
+			return ev.Add(1, TemplateFailure).ToArray();
 		}
 
 		/// <summary>The answer to a ride operation: success and the character's mounts (id, level, exp, limit breaks, looks, look, riding, active).</summary>

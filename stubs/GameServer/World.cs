@@ -34,6 +34,8 @@ namespace GameServer
 			public string mood = string.Empty;
 			// the mounts opened (mount id, level, limit breaks, look id; world file), the registered one (0: none) and whether it is ridden
 			public List<int[]> rides { get; set; } = new List<int[]>();
+			// the equip templates saved (kept while the server runs)
+			public List<EquipTemplate> equipTemplates = new List<EquipTemplate>();
 			public int activeRide { get; set; }
 			public bool riding;
 			public Dictionary<int, int> jobLevels = new Dictionary<int, int>();
@@ -41,6 +43,12 @@ namespace GameServer
 			public Packet look;
 			// until then, the world file's look: the avatar's body parts (face id, hair id, ... as the client's HumanAvatarData holds them)
 			public int[] bodyParts { get; set; }
+		}
+
+		public class EquipTemplate
+		{
+			public string name;
+			public long[] main, avatar;
 		}
 
 		public class Account
@@ -67,6 +75,8 @@ namespace GameServer
 		public int partnerJobId { get; set; } = 1;
 		// the partner's build limit, the build-up items (item id, parameter index, value) and the presents it likes (item id, favorability)
 		public int partnerBuildLimit { get; set; }
+		// how many equip templates a character may keep
+		public int equipTemplateMax { get; set; }
 		public JsonElement partnerBuildItems { get; set; }
 		public JsonElement partnerPresents { get; set; }
 		// the partner's limit breaks (as the client's master/partner_limitbreak): step, the item and count it takes, the build limit it adds

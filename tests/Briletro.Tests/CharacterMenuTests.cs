@@ -50,6 +50,42 @@ namespace Briletro.Tests
 			Assert.Equal(FieldState.WalkNormal, state);
 		}
 
+		// Job 13's equip templates from the equip page's 装备模板 (the server's list, none yet): 保存模板 saves the equipment worn
+		// (the sword) as 模板1, 模板2, 模板3 on the server; a fourth is refused by the client at the world's limit of 3.
+		[Fact]
+		public void EquipTemplatesAreSavedOnTheServerUpToTheLimit()
+		{
+			FieldMain field = Play.ToField(out GameMain main, started: () => GameServer.Server.World.FindCharacter("norvelinpf_13800000001").equips[0] = 3);
+			var rika = GameServer.Server.World.FindCharacter("norvelinpf_13800000001");
+			Play.SideMenu(field, "状态");
+			Play.Until(main, () => field.sceneList.statusMenu != null && Play.Get(field.sceneList.statusMenu, "_state").ToString() == "Update");
+			Play.ClickText("装备");
+			Play.Frames(10);
+			Play.ClickText("装备模板");
+			Play.Until(main, () => Showing("没有模板。") != null);
+			System.Func<string> state = () => Play.Get(Play.Get(Play.Get(field.sceneList.statusMenu, "_stateEquip"), "_equipTemplate"), "_stateId").ToString();
+			for (int i = 0; i < 3; i++)
+			{
+				Play.Frames(10);
+				Play.ClickText("保存模板");
+				Play.Until(main, () => state() == "WaitOkPopup");
+				Play.Frames(20);
+				Text ok = null;	// the newest popup's OK (popups lie side by side on their canvas)
+				foreach (var t in Object.FindObjectsOfType<Text>()) if (t.text == "OK" && t.gameObject.activeInHierarchy && (ok == null || t.transform.GetSiblingIndex() > ok.transform.GetSiblingIndex())) ok = t;
+				Play.Click(ok.transform.parent.GetChild(ok.transform.GetSiblingIndex() - 2).gameObject);
+				Play.Until(main, () => state() == "Update");
+			}
+			Play.Frames(10);
+			Play.ClickText("保存模板");
+			Play.Frames(10);
+			bool refused = Showing("模板已达到上限。") != null;
+			var names = rika.equipTemplates.ConvertAll(t => t.name + ":" + t.main[0]);
+			Play.Stop(main);
+
+			Assert.Equal(new[] { "模板1:3", "模板2:3", "模板3:3" }, names);
+			Assert.True(refused);
+		}
+
 		// Job 21 from a tap by the JobMaster NPC (its script's ScriptEventPlayer.CallJobChange): the first-time guide, the job list
 		// of rank 1 (no change button on the current job), 魔法师 confirmed with Yes; the server keeps the new job, the menu closes.
 		[Fact]
