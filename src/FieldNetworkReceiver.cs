@@ -611,6 +611,7 @@ namespace Briletro
 
 		public void OnRecvCharacterRideEvent(CharacterRideEvent packet)
 		{
+			_field.userData.rideList.FromPacket(packet);
 			if (scenes.statusMenu != null) scenes.statusMenu.OnRecvCharacterRideEvent(packet);
 			if (scenes.rideStart != null) scenes.rideStart.OnRecvCharacterRideEvent(packet);
 			if (scenes.rideHarvest != null) scenes.rideHarvest.OnRecvCharacterRideEvent(packet);
@@ -686,7 +687,13 @@ namespace Briletro
 		{
 			if (scenes.partnerBuildupMenu != null) scenes.partnerBuildupMenu.OnRecvPartnerBuildResetEvent(packet);
 		}
-		public void OnRecvPartnerLimitBreakEvent(PartnerBuildUpLimitBreakEvent packet) { }
+		public void OnRecvPartnerLimitBreakEvent(PartnerBuildUpLimitBreakEvent packet)
+		{
+			ItemBag bag = _field.userData.inventory.bag;
+			if (packet.ChangeItem != null) foreach (ItemDataPacketParameter item in packet.ChangeItem) bag.ChangeItem(item);
+			if (packet.LoseItem != null) foreach (ItemDataPacketParameter item in packet.LoseItem) bag.RemoveItem(item.itemUniqueId);
+			if (scenes.partnerBuildupMenu != null) scenes.partnerBuildupMenu.OnRecvPartnerLimitBreakEvent(packet);
+		}
 		public void OnRecvPartnerFavorAbilityEvent(PartnerFavorAbilityEvent packet)
 		{
 			_field.saveData.GetPartner().favorability = packet.FavorAbilityRate;

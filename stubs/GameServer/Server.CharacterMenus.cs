@@ -11,8 +11,12 @@ namespace GameServer
 		private const byte ReqJobList = 40, ReqJobChange = 41, ReqEquip = 122, ReqEquip2 = 136, ReqOtherMood = 66, ReqMoodChange = 241;
 		private const byte EvJobList = 40, EvOtherMood = 66, EvMyMood = 250;
 		private const byte ReqDeckChoice = 124, ReqPartnerBuildUp = 64, ReqPartnerPresent = 67, ReqPartnerBuildState = 68, ReqPartnerBuildReset = 70;
+		private const byte ReqPartnerLimitBreak = 65, EvPartnerLimitBreak = 65;
 		private const byte EvPartnerBuildUp = 64, EvPartnerBuildState = 68, EvPartnerBuildReset = 85, EvPartnerFavor = 55;
 		private const int TradeSkillLevelUp = 70, TradeItemPresent = 11;
+		private const byte ReqCharacterRide = 14, EvCharacterRide = 14, ReqEquipAll = 135, ReqEquipAll2 = 139, ReqEquipTemplate = 105, EvEquipTemplate = 105;
+		private const byte TemplateList = 1, TemplateGet = 2, TemplateSave = 3, TemplateDelete = 4, TemplateMove = 5, TemplateRename = 6, TemplateFailure = 254;
+		private const byte RideStart = 1, RideList = 2, RideSetActive = 11, RideSuccess = 1, RideNotFoundCharacter = 6;
 
 		static partial void AnswerCharacterMenus(Packet request, string account, List<byte[]> events)
 		{
@@ -37,8 +41,8 @@ namespace GameServer
 					c.jobLevels[c.jobId] = c.jobLevel;
 					c.jobLevel = c.jobLevels.TryGetValue(jobId, out level) ? level : 1;
 					c.jobId = jobId;
+					// the answer is the status only: the job menu closes on Yes and asks the list again the next time it opens
 					events.Add(Status(c));
-					events.Add(JobList(c));
 					break;
 				}
 			case ReqEquip:
@@ -88,7 +92,7 @@ namespace GameServer
 					var lose = new List<EventBuilder>();
 					bool result = PartnerUse(c, request, "partnerBuildItems", (row, stack) =>
 					{
-						if (c.partnerBuildValue + Int(row, "value") * stack > World.partnerBuildLimit)
+						if (c.partnerBuildValue + Int(row, "value") * stack > PartnerBuildLimit(c))
 						{
 							return false;
 						}
@@ -103,9 +107,26 @@ namespace GameServer
 			case ReqPartnerBuildReset:
 				c.partnerBuild = new int[5];
 				c.partnerBuildValue = 0;
-				events.Add(new EventBuilder(EvPartnerBuildReset).Add(0, true).Add(1, World.partnerBuildLimit).ToArray());
+				events.Add(new EventBuilder(EvPartnerBuildReset).Add(0, true).Add(1, PartnerBuildLimit(c)).ToArray());
 				events.Add(PartnerBuildState(c));
 				break;
+			case ReqPartnerLimitBreak:
+				{
+					// the next break (world.json partnerLimitBreaks, step = breaks done + 1) takes its item and count; none past the last
+					var change = new List<EventBuilder>();
+					var lose = new List<EventBuilder>();
+					JsonElement step = World.Table("partnerLimitBreaks").FirstOrDefault(r => Int(r, "step") == c.partnerLimitBreak + 1);
+					var costs = new Packet();
+					costs.Parameters[0] = request.Get<object>(0, null) is Packet cost ? new object[] { cost } : new object[0];
+					bool result = step.ValueKind == JsonValueKind.Object && PartnerUse(c, costs, "partnerLimitBreaks", (row, stack) => Int(row, "itemId") == Int(step, "itemId") && stack == Int(step, "count"), change, lose);
+					if (result)
+					{
+						c.partnerLimitBreak++;
+					}
+					events.Add(new EventBuilder(EvPartnerLimitBreak).Add(0, result).Add(1, change.ToArray()).Add(2, lose.ToArray()).ToArray());
+					events.Add(PartnerBuildState(c));
+					break;
+				}
 			case ReqPartnerPresent:
 				{
 					// a present the partner likes (the world's favorability for the item) raises its favorability; the item leaves the bag
@@ -124,6 +145,45 @@ namespace GameServer
 					}
 					events.Add(ev.ToArray());
 					events.Add(new EventBuilder(EvPartnerFavor).Add(0, c.partnerFavorability).ToArray());
+					break;
+				}
+			case ReqEquipAll:
+			case ReqEquipAll2:
+				// a whole set at once (an equip template applied): main and avatar equipment kept, no answer
+				if (request.GetInt(0) == c.objectId)
+				{
+					c.equips = System.Array.ConvertAll(request.Get<object[]>(1, new object[0]), v => (long)v);
+					c.avatarEquips = System.Array.ConvertAll(request.Get<object[]>(3, new object[0]), v => (long)v);
+				}
+				break;
+			case ReqEquipTemplate:
+				events.Add(EquipTemplate(c, request));
+				break;
+			case ReqCharacterRide:
+				{
+					// the mounts opened (world.json rides): one is registered (active); riding starts on it or, on it while riding, ends
+					byte op = (byte)request.GetInt(0);
+					int mountId = request.GetInt(1);
+					if (op != RideList && op != RideStart && op != RideSetActive)
+					{
+						break;
+					}
+					if (op != RideList && !c.rides.Exists(r => r[0] == mountId))
+					{
+						events.Add(new EventBuilder(EvCharacterRide).Add(1, op).Add(2, RideNotFoundCharacter).ToArray());
+						break;
+					}
+					if (op == RideSetActive)
+					{
+						c.riding = false;
+						c.activeRide = c.activeRide == mountId ? 0 : mountId;
+					}
+					else if (op == RideStart)
+					{
+						c.riding = !(c.riding && c.activeRide == mountId);
+						c.activeRide = mountId;
+					}
+					events.Add(Rides(c, op));
 					break;
 				}
 			case ReqOtherMood:
@@ -180,12 +240,18 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>The partner's build: limit break (none), limit, the parameters built (life, power, vitality, magic power, magic vitality) and value.</summary>
+		/// <summary>The partner's build limit: the world's, raised by each limit break done.</summary>
+		private static int PartnerBuildLimit(World.Character c)
+		{
+			return World.partnerBuildLimit + World.Table("partnerLimitBreaks").Where(r => Int(r, "step") <= c.partnerLimitBreak).Sum(r => Int(r, "limit"));
+		}
+
+		/// <summary>The partner's build: limit breaks done, limit, the parameters built (life, power, vitality, magic power, magic vitality) and value.</summary>
 		private static byte[] PartnerBuildState(World.Character c)
 		{
 			int[] b = c.partnerBuild;
 			var state = new EventBuilder(0).Add(59, b[0]).Add(57, b[1]).Add(58, b[2]).Add(65, b[3]).Add(66, b[4]);
-			return new EventBuilder(EvPartnerBuildState).Add(0, 0).Add(1, World.partnerBuildLimit).Add(2, state).Add(3, 0).Add(4, c.partnerBuildValue).ToArray();
+			return new EventBuilder(EvPartnerBuildState).Add(0, c.partnerLimitBreak).Add(1, PartnerBuildLimit(c)).Add(2, state).Add(3, World.Table("partnerLimitBreaks").Count()).Add(4, c.partnerBuildValue).ToArray();
 		}
 
 		/// <summary>
@@ -222,6 +288,59 @@ namespace GameServer
 				}
 				return true;
 			}
+		}
+
+		/// <summary>
+		/// The equip templates (a name and the main and avatar equipment saved, up to world.json equipTemplateMax): the list of
+		/// names, one template, saving the character's equipment at a place (the next free one adds, a taken one is overwritten),
+		/// deleting, moving and renaming one; a place out of the list or a full list fails.
+		/// </summary>
+		private static byte[] EquipTemplate(World.Character c, Packet request)
+		{
+			byte op = (byte)request.GetInt(0);
+			int at = request.GetInt(1), to = request.GetInt(2);
+			string name = request.Get<string>(3, string.Empty);
+			var ev = new EventBuilder(EvEquipTemplate).Add(0, op);
+			var list = c.equipTemplates;
+			bool taken = at >= 0 && at < list.Count;
+			switch (op)
+			{
+			case TemplateList:
+				return ev.Add(1, (byte)0).Add(3, list.ConvertAll(t => t.name).ToArray()).Add(4, (byte)World.equipTemplateMax).ToArray();
+			case TemplateGet when taken:
+				return ev.Add(1, (byte)0).Add(2, new EventBuilder(0).Add(0, list[at].name).Add(1, list[at].main).Add(2, new long[0]).Add(3, list[at].avatar)).ToArray();
+			case TemplateSave when taken || (at == list.Count && at < World.equipTemplateMax):
+				var saved = new World.EquipTemplate { name = name, main = (long[])c.equips.Clone(), avatar = (long[])c.avatarEquips.Clone() };
+				if (taken)
+				{
+					list[at] = saved;
+				}
+				else
+				{
+					list.Add(saved);
+				}
+				return ev.Add(1, (byte)0).ToArray();
+			case TemplateDelete when taken:
+				list.RemoveAt(at);
+				return ev.Add(1, (byte)0).ToArray();
+			case TemplateMove when taken && to >= 0 && to < list.Count:
+				var moved = list[at];
+				list.RemoveAt(at);
+				list.Insert(to, moved);
+				return ev.Add(1, (byte)0).ToArray();
+			case TemplateRename when taken:
+				list[at].name = name;
+				return ev.Add(1, (byte)0).ToArray();
+			}
+			return ev.Add(1, TemplateFailure).ToArray();
+		}
+
+		/// <summary>The answer to a ride operation: success and the character's mounts (id, level, exp, limit breaks, looks, look, riding, active).</summary>
+		public static byte[] Rides(World.Character c, byte op)
+		{
+			var rides = c.rides.ConvertAll(r => new EventBuilder(0).Add(0, r[0]).Add(1, r[1]).Add(2, 0).Add(3, (byte)r[2]).Add(4, new int[0]).Add(5, new int[0])
+				.Add(6, r[3]).Add(7, c.riding && c.activeRide == r[0]).Add(8, c.activeRide == r[0]));
+			return new EventBuilder(EvCharacterRide).Add(1, op).Add(2, RideSuccess).Add(3, rides.ToArray()).ToArray();
 		}
 
 		/// <summary>The world's jobs, each with the level the character has reached in it (1 when never taken).</summary>

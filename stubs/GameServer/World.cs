@@ -29,14 +29,26 @@ namespace GameServer
 			public int[] partnerDeck = new int[6];
 			// the partner's build (life, power, vitality, magic power, magic vitality), its build value and favorability
 			public int[] partnerBuild = new int[5];
-			public int partnerBuildValue, partnerFavorability;
+			public int partnerBuildValue, partnerFavorability, partnerLimitBreak;
 			public long[] equips = new long[8], avatarEquips = new long[8];
 			public string mood = string.Empty;
+			// the mounts opened (mount id, level, limit breaks, look id; world file), the registered one (0: none) and whether it is ridden
+			public List<int[]> rides { get; set; } = new List<int[]>();
+			// the equip templates saved (kept while the server runs)
+			public List<EquipTemplate> equipTemplates = new List<EquipTemplate>();
+			public int activeRide { get; set; }
+			public bool riding;
 			public Dictionary<int, int> jobLevels = new Dictionary<int, int>();
 			// the look the client sent (creation, beauty salon) as it came, sent back in the status; null: none yet
 			public Packet look;
 			// until then, the world file's look: the avatar's body parts (face id, hair id, ... as the client's HumanAvatarData holds them)
 			public int[] bodyParts { get; set; }
+		}
+
+		public class EquipTemplate
+		{
+			public string name;
+			public long[] main, avatar;
 		}
 
 		public class Account
@@ -63,8 +75,12 @@ namespace GameServer
 		public int partnerJobId { get; set; } = 1;
 		// the partner's build limit, the build-up items (item id, parameter index, value) and the presents it likes (item id, favorability)
 		public int partnerBuildLimit { get; set; }
+		// how many equip templates a character may keep
+		public int equipTemplateMax { get; set; }
 		public JsonElement partnerBuildItems { get; set; }
 		public JsonElement partnerPresents { get; set; }
+		// the partner's limit breaks (as the client's master/partner_limitbreak): step, the item and count it takes, the build limit it adds
+		public JsonElement partnerLimitBreaks { get; set; }
 		public JsonElement warps { get; set; }
 		// the home points (the map each is on) a character may set as its respawn point
 		public JsonElement homePoints { get; set; }

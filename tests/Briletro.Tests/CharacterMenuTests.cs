@@ -50,14 +50,51 @@ namespace Briletro.Tests
 			Assert.Equal(FieldState.WalkNormal, state);
 		}
 
-		// Job 21 as the job NPC's script starts it (ScriptEventPlayer.CallJobChange): the first-time guide, the job list
-		// of rank 1 (no change button on the current job), 魔法师 confirmed with Yes; the server keeps the new job.
+		// Job 13's equip templates from the equip page's 装备模板 (the server's list, none yet): 保存模板 saves the equipment worn
+		// (the sword) as 模板1, 模板2, 模板3 on the server; a fourth is refused by the client at the world's limit of 3.
+		[Fact]
+		public void EquipTemplatesAreSavedOnTheServerUpToTheLimit()
+		{
+			FieldMain field = Play.ToField(out GameMain main, started: () => GameServer.Server.World.FindCharacter("norvelinpf_13800000001").equips[0] = 3);
+			var rika = GameServer.Server.World.FindCharacter("norvelinpf_13800000001");
+			Play.SideMenu(field, "状态");
+			Play.Until(main, () => field.sceneList.statusMenu != null && Play.Get(field.sceneList.statusMenu, "_state").ToString() == "Update");
+			Play.ClickText("装备");
+			Play.Frames(10);
+			Play.ClickText("装备模板");
+			Play.Until(main, () => Showing("没有模板。") != null);
+			System.Func<string> state = () => Play.Get(Play.Get(Play.Get(field.sceneList.statusMenu, "_stateEquip"), "_equipTemplate"), "_stateId").ToString();
+			for (int i = 0; i < 3; i++)
+			{
+				Play.Frames(10);
+				Play.ClickText("保存模板");
+				Play.Until(main, () => state() == "WaitOkPopup");
+				Play.Frames(20);
+				Text ok = null;	// the newest popup's OK (popups lie side by side on their canvas)
+				foreach (var t in Object.FindObjectsOfType<Text>()) if (t.text == "OK" && t.gameObject.activeInHierarchy && (ok == null || t.transform.GetSiblingIndex() > ok.transform.GetSiblingIndex())) ok = t;
+				Play.Click(ok.transform.parent.GetChild(ok.transform.GetSiblingIndex() - 2).gameObject);
+				Play.Until(main, () => state() == "Update");
+			}
+			Play.Frames(10);
+			Play.ClickText("保存模板");
+			Play.Frames(10);
+			bool refused = Showing("模板已达到上限。") != null;
+			var names = rika.equipTemplates.ConvertAll(t => t.name + ":" + t.main[0]);
+			Play.Stop(main);
+
+			Assert.Equal(new[] { "模板1:3", "模板2:3", "模板3:3" }, names);
+			Assert.True(refused);
+		}
+
+		// Job 21 from a tap by the JobMaster NPC (its script's ScriptEventPlayer.CallJobChange): the first-time guide, the job list
+		// of rank 1 (no change button on the current job), 魔法师 confirmed with Yes; the server keeps the new job, the menu closes.
 		[Fact]
 		public void JobChangeFromTheNpcScriptChangesTheJob()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
-			field.fieldContext.uiField.uiImproveSidePanel.PopAll();
-			field.sceneDirector.TransitionJobChangeMenuMode();
+			Character leader = field.GetLeaderCharacter();
+			leader.Position = new Vector3(4f, leader.Position.y, -2f);
+			Play.Click(GameObject.Find("FieldTouchPanel"));
 			Play.Until(main, () => Showing("×") != null);
 			Play.ClickText("×");
 			Play.Frames(10);
@@ -72,7 +109,9 @@ namespace Briletro.Tests
 			Play.Click(yes.transform.parent.GetChild(yes.transform.GetSiblingIndex() - 2).gameObject);	// the label's button
 			System.Func<int> job = () => field.saveData.GetCharacterStatus(field.saveData.GetPlayer().id).growth.jobId;
 			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && job() != 1, 120);
+			Play.Frames(10);
 			FieldState state = field.GetState();
+			bool listShown = Showing("一阶职业") != null;
 			int serverJob = GameServer.Server.World.FindCharacter("norvelinpf_13800000001").jobId;
 			Play.Stop(main);
 
@@ -80,6 +119,7 @@ namespace Briletro.Tests
 			Assert.Equal(2, job());
 			Assert.Equal(2, serverJob);
 			Assert.Equal(FieldState.WalkNormal, state);
+			Assert.False(listShown);
 		}
 
 		// Job 14 from the side panel: deck 3 (empty) is refused; deck 2 gets 快击 and becomes current (the server keeps it);
@@ -173,6 +213,92 @@ namespace Briletro.Tests
 			Assert.Equal(0, reset);
 			Assert.Equal(1, flowers);
 			Assert.Equal(10, rika.partnerFavorability);
+		}
+
+		// Job 14's deck edit: the sort button turns the skills' order (UISkillListSort; ties by id): default ↓ puts 快击 first; on to
+		// attack ↓ (重击 40, 斩击 25, 快击 10), the button showing the order's name.
+		[Fact]
+		public void SkillDeckEditSortsTheSkillsByTheChosenOrder()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Play.SideMenu(field, "技能");
+			Play.Frames(30);
+			Play.ClickText("编辑主角技能组");
+			Play.Frames(10);
+			object edit = Play.Get(field.sceneList.skillMenu, "_deckEdit");
+			var sort = (LegacyUIRawImageButton)Play.Get(edit, "_sortButton");
+			var list = (System.Collections.Generic.List<UISkillListData>)Play.Get(edit, "_list");
+			System.Func<string> order = () => string.Join(" ", list.ConvertAll(d => d.masterData.name));
+			Play.Click(sort);
+			Play.Frames(3);
+			string byIdDesc = order();
+			for (int i = 0; i < 8; i++)
+			{
+				Play.Click(sort);
+				Play.Frames(3);
+			}
+			string byAttackDesc = order();
+			bool named = Showing("攻击力↓") != null;
+			Play.Stop(main);
+
+			Assert.Equal("快击 重击 斩击", byIdDesc);
+			Assert.Equal("重击 斩击 快击", byAttackDesc);
+			Assert.True(named);
+		}
+
+		// Job 15's 突破 from the navi menu's 培养: break 1 takes one 突破石 (the server raises the build limit 10 -> 15); break 2 takes
+		// two, so the one left is refused by the client (突破材料不足。) and nothing is sent.
+		[Fact]
+		public void PartnerLimitBreakTakesTheStepsItemsAndRaisesTheLimit()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			var rika = GameServer.Server.World.FindCharacter("norvelinpf_13800000001");
+			Play.Frames(10);
+			Play.Click((LegacyUIRawImageButton)Play.Get(field.fieldContext.uiField.uiImproveSidePanel, "_subMenuButton"));
+			Play.Frames(20);
+			Play.ClickText("培养");
+			Play.Frames(30);
+			Play.ClickText("突破");
+			Play.Frames(20);
+			Play.ClickText("突破石×2");
+			Play.Frames(3);
+			GameObject action = GameObject.Find("PartnerBuildUp").transform.GetChild(4).GetChild(2).gameObject;
+			Play.Click(action);
+			Play.Until(main, () => Showing("Lily  突破 1 / 2") != null);
+			int limit = field.saveData.GetPartner().status.buildData.buildLimit;
+			Play.ClickText("突破石×1");
+			Play.Frames(3);
+			Play.Click(action);
+			Play.Frames(10);
+			bool refused = Showing("突破材料不足。") != null;
+			int stones = field.userData.inventory.bag.GetItemDataByMstId(100010).stack;
+			Play.Stop(main);
+
+			Assert.Equal(15, limit);
+			Assert.True(refused);
+			Assert.Equal(1, rika.partnerLimitBreak);
+			Assert.Equal(1, stones);
+		}
+
+		// Job 50 from the field: Rika's registered mount (world.json rides) shows the field's ride button 骑乘; a push runs
+		// RideStartMain, the server starts the ride (下坐骑), a second push ends it; the field walks again between.
+		[Fact]
+		public void RideButtonStartsAndEndsTheRideFromTheField()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			var rika = GameServer.Server.World.FindCharacter("norvelinpf_13800000001");
+			LegacyUIRawImageButton button = field.uiCommon.uiRideStartButton;
+			Play.Until(main, () => Showing("骑乘") != null);
+			Play.Click(button);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && Showing("下坐骑") != null, 120);
+			bool riding = rika.riding && field.userData.rideList.IsRiding();
+			Play.Click(button);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && Showing("骑乘") != null, 120);
+			bool off = !rika.riding && !field.userData.rideList.IsRiding() && field.userData.rideList.IsRideActive();
+			Play.Stop(main);
+
+			Assert.True(riding);
+			Assert.True(off);
 		}
 
 		class SoundHost : MonoBehaviour { }
