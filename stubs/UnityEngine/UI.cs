@@ -9,8 +9,10 @@ namespace UnityEngine
 	{
 		RenderMode _renderMode;
 		float _scaleFactor = 1f;
+		Camera _worldCamera;
 		public RenderMode renderMode { get { return _renderMode; } set { _renderMode = value; DriveSize(); } }
-		public Camera worldCamera { get; set; }
+		// A nested canvas draws and takes events through its root canvas's camera.
+		public Camera worldCamera { get { return isRootCanvas ? _worldCamera : transform.parent.GetComponentInParent<Canvas>().worldCamera; } set { _worldCamera = value; } }
 		public int sortingOrder { get; set; }
 		public bool overrideSorting { get; set; }
 		public bool pixelPerfect { get; set; }

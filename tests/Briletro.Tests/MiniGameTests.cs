@@ -156,8 +156,9 @@ namespace Briletro.Tests
 				Play.Frames(30);
 				object deck = Play.Get(game, "_ownDeck");
 				var card = ((System.Collections.Generic.List<LegacyUIAlstCard>)Play.Get(deck, "_card"))[0];
-				var tap = new LegacyUITapEvent { position = RectTransformUtility.WorldToScreenPoint(null, card.rectTransform.position) };
-				deck.GetType().GetMethod("OnTap", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(deck, new object[] { null, tap });
+				// the tap at the card's point on the screen of the hand's (nested) canvas camera
+				var view = ((LegacyUIView)Play.Get(Play.Get(deck, "_gesture"), "_gestureArea")).gameObject;
+				Tap(view, card.rectTransform.GetComponentInParent<Canvas>().worldCamera.WorldToScreenPoint(card.rectTransform.position));
 				Play.Click((LegacyUIRawImageButton)Play.Get(deck, "_selectButton"));
 				Play.Frames(2);
 				Play.Until(main, () => State(game, "_state") != "WaitOtherPlayerCardSelect", 120);
