@@ -509,6 +509,11 @@ namespace Briletro
 			}
 			if (fieldContext.housingManager.IsActiveHousingMap(fieldContext.mapManager.mapId))
 			{
+				if (fieldContext.housingManager.TakeEditEntry())
+				{
+					sceneDirector.TransitionHousingEditMode();
+					return;
+				}
 				if (_housingRoomButtons == null)
 				{
 					_housingRoomButtons = new LegacyUIHousingRoomMenuButtons(UICanvasManager.getInstance().getCanvas(UICanvasManager.ELayerType.HOUSING_STATE), uiCreator, fieldContext.messageResource);

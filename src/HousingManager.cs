@@ -12,6 +12,8 @@ namespace Briletro
 		// 入室を始めてから入室結果が来るまで true
 		private bool _isChangeRoom;
 		private int _targetCharacterId;
+		// 自分の部屋の編集で入室した: 部屋に着いたら編集モードを始める
+		private bool _isEditEntry;
 
 		public bool IsActive()
 		{
@@ -36,13 +38,21 @@ namespace Briletro
 		/// <summary>他人の部屋の見学を始める。入室中の切り替えがあれば断る</summary>
 		public bool StartHousingVisit(int characterId)
 		{
-			return StartChangeRoom(characterId);
+			return StartChangeRoom(characterId, false);
 		}
 
 		/// <summary>自分の部屋の編集で入室を始める</summary>
 		public bool StartHousingEdit(int characterId)
 		{
-			return StartChangeRoom(characterId);
+			return StartChangeRoom(characterId, true);
+		}
+
+		/// <summary>編集で入った部屋に着いたとき一度だけ true</summary>
+		public bool TakeEditEntry()
+		{
+			bool isEdit = _isEditEntry;
+			_isEditEntry = false;
+			return isEdit;
 		}
 
 		public bool CanChangeRoom()
@@ -50,13 +60,14 @@ namespace Briletro
 			return _isChangeRoom;
 		}
 
-		private bool StartChangeRoom(int characterId)
+		private bool StartChangeRoom(int characterId, bool isEdit)
 		{
 			if (_isChangeRoom)
 			{
 				return false;
 			}
 			_isChangeRoom = true;
+			_isEditEntry = isEdit;
 			_targetCharacterId = characterId;
 			return true;
 		}
@@ -99,6 +110,7 @@ namespace Briletro
 		{
 			_isActive = false;
 			_isChangeRoom = false;
+			_isEditEntry = false;
 			_targetCharacterId = 0;
 			_housingData = new HousingData();
 		}

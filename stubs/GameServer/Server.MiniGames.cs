@@ -65,6 +65,10 @@ namespace GameServer
 		// SearchRoomListCategory as the client numbers it; each account's favourite rooms (their owners' character ids)
 		private const int SearchFriend = 0, SearchBond = 1, SearchRandom = 2, SearchFavorite = 3;
 		private static readonly Dictionary<string, List<int>> _favoriteRooms = new Dictionary<string, List<int>>();
+		// the edit mode asks for the bag's items (the client keeps those with a housing object) and saves a room's edit: the
+		// objects removed by grid number, those set, the room's total housing point; each account's edited objects kept by grid number
+		private const byte ReqHousingFixEditRoom = 156, EvHousingFixEditRoom = 156, ReqHousingItemList = 160, EvHousingItemList = 162;
+		private static readonly Dictionary<string, SortedDictionary<int, Packet>> _roomObjects = new Dictionary<string, SortedDictionary<int, Packet>>();
 		private const byte ReqAlstCardBattle = 114, EvAlstCardBattle = 114;
 		// AlstCardBattleOperationCode, AlstCardBattleResult as the client numbers them; the inviter plays blue
 		private const byte AcInvite = 1, AcInviteResult = 3, AcDeck = 4, AcCard = 5, AcJudge = 6, AcReward = 7, AcRetry = 8,
@@ -149,6 +153,38 @@ namespace GameServer
 							.Add(11, 1).Add(12, 0).Add(13, 0)).Add(2, request.GetInt(2)).Add(5, false).ToArray());
 						EnterMap(c, HousingMapId, events);
 					}
+				}
+				break;
+			case ReqHousingItemList:
+				lock (_used)
+				{
+					var list = new List<EventBuilder>();
+					for (int i = 0; i < World.items.GetArrayLength(); i++)
+					{
+						if (ItemCount(i + 1) > 0)
+						{
+							list.Add(new EventBuilder(0).Add(45, World.items[i].GetProperty("id").GetInt32()).Add(6, ItemCount(i + 1)));
+						}
+					}
+					events.Add(new EventBuilder(EvHousingItemList).Add(0, list.ToArray()).ToArray());
+				}
+				break;
+			case ReqHousingFixEditRoom:
+				lock (_roomObjects)
+				{
+					if (!_roomObjects.TryGetValue(account ?? string.Empty, out var objects))
+					{
+						objects = _roomObjects[account ?? string.Empty] = new SortedDictionary<int, Packet>();
+					}
+					foreach (object n in request.Get(0, new object[0]))
+					{
+						objects.Remove(Convert.ToInt32(n));
+					}
+					foreach (object o in request.Get(1, new object[0]))
+					{
+						objects[((Packet)o).GetInt(1)] = (Packet)o;
+					}
+					events.Add(new EventBuilder(EvHousingFixEditRoom).Add(0, (byte)0).ToArray());
 				}
 				break;
 			case ReqSearchRoomList:
