@@ -90,6 +90,10 @@ namespace Briletro
 			_housingData.roomSize = HousingUtility.HousingRoomGradeToSizeFlag(room.RoomGrade);
 			_housingData.unlockRoomSize = room.UnlockRoomSizeFlag;
 			_housingData.instancedBlockList.Clear();
+			// 部屋の外装 (壁・床・天井・景観) を受けた部屋の大きさで建てる
+			_housingData.roomController?.Destroy();
+			_housingData.roomController = new HousingRoomController();
+			_housingData.roomController.ChangeRoomSize(_housingData.roomId, _housingData.roomSize, GlobalData.masterDatas);
 			for (int i = 0; i < _housingData.isPortalLocated.Length; i++)
 			{
 				_housingData.isPortalLocated[i] = false;
@@ -108,6 +112,7 @@ namespace Briletro
 		/// <summary>ハウジングの外へ出たとき</summary>
 		public void Clear()
 		{
+			_housingData.roomController?.Destroy();
 			_isActive = false;
 			_isChangeRoom = false;
 			_isEditEntry = false;

@@ -58,6 +58,12 @@ namespace Briletro
 			if (_ceiling != null) _ceiling.SetActive(true);
 		}
 
+		/// <summary>The room is left: its shell goes.</summary>
+		public void Destroy()
+		{
+			Object.Destroy(_root);
+		}
+
 		private GameObject ReplacePart(GameObject current, string part, int id)
 		{
 			bool active = current == null || current.activeSelf;

@@ -173,6 +173,10 @@ def housing_npcui_expand(): write_rows("housing_npcui_expand", 1, "iiiii")
 housing_npcui_expand()
 def housing_room_unlock(): write_rows("housing_room_unlock", 1, "iibbi")
 housing_room_unlock()
+# housing objects (MasterHousingObjectData v1): id itemMstId category modelName colliderType adjustLimitX/Y/Z flags point
+# gimmickId triggerId ambientId, then the shape: cell count and x,y,z bytes of each cell
+def housing_object(): write_rows("housing_object", 1, "iibsbbbbiiiiihc")
+housing_object()
 def skill_level_up(): write_rows("skill_level_up", 1, "iiiiiiiii")
 skill_level_up()
 # achievements (MasterAchieveData v1): id category iconId conditionCount zell gem kariGold titleId rewardItems(p) sortId
