@@ -212,11 +212,13 @@ namespace Briletro
 		protected void CreatePopup(string title, string message, string noTitle, string yesTitle)
 		{
 			_generalParameter.housingMenu.popupWindow = UIPopupWindow.createNewPopupWindowWithNoYes(title, message, noTitle, yesTitle);
+			UIGlobal.uiManager.instantiateAndAdd(_generalParameter.housingMenu.popupWindow);
 		}
 
 		protected void CreatePopupOk(string title, string message)
 		{
 			_generalParameter.housingMenu.popupWindow = UIPopupWindow.createNewPopupWindowWithOK(title, message, CommonMessage(101));
+			UIGlobal.uiManager.instantiateAndAdd(_generalParameter.housingMenu.popupWindow);
 		}
 
 		protected void CreatePopupNoYes(string title, string message)

@@ -178,7 +178,7 @@ namespace Briletro.Tests
 		// A tap on a gesture view at a screen point: pointer down, then up the next frame.
 		static void Tap(GameObject view, Vector2 at)
 		{
-			var data = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { position = at, pressPosition = at };
+			var data = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { position = at, pressPosition = at, clickTime = Time.unscaledTime };
 			UnityEngine.EventSystems.ExecuteEvents.ExecuteHierarchy(view, data, UnityEngine.EventSystems.ExecuteEvents.pointerDownHandler);
 			Play.Frames(1);
 			UnityEngine.EventSystems.ExecuteEvents.ExecuteHierarchy(view, data, UnityEngine.EventSystems.ExecuteEvents.pointerUpHandler);
@@ -318,10 +318,11 @@ namespace Briletro.Tests
 			Assert.Equal(FieldState.WalkNormal, after);
 		}
 
-		// Job 45: 编辑内部 on the entrance room enters it (the server's housing map 64, the room 玄关) and the field walks there;
-		// the room's 退出 and 是 go back to map 1001.
+		// Job 45: 编辑内部 on the entrance room enters it (the server's housing map 64, room 玄关) in the edit mode; the block
+		// list holds the bag's 木块 (the server's item list), a tap on the grid and 放置 place it, 撤销 takes it away, 重做 puts it
+		// back; 保存 sends it (房间已保存。); 结束编辑 and 是 end the edit and leave the room to map 1001.
 		[Fact]
-		public void HousingRoomEntersAndLeaves()
+		public void HousingEditPlacesUndoesRedoesAndSaves()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
 			Execute(field, ScriptEventExecuteType.Housing);
@@ -329,22 +330,51 @@ namespace Briletro.Tests
 			Play.Until(main, () => State(menu, "_state") == "Update", 120);
 			Play.Frames(10);
 			Play.ClickText("编辑房间");
-			Play.Until(main, () => System.Array.Exists(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "编辑内部"), 120);
+			Play.Until(main, () => Shown("编辑内部"), 120);
 			Play.Frames(20);
 			Play.Click(System.Array.Find(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "编辑内部").gameObject);
-			Play.Until(main, () => field.fieldContext.mapManager.mapId == MapConstant.MAP_HOUSING && field.GetState() == FieldState.WalkNormal, 300);
-			var entered = (field.fieldContext.mapManager.mapId, field.fieldContext.housingManager.IsActive(), field.fieldContext.housingManager.GetHousingData().roomName, field.GetState());
-			Play.Frames(10);
-			Play.ClickText("退出");
+			Play.Until(main, () => field.sceneList.housingEditMode != null && State(field.sceneList.housingEditMode, "_state") == "Update", 300);
+			var room = (field.fieldContext.mapManager.mapId, field.fieldContext.housingManager.GetHousingData().roomName);
+			var edit = (HousingGeneralParameter)Play.Get(field.sceneList.housingEditMode, "_generalParam");
+			Play.Frames(20);
+			Play.Click((LegacyUIRawImageButton)Play.Get(edit.housingMenu.currentBlockButton, "_button"));
 			Play.Frames(30);
-			Play.Click(((UIPopupWindow)Play.Get(field.sceneList.housingRoomMenu, "uiPopup")).getButton((int)PopupWindowWithNoYes.StateId.Yes).getObjButton().gameObject);
+			Play.Click(GameObject.Find("BlockListMenu").transform.Find("ScrollArea/TableView(Clone)/Content/Item").gameObject);
+			Play.Frames(5);
+			bool listed = Shown("木块");
+			// 决定 takes a press held over a frame
+			Tap(System.Array.Find(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "决定" && t.gameObject.activeInHierarchy).transform.parent.GetChild(2).gameObject, Vector2.zero);
+			Play.Frames(20);
+			Tap(((LegacyUIView)Play.Get(edit.gesture, "modelDragArea")).gameObject, CameraManager.Camera.WorldToScreenPoint(GameObject.Find("ColliderPlaneY").transform.position));
+			Play.Frames(20);
+			var counts = new System.Collections.Generic.List<int>();
+			foreach (string button in new[] { "放置", "撤销", "重做" })
+			{
+				Play.ClickText(button);
+				Play.Frames(10);
+				counts.Add(edit.currentLocateNumBlock);
+			}
+			Play.ClickText("保存");
+			Play.Until(main, () => Shown("房间已保存。"), 120);
+			bool saved = Shown("房间已保存。");
+			Answer(edit.housingMenu.popupWindow, 0);
+			Play.Frames(10);
+			Play.ClickText("结束编辑");
+			Play.Frames(10);
+			Answer(edit.housingMenu.popupWindow, (int)PopupWindowWithNoYes.StateId.Yes);
+			Answer(edit.housingMenu.popupWindow, 0);
 			Play.Until(main, () => field.fieldContext.mapManager.mapId == 1001 && field.GetState() == FieldState.WalkNormal, 300);
 			var back = (field.fieldContext.mapManager.mapId, field.fieldContext.housingManager.IsActive());
 			Play.Stop(main);
 
-			Assert.Equal((MapConstant.MAP_HOUSING, true, "玄关", FieldState.WalkNormal), entered);
+			Assert.Equal((MapConstant.MAP_HOUSING, "玄关"), room);
+			Assert.True(listed);
+			Assert.Equal(new[] { 1, 0, 1 }, counts);
+			Assert.True(saved);
 			Assert.Equal((1001, false), back);
 		}
+
+		static bool Shown(string text) => System.Array.Exists(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.gameObject.activeInHierarchy && t.text == text);
 
 		// Undo and redo of housing edits: an undo steps back one command, a new command drops what was undone, the history
 		// keeps the last ten.
