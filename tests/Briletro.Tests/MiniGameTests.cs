@@ -282,7 +282,7 @@ namespace Briletro.Tests
 
 		// Job 45: the script's housing command opens the housing menu (the free unlocks asked of the server first); 编辑房间
 		// opens the room editor with the rooms the server keeps (the entrance room 玄关), 返回 leaves it, 关闭 the menu;
-		// 参观房间, 好友的房间 lists the friends' rooms the server finds (Beno's).
+		// 参观房间, 好友的房间 lists the friends' rooms the server finds (Beno's); the list's 返回 closes it.
 		[Fact]
 		public void HousingMenuEditsTheServersRooms()
 		{
@@ -312,9 +312,14 @@ namespace Briletro.Tests
 			Play.ClickText("好友的房间");
 			Play.Until(main, () => System.Array.Exists(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.gameObject.activeInHierarchy && t.text == "Beno"), 120);
 			bool friend = System.Array.Exists(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.gameObject.activeInHierarchy && t.text == "Beno");
+			// the upper side panel's 返回 (the lower one shows the visit menu) closes the list
+			Play.Frames(10);
+			Play.ClickText("返回", GameObject.Find("SidePanelController").transform.GetChild(1));
+			Play.Frames(60);
+			bool listClosed = GameObject.Find("VisitList") == null;
 			Play.Stop(main);
 
-			Assert.Equal((true, true, true), (room, editorClosed, friend));
+			Assert.Equal((true, true, true, true), (room, editorClosed, friend, listClosed));
 			Assert.Equal(FieldState.WalkNormal, after);
 		}
 
