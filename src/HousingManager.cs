@@ -47,11 +47,17 @@ namespace Briletro
 			return StartChangeRoom(characterId, true);
 		}
 
-		/// <summary>編集で入った部屋に着いたとき一度だけ true</summary>
+		/// <summary>編集で入った部屋に着いたとき一度だけ true: 編集する部屋の外装 (壁・床・天井・景観) をここで建てる (マップの切り替えの後)</summary>
 		public bool TakeEditEntry()
 		{
 			bool isEdit = _isEditEntry;
 			_isEditEntry = false;
+			if (isEdit)
+			{
+				_housingData.roomController?.Destroy();
+				_housingData.roomController = new HousingRoomController();
+				_housingData.roomController.ChangeRoomSize(_housingData.roomId, _housingData.roomSize, GlobalData.masterDatas);
+			}
 			return isEdit;
 		}
 
@@ -90,10 +96,6 @@ namespace Briletro
 			_housingData.roomSize = HousingUtility.HousingRoomGradeToSizeFlag(room.RoomGrade);
 			_housingData.unlockRoomSize = room.UnlockRoomSizeFlag;
 			_housingData.instancedBlockList.Clear();
-			// 部屋の外装 (壁・床・天井・景観) を受けた部屋の大きさで建てる
-			_housingData.roomController?.Destroy();
-			_housingData.roomController = new HousingRoomController();
-			_housingData.roomController.ChangeRoomSize(_housingData.roomId, _housingData.roomSize, GlobalData.masterDatas);
 			for (int i = 0; i < _housingData.isPortalLocated.Length; i++)
 			{
 				_housingData.isPortalLocated[i] = false;

@@ -323,7 +323,7 @@ namespace Briletro.Tests
 			Assert.Equal(FieldState.WalkNormal, after);
 		}
 
-		// Job 45: 编辑内部 on the entrance room enters it (the server's housing map 64, room 玄关) in the edit mode; the block
+		// Job 45: 编辑内部 on the entrance room enters it (the server's housing map 64, room 玄关, its shell) in the edit mode; the block
 		// list holds the bag's 木块 (the server's item list), a tap on the grid and 放置 place it, 撤销 takes it away, 重做 puts it
 		// back; 保存 sends it (房间已保存。); 结束编辑 and 是 end the edit and leave the room to map 1001.
 		[Fact]
@@ -339,7 +339,7 @@ namespace Briletro.Tests
 			Play.Frames(20);
 			Play.Click(System.Array.Find(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "编辑内部").gameObject);
 			Play.Until(main, () => field.sceneList.housingEditMode != null && State(field.sceneList.housingEditMode, "_state") == "Update", 300);
-			var room = (field.fieldContext.mapManager.mapId, field.fieldContext.housingManager.GetHousingData().roomName);
+			var room = (field.fieldContext.mapManager.mapId, field.fieldContext.housingManager.GetHousingData().roomName, GameObject.Find("HousingRoom") != null);
 			var edit = (HousingGeneralParameter)Play.Get(field.sceneList.housingEditMode, "_generalParam");
 			Play.Frames(20);
 			Play.Click((LegacyUIRawImageButton)Play.Get(edit.housingMenu.currentBlockButton, "_button"));
@@ -372,7 +372,7 @@ namespace Briletro.Tests
 			var back = (field.fieldContext.mapManager.mapId, field.fieldContext.housingManager.IsActive());
 			Play.Stop(main);
 
-			Assert.Equal((MapConstant.MAP_HOUSING, "玄关"), room);
+			Assert.Equal((MapConstant.MAP_HOUSING, "玄关", true), room);
 			Assert.True(listed);
 			Assert.Equal(new[] { 1, 0, 1 }, counts);
 			Assert.True(saved);
