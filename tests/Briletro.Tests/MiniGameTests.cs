@@ -406,6 +406,27 @@ namespace Briletro.Tests
 			Assert.False(list.CanUndo());
 		}
 
+		// Room entries: a visit starts no edit mode; an edit entry starts it once on arrival; a second entry is refused while
+		// one waits for the server's answer; leaving the housing forgets a pending edit entry.
+		[Fact]
+		public void HousingEditStartsOnlyOnceFromAnEditEntry()
+		{
+			var housing = new HousingManager();
+			bool visit = housing.StartHousingVisit(2);
+			bool second = housing.StartHousingEdit(1);
+			bool visitEdits = housing.TakeEditEntry();
+			housing.Clear();
+			housing.StartHousingEdit(1);
+			bool first = housing.TakeEditEntry(), again = housing.TakeEditEntry();
+			housing.StartHousingEdit(1);
+			housing.Clear();
+			bool afterLeaving = housing.TakeEditEntry();
+			housing.Clear();
+
+			Assert.Equal((true, false, false), (visit, second, visitEdits));
+			Assert.Equal((true, false, false), (first, again, afterLeaving));
+		}
+
 		class Step : IHousingEditCommand
 		{
 			readonly System.Collections.Generic.List<string> _log;
