@@ -325,7 +325,8 @@ namespace Briletro.Tests
 
 		// Job 45: 编辑内部 on the entrance room enters it (the server's housing map 64, room 玄关, its shell) in the edit mode; the block
 		// list holds the bag's 木块 (the server's item list), a tap on the grid and 放置 place it, 撤销 takes it away, 重做 puts it
-		// back; 保存 sends it (房间已保存。); 结束编辑 and 是 end the edit and leave the room to map 1001.
+		// back; 保存 sends it (房间已保存。); tapped again, 删除 removes it and 保存 sends that; 结束编辑 and 是 end the edit and
+		// leave the room to map 1001.
 		[Fact]
 		public void HousingEditPlacesUndoesRedoesAndSaves()
 		{
@@ -359,10 +360,21 @@ namespace Briletro.Tests
 				Play.Frames(10);
 				counts.Add(edit.currentLocateNumBlock);
 			}
-			Play.ClickText("保存");
-			Play.Until(main, () => Shown("房间已保存。"), 120);
-			bool saved = Shown("房间已保存。");
-			Answer(edit.housingMenu.popupWindow, 0);
+			var saved = new System.Collections.Generic.List<bool>();
+			for (int i = 0; i < 2; i++)
+			{
+				Play.ClickText("保存");
+				Play.Until(main, () => Shown("房间已保存。"), 120);
+				saved.Add(Shown("房间已保存。"));
+				Answer(edit.housingMenu.popupWindow, 0);
+				if (i == 1) break;
+				// the placed block tapped again: 删除 removes it
+				Tap(((LegacyUIView)Play.Get(edit.gesture, "modelDragArea")).gameObject, CameraManager.Camera.WorldToScreenPoint(GameObject.Find("ColliderPlaneY").transform.position));
+				Play.Frames(20);
+				Play.ClickText("删除");
+				Play.Frames(10);
+				counts.Add(edit.currentLocateNumBlock);
+			}
 			Play.Frames(10);
 			Play.ClickText("结束编辑");
 			Play.Frames(10);
@@ -374,8 +386,8 @@ namespace Briletro.Tests
 
 			Assert.Equal((MapConstant.MAP_HOUSING, "玄关", true), room);
 			Assert.True(listed);
-			Assert.Equal(new[] { 1, 0, 1 }, counts);
-			Assert.True(saved);
+			Assert.Equal(new[] { 1, 0, 1, 0 }, counts);
+			Assert.Equal(new[] { true, true }, saved);
 			Assert.Equal((1001, false), back);
 		}
 
