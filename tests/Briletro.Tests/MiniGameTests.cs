@@ -156,8 +156,9 @@ namespace Briletro.Tests
 				Play.Frames(30);
 				object deck = Play.Get(game, "_ownDeck");
 				var card = ((System.Collections.Generic.List<LegacyUIAlstCard>)Play.Get(deck, "_card"))[0];
-				var tap = new LegacyUITapEvent { position = RectTransformUtility.WorldToScreenPoint(null, card.rectTransform.position) };
-				deck.GetType().GetMethod("OnTap", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(deck, new object[] { null, tap });
+				// the tap at the card's point on the screen of the hand's (nested) canvas camera
+				var view = ((LegacyUIView)Play.Get(Play.Get(deck, "_gesture"), "_gestureArea")).gameObject;
+				Tap(view, card.rectTransform.GetComponentInParent<Canvas>().worldCamera.WorldToScreenPoint(card.rectTransform.position));
 				Play.Click((LegacyUIRawImageButton)Play.Get(deck, "_selectButton"));
 				Play.Frames(2);
 				Play.Until(main, () => State(game, "_state") != "WaitOtherPlayerCardSelect", 120);
@@ -177,7 +178,7 @@ namespace Briletro.Tests
 		// A tap on a gesture view at a screen point: pointer down, then up the next frame.
 		static void Tap(GameObject view, Vector2 at)
 		{
-			var data = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { position = at, pressPosition = at };
+			var data = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { position = at, pressPosition = at, clickTime = Time.unscaledTime };
 			UnityEngine.EventSystems.ExecuteEvents.ExecuteHierarchy(view, data, UnityEngine.EventSystems.ExecuteEvents.pointerDownHandler);
 			Play.Frames(1);
 			UnityEngine.EventSystems.ExecuteEvents.ExecuteHierarchy(view, data, UnityEngine.EventSystems.ExecuteEvents.pointerUpHandler);
@@ -281,7 +282,7 @@ namespace Briletro.Tests
 
 		// Job 45: the script's housing command opens the housing menu (the free unlocks asked of the server first); 编辑房间
 		// opens the room editor with the rooms the server keeps (the entrance room 玄关), 返回 leaves it, 关闭 the menu;
-		// 参观房间, 好友的房间 lists the friends' rooms the server finds (Beno's).
+		// 参观房间, 好友的房间 lists the friends' rooms the server finds (Beno's); the list's 返回 closes it.
 		[Fact]
 		public void HousingMenuEditsTheServersRooms()
 		{
@@ -311,16 +312,23 @@ namespace Briletro.Tests
 			Play.ClickText("好友的房间");
 			Play.Until(main, () => System.Array.Exists(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.gameObject.activeInHierarchy && t.text == "Beno"), 120);
 			bool friend = System.Array.Exists(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.gameObject.activeInHierarchy && t.text == "Beno");
+			// the upper side panel's 返回 (the lower one shows the visit menu) closes the list
+			Play.Frames(10);
+			Play.ClickText("返回", GameObject.Find("SidePanelController").transform.GetChild(1));
+			Play.Frames(60);
+			bool listClosed = GameObject.Find("VisitList") == null;
 			Play.Stop(main);
 
-			Assert.Equal((true, true, true), (room, editorClosed, friend));
+			Assert.Equal((true, true, true, true), (room, editorClosed, friend, listClosed));
 			Assert.Equal(FieldState.WalkNormal, after);
 		}
 
-		// Job 45: 编辑内部 on the entrance room enters it (the server's housing map 64, the room 玄关) and the field walks there;
-		// the room's 退出 and 是 go back to map 1001.
+		// Job 45: 编辑内部 on the entrance room enters it (the server's housing map 64, room 玄关, its shell) in the edit mode; the block
+		// list holds the bag's 木块 (the server's item list), a tap on the grid and 放置 place it, 撤销 takes it away, 重做 puts it
+		// back; 保存 sends it (房间已保存。); tapped again, 删除 removes it and 保存 sends that; 结束编辑 and 是 end the edit and
+		// leave the room to map 1001.
 		[Fact]
-		public void HousingRoomEntersAndLeaves()
+		public void HousingEditPlacesUndoesRedoesAndSaves()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
 			Execute(field, ScriptEventExecuteType.Housing);
@@ -328,22 +336,62 @@ namespace Briletro.Tests
 			Play.Until(main, () => State(menu, "_state") == "Update", 120);
 			Play.Frames(10);
 			Play.ClickText("编辑房间");
-			Play.Until(main, () => System.Array.Exists(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "编辑内部"), 120);
+			Play.Until(main, () => Shown("编辑内部"), 120);
 			Play.Frames(20);
 			Play.Click(System.Array.Find(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "编辑内部").gameObject);
-			Play.Until(main, () => field.fieldContext.mapManager.mapId == MapConstant.MAP_HOUSING && field.GetState() == FieldState.WalkNormal, 300);
-			var entered = (field.fieldContext.mapManager.mapId, field.fieldContext.housingManager.IsActive(), field.fieldContext.housingManager.GetHousingData().roomName, field.GetState());
-			Play.Frames(10);
-			Play.ClickText("退出");
+			Play.Until(main, () => field.sceneList.housingEditMode != null && State(field.sceneList.housingEditMode, "_state") == "Update", 300);
+			var room = (field.fieldContext.mapManager.mapId, field.fieldContext.housingManager.GetHousingData().roomName, GameObject.Find("HousingRoom") != null);
+			var edit = (HousingGeneralParameter)Play.Get(field.sceneList.housingEditMode, "_generalParam");
+			Play.Frames(20);
+			Play.Click((LegacyUIRawImageButton)Play.Get(edit.housingMenu.currentBlockButton, "_button"));
 			Play.Frames(30);
-			Play.Click(((UIPopupWindow)Play.Get(field.sceneList.housingRoomMenu, "uiPopup")).getButton((int)PopupWindowWithNoYes.StateId.Yes).getObjButton().gameObject);
+			Play.Click(GameObject.Find("BlockListMenu").transform.Find("ScrollArea/TableView(Clone)/Content/Item").gameObject);
+			Play.Frames(5);
+			bool listed = Shown("木块");
+			// 决定 takes a press held over a frame
+			Tap(System.Array.Find(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "决定" && t.gameObject.activeInHierarchy).transform.parent.GetChild(2).gameObject, Vector2.zero);
+			Play.Frames(20);
+			Tap(((LegacyUIView)Play.Get(edit.gesture, "modelDragArea")).gameObject, CameraManager.Camera.WorldToScreenPoint(GameObject.Find("ColliderPlaneY").transform.position));
+			Play.Frames(20);
+			var counts = new System.Collections.Generic.List<int>();
+			foreach (string button in new[] { "放置", "撤销", "重做" })
+			{
+				Play.ClickText(button);
+				Play.Frames(10);
+				counts.Add(edit.currentLocateNumBlock);
+			}
+			var saved = new System.Collections.Generic.List<bool>();
+			for (int i = 0; i < 2; i++)
+			{
+				Play.ClickText("保存");
+				Play.Until(main, () => Shown("房间已保存。"), 120);
+				saved.Add(Shown("房间已保存。"));
+				Answer(edit.housingMenu.popupWindow, 0);
+				if (i == 1) break;
+				// the placed block tapped again: 删除 removes it
+				Tap(((LegacyUIView)Play.Get(edit.gesture, "modelDragArea")).gameObject, CameraManager.Camera.WorldToScreenPoint(GameObject.Find("ColliderPlaneY").transform.position));
+				Play.Frames(20);
+				Play.ClickText("删除");
+				Play.Frames(10);
+				counts.Add(edit.currentLocateNumBlock);
+			}
+			Play.Frames(10);
+			Play.ClickText("结束编辑");
+			Play.Frames(10);
+			Answer(edit.housingMenu.popupWindow, (int)PopupWindowWithNoYes.StateId.Yes);
+			Answer(edit.housingMenu.popupWindow, 0);
 			Play.Until(main, () => field.fieldContext.mapManager.mapId == 1001 && field.GetState() == FieldState.WalkNormal, 300);
 			var back = (field.fieldContext.mapManager.mapId, field.fieldContext.housingManager.IsActive());
 			Play.Stop(main);
 
-			Assert.Equal((MapConstant.MAP_HOUSING, true, "玄关", FieldState.WalkNormal), entered);
+			Assert.Equal((MapConstant.MAP_HOUSING, "玄关", true), room);
+			Assert.True(listed);
+			Assert.Equal(new[] { 1, 0, 1, 0 }, counts);
+			Assert.Equal(new[] { true, true }, saved);
 			Assert.Equal((1001, false), back);
 		}
+
+		static bool Shown(string text) => System.Array.Exists(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.gameObject.activeInHierarchy && t.text == text);
 
 		// Undo and redo of housing edits: an undo steps back one command, a new command drops what was undone, the history
 		// keeps the last ten.
@@ -368,6 +416,27 @@ namespace Briletro.Tests
 			Assert.Equal("undo 12,undo 11,redo 11,undo 13,undo 11,undo 10,undo 9,undo 8,undo 7,undo 6,undo 5,undo 4,undo 3", string.Join(",", log.FindAll(l => !l.StartsWith("do"))));
 			Assert.False(redoAfterNew);
 			Assert.False(list.CanUndo());
+		}
+
+		// Room entries: a visit starts no edit mode; an edit entry starts it once on arrival; a second entry is refused while
+		// one waits for the server's answer; leaving the housing forgets a pending edit entry.
+		[Fact]
+		public void HousingEditStartsOnlyOnceFromAnEditEntry()
+		{
+			var housing = new HousingManager();
+			bool visit = housing.StartHousingVisit(2);
+			bool second = housing.StartHousingEdit(1);
+			bool visitEdits = housing.TakeEditEntry();
+			housing.Clear();
+			housing.StartHousingEdit(1);
+			bool first = housing.TakeEditEntry(), again = housing.TakeEditEntry();
+			housing.StartHousingEdit(1);
+			housing.Clear();
+			bool afterLeaving = housing.TakeEditEntry();
+			housing.Clear();
+
+			Assert.Equal((true, false, false), (visit, second, visitEdits));
+			Assert.Equal((true, false, false), (first, again, afterLeaving));
 		}
 
 		class Step : IHousingEditCommand
