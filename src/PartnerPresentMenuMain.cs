@@ -15,6 +15,7 @@ namespace Briletro
 		private UserData _userData;
 		private LegacyUICreator _uiCreator;
 		private LegacyUIPartnerItemWindow _window;
+		private FieldTutorialContext _tutorialContext;
 		private bool _waiting;
 
 		public PartnerPresentMenuMain()
@@ -28,6 +29,7 @@ namespace Briletro
 			_saveData = saveData;
 			_userData = userData;
 			_uiCreator = uiCreator;
+			_tutorialContext = tutorialContext;
 			Begin(fieldContext);
 		}
 
@@ -86,6 +88,10 @@ namespace Briletro
 				return;
 			}
 			_waiting = false;
+			// In the present tutorial a present given moves it on; it ends once the menu closes.
+			if (packet.responseCode == InventoryUpdateEvent.RESPONSE_CODE.NO_ERROR && _tutorialContext != null && _tutorialContext.type == FieldTutorialContext.TutorialType.Present && _tutorialContext.sequence == 1) {
+				_tutorialContext.sequence++;
+			}
 			Refresh(packet.responseCode == InventoryUpdateEvent.RESPONSE_CODE.NO_ERROR ? string.Empty : _message.presentMenuMessage.GetMessage(5));
 		}
 
