@@ -866,7 +866,7 @@ namespace Briletro
 		{
 			ResetNeglectTime();
 			uiCommon.uiPopupMessageManager.OnPointerClick(position, Camera.main);
-			if (_state == FieldState.WalkNormal && !ActivateActor())
+			if ((_state == FieldState.WalkNormal && !ActivateActor()) || _state == FieldState.HarvestTutorialMode)
 			{
 				ActivateActionPoint();
 			}
@@ -929,7 +929,7 @@ namespace Briletro
 			return true;
 		}
 
-		// 歩行中のタップ: リーダーの手の届く (ActionPointReach 以内の) 一番近い釣り場・採掘場を始める
+		// 歩行中 (と採集の説明中) のタップ: リーダーの手の届く (ActionPointReach 以内の) 一番近い釣り場・採掘場・採集ポイントを始める
 		private void ActivateActionPoint()
 		{
 			Character leader = GetLeaderCharacter();
@@ -939,7 +939,7 @@ namespace Briletro
 			}
 			MapActionPoint nearest = null;
 			float nearestLength = ActionPointReach * ActionPointReach;
-			foreach (MapActionPointList list in new[] { fieldContext.actionPointManager.fishings, fieldContext.actionPointManager.miningEvents })
+			foreach (MapActionPointList list in new[] { fieldContext.actionPointManager.fishings, fieldContext.actionPointManager.miningEvents, fieldContext.actionPointManager.harvests })
 			{
 				for (int i = 0; i < list.GetCount(); i++)
 				{

@@ -83,6 +83,97 @@ namespace Briletro.Tests
 			Assert.True(after);
 		}
 
+		// The Tutor's 更多 shows the second choice (a popup takes 8 buttons). 任务菜单: the hints go on as each is closed; the
+		// navi button, its 导航 opens the quest menu on the tutorial (5 hints more), closing it plays the clear title and the
+		// field walks again.
+		[Fact]
+		public void QuestMenuTutorialFromTheSecondChoiceRunsThroughTheQuestMenu()
+		{
+			FieldMain field = ToTutor(out GameMain main, "更多");
+			Play.Frames(30);
+			Choose("任务菜单");
+			System.Func<int> sequence = () => field.sceneList.questMenuTutorial == null ? -1 : (int)Play.Get(field.sceneList.questMenuTutorial.GetContext(), "_sequence");
+			Play.Until(main, () => sequence() == 3, 300);
+			CloseHint(main);
+			Play.Click((LegacyUIRawImageButton)Play.Get(field.fieldContext.uiField.uiImproveSidePanel, "_subMenuButton"));
+			Play.Frames(20);
+			Play.ClickText("导航");
+			Play.Until(main, () => sequence() == 6, 120);
+			bool menu = field.sceneList.questMenu != null;
+			for (int i = 0; i < 5; i++)
+			{
+				CloseHint(main);
+			}
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 600);
+			bool closed = field.sceneList.questMenu == null && field.sceneList.questMenuTutorial == null;
+			Play.Stop(main);
+
+			Assert.True(menu);
+			Assert.True(closed);
+		}
+
+		// 礼物: the hint points at the navi button; 礼物's 赠送 gives 花束 and moves the tutorial on, closing the menu ends it.
+		[Fact]
+		public void PresentTutorialEndsWhenAPresentIsGiven()
+		{
+			FieldMain field = ToTutor(out GameMain main, "更多");
+			Play.Frames(30);
+			Choose("礼物");
+			Play.Until(main, () => field.tutorialContext != null && field.tutorialContext.sequence == 1, 300);
+			Play.Click((LegacyUIRawImageButton)Play.Get(field.fieldContext.uiField.uiImproveSidePanel, "_subMenuButton"));
+			Play.Frames(20);
+			Play.ClickText("礼物");
+			Play.Frames(30);
+			Play.ClickText("赠送礼物");
+			Play.Frames(20);
+			Play.ClickText("花束×2");
+			Play.Frames(3);
+			Play.ClickText("赠送");
+			Play.Until(main, () => field.tutorialContext.sequence == 2, 120);
+			Play.ClickText("返回");
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && !field.sceneList.actorScriptPlayer.IsRun(), 600);
+			bool ended = field.sceneList.presentTutorial == null;
+			Play.Stop(main);
+
+			Assert.True(ended);
+		}
+
+		// 采集: the leader is put back beside the tutorial's harvest point (the test lays its floor); a tap opens the trade
+		// (兽骨 ×3; the hints closed), its OK plays the clear title and asks the quest reward, whose answer ends it.
+		[Fact]
+		public void HarvestTutorialEndsWithTheTradeAndTheQuestReward()
+		{
+			FieldMain field = ToTutor(out GameMain main, "更多");
+			Play.Frames(30);
+			Choose("采集");
+			var ground = new GameObject("ground") { layer = 8 };
+			ground.AddComponent<BoxCollider>().size = new Vector3(40f, 2f, 40f);
+			ground.transform.position = new Vector3(42f, 1.6f, 28f);
+			Play.Until(main, () => field.sceneList.harvestTutorial != null && (int)Play.Get(field.sceneList.harvestTutorial, "_step") == 1, 300);
+			Play.Frames(60);
+			Tap(field, new Vector2(Screen.width * 0.5f, Screen.height * 0.5f));
+			Play.Frames(10);
+			string trade = Texts();
+			CloseHint(main);
+			CloseHint(main);
+			Play.Click(((CanvasPartsBase)Play.Get(Play.Get(((UIFieldTrade)Play.Get(field.sceneList.harvestTutorial, "_tradeMenu")).getButton(0), "uiButton"), "objButton")).gameObject);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 600);
+			bool ended = field.sceneList.harvestTutorial == null;
+			Play.Stop(main);
+
+			Assert.Contains("兽骨", trade);
+			Assert.True(ended);
+		}
+
+		// Closes the tutorial's hint (the popup message, its text a RubyText: the button beside it), which moves it on.
+		static void CloseHint(GameMain main)
+		{
+			System.Func<UnityEngine.UI.MaskableGraphic> hint = () => System.Array.Find(Object.FindObjectsOfType<UnityEngine.UI.MaskableGraphic>(), t => t.name == "RubyText(Clone)");
+			Play.Until(main, () => hint() != null, 60);
+			foreach (Transform c in hint().transform.parent) if (c.name == "Button(Clone)") Play.Click(c.gameObject);
+			Play.Frames(15);
+		}
+
 		// A tap on the field's touch panel at a screen point (as the player's `click FieldTouchPanel AT`).
 		static void Tap(FieldMain field, Vector2 at)
 		{
