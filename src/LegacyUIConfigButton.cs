@@ -33,7 +33,7 @@ namespace Briletro
         public LegacyUIConfigButton(RectTransform parent)
             : base(parent)
         {
-            rectTransform.SetAnchor(RectTransformAnchor.Middle);
+            rectTransform.SetAnchor(RectTransformAnchor.TopLeft);
 
             return;
         }

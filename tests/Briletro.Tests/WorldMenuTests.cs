@@ -147,6 +147,36 @@ namespace Briletro.Tests
 			Assert.False(menuLeft);
 		}
 
+		// Job 25: the system menu's 镜头设置 opens the config on its camera page; a tap on 操作手 opens its choices, 右手 sets it,
+		// the window's close and the side panel's 返回 close the config, which writes it to the save data's config file
+		[Fact]
+		public void ConfigSettingPickedIsKeptInTheSavedConfig()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Play.SideMenu(field, "其他");
+			Play.Frames(20);
+			SidePanelButton("系统");
+			Play.Frames(20);
+			Play.Click(Row("镜头设置"));
+			Play.Frames(30);
+			ConfigMenuMain config = field.sceneList.configMenu;
+			Play.Click(Row("操作手"));
+			Play.Frames(20);
+			Play.ClickText("右手");
+			Play.Frames(5);
+			Play.Click((LegacyUIRawImageButton)Play.Get(Play.Get(config, "_uiConfigWindow"), "_closeButton"));
+			Play.Frames(30);
+			bool shown = Row("右手") != null;
+			SidePanelButton("返回");
+			Play.Until(main, () => config.IsFinished(), 60);
+			var saved = new ConfigData();
+			saved.LoadBinary(System.IO.File.ReadAllBytes(FileIO.GetDevicePath(FileDevice.Media) + "config.dat"));
+			Play.Stop(main);
+
+			Assert.True(shown);
+			Assert.Equal(CameraControlHandType.OneHand, saved.GetCameraControlHandType());	// the second choice
+		}
+
 		// Job 24: the system menu's 公告 (dragged into the list's touch area) opens the information page in the web view titled
 		// 公告 (network error checks off while it is open); its × closes it back to the system menu
 		[Fact]
