@@ -9,28 +9,32 @@ namespace Briletro
 	/// level by the equipment's level-up table up to its rarity's cap, each level costing the rarity's build gold; 强化 sends it.
 	/// The other pages take the same two steps: limit break (a copy of the equipment, the rarity's limit break gold), slot
 	/// expand (a slot-expand tool opens the first closed slot), set core (a core into the first open empty slot), core level
-	/// up (a core refined with another of the same core).
+	/// up (a core refined with another of the same core), awaken (equipment with an awaken table entry turns into the form
+	/// chosen, for the entry's gold and items).
 	/// </summary>
 	public class BlackSmithMenuMain : SidePanelMenuMain
 	{
-		private enum MenuType { BuildUp, LimitBreak, SlotExpand, SetCore, CoreLevelUp, Back }
+		private enum MenuType { BuildUp, LimitBreak, SlotExpand, SetCore, CoreLevelUp, Awaken, Back }
 
 		private bool _bootSystemMenu;
 		private BlackSmithBootType _firstPage;
 		// the pages' success lines (build, limit break, slot expand, set core, core level up) and a failure: message numbers
 		// after the screen's own, in first-use order
-		private const int MsgBuildSuccess = 45, MsgLimitSuccess = 46, MsgExpandSuccess = 47, MsgSetCoreSuccess = 48, MsgCoreLevelUpSuccess = 49, MsgFailed = 50;
-		private static readonly int[] Titles = { BlackSmithMsgNo.TITLE_BUILD, BlackSmithMsgNo.TITLE_LIMIT, BlackSmithMsgNo.TITLE_EQUIP_SLOT_EXPAND, BlackSmithMsgNo.TITLE_EQUIP_SLOT_SET_CORE, BlackSmithMsgNo.TITLE_EQUIP_SLOT_CORE_LEVEL_UP };
+		private const int MsgBuildSuccess = 45, MsgLimitSuccess = 46, MsgExpandSuccess = 47, MsgSetCoreSuccess = 48, MsgCoreLevelUpSuccess = 49, MsgFailed = 50, MsgAwakenSuccess = 51;
+		private static readonly int[] Titles = { BlackSmithMsgNo.TITLE_BUILD, BlackSmithMsgNo.TITLE_LIMIT, BlackSmithMsgNo.TITLE_EQUIP_SLOT_EXPAND, BlackSmithMsgNo.TITLE_EQUIP_SLOT_SET_CORE, BlackSmithMsgNo.TITLE_EQUIP_SLOT_CORE_LEVEL_UP, BlackSmithMsgNo.BLACKSMITH_MENU_MSG_TITLE_EQUIP_AWAKEN };
 
 		private MenuType _page;
 
 		private MasterDatas _masterDatas;
 		private UserData _userData;
+		private SaveData _saveData;
 		private LegacyUICreator _uiCreator;
 		private LegacyUIPartnerItemWindow _window;
 		private UniqueItemData _target;
 		private UniqueItemData _material;
 		private bool _waiting;
+		// the awaken page's choices for the target (the code's own list of awakenings and what each costs)
+		private UIEquipAwakenItemDataList _awakenList = new UIEquipAwakenItemDataList();
 
 		public BlackSmithMenuMain()
 			: base((int)MenuType.Back)
@@ -43,6 +47,7 @@ namespace Briletro
 			_firstPage = firstPage;
 			_masterDatas = masterDatas;
 			_userData = userData;
+			_saveData = saveData;
 			_uiCreator = uiCreator;
 			Begin(fieldContext);
 		}
@@ -106,14 +111,20 @@ namespace Briletro
 			}
 			ItemBag bag = _userData.inventory.bag;
 			if (_target == null) {
-				_window.SetItems(Items(item => IsTarget(_page, item, item.GetItemData(_masterDatas), bag)), _masterDatas, Label);
+				_window.SetItems(Items(item => IsTarget(_page, item, item.GetItemData(_masterDatas), bag, _masterDatas)), _masterDatas, Label);
 				if (info == string.Empty) {
 					info = Msg.GetMessage(_window.GetItemCount() == 0 ? BlackSmithMsgNo.DATA_EMPTY_MSG : BlackSmithMsgNo.BASE_EQUIOPLIST);
 				}
 				_window.SetTexts(Msg.GetMessage(Titles[(int)_page]), string.Empty, info);
 				return;
 			}
-			_window.SetItems(Items(item => IsMaterial(_page, _target, item, item.GetItemData(_masterDatas))), _masterDatas, Label);
+			if (_page == MenuType.Awaken) {
+				_awakenList.Load(_target, _masterDatas, _saveData, _userData.inventory);
+				_window.SetItems(_awakenList.records.ConvertAll(r => new UniqueItemData { uniqueId = _awakenList.records.IndexOf(r) + 1, itemId = r.itemData.id, stack = 1 }), _masterDatas, Label);
+			}
+			else {
+				_window.SetItems(Items(item => IsMaterial(_page, _target, item, item.GetItemData(_masterDatas))), _masterDatas, Label);
+			}
 			_material = _window.GetSelected();
 			ItemData itemData = _target.GetItemData(_masterDatas);
 			RarityBaseData rarity = _masterDatas.masterRarityBaseData.GetById(itemData.rareRank);
@@ -125,6 +136,15 @@ namespace Briletro
 			else if (_page == MenuType.BuildUp && _material != null) {
 				BuildupParams param = GetBuildupParams(_target, _material.GetItemData(_masterDatas), _masterDatas);
 				state = TextUtil.Replace(Msg.GetMessage(BlackSmithMsgNo.LV), param.buildUpLevel) + "  " + TextUtil.Replace(Msg.GetMessage(BlackSmithMsgNo.COST_ZELL), param.costGold);
+			}
+			else if (_page == MenuType.Awaken && _material != null) {
+				UIEquipAwakenItemData awaken = Awaken();
+				state = TextUtil.Replace(Msg.GetMessage(BlackSmithMsgNo.COST_ZELL), awaken.equipAwakenNeedData.costZell);
+				for (int i = 0; i < awaken.costItemDatas.Length; i++) {
+					if (awaken.costItemDatas[i] != null) {
+						state += "  " + awaken.costItemDatas[i].name + "×" + awaken.equipAwakenNeedData.costItemNumbers[i];
+					}
+				}
 			}
 			if (info == string.Empty) {
 				info = Msg.GetMessage(_window.GetItemCount() == 0 ? BlackSmithMsgNo.ALERT_NOMATERIAL : BlackSmithMsgNo.BUILD_MATERIAL);
@@ -162,9 +182,12 @@ namespace Briletro
 		/// The page's first list: equipment that builds up (build, limit break with a copy of it in the bag), equipment with a
 		/// closed slot (expand) or an open empty one (set core), cores (level up).
 		/// </summary>
-		private static bool IsTarget(MenuType page, UniqueItemData item, ItemData data, ItemBag bag)
+		private static bool IsTarget(MenuType page, UniqueItemData item, ItemData data, ItemBag bag, MasterDatas masterDatas)
 		{
 			switch (page) {
+			case MenuType.Awaken:
+				EquipAwakenData awaken = masterDatas.masterEquipAwakenData.GetById(data.id);
+				return awaken != null && awaken.awakeness.Length > 0;
 			case MenuType.BuildUp:
 				return data.IsWeapon() || data.IsArmor();
 			case MenuType.LimitBreak:
@@ -295,12 +318,54 @@ namespace Briletro
 			case MenuType.SetCore:
 				send.SendSetJewel(_target.uniqueId, _material.uniqueId, FindSlot(_target, true));
 				break;
+			case MenuType.Awaken:
+				UIEquipAwakenItemData awaken = Awaken();
+				EquipAwakenNeedData need = awaken.equipAwakenNeedData;
+				if (awaken.IsLackMaterialAndParameter()) {
+					_window.SetInfo(Msg.GetMessage(awaken.IsLackMaterial() ? BlackSmithMsgNo.BLACKSMITH_MENU_MSG_AWAKEN_NOT_HAVE_COST_ALERT_CONTENT
+						: _target.buildup < need.needBuildup ? BlackSmithMsgNo.BLACKSMITH_MENU_MSG_AWAKEN_NOT_ENOUGH_LEVEL_ALERT_CONTENT : BlackSmithMsgNo.BLACKSMITH_MENU_MSG_AWAKEN_NOT_ENOUGH_LIMIT_BREAK_ALERT_CONTENT));
+					return;
+				}
+				send.SendEquipAwaken(_target.uniqueId, need.awakenId, AwakenCosts(need));
+				break;
 			default:
 				send.SendRefiningJewel(_target.uniqueId, _material.uniqueId);
 				break;
 			}
 			_waiting = true;
 			_window.SetActionEnabled(false);
+		}
+
+		private UIEquipAwakenItemData Awaken()
+		{
+			return _awakenList.records[(int)_material.uniqueId - 1];
+		}
+
+		/// <summary>The bag's items an awakening uses: each cost's count taken from its stacks (not the target, not equipped, at its level).</summary>
+		private ItemUniqueIdWithStackParameter[] AwakenCosts(EquipAwakenNeedData need)
+		{
+			var costs = new List<ItemUniqueIdWithStackParameter>();
+			for (int i = 0; i < need.costItemMstIds.Length; i++) {
+				int rest = need.costItemNumbers[i];
+				foreach (UniqueItemData item in Items(x => x.itemId == need.costItemMstIds[i] && x.uniqueId != _target.uniqueId && x.buildup >= need.costItemBuildups[i] && _saveData.GetEquipCharacterId(x.uniqueId) == 0)) {
+					if (rest > 0) {
+						var cost = new ItemUniqueIdWithStackParameter();
+						cost.Set(item.uniqueId, System.Math.Min(rest, item.stack));
+						costs.Add(cost);
+						rest -= item.stack;
+					}
+				}
+			}
+			return costs.ToArray();
+		}
+
+		public void OnRecvEquipAwakenEvent(EquipAwakenEvent packet)
+		{
+			if (packet.Result == EquipAwakenResult.Success) {
+				_target = _userData.inventory.bag.GetItemData(packet.AwakenItemUniqueId);
+			}
+			OnResult(packet.Result == EquipAwakenResult.Success, MsgAwakenSuccess,
+				packet.Result == EquipAwakenResult.NotHaveCost ? BlackSmithMsgNo.BLACKSMITH_MENU_MSG_AWAKEN_NOT_HAVE_COST_ALERT_CONTENT : BlackSmithMsgNo.BLACKSMITH_MENU_MSG_AWAKEN_FAILURE_ALERT_CONTENT);
 		}
 
 		/// <summary>A page's answer: its success line, else the line for the failure given; the lists show the bag anew.</summary>

@@ -670,7 +670,7 @@ namespace Briletro
 			}
 		}
 		public void OnRecvLimitBreakEvent(EquipLevelLimitBreakEvent packet) { ApplyDiff(packet.ChangeItems); if (scenes.blackSmith != null) scenes.blackSmith.OnRecvLimitBreakEvent(packet); }
-		public void OnRecvEquipAwakenEvent(EquipAwakenEvent packet) { }
+		public void OnRecvEquipAwakenEvent(EquipAwakenEvent packet) { if (scenes.blackSmith != null) scenes.blackSmith.OnRecvEquipAwakenEvent(packet); }
 		public void OnRecvOpenJewelAttachmentEvent(OpenJewelAttachmentEvent packet) { if (scenes.blackSmith != null) scenes.blackSmith.OnRecvOpenJewelAttachmentEvent(packet); }
 		public void OnRecvSetJewelEvent(SetJewelEvent packet) { if (scenes.blackSmith != null) scenes.blackSmith.OnRecvSetJewelEvent(packet); }
 		public void OnRecvRefiningJewelEvent(RefiningJewelEvent packet) { if (scenes.blackSmith != null) scenes.blackSmith.OnRecvRefiningJewelEvent(packet); }

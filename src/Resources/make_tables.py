@@ -221,3 +221,19 @@ def avatar_pet(): write_rows("avatar_pet", 1, "issssi")
 avatar_pet()
 def partner_limitbreak(): write_rows("partner_limitbreak", 1, "iiiiiiii")
 partner_limitbreak()
+# equip_awaken: one awakening a line (id, awakenId, needBuildup, needLimitBreak, item, gold, costs item:buildup:count); the
+# lines of one id make its record (MasterEquipAwakenData v1: id, byte count, each awakening with a byte count of costs)
+def equip_awaken():
+	src = os.path.join(HERE, "master", "equip_awaken.txt")
+	rows = [l.rstrip("\n").split("\t") for l in open(src, encoding="utf-8") if l.strip() and not l.startswith("#")]
+	ids = sorted(set(int(r[0]) for r in rows))
+	data = bytearray(struct.pack("<iii", 0, 1, len(ids)))
+	for id in ids:
+		mine = [r for r in rows if int(r[0]) == id]
+		data += struct.pack("<iB", id, len(mine))
+		for r in mine:
+			costs = [[int(x) for x in c.split(":")] for c in r[6].split(",") if c]
+			data += struct.pack("<BhBiiB", int(r[1]), int(r[2]), int(r[3]), int(r[4]), int(r[5]), len(costs))
+			data += b"".join(struct.pack("<ihi", *c) for c in costs)
+	open(src[:-4] + ".bin", "wb").write(data)
+equip_awaken()

@@ -46,6 +46,9 @@ namespace GameServer
 		private const byte SetJewelFailure = 0, SetJewelSuccess = 1;
 		private const byte RefineSuccess = 1, RefineFailure = 2, RefineNotFoundItem = 3, RefineNotHaveMoney = 4;
 		private const int TradeOpenJewelAttachment = 150, TradeRefiningJewel = 151;
+		private const byte ReqEquipAwaken = 101, AwakenSuccess = 0, AwakenNotHaveTargetItem = 2, AwakenNotMatch = 3, AwakenNotHaveCost = 4;
+		private const byte AwakenNotFound = 5, AwakenNotEnoughLevel = 6, AwakenNotEnoughLimitBreak = 7;
+		private const int TradeEquipAwaken = 91;
 		private const byte EvSurpriseItemPresent = 31, SurpriseItemEffectByField = 0;
 
 		public class Present
@@ -335,6 +338,9 @@ namespace GameServer
 				break;
 			case ReqRefiningJewel:
 				Refine(BagOf(c), request.Get<long>(0, 0L), request.Get<long>(1, 0L), events);
+				break;
+			case ReqEquipAwaken:
+				Awaken(BagOf(c), request.Get<long>(0, 0L), request.GetInt(1), request.Get<object[]>(2, new object[0]), events);
 				break;
 			case ReqBazarTradeInPrice:
 				{
@@ -1065,6 +1071,82 @@ namespace GameServer
 				}
 			}
 			events.Add(new EventBuilder(ReqRefiningJewel).Add(0, result).ToArray());
+		}
+
+		/// <summary>
+		/// Awakening (world.json buildUp.awaken): the equipment gives way to the awakening's item (a new one keeping its level, limit
+		/// breaks and slots; its unique id is answered), for its gold and the items given,
+		/// which must be its costs (not the equipment itself). Refused when the equipment is not in the bag, has no such awakening,
+		/// its level or limit breaks are short, the items given are not the costs, or the gold is short.
+		/// </summary>
+		private static void Awaken(Bag bag, long equipId, int awakenId, object[] costs, List<byte[]> events)
+		{
+			byte result;
+			long awakenedId = 0;
+			lock (bag)
+			{
+				BagItem equip = bag.items.Find(x => x.uniqueId == equipId);
+				JsonElement awaken = default;
+				foreach (JsonElement a in World.buildUp.GetProperty("awaken").EnumerateArray())
+				{
+					if (equip != null && Int(a, "id") == equip.id && Int(a, "awakenId") == awakenId)
+					{
+						awaken = a;
+					}
+				}
+				var given = new List<(BagItem item, int count)>();
+				foreach (Packet cost in costs)
+				{
+					given.Add((bag.items.Find(x => x.uniqueId == cost.Get<long>(44, 0L) && x != equip), cost.GetInt(6)));
+				}
+				bool match = awaken.ValueKind == JsonValueKind.Object && !given.Exists(g => g.item == null || g.count <= 0 || g.count > g.item.count);
+				for (int i = 0; match && i < awaken.GetProperty("items").GetArrayLength(); i++)
+				{
+					JsonElement need = awaken.GetProperty("items")[i];
+					int sum = 0;
+					given.FindAll(g => g.item.id == need[0].GetInt32()).ForEach(g => sum += g.count);
+					match = sum == need[1].GetInt32();
+				}
+				match = match && given.TrueForAll(g => Has(awaken.GetProperty("items"), g.item.id));
+				result = equip == null ? AwakenNotHaveTargetItem : awaken.ValueKind != JsonValueKind.Object ? AwakenNotFound
+					: equip.buildup < Int(awaken, "needBuildup") ? AwakenNotEnoughLevel : equip.limitBreak < Int(awaken, "needLimitBreak") ? AwakenNotEnoughLimitBreak
+					: !match ? AwakenNotMatch : bag.gold < Int(awaken, "cost") ? AwakenNotHaveCost : AwakenSuccess;
+				if (result == AwakenSuccess)
+				{
+					var lose = new List<EventBuilder> { ItemParameter(equip, equip.count) };
+					foreach (var g in given)
+					{
+						g.item.count -= g.count;
+						if (g.item.count <= 0)
+						{
+							bag.items.Remove(g.item);
+						}
+						lose.Add(ItemParameter(g.item, g.count));
+					}
+					bag.gold -= Int(awaken, "cost");
+					bag.items.Remove(equip);
+					var awakened = new BagItem { uniqueId = bag.nextUniqueId++, id = Int(awaken, "item"), count = 1, buildup = equip.buildup, exp = equip.exp,
+						limitBreak = equip.limitBreak, slotOpen = equip.slotOpen, slotJewel = equip.slotJewel };
+					bag.items.Add(awakened);
+					awakenedId = awakened.uniqueId;
+					events.Add(new EventBuilder(EvInventoryUpdate).Add(229, InventorySuccess).Add(71, TradeEquipAwaken).Add(70, 0)
+						.Add(72, new EventBuilder(0).Add(44, new[] { ItemParameter(awakened, 1) })).Add(73, new EventBuilder(0).Add(44, lose.ToArray()).Add(41, Int(awaken, "cost")))
+						.Add(74, new EventBuilder(0).Add(44, new EventBuilder[0])).ToArray());
+				}
+			}
+			events.Add(new EventBuilder(ReqEquipAwaken).Add(0, result).Add(1, awakenedId).ToArray());
+		}
+
+		private static bool Has(JsonElement pairs, int id)
+		{
+			foreach (JsonElement p in pairs.EnumerateArray())
+			{
+				if (p[0].GetInt32() == id)
+				{
+					return true;
+				}
+			}
+			return false;
 		}
 
 		private static List<Exhibit> Exhibits()
