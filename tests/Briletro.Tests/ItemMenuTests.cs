@@ -249,6 +249,41 @@ namespace Briletro.Tests
 			Assert.Equal((1, 550, true), (serverSword.limitBreak, server.gold, server.items.Find(i => i.uniqueId == serverSword.slotJewel[0]) == null));
 		}
 
+		// Job 20's awaken page: 觉醒 lists the equipment with an awaken entry (master/equip_awaken.txt), 铁剑's 选择 its form 觉醒铁剑
+		// (200 gold, 兽骨×1); 觉醒 turns it into a new 觉醒铁剑 (server and bag); the other 铁剑 is then refused (no 兽骨 left).
+		[Fact]
+		public void BlacksmithAwakensTheSwordThenLacksTheBone()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Inventory inventory = field.userData.inventory;
+			Character leader = field.GetLeaderCharacter();
+			leader.Position = new Vector3(6f, leader.Position.y, -2f);
+			Play.Click(GameObject.Find("FieldTouchPanel"));
+			Play.Until(main, () => field.sceneList.blackSmith != null && !field.sceneList.blackSmith.isBusy());
+			Play.Frames(10);
+			var shown = new System.Collections.Generic.List<string>();
+			foreach (string line in new[] { "觉醒成功。", "觉醒所需的素材或金币不足。" })
+			{
+				Play.ClickText("觉醒");
+				Play.Frames(10);
+				Pick(field.sceneList.blackSmith, 0);
+				Play.ClickText("选择");
+				Play.Frames(10);
+				Pick(field.sceneList.blackSmith, 0);
+				Play.Frames(3);
+				shown.Add(Showing("消耗金币 200  兽骨×1"));
+				Play.Click((LegacyUIRawImageButton)Play.Get(Play.Get(field.sceneList.blackSmith, "_window"), "_actionButton"));
+				Play.Until(main, () => Showing(line) != null, 120);
+				shown.Add(Showing(line));
+			}
+			var server = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001"));
+			Play.Stop(main);
+
+			Assert.Equal(new[] { "消耗金币 200  兽骨×1", "觉醒成功。", "消耗金币 200  兽骨×1", "觉醒所需的素材或金币不足。" }, shown);
+			Assert.Equal((1, 1, 0, 800), (inventory.bag.CheckExistCountByMstId(100030), inventory.bag.CheckExistCountByMstId(200001), inventory.bag.CheckExistCountByMstId(100002), inventory.gold.money));
+			Assert.Equal((1, 1, 800), (server.items.FindAll(i => i.id == 100030).Count, server.items.FindAll(i => i.id == 200001).Count, server.gold));
+		}
+
 		// The rules the pages rest on: a limit break raises the build's cap by rarity 3's step (10 -> 15 after one); a slot to
 		// open is the first closed, a core goes into the first open empty slot (none when all are set or closed).
 		[Fact]
