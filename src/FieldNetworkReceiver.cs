@@ -711,8 +711,8 @@ namespace Briletro
 		public void OnRecvBazarTradeInFixEvent(BazarTradeInFixEvent packet) { if (packet.result == BazarTradeInFixEvent.BazarResultCode.Success) ApplyDiff(packet.DiffPacket); if (scenes.marketMenu != null) scenes.marketMenu.OnRecvBazarTradeInFixEvent(packet); }
 		public void OnRecvBazarExhibitItemEvent(BazarExhibitItemEvent packet) { if (scenes.marketMenu != null) scenes.marketMenu.OnRecvBazarExhibitItemEvent(packet); }
 		public void OnRecvBazarExhibitItemFixEvent(BazarExhibitItemFixEvent packet) { if (packet.result == BazarExhibitItemFixEvent.BazarResultCode.Success) ApplyDiff(packet.DiffPacket); if (scenes.marketMenu != null) scenes.marketMenu.OnRecvBazarExhibitItemFixEvent(packet); }
-		public void OnRecvBazarExhibitCancelEvent(BazarExhibitCancelEvent packet) { }
-		public void OnRecvBazarExhibitCancelFixEvent(BazarExhibitCancelFixEvent packet) { }
+		public void OnRecvBazarExhibitCancelEvent(BazarExhibitCancelEvent packet) { if (scenes.marketMenu != null) scenes.marketMenu.OnRecvBazarExhibitCancelEvent(packet); }
+		public void OnRecvBazarExhibitCancelFixEvent(BazarExhibitCancelFixEvent packet) { if (packet.result == BazarExhibitCancelFixEvent.BazarResultCode.Success) ApplyDiff(packet.DiffPacket); if (scenes.marketMenu != null) scenes.marketMenu.OnRecvBazarExhibitCancelFixEvent(packet); }
 		public void OnRecvBazarSearchItemEvent(BazarSearchItemEvent packet) { if (scenes.marketMenu != null) scenes.marketMenu.OnRecvBazarSearchItemEvent(packet); }
 		public void OnRecvBazarExhibitBuyEvent(BazarExhibitBuyEvent packet) { if (scenes.marketMenu != null) scenes.marketMenu.OnRecvBazarExhibitBuyEvent(packet); }
 		public void OnRecvBazarExhibitBuyFixEvent(BazarExhibitBuyFixEvent packet)

@@ -9,7 +9,8 @@ namespace Briletro
 	/// exhibit chosen is checked by 购买 (its price against the gold), a second 购买 buys it and the search is shown anew.
 	/// Trade-in lists the bag's items the market deals in with their trade-in price; 估价 checks one (the gold it brings), a
 	/// second 估价 trades it in. Exhibit lists the character's exhibits (a sold one's 出售 collects its price) and then the bag's
-	/// items at the market's price; 出售 checks, a second 出售 exhibits. Each check's second press sends its fix.
+	/// items at the market's price; 出售 checks, a second 出售 exhibits; an exhibit still on the market: 出售 checks its cancel, a
+	/// second 出售 takes it back. Each check's second press sends its fix.
 	/// </summary>
 	public class MarketMenuMain : SidePanelMenuMain
 	{
@@ -20,6 +21,8 @@ namespace Briletro
 		private const int MsgBuyFailure = 20002;
 		// the trade-in, exhibit and collect checks, their refusal and the collection's end: numbers after those, in first-use order
 		private const int MsgTradeInConfirm = 20003, MsgExhibitConfirm = 20004, MsgCollectConfirm = 20005, MsgFailure = 20006, MsgAfterCollect = 20007;
+		// the cancel's check and its end: numbers after those, in first-use order
+		private const int MsgCancelConfirm = 20008, MsgAfterCancel = 20009;
 		private const int SearchMax = 12;
 
 		private MenuType _page;
@@ -167,11 +170,15 @@ namespace Briletro
 		private void Sell(UniqueItemData selected)
 		{
 			bool fix = _checkedExhibitId == selected.uniqueId;
-			if (selected.uniqueId < 0) {
-				if (_own[-selected.uniqueId].State != ExhibitStateCodeParameter.Sold) {
-					_window.SetInfo(Msg.GetMessage(MarketMenuMsgNo.MARKET_MENU_EXHIBIT_EXHIBIT));
-					return;
+			if (selected.uniqueId < 0 && _own[-selected.uniqueId].State != ExhibitStateCodeParameter.Sold) {
+				if (fix) {
+					_fieldContext.sendBuffer.SendMarketExhibitCancelFix();
 				}
+				else {
+					_fieldContext.sendBuffer.SendMarketExhibitCancel(-selected.uniqueId, _own[-selected.uniqueId].RemainingTime);
+				}
+			}
+			else if (selected.uniqueId < 0) {
 				if (fix) {
 					_fieldContext.sendBuffer.SendMarketCollectSoldPriceFix();
 				}
@@ -266,6 +273,16 @@ namespace Briletro
 		public void OnRecvBazarCollectSoldPriceEvent(BazarCollectSoldPriceEvent packet)
 		{
 			OnChecked(packet.Result == BazarCollectSoldPriceEvent.BazarResultCode.Success, MsgCollectConfirm, Gold(packet.Trade, true));
+		}
+
+		public void OnRecvBazarExhibitCancelEvent(BazarExhibitCancelEvent packet)
+		{
+			OnChecked(packet.Result == BazarExhibitCancelEvent.BazarResultCode.Success, MsgCancelConfirm, 0);
+		}
+
+		public void OnRecvBazarExhibitCancelFixEvent(BazarExhibitCancelFixEvent packet)
+		{
+			OnFixed(packet.result == BazarExhibitCancelFixEvent.BazarResultCode.Success, packet.ExhibitListChanged ? packet.ExhibitList : null, MsgAfterCancel);
 		}
 
 		public void OnRecvBazarTradeInFixEvent(BazarTradeInFixEvent packet)

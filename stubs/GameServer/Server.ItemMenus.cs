@@ -39,6 +39,8 @@ namespace GameServer
 		private const byte ReqBazarExhibitItem = 217, EvBazarExhibitItem = 227, ReqBazarExhibitItemFix = 228, EvBazarExhibitItemFix = 233;
 		private const byte ReqBazarCollectSoldPrice = 221, EvBazarCollectSoldPrice = 229, ReqBazarCollectSoldPriceFix = 230, EvBazarCollectSoldPriceFix = 235;
 		private const int BazarFailure = 1, BazarNotFoundItem = 2, BazarSlotIsFull = 1, ExhibitNotFoundItem = 3, ExhibitSold = 1, ExhibitExhibition = 0, BazarExhibitQuota = 3;
+		private const byte ReqBazarExhibitCancel = 223, EvBazarExhibitCancel = 231, ReqBazarExhibitCancelFix = 232, EvBazarExhibitCancelFix = 237;
+		private const int BazarAlreadyBought = 2, BazarCancelUnknown = 3;
 		private const byte ReqEquipLevelLimitBreak = 63, EvEquipLevelLimitBreak = 63;
 		private const byte LimitBreakSuccess = 0, LimitBreakFailure = 10, LimitBreakNotEnoughGold = 11, LimitBreakCounterOver = 12;
 		private const byte ReqOpenJewelAttachment = 26, ReqSetJewel = 27, ReqRefiningJewel = 28;
@@ -360,11 +362,13 @@ namespace GameServer
 			case ReqBazarTradeIn:
 			case ReqBazarExhibitItem:
 			case ReqBazarCollectSoldPrice:
+			case ReqBazarExhibitCancel:
 				events.Add(BazarCheck(BagOf(c), request));
 				break;
 			case ReqBazarTradeInFix:
 			case ReqBazarExhibitItemFix:
 			case ReqBazarCollectSoldPriceFix:
+			case ReqBazarExhibitCancelFix:
 				events.Add(BazarFix(BagOf(c), request.Code));
 				break;
 			case ReqBuildUp:
@@ -1276,15 +1280,26 @@ namespace GameServer
 		/// <summary>
 		/// The market's checks, kept until their fix: a trade-in (the stack given for its trade-in price each), an exhibit (the
 		/// stack at the price asked, in a free exhibit slot) and the collection of a sold exhibit's price. Refused when the item or
-		/// count is not in the bag, the market does not deal in it, the slots are full or nothing is sold.
+		/// count is not in the bag, the market does not deal in it, the slots are full or nothing is sold. A cancel checks one of
+		/// the character's exhibits still on the market (its items come back); refused when it is sold.
 		/// </summary>
 		private static byte[] BazarCheck(Bag bag, Packet request)
 		{
 			byte code = request.Code;
-			var ev = new EventBuilder(code == ReqBazarTradeIn ? EvBazarTradeIn : code == ReqBazarExhibitItem ? EvBazarExhibitItem : EvBazarCollectSoldPrice);
+			var ev = new EventBuilder(code == ReqBazarTradeIn ? EvBazarTradeIn : code == ReqBazarExhibitItem ? EvBazarExhibitItem : code == ReqBazarExhibitCancel ? EvBazarExhibitCancel : EvBazarCollectSoldPrice);
 			lock (bag)
 			{
 				bag.pending = null;
+				if (code == ReqBazarExhibitCancel)
+				{
+					Exhibit own = Own(bag).Find(e => e.exhibitId == request.Get<long>(1, 0L));
+					if (own == null || own.sold)
+					{
+						return ev.Add(0, own == null ? BazarCancelUnknown : BazarAlreadyBought).ToArray();
+					}
+					bag.pending = own;
+					return ev.Add(0, BazarSuccess).Add(1, new EventBuilder(0).Add(0, new EventBuilder(0).Add(44, new[] { ItemParameter(new BagItem { id = own.itemId }, own.stack) }))).ToArray();
+				}
 				if (code == ReqBazarCollectSoldPrice)
 				{
 					Exhibit sold = Own(bag).Find(e => e.exhibitId == request.Get<long>(1, 0L) && e.sold);
@@ -1316,15 +1331,39 @@ namespace GameServer
 		}
 
 		/// <summary>The fix of the check waiting: the items leave the bag (traded in for their gold, or onto the market as the
-		/// character's exhibit), or the sold exhibit's price comes into the bag and the exhibit leaves the list.</summary>
+		/// character's exhibit), or the sold exhibit's price comes into the bag and the exhibit leaves the list; a cancelled exhibit
+		/// leaves the market and the list, its items come back into the bag (a stack held grows, else a new item).</summary>
 		private static byte[] BazarFix(Bag bag, byte code)
 		{
-			var ev = new EventBuilder(code == ReqBazarTradeInFix ? EvBazarTradeInFix : code == ReqBazarExhibitItemFix ? EvBazarExhibitItemFix : EvBazarCollectSoldPriceFix);
+			var ev = new EventBuilder(code == ReqBazarTradeInFix ? EvBazarTradeInFix : code == ReqBazarExhibitItemFix ? EvBazarExhibitItemFix : code == ReqBazarExhibitCancelFix ? EvBazarExhibitCancelFix : EvBazarCollectSoldPriceFix);
 			lock (Exhibits())
 			lock (bag)
 			{
 				Exhibit pending = bag.pending;
 				bag.pending = null;
+				if (code == ReqBazarExhibitCancelFix)
+				{
+					if (pending == null || pending.sold || !Own(bag).Contains(pending))
+					{
+						return ev.Add(0, pending != null && pending.sold ? BazarAlreadyBought : BazarCancelUnknown).ToArray();
+					}
+					Own(bag).Remove(pending);
+					Exhibits().Remove(pending);
+					var back = new EventBuilder(0);
+					BagItem held = bag.items.Find(x => x.id == pending.itemId);
+					if (held != null)
+					{
+						held.count += pending.stack;
+						back.Add(79, new EventBuilder(0).Add(44, new[] { ItemParameter(held, held.count) }));
+					}
+					else
+					{
+						held = new BagItem { uniqueId = bag.nextUniqueId++, id = pending.itemId, count = pending.stack };
+						bag.items.Add(held);
+						back.Add(75, new EventBuilder(0).Add(44, new[] { ItemParameter(held, held.count) }));
+					}
+					return ev.Add(0, BazarSuccess).Add(1, back).Add(2, true).Add(3, OwnExhibits(bag)).ToArray();
+				}
 				BagItem item = bag.items.Find(x => x.uniqueId == bag.pendingUniqueId);
 				bool collect = code == ReqBazarCollectSoldPriceFix;
 				if (pending == null || collect != Own(bag).Contains(pending) || !collect && (item == null || item.count < pending.stack))
