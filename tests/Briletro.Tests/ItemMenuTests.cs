@@ -305,9 +305,10 @@ namespace Briletro.Tests
 		}
 
 		// Job 18's selling at the Market NPC: 出售 lists Rika's sold exhibit (兽骨 80) and the bag at the market's prices; the sold
-		// one's 出售 twice collects its 80 gold, 回复药×5's twice exhibits it (出售中); 估价 then 兽骨's twice trades it in for 15.
+		// one's 出售 twice collects its 80 gold, 回复药×5's twice exhibits it (出售中), its 出售中 row's twice cancels it (back in the
+		// bag); 估价 then 兽骨's twice trades it in for 15.
 		[Fact]
-		public void MarketCollectsTheSoldPriceExhibitsAndTradesIn()
+		public void MarketCollectsTheSoldPriceExhibitsCancelsAndTradesIn()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
 			Inventory inventory = field.userData.inventory;
@@ -317,7 +318,8 @@ namespace Briletro.Tests
 			Play.Until(main, () => field.sceneList.marketMenu != null && Showing("出售") != null);
 			Play.Frames(10);
 			string[][] steps = { new[] { "出售", "兽骨×1  80 已售出", "可领取 80 金币。再按出售领取。", "已领取售出的金币。" },
-				new[] { null, "回复药×5  150", "以 150 金币出售。再按出售确认。", "已开始出售。" }, new[] { "估价", "兽骨×1  15", "可得 15 金币。再按估价确认。", "收购完成，谢谢！" } };
+				new[] { null, "回复药×5  150", "以 150 金币出售。再按出售确认。", "已开始出售。" },
+				new[] { null, "回复药×5  150 出售中", "取消出售，物品放回背包。再按出售确认。", "已取消出售，物品已放回背包。" }, new[] { "估价", "兽骨×1  15", "可得 15 金币。再按估价确认。", "收购完成，谢谢！" } };
 			foreach (string[] step in steps)
 			{
 				if (step[0] != null)
@@ -332,12 +334,12 @@ namespace Briletro.Tests
 					Play.Until(main, () => Showing(step[i]) != null, 120);
 				}
 			}
-			(int, bool, bool) after = (inventory.gold.money, inventory.bag.GetItemDataByMstId(100001) == null, inventory.bag.GetItemDataByMstId(100002) == null);
+			(int, int, bool) after = (inventory.gold.money, inventory.bag.CheckExistCountByMstId(100001), inventory.bag.GetItemDataByMstId(100002) == null);
 			var server = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001"));
 			Play.Stop(main);
 
-			Assert.Equal((1095, true, true), after);
-			Assert.Equal((1095, 1), (server.gold, server.exhibits.FindAll(e => e.itemId == 100001 && !e.sold).Count));
+			Assert.Equal((1095, 5, true), after);
+			Assert.Equal((1095, 0, 5), (server.gold, server.exhibits.FindAll(e => e.itemId == 100001).Count, server.items.Find(i => i.id == 100001).count));
 		}
 
 		// Jobs 30 and 27: the bag's sort popup's 稀有度（高） puts 惊喜礼盒 first, its Use brings a surprise present (回复药 ×2, the
