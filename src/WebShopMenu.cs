@@ -7,7 +7,8 @@ namespace Briletro
 	/// The web shop: gacha, goods, exchange, gem and course pages on one side panel, opened on the
 	/// page it was booted for. The shop's windows read its state to lock their input while an age
 	/// check or a purchase confirmation is up. A purchase goes through the purchaser, whose store
-	/// answers "not paid".
+	/// answers "not paid". The goods page (LegacyUIShopWindow) is built on the field's canvas with
+	/// this menu as its parent activity while the shop button is chosen.
 	/// </summary>
 	public class WebShopMenu : ISidePanelMenu, IScene
 	{
@@ -33,6 +34,9 @@ namespace Briletro
 		public WebShopProductData[] GoodsProductDataList;
 		/// <summary>Gacha avatar entries by gachaId (a page checks its own key before showing its preview button).</summary>
 		public Dictionary<int, List<GachaAvatarData>> gachaAvatarDic = new Dictionary<int, List<GachaAvatarData>>();
+		private Authenticate _authenticate;
+		private LegacyUICreator _uiCreator;
+		private LegacyUIShopWindow _page;
 
 		public WebShopMenu()
 		{
@@ -46,6 +50,8 @@ namespace Briletro
 			_message = fieldContext.messageResource;
 			this.saveData = saveData;
 			this.userData = userData;
+			_authenticate = authenticate;
+			_uiCreator = uiCreator;
 			foreach (GachaAvatarData avatar in masterDatas.masterGachaAvatarData.records) {
 				if (!gachaAvatarDic.ContainsKey(avatar.gachaId)) {
 					gachaAvatarDic.Add(avatar.gachaId, new List<GachaAvatarData>());
@@ -97,6 +103,39 @@ namespace Briletro
 		{
 			_bootType = (WebShopBootType)tag;
 			SetState(_bootType == WebShopBootType.Change ? StateId.SelectChange : StateId.SelectShop);
+			OpenPage();
+		}
+
+		/// <summary>
+		/// The goods page for the shop button (the page asks the web shop for its products); any other button closes it.
+		/// </summary>
+		private void OpenPage()
+		{
+			ClosePage();
+			if (_bootType != WebShopBootType.Shop) {
+				return;
+			}
+			UICanvas canvas = UICanvasManager.getInstance().getCanvas(UICanvasManager.CanvasNumber.BATTLE_2D);
+			GameObject page = new GameObject("ShopWindow", typeof(RectTransform));
+			page.transform.SetParent(canvas.canvasTransform, false);
+			// the page's footer buttons are not in this port: an empty group stands for them
+			GameObject footer = new GameObject("FooterButtonGroup", typeof(RectTransform));
+			footer.transform.SetParent(page.transform, false);
+			_page = page.AddComponent<LegacyUIShopWindow>();
+			_page.ParentActivity = new ParentActivity { ShopMenu = this, FieldContext = _fieldContext, Authenticate = _authenticate, FooterButtonGroupRectTransform = (RectTransform)footer.transform };
+			_page.CreateObjects(_uiCreator);
+			_page.Initialize();
+			_page.OnEntered();
+		}
+
+		private void ClosePage()
+		{
+			if (_page != null) {
+				_page.OnExit();
+				_page.Relase();
+				Object.Destroy(_page.gameObject);
+				_page = null;
+			}
 		}
 
 		public void OnPointerUpMenuBackButton(bool close)
@@ -117,6 +156,7 @@ namespace Briletro
 			panelData.PushButtonData((int)WebShopBootType.CourseShop, SideMenuIcon.Shop, _message.shopMessage.GetMessage(1 + (int)WebShopBootType.CourseShop));
 			_fieldContext.uiField.uiImproveSidePanel.PushPanel(panelData);
 			SetState(_bootType == WebShopBootType.Change ? StateId.SelectChange : StateId.SelectShop);
+			OpenPage();
 		}
 
 		private void BackRootMenu()
@@ -124,6 +164,7 @@ namespace Briletro
 			if (isBusy()) {
 				return;
 			}
+			ClosePage();
 			_fieldContext.uiField.uiImproveSidePanel.PopPanel();
 			SetState(StateId.Release);
 		}
