@@ -484,6 +484,29 @@ namespace Briletro.Tests
 			Assert.Equal(3, left);
 		}
 
+		// Job 36's web shop: the status menu's gem button opens it; 商店 builds the goods page (the web stand-in's product list:
+		// 回复药礼包 for 100); 返回 takes the page away with the shop.
+		[Fact]
+		public void WebShopShowsTheGoodsPage()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Play.SideMenu(field, "状态");
+			Play.Frames(40);
+			Play.Click(GameObject.Find("MoneyHeader").transform.GetChild(1).Find("RawImageButton(Clone)/Child2").gameObject);
+			Play.Until(main, () => field.sceneList.webShop != null && Showing("商店") != null);
+			Play.Frames(20);
+			Play.ClickText("商店");
+			Play.Until(main, () => Showing("回复药礼包") != null, 120);
+			string[] shown = { Showing("回复药礼包"), Showing("100") };
+			Play.ClickText("返回");
+			Play.Until(main, () => field.sceneList.webShop == null, 120);
+			bool gone = GameObject.Find("ShopWindow") == null;
+			Play.Stop(main);
+
+			Assert.Equal(new[] { "回复药礼包", "100" }, shown);
+			Assert.True(gone);
+		}
+
 		// Job 36: a tap by the lottery NPC opens lottery 1 (幸运彩票, 100 gold a ticket); 购买彩票 and the trade's 注册 buy a ticket
 		// (the server takes the gold and gives a six-digit number), the alert's OK, then 关闭 goes back to the field.
 		[Fact]
