@@ -39,6 +39,8 @@ namespace GameServer
 		private const byte ReqBazarExhibitItem = 217, EvBazarExhibitItem = 227, ReqBazarExhibitItemFix = 228, EvBazarExhibitItemFix = 233;
 		private const byte ReqBazarCollectSoldPrice = 221, EvBazarCollectSoldPrice = 229, ReqBazarCollectSoldPriceFix = 230, EvBazarCollectSoldPriceFix = 235;
 		private const int BazarFailure = 1, BazarNotFoundItem = 2, BazarSlotIsFull = 1, ExhibitNotFoundItem = 3, ExhibitSold = 1, ExhibitExhibition = 0, BazarExhibitQuota = 3;
+		private const byte ReqBazarExhibitCancel = 223, EvBazarExhibitCancel = 231, ReqBazarExhibitCancelFix = 232, EvBazarExhibitCancelFix = 237;
+		private const int BazarAlreadyBought = 2, BazarCancelUnknown = 3;
 		private const byte ReqEquipLevelLimitBreak = 63, EvEquipLevelLimitBreak = 63;
 		private const byte LimitBreakSuccess = 0, LimitBreakFailure = 10, LimitBreakNotEnoughGold = 11, LimitBreakCounterOver = 12;
 		private const byte ReqOpenJewelAttachment = 26, ReqSetJewel = 27, ReqRefiningJewel = 28;
@@ -46,6 +48,9 @@ namespace GameServer
 		private const byte SetJewelFailure = 0, SetJewelSuccess = 1;
 		private const byte RefineSuccess = 1, RefineFailure = 2, RefineNotFoundItem = 3, RefineNotHaveMoney = 4;
 		private const int TradeOpenJewelAttachment = 150, TradeRefiningJewel = 151;
+		private const byte ReqEquipAwaken = 101, AwakenSuccess = 0, AwakenNotHaveTargetItem = 2, AwakenNotMatch = 3, AwakenNotHaveCost = 4;
+		private const byte AwakenNotFound = 5, AwakenNotEnoughLevel = 6, AwakenNotEnoughLimitBreak = 7;
+		private const int TradeEquipAwaken = 91;
 		private const byte EvSurpriseItemPresent = 31, SurpriseItemEffectByField = 0;
 
 		public class Present
@@ -336,6 +341,9 @@ namespace GameServer
 			case ReqRefiningJewel:
 				Refine(BagOf(c), request.Get<long>(0, 0L), request.Get<long>(1, 0L), events);
 				break;
+			case ReqEquipAwaken:
+				Awaken(BagOf(c), request.Get<long>(0, 0L), request.GetInt(1), request.Get<object[]>(2, new object[0]), events);
+				break;
 			case ReqBazarTradeInPrice:
 				{
 					var prices = new List<EventBuilder>();
@@ -354,11 +362,13 @@ namespace GameServer
 			case ReqBazarTradeIn:
 			case ReqBazarExhibitItem:
 			case ReqBazarCollectSoldPrice:
+			case ReqBazarExhibitCancel:
 				events.Add(BazarCheck(BagOf(c), request));
 				break;
 			case ReqBazarTradeInFix:
 			case ReqBazarExhibitItemFix:
 			case ReqBazarCollectSoldPriceFix:
+			case ReqBazarExhibitCancelFix:
 				events.Add(BazarFix(BagOf(c), request.Code));
 				break;
 			case ReqBuildUp:
@@ -1067,6 +1077,82 @@ namespace GameServer
 			events.Add(new EventBuilder(ReqRefiningJewel).Add(0, result).ToArray());
 		}
 
+		/// <summary>
+		/// Awakening (world.json buildUp.awaken): the equipment gives way to the awakening's item (a new one keeping its level, limit
+		/// breaks and slots; its unique id is answered), for its gold and the items given,
+		/// which must be its costs (not the equipment itself). Refused when the equipment is not in the bag, has no such awakening,
+		/// its level or limit breaks are short, the items given are not the costs, or the gold is short.
+		/// </summary>
+		private static void Awaken(Bag bag, long equipId, int awakenId, object[] costs, List<byte[]> events)
+		{
+			byte result;
+			long awakenedId = 0;
+			lock (bag)
+			{
+				BagItem equip = bag.items.Find(x => x.uniqueId == equipId);
+				JsonElement awaken = default;
+				foreach (JsonElement a in World.buildUp.GetProperty("awaken").EnumerateArray())
+				{
+					if (equip != null && Int(a, "id") == equip.id && Int(a, "awakenId") == awakenId)
+					{
+						awaken = a;
+					}
+				}
+				var given = new List<(BagItem item, int count)>();
+				foreach (Packet cost in costs)
+				{
+					given.Add((bag.items.Find(x => x.uniqueId == cost.Get<long>(44, 0L) && x != equip), cost.GetInt(6)));
+				}
+				bool match = awaken.ValueKind == JsonValueKind.Object && !given.Exists(g => g.item == null || g.count <= 0 || g.count > g.item.count);
+				for (int i = 0; match && i < awaken.GetProperty("items").GetArrayLength(); i++)
+				{
+					JsonElement need = awaken.GetProperty("items")[i];
+					int sum = 0;
+					given.FindAll(g => g.item.id == need[0].GetInt32()).ForEach(g => sum += g.count);
+					match = sum == need[1].GetInt32();
+				}
+				match = match && given.TrueForAll(g => Has(awaken.GetProperty("items"), g.item.id));
+				result = equip == null ? AwakenNotHaveTargetItem : awaken.ValueKind != JsonValueKind.Object ? AwakenNotFound
+					: equip.buildup < Int(awaken, "needBuildup") ? AwakenNotEnoughLevel : equip.limitBreak < Int(awaken, "needLimitBreak") ? AwakenNotEnoughLimitBreak
+					: !match ? AwakenNotMatch : bag.gold < Int(awaken, "cost") ? AwakenNotHaveCost : AwakenSuccess;
+				if (result == AwakenSuccess)
+				{
+					var lose = new List<EventBuilder> { ItemParameter(equip, equip.count) };
+					foreach (var g in given)
+					{
+						g.item.count -= g.count;
+						if (g.item.count <= 0)
+						{
+							bag.items.Remove(g.item);
+						}
+						lose.Add(ItemParameter(g.item, g.count));
+					}
+					bag.gold -= Int(awaken, "cost");
+					bag.items.Remove(equip);
+					var awakened = new BagItem { uniqueId = bag.nextUniqueId++, id = Int(awaken, "item"), count = 1, buildup = equip.buildup, exp = equip.exp,
+						limitBreak = equip.limitBreak, slotOpen = equip.slotOpen, slotJewel = equip.slotJewel };
+					bag.items.Add(awakened);
+					awakenedId = awakened.uniqueId;
+					events.Add(new EventBuilder(EvInventoryUpdate).Add(229, InventorySuccess).Add(71, TradeEquipAwaken).Add(70, 0)
+						.Add(72, new EventBuilder(0).Add(44, new[] { ItemParameter(awakened, 1) })).Add(73, new EventBuilder(0).Add(44, lose.ToArray()).Add(41, Int(awaken, "cost")))
+						.Add(74, new EventBuilder(0).Add(44, new EventBuilder[0])).ToArray());
+				}
+			}
+			events.Add(new EventBuilder(ReqEquipAwaken).Add(0, result).Add(1, awakenedId).ToArray());
+		}
+
+		private static bool Has(JsonElement pairs, int id)
+		{
+			foreach (JsonElement p in pairs.EnumerateArray())
+			{
+				if (p[0].GetInt32() == id)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
 		private static List<Exhibit> Exhibits()
 		{
 			return _exhibits.GetValue(World, w =>
@@ -1194,15 +1280,26 @@ namespace GameServer
 		/// <summary>
 		/// The market's checks, kept until their fix: a trade-in (the stack given for its trade-in price each), an exhibit (the
 		/// stack at the price asked, in a free exhibit slot) and the collection of a sold exhibit's price. Refused when the item or
-		/// count is not in the bag, the market does not deal in it, the slots are full or nothing is sold.
+		/// count is not in the bag, the market does not deal in it, the slots are full or nothing is sold. A cancel checks one of
+		/// the character's exhibits still on the market (its items come back); refused when it is sold.
 		/// </summary>
 		private static byte[] BazarCheck(Bag bag, Packet request)
 		{
 			byte code = request.Code;
-			var ev = new EventBuilder(code == ReqBazarTradeIn ? EvBazarTradeIn : code == ReqBazarExhibitItem ? EvBazarExhibitItem : EvBazarCollectSoldPrice);
+			var ev = new EventBuilder(code == ReqBazarTradeIn ? EvBazarTradeIn : code == ReqBazarExhibitItem ? EvBazarExhibitItem : code == ReqBazarExhibitCancel ? EvBazarExhibitCancel : EvBazarCollectSoldPrice);
 			lock (bag)
 			{
 				bag.pending = null;
+				if (code == ReqBazarExhibitCancel)
+				{
+					Exhibit own = Own(bag).Find(e => e.exhibitId == request.Get<long>(1, 0L));
+					if (own == null || own.sold)
+					{
+						return ev.Add(0, own == null ? BazarCancelUnknown : BazarAlreadyBought).ToArray();
+					}
+					bag.pending = own;
+					return ev.Add(0, BazarSuccess).Add(1, new EventBuilder(0).Add(0, new EventBuilder(0).Add(44, new[] { ItemParameter(new BagItem { id = own.itemId }, own.stack) }))).ToArray();
+				}
 				if (code == ReqBazarCollectSoldPrice)
 				{
 					Exhibit sold = Own(bag).Find(e => e.exhibitId == request.Get<long>(1, 0L) && e.sold);
@@ -1234,15 +1331,39 @@ namespace GameServer
 		}
 
 		/// <summary>The fix of the check waiting: the items leave the bag (traded in for their gold, or onto the market as the
-		/// character's exhibit), or the sold exhibit's price comes into the bag and the exhibit leaves the list.</summary>
+		/// character's exhibit), or the sold exhibit's price comes into the bag and the exhibit leaves the list; a cancelled exhibit
+		/// leaves the market and the list, its items come back into the bag (a stack held grows, else a new item).</summary>
 		private static byte[] BazarFix(Bag bag, byte code)
 		{
-			var ev = new EventBuilder(code == ReqBazarTradeInFix ? EvBazarTradeInFix : code == ReqBazarExhibitItemFix ? EvBazarExhibitItemFix : EvBazarCollectSoldPriceFix);
+			var ev = new EventBuilder(code == ReqBazarTradeInFix ? EvBazarTradeInFix : code == ReqBazarExhibitItemFix ? EvBazarExhibitItemFix : code == ReqBazarExhibitCancelFix ? EvBazarExhibitCancelFix : EvBazarCollectSoldPriceFix);
 			lock (Exhibits())
 			lock (bag)
 			{
 				Exhibit pending = bag.pending;
 				bag.pending = null;
+				if (code == ReqBazarExhibitCancelFix)
+				{
+					if (pending == null || pending.sold || !Own(bag).Contains(pending))
+					{
+						return ev.Add(0, pending != null && pending.sold ? BazarAlreadyBought : BazarCancelUnknown).ToArray();
+					}
+					Own(bag).Remove(pending);
+					Exhibits().Remove(pending);
+					var back = new EventBuilder(0);
+					BagItem held = bag.items.Find(x => x.id == pending.itemId);
+					if (held != null)
+					{
+						held.count += pending.stack;
+						back.Add(79, new EventBuilder(0).Add(44, new[] { ItemParameter(held, held.count) }));
+					}
+					else
+					{
+						held = new BagItem { uniqueId = bag.nextUniqueId++, id = pending.itemId, count = pending.stack };
+						bag.items.Add(held);
+						back.Add(75, new EventBuilder(0).Add(44, new[] { ItemParameter(held, held.count) }));
+					}
+					return ev.Add(0, BazarSuccess).Add(1, back).Add(2, true).Add(3, OwnExhibits(bag)).ToArray();
+				}
 				BagItem item = bag.items.Find(x => x.uniqueId == bag.pendingUniqueId);
 				bool collect = code == ReqBazarCollectSoldPriceFix;
 				if (pending == null || collect != Own(bag).Contains(pending) || !collect && (item == null || item.count < pending.stack))

@@ -249,6 +249,41 @@ namespace Briletro.Tests
 			Assert.Equal((1, 550, true), (serverSword.limitBreak, server.gold, server.items.Find(i => i.uniqueId == serverSword.slotJewel[0]) == null));
 		}
 
+		// Job 20's awaken page: 觉醒 lists the equipment with an awaken entry (master/equip_awaken.txt), 铁剑's 选择 its form 觉醒铁剑
+		// (200 gold, 兽骨×1); 觉醒 turns it into a new 觉醒铁剑 (server and bag); the other 铁剑 is then refused (no 兽骨 left).
+		[Fact]
+		public void BlacksmithAwakensTheSwordThenLacksTheBone()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Inventory inventory = field.userData.inventory;
+			Character leader = field.GetLeaderCharacter();
+			leader.Position = new Vector3(6f, leader.Position.y, -2f);
+			Play.Click(GameObject.Find("FieldTouchPanel"));
+			Play.Until(main, () => field.sceneList.blackSmith != null && !field.sceneList.blackSmith.isBusy());
+			Play.Frames(10);
+			var shown = new System.Collections.Generic.List<string>();
+			foreach (string line in new[] { "觉醒成功。", "觉醒所需的素材或金币不足。" })
+			{
+				Play.ClickText("觉醒");
+				Play.Frames(10);
+				Pick(field.sceneList.blackSmith, 0);
+				Play.ClickText("选择");
+				Play.Frames(10);
+				Pick(field.sceneList.blackSmith, 0);
+				Play.Frames(3);
+				shown.Add(Showing("消耗金币 200  兽骨×1"));
+				Play.Click((LegacyUIRawImageButton)Play.Get(Play.Get(field.sceneList.blackSmith, "_window"), "_actionButton"));
+				Play.Until(main, () => Showing(line) != null, 120);
+				shown.Add(Showing(line));
+			}
+			var server = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001"));
+			Play.Stop(main);
+
+			Assert.Equal(new[] { "消耗金币 200  兽骨×1", "觉醒成功。", "消耗金币 200  兽骨×1", "觉醒所需的素材或金币不足。" }, shown);
+			Assert.Equal((1, 1, 0, 800), (inventory.bag.CheckExistCountByMstId(100030), inventory.bag.CheckExistCountByMstId(200001), inventory.bag.CheckExistCountByMstId(100002), inventory.gold.money));
+			Assert.Equal((1, 1, 800), (server.items.FindAll(i => i.id == 100030).Count, server.items.FindAll(i => i.id == 200001).Count, server.gold));
+		}
+
 		// The rules the pages rest on: a limit break raises the build's cap by rarity 3's step (10 -> 15 after one); a slot to
 		// open is the first closed, a core goes into the first open empty slot (none when all are set or closed).
 		[Fact]
@@ -270,9 +305,10 @@ namespace Briletro.Tests
 		}
 
 		// Job 18's selling at the Market NPC: 出售 lists Rika's sold exhibit (兽骨 80) and the bag at the market's prices; the sold
-		// one's 出售 twice collects its 80 gold, 回复药×5's twice exhibits it (出售中); 估价 then 兽骨's twice trades it in for 15.
+		// one's 出售 twice collects its 80 gold, 回复药×5's twice exhibits it (出售中), its 出售中 row's twice cancels it (back in the
+		// bag); 估价 then 兽骨's twice trades it in for 15.
 		[Fact]
-		public void MarketCollectsTheSoldPriceExhibitsAndTradesIn()
+		public void MarketCollectsTheSoldPriceExhibitsCancelsAndTradesIn()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
 			Inventory inventory = field.userData.inventory;
@@ -282,7 +318,8 @@ namespace Briletro.Tests
 			Play.Until(main, () => field.sceneList.marketMenu != null && Showing("出售") != null);
 			Play.Frames(10);
 			string[][] steps = { new[] { "出售", "兽骨×1  80 已售出", "可领取 80 金币。再按出售领取。", "已领取售出的金币。" },
-				new[] { null, "回复药×5  150", "以 150 金币出售。再按出售确认。", "已开始出售。" }, new[] { "估价", "兽骨×1  15", "可得 15 金币。再按估价确认。", "收购完成，谢谢！" } };
+				new[] { null, "回复药×5  150", "以 150 金币出售。再按出售确认。", "已开始出售。" },
+				new[] { null, "回复药×5  150 出售中", "取消出售，物品放回背包。再按出售确认。", "已取消出售，物品已放回背包。" }, new[] { "估价", "兽骨×1  15", "可得 15 金币。再按估价确认。", "收购完成，谢谢！" } };
 			foreach (string[] step in steps)
 			{
 				if (step[0] != null)
@@ -297,12 +334,12 @@ namespace Briletro.Tests
 					Play.Until(main, () => Showing(step[i]) != null, 120);
 				}
 			}
-			(int, bool, bool) after = (inventory.gold.money, inventory.bag.GetItemDataByMstId(100001) == null, inventory.bag.GetItemDataByMstId(100002) == null);
+			(int, int, bool) after = (inventory.gold.money, inventory.bag.CheckExistCountByMstId(100001), inventory.bag.GetItemDataByMstId(100002) == null);
 			var server = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001"));
 			Play.Stop(main);
 
-			Assert.Equal((1095, true, true), after);
-			Assert.Equal((1095, 1), (server.gold, server.exhibits.FindAll(e => e.itemId == 100001 && !e.sold).Count));
+			Assert.Equal((1095, 5, true), after);
+			Assert.Equal((1095, 0, 5), (server.gold, server.exhibits.FindAll(e => e.itemId == 100001).Count, server.items.Find(i => i.id == 100001).count));
 		}
 
 		// Jobs 30 and 27: the bag's sort popup's 稀有度（高） puts 惊喜礼盒 first, its Use brings a surprise present (回复药 ×2, the
@@ -445,6 +482,29 @@ namespace Briletro.Tests
 
 			Assert.True(now > items);
 			Assert.Equal(3, left);
+		}
+
+		// Job 36's web shop: the status menu's gem button opens it; 商店 builds the goods page (the web stand-in's product list:
+		// 回复药礼包 for 100); 返回 takes the page away with the shop.
+		[Fact]
+		public void WebShopShowsTheGoodsPage()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Play.SideMenu(field, "状态");
+			Play.Frames(40);
+			Play.Click(GameObject.Find("MoneyHeader").transform.GetChild(1).Find("RawImageButton(Clone)/Child2").gameObject);
+			Play.Until(main, () => field.sceneList.webShop != null && Showing("商店") != null);
+			Play.Frames(20);
+			Play.ClickText("商店");
+			Play.Until(main, () => Showing("回复药礼包") != null, 120);
+			string[] shown = { Showing("回复药礼包"), Showing("100") };
+			Play.ClickText("返回");
+			Play.Until(main, () => field.sceneList.webShop == null, 120);
+			bool gone = GameObject.Find("ShopWindow") == null;
+			Play.Stop(main);
+
+			Assert.Equal(new[] { "回复药礼包", "100" }, shown);
+			Assert.True(gone);
 		}
 
 		// Job 36: a tap by the lottery NPC opens lottery 1 (幸运彩票, 100 gold a ticket); 购买彩票 and the trade's 注册 buy a ticket
