@@ -528,7 +528,7 @@ namespace Briletro {
 
 		public UIEquipTemplateMenuItem(RectTransform parent, FieldMessageResource message) : base(parent) {
 			_message = message;
-			rectTransform.SetAnchor(RectTransformAnchor.Center);
+			rectTransform.SetAnchor(RectTransformAnchor.TopLeft);
 		}
 		/// <summary>
 		/// The order of children created here (button image, selected image, number text, name
