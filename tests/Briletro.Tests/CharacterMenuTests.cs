@@ -86,6 +86,32 @@ namespace Briletro.Tests
 			Assert.True(refused);
 		}
 
+		// Job 13's template applied: the world's 模板1 (the sword) is picked by a tap on its row's 选择 (inside the list's touch
+		// area) and 使用模板 gets it from the server, which then equips the set (EquipAll); the weapon slot shows 铁剑.
+		[Fact]
+		public void EquipTemplatePickedByItsRowIsAppliedByTheServer()
+		{
+			GameServer.World.Character rika = null;
+			FieldMain field = Play.ToField(out GameMain main, started: () => (rika = GameServer.Server.World.FindCharacter("norvelinpf_13800000001")).equipTemplates.Add(new GameServer.World.EquipTemplate { name = "模板1", main = new long[] { 3, 0, 0, 0, 0, 0, 0, 0 }, avatar = new long[8] }));
+			Play.SideMenu(field, "状态");
+			Play.Until(main, () => field.sceneList.statusMenu != null && Play.Get(field.sceneList.statusMenu, "_state").ToString() == "Update");
+			Play.ClickText("装备");
+			Play.Frames(10);
+			Play.ClickText("装备模板");
+			Play.Until(main, () => Showing("模板1") != null);
+			Play.Frames(10);
+			Play.Click(Showing("选择").gameObject);
+			Play.Frames(3);
+			Play.ClickText("使用模板");
+			Play.Until(main, () => rika.equips[0] == 3 && Showing("铁剑") != null);
+			long weapon = rika.equips[0];
+			string slot = GameObject.Find("UIEquipPartsMenu").transform.GetChild(0).GetChild(1).GetComponent<Text>().text;
+			Play.Stop(main);
+
+			Assert.Equal(3, weapon);
+			Assert.Equal("铁剑", slot);
+		}
+
 		// Job 21 from a tap by the JobMaster NPC (its script's ScriptEventPlayer.CallJobChange): the first-time guide, the job list
 		// of rank 1 (no change button on the current job), 魔法师 confirmed with Yes; the server keeps the new job, the menu closes.
 		[Fact]
