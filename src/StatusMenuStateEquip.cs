@@ -435,10 +435,8 @@ namespace Briletro
 
 			_menuMain.UpdateStatus();
 			_menuMain.UpdateEquipPartsMenu();
-			if (_menuUi.uiSubEquipMenu != null && _menuUi.uiSubEquipMenu.IsActive())
-			{
-				_menuUi.uiSubEquipMenu.SetData(_menuContext.currentCharacterStatus, _menuContext.currentCharacter);
-			}
+			// the equipment may open or close sub-equip slots (an owned skill's passive on the weapon worn)
+			OpenSubEquipMenu();
 			_menuUi.uiEquipStatusMenu.SetEquipItemName(string.Empty);
 			CloseItemList();
 

@@ -8,7 +8,7 @@ namespace GameServer
 	public static partial class Server
 	{
 		// the bond list (ReqBondMyList, the status menu's active bond name) is answered with the bond menu's (Server.SocialMenus.cs)
-		private const byte ReqJobList = 40, ReqJobChange = 41, ReqEquip = 122, ReqEquip2 = 136, ReqOtherMood = 66, ReqMoodChange = 241;
+		private const byte ReqJobList = 40, ReqJobChange = 41, ReqEquip = 122, ReqEquip2 = 136, ReqSubEquip = 123, ReqSubEquip2 = 137, ReqOtherMood = 66, ReqMoodChange = 241;
 		private const byte EvJobList = 40, EvOtherMood = 66, EvMyMood = 250;
 		private const byte ReqDeckChoice = 124, ReqPartnerBuildUp = 64, ReqPartnerPresent = 67, ReqPartnerBuildState = 68, ReqPartnerBuildReset = 70;
 		private const byte ReqPartnerLimitBreak = 65, EvPartnerLimitBreak = 65;
@@ -51,6 +51,14 @@ namespace GameServer
 				if (request.Get<int>(30, 0) == c.objectId)
 				{
 					c.equips = System.Array.ConvertAll(request.Get<object[]>(44, new object[0]), v => (long)v);
+				}
+				break;
+			case ReqSubEquip:
+			case ReqSubEquip2:
+				// the sub equipment (as many slots as the character's skill passives open): kept and sent back in the status
+				if (request.Get<int>(30, 0) == c.objectId)
+				{
+					c.subEquips = System.Array.ConvertAll(request.Get<object[]>(44, new object[0]), v => (long)v);
 				}
 				break;
 			case ReqDeckChoice:

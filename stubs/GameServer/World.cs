@@ -30,7 +30,7 @@ namespace GameServer
 			// the partner's build (life, power, vitality, magic power, magic vitality), its build value and favorability
 			public int[] partnerBuild = new int[5];
 			public int partnerBuildValue, partnerFavorability, partnerLimitBreak;
-			public long[] equips = new long[8], avatarEquips = new long[8];
+			public long[] equips = new long[8], avatarEquips = new long[8], subEquips = new long[0];
 			public string mood = string.Empty;
 			// the mounts opened (mount id, level, limit breaks, look id; world file), the registered one (0: none) and whether it is ridden
 			public List<int[]> rides { get; set; } = new List<int[]>();

@@ -112,6 +112,41 @@ namespace Briletro.Tests
 			Assert.Equal("铁剑", slot);
 		}
 
+		// Job 13's sub equipment: 斩击's passive (master/ability_effect.txt) opens two sub-equip slots while 铁剑 is worn, so the
+		// sub-equip page opens once the sword is equipped; its first slot takes 护身符 (the server keeps it and sends it back).
+		[Fact]
+		public void SubEquipPageOpensWithTheSwordAndTakesTheCharm()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			var rika = GameServer.Server.World.FindCharacter("norvelinpf_13800000001");
+			Play.SideMenu(field, "状态");
+			Play.Until(main, () => field.sceneList.statusMenu != null && Play.Get(field.sceneList.statusMenu, "_state").ToString() == "Update");
+			Play.ClickText("装备");
+			Play.Frames(10);
+			bool closedWithoutSword = GameObject.Find("UISubEquipMenu") == null;
+			System.Action<GameObject> equipFirstRow = slot =>
+			{
+				Play.Click(slot);
+				Play.Frames(10);
+				Play.Click(GameObject.Find("EquipTabWindow").transform.GetChild(2).GetChild(0).GetChild(0).GetChild(0).gameObject);
+				Play.Frames(10);
+				Play.Click(GameObject.Find("EquipTabWindow").transform.GetChild(3).GetChild(2).gameObject);	// 装备
+				Play.Frames(20);
+			};
+			equipFirstRow(GameObject.Find("UIEquipPartsMenu").transform.GetChild(0).GetChild(2).gameObject);	// the weapon slot: 铁剑
+			Transform sub = GameObject.Find("UISubEquipMenu").transform;
+			int slots = sub.childCount;
+			equipFirstRow(sub.GetChild(0).GetChild(2).gameObject);
+			Play.Until(main, () => rika.subEquips.Length > 0 && rika.subEquips[0] != 0);
+			string shown = sub.GetChild(0).GetChild(1).GetComponent<Text>().text;
+			Play.Stop(main);
+
+			Assert.True(closedWithoutSword);
+			Assert.Equal(2, slots);
+			Assert.Equal("护身符", shown);
+			Assert.Equal(new long[] { 16, 0 }, rika.subEquips);	// the charm's unique id: its place in the world's bag
+		}
+
 		// Job 21 from a tap by the JobMaster NPC (its script's ScriptEventPlayer.CallJobChange): the first-time guide, the job list
 		// of rank 1 (no change button on the current job), 魔法师 confirmed with Yes; the server keeps the new job, the menu closes.
 		[Fact]
