@@ -237,3 +237,5 @@ def equip_awaken():
 			data += b"".join(struct.pack("<ihi", *c) for c in costs)
 	open(src[:-4] + ".bin", "wb").write(data)
 equip_awaken()
+def ability_effect(): write_rows("ability_effect", 1, "ibibhhiiib")
+ability_effect()
