@@ -509,6 +509,7 @@ namespace Briletro
 			}
 			if (fieldContext.housingManager.IsActiveHousingMap(fieldContext.mapManager.mapId))
 			{
+				fieldContext.housingManager.Update();
 				if (fieldContext.housingManager.TakeEditEntry())
 				{
 					sceneDirector.TransitionHousingEditMode();

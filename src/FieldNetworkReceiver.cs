@@ -1244,7 +1244,7 @@ namespace Briletro
 		}
 
 		public void OnRecvEnterRoomEvent(EnterRoomEvent packet) { _field.fieldContext.housingManager.OnRecvEnterRoomEvent(packet); }
-		public void OnRecvHousingRoomDividedTransEvent(HousingRoomDividedTransEvent packet) { }
+		public void OnRecvHousingRoomDividedTransEvent(HousingRoomDividedTransEvent packet) { _field.fieldContext.housingManager.OnRecvHousingRoomDividedTransEvent(packet); }
 		public void OnRecvHousingFlagListEvent(HousingFlagListEvent packet) { }
 	}
 }

@@ -95,11 +95,63 @@ namespace Briletro
 			_housingData.roomId = new HousingRoomId { wallId = room.WallTypeId, floorId = room.FloorTypeId, ceilingId = room.CeilingTypeId, landscapeId = room.LandscapeTypeId };
 			_housingData.roomSize = HousingUtility.HousingRoomGradeToSizeFlag(room.RoomGrade);
 			_housingData.unlockRoomSize = room.UnlockRoomSizeFlag;
-			_housingData.instancedBlockList.Clear();
+			DestroyBlocks();
 			for (int i = 0; i < _housingData.isPortalLocated.Length; i++)
 			{
 				_housingData.isPortalLocated[i] = false;
 			}
+			// 置物のモデルは部屋にいる間読んでおく (編集モードもこれで置く)
+			if (_housingData.blockResources == null)
+			{
+				_housingData.blockResources = new HousingBlockResources();
+				_housingData.blockResources.Load(GlobalData.masterDatas);
+			}
+		}
+
+		/// <summary>部屋の置物 (入室結果の後に頁ごとに届く): 部屋のブロックとして置く</summary>
+		public void OnRecvHousingRoomDividedTransEvent(HousingRoomDividedTransEvent packet)
+		{
+			if (!_isActive || packet.objectList == null)
+			{
+				return;
+			}
+			HousingGridPosition size = new HousingGridPosition(_housingData.roomSize);
+			for (int i = 0; i < packet.objectList.Length; i++)
+			{
+				HousingEditObjectParameter obj = packet.objectList[i];
+				HousingBlock block = new HousingBlock(_housingData.blockResources, obj.ObjectMstId, GlobalData.masterDatas.masterHousingObjectData.GetById(obj.ObjectMstId),
+					_housingData.instancedBlockList.Count, HousingUtility.GRID_WORLD_POSITION, size, HousingBlock.GameMode.Visit);
+				block.SetGridPosition(HousingUtility.ObjPosNumberToGridPosition(obj.ObjPosNumber, size));
+				block.SetRotation(obj.RotY);
+				HousingUtility.AdjustValuePacketToBlock(obj.AdjustList, out int x, out int y, out int z);
+				block.SetAdjustValue(x, y, z);
+				block.SetFallOfFlag(obj.EnableFallOff);
+				block.StartInstantiate();
+				_housingData.instancedBlockList.Add(block);
+			}
+		}
+
+		/// <summary>部屋にいる間毎フレーム: 読み込み中だった置物のモデルを建てる</summary>
+		public void Update()
+		{
+			if (_housingData.blockResources == null)
+			{
+				return;
+			}
+			_housingData.blockResources.Update();
+			for (int i = 0; i < _housingData.instancedBlockList.Count; i++)
+			{
+				_housingData.instancedBlockList[i].Update();
+			}
+		}
+
+		private void DestroyBlocks()
+		{
+			for (int i = 0; i < _housingData.instancedBlockList.Count; i++)
+			{
+				_housingData.instancedBlockList[i].Destroy();
+			}
+			_housingData.instancedBlockList.Clear();
 		}
 
 		public void OnRecvHousingFlagListEvent(HousingFlagListEvent packet)
@@ -115,6 +167,8 @@ namespace Briletro
 		public void Clear()
 		{
 			_housingData.roomController?.Destroy();
+			DestroyBlocks();
+			_housingData.blockResources?.Destroy();
 			_isActive = false;
 			_isChangeRoom = false;
 			_isEditEntry = false;

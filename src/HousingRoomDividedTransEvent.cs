@@ -1,11 +1,12 @@
 namespace Briletro
 {
 	/// <summary>
-	/// ハウジング部屋データ分割転送: ページ番号
+	/// ハウジング部屋データ分割転送: ページ番号と、その頁の置物 (編集の保存で送ったのと同じ形)
 	/// </summary>
 	public class HousingRoomDividedTransEvent : EventPacketBase
 	{
 		public int pageNum;
+		public HousingEditObjectParameter[] objectList;
 
 		public override EventCode GetEventCode()
 		{
@@ -21,6 +22,7 @@ namespace Briletro
 				switch (reader.ReadParameterCode())
 				{
 					case 0: pageNum = reader.ReadPackInt32(); break;
+					case 1: objectList = reader.ReadParameterPacketArray<HousingEditObjectParameter>(); break;
 					default: reader.SkipParameter(); break;
 				}
 			}

@@ -148,9 +148,11 @@ namespace GameServer
 					if (at >= 0 && c != null)
 					{
 						var r = rooms[at];
+						List<byte[]> pages = RoomPages(own ? account : OwnerAccount(request.GetInt(0)));
 						events.Add(new EventBuilder(EvEnterRoom).Add(0, true).Add(1, new EventBuilder(0).Add(0, (r.floor << 16) | r.number).Add(1, r.floor)
 							.Add(2, r.number).Add(3, r.grade).Add(4, 0).Add(5, r.name).Add(6, r.entrance).Add(7, (byte)0).Add(8, 1).Add(9, 1).Add(10, 1)
-							.Add(11, 1).Add(12, 0).Add(13, 0)).Add(2, request.GetInt(2)).Add(5, false).ToArray());
+							.Add(11, 1).Add(12, 0).Add(13, 0)).Add(2, request.GetInt(2)).Add(4, pages.Count).Add(5, false).ToArray());
+						events.AddRange(pages);
 						EnterMap(c, HousingMapId, events);
 					}
 				}
@@ -566,6 +568,38 @@ namespace GameServer
 				answer.Add(4, result);
 			}
 			events.Add(answer.ToArray());
+		}
+
+		// the room's saved objects as HousingRoomDividedTrans pages of 100 (HousingFixEditRoomReq.DataNumPerPacket), sent after EnterRoom
+		private const byte EvHousingRoomDividedTrans = 158;
+
+		private static List<byte[]> RoomPages(string owner)
+		{
+			var pages = new List<byte[]>();
+			var list = new List<EventBuilder>();
+			lock (_roomObjects)
+			{
+				if (owner != null && _roomObjects.TryGetValue(owner, out var objects))
+				{
+					foreach (Packet o in objects.Values)
+					{
+						list.Add(new EventBuilder(0).Add(0, o.GetInt(0)).Add(1, o.GetInt(1)).Add(2, (byte)o.GetInt(2))
+							.Add(3, Array.ConvertAll(o.Get(3, new object[0]), Convert.ToInt32)).Add(4, o.Get(4, false)));
+					}
+				}
+			}
+			for (int page = 0; page * 100 < list.Count; page++)
+			{
+				pages.Add(new EventBuilder(EvHousingRoomDividedTrans).Add(0, page).Add(1, list.GetRange(page * 100, Math.Min(100, list.Count - page * 100)).ToArray()).ToArray());
+			}
+			return pages;
+		}
+
+		/// <summary>The account whose character has this id (null: none).</summary>
+		private static string OwnerAccount(int characterId)
+		{
+			World.Account a = World.accounts.Find(x => x.characters.Exists(c => c.objectId == characterId));
+			return a?.id;
 		}
 
 		private static List<(byte floor, byte number, byte grade, string name, bool entrance)> RoomsOf(string account)
