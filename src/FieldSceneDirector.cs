@@ -3110,6 +3110,8 @@ namespace Briletro
 			if(_field.sceneList.housingEditMode.IsFinished() == true)
 			{
 				_field.sceneList.housingEditMode = null;
+				// 編集モードが隠したフィールドの UI を戻してから pop (アルバムと同じ)
+				_field.ShowFieldUI(true);
 				TransitionPopStateBySimpleScreenMenuMode();
 				_field.ExitHousingRoom();
 			}
