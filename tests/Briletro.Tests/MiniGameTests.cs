@@ -393,6 +393,33 @@ namespace Briletro.Tests
 
 		static bool Shown(string text) => System.Array.Exists(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.gameObject.activeInHierarchy && t.text == text);
 
+		// Job 45: a saved room's objects come back on entry: the server sends them after EnterRoom (HousingRoomDividedTrans)
+		// and the edit mode takes them as the room's blocks (木块 at its cell and turn, counted, its blank model built).
+		[Fact]
+		public void HousingRoomEntryBringsBackTheSavedBlocks()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			var block = new HousingEditObjectParameter { ObjectMstId = 101, ObjPosNumber = 23, RotY = 1, AdjustList = new[] { 0, 0, 0 } };
+			field.fieldContext.sendBuffer.SendHousingFixEditRoom(new int[0], new[] { block }, 10);
+			Play.Frames(10);
+			int me = field.fieldContext.characterManager.GetPlayer().NetworkId;
+			field.fieldContext.housingManager.StartHousingEdit(me);
+			field.MapChangeForHousingRoom(me, 0, 3);
+			Play.Until(main, () => field.sceneList.housingEditMode != null && State(field.sceneList.housingEditMode, "_state") == "Update", 300);
+			var edit = (HousingGeneralParameter)Play.Get(field.sceneList.housingEditMode, "_generalParam");
+			var size = new HousingGridPosition(edit.housingData.roomSize);
+			var placed = new System.Collections.Generic.List<(int, int, int, bool)>();
+			foreach (HousingBlock b in edit.dicBlockInstance.Values)
+			{
+				placed.Add((b.objectId, HousingUtility.GridPositionToObjPosNumber(b.gridPos, size), b.rotY, Play.Get(b, "_gobjBlock") != null));
+			}
+			int counted = edit.currentLocateNumBlock;
+			Play.Stop(main);
+
+			Assert.Equal(new[] { (101, 23, 1, true) }, placed);
+			Assert.Equal(1, counted);
+		}
+
 		// Undo and redo of housing edits: an undo steps back one command, a new command drops what was undone, the history
 		// keeps the last ten.
 		[Fact]
