@@ -223,12 +223,12 @@ namespace Briletro
 
 		protected void CreatePopupNoYes(string title, string message)
 		{
-			CreatePopup(title, message, CommonMessage(105), CommonMessage(104));
+			CreatePopup(title, message, CommonMessage(103), CommonMessage(102));
 		}
 
 		protected void CreatePopupCancelEnter(string title, string message)
 		{
-			CreatePopup(title, message, CommonMessage(103), CommonMessage(102));
+			CreatePopup(title, message, CommonMessage(105), CommonMessage(104));
 		}
 
 		private string CommonMessage(int id)
