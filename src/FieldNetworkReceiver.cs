@@ -1183,6 +1183,11 @@ namespace Briletro
 			if (scenes.AlstCardBattleAcceptInviteMenu != null) scenes.AlstCardBattleAcceptInviteMenu.OnRecvAlstCardBattleAcceptInviteEvent(packet);
 			if (scenes.AlstCardBattle != null) scenes.AlstCardBattle.OnRecvAlstCardBattleEvent(packet);
 			if (scenes.AlstCardMenu != null) scenes.AlstCardMenu.OnRecvAlstCardBattleEvent(packet);
+			// 他のプレイヤーからの招待: 受ける側の画面を開く (開いた画面はこの招待の知らせを受けない)
+			if (packet.Operation == AlstCardBattleOperationCode.ReceiveBattleInviteInfo)
+			{
+				_field.sceneDirector.AcceptInviteAlstCardBattleFromOPC(packet.InviteParam.targetCharacterId, packet.InviteParam.gameRule);
+			}
 		}
 
 		// ---- ハウジング ----

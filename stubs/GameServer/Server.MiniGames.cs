@@ -2,6 +2,7 @@
 // medals and bag and each account's table, kept while the server runs.
 using System;
 using System.Collections.Generic;
+using System.Net.Sockets;
 using System.Text.Json;
 
 namespace GameServer
@@ -85,6 +86,9 @@ namespace GameServer
 		}
 
 		private static readonly Dictionary<string, CardBattle> _cardBattles = new Dictionary<string, CardBattle>();
+		// invites to a connected player on the map, by the invited account: the inviting account and the rule, until answered
+		private const byte AcInviteInfo = 2;
+		private static readonly Dictionary<string, (string inviter, byte rule)> _cardInvites = new Dictionary<string, (string, byte)>();
 		private const byte ReqTryFishing = 144, ReqTryMining = 165;
 		// the bag's items (by unique id, their place in the world's list from 1) used up while the server runs
 		private static readonly Dictionary<long, int> _used = new Dictionary<long, int>();
@@ -726,6 +730,17 @@ namespace GameServer
 					// the invited player (an other player on the leader's map) takes it at once with his last deck
 					World.Character c = World.FindCharacter(account);
 					int target = invite.GetInt(0);
+					string invited = c == null ? null : JoinedAccount(target, c.mapId);
+					if (invited != null)
+					{
+						// a connected player is told of the invite and answers it himself
+						byte rule = Convert.ToByte(invite.Parameters.GetValueOrDefault(1, (byte)0));
+						_cardInvites[invited] = (account, rule);
+						events.Add(answer.Add(1, AcSuccess).ToArray());
+						PushTo(invited, account, new EventBuilder(EvAlstCardBattle).Add(0, AcInviteInfo).Add(1, AcSuccess)
+							.Add(2, new EventBuilder(0).Add(0, c.objectId).Add(1, rule).Add(2, false).Add(3, false)).ToArray());
+						break;
+					}
 					if (c == null || OtherPlayer(c, target) == null)
 					{
 						events.Add(answer.Add(1, AcFailure).ToArray());
@@ -735,6 +750,27 @@ namespace GameServer
 					events.Add(answer.Add(1, AcSuccess).ToArray());
 					var accepted = new EventBuilder(0).Add(0, target).Add(1, Convert.ToByte(invite.Parameters.GetValueOrDefault(1, (byte)0))).Add(2, false).Add(3, true);
 					events.Add(new EventBuilder(EvAlstCardBattle).Add(0, AcInviteResult).Add(1, AcSuccess).Add(2, accepted).Add(8, end).ToArray());
+					break;
+				}
+			case AcInviteResult:
+				{
+					// the invited player's answer goes to him and to the inviter; accepted, each plays against the other
+					World.Character c = World.FindCharacter(account);
+					if (c == null || !_cardInvites.Remove(account ?? string.Empty, out var asked) || World.FindCharacter(asked.inviter) == null)
+					{
+						events.Add(answer.Add(1, AcFailure).ToArray());
+						break;
+					}
+					World.Character inviter = World.FindCharacter(asked.inviter);
+					bool accept = invite.Get(3, false);
+					if (accept)
+					{
+						_cardBattles[account ?? string.Empty] = new CardBattle { opponent = inviter.objectId };
+						_cardBattles[asked.inviter] = new CardBattle { opponent = c.objectId };
+					}
+					events.Add(answer.Add(1, AcSuccess).Add(2, new EventBuilder(0).Add(0, inviter.objectId).Add(1, asked.rule).Add(2, false).Add(3, accept)).Add(8, end).ToArray());
+					PushTo(asked.inviter, account, new EventBuilder(EvAlstCardBattle).Add(0, AcInviteResult).Add(1, accept ? AcSuccess : AcCancel)
+						.Add(2, new EventBuilder(0).Add(0, c.objectId).Add(1, asked.rule).Add(2, false).Add(3, accept)).Add(8, end).ToArray());
 					break;
 				}
 			case AcCardDeck:
@@ -791,6 +827,44 @@ namespace GameServer
 				_cardBattles.Remove(account ?? string.Empty);
 				events.Add(answer.Add(1, AcSuccess).ToArray());
 				break;
+			}
+		}
+
+		/// <summary>The account of a connected player whose character has this id on the map (null: none).</summary>
+		private static string JoinedAccount(int objectId, int mapId)
+		{
+			lock (_joined)
+			{
+				foreach (string other in _joined.Values)
+				{
+					World.Character o = World.FindCharacter(other);
+					if (o != null && o.objectId == objectId && o.mapId == mapId)
+					{
+						return other;
+					}
+				}
+			}
+			return null;
+		}
+
+		/// <summary>An event from one account to another's connections (each first told of the sender's character once).</summary>
+		private static void PushTo(string account, string from, byte[] ev)
+		{
+			World.Character c = World.FindCharacter(from);
+			lock (_joined)
+			{
+				foreach (KeyValuePair<NetworkStream, string> other in _joined)
+				{
+					if (other.Value != account)
+					{
+						continue;
+					}
+					if (_introduced.Add((other.Key, from)))
+					{
+						Push(other.Key, Entrant(c));
+					}
+					Push(other.Key, ev);
+				}
 			}
 		}
 

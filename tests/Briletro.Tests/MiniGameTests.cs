@@ -175,6 +175,37 @@ namespace Briletro.Tests
 			Assert.Equal(FieldState.WalkNormal, after);
 		}
 
+		// Job 49, the invited side: another player on the map (a second connection, Aira) invites Rika; the server tells her
+		// client, which opens the received invite; her yes answers it: Aira hears the acceptance and Rika's battle opens.
+		[Fact]
+		public void CardBattleInviteFromAnotherPlayerOpensTheBattle()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			var queue = new EventPacketQueue();
+			var other = new PeerConnection(GameServer.Server.Address, "Likoi.Server", NetworkProtocol.Tcp);
+			NetworkTests.Pump(other, queue, () => other.Connected);
+			NetworkTests.Check(other, "player1");
+			other.Send(new EnterFieldReq(1001));
+			System.Func<bool> pump = () => { other.FlushSendBuffer(); other.ReceiveBuffer(queue); return false; };
+			// Aira steps on the map (so Rika's client shows her), then invites
+			other.Send(new MoveReq(new Vector3(1f, 0f, 1f), 0f, MoveInterpolation.Walk));
+			Play.Until(main, pump, 30);
+			other.Send(new AlstCardBattleReq(AlstCardBattleOperationCode.SendBattleInvite) { InviteParam = new AlstCardBattleInviteParameter { targetCharacterId = 102, gameRule = AlstCardBattleRule.Originalrule } });
+			Play.Until(main, () => pump() || (field.sceneList.AlstCardBattleAcceptInviteMenu != null && Play.Get(field.sceneList.AlstCardBattleAcceptInviteMenu, "_alert") != null), 60);
+			var asked = (field.GetState(), ((AlstCardBattleInviteData)Play.Get(field.sceneList.AlstCardBattleAcceptInviteMenu, "_inviteData")).characterName);
+			Answer((UIPopupWindow)Play.Get(field.sceneList.AlstCardBattleAcceptInviteMenu, "_alert"), (int)PopupWindowWithNoYes.StateId.Yes);
+			Play.Until(main, () => pump() || field.GetState() == FieldState.AlstCardBattleMode, 120);
+			FieldState battle = field.GetState();
+			AlstCardBattleEvent heard = null;
+			for (AlstCardBattleEvent e; (e = queue.PopEventPacket<AlstCardBattleEvent>(EventCode.AlstCardBattle)) != null; ) heard = e.Operation == AlstCardBattleOperationCode.BattleInviteResult ? e : heard;
+			other.DisconnectNow();
+			Play.Stop(main);
+
+			Assert.Equal((FieldState.AlstCardBattleAcceptInviteMode, "Aira"), asked);
+			Assert.Equal(FieldState.AlstCardBattleMode, battle);
+			Assert.Equal((AlstCardBattleResult.Success, 102, true), (heard.Result, heard.InviteParam.targetCharacterId, heard.InviteParam.isAccept));
+		}
+
 		// A tap on a gesture view at a screen point: pointer down, then up the next frame.
 		static void Tap(GameObject view, Vector2 at)
 		{
