@@ -190,6 +190,10 @@ namespace Briletro
 			ui._nameWindow.softwareKeyboard = new SoftwareKeyboard();
 			ui._finalConfirmWindow = CreateView<LegacyUIButton>(CharacterCreateResourceType.PrefabButton, "FinalConfirm", 0);
 			ui._finalConfirmWindow.pointerUpInside = OnClickFinalConfirmOK;
+			// 色のスライダーの見出し: 色相・彩度・明度・光沢 (髪の影は三本)
+			foreach (var colorWindow in new[] { ui._skinColorWindow, ui._hairColorWindow, ui._hairSubColorWindow, ui._hairShadeAddColorWindow, ui._leftEyeColorWindow, ui._rightEyeColorWindow, ui._eyebrowColorWindow }) {
+				for (int i = 0; i < colorWindow.sliders.Length; i++) colorWindow.sliders[i].SetText("", "", _message.GetMessage(CharacterCreateMsgNo.CREATE_MSG_COLOR_HUE + i));
+			}
 
 			// 背景とモデルのタップ・ドラッグ
 			var mainArea = CreateView<LegacyUIView>(CharacterCreateResourceType.PrefabRawImageScroll, "MainArea", 0);
@@ -375,6 +379,8 @@ namespace Briletro
 		// 詳細ページの項目を切り替える: 選んだ項目のパネルだけを右に出す
 		private void SetDetailMode(CharacterCreateDetailMode mode, bool animation)
 		{
+			SetColorSliders(mode == CharacterCreateDetailMode.HairColor ? _menuUI._hairColorWindow : mode == CharacterCreateDetailMode.EyeColor ? _menuUI._leftEyeColorWindow
+				: mode == CharacterCreateDetailMode.SkinColor ? _menuUI._skinColorWindow : null);
 			LegacyUIView[] views = { _currentHairColorWindow ?? _menuUI._hairColorWindow, _currentEyeColorWindow ?? _menuUI._leftEyeColorWindow,
 				_currentSkinColorWindow ?? _menuUI._skinColorWindow, _menuUI._breastSizeWindow, _menuUI._muscleMassWindow };
 			ShowDetailView(views, (int)mode, animation);
@@ -382,6 +388,8 @@ namespace Briletro
 
 		private void SetDetail1Mode(CharacterCreateDetail1Mode mode, bool animation)
 		{
+			SetColorSliders(mode == CharacterCreateDetail1Mode.HairSubColor ? _menuUI._hairSubColorWindow
+				: mode == CharacterCreateDetail1Mode.HairShadeAddColor ? _menuUI._hairShadeAddColorWindow : null);
 			LegacyUIView[] views = { _currentHairSubColorWindow ?? _menuUI._hairSubColorWindow, _currentHairShadeAddColorWindow ?? _menuUI._hairShadeAddColorWindow,
 				_menuUI._hairAdjustWindow, _menuUI._noseAdjustWindow, _menuUI._noseShapeWindow };
 			ShowDetailView(views, (int)mode, animation);
@@ -389,9 +397,27 @@ namespace Briletro
 
 		private void SetDetail2Mode(CharacterCreateDetail2Mode mode, bool animation)
 		{
+			SetColorSliders(mode == CharacterCreateDetail2Mode.EyebrowColor ? _menuUI._eyebrowColorWindow : null);
 			LegacyUIView[] views = { _menuUI._eyeSizeWindow, _menuUI._eyePositionWindow, _currentEyebrowColorWindow ?? _menuUI._eyebrowColorWindow,
 				_menuUI._eyebrowShapeWindow, _menuUI._mouthAdjustWindow };
 			ShowDetailView(views, (int)mode, animation);
+		}
+
+		// 色の項目を開く時: スライダー (と色の一覧の選択) を編集中のモデルの今の色の HSV に合わせる。スライダーの効果音は鳴らさない
+		private void SetColorSliders(LegacyUICharacterCreateSliders sliders)
+		{
+			CharacterCreateModel model = _editModel.current;
+			int se = _playSEId;
+			if (sliders == _menuUI._hairColorWindow) SetHairColor(model.GetHairColor());
+			else if (sliders == _menuUI._hairSubColorWindow) SetHairSubColor(model.GetHairSubColor());
+			else if (sliders == _menuUI._hairShadeAddColorWindow) SetHairShadeAddColor(model.GetHairShadeAddColor());
+			else if (sliders == _menuUI._skinColorWindow) SetSkinColor(model.GetSkinColor());
+			else if (sliders == _menuUI._eyebrowColorWindow) SetEyebrowColor(model.GetEyebrowColor());
+			else if (sliders == _menuUI._leftEyeColorWindow) {
+				SetLeftEyeColor(model.GetLeftEyeColor(), true);
+				SetRightEyeColor(model.GetRightEyeColor());
+			}
+			_playSEId = se;
 		}
 
 		private void ShowDetailView(LegacyUIView[] views, int index, bool animation)

@@ -93,7 +93,8 @@ public class CharacterCreateTests
 	}
 
 	// Job 6 from the title: the female preset chosen gives the avatar and the edited model the values it holds (system/
-	// character_preset.txt); on the detail page the hair colour's value slider, dragged by its thumb, sets the hair's colour.
+	// character_preset.txt); on the detail page the hair colour's sliders open at the hair's colour with their labels, and the
+	// value slider, dragged by its thumb, sets the hair's colour.
 	[Fact]
 	public void PresetGivesItsValuesAndAColourSliderSetsTheHairColour()
 	{
@@ -114,6 +115,8 @@ public class CharacterCreateTests
 		var applied = (avatar.faceId, avatar.hairId, avatar.age, avatar.height, (Color)avatar.hairColor, (Color)avatar.skinColor);
 		Color before = model.GetHairColor();
 		LegacyUICharacterCreateSlider[] sliders = ui._hairColorWindow.sliders;
+		ColorExtension.GetHSV(ref before, out Color beforeHsv);
+		var opened = (sliders[2].slider.GetValue(), sliders[3].slider.GetValue(), ((CustomText)Play.Get(sliders[0], "_label")).text);
 		var thumb = ((Component)Play.Get(sliders[2].slider, "_targetImage")).gameObject;
 		Play.Drag(thumb, GameObject.Find("UICamera").GetComponent<Camera>().WorldToScreenPoint(thumb.transform.position), new Vector2(20, 0), 2);
 		ColorExtension.SetHSV(sliders[0].slider.GetValue() / 360, sliders[1].slider.GetValue() / 360, sliders[2].slider.GetValue() / 360, out Color expected);
@@ -121,7 +124,8 @@ public class CharacterCreateTests
 		Play.Stop(main);
 
 		Assert.Equal(held, applied);
-		Assert.Equal((preset.faceId, (Color)preset.hairColor, preset.age), (model.GetFace(), before, model.custom.GetAge()));
+		Assert.Equal((preset.faceId, true, preset.age), (model.GetFace(), before == (Color)preset.hairColor, model.custom.GetAge()));
+		Assert.Equal((beforeHsv.b * 360, before.a * 360, "色相"), opened);
 		Assert.NotEqual(before, after);
 		Assert.Equal((expected.r, expected.g, expected.b), (after.r, after.g, after.b));
 	}
