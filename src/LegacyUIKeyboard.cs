@@ -258,6 +258,11 @@ namespace Briletro
 		/// </summary>
 		private void UpdateInput(float deltaTime)
 		{
+			// Only the shown keyboard takes keys: a hidden one (the field's chat) would take the walking keys as text.
+			if (!inputView.IsShow())
+			{
+				return;
+			}
 			PadData pad = InputManager.GetPad(0);
 			Vector2 dir = new Vector2(((pad.down & PadButton.Right) != 0 ? 1f : 0f) - ((pad.down & PadButton.Left) != 0 ? 1f : 0f), ((pad.down & PadButton.Up) != 0 ? 1f : 0f) - ((pad.down & PadButton.Down) != 0 ? 1f : 0f));
 			if (PadMove(dir))

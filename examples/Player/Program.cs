@@ -207,7 +207,9 @@ public static class Program
 		var field = fields.Length > 0 ? fields[0] : null;
 		if (field == null)
 		{
-			TypeKeys(text);
+			// Return (the decide key) ends only text for the game's own text field; walking keys on the touch panel end without it.
+			bool textField = Array.Exists(go.GetComponentsInChildren<MonoBehaviour>(), c => c.GetType().Name == "LegacyUITextField");
+			TypeKeys(textField ? text + "\r" : text);
 			Console.WriteLine("typed keys into " + go.name + " (frame " + Time.frameCount + ")");
 			return;
 		}
@@ -217,10 +219,10 @@ public static class Program
 	}
 
 	// The game's own text field takes the keyboard itself: each character's key (Shift held for a capital) is
-	// pressed for a frame and released, then Return.
+	// pressed for a frame and released ('\r': Return).
 	static void TypeKeys(string text)
 	{
-		foreach (char c in text + "\r")
+		foreach (char c in text)
 		{
 			KeyCode key = c == '\r' ? KeyCode.Return : c == ' ' ? KeyCode.Space : char.IsDigit(c) ? KeyCode.Alpha0 + (c - '0')
 				: c >= 'a' && c <= 'z' || c >= 'A' && c <= 'Z' ? KeyCode.A + (char.ToLowerInvariant(c) - 'a') : throw new ArgumentException("no key for " + c);

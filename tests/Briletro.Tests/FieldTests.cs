@@ -37,7 +37,8 @@ namespace Briletro.Tests
 			Assert.Equal((4f, -3f), (position.x, position.z));
 		}
 
-		// Another player (a second connection on map 1001) sees the leader's walk as moves the server keeps, and the two chat.
+		// Another player (a second connection on map 1001) sees the leader's walk as moves the server keeps, and the two chat
+		// (keys pressed while the chat's keyboard is closed walk and do not go into the chat).
 		[Fact]
 		public void WalkAndChatReachAnotherPlayerOnTheMap()
 		{
@@ -58,6 +59,7 @@ namespace Briletro.Tests
 
 			other.Send(new ChatReq("hi", ChatType.Say, 101));
 			Play.Until(main, () => pump() || field.saveData.chatLogMessages.records.Exists(r => r.msg == "hi"), 60);
+			Play.Keys("ww");
 			Play.Click(GameObject.Find("ChatInputBar(Clone)"));
 			Play.Keys("Hello");
 			ChatEvent chat = null;
