@@ -1245,6 +1245,7 @@ namespace Briletro {
 			protected override void Out(CharacterCreateMain context, bool right) {
 				base.Out(context, right);
 
+				_shown = _panels(context);
 				foreach (LegacyUIView view in _shown) {
 					context.OutRightPanel(view);
 				}

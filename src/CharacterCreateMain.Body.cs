@@ -194,9 +194,9 @@ namespace Briletro
 			// 専用の状態を持たないページ: 出すパネルだけが違う (詳細のページは項目のボタンと選んだ項目のパネル)
 			states[(int)CharacterCreate.State.Shape] = new StatePage(c => new LegacyUIView[] { c._menuUI._shapeWindow, c._menuUI._bodyShapeDisplay });
 			states[(int)CharacterCreate.State.Hair] = new StatePage(c => new LegacyUIView[] { c._currentHairWindow, c._menuUI._restoreButton });
-			states[(int)CharacterCreate.State.Detail] = new StatePage(c => new LegacyUIView[] { c._menuUI._detailWindow, c._menuUI._exchangeButton, c._menuUI._restoreButton });
-			states[(int)CharacterCreate.State.Detail1] = new StatePage(c => new LegacyUIView[] { c._menuUI._detail1Window, c._menuUI._exchangeButton, c._menuUI._restoreButton });
-			states[(int)CharacterCreate.State.Detail2] = new StatePage(c => new LegacyUIView[] { c._menuUI._detail2Window, c._menuUI._exchangeButton, c._menuUI._restoreButton });
+			states[(int)CharacterCreate.State.Detail] = new StatePage(c => c.DetailPagePanels(c._menuUI._detailWindow, c.DetailViews()));
+			states[(int)CharacterCreate.State.Detail1] = new StatePage(c => c.DetailPagePanels(c._menuUI._detail1Window, c.Detail1Views()));
+			states[(int)CharacterCreate.State.Detail2] = new StatePage(c => c.DetailPagePanels(c._menuUI._detail2Window, c.Detail2Views()));
 			states[(int)CharacterCreate.State.NameInput] = new StateNameInput();
 			states[(int)CharacterCreate.State.FinalConfirm] = new StatePage(c => new LegacyUIView[] { c._menuUI._finalConfirmWindow });
 			states[(int)CharacterCreate.State.Change] = new StateRelease();

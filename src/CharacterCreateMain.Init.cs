@@ -194,6 +194,13 @@ namespace Briletro
 			foreach (var colorWindow in new[] { ui._skinColorWindow, ui._hairColorWindow, ui._hairSubColorWindow, ui._hairShadeAddColorWindow, ui._leftEyeColorWindow, ui._rightEyeColorWindow, ui._eyebrowColorWindow }) {
 				for (int i = 0; i < colorWindow.sliders.Length; i++) colorWindow.sliders[i].SetText("", "", _message.GetMessage(CharacterCreateMsgNo.CREATE_MSG_COLOR_HUE + i));
 			}
+			// 色の項目は初めはスライダーで出る (入れ替えボタンで色の一覧と替わる)
+			_currentSkinColorWindow = ui._skinColorWindow;
+			_currentHairColorWindow = ui._hairColorWindow;
+			_currentHairSubColorWindow = ui._hairSubColorWindow;
+			_currentHairShadeAddColorWindow = ui._hairShadeAddColorWindow;
+			_currentEyeColorWindow = ui._leftEyeColorWindow;
+			_currentEyebrowColorWindow = ui._eyebrowColorWindow;
 
 			// 背景とモデルのタップ・ドラッグ
 			var mainArea = CreateView<LegacyUIView>(CharacterCreateResourceType.PrefabRawImageScroll, "MainArea", 0);
@@ -381,26 +388,49 @@ namespace Briletro
 		{
 			SetColorSliders(mode == CharacterCreateDetailMode.HairColor ? _menuUI._hairColorWindow : mode == CharacterCreateDetailMode.EyeColor ? _menuUI._leftEyeColorWindow
 				: mode == CharacterCreateDetailMode.SkinColor ? _menuUI._skinColorWindow : null);
-			LegacyUIView[] views = { _currentHairColorWindow ?? _menuUI._hairColorWindow, _currentEyeColorWindow ?? _menuUI._leftEyeColorWindow,
+			_menuUI._detailWindow.SetSelectIndex((int)mode);
+			ShowDetailView(DetailViews(), (int)mode, animation);
+		}
+
+		private LegacyUIView[] DetailViews()
+		{
+			return new LegacyUIView[] { _currentHairColorWindow ?? _menuUI._hairColorWindow, _currentEyeColorWindow ?? _menuUI._leftEyeColorWindow,
 				_currentSkinColorWindow ?? _menuUI._skinColorWindow, _menuUI._breastSizeWindow, _menuUI._muscleMassWindow };
-			ShowDetailView(views, (int)mode, animation);
 		}
 
 		private void SetDetail1Mode(CharacterCreateDetail1Mode mode, bool animation)
 		{
 			SetColorSliders(mode == CharacterCreateDetail1Mode.HairSubColor ? _menuUI._hairSubColorWindow
 				: mode == CharacterCreateDetail1Mode.HairShadeAddColor ? _menuUI._hairShadeAddColorWindow : null);
-			LegacyUIView[] views = { _currentHairSubColorWindow ?? _menuUI._hairSubColorWindow, _currentHairShadeAddColorWindow ?? _menuUI._hairShadeAddColorWindow,
+			_menuUI._detail1Window.SetSelectIndex((int)mode);
+			ShowDetailView(Detail1Views(), (int)mode, animation);
+		}
+
+		private LegacyUIView[] Detail1Views()
+		{
+			return new LegacyUIView[] { _currentHairSubColorWindow ?? _menuUI._hairSubColorWindow, _currentHairShadeAddColorWindow ?? _menuUI._hairShadeAddColorWindow,
 				_menuUI._hairAdjustWindow, _menuUI._noseAdjustWindow, _menuUI._noseShapeWindow };
-			ShowDetailView(views, (int)mode, animation);
 		}
 
 		private void SetDetail2Mode(CharacterCreateDetail2Mode mode, bool animation)
 		{
 			SetColorSliders(mode == CharacterCreateDetail2Mode.EyebrowColor ? _menuUI._eyebrowColorWindow : null);
-			LegacyUIView[] views = { _menuUI._eyeSizeWindow, _menuUI._eyePositionWindow, _currentEyebrowColorWindow ?? _menuUI._eyebrowColorWindow,
+			_menuUI._detail2Window.SetSelectIndex((int)mode);
+			ShowDetailView(Detail2Views(), (int)mode, animation);
+		}
+
+		private LegacyUIView[] Detail2Views()
+		{
+			return new LegacyUIView[] { _menuUI._eyeSizeWindow, _menuUI._eyePositionWindow, _currentEyebrowColorWindow ?? _menuUI._eyebrowColorWindow,
 				_menuUI._eyebrowShapeWindow, _menuUI._mouthAdjustWindow };
-			ShowDetailView(views, (int)mode, animation);
+		}
+
+		// 詳細のページのパネル: 項目のボタン・入れ替え・元に戻すと、選んである項目のパネル (ページを出入りする時にそれも出し入れする)
+		private LegacyUIView[] DetailPagePanels(LegacyUICharacterCreateButtons window, LegacyUIView[] views)
+		{
+			int index = window.GetSelectIndex();
+			return index >= 0 && index < views.Length ? new LegacyUIView[] { window, _menuUI._exchangeButton, _menuUI._restoreButton, views[index] }
+				: new LegacyUIView[] { window, _menuUI._exchangeButton, _menuUI._restoreButton };
 		}
 
 		// 色の項目を開く時: スライダー (と色の一覧の選択) を編集中のモデルの今の色の HSV に合わせる。スライダーの効果音は鳴らさない

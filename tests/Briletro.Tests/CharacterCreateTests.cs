@@ -94,7 +94,7 @@ public class CharacterCreateTests
 
 	// Job 6 from the title: the female preset chosen gives the avatar and the edited model the values it holds (system/
 	// character_preset.txt); on the detail page the hair colour's sliders open at the hair's colour with their labels, and the
-	// value slider, dragged by its thumb, sets the hair's colour.
+	// value slider, dragged by its thumb, sets the hair's colour; the restore button puts it back.
 	[Fact]
 	public void PresetGivesItsValuesAndAColourSliderSetsTheHairColour()
 	{
@@ -121,6 +121,8 @@ public class CharacterCreateTests
 		Play.Drag(thumb, GameObject.Find("UICamera").GetComponent<Camera>().WorldToScreenPoint(thumb.transform.position), new Vector2(20, 0), 2);
 		ColorExtension.SetHSV(sliders[0].slider.GetValue() / 360, sliders[1].slider.GetValue() / 360, sliders[2].slider.GetValue() / 360, out Color expected);
 		Color after = model.GetHairColor();
+		Play.Click(ui._restoreButton.gameObject);
+		Color restored = model.GetHairColor();
 		Play.Stop(main);
 
 		Assert.Equal(held, applied);
@@ -128,6 +130,7 @@ public class CharacterCreateTests
 		Assert.Equal((beforeHsv.b * 360, before.a * 360, "色相"), opened);
 		Assert.NotEqual(before, after);
 		Assert.Equal((expected.r, expected.g, expected.b), (after.r, after.g, after.b));
+		Assert.True(restored == before);
 	}
 
 	[Fact]
