@@ -23,6 +23,12 @@ namespace GameServer
 		// the bond invite (target 0, bond 1) and its answer's results (BondInviteResponseResult)
 		private const byte ReqBondInvite = 186, EvBondInviteResponse = 190;
 		private const int InviteSuccess = 0, InviteNotFound = 1, InviteNotAffiliation = 2, InviteTargetAffiliate = 3, InviteNotLeader = 5, InviteBondLimit = 6;
+		// the bond's notes (list: bond 1; post: bond 1, text 2), its auto invite mode (bond 1, AutoBondModeChangeType 2: 0 off, 1 on,
+		// 2 ask), its applicants, its contribution (info: bond 0; gold given: 0) and the answers' results
+		private const byte ReqBondNotePost = 71, ReqBondNoteList = 72, ReqAutoBondMode = 74, ReqBondApplicants = 171, ReqBondContribution = 175, ReqBondContributionInfo = 176;
+		private const byte EvBondNoteList = 86, EvBondNoteInfo = 87, EvBondRecruitment = 170, EvBondApplicants = 171, EvBondContribution = 175, EvBondContributionInfo = 176;
+		private const byte AutoBondAsk = 2, RecruitmentSuccess = 0, BondRecruitmentNoRight = 3, BondRecruitmentNotRecruited = 4;
+		private const int LevelUpSuccess = 0, LevelUpMax = 1, LevelUpNotFound = 2;
 		private const byte ReqTryPvPBattle = 142, ReqDealingStart = 225, ReqDealingProgress = 226, ReqDealingItemChoice = 227;
 		private const byte EvApplyPvPBattleInfo = 145, EvExitField = 130, EvDealingState = 225, EvDealingRefusal = 226;
 		// deal states and answers as the client numbers them; the inventory trade type of a deal; duel answers
@@ -82,6 +88,11 @@ namespace GameServer
 		private static List<string> _party, _bond;
 		// members who stopped their activity in the bond
 		private static readonly HashSet<string> _bondResting = new HashSet<string>();
+		// the bond's notes posted while the server runs (after world.json's), its auto invite mode, its level and the gold given to it
+		private static readonly List<EventBuilder> _bondNotes = new List<EventBuilder>();
+		private static bool _bondAutoInvite;
+		private static int _bondLevel;
+		private static long _bondZell;
 		private static long _nextTalkId = 1;
 
 		private class GroupEntry
@@ -315,6 +326,90 @@ namespace GameServer
 								members.Add(new EventBuilder(0).Add(0, m.objectId).Add(1, m.name).Add(2, 0).Add(3, members.Count == 0 ? 0 : 1).Add(4, string.Empty).Add(5, m.objectId));
 							}
 							answer.Add(1, members.ToArray()).Add(2, c.objectId);
+						}
+						events.Add(answer.ToArray());
+						break;
+					}
+				case ReqBondNoteList:
+					{
+						// the world's notes (by the bond's leader) then the ones posted, to a member
+						int bondId = request.GetInt(1), result = BondResult(c, bondId);
+						var notes = new List<EventBuilder>();
+						if (result == BondSuccess)
+						{
+							World.Character leader = CharacterOf(BondMembers()[0]);
+							foreach (JsonElement text in World.bond.GetProperty("notes").EnumerateArray())
+							{
+								notes.Add(BondNote(notes.Count + 1, leader, text.GetString()));
+							}
+							notes.AddRange(_bondNotes);
+						}
+						events.Add(new EventBuilder(EvBondNoteList).Add(1, bondId).Add(13, notes.ToArray()).ToArray());
+						break;
+					}
+				case ReqBondNotePost:
+					{
+						int bondId = request.GetInt(1);
+						if (BondResult(c, bondId) == BondSuccess)
+						{
+							EventBuilder note = BondNote(World.bond.GetProperty("notes").GetArrayLength() + _bondNotes.Count + 1, c, request.Get(2, string.Empty));
+							_bondNotes.Add(note);
+							events.Add(new EventBuilder(EvBondNoteInfo).Add(1, bondId).Add(12, note).ToArray());
+						}
+						break;
+					}
+				case ReqAutoBondMode:
+					{
+						// the leader turns the bond's auto invite on or off; any member may ask it
+						int result = BondResult(c, request.GetInt(1));
+						byte change = request.Get<byte>(2, AutoBondAsk);
+						if (result == BondSuccess && change != AutoBondAsk && BondMembers()[0] != c.originalId)
+						{
+							result = BondRecruitmentNoRight;
+						}
+						else if (result == BondSuccess && change != AutoBondAsk)
+						{
+							_bondAutoInvite = change == 1;
+						}
+						events.Add(new EventBuilder(EvBondRecruitment).Add(1, (byte)(result == BondSuccess ? RecruitmentSuccess : result == BondRecruitmentNoRight ? BondRecruitmentNoRight : BondRecruitmentNotRecruited))
+							.Add(2, new EventBuilder[0]).Add(3, _bondAutoInvite).ToArray());
+						break;
+					}
+				case ReqBondApplicants:
+					{
+						// nobody asks to join through the server (no other players apply)
+						events.Add(new EventBuilder(EvBondApplicants).Add(1, new EventBuilder[0]).ToArray());
+						break;
+					}
+				case ReqBondContributionInfo:
+					{
+						int result = BondResult(c, request.GetInt(0));
+						var answer = new EventBuilder(EvBondContributionInfo).Add(0, result == BondSuccess);
+						if (result == BondSuccess)
+						{
+							answer.Add(1, BondParam(!_bondResting.Contains(c.originalId))).Add(2, (int)BondNeedZell()).Add(3, 0);
+						}
+						events.Add(answer.ToArray());
+						break;
+					}
+				case ReqBondContribution:
+					{
+						// a member gives gold (up to what he has) to the bond he is active in; enough raises its level (world.json bond levelZell)
+						Bag bag = BagOf(c);
+						int zell = Math.Min(request.GetInt(0), bag.gold);
+						string active = BondMembers().Contains(c.originalId) && !_bondResting.Contains(c.originalId) ? c.originalId : null;
+						int result = active == null ? LevelUpNotFound : _bondLevel >= World.bond.GetProperty("maxLevel").GetInt32() ? LevelUpMax : LevelUpSuccess;
+						var answer = new EventBuilder(EvBondContribution).Add(0, result);
+						if (result == LevelUpSuccess)
+						{
+							answer.Add(1, BondParam(true));
+							bag.gold -= zell;
+							_bondZell += zell;
+							while (_bondLevel < World.bond.GetProperty("maxLevel").GetInt32() && BondNeedZell() <= 0)
+							{
+								_bondLevel++;
+							}
+							answer.Add(2, BondParam(true));
 						}
 						events.Add(answer.ToArray());
 						break;
@@ -638,6 +733,10 @@ namespace GameServer
 				_party = null;
 				_bond = null;
 				_bondResting.Clear();
+				_bondNotes.Clear();
+				_bondAutoInvite = false;
+				_bondLevel = World.bond.GetProperty("level").GetInt32();
+				_bondZell = 0;
 			}
 		}
 
@@ -646,8 +745,25 @@ namespace GameServer
 		{
 			JsonElement b = World.bond;
 			return new EventBuilder(0).Add(0, b.GetProperty("id").GetInt32()).Add(1, b.GetProperty("name").GetString()).Add(2, BondMembers().Count)
-				.Add(3, b.GetProperty("memberMax").GetInt32()).Add(4, active).Add(5, b.GetProperty("level").GetInt32()).Add(6, b.GetProperty("maxLevel").GetInt32())
-				.Add(7, 0L).Add(8, 0L);
+				.Add(3, b.GetProperty("memberMax").GetInt32()).Add(4, active).Add(5, _bondLevel).Add(6, b.GetProperty("maxLevel").GetInt32())
+				.Add(7, _bondZell).Add(8, 0L);
+		}
+
+		/// <summary>The gold the bond still needs to reach its next level (world.json bond levelZell: the gold of each level, from 1).</summary>
+		private static long BondNeedZell()
+		{
+			long need = 0;
+			JsonElement levels = World.bond.GetProperty("levelZell");
+			for (int i = 0; i < _bondLevel && i < levels.GetArrayLength(); ++i)
+			{
+				need += levels[i].GetInt32();
+			}
+			return need - _bondZell;
+		}
+
+		private static EventBuilder BondNote(long id, World.Character by, string text)
+		{
+			return new EventBuilder(0).Add(20, id).Add(1, by.objectId).Add(13, by.name).Add(14, 0).Add(10, text).Add(11, new EventBuilder(0).Add(230, DateTime.UtcNow.Ticks)).Add(12, false);
 		}
 
 		private static int BondResult(World.Character c, int bondId)
