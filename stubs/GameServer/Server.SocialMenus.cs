@@ -29,6 +29,10 @@ namespace GameServer
 		private const byte EvBondNoteList = 86, EvBondNoteInfo = 87, EvBondRecruitment = 170, EvBondApplicants = 171, EvBondContribution = 175, EvBondContributionInfo = 176;
 		private const byte AutoBondAsk = 2, RecruitmentSuccess = 0, BondRecruitmentNoRight = 3, BondRecruitmentNotRecruited = 4;
 		private const int LevelUpSuccess = 0, LevelUpMax = 1, LevelUpNotFound = 2;
+		// a leader's role change of a member (bond 0, target 1) and removal (target 0, bond 1), and their results
+		private const byte ReqBondModifyRole = 181, ReqBondExpulsion = 188, EvBondModifyRole = 181, EvBondExpulsion = 188;
+		private const int RoleAppointed = 0, RoleDismissed = 1, RoleNotAffiliation = 4, RoleTargetNotAffiliate = 5, RoleNotLeader = 6;
+		private const int ExpelSuccess = 0, ExpelNotFound = 2, ExpelNotAffiliation = 3, ExpelTargetNotAffiliation = 4, ExpelNotLeader = 5;
 		private const byte ReqTryPvPBattle = 142, ReqDealingStart = 225, ReqDealingProgress = 226, ReqDealingItemChoice = 227;
 		private const byte EvApplyPvPBattleInfo = 145, EvExitField = 130, EvDealingState = 225, EvDealingRefusal = 226;
 		// deal states and answers as the client numbers them; the inventory trade type of a deal; duel answers
@@ -93,6 +97,8 @@ namespace GameServer
 		private static bool _bondAutoInvite;
 		private static int _bondLevel;
 		private static long _bondZell;
+		// the members a leader appointed leaders too (the bond's first member always leads)
+		private static readonly HashSet<string> _bondLeaders = new HashSet<string>();
 		private static long _nextTalkId = 1;
 
 		private class GroupEntry
@@ -323,11 +329,38 @@ namespace GameServer
 							foreach (string id in BondMembers())
 							{
 								World.Character m = CharacterOf(id);
-								members.Add(new EventBuilder(0).Add(0, m.objectId).Add(1, m.name).Add(2, 0).Add(3, members.Count == 0 ? 0 : 1).Add(4, string.Empty).Add(5, m.objectId));
+								members.Add(new EventBuilder(0).Add(0, m.objectId).Add(1, m.name).Add(2, 0).Add(3, BondLeads(id) ? 0 : 1).Add(4, string.Empty).Add(5, m.objectId));
 							}
 							answer.Add(1, members.ToArray()).Add(2, c.objectId);
 						}
 						events.Add(answer.ToArray());
+						break;
+					}
+				case ReqBondModifyRole:
+					{
+						// a leader makes another member a leader, or a leader (not the first) a member again
+						string target = BondMemberOf(request.GetInt(1));
+						int result = BondResult(c, request.GetInt(0)) != BondSuccess ? RoleNotAffiliation : !BondLeads(c.originalId) ? RoleNotLeader
+							: target == null || target == BondMembers()[0] ? RoleTargetNotAffiliate : _bondLeaders.Remove(target) ? RoleDismissed : RoleAppointed;
+						if (result == RoleAppointed)
+						{
+							_bondLeaders.Add(target);
+						}
+						events.Add(new EventBuilder(EvBondModifyRole).Add(0, result).ToArray());
+						break;
+					}
+				case ReqBondExpulsion:
+					{
+						// a leader removes another member (not the first)
+						string target = BondMemberOf(request.GetInt(0));
+						int result = request.GetInt(1) != World.bond.GetProperty("id").GetInt32() ? ExpelNotFound : !BondMembers().Contains(c.originalId) ? ExpelNotAffiliation
+							: !BondLeads(c.originalId) ? ExpelNotLeader : target == null || target == c.originalId || target == BondMembers()[0] ? ExpelTargetNotAffiliation : ExpelSuccess;
+						if (result == ExpelSuccess)
+						{
+							BondMembers().Remove(target);
+							_bondLeaders.Remove(target);
+						}
+						events.Add(new EventBuilder(EvBondExpulsion).Add(0, result).ToArray());
 						break;
 					}
 				case ReqBondNoteList:
@@ -737,6 +770,7 @@ namespace GameServer
 				_bondAutoInvite = false;
 				_bondLevel = World.bond.GetProperty("level").GetInt32();
 				_bondZell = 0;
+				_bondLeaders.Clear();
 			}
 		}
 
@@ -747,6 +781,17 @@ namespace GameServer
 			return new EventBuilder(0).Add(0, b.GetProperty("id").GetInt32()).Add(1, b.GetProperty("name").GetString()).Add(2, BondMembers().Count)
 				.Add(3, b.GetProperty("memberMax").GetInt32()).Add(4, active).Add(5, _bondLevel).Add(6, b.GetProperty("maxLevel").GetInt32())
 				.Add(7, _bondZell).Add(8, 0L);
+		}
+
+		private static bool BondLeads(string originalId)
+		{
+			return BondMembers().IndexOf(originalId) == 0 || _bondLeaders.Contains(originalId);
+		}
+
+		/// <summary>The bond member with this object id (original id), else null.</summary>
+		private static string BondMemberOf(int objectId)
+		{
+			return BondMembers().Find(id => CharacterOf(id)?.objectId == objectId);
 		}
 
 		/// <summary>The gold the bond still needs to reach its next level (world.json bond levelZell: the gold of each level, from 1).</summary>
