@@ -1110,11 +1110,20 @@ namespace Briletro
 			return true;
 		}
 
-		// 取り消しと状態の知らせは GroupFinderInfoList が持っている: 歩行の状態は変えない
+		// 歩行中に参加申請の取り消しが通った (待ち表示から): 表示を消し、取り消しの知らせを出す
 		public bool OnRecvGroupFinderEntryCancel(GroupFinderEvent packet)
 		{
-			return false;
+			if (packet.Result != GroupFinderMatchResult.CancelOwn)
+			{
+				return false;
+			}
+			_field.groupFinderInfoList.Clear();
+			_field.fieldContext.uiField.uiGroupFinderStateInfo.SetActiveEnabled(false);
+			_field.sceneDirector.TransitionGroupFinderPopupForEntryCancel(_field.groupFinderInfoList);
+			return true;
 		}
+
+		// 状態の知らせは GroupFinderInfoList が持っている: 歩行の状態は変えない
 
 		public bool OnRecvGroupFinderStateInfo(GroupFinderEvent packet)
 		{

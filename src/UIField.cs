@@ -36,6 +36,7 @@ namespace Briletro
 			uiIconMenu = new LegacyUIFieldIconMenu(parent, uiCreator);
 			uiAssistantPopWindow = new UIFieldAssistant(message);
 			uiFieldCharacterManager = field.uiTouchPanel;
+			uiGroupFinderStateInfo.Create(field, message, uiCreator);
 		}
 
 		override protected void destroyObjects()
@@ -65,6 +66,7 @@ namespace Briletro
 				uiAssistantPopWindow.Destroy();
 				uiAssistantPopWindow = null;
 			}
+			uiGroupFinderStateInfo.Destroy();
 		}
 
 		protected override void updateNormal()
@@ -81,6 +83,7 @@ namespace Briletro
 			{
 				uiShopIcon.Update();
 			}
+			uiGroupFinderStateInfo.Update();
 		}
 
 		// 対象 (他のキャラクター) をタップしたときのメニューを出すか
