@@ -15,7 +15,9 @@ namespace GameServer
 		// FriendAttract (its partner id 2) is answered as FriendDifference or FriendRefusal (request 1 Attract; 3 no such partner, 9 already a friend)
 		private const byte ReqFriendAttract = 234, EvFriendRefusal = 242, FriendRequestAttract = 1, FriendPartnerMissing = 3, FriendAlreadyRegistered = 9;
 		private const byte FriendRequestRelation = 2, FriendStateRefused = 0, FriendFailure = 5, TalkSpeaker = 0, TalkUnread = 1, TalkRead = 2;
-		private const byte PartySuccess = 1, PartyNotFound = 2, PartyNotFoundPlayer = 3;
+		private const byte PartySuccess = 1, PartyNotFound = 2, PartyNotFoundPlayer = 3, PartyFull = 4, PartyAlreadyJoined = 5;
+		// the party invite of another player on the map (target 0), answered with its result (0)
+		private const byte ReqPartyInvite = 5, EvPartyInvite = 5;
 		private const byte ReqBondLeave = 182, ReqBondMyList = 183, ReqBondDetail = 184, ReqBondChangeActive = 185;
 		private const byte EvBondLeave = 182, EvBondMyList = 183, EvBondDetail = 184, EvBondChangeActive = 185;
 		// results of the bond answers (0 success; 2 no such bond, 3 not a member); the max number of bonds one belongs to
@@ -287,6 +289,23 @@ namespace GameServer
 							members.Add(new EventBuilder(0).Add(101, m.objectId).Add(103, m.name).Add(52, 1).Add(105, 1).Add(104, m.mapId).Add(106, 0));
 						}
 						events.Add(new EventBuilder(EvPartyList).Add(0, members.ToArray()).Add(1, (byte)World.party.GetProperty("max").GetInt32()).ToArray());
+						break;
+					}
+				case ReqPartyInvite:
+					{
+						// the server, as the other player, accepts and joins the party (a character out of the world's party starts it again)
+						World.Character target = OtherPlayer(c, request.GetInt(0));
+						if (PartyOf(c).Count < 2 && !_party.Contains(c.originalId))
+						{
+							_party = new List<string> { c.originalId };
+						}
+						byte result = target == null ? PartyNotFoundPlayer : _party.Contains(target.originalId) ? PartyAlreadyJoined
+							: _party.Count >= World.party.GetProperty("max").GetInt32() ? PartyFull : PartySuccess;
+						if (result == PartySuccess)
+						{
+							_party.Add(target.originalId);
+						}
+						events.Add(new EventBuilder(EvPartyInvite).Add(0, result).ToArray());
 						break;
 					}
 				case ReqPartyLeave:
