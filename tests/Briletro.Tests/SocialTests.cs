@@ -423,6 +423,116 @@ namespace Briletro.Tests
 			Assert.False(info.IsEntryApplyLimited());
 		}
 
+		// A row of the community menu's bond list (0 切换羁绊 ... 6 成员列表, 7 羁绊留言, 9 扩充羁绊), after Beno joined the bond.
+		static CommunityMenuMain BondRow(FieldMain field, GameMain main, int row)
+		{
+			_panel = field.fieldContext.uiField.getCanvasManager().canvasTransform;
+			Play.Frames(10);
+			TapBeno(field);
+			Choose("邀请加入羁绊");
+			Yes(field.sceneList.bondInviteMenu, "_alert", 0);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal);
+			CommunityMenuMain community = OpenCommunity(field);
+			ClickText("羁绊");
+			Click(FirstItem(Screen("SimpleButtonListMenu")).transform.parent.parent.GetChild(row).GetChild(0).gameObject);
+			Play.Frames(20);
+			return community;
+		}
+
+		// Job 33: the bond list's lower rows, each answered by the server: the members (Beno, who joined), the notes and a post.
+		[Fact]
+		public void BondMembersAndNotesComeFromTheServer()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			BondRow(field, main, 6);
+			string members = Shown();
+			Play.Stop(main);
+			field = Play.ToField(out main);
+			BondRow(field, main, 7);
+			string notes = Shown();
+			Play.Click(Screen("InputBar").transform.GetChild(1).gameObject);
+			Play.Keys("Hello");
+			Play.Frames(30);
+			string posted = Shown();
+			Play.Stop(main);
+
+			Assert.Contains("|羁绊成员||3/20|", members);
+			Assert.Contains("|Beno|ID：2|", members);
+			Assert.Contains("|周末一起打团队战，记得上线！|", notes);
+			Assert.Contains("|Hello|", posted);
+		}
+
+		// Job 33: 扩充羁绊 shows the bond's state; 500 gold given through the number input and the trade window raise its total.
+		[Fact]
+		public void BondContributionGivesGold()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			object menu = Play.Get(BondRow(field, main, 9), "_bondMenuMain");
+			Play.Frames(20);
+			string status = Shown();
+			object contribution = Play.Get(menu, "_bondContributionMenu");
+			ClickText("捐献金币");
+			((UIPopupWindow)Play.Get(contribution, "_uiPopupInputNumber")).setInputedNumber(500);
+			Yes(contribution, "_uiPopupInputNumber");
+			Play.Click(((UIFieldTrade)Play.Get(contribution, "_trade")).getButton(0).getObjButton().gameObject);
+			Play.Frames(40);
+			string done = Shown();
+			var gold = field.userData.inventory.gold.money;
+			Play.Stop(main);
+
+			Assert.Contains("|升级还需金币|1,000|", status);
+			Assert.Contains("|向羁绊“Dawn”捐献了500金币。|", done.Replace("\n", "|"));
+			Assert.Equal(500, gold);
+		}
+
+		// Job 32: a pending entry (暮色遗迹: one other waiting) shows the field's state panel; its tap cancels the entry.
+		[Fact]
+		public void GroupFinderPendingEntryCancelsFromTheFieldPanel()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Play.SideMenu(field, "其他");
+			Play.Frames(20);
+			Play.ClickText("成就", GameObject.Find("SidePanelController").transform);
+			Play.Until(main, () => field.sceneList.questMenu != null && Play.Get(field.sceneList.questMenu, "_state").ToString() == "AchieveMenu");
+			Play.Frames(40);
+			Play.ClickText("组队招募", GameObject.Find("SidePanelController").transform);
+			Play.Until(main, () => field.sceneList.questMenu != null && Play.Get(field.sceneList.questMenu, "_groupFinderMenu") is GroupFinderMenuMain menu && Play.Get(menu, "stateId").ToString() == "Update");
+			Play.Frames(20);
+			Click(Array.Find(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "暮色遗迹").gameObject);	// its list row
+			ClickText("参加");
+			Yes(Play.Get(field.sceneList.questMenu, "_groupFinderMenu"), "uiPopup", 0);	// OK
+			UIGroupFinderStateInfo info = field.fieldContext.uiField.uiGroupFinderStateInfo;
+			Play.Until(main, () => info.IsActive() && field.GetState() == FieldState.WalkNormal);
+			Play.Frames(10);
+			string panel = Shown();
+			Play.Click((LegacyUIRawImageButton)Play.Get(info, "_button"));
+			Play.Until(main, () => field.GetState() == FieldState.GroupAttendConfirmMode);
+			Play.Frames(20);
+			string cancelled = Shown();
+			bool active = info.IsActive();
+			Play.Stop(main);
+
+			Assert.Contains("|暮色遗迹  人数 2/4|", panel);
+			Assert.Contains("|已取消参加申请。|", cancelled);
+			Assert.False(active);
+		}
+
+		// Job 37: 邀请组队 in Beno's menu: the server, as Beno, joins Rika's party.
+		[Fact]
+		public void TouchedPlayerJoinsThePartyOnInvite()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			_panel = field.fieldContext.uiField.getCanvasManager().canvasTransform;
+			Play.Frames(10);
+			TapBeno(field);
+			Choose("邀请组队");
+			string invited = Shown();
+			Play.Stop(main);
+
+			Assert.Contains("|已发出组队邀请。|", invited);
+			Assert.Contains("entrant-2", GameServer.Server.PartyMembers());
+		}
+
 		// Job 43: a tap by the Tavern runs ReceiveAssistant: the confirm's 是 applies, the alert's OK goes back to the field.
 		[Fact]
 		public void TavernNpcAppliesAsAssistant()
