@@ -15,7 +15,9 @@ namespace GameServer
 		// FriendAttract (its partner id 2) is answered as FriendDifference or FriendRefusal (request 1 Attract; 3 no such partner, 9 already a friend)
 		private const byte ReqFriendAttract = 234, EvFriendRefusal = 242, FriendRequestAttract = 1, FriendPartnerMissing = 3, FriendAlreadyRegistered = 9;
 		private const byte FriendRequestRelation = 2, FriendStateRefused = 0, FriendFailure = 5, TalkSpeaker = 0, TalkUnread = 1, TalkRead = 2;
-		private const byte PartySuccess = 1, PartyNotFound = 2, PartyNotFoundPlayer = 3;
+		private const byte PartySuccess = 1, PartyNotFound = 2, PartyNotFoundPlayer = 3, PartyFull = 4, PartyAlreadyJoined = 5;
+		// the party invite of another player on the map (target 0), answered with its result (0)
+		private const byte ReqPartyInvite = 5, EvPartyInvite = 5;
 		private const byte ReqBondLeave = 182, ReqBondMyList = 183, ReqBondDetail = 184, ReqBondChangeActive = 185;
 		private const byte EvBondLeave = 182, EvBondMyList = 183, EvBondDetail = 184, EvBondChangeActive = 185;
 		// results of the bond answers (0 success; 2 no such bond, 3 not a member); the max number of bonds one belongs to
@@ -23,6 +25,16 @@ namespace GameServer
 		// the bond invite (target 0, bond 1) and its answer's results (BondInviteResponseResult)
 		private const byte ReqBondInvite = 186, EvBondInviteResponse = 190;
 		private const int InviteSuccess = 0, InviteNotFound = 1, InviteNotAffiliation = 2, InviteTargetAffiliate = 3, InviteNotLeader = 5, InviteBondLimit = 6;
+		// the bond's notes (list: bond 1; post: bond 1, text 2), its auto invite mode (bond 1, AutoBondModeChangeType 2: 0 off, 1 on,
+		// 2 ask), its applicants, its contribution (info: bond 0; gold given: 0) and the answers' results
+		private const byte ReqBondNotePost = 71, ReqBondNoteList = 72, ReqAutoBondMode = 74, ReqBondApplicants = 171, ReqBondContribution = 175, ReqBondContributionInfo = 176;
+		private const byte EvBondNoteList = 86, EvBondNoteInfo = 87, EvBondRecruitment = 170, EvBondApplicants = 171, EvBondContribution = 175, EvBondContributionInfo = 176;
+		private const byte AutoBondAsk = 2, RecruitmentSuccess = 0, BondRecruitmentNoRight = 3, BondRecruitmentNotRecruited = 4;
+		private const int LevelUpSuccess = 0, LevelUpMax = 1, LevelUpNotFound = 2;
+		// a leader's role change of a member (bond 0, target 1) and removal (target 0, bond 1), and their results
+		private const byte ReqBondModifyRole = 181, ReqBondExpulsion = 188, EvBondModifyRole = 181, EvBondExpulsion = 188;
+		private const int RoleAppointed = 0, RoleDismissed = 1, RoleNotAffiliation = 4, RoleTargetNotAffiliate = 5, RoleNotLeader = 6;
+		private const int ExpelSuccess = 0, ExpelNotFound = 2, ExpelNotAffiliation = 3, ExpelTargetNotAffiliation = 4, ExpelNotLeader = 5;
 		private const byte ReqTryPvPBattle = 142, ReqDealingStart = 225, ReqDealingProgress = 226, ReqDealingItemChoice = 227;
 		private const byte EvApplyPvPBattleInfo = 145, EvExitField = 130, EvDealingState = 225, EvDealingRefusal = 226;
 		// deal states and answers as the client numbers them; the inventory trade type of a deal; duel answers
@@ -82,6 +94,13 @@ namespace GameServer
 		private static List<string> _party, _bond;
 		// members who stopped their activity in the bond
 		private static readonly HashSet<string> _bondResting = new HashSet<string>();
+		// the bond's notes posted while the server runs (after world.json's), its auto invite mode, its level and the gold given to it
+		private static readonly List<EventBuilder> _bondNotes = new List<EventBuilder>();
+		private static bool _bondAutoInvite;
+		private static int _bondLevel;
+		private static long _bondZell;
+		// the members a leader appointed leaders too (the bond's first member always leads)
+		private static readonly HashSet<string> _bondLeaders = new HashSet<string>();
 		private static long _nextTalkId = 1;
 
 		private class GroupEntry
@@ -272,6 +291,23 @@ namespace GameServer
 						events.Add(new EventBuilder(EvPartyList).Add(0, members.ToArray()).Add(1, (byte)World.party.GetProperty("max").GetInt32()).ToArray());
 						break;
 					}
+				case ReqPartyInvite:
+					{
+						// the server, as the other player, accepts and joins the party (a character out of the world's party starts it again)
+						World.Character target = OtherPlayer(c, request.GetInt(0));
+						if (PartyOf(c).Count < 2 && !_party.Contains(c.originalId))
+						{
+							_party = new List<string> { c.originalId };
+						}
+						byte result = target == null ? PartyNotFoundPlayer : _party.Contains(target.originalId) ? PartyAlreadyJoined
+							: _party.Count >= World.party.GetProperty("max").GetInt32() ? PartyFull : PartySuccess;
+						if (result == PartySuccess)
+						{
+							_party.Add(target.originalId);
+						}
+						events.Add(new EventBuilder(EvPartyInvite).Add(0, result).ToArray());
+						break;
+					}
 				case ReqPartyLeave:
 					{
 						// a member leaves, or the leader removes one; a party of one is no party
@@ -312,9 +348,120 @@ namespace GameServer
 							foreach (string id in BondMembers())
 							{
 								World.Character m = CharacterOf(id);
-								members.Add(new EventBuilder(0).Add(0, m.objectId).Add(1, m.name).Add(2, 0).Add(3, members.Count == 0 ? 0 : 1).Add(4, string.Empty).Add(5, m.objectId));
+								members.Add(new EventBuilder(0).Add(0, m.objectId).Add(1, m.name).Add(2, 0).Add(3, BondLeads(id) ? 0 : 1).Add(4, string.Empty).Add(5, m.objectId));
 							}
 							answer.Add(1, members.ToArray()).Add(2, c.objectId);
+						}
+						events.Add(answer.ToArray());
+						break;
+					}
+				case ReqBondModifyRole:
+					{
+						// a leader makes another member a leader, or a leader (not the first) a member again
+						string target = BondMemberOf(request.GetInt(1));
+						int result = BondResult(c, request.GetInt(0)) != BondSuccess ? RoleNotAffiliation : !BondLeads(c.originalId) ? RoleNotLeader
+							: target == null || target == BondMembers()[0] ? RoleTargetNotAffiliate : _bondLeaders.Remove(target) ? RoleDismissed : RoleAppointed;
+						if (result == RoleAppointed)
+						{
+							_bondLeaders.Add(target);
+						}
+						events.Add(new EventBuilder(EvBondModifyRole).Add(0, result).ToArray());
+						break;
+					}
+				case ReqBondExpulsion:
+					{
+						// a leader removes another member (not the first)
+						string target = BondMemberOf(request.GetInt(0));
+						int result = request.GetInt(1) != World.bond.GetProperty("id").GetInt32() ? ExpelNotFound : !BondMembers().Contains(c.originalId) ? ExpelNotAffiliation
+							: !BondLeads(c.originalId) ? ExpelNotLeader : target == null || target == c.originalId || target == BondMembers()[0] ? ExpelTargetNotAffiliation : ExpelSuccess;
+						if (result == ExpelSuccess)
+						{
+							BondMembers().Remove(target);
+							_bondLeaders.Remove(target);
+						}
+						events.Add(new EventBuilder(EvBondExpulsion).Add(0, result).ToArray());
+						break;
+					}
+				case ReqBondNoteList:
+					{
+						// the world's notes (by the bond's leader) then the ones posted, to a member
+						int bondId = request.GetInt(1), result = BondResult(c, bondId);
+						var notes = new List<EventBuilder>();
+						if (result == BondSuccess)
+						{
+							World.Character leader = CharacterOf(BondMembers()[0]);
+							foreach (JsonElement text in World.bond.GetProperty("notes").EnumerateArray())
+							{
+								notes.Add(BondNote(notes.Count + 1, leader, text.GetString()));
+							}
+							notes.AddRange(_bondNotes);
+						}
+						events.Add(new EventBuilder(EvBondNoteList).Add(1, bondId).Add(13, notes.ToArray()).ToArray());
+						break;
+					}
+				case ReqBondNotePost:
+					{
+						int bondId = request.GetInt(1);
+						if (BondResult(c, bondId) == BondSuccess)
+						{
+							EventBuilder note = BondNote(World.bond.GetProperty("notes").GetArrayLength() + _bondNotes.Count + 1, c, request.Get(2, string.Empty));
+							_bondNotes.Add(note);
+							events.Add(new EventBuilder(EvBondNoteInfo).Add(1, bondId).Add(12, note).ToArray());
+						}
+						break;
+					}
+				case ReqAutoBondMode:
+					{
+						// the leader turns the bond's auto invite on or off; any member may ask it
+						int result = BondResult(c, request.GetInt(1));
+						byte change = request.Get<byte>(2, AutoBondAsk);
+						if (result == BondSuccess && change != AutoBondAsk && BondMembers()[0] != c.originalId)
+						{
+							result = BondRecruitmentNoRight;
+						}
+						else if (result == BondSuccess && change != AutoBondAsk)
+						{
+							_bondAutoInvite = change == 1;
+						}
+						events.Add(new EventBuilder(EvBondRecruitment).Add(1, (byte)(result == BondSuccess ? RecruitmentSuccess : result == BondRecruitmentNoRight ? BondRecruitmentNoRight : BondRecruitmentNotRecruited))
+							.Add(2, new EventBuilder[0]).Add(3, _bondAutoInvite).ToArray());
+						break;
+					}
+				case ReqBondApplicants:
+					{
+						// nobody asks to join through the server (no other players apply)
+						events.Add(new EventBuilder(EvBondApplicants).Add(1, new EventBuilder[0]).ToArray());
+						break;
+					}
+				case ReqBondContributionInfo:
+					{
+						int result = BondResult(c, request.GetInt(0));
+						var answer = new EventBuilder(EvBondContributionInfo).Add(0, result == BondSuccess);
+						if (result == BondSuccess)
+						{
+							answer.Add(1, BondParam(!_bondResting.Contains(c.originalId))).Add(2, (int)BondNeedZell()).Add(3, 0);
+						}
+						events.Add(answer.ToArray());
+						break;
+					}
+				case ReqBondContribution:
+					{
+						// a member gives gold (up to what he has) to the bond he is active in; enough raises its level (world.json bond levelZell)
+						Bag bag = BagOf(c);
+						int zell = Math.Min(request.GetInt(0), bag.gold);
+						string active = BondMembers().Contains(c.originalId) && !_bondResting.Contains(c.originalId) ? c.originalId : null;
+						int result = active == null ? LevelUpNotFound : _bondLevel >= World.bond.GetProperty("maxLevel").GetInt32() ? LevelUpMax : LevelUpSuccess;
+						var answer = new EventBuilder(EvBondContribution).Add(0, result);
+						if (result == LevelUpSuccess)
+						{
+							answer.Add(1, BondParam(true));
+							bag.gold -= zell;
+							_bondZell += zell;
+							while (_bondLevel < World.bond.GetProperty("maxLevel").GetInt32() && BondNeedZell() <= 0)
+							{
+								_bondLevel++;
+							}
+							answer.Add(2, BondParam(true));
 						}
 						events.Add(answer.ToArray());
 						break;
@@ -638,6 +785,11 @@ namespace GameServer
 				_party = null;
 				_bond = null;
 				_bondResting.Clear();
+				_bondNotes.Clear();
+				_bondAutoInvite = false;
+				_bondLevel = World.bond.GetProperty("level").GetInt32();
+				_bondZell = 0;
+				_bondLeaders.Clear();
 			}
 		}
 
@@ -646,8 +798,36 @@ namespace GameServer
 		{
 			JsonElement b = World.bond;
 			return new EventBuilder(0).Add(0, b.GetProperty("id").GetInt32()).Add(1, b.GetProperty("name").GetString()).Add(2, BondMembers().Count)
-				.Add(3, b.GetProperty("memberMax").GetInt32()).Add(4, active).Add(5, b.GetProperty("level").GetInt32()).Add(6, b.GetProperty("maxLevel").GetInt32())
-				.Add(7, 0L).Add(8, 0L);
+				.Add(3, b.GetProperty("memberMax").GetInt32()).Add(4, active).Add(5, _bondLevel).Add(6, b.GetProperty("maxLevel").GetInt32())
+				.Add(7, _bondZell).Add(8, 0L);
+		}
+
+		private static bool BondLeads(string originalId)
+		{
+			return BondMembers().IndexOf(originalId) == 0 || _bondLeaders.Contains(originalId);
+		}
+
+		/// <summary>The bond member with this object id (original id), else null.</summary>
+		private static string BondMemberOf(int objectId)
+		{
+			return BondMembers().Find(id => CharacterOf(id)?.objectId == objectId);
+		}
+
+		/// <summary>The gold the bond still needs to reach its next level (world.json bond levelZell: the gold of each level, from 1).</summary>
+		private static long BondNeedZell()
+		{
+			long need = 0;
+			JsonElement levels = World.bond.GetProperty("levelZell");
+			for (int i = 0; i < _bondLevel && i < levels.GetArrayLength(); ++i)
+			{
+				need += levels[i].GetInt32();
+			}
+			return need - _bondZell;
+		}
+
+		private static EventBuilder BondNote(long id, World.Character by, string text)
+		{
+			return new EventBuilder(0).Add(20, id).Add(1, by.objectId).Add(13, by.name).Add(14, 0).Add(10, text).Add(11, new EventBuilder(0).Add(230, DateTime.UtcNow.Ticks)).Add(12, false);
 		}
 
 		private static int BondResult(World.Character c, int bondId)
