@@ -119,7 +119,9 @@ namespace Briletro
 			SetPartsActive(true);
 			if (!isSideMenu && uiImproveSidePanel != null)
 			{
+				// shown again, it takes input again (a menu may have disabled it before it closed)
 				uiImproveSidePanel.SetActive(true);
+				uiImproveSidePanel.TotalizedEnableStatedChanged(true);
 			}
 		}
 

@@ -148,7 +148,7 @@ namespace Briletro.Tests
 		}
 
 		// Job 21 from a tap by the JobMaster NPC (its script's ScriptEventPlayer.CallJobChange): the first-time guide, the job list
-		// of rank 1 (no change button on the current job), 魔法师 confirmed with Yes; the server keeps the new job, the menu closes.
+		// of rank 1 (no change button on the current job), 魔法师 confirmed with Yes; the server keeps the new job, the menu closes and the side menu works again.
 		[Fact]
 		public void JobChangeFromTheNpcScriptChangesTheJob()
 		{
@@ -174,8 +174,12 @@ namespace Briletro.Tests
 			FieldState state = field.GetState();
 			bool listShown = Showing("一阶职业") != null;
 			int serverJob = GameServer.Server.World.FindCharacter("norvelinpf_13800000001").jobId;
+			Play.SideMenu(field, "状态");	// the side menu takes input again
+			Play.Until(main, () => field.sceneList.statusMenu != null, 30);
+			bool statusOpened = field.sceneList.statusMenu != null;
 			Play.Stop(main);
 
+			Assert.True(statusOpened);
 			Assert.False(currentJobButton);
 			Assert.Equal(2, job());
 			Assert.Equal(2, serverJob);
