@@ -1,4 +1,5 @@
 // The host's part: creates GameMain as the engine does from its scene, steps frames, reads typed commands.
+// The tests (tests/Briletro.Tests/Play.cs) press, drag and type through the same public methods.
 using System;
 using System.IO;
 using System.Reflection;
@@ -59,7 +60,7 @@ public static class Program
 	}
 
 	// The server stand-in listens at the game config's game-server address (this machine), before the first frame.
-	static void StartServer()
+	public static void StartServer()
 	{
 		string address = null;
 		var configType = Type.GetType("Briletro.GameConfigData, Briletro");
@@ -73,7 +74,7 @@ public static class Program
 		Console.WriteLine("web server at " + web);
 	}
 
-	static string ConfigValue(string key)
+	public static string ConfigValue(string key)
 	{
 		foreach (var line in File.ReadAllLines(Path.Combine(EngineLoop.ResourcesFolder, "config", "game_config.txt")))
 			if (line.StartsWith(key + "\t")) return line.Substring(key.Length + 1).Trim();
@@ -100,10 +101,10 @@ public static class Program
 	}
 
 	// "=TEXT": the active object showing TEXT, or where its button takes the click (a LegacyUI button's collider child), looked for up to two levels up;
-	// among siblings the one under the text first (a popup's parts lie side by side).
-	static GameObject ByText(string text)
+	// among siblings the one under the text first (a popup's parts lie side by side); with within, only under it.
+	public static GameObject ByText(string text, Transform within = null)
 	{
-		foreach (var t in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>())
+		foreach (var t in within != null ? within.GetComponentsInChildren<UnityEngine.UI.Text>() : UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>())
 		{
 			if (!t.gameObject.activeInHierarchy || t.text != text) continue;
 			for (var p = t.transform; p != null && p != t.transform.parent?.parent?.parent; p = p.parent)
@@ -142,7 +143,7 @@ public static class Program
 	// As the event system after a hit: each event goes to the handlers of the nearest object up the hierarchy that has one.
 	// With AT (a field object), the pointer is at AT's point on the main camera's screen (a tap on a character through the touch panel);
 	// AT on a canvas: its point on the screen of its canvas's camera (a tap on a gesture view's spot).
-	static void Click(GameObject go, GameObject at = null)
+	public static void Click(GameObject go, GameObject at = null)
 	{
 		var data = Press(go);
 		if (at != null) data.position = data.pressPosition = at.GetComponentInParent<Canvas>() != null ? Press(at).position : (Vector2)Camera.main.WorldToScreenPoint(at.transform.position);
@@ -158,17 +159,21 @@ public static class Program
 	// hold it there N frames, then release.
 	static void Drag(string[] words)
 	{
-		GameObject go = Target(words);
+		Drag(Target(words), words.Length > 6 ? new Vector2(float.Parse(words[5]), float.Parse(words[6])) : null, new Vector2(float.Parse(words[2]), float.Parse(words[3])), int.Parse(words[4]));
+	}
+
+	public static void Drag(GameObject go, Vector2? at, Vector2 delta, int frames)
+	{
 		var data = Press(go);
-		if (words.Length > 6) data.position = data.pressPosition = new Vector2(float.Parse(words[5]), float.Parse(words[6]));
-		Vector2 to = data.pressPosition + new Vector2(float.Parse(words[2]), float.Parse(words[3]));
+		if (at != null) data.position = data.pressPosition = at.Value;
+		Vector2 to = data.pressPosition + delta;
 		ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
 		data.pointerDrag = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.beginDragHandler) ?? go;
 		data.dragging = true;
 		data.delta = to - data.position;
 		data.position = to;
 		ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.dragHandler);
-		Step(int.Parse(words[4]));
+		Step(frames);
 		ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.endDragHandler);
 		ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
 		Console.WriteLine("dragged " + go.name + " to " + to + " (drag " + Name(data.pointerDrag) + ")");
@@ -220,7 +225,7 @@ public static class Program
 
 	// The game's own text field takes the keyboard itself: each character's key (Shift held for a capital) is
 	// pressed for a frame and released ('\r': Return).
-	static void TypeKeys(string text)
+	public static void TypeKeys(string text)
 	{
 		foreach (char c in text)
 		{

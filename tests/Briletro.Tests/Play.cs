@@ -15,19 +15,11 @@ namespace Briletro.Tests
 			return o.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 		}
 
-		public static string ConfigValue(string key)
-		{
-			foreach (var line in File.ReadAllLines(Path.Combine(EngineLoop.ResourcesFolder, "config", "game_config.txt")))
-				if (line.StartsWith(key + "\t")) return line.Substring(key.Length + 1).Trim();
-			return null;
-		}
-
 		public static GameMain Start()
 		{
 			Clear();
 			EngineLoop.DataFolder = Path.Combine(Path.GetTempPath(), "briletro-play-" + System.Guid.NewGuid().ToString("N"));
-			GameServer.Server.Start(ConfigValue("101"));
-			GameServer.Web.Start(new System.Uri(ConfigValue("9002")).GetLeftPart(System.UriPartial.Authority) + "/");
+			Program.StartServer();
 			return new GameObject("GameMain").AddComponent<GameMain>();
 		}
 
@@ -106,21 +98,10 @@ namespace Briletro.Tests
 			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerClickHandler);
 		}
 
-		// A finger pressed on go at screen point at, dragged by delta and held there for frames, then lifted (as the player's `drag`).
+		// A finger pressed on go at screen point at, dragged by delta and held there for frames, then lifted (the player's `drag`).
 		public static void Drag(GameObject go, Vector2 at, Vector2 delta, int frames)
 		{
-			Canvas canvas = go.GetComponentInParent<Canvas>();
-			while (!canvas.isRootCanvas) canvas = canvas.transform.parent.GetComponentInParent<Canvas>();
-			var hit = new RaycastResult { gameObject = go, module = canvas.worldCamera.GetComponent<BaseRaycaster>(), screenPosition = at };
-			var data = new PointerEventData(EventSystem.current) { position = at, pressPosition = at, pointerPressRaycast = hit, pointerCurrentRaycast = hit, pointerDrag = go };
-			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
-			data.dragging = true;
-			data.position = at + delta;
-			data.delta = delta;
-			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.dragHandler);
-			Frames(frames);
-			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.endDragHandler);
-			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
+			Program.Drag(go, at, delta, frames);
 		}
 
 		// The side panel's menu button, then the panel's button showing text (as the player's `click =TEXT`).
@@ -132,19 +113,12 @@ namespace Briletro.Tests
 			ClickText(text, GameObject.Find("SidePanelController").transform);
 		}
 
-		// The active object showing text (under within, if given), or where its button takes the click (a LegacyUI button's collider child).
+		// The active object showing text (under within, if given), or where its button takes the click (the player's `click =TEXT`).
 		public static void ClickText(string text, Transform within = null)
 		{
-			foreach (var t in within != null ? within.GetComponentsInChildren<UnityEngine.UI.Text>() : Object.FindObjectsOfType<UnityEngine.UI.Text>())
-			{
-				if (!t.gameObject.activeInHierarchy || t.text != text) continue;
-				for (var p = t.transform; p != null && p != t.transform.parent?.parent?.parent; p = p.parent)
-				{
-					if (p.GetComponent<IPointerClickHandler>() != null) { Click(p.gameObject); return; }
-					foreach (Transform c in p) if (c.gameObject.activeInHierarchy && c.GetComponent<IPointerClickHandler>() != null) { Click(c.gameObject); return; }
-				}
-			}
-			throw new System.ArgumentException("no active button showing " + text);
+			GameObject go = Program.ByText(text, within);
+			if (go == null) throw new System.ArgumentException("no active button showing " + text);
+			Click(go);
 		}
 
 		public static void Click(LegacyUIRawImageButton button)
@@ -152,20 +126,10 @@ namespace Briletro.Tests
 			Click(button.gameObject.transform.GetChild(2).gameObject);
 		}
 
-		// Typing on the keyboard, which the game's own text field takes: each character's key (Shift for a capital) down
-		// for a frame, then Return.
+		// Typing on the keyboard, which the game's own text field takes, then Return (the player's `type` on it).
 		public static void Keys(string text)
 		{
-			foreach (char c in text + "\r")
-			{
-				KeyCode key = c == '\r' ? KeyCode.Return : char.IsDigit(c) ? KeyCode.Alpha0 + (c - '0') : KeyCode.A + (char.ToLowerInvariant(c) - 'a');
-				if (char.IsUpper(c)) Input.PressKey(KeyCode.LeftShift);
-				Input.PressKey(key);
-				Frames(1);
-				Input.ReleaseKey(key);
-				Input.ReleaseKey(KeyCode.LeftShift);
-				Frames(1);
-			}
+			Program.TypeKeys(text + "\r");
 		}
 
 		public static void Type(GameObject go, string text)

@@ -321,7 +321,8 @@ namespace Briletro.Tests
 			Play.Until(main, () => ((System.Collections.Generic.List<string>)Play.Get(field.sceneList.noticeBoard, "_lines")).Count == 1, 60);
 			string posted = ((System.Collections.Generic.List<string>)Play.Get(field.sceneList.noticeBoard, "_lines"))[0];
 			Play.ClickText("OK");
-			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 60);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && !field.sceneList.actorScriptPlayer.IsRun(), 60);
+			leader.Position = field.fieldContext.characterManager.GetActorById(5009).Position + new Vector3(0f, 0f, 1f);	// by the board again (all sink: no ground)
 			Play.Click(GameObject.Find("FieldTouchPanel"));
 			Play.Until(main, () => field.sceneList.noticeBoard != null && ((System.Collections.Generic.List<string>)Play.Get(field.sceneList.noticeBoard, "_lines")).Count == 1, 60);
 			string logged = ((System.Collections.Generic.List<string>)Play.Get(field.sceneList.noticeBoard, "_lines"))[0];
