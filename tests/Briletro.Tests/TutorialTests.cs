@@ -165,6 +165,58 @@ namespace Briletro.Tests
 			Assert.True(ended);
 		}
 
+		// 换装: the status menu's 服装, the top slot, the guided 布衣 and its equip button: the tutorial shows success, the
+		// status menu closes, the clear title plays and the field walks again.
+		[Fact]
+		public void AvatarTutorialEndsWhenTheGuidedAvatarIsWorn()
+		{
+			FieldMain field = ToTutor(out GameMain main, "更多");
+			Play.Frames(30);
+			Choose("换装");
+			Play.Until(main, () => field.tutorialContext != null && field.tutorialContext.sequence == 1, 300);
+			Play.SideMenu(field, "状态");
+			Play.Until(main, () => field.sceneList.statusMenu != null && Play.Get(field.sceneList.statusMenu, "_state").ToString() == "Update");
+			Play.ClickText("服装");
+			Play.Frames(40);
+			Play.Click(GameObject.Find("UIEquipPartsMenu").transform.GetChild(3).GetChild(2).gameObject);	// the top slot
+			Play.Frames(40);
+			Transform list = GameObject.Find("EquipTabWindow").transform;
+			Play.Click(list.GetChild(2).GetChild(0).GetChild(0).GetChild(0).gameObject);	// 布衣's row
+			Play.Frames(10);
+			Play.Click(list.GetChild(3).GetChild(2).gameObject);	// 装备
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && !field.sceneList.actorScriptPlayer.IsRun(), 600);
+			bool ended = field.sceneList.avatarTutorial == null && field.sceneList.statusMenu == null;
+			Play.Stop(main);
+
+			Assert.True(ended);
+		}
+
+		// 自动任务: the guide on the navi button, 导航 opens the quest list on quest 66's row (the only one with its button);
+		// 接受 selects it, 返回 closes the menu: the quest is navigated and the auto-run tutorial ends.
+		[Fact]
+		public void QuestAutoRunTutorialEndsWhenItsQuestIsNavigated()
+		{
+			FieldMain field = ToTutor(out GameMain main, "更多");
+			Play.Frames(30);
+			Choose("自动任务");
+			System.Func<int> sequence = () => field.questAutoRunTutorial == null ? -1 : (int)Play.Get(field.questAutoRunTutorial.GetContext(), "_sequence");
+			Play.Until(main, () => sequence() == 2, 300);
+			Play.Click((LegacyUIRawImageButton)Play.Get(field.fieldContext.uiField.uiImproveSidePanel, "_subMenuButton"));
+			Play.Frames(20);
+			Play.ClickText("导航");
+			Play.Until(main, () => sequence() == 4, 120);
+			Play.Click(System.Array.Find(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "接受").gameObject);	// the row's button (the list takes the tap)
+			Play.Frames(20);
+			Play.ClickText("返回");
+			Play.Until(main, () => field.sceneList.questMenu == null, 120);
+			int end = sequence();
+			int navigated = field.navigateInfo.GetNavigateQuestId();
+			Play.Stop(main);
+
+			Assert.Equal(66, navigated);
+			Assert.Equal(6, end);
+		}
+
 		// Closes the tutorial's hint (the popup message, its text a RubyText: the button beside it), which moves it on.
 		static void CloseHint(GameMain main)
 		{
