@@ -52,6 +52,11 @@ namespace Briletro
 			// A panel holds six buttons (SidePanelData): the rest are on a second page behind Other, as the navi menu does
 			data.PushButtonData((int)SideMenuIndex.Other, SideMenuIcon.General, _message.systemMenuMessage.GetMessage(222));
 			sidePanel.PushPanel(data);
+			// the gacha tutorial waits at its menu button for this menu: it moves on to its clear title (50)
+			if (_field.sceneList.IsGachaTutorialRun() && _field.sceneList.gachaTutorial.GetSequence() == GachaTutorialFieldMain.SequenceSideMenu)
+			{
+				_field.sceneList.gachaTutorial.SetSequence(50);
+			}
 		}
 
 		private void OpenOther()
@@ -111,6 +116,10 @@ namespace Briletro
 		{
 			_sidePanel.PopPanel();
 			_sidePanel.TotalizedEnableStatedChanged(true);
+			if (_field.sceneList.IsGachaTutorialRun() && _field.sceneList.gachaTutorial.GetSequence() == GachaTutorialFieldMain.WaitCloseShop)
+			{
+				_field.sceneList.gachaTutorial.SetSequence(GachaTutorialFieldMain.ShopClosed);
+			}
 		}
 
 		public void PushOverPanel()

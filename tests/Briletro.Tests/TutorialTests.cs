@@ -217,6 +217,30 @@ namespace Briletro.Tests
 			Assert.Equal(6, end);
 		}
 
+		// 扭蛋: hints 1-8 as each closes, the guide on the menu button; the menu opening plays the clear title and its 关闭
+		// ends the tutorial.
+		[Fact]
+		public void GachaTutorialEndsWhenTheMenuClosesAfterItsTitle()
+		{
+			FieldMain field = ToTutor(out GameMain main, "更多");
+			Play.Frames(30);
+			Choose("扭蛋");
+			for (int i = 1; i <= 7; i++)
+			{
+				Play.Until(main, () => field.tutorialContext != null && field.tutorialContext.sequence == i, 300);
+				CloseHint(main);
+			}
+			Play.Until(main, () => field.tutorialContext.sequence == GachaTutorialFieldMain.SequenceSideMenu, 60);
+			Play.Click((LegacyUIRawImageButton)Play.Get(field.fieldContext.uiField.uiImproveSidePanel, "_mainMenuButton"));
+			Play.Until(main, () => field.tutorialContext.sequence == GachaTutorialFieldMain.WaitCloseShop, 300);
+			Play.ClickText("关闭", GameObject.Find("SidePanelController").transform);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && !field.sceneList.actorScriptPlayer.IsRun(), 300);
+			bool ended = field.sceneList.gachaTutorial == null;
+			Play.Stop(main);
+
+			Assert.True(ended);
+		}
+
 		// Closes the tutorial's hint (the popup message, its text a RubyText: the button beside it), which moves it on.
 		static void CloseHint(GameMain main)
 		{
