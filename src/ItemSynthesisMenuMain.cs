@@ -27,6 +27,7 @@ namespace Briletro
 		private int _selectedRecipeId;
 		private int _slotIndex = -1;
 		private bool _transitionCourse;
+		private ItemSynthesisTutorialMain _tutorial;
 
 		public ItemSynthesisMenuMain()
 		{
@@ -41,6 +42,7 @@ namespace Briletro
 			_saveData = saveData;
 			_userData = userData;
 			_uiCreator = uiCreator;
+			_tutorial = tutorial;
 			_state = StateId.Init;
 		}
 
@@ -121,6 +123,10 @@ namespace Briletro
 			_recipeInfo.StartOpenAnimation();
 			_state = StateId.Update;
 			Refresh();
+			// the tutorial: this menu picks the slot itself, so it starts at the recipe choice
+			if (_tutorial != null) {
+				_tutorial.StartSelectRecipe(_recipeList);
+			}
 		}
 
 		/// <summary>
@@ -146,6 +152,11 @@ namespace Briletro
 			_recipeList.SetEnableControl(true);
 			_recipeInfo.SetEnableControl(true);
 			Refresh();
+			if (_tutorial != null && packet.tradeType == TradeType.ComposeStart) {
+				_tutorial.StartSelectComposedButton(_recipeList, _recipeInfo);
+			} else if (_tutorial != null && packet.tradeType == TradeType.ComposeGet) {
+				_tutorial.StartSelectBack(new LegacyUIItemSynthesisSlotList(), _recipeList, _recipeInfo, _fieldContext.uiField.uiImproveSidePanel);
+			}
 		}
 
 		private void Refresh()
@@ -171,6 +182,9 @@ namespace Briletro
 			}
 			ComposeSlotPacket slot = _slotIndex >= 0 ? _slots[_slotIndex] : new ComposeSlotPacket();
 			_recipeInfo.SetRecipeData(data.recipeId, new UIComposeEachSlot(slot), _masterDatas, _userData.inventory, CountStack);
+			if (_tutorial != null && _tutorial.GetSequence() == ItemSynthesisTutorialMain.SequenceSelectRecipe && data.recipeId == _tutorial.GetRecipeId()) {
+				_tutorial.StartSelectComposeButton(_recipeList, _recipeInfo);
+			}
 		}
 
 		private void OnDecision(LegacyUIRecipeInformation.InfoType type)
@@ -192,6 +206,9 @@ namespace Briletro
 				return;
 			}
 			SoundManager.PlaySE(SoundManager.SystemSE.MenuConfirm);
+			if (_tutorial != null) {
+				_tutorial.StartComposeConnection();
+			}
 			_fieldContext.connectingIcon.Show();
 			_recipeList.SetEnableControl(false);
 			_recipeInfo.SetEnableControl(false);

@@ -241,6 +241,38 @@ namespace Briletro.Tests
 			Assert.True(ended);
 		}
 
+		// 物品合成: the navi menu's guided 道具合成 opens the synthesis menu on the tutorial (it picks the slot itself, so the
+		// tutorial starts at the recipe): 鱼饵's recipe, 制作 (0 minutes: done), 领取, then only the panel's close works; it
+		// ends the menu, the clear title plays and the tutorial ends.
+		[Fact]
+		public void ItemSynthesisTutorialRunsThroughTheSynthesisMenu()
+		{
+			FieldMain field = ToTutor(out GameMain main, "更多");
+			Play.Frames(30);
+			Choose("物品合成");
+			System.Func<int> sequence = () => field.tutorialContext == null ? -1 : field.tutorialContext.sequence;
+			Play.Until(main, () => sequence() == ItemSynthesisTutorialMain.SequenceComposeStart, 300);
+			Play.Click((LegacyUIRawImageButton)Play.Get(field.fieldContext.uiField.uiImproveSidePanel, "_subMenuButton"));
+			Play.Frames(20);
+			Play.ClickText("道具合成");
+			Play.Until(main, () => sequence() == ItemSynthesisTutorialMain.SequenceSelectRecipe, 120);
+			Play.Click(System.Array.Find(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "鱼饵").gameObject);	// its row (the list takes the tap)
+			Play.Frames(10);
+			int chosen = sequence();
+			Play.ClickText("制作");
+			Play.Until(main, () => sequence() == ItemSynthesisTutorialMain.SequenceSelectComposedButton, 120);
+			Play.Frames(10);
+			Play.ClickText("领取");
+			Play.Until(main, () => sequence() == ItemSynthesisTutorialMain.SequenceSelectBack, 120);
+			Play.ClickText("关闭", field.fieldContext.uiField.uiImproveSidePanel.GetCurrentSidePanel().GetCloseButton().GetTransform());
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && !field.sceneList.actorScriptPlayer.IsRun(), 600);
+			bool ended = field.sceneList.itemSynthesisTutorial == null && field.sceneList.itemSynthesisMenu == null;
+			Play.Stop(main);
+
+			Assert.Equal(ItemSynthesisTutorialMain.SequenceSelectComposeButton, chosen);
+			Assert.True(ended);
+		}
+
 		// Closes the tutorial's hint (the popup message, its text a RubyText: the button beside it), which moves it on.
 		static void CloseHint(GameMain main)
 		{
