@@ -165,6 +165,114 @@ namespace Briletro.Tests
 			Assert.True(ended);
 		}
 
+		// 换装: the status menu's 服装, the top slot, the guided 布衣 and its equip button: the tutorial shows success, the
+		// status menu closes, the clear title plays and the field walks again.
+		[Fact]
+		public void AvatarTutorialEndsWhenTheGuidedAvatarIsWorn()
+		{
+			FieldMain field = ToTutor(out GameMain main, "更多");
+			Play.Frames(30);
+			Choose("换装");
+			Play.Until(main, () => field.tutorialContext != null && field.tutorialContext.sequence == 1, 300);
+			Play.SideMenu(field, "状态");
+			Play.Until(main, () => field.sceneList.statusMenu != null && Play.Get(field.sceneList.statusMenu, "_state").ToString() == "Update");
+			Play.ClickText("服装");
+			Play.Frames(40);
+			Play.Click(GameObject.Find("UIEquipPartsMenu").transform.GetChild(3).GetChild(2).gameObject);	// the top slot
+			Play.Frames(40);
+			Transform list = GameObject.Find("EquipTabWindow").transform;
+			Play.Click(list.GetChild(2).GetChild(0).GetChild(0).GetChild(0).gameObject);	// 布衣's row
+			Play.Frames(10);
+			Play.Click(list.GetChild(3).GetChild(2).gameObject);	// 装备
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && !field.sceneList.actorScriptPlayer.IsRun(), 600);
+			bool ended = field.sceneList.avatarTutorial == null && field.sceneList.statusMenu == null;
+			Play.Stop(main);
+
+			Assert.True(ended);
+		}
+
+		// 自动任务: the guide on the navi button, 导航 opens the quest list on quest 66's row (the only one with its button);
+		// 接受 selects it, 返回 closes the menu: the quest is navigated and the auto-run tutorial ends.
+		[Fact]
+		public void QuestAutoRunTutorialEndsWhenItsQuestIsNavigated()
+		{
+			FieldMain field = ToTutor(out GameMain main, "更多");
+			Play.Frames(30);
+			Choose("自动任务");
+			System.Func<int> sequence = () => field.questAutoRunTutorial == null ? -1 : (int)Play.Get(field.questAutoRunTutorial.GetContext(), "_sequence");
+			Play.Until(main, () => sequence() == 2, 300);
+			Play.Click((LegacyUIRawImageButton)Play.Get(field.fieldContext.uiField.uiImproveSidePanel, "_subMenuButton"));
+			Play.Frames(20);
+			Play.ClickText("导航");
+			Play.Until(main, () => sequence() == 4, 120);
+			Play.Click(System.Array.Find(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "接受").gameObject);	// the row's button (the list takes the tap)
+			Play.Frames(20);
+			Play.ClickText("返回");
+			Play.Until(main, () => field.sceneList.questMenu == null, 120);
+			int end = sequence();
+			int navigated = field.navigateInfo.GetNavigateQuestId();
+			Play.Stop(main);
+
+			Assert.Equal(66, navigated);
+			Assert.Equal(6, end);
+		}
+
+		// 扭蛋: hints 1-8 as each closes, the guide on the menu button; the menu opening plays the clear title and its 关闭
+		// ends the tutorial.
+		[Fact]
+		public void GachaTutorialEndsWhenTheMenuClosesAfterItsTitle()
+		{
+			FieldMain field = ToTutor(out GameMain main, "更多");
+			Play.Frames(30);
+			Choose("扭蛋");
+			for (int i = 1; i <= 7; i++)
+			{
+				Play.Until(main, () => field.tutorialContext != null && field.tutorialContext.sequence == i, 300);
+				CloseHint(main);
+			}
+			Play.Until(main, () => field.tutorialContext.sequence == GachaTutorialFieldMain.SequenceSideMenu, 60);
+			Play.Click((LegacyUIRawImageButton)Play.Get(field.fieldContext.uiField.uiImproveSidePanel, "_mainMenuButton"));
+			Play.Until(main, () => field.tutorialContext.sequence == GachaTutorialFieldMain.WaitCloseShop, 300);
+			Play.ClickText("关闭", GameObject.Find("SidePanelController").transform);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && !field.sceneList.actorScriptPlayer.IsRun(), 300);
+			bool ended = field.sceneList.gachaTutorial == null;
+			Play.Stop(main);
+
+			Assert.True(ended);
+		}
+
+		// 物品合成: the navi menu's guided 道具合成 opens the synthesis menu on the tutorial (it picks the slot itself, so the
+		// tutorial starts at the recipe): 鱼饵's recipe, 制作 (0 minutes: done), 领取, then only the panel's close works; it
+		// ends the menu, the clear title plays and the tutorial ends.
+		[Fact]
+		public void ItemSynthesisTutorialRunsThroughTheSynthesisMenu()
+		{
+			FieldMain field = ToTutor(out GameMain main, "更多");
+			Play.Frames(30);
+			Choose("物品合成");
+			System.Func<int> sequence = () => field.tutorialContext == null ? -1 : field.tutorialContext.sequence;
+			Play.Until(main, () => sequence() == ItemSynthesisTutorialMain.SequenceComposeStart, 300);
+			Play.Click((LegacyUIRawImageButton)Play.Get(field.fieldContext.uiField.uiImproveSidePanel, "_subMenuButton"));
+			Play.Frames(20);
+			Play.ClickText("道具合成");
+			Play.Until(main, () => sequence() == ItemSynthesisTutorialMain.SequenceSelectRecipe, 120);
+			Play.Click(System.Array.Find(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "鱼饵").gameObject);	// its row (the list takes the tap)
+			Play.Frames(10);
+			int chosen = sequence();
+			Play.ClickText("制作");
+			Play.Until(main, () => sequence() == ItemSynthesisTutorialMain.SequenceSelectComposedButton, 120);
+			Play.Frames(10);
+			Play.ClickText("领取");
+			Play.Until(main, () => sequence() == ItemSynthesisTutorialMain.SequenceSelectBack, 120);
+			Play.ClickText("关闭", field.fieldContext.uiField.uiImproveSidePanel.GetCurrentSidePanel().GetCloseButton().GetTransform());
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && !field.sceneList.actorScriptPlayer.IsRun(), 600);
+			bool ended = field.sceneList.itemSynthesisTutorial == null && field.sceneList.itemSynthesisMenu == null;
+			Play.Stop(main);
+
+			Assert.Equal(ItemSynthesisTutorialMain.SequenceSelectComposeButton, chosen);
+			Assert.True(ended);
+		}
+
 		// Closes the tutorial's hint (the popup message, its text a RubyText: the button beside it), which moves it on.
 		static void CloseHint(GameMain main)
 		{
