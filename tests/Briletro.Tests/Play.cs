@@ -2,7 +2,6 @@ using System.IO;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 namespace Briletro.Tests
 {
@@ -81,21 +80,10 @@ namespace Briletro.Tests
 			typeof(UICanvasManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		}
 
-		// Down, up and click at the object's screen point (seen by its root canvas's camera), each to the nearest object up
-		// the hierarchy that takes it (a LegacyUI button: its collider child).
+		// Down, up and click as the player's `click` (its raycaster's hit at the object's screen point).
 		public static void Click(GameObject go)
 		{
-			var data = new PointerEventData(EventSystem.current) { clickCount = 1 };
-			Canvas canvas = go.GetComponentInParent<Canvas>();
-			while (canvas != null && !canvas.isRootCanvas) canvas = canvas.transform.parent.GetComponentInParent<Canvas>();
-			if (canvas != null && canvas.worldCamera != null)
-			{
-				data.position = data.pressPosition = canvas.worldCamera.WorldToScreenPoint(go.transform.position);
-				data.pointerPressRaycast = data.pointerCurrentRaycast = new RaycastResult { gameObject = go, module = canvas.worldCamera.GetComponent<BaseRaycaster>(), screenPosition = data.position };
-			}
-			data.pointerPress = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler) ?? go;
-			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
-			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerClickHandler);
+			Program.Click(go);
 		}
 
 		// A finger pressed on go at screen point at, dragged by delta and held there for frames, then lifted (the player's `drag`).
