@@ -429,7 +429,7 @@ namespace Briletro
             string no = _message.commonMessage.GetMessage( (int)CommonMsgNo.No );
 
             _uiPopup = UIPopupWindow.createNewPopupWindowWithNoYes(
-                title , message , yes , no
+                title , message , no , yes
             );
 
             // 追加
@@ -445,7 +445,7 @@ namespace Briletro
             string no = _message.commonMessage.GetMessage( (int)CommonMsgNo.No );
 
             _uiPopup = UIPopupWindow.createNewPopupWindowWithNoYes(
-                title , message , yes , no
+                title , message , no , yes
             );
 
             // 追加
