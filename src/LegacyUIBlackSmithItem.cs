@@ -45,46 +45,23 @@ namespace Briletro
 			this.rectTransform.SetAnchor(RectTransformAnchor.LeftTop);
 		}
 
-		private LegacyUIRawImage CreateImage(LegacyUIRawImage.ImageType type, RectTransformAnchor anchor, float w, float h, float x, float y, LegacyUICreator uiCreator)
-		{
-			LegacyUIRawImage image = new LegacyUIRawImage(type, uiCreator);
-			image.SetParent(this.rectTransform);
-			image.SetAnchor(anchor);
-			image.SetSize(w, h);
-			image.SetPosition(x, y);
-			return image;
-		}
-
-		private CustomText CreateText(RectTransformAnchor anchor, TextAnchor alignment, int fontSize, Color color, float w, float h, float x, float y, LegacyUICreator uiCreator)
-		{
-			CustomText text = uiCreator.CreateClipRectText();
-			text.rectTransform.SetAnchor(anchor);
-			text.alignment = alignment;
-			text.transform.SetParent(this.rectTransform, false);
-			text.color = color;
-			text.SetFontSize(fontSize);
-			text.rectTransform.sizeDelta = new Vector2(w, h);
-			text.rectTransform.anchoredPosition = new Vector2(x, y);
-			return text;
-		}
-
 		public void CreateObjects(LegacyUICreator uiCreator)
 		{
 			Color normalTextColor = UIPreset.GetNormalTextColor();
-			_baseImage = CreateImage(LegacyUIRawImage.ImageType.NinePatchClipRect, RectTransformAnchor.Center, Width, Height, 0f, 0f, uiCreator);
-			_selectedImage = CreateImage(LegacyUIRawImage.ImageType.NinePatchClipRect, RectTransformAnchor.Center, Width, Height, 0f, 0f, uiCreator);
+			_baseImage = LegacyUIItemRowUtil.CreateImage(this.rectTransform, LegacyUIRawImage.ImageType.NinePatchClipRect, null, RectTransformAnchor.Center, Width, Height, 0f, 0f, uiCreator);
+			_selectedImage = LegacyUIItemRowUtil.CreateImage(this.rectTransform, LegacyUIRawImage.ImageType.NinePatchClipRect, null, RectTransformAnchor.Center, Width, Height, 0f, 0f, uiCreator);
 			_selectedImage.SetColor(new Color32(255, 180, 61, 96));
 			_selectedImage.SetActive(false);
-			_button = CreateImage(LegacyUIRawImage.ImageType.NinePatchClipRect, RectTransformAnchor.RightBottom, 104f, 48f, -76f, 56f, uiCreator);
+			_button = LegacyUIItemRowUtil.CreateImage(this.rectTransform, LegacyUIRawImage.ImageType.NinePatchClipRect, null, RectTransformAnchor.RightBottom, 104f, 48f, -76f, 56f, uiCreator);
 			_rarity.CreateObjects(this.rectTransform, uiCreator);
 			_rarity.SetAnchor(RectTransformAnchor.LeftTop);
 			_rarity.SetPosition(120f, -16f);
-			_iconImage = CreateImage(LegacyUIRawImage.ImageType.ClipRect, RectTransformAnchor.LeftTop, 48f, 48f, 72f, -27f, uiCreator);
-			_equipImage = CreateImage(LegacyUIRawImage.ImageType.ClipRect, RectTransformAnchor.LeftTop, 24f, 24f, 54f, -15f, uiCreator);
-			_lockImage = CreateImage(LegacyUIRawImage.ImageType.ClipRect, RectTransformAnchor.LeftTop, 24f, 24f, 54f, -39f, uiCreator);
-			_itemName = CreateText(RectTransformAnchor.LeftTop, TextAnchor.UpperLeft, 22, normalTextColor, 264f, 22f, 240f, -36f, uiCreator);
-			_itemStack = CreateText(RectTransformAnchor.RightTop, TextAnchor.UpperRight, 22, normalTextColor, 88f, 22f, -72f, -41f, uiCreator);
-			_buttonText = CreateText(RectTransformAnchor.RightBottom, TextAnchor.MiddleCenter, 22, UIGlobal.NORMAL_TEXT_COLOR_WHITE, 66f, 22f, -77f, 58f, uiCreator);
+			_iconImage = LegacyUIItemRowUtil.CreateImage(this.rectTransform, LegacyUIRawImage.ImageType.ClipRect, null, RectTransformAnchor.LeftTop, 48f, 48f, 72f, -27f, uiCreator);
+			_equipImage = LegacyUIItemRowUtil.CreateImage(this.rectTransform, LegacyUIRawImage.ImageType.ClipRect, null, RectTransformAnchor.LeftTop, 24f, 24f, 54f, -15f, uiCreator);
+			_lockImage = LegacyUIItemRowUtil.CreateImage(this.rectTransform, LegacyUIRawImage.ImageType.ClipRect, null, RectTransformAnchor.LeftTop, 24f, 24f, 54f, -39f, uiCreator);
+			_itemName = LegacyUIItemRowUtil.CreateText(this.rectTransform, RectTransformAnchor.LeftTop, TextAnchor.UpperLeft, 22, normalTextColor, 264f, 22f, 240f, -36f, uiCreator);
+			_itemStack = LegacyUIItemRowUtil.CreateText(this.rectTransform, RectTransformAnchor.RightTop, TextAnchor.UpperRight, 22, normalTextColor, 88f, 22f, -72f, -41f, uiCreator);
+			_buttonText = LegacyUIItemRowUtil.CreateText(this.rectTransform, RectTransformAnchor.RightBottom, TextAnchor.MiddleCenter, 22, UIGlobal.NORMAL_TEXT_COLOR_WHITE, 66f, 22f, -77f, 58f, uiCreator);
 			_buttonText.SetOutlineEnabled(true);
 			this.SetSize(Width, Height);
 		}

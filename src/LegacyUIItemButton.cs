@@ -53,61 +53,34 @@ namespace Briletro
 			this.rectTransform.SetAnchor(RectTransformAnchor.LeftTop);
 		}
 
-		private LegacyUIRawImage CreateImage(LegacyUIRawImage.ImageType type, Object resource, RectTransformAnchor anchor, float w, float h, float x, float y, LegacyUICreator uiCreator)
-		{
-			LegacyUIRawImage image = new LegacyUIRawImage(type, uiCreator);
-			image.SetParent(this.rectTransform);
-			image.SetAnchor(anchor);
-			if (resource != null)
-			{
-				image.SetImage(resource);
-			}
-			image.SetSize(w, h);
-			image.SetPosition(x, y);
-			return image;
-		}
-
-		private CustomText CreateText(RectTransformAnchor anchor, TextAnchor alignment, int fontSize, Color color, float w, float h, float x, float y, LegacyUICreator uiCreator)
-		{
-			CustomText text = uiCreator.CreateClipRectText();
-			text.rectTransform.SetAnchor(anchor);
-			text.alignment = alignment;
-			text.transform.SetParent(this.rectTransform, false);
-			text.color = color;
-			text.SetFontSize(fontSize);
-			text.rectTransform.sizeDelta = new Vector2(w, h);
-			text.rectTransform.anchoredPosition = new Vector2(x, y);
-			return text;
-		}
-
 		public void CreateObjects(LegacyUICreator uiCreator)
 		{
 			Object resource = UIResource.getResource(UIPreset.GetCommonTexture());
 			Color normalTextColor = UIPreset.GetNormalTextColor();
-			_baseImage = CreateImage(LegacyUIRawImage.ImageType.NinePatchClipRect, resource, RectTransformAnchor.Center, 512f, 136f, 0f, 0f, uiCreator);
+			_baseImage = LegacyUIItemRowUtil.CreateImage(this.rectTransform, LegacyUIRawImage.ImageType.NinePatchClipRect, resource, RectTransformAnchor.Center, 512f, 136f, 0f, 0f, uiCreator);
 			_baseImage.SetUVPixel(512, 88, 56, 56);
 			_baseImage.SetNinePatchBorder(24f, 24f, 24f, 24f);
-			_selectedImage = CreateImage(LegacyUIRawImage.ImageType.NinePatchClipRect, resource, RectTransformAnchor.Center, 512f, 136f, 0f, 0f, uiCreator);
+			_selectedImage = LegacyUIItemRowUtil.CreateImage(this.rectTransform, LegacyUIRawImage.ImageType.NinePatchClipRect, resource, RectTransformAnchor.Center, 512f, 136f, 0f, 0f, uiCreator);
 			_selectedImage.SetUVPixel(568, 88, 56, 56);
 			_selectedImage.SetNinePatchBorder(24f, 24f, 24f, 24f);
 			_selectedImage.SetActive(false);
-			_button = CreateImage(LegacyUIRawImage.ImageType.NinePatchClipRect, resource, RectTransformAnchor.RightBottom, 104f, 48f, -76f, 56f, uiCreator);
+			_button = LegacyUIItemRowUtil.CreateImage(this.rectTransform, LegacyUIRawImage.ImageType.NinePatchClipRect, resource, RectTransformAnchor.RightBottom, 104f, 48f, -76f, 56f, uiCreator);
 			_rarity.CreateObjects(this.rectTransform, uiCreator);
 			_rarity.SetAnchor(RectTransformAnchor.LeftTop);
 			_rarity.SetPosition(120f, -16f);
-			_iconImage = CreateImage(LegacyUIRawImage.ImageType.ClipRect, null, RectTransformAnchor.LeftTop, 48f, 48f, 72f, -27f, uiCreator);
-			_elementalIconImage = CreateImage(LegacyUIRawImage.ImageType.ClipRect, resource, RectTransformAnchor.LeftTop, 24f, 24f, 90f, -39f, uiCreator);
-			_lockImage = CreateImage(LegacyUIRawImage.ImageType.ClipRect, resource, RectTransformAnchor.LeftTop, 24f, 24f, 54f, -39f, uiCreator);
-			_acceAdjustImage = CreateImage(LegacyUIRawImage.ImageType.ClipRect, resource, RectTransformAnchor.LeftTop, 24f, 24f, 54f, -15f, uiCreator);
+			_iconImage = LegacyUIItemRowUtil.CreateImage(this.rectTransform, LegacyUIRawImage.ImageType.ClipRect, null, RectTransformAnchor.LeftTop, 48f, 48f, 72f, -27f, uiCreator);
+			_elementalIconImage = LegacyUIItemRowUtil.CreateImage(this.rectTransform, LegacyUIRawImage.ImageType.ClipRect, resource, RectTransformAnchor.LeftTop, 24f, 24f, 90f, -39f, uiCreator);
+			_lockImage = LegacyUIItemRowUtil.CreateImage(this.rectTransform, LegacyUIRawImage.ImageType.ClipRect, resource, RectTransformAnchor.LeftTop, 24f, 24f, 54f, -39f, uiCreator);
+			_acceAdjustImage = LegacyUIItemRowUtil.CreateImage(this.rectTransform, LegacyUIRawImage.ImageType.ClipRect, resource, RectTransformAnchor.LeftTop, 24f, 24f, 54f, -15f, uiCreator);
 			_acceAdjustImage.SetUVPixel(240, 872, 56, 56);
-			_itemName = CreateText(RectTransformAnchor.LeftTop, TextAnchor.UpperLeft, 22, normalTextColor, 264f, 22f, 108f + 132f, -(25f + 11f), uiCreator);
-			_itemStack = CreateText(RectTransformAnchor.RightTop, TextAnchor.UpperRight, 22, normalTextColor, 44f, 22f, -(28f + 22f), -(30f + 11f), uiCreator);
-			_itemExplanation = CreateText(RectTransformAnchor.LeftTop, TextAnchor.UpperLeft, 22, normalTextColor, 286f, 66f, 19f + 143f, -(55f + 33f), uiCreator);
-			_itemLevel = CreateText(RectTransformAnchor.RightTop, TextAnchor.UpperRight, 16, normalTextColor, 80f, 16f, -(80f + 40f), -(8f + 8f), uiCreator);
-			_slotText = CreateText(RectTransformAnchor.RightBottom, TextAnchor.MiddleCenter, 16, normalTextColor, 80f, 16f, -(36f + 40f), 12f + 8f, uiCreator);
-			_buttonText = CreateText(RectTransformAnchor.RightBottom, TextAnchor.MiddleCenter, 22, UIGlobal.NORMAL_TEXT_COLOR_WHITE, 66f, 22f, -(44f + 33f), 47f + 11f, uiCreator);
+			_itemName = LegacyUIItemRowUtil.CreateText(this.rectTransform, RectTransformAnchor.LeftTop, TextAnchor.UpperLeft, 22, normalTextColor, 264f, 22f, 108f + 132f, -(25f + 11f), uiCreator);
+			_itemStack = LegacyUIItemRowUtil.CreateText(this.rectTransform, RectTransformAnchor.RightTop, TextAnchor.UpperRight, 22, normalTextColor, 44f, 22f, -(28f + 22f), -(30f + 11f), uiCreator);
+			_itemExplanation = LegacyUIItemRowUtil.CreateText(this.rectTransform, RectTransformAnchor.LeftTop, TextAnchor.UpperLeft, 22, normalTextColor, 286f, 66f, 19f + 143f, -(55f + 33f), uiCreator);
+			_itemLevel = LegacyUIItemRowUtil.CreateText(this.rectTransform, RectTransformAnchor.RightTop, TextAnchor.UpperRight, 16, normalTextColor, 80f, 16f, -(80f + 40f), -(8f + 8f), uiCreator);
+			_slotText = LegacyUIItemRowUtil.CreateText(this.rectTransform, RectTransformAnchor.RightBottom, TextAnchor.MiddleCenter, 16, normalTextColor, 80f, 16f, -(36f + 40f), 12f + 8f, uiCreator);
+			_buttonText = LegacyUIItemRowUtil.CreateText(this.rectTransform, RectTransformAnchor.RightBottom, TextAnchor.MiddleCenter, 22, UIGlobal.NORMAL_TEXT_COLOR_WHITE, 66f, 22f, -(44f + 33f), 47f + 11f, uiCreator);
 			_buttonText.SetOutlineEnabled(true);
-			_helpImage = CreateImage(LegacyUIRawImage.ImageType.ClipRect, UIResource.getResource(UIPreset.GetLocalizeTexture()), RectTransformAnchor.LeftTop, 32f, 32f, 24f, -30f, uiCreator);
+			_helpImage = LegacyUIItemRowUtil.CreateImage(this.rectTransform, LegacyUIRawImage.ImageType.ClipRect, UIResource.getResource(UIPreset.GetLocalizeTexture()), RectTransformAnchor.LeftTop, 32f, 32f, 24f, -30f, uiCreator);
 			_helpImage.SetUVPixel(112, 304, 32, 32);
 			_helpImage.SetActive(false);
 			this.SetSize(512f, 136f);
