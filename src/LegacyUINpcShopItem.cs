@@ -44,47 +44,24 @@ namespace Briletro
 
 		public void CreateObjects(LegacyUICreator uiCreator)
 		{
-			_baseImage = CreateImage(uiCreator, LegacyUIRawImage.ImageType.NinePatchClipRect, 488f, 128f, 0f, 0f);
+			_baseImage = LegacyUIItemRowUtil.CreateImage(this.rectTransform, LegacyUIRawImage.ImageType.NinePatchClipRect, null, RectTransformAnchor.Center, 488f, 128f, 0f, 0f, uiCreator);
 			_baseImage.SetColor(new Color(0f, 0f, 0f, 0.4f));
-			_selectedImage = CreateImage(uiCreator, LegacyUIRawImage.ImageType.NinePatchClipRect, 488f, 128f, 0f, 0f);
+			_selectedImage = LegacyUIItemRowUtil.CreateImage(this.rectTransform, LegacyUIRawImage.ImageType.NinePatchClipRect, null, RectTransformAnchor.Center, 488f, 128f, 0f, 0f, uiCreator);
 			_selectedImage.SetColor(new Color32(255, 180, 61, 96));
 
 			_rarity.CreateObjects(this.rectTransform, uiCreator);
 			_rarity.SetAnchor(RectTransformAnchor.Top);
 			_rarity.SetPosition(-149.0f, -16.0f);
 
-			_iconImage = CreateImage(uiCreator, LegacyUIRawImage.ImageType.ClipRect, 48f, 48f, -196f, 24f);
-			_useButton = CreateImage(uiCreator, LegacyUIRawImage.ImageType.ClipRect, 112f, 48f, 180f, -32f);
-			_helpButton = CreateImage(uiCreator, LegacyUIRawImage.ImageType.ClipRect, 48f, 48f, 92f, -32f);
+			_iconImage = LegacyUIItemRowUtil.CreateImage(this.rectTransform, LegacyUIRawImage.ImageType.ClipRect, null, RectTransformAnchor.Center, 48f, 48f, -196f, 24f, uiCreator);
+			_useButton = LegacyUIItemRowUtil.CreateImage(this.rectTransform, LegacyUIRawImage.ImageType.ClipRect, null, RectTransformAnchor.Center, 112f, 48f, 180f, -32f, uiCreator);
+			_helpButton = LegacyUIItemRowUtil.CreateImage(this.rectTransform, LegacyUIRawImage.ImageType.ClipRect, null, RectTransformAnchor.Center, 48f, 48f, 92f, -32f, uiCreator);
 
-			_nameText = CreateText(uiCreator, new Vector2(280f, 28f), new Vector2(-20f, 24f), TextAnchor.MiddleLeft);
-			_costText = CreateText(uiCreator, new Vector2(280f, 24f), new Vector2(-80f, -32f), TextAnchor.MiddleLeft);
-			_chargeText = CreateText(uiCreator, new Vector2(120f, 24f), new Vector2(180f, 24f), TextAnchor.MiddleRight);
+			_nameText = LegacyUIItemRowUtil.CreateText(this.rectTransform, RectTransformAnchor.Center, TextAnchor.MiddleLeft, 22, UIPreset.GetNormalTextColor(), 280f, 28f, -20f, 24f, uiCreator);
+			_costText = LegacyUIItemRowUtil.CreateText(this.rectTransform, RectTransformAnchor.Center, TextAnchor.MiddleLeft, 22, UIPreset.GetNormalTextColor(), 280f, 24f, -80f, -32f, uiCreator);
+			_chargeText = LegacyUIItemRowUtil.CreateText(this.rectTransform, RectTransformAnchor.Center, TextAnchor.MiddleRight, 22, UIPreset.GetNormalTextColor(), 120f, 24f, 180f, 24f, uiCreator);
 
 			SetSize(Width, Height);
-		}
-
-		private LegacyUIRawImage CreateImage(LegacyUICreator uiCreator, LegacyUIRawImage.ImageType type, float w, float h, float x, float y)
-		{
-			LegacyUIRawImage image = new LegacyUIRawImage(type, uiCreator);
-			image.SetParent(this.rectTransform);
-			image.SetAnchor(RectTransformAnchor.Center);
-			image.SetSize(w, h);
-			image.SetPosition(x, y);
-			return image;
-		}
-
-		private CustomText CreateText(LegacyUICreator uiCreator, Vector2 size, Vector2 position, TextAnchor alignment)
-		{
-			CustomText text = uiCreator.CreateClipRectText();
-			text.rectTransform.SetAnchor(RectTransformAnchor.Center);
-			text.alignment = alignment;
-			text.transform.SetParent(this.rectTransform, false);
-			text.color = UIPreset.GetNormalTextColor();
-			text.SetFontSize(22);
-			text.rectTransform.sizeDelta = size;
-			text.rectTransform.anchoredPosition = position;
-			return text;
 		}
 
 		/// <summary>子の順は CreateObjects と同じ: 背景、選択、レア度、アイコン、交換、ヘルプ、名前、コスト、回数</summary>

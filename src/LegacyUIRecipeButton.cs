@@ -44,39 +44,16 @@ namespace Briletro
 
 		public void CreateObjects(LegacyUICreator uiCreator)
 		{
-			_baseImage = CreateImage(uiCreator, 488f, 128f, 0f, 0f);
+			_baseImage = LegacyUIItemRowUtil.CreateImage(this.rectTransform, LegacyUIRawImage.ImageType.ClipRect, null, RectTransformAnchor.Center, 488f, 128f, 0f, 0f, uiCreator);
 			_baseImage.SetColor(new Color(0f, 0f, 0f, 0.4f));
-			_selectedImage = CreateImage(uiCreator, 488f, 128f, 0f, 0f);
+			_selectedImage = LegacyUIItemRowUtil.CreateImage(this.rectTransform, LegacyUIRawImage.ImageType.ClipRect, null, RectTransformAnchor.Center, 488f, 128f, 0f, 0f, uiCreator);
 			_selectedImage.SetColor(new Color32(255, 180, 61, 96));
-			_iconImage = CreateImage(uiCreator, 96f, 96f, -188f, 0f);
-			_helpButton = CreateImage(uiCreator, 48f, 48f, 204f, -32f);
-			_nameText = CreateText(uiCreator, new Vector2(300f, 28f), new Vector2(10f, 32f), TextAnchor.MiddleLeft);
-			_stateText = CreateText(uiCreator, new Vector2(300f, 24f), new Vector2(10f, 0f), TextAnchor.MiddleLeft);
-			_timeText = CreateText(uiCreator, new Vector2(200f, 24f), new Vector2(-40f, -32f), TextAnchor.MiddleLeft);
+			_iconImage = LegacyUIItemRowUtil.CreateImage(this.rectTransform, LegacyUIRawImage.ImageType.ClipRect, null, RectTransformAnchor.Center, 96f, 96f, -188f, 0f, uiCreator);
+			_helpButton = LegacyUIItemRowUtil.CreateImage(this.rectTransform, LegacyUIRawImage.ImageType.ClipRect, null, RectTransformAnchor.Center, 48f, 48f, 204f, -32f, uiCreator);
+			_nameText = LegacyUIItemRowUtil.CreateText(this.rectTransform, RectTransformAnchor.Center, TextAnchor.MiddleLeft, 22, UIPreset.GetNormalTextColor(), 300f, 28f, 10f, 32f, uiCreator);
+			_stateText = LegacyUIItemRowUtil.CreateText(this.rectTransform, RectTransformAnchor.Center, TextAnchor.MiddleLeft, 22, UIPreset.GetNormalTextColor(), 300f, 24f, 10f, 0f, uiCreator);
+			_timeText = LegacyUIItemRowUtil.CreateText(this.rectTransform, RectTransformAnchor.Center, TextAnchor.MiddleLeft, 22, UIPreset.GetNormalTextColor(), 200f, 24f, -40f, -32f, uiCreator);
 			SetSize(Width, Height);
-		}
-
-		private LegacyUIRawImage CreateImage(LegacyUICreator uiCreator, float w, float h, float x, float y)
-		{
-			LegacyUIRawImage image = new LegacyUIRawImage(LegacyUIRawImage.ImageType.ClipRect, uiCreator);
-			image.SetParent(this.rectTransform);
-			image.SetAnchor(RectTransformAnchor.Center);
-			image.SetSize(w, h);
-			image.SetPosition(x, y);
-			return image;
-		}
-
-		private CustomText CreateText(LegacyUICreator uiCreator, Vector2 size, Vector2 position, TextAnchor alignment)
-		{
-			CustomText text = uiCreator.CreateClipRectText();
-			text.rectTransform.SetAnchor(RectTransformAnchor.Center);
-			text.alignment = alignment;
-			text.transform.SetParent(this.rectTransform, false);
-			text.color = UIPreset.GetNormalTextColor();
-			text.SetFontSize(22);
-			text.rectTransform.sizeDelta = size;
-			text.rectTransform.anchoredPosition = position;
-			return text;
 		}
 
 		/// <summary>子の順は CreateObjects と同じ</summary>

@@ -36,23 +36,13 @@ namespace Briletro
 
 		public void CreateObjects(LegacyUICreator uiCreator)
 		{
-			_baseImage = CreateImage(uiCreator, 116f, 116f, 0f, 0f);
+			_baseImage = LegacyUIItemRowUtil.CreateImage(this.rectTransform, LegacyUIRawImage.ImageType.ClipRect, null, RectTransformAnchor.Center, 116f, 116f, 0f, 0f, uiCreator);
 			_baseImage.SetColor(new Color(0f, 0f, 0f, 0.4f));
-			_iconImage = CreateImage(uiCreator, 96f, 96f, 0f, 0f);
-			_equipMark = CreateImage(uiCreator, 32f, 32f, -42f, 42f);
-			_selectedImage = CreateImage(uiCreator, 116f, 116f, 0f, 0f);
+			_iconImage = LegacyUIItemRowUtil.CreateImage(this.rectTransform, LegacyUIRawImage.ImageType.ClipRect, null, RectTransformAnchor.Center, 96f, 96f, 0f, 0f, uiCreator);
+			_equipMark = LegacyUIItemRowUtil.CreateImage(this.rectTransform, LegacyUIRawImage.ImageType.ClipRect, null, RectTransformAnchor.Center, 32f, 32f, -42f, 42f, uiCreator);
+			_selectedImage = LegacyUIItemRowUtil.CreateImage(this.rectTransform, LegacyUIRawImage.ImageType.ClipRect, null, RectTransformAnchor.Center, 116f, 116f, 0f, 0f, uiCreator);
 			_selectedImage.SetColor(new Color32(255, 180, 61, 96));
 			SetSize(Width, Height);
-		}
-
-		private LegacyUIRawImage CreateImage(LegacyUICreator uiCreator, float w, float h, float x, float y)
-		{
-			LegacyUIRawImage image = new LegacyUIRawImage(LegacyUIRawImage.ImageType.ClipRect, uiCreator);
-			image.SetParent(this.rectTransform);
-			image.SetAnchor(RectTransformAnchor.Center);
-			image.SetSize(w, h);
-			image.SetPosition(x, y);
-			return image;
 		}
 
 		/// <summary>子の順は CreateObjects と同じ</summary>
