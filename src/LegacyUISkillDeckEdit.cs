@@ -96,7 +96,7 @@ namespace Briletro
 			Refresh();
 		}
 
-		private static CustomText CreateText(RectTransform parent, LegacyUICreator uiCreator, int fontSize, float y)
+		internal static CustomText CreateText(RectTransform parent, LegacyUICreator uiCreator, int fontSize, float y)
 		{
 			var text = uiCreator.CreateText();
 			text.transform.SetParent(parent, false);

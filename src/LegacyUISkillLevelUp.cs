@@ -46,8 +46,8 @@ namespace Briletro
 			window.SetUVPixel(512, 512, 88, 88);
 			window.SetNinePatchBorder(40, 40, 40, 40);
 			window.SetSize(Width, Height);
-			_levelText = CreateText(parent, uiCreator, 24, Height / 2 - 40);
-			_infoText = CreateText(parent, uiCreator, 20, -Height / 2 + 40);
+			_levelText = LegacyUISkillDeckEdit.CreateText(parent, uiCreator, 24, Height / 2 - 40);
+			_infoText = LegacyUISkillDeckEdit.CreateText(parent, uiCreator, 20, -Height / 2 + 40);
 
 			StatusSkill statusSkill = chara.status.statusSkill;
 			for (int i = 0; i < statusSkill.haveSkillNum; i++) {
@@ -72,19 +72,6 @@ namespace Briletro
 			_levelUpButton.SetPosition(Width / 2 - 100, -Height / 2 + 100);
 			_animObject.SetActive(true);
 			Refresh();
-		}
-
-		private static CustomText CreateText(RectTransform parent, LegacyUICreator uiCreator, int fontSize, float y)
-		{
-			var text = uiCreator.CreateText();
-			text.transform.SetParent(parent, false);
-			text.rectTransform.SetAnchor(RectTransformAnchor.Center);
-			text.alignment = TextAnchor.MiddleCenter;
-			text.color = UIGlobal.NORMAL_TEXT_COLOR_WHITE;
-			text.SetFontSize(fontSize);
-			text.rectTransform.sizeDelta = new Vector2(Width - 80, 32);
-			text.rectTransform.anchoredPosition = new Vector2(0.0f, y);
-			return text;
 		}
 
 		public void Destroy()
