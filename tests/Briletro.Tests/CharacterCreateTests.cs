@@ -207,7 +207,7 @@ public class CharacterCreateTests
 		Play.Click(GameObject.Find("FieldTouchPanel"));
 		Play.Until(main, () => GameObject.Find("ItemList") != null, 60);
 		Play.Frames(10);
-		ClickRowButton(GameObject.Find("ItemList").transform.GetChild(1).GetChild(0).GetChild(0).GetChild(0).GetChild(2).gameObject);
+		Play.ClickRow(0);
 		Play.ClickText("选择决定");
 		Play.Frames(10);
 		ClickPopup("是");
@@ -233,7 +233,7 @@ public class CharacterCreateTests
 		Play.Click(GameObject.Find("FieldTouchPanel"));
 		Play.Until(main, () => GameObject.Find("ItemList") != null, 60);
 		Play.Frames(10);
-		ClickRowButton(GameObject.Find("ItemList").transform.GetChild(1).GetChild(0).GetChild(0).GetChild(1).GetChild(2).gameObject);
+		Play.ClickRow(1);
 		Play.ClickText("选择决定");
 		Play.Frames(10);
 		ClickPopup("是");
@@ -253,17 +253,6 @@ public class CharacterCreateTests
 		Play.Stop(main);
 		Assert.Equal(8, worn);	// 布衣's unique id: its place in the world's bag
 		Assert.Equal(8, serverWorn);
-	}
-
-	// A row's button, hit as the event system hits it: through the UI camera at its screen point.
-	static void ClickRowButton(GameObject go)
-	{
-		var module = GameObject.Find("UICamera").GetComponent<BaseRaycaster>();
-		Vector2 position = module.eventCamera.WorldToScreenPoint(go.transform.position);
-		var hit = new RaycastResult { gameObject = go, module = module, screenPosition = position };
-		var data = new PointerEventData(EventSystem.current) { position = position, pressPosition = position, pointerPressRaycast = hit, pointerCurrentRaycast = hit };
-		ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
-		ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
 	}
 
 	// A popup window's button: the button object two before its label.

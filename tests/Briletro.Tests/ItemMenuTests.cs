@@ -18,11 +18,11 @@ namespace Briletro.Tests
 			Play.Until(main, () => field.sceneList.itemMenu != null && GameObject.Find("ItemList") != null);
 			Play.Frames(10);
 			int potions = bag.GetItemDataByMstId(100001).stack;
-			ClickRow(0);
+			Play.ClickRow(0);
 			Play.Until(main, () => bag.GetItemDataByMstId(100001).stack != potions, 120);
 			int left = bag.GetItemDataByMstId(100001).stack;
 			int serverLeft = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001")).items.Find(i => i.id == 100001).count;
-			ClickRow(1);	// 兽骨: a material, not usable
+			Play.ClickRow(1);	// 兽骨: a material, not usable
 			Play.Frames(10);
 			int bones = bag.GetItemDataByMstId(100002).stack;
 			FieldState state = field.GetState();
@@ -355,11 +355,11 @@ namespace Briletro.Tests
 			Play.Frames(10);
 			Play.ClickText("排序");
 			Play.Until(main, () => Showing("稀有度（高）") != null, 60);
-			Press(System.Array.Find(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "稀有度（高）").gameObject);
+			Play.Press(System.Array.Find(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "稀有度（高）").gameObject);
 			Play.ClickText("注册");
 			Play.Frames(10);
 			bool first = System.Array.Exists(GameObject.Find("ItemList").transform.GetChild(1).GetChild(0).GetChild(0).GetChild(0).GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text == "惊喜礼盒");
-			ClickRow(0);
+			Play.ClickRow(0);
 			Play.Until(main, () => bag.GetItemDataByMstId(100009) == null, 120);
 			Play.ClickText("返回");
 			Play.Until(main, () => field.GetState() == FieldState.SurpriseItemPresentMenuMode && Showing("回复药×2") != null, 120);
@@ -595,23 +595,6 @@ namespace Briletro.Tests
 		private static GameObject ButtonOf(UIMenuButton button)
 		{
 			return ((CanvasPartsBase)Play.Get(Play.Get(button, "uiButton"), "objButton")).gameObject;
-		}
-
-		// A row's Use button, hit as the event system hits it: through the UI camera at its screen point.
-		private static void ClickRow(int row)
-		{
-			Press(GameObject.Find("ItemList").transform.GetChild(1).GetChild(0).GetChild(0).GetChild(row).GetChild(2).gameObject);
-		}
-
-		// down and up on a table row's object (the table view takes them)
-		private static void Press(GameObject go)
-		{
-			var module = GameObject.Find("UICamera").GetComponent<BaseRaycaster>();
-			Vector2 position = module.eventCamera.WorldToScreenPoint(go.transform.position);
-			var hit = new RaycastResult { gameObject = go, module = module, screenPosition = position };
-			var data = new PointerEventData(EventSystem.current) { position = position, pressPosition = position, pointerPressRaycast = hit, pointerCurrentRaycast = hit };
-			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
-			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
 		}
 	}
 }
