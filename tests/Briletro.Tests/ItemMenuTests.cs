@@ -355,7 +355,7 @@ namespace Briletro.Tests
 			Play.Frames(10);
 			Play.ClickText("排序");
 			Play.Until(main, () => Showing("稀有度（高）") != null, 60);
-			Play.Press(System.Array.Find(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "稀有度（高）").gameObject);
+			Play.Click(System.Array.Find(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "稀有度（高）").gameObject);
 			Play.ClickText("注册");
 			Play.Frames(10);
 			bool first = System.Array.Exists(GameObject.Find("ItemList").transform.GetChild(1).GetChild(0).GetChild(0).GetChild(0).GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text == "惊喜礼盒");

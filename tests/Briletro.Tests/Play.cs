@@ -86,21 +86,10 @@ namespace Briletro.Tests
 			Program.Click(go);
 		}
 
-		// Down and up on a table row's object, hit as the event system hits it: through the UI camera at its screen point (the table view takes them).
-		public static void Press(GameObject go)
-		{
-			var module = GameObject.Find("UICamera").GetComponent<BaseRaycaster>();
-			Vector2 position = module.eventCamera.WorldToScreenPoint(go.transform.position);
-			var hit = new RaycastResult { gameObject = go, module = module, screenPosition = position };
-			var data = new PointerEventData(EventSystem.current) { position = position, pressPosition = position, pointerPressRaycast = hit, pointerCurrentRaycast = hit };
-			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
-			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
-		}
-
 		// The item list's row's Use button.
 		public static void ClickRow(int row)
 		{
-			Press(GameObject.Find("ItemList").transform.GetChild(1).GetChild(0).GetChild(0).GetChild(row).GetChild(2).gameObject);
+			Click(GameObject.Find("ItemList").transform.GetChild(1).GetChild(0).GetChild(0).GetChild(row).GetChild(2).gameObject);
 		}
 
 		// A finger pressed on go at screen point at, dragged by delta and held there for frames, then lifted (the player's `drag`).
