@@ -3,7 +3,6 @@ using System.Reflection;
 using Briletro;
 using Briletro.Tests;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 [Collection("GameMain")]

@@ -1,7 +1,6 @@
 using Briletro;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Briletro.Tests
@@ -289,20 +288,10 @@ namespace Briletro.Tests
 			return ((CanvasPartsBase)Play.Get(Play.Get(button, "uiButton"), "objButton")).gameObject;
 		}
 
-		// The pointer pressed on the object's screen point and dragged dy screen pixels up, as the event system sends it.
+		// The pointer pressed on the object's screen point and dragged dy screen pixels up (the player's `drag`).
 		private static void DragUp(GameObject go, float dy)
 		{
-			Canvas canvas = go.GetComponentInParent<Canvas>();
-			while (!canvas.isRootCanvas) canvas = canvas.transform.parent.GetComponentInParent<Canvas>();
-			Vector2 at = canvas.worldCamera.WorldToScreenPoint(go.transform.position);
-			var data = new PointerEventData(EventSystem.current) { position = at, pressPosition = at };
-			data.pointerPressRaycast = new RaycastResult { gameObject = go, module = canvas.worldCamera.GetComponent<BaseRaycaster>() };
-			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
-			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.beginDragHandler);
-			data.position = at + new Vector2(0, dy);
-			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.dragHandler);
-			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.endDragHandler);
-			ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
+			Program.Drag(go, null, new Vector2(0, dy), 0);
 			Play.Frames(2);
 		}
 
