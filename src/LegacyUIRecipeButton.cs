@@ -40,6 +40,7 @@ namespace Briletro
 			: base(parent)
 		{
 			_uiResourceManager = uiResourceManager;
+			rectTransform.SetAnchor(RectTransformAnchor.TopLeft);
 		}
 
 		public void CreateObjects(LegacyUICreator uiCreator)
