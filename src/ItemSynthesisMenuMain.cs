@@ -3,8 +3,9 @@ using UnityEngine;
 namespace Briletro
 {
 	/// <summary>
-	/// The item synthesis menu: the recipes the server answers, with the selected recipe's materials and time. Making starts
-	/// the recipe in a compose slot (the server takes the materials); a finished slot's item is then taken into the bag.
+	/// The item synthesis menu: the compose slots (empty, making with the time left, done) and the recipes the server answers,
+	/// with the selected recipe's materials and time. Making starts the recipe in a compose slot (the server takes the
+	/// materials), gems shorten its time, a finished slot's item is then taken into the bag; each after a confirm.
 	/// IsTransitionCourse tells the field to open the course shop after closing.
 	/// </summary>
 	public class ItemSynthesisMenuMain : ISidePanelMenu, IScene
@@ -22,6 +23,9 @@ namespace Briletro
 		private LegacyUICreator _uiCreator;
 		private LegacyUIRecipeList _recipeList;
 		private LegacyUIRecipeInformation _recipeInfo;
+		private LegacyUIItemSynthesisSlotList _slotList;
+		private UIFieldTrade _trade;
+		private LegacyUIRecipeInformation.InfoType _tradeType;
 		private int[] _recipeIds;
 		private ComposeSlotPacket[] _slots = new ComposeSlotPacket[0];
 		private int _selectedRecipeId;
@@ -65,6 +69,7 @@ namespace Briletro
 			case StateId.Update:
 				_recipeList.Update();
 				_recipeInfo.Update();
+				UpdateSlots();
 				break;
 			case StateId.Release:
 				if (_recipeList == null || (!_recipeList.IsAnimation() && !_recipeInfo.IsAnimation())) {
@@ -84,6 +89,11 @@ namespace Briletro
 			if (_recipeInfo != null) {
 				_recipeInfo.Destroy();
 				_recipeInfo = null;
+				_slotList.Destroy();
+			}
+			if (_trade != null) {
+				_trade.setDestroyImmediately();
+				_trade = null;
 			}
 		}
 
@@ -118,14 +128,15 @@ namespace Briletro
 			_recipeInfo = new LegacyUIRecipeInformation(canvas, _message, _uiCreator);
 			_recipeInfo.pointerUpDecisionButtonCallBack = OnDecision;
 			_recipeInfo.pointerUpCourseButtonCallBack = OnCourse;
+			_recipeInfo.tutorialFlag = _tutorial != null;
+			_slotList = new LegacyUIItemSynthesisSlotList(canvas, _uiCreator, -330f, -320f);
 			_recipeInfo.SetPosition(-LegacyUIRecipeInformation.Width * 0.5f - 16f, 0f);
 			_recipeList.StartOpenAnimation();
 			_recipeInfo.StartOpenAnimation();
 			_state = StateId.Update;
 			Refresh();
-			// the tutorial: this menu picks the slot itself, so it starts at the recipe choice
 			if (_tutorial != null) {
-				_tutorial.StartSelectRecipe(_recipeList);
+				_tutorial.StartSelectEmpytSlot(Slots(), _slotList, _recipeList, _recipeInfo, _fieldContext.uiField.uiImproveSidePanel);
 			}
 		}
 
@@ -151,18 +162,97 @@ namespace Briletro
 			_fieldContext.connectingIcon.Hide();
 			_recipeList.SetEnableControl(true);
 			_recipeInfo.SetEnableControl(true);
+			_slotList.SetEnableControl(true);
 			Refresh();
+			ImproveUISidePanelController sidePanel = _fieldContext.uiField.uiImproveSidePanel;
 			if (_tutorial != null && packet.tradeType == TradeType.ComposeStart) {
-				_tutorial.StartSelectComposedButton(_recipeList, _recipeInfo);
+				_tutorial.StartComposeWait(_slotList, _recipeInfo, sidePanel);
+			} else if (_tutorial != null && packet.tradeType == TradeType.ComposeShortening) {
+				_tutorial.StartSelectComposedItemSlot(Slots(), _slotList, _recipeInfo, sidePanel);
 			} else if (_tutorial != null && packet.tradeType == TradeType.ComposeGet) {
-				_tutorial.StartSelectBack(new LegacyUIItemSynthesisSlotList(), _recipeList, _recipeInfo, _fieldContext.uiField.uiImproveSidePanel);
+				_tutorial.StartSelectBack(_slotList, _recipeList, _recipeInfo, sidePanel);
 			}
 		}
 
 		private void Refresh()
 		{
+			ShowSlots();
 			_recipeList.UpdateList(_recipeIds, _userData.inventory, CountStack);
 			_recipeList.SelectRecipe(_selectedRecipeId);
+		}
+
+		private UIComposeEachSlot[] Slots()
+		{
+			return System.Array.ConvertAll(_slots, s => new UIComposeEachSlot(s));
+		}
+
+		// Each slot's row: empty, its recipe with the minutes left (counted down by the user data's slots), or done
+		private void ShowSlots()
+		{
+			UIComposeEachSlot[] slots = Slots();
+			ComposeSlot[] times = _userData.composeSlotList.composeSlotList;
+			string[] texts = new string[slots.Length];
+			for (int i = 0; i < slots.Length; i++) {
+				if (i < times.Length) {
+					slots[i].remainingTime = Mathf.CeilToInt(Mathf.Max(0f, times[i].remainingTime - 1 / 60.0f) / 60f);
+				}
+				RecipeData recipe = slots[i].IsBusy() ? _masterDatas.masterRecipeData.GetById(slots[i].recipeId) : null;
+				texts[i] = recipe == null ? _message.itemSynthesisMenuMessage.GetMessage(4001)
+					: slots[i].isCreatingFinished() ? TextUtil.Replace(_message.itemSynthesisMenuMessage.GetMessage(4003), recipe.name)
+					: TextUtil.Replace(_message.itemSynthesisMenuMessage.GetMessage(4002), recipe.name, slots[i].remainingTime.ToString());
+			}
+			_slotList.SetSlots(slots, texts);
+		}
+
+		private void UpdateSlots()
+		{
+			if (_userData.composeSlotList.Update(Time.deltaTime) || Time.frameCount % 30 == 0) {
+				ShowSlots();
+			}
+			if (_trade != null) {
+				UpdateTrade();
+				return;
+			}
+			int index = _slotList.GetPushedIndex();
+			if (index >= 0) {
+				OnSelectSlot(index);
+			}
+			if (_tutorial == null) {
+				return;
+			}
+			if (_tutorial.GetSequence() == ItemSynthesisTutorialMain.SequenceComposeDecide) {
+				_tutorial.StartComposeWait2();
+			} else if (_tutorial.GetSequence() == ItemSynthesisTutorialMain.SequenceComposeDecide2) {
+				_tutorial.StartSelectItemSlot(Slots(), _slotList, _recipeInfo, _fieldContext.uiField.uiImproveSidePanel);
+			}
+		}
+
+		/// <summary>
+		/// A slot chosen: an empty one takes the next recipe made; a busy one shows its recipe (time left or done).
+		/// </summary>
+		private void OnSelectSlot(int index)
+		{
+			SoundManager.PlaySE(SoundManager.SystemSE.MenuConfirm);
+			_slotIndex = index;
+			UIComposeEachSlot slot = _slotList.GetButton(index).itemData;
+			if (slot.IsBusy()) {
+				_selectedRecipeId = slot.recipeId;
+				_recipeInfo.SetRecipeData(slot.recipeId, slot, _masterDatas, _userData.inventory, CountStack);
+			}
+			if (_tutorial == null) {
+				return;
+			}
+			switch (_tutorial.GetSequence()) {
+			case ItemSynthesisTutorialMain.SequenceSelectEmptySlot:
+				_tutorial.StartSelectRecipe(_recipeList);
+				break;
+			case ItemSynthesisTutorialMain.SequenceSelectItemSlot:
+				_tutorial.StartSelectShortningButton(_recipeList, _recipeInfo);
+				break;
+			case ItemSynthesisTutorialMain.SequenceSelectComposedItemSlot:
+				_tutorial.StartSelectComposedButton(_recipeList, _recipeInfo);
+				break;
+			}
 		}
 
 		private static int CountStack(UniqueItemData item)
@@ -176,42 +266,100 @@ namespace Briletro
 		private void OnSelectRecipe(UIRecipeListData data)
 		{
 			_selectedRecipeId = data.recipeId;
-			_slotIndex = System.Array.FindIndex(_slots, s => s.recipeId == data.recipeId);
-			if (_slotIndex < 0) {
-				_slotIndex = System.Array.FindIndex(_slots, s => s.recipeId == 0);
+			int index = System.Array.FindIndex(_slots, s => s.recipeId == data.recipeId);
+			if (index < 0) {
+				index = _slotIndex >= 0 && _slotIndex < _slots.Length && _slots[_slotIndex].recipeId == 0 ? _slotIndex : System.Array.FindIndex(_slots, s => s.recipeId == 0);
 			}
-			ComposeSlotPacket slot = _slotIndex >= 0 ? _slots[_slotIndex] : new ComposeSlotPacket();
-			_recipeInfo.SetRecipeData(data.recipeId, new UIComposeEachSlot(slot), _masterDatas, _userData.inventory, CountStack);
+			_slotIndex = index;
+			UIComposeEachSlot slot = new UIComposeEachSlot(_slotIndex >= 0 ? _slots[_slotIndex] : new ComposeSlotPacket());
+			if (_slotIndex >= 0 && slot.IsBusy()) {
+				slot = _slotList.GetButton(_slotIndex).itemData;
+			}
+			_recipeInfo.SetRecipeData(data.recipeId, slot, _masterDatas, _userData.inventory, CountStack);
 			if (_tutorial != null && _tutorial.GetSequence() == ItemSynthesisTutorialMain.SequenceSelectRecipe && data.recipeId == _tutorial.GetRecipeId()) {
 				_tutorial.StartSelectComposeButton(_recipeList, _recipeInfo);
 			}
 		}
 
+		/// <summary>
+		/// Making, shortening or taking is first confirmed: the materials given, the gems paid (the time left rounded up to the
+		/// next ten, as the button's check), or the item received.
+		/// </summary>
 		private void OnDecision(LegacyUIRecipeInformation.InfoType type)
 		{
-			if (_slotIndex < 0) {
+			if (_slotIndex < 0 || type == LegacyUIRecipeInformation.InfoType.CantCreate) {
 				return;
 			}
-			switch (type) {
+			RecipeData recipe = _masterDatas.masterRecipeData.GetById(_selectedRecipeId);
+			TradeData receive = new TradeData(), dispatch = new TradeData();
+			int title = 4004;
+			if (type == LegacyUIRecipeInformation.InfoType.CanCreate) {
+				var items = new System.Collections.Generic.List<UniqueItemData>();
+				for (int i = 0; i < recipe.materialItemIds.Length; i++) {
+					if (recipe.materialItemIds[i] != 0) {
+						items.Add(new UniqueItemData { itemId = recipe.materialItemIds[i], stack = recipe.materialItemNums[i] });
+					}
+				}
+				dispatch.items = items.ToArray();
+			} else if (type == LegacyUIRecipeInformation.InfoType.Creating) {
+				dispatch.gem = (_slotList.GetButton(_slotIndex).itemData.remainingTime / 10 + 1) * 10;
+				title = 4005;
+			} else {
+				receive.items = new[] { new UniqueItemData { itemId = recipe.finishedItemId, stack = recipe.finishedItemNum } };
+				title = 4006;
+			}
+			SoundManager.PlaySE(SoundManager.SystemSE.MenuConfirm);
+			_tradeType = type;
+			_trade = new UIFieldTrade(UICanvasManager.getInstance().getCanvas((int)UICanvasManager.CANVAS.FIELD_TRADE), _message, _masterDatas);
+			_trade.setEnableAlertBack(true);
+			UIGlobal.uiManager.instantiateAndAdd(_trade);
+			_trade.setTradeData(TradeType.None, receive, dispatch);
+			_trade.setTitle(_message.itemSynthesisMenuMessage.GetMessage(title));
+			_recipeList.SetEnableControl(false);
+			_recipeInfo.SetEnableControl(false);
+			_slotList.SetEnableControl(false);
+			if (_tutorial == null) {
+				return;
+			}
+			if (type == LegacyUIRecipeInformation.InfoType.CanCreate) {
+				_tutorial.StartRecipeConfirm(_trade);
+			} else if (type == LegacyUIRecipeInformation.InfoType.Creating) {
+				_tutorial.StartSelectShortningTrade(_trade);
+			} else {
+				_tutorial.StartSelectComposedTrade(_trade);
+			}
+		}
+
+		// The confirm's answer: yes sends the request, no gives the screen back
+		private void UpdateTrade()
+		{
+			UIFieldTrade.BUTTON_RESULT result = _trade.getResult();
+			if (result == UIFieldTrade.BUTTON_RESULT.NONE) {
+				return;
+			}
+			_trade.setDestroyImmediately();
+			_trade = null;
+			if (result == UIFieldTrade.BUTTON_RESULT.NO) {
+				_recipeList.SetEnableControl(true);
+				_recipeInfo.SetEnableControl(true);
+				_slotList.SetEnableControl(true);
+				return;
+			}
+			switch (_tradeType) {
 			case LegacyUIRecipeInformation.InfoType.CanCreate:
 				_fieldContext.sendBuffer.SendComposeStartInventory(_selectedRecipeId, _slotIndex);
 				break;
 			case LegacyUIRecipeInformation.InfoType.Created:
 				_fieldContext.sendBuffer.SendComposeGetInventory(_slotIndex);
 				break;
-			case LegacyUIRecipeInformation.InfoType.Creating:
+			default:
 				_fieldContext.sendBuffer.SendComposeShorteningInventory(_slotIndex);
 				break;
-			default:
-				return;
 			}
-			SoundManager.PlaySE(SoundManager.SystemSE.MenuConfirm);
 			if (_tutorial != null) {
 				_tutorial.StartComposeConnection();
 			}
 			_fieldContext.connectingIcon.Show();
-			_recipeList.SetEnableControl(false);
-			_recipeInfo.SetEnableControl(false);
 		}
 
 		private void OnCourse(LegacyUIRecipeInformation.InfoType type)

@@ -79,6 +79,7 @@ namespace GameServer
 		{
 			public List<BagItem> items = new List<BagItem>();
 			public int gold;
+			public int gem;
 			public long nextUniqueId = 1;
 			public List<Present> presents = new List<Present>();
 			// the warehouse: items moved out of the bag keep their unique ids
@@ -119,7 +120,7 @@ namespace GameServer
 				Bag bag;
 				if (!_bags.TryGetValue(c, out bag))
 				{
-					bag = new Bag { gold = World.gold };
+					bag = new Bag { gold = World.gold, gem = World.gems };
 					foreach (JsonElement item in World.items.EnumerateArray())
 					{
 						var added = new BagItem { uniqueId = bag.nextUniqueId++, id = item.GetProperty("id").GetInt32(), count = item.GetProperty("count").GetInt32() };
@@ -689,7 +690,8 @@ namespace GameServer
 
 		/// <summary>
 		/// Starting a recipe in an empty slot takes its materials; taking a done slot's item gives it into the bag (a stack held
-		/// grows) and empties the slot; shortening costs gems, which no character holds here, so it is refused.
+		/// grows) and empties the slot; shortening a slot still making costs gems (its minutes left rounded up to the next ten) and
+		/// makes it done.
 		/// </summary>
 		private static byte[] Compose(Bag bag, int tradeType, int id, int slot)
 		{
@@ -724,9 +726,21 @@ namespace GameServer
 					bag.composeDone[slot] = System.DateTime.UtcNow.AddMinutes(Int(recipe, "minutes"));
 					return ev.Add(229, InventorySuccess).Add(73, new EventBuilder(0).Add(44, lose.ToArray())).ToArray();
 				}
+				if (tradeType == TradeComposeShortening)
+				{
+					int left = id >= 0 && id < bag.composeRecipes.Length && bag.composeRecipes[id] != 0 ? (int)System.Math.Ceiling((bag.composeDone[id] - System.DateTime.UtcNow).TotalMinutes) : 0;
+					int gems = (left / 10 + 1) * 10;
+					if (left <= 0 || bag.gem < gems)
+					{
+						return ev.Add(229, left <= 0 ? InventoryFailure : InventoryNotEnoughMoney).ToArray();
+					}
+					bag.gem -= gems;
+					bag.composeDone[id] = System.DateTime.UtcNow;
+					return ev.Add(229, InventorySuccess).Add(73, new EventBuilder(0).Add(234, gems)).ToArray();
+				}
 				if (tradeType != TradeComposeGet || id < 0 || id >= bag.composeRecipes.Length || bag.composeRecipes[id] == 0 || bag.composeDone[id] > System.DateTime.UtcNow)
 				{
-					return ev.Add(229, tradeType == TradeComposeShortening ? InventoryNotEnoughMoney : InventoryFailure).ToArray();
+					return ev.Add(229, InventoryFailure).ToArray();
 				}
 				int[] made = Pairs(FindById(World.recipes, bag.composeRecipes[id]), "items")[0];
 				BagItem held = bag.items.Find(x => x.id == made[0]);

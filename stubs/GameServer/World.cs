@@ -115,6 +115,8 @@ namespace GameServer
 		// items whose use in the field brings a surprise present: [item used, item given, count]
 		public JsonElement surprisePresents { get; set; }
 		public int gold { get; set; }
+		// the gems (paid currency) each character holds at first; shortening a compose takes them
+		public int gems { get; set; }
 		public int casinoMedal { get; set; }
 		// numbers shops: round, tickets an account may buy, price (rising by each ticket), drawn number, medals by digits matched
 		public JsonElement numbers { get; set; }
