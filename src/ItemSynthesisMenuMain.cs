@@ -129,7 +129,7 @@ namespace Briletro
 			_recipeInfo.pointerUpDecisionButtonCallBack = OnDecision;
 			_recipeInfo.pointerUpCourseButtonCallBack = OnCourse;
 			_recipeInfo.tutorialFlag = _tutorial != null;
-			_slotList = new LegacyUIItemSynthesisSlotList(canvas, _uiCreator, -330f, -320f);
+			_slotList = new LegacyUIItemSynthesisSlotList(canvas, _uiCreator, 220f, -322f);
 			_recipeInfo.SetPosition(-LegacyUIRecipeInformation.Width * 0.5f - 16f, 0f);
 			_recipeList.StartOpenAnimation();
 			_recipeInfo.StartOpenAnimation();
