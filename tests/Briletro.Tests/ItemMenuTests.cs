@@ -419,8 +419,9 @@ namespace Briletro.Tests
 			Assert.Equal(FieldState.WalkNormal, state);
 		}
 
-		// Job 16: the navi menu's 道具合成 lists the server's recipes with the first (鱼饵 from 兽骨) selected; 制作 starts it (the
-		// server takes the bone), its 0 minutes done, 领取 takes the bait into the bag; 返回 and the navi menu's 关闭 close it.
+		// Job 16: the navi menu's 道具合成 lists the server's recipes with the first (鱼饵 from 兽骨) selected; 制作 and its confirm
+		// start it in the first empty slot (the server takes the bone; the slot shows its 5 minutes left), 缩短时间 and its confirm
+		// pay 10 gems to finish it, 领取 and its confirm take the bait into the bag; 返回 and the navi menu's 关闭 close it.
 		[Fact]
 		public void ItemSynthesisMakesBaitFromABone()
 		{
@@ -434,11 +435,17 @@ namespace Briletro.Tests
 			ItemSynthesisMenuMain menu = null;
 			Play.Until(main, () => (menu = field.sceneList.itemSynthesisMenu) != null && Play.Get(menu, "_recipeInfo") != null);
 			Play.Frames(20);
-			Play.ClickText("制作");
-			Play.Until(main, () => bag.GetItemDataByMstId(100002) == null, 120);
-			Play.Frames(10);
-			Play.ClickText("领取");
-			Play.Until(main, () => bag.GetItemDataByMstId(100003).stack != bait, 120);
+			string[] steps = { "制作", "缩短时间", "领取" }, slots = { "鱼饵 剩余5分钟", "鱼饵 完成", "空的合成栏" };
+			var button = (LegacyUIRawImageButton)Play.Get(((LegacyUIItemSynthesisSlotList)Play.Get(menu, "_slotList")).GetButton(0), "_button");
+			for (int i = 0; i < 3; i++) {
+				Play.ClickText(steps[i]);
+				Play.Frames(20);
+				Play.ClickText("注册");
+				Play.Until(main, () => button.GetText() == slots[i], 120);
+				slots[i] = button.GetText();
+				Play.Frames(10);
+			}
+			int gems = field.userData.inventory.gem.money;
 			int made = bag.GetItemDataByMstId(100003).stack;
 			var server = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001"));
 			Play.Frames(10);
@@ -450,6 +457,8 @@ namespace Briletro.Tests
 			FieldState state = field.GetState();
 			Play.Stop(main);
 
+			Assert.Equal(new[] { "鱼饵 剩余5分钟", "鱼饵 完成", "空的合成栏" }, slots);
+			Assert.Equal((90, 90), (gems, server.gem));
 			Assert.Equal(bait + 5, made);
 			Assert.Equal((bait + 5, false), (server.items.Find(i => i.id == 100003).count, server.items.Exists(i => i.id == 100002)));
 			Assert.Equal(FieldState.WalkNormal, state);

@@ -241,9 +241,10 @@ namespace Briletro.Tests
 			Assert.True(ended);
 		}
 
-		// 物品合成: the navi menu's guided 道具合成 opens the synthesis menu on the tutorial (it picks the slot itself, so the
-		// tutorial starts at the recipe): 鱼饵's recipe, 制作 (0 minutes: done), 领取, then only the panel's close works; it
-		// ends the menu, the clear title plays and the tutorial ends.
+		// 物品合成: the navi menu's guided 道具合成 opens the synthesis menu on the tutorial, which guides each step with its hint: the
+		// empty slot, 鱼饵's recipe, 制作 and its confirm, the two waits, the making slot, 缩短时间 and its confirm (the server takes
+		// 10 gems), the done slot, 领取 and its confirm, then only the panel's close works; it ends the menu, the clear title plays
+		// and the tutorial ends.
 		[Fact]
 		public void ItemSynthesisTutorialRunsThroughTheSynthesisMenu()
 		{
@@ -255,21 +256,31 @@ namespace Briletro.Tests
 			Play.Click((LegacyUIRawImageButton)Play.Get(field.fieldContext.uiField.uiImproveSidePanel, "_subMenuButton"));
 			Play.Frames(20);
 			Play.ClickText("道具合成");
-			Play.Until(main, () => sequence() == ItemSynthesisTutorialMain.SequenceSelectRecipe, 120);
-			Play.Click(System.Array.Find(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "鱼饵").gameObject);	// its row (the list takes the tap)
-			Play.Frames(10);
-			int chosen = sequence();
-			Play.ClickText("制作");
-			Play.Until(main, () => sequence() == ItemSynthesisTutorialMain.SequenceSelectComposedButton, 120);
-			Play.Frames(10);
-			Play.ClickText("领取");
-			Play.Until(main, () => sequence() == ItemSynthesisTutorialMain.SequenceSelectBack, 120);
+			Play.Until(main, () => sequence() == ItemSynthesisTutorialMain.SequenceSelectEmptySlot, 120);
+			CloseHint(main);
+			var slot = (LegacyUIRawImageButton)Play.Get(((LegacyUIItemSynthesisSlotList)Play.Get(field.sceneList.itemSynthesisMenu, "_slotList")).GetButton(0), "_button");
+			var seen = new System.Collections.Generic.List<int>();
+			System.Action<System.Action, int> step = (act, next) => { act(); Play.Until(main, () => sequence() == next, 120); seen.Add(sequence()); };
+			step(() => Play.Click(slot), ItemSynthesisTutorialMain.SequenceSelectRecipe);
+			step(() => { CloseHint(main); Play.Click(System.Array.Find(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "鱼饵" && t.name == "ClipRectText(Clone)" && t.gameObject.activeInHierarchy).transform.parent.gameObject); }, ItemSynthesisTutorialMain.SequenceSelectComposeButton);
+			step(() => Play.ClickText("制作"), ItemSynthesisTutorialMain.SequenceSelectRecipeConfirm);
+			step(() => { CloseHint(main); Play.ClickText("注册"); }, ItemSynthesisTutorialMain.SequenceComposeWait);
+			step(() => CloseHint(main), ItemSynthesisTutorialMain.SequenceComposeWait2);
+			step(() => CloseHint(main), ItemSynthesisTutorialMain.SequenceSelectItemSlot);
+			step(() => { CloseHint(main); Play.Click(slot); }, ItemSynthesisTutorialMain.SequenceSelectShortningButton);
+			step(() => { CloseHint(main); Play.ClickText("缩短时间"); }, ItemSynthesisTutorialMain.SequenceSelectShortningTrade);
+			step(() => { CloseHint(main); Play.ClickText("注册"); }, ItemSynthesisTutorialMain.SequenceSelectComposedItemSlot);
+			step(() => { CloseHint(main); Play.Click(slot); }, ItemSynthesisTutorialMain.SequenceSelectComposedButton);
+			step(() => { CloseHint(main); Play.ClickText("领取"); }, ItemSynthesisTutorialMain.SequenceSelectComposedTrade);
+			step(() => Play.ClickText("注册"), ItemSynthesisTutorialMain.SequenceSelectBack);
+			int gems = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001")).gem;
 			Play.ClickText("关闭", field.fieldContext.uiField.uiImproveSidePanel.GetCurrentSidePanel().GetCloseButton().GetTransform());
 			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && !field.sceneList.actorScriptPlayer.IsRun(), 600);
 			bool ended = field.sceneList.itemSynthesisTutorial == null && field.sceneList.itemSynthesisMenu == null;
 			Play.Stop(main);
 
-			Assert.Equal(ItemSynthesisTutorialMain.SequenceSelectComposeButton, chosen);
+			Assert.Equal(new[] { 3, 4, 5, 7, 9, 11, 12, 14, 15, 16, 17, 18 }, seen);
+			Assert.Equal(90, gems);
 			Assert.True(ended);
 		}
 
