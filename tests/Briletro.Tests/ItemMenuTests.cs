@@ -114,19 +114,27 @@ namespace Briletro.Tests
 			Assert.Equal(FieldState.WalkNormal, state);
 		}
 
+		// To the field, then a tap by the Blacksmith NPC (6, 0, -3) until its screen is ready.
+		static FieldMain ToBlacksmith(out GameMain main)
+		{
+			FieldMain field = Play.ToField(out main);
+			Character leader = field.GetLeaderCharacter();
+			leader.Position = new Vector3(6f, leader.Position.y, -2f);
+			Play.Click(GameObject.Find("FieldTouchPanel"));
+			GameMain game = main;
+			Play.Until(game, () => field.sceneList.blackSmith != null && !field.sceneList.blackSmith.isBusy());
+			Play.Frames(10);
+			return field;
+		}
+
 		// Job 20: a tap by the Blacksmith NPC opens the blacksmith; 强化 lists the equipment, 铁剑's 选择 then 兽骨 shows the
 		// level and gold it gives (Lv 1, 50: rarity 3's build gold), the window's 强化 builds it (the server takes the gold and
 		// the material and raises the level); 返回 goes back.
 		[Fact]
 		public void BlacksmithBuildsTheIronSwordUpAtTheNpc()
 		{
-			FieldMain field = Play.ToField(out GameMain main);
+			FieldMain field = ToBlacksmith(out GameMain main);
 			Inventory inventory = field.userData.inventory;
-			Character leader = field.GetLeaderCharacter();
-			leader.Position = new Vector3(6f, leader.Position.y, -2f);
-			Play.Click(GameObject.Find("FieldTouchPanel"));
-			Play.Until(main, () => field.sceneList.blackSmith != null && !field.sceneList.blackSmith.isBusy());
-			Play.Frames(10);
 			Play.ClickText("强化");
 			Play.Frames(10);
 			Pick(field.sceneList.blackSmith, 0);
@@ -213,13 +221,8 @@ namespace Briletro.Tests
 		[Fact]
 		public void BlacksmithBreaksTheLimitRefinesOpensASlotAndSetsACore()
 		{
-			FieldMain field = Play.ToField(out GameMain main);
+			FieldMain field = ToBlacksmith(out GameMain main);
 			Inventory inventory = field.userData.inventory;
-			Character leader = field.GetLeaderCharacter();
-			leader.Position = new Vector3(6f, leader.Position.y, -2f);
-			Play.Click(GameObject.Find("FieldTouchPanel"));
-			Play.Until(main, () => field.sceneList.blackSmith != null && !field.sceneList.blackSmith.isBusy());
-			Play.Frames(10);
 			// each page, its target and its material (the window's n-th item button) and the success line
 			string[][] steps = { new[] { "突破", "0", "0", "突破成功。" }, new[] { "精炼", "0", "0", "精炼成功。" },
 				new[] { "开孔", "0", "0", "开孔成功。" }, new[] { "镶嵌", "0", "0", "镶嵌成功。" } };
@@ -253,13 +256,8 @@ namespace Briletro.Tests
 		[Fact]
 		public void BlacksmithAwakensTheSwordThenLacksTheBone()
 		{
-			FieldMain field = Play.ToField(out GameMain main);
+			FieldMain field = ToBlacksmith(out GameMain main);
 			Inventory inventory = field.userData.inventory;
-			Character leader = field.GetLeaderCharacter();
-			leader.Position = new Vector3(6f, leader.Position.y, -2f);
-			Play.Click(GameObject.Find("FieldTouchPanel"));
-			Play.Until(main, () => field.sceneList.blackSmith != null && !field.sceneList.blackSmith.isBusy());
-			Play.Frames(10);
 			var shown = new System.Collections.Generic.List<string>();
 			foreach (string line in new[] { "觉醒成功。", "觉醒所需的素材或金币不足。" })
 			{

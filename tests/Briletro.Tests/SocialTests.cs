@@ -365,18 +365,26 @@ namespace Briletro.Tests
 			Assert.Equal(4, presents);
 		}
 
+		// To the field, then page two's 成就 and the quest menu's 组队招募.
+		static FieldMain ToGroupFinder(out GameMain main)
+		{
+			FieldMain field = Play.ToField(out main);
+			GameMain game = main;
+			Play.SideMenu(field, "其他");
+			Play.Frames(20);
+			Play.ClickText("成就", GameObject.Find("SidePanelController").transform);
+			Play.Until(game, () => field.sceneList.questMenu != null && Play.Get(field.sceneList.questMenu, "_state").ToString() == "AchieveMenu");
+			Play.Frames(40);
+			Play.ClickText("组队招募", GameObject.Find("SidePanelController").transform);
+			return field;
+		}
+
 		// Job 32: page two's 成就, the quest menu's 组队招募 lists the group finder table's content; 参加 applies (the server's waiting
 		// players fill the group), the confirm's 参加 fixes the entry and the group enters the content's map.
 		[Fact]
 		public void GroupFinderFromTheQuestMenuAttendsItsContent()
 		{
-			FieldMain field = Play.ToField(out GameMain main);
-			Play.SideMenu(field, "其他");
-			Play.Frames(20);
-			Play.ClickText("成就", GameObject.Find("SidePanelController").transform);
-			Play.Until(main, () => field.sceneList.questMenu != null && Play.Get(field.sceneList.questMenu, "_state").ToString() == "AchieveMenu");
-			Play.Frames(40);
-			Play.ClickText("组队招募", GameObject.Find("SidePanelController").transform);
+			FieldMain field = ToGroupFinder(out GameMain main);
 			Play.Frames(20);
 			Play.Until(main, () => field.sceneList.questMenu != null && Play.Get(field.sceneList.questMenu, "_groupFinderMenu") is GroupFinderMenuMain menu && Play.Get(menu, "stateId").ToString() == "Update");
 			Play.Frames(20);
@@ -489,13 +497,7 @@ namespace Briletro.Tests
 		[Fact]
 		public void GroupFinderPendingEntryCancelsFromTheFieldPanel()
 		{
-			FieldMain field = Play.ToField(out GameMain main);
-			Play.SideMenu(field, "其他");
-			Play.Frames(20);
-			Play.ClickText("成就", GameObject.Find("SidePanelController").transform);
-			Play.Until(main, () => field.sceneList.questMenu != null && Play.Get(field.sceneList.questMenu, "_state").ToString() == "AchieveMenu");
-			Play.Frames(40);
-			Play.ClickText("组队招募", GameObject.Find("SidePanelController").transform);
+			FieldMain field = ToGroupFinder(out GameMain main);
 			Play.Until(main, () => field.sceneList.questMenu != null && Play.Get(field.sceneList.questMenu, "_groupFinderMenu") is GroupFinderMenuMain menu && Play.Get(menu, "stateId").ToString() == "Update");
 			Play.Frames(20);
 			Click(Array.Find(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "暮色遗迹").gameObject);	// its list row
