@@ -200,19 +200,7 @@ public class CharacterCreateTests
 	[Fact]
 	public void DresserFromItsNpcMovesTheChosenEquipmentIntoTheDresser()
 	{
-		FieldMain field = Play.ToField(out GameMain main);
-		Character leader = field.GetLeaderCharacter();
-		leader.Position = new Vector3(-4f, leader.Position.y, 1f);
-		Play.Click(GameObject.Find("FieldTouchPanel"));
-		Play.Until(main, () => GameObject.Find("ItemList") != null, 60);
-		Play.Frames(10);
-		Play.ClickRow(0);
-		Play.ClickText("选择决定");
-		Play.Frames(10);
-		ClickPopup("是");
-		Play.Frames(30);
-		ClickPopup("OK");
-		Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 60);
+		FieldMain field = ToDresserWith(out GameMain main, 0);
 		var c = GameServer.Server.World.FindCharacter("norvelinpf_13800000001");
 		int inServerBag = GameServer.Server.BagOf(c).items.FindAll(i => i.id == 200001).Count;
 		int inClientBag = field.userData.inventory.bag.CheckExistCountByMstId(200001);
@@ -226,19 +214,7 @@ public class CharacterCreateTests
 	[Fact]
 	public void CostumeFromTheDresserIsWornFromTheAvatarPage()
 	{
-		FieldMain field = Play.ToField(out GameMain main);
-		Character leader = field.GetLeaderCharacter();
-		leader.Position = new Vector3(-4f, leader.Position.y, 1f);
-		Play.Click(GameObject.Find("FieldTouchPanel"));
-		Play.Until(main, () => GameObject.Find("ItemList") != null, 60);
-		Play.Frames(10);
-		Play.ClickRow(1);
-		Play.ClickText("选择决定");
-		Play.Frames(10);
-		ClickPopup("是");
-		Play.Frames(30);
-		ClickPopup("OK");
-		Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 60);
+		FieldMain field = ToDresserWith(out GameMain main, 1);
 		Play.SideMenu(field, "状态");
 		Play.Until(main, () => field.sceneList.statusMenu != null && Play.Get(field.sceneList.statusMenu, "_state").ToString() == "Update");
 		Play.ClickText("服装");
@@ -252,6 +228,26 @@ public class CharacterCreateTests
 		Play.Stop(main);
 		Assert.Equal(8, worn);	// 布衣's unique id: its place in the world's bag
 		Assert.Equal(8, serverWorn);
+	}
+
+	// To the field, the Dresser NPC's tap, then the dresser list's row chosen, decided and confirmed, back to the field.
+	static FieldMain ToDresserWith(out GameMain main, int row)
+	{
+		FieldMain field = Play.ToField(out main);
+		GameMain game = main;
+		Character leader = field.GetLeaderCharacter();
+		leader.Position = new Vector3(-4f, leader.Position.y, 1f);
+		Play.Click(GameObject.Find("FieldTouchPanel"));
+		Play.Until(game, () => GameObject.Find("ItemList") != null, 60);
+		Play.Frames(10);
+		Play.ClickRow(row);
+		Play.ClickText("选择决定");
+		Play.Frames(10);
+		ClickPopup("是");
+		Play.Frames(30);
+		ClickPopup("OK");
+		Play.Until(game, () => field.GetState() == FieldState.WalkNormal, 60);
+		return field;
 	}
 
 	// A popup window's button: the button object two before its label.

@@ -238,9 +238,7 @@ namespace Briletro.Tests
 			System.Action<string> navi = text =>
 			{
 				Play.Frames(10);
-				Play.Click((LegacyUIRawImageButton)Play.Get(field.fieldContext.uiField.uiImproveSidePanel, "_subMenuButton"));
-				Play.Frames(20);
-				Play.ClickText(text);
+				Play.NaviMenu(field, text);
 				Play.Frames(30);
 			};
 			navi("培养");
@@ -319,9 +317,7 @@ namespace Briletro.Tests
 			FieldMain field = Play.ToField(out GameMain main);
 			var rika = GameServer.Server.World.FindCharacter("norvelinpf_13800000001");
 			Play.Frames(10);
-			Play.Click((LegacyUIRawImageButton)Play.Get(field.fieldContext.uiField.uiImproveSidePanel, "_subMenuButton"));
-			Play.Frames(20);
-			Play.ClickText("培养");
+			Play.NaviMenu(field, "培养");
 			Play.Frames(30);
 			Play.ClickText("突破");
 			Play.Frames(20);

@@ -54,9 +54,7 @@ namespace Briletro.Tests
 			ItemBag bag = field.userData.inventory.bag;
 			int potions = bag.GetItemDataByMstId(100001).stack;
 			Play.Frames(10);
-			Play.Click((LegacyUIRawImageButton)Play.Get(field.fieldContext.uiField.uiImproveSidePanel, "_subMenuButton"));
-			Play.Frames(20);
-			Play.ClickText("其他");
+			Play.NaviMenu(field, "其他");
 			Play.Frames(20);
 			Play.ClickText("礼物箱");
 			PresentBoxMenuMain menu = null;
@@ -426,9 +424,7 @@ namespace Briletro.Tests
 			ItemBag bag = field.userData.inventory.bag;
 			int bait = bag.GetItemDataByMstId(100003).stack;
 			Play.Frames(10);
-			Play.Click((LegacyUIRawImageButton)Play.Get(field.fieldContext.uiField.uiImproveSidePanel, "_subMenuButton"));
-			Play.Frames(20);
-			Play.ClickText("道具合成");
+			Play.NaviMenu(field, "道具合成");
 			ItemSynthesisMenuMain menu = null;
 			Play.Until(main, () => (menu = field.sceneList.itemSynthesisMenu) != null && Play.Get(menu, "_recipeInfo") != null);
 			Play.Frames(20);

@@ -107,6 +107,14 @@ namespace Briletro.Tests
 			ClickText(text, GameObject.Find("SidePanelController").transform);
 		}
 
+		// The navi menu's button, then the button showing text.
+		public static void NaviMenu(FieldMain field, string text)
+		{
+			Click((LegacyUIRawImageButton)Get(field.fieldContext.uiField.uiImproveSidePanel, "_subMenuButton"));
+			Frames(20);
+			ClickText(text);
+		}
+
 		// The active object showing text (under within, if given), or where its button takes the click (the player's `click =TEXT`).
 		public static void ClickText(string text, Transform within = null)
 		{

@@ -344,9 +344,8 @@ namespace Briletro.Tests
 		{
 			FieldMain field = Play.ToField(out GameMain main);
 			Play.Frames(10);
-			Play.Click((LegacyUIRawImageButton)Play.Get(field.fieldContext.uiField.uiImproveSidePanel, "_subMenuButton"));
-			Play.Frames(20);
-			ClickText("其他");
+			Play.NaviMenu(field, "其他");
+			Play.Frames(30);
 			Play.ClickText("团队奖励");
 			RaidRewardMenuMain menu = null;
 			Play.Until(main, () => (menu = field.sceneList.raidRewardMenu) != null && Play.Get(menu, "_state").ToString() == "RaidList");

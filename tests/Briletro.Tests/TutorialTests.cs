@@ -95,9 +95,7 @@ namespace Briletro.Tests
 			System.Func<int> sequence = () => field.sceneList.questMenuTutorial == null ? -1 : (int)Play.Get(field.sceneList.questMenuTutorial.GetContext(), "_sequence");
 			Play.Until(main, () => sequence() == 3, 300);
 			CloseHint(main);
-			Play.Click((LegacyUIRawImageButton)Play.Get(field.fieldContext.uiField.uiImproveSidePanel, "_subMenuButton"));
-			Play.Frames(20);
-			Play.ClickText("导航");
+			Play.NaviMenu(field, "导航");
 			Play.Until(main, () => sequence() == 6, 120);
 			bool menu = field.sceneList.questMenu != null;
 			for (int i = 0; i < 5; i++)
@@ -120,9 +118,7 @@ namespace Briletro.Tests
 			Play.Frames(30);
 			Choose("礼物");
 			Play.Until(main, () => field.tutorialContext != null && field.tutorialContext.sequence == 1, 300);
-			Play.Click((LegacyUIRawImageButton)Play.Get(field.fieldContext.uiField.uiImproveSidePanel, "_subMenuButton"));
-			Play.Frames(20);
-			Play.ClickText("礼物");
+			Play.NaviMenu(field, "礼物");
 			Play.Frames(30);
 			Play.ClickText("赠送礼物");
 			Play.Frames(20);
@@ -201,9 +197,7 @@ namespace Briletro.Tests
 			Choose("自动任务");
 			System.Func<int> sequence = () => field.questAutoRunTutorial == null ? -1 : (int)Play.Get(field.questAutoRunTutorial.GetContext(), "_sequence");
 			Play.Until(main, () => sequence() == 2, 300);
-			Play.Click((LegacyUIRawImageButton)Play.Get(field.fieldContext.uiField.uiImproveSidePanel, "_subMenuButton"));
-			Play.Frames(20);
-			Play.ClickText("导航");
+			Play.NaviMenu(field, "导航");
 			Play.Until(main, () => sequence() == 4, 120);
 			Play.Click(System.Array.Find(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "接受").gameObject);	// the row's button (the list takes the tap)
 			Play.Frames(20);
@@ -253,9 +247,7 @@ namespace Briletro.Tests
 			Choose("物品合成");
 			System.Func<int> sequence = () => field.tutorialContext == null ? -1 : field.tutorialContext.sequence;
 			Play.Until(main, () => sequence() == ItemSynthesisTutorialMain.SequenceComposeStart, 300);
-			Play.Click((LegacyUIRawImageButton)Play.Get(field.fieldContext.uiField.uiImproveSidePanel, "_subMenuButton"));
-			Play.Frames(20);
-			Play.ClickText("道具合成");
+			Play.NaviMenu(field, "道具合成");
 			Play.Until(main, () => sequence() == ItemSynthesisTutorialMain.SequenceSelectEmptySlot, 120);
 			CloseHint(main);
 			var slot = (LegacyUIRawImageButton)Play.Get(((LegacyUIItemSynthesisSlotList)Play.Get(field.sceneList.itemSynthesisMenu, "_slotList")).GetButton(0), "_button");

@@ -48,10 +48,7 @@ namespace Briletro.Tests
 		public void LogoutFromTheSystemMenuReturnsToTheTitle()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
-			Play.SideMenu(field, "其他");
-			Play.Frames(20);
-			SidePanelButton("系统");
-			Play.Frames(20);
+			OpenSystemMenu(field);
 			Play.Click(Row("登出"));
 			Play.Frames(5);
 			Assert.Null(field.sceneList.logoutMenu);
@@ -131,10 +128,7 @@ namespace Briletro.Tests
 		public void ScreenshotFromTheSystemMenuSavesAPicture()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
-			Play.SideMenu(field, "其他");
-			Play.Frames(20);
-			SidePanelButton("系统");
-			Play.Frames(20);
+			OpenSystemMenu(field);
 			Play.Click(Row("截图"));
 			Play.Until(main, () => field.GetState() != FieldState.SystemMenuMode && field.GetState() != FieldState.ScreenshotMode, 60);
 			string folder = System.IO.Path.Combine(EngineLoop.DataFolder, "DCIM", "Camera");
@@ -152,10 +146,7 @@ namespace Briletro.Tests
 		public void ConfigSettingPickedIsKeptInTheSavedConfig()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
-			Play.SideMenu(field, "其他");
-			Play.Frames(20);
-			SidePanelButton("系统");
-			Play.Frames(20);
+			OpenSystemMenu(field);
 			Play.Click(Row("镜头设置"));
 			Play.Frames(30);
 			ConfigMenuMain config = field.sceneList.configMenu;
@@ -182,10 +173,7 @@ namespace Briletro.Tests
 		public void InformationPageOpensFromTheSystemMenuAndClosesBackToIt()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
-			Play.SideMenu(field, "其他");
-			Play.Frames(20);
-			SidePanelButton("系统");
-			Play.Frames(20);
+			OpenSystemMenu(field);
 			DragUp(Object.FindObjectOfType<LegacyUITableView>().gameObject, 6000);
 			Play.Click(Row("公告"));
 			Play.Until(main, () => field.sceneList.helpMenu != null && Play.Get(field.sceneList.helpMenu, "_uiWebView") != null, 30);
@@ -244,13 +232,19 @@ namespace Briletro.Tests
 			Assert.DoesNotContain("单人模式", after);
 		}
 
-		// The system menu's mode choice (second side panel page, 系统, 切换模式): the modes it offers
-		private static string[] ModeChoices(FieldMain field)
+		// The system menu: the side panel's second page (其他), then 系统.
+		private static void OpenSystemMenu(FieldMain field)
 		{
 			Play.SideMenu(field, "其他");
 			Play.Frames(20);
 			SidePanelButton("系统");
 			Play.Frames(20);
+		}
+
+		// The system menu's mode choice (second side panel page, 系统, 切换模式): the modes it offers
+		private static string[] ModeChoices(FieldMain field)
+		{
+			OpenSystemMenu(field);
 			Play.Click(Row("切换模式"));
 			Play.Frames(20);
 			return System.Array.FindAll(new[] { "多人模式", "单人模式", "羁绊模式" }, label => Row(label) != null);
