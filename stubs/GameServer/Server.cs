@@ -63,7 +63,7 @@ namespace GameServer
 				while (true)
 				{
 					TcpClient client = listener.AcceptTcpClient();
-					new Thread(() => Serve(client)) { IsBackground = true, Name = "GameServerClient" }.Start();
+					new Thread(() => Serve(client, listener)) { IsBackground = true, Name = "GameServerClient" }.Start();
 				}
 			}
 			catch (SocketException)
@@ -74,7 +74,7 @@ namespace GameServer
 			}
 		}
 
-		private static void Serve(TcpClient client)
+		private static void Serve(TcpClient client, TcpListener listener)
 		{
 			string account = null;
 			using (client)
@@ -93,6 +93,10 @@ namespace GameServer
 						case PhotonPeer.FrameOperation:
 							var parameters = (Dictionary<byte, object>)Protocol.Deserialize(body[2..]);
 							byte[] request = parameters.ContainsKey(0) ? parameters[0] as byte[] : null;
+							if (listener != _listener)
+							{
+								return;	// stopped (or started anew): what is left of the old connection is not the new world's
+							}
 							if (request != null)
 							{
 								List<byte[]> answer = Answer(Packet.Read(request), ref account);

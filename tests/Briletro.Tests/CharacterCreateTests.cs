@@ -220,9 +220,9 @@ public class CharacterCreateTests
 		Play.ClickText("服装");
 		Play.Frames(10);
 		Play.Click(GameObject.Find("UIEquipPartsMenu").transform.GetChild(3).GetChild(2).gameObject);	// the top slot
-		Play.Frames(20);
+		Play.UntilStatusMenuReady(main, field);
 		Play.Click(GameObject.Find("EquipTabWindow").transform.GetChild(3).GetChild(2).gameObject);	// 装备
-		Play.Until(main, () => GameServer.Server.World.FindCharacter("norvelinpf_13800000001").avatarEquips[3] != 0, 60);	// the server keeps it
+		Play.Until(main, () => GameServer.Server.World.FindCharacter("norvelinpf_13800000001").avatarEquips[3] != 0);	// the server keeps it
 		long worn = field.saveData.GetCharacterStatus(field.saveData.GetPlayer().id).avatarData.itemUniqueIds[3];
 		long serverWorn = GameServer.Server.World.FindCharacter("norvelinpf_13800000001").avatarEquips[3];
 		Play.Stop(main);

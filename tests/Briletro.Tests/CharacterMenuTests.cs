@@ -31,9 +31,9 @@ namespace Briletro.Tests
 			Play.Frames(10);
 			Text sword = Showing("铁剑");
 			Play.Click(GameObject.Find("EquipTabWindow").transform.GetChild(2).GetChild(0).GetChild(0).GetChild(0).gameObject);	// its row
-			Play.Frames(10);
+			Play.UntilStatusMenuReady(main, field);
 			Play.Click(GameObject.Find("EquipTabWindow").transform.GetChild(3).GetChild(2).gameObject);	// 装备
-			Play.Frames(20);
+			Play.Until(main, () => GameServer.Server.World.FindCharacter("norvelinpf_13800000001").equips[0] != 0);
 			long weapon = field.saveData.GetCharacterStatus(field.saveData.GetPlayer().id).equipData.itemUniqueIds[0];
 			string slot = GameObject.Find("UIEquipPartsMenu").transform.GetChild(0).GetChild(1).GetComponent<Text>().text;
 			long serverWeapon = GameServer.Server.World.FindCharacter("norvelinpf_13800000001").equips[0];
@@ -129,9 +129,9 @@ namespace Briletro.Tests
 				Play.Click(slot);
 				Play.Frames(10);
 				Play.Click(GameObject.Find("EquipTabWindow").transform.GetChild(2).GetChild(0).GetChild(0).GetChild(0).gameObject);
-				Play.Frames(10);
+				Play.UntilStatusMenuReady(main, field);
 				Play.Click(GameObject.Find("EquipTabWindow").transform.GetChild(3).GetChild(2).gameObject);	// 装备
-				Play.Frames(20);
+				Play.UntilStatusMenuReady(main, field);
 			};
 			equipFirstRow(GameObject.Find("UIEquipPartsMenu").transform.GetChild(0).GetChild(2).gameObject);	// the weapon slot: 铁剑
 			Transform sub = GameObject.Find("UISubEquipMenu").transform;

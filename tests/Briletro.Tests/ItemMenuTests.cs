@@ -434,7 +434,7 @@ namespace Briletro.Tests
 				Play.ClickText(steps[i]);
 				Play.Frames(20);
 				Play.ClickText("注册");
-				Play.Until(main, () => button.GetText() == slots[i], 120);
+				Play.Until(main, () => button.GetText() == slots[i] && !field.fieldContext.connectingIcon.IsActive(), 120);	// the server's answer
 				slots[i] = button.GetText();
 				Play.Frames(10);
 			}
@@ -493,7 +493,7 @@ namespace Briletro.Tests
 		{
 			FieldMain field = Play.ToField(out GameMain main);
 			Play.SideMenu(field, "状态");
-			Play.Frames(40);
+			Play.Until(main, () => field.sceneList.statusMenu != null && Play.Get(field.sceneList.statusMenu, "_state").ToString() == "Update");
 			Play.Click(GameObject.Find("MoneyHeader").transform.GetChild(1).Find("RawImageButton(Clone)/Child2").gameObject);
 			Play.Until(main, () => field.sceneList.webShop != null && Showing("商店") != null);
 			Play.Frames(20);

@@ -107,6 +107,13 @@ namespace Briletro.Tests
 			ClickText(text, GameObject.Find("SidePanelController").transform);
 		}
 
+		// The status menu taking input again after a click: the dresser's list from the server, a row's preview loaded.
+		public static void UntilStatusMenuReady(GameMain main, FieldMain field)
+		{
+			Frames(10);
+			Until(main, () => Get(Get(field.sceneList.statusMenu, "_stateEquip"), "_stateId").ToString() == "Update" && Get(field.sceneList.statusMenu, "_state").ToString() == "Update");
+		}
+
 		// The navi menu's button, then the button showing text.
 		public static void NaviMenu(FieldMain field, string text)
 		{
@@ -115,12 +122,23 @@ namespace Briletro.Tests
 			ClickText(text);
 		}
 
-		// The active object showing text (under within, if given), or where its button takes the click (the player's `click =TEXT`).
+		// The active object showing text (under within, if given), or where its button takes the click (the player's `click =TEXT`),
+		// once it shows.
 		public static void ClickText(string text, Transform within = null)
 		{
-			GameObject go = Program.ByText(text, within);
+			GameObject go = null;
+			Until(null, () => (go = Program.ByText(text, within)) != null);
 			if (go == null) throw new System.ArgumentException("no active button showing " + text);
 			Click(go);
+		}
+
+		// A row of a list (a script's choices, another player's menu) once it shows: the button two before its text.
+		public static void Choose(string text)
+		{
+			UnityEngine.UI.Text shown = null;
+			Until(null, () => (shown = System.Array.Find(Object.FindObjectsOfType<UnityEngine.UI.Text>(), x => x.text == text && x.gameObject.activeInHierarchy)) != null);
+			Transform t = shown.transform;
+			Click(t.parent.GetChild(t.GetSiblingIndex() - 2).gameObject);
 		}
 
 		public static void Click(LegacyUIRawImageButton button)

@@ -39,10 +39,13 @@ namespace Briletro.Tests
 			return string.Join("|", Array.ConvertAll(go.GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text));
 		}
 
-		// A popup's Yes button (the menu's own popup).
-		static void Yes(object menu, string popup, int button = (int)PopupWindowWithNoYes.StateId.Yes)
+		// A popup's Yes button (the menu's own popup), once the menu has it (a server's answer may bring either).
+		static void Yes(Func<object> menu, string popup, int button = (int)PopupWindowWithNoYes.StateId.Yes)
 		{
-			Play.Click(((UIPopupWindow)Play.Get(menu, popup)).getButton(button).getObjButton().gameObject);
+			UIPopupWindow window = null;
+			Play.Until(null, () => menu() != null && (window = (UIPopupWindow)Play.Get(menu(), popup)) != null);
+			Play.Frames(10);	// the menu polls it from its next state on
+			Play.Click(window.getButton(button).getObjButton().gameObject);
 			Play.Frames(30);
 		}
 
@@ -60,13 +63,6 @@ namespace Briletro.Tests
 			tap.pointerPressRaycast = new RaycastResult { gameObject = field.uiTouchPanel.gameObject, module = ui.GetComponent<BaseRaycaster>() };
 			ExecuteEvents.Execute(field.uiTouchPanel.gameObject, tap, ExecuteEvents.pointerClickHandler);
 			Play.Frames(30);
-		}
-
-		// A command of Beno's menu: its button lies beside its text, two before it.
-		static void Choose(string text)
-		{
-			Transform t = Array.Find(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), x => x.text == text).transform;
-			Click(t.parent.GetChild(t.GetSiblingIndex() - 2).gameObject);
 		}
 
 		// The side panel's Friend button: the community menu (friend, bond and party buttons).
@@ -111,7 +107,7 @@ namespace Briletro.Tests
 			string members = Texts(partyList);
 			// Rika's own row offers leaving; Yes sends it and the alert tells the result.
 			Click(partyList.transform.GetChild(1).GetChild(0).GetChild(1).GetChild(2).gameObject);
-			Yes(Play.Get(community, "_partyMenuMain"), "_confirm");
+			Yes(() => Play.Get(community, "_partyMenuMain"), "_confirm");
 			string left = Shown();
 			Play.Stop(main);
 
@@ -130,7 +126,7 @@ namespace Briletro.Tests
 			Click(FirstItem(Screen("SimpleButtonListMenu")));	// 切换羁绊
 			string bonds = Texts(Screen("BondList"));
 			Click(Screen("BondList").transform.GetChild(1).GetChild(0).GetChild(0).GetChild(9).gameObject);	// 停止活动
-			Yes(Play.Get(community, "_bondMenuMain"), "confirmWindow");
+			Yes(() => Play.Get(community, "_bondMenuMain"), "confirmWindow");
 			string stopped = Shown();
 			Play.Stop(main);
 
@@ -177,7 +173,7 @@ namespace Briletro.Tests
 			Play.Click(((UIFieldTradeOPCWindow)Play.Get(trade, "_uiTradeWindow")).getButton(0).getObjButton().gameObject);
 			Play.Frames(30);
 			string done = Shown();
-			Yes(trade, "_popupWindow", 0);
+			Yes(() => trade, "_popupWindow", 0);
 			FieldState state = field.GetState();
 			ItemBag bag = field.userData.inventory.bag;
 			Play.Stop(main);
@@ -202,8 +198,8 @@ namespace Briletro.Tests
 			_panel = field.fieldContext.uiField.getCanvasManager().canvasTransform;
 			Play.Frames(10);
 			TapBeno(field);
-			Choose("决斗");
-			Yes(field.sceneList.duelMenu, "uiDuelPopup");
+			Play.Choose("决斗");
+			Yes(() => field.sceneList.duelMenu, "uiDuelPopup");
 			// the server moves both to the PvP field and starts the duel there
 			Play.Until(main, () => field.sceneList.battle != null && field.sceneList.battle.uiBattle != null);
 			int pvpMap = field.fieldContext.mapManager.mapId;
@@ -213,7 +209,7 @@ namespace Briletro.Tests
 			}
 			Play.Frames(20);
 			string exit = Shown();
-			Yes(field.sceneList.pvpExitMenu, "uiPopup");
+			Yes(() => field.sceneList.pvpExitMenu, "uiPopup");
 			Play.Until(main, () => field.GetState() == FieldState.WalkNormal);
 			int back = field.fieldContext.mapManager.mapId;
 			Play.Stop(main);
@@ -233,14 +229,16 @@ namespace Briletro.Tests
 			_panel = field.fieldContext.uiField.getCanvasManager().canvasTransform;
 			Play.Frames(10);
 			TapBeno(field);
-			Choose("邀请加入羁绊");
+			Play.Choose("邀请加入羁绊");
+			Play.Until(main, () => Shown().Contains("|已邀请Beno加入羁绊。|"));	// the server's answer
 			string invited = Shown();
-			Yes(field.sceneList.bondInviteMenu, "_alert", 0);
+			Yes(() => field.sceneList.bondInviteMenu, "_alert", 0);
 			Play.Until(main, () => field.GetState() == FieldState.WalkNormal);
 			TapBeno(field);
-			Choose("加为好友");
+			Play.Choose("加为好友");
+			Play.Until(main, () => Shown().Contains("|对方已经是你的好友了。|"));
 			string refused = Shown();
-			Yes(field.sceneList.friendRegist, "uiPopupMsg", 0);
+			Yes(() => field.sceneList.friendRegist, "uiPopupMsg", 0);
 			Play.Until(main, () => field.GetState() == FieldState.WalkNormal);
 			FieldState state = field.GetState();
 			bool friend = field.userData.friendListData.IsFriend(2);
@@ -389,7 +387,7 @@ namespace Briletro.Tests
 			Play.Frames(20);
 			string shown = Shown();
 			ClickText("参加");
-			Yes(Play.Get(field.sceneList.questMenu, "_groupFinderMenu"), "uiPopup", 0);	// OK
+			Yes(() => Play.Get(field.sceneList.questMenu, "_groupFinderMenu"), "uiPopup", 0);	// OK
 			Play.Until(main, () => field.GetState() == FieldState.GroupAttendConfirmMode && field.sceneList.groupFinderPopupMenu != null);
 			Play.Frames(30);
 			string confirm = Shown();
@@ -436,8 +434,8 @@ namespace Briletro.Tests
 			_panel = field.fieldContext.uiField.getCanvasManager().canvasTransform;
 			Play.Frames(10);
 			TapBeno(field);
-			Choose("邀请加入羁绊");
-			Yes(field.sceneList.bondInviteMenu, "_alert", 0);
+			Play.Choose("邀请加入羁绊");
+			Yes(() => field.sceneList.bondInviteMenu, "_alert", 0);
 			Play.Until(main, () => field.GetState() == FieldState.WalkNormal);
 			CommunityMenuMain community = OpenCommunity(field);
 			ClickText("羁绊");
@@ -480,7 +478,7 @@ namespace Briletro.Tests
 			object contribution = Play.Get(menu, "_bondContributionMenu");
 			ClickText("捐献金币");
 			((UIPopupWindow)Play.Get(contribution, "_uiPopupInputNumber")).setInputedNumber(500);
-			Yes(contribution, "_uiPopupInputNumber");
+			Yes(() => contribution, "_uiPopupInputNumber");
 			Play.Click(((UIFieldTrade)Play.Get(contribution, "_trade")).getButton(0).getObjButton().gameObject);
 			Play.Frames(40);
 			string done = Shown();
@@ -501,7 +499,7 @@ namespace Briletro.Tests
 			Play.Frames(20);
 			Click(Array.Find(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "暮色遗迹").gameObject);	// its list row
 			ClickText("参加");
-			Yes(Play.Get(field.sceneList.questMenu, "_groupFinderMenu"), "uiPopup", 0);	// OK
+			Yes(() => Play.Get(field.sceneList.questMenu, "_groupFinderMenu"), "uiPopup", 0);	// OK
 			UIGroupFinderStateInfo info = field.fieldContext.uiField.uiGroupFinderStateInfo;
 			Play.Until(main, () => info.IsActive() && field.GetState() == FieldState.WalkNormal);
 			Play.Frames(10);
@@ -526,7 +524,8 @@ namespace Briletro.Tests
 			_panel = field.fieldContext.uiField.getCanvasManager().canvasTransform;
 			Play.Frames(10);
 			TapBeno(field);
-			Choose("邀请组队");
+			Play.Choose("邀请组队");
+			Play.Until(main, () => Shown().Contains("|已发出组队邀请。|") && GameServer.Server.PartyMembers().Contains("entrant-2"));	// the server's answer
 			string invited = Shown();
 			Play.Stop(main);
 
@@ -545,11 +544,11 @@ namespace Briletro.Tests
 			ReceiveAssistantMenu menu = null;
 			Play.Until(main, () => (menu = field.sceneList.receiveAssistantMenu) != null && Play.Get(menu, "_state").ToString() == "Receive");
 			Play.Frames(30);
-			Yes(menu, "_confirm");
+			Yes(() => menu, "_confirm");
 			Play.Until(main, () => Play.Get(menu, "_state").ToString() == "WaitAlert", 120);
 			Play.Frames(30);
 			string alert = Shown();
-			Yes(menu, "_alert", 0);
+			Yes(() => menu, "_alert", 0);
 			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 300);
 			FieldState state = field.GetState();
 			Play.Stop(main);

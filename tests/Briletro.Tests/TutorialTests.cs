@@ -13,15 +13,8 @@ namespace Briletro.Tests
 			leader.Position = new Vector3(6f, leader.Position.y, 0f);
 			Play.Click(GameObject.Find("FieldTouchPanel"));
 			Play.Frames(60);
-			Choose(choice);
+			Play.Choose(choice);
 			return field;
-		}
-
-		// A list's row: the button two before the text showing it (Play.ClickText takes the list's first).
-		static void Choose(string text)
-		{
-			Transform t = System.Array.Find(Object.FindObjectsOfType<UnityEngine.UI.Text>(), x => x.text == text && x.gameObject.activeInHierarchy).transform;
-			Play.Click(t.parent.GetChild(t.GetSiblingIndex() - 2).gameObject);
 		}
 
 		// Movement: the guide waits for the stick; walking sends the partner on ahead (its hint), the leader follows it
@@ -70,10 +63,10 @@ namespace Briletro.Tests
 			bool before = field.saveData.IsGlobalFlag(GlobalFlag.FriendTutorialClearEnabled);
 			Tap(field, CameraManager.Camera.WorldToScreenPoint(GameObject.Find("Beno").transform.position));
 			Play.Frames(30);
-			Choose("加为好友");
+			Play.Choose("加为好友");
 			Play.Frames(30);
 			string sent = Texts();
-			Choose("OK");
+			Play.Choose("OK");
 			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && !field.sceneList.actorScriptPlayer.IsRun(), 300);
 			bool after = field.saveData.IsGlobalFlag(GlobalFlag.FriendTutorialClearEnabled);
 			Play.Stop(main);
@@ -91,7 +84,7 @@ namespace Briletro.Tests
 		{
 			FieldMain field = ToTutor(out GameMain main, "更多");
 			Play.Frames(30);
-			Choose("任务菜单");
+			Play.Choose("任务菜单");
 			System.Func<int> sequence = () => field.sceneList.questMenuTutorial == null ? -1 : (int)Play.Get(field.sceneList.questMenuTutorial.GetContext(), "_sequence");
 			Play.Until(main, () => sequence() == 3, 300);
 			CloseHint(main);
@@ -116,7 +109,7 @@ namespace Briletro.Tests
 		{
 			FieldMain field = ToTutor(out GameMain main, "更多");
 			Play.Frames(30);
-			Choose("礼物");
+			Play.Choose("礼物");
 			Play.Until(main, () => field.tutorialContext != null && field.tutorialContext.sequence == 1, 300);
 			Play.NaviMenu(field, "礼物");
 			Play.Frames(30);
@@ -141,7 +134,7 @@ namespace Briletro.Tests
 		{
 			FieldMain field = ToTutor(out GameMain main, "更多");
 			Play.Frames(30);
-			Choose("采集");
+			Play.Choose("采集");
 			var ground = new GameObject("ground") { layer = 8 };
 			ground.AddComponent<BoxCollider>().size = new Vector3(40f, 2f, 40f);
 			ground.transform.position = new Vector3(42f, 1.6f, 28f);
@@ -153,7 +146,7 @@ namespace Briletro.Tests
 			CloseHint(main);
 			CloseHint(main);
 			Play.Click(((CanvasPartsBase)Play.Get(Play.Get(((UIFieldTrade)Play.Get(field.sceneList.harvestTutorial, "_tradeMenu")).getButton(0), "uiButton"), "objButton")).gameObject);
-			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 600);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && field.sceneList.harvestTutorial == null, 600);	// the reward's answer
 			bool ended = field.sceneList.harvestTutorial == null;
 			Play.Stop(main);
 
@@ -168,17 +161,17 @@ namespace Briletro.Tests
 		{
 			FieldMain field = ToTutor(out GameMain main, "更多");
 			Play.Frames(30);
-			Choose("换装");
+			Play.Choose("换装");
 			Play.Until(main, () => field.tutorialContext != null && field.tutorialContext.sequence == 1, 300);
 			Play.SideMenu(field, "状态");
 			Play.Until(main, () => field.sceneList.statusMenu != null && Play.Get(field.sceneList.statusMenu, "_state").ToString() == "Update");
 			Play.ClickText("服装");
 			Play.Frames(40);
 			Play.Click(GameObject.Find("UIEquipPartsMenu").transform.GetChild(3).GetChild(2).gameObject);	// the top slot
-			Play.Frames(40);
+			Play.UntilStatusMenuReady(main, field);
 			Transform list = GameObject.Find("EquipTabWindow").transform;
 			Play.Click(list.GetChild(2).GetChild(0).GetChild(0).GetChild(0).gameObject);	// 布衣's row
-			Play.Frames(10);
+			Play.UntilStatusMenuReady(main, field);
 			Play.Click(list.GetChild(3).GetChild(2).gameObject);	// 装备
 			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && !field.sceneList.actorScriptPlayer.IsRun(), 600);
 			bool ended = field.sceneList.avatarTutorial == null && field.sceneList.statusMenu == null;
@@ -194,7 +187,7 @@ namespace Briletro.Tests
 		{
 			FieldMain field = ToTutor(out GameMain main, "更多");
 			Play.Frames(30);
-			Choose("自动任务");
+			Play.Choose("自动任务");
 			System.Func<int> sequence = () => field.questAutoRunTutorial == null ? -1 : (int)Play.Get(field.questAutoRunTutorial.GetContext(), "_sequence");
 			Play.Until(main, () => sequence() == 2, 300);
 			Play.NaviMenu(field, "导航");
@@ -218,7 +211,7 @@ namespace Briletro.Tests
 		{
 			FieldMain field = ToTutor(out GameMain main, "更多");
 			Play.Frames(30);
-			Choose("扭蛋");
+			Play.Choose("扭蛋");
 			for (int i = 1; i <= 7; i++)
 			{
 				Play.Until(main, () => field.tutorialContext != null && field.tutorialContext.sequence == i, 300);
@@ -244,7 +237,7 @@ namespace Briletro.Tests
 		{
 			FieldMain field = ToTutor(out GameMain main, "更多");
 			Play.Frames(30);
-			Choose("物品合成");
+			Play.Choose("物品合成");
 			System.Func<int> sequence = () => field.tutorialContext == null ? -1 : field.tutorialContext.sequence;
 			Play.Until(main, () => sequence() == ItemSynthesisTutorialMain.SequenceComposeStart, 300);
 			Play.NaviMenu(field, "道具合成");
