@@ -186,8 +186,7 @@ public class CharacterCreateTests
 			Play.Frames(20);
 		}
 		Play.Click(ui._alert.transform.GetChild(0).GetChild(2).gameObject);
-		Play.Until(main, () => field.sceneList.characterCreate == null && field.GetState() == FieldState.WalkNormal);
-		Play.Frames(10);
+		Play.Until(main, () => field.sceneList.characterCreate == null && field.GetState() == FieldState.WalkNormal && GameServer.Server.World.FindCharacter("norvelinpf_13800000001").look != null);
 		var look = GameServer.Server.World.FindCharacter("norvelinpf_13800000001").look;
 		CharacterData player = field.saveData.GetPlayer();
 		Play.Stop(main);
