@@ -214,8 +214,7 @@ public class CharacterCreateTests
 	public void CostumeFromTheDresserIsWornFromTheAvatarPage()
 	{
 		FieldMain field = ToDresserWith(out GameMain main, 1);
-		Play.SideMenu(field, "状态");
-		Play.Until(main, () => field.sceneList.statusMenu != null && Play.Get(field.sceneList.statusMenu, "_state").ToString() == "Update");
+		Play.StatusMenu(main, field);
 		Play.ClickText("服装");
 		Play.Frames(10);
 		Play.Click(GameObject.Find("UIEquipPartsMenu").transform.GetChild(3).GetChild(2).gameObject);	// the top slot

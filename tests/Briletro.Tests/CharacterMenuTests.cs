@@ -21,8 +21,7 @@ namespace Briletro.Tests
 		public void StatusMenuShowsTheProfileAndTheEquipPageListsTheBag()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
-			Play.SideMenu(field, "状态");
-			Play.Until(main, () => field.sceneList.statusMenu != null && Play.Get(field.sceneList.statusMenu, "_state").ToString() == "Update");
+			Play.StatusMenu(main, field);
 			Play.Frames(10);
 			bool profile = Showing("Rika") != null && Showing("1,000") != null;
 			Play.ClickText("装备");
@@ -57,8 +56,7 @@ namespace Briletro.Tests
 		{
 			FieldMain field = Play.ToField(out GameMain main, started: () => GameServer.Server.World.FindCharacter("norvelinpf_13800000001").equips[0] = 3);
 			var rika = GameServer.Server.World.FindCharacter("norvelinpf_13800000001");
-			Play.SideMenu(field, "状态");
-			Play.Until(main, () => field.sceneList.statusMenu != null && Play.Get(field.sceneList.statusMenu, "_state").ToString() == "Update");
+			Play.StatusMenu(main, field);
 			Play.ClickText("装备");
 			Play.Frames(10);
 			Play.ClickText("装备模板");
@@ -93,8 +91,7 @@ namespace Briletro.Tests
 		{
 			GameServer.World.Character rika = null;
 			FieldMain field = Play.ToField(out GameMain main, started: () => (rika = GameServer.Server.World.FindCharacter("norvelinpf_13800000001")).equipTemplates.Add(new GameServer.World.EquipTemplate { name = "模板1", main = new long[] { 3, 0, 0, 0, 0, 0, 0, 0 }, avatar = new long[8] }));
-			Play.SideMenu(field, "状态");
-			Play.Until(main, () => field.sceneList.statusMenu != null && Play.Get(field.sceneList.statusMenu, "_state").ToString() == "Update");
+			Play.StatusMenu(main, field);
 			Play.ClickText("装备");
 			Play.Frames(10);
 			Play.ClickText("装备模板");
@@ -119,8 +116,7 @@ namespace Briletro.Tests
 		{
 			FieldMain field = Play.ToField(out GameMain main);
 			var rika = GameServer.Server.World.FindCharacter("norvelinpf_13800000001");
-			Play.SideMenu(field, "状态");
-			Play.Until(main, () => field.sceneList.statusMenu != null && Play.Get(field.sceneList.statusMenu, "_state").ToString() == "Update");
+			Play.StatusMenu(main, field);
 			Play.ClickText("装备");
 			Play.Frames(10);
 			bool closedWithoutSword = GameObject.Find("UISubEquipMenu") == null;

@@ -44,11 +44,7 @@ namespace Briletro.Tests
 		{
 			FieldMain field = Play.ToField(out GameMain main);
 			var queue = new EventPacketQueue();
-			var other = new PeerConnection(GameServer.Server.Address, "Likoi.Server", NetworkProtocol.Tcp);
-			NetworkTests.Pump(other, queue, () => other.Connected);
-			NetworkTests.Check(other, "player1");
-			other.Send(new EnterFieldReq(1001));
-			System.Func<bool> pump = () => { other.FlushSendBuffer(); other.ReceiveBuffer(queue); return false; };
+			PeerConnection other = NetworkTests.OtherOnMap(queue, out System.Func<bool> pump);
 
 			Play.Drag(field.uiTouchPanel.gameObject, new Vector2(640f, 200f), new Vector2(0f, 200f), 20);
 			Play.Until(main, pump, 30);

@@ -492,8 +492,7 @@ namespace Briletro.Tests
 		public void WebShopShowsTheGoodsPage()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
-			Play.SideMenu(field, "状态");
-			Play.Until(main, () => field.sceneList.statusMenu != null && Play.Get(field.sceneList.statusMenu, "_state").ToString() == "Update");
+			Play.StatusMenu(main, field);
 			Play.Click(GameObject.Find("MoneyHeader").transform.GetChild(1).Find("RawImageButton(Clone)/Child2").gameObject);
 			Play.Until(main, () => field.sceneList.webShop != null && Showing("商店") != null);
 			Play.Frames(20);

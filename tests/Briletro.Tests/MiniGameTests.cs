@@ -182,11 +182,7 @@ namespace Briletro.Tests
 		{
 			FieldMain field = Play.ToField(out GameMain main);
 			var queue = new EventPacketQueue();
-			var other = new PeerConnection(GameServer.Server.Address, "Likoi.Server", NetworkProtocol.Tcp);
-			NetworkTests.Pump(other, queue, () => other.Connected);
-			NetworkTests.Check(other, "player1");
-			other.Send(new EnterFieldReq(1001));
-			System.Func<bool> pump = () => { other.FlushSendBuffer(); other.ReceiveBuffer(queue); return false; };
+			PeerConnection other = NetworkTests.OtherOnMap(queue, out System.Func<bool> pump);
 			// Aira steps on the map (so Rika's client shows her), then invites
 			other.Send(new MoveReq(new Vector3(1f, 0f, 1f), 0f, MoveInterpolation.Walk));
 			Play.Until(main, pump, 30);

@@ -107,6 +107,13 @@ namespace Briletro.Tests
 			ClickText(text, GameObject.Find("SidePanelController").transform);
 		}
 
+		// The side panel's 状态: the status menu, once it takes input.
+		public static void StatusMenu(GameMain main, FieldMain field)
+		{
+			SideMenu(field, "状态");
+			Until(main, () => field.sceneList.statusMenu != null && Get(field.sceneList.statusMenu, "_state").ToString() == "Update");
+		}
+
 		// The status menu taking input again after a click: the dresser's list from the server, a row's preview loaded.
 		public static void UntilStatusMenuReady(GameMain main, FieldMain field)
 		{

@@ -58,6 +58,8 @@ namespace Briletro.Tests
 		// A tap on Beno through the touch panel (at his point on the field camera's screen): his menu.
 		static void TapBeno(FieldMain field)
 		{
+			_panel = field.fieldContext.uiField.getCanvasManager().canvasTransform;
+			Play.Frames(10);
 			Camera ui = _panel.parent.GetComponent<Canvas>().worldCamera;
 			var tap = new PointerEventData(EventSystem.current) { position = CameraManager.Camera.WorldToScreenPoint(GameObject.Find("Beno").transform.position), clickCount = 1 };
 			tap.pointerPressRaycast = new RaycastResult { gameObject = field.uiTouchPanel.gameObject, module = ui.GetComponent<BaseRaycaster>() };
@@ -158,8 +160,6 @@ namespace Briletro.Tests
 		public void TouchedPlayerTradesAnItemThroughTheServer()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
-			_panel = field.fieldContext.uiField.getCanvasManager().canvasTransform;
-			Play.Frames(10);
 			// a tap on Beno through the touch panel (at his point on the field camera's screen) opens his menu
 			TapBeno(field);
 			string menu = Shown();
@@ -195,8 +195,6 @@ namespace Briletro.Tests
 			var battle = System.Text.Json.Nodes.JsonNode.Parse(GameServer.Server.World.battle.GetRawText());
 			battle["hitPoint"] = hitPoint;
 			GameServer.Server.World.battle = System.Text.Json.JsonDocument.Parse(battle.ToJsonString()).RootElement;
-			_panel = field.fieldContext.uiField.getCanvasManager().canvasTransform;
-			Play.Frames(10);
 			TapBeno(field);
 			Play.Choose("决斗");
 			Yes(() => field.sceneList.duelMenu, "uiDuelPopup");
@@ -226,8 +224,6 @@ namespace Briletro.Tests
 		public void TouchedPlayerJoinsTheBondAndIsAlreadyAFriend()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
-			_panel = field.fieldContext.uiField.getCanvasManager().canvasTransform;
-			Play.Frames(10);
 			TapBeno(field);
 			Play.Choose("邀请加入羁绊");
 			Play.Until(main, () => Shown().Contains("|已邀请Beno加入羁绊。|"));	// the server's answer
@@ -431,8 +427,6 @@ namespace Briletro.Tests
 		// A row of the community menu's bond list (0 切换羁绊 ... 6 成员列表, 7 羁绊留言, 9 扩充羁绊), after Beno joined the bond.
 		static CommunityMenuMain BondRow(FieldMain field, GameMain main, int row)
 		{
-			_panel = field.fieldContext.uiField.getCanvasManager().canvasTransform;
-			Play.Frames(10);
 			TapBeno(field);
 			Play.Choose("邀请加入羁绊");
 			Yes(() => field.sceneList.bondInviteMenu, "_alert", 0);
@@ -521,8 +515,6 @@ namespace Briletro.Tests
 		public void TouchedPlayerJoinsThePartyOnInvite()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
-			_panel = field.fieldContext.uiField.getCanvasManager().canvasTransform;
-			Play.Frames(10);
 			TapBeno(field);
 			Play.Choose("邀请组队");
 			Play.Until(main, () => Shown().Contains("|已发出组队邀请。|") && GameServer.Server.PartyMembers().Contains("entrant-2"));	// the server's answer

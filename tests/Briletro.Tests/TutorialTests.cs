@@ -5,8 +5,9 @@ namespace Briletro.Tests
 {
 	public class TutorialTests
 	{
-		// The Tutor (NPC 5017 on map 1001) asks which tutorial (移动 / 点赞 / 好友) and starts it with its script command.
-		static FieldMain ToTutor(out GameMain main, string choice)
+		// The Tutor (NPC 5017 on map 1001) asks which tutorial (移动 / 点赞 / 好友) and starts it with its script command; after
+		// 更多 its second list's choice (then) starts that one.
+		static FieldMain ToTutor(out GameMain main, string choice, string then = null)
 		{
 			FieldMain field = Play.ToField(out main);
 			Character leader = field.GetLeaderCharacter();
@@ -14,6 +15,11 @@ namespace Briletro.Tests
 			Play.Click(GameObject.Find("FieldTouchPanel"));
 			Play.Frames(60);
 			Play.Choose(choice);
+			if (then != null)
+			{
+				Play.Frames(30);
+				Play.Choose(then);
+			}
 			return field;
 		}
 
@@ -82,9 +88,7 @@ namespace Briletro.Tests
 		[Fact]
 		public void QuestMenuTutorialFromTheSecondChoiceRunsThroughTheQuestMenu()
 		{
-			FieldMain field = ToTutor(out GameMain main, "更多");
-			Play.Frames(30);
-			Play.Choose("任务菜单");
+			FieldMain field = ToTutor(out GameMain main, "更多", "任务菜单");
 			System.Func<int> sequence = () => field.sceneList.questMenuTutorial == null ? -1 : (int)Play.Get(field.sceneList.questMenuTutorial.GetContext(), "_sequence");
 			Play.Until(main, () => sequence() == 3, 300);
 			CloseHint(main);
@@ -107,9 +111,7 @@ namespace Briletro.Tests
 		[Fact]
 		public void PresentTutorialEndsWhenAPresentIsGiven()
 		{
-			FieldMain field = ToTutor(out GameMain main, "更多");
-			Play.Frames(30);
-			Play.Choose("礼物");
+			FieldMain field = ToTutor(out GameMain main, "更多", "礼物");
 			Play.Until(main, () => field.tutorialContext != null && field.tutorialContext.sequence == 1, 300);
 			Play.NaviMenu(field, "礼物");
 			Play.Frames(30);
@@ -132,9 +134,7 @@ namespace Briletro.Tests
 		[Fact]
 		public void HarvestTutorialEndsWithTheTradeAndTheQuestReward()
 		{
-			FieldMain field = ToTutor(out GameMain main, "更多");
-			Play.Frames(30);
-			Play.Choose("采集");
+			FieldMain field = ToTutor(out GameMain main, "更多", "采集");
 			var ground = new GameObject("ground") { layer = 8 };
 			ground.AddComponent<BoxCollider>().size = new Vector3(40f, 2f, 40f);
 			ground.transform.position = new Vector3(42f, 1.6f, 28f);
@@ -159,12 +159,9 @@ namespace Briletro.Tests
 		[Fact]
 		public void AvatarTutorialEndsWhenTheGuidedAvatarIsWorn()
 		{
-			FieldMain field = ToTutor(out GameMain main, "更多");
-			Play.Frames(30);
-			Play.Choose("换装");
+			FieldMain field = ToTutor(out GameMain main, "更多", "换装");
 			Play.Until(main, () => field.tutorialContext != null && field.tutorialContext.sequence == 1, 300);
-			Play.SideMenu(field, "状态");
-			Play.Until(main, () => field.sceneList.statusMenu != null && Play.Get(field.sceneList.statusMenu, "_state").ToString() == "Update");
+			Play.StatusMenu(main, field);
 			Play.ClickText("服装");
 			Play.Frames(40);
 			Play.Click(GameObject.Find("UIEquipPartsMenu").transform.GetChild(3).GetChild(2).gameObject);	// the top slot
@@ -185,9 +182,7 @@ namespace Briletro.Tests
 		[Fact]
 		public void QuestAutoRunTutorialEndsWhenItsQuestIsNavigated()
 		{
-			FieldMain field = ToTutor(out GameMain main, "更多");
-			Play.Frames(30);
-			Play.Choose("自动任务");
+			FieldMain field = ToTutor(out GameMain main, "更多", "自动任务");
 			System.Func<int> sequence = () => field.questAutoRunTutorial == null ? -1 : (int)Play.Get(field.questAutoRunTutorial.GetContext(), "_sequence");
 			Play.Until(main, () => sequence() == 2, 300);
 			Play.NaviMenu(field, "导航");
@@ -209,9 +204,7 @@ namespace Briletro.Tests
 		[Fact]
 		public void GachaTutorialEndsWhenTheMenuClosesAfterItsTitle()
 		{
-			FieldMain field = ToTutor(out GameMain main, "更多");
-			Play.Frames(30);
-			Play.Choose("扭蛋");
+			FieldMain field = ToTutor(out GameMain main, "更多", "扭蛋");
 			for (int i = 1; i <= 7; i++)
 			{
 				Play.Until(main, () => field.tutorialContext != null && field.tutorialContext.sequence == i, 300);
@@ -235,9 +228,7 @@ namespace Briletro.Tests
 		[Fact]
 		public void ItemSynthesisTutorialRunsThroughTheSynthesisMenu()
 		{
-			FieldMain field = ToTutor(out GameMain main, "更多");
-			Play.Frames(30);
-			Play.Choose("物品合成");
+			FieldMain field = ToTutor(out GameMain main, "更多", "物品合成");
 			System.Func<int> sequence = () => field.tutorialContext == null ? -1 : field.tutorialContext.sequence;
 			Play.Until(main, () => sequence() == ItemSynthesisTutorialMain.SequenceComposeStart, 300);
 			Play.NaviMenu(field, "道具合成");
