@@ -47,11 +47,16 @@ namespace Briletro.Tests
 			PeerConnection other = NetworkTests.OtherOnMap(queue, out System.Func<bool> pump);
 
 			Play.Drag(field.uiTouchPanel.gameObject, new Vector2(640f, 200f), new Vector2(0f, 200f), 20);
-			Play.Until(main, pump, 30);
-			Vector3 leader = field.GetLeaderCharacter().Position;
 			MoveEvent move = null;
-			for (MoveEvent m; (m = queue.PopEventPacket<MoveEvent>(EventCode.Move)) != null; ) move = m.objectId == 102 ? m : move;
-			float[] kept = GameServer.Server.World.FindCharacter(Account).position;
+			float[] kept = null;
+			Play.Until(main, () =>
+			{
+				pump();
+				for (MoveEvent m; (m = queue.PopEventPacket<MoveEvent>(EventCode.Move)) != null; ) move = m.objectId == 102 ? m : move;
+				kept = GameServer.Server.World.FindCharacter(Account).position;
+				return move != null && (move.position.x, move.position.z) == (kept[0], kept[2]) && (field.GetLeaderCharacter().Position.x, field.GetLeaderCharacter().Position.z) == (kept[0], kept[2]);
+			});
+			Vector3 leader = field.GetLeaderCharacter().Position;
 
 			other.Send(new ChatReq("hi", ChatType.Say, 101));
 			Play.Until(main, () => pump() || field.saveData.chatLogMessages.records.Exists(r => r.msg == "hi"), 60);

@@ -358,6 +358,7 @@ namespace Briletro.Tests
 			Play.Until(main, () => bag.GetItemDataByMstId(100009) == null, 120);
 			Play.ClickText("返回");
 			Play.Until(main, () => field.GetState() == FieldState.SurpriseItemPresentMenuMode && Showing("回复药×2") != null, 120);
+			Play.Frames(30);
 			Play.ClickText("OK");
 			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
 			int after = bag.GetItemDataByMstId(100001).stack;

@@ -41,7 +41,7 @@ namespace Briletro.Tests
 			GameObject panel = GameObject.Find("FieldTouchPanel");
 			Play.Drag(panel, new Vector2(640f, 200f), new Vector2(0f, 200f), 5);
 			int walked = (int)Play.Get(tutorial, "_step");
-			Play.Until(main, () => Play.Get(tutorial, "_state").ToString() == "CameraReset", 1);
+			Play.Frames(60);
 			Play.Drag(panel, new Vector2(640f, 200f), new Vector2(0f, 200f), 240);
 			string atGuide = Play.Get(tutorial, "_state").ToString();
 			Play.Frames(60);
