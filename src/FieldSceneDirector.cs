@@ -2912,10 +2912,6 @@ namespace Briletro
 				case TargetOPCMenuMain.MenuId.PartyInvite:
 					TransitionPartyInviteMenuMode(targetCharacterId);
 					break;
-				case TargetOPCMenuMain.MenuId.InviteAlstCardBattle:
-					TransitionAlstCardBattleInviteMode(targetCharacterId, targetCharacterName);
-					UpdateSimpleScreenMenu();
-					return;
 				}
 			}
 			

@@ -129,8 +129,6 @@ namespace Briletro
 
         private void CreateMenuData()
         {
-            // The battle plays the original rule only (the special rules have no play of their own).
-            _ruleList.AddData(new AlstCardBattleRuleData { title = "基本规则", description = "各出五张卡，先赢三局者胜。", gameRule = AlstCardBattleRule.Originalrule });
         }
         #endregion
 

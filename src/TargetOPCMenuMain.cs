@@ -16,7 +16,6 @@ namespace Briletro
 			Duel,			// 決闘
 			PartyInvite,//　パーティ勧誘
 			Close,
-			InviteAlstCardBattle,	// カードバトル申し込み
 		};
 
 		private enum StateId
@@ -210,8 +209,6 @@ namespace Briletro
 			{
 				_popupWindow.addCommand(_message.fieldMessage.GetMessage(1014), (int)MenuId.Duel);
 			}
-
-			_popupWindow.addCommand(_message.fieldMessage.GetMessage(1013), (int)MenuId.InviteAlstCardBattle);
 
 			_popupWindow.setTitle(TextUtil.Replace(_message.fieldMessage.GetMessage(919), jobText, levelText, _selectCharacter.name));
 			_popupWindow.setText(TextUtil.Replace(_message.fieldMessage.GetMessage(920), _selectCharacter.bondName, _selectCharacter.mood));

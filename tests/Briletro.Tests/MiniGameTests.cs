@@ -124,20 +124,17 @@ namespace Briletro.Tests
 			Assert.Equal(400 + paid, medals);
 		}
 
-		// Job 49: Beno's menu's 卡牌对战 opens the invite (the rule list's original rule, Yes); the server accepts as Beno, the
-		// battle deals the world's deck, Rika plays her cards in order against Beno's (5 6 7 8 4): the server's judge gives
-		// Beno round 1, draws (a point each) rounds 2 and 4, Rika round 3, so 3 to 3 ends it; no retry returns to the field.
+		// Job 49, behind its gate (network version 9998, above the server's): the invite to Beno (the original rule, Yes); the
+		// server accepts as Beno, the battle deals the world's deck, Rika plays her cards in order against Beno's (5 6 7 8 4):
+		// the server's judge gives Beno round 1, draws (a point each) rounds 2 and 4, Rika round 3, so 3 to 3 ends it; no retry
+		// returns to the field.
 		[Fact]
 		public void CardBattleInvitedPlayerAcceptsAndTheServerJudgesRounds()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
-			field.sceneDirector.TransitionTargetOPCMenuMode(2, "Beno", 5);
-			Play.Until(main, () => Play.Get(field.sceneList.targetOPCMenu, "_popupWindow") != null, 120);
-			var menu = (UIPopupWindow)Play.Get(field.sceneList.targetOPCMenu, "_popupWindow");
-			int command = 0;
-			while (menu.getButton(command).buttonTag != (int)TargetOPCMenuMain.MenuId.InviteAlstCardBattle) command++;
-			Answer(menu, command);
+			field.sceneDirector.TransitionAlstCardBattleInviteMode(2, "Beno");
 			object invite = field.sceneList.AlstCardBattleInviteMenu;
+			Play.Until(main, () => Play.Get(invite, "_ruleListWindow") != null);
 			var rules = (LegacyUIAlstCardBattleRuleItemList)Play.Get(invite, "_ruleListWindow");
 			rules.onPointerUpCallBack(AlstCardBattleRule.Originalrule);
 			Answer((UIPopupWindow)Play.Get(invite, "_alert"), (int)PopupWindowWithNoYes.StateId.Yes);
