@@ -814,8 +814,8 @@ public class BondMenuMain : ISidePanelMenu, UIControllableObserverListner, IPost
 		
 		_stateBondJoinSetting = new StateBondJoinSetting(this);
 
-		// Init moves straight to Update, not WaitInitAnimation. The group list is first fetched
-		// when TransitionBondChange is called.
+		// Opened from the community menu, Init moves straight to Update, not WaitInitAnimation, and
+		// the group list is first fetched when TransitionBondChange is called.
 		SetState(StateId.Update);
 		// サイドパネルから単独で開いたときは、自分のルートメニューを積んで一覧を取りに行く
 		if (!_isBootCommunityMenu) {

@@ -1156,16 +1156,16 @@ namespace Briletro
             }
         }
 
-        /// <summary>
-        /// Returns the position of the current mode in the table, or 0 when the mode is absent, so
-        /// an unlisted mode highlights the first dot.
-        /// </summary>
         // 新しいパートナーの作成 (詳細モード) のページ
         private static readonly CharacterCreateMode[] PartnerExtensionModeTable2 = {
             CharacterCreateMode.Gender, CharacterCreateMode.Preset, CharacterCreateMode.ModeSelect, CharacterCreateMode.Age, CharacterCreateMode.Shape,
             CharacterCreateMode.Face, CharacterCreateMode.Hair, CharacterCreateMode.Detail, CharacterCreateMode.Voice, CharacterCreateMode.NameInput, CharacterCreateMode.FinalConfirm,
         };
 
+        /// <summary>
+        /// Returns the position of the current mode in the table, or 0 when the mode is absent, so
+        /// an unlisted mode highlights the first dot.
+        /// </summary>
         int GetPageIndex(CharacterCreateMode[] table)
         {
             int index = 0;
