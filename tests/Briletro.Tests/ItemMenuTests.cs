@@ -15,14 +15,14 @@ namespace Briletro.Tests
 			ItemBag bag = field.userData.inventory.bag;
 			Play.SideMenu(field, "道具");
 			Play.Until(main, () => field.sceneList.itemMenu != null && GameObject.Find("ItemList") != null);
-			Play.Frames(10);
+			Play.Frames(30);
 			int potions = bag.GetItemDataByMstId(100001).stack;
+			Play.ClickRow(1);	// 兽骨: a material, not usable
+			Play.Until(main, () => Play.Get(field.uiCommon.uiPopupMessageManager, "current") is object shown && (string)Play.Get(Play.Get(shown, "uiMessageWindow"), "text") == "这个道具不能在这里使用", 300);
 			Play.ClickRow(0);
 			Play.Until(main, () => bag.GetItemDataByMstId(100001).stack != potions, 120);
 			int left = bag.GetItemDataByMstId(100001).stack;
 			int serverLeft = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001")).items.Find(i => i.id == 100001).count;
-			Play.ClickRow(1);	// 兽骨: a material, not usable
-			Play.Frames(10);
 			int bones = bag.GetItemDataByMstId(100002).stack;
 			FieldState state = field.GetState();
 			Play.Stop(main);
