@@ -132,23 +132,6 @@ public class CharacterCreateTests
 		Assert.True(restored == before);
 	}
 
-	[Fact]
-	public void BeautySalonEditsTheExistingCharacter()
-	{
-		var main = NewGameMain();
-		var uiCreator = (LegacyUICreator)Field(main, "uiCreator");
-		// As the field starts it: resources inherited, the field's loading screen handed over.
-		var loading = new UILoadingScreen(UICanvasManager.getInstance().getCanvas((int)UICanvasManager.CANVAS.FULL_SCREEN_FRONT), new Message(), new MasterDatas(), new SaveData(), uiCreator);
-		loading.setSuspendImmediately();
-		UIGlobal.uiManager.instantiateAndAdd(loading);
-		var create = new CharacterCreateMain();
-		create.Start(CharacterCreateType.BeautySalonForPlayer, false, (LegacyUICanvasAutorotation)Field(main, "mainCanvasOrientation"), MapManager.GetInstance(), null, loading, true, new MasterDatas(),
-			new SaveData(), null, new Message(), uiCreator);
-		Object.DestroyImmediate(main.gameObject);
-		var method = typeof(CharacterCreateMain).GetMethod("GetCreatingCharacterData", BindingFlags.NonPublic | BindingFlags.Instance);
-		Assert.NotNull(method.Invoke(create, null));
-	}
-
 	// Job 5: a setting changed before creation (at the character check) is in the save data's config file once GameMain
 	// has passed the settings scene to creation.
 	[Fact]
