@@ -113,6 +113,7 @@ namespace Briletro.Tests
 		{
 			FieldMain field = ToTutor(out GameMain main, "更多", "礼物");
 			Play.Until(main, () => field.tutorialContext != null && field.tutorialContext.sequence == 1, 300);
+			int bouquets = Bouquets(field);
 			Play.NaviMenu(field, "礼物");
 			Play.Frames(30);
 			Play.ClickText("赠送礼物");
@@ -124,8 +125,10 @@ namespace Briletro.Tests
 			Play.ClickText("返回");
 			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && !field.sceneList.actorScriptPlayer.IsRun(), 600);
 			bool ended = field.sceneList.presentTutorial == null;
+			int left = Bouquets(field);
 			Play.Stop(main);
 
+			Assert.Equal(bouquets - 1, left);
 			Assert.True(ended);
 		}
 
@@ -172,8 +175,10 @@ namespace Briletro.Tests
 			Play.Click(list.GetChild(3).GetChild(2).gameObject);	// 装备
 			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && !field.sceneList.actorScriptPlayer.IsRun(), 600);
 			bool ended = field.sceneList.avatarTutorial == null && field.sceneList.statusMenu == null;
+			long worn = GameServer.Server.World.FindCharacter("norvelinpf_13800000001").avatarEquips[3];
 			Play.Stop(main);
 
+			Assert.NotEqual(0, worn);
 			Assert.True(ended);
 		}
 
@@ -276,6 +281,11 @@ namespace Briletro.Tests
 			Camera ui = field.fieldContext.uiField.getCanvasManager().canvasTransform.parent.GetComponent<Canvas>().worldCamera;
 			tap.pointerPressRaycast = new UnityEngine.EventSystems.RaycastResult { gameObject = field.uiTouchPanel.gameObject, module = ui.GetComponent<UnityEngine.EventSystems.BaseRaycaster>() };
 			UnityEngine.EventSystems.ExecuteEvents.Execute(field.uiTouchPanel.gameObject, tap, UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler);
+		}
+
+		static int Bouquets(FieldMain field)
+		{
+			return field.userData.inventory.bag.CheckExistCountByMstId(100006);
 		}
 
 		static string Texts()
