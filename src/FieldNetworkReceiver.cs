@@ -496,7 +496,10 @@ namespace Briletro
 		}
 
 		public void OnRecvComposeStartEvent(ComposeStartEvent packet) { }
-		public void OnRecvComposeCancelEvent(ComposeCancelEvent packet) { }
+		public void OnRecvComposeCancelEvent(ComposeCancelEvent packet)
+		{
+			if (scenes.itemSynthesisMenu != null) scenes.itemSynthesisMenu.OnRecvComposeCancelEvent(packet);
+		}
 		public void OnRecvRecipeListEvent(RecipeListEvent packet)
 		{
 			if (scenes.itemSynthesisMenu != null) scenes.itemSynthesisMenu.OnRecvRecipeListEvent(packet);

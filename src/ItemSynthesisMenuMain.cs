@@ -5,7 +5,8 @@ namespace Briletro
 	/// <summary>
 	/// The item synthesis menu: the compose slots (empty, making with the time left, done) and the recipes the server answers,
 	/// with the selected recipe's materials and time. Making starts the recipe in a compose slot (the server takes the
-	/// materials), gems shorten its time, a finished slot's item is then taken into the bag; each after a confirm.
+	/// materials), gems shorten its time or cancel gives the materials back, a finished slot's item is then taken into the bag;
+	/// each after a confirm. Filter and sort pick and order the recipes listed.
 	/// IsTransitionCourse tells the field to open the course shop after closing.
 	/// </summary>
 	public class ItemSynthesisMenuMain : ISidePanelMenu, IScene
@@ -26,6 +27,9 @@ namespace Briletro
 		private LegacyUIItemSynthesisSlotList _slotList;
 		private UIFieldTrade _trade;
 		private LegacyUIRecipeInformation.InfoType _tradeType;
+		private bool _cancel;
+		private LegacyUISortFilterRecipe _filterPopup;
+		private LegacyUISortFilterRecipe _sortPopup;
 		private int[] _recipeIds;
 		private ComposeSlotPacket[] _slots = new ComposeSlotPacket[0];
 		private int _selectedRecipeId;
@@ -67,6 +71,9 @@ namespace Briletro
 				_state = StateId.Load;
 				break;
 			case StateId.Update:
+				if (UpdatePopup(_filterPopup) || UpdatePopup(_sortPopup)) {
+					break;
+				}
 				_recipeList.Update();
 				_recipeInfo.Update();
 				UpdateSlots();
@@ -94,6 +101,14 @@ namespace Briletro
 			if (_trade != null) {
 				_trade.setDestroyImmediately();
 				_trade = null;
+			}
+			if (_filterPopup != null) {
+				_filterPopup.Destroy();
+				_filterPopup = null;
+			}
+			if (_sortPopup != null) {
+				_sortPopup.Destroy();
+				_sortPopup = null;
 			}
 		}
 
@@ -124,9 +139,12 @@ namespace Briletro
 			UICanvas canvas = UICanvasManager.getInstance().getCanvas(UICanvasManager.UICanvasType.Field);
 			_recipeList = new LegacyUIRecipeList(canvas, _message, _masterDatas, _saveData, _uiCreator);
 			_recipeList.pointerUpSelectedCallBack = OnSelectRecipe;
+			_recipeList.pointerUpFilterButtonCallBack = OnFilter;
+			_recipeList.pointerUpSortButtonCallBack = OnSort;
 			_recipeList.SetPosition(160f + LegacyUIRecipeList.Width * 0.5f, -80f - LegacyUIRecipeList.Height * 0.5f);
 			_recipeInfo = new LegacyUIRecipeInformation(canvas, _message, _uiCreator);
-			_recipeInfo.pointerUpDecisionButtonCallBack = OnDecision;
+			_recipeInfo.pointerUpDecisionButtonCallBack = type => OnDecision(type, false);
+			_recipeInfo.pointerUpCancelButtonCallBack = type => OnDecision(type, true);
 			_recipeInfo.pointerUpCourseButtonCallBack = OnCourse;
 			_recipeInfo.tutorialFlag = _tutorial != null;
 			_slotList = new LegacyUIItemSynthesisSlotList(canvas, _uiCreator, 220f, -322f);
@@ -159,11 +177,7 @@ namespace Briletro
 			if (_state != StateId.Update || (packet.tradeType != TradeType.ComposeStart && packet.tradeType != TradeType.ComposeGet && packet.tradeType != TradeType.ComposeShortening)) {
 				return;
 			}
-			_fieldContext.connectingIcon.Hide();
-			_recipeList.SetEnableControl(true);
-			_recipeInfo.SetEnableControl(true);
-			_slotList.SetEnableControl(true);
-			Refresh();
+			Answered();
 			ImproveUISidePanelController sidePanel = _fieldContext.uiField.uiImproveSidePanel;
 			if (_tutorial != null && packet.tradeType == TradeType.ComposeStart) {
 				_tutorial.StartComposeWait(_slotList, _recipeInfo, sidePanel);
@@ -172,6 +186,30 @@ namespace Briletro
 			} else if (_tutorial != null && packet.tradeType == TradeType.ComposeGet) {
 				_tutorial.StartSelectBack(_slotList, _recipeList, _recipeInfo, sidePanel);
 			}
+		}
+
+		/// <summary>
+		/// A compose cancelled: the bag and the slots the server sent before this answer have the materials back.
+		/// </summary>
+		public void OnRecvComposeCancelEvent(ComposeCancelEvent packet)
+		{
+			if (_state == StateId.Update) {
+				Answered();
+			}
+		}
+
+		private void Answered()
+		{
+			_fieldContext.connectingIcon.Hide();
+			SetEnableControl(true);
+			Refresh();
+		}
+
+		private void SetEnableControl(bool b)
+		{
+			_recipeList.SetEnableControl(b);
+			_recipeInfo.SetEnableControl(b);
+			_slotList.SetEnableControl(b);
 		}
 
 		private void Refresh()
@@ -282,10 +320,10 @@ namespace Briletro
 		}
 
 		/// <summary>
-		/// Making, shortening or taking is first confirmed: the materials given, the gems paid (the time left rounded up to the
-		/// next ten, as the button's check), or the item received.
+		/// Making, shortening, cancelling or taking is first confirmed: the materials given, the gems paid (the time left rounded
+		/// up to the next ten, as the button's check), the materials received back, or the item received.
 		/// </summary>
-		private void OnDecision(LegacyUIRecipeInformation.InfoType type)
+		private void OnDecision(LegacyUIRecipeInformation.InfoType type, bool cancel)
 		{
 			if (_slotIndex < 0 || type == LegacyUIRecipeInformation.InfoType.CantCreate) {
 				return;
@@ -293,13 +331,16 @@ namespace Briletro
 			RecipeData recipe = _masterDatas.masterRecipeData.GetById(_selectedRecipeId);
 			TradeData receive = new TradeData(), dispatch = new TradeData();
 			int title = 4004;
-			if (type == LegacyUIRecipeInformation.InfoType.CanCreate) {
-				var items = new System.Collections.Generic.List<UniqueItemData>();
-				for (int i = 0; i < recipe.materialItemIds.Length; i++) {
-					if (recipe.materialItemIds[i] != 0) {
-						items.Add(new UniqueItemData { itemId = recipe.materialItemIds[i], stack = recipe.materialItemNums[i] });
-					}
+			var items = new System.Collections.Generic.List<UniqueItemData>();
+			for (int i = 0; i < recipe.materialItemIds.Length; i++) {
+				if (recipe.materialItemIds[i] != 0) {
+					items.Add(new UniqueItemData { itemId = recipe.materialItemIds[i], stack = recipe.materialItemNums[i] });
 				}
+			}
+			if (cancel) {
+				receive.items = items.ToArray();
+				title = 4007;
+			} else if (type == LegacyUIRecipeInformation.InfoType.CanCreate) {
 				dispatch.items = items.ToArray();
 			} else if (type == LegacyUIRecipeInformation.InfoType.Creating) {
 				dispatch.gem = (_slotList.GetButton(_slotIndex).itemData.remainingTime / 10 + 1) * 10;
@@ -310,14 +351,13 @@ namespace Briletro
 			}
 			SoundManager.PlaySE(SoundManager.SystemSE.MenuConfirm);
 			_tradeType = type;
+			_cancel = cancel;
 			_trade = new UIFieldTrade(UICanvasManager.getInstance().getCanvas((int)UICanvasManager.CANVAS.FIELD_TRADE), _message, _masterDatas);
 			_trade.setEnableAlertBack(true);
 			UIGlobal.uiManager.instantiateAndAdd(_trade);
 			_trade.setTradeData(TradeType.None, receive, dispatch);
 			_trade.setTitle(_message.itemSynthesisMenuMessage.GetMessage(title));
-			_recipeList.SetEnableControl(false);
-			_recipeInfo.SetEnableControl(false);
-			_slotList.SetEnableControl(false);
+			SetEnableControl(false);
 			if (_tutorial == null) {
 				return;
 			}
@@ -340,12 +380,12 @@ namespace Briletro
 			_trade.setDestroyImmediately();
 			_trade = null;
 			if (result == UIFieldTrade.BUTTON_RESULT.NO) {
-				_recipeList.SetEnableControl(true);
-				_recipeInfo.SetEnableControl(true);
-				_slotList.SetEnableControl(true);
+				SetEnableControl(true);
 				return;
 			}
-			switch (_tradeType) {
+			if (_cancel) {
+				_fieldContext.sendBuffer.SendComposeCancel(_slotIndex);
+			} else switch (_tradeType) {
 			case LegacyUIRecipeInformation.InfoType.CanCreate:
 				_fieldContext.sendBuffer.SendComposeStartInventory(_selectedRecipeId, _slotIndex);
 				break;
@@ -360,6 +400,56 @@ namespace Briletro
 				_tutorial.StartComposeConnection();
 			}
 			_fieldContext.connectingIcon.Show();
+		}
+
+		// 筛选: the recipes kept by their finished item's kind or their materials held
+		private void OnFilter()
+		{
+			if (_filterPopup == null) {
+				_filterPopup = new LegacyUISortFilterRecipe(SortFilterTypeCategory.Filter, UICanvasManager.getInstance().getCanvas(UICanvasManager.UICanvasType.Field_WindowModal), _message, _uiCreator);
+				_filterPopup.CreateRecipeFilterText();
+				_filterPopup.SetFilterData(_recipeList.GetFilterList());
+			}
+			SetEnableControl(false);
+			_filterPopup.Open();
+		}
+
+		// 排序: the recipes by id or by the order obtained
+		private void OnSort()
+		{
+			if (_sortPopup == null) {
+				_sortPopup = new LegacyUISortFilterRecipe(SortFilterTypeCategory.Sort, UICanvasManager.getInstance().getCanvas(UICanvasManager.UICanvasType.Field_WindowModal), _message, _uiCreator);
+				_sortPopup.CreateRecipeSortText();
+				_sortPopup.SetSelectedIndexByTag((int)_recipeList.GetSortType());
+			}
+			SetEnableControl(false);
+			_sortPopup.Open();
+		}
+
+		/// <summary>
+		/// An open filter or sort popup takes the input: its decision lists the recipes anew with the choice, its close keeps
+		/// the former one.
+		/// </summary>
+		private bool UpdatePopup(LegacyUISortFilterRecipe popup)
+		{
+			if (popup == null || !popup.IsActive()) {
+				return false;
+			}
+			LegacyUIPopupWindow.PushedButtonType pushed = popup.GetPushedButtonType();
+			if (pushed != LegacyUIPopupWindow.PushedButtonType.None) {
+				if (pushed != LegacyUIPopupWindow.PushedButtonType.Decision) {
+					popup.RestoreSelectedIndex();
+				} else if (popup == _filterPopup) {
+					_recipeList.SetFilterList(popup.GetFilterData());
+				} else {
+					_recipeList.SetSortType((RecipeSortType)popup.GetSelectedType());
+				}
+				popup.Close();
+				SetEnableControl(true);
+				Refresh();
+			}
+			popup.Update();
+			return true;
 		}
 
 		private void OnCourse(LegacyUIRecipeInformation.InfoType type)

@@ -112,7 +112,7 @@ namespace Briletro
 			return false;
 		}
 
-		private static bool IsMatch(ItemFilterType type, ItemData itemData)
+		public static bool IsMatch(ItemFilterType type, ItemData itemData)
 		{
 			ItemCategory category = itemData.itemCategory;
 			switch (type) {

@@ -15,6 +15,8 @@ namespace GameServer
 		private const byte ReqTrade = 52, EvTrade = 52;
 		private const byte ReqItemStorageListPage = 147, ReqItemStorageMove = 148, ReqItemStorageNum = 149;
 		private const byte ReqRecipeList = 214, EvRecipeList = 218, EvComposeList = 212;
+		private const byte ReqComposeCancel = 213, EvComposeCancel = 217;
+		private const int ComposeSuccess = 0, ComposeFailure = 1;
 		private const byte ReqAlstLottery = 97, LotteryNumberList = 1, LotteryPlay = 2;
 		private const byte LotterySuccess = 0, LotteryNotFound = 2, LotteryHaveNotCost = 3, LotteryLimit = 4;
 		private const int TradeAlstLottery = 180;
@@ -214,6 +216,9 @@ namespace GameServer
 					events.Add(ComposeList(BagOf(c)));
 					break;
 				}
+			case ReqComposeCancel:
+				ComposeCancel(BagOf(c), request.GetInt(237), events);
+				break;
 			case ReqInventoryUpdate when request.GetInt(71) == TradeComposeStart || request.GetInt(71) == TradeComposeGet || request.GetInt(71) == TradeComposeShortening:
 				{
 					Bag bag = BagOf(c);
@@ -758,6 +763,46 @@ namespace GameServer
 				bag.items.Add(held);
 				return ev.Add(229, InventorySuccess).Add(72, new EventBuilder(0).Add(44, new[] { ItemParameter(held, held.count) })).ToArray();
 			}
+		}
+
+		/// <summary>
+		/// Cancelling a slot still making gives its recipe's materials back into the bag (a stack held grows, else a new item)
+		/// and empties the slot: the bag's change (an InventoryUpdate of no trade type of its own) and the slots come before the
+		/// answer; an empty or finished slot is refused.
+		/// </summary>
+		private static void ComposeCancel(Bag bag, int slot, List<byte[]> events)
+		{
+			var change = new List<EventBuilder>();
+			var get = new List<EventBuilder>();
+			lock (bag)
+			{
+				ComposeSlots(bag);
+				if (slot < 0 || slot >= bag.composeRecipes.Length || bag.composeRecipes[slot] == 0 || bag.composeDone[slot] <= System.DateTime.UtcNow)
+				{
+					events.Add(new EventBuilder(EvComposeCancel).Add(229, ComposeFailure).ToArray());
+					return;
+				}
+				foreach (int[] cost in Pairs(FindById(World.recipes, bag.composeRecipes[slot]), "costItems"))
+				{
+					BagItem item = bag.items.Find(x => x.id == cost[0]);
+					if (item != null)
+					{
+						item.count += cost[1];
+						change.Add(ItemParameter(item, item.count));
+					}
+					else
+					{
+						item = new BagItem { uniqueId = bag.nextUniqueId++, id = cost[0], count = cost[1] };
+						bag.items.Add(item);
+						get.Add(ItemParameter(item, item.count));
+					}
+				}
+				bag.composeRecipes[slot] = 0;
+			}
+			events.Add(new EventBuilder(EvInventoryUpdate).Add(229, InventorySuccess).Add(71, 0).Add(70, slot)
+				.Add(72, new EventBuilder(0).Add(44, get.ToArray())).Add(74, new EventBuilder(0).Add(44, change.ToArray())).ToArray());
+			events.Add(ComposeList(bag));
+			events.Add(new EventBuilder(EvComposeCancel).Add(229, ComposeSuccess).ToArray());
 		}
 
 		/// <summary>

@@ -416,8 +416,9 @@ namespace Briletro.Tests
 		}
 
 		// Job 16: the navi menu's 道具合成 lists the server's recipes with the first (鱼饵 from 兽骨) selected; 制作 and its confirm
-		// start it in the first empty slot (the server takes the bone; the slot shows its 5 minutes left), 缩短时间 and its confirm
-		// pay 10 gems to finish it, 领取 and its confirm take the bait into the bag; 返回 and the navi menu's 关闭 close it.
+		// start it in the first empty slot (the server takes the bone; the slot shows its 5 minutes left), 取消 and its confirm
+		// cancel it (the bone back, so it is made again), 缩短时间 and its confirm pay 10 gems to finish it, 领取 and its confirm
+		// take the bait into the bag; 排序's reverse id order lists 铁剑 first, 筛选's 武器 only 铁剑; 返回 and 关闭 close it.
 		[Fact]
 		public void ItemSynthesisMakesBaitFromABone()
 		{
@@ -429,9 +430,9 @@ namespace Briletro.Tests
 			ItemSynthesisMenuMain menu = null;
 			Play.Until(main, () => (menu = field.sceneList.itemSynthesisMenu) != null && Play.Get(menu, "_recipeInfo") != null);
 			Play.Frames(20);
-			string[] steps = { "制作", "缩短时间", "领取" }, slots = { "鱼饵 剩余5分钟", "鱼饵 完成", "空的合成栏" };
+			string[] steps = { "制作", "取消", "制作", "缩短时间", "领取" }, slots = { "鱼饵 剩余5分钟", "空的合成栏", "鱼饵 剩余5分钟", "鱼饵 完成", "空的合成栏" };
 			var button = (LegacyUIRawImageButton)Play.Get(((LegacyUIItemSynthesisSlotList)Play.Get(menu, "_slotList")).GetButton(0), "_button");
-			for (int i = 0; i < 3; i++) {
+			for (int i = 0; i < steps.Length; i++) {
 				Play.ClickText(steps[i]);
 				Play.Frames(20);
 				Play.ClickText("注册");
@@ -442,6 +443,18 @@ namespace Briletro.Tests
 			int gems = field.userData.inventory.gem.money;
 			int made = bag.GetItemDataByMstId(100003).stack;
 			var server = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001"));
+			var rows = (LegacyUIListBase<UIRecipeListData, LegacyUIRecipeButton>)Play.Get(Play.Get(menu, "_recipeList"), "_scrollArea");
+			var listed = new System.Collections.Generic.List<string>();
+			foreach (string[] popup in new[] { new[] { "排序", "默认顺序（反向）", "_sortPopup" }, new[] { "筛选", "武器", "_filterPopup" } }) {
+				Play.ClickText(popup[0]);
+				Play.ClickText(popup[1]);
+				Play.Frames(5);
+				Play.ClickText("注册");
+				Play.Until(main, () => !((LegacyUISortFilterRecipe)Play.Get(menu, popup[2])).IsActive());
+				string names = string.Empty;
+				for (int r = 0; r < rows.GetDataCount(); r++) names += " " + rows.GetData(r).finishedItemData.name;
+				listed.Add(names.Trim());
+			}
 			Play.Frames(10);
 			Play.ClickText("返回");
 			Play.Until(main, () => field.sceneList.itemSynthesisMenu == null, 120);
@@ -451,7 +464,8 @@ namespace Briletro.Tests
 			FieldState state = field.GetState();
 			Play.Stop(main);
 
-			Assert.Equal(new[] { "鱼饵 剩余5分钟", "鱼饵 完成", "空的合成栏" }, slots);
+			Assert.Equal(new[] { "鱼饵 剩余5分钟", "空的合成栏", "鱼饵 剩余5分钟", "鱼饵 完成", "空的合成栏" }, slots);
+			Assert.Equal(new[] { "铁剑 鱼饵", "铁剑" }, listed);
 			Assert.Equal((90, 90), (gems, server.gem));
 			Assert.Equal(bait + 5, made);
 			Assert.Equal((bait + 5, false), (server.items.Find(i => i.id == 100003).count, server.items.Exists(i => i.id == 100002)));
