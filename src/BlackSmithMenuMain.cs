@@ -1,16 +1,18 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Briletro
 {
 	/// <summary>
 	/// The blacksmith: build equipment up or break its level limit, starting on the page the field asks for. IsBootSystemMenu tells the field whether it was opened from the system menu.
-	/// Build lists the bag's equipment; the one chosen then takes a material (an item giving exp): the material's exp raises the
-	/// level by the equipment's level-up table up to its rarity's cap, each level costing the rarity's build gold; 强化 sends it.
-	/// The other pages take the same two steps: limit break (a copy of the equipment, the rarity's limit break gold), slot
-	/// expand (a slot-expand tool opens the first closed slot), set core (a core into the first open empty slot), core level
-	/// up (a core refined with another of the same core), awaken (equipment with an awaken table entry turns into the form
-	/// chosen, for the entry's gold and items).
+	/// Each page shows the first commit's item list (LegacyUIBlackSmithItemList) and information panel (LegacyUIBlackSmithInfo):
+	/// the list's 选择 picks the page's target, the list then shows its materials and the panel the target. Build takes
+	/// materials (items giving exp): their exp raises the level by the equipment's level-up table up to its rarity's cap, each
+	/// level costing the rarity's build gold; the panel's button sends it. Limit break takes a copy of the equipment (the
+	/// rarity's limit break gold), core level up another of the same core, awaken the form chosen (for the entry's gold and
+	/// items); slot expand (a slot-expand tool) and set core (a core) go into the slot tapped in the panel's slot list. 返回 goes
+	/// back to the targets; each answer shows in an alert.
 	/// </summary>
 	public class BlackSmithMenuMain : SidePanelMenuMain
 	{
@@ -22,6 +24,12 @@ namespace Briletro
 		// after the screen's own, in first-use order
 		private const int MsgBuildSuccess = 45, MsgLimitSuccess = 46, MsgExpandSuccess = 47, MsgSetCoreSuccess = 48, MsgCoreLevelUpSuccess = 49, MsgFailed = 50, MsgAwakenSuccess = 51;
 		private static readonly int[] Titles = { BlackSmithMsgNo.TITLE_BUILD, BlackSmithMsgNo.TITLE_LIMIT, BlackSmithMsgNo.TITLE_EQUIP_SLOT_EXPAND, BlackSmithMsgNo.TITLE_EQUIP_SLOT_SET_CORE, BlackSmithMsgNo.TITLE_EQUIP_SLOT_CORE_LEVEL_UP, BlackSmithMsgNo.BLACKSMITH_MENU_MSG_TITLE_EQUIP_AWAKEN };
+		// each page's lists: its targets, then its materials (awaken: the target's forms); All shows the item kind of the page
+		private static readonly LegacyUIBlackSmithItemList.ListType[] Targets = { LegacyUIBlackSmithItemList.ListType.BuildEquip, LegacyUIBlackSmithItemList.ListType.LimitEquip,
+			LegacyUIBlackSmithItemList.ListType.EquipSlotExpandEquip, LegacyUIBlackSmithItemList.ListType.EquipSlotSetCoreEquip, LegacyUIBlackSmithItemList.ListType.All, LegacyUIBlackSmithItemList.ListType.EquipAwakenEquip };
+		private static readonly LegacyUIBlackSmithItemList.ListType[] Materials = { LegacyUIBlackSmithItemList.ListType.BuildMaterial, LegacyUIBlackSmithItemList.ListType.LimitMaterial,
+			LegacyUIBlackSmithItemList.ListType.All, LegacyUIBlackSmithItemList.ListType.All, LegacyUIBlackSmithItemList.ListType.All, LegacyUIBlackSmithItemList.ListType.EquipAwakenEquipAfter };
+		private static readonly ItemFilterType[] Kinds = { ItemFilterType.None, ItemFilterType.None, ItemFilterType.EquipSlotExpandTool, ItemFilterType.EquipSlotCore, ItemFilterType.EquipSlotCore, ItemFilterType.None };
 
 		private MenuType _page;
 
@@ -29,12 +37,15 @@ namespace Briletro
 		private UserData _userData;
 		private SaveData _saveData;
 		private LegacyUICreator _uiCreator;
-		private LegacyUIPartnerItemWindow _window;
+		private LegacyUIBlackSmithItemList _itemList;
+		private LegacyUIBlackSmithInfo _info;
+		private UIPopupWindow _alert;
 		private UniqueItemData _target;
-		private UniqueItemData _material;
+		private List<UIBlackSmithItemData> _materials = new List<UIBlackSmithItemData>();
 		private bool _waiting;
-		// the awaken page's choices for the target (the code's own list of awakenings and what each costs)
+		// the awaken page's choices for the target (the code's own list of awakenings and what each costs) and the one chosen
 		private UIEquipAwakenItemDataList _awakenList = new UIEquipAwakenItemDataList();
+		private UIEquipAwakenItemData _awaken;
 
 		public BlackSmithMenuMain()
 			: base((int)MenuType.Back)
@@ -58,11 +69,11 @@ namespace Briletro
 		}
 
 		/// <summary>
-		/// True while the menu is opening or closing, when its lists take no input.
+		/// True while the menu is opening or closing, waiting for the server or showing an answer, when its lists take no input.
 		/// </summary>
 		public bool isBusy()
 		{
-			return !IsOpen;
+			return !IsOpen || _waiting || _alert != null;
 		}
 
 		protected override int PushButtons(SidePanelData panelData)
@@ -80,124 +91,136 @@ namespace Briletro
 
 		protected override void OnSelect(int tag)
 		{
-			OnClose();
 			if (tag >= Titles.Length) {
 				return;
 			}
 			_page = (MenuType)tag;
-			OpenWindow(null);
+			if (_itemList == null) {
+				UICanvas canvas = UICanvasManager.getInstance().getCanvas(UICanvasManager.UICanvasType.Field);
+				_itemList = new LegacyUIBlackSmithItemList(canvas, _message, _uiCreator);
+				_itemList._menuMain = this;
+				_itemList.selectedCallBack = OnSelectItem;
+				_itemList.SetPosition(-300f, -40f);
+				_itemList.StartOpenAnimation();
+				_info = new LegacyUIBlackSmithInfo(canvas, _message, _uiCreator);
+				_info.SetEquipSlotListPointerUpCallback(OnSelectSlot);
+				_info.SetPosition(-300f, -40f);
+			}
+			ShowTargets();
+		}
+
+		// the page's targets; the panel closes until one is chosen
+		private void ShowTargets()
+		{
+			if (_target != null) {
+				_info.StartCloseAnimation();
+			}
+			_target = null;
+			ShowList(Targets[(int)_page]);
 		}
 
 		/// <summary>
-		/// The window of the build's step: the bag's equipment (no target yet), else the materials for the target.
+		/// The target chosen (or shown anew after an answer): the panel shows it, the list its materials (awaken: its forms).
 		/// </summary>
-		private void OpenWindow(UniqueItemData target)
+		private void ShowTarget(UniqueItemData target)
 		{
-			if (_window != null) {
-				_window.Destroy();
+			if (_target == null) {
+				_info.StartOpenAnimation();
 			}
 			_target = target;
-			_material = null;
-			UICanvas canvas = UICanvasManager.getInstance().getCanvas(UICanvasManager.CanvasNumber.BATTLE_2D);
-			_window = new LegacyUIPartnerItemWindow(canvas, "BlackSmith", Msg.GetMessage(target == null ? BlackSmithMsgNo.SELECT : Titles[(int)_page]), _uiCreator);
-			Refresh(string.Empty);
-		}
-
-		/// <param name="info">The information line (empty: the step's own; null: kept).</param>
-		private void Refresh(string info)
-		{
-			if (_window == null) {
+			_awaken = null;
+			switch (_page) {
+			case MenuType.BuildUp:
+			case MenuType.CoreLevelUp:
+				_info.ShowBuildup(target, _masterDatas);
+				break;
+			case MenuType.LimitBreak:
+				_info.ShowLimitBreak(target, _masterDatas);
+				break;
+			case MenuType.Awaken:
+				_info.ShowEquipSlotExpand(target, _masterDatas);
+				_awakenList.Load(target, _masterDatas, _saveData, _userData.inventory);
+				_materials.Clear();
+				_itemList.UpdateItemListForAwakenAfter(_awakenList, target, _masterDatas, _saveData);
+				_itemList.ViewBackButton(true);
 				return;
+			default:
+				_info.ShowEquipSlotList(target, _masterDatas, _userData.inventory);
+				break;
 			}
-			ItemBag bag = _userData.inventory.bag;
-			if (_target == null) {
-				_window.SetItems(Items(item => IsTarget(_page, item, item.GetItemData(_masterDatas), bag, _masterDatas)), _masterDatas, Label);
-				if (info == string.Empty) {
-					info = Msg.GetMessage(_window.GetItemCount() == 0 ? BlackSmithMsgNo.DATA_EMPTY_MSG : BlackSmithMsgNo.BASE_EQUIOPLIST);
-				}
-				_window.SetTexts(Msg.GetMessage(Titles[(int)_page]), string.Empty, info);
-				return;
-			}
-			if (_page == MenuType.Awaken) {
-				_awakenList.Load(_target, _masterDatas, _saveData, _userData.inventory);
-				_window.SetItems(_awakenList.records.ConvertAll(r => new UniqueItemData { uniqueId = _awakenList.records.IndexOf(r) + 1, itemId = r.itemData.id, stack = 1 }), _masterDatas, Label);
-			}
-			else {
-				_window.SetItems(Items(item => IsMaterial(_page, _target, item, item.GetItemData(_masterDatas))), _masterDatas, Label);
-			}
-			_material = _window.GetSelected();
-			ItemData itemData = _target.GetItemData(_masterDatas);
-			RarityBaseData rarity = _masterDatas.masterRarityBaseData.GetById(itemData.rareRank);
-			string title = Label(_target, itemData);
-			string state = string.Empty;
-			if (_page == MenuType.LimitBreak && rarity != null) {
-				state = TextUtil.Replace(Msg.GetMessage(BlackSmithMsgNo.LV_LIMIT), rarity.GetItemLevelMax(_target.overLimit)) + "  " + TextUtil.Replace(Msg.GetMessage(BlackSmithMsgNo.COST_ZELL), rarity.LimitBreakCost);
-			}
-			else if (_page == MenuType.BuildUp && _material != null) {
-				BuildupParams param = GetBuildupParams(_target, _material.GetItemData(_masterDatas), _masterDatas);
-				state = TextUtil.Replace(Msg.GetMessage(BlackSmithMsgNo.LV), param.buildUpLevel) + "  " + TextUtil.Replace(Msg.GetMessage(BlackSmithMsgNo.COST_ZELL), param.costGold);
-			}
-			else if (_page == MenuType.Awaken && _material != null) {
-				UIEquipAwakenItemData awaken = Awaken();
-				state = TextUtil.Replace(Msg.GetMessage(BlackSmithMsgNo.COST_ZELL), awaken.equipAwakenNeedData.costZell);
-				for (int i = 0; i < awaken.costItemDatas.Length; i++) {
-					if (awaken.costItemDatas[i] != null) {
-						state += "  " + awaken.costItemDatas[i].name + "×" + awaken.equipAwakenNeedData.costItemNumbers[i];
-					}
-				}
-			}
-			if (info == string.Empty) {
-				info = Msg.GetMessage(_window.GetItemCount() == 0 ? BlackSmithMsgNo.ALERT_NOMATERIAL : BlackSmithMsgNo.BUILD_MATERIAL);
-			}
-			_window.SetTexts(title, state, info);
-			_window.SetActionEnabled(!_waiting);
+			ShowList(Materials[(int)_page]);
+			ShowMaterials();
 		}
 
-		private List<UniqueItemData> Items(System.Predicate<UniqueItemData> take)
+		private void ShowList(LegacyUIBlackSmithItemList.ListType type)
 		{
-			var items = new List<UniqueItemData>();
-			for (int i = 0; i < _userData.inventory.bag.itemNum; i++) {
-				UniqueItemData item = _userData.inventory.bag.GetItemDataByIndex(i);
-				if (item != null && item.GetItemData(_masterDatas) != null && take(item)) {
-					items.Add(item);
-				}
-			}
-			return items;
-		}
-
-		// an item's button: name and count, an equipment's level (Lv), a slot's state as 孔 open/all
-		private string Label(UniqueItemData item, ItemData data)
-		{
-			string label = data.name + "×" + item.stack;
-			if (data.IsWeapon() || data.IsArmor() || data.IsEquipSlotCore()) {
-				label += " " + TextUtil.Replace(Msg.GetMessage(BlackSmithMsgNo.LV), item.buildup);
-			}
-			if (item.itemSlotDatas != null && item.itemSlotDatas.Length > 0) {
-				label += " " + TextUtil.Replace(Msg.GetMessage(BlackSmithMsgNo.ADD_NUM), System.Array.FindAll(item.itemSlotDatas, s => s.opened).Length, item.itemSlotDatas.Length);
-			}
-			return label;
+			_materials.Clear();
+			SortFilterTypeData kind = new SortFilterTypeData();
+			kind.type = (int)Kinds[(int)_page];
+			_itemList.SetFilterList(type == LegacyUIBlackSmithItemList.ListType.All ? new[] { kind } : new SortFilterTypeData[0]);
+			_itemList.UpdateItemList(0, type, _target, _masterDatas, _saveData, _userData.inventory);
+			_itemList.ViewBackButton(_target != null);
+			// a button hidden in the frame it was pushed keeps the push: enabling the list's buttons clears it
+			_itemList.SetEnableControl(true);
 		}
 
 		/// <summary>
-		/// The page's first list: equipment that builds up (build, limit break with a copy of it in the bag), equipment with a
-		/// closed slot (expand) or an open empty one (set core), cores (level up).
+		/// The materials chosen on the panel: build and core level up the level and gold they give, limit break its gold; the
+		/// button tells what is short (material, gold, the cap) or sends.
 		/// </summary>
-		private static bool IsTarget(MenuType page, UniqueItemData item, ItemData data, ItemBag bag, MasterDatas masterDatas)
+		private void ShowMaterials()
 		{
-			switch (page) {
-			case MenuType.Awaken:
-				EquipAwakenData awaken = masterDatas.masterEquipAwakenData.GetById(data.id);
-				return awaken != null && awaken.awakeness.Length > 0;
-			case MenuType.BuildUp:
-				return data.IsWeapon() || data.IsArmor();
-			case MenuType.LimitBreak:
-				return data.equipLevelupId != 0 && bag.CheckExistCountByMstId(data.id) >= 2;
-			case MenuType.SlotExpand:
-				return FindSlot(item, false) >= 0;
-			case MenuType.SetCore:
-				return FindSlot(item, true) >= 0;
-			default:
-				return data.IsEquipSlotCore();
+			int gold = _userData.inventory.gold.money;
+			RarityBaseData rarity = _masterDatas.masterRarityBaseData.GetById(_target.GetItemData(_masterDatas).rareRank);
+			if (_page == MenuType.LimitBreak) {
+				_info.SetMoney(rarity.LimitBreakCost, gold);
+				_info.SetConfirmButton(_materials.Count == 0 ? LegacyUIBlackSmithInfo.ConfirmButtonState.NoMaterial : rarity.LimitBreakCount - _target.overLimit <= 0 ? LegacyUIBlackSmithInfo.ConfirmButtonState.Limit
+					: gold < rarity.LimitBreakCost ? LegacyUIBlackSmithInfo.ConfirmButtonState.LackZell : LegacyUIBlackSmithInfo.ConfirmButtonState.LimitBreak);
+			}
+			else if (_page == MenuType.BuildUp || _page == MenuType.CoreLevelUp) {
+				BuildupParams param = GetBuildupParams(_target, _materials.Sum(m => m.masterData.gainExp), _masterDatas);
+				_info.SetExperienceBar(_target, param);
+				_info.SetAfterStatus(_target, param.buildUpLevel, _target.overLimit, _masterDatas);
+				_info.SetMoney(param.costGold, gold);
+				_info.SetConfirmButton(_materials.Count == 0 ? LegacyUIBlackSmithInfo.ConfirmButtonState.NoMaterial : _target.buildup >= param.buildUpLevel && param.isLevelMax ? LegacyUIBlackSmithInfo.ConfirmButtonState.Limit
+					: gold < param.costGold ? LegacyUIBlackSmithInfo.ConfirmButtonState.LackZell : LegacyUIBlackSmithInfo.ConfirmButtonState.BuildUp);
+			}
+		}
+
+		/// <summary>
+		/// A row's 选择: the target, an awaken form (also a tap on the row: one short of its costs has no 选择), or a material
+		/// (build takes several, the other pages one: the former one is let go); a row that is not the page's material for the
+		/// target is let go again.
+		/// </summary>
+		private void OnSelectItem(UIBlackSmithItemData data, bool selected, LegacyUIBlackSmithItem.PushedButtonType pushedButtonType)
+		{
+			bool form = _target != null && _page == MenuType.Awaken;
+			if (pushedButtonType != LegacyUIBlackSmithItem.PushedButtonType.Use && !form) {
+				return;
+			}
+			if (_target == null) {
+				ShowTarget(data.uniqueData);
+			}
+			else if (form) {
+				_awaken = _awakenList.records[data.allIndex];
+				_info.ShowEquipAwaken(_awaken, _masterDatas);
+			}
+			else if (!selected) {
+				_materials.Remove(data);
+			}
+			else if (!IsMaterial(_page, _target, data.uniqueData, data.masterData)) {
+				_itemList.SetSelectedByIndex(false, data.allIndex);
+			}
+			else {
+				if (_page != MenuType.BuildUp && _materials.Count > 0) {
+					_itemList.SetSelectedByIndex(false, _materials[0].allIndex);
+					_materials.Clear();
+				}
+				_materials.Add(data);
+			}
+			if (_target != null && !form) {
+				_itemList.SetSelectCnt(_materials.Count);
+				ShowMaterials();
 			}
 		}
 
@@ -220,31 +243,49 @@ namespace Briletro
 			}
 		}
 
-		/// <summary>The first slot closed (open false) or open and empty (open true); -1 when none.</summary>
-		public static int FindSlot(UniqueItemData item, bool open)
+		/// <summary>
+		/// A slot tapped in the panel's slot list: slot expand opens a closed one with the tool chosen, set core puts the core
+		/// chosen into an open empty one.
+		/// </summary>
+		private void OnSelectSlot(UIBlackSmithEquipSlotItemData data)
 		{
-			for (int i = 0; item.itemSlotDatas != null && i < item.itemSlotDatas.Length; i++) {
-				if (item.itemSlotDatas[i].opened == open && (!open || item.itemSlotDatas[i].uniqueId == 0)) {
-					return i;
-				}
+			ItemSlotData slot = _target.itemSlotDatas[data.slotIndex];
+			if (isBusy() || slot.opened != (_page == MenuType.SetCore) || slot.uniqueId != 0) {
+				return;
 			}
-			return -1;
+			if (_materials.Count == 0) {
+				ShowAlert(Msg.GetMessage(BlackSmithMsgNo.ALERT_NOMATERIAL));
+				return;
+			}
+			if (_page == MenuType.SetCore) {
+				_fieldContext.sendBuffer.SendSetJewel(_target.uniqueId, _materials[0].uniqueData.uniqueId, data.slotIndex);
+			}
+			else {
+				_fieldContext.sendBuffer.SendOpenJewelAttachment(_target.uniqueId, _materials[0].uniqueData.uniqueId, data.slotIndex);
+			}
+			_waiting = true;
+		}
+
+		private void ShowAlert(string text)
+		{
+			_alert = UIPopupWindow.createNewPopupWindowWithOK(string.Empty, text, _message.commonMessage.GetMessage(101));
+			UIGlobal.uiManager.instantiateAndAdd(_alert);
 		}
 
 		/// <summary>
-		/// One material's build on the equipment: its exp added to the equipment's, a level for each next-level exp reached (the
+		/// The materials' build on the equipment: their exp added to the equipment's, a level for each next-level exp reached (the
 		/// equipment's level-up table) up to the rarity's level cap; each level gained costs the rarity's build gold.
 		/// </summary>
-		public static BuildupParams GetBuildupParams(UniqueItemData target, ItemData material, MasterDatas masterDatas)
+		public static BuildupParams GetBuildupParams(UniqueItemData target, int gainExp, MasterDatas masterDatas)
 		{
 			ItemData itemData = target.GetItemData(masterDatas);
 			RarityBaseData rarity = masterDatas.masterRarityBaseData.GetById(itemData.rareRank);
 			List<EquipLevelupData> levels = masterDatas.masterEquipLevelupData.GetListByGrowthId(itemData.equipLevelupId);
 			int max = rarity != null ? rarity.GetItemLevelMax(target.overLimit) : target.buildup;
 			BuildupParams param = new BuildupParams();
-			param.successExp = material.gainExp;
+			param.successExp = gainExp;
 			param.buildUpLevel = target.buildup;
-			int exp = target.Exp + material.gainExp;
+			int exp = target.Exp + gainExp;
 			EquipLevelupData next;
 			while (param.buildUpLevel < max && levels != null && (next = levels.Find(d => d.level == param.buildUpLevel)) != null && exp >= next.nextExp) {
 				exp -= next.nextExp;
@@ -257,88 +298,67 @@ namespace Briletro
 
 		protected override void UpdateMenu()
 		{
-			if (_window == null) {
+			if (_itemList == null) {
 				return;
 			}
-			bool pushed = _window.Update();
-			if (_target != null && _window.GetSelected() != _material) {
-				Refresh(null);
-			}
-			if (!pushed || _waiting) {
-				return;
-			}
-			if (_target == null) {
-				if (_window.GetSelected() != null) {
-					OpenWindow(_window.GetSelected());
+			if (_alert != null) {
+				if (_alert.getResult() != UIPopupWindow.NONE) {
+					_alert.setDestroyImmediately();
+					_alert = null;
 				}
 				return;
 			}
-			if (_material == null) {
-				_window.SetInfo(Msg.GetMessage(BlackSmithMsgNo.ALERT_NOMATERIAL));
+			_itemList.Update();
+			_info.Update();
+			if (_waiting) {
 				return;
 			}
-			if (_page != MenuType.BuildUp) {
+			if (_target != null && _itemList.GetPushedFlagCloseButton()) {
+				ShowTargets();
+			}
+			else if (_target != null && _info.ConfirmButtonGetPushedFlag()) {
 				Send();
-				return;
-			}
-			BuildupParams param = GetBuildupParams(_target, _material.GetItemData(_masterDatas), _masterDatas);
-			if (_target.buildup >= param.buildUpLevel && param.isLevelMax) {
-				_window.SetInfo(Msg.GetMessage(BlackSmithMsgNo.FAILED_BUILD));
-			}
-			else if (_userData.inventory.gold.money < param.costGold) {
-				_window.SetInfo(Msg.GetMessage(BlackSmithMsgNo.ALERT_LACK_ZELL));
-			}
-			else {
-				_waiting = true;
-				_fieldContext.sendBuffer.SendBuildUp(_target.uniqueId, new[] { _material.uniqueId });
-				_window.SetActionEnabled(false);
 			}
 		}
 
-		// the other pages' request; limit break first checks the breaks left and the gold as the code's list does
+		// the panel's button: the page's request (the button takes no push while a material, the gold or the cap is short);
+		// awaken first checks the level and breaks its form needs
 		private void Send()
 		{
-			RarityBaseData rarity = _masterDatas.masterRarityBaseData.GetById(_target.GetItemData(_masterDatas).rareRank);
 			NetworkCommandBuffer send = _fieldContext.sendBuffer;
 			switch (_page) {
+			case MenuType.BuildUp:
+				send.SendBuildUp(_target.uniqueId, _materials.ConvertAll(m => m.uniqueData.uniqueId).ToArray());
+				break;
 			case MenuType.LimitBreak:
-				if (rarity == null || rarity.LimitBreakCount - _target.overLimit <= 0) {
-					_window.SetInfo(Msg.GetMessage(BlackSmithMsgNo.ALERT_LIMIT));
-					return;
-				}
-				if (_userData.inventory.gold.money < rarity.LimitBreakCost) {
-					_window.SetInfo(Msg.GetMessage(BlackSmithMsgNo.ALERT_LACK_ZELL));
-					return;
-				}
-				send.SendEquipLevelLimitBreak(_target.uniqueId, _material.uniqueId);
-				break;
-			case MenuType.SlotExpand:
-				send.SendOpenJewelAttachment(_target.uniqueId, _material.uniqueId, FindSlot(_target, false));
-				break;
-			case MenuType.SetCore:
-				send.SendSetJewel(_target.uniqueId, _material.uniqueId, FindSlot(_target, true));
+				send.SendEquipLevelLimitBreak(_target.uniqueId, _materials[0].uniqueData.uniqueId);
 				break;
 			case MenuType.Awaken:
-				UIEquipAwakenItemData awaken = Awaken();
-				EquipAwakenNeedData need = awaken.equipAwakenNeedData;
-				if (awaken.IsLackMaterialAndParameter()) {
-					_window.SetInfo(Msg.GetMessage(awaken.IsLackMaterial() ? BlackSmithMsgNo.BLACKSMITH_MENU_MSG_AWAKEN_NOT_HAVE_COST_ALERT_CONTENT
+				EquipAwakenNeedData need = _awaken.equipAwakenNeedData;
+				if (_awaken.IsLackMaterialAndParameter()) {
+					ShowAlert(Msg.GetMessage(_awaken.IsLackMaterial() ? BlackSmithMsgNo.BLACKSMITH_MENU_MSG_AWAKEN_NOT_HAVE_COST_ALERT_CONTENT
 						: _target.buildup < need.needBuildup ? BlackSmithMsgNo.BLACKSMITH_MENU_MSG_AWAKEN_NOT_ENOUGH_LEVEL_ALERT_CONTENT : BlackSmithMsgNo.BLACKSMITH_MENU_MSG_AWAKEN_NOT_ENOUGH_LIMIT_BREAK_ALERT_CONTENT));
 					return;
 				}
 				send.SendEquipAwaken(_target.uniqueId, need.awakenId, AwakenCosts(need));
 				break;
 			default:
-				send.SendRefiningJewel(_target.uniqueId, _material.uniqueId);
+				send.SendRefiningJewel(_target.uniqueId, _materials[0].uniqueData.uniqueId);
 				break;
 			}
 			_waiting = true;
-			_window.SetActionEnabled(false);
 		}
 
-		private UIEquipAwakenItemData Awaken()
+		private List<UniqueItemData> Items(System.Predicate<UniqueItemData> take)
 		{
-			return _awakenList.records[(int)_material.uniqueId - 1];
+			var items = new List<UniqueItemData>();
+			for (int i = 0; i < _userData.inventory.bag.itemNum; i++) {
+				UniqueItemData item = _userData.inventory.bag.GetItemDataByIndex(i);
+				if (item != null && take(item)) {
+					items.Add(item);
+				}
+			}
+			return items;
 		}
 
 		/// <summary>The bag's items an awakening uses: each cost's count taken from its stacks (not the target, not equipped, at its level).</summary>
@@ -362,20 +382,32 @@ namespace Briletro
 		public void OnRecvEquipAwakenEvent(EquipAwakenEvent packet)
 		{
 			if (packet.Result == EquipAwakenResult.Success) {
-				_target = _userData.inventory.bag.GetItemData(packet.AwakenItemUniqueId);
+				OnResult(Msg.GetMessage(MsgAwakenSuccess), _userData.inventory.bag.GetItemData(packet.AwakenItemUniqueId));
+				return;
 			}
-			OnResult(packet.Result == EquipAwakenResult.Success, MsgAwakenSuccess,
+			OnResult(false, MsgAwakenSuccess,
 				packet.Result == EquipAwakenResult.NotHaveCost ? BlackSmithMsgNo.BLACKSMITH_MENU_MSG_AWAKEN_NOT_HAVE_COST_ALERT_CONTENT : BlackSmithMsgNo.BLACKSMITH_MENU_MSG_AWAKEN_FAILURE_ALERT_CONTENT);
 		}
 
 		/// <summary>A page's answer: its success line, else the line for the failure given; the lists show the bag anew.</summary>
 		public void OnResult(bool success, int successMsg, int failureMsg)
 		{
+			OnResult(Msg.GetMessage(success ? successMsg : failureMsg), _target != null ? _userData.inventory.bag.GetItemData(_target.uniqueId) : null);
+		}
+
+		private void OnResult(string text, UniqueItemData target)
+		{
 			_waiting = false;
-			if (_target != null) {
-				_target = _userData.inventory.bag.GetItemData(_target.uniqueId);
+			if (_itemList == null) {
+				return;
 			}
-			Refresh(Msg.GetMessage(success ? successMsg : failureMsg));
+			ShowAlert(text);
+			if (target == null) {
+				ShowTargets();
+			}
+			else {
+				ShowTarget(target);
+			}
 		}
 
 		public void OnRecvLimitBreakEvent(EquipLevelLimitBreakEvent packet)
@@ -403,24 +435,24 @@ namespace Briletro
 
 		protected override void OnClose()
 		{
-			if (_window != null) {
-				_window.Destroy();
-				_window = null;
+			if (_itemList != null) {
+				_itemList.Destroy();
+				_itemList = null;
+				_info.Destroy();
+				_info = null;
+			}
+			if (_alert != null) {
+				_alert.setDestroyImmediately();
+				_alert = null;
 			}
 			_target = null;
-			_material = null;
 			_waiting = false;
 		}
 
 		public void OnRecvBuildUpEvent(BuildUpEvent packet)
 		{
-			_waiting = false;
-			bool success = packet.Result == BuildupResult.Succes || packet.Result == BuildupResult.GreatSuccess;
-			string info = Msg.GetMessage(success ? MsgBuildSuccess : packet.Result == BuildupResult.NotEnoughGold ? BlackSmithMsgNo.ALERT_LACK_ZELL : BlackSmithMsgNo.FAILED_BUILD);
-			if (_target != null && _userData.inventory.bag.GetItemData(_target.uniqueId) == null) {
-				_target = null;
-			}
-			Refresh(info);
+			OnResult(packet.Result == BuildupResult.Succes || packet.Result == BuildupResult.GreatSuccess, MsgBuildSuccess,
+				packet.Result == BuildupResult.NotEnoughGold ? BlackSmithMsgNo.ALERT_LACK_ZELL : BlackSmithMsgNo.FAILED_BUILD);
 		}
 	}
 }

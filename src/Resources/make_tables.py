@@ -239,5 +239,8 @@ def equip_awaken():
 			data += b"".join(struct.pack("<ihi", *c) for c in costs)
 	open(src[:-4] + ".bin", "wb").write(data)
 equip_awaken()
+# equip_core_slot: the equipment that takes cores (MasterEquipCoreSlotData v1): id, slot count 2, each slot's type and rate id
+def equip_core_slot(): write_rows("equip_core_slot", 1, "iibibi")
+equip_core_slot()
 def ability_effect(): write_rows("ability_effect", 1, "ibibhhiiib")
 ability_effect()

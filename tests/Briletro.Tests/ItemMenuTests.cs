@@ -125,28 +125,30 @@ namespace Briletro.Tests
 			return field;
 		}
 
-		// Job 20: a tap by the Blacksmith NPC opens the blacksmith; 强化 lists the equipment, 铁剑's 选择 then 兽骨 shows the
-		// level and gold it gives (Lv 1, 50: rarity 3's build gold), the window's 强化 builds it (the server takes the gold and
-		// the material and raises the level); 返回 goes back.
+		// Job 20: a tap by the Blacksmith NPC opens the blacksmith; 强化 lists the equipment (the first commit's item list), 铁剑's
+		// 选择 shows it in the information panel and lists the materials, 兽骨's 选择 shows the gold it costs (50: rarity 3's build
+		// gold for a level), the panel's 强化 builds it (the server takes the gold and the material and raises the level); 返回 goes back.
 		[Fact]
 		public void BlacksmithBuildsTheIronSwordUpAtTheNpc()
 		{
 			FieldMain field = ToBlacksmith(out GameMain main);
 			Inventory inventory = field.userData.inventory;
+			BlackSmithMenuMain menu = field.sceneList.blackSmith;
 			Play.ClickText("强化");
 			Play.Frames(10);
-			Pick(field.sceneList.blackSmith, 0);
-			Play.ClickText("选择");
+			Pick(menu, 0);
 			Play.Frames(10);
-			long swordId = ((UniqueItemData)Play.Get(field.sceneList.blackSmith, "_target")).uniqueId;
-			Play.ClickText("兽骨×1");
+			long swordId = ((UniqueItemData)Play.Get(menu, "_target")).uniqueId;
+			Pick(menu, 0);
 			Play.Frames(3);
-			string cost = Showing("Lv 1  消耗金币 50");
-			Play.Click((LegacyUIRawImageButton)Play.Get(Play.Get(field.sceneList.blackSmith, "_window"), "_actionButton"));
+			string cost = Showing("50金币");
+			Play.Click(Confirm(menu));
 			Play.Until(main, () => Showing("强化成功。") != null, 120);
 			(int, int, bool) after = (inventory.bag.GetItemData(swordId).buildup, inventory.gold.money, inventory.bag.GetItemDataByMstId(100002) == null);
 			var server = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001"));
-			field.sceneList.blackSmith.OnPointerUpMenuBackButton(true);	// the side panel's Back
+			Play.Frames(20);
+			Play.ClickText("OK");
+			menu.OnPointerUpMenuBackButton(true);	// the side panel's Back
 			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
 			FieldState state = field.GetState();
 			Play.Stop(main);
@@ -165,7 +167,7 @@ namespace Briletro.Tests
 			Play.ToField(out GameMain main);
 			MasterDatas m = GlobalData.masterDatas;
 			System.Func<int, int, BuildupParams> build = (level, exp) =>
-				BlackSmithMenuMain.GetBuildupParams(new UniqueItemData { itemId = 200001, buildup = level }, new ItemData { gainExp = exp }, m);
+				BlackSmithMenuMain.GetBuildupParams(new UniqueItemData { itemId = 200001, buildup = level }, exp, m);
 			BuildupParams two = build(0, 300), none = build(8, 400), cap = build(8, 5000);
 			Play.Stop(main);
 
@@ -213,30 +215,33 @@ namespace Briletro.Tests
 			Assert.Equal(FieldState.WalkNormal, state);
 		}
 
-		// Job 20's other pages at the Blacksmith NPC, each a target then a material and the window's button: 突破 breaks 铁剑's
-		// limit with its copy (300 gold, cap 10 -> 15), 精炼 refines a 红宝石 with the other, 开孔 opens a slot with 开孔锥 (100),
-		// 镶嵌 sets the refined 红宝石 there; the server keeps each.
+		// Job 20's other pages at the Blacksmith NPC, each a target's 选择 then a material's and the panel's button or a slot tapped in
+		// its slot list: 突破 breaks 铁剑's limit with its copy (300 gold, cap 10 -> 15), 精炼 refines a 红宝石 with the other (the
+		// second row: the first is the target), 开孔 opens a slot with 开孔锥 (100), 镶嵌 sets the refined 红宝石 there; the server keeps each.
 		[Fact]
 		public void BlacksmithBreaksTheLimitRefinesOpensASlotAndSetsACore()
 		{
 			FieldMain field = ToBlacksmith(out GameMain main);
 			Inventory inventory = field.userData.inventory;
-			// each page, its target and its material (the window's n-th item button) and the success line
-			string[][] steps = { new[] { "突破", "0", "0", "突破成功。" }, new[] { "精炼", "0", "0", "精炼成功。" },
-				new[] { "开孔", "0", "0", "开孔成功。" }, new[] { "镶嵌", "0", "0", "镶嵌成功。" } };
+			BlackSmithMenuMain menu = field.sceneList.blackSmith;
+			// each page, its material's row, what sends it (the panel's button or the first slot) and the success line
+			string[][] steps = { new[] { "突破", "0", "button", "突破成功。" }, new[] { "精炼", "1", "button", "精炼成功。" },
+				new[] { "开孔", "0", "slot", "开孔成功。" }, new[] { "镶嵌", "0", "slot", "镶嵌成功。" } };
 			var shown = new System.Collections.Generic.List<string>();
 			foreach (string[] step in steps)
 			{
-				Play.ClickText(step[0]);
+				Play.ClickText(step[0], GameObject.Find("SidePanelController").transform);
 				Play.Frames(10);
-				Pick(field.sceneList.blackSmith, int.Parse(step[1]));
-				Play.ClickText("选择");
+				Pick(menu, 0);
 				Play.Frames(10);
-				Pick(field.sceneList.blackSmith, int.Parse(step[2]));
+				Pick(menu, int.Parse(step[1]));
 				Play.Frames(3);
-				Play.Click((LegacyUIRawImageButton)Play.Get(Play.Get(field.sceneList.blackSmith, "_window"), "_actionButton"));
+				Play.Click(step[2] == "button" ? Confirm(menu) : ((LegacyUIRawImageButton[])Play.Get(Play.Get(Play.Get(menu, "_info"), "_equipSlotList"), "_rows"))[0]);
 				Play.Until(main, () => Showing(step[3]) != null, 120);
 				shown.Add(Showing(step[3]));
+				Play.Frames(20);	// the alert opens
+				Play.ClickText("OK");
+				Play.Frames(10);
 			}
 			UniqueItemData sword = inventory.bag.GetItemDataByMstId(200001);
 			var server = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001"));
@@ -244,59 +249,60 @@ namespace Briletro.Tests
 			Play.Stop(main);
 
 			Assert.Equal(new[] { "突破成功。", "精炼成功。", "开孔成功。", "镶嵌成功。" }, shown);
-			Assert.Equal((1, 550, 1, 1), (sword.overLimit, inventory.gold.money, inventory.bag.CheckExistCountByMstId(200001), BlackSmithMenuMain.FindSlot(sword, false)));
-			Assert.True(sword.itemSlotDatas[0].opened && sword.itemSlotDatas[0].uniqueId != 0 && inventory.bag.GetItemDataByMstId(100008) == null);
+			Assert.Equal((1, 550, 1), (sword.overLimit, inventory.gold.money, inventory.bag.CheckExistCountByMstId(200001)));
+			Assert.True(sword.itemSlotDatas[0].opened && sword.itemSlotDatas[0].uniqueId != 0 && !sword.itemSlotDatas[1].opened && inventory.bag.GetItemDataByMstId(100008) == null);
 			Assert.Equal((1, 550, true), (serverSword.limitBreak, server.gold, server.items.Find(i => i.uniqueId == serverSword.slotJewel[0]) == null));
 		}
 
-		// Job 20's awaken page: 觉醒 lists the equipment with an awaken entry (master/equip_awaken.txt), 铁剑's 选择 its form 觉醒铁剑
-		// (200 gold, 兽骨×1); 觉醒 turns it into a new 觉醒铁剑 (server and bag); the other 铁剑 is then refused (no 兽骨 left).
+		// Job 20's awaken page: 觉醒 lists the equipment with an awaken entry (master/equip_awaken.txt), 铁剑's 选择 its forms, the form
+		// 觉醒铁剑's 选择 shows its costs (200 gold, 兽骨×1); the panel's 觉醒 turns it into a new 觉醒铁剑 (server and bag); after 返回 the
+		// other 铁剑's form, tapped, shows the bone lacking (held 0) and its 觉醒 takes no push.
 		[Fact]
 		public void BlacksmithAwakensTheSwordThenLacksTheBone()
 		{
 			FieldMain field = ToBlacksmith(out GameMain main);
 			Inventory inventory = field.userData.inventory;
-			var shown = new System.Collections.Generic.List<string>();
-			foreach (string line in new[] { "觉醒成功。", "觉醒所需的素材或金币不足。" })
-			{
-				Play.ClickText("觉醒");
-				Play.Frames(10);
-				Pick(field.sceneList.blackSmith, 0);
-				Play.ClickText("选择");
-				Play.Frames(10);
-				Pick(field.sceneList.blackSmith, 0);
-				Play.Frames(3);
-				shown.Add(Showing("消耗金币 200  兽骨×1"));
-				Play.Click((LegacyUIRawImageButton)Play.Get(Play.Get(field.sceneList.blackSmith, "_window"), "_actionButton"));
-				Play.Until(main, () => Showing(line) != null, 120);
-				shown.Add(Showing(line));
-			}
+			BlackSmithMenuMain menu = field.sceneList.blackSmith;
+			Play.ClickText("觉醒");
+			Play.Frames(10);
+			Pick(menu, 0);
+			Play.Frames(10);
+			Pick(menu, 0);
+			Play.Frames(3);
+			string costs = Showing("200金币") + " " + Showing("兽骨");
+			Play.Click(Confirm(menu));
+			Play.Until(main, () => Showing("觉醒成功。") != null, 120);
+			Play.Frames(20);
+			Play.ClickText("OK");
+			Play.Frames(10);
+			Play.ClickText("返回");
+			Play.Frames(10);
+			Pick(menu, 0);
+			Play.Frames(10);
+			Play.ClickText("觉醒铁剑", Row(menu, 0));
+			Play.Frames(3);
+			bool lacking = Showing("0个") != null && !Confirm(menu).IsEnableControlReserve();
 			var server = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001"));
 			Play.Stop(main);
 
-			Assert.Equal(new[] { "消耗金币 200  兽骨×1", "觉醒成功。", "消耗金币 200  兽骨×1", "觉醒所需的素材或金币不足。" }, shown);
+			Assert.Equal("200金币 兽骨", costs);
+			Assert.True(lacking);
 			Assert.Equal((1, 1, 0, 800), (inventory.bag.CheckExistCountByMstId(100030), inventory.bag.CheckExistCountByMstId(200001), inventory.bag.CheckExistCountByMstId(100002), inventory.gold.money));
 			Assert.Equal((1, 1, 800), (server.items.FindAll(i => i.id == 100030).Count, server.items.FindAll(i => i.id == 200001).Count, server.gold));
 		}
 
-		// The rules the pages rest on: a limit break raises the build's cap by rarity 3's step (10 -> 15 after one); a slot to
-		// open is the first closed, a core goes into the first open empty slot (none when all are set or closed).
+		// The build's cap: a limit break raises it by rarity 3's step (10 -> 15 after one).
 		[Fact]
-		public void LimitBreakRaisesTheBuildCapAndSlotsAreTakenInOrder()
+		public void LimitBreakRaisesTheBuildCap()
 		{
 			Play.ToField(out GameMain main);
 			MasterDatas m = GlobalData.masterDatas;
-			BuildupParams capped = BlackSmithMenuMain.GetBuildupParams(new UniqueItemData { itemId = 200001, buildup = 10 }, new ItemData { gainExp = 5000 }, m);
-			BuildupParams broken = BlackSmithMenuMain.GetBuildupParams(new UniqueItemData { itemId = 200001, buildup = 10, overLimit = 1 }, new ItemData { gainExp = 5000 }, m);
+			BuildupParams capped = BlackSmithMenuMain.GetBuildupParams(new UniqueItemData { itemId = 200001, buildup = 10 }, 5000, m);
+			BuildupParams broken = BlackSmithMenuMain.GetBuildupParams(new UniqueItemData { itemId = 200001, buildup = 10, overLimit = 1 }, 5000, m);
 			Play.Stop(main);
-			System.Func<ItemSlotData[], UniqueItemData> equip = slots => new UniqueItemData { itemSlotDatas = slots };
-			var set = new ItemSlotData { opened = true, uniqueId = 5 };
-			var open = new ItemSlotData { opened = true };
 
 			Assert.Equal((10, 0), (capped.buildUpLevel, capped.costGold));
 			Assert.Equal((15, 250, true), (broken.buildUpLevel, broken.costGold, broken.isLevelMax));
-			Assert.Equal((1, 2), (BlackSmithMenuMain.FindSlot(equip(new[] { set, open, new ItemSlotData() }), true), BlackSmithMenuMain.FindSlot(equip(new[] { set, open, new ItemSlotData() }), false)));
-			Assert.Equal((-1, -1), (BlackSmithMenuMain.FindSlot(equip(new[] { set }), true), BlackSmithMenuMain.FindSlot(equip(null), false)));
 		}
 
 		// Job 18's selling at the Market NPC: 出售 lists Rika's sold exhibit (兽骨 80) and the bag at the market's prices; the sold
@@ -368,10 +374,20 @@ namespace Briletro.Tests
 			Assert.Equal(potions + 2, after);
 		}
 
-		// the blacksmith window's n-th item button
+		// the blacksmith list's n-th row's 选择, and the information panel's button
 		private static void Pick(BlackSmithMenuMain menu, int n)
 		{
-			Play.Click(((System.Collections.Generic.List<LegacyUIRawImageButton>)Play.Get(Play.Get(menu, "_window"), "_itemButtons"))[n]);
+			Play.ClickText("选择", Row(menu, n));
+		}
+
+		private static Transform Row(BlackSmithMenuMain menu, int n)
+		{
+			return ((LegacyUIListBase<UIBlackSmithItemData, LegacyUIBlackSmithItem>)Play.Get(Play.Get(menu, "_itemList"), "_scrollArea")).GetItem(n).gameObject.transform;
+		}
+
+		private static LegacyUIRawImageButton Confirm(BlackSmithMenuMain menu)
+		{
+			return (LegacyUIRawImageButton)Play.Get(Play.Get(menu, "_info"), "_uiConfirmButton");
 		}
 
 		private static string Showing(string text)
