@@ -16,7 +16,8 @@ namespace Briletro
 
 		public UINumbersTicketExchangeItemData(CasinoNumbersParameter param)
 		{
-			number = param.number;
+			// its own copy: the list marks the ticket's digits once it is placed in a group
+			number = (byte[])param.number.Clone();
 			isExchange = param.isExchange;
 		}
 	}

@@ -380,7 +380,7 @@ namespace Briletro.Tests
 			return null;
 		}
 
-		// Job 19: a tap by the warehouse NPC opens the warehouse; 存入, a row's 选择 and the list's 存入 with the popup's 注册 move
+		// Job 19: a tap by the warehouse NPC opens the warehouse; 存入 lists the bag with counts (5个), a row's 选择 and the list's 存入 with the popup's 注册 move
 		// 兽骨 into the warehouse; 返回, 取出 and the same steps take it back into the bag (the server keeps both).
 		[Fact]
 		public void WarehouseDepositsAndWithdrawsAnItem()
@@ -395,6 +395,7 @@ namespace Briletro.Tests
 			Play.Frames(30);
 			Play.ClickText("存入");
 			Play.Frames(30);
+			string count = Showing("5个");	// 回复药's row: its count
 			MoveRow(main, field, 1);	// 兽骨
 			(bool, int, int) deposited = (bag.GetItemDataByMstId(100002) == null, server.storage.Count, field.userData.warehouse.GetAllItemCount());
 			Play.ClickText("返回");
@@ -410,6 +411,7 @@ namespace Briletro.Tests
 			FieldState state = field.GetState();
 			Play.Stop(main);
 
+			Assert.Equal("5个", count);
 			Assert.Equal((true, 1, 1), deposited);
 			Assert.Equal((1, 0), withdrawn);
 			Assert.Equal(FieldState.WalkNormal, state);

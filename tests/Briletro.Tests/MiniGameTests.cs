@@ -259,8 +259,8 @@ namespace Briletro.Tests
 		}
 
 		// Job 48: the script's numbers command opens the shop (round 1, 100 medals a ticket, 3 a round); a ticket with a
-		// digit left open is refused, one of 5 6 7 8 is bought (the list holds it, the next costs 150); the exchange command
-		// opens the exchange with the drawn 1 2 3 4.
+		// digit left open is refused, one of 1 2 3 4 is bought (the list holds it, the next costs 150); the exchange command
+		// opens the exchange with the drawn 1 2 3 4, where the ticket's 兑换 pays the four-digit prize (5000 medals).
 		[Fact]
 		public void NumbersShopSellsPickedTicketsAtRisingCost()
 		{
@@ -277,7 +277,7 @@ namespace Briletro.Tests
 			Camera camera = UICanvasManager.getInstance().getCanvas(26).getWorldCamera();
 			for (int row = 0; row < 4; row++)
 			{
-				Tap(view, camera.WorldToScreenPoint(digits[row * 10 + 5 + row].GetRectTransform().position));
+				Tap(view, camera.WorldToScreenPoint(digits[row * 10 + 1 + row].GetRectTransform().position));
 				if (row == 2)
 				{
 					Play.ClickText("决定");
@@ -300,11 +300,16 @@ namespace Briletro.Tests
 			Execute(field, ScriptEventExecuteType.NumbersExchange, 1);
 			Play.Until(main, () => State(field.sceneList.numbersShopMenu, "_state") == "Update", 120);
 			bool drawn = System.Array.Exists(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text.StartsWith("中奖号码1234"));
+			Play.Frames(10);
+			Play.ClickText("兑换");
+			Play.Until(main, () => field.userData.inventory.casinoMedal.money != medals, 120);
+			int paid = field.userData.inventory.casinoMedal.money;
 			Play.Stop(main);
 
-			Assert.Equal(("5678", 400, 1, 150), (picked, medals, bought, next));
+			Assert.Equal(("1234", 400, 1, 150), (picked, medals, bought, next));
 			Assert.Equal(FieldState.WalkNormal, after);
 			Assert.True(drawn);
+			Assert.Equal(5400, paid);
 		}
 
 		// Job 45: the script's housing command opens the housing menu (the free unlocks asked of the server first); 编辑房间
