@@ -92,6 +92,8 @@ namespace GameServer
 			public Dictionary<int, int> boxResets = new Dictionary<int, int>();
 			// the lottery tickets bought (number, UTC ticks), by lottery id
 			public Dictionary<int, List<long[]>> tickets = new Dictionary<int, List<long[]>>();
+			// the NPC shops' trades done, by quest reward id
+			public Dictionary<int, int> charges = new Dictionary<int, int>();
 			// the market: the character's exhibits, and the trade-in or exhibit checked and waiting for its fix (null: none)
 			public List<Exhibit> exhibits;
 			public Exhibit pending;
@@ -376,9 +378,25 @@ namespace GameServer
 				events.Add(BuildUp(BagOf(c), request.Get<long>(0, 0L), request.Get<object[]>(1, new object[0])));
 				break;
 			case ReqNpcShopCharge:
-				// the shop's trades have no purchase limits: no charges
-				events.Add(new EventBuilder(EvNpcShopCharge).Add(0, new EventBuilder[0]).ToArray());
-				break;
+				{
+					// the shop's trades (world.json questRewards of its shopId): trades done, the limit (0: none) and its charge
+					// type, no time limit
+					Bag bag = BagOf(c);
+					var charges = new List<EventBuilder>();
+					lock (bag)
+					{
+						foreach (JsonElement r in World.questRewards.EnumerateArray())
+						{
+							if (Int(r, "shopId") == request.GetInt(0))
+							{
+								charges.Add(new EventBuilder(0).Add(0, Int(r, "id")).Add(1, bag.charges.GetValueOrDefault(Int(r, "id"))).Add(2, Int(r, "maxCharge"))
+									.Add(3, new EventBuilder(0).Add(230, 0L)).Add(4, (byte)Int(r, "chargeType")));
+							}
+						}
+					}
+					events.Add(new EventBuilder(EvNpcShopCharge).Add(0, charges.ToArray()).ToArray());
+					break;
+				}
 			case ReqReferenceStoreBox:
 				{
 					Bag bag = BagOf(c);
@@ -762,7 +780,8 @@ namespace GameServer
 
 		/// <summary>
 		/// One trade of the quest reward: its gold and items are taken from the bag and its rewards put in (a stack held grows,
-		/// else a new item); refused when the reward is unknown, the bag lacks a cost, or a new item finds the bag full.
+		/// else a new item) and the trade counted; refused when the reward is unknown or its limit reached, the bag lacks a cost,
+		/// or a new item finds the bag full.
 		/// </summary>
 		private static byte[] QuestRewardTrade(Bag bag, int id)
 		{
@@ -776,6 +795,10 @@ namespace GameServer
 			{
 				List<int[]> costs = Pairs(reward, "costItems"), gets = Pairs(reward, "items");
 				int costGold = Int(reward, "costGold");
+				if (Int(reward, "maxCharge") > 0 && bag.charges.GetValueOrDefault(id) >= Int(reward, "maxCharge"))
+				{
+					return ev.Add(229, InventoryFailure).ToArray();
+				}
 				if (bag.gold < costGold || costs.Exists(x => Count(bag, x[0]) < x[1]))
 				{
 					return ev.Add(229, InventoryNotEnoughMoney).ToArray();
@@ -813,6 +836,7 @@ namespace GameServer
 					}
 				}
 				bag.gold += Int(reward, "gold") - costGold;
+				bag.charges[id] = bag.charges.GetValueOrDefault(id) + 1;
 				return ev.Add(229, InventorySuccess).Add(72, new EventBuilder(0).Add(44, get.ToArray()).Add(41, Int(reward, "gold")))
 					.Add(73, new EventBuilder(0).Add(44, lose.ToArray()).Add(41, costGold)).Add(74, new EventBuilder(0).Add(44, change.ToArray())).ToArray();
 			}
