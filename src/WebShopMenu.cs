@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using NorbeMex;
 using UnityEngine;
 
 namespace Briletro
@@ -8,9 +9,11 @@ namespace Briletro
 	/// page it was booted for. The shop's windows read its state to lock their input while an age
 	/// check or a purchase confirmation is up. A purchase goes through the purchaser, whose store
 	/// answers "not paid". The goods page (LegacyUIShopWindow) is built on the field's canvas with
-	/// this menu as its parent activity while the shop button is chosen.
+	/// this menu as its parent activity while the shop button is chosen. The gem page is entered through
+	/// the age check and lists the store's products (the purchaser's); a product's row confirms and buys
+	/// it through the purchaser, whose answer is shown.
 	/// </summary>
-	public class WebShopMenu : ISidePanelMenu, IScene
+	public class WebShopMenu : ISidePanelMenu, IScene, IStorePurchaseListener
 	{
 		public enum StateId
 		{
@@ -37,6 +40,14 @@ namespace Briletro
 		private Authenticate _authenticate;
 		private LegacyUICreator _uiCreator;
 		private LegacyUIShopWindow _page;
+		private Purchaser _purchaser;
+		private GameConfigData _gameConfigData;
+		private AgeCheck _ageCheck;
+		private UIWebShopAlert _alert;
+		private GameObject _gemPage;
+		private List<LegacyUIRawImageButton> _gemButtons = new List<LegacyUIRawImageButton>();
+		private List<StoreProductData> _gemProducts;
+		private StoreProductData _buyProduct;
 
 		public WebShopMenu()
 		{
@@ -52,6 +63,9 @@ namespace Briletro
 			this.userData = userData;
 			_authenticate = authenticate;
 			_uiCreator = uiCreator;
+			_purchaser = purchaser;
+			_gameConfigData = gameConfigData;
+			_ageCheck = new AgeCheck(_message.shopMessage);
 			foreach (GachaAvatarData avatar in masterDatas.masterGachaAvatarData.records) {
 				if (!gachaAvatarDic.ContainsKey(avatar.gachaId)) {
 					gachaAvatarDic.Add(avatar.gachaId, new List<GachaAvatarData>());
@@ -65,6 +79,9 @@ namespace Briletro
 		{
 			switch (_state) {
 			case StateId.Init: Init(); break;
+			case StateId.AgeCheck: UpdateAgeCheck(); break;
+			case StateId.SelectShop: UpdateGemPage(); break;
+			case StateId.ConfirmBuyShop: UpdateConfirmBuy(); break;
 			case StateId.Release: SetState(StateId.None); break;
 			}
 		}
@@ -107,11 +124,17 @@ namespace Briletro
 		}
 
 		/// <summary>
-		/// The goods page for the shop button (the page asks the web shop for its products); any other button closes it.
+		/// The goods page for the shop button (the page asks the web shop for its products), the age check for the gem
+		/// shop button; any other button closes the page.
 		/// </summary>
 		private void OpenPage()
 		{
 			ClosePage();
+			if (_bootType == WebShopBootType.GemShop) {
+				_ageCheck.Open(_authenticate, _gameConfigData);
+				SetState(StateId.AgeCheck);
+				return;
+			}
 			if (_bootType != WebShopBootType.Shop) {
 				return;
 			}
@@ -136,6 +159,140 @@ namespace Briletro
 				Object.Destroy(_page.gameObject);
 				_page = null;
 			}
+			if (_gemPage != null) {
+				_purchaser.SetStorePurchaseListener(null);
+				_gemButtons.Clear();
+				Object.Destroy(_gemPage);
+				_gemPage = null;
+			}
+		}
+
+		/// <summary>
+		/// The age check's answer: the gem page when it lets the player in, else the shop without a page.
+		/// </summary>
+		private void UpdateAgeCheck()
+		{
+			_ageCheck.Update();
+			if (!_ageCheck.finished) {
+				return;
+			}
+			bool goGemShop = _ageCheck.goGemShop;
+			_ageCheck.Release();
+			SetState(StateId.SelectShop);
+			if (goGemShop) {
+				OpenGemPage();
+			}
+		}
+
+		/// <summary>
+		/// The gem page: the store's products are asked of the purchaser (set up for the signed-in user, with the fields
+		/// the web APIs send), one row each once they come.
+		/// </summary>
+		private void OpenGemPage()
+		{
+			UICanvas canvas = UICanvasManager.getInstance().getCanvas(UICanvasManager.CanvasNumber.BATTLE_2D);
+			_gemPage = new GameObject("GemShopWindow", typeof(RectTransform));
+			_gemPage.transform.SetParent(canvas.canvasTransform, false);
+			XYPay.GetInst().InitUserInfo(_authenticate.GetAuthId(), _authenticate.GetAuthToken(), "android", "norvelinpf");
+			_purchaser.SetStorePurchaseListener(this);
+			_purchaser.Initialize();
+		}
+
+		/// <summary>
+		/// A product's row asks to confirm its purchase; the answer's OK closes its alert.
+		/// </summary>
+		private void UpdateGemPage()
+		{
+			if (_alert.TryOK()) {
+				return;
+			}
+			for (int i = 0; i < _gemButtons.Count; i++) {
+				if (_gemButtons[i].GetPushedFlag()) {
+					_buyProduct = _gemProducts[i];
+					_alert.AlertYesNo(TextUtil.Replace(_message.shopMessage.GetMessage(ShopMsgNo.SHOP_GEM_SHOP_CONFIRM), _buyProduct.localizedTitle, _buyProduct.localizedPriceString));
+					SetState(StateId.ConfirmBuyShop);
+					return;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Yes buys the product through the purchaser (its pay window, then the store's answer comes to the listener
+		/// below); No goes back to the page.
+		/// </summary>
+		private void UpdateConfirmBuy()
+		{
+			if (_buyProduct == null) {
+				return;
+			}
+			if (_alert.TryYes()) {
+				string productId = _buyProduct.productId;
+				_buyProduct = null;
+				_purchaser.Purchase(productId);
+			} else if (_alert.TryNo()) {
+				_buyProduct = null;
+				SetState(StateId.SelectShop);
+			}
+		}
+
+		public void OnSetupSucceeded()
+		{
+			_purchaser.RetrieveProducts(null, null);
+		}
+
+		public void OnSetupFailed(StoreInitializationFailureReason reason)
+		{
+		}
+
+		/// <summary>
+		/// One row a product: its title and price.
+		/// </summary>
+		public void OnRetrieveProductSucceeded(List<StoreProductData> products)
+		{
+			_gemProducts = products;
+			Object texture = UIResource.getResource(UIPreset.GetCommonTexture());
+			for (int i = 0; i < products.Count; i++) {
+				LegacyUIRawImageButton button = new LegacyUIRawImageButton(_uiCreator);
+				button.SetParent(_gemPage.transform);
+				button.baseImage.SetImage(texture);
+				button.baseImage.SetUVPixel(512, 88, 56, 56);
+				button.baseImage.SetNinePatchBorder(24f, 24f, 24f, 24f);
+				button.SetSizeAndColliderSize(480f, 80f);
+				button.SetText(TextUtil.Replace(_message.shopMessage.GetMessage(ShopMsgNo.SHOP_STORE_PRICE), products[i].localizedTitle, products[i].localizedPriceString));
+				button.SetFontSize(22);
+				button.SetPosition(0f, 200f - 96f * i);
+				_gemButtons.Add(button);
+			}
+		}
+
+		public void OnRetrieveProductFailed()
+		{
+		}
+
+		public void OnPurchaseSucceeded(StorePurchaseData purchase)
+		{
+			_purchaser.FinishTransaction(purchase.productId, purchase.transactionId);
+			_alert.AlertOK(_message.shopMessage.GetMessage(ShopMsgNo.SHOP_INFO_SUCCESSED_GEM_SHOP));
+			SetState(StateId.SelectShop);
+		}
+
+		/// <summary>
+		/// The store's refusal is shown; a purchase the player closed ends without a word.
+		/// </summary>
+		public void OnPurchaseFailed(string productId, StorePurchaseFailureReason reason)
+		{
+			if (reason != StorePurchaseFailureReason.UserCancelled) {
+				_alert.AlertOK(_message.shopMessage.GetMessage(ShopMsgNo.SHOP_ALERT_FAILED_GEM_SHOP));
+			}
+			SetState(StateId.SelectShop);
+		}
+
+		public void OnFinishTransactionSucceeded(string productId, string transactionId)
+		{
+		}
+
+		public void OnFinishTransactionFailed(string productId, string transactionId)
+		{
 		}
 
 		public void OnPointerUpMenuBackButton(bool close)
@@ -155,6 +312,8 @@ namespace Briletro
 			panelData.PushButtonData((int)WebShopBootType.GemShop, SideMenuIcon.Shop, _message.shopMessage.GetMessage(1 + (int)WebShopBootType.GemShop));
 			panelData.PushButtonData((int)WebShopBootType.CourseShop, SideMenuIcon.Shop, _message.shopMessage.GetMessage(1 + (int)WebShopBootType.CourseShop));
 			_fieldContext.uiField.uiImproveSidePanel.PushPanel(panelData);
+			_alert = new UIWebShopAlert(UICanvasManager.getInstance().getCanvas(UICanvasManager.UICanvasType.Field_WindowModal), _fieldContext.messageResource.commonMessage);
+			UIGlobal.uiManager.instantiateAndAdd(_alert);
 			SetState(_bootType == WebShopBootType.Change ? StateId.SelectChange : StateId.SelectShop);
 			OpenPage();
 		}
@@ -165,6 +324,7 @@ namespace Briletro
 				return;
 			}
 			ClosePage();
+			_alert.setDestroyImmediately();
 			_fieldContext.uiField.uiImproveSidePanel.PopPanel();
 			SetState(StateId.Release);
 		}

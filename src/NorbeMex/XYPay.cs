@@ -107,7 +107,7 @@ namespace NorbeMex
 
         public void RetrieveProducts(OnRetrieveProductFinish onFinish)
         {
-            string url = "http://api.example/utility/coin_list/";
+            string url = Briletro.GlobalData.gameConfigData.GetWebShopURL() + "/utility/coin_list/";
             Dictionary<string, object> paramDic = GetUserBaseParamDic();
             XYRequest.CreateWithUserInfo(url, paramDic, (bool result, string content) => {
                 bool success = false;
@@ -154,7 +154,7 @@ namespace NorbeMex
         /// </summary>
         public bool SubmitAgeVerify(string name, string id, RequestCallBack callBack)
         {
-            string url = "http://api.example/utility/regist_age_verification_code/";
+            string url = Briletro.GlobalData.gameConfigData.GetWebShopURL() + "/utility/regist_age_verification_code/";
             Dictionary<string, object> paramDic = GetUserBaseParamDic();
             paramDic.Add("name", name);
             paramDic.Add("idcard", id);
@@ -212,7 +212,7 @@ namespace NorbeMex
 
         public void CheckAgeVerify(RequestCallBack callBack)
         {
-            string url = "http://api.example/utility/get_age_verification_code/";
+            string url = Briletro.GlobalData.gameConfigData.GetWebShopURL() + "/utility/get_age_verification_code/";
             Dictionary<string, object> paramDic = GetUserBaseParamDic();
             XYRequest.CreateWithUserInfo(url, paramDic, (bool succeed, string content) =>
             {
@@ -276,7 +276,7 @@ namespace NorbeMex
             {
                 onetime_payment_type_code = onetime_payment_type_code.Replace("com.garnorex.alchemiastory_", string.Empty);
             }
-            string url = "http://api.example/China_register/register_purchase";
+            string url = Briletro.GlobalData.gameConfigData.GetWebShopURL() + "/China_register/register_purchase";
             Dictionary<string, object> paramDic = new Dictionary<string, object>();
             paramDic.Add("garnorex_id", mCurrentAsbId);
             paramDic.Add("garnorex_token", mCurrentAsbToken);

@@ -543,37 +543,36 @@ namespace Briletro.Tests
 			Assert.Equal(FieldState.WalkNormal, state);
 		}
 
-		// Job 52: a gem purchase through the field's purchaser (XYPay, set up with the signed-in user): the pay window's Alipay
-		// choice registers the purchase, which the billing stand-in refuses, so the purchase ends failed and nothing is paid.
+		// Jobs 36, 52: the status menu's gem button opens the web shop on the gem page (past the age check) with the store's
+		// products (the web stand-in's coin list); a row and Yes buy it through the purchaser: its pay window asks the age
+		// verification (name, ID card number), then Alipay registers the purchase, which the billing stand-in refuses, and the
+		// page shows the purchase failed, nothing paid.
 		[Fact]
-		public void GemPurchaseEndsNotPaid()
+		public void GemShopFromTheGemButtonBuysAndEndsNotPaid()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
-			var listener = new PurchaseListener();
-			field.purchaser.SetStorePurchaseListener(listener);
-			field.purchaser.Initialize();
-			NorbeMex.XYPay.GetInst().InitUserInfo("norvelinpf_13800000001", "token", "1", "1");
-			field.purchaser.Purchase("com.garnorex.alchemiastory_gem_1");
-			NorbeMex.XYPay.GetInst().ChoosePayMethod(NorbeMex.EPayMethod.eAli);
-			Play.Until(main, () => listener.failed != null, 120);
+			var server = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001"));
+			int gems = server.gem;
+			Play.StatusMenu(main, field);
+			Play.Click(GameObject.Find("MoneyHeader").transform.GetChild(1).Find("RawImageButton(Clone)/Child2").gameObject);
+			Play.ClickText("60宝石（¥6）");
+			Play.Frames(20);
+			Play.ClickText("是");
+			Play.Until(main, () => GameObject.Find("rootAgeVerify") != null);
+			Play.Type(GameObject.Find("inputName"), "张三");
+			Play.Type(GameObject.Find("inputID"), "110101199001011234");
+			Play.Click(GameObject.Find("btnSubmit"));
+			Play.Until(main, () => GameObject.Find("btnAli") != null);
+			string[] shown = { Showing("60宝石"), Showing("¥6") };
+			Play.Click(GameObject.Find("btnAli"));
+			Play.Until(main, () => Showing("购买失败：未完成支付。") != null, 60);
+			Play.Frames(2);
+			bool closed = GameObject.Find("XYPayUI(Clone)") == null;
 			Play.Stop(main);
 
-			Assert.Equal(StorePurchaseFailureReason.PaymentDeclined, listener.failed);
-			Assert.False(listener.paid);
-		}
-
-		private class PurchaseListener : IStorePurchaseListener
-		{
-			public StorePurchaseFailureReason? failed;
-			public bool paid;
-			public void OnSetupSucceeded() { }
-			public void OnSetupFailed(StoreInitializationFailureReason reason) { }
-			public void OnRetrieveProductSucceeded(System.Collections.Generic.List<StoreProductData> products) { }
-			public void OnRetrieveProductFailed() { }
-			public void OnPurchaseSucceeded(StorePurchaseData purchase) { paid = true; }
-			public void OnPurchaseFailed(string productId, StorePurchaseFailureReason reason) { failed = reason; }
-			public void OnFinishTransactionSucceeded(string productId, string transactionId) { }
-			public void OnFinishTransactionFailed(string productId, string transactionId) { }
+			Assert.Equal(new[] { "60宝石", "¥6" }, shown);
+			Assert.True(closed);
+			Assert.Equal(gems, server.gem);
 		}
 
 		// The warehouse list's row: its 选择, the list's move button and the trade popup's 注册, until the server answers.

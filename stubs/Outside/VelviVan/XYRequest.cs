@@ -1,7 +1,10 @@
 // Stand-in for the sign-in and payment SDK's web request (VelviVan.XYRequest, VelviVanMono): sign-in requests are answered here
-// on this machine, accepting the account typed in and refusing an empty one; payment requests answer "failed", so nothing is paid.
+// on this machine, accepting the account typed in and refusing an empty one; the payment SDK's registration of a purchase answers
+// "failed", so nothing is paid; its other requests (product list, age verification) are posted to their address (the web server
+// the game's config names, this machine).
 using System;
 using System.Collections.Generic;
+using System.Net.Http;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -43,15 +46,38 @@ namespace VelviVan
 			return request;
 		}
 
-		/// <summary>Payment requests (XYPay): the billing service is not here, so they fail and nothing is paid.</summary>
+		/// <summary>Payment SDK requests (XYPay): a purchase's registration fails (billing answers unpaid); the others are posted
+		/// with their fields and answered with the server's body.</summary>
 		public static XYRequest CreateWithUserInfo(string url, Dictionary<string, object> param, RequestCallBack callBack, VelviVanMono mono)
 		{
 			var request = new XYRequest();
+			string content = url.EndsWith("/register_purchase") ? null : Post(url, param);
 			if (callBack != null)
 			{
-				callBack(false, string.Empty);
+				callBack(content != null, content ?? string.Empty);
 			}
 			return request;
+		}
+
+		private static string Post(string url, Dictionary<string, object> param)
+		{
+			var fields = new Dictionary<string, string>();
+			foreach (KeyValuePair<string, object> p in param)
+			{
+				fields[p.Key] = p.Value != null ? p.Value.ToString() : string.Empty;
+			}
+			try
+			{
+				using (var client = new HttpClient())
+				{
+					HttpResponseMessage response = client.PostAsync(url, new FormUrlEncodedContent(fields)).Result;
+					return response.IsSuccessStatusCode ? response.Content.ReadAsStringAsync().Result : null;
+				}
+			}
+			catch (Exception)
+			{
+				return null;
+			}
 		}
 
 		private static string Answer(string url, Dictionary<string, object> param)
