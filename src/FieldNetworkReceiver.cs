@@ -992,7 +992,18 @@ namespace Briletro
 		}
 
 		public void OnRecvBuyGachaEvent(BuyGachaEvent packet) { }
-		public void OnRecvBuyStoreEvent(BuyStoreEvent packet) { }
+		// ショップの購入: 受け取った道具と残りの宝石を反映し、ショップへ渡す
+		public void OnRecvBuyStoreEvent(BuyStoreEvent packet)
+		{
+			if (packet.Result == WebApiResponse.Success)
+			{
+				Inventory inventory = _field.userData.inventory;
+				foreach (ItemDataPacketParameter item in packet.GetItems ?? new ItemDataPacketParameter[0]) inventory.bag.AddItem(item);
+				foreach (ItemDataPacketParameter item in packet.ChangeItems ?? new ItemDataPacketParameter[0]) inventory.bag.ChangeItem(item);
+				inventory.gem.money = packet.AfterGem;
+			}
+			if (scenes.webShop != null) scenes.webShop.OnRecvBuyStoreEvent(packet);
+		}
 		public void OnRecvReferenceThirdCurrencyShopEvent(ReferenceThirdCurrencyShopEvent packet) { }
 		public void OnRecvBuyThirdCurrencyShopEvent(BuyThirdCurrencyShopEvent packet) { }
 

@@ -9,9 +9,10 @@ namespace Briletro
 	/// page it was booted for. The shop's windows read its state to lock their input while an age
 	/// check or a purchase confirmation is up. A purchase goes through the purchaser, whose store
 	/// answers "not paid". The goods page (LegacyUIShopWindow) is built on the field's canvas with
-	/// this menu as its parent activity while the shop button is chosen. The gem page is entered through
-	/// the age check and lists the store's products (the purchaser's); a product's row confirms and buys
-	/// it through the purchaser, whose answer is shown.
+	/// this menu as its parent activity while the shop button is chosen; a product tapped there is
+	/// confirmed and bought from the game's server for gems. The gem page is entered through the age
+	/// check and lists the store's products (the purchaser's); a product's row confirms and buys it
+	/// through the purchaser, whose answer is shown.
 	/// </summary>
 	public class WebShopMenu : ISidePanelMenu, IScene, IStorePurchaseListener
 	{
@@ -48,6 +49,7 @@ namespace Briletro
 		private List<LegacyUIRawImageButton> _gemButtons = new List<LegacyUIRawImageButton>();
 		private List<StoreProductData> _gemProducts;
 		private StoreProductData _buyProduct;
+		private WebShopProductData _buyGoods;
 
 		public WebShopMenu()
 		{
@@ -80,7 +82,7 @@ namespace Briletro
 			switch (_state) {
 			case StateId.Init: Init(); break;
 			case StateId.AgeCheck: UpdateAgeCheck(); break;
-			case StateId.SelectShop: UpdateGemPage(); break;
+			case StateId.SelectShop: UpdateSelectShop(); break;
 			case StateId.ConfirmBuyShop: UpdateConfirmBuy(); break;
 			case StateId.Release: SetState(StateId.None); break;
 			}
@@ -199,11 +201,19 @@ namespace Briletro
 		}
 
 		/// <summary>
-		/// A product's row asks to confirm its purchase; the answer's OK closes its alert.
+		/// A product tapped on the goods page or a gem page's row asks to confirm its purchase; the answer's OK closes its
+		/// alert.
 		/// </summary>
-		private void UpdateGemPage()
+		private void UpdateSelectShop()
 		{
 			if (_alert.TryOK()) {
+				return;
+			}
+			if (_page != null && _page.ParentActivity.WebShopProductData != null) {
+				_buyGoods = _page.ParentActivity.WebShopProductData;
+				_page.ParentActivity.WebShopProductData = null;
+				_alert.AlertYesNo(TextUtil.Replace(_message.shopMessage.GetMessage(ShopMsgNo.SHOP_SHOP_CONFIRM), _buyGoods.name, _buyGoods.costButtonText));
+				SetState(StateId.ConfirmBuyShop);
 				return;
 			}
 			for (int i = 0; i < _gemButtons.Count; i++) {
@@ -217,11 +227,22 @@ namespace Briletro
 		}
 
 		/// <summary>
-		/// Yes buys the product through the purchaser (its pay window, then the store's answer comes to the listener
-		/// below); No goes back to the page.
+		/// Yes buys the goods from the game's server, or the gem page's product through the purchaser (its pay window,
+		/// then the store's answer comes to the listener below); No goes back to the page.
 		/// </summary>
 		private void UpdateConfirmBuy()
 		{
+			if (_buyGoods != null) {
+				if (_alert.TryYes()) {
+					_fieldContext.sendBuffer.SendTryBuyStore(_buyGoods.ProductIdNumber, _authenticate.GetAuthToken());
+					_fieldContext.connectingIcon.Show();
+					_buyGoods = null;
+				} else if (_alert.TryNo()) {
+					_buyGoods = null;
+					SetState(StateId.SelectShop);
+				}
+				return;
+			}
 			if (_buyProduct == null) {
 				return;
 			}
@@ -233,6 +254,21 @@ namespace Briletro
 				_buyProduct = null;
 				SetState(StateId.SelectShop);
 			}
+		}
+
+		/// <summary>
+		/// The server's answer to a goods purchase: the page counts it (a product at its limit is suspended) and the answer is
+		/// shown.
+		/// </summary>
+		public void OnRecvBuyStoreEvent(BuyStoreEvent packet)
+		{
+			_fieldContext.connectingIcon.Hide();
+			bool success = packet.Result == WebApiResponse.Success;
+			if (success && _page != null) {
+				_page.CountPurchaseNumber(packet.ProductId);
+			}
+			_alert.AlertOK(_message.shopMessage.GetMessage(success ? ShopMsgNo.SHOP_INFO_SUCCESSED_SHOP : ShopMsgNo.SHOP_ALERT_FAILED_SHOP));
+			SetState(StateId.SelectShop);
 		}
 
 		public void OnSetupSucceeded()

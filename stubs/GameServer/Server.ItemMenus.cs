@@ -11,6 +11,7 @@ namespace GameServer
 	{
 		private const byte ReqInventoryUpdate = 51, EvInventoryUpdate = 51;
 		private const byte ReqNpcShopCharge = 166, EvNpcShopCharge = 166;
+		private const byte ReqBuyStore = 35, EvBuyStore = 35, StoreSuccess = 0, StoreInvalidId = 8, StoreAcquisitionUpperLimit = 23, StoreNotEnoughGem = 24;
 		private const byte ReqReferenceStoreBox = 33, ReqPresentBoxPage = 151, ReqRecieveDelivery = 248, EvDeliveryBox = 248;
 		private const byte ReqTrade = 52, EvTrade = 52;
 		private const byte ReqItemStorageListPage = 147, ReqItemStorageMove = 148, ReqItemStorageNum = 149;
@@ -92,8 +93,9 @@ namespace GameServer
 			public Dictionary<int, int> boxResets = new Dictionary<int, int>();
 			// the lottery tickets bought (number, UTC ticks), by lottery id
 			public Dictionary<int, List<long[]>> tickets = new Dictionary<int, List<long[]>>();
-			// the NPC shops' trades done, by quest reward id
+			// the NPC shops' trades done, by quest reward id; the web shop's goods bought, by product id
 			public Dictionary<int, int> charges = new Dictionary<int, int>();
+			public Dictionary<int, int> bought = new Dictionary<int, int>();
 			// the market: the character's exhibits, and the trade-in or exhibit checked and waiting for its fix (null: none)
 			public List<Exhibit> exhibits;
 			public Exhibit pending;
@@ -373,6 +375,9 @@ namespace GameServer
 			case ReqBazarCollectSoldPriceFix:
 			case ReqBazarExhibitCancelFix:
 				events.Add(BazarFix(BagOf(c), request.Code));
+				break;
+			case ReqBuyStore:
+				events.Add(BuyStore(BagOf(c), request.GetInt(6)));
 				break;
 			case ReqBuildUp:
 				events.Add(BuildUp(BagOf(c), request.Get<long>(0, 0L), request.Get<object[]>(1, new object[0])));
@@ -839,6 +844,59 @@ namespace GameServer
 				bag.charges[id] = bag.charges.GetValueOrDefault(id) + 1;
 				return ev.Add(229, InventorySuccess).Add(72, new EventBuilder(0).Add(44, get.ToArray()).Add(41, Int(reward, "gold")))
 					.Add(73, new EventBuilder(0).Add(44, lose.ToArray()).Add(41, costGold)).Add(74, new EventBuilder(0).Add(44, change.ToArray())).ToArray();
+			}
+		}
+
+		/// <summary>
+		/// One of the web shop's goods (world.json web /product/, paid in gems) bought: its price taken from the gems and its items put
+		/// in the bag (a stack held grows, else a new item); refused when the product is unknown, its purchase limit reached or the
+		/// gems short.
+		/// </summary>
+		private static byte[] BuyStore(Bag bag, int productId)
+		{
+			var ev = new EventBuilder(EvBuyStore).Add(6, productId);
+			JsonElement product = default;
+			foreach (JsonElement p in World.web.GetValueOrDefault("/product/").EnumerateArray())
+			{
+				if (Int(p, "product_id") == productId)
+				{
+					product = p;
+				}
+			}
+			lock (bag)
+			{
+				if (product.ValueKind != JsonValueKind.Object)
+				{
+					return ev.Add(1, StoreInvalidId).ToArray();
+				}
+				if (bag.bought.GetValueOrDefault(productId) >= Int(product, "purchase_limit"))
+				{
+					return ev.Add(1, StoreAcquisitionUpperLimit).ToArray();
+				}
+				if (bag.gem < Int(product, "price"))
+				{
+					return ev.Add(1, StoreNotEnoughGem).ToArray();
+				}
+				var get = new List<EventBuilder>();
+				var change = new List<EventBuilder>();
+				foreach (int[] g in Pairs(product, "items"))
+				{
+					BagItem item = bag.items.Find(x => x.id == g[0]);
+					if (item != null)
+					{
+						item.count += g[1];
+						change.Add(ItemParameter(item, item.count));
+					}
+					else
+					{
+						item = new BagItem { uniqueId = bag.nextUniqueId++, id = g[0], count = g[1] };
+						bag.items.Add(item);
+						get.Add(ItemParameter(item, item.count));
+					}
+				}
+				bag.gem -= Int(product, "price");
+				bag.bought[productId] = bag.bought.GetValueOrDefault(productId) + 1;
+				return ev.Add(1, StoreSuccess).Add(43, get.ToArray()).Add(44, change.ToArray()).Add(46, bag.gem).ToArray();
 			}
 		}
 

@@ -490,11 +490,14 @@ namespace Briletro.Tests
 		}
 
 		// Job 36's web shop: the status menu's gem button opens it; 商店 builds the goods page (the web stand-in's product list:
-		// 回复药礼包 for 100); 返回 takes the page away with the shop.
+		// 回复药礼包 for 100); a tap on it and Yes buy it from the server (its 100 gems for 3 potions); 返回 takes the page away
+		// with the shop.
 		[Fact]
-		public void WebShopShowsTheGoodsPage()
+		public void WebShopBuysFromTheGoodsPage()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
+			Inventory inventory = field.userData.inventory;
+			int potions = inventory.bag.GetItemDataByMstId(100001).stack;
 			Play.StatusMenu(main, field);
 			Play.Click(GameObject.Find("MoneyHeader").transform.GetChild(1).Find("RawImageButton(Clone)/Child2").gameObject);
 			Play.Until(main, () => field.sceneList.webShop != null && Showing("商店") != null);
@@ -502,12 +505,20 @@ namespace Briletro.Tests
 			Play.ClickText("商店");
 			Play.Until(main, () => Showing("回复药礼包") != null, 120);
 			string[] shown = { Showing("回复药礼包"), Showing("100") };
+			Play.ClickText("回复药礼包");
+			Play.Frames(20);
+			Play.ClickText("是");
+			Play.Until(main, () => Showing("购买成功，道具已放入背包。") != null, 120);
+			(int, int, int) bought = (inventory.gem.money, GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001")).gem, inventory.bag.GetItemDataByMstId(100001).stack);
+			Play.ClickText("OK");
+			Play.Frames(10);
 			Play.ClickText("返回");
 			Play.Until(main, () => field.sceneList.webShop == null, 120);
 			bool gone = GameObject.Find("ShopWindow") == null;
 			Play.Stop(main);
 
 			Assert.Equal(new[] { "回复药礼包", "100" }, shown);
+			Assert.Equal((0, 0, potions + 3), bought);
 			Assert.True(gone);
 		}
 
