@@ -11,6 +11,7 @@ namespace GameServer
 	{
 		private const byte ReqInventoryUpdate = 51, EvInventoryUpdate = 51;
 		private const byte ReqNpcShopCharge = 166, EvNpcShopCharge = 166;
+		private const byte ReqBuyStore = 35, EvBuyStore = 35, StoreSuccess = 0, StoreInvalidId = 8, StoreAcquisitionUpperLimit = 23, StoreNotEnoughGem = 24;
 		private const byte ReqReferenceStoreBox = 33, ReqPresentBoxPage = 151, ReqRecieveDelivery = 248, EvDeliveryBox = 248;
 		private const byte ReqTrade = 52, EvTrade = 52;
 		private const byte ReqItemStorageListPage = 147, ReqItemStorageMove = 148, ReqItemStorageNum = 149;
@@ -94,6 +95,9 @@ namespace GameServer
 			public Dictionary<int, int> boxResets = new Dictionary<int, int>();
 			// the lottery tickets bought (number, UTC ticks), by lottery id
 			public Dictionary<int, List<long[]>> tickets = new Dictionary<int, List<long[]>>();
+			// the NPC shops' trades done, by quest reward id; the web shop's goods bought, by product id
+			public Dictionary<int, int> charges = new Dictionary<int, int>();
+			public Dictionary<int, int> bought = new Dictionary<int, int>();
 			// the market: the character's exhibits, and the trade-in or exhibit checked and waiting for its fix (null: none)
 			public List<Exhibit> exhibits;
 			public Exhibit pending;
@@ -377,13 +381,32 @@ namespace GameServer
 			case ReqBazarExhibitCancelFix:
 				events.Add(BazarFix(BagOf(c), request.Code));
 				break;
+			case ReqBuyStore:
+				events.Add(BuyStore(BagOf(c), request.GetInt(6)));
+				break;
 			case ReqBuildUp:
 				events.Add(BuildUp(BagOf(c), request.Get<long>(0, 0L), request.Get<object[]>(1, new object[0])));
 				break;
 			case ReqNpcShopCharge:
-				// the shop's trades have no purchase limits: no charges
-				events.Add(new EventBuilder(EvNpcShopCharge).Add(0, new EventBuilder[0]).ToArray());
-				break;
+				{
+					// the shop's trades (world.json questRewards of its shopId): trades done, the limit (0: none) and its charge
+					// type, no time limit
+					Bag bag = BagOf(c);
+					var charges = new List<EventBuilder>();
+					lock (bag)
+					{
+						foreach (JsonElement r in World.questRewards.EnumerateArray())
+						{
+							if (Int(r, "shopId") == request.GetInt(0))
+							{
+								charges.Add(new EventBuilder(0).Add(0, Int(r, "id")).Add(1, bag.charges.GetValueOrDefault(Int(r, "id"))).Add(2, Int(r, "maxCharge"))
+									.Add(3, new EventBuilder(0).Add(230, 0L)).Add(4, (byte)Int(r, "chargeType")));
+							}
+						}
+					}
+					events.Add(new EventBuilder(EvNpcShopCharge).Add(0, charges.ToArray()).ToArray());
+					break;
+				}
 			case ReqReferenceStoreBox:
 				{
 					Bag bag = BagOf(c);
@@ -807,7 +830,8 @@ namespace GameServer
 
 		/// <summary>
 		/// One trade of the quest reward: its gold and items are taken from the bag and its rewards put in (a stack held grows,
-		/// else a new item); refused when the reward is unknown, the bag lacks a cost, or a new item finds the bag full.
+		/// else a new item) and the trade counted; refused when the reward is unknown or its limit reached, the bag lacks a cost,
+		/// or a new item finds the bag full.
 		/// </summary>
 		private static byte[] QuestRewardTrade(Bag bag, int id)
 		{
@@ -821,6 +845,10 @@ namespace GameServer
 			{
 				List<int[]> costs = Pairs(reward, "costItems"), gets = Pairs(reward, "items");
 				int costGold = Int(reward, "costGold");
+				if (Int(reward, "maxCharge") > 0 && bag.charges.GetValueOrDefault(id) >= Int(reward, "maxCharge"))
+				{
+					return ev.Add(229, InventoryFailure).ToArray();
+				}
 				if (bag.gold < costGold || costs.Exists(x => Count(bag, x[0]) < x[1]))
 				{
 					return ev.Add(229, InventoryNotEnoughMoney).ToArray();
@@ -858,8 +886,62 @@ namespace GameServer
 					}
 				}
 				bag.gold += Int(reward, "gold") - costGold;
+				bag.charges[id] = bag.charges.GetValueOrDefault(id) + 1;
 				return ev.Add(229, InventorySuccess).Add(72, new EventBuilder(0).Add(44, get.ToArray()).Add(41, Int(reward, "gold")))
 					.Add(73, new EventBuilder(0).Add(44, lose.ToArray()).Add(41, costGold)).Add(74, new EventBuilder(0).Add(44, change.ToArray())).ToArray();
+			}
+		}
+
+		/// <summary>
+		/// One of the web shop's goods (world.json web /product/, paid in gems) bought: its price taken from the gems and its items put
+		/// in the bag (a stack held grows, else a new item); refused when the product is unknown, its purchase limit reached or the
+		/// gems short.
+		/// </summary>
+		private static byte[] BuyStore(Bag bag, int productId)
+		{
+			var ev = new EventBuilder(EvBuyStore).Add(6, productId);
+			JsonElement product = default;
+			foreach (JsonElement p in World.web.GetValueOrDefault("/product/").EnumerateArray())
+			{
+				if (Int(p, "product_id") == productId)
+				{
+					product = p;
+				}
+			}
+			lock (bag)
+			{
+				if (product.ValueKind != JsonValueKind.Object)
+				{
+					return ev.Add(1, StoreInvalidId).ToArray();
+				}
+				if (bag.bought.GetValueOrDefault(productId) >= Int(product, "purchase_limit"))
+				{
+					return ev.Add(1, StoreAcquisitionUpperLimit).ToArray();
+				}
+				if (bag.gem < Int(product, "price"))
+				{
+					return ev.Add(1, StoreNotEnoughGem).ToArray();
+				}
+				var get = new List<EventBuilder>();
+				var change = new List<EventBuilder>();
+				foreach (int[] g in Pairs(product, "items"))
+				{
+					BagItem item = bag.items.Find(x => x.id == g[0]);
+					if (item != null)
+					{
+						item.count += g[1];
+						change.Add(ItemParameter(item, item.count));
+					}
+					else
+					{
+						item = new BagItem { uniqueId = bag.nextUniqueId++, id = g[0], count = g[1] };
+						bag.items.Add(item);
+						get.Add(ItemParameter(item, item.count));
+					}
+				}
+				bag.gem -= Int(product, "price");
+				bag.bought[productId] = bag.bought.GetValueOrDefault(productId) + 1;
+				return ev.Add(1, StoreSuccess).Add(43, get.ToArray()).Add(44, change.ToArray()).Add(46, bag.gem).ToArray();
 			}
 		}
 

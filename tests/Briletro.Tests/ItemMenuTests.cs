@@ -396,7 +396,7 @@ namespace Briletro.Tests
 			return null;
 		}
 
-		// Job 19: a tap by the warehouse NPC opens the warehouse; 存入, a row's 选择 and the list's 存入 with the popup's 注册 move
+		// Job 19: a tap by the warehouse NPC opens the warehouse; 存入 lists the bag with counts (5个), a row's 选择 and the list's 存入 with the popup's 注册 move
 		// 兽骨 into the warehouse; 返回, 取出 and the same steps take it back into the bag (the server keeps both).
 		[Fact]
 		public void WarehouseDepositsAndWithdrawsAnItem()
@@ -411,6 +411,7 @@ namespace Briletro.Tests
 			Play.Frames(30);
 			Play.ClickText("存入");
 			Play.Frames(30);
+			string count = Showing("5个");	// 回复药's row: its count
 			MoveRow(main, field, 1);	// 兽骨
 			(bool, int, int) deposited = (bag.GetItemDataByMstId(100002) == null, server.storage.Count, field.userData.warehouse.GetAllItemCount());
 			Play.ClickText("返回");
@@ -426,6 +427,7 @@ namespace Briletro.Tests
 			FieldState state = field.GetState();
 			Play.Stop(main);
 
+			Assert.Equal("5个", count);
 			Assert.Equal((true, 1, 1), deposited);
 			Assert.Equal((1, 0), withdrawn);
 			Assert.Equal(FieldState.WalkNormal, state);
@@ -518,11 +520,14 @@ namespace Briletro.Tests
 		}
 
 		// Job 36's web shop: the status menu's gem button opens it; 商店 builds the goods page (the web stand-in's product list:
-		// 回复药礼包 for 100); 返回 takes the page away with the shop.
+		// 回复药礼包 for 100); a tap on it and Yes buy it from the server (its 100 gems for 3 potions); 返回 takes the page away
+		// with the shop.
 		[Fact]
-		public void WebShopShowsTheGoodsPage()
+		public void WebShopBuysFromTheGoodsPage()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
+			Inventory inventory = field.userData.inventory;
+			int potions = inventory.bag.GetItemDataByMstId(100001).stack;
 			Play.StatusMenu(main, field);
 			Play.Click(GameObject.Find("MoneyHeader").transform.GetChild(1).Find("RawImageButton(Clone)/Child2").gameObject);
 			Play.Until(main, () => field.sceneList.webShop != null && Showing("商店") != null);
@@ -530,12 +535,20 @@ namespace Briletro.Tests
 			Play.ClickText("商店");
 			Play.Until(main, () => Showing("回复药礼包") != null, 120);
 			string[] shown = { Showing("回复药礼包"), Showing("100") };
+			Play.ClickText("回复药礼包");
+			Play.Frames(20);
+			Play.ClickText("是");
+			Play.Until(main, () => Showing("购买成功，道具已放入背包。") != null, 120);
+			(int, int, int) bought = (inventory.gem.money, GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001")).gem, inventory.bag.GetItemDataByMstId(100001).stack);
+			Play.ClickText("OK");
+			Play.Frames(10);
 			Play.ClickText("返回");
 			Play.Until(main, () => field.sceneList.webShop == null, 120);
 			bool gone = GameObject.Find("ShopWindow") == null;
 			Play.Stop(main);
 
 			Assert.Equal(new[] { "回复药礼包", "100" }, shown);
+			Assert.Equal((0, 0, potions + 3), bought);
 			Assert.True(gone);
 		}
 
@@ -571,37 +584,36 @@ namespace Briletro.Tests
 			Assert.Equal(FieldState.WalkNormal, state);
 		}
 
-		// Job 52: a gem purchase through the field's purchaser (XYPay, set up with the signed-in user): the pay window's Alipay
-		// choice registers the purchase, which the billing stand-in refuses, so the purchase ends failed and nothing is paid.
+		// Jobs 36, 52: the status menu's gem button opens the web shop on the gem page (past the age check) with the store's
+		// products (the web stand-in's coin list); a row and Yes buy it through the purchaser: its pay window asks the age
+		// verification (name, ID card number), then Alipay registers the purchase, which the billing stand-in refuses, and the
+		// page shows the purchase failed, nothing paid.
 		[Fact]
-		public void GemPurchaseEndsNotPaid()
+		public void GemShopFromTheGemButtonBuysAndEndsNotPaid()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
-			var listener = new PurchaseListener();
-			field.purchaser.SetStorePurchaseListener(listener);
-			field.purchaser.Initialize();
-			NorbeMex.XYPay.GetInst().InitUserInfo("norvelinpf_13800000001", "token", "1", "1");
-			field.purchaser.Purchase("com.garnorex.alchemiastory_gem_1");
-			NorbeMex.XYPay.GetInst().ChoosePayMethod(NorbeMex.EPayMethod.eAli);
-			Play.Until(main, () => listener.failed != null, 120);
+			var server = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001"));
+			int gems = server.gem;
+			Play.StatusMenu(main, field);
+			Play.Click(GameObject.Find("MoneyHeader").transform.GetChild(1).Find("RawImageButton(Clone)/Child2").gameObject);
+			Play.ClickText("60宝石（¥6）");
+			Play.Frames(20);
+			Play.ClickText("是");
+			Play.Until(main, () => GameObject.Find("rootAgeVerify") != null);
+			Play.Type(GameObject.Find("inputName"), "张三");
+			Play.Type(GameObject.Find("inputID"), "110101199001011234");
+			Play.Click(GameObject.Find("btnSubmit"));
+			Play.Until(main, () => GameObject.Find("btnAli") != null);
+			string[] shown = { Showing("60宝石"), Showing("¥6") };
+			Play.Click(GameObject.Find("btnAli"));
+			Play.Until(main, () => Showing("购买失败：未完成支付。") != null, 60);
+			Play.Frames(2);
+			bool closed = GameObject.Find("XYPayUI(Clone)") == null;
 			Play.Stop(main);
 
-			Assert.Equal(StorePurchaseFailureReason.PaymentDeclined, listener.failed);
-			Assert.False(listener.paid);
-		}
-
-		private class PurchaseListener : IStorePurchaseListener
-		{
-			public StorePurchaseFailureReason? failed;
-			public bool paid;
-			public void OnSetupSucceeded() { }
-			public void OnSetupFailed(StoreInitializationFailureReason reason) { }
-			public void OnRetrieveProductSucceeded(System.Collections.Generic.List<StoreProductData> products) { }
-			public void OnRetrieveProductFailed() { }
-			public void OnPurchaseSucceeded(StorePurchaseData purchase) { paid = true; }
-			public void OnPurchaseFailed(string productId, StorePurchaseFailureReason reason) { failed = reason; }
-			public void OnFinishTransactionSucceeded(string productId, string transactionId) { }
-			public void OnFinishTransactionFailed(string productId, string transactionId) { }
+			Assert.Equal(new[] { "60宝石", "¥6" }, shown);
+			Assert.True(closed);
+			Assert.Equal(gems, server.gem);
 		}
 
 		// The warehouse list's row: its 选择, the list's move button and the trade popup's 注册, until the server answers.
