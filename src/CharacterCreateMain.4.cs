@@ -1285,6 +1285,22 @@ namespace Briletro {
 			}
 		}
 
+		// 最後の確認のページ: 次のページは無いので、性別のページの左と同じく右の矢印を隠し、抜ける時に戻す
+		private class StateFinalConfirm : StatePage {
+			public StateFinalConfirm() : base(c => new LegacyUIView[] { c._menuUI._finalConfirmWindow }) {
+			}
+
+			protected override void In(CharacterCreateMain context, bool right) {
+				base.In(context, right);
+				context.OutCursor(context._menuUI._pageControl.RButton());
+			}
+
+			protected override void Out(CharacterCreateMain context, bool right) {
+				base.Out(context, right);
+				context.InCursor(context._menuUI._pageControl.RButton());
+			}
+		}
+
 		// 次 (または前) のページへ: 起動の種類と選んだモードのページの順 (SetCurrentPage と同じ表) で前後を決める
 		private void TurnPage() {
 			bool extension = _menuUI._modeSelectWindow.GetSelectIndex() != 0;

@@ -198,7 +198,7 @@ namespace Briletro
 			states[(int)CharacterCreate.State.Detail1] = new StatePage(c => c.DetailPagePanels(c._menuUI._detail1Window, c.Detail1Views()));
 			states[(int)CharacterCreate.State.Detail2] = new StatePage(c => c.DetailPagePanels(c._menuUI._detail2Window, c.Detail2Views()));
 			states[(int)CharacterCreate.State.NameInput] = new StateNameInput();
-			states[(int)CharacterCreate.State.FinalConfirm] = new StatePage(c => new LegacyUIView[] { c._menuUI._finalConfirmWindow });
+			states[(int)CharacterCreate.State.FinalConfirm] = new StateFinalConfirm();
 			states[(int)CharacterCreate.State.Change] = new StateRelease();
 			_stateMachine = new StateMachine(this, states);
 			_stateMachine.Transition((int)CharacterCreate.State.Load);

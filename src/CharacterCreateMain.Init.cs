@@ -66,8 +66,15 @@ namespace Briletro
 
 		private LegacyUIScrollButtons CreateScrollButtons(string name, int count, LegacyUIScrollView.PointerUpInsideCallback click)
 		{
-			var window = CreateView<LegacyUIScrollButtons>(CharacterCreateResourceType.PrefabButtonScroll, name, count);
-			window.buttons = ChildButtons(window, null);
+			// ボタンは Awake が作ったスクロールの中身に並べる (ドラッグ領域がタップをボタンへ渡し、ボタンを押しても同じ)
+			var window = CreateView<LegacyUIScrollButtons>(CharacterCreateResourceType.PrefabButtonScroll, name, 0);
+			var buttonPrefab = Res(CharacterCreateResourceType.PrefabButton);
+			window.buttons = new LegacyUIButton[count];
+			for (int i = 0; i < count; i++) {
+				window.buttons[i] = ((GameObject)Object.Instantiate(buttonPrefab)).GetComponent<LegacyUIButton>();
+				window.buttons[i].pointerUpInside = click.Invoke;
+				window.AddView(window.buttons[i]);
+			}
 			// 矢印とスクロールバーは作成画面の画像から (InitButtons の InitList が使う)
 			window.CreateScrollArrows(Res(CharacterCreateResourceType.TexCreate), _uiCreator);
 			window.CreateScrollbar(Res(CharacterCreateResourceType.TexCreate), _uiCreator);

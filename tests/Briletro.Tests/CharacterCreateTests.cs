@@ -177,12 +177,13 @@ public class CharacterCreateTests
 		Play.Until(main, () => (create = field.sceneList.characterCreate) != null && Page(create) == "StateModeSelect");
 		Play.Frames(20);
 		var ui = (CharacterCreateMenuUI)Field(create, "_menuUI");
-		LegacyUIButton right = ui._pageControl.buttons[1];
-		var faces = (LegacyUIScrollButtons)Field(create, "_maleFaceWindow");
-		var face = faces.buttons[1];	// male faces 1, 6, 9: face 6
-		foreach (var button in new[] { ui._modeSelectWindow.buttons[0], right, right, face, right, right, right, right, right, right, ui._finalConfirmWindow }) {
-			if (button == face) faces.pointerUpInside(face, null);	// as the face list hands on its button's click (its drag area takes the pointer)
-			else Play.Click(button.gameObject);
+		LegacyUIButton left = ui._pageControl.buttons[0], right = ui._pageControl.buttons[1];
+		var face = ((LegacyUIScrollButtons)Field(create, "_maleFaceWindow")).buttons[1];	// male faces 1, 6, 9: face 6
+		var hair = ((LegacyUIScrollButtons)Field(create, "_maleHairWindow")).buttons[1];	// hair 4
+		// the detail page's hair colour, its swatches (Exchange) and the fifth; on the last page its right arrow is gone, left and right come back to it
+		foreach (var button in new[] { ui._modeSelectWindow.buttons[0], right, right, face, right, hair, right, ui._detailWindow.buttons[0], ui._exchangeButton,
+			ui._simpleHairColorWindow.buttons[4], right, right, right, right, right, left, right, ui._finalConfirmWindow }) {
+			Play.Click(button.gameObject);
 			Play.Frames(20);
 		}
 		Play.Click(ui._alert.transform.GetChild(0).GetChild(2).gameObject);
@@ -190,8 +191,9 @@ public class CharacterCreateTests
 		var look = GameServer.Server.World.FindCharacter("norvelinpf_13800000001").look;
 		CharacterData player = field.saveData.GetPlayer();
 		Play.Stop(main);
-		Assert.Equal(6, ((object[])look.Parameters[26])[0]);	// HumanAvatarPacket's body parts: face first
-		Assert.Equal((6, "Rika"), (player.humanAvatar.faceId, player.name));
+		Assert.Equal(new object[] { 6, 4 }, ((object[])look.Parameters[26])[0..2]);	// HumanAvatarPacket's body parts: face, hair
+		Assert.Equal((6, 4, "Rika"), (player.humanAvatar.faceId, player.humanAvatar.hairId, player.name));
+		Assert.Equal(new Color32(230, 230, 235, 255), player.humanAvatar.hairColor);	// the swatch (0.90, 0.90, 0.92)
 	}
 
 	// Job 12: the Dresser's script opens the dresser with the bag's dresser equipment (铁剑); chosen, decided and confirmed,
