@@ -103,7 +103,7 @@ namespace Briletro
 
 		public void CreateNoYesPopup(string title, string message)
 		{
-			noYesPopup = UIPopupWindow.createNewPopupWindowWithNoYes(title, message, _context.message.commonMessage.GetMessage(105), _context.message.commonMessage.GetMessage(104));
+			noYesPopup = UIPopupWindow.createNewPopupWindowWithNoYes(title, message, _context.message.commonMessage.GetMessage(103), _context.message.commonMessage.GetMessage(102));
 			UIGlobal.uiManager.instantiateAndAdd(noYesPopup);
 		}
 

@@ -85,7 +85,7 @@ namespace Briletro.Tests
 		}
 
 		// Job 13's template applied: the world's 模板1 (the sword) is picked by a tap on its row's 选择 (inside the list's touch
-		// area) and 使用模板 gets it from the server, which then equips the set (EquipAll); the weapon slot shows 铁剑.
+		// area) and 使用模板 gets it from the server, which then equips the set (EquipAll); the weapon slot shows 铁剑; renamed by typing, the server keeps the name.
 		[Fact]
 		public void EquipTemplatePickedByItsRowIsAppliedByTheServer()
 		{
@@ -103,6 +103,15 @@ namespace Briletro.Tests
 			Play.Until(main, () => rika.equips[0] == 3 && Showing("铁剑") != null);
 			long weapon = rika.equips[0];
 			string slot = GameObject.Find("UIEquipPartsMenu").transform.GetChild(0).GetChild(1).GetComponent<Text>().text;
+			// 改名: a tap on the name field opens the old keyboard, the name typed (Return decides) is registered (注册): the server keeps it
+			Play.ClickText("改名");
+			Play.Frames(10);
+			var nameField = ((StatusMenuUI)Play.Get(field.sceneList.statusMenu, "_menuUi")).uiMoodMessageWindow.getUIInputText();
+			Play.Click(((UIWrapButton)Play.Get(nameField, "uiButton")).getMainObj().gameObject);
+			Play.Frames(3);
+			Play.Keys("Dawn");
+			Play.ClickText("注册");
+			Play.Until(main, () => rika.equipTemplates[0].name == "Dawn" && Showing("Dawn") != null);
 			Play.Stop(main);
 
 			Assert.Equal(3, weapon);
