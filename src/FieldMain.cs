@@ -962,7 +962,10 @@ namespace Briletro
 				for (int i = 0; i < list.GetCount(); i++)
 				{
 					MapActionPoint point = list.GetByIndex(i);
-					float length = (point.GetPosition() - leader.Position).sqrMagnitude;
+					// 手の届く距離は地面の上で測る (説明の採集ポイントは元のマップの高さ 2.76 に置かれる)
+					Vector3 toPoint = point.GetPosition() - leader.Position;
+					toPoint.y = 0f;
+					float length = toPoint.sqrMagnitude;
 					if (point.CanActivate() && length <= nearestLength)
 					{
 						nearestLength = length;

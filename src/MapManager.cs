@@ -109,7 +109,8 @@ namespace Briletro
 			
 			// The scene and asset share the same name, so the variant suffix changes both the path
 			// and the level name.
-			mapResource = ResourceManager.LoadLevel("models/map/" + filename, filename, false);
+			MapData data = mapData;
+			mapResource = ResourceManager.LoadLevel("models/map/" + filename, filename, false, (param, res, result) => CreateGround(data));
 
 			// Foot effects are requested after the level load starts; they stay loaded across map
 			// changes until Destroy.
@@ -122,7 +123,22 @@ namespace Briletro
 			mapId &= 0xffff;
 			MapData mapData = masterDatas.masterMapData.GetById(mapId);
 			var filename = mapData.filename;
-			mapResource = ResourceManager.LoadLevel("models/map/" + filename, filename, false);
+			mapResource = ResourceManager.LoadLevel("models/map/" + filename, filename, false, (param, res, result) => CreateGround(mapData));
+		}
+
+		//
+		// 地面を置く
+		//
+		// マップのシーンの地面の代わり: 歩行とカメラが調べる地面のレイヤー (8) に、表の当たり範囲 (collisionMin/Max) の
+		// 広さで上面が高さ 0 の平らな箱を置く。シーンの物なので次のシーンの読み込みで消える
+		
+		private void CreateGround(MapData data)
+		{
+			var ground = new GameObject("ground");
+			ground.layer = 8;
+			var box = ground.AddComponent<BoxCollider>();
+			box.center = new Vector3((data.collisionMin.x + data.collisionMax.x) * 0.5f, data.collisionMin.y * 0.5f, (data.collisionMin.z + data.collisionMax.z) * 0.5f);
+			box.size = new Vector3(data.collisionMax.x - data.collisionMin.x, -data.collisionMin.y, data.collisionMax.z - data.collisionMin.z);
 		}
 
 		//

@@ -75,7 +75,7 @@ namespace UnityEngine
 			}
 			return new Bounds((mn + mx) * 0.5f, mx - mn);
 		}
-		// 範囲を半径ぶん広げた箱と光線の交差 (slab 法)。当たった面の法線も返す
+		// 範囲を半径ぶん広げた箱と光線の交差 (slab 法)。当たった面の法線も返す。始点が箱の中なら当たらない (エンジンと同じ)
 		internal static bool Cast(Collider c, Vector3 origin, Vector3 dir, float radius, float maxDistance, out RaycastHit hit)
 		{
 			hit = new RaycastHit();
@@ -98,7 +98,8 @@ namespace UnityEngine
 				if (t2 < tmax) tmax = t2;
 				if (tmin > tmax) return false;
 			}
-			Vector3 n = axis == 0 ? new Vector3(sign, 0f, 0f) : axis == 1 ? new Vector3(0f, sign, 0f) : axis == 2 ? new Vector3(0f, 0f, sign) : -dir;
+			if (axis < 0) return false;
+			Vector3 n = axis == 0 ? new Vector3(sign, 0f, 0f) : axis == 1 ? new Vector3(0f, sign, 0f) : new Vector3(0f, 0f, sign);
 			hit.normal = n;
 			hit.distance = tmin;
 			hit.point = origin + dir * tmin - n * radius;

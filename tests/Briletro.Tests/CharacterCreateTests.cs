@@ -170,8 +170,7 @@ public class CharacterCreateTests
 	public void BeautySalonFromTheFieldKeepsTheNewLook()
 	{
 		FieldMain field = Play.ToField(out GameMain main);
-		Character leader = field.GetLeaderCharacter();
-		leader.Position = new Vector3(4f, leader.Position.y, 1f);
+		Play.Walk('d', 60);
 		Play.Click(GameObject.Find("FieldTouchPanel"));
 		CharacterCreateMain create = null;
 		Play.Until(main, () => (create = field.sceneList.characterCreate) != null && Page(create) == "StateModeSelect");
@@ -233,8 +232,7 @@ public class CharacterCreateTests
 	{
 		FieldMain field = Play.ToField(out main);
 		GameMain game = main;
-		Character leader = field.GetLeaderCharacter();
-		leader.Position = new Vector3(-4f, leader.Position.y, 1f);
+		Play.Walk('a', 60);
 		Play.Click(GameObject.Find("FieldTouchPanel"));
 		Play.Until(game, () => GameObject.Find("ItemList") != null, 60);
 		Play.Frames(10);

@@ -149,8 +149,7 @@ namespace Briletro.Tests
 		public void JobChangeFromTheNpcScriptChangesTheJob()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
-			Character leader = field.GetLeaderCharacter();
-			leader.Position = new Vector3(4f, leader.Position.y, -2f);
+			Play.Walk('s', 45); Play.Walk('d', 60);
 			Play.Click(GameObject.Find("FieldTouchPanel"));
 			Play.Until(main, () => Showing("×") != null);
 			Play.ClickText("×");

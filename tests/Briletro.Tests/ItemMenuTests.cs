@@ -86,8 +86,7 @@ namespace Briletro.Tests
 			FieldMain field = Play.ToField(out GameMain main);
 			Inventory inventory = field.userData.inventory;
 			int potions = inventory.bag.GetItemDataByMstId(100001).stack;
-			Character leader = field.GetLeaderCharacter();
-			leader.Position = new Vector3(-6f, leader.Position.y, -2f);
+			Play.Walk('s', 45); Play.Walk('a', 90);
 			Play.Click(GameObject.Find("FieldTouchPanel"));
 			NpcShopMain shop = null;
 			Play.Until(main, () => (shop = field.sceneList.npcShopMenu) != null && Play.Get(shop, "_state").ToString() == "Update");
@@ -116,8 +115,7 @@ namespace Briletro.Tests
 		static FieldMain ToBlacksmith(out GameMain main)
 		{
 			FieldMain field = Play.ToField(out main);
-			Character leader = field.GetLeaderCharacter();
-			leader.Position = new Vector3(6f, leader.Position.y, -2f);
+			Play.Walk('s', 45); Play.Walk('d', 90);
 			Play.Click(GameObject.Find("FieldTouchPanel"));
 			GameMain game = main;
 			Play.Until(game, () => field.sceneList.blackSmith != null && !field.sceneList.blackSmith.isBusy());
@@ -183,8 +181,7 @@ namespace Briletro.Tests
 			FieldMain field = Play.ToField(out GameMain main);
 			Inventory inventory = field.userData.inventory;
 			int potions = inventory.bag.GetItemDataByMstId(100001).stack;
-			Character leader = field.GetLeaderCharacter();
-			leader.Position = new Vector3(-2f, leader.Position.y, -2f);
+			Play.Walk('s', 45); Play.Walk('a', 30);
 			Play.Click(GameObject.Find("FieldTouchPanel"));
 			Play.Until(main, () => field.sceneList.marketMenu != null && Showing("购买") != null);
 			Play.Frames(10);
@@ -307,8 +304,7 @@ namespace Briletro.Tests
 		{
 			FieldMain field = Play.ToField(out GameMain main);
 			Inventory inventory = field.userData.inventory;
-			Character leader = field.GetLeaderCharacter();
-			leader.Position = new Vector3(-2f, leader.Position.y, -2f);
+			Play.Walk('s', 45); Play.Walk('a', 30);
 			Play.Click(GameObject.Find("FieldTouchPanel"));
 			Play.Until(main, () => field.sceneList.marketMenu != null && Showing("出售") != null);
 			Play.Frames(10);
@@ -388,8 +384,7 @@ namespace Briletro.Tests
 			FieldMain field = Play.ToField(out GameMain main);
 			ItemBag bag = field.userData.inventory.bag;
 			var server = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001"));
-			Character leader = field.GetLeaderCharacter();
-			leader.Position = new Vector3(-4f, leader.Position.y, -2f);
+			Play.Walk('s', 45); Play.Walk('a', 60);
 			Play.Click(GameObject.Find("FieldTouchPanel"));
 			Play.Until(main, () => field.GetState() == FieldState.Warehouse, 60);
 			Play.Frames(30);
@@ -466,8 +461,7 @@ namespace Briletro.Tests
 			FieldMain field = Play.ToField(out GameMain main);
 			ItemBag bag = field.userData.inventory.bag;
 			int items = bag.CheckExistCountByMstId(100001) + bag.CheckExistCountByMstId(100003) + bag.CheckExistCountByMstId(200001);
-			Character leader = field.GetLeaderCharacter();
-			leader.Position = new Vector3(0f, leader.Position.y, -2f);
+			Play.Walk('s', 45);
 			Play.Click(GameObject.Find("FieldTouchPanel"));
 			BoxGachaMenuMain menu = null;
 			Play.Until(main, () => (menu = field.sceneList.boxGachaMenu) != null && Play.Get(menu, "_state").ToString() == "Update");
@@ -515,8 +509,7 @@ namespace Briletro.Tests
 		public void LotteryShopBuysATicketForGold()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
-			Character leader = field.GetLeaderCharacter();
-			leader.Position = new Vector3(2f, leader.Position.y, -2f);
+			Play.Walk('s', 45); Play.Walk('d', 30);
 			Play.Click(GameObject.Find("FieldTouchPanel"));
 			LotteryShopMenuMain menu = null;
 			Play.Until(main, () => (menu = field.sceneList.lotteryShopMenu) != null && Play.Get(menu, "_state").ToString() == "Update");

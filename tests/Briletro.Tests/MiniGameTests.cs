@@ -42,7 +42,7 @@ namespace Briletro.Tests
 			Answer(result, 0);
 			FieldState afterFishing = field.GetState();
 
-			field.GetLeaderCharacter().Position = new Vector3(-1.5f, 0f, 0f);
+			Play.Walk('a', 15);
 			Play.Click(panel);
 			FieldState mining = field.GetState();
 			Answer((UIPopupWindow)Play.Get(field.sceneList.mining, "_popup"), (int)PopupWindowWithNoYes.StateId.Yes);

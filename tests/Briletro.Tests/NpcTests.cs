@@ -11,22 +11,21 @@ namespace Briletro.Tests
 		public void TalkingToAnNpcRunsItsScriptToItsScreen()
 		{
 			var field = Play.ToField(out GameMain main);
-			Character leader = field.GetLeaderCharacter();
 			GameObject panel = GameObject.Find("FieldTouchPanel");
 			ActorScriptPlayer actor = field.sceneList.actorScriptPlayer;
 
-			leader.Position = new Vector3(0f, leader.Position.y, -9f);
+			Play.Walk('s', 135);
 			Play.Click(panel);
 			bool farRun = actor.IsRun();
 
-			leader.Position = new Vector3(-2f, leader.Position.y, 4f);
+			Play.Walk('a', 60); Play.Walk('w', 195); Play.Walk('d', 30);	// round the map's trigger and the symbol
 			Play.Click(panel);
 			bool guideRun = actor.IsRun();
 			int guideId = actor.GetActorId();
 			Play.Frames(5);
 			(FieldState, bool) afterGuide = (field.GetState(), actor.IsRun());
 
-			leader.Position = new Vector3(-6f, leader.Position.y, -3f);
+			Play.Walk('a', 60); Play.Walk('s', 105);
 			Play.Click(panel);
 			Play.Until(main, () => field.GetState() == FieldState.NpcShopMode, 30);
 			(FieldState, bool, int) shop = (field.GetState(), actor.IsRun(), actor.GetActorId());

@@ -164,6 +164,12 @@ namespace Briletro.Tests
 			Program.TypeKeys(text + "\r");
 		}
 
+		// Walking by the keys, as the player's `type FieldTouchPanel KEYS`: n presses of key (w/a/s/d, about 0.066 m a press).
+		public static void Walk(char key, int n)
+		{
+			Program.TypeKeys(new string(key, n));
+		}
+
 		public static void Type(GameObject go, string text)
 		{
 			var field = go.GetComponent<UnityEngine.UI.InputField>();

@@ -56,7 +56,7 @@ namespace Briletro.Tests
 		{
 			FieldMain field = Play.ToField(out GameMain main);
 			Character leader = field.GetLeaderCharacter();
-			leader.Position = new Vector3(-2f, leader.Position.y, 0.3f);
+			Play.Walk('a', 30);
 			Play.Frames(2);
 			bool before = field.mapScriptPlayer.IsRun();
 			Input.PressKey(KeyCode.W);

@@ -530,8 +530,7 @@ namespace Briletro.Tests
 		public void TavernNpcAppliesAsAssistant()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
-			Character leader = field.GetLeaderCharacter();
-			leader.Position = new Vector3(-8f, leader.Position.y, 0f);
+			Play.Walk('a', 120);
 			Play.Click(GameObject.Find("FieldTouchPanel"));
 			ReceiveAssistantMenu menu = null;
 			Play.Until(main, () => (menu = field.sceneList.receiveAssistantMenu) != null && Play.Get(menu, "_state").ToString() == "Receive");

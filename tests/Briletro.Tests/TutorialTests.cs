@@ -10,8 +10,7 @@ namespace Briletro.Tests
 		static FieldMain ToTutor(out GameMain main, string choice, string then = null)
 		{
 			FieldMain field = Play.ToField(out main);
-			Character leader = field.GetLeaderCharacter();
-			leader.Position = new Vector3(6f, leader.Position.y, 0f);
+			Play.Walk('d', 90);
 			Play.Click(GameObject.Find("FieldTouchPanel"));
 			Play.Frames(60);
 			Play.Choose(choice);
@@ -25,14 +24,10 @@ namespace Briletro.Tests
 
 		// Movement: the guide waits for the stick; walking sends the partner on ahead (its hint), the leader follows it
 		// to the guide spot, a double tap resets the camera, the leader runs to the partner and the field walks again.
-		// The map scene is not loaded, so the tutorial map's floor is laid here (a collider on the ground layer 8).
 		[Fact]
 		public void MovementTutorialAdvancesWhenTheLeaderWalksAndEnds()
 		{
 			FieldMain field = ToTutor(out GameMain main, "移动");
-			var ground = new GameObject("ground") { layer = 8 };
-			ground.AddComponent<BoxCollider>().size = new Vector3(100f, 2f, 100f);
-			ground.transform.position = new Vector3(20f, 1f, 90f);
 			Play.Until(main, () => field.sceneList.movementTutorial != null && (int)Play.Get(field.sceneList.movementTutorial, "_step") == 2, 300);
 			MovementTutorialMain tutorial = field.sceneList.movementTutorial;
 			Play.Frames(20);
@@ -129,15 +124,12 @@ namespace Briletro.Tests
 			Assert.True(ended);
 		}
 
-		// 采集: the leader is put back beside the tutorial's harvest point (the test lays its floor); a tap opens the trade
+		// 采集: the leader is put beside the tutorial's harvest point; a tap opens the trade
 		// (兽骨 ×3; the hints closed), its OK plays the clear title and asks the quest reward, whose answer ends it.
 		[Fact]
 		public void HarvestTutorialEndsWithTheTradeAndTheQuestReward()
 		{
 			FieldMain field = ToTutor(out GameMain main, "更多", "采集");
-			var ground = new GameObject("ground") { layer = 8 };
-			ground.AddComponent<BoxCollider>().size = new Vector3(40f, 2f, 40f);
-			ground.transform.position = new Vector3(42f, 1.6f, 28f);
 			Play.Until(main, () => field.sceneList.harvestTutorial != null && (int)Play.Get(field.sceneList.harvestTutorial, "_step") == 1, 300);
 			Play.Frames(60);
 			Tap(field, new Vector2(Screen.width * 0.5f, Screen.height * 0.5f));

@@ -295,8 +295,7 @@ namespace Briletro.Tests
 		public void NoticeBoardPostsAndShowsTheLog()
 		{
 			var field = Play.ToField(out GameMain main);
-			Character leader = field.GetLeaderCharacter();
-			leader.Position = new Vector3(-5f, leader.Position.y, -5f);
+			Play.Walk('s', 75); Play.Walk('a', 75);
 			Play.Click(GameObject.Find("FieldTouchPanel"));
 			Play.Until(main, () => field.GetState() == FieldState.NoticeBoard, 60);
 			Play.Click(GameObject.Find("NoticeBoardInput").transform.GetChild(1).gameObject);
@@ -305,7 +304,6 @@ namespace Briletro.Tests
 			string posted = ((System.Collections.Generic.List<string>)Play.Get(field.sceneList.noticeBoard, "_lines"))[0];
 			Play.ClickText("OK");
 			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && !field.sceneList.actorScriptPlayer.IsRun(), 60);
-			leader.Position = field.fieldContext.characterManager.GetActorById(5009).Position + new Vector3(0f, 0f, 1f);	// by the board again (all sink: no ground)
 			Play.Click(GameObject.Find("FieldTouchPanel"));
 			Play.Until(main, () => field.sceneList.noticeBoard != null && ((System.Collections.Generic.List<string>)Play.Get(field.sceneList.noticeBoard, "_lines")).Count == 1, 60);
 			string logged = ((System.Collections.Generic.List<string>)Play.Get(field.sceneList.noticeBoard, "_lines"))[0];
@@ -321,8 +319,7 @@ namespace Briletro.Tests
 		public void HomePointIsSetAsTheRespawnPoint()
 		{
 			var field = Play.ToField(out GameMain main);
-			Character leader = field.GetLeaderCharacter();
-			leader.Position = new Vector3(-6f, leader.Position.y, 1f);
+			Play.Walk('a', 90);
 			Play.Click(GameObject.Find("FieldTouchPanel"));
 			Play.Until(main, () => field.GetState() == FieldState.SetHomePoint, 60);
 			Play.Frames(10);
@@ -338,9 +335,10 @@ namespace Briletro.Tests
 			popup("OK");
 			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 60);
 			(int, float) respawn = (field.saveData.fieldData.respawnMapId, field.saveData.fieldData.respawnPosition.x);
+			float at = field.GetLeaderCharacter().Position.x;
 			Play.Stop(main);
 
-			Assert.Equal((1001, -6f), respawn);
+			Assert.Equal((1001, at), respawn);
 		}
 	}
 }
