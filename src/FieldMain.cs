@@ -962,7 +962,7 @@ namespace Briletro
 				for (int i = 0; i < list.GetCount(); i++)
 				{
 					MapActionPoint point = list.GetByIndex(i);
-					// 手の届く距離は地面の上で測る (説明の採集ポイントは元のマップの高さ 2.76 に置かれる)
+					// 手の届く距離は地面の上で測る (チュートリアルの採集ポイントは地面より上、高さ 2.76 に置かれる)
 					Vector3 toPoint = point.GetPosition() - leader.Position;
 					toPoint.y = 0f;
 					float length = toPoint.sqrMagnitude;
