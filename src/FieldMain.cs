@@ -583,7 +583,7 @@ namespace Briletro
 		{
 			Character target = uiTouchPanel.uiFieldTargetMenu.target;
 			uiTouchPanel.uiFieldTargetMenu.target = null;
-			if (target != null && target.IsPerson)
+			if (target != null && target.IsPerson && uiFieldControlEnabled)
 			{
 				sceneDirector.TransitionTargetOPCMenuMode(target.NetworkId, target.GetDisplayName(), target.level);
 				return true;

@@ -77,6 +77,27 @@ namespace Briletro.Tests
 			Assert.True(after);
 		}
 
+		// Like: a tap on Beno before the tutorial's step opens nothing; then his menu opens with only 点赞 working, 点赞 sends the
+		// like, the clear title plays and the field walks again.
+		[Fact]
+		public void LikeTutorialEndsWithTheLike()
+		{
+			FieldMain field = ToTutor(out GameMain main, "点赞");
+			Play.Until(main, () => field.tutorialContext != null);
+			Tap(field, CameraManager.Camera.WorldToScreenPoint(GameObject.Find("Beno").transform.position));	// before its step: nothing
+			Play.Frames(5);
+			FieldState early = field.GetState();
+			Play.Until(main, () => field.tutorialContext.sequence == 1, 300);
+			Tap(field, CameraManager.Camera.WorldToScreenPoint(GameObject.Find("Beno").transform.position));
+			Play.Frames(30);
+			Play.Choose("点赞");
+			Play.Until(main, () => Texts().Contains("给玩家点赞"), 300);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && field.sceneList.likeTutorial == null, 600);
+			Play.Stop(main);
+
+			Assert.Equal(FieldState.LikeTutorialMode, early);
+		}
+
 		// The Tutor's 更多 shows the second choice (a popup takes 8 buttons). 任务菜单: the hints go on as each is closed; the
 		// navi button, its 导航 opens the quest menu on the tutorial (5 hints more), closing it plays the clear title and the
 		// field walks again.
