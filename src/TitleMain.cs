@@ -5,7 +5,8 @@ namespace Briletro
 {
 	/// <summary>
 	/// タイトルシーン。設定の読み直し (TitleLoadFlow)、画面タッチでサインイン (Authenticate)、
-	/// その認証での起動チェックとサーバー時刻 (TitleBootFlow)、通ればゲーム開始として終わる
+	/// その認証での起動チェックとサーバー時刻 (TitleBootFlow)、通ればゲーム開始として終わる。
+	/// 追加データのダウンロード (TitleAssetDownloadAllFlow のあと AssetManager.DownloadAll) とお問い合わせ (TitleContact) はボタンから
 	/// </summary>
 	public class TitleMain : IScene
 	{
@@ -16,6 +17,8 @@ namespace Briletro
 			BootCheck,
 			Touch,
 			Login,
+			AssetDownloadAll,
+			Contact,
 			Alert,
 			Release,
 		}
@@ -36,10 +39,18 @@ namespace Briletro
 
 		private TitleLoadFlow _loadFlow;
 		private TitleBootFlow _bootFlow;
+		private TitleAssetDownloadAllFlow _assetDownloadAllFlow;
+		private IAssetRequestAsync _downloadAllRequest;
+		private bool _downloadAllFinished;
+		private TitleContact _contact;
+		private UIWebView _uiWebView;
 
 		private RawImage _bg;
 		private Text _version;
 		private CanvasPartsButtonComponent _touchButton;
+		private LegacyUIRawImageButton _downloadAllButton;
+		private LegacyUIRawImageButton _contactButton;
+		private Text _progress;
 		private LegacyUIConnectingIcon _connectingIcon;
 		private UIPopupWindow _alert;
 
@@ -74,6 +85,11 @@ namespace Briletro
 				_alert.setDestroyImmediately();
 				_alert = null;
 			}
+			if (_uiWebView != null)
+			{
+				_uiWebView.setDestroyImmediately();
+				_uiWebView = null;
+			}
 			if (_connectingIcon != null)
 			{
 				_connectingIcon.Destroy();
@@ -85,6 +101,9 @@ namespace Briletro
 				_bg = null;
 				_version = null;
 				_touchButton = null;
+				_downloadAllButton = null;
+				_contactButton = null;
+				_progress = null;
 			}
 		}
 
@@ -96,6 +115,8 @@ namespace Briletro
 			case StateId.BootCheck:	StateBootCheck();	break;
 			case StateId.Touch:		StateTouch();		break;
 			case StateId.Login:		StateLogin();		break;
+			case StateId.AssetDownloadAll:	StateAssetDownloadAll();	break;
+			case StateId.Contact:	StateContact();		break;
 			case StateId.Alert:		StateAlert();		break;
 			case StateId.Release:	StateRelease();		break;
 			}
@@ -123,6 +144,24 @@ namespace Briletro
 				break;
 			case StateId.Touch:
 				_touchButton.isClicked = false;
+				_downloadAllButton.ClearPushedStatus();
+				_contactButton.ClearPushedStatus();
+				break;
+			case StateId.AssetDownloadAll:
+				_downloadAllRequest = null;
+				_assetDownloadAllFlow = new TitleAssetDownloadAllFlow();
+				_assetDownloadAllFlow.Start(_connectingIcon, _gameConfigData, _saveData);
+				break;
+			case StateId.Contact:
+				if (_uiWebView == null)
+				{
+					_uiWebView = new UIWebView(UICanvasManager.getInstance().getCanvas(UICANVAS_LAYER.WEB_VIEW));
+					UIGlobal.uiManager.instantiateAndAdd(_uiWebView);
+					_uiWebView.setSuspendImmediately();
+					_uiWebView.setVisible(true);
+				}
+				_contact = new TitleContact();
+				_contact.Start(new TitleTerms(), _authenticate, _connectingIcon, _commonMessage, _saveData, _gameConfigData, _uiWebView);
 				break;
 			case StateId.Login:
 				// 認証はサインインを始めるときに用意する (TitleContact と同じ)
@@ -172,12 +211,55 @@ namespace Briletro
 			}
 		}
 
-		// 画面のタッチでサインインへ
+		// 画面のタッチでサインインへ。ボタンは追加データのダウンロードとお問い合わせへ
 		private void StateTouch()
 		{
-			if (_touchButton.isClicked && !_paused)
+			if (_paused)
+			{
+				return;
+			}
+			if (_downloadAllButton.GetPushedFlag())
+			{
+				SetState(StateId.AssetDownloadAll);
+			}
+			else if (_contactButton.GetPushedFlag())
+			{
+				SetState(StateId.Contact);
+			}
+			else if (_touchButton.isClicked)
 			{
 				SetState(StateId.Login);
+			}
+		}
+
+		// 設定とマニフェストを読み直してから、キャッシュに無いか古いアセットを全てダウンロードする
+		private void StateAssetDownloadAll()
+		{
+			if (_downloadAllRequest == null)
+			{
+				_assetDownloadAllFlow.Update();
+				if (_assetDownloadAllFlow.IsFinished())
+				{
+					_downloadAllFinished = false;
+					_downloadAllRequest = AssetManager.DownloadAll(() => _downloadAllFinished = true);
+				}
+				return;
+			}
+			_progress.text = _commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_DOWNLOADING) + " " + (int)(_downloadAllRequest.GetProgress() * 100.0f) + "%";
+			if (_downloadAllFinished)
+			{
+				SetState(StateId.Touch);
+			}
+		}
+
+		private void StateContact()
+		{
+			_contact.Update();
+			if (_contact.IsFinished())
+			{
+				// 閉じたお問い合わせの窓はしまい、次に開くときに resume する
+				_uiWebView.setSuspendImmediately();
+				SetState(StateId.Touch);
 			}
 		}
 
@@ -251,6 +333,17 @@ namespace Briletro
 			touch.anchorMin = Vector2.zero;
 			touch.anchorMax = Vector2.one;
 			touch.sizeDelta = Vector2.zero;
+
+			Object texture = UIResource.getResource(UIPreset.GetCommonTexture());
+			_downloadAllButton = _uiCreator.CreateChoiceButton(_bg.rectTransform, texture, 128, 64, _commonMessage.GetMessage(CommonMsgNo.TITLE_MSG_ASSET_DOWNLOAD_ALL));
+			_downloadAllButton.SetPosition(-80.0f, -280.0f);
+			_contactButton = _uiCreator.CreateChoiceButton(_bg.rectTransform, texture, 128, 64, _commonMessage.GetMessage(CommonMsgNo.TITLE_MSG_CONTACT_US));
+			_contactButton.SetPosition(80.0f, -280.0f);
+
+			_progress = _uiCreator.CreateText();
+			_progress.gameObject.name = "Progress";
+			_progress.rectTransform.SetParent(_bg.rectTransform, false);
+			_progress.rectTransform.anchoredPosition = new Vector2(0.0f, -220.0f);
 
 			_connectingIcon = new LegacyUIConnectingIcon();
 			_connectingIcon.Create(UICanvasManager.getInstance().getCanvas((int)UICanvasCamera.FixedNormal).canvasTransform, _uiCreator);

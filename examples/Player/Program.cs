@@ -44,6 +44,8 @@ public static class Program
 			catch (Exception e) { Console.WriteLine("error: " + e.Message); }
 		}
 		EngineLoop.SendToAll("OnApplicationQuit");
+		// As the engine on quit: then the objects are destroyed (OnDestroy)
+		foreach (var root in EngineLoop.RootObjects) UnityEngine.Object.DestroyImmediate(root);
 		return 0;
 	}
 

@@ -1,9 +1,10 @@
-// Stand-in for the game's web servers (platform config, sign-in ids, the web APIs the title asks): an HTTP listener on the
-// configured address (this machine) that answers from the world file.
+// Stand-in for the game's web servers (platform config, sign-in ids, the web APIs the title asks, the asset bundles): an
+// HTTP listener on the configured address (this machine) that answers from the world file and the assets folder.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
 using System.Threading;
@@ -15,11 +16,15 @@ namespace GameServer
 		private static HttpListener _listener;
 		// Sign-in tokens handed out, with the id each belongs to
 		private static readonly Dictionary<string, string> _tokens = new Dictionary<string, string>();
+		// The files served under the config's asset address (name below it: bytes): the bundles of the assets folder, the
+		// group manifest listing them and the root manifest listing the group, made from the files at start
+		private static Dictionary<string, byte[]> _assets;
 
 		/// <summary>Starts answering under baseUrl ("http://localhost:8080/"); Server.Start must have loaded the world.</summary>
 		public static void Start(string baseUrl)
 		{
 			Stop();
+			LoadAssets();
 			_listener = new HttpListener();
 			_listener.Prefixes.Add(baseUrl.EndsWith("/") ? baseUrl : baseUrl + "/");
 			_listener.Start();
@@ -67,10 +72,12 @@ namespace GameServer
 			{
 				return PlatformConfig();
 			}
-			if (path.EndsWith("/manifest/root.mfs"))
+			foreach (KeyValuePair<string, byte[]> asset in _assets)
 			{
-				// The asset manifest (int count, then name and hash each): no asset groups are served here
-				return new byte[4];
+				if (path.EndsWith("/" + asset.Key))
+				{
+					return asset.Value;
+				}
 			}
 			if (path.EndsWith("/auth_create"))
 			{
@@ -103,6 +110,34 @@ namespace GameServer
 				}
 			}
 			return null;
+		}
+
+		private static void LoadAssets()
+		{
+			string folder = Path.Combine(AppContext.BaseDirectory, "assets");
+			var bundles = new SortedDictionary<string, byte[]>(StringComparer.Ordinal);
+			foreach (string file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories))
+			{
+				bundles[Path.GetRelativePath(folder, file).Replace('\\', '/')] = File.ReadAllBytes(file);
+			}
+			var groups = new SortedDictionary<string, byte[]>(StringComparer.Ordinal) { { "manifest/assets.mfs", Manifest(bundles) } };
+			_assets = new Dictionary<string, byte[]>(bundles);
+			_assets["manifest/assets.mfs"] = groups["manifest/assets.mfs"];
+			_assets["manifest/root.mfs"] = Manifest(groups);
+		}
+
+		/// <summary>An asset manifest: int count, then each file's name (length-prefixed UTF-8) and the MD5 of its bytes.</summary>
+		private static byte[] Manifest(SortedDictionary<string, byte[]> files)
+		{
+			var ms = new MemoryStream();
+			var w = new BinaryWriter(ms);
+			w.Write(files.Count);
+			foreach (KeyValuePair<string, byte[]> f in files)
+			{
+				w.Write(f.Key);
+				w.Write(MD5.HashData(f.Value));
+			}
+			return ms.ToArray();
 		}
 
 		private static byte[] Text(string text)

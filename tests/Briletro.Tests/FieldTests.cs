@@ -25,6 +25,35 @@ namespace Briletro.Tests
 			Assert.NotNull(beno);
 		}
 
+		// The title's 追加数据下载 downloads the web stand-in's listed bundles into the data folder (下载中 100%); started again on
+		// that folder, the title finds them current and downloads none.
+		[Fact]
+		public void TitleDownloadsTheListedAssetsOnce()
+		{
+			GameMain main = Play.Start();
+			string data = EngineLoop.DataFolder;
+			string[] bundles = { "extra/extra_1.unity3d", "extra/extra_2.unity3d" };
+			System.Func<string, string> cached = name => System.IO.Path.Combine(data, "c", name);
+			DownloadAll(main);
+			var written = System.Array.ConvertAll(bundles, b => System.IO.File.GetLastWriteTimeUtc(cached(b)));
+			Play.Stop(main);
+			main = Play.Start(data);
+			DownloadAll(main);
+			Play.Stop(main);
+
+			foreach (string b in bundles)
+			{
+				Assert.Equal(System.IO.File.ReadAllBytes(System.IO.Path.Combine(System.AppContext.BaseDirectory, "assets", b)), System.IO.File.ReadAllBytes(cached(b)));
+			}
+			Assert.Equal(written, System.Array.ConvertAll(bundles, b => System.IO.File.GetLastWriteTimeUtc(cached(b))));
+		}
+
+		static void DownloadAll(GameMain main)
+		{
+			Play.ClickText("追加数据下载");
+			Play.Until(main, () => GameObject.Find("Progress").GetComponent<UnityEngine.UI.Text>().text == "下载中 100%");
+		}
+
 		// The server has the character where its last move left it: the field places the leader there.
 		[Fact]
 		public void FieldEntryPlacesTheLeaderWhereTheServerKeptIt()

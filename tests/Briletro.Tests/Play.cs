@@ -14,10 +14,11 @@ namespace Briletro.Tests
 			return o.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 		}
 
-		public static GameMain Start()
+		// On a new data folder, or on data (a program started again on the folder it left)
+		public static GameMain Start(string data = null)
 		{
 			Clear();
-			EngineLoop.DataFolder = Path.Combine(Path.GetTempPath(), "briletro-play-" + System.Guid.NewGuid().ToString("N"));
+			EngineLoop.DataFolder = data ?? Path.Combine(Path.GetTempPath(), "briletro-play-" + System.Guid.NewGuid().ToString("N"));
 			Program.StartServer();
 			return new GameObject("GameMain").AddComponent<GameMain>();
 		}
