@@ -142,6 +142,7 @@ namespace Briletro
 			fieldContext.actionPointManager = new MapActionPointManager();
 			fieldContext.triggerManager = new TriggerManager();
 			fieldContext.routeTableManager = new RouteTableManager();
+			fieldContext.routeTableManager.LoadFile("route");
 			fieldContext.warehouseManager = new WarehouseManager(fieldContext, userData);
 			fieldContext.housingManager = new HousingManager();
 			fieldContext.groupBattleInfo = new GroupBattleInfo();
@@ -273,6 +274,7 @@ namespace Briletro
 				case FieldState.AlbumMode: sceneDirector.StateAlbumMode(); break;
 				case FieldState.SelectChoiceMode: sceneDirector.StateSelectChoiceMode(); break;
 				case FieldState.SelectListMode: sceneDirector.StateSelectListMode(); break;
+				case FieldState.SelectNumberMode: sceneDirector.StateSelectNumberMode(); break;
 				case FieldState.HousingMenuMode: sceneDirector.StateHousingMenuMode(); break;
 				case FieldState.HousingEditMode: sceneDirector.StateHousingEditMode(); break;
 				case FieldState.HousingRoomMenu: sceneDirector.StateHousingRoomMenu(); break;

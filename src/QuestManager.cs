@@ -33,6 +33,10 @@ namespace Briletro
 			_saveData = field.saveData;
 			_scriptEventPlayer = new ScriptEventPlayer(field.uiCommon.uiPopupMessageManager, fieldMessage, field.fieldContext.characterManager, field.fieldContext.mapManager,
 			                                           this, field.sceneList, field, field.uiCreator, field.masterDatas, field.saveData, field.userData);
+			// クエストのメッセージはフィールド開始時に読み始め、スクリプトが使う時には届いているようにする
+			foreach (var quest in _masterDatas.masterQuestData.records) {
+				GetMessage(quest.id);
+			}
 		}
 
 		// クエストスクリプトを 1 フレーム進める。実行中なら true
@@ -134,7 +138,7 @@ namespace Briletro
 			return found;
 		}
 
-		// クエストのメッセージ (messages/<messageName>.msg)。一度読んだら使い回す
+		// クエストのメッセージ (messages/<messageName>.msg)。読み込みは非同期で、届いたら中身が入る。一度読んだら使い回す
 		public Message GetMessage(int questId)
 		{
 			Message message;
@@ -142,9 +146,11 @@ namespace Briletro
 				message = new Message();
 				var data = _masterDatas.masterQuestData.GetById(questId);
 				if (data != null && !string.IsNullOrEmpty(data.messageName)) {
-					IResource res = ResourceManager.Load(_saveData.GetLanguagePath("messages/", data.messageName + ".msg"));
-					message.Load(res.GetResource());
-					ResourceManager.UnloadImmidiate(res);
+					IResource res = null;
+					res = ResourceManager.Load(_saveData.GetLanguagePath("messages/", data.messageName + ".msg"), (param, asset, result) => {
+						message.Load(asset);
+						ResourceManager.UnloadImmidiate(res);
+					});
 				}
 				_messages[questId] = message;
 			}
