@@ -308,6 +308,8 @@ namespace Briletro
         {
             SetState(StateId.Cutscene);
 
+            // The field holds the player only while a cutscene plays (FieldMain.TransitionCutsceneMode), so the replay makes its own.
+            fieldMain.sceneList.cutscenePlayer = new CutscenePlayer(cutsceneData);
             fieldMain.sceneList.cutscenePlayer.LoadCutsceneScript(cutsceneData.scriptName, "CutsceneOnStart", cutsceneData.flags);
             fieldMain.sceneList.cutscenePlayer.Start();
 
@@ -330,6 +332,8 @@ namespace Briletro
             // back, and the menu returns to the scene list it was started from.
             if (!fieldMain.sceneList.cutscenePlayer.IsRun())
             {
+                fieldMain.sceneList.cutscenePlayer.Destroy();
+                fieldMain.sceneList.cutscenePlayer = null;
                 if (stereoCameraType != FieldStereoCameraType.None)
                 {
                     fieldMain.ChangeVRMode(FieldStereoCameraType.None);

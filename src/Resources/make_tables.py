@@ -116,8 +116,8 @@ for table in (face, hair, avatar_face, avatar_hair, avatar_top, avatar_bottom, m
 # conditionArg2 compOperator compValue executeType executeValue1..5
 def map_script(): write_rows("map_script", 2, "iBbbbiibiBiiiii")
 map_script()
-# cutscenes (MasterCutsceneData v3): id category categoryID globalFlag flags scriptName (title, description: empty)
-def cutscene(): write_rows("cutscene", 3, "ibihbsbb")
+# cutscenes (MasterCutsceneData v3): id category categoryID globalFlag flags scriptName title description
+def cutscene(): write_rows("cutscene", 3, "ibihbsuu")
 cutscene()
 # map 1001's NPCs (MasterMapNpcData v2): id nameId avatarId position x y z rotationY flags iconType npcPcIndex fieldAIId scriptName scriptId
 def npc_1001(): write_rows("npc_1001", 2, "iiifffhbbbisi", "system")
