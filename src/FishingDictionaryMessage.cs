@@ -3,11 +3,11 @@ namespace Briletro
 {
 	public static class FishingDictionaryMessage
 	{
-		// Nothing in src fixes these numbers: numbered from 10 (after the 1-9 the fish list uses) in
-		// the order callers first use them.
+		// Nothing in src fixes these numbers: numbered from 16 (after the 1-15 of FishingDictionaryMsgNo, the fish list's
+		// texts and size units) in the order callers first use them.
 		public enum ID
 		{
-			BigFishPreview = 10,
+			BigFishPreview = 16,
 			NoData,
 			NoDataExplanation,
 			Title,

@@ -152,7 +152,7 @@ namespace Briletro
 			{
 			case FishResultCalculator.RewardType.Fish:
 				size = (int)calc.CalcSize();
-				message = calc.fishName + "\n" + GetMessage(FishingMsgNo.FISHING_SIZE) + " " + FishingUtil.Sizemm(size, _fieldContext.messageResource.fishingMessage);
+				message = calc.fishName + "\n" + GetMessage(FishingMsgNo.FISHING_SIZE) + " " + FishingUtil.Sizemm(size, _fieldContext.messageResource.fishingDictionaryMessage);
 				break;
 			case FishResultCalculator.RewardType.Treasure:
 				message = calc.fishName;
@@ -167,7 +167,7 @@ namespace Briletro
 				return;
 			}
 
-			_fieldContext.sendBuffer.SendTryFishing(_bait.uniqueId, drop.id, size);
+			_fieldContext.sendBuffer.SendTryFishing(_bait.uniqueId, drop.rewardId, size);
 			_result = _fishingPointId;
 			if (message == null)
 			{

@@ -201,10 +201,18 @@ namespace GameServer
 				}
 				break;
 			case ReqTryFishing:
-				// the catch is the client's draw; the server takes one bait for it
+				// the catch is the client's draw (the drop's reward id): the server takes one bait for it and gives the catch's item
 				lock (_used)
 				{
-					events.Add(UseItem(request.Get(0, 0L), 0, 0));
+					int caught = 0;
+					foreach (JsonElement d in World.fishDrops.EnumerateArray())
+					{
+						if (d.GetProperty("rewardId").GetInt32() == request.GetInt(1))
+						{
+							caught = d.GetProperty("itemId").GetInt32();
+						}
+					}
+					events.Add(UseItem(request.Get(0, 0L), caught, 1));
 				}
 				break;
 			case ReqAlstCardBattle:

@@ -188,10 +188,10 @@ namespace GameServer
 					break;
 				}
 			case ReqCaughtFish:
-				// a catch (answered by the mini-games' part): a drop the world names a fish goes in the character's dictionary
+				// a catch (answered by the mini-games' part): a catch the world names a fish goes in the character's dictionary
 				foreach (JsonElement d in World.fishDrops.EnumerateArray())
 				{
-					if (d.GetProperty("dropId").GetInt32() == request.GetInt(1))
+					if (d.GetProperty("rewardId").GetInt32() == request.GetInt(1) && d.TryGetProperty("fishId", out _))
 					{
 						lock (_caught)
 						{

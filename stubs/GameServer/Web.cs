@@ -99,7 +99,8 @@ namespace GameServer
 			{
 				if (path.EndsWith(api.Key))
 				{
-					return Text(api.Value.GetRawText());
+					// a page (a string) as it is, an API's answer as JSON
+					return Text(api.Value.ValueKind == JsonValueKind.String ? api.Value.GetString() : api.Value.GetRawText());
 				}
 			}
 			return null;

@@ -84,7 +84,7 @@ namespace GameServer
 		public JsonElement warps { get; set; }
 		// the home points (the map each is on) a character may set as its respawn point
 		public JsonElement homePoints { get; set; }
-		// the fishing drops that are fish: drop id and the fish (master/fish) it is
+		// the fishing catches: the drop's reward id the client reports, the item it gives and, for a fish, the fish (master/fish) it is
 		public JsonElement fishDrops { get; set; }
 		// the present box each character starts with: box id, item id and count or gold
 		public JsonElement presents { get; set; }
