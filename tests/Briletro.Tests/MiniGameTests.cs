@@ -23,8 +23,9 @@ namespace Briletro.Tests
 			return count;
 		}
 
-		// Jobs 40, 41: a tap on the field with the leader by map 1001's fishing point fishes (a tap on the bite lands the
-		// drop table's catch, the server takes a bait), by its mining point mines (confirmed: the server gives the drop).
+		// Jobs 40, 41, 29: a tap on the field with the leader by map 1001's fishing point fishes (a tap on the bite lands the
+		// drop table's catch, a fish: the server takes a bait and gives it, and the fish dictionary shows it caught), by its
+		// mining point mines (confirmed: the server gives the drop).
 		[Fact]
 		public void FieldTapFishesAndMinesAtTheMapsPoints()
 		{
@@ -36,8 +37,8 @@ namespace Briletro.Tests
 			Play.Until(main, () => Play.Get(field.sceneList.fishing, "_state").ToString() == "Hit", 120);
 			Play.Click(panel);
 			var result = (UIPopupWindow)Play.Get(field.sceneList.fishing, "_popup");
-			Play.Frames(10);
-			bool caught = System.Array.Exists(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "兽骨");
+			Play.Until(main, () => Count(bag, 100012) == 1, 60);
+			bool caught = System.Array.Exists(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "小鲫鱼");
 			int baits = Count(bag, 100003);
 			Answer(result, 0);
 			FieldState afterFishing = field.GetState();
@@ -49,11 +50,19 @@ namespace Briletro.Tests
 			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
 			int bones = Count(bag, 100002);
 			FieldState afterMining = field.GetState();
+			Play.NaviMenu(field, "其他");
+			Play.Frames(20);
+			Play.ClickText("图鉴");
+			Play.Frames(20);
+			Play.ClickText("鱼类图鉴");
+			Play.Until(main, () => Program.ByText("1:小鲫鱼") != null, 60);
+			bool inDictionary = Program.ByText("钓到次数 1") != null;
 			Play.Stop(main);
 
 			Assert.Equal((FieldState.Fishing, FieldState.WalkNormal), (fishing, afterFishing));
 			Assert.True(caught);
 			Assert.Equal(2, baits);
+			Assert.True(inDictionary);
 			Assert.Equal((FieldState.Mining, FieldState.WalkNormal), (mining, afterMining));
 			Assert.Equal(2, bones);
 		}

@@ -67,13 +67,28 @@ namespace Briletro.Tests
 			Assert.False(menuLeft);
 		}
 
-		// Job 31: 成就 (second side panel page) opens the quest menu on the achievements the server lists with their
-		// progress; a met one's 领取 shows its reward, whose 领取 button takes it (gold and item to the bag), and the
-		// row moves to the achieved list; a second claim of it is refused
+		// Job 31: the Guide offers quest 66, the Innkeeper's script shows its message, clears it and opens its reward screen,
+		// whose 注册 takes the reward (quest reward 1003: gold 100 and 回复药). 成就 (second side panel page) opens the quest
+		// menu on the achievements the server lists with their progress; a met one's 领取 shows its reward, whose 领取
+		// button takes it (gold and item to the bag), and the row moves to the achieved list; a second claim of it is refused
 		[Fact]
 		public void AchievementRewardIsTakenOnceAndMovesToTheAchievedList()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
+			Character leader = field.GetLeaderCharacter();
+			leader.Position = field.fieldContext.characterManager.GetActorById(5001).Position + new Vector3(0f, 0f, -1f);
+			Play.Click(GameObject.Find("FieldTouchPanel"));
+			Play.Until(main, () => field.saveData.IsQuestOffer(66) && !field.sceneList.actorScriptPlayer.IsRun(), 60);
+			leader.Position = field.fieldContext.characterManager.GetActorById(5018).Position + new Vector3(0f, 0f, 1f);
+			Play.Click(GameObject.Find("FieldTouchPanel"));
+			Play.Until(main, () => Row("你是来帮忙的吧？谢谢你！这是一点谢礼。") != null, 60);
+			Play.Frames(10);
+			Play.ClickText("OK");
+			Play.Until(main, () => field.GetState() == FieldState.QuestRewardMode, 60);
+			Play.ClickText("注册");
+			Play.Until(main, () => field.userData.inventory.gold.money == 1100 && field.GetState() == FieldState.WalkNormal, 120);
+			bool cleared = field.saveData.IsQuestComplete(66) && !field.saveData.IsQuestOffer(66);
+
 			Play.SideMenu(field, "其他");
 			Play.Frames(20);
 			Play.ClickText("成就");
@@ -83,7 +98,7 @@ namespace Briletro.Tests
 			Play.Click(Row("领取"));
 			Play.Frames(20);
 			Play.Click(ButtonObject(((UIMenuButton[])Play.Get(Play.Get(menu, "_uiTrade"), "_buttons"))[0]));
-			Play.Until(main, () => field.userData.inventory.gold.money != 1000);
+			Play.Until(main, () => field.userData.inventory.gold.money != 1100);
 			int gold = field.userData.inventory.gold.money, potions = field.userData.inventory.bag.CheckExistCountByMstId(100001);
 			Play.Frames(10);
 			bool metRowLeft = Row("晨曦镇的访客") != null, taken = Row("已领取奖励。") != null;
@@ -94,15 +109,17 @@ namespace Briletro.Tests
 			bool refused = Row("没有可领取的奖励。") != null;
 			Play.Stop(main);
 
-			Assert.Equal(1100, gold);
-			Assert.Equal(6, potions);
+			Assert.True(cleared);
+			Assert.Equal(1200, gold);
+			Assert.Equal(7, potions);
 			Assert.False(metRowLeft);
 			Assert.True(taken);
 			Assert.True(refused);
 		}
 
 		// Job 11: map 1001's enter script asks Mio (13800000003) its choice; 不用了 (tag 2) closes the choice, the field walks
-		// again and the script goes on: the guide answers that tag (line 3)
+		// again and the script goes on: the guide answers that tag (line 3). The Ferryman's list from the choice table
+		// (master/choice 1): 猜数字's button opens the number prompt, whose keypad's 7 and OK the script answers as right
 		[Fact]
 		public void ScriptChoiceClosesAndTheScriptAnswersTheTagPicked()
 		{
@@ -115,11 +132,51 @@ namespace Briletro.Tests
 			string said = Said(field);
 			FieldState state = field.GetState();
 			bool closed = field.sceneList.scriptChoicesMenu == null;
+
+			field.GetLeaderCharacter().Position = field.fieldContext.characterManager.GetActorById(5020).Position + new Vector3(0f, 0f, -1f);
+			Play.Click(GameObject.Find("FieldTouchPanel"));
+			Play.Until(main, () => field.GetState() == FieldState.SelectListMode && Row("猜数字") != null, 60);
+			Play.Click(System.Array.Find(Row("猜数字").transform.parent.GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text == "选择").gameObject);
+			Play.Until(main, () => field.GetState() == FieldState.SelectNumberMode, 60);
+			Play.Frames(10);
+			UIPopupWindow prompt = ((UIScriptChoices)Play.Get(field.sceneList.scriptChoicesMenu, "_uiScriptChoices"))._inputNumber;
+			Play.Click(((CanvasPartsBase)Play.Get(Play.Get(Play.Get(prompt.getUIInputNumber(), "uiInputTextArea"), "uiButton"), "objButton")).gameObject);
+			Play.Frames(5);
+			var keys = (UIMenuButton[])Play.Get(Play.Get(prompt.getUIInputNumber(), "uiNumberButtons"), "uiButton");
+			foreach (int key in new[] { 10, 6, 11 })	// clear, 7, enter
+			{
+				Play.Click(ButtonObject(keys[key]));
+				Play.Frames(5);
+			}
+			Play.Click(ButtonObject(prompt.getButton(1)));
+			Play.Until(main, () => Said(field) == "Ferryman：猜对了！就是7。", 120);
+			string answered = Said(field);
 			Play.Stop(main);
 
 			Assert.True(closed);
 			Assert.Equal(FieldState.WalkNormal, state);
 			Assert.Equal("Guide：有需要再来找我。", said);
+			Assert.Equal("Ferryman：猜对了！就是7。", answered);
+		}
+
+		// Job 34: the album (navi menu 其他, 相册) lists main quest 65, which Rika cleared, by its cutscene (master/cutscene 2);
+		// its 选择 lists the scene, whose 播放 replays it with the field's cutscene player; the scene list is back after it
+		[Fact]
+		public void AlbumReplaysTheSceneOfAClearedQuest()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Play.NaviMenu(field, "其他");
+			Play.Frames(20);
+			Play.ClickText("相册");
+			Play.Until(main, () => Row("铁匠的委托") != null, 60);
+			Play.ClickText("选择");
+			Play.ClickText("播放");
+			Play.Until(main, () => field.sceneList.cutscenePlayer != null, 30);
+			Play.Until(main, () => field.sceneList.cutscenePlayer == null && Play.Get(field.sceneList.albumMenu, "stateId").ToString() == "UpdateSceneList", 300);
+			bool listBack = Row("播放") != null;
+			Play.Stop(main);
+
+			Assert.True(listBack);
 		}
 
 		// Job 54: the system menu's 截图 closes the menu and saves the screen as a PNG in the device's camera folder (the
@@ -168,7 +225,7 @@ namespace Briletro.Tests
 		}
 
 		// Job 24: the system menu's 公告 (dragged into the list's touch area) opens the information page in the web view titled
-		// 公告 (network error checks off while it is open); its × closes it back to the system menu
+		// 公告 (network error checks off while it is open), the web stand-in's page shown; its × closes it back to the system menu
 		[Fact]
 		public void InformationPageOpensFromTheSystemMenuAndClosesBackToIt()
 		{
@@ -181,12 +238,15 @@ namespace Briletro.Tests
 			HelpMenuMain help = field.sceneList.helpMenu;
 			object page = Play.Get(help, "_uiWebView");
 			bool titled = (string)Play.Get(page, "title") == "公告" && field.fieldContext.networkErrorCheckDisabled;
+			GameObject shown = GameObject.Find("WebViewPage");	// the web view's page, loaded from the platform config's information address
+			bool loaded = shown != null && shown.GetComponent<UnityEngine.UI.Text>().text.Contains("欢迎来到晨曦镇");
 			Play.Click(ButtonObject((UIMenuButton)Play.Get(page, "uiCloseButton")));
 			Play.Until(main, () => field.GetState() == FieldState.SystemMenuMode, 30);
 			bool closed = help.IsFinished() && field.sceneList.helpMenu == null, checks = !field.fieldContext.networkErrorCheckDisabled;
 			Play.Stop(main);
 
 			Assert.True(titled);
+			Assert.True(loaded);
 			Assert.True(closed);
 			Assert.True(checks);
 		}
