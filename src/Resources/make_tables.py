@@ -116,8 +116,8 @@ for table in (face, hair, avatar_face, avatar_hair, avatar_top, avatar_bottom, m
 # conditionArg2 compOperator compValue executeType executeValue1..5
 def map_script(): write_rows("map_script", 2, "iBbbbiibiBiiiii")
 map_script()
-# cutscenes (MasterCutsceneData v3): id category categoryID globalFlag flags scriptName (title, description: empty)
-def cutscene(): write_rows("cutscene", 3, "ibihbsbb")
+# cutscenes (MasterCutsceneData v3): id category categoryID globalFlag flags scriptName title description
+def cutscene(): write_rows("cutscene", 3, "ibihbsuu")
 cutscene()
 # map 1001's NPCs (MasterMapNpcData v2): id nameId avatarId position x y z rotationY flags iconType npcPcIndex fieldAIId scriptName scriptId
 def npc_1001(): write_rows("npc_1001", 2, "iiifffhbbbisi", "system")
@@ -244,3 +244,15 @@ def equip_core_slot(): write_rows("equip_core_slot", 1, "iibibi")
 equip_core_slot()
 def ability_effect(): write_rows("ability_effect", 1, "ibibhhiiib")
 ability_effect()
+# script list choices (MasterChoiceData v1): id name description buttonName tag requireProgress
+def choice(): write_rows("choice", 1, "iuuuii")
+choice()
+def quest_progress(): write_rows("quest_progress", 1, "iau" + "ib" * 9 + "ibifff")
+quest_progress()
+def quest_event(): write_rows("quest_event", 2, "ibbbuuifffhiiiiib")
+quest_event()
+def mission_achievement(): write_rows("mission_achievement", 1, "ibuuiiibb")
+mission_achievement()
+# the world's map routes (RouteTableManager: version, node format 1, count, then mapId type cost next mapId)
+def route(): write_rows("route", 1, "ibbi", "system/route")
+route()
