@@ -100,6 +100,10 @@ namespace Briletro
 		private bool _paused;
 		private bool _enterFieldSent;
 		private List<LoginBonusParameter> _loginBonuses;
+		// Web の答え: 見せる復帰キャンペーンのトピック ID (-1: なし) と離れていた日数、見せる広告 (トピック) があるか
+		private int _comebackTopicId = -1;
+		private int _comebackElapsedDays;
+		private bool _advertisingDue;
 		// 釣り場・採掘場に手の届く距離 (m)
 		private const float ActionPointReach = 2.0f;
 		// 入場したマップのオブジェクト表とマップスクリプトを読み込み中
@@ -175,6 +179,8 @@ namespace Briletro
 			fieldContext.messageResource.Load(saveData);
 			UIResource.commonInit(saveData);
 			UIResource.fieldInit(saveData);
+			saveData.waitComebackCheck = true;
+			saveData.waitAdvertisingCheck = true;
 			SetState(FieldState.Load);
 		}
 
@@ -550,6 +556,10 @@ namespace Briletro
 				sceneDirector.TransitionSurpriseItemPresentMenuMode();
 				return;
 			}
+			if (UpdateAdvertising())
+			{
+				return;
+			}
 			// シンボルとの戦闘が決まった (TrySymbolBattle の応答)
 			EnterBattleEvent enterBattle = netField.PopEnterBattleEvent();
 			if (enterBattle != null)
@@ -576,6 +586,76 @@ namespace Briletro
 					mapScriptPlayer.TriggerInEvent(entered.id);
 				}
 			}
+		}
+
+		// 入場後に復帰キャンペーン、次に広告 (トピック) を Web に一度ずつ尋ね、あれば歩行中に見せる (断ったものは見せない)。
+		// その結果 (comebackResult, advertisingResult) のページを先に開く
+		private bool UpdateAdvertising()
+		{
+			if (saveData.waitComebackCheck)
+			{
+				saveData.waitComebackCheck = false;
+				UrlConnection connection = UrlConnectionFactory.Create(eWebAPIName.CheckComeback, authenticate, gameConfigData);
+				connection.connectionDidFinishLoading = (c) => {
+					var data = JsonDecoder.Decode(c.GetText()) as Dictionary<string, object>;
+					if (data != null && data.GetBool("is_comeback") && !saveData.declineComeback)
+					{
+						_comebackTopicId = data.GetInt("topic_id");
+						_comebackElapsedDays = data.GetInt("elapsed_days");
+					}
+					CheckAdvertising();
+				};
+				connection.didFailWithError = (c) => { CheckAdvertising(); };
+				connection.Start();
+			}
+			if (OpenAdvertisingPage(ref comebackResult) || OpenAdvertisingPage(ref advertisingResult))
+			{
+				return true;
+			}
+			if (_comebackTopicId >= 0)
+			{
+				sceneDirector.TransitionComeback(authenticate, _comebackTopicId, _comebackElapsedDays);
+				_comebackTopicId = -1;
+				return true;
+			}
+			if (_advertisingDue)
+			{
+				_advertisingDue = false;
+				sceneDirector.TransitionAdvertising(authenticate);
+				return true;
+			}
+			return false;
+		}
+
+		private void CheckAdvertising()
+		{
+			if (!saveData.waitAdvertisingCheck || saveData.declineAdvertising)
+			{
+				return;
+			}
+			saveData.waitAdvertisingCheck = false;
+			UrlConnection connection = UrlConnectionFactory.Create(eWebAPIName.TopicList, authenticate, gameConfigData);
+			connection.connectionDidFinishLoading = (c) => {
+				List<object> topics = JsonDecoder.Decode(c.GetText()) as List<object>;
+				_advertisingDue = topics != null && topics.Count > 0;
+			};
+			connection.Start();
+		}
+
+		// 広告・復帰キャンペーンで選ばれたページ: Web ショップのその分類、またはプレゼントボックス
+		private bool OpenAdvertisingPage(ref AdvertisingResult result)
+		{
+			AdvertisingResult page = result;
+			result = AdvertisingResult.NONE;
+			switch (page)
+			{
+				case AdvertisingResult.GACHA: sceneDirector.TransitionWebShopMode(false, WebShopBootType.Gacha, 0); return true;
+				case AdvertisingResult.GEM: sceneDirector.TransitionWebShopMode(false, WebShopBootType.GemShop, 0); return true;
+				case AdvertisingResult.CHANGE: sceneDirector.TransitionWebShopMode(false, WebShopBootType.Change, 0); return true;
+				case AdvertisingResult.GOODS: sceneDirector.TransitionWebShopMode(false, WebShopBootType.Shop, 0); return true;
+				case AdvertisingResult.PRESENT: sceneDirector.TransitionPresentBoxMenuMode(false); return true;
+			}
+			return false;
 		}
 
 		// タップで選ばれた他のプレイヤーへのメニュー (歩行中と、それを教えるチュートリアルの間)

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Text;
 using System.Text.Json;
@@ -15,11 +16,17 @@ namespace GameServer
 		private static HttpListener _listener;
 		// Sign-in tokens handed out, with the id each belongs to
 		private static readonly Dictionary<string, string> _tokens = new Dictionary<string, string>();
+		// The topics each account hid (TopicHide), kept while the world lasts
+		private static readonly Dictionary<string, HashSet<int>> _hiddenTopics = new Dictionary<string, HashSet<int>>();
 
 		/// <summary>Starts answering under baseUrl ("http://localhost:8080/"); Server.Start must have loaded the world.</summary>
 		public static void Start(string baseUrl)
 		{
 			Stop();
+			lock (_hiddenTopics)
+			{
+				_hiddenTopics.Clear();
+			}
 			_listener = new HttpListener();
 			_listener.Prefixes.Add(baseUrl.EndsWith("/") ? baseUrl : baseUrl + "/");
 			_listener.Start();
@@ -95,6 +102,10 @@ namespace GameServer
 				}
 				return path.EndsWith("/auth_check") ? Text(known ? "true" : "false") : Text(known ? id : string.Empty);
 			}
+			if (path.EndsWith("/utility/topic_list/") || path.EndsWith("/utility/topic_hiding_register/") || path.EndsWith("/comeback/comeback_reward_grant/"))
+			{
+				return Topics(path, System.Web.HttpUtility.ParseQueryString(new StreamReader(request.InputStream).ReadToEnd()));
+			}
 			foreach (KeyValuePair<string, JsonElement> api in Server.World.web)
 			{
 				if (path.EndsWith(api.Key))
@@ -103,6 +114,46 @@ namespace GameServer
 				}
 			}
 			return null;
+		}
+
+		/// <summary>The world's topics for the form's account (garnorex_id) that it has not hidden: the list (the comeback
+		/// campaign's topic only when its topic_id is asked), a topic hidden (TopicHide: the next lists leave it out), or the
+		/// comeback check (the account's comeback topic and its days away).</summary>
+		private static byte[] Topics(string path, System.Collections.Specialized.NameValueCollection form)
+		{
+			string account = form["garnorex_id"] ?? string.Empty;
+			lock (_hiddenTopics)
+			{
+				HashSet<int> hidden;
+				if (!_hiddenTopics.TryGetValue(account, out hidden))
+				{
+					_hiddenTopics[account] = hidden = new HashSet<int>();
+				}
+				if (path.EndsWith("/topic_hiding_register/"))
+				{
+					hidden.Add(int.Parse(form["topic_id"] ?? "0"));
+					return Text("{\"result\":true}");
+				}
+				var topics = new List<string>();
+				foreach (JsonElement t in Server.World.topics.EnumerateArray())
+				{
+					int id = t.GetProperty("topic_id").GetInt32();
+					bool to = t.GetProperty("to").EnumerateArray().Any(a => a.GetString() == account);
+					JsonElement days;
+					bool comeback = t.TryGetProperty("comebackDays", out days);
+					bool asked = path.EndsWith("/comeback_reward_grant/") ? comeback : form["topic_id"] != null ? form["topic_id"] == id.ToString() : !comeback;
+					if (!to || hidden.Contains(id) || !asked)
+					{
+						continue;
+					}
+					if (path.EndsWith("/comeback_reward_grant/"))
+					{
+						return Text("{\"is_comeback\":true,\"topic_id\":" + id + ",\"elapsed_days\":" + days.GetInt32() + "}");
+					}
+					topics.Add(t.GetRawText());
+				}
+				return Text(path.EndsWith("/comeback_reward_grant/") ? "{\"is_comeback\":false}" : "[" + string.Join(",", topics) + "]");
+			}
 		}
 
 		private static byte[] Text(string text)

@@ -94,6 +94,9 @@ namespace GameServer
 		public JsonElement groupFinders { get; set; }
 		public JsonElement achievements { get; set; }
 		public JsonElement loginBonus { get; set; }
+		// the web's topics (topic_id, the accounts they are for, title, text, button, category: the page it opens as the client's
+		// AdvertisingResult); one with comebackDays is the comeback campaign's, for an account away that many days
+		public JsonElement topics { get; set; }
 		// the trades the NPC shops offer (quest reward ids): what one trade costs (gold, items) and gives (gold, items as [id, count])
 		public JsonElement questRewards { get; set; }
 		// the recipes every character knows: what one make gives and takes (as quest rewards), and its minutes; compose slots

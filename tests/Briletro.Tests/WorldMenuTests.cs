@@ -211,6 +211,40 @@ namespace Briletro.Tests
 			Assert.Equal(FieldState.WalkNormal, state);
 		}
 
+		// Jobs 36, 42: Nao (13800000005) is away 30 days and has a topic: the field entry shows the comeback campaign, then the
+		// topic; 不再显示 declines each, and after a logout and a second sign-in (the kept account signs in itself) neither shows
+		[Fact]
+		public void TopicsShowAtFieldEntryAndStayDeclined()
+		{
+			void Decline(AdvertisingMain scene) => Play.Click(ButtonObject(((UIPopupWindow)typeof(AdvertisingMain)
+				.GetField("_popup", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(scene)).getButton(1)));
+			FieldMain field = Play.ToField(out GameMain main, "13800000005");
+			Play.Until(main, () => field.GetState() == FieldState.Comeback && Row("欢迎回来") != null);
+			Play.Frames(20);
+			Decline(field.sceneList.comebackCampain);
+			Play.Until(main, () => field.GetState() == FieldState.Advertising && Row("回复药礼包限时发售中！") != null);
+			Play.Frames(20);
+			Decline(field.sceneList.advertising);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal);
+			OpenSystemMenu(field);
+			DragUp(Object.FindObjectOfType<LegacyUITableView>().gameObject, 6000);
+			Play.Click(Row("登出"));
+			Play.Frames(20);
+			Play.Click(ButtonObject(((UIPopupWindow)Play.Get(field.sceneList.logoutMenu, "_alertYesNo")).getButton(1)));
+			Play.Until(main, () => GameObject.Find("Touch") != null);
+			Play.Click(GameObject.Find("Touch"));
+			Play.Until(main, () => GameObject.Find("btnChooseNorvelin") != null);
+			Play.Click(GameObject.Find("btnChooseNorvelin"));
+			Play.Until(main, () => Play.Get(main, "field") != null && ((FieldMain)Play.Get(main, "field")).GetState() == FieldState.WalkNormal);
+			field = (FieldMain)Play.Get(main, "field");
+			var clock = System.Diagnostics.Stopwatch.StartNew();
+			Play.Until(main, () => field.GetState() != FieldState.WalkNormal || clock.ElapsedMilliseconds > 1500);
+			FieldState state = field.GetState();
+			Play.Stop(main);
+
+			Assert.Equal(FieldState.WalkNormal, state);
+		}
+
 		// Job 25, play mode: 切换模式 offers the modes not in force; 单人模式 goes to the server with the re-entry of this
 		// map, which answers the mode now in force; the field walks again, and the choice then offers 多人模式, not 单人模式
 		[Fact]
