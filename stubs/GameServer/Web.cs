@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Security.Cryptography;
 using System.Text;
@@ -19,12 +20,18 @@ namespace GameServer
 		// The files served under the config's asset address (name below it: bytes): the bundles of the assets folder, the
 		// group manifest listing them and the root manifest listing the group, made from the files at start
 		private static Dictionary<string, byte[]> _assets;
+		// The topics each account hid (TopicHide), kept while the world lasts
+		private static readonly Dictionary<string, HashSet<int>> _hiddenTopics = new Dictionary<string, HashSet<int>>();
 
 		/// <summary>Starts answering under baseUrl ("http://localhost:8080/"); Server.Start must have loaded the world.</summary>
 		public static void Start(string baseUrl)
 		{
 			Stop();
 			LoadAssets();
+			lock (_hiddenTopics)
+			{
+				_hiddenTopics.Clear();
+			}
 			_listener = new HttpListener();
 			_listener.Prefixes.Add(baseUrl.EndsWith("/") ? baseUrl : baseUrl + "/");
 			_listener.Start();
@@ -102,6 +109,10 @@ namespace GameServer
 				}
 				return path.EndsWith("/auth_check") ? Text(known ? "true" : "false") : Text(known ? id : string.Empty);
 			}
+			if (path.EndsWith("/utility/topic_list/") || path.EndsWith("/utility/topic_hiding_register/") || path.EndsWith("/comeback/comeback_reward_grant/"))
+			{
+				return Topics(path, System.Web.HttpUtility.ParseQueryString(new StreamReader(request.InputStream).ReadToEnd()));
+			}
 			foreach (KeyValuePair<string, JsonElement> api in Server.World.web)
 			{
 				if (path.EndsWith(api.Key))
@@ -139,6 +150,46 @@ namespace GameServer
 				w.Write(MD5.HashData(f.Value));
 			}
 			return ms.ToArray();
+		}
+
+		/// <summary>The world's topics for the form's account (garnorex_id) that it has not hidden: the list (the comeback
+		/// campaign's topic only when its topic_id is asked), a topic hidden (TopicHide: the next lists leave it out), or the
+		/// comeback check (the account's comeback topic and its days away).</summary>
+		private static byte[] Topics(string path, System.Collections.Specialized.NameValueCollection form)
+		{
+			string account = form["garnorex_id"] ?? string.Empty;
+			lock (_hiddenTopics)
+			{
+				HashSet<int> hidden;
+				if (!_hiddenTopics.TryGetValue(account, out hidden))
+				{
+					_hiddenTopics[account] = hidden = new HashSet<int>();
+				}
+				if (path.EndsWith("/topic_hiding_register/"))
+				{
+					hidden.Add(int.Parse(form["topic_id"] ?? "0"));
+					return Text("{\"result\":true}");
+				}
+				var topics = new List<string>();
+				foreach (JsonElement t in Server.World.topics.EnumerateArray())
+				{
+					int id = t.GetProperty("topic_id").GetInt32();
+					bool to = t.GetProperty("to").EnumerateArray().Any(a => a.GetString() == account);
+					JsonElement days;
+					bool comeback = t.TryGetProperty("comebackDays", out days);
+					bool asked = path.EndsWith("/comeback_reward_grant/") ? comeback : form["topic_id"] != null ? form["topic_id"] == id.ToString() : !comeback;
+					if (!to || hidden.Contains(id) || !asked)
+					{
+						continue;
+					}
+					if (path.EndsWith("/comeback_reward_grant/"))
+					{
+						return Text("{\"is_comeback\":true,\"topic_id\":" + id + ",\"elapsed_days\":" + days.GetInt32() + "}");
+					}
+					topics.Add(t.GetRawText());
+				}
+				return Text(path.EndsWith("/comeback_reward_grant/") ? "{\"is_comeback\":false}" : "[" + string.Join(",", topics) + "]");
+			}
 		}
 
 		private static byte[] Text(string text)
