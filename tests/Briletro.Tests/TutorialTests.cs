@@ -154,6 +154,7 @@ namespace Briletro.Tests
 		public void HarvestTutorialEndsWithTheTradeAndTheQuestReward()
 		{
 			FieldMain field = ToTutor(out GameMain main, "更多", "采集");
+			int potions = field.userData.inventory.bag.CheckExistCountByMstId(100001);
 			Play.Until(main, () => field.sceneList.harvestTutorial != null && (int)Play.Get(field.sceneList.harvestTutorial, "_step") == 1, 300);
 			Play.Frames(60);
 			Tap(field, new Vector2(Screen.width * 0.5f, Screen.height * 0.5f));
@@ -164,10 +165,12 @@ namespace Briletro.Tests
 			Play.Click(((CanvasPartsBase)Play.Get(Play.Get(((UIFieldTrade)Play.Get(field.sceneList.harvestTutorial, "_tradeMenu")).getButton(0), "uiButton"), "objButton")).gameObject);
 			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && field.sceneList.harvestTutorial == null, 600);	// the reward's answer
 			bool ended = field.sceneList.harvestTutorial == null;
+			int rewarded = field.userData.inventory.bag.CheckExistCountByMstId(100001);
 			Play.Stop(main);
 
 			Assert.Contains("兽骨", trade);
 			Assert.True(ended);
+			Assert.Equal(potions + 1, rewarded);	// quest reward 1001's potion
 		}
 
 		// 换装: the status menu's 服装, the top slot, the guided 布衣 and its equip button: the tutorial shows success, the
