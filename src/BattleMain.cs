@@ -19,6 +19,9 @@ namespace Briletro
 		private BattleResult _result;
 		private int[] _skillIds;
 		private UIBattleDamageList _damageList;	// ダメージ数値などのポップアップ (戦闘画面ができたら)
+		// 届いた行動の演出待ち: 行動、そのスキルの演出スクリプト (無ければ null)、攻撃者と狙い
+		private List<(ActionData action, SkillScriptPlayer script, Character attacker, Character target)> _actions = new List<(ActionData, SkillScriptPlayer, Character, Character)>();
+		private float _scriptTime;				// 演出中のスクリプトが始まってからの秒数
 
 		public Vector3 encountPosition;
 		public Vector3 encountPlayerPosition;
@@ -76,10 +79,20 @@ namespace Briletro
 			UIBattleSkillPanel[] panels = uiBattle.uiControlPanel.uiSkillPanel;
 			for (int i = 0; i < panels.Length && _skillIds != null && i < _skillIds.Length; i++)
 			{
+				SkillData skill = _field.masterDatas.masterSkillData.GetById(_skillIds[i]);
 				panels[i].eachBattleInit();
-				panels[i].setSkillData(this, new BattleSkillData(_skillIds[i], _field.masterDatas.masterSkillData.GetById(_skillIds[i])), _field.saveData);
+				panels[i].setSkillData(this, new BattleSkillData(_skillIds[i], skill), _field.saveData);
 				panels[i].setPanelStep(UIBattleSkillPanel.SKILLPANEL_STEP.READY);
 				panels[i].checkEnablePush(this);
+				// スキルの演出スクリプトは先に読み始める (使ったときに読めていれば演出する)
+				new SkillScriptPlayer(this).LoadScript(skillScriptCache, skill.effectScriptName);
+			}
+			// 戦闘カメラは操作キャラから狙いの敵を見る (スキルの演出が終わるとこのカメラに戻る)
+			InitTarget();
+			Character current = GetCurrentCharacter();
+			if (current != null)
+			{
+				CameraManager.SetBattleCameraTarget(current, current.battleContext.GetLookAtTarget());
 			}
 			for (int i = 0; i < _characters.Count; i++)
 			{
@@ -117,6 +130,30 @@ namespace Briletro
 				}
 			}
 			effectController.Update();
+			// 届いた行動を順に演出する: スクリプトのあるものはそのコマンドが終わるまで (その間攻撃者はスクリプトで動く)、無いものはダメージの表示だけ
+			while (_actions.Count > 0)
+			{
+				var show = _actions[0];
+				if (show.script != null)
+				{
+					if (!show.attacker.skillScriptExecute)
+					{
+						show.attacker.skillScriptExecute = true;
+						show.attacker.battleContext.SetActionTarget(show.target);
+						_scriptTime = 0f;
+					}
+					_scriptTime += Time.deltaTime;
+					if (show.script.StackExecute(show.action, _scriptTime)) break;
+					show.attacker.skillScriptExecute = false;
+					show.script.EndBattleAction();
+					show.script.Destroy();
+				}
+				else
+				{
+					ShowDamage(show.action);
+				}
+				_actions.RemoveAt(0);
+			}
 			if (uiBattle == null && _battleResource.uiSkillUsingEffectResource.IsReady() && _battleResource.uiSkillDecideEffectResource.IsReady())
 			{
 				CreateUI();
@@ -138,28 +175,61 @@ namespace Briletro
 			}
 		}
 
-		// 行動 (ActionEvent): 対象ごとのダメージを体力から引く
+		// 行動 (ActionEvent): 対象ごとのダメージを体力から引き、演出を順番待ちに積む。スキルの演出スクリプトは届いたときに
+		// 始める (そのコマンドはこのとき戦闘にいる攻撃者と対象を取る。進めるのは順番が来てから)
 		public void OnRecvAction(ActionEvent packet)
 		{
 			var action = new ActionData();
 			action.FromPacket(packet);
+			var targetIds = new List<int>();
 			for (int i = 0; i < action.results.Length; i++)
 			{
 				Character target = GetCharacterById(action.results[i].targetId);
 				if (target == null) continue;
+				targetIds.Add(target.NetworkId);
 				foreach (ParameterEffectInfo effect in action.results[i].effectInfos)
 				{
 					if (effect.type == ParameterEffectType.Damage)
 					{
 						target.AddHitPoint(-effect.value1);
-						Character attacker = GetCharacterById(action.attackerId);
-						if (_damageList != null && attacker != null)
-						{
-							_damageList.createNewPopupDamage(UIBattle_DAMAGE_DISPLAY_TYPE.Number, attacker, target, effect.value1, 0, target.IsEnemy, effect.critical, effect.weak);
-						}
 					}
 				}
 				target.isDead = target.IsHitPointEmpty();
+			}
+			Character attacker = GetCharacterById(action.attackerId);
+			SkillData skill = _field.masterDatas.masterSkillData.GetById(action.actionId);
+			SkillScriptPlayer script = null;
+			if (attacker != null && skill != null && targetIds.Count > 0)
+			{
+				script = new SkillScriptPlayer(this);
+				script.Init(new List<int> { attacker.NetworkId }, targetIds);
+				if (script.LoadScript(skillScriptCache, skill.effectScriptName) && script.IsScriptReady())
+				{
+					script.StartSkill();
+				}
+				else
+				{
+					script = null;
+				}
+			}
+			_actions.Add((action, script, attacker, targetIds.Count > 0 ? GetCharacterById(targetIds[0]) : null));
+		}
+
+		// スクリプトの無い行動 (敵の反撃など) のダメージを対象の上に出す
+		private void ShowDamage(ActionData action)
+		{
+			Character attacker = GetCharacterById(action.attackerId);
+			for (int i = 0; i < action.results.Length; i++)
+			{
+				Character target = GetCharacterById(action.results[i].targetId);
+				if (target == null || attacker == null || _damageList == null) continue;
+				foreach (ParameterEffectInfo effect in action.results[i].effectInfos)
+				{
+					if (effect.type == ParameterEffectType.Damage)
+					{
+						_damageList.createNewPopupDamage(UIBattle_DAMAGE_DISPLAY_TYPE.Number, attacker, target, effect.value1, 0, target.IsEnemy, effect.critical, effect.weak);
+					}
+				}
 			}
 		}
 
@@ -171,9 +241,10 @@ namespace Briletro
 			_field.userData.inventory.gold.money += packet.gold;
 		}
 
+		// 終わっても届いた行動の演出が済むまでは戦闘のまま
 		public bool IsFinished()
 		{
-			return _finished;
+			return _finished && _actions.Count == 0;
 		}
 
 		public void Destroy()
@@ -185,6 +256,7 @@ namespace Briletro
 				uiBattle = null;
 			}
 			skillScriptCache.Destroy();
+			CameraManager.SetFieldCamera(false);
 			effectController.Destroy();
 			soundCache.Destroy();
 			_characters.Clear();

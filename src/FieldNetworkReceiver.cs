@@ -188,12 +188,13 @@ namespace Briletro
 			{
 				return;
 			}
-			// 戦闘を始めたリーダーも体力はこのイベントで届く
+			// 戦闘を始めたリーダーも体力はこのイベントで届く (前の戦闘で倒れていても、体力があれば起きている)
 			Character character = scenes.battle.GetCharacterById(packet.objectId) ?? FindFieldCharacter(packet.objectId);
 			if (character != null)
 			{
 				character.maxHitPoint = packet.maxHitPoint;
 				character.SetHitPoint(packet.hitPoint);
+				character.isDead = character.IsHitPointEmpty();
 				scenes.battle.AddCharacter(character);
 			}
 		}

@@ -1,5 +1,5 @@
 // Stand-in for the game's server, the field's play: other players on the same map (their moves and chat reach each other),
-// and a symbol battle (the world file's field enemy, fought with the world's battle skills until its hit points are gone).
+// and a symbol battle (the world file's field enemy, fought with the character's battle skills until its or the character's hit points are gone).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -56,12 +56,7 @@ namespace GameServer
 					{
 						_battles[account] = battle;
 					}
-					var skills = new List<int>();
-					foreach (JsonElement skill in World.battle.GetProperty("skills").EnumerateArray())
-					{
-						skills.Add(skill.GetProperty("id").GetInt32());
-					}
-					events.Add(new EventBuilder(EvEnterBattle).Add(24, battle.enemyPartyId).Add(33, new[] { c.objectId, battle.enemyId }).Add(37, skills.ToArray()).Add(61, 0).ToArray());
+					events.Add(new EventBuilder(EvEnterBattle).Add(24, battle.enemyPartyId).Add(33, new[] { c.objectId, battle.enemyId }).Add(37, c.skills.ConvertAll(k => k[0]).ToArray()).Add(61, 0).ToArray());
 					events.Add(new EventBuilder(EvBattleEntrant).Add(30, c.objectId).Add(31, (byte)ObjUser).Add(91, c.name).Add(118, battle.hitPoint).Add(119, battle.hitPoint).ToArray());
 					events.Add(new EventBuilder(EvBattleEntrant).Add(30, battle.enemyId).Add(31, (byte)ObjFieldEnemy).Add(91, enemy.GetProperty("name").GetString())
 						.Add(118, battle.enemyHitPoint).Add(119, battle.enemyMaxHitPoint).Add(34, 0).ToArray());
@@ -74,27 +69,38 @@ namespace GameServer
 					{
 						_battles.TryGetValue(account, out battle);
 					}
-					int power = SkillPower(request.GetInt(84));
+					int power = SkillPower(c, request.GetInt(84));
 					if (battle == null || request.GetInt(30) != c.objectId || request.GetInt(32) != battle.enemyId || power == 0)
 					{
 						break;
 					}
-					// The skill's power, doubled on a critical; the enemy strikes back with its level's worth while it stands
+					// The skill's power, doubled on a critical; the enemy strikes back with its level's worth while it stands, and at the
+					// character's 0 the battle is lost (the symbol stays)
 					int damage = request.Get(82, false) ? power * 2 : power;
 					battle.enemyHitPoint = Math.Max(0, battle.enemyHitPoint - damage);
 					events.Add(Action(c.objectId, request.GetInt(84), battle.enemyId, damage));
 					if (battle.enemyHitPoint > 0)
 					{
-						battle.hitPoint = Math.Max(1, battle.hitPoint - battle.enemyLevel * 3);
+						battle.hitPoint = Math.Max(0, battle.hitPoint - battle.enemyLevel * 3);
 						events.Add(Action(battle.enemyId, 0, c.objectId, battle.enemyLevel * 3));
+					}
+					if (battle.enemyHitPoint > 0 && battle.hitPoint > 0)
+					{
 						break;
 					}
 					lock (_battles)
 					{
 						_battles.Remove(account);
 					}
+					if (battle.hitPoint == 0)
+					{
+						events.Add(new EventBuilder(EvExitBattle).ToArray());
+						break;
+					}
+					// The winnings are the character's (its purse and exp, kept)
 					int exp = battle.enemyLevel * 10, gold = battle.enemyLevel * 5;
-					World.gold += gold;
+					BagOf(c).gold += gold;
+					c.exp += exp;
 					events.Add(new EventBuilder(EvBattleLeaving).Add(30, battle.enemyId).Add(31, (byte)ObjFieldEnemy).ToArray());
 					events.Add(new EventBuilder(EvActionFinished).Add(40, exp).Add(41, gold).Add(39, new[] { battle.enemyId }).Add(24, battle.enemyPartyId).ToArray());
 					events.Add(new EventBuilder(EvExitBattle).ToArray());
@@ -117,8 +123,12 @@ namespace GameServer
 		}
 
 		// The power the world file gives a battle skill (0: not one of the character's skills)
-		private static int SkillPower(int skillId)
+		private static int SkillPower(World.Character c, int skillId)
 		{
+			if (!c.skills.Exists(k => k[0] == skillId))
+			{
+				return 0;
+			}
 			foreach (JsonElement skill in World.battle.GetProperty("skills").EnumerateArray())
 			{
 				if (skill.GetProperty("id").GetInt32() == skillId)

@@ -548,7 +548,7 @@ namespace GameServer
 					{
 						// the duel's blow: the skill's power on the other player, who strikes back with his level's worth; the first at 0 loses
 						Duel duel;
-						int power = SkillPower(request.GetInt(84));
+						int power = SkillPower(c, request.GetInt(84));
 						if (!_duels.TryGetValue(c.originalId, out duel) || request.GetInt(30) != c.objectId || request.GetInt(32) != duel.other.objectId || power == 0)
 						{
 							break;
@@ -650,7 +650,7 @@ namespace GameServer
 			return (entry != null ? answer.Add(6, new EventBuilder(0).Add(230, entry.fixBy)) : answer).ToArray();
 		}
 
-		/// <summary>The accepted duel: both leave the field for the PvP field (the other player beside the character) and fight there with the world's
+		/// <summary>The accepted duel: both leave the field for the PvP field (the other player beside the character) and fight there with the character's
 		/// battle skills; the other player has ten hit points a level.</summary>
 		private static void StartDuel(World.Character c, World.Character other, int pvpMapId, List<byte[]> events)
 		{
@@ -668,12 +668,7 @@ namespace GameServer
 			EnterMap(c, pvpMapId, events);
 			var position = new EventBuilder(0).Add(158, 0f).Add(159, 0f).Add(160, 3f);
 			events.Add(new EventBuilder(EvFieldEntrant).Add(30, other.objectId).Add(31, (byte)ObjUser).Add(91, other.name).Add(111, position).Add(113, 180f).Add(102, level).ToArray());
-			var skills = new List<int>();
-			foreach (JsonElement skill in World.battle.GetProperty("skills").EnumerateArray())
-			{
-				skills.Add(skill.GetProperty("id").GetInt32());
-			}
-			events.Add(new EventBuilder(EvEnterBattle).Add(33, new[] { c.objectId, other.objectId }).Add(120, PvPRegulation).Add(37, skills.ToArray()).Add(61, 0).ToArray());
+			events.Add(new EventBuilder(EvEnterBattle).Add(33, new[] { c.objectId, other.objectId }).Add(120, PvPRegulation).Add(37, c.skills.ConvertAll(k => k[0]).ToArray()).Add(61, 0).ToArray());
 			events.Add(new EventBuilder(EvBattleEntrant).Add(30, c.objectId).Add(31, (byte)ObjUser).Add(91, c.name).Add(118, duel.hitPoint).Add(119, duel.hitPoint).ToArray());
 			events.Add(new EventBuilder(EvBattleEntrant).Add(30, other.objectId).Add(31, (byte)ObjUser).Add(91, other.name).Add(118, duel.otherHitPoint).Add(119, duel.otherHitPoint).ToArray());
 		}

@@ -56,15 +56,16 @@ namespace GameServer
 						}
 					}
 					bool paid = false;
+					Bag bag = BagOf(c);
 					lock (World)
 					{
-						if (warp.ValueKind == JsonValueKind.Object && World.gold >= warp.GetProperty("fare").GetInt32())
+						if (warp.ValueKind == JsonValueKind.Object && bag.gold >= warp.GetProperty("fare").GetInt32())
 						{
-							World.gold -= warp.GetProperty("fare").GetInt32();
+							bag.gold -= warp.GetProperty("fare").GetInt32();
 							paid = true;
 						}
 					}
-					events.Add(new EventBuilder(EvReplaceField).Add(1, paid).Add(41, World.gold).ToArray());
+					events.Add(new EventBuilder(EvReplaceField).Add(1, paid).Add(41, bag.gold).ToArray());
 					if (paid)
 					{
 						EnterMap(c, warp.GetProperty("mapId").GetInt32(), events);
@@ -75,7 +76,7 @@ namespace GameServer
 				// a warp to a map (WarpPlayer, a quest event's way out): to a map the world has
 				if (World.ChannelOf(request.GetInt(17)) != 0)
 				{
-					events.Add(new EventBuilder(EvReplaceField).Add(1, true).Add(41, World.gold).ToArray());
+					events.Add(new EventBuilder(EvReplaceField).Add(1, true).Add(41, BagOf(c).gold).ToArray());
 					EnterMap(c, request.GetInt(17), events);
 				}
 				break;
@@ -123,7 +124,7 @@ namespace GameServer
 						int gold = met.GetProperty("gold").GetInt32();
 						lock (World)
 						{
-							World.gold += gold;
+							BagOf(c).gold += gold;
 						}
 						var items = new List<EventBuilder>();
 						foreach (JsonElement item in met.GetProperty("items").EnumerateArray())

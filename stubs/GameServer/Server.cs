@@ -302,7 +302,7 @@ namespace GameServer
 		/// <summary>The account's character, leader of the party, and its partner: id, name, job, skills, skill decks and equipment.</summary>
 		private static byte[] Status(World.Character c)
 		{
-			var status = new EventBuilder(0).Add(30, c.objectId).Add(91, c.name).Add(52, c.jobId).Add(53, c.jobLevel).Add(225, new EventBuilder(0))
+			var status = new EventBuilder(0).Add(30, c.objectId).Add(91, c.name).Add(52, c.jobId).Add(53, c.jobLevel).Add(54, c.exp).Add(225, new EventBuilder(0))
 				.Add(37, c.skills.ConvertAll(k => new EventBuilder(0).Add(37, k[0]).Add(36, k[1])).ToArray()).Add(64, c.currentDeck)
 				.Add(63, Array.ConvertAll(c.decks, d => new EventBuilder(0).Add(61, 0).Add(62, string.Empty).Add(37, d))).Add(0, c.decks[0].Length).Add(1, c.decks.Length)
 				.Add(44, c.equips).Add(243, c.subEquips).Add(252, c.avatarEquips).Add(2, new EventBuilder[0])

@@ -24,6 +24,8 @@ namespace GameServer
 			public List<int> blocked = new List<int>();
 			// job, learned skills (id, level; from the world file), skill decks (slots of skill ids) and equipped item unique ids (by EquipsIndex), kept while the server runs
 			public int jobId = 1, jobLevel = 1, currentDeck;
+			// the exp won in battles (kept while the server runs)
+			public int exp;
 			public List<int[]> skills { get; set; } = new List<int[]>();
 			public int[][] decks { get; set; } = { new int[6], new int[6], new int[6] };
 			public int[] partnerDeck = new int[6];
@@ -65,7 +67,7 @@ namespace GameServer
 		public JsonElement friends { get; set; }
 		public JsonElement bond { get; set; }
 		public JsonElement party { get; set; }
-		// the characters' battle: hit points and skills (id, power)
+		// the characters' battle: hit points and the battle skills' power (id, power)
 		public JsonElement battle { get; set; }
 		public int[] jobs { get; set; } = new int[0];
 		// what each skill level costs (the same for every skill, as the client's master/skill_level_up.txt): level, gold, item id and count
