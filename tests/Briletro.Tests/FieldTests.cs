@@ -76,8 +76,10 @@ namespace Briletro.Tests
 			Assert.Equal(new[] { "hi", "Hello" }, log.FindAll(m => m == "hi" || m == "Hello"));
 		}
 
-		// Walking on to the Slime starts the battle (its name and hit points over the battle screen); a skill the character does not have is refused (nothing happens), two of its
-		// skills (25 + 40 against 60) beat it: the gold comes, the field returns without the symbol.
+		// Walking on to the Slime starts the battle (its name and hit points over the battle screen) with the character's own skills;
+		// a skill of the world's it has not learned is refused (nothing happens); a skill's script runs (the camera goes where it puts
+		// it, beside the attacker; the attacker springs back from the target), two skills (25 + 40 against 60) beat it: the gold
+		// comes, the field returns without the symbol, and after logout and a second sign-in the gold and exp won are the character's.
 		[Fact]
 		public void SymbolBattleFromTheFieldEndsWithGoldAndTheSymbolGone()
 		{
@@ -91,25 +93,88 @@ namespace Briletro.Tests
 			Play.Drag(field.uiTouchPanel.gameObject, new Vector2(640f, 200f), stick, 45);
 			Play.Until(main, () => field.sceneList.battle != null && field.sceneList.battle.uiBattle != null, 120);
 			BattleMain battle = field.sceneList.battle;
-			Character slime = battle.GetCharacterById(7001);
+			Character slime = battle.GetCharacterById(7001), leader = field.GetLeaderCharacter();
 			int hitPoint = slime.hitPoint;
 			int onHead = battle.uiBattle.uiEnemyStatusOnHead[0].getCharacterId();
-			field.fieldContext.sendBuffer.SendBattleSelect(102, 99, 7001, 0, 0, false, false);
+			UIBattleSkillPanel[] panels = battle.uiBattle.uiControlPanel.uiSkillPanel;
+			int[] skills = System.Array.FindAll(System.Array.ConvertAll(panels, p => p.getSkillId()), id => id != 0);
+			field.fieldContext.sendBuffer.SendBattleSelect(102, 4, 7001, 0, 0, false, false);
 			Play.Frames(15);
 			int afterRefused = slime.hitPoint;
-			UIBattleSkillPanel[] panels = battle.uiBattle.uiControlPanel.uiSkillPanel;
 			Play.Click(((UIWrapButton)Play.Get(panels[0], "uiButton")).getMainObj().gameObject);
-			Play.Until(main, () => slime.hitPoint < hitPoint, 60);
+			Play.Until(main, () => leader.skillScriptExecute, 60);
+			float near = Flat(slime.Position - leader.Position).magnitude;
+			Play.Frames(15);
+			Vector3 camera = Flat(CameraManager.Camera.transform.position - leader.Position - leader.Rotation * new Vector3(1.5f, 0f, -2.5f));
+			Play.Until(main, () => !leader.skillScriptExecute, 90);
+			float sprung = Flat(slime.Position - leader.Position).magnitude - near;
 			int afterFirst = slime.hitPoint;
 			Play.Click(((UIWrapButton)Play.Get(panels[1], "uiButton")).getMainObj().gameObject);
-			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 150);
 			Character symbol = field.fieldContext.characterManager.GetUserOrEnemyById(7001);
 			long goldAfter = field.userData.inventory.gold.money;
+			// logout (the system menu's 登出, below the list's touch area until it is dragged up) and a second sign-in (by itself,
+			// as the account signed in before)
+			Play.SideMenu(field, "其他");
+			Play.Frames(20);
+			Play.ClickText("系统", GameObject.Find("SidePanelController").transform);
+			Play.Frames(20);
+			Program.Drag(Object.FindObjectOfType<LegacyUITableView>().gameObject, null, new Vector2(0, 6000), 0);
+			Play.Frames(2);
+			Play.ClickText("登出");
+			Play.Frames(20);
+			Play.ClickText("是");
+			Play.Until(main, () => GameObject.Find("Touch") != null);
+			Play.Click(GameObject.Find("Touch"));
+			Play.Until(main, () => GameObject.Find("btnChooseNorvelin") != null);
+			Play.Click(GameObject.Find("btnChooseNorvelin"));
+			FieldMain again = null;
+			Play.Until(main, () => (again = Play.Get(main, "field") as FieldMain) != null && again != field && again.GetState() == FieldState.WalkNormal);
+			long goldAgain = again.userData.inventory.gold.money;
+			int exp = again.saveData.GetCharacterStatus(again.saveData.GetPlayer().id).growth.baseExp;
 			Play.Stop(main);
 
 			Assert.Equal((60, 60, 35, 7001), (hitPoint, afterRefused, afterFirst, onHead));
+			Assert.Equal(new[] { 1, 2, 3 }, skills);
+			Assert.True(camera.magnitude < 0.3f, "camera off the script's point by " + camera);
+			Assert.InRange(sprung, 1.2f, 1.8f);
 			Assert.Equal(gold + 10, goldAfter);
 			Assert.Null(symbol);
+			Assert.Equal((gold + 10, 20), (goldAgain, exp));
+		}
+
+		// The Golem (level 20, 500 hit points) strikes back 60 a blow: after two skills the character's 100 hit points are gone and
+		// the battle ends as the client ends a lost one (the result Lose, the leader down); the Golem stays and no gold comes.
+		[Fact]
+		public void BattleAgainstAStrongerSymbolIsLost()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			long gold = field.userData.inventory.gold.money;
+			Character leader = field.GetLeaderCharacter();
+			leader.Position = new Vector3(-5f, leader.Position.y, 3f);
+			Play.Until(main, () => field.sceneList.battle != null && field.sceneList.battle.uiBattle != null, 120);
+			BattleMain battle = field.sceneList.battle;
+			UIBattleSkillPanel[] panels = battle.uiBattle.uiControlPanel.uiSkillPanel;
+			Play.Click(((UIWrapButton)Play.Get(panels[0], "uiButton")).getMainObj().gameObject);
+			Play.Until(main, () => leader.hitPoint < 100, 60);
+			Play.Click(((UIWrapButton)Play.Get(panels[1], "uiButton")).getMainObj().gameObject);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 150);
+			battle.GetResult(out BattleResult result);
+			bool golem = field.fieldContext.characterManager.GetUserOrEnemyById(7002) != null;
+			long goldAfter = field.userData.inventory.gold.money;
+			Play.Stop(main);
+
+			Assert.Equal(BattleResultType.Lose, result.resultType);
+			Assert.True(leader.isDead);
+			Assert.Equal(0, leader.hitPoint);
+			Assert.True(golem);
+			Assert.Equal(gold, goldAfter);
+		}
+
+		private static Vector3 Flat(Vector3 v)
+		{
+			v.y = 0f;
+			return v;
 		}
 	}
 }
