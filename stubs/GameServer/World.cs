@@ -22,10 +22,8 @@ namespace GameServer
 			public byte[] flags = new byte[0];
 			public byte[] offerQuests = new byte[0];
 			public List<int> blocked = new List<int>();
-			// job, learned skills (id, level; from the world file), skill decks (slots of skill ids) and equipped item unique ids (by EquipsIndex), kept while the server runs
-			public int jobId = 1, jobLevel = 1, currentDeck;
-			// the exp won in battles (kept while the server runs)
-			public int exp;
+			// job (level, exp won in battles), learned skills (id, level; from the world file), skill decks (slots of skill ids) and equipped item unique ids (by EquipsIndex), kept while the server runs
+			public int jobId = 1, jobLevel = 1, currentDeck, exp;
 			public List<int[]> skills { get; set; } = new List<int[]>();
 			public int[][] decks { get; set; } = { new int[6], new int[6], new int[6] };
 			public int[] partnerDeck = new int[6];
