@@ -87,13 +87,6 @@ namespace Briletro
 				// スキルの演出スクリプトは先に読み始める (使ったときに読めていれば演出する)
 				new SkillScriptPlayer(this).LoadScript(skillScriptCache, skill.effectScriptName);
 			}
-			// 戦闘カメラは操作キャラから狙いの敵を見る (スキルの演出が終わるとこのカメラに戻る)
-			InitTarget();
-			Character current = GetCurrentCharacter();
-			if (current != null)
-			{
-				CameraManager.SetBattleCameraTarget(current, current.battleContext.GetLookAtTarget());
-			}
 			for (int i = 0; i < _characters.Count; i++)
 			{
 				_characters[i].battleContext.popupReserveList.uiDamageList = _damageList;
@@ -170,6 +163,8 @@ namespace Briletro
 				InitTarget();
 				Character target = current == null ? null : current.battleContext.GetLookAtTarget();
 				if (target == null) continue;
+				// 戦闘カメラは操作キャラから狙いの敵を見る (スキルの演出が終わるとこのカメラに戻る)
+				CameraManager.SetBattleCameraTarget(current, target);
 				_field.fieldContext.sendBuffer.SendBattleSelect(current.NetworkId, panels[i].getSkillId(), target.NetworkId, 0, 0, false, false);
 				panels[i].setPanelStep(UIBattleSkillPanel.SKILLPANEL_STEP.CAST);
 			}

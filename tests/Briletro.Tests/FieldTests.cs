@@ -91,7 +91,7 @@ namespace Briletro.Tests
 			forward.y = 0f;
 			Vector2 stick = new Vector2(Vector3.Dot(way, CameraManager.Camera.transform.right), Vector3.Dot(way, forward.normalized)).normalized * 200f;
 			Play.Drag(field.uiTouchPanel.gameObject, new Vector2(640f, 200f), stick, 45);
-			Play.Until(main, () => field.sceneList.battle != null && field.sceneList.battle.uiBattle != null, 120);
+			Play.Until(main, () => field.sceneList.battle != null && field.sceneList.battle.uiBattle != null && field.sceneList.battle.GetCharacterById(7001) != null, 120);
 			BattleMain battle = field.sceneList.battle;
 			Character slime = battle.GetCharacterById(7001), leader = field.GetLeaderCharacter();
 			int hitPoint = slime.hitPoint;
@@ -113,6 +113,8 @@ namespace Briletro.Tests
 			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 150);
 			Character symbol = field.fieldContext.characterManager.GetUserOrEnemyById(7001);
 			long goldAfter = field.userData.inventory.gold.money;
+			ItemBag bag = field.userData.inventory.bag;
+			System.Func<FieldMain, int> exp = f => f.saveData.GetCharacterStatus(f.saveData.GetPlayer().id).growth.baseExp;
 			// logout (the system menu's 登出, below the list's touch area until it is dragged up) and a second sign-in (by itself,
 			// as the account signed in before)
 			Play.SideMenu(field, "其他");
@@ -128,10 +130,12 @@ namespace Briletro.Tests
 			Play.Click(GameObject.Find("Touch"));
 			Play.Until(main, () => GameObject.Find("btnChooseNorvelin") != null);
 			Play.Click(GameObject.Find("btnChooseNorvelin"));
+			// the second field, once the server's bag and status have come
 			FieldMain again = null;
-			Play.Until(main, () => (again = Play.Get(main, "field") as FieldMain) != null && again != field && again.GetState() == FieldState.WalkNormal);
+			Play.Until(main, () => (again = Play.Get(main, "field") as FieldMain) != null && again != field && again.GetState() == FieldState.WalkNormal
+				&& again.userData.inventory.bag != bag && exp(again) != 0);
 			long goldAgain = again.userData.inventory.gold.money;
-			int exp = again.saveData.GetCharacterStatus(again.saveData.GetPlayer().id).growth.baseExp;
+			int expAgain = exp(again);
 			Play.Stop(main);
 
 			Assert.Equal((60, 60, 35, 7001), (hitPoint, afterRefused, afterFirst, onHead));
@@ -140,7 +144,7 @@ namespace Briletro.Tests
 			Assert.InRange(sprung, 1.2f, 1.8f);
 			Assert.Equal(gold + 10, goldAfter);
 			Assert.Null(symbol);
-			Assert.Equal((gold + 10, 20), (goldAgain, exp));
+			Assert.Equal((gold + 10, 20), (goldAgain, expAgain));
 		}
 
 		// The Golem (level 20, 500 hit points) strikes back 60 a blow: after two skills the character's 100 hit points are gone and
@@ -152,7 +156,7 @@ namespace Briletro.Tests
 			long gold = field.userData.inventory.gold.money;
 			Character leader = field.GetLeaderCharacter();
 			leader.Position = new Vector3(-5f, leader.Position.y, 3f);
-			Play.Until(main, () => field.sceneList.battle != null && field.sceneList.battle.uiBattle != null, 120);
+			Play.Until(main, () => field.sceneList.battle != null && field.sceneList.battle.uiBattle != null && field.sceneList.battle.GetCharacterById(7002) != null, 120);
 			BattleMain battle = field.sceneList.battle;
 			UIBattleSkillPanel[] panels = battle.uiBattle.uiControlPanel.uiSkillPanel;
 			Play.Click(((UIWrapButton)Play.Get(panels[0], "uiButton")).getMainObj().gameObject);
