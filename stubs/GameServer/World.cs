@@ -22,8 +22,8 @@ namespace GameServer
 			public byte[] flags = new byte[0];
 			public byte[] offerQuests = new byte[0];
 			public List<int> blocked = new List<int>();
-			// job, learned skills (id, level; from the world file), skill decks (slots of skill ids) and equipped item unique ids (by EquipsIndex), kept while the server runs
-			public int jobId = 1, jobLevel = 1, currentDeck;
+			// job (level, exp won in battles), learned skills (id, level; from the world file), skill decks (slots of skill ids) and equipped item unique ids (by EquipsIndex), kept while the server runs
+			public int jobId = 1, jobLevel = 1, currentDeck, exp;
 			public List<int[]> skills { get; set; } = new List<int[]>();
 			public int[][] decks { get; set; } = { new int[6], new int[6], new int[6] };
 			public int[] partnerDeck = new int[6];
@@ -65,7 +65,7 @@ namespace GameServer
 		public JsonElement friends { get; set; }
 		public JsonElement bond { get; set; }
 		public JsonElement party { get; set; }
-		// the characters' battle: hit points and skills (id, power)
+		// the characters' battle: hit points and the battle skills' power (id, power)
 		public JsonElement battle { get; set; }
 		public int[] jobs { get; set; } = new int[0];
 		// what each skill level costs (the same for every skill, as the client's master/skill_level_up.txt): level, gold, item id and count
