@@ -184,7 +184,8 @@ namespace Briletro.Tests
 			FieldMain field = Play.ToField(out GameMain main);
 			long gold = field.userData.inventory.gold.money;
 			Character leader = field.GetLeaderCharacter();
-			leader.Position = new Vector3(-5f, leader.Position.y, 3f);
+			Play.Walk('d', 90);
+			Play.Walk('w', 105);
 			Play.Until(main, () => field.sceneList.battle != null && field.sceneList.battle.uiBattle != null && field.sceneList.battle.GetCharacterById(7002) != null, 120);
 			BattleMain battle = field.sceneList.battle;
 			UIBattleSkillPanel[] panels = battle.uiBattle.uiControlPanel.uiSkillPanel;

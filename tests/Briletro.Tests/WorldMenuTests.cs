@@ -75,11 +75,10 @@ namespace Briletro.Tests
 		public void AchievementRewardIsTakenOnceAndMovesToTheAchievedList()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
-			Character leader = field.GetLeaderCharacter();
-			leader.Position = field.fieldContext.characterManager.GetActorById(5001).Position + new Vector3(0f, 0f, -1f);
+			Play.Walk('a', 60); Play.Walk('w', 60); Play.Walk('d', 15);	// beside the Guide
 			Play.Click(GameObject.Find("FieldTouchPanel"));
 			Play.Until(main, () => field.saveData.IsQuestOffer(66) && !field.sceneList.actorScriptPlayer.IsRun(), 60);
-			leader.Position = field.fieldContext.characterManager.GetActorById(5018).Position + new Vector3(0f, 0f, 1f);
+			Play.Walk('a', 45); Play.Walk('s', 40);	// beside the Innkeeper
 			Play.Click(GameObject.Find("FieldTouchPanel"));
 			Play.Until(main, () => Row("你是来帮忙的吧？谢谢你！这是一点谢礼。") != null, 60);
 			Play.Frames(10);
@@ -133,7 +132,7 @@ namespace Briletro.Tests
 			FieldState state = field.GetState();
 			bool closed = field.sceneList.scriptChoicesMenu == null;
 
-			field.GetLeaderCharacter().Position = field.fieldContext.characterManager.GetActorById(5020).Position + new Vector3(0f, 0f, -1f);
+			Play.Walk('d', 120);	// beside the Ferryman
 			Play.Click(GameObject.Find("FieldTouchPanel"));
 			Play.Until(main, () => field.GetState() == FieldState.SelectListMode && Row("猜数字") != null, 60);
 			Play.Click(System.Array.Find(Row("猜数字").transform.parent.GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text == "选择").gameObject);
