@@ -594,8 +594,13 @@ namespace Briletro
 		// リーダーの操作: 入力 (タッチのドラッグ、キー) の向きへ歩かせる
 		private void UpdateLeaderInput(Character leader)
 		{
-			leaderInput.Execute(leader);
-			Vector2 move = leaderInput.moveVector;
+			// チャットのキーボードが出ている間、キーはチャットの入力 (リーダーは動かさない)
+			bool typing = fieldContext.uiLogWindowController.getChatStatus() == UILogWindowController.ChangingChatStatus.ShowingKeyboard;
+			if (!typing)
+			{
+				leaderInput.Execute(leader);
+			}
+			Vector2 move = typing ? Vector2.zero : leaderInput.moveVector;
 			Vector3 position;
 			Quaternion rotation;
 			CharacterMotionStateType motionState = leader.GetMotionState();

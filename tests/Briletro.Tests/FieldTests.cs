@@ -38,7 +38,7 @@ namespace Briletro.Tests
 		}
 
 		// Another player (a second connection on map 1001) sees the leader's walk as moves the server keeps, and the two chat
-		// (keys pressed while the chat's keyboard is closed walk and do not go into the chat).
+		// (keys pressed while the chat's keyboard is closed walk and do not go into the chat; typed into the chat, they do not walk).
 		[Fact]
 		public void WalkAndChatReachAnotherPlayerOnTheMap()
 		{
@@ -62,9 +62,11 @@ namespace Briletro.Tests
 			Play.Until(main, () => pump() || field.saveData.chatLogMessages.records.Exists(r => r.msg == "hi"), 60);
 			Play.Keys("ww");
 			Play.Click(GameObject.Find("ChatInputBar(Clone)"));
-			Play.Keys("Hello");
+			Vector3 typing = field.GetLeaderCharacter().Position;
+			Play.Keys("Good morning 42");
 			ChatEvent chat = null;
 			Play.Until(main, () => pump() || (chat = queue.PopEventPacket<ChatEvent>(EventCode.Chat)) != null, 60);
+			Vector3 typed = field.GetLeaderCharacter().Position;
 			var log = field.saveData.chatLogMessages.records.ConvertAll(r => r.msg);
 			other.DisconnectNow();
 			Play.Stop(main);
@@ -72,8 +74,9 @@ namespace Briletro.Tests
 			Assert.True(new Vector2(leader.x, leader.z).magnitude > 1f);
 			Assert.Equal((kept[0], kept[2]), (move.position.x, move.position.z));
 			Assert.Equal((leader.x, leader.z), (kept[0], kept[2]));
-			Assert.Equal(("Rika", "Hello"), (chat.name, chat.message));
-			Assert.Equal(new[] { "hi", "Hello" }, log.FindAll(m => m == "hi" || m == "Hello"));
+			Assert.Equal(("Rika", "Good morning 42"), (chat.name, chat.message));
+			Assert.Equal(new[] { "hi", "Good morning 42" }, log.FindAll(m => m == "hi" || m == "Good morning 42"));
+			Assert.Equal((typing.x, typing.z), (typed.x, typed.z));
 		}
 
 		// Walking on to the Slime starts the battle (its name and hit points over the battle screen); a skill the character does not have is refused (nothing happens), two of its
