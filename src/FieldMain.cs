@@ -109,6 +109,7 @@ namespace Briletro
 		private Vector3 _returnPosition;
 		private float _returnRotationY;
 		private bool _dungeonExitButtonVisible = true;
+		private GameObject _navigateArrowObject;
 
 		public void Start(LegacyUICanvasAutorotation canvasOrientation, NetworkClient networkClient, ServerTime serverTime, Authenticate authenticate, Purchaser purchaser,
 			TrackingTool trackingTool, PushTool pushTool, MasterDatas masterDatas, SaveData saveData, UserData userData, GameConfigData gameConfigData,
@@ -151,7 +152,8 @@ namespace Briletro
 			fieldContext.characterLoader = new CharacterLoader(fieldContext.shadowManager, fieldContext.mapManager, masterDatas, saveData);
 			leaderInput = new CharacterInput(saveData.configData);
 			navigateInfo = new NavigateInfo(this);
-			fieldContext.navigateManager = new NavigateManager(new NavigateArrow(new GameObject("NavigateArrow")), new WayPointManager(), fieldContext.triggerManager, fieldContext.mapObjectResource, this, fieldContext.characterManager);
+			_navigateArrowObject = new GameObject("NavigateArrow");
+			fieldContext.navigateManager = new NavigateManager(new NavigateArrow(_navigateArrowObject), new WayPointManager(), fieldContext.triggerManager, fieldContext.mapObjectResource, this, fieldContext.characterManager);
 			updateAvatar = new UpdateAvatar(fieldContext.characterLoader);
 
 			// キャラクター確認の接続は切れているので、フィールド用につなぎ直す
@@ -184,10 +186,27 @@ namespace Briletro
 			startFieldId = mapId;
 		}
 
+		// フィールドを出る (ログアウト): メニュー、フィールドの画面とタッチパネル、キャラクター、アクションポイントを放す
 		public void Destroy()
 		{
 			sceneList.Destroy();
 			_stateStack.Clear();
+			_housingRoomButtons?.Destroy();
+			fieldContext.characterManager.Destroy();
+			fieldContext.actionPointManager.Destroy();
+			if (uiCommon != null)
+			{
+				_canvasOrientation.didChangeNotification -= uiTouchPanel.Resize;
+				uiTouchPanel.uiFieldTargetMenu.setDestroyImmediately();
+				leaderInput.uiControlStick.setDestroyImmediately();
+				Object.Destroy(uiTouchPanel.gameObject);
+				fieldContext.uiField.setDestroyImmediately();
+				fieldContext.connectingIcon.Destroy();
+				fade.setDestroyImmediately();
+				uiCommon.setDestroyImmediately();
+			}
+			Object.Destroy(_navigateArrowObject);
+			Object.Destroy(vrUIManager.gameObject);
 		}
 
 		public void Update()
@@ -306,9 +325,7 @@ namespace Briletro
 			}
 			if (_finished)
 			{
-				// logged out: the field's menus and characters go with it
 				Destroy();
-				fieldContext.characterManager.Destroy();
 			}
 		}
 

@@ -43,7 +43,7 @@ namespace Briletro.Tests
 		}
 		// Job 25: the system menu's list (second side panel page, 系统) is taller than the menu; its last row, 登出, lies
 		// below the list's touch area until the list is dragged up; its Yes tells the server, whose answer ends the field
-		// and the title comes back
+		// and the title comes back, without what the field made (its touch panel, chat bar, clock, characters)
 		[Fact]
 		public void LogoutFromTheSystemMenuReturnsToTheTitle()
 		{
@@ -60,11 +60,13 @@ namespace Briletro.Tests
 			Play.Click(ButtonObject(alert.getButton(1)));
 			Play.Until(main, () => GameObject.Find("Title") != null);
 			bool title = GameObject.Find("Title") != null, menuLeft = GameObject.Find("SimpleButtonListMenu") != null;
+			bool fieldLeft = GameObject.Find("FieldTouchPanel") != null || GameObject.Find("ChatInputBar(Clone)") != null || GameObject.Find("Rika") != null || !field.uiCommon.destroyedFlag;
 			Play.Stop(main);
 
 			Assert.True(field.IsFinished());
 			Assert.True(title);
 			Assert.False(menuLeft);
+			Assert.False(fieldLeft);
 		}
 
 		// Job 31: 成就 (second side panel page) opens the quest menu on the achievements the server lists with their
