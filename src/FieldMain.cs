@@ -439,6 +439,9 @@ namespace Briletro
 				fieldContext.missionManager = new MissionAchievementManager(masterDatas, saveData, fieldContext.serverDateTime);
 				// マップのオブジェクト表 (NPC、トリガーなど) とマップスクリプトを読み込む
 				MapData mapData = fieldContext.mapManager.mapData;
+				// ダンジョンの階層か (ミニマップ) はこのマップで決まり、脱出ボタンを隠すスクリプトはこのマップにだけ効く
+				fieldContext.uiField.uiMiniMap.SetMapData(mapData);
+				_dungeonExitButtonVisible = true;
 				fieldContext.mapObjectResource.LoadRequest(mapData.npcName, mapData.gimmickName, mapData.actionEventName, mapData.triggerName, mapData.dynamicsName, mapData.ambientName);
 				mapScriptPlayer.LoadRequest(entered.mapId, mapData.scriptId);
 				_mapObjectLoading = true;
@@ -547,7 +550,7 @@ namespace Briletro
 			{
 				return;
 			}
-			if (UpdateScreenShot() || UpdateRideStart())
+			if (UpdateScreenShot() || UpdateRideStart() || UpdateExitButtons())
 			{
 				return;
 			}
@@ -716,6 +719,19 @@ namespace Briletro
 			{
 				fieldContext.characterManager.GetCharacterByIndex(i).SetVisible(visible);
 			}
+		}
+
+		// マップを移った: 前のマップのキャラクターを放す (リーダーとパートナーは残る)
+		public void RemoveMapCharacters()
+		{
+			CharacterManager characters = fieldContext.characterManager;
+			characters.RemoveAllPerson();
+			characters.RemoveAllEnemy();
+			characters.RemoveAllNonPlayer();
+			characters.RemoveAllPet();
+			characters.RemoveAllGimmick();
+			characters.RemoveAllHousingGimmick();
+			characters.RemoveAllUnknown();
 		}
 
 		public void StartLeaderIdle()
@@ -1277,6 +1293,36 @@ namespace Briletro
 			}
 			sceneDirector.TransitionRideStartMode();
 			return true;
+		}
+
+		// グループ探しのコンテンツの中ではその退出ボタン、ほかのダンジョンの階層では (スクリプトが隠していなければ) 脱出ボタン:
+		// 押されたらそれぞれの退出のメニューへ (true)
+		private bool UpdateExitButtons()
+		{
+			UIField uiField = fieldContext.uiField;
+			LegacyUIRawImageButton contentExit = uiField.uiGroupFinderExitButton.button;
+			bool inContent = groupFinderInfoList.IsExitFieldState();
+			bool inDungeon = !inContent && _dungeonExitButtonVisible && uiField.uiMiniMap.CheckInDungeon();
+			// SetActive clears a push, so only a change is set
+			if (contentExit.IsActive() != inContent)
+			{
+				contentExit.SetActive(inContent);
+			}
+			if (uiField.uiDungeonExitButton.IsActive() != inDungeon)
+			{
+				uiField.uiDungeonExitButton.SetActive(inDungeon);
+			}
+			if (inContent && contentExit.GetPushedFlag())
+			{
+				sceneDirector.TransitionGroupFinderPopupForContentExit(groupFinderInfoList);
+				return true;
+			}
+			if (inDungeon && uiField.uiDungeonExitButton.GetPushedFlag())
+			{
+				sceneDirector.TransitionDungeonExitMenuMode();
+				return true;
+			}
+			return false;
 		}
 
 		// アクションイベント: リーダーのアクションのモーションが終わるまで操作を止める

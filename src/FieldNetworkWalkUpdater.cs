@@ -57,6 +57,11 @@ namespace Briletro
 		private void UpdateFieldEntrant()
 		{
 			NetworkControllerForWalk netWalk = _field.netField.netWalk;
+			// フィールドを出た・移った: 前のマップのキャラクターを放す (この後の参加が新しいマップのもの)
+			if (netWalk.DropFieldChangeEvents())
+			{
+				_field.RemoveMapCharacters();
+			}
 			float start = UnityEngine.Time.realtimeSinceStartup;
 			// Handles at least one event, then stops once 2 ms have passed since the loop began.
 			// Events left over wait in the queue for the next frame, in their original order.

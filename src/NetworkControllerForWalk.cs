@@ -122,13 +122,16 @@ namespace Briletro
 			receiveBuffer = rest;
 		}
 
-		// フィールドを出た (ExitField) か移った (ReplaceField): そこにいた参加者はいなくなる
-		private void DropFieldChangeEvents()
+		// フィールドを出た (ExitField) か移った (ReplaceField): そこにいた参加者はいなくなる (あれば true)
+		public bool DropFieldChangeEvents()
 		{
+			bool changed = false;
 			while (receiveBuffer.PopEventPacket<ExitFieldEvent>(EventCode.ExitField) != null || receiveBuffer.PopEventPacket<ReplaceFieldEvent>(EventCode.ReplaceField) != null)
 			{
 				_entrants.Clear();
+				changed = true;
 			}
+			return changed;
 		}
 	}
 }

@@ -13,6 +13,8 @@ namespace Briletro
 		public UIFieldMiniMap uiMiniMap = new UIFieldMiniMap();
 		public UIGroupFinderStateInfo uiGroupFinderStateInfo = new UIGroupFinderStateInfo();
 		public UIGroupFinderExitButton uiGroupFinderExitButton = new UIGroupFinderExitButton();
+		// ダンジョンの階層から出るボタン (FieldMain が出す)
+		public LegacyUIRawImageButton uiDungeonExitButton;
 		public UIFieldAssistant uiAssistantPopWindow;
 		public UIReceiveAssistantInfoMessage uiFieldAssistantMessage;
 
@@ -37,6 +39,31 @@ namespace Briletro
 			uiAssistantPopWindow = new UIFieldAssistant(message);
 			uiFieldCharacterManager = field.uiTouchPanel;
 			uiGroupFinderStateInfo.Create(field, message, uiCreator);
+			uiGroupFinderExitButton.button = CreateExitButton(message.groupFinderMenuMessage.GetMessage(GroupFinderMenuMessage.QUEST_EXIT_CONFIRM), uiCreator);
+			uiDungeonExitButton = CreateExitButton(message.fieldMessage.GetMessage(FieldMessage.DUNGEON_EXIT_BUTTON), uiCreator);
+		}
+
+		// 右下のボタンの列の上、マッチング待ち表示の上に出す出口のボタン (はじめは隠す)
+		private static LegacyUIRawImageButton CreateExitButton(string text, LegacyUICreator uiCreator)
+		{
+			UICanvas canvas = UICanvasManager.getInstance().getCanvas((int)UICanvasManager.CANVAS.SYSTEM_BUTTON);
+			var button = new LegacyUIRawImageButton(uiCreator);
+			button.SetParent(canvas.canvasTransform);
+			button.SetAnchor(RectTransformAnchor.LowerRight);
+			button.baseImage.SetImage(UIResource.getResource(UIResource.NUM.TITLE_ILLUST_ALPHA));
+			button.baseImage.SetUVPixel(0, 0, 56, 56);
+			button.baseImage.SetNinePatchBorder(28, 28, 28, 28);
+			button.baseImage.SetColor(UIGlobal.IMAGE_COLOR_BLACK);
+			button.baseImage.SetAlphaColor(0.75f);
+			button.SetSize(240, 56);
+			button.SetColliderSize(240, 80);
+			button.SetTextColor(UIGlobal.NORMAL_TEXT_COLOR_WHITE);
+			button.SetFontSize(20);
+			button.SetTextAlignment(TextAnchor.MiddleCenter);
+			button.SetPosition((int)-canvas.getCoords().getRightX() - 144, (int)canvas.getCoords().getBottomY() + 185);
+			button.SetText(text);
+			button.SetActive(false);
+			return button;
 		}
 
 		override protected void destroyObjects()
@@ -67,6 +94,12 @@ namespace Briletro
 				uiAssistantPopWindow = null;
 			}
 			uiGroupFinderStateInfo.Destroy();
+			uiGroupFinderExitButton.Destroy();
+			if (uiDungeonExitButton != null)
+			{
+				uiDungeonExitButton.Destroy();
+				uiDungeonExitButton = null;
+			}
 		}
 
 		protected override void updateNormal()
@@ -125,11 +158,17 @@ namespace Briletro
 			}
 		}
 
+		// 出口のボタンは歩行に戻ると FieldMain が出し直す
 		private void SetPartsActive(bool active)
 		{
 			if (uiShopIcon != null)
 			{
 				uiShopIcon.SetActive(active);
+			}
+			if (!active && uiDungeonExitButton != null)
+			{
+				uiGroupFinderExitButton.button.SetActive(false);
+				uiDungeonExitButton.SetActive(false);
 			}
 			if (uiFieldCharacterManager != null && uiFieldCharacterManager.uiFieldTargetMenu != null)
 			{

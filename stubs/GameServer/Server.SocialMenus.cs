@@ -664,7 +664,6 @@ namespace GameServer
 			}
 			var duel = new Duel { other = other, hitPoint = World.battle.GetProperty("hitPoint").GetInt32(), otherHitPoint = level * 10, otherLevel = level };
 			_duels[c.originalId] = duel;
-			events.Add(new EventBuilder(EvExitField).ToArray());
 			EnterMap(c, pvpMapId, events);
 			var position = new EventBuilder(0).Add(158, 0f).Add(159, 0f).Add(160, 3f);
 			events.Add(new EventBuilder(EvFieldEntrant).Add(30, other.objectId).Add(31, (byte)ObjUser).Add(91, other.name).Add(111, position).Add(113, 180f).Add(102, level).ToArray());

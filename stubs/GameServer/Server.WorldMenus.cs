@@ -72,11 +72,17 @@ namespace GameServer
 					break;
 				}
 			case ReqReplaceField:
-				// a warp to a map (WarpPlayer, a quest event's way out): to a map the world has
+				// a warp to a map (WarpPlayer, a quest event's way out): to a map the world has, at the place asked (its move puts the leader there)
 				if (World.ChannelOf(request.GetInt(17)) != 0)
 				{
 					events.Add(new EventBuilder(EvReplaceField).Add(1, true).Add(41, World.gold).ToArray());
 					EnterMap(c, request.GetInt(17), events);
+					Packet position = request.Get<Packet>(23, null);
+					if (position != null)
+					{
+						World.MoveCharacter(account, new[] { position.Get(158, 0f), position.Get(159, 0f), position.Get(160, 0f) }, request.Get(113, 0f));
+						events.Add(Move(c, MoveTeleportation));
+					}
 				}
 				break;
 			case ReqAchievementMidList:
@@ -297,9 +303,10 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>Moves the character to the map and answers as a field entry does: the entry and the map's characters.</summary>
+		/// <summary>Moves the character to the map: it leaves its field (ExitField), then the answer of a field entry: the entry and the map's characters.</summary>
 		private static void EnterMap(World.Character c, int mapId, List<byte[]> events)
 		{
+			events.Add(new EventBuilder(EvExitField).ToArray());
 			Traveled(c);
 			c.mapId = mapId;
 			Traveled(c);

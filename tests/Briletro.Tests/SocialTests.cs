@@ -373,7 +373,8 @@ namespace Briletro.Tests
 		}
 
 		// Job 32: page two's 成就, the quest menu's 组队招募 lists the group finder table's content; 参加 applies (the server's waiting
-		// players fill the group), the confirm's 参加 fixes the entry and the group enters the content's map.
+		// players fill the group), the confirm's 参加 fixes the entry and the group enters the content's map (map 1001's guide is
+		// gone); the field's 退出内容 uses the escape item (a dungeon content) and leaves it for map 1001.
 		[Fact]
 		public void GroupFinderFromTheQuestMenuAttendsItsContent()
 		{
@@ -391,12 +392,21 @@ namespace Briletro.Tests
 			Play.Until(main, () => field.fieldContext.mapManager.mapId == 1002 && field.GetState() == FieldState.WalkNormal);
 			bool matching = field.groupFinderInfoList.IsExitFieldState();
 			int map = field.fieldContext.mapManager.mapId;
+			bool guide = field.fieldContext.characterManager.GetNonPlayerById(5001) != null;
+			Play.Frames(5);
+			Play.Click(field.fieldContext.uiField.uiGroupFinderExitButton.button);
+			Play.Frames(20);
+			ClickText("注册");
+			Play.Until(main, () => field.fieldContext.mapManager.mapId == 1001 && field.GetState() == FieldState.WalkNormal);
+			int wings = field.userData.inventory.bag.CheckExistCountByMstId(100012);
 			Play.Stop(main);
 
 			Assert.Contains("|晨曦洞窟|需要等级 1|", shown);
 			Assert.Contains("|人数 4/4|", confirm);
 			Assert.Equal(1002, map);
 			Assert.True(matching);
+			Assert.False(guide);
+			Assert.Equal(0, wings);
 		}
 
 		// The group finder's list: the matched content's events only (an id of 0 passes), the fix deadline kept when none comes,

@@ -69,6 +69,29 @@ namespace Briletro.Tests
 			Assert.False(fieldLeft);
 		}
 
+		// Job 38: map 1001's trigger 2 warps to the old mine (map 1004, a dungeon floor), where the field shows its exit button;
+		// its menu's 是 leaves for the floor's exit point on map 1001, where the button is gone
+		[Fact]
+		public void DungeonExitButtonLeavesTheDungeonFloor()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Character leader = field.GetLeaderCharacter();
+			leader.Position = new Vector3(-10f, leader.Position.y, 8f);
+			Play.Until(main, () => field.fieldContext.mapManager.mapId == 1004 && field.GetState() == FieldState.WalkNormal);
+			Play.Frames(5);
+			bool shown = field.fieldContext.uiField.uiDungeonExitButton.IsActive();
+			Play.Click(field.fieldContext.uiField.uiDungeonExitButton);
+			Play.Frames(20);
+			Play.ClickText("是");
+			Play.Until(main, () => field.fieldContext.mapManager.mapId == 1001 && field.GetState() == FieldState.WalkNormal);
+			Play.Frames(5);
+			bool left = field.fieldContext.uiField.uiDungeonExitButton.IsActive();
+			Play.Stop(main);
+
+			Assert.True(shown);
+			Assert.False(left);
+		}
+
 		// Job 31: 成就 (second side panel page) opens the quest menu on the achievements the server lists with their
 		// progress; a met one's 领取 shows its reward, whose 领取 button takes it (gold and item to the bag), and the
 		// row moves to the achieved list; a second claim of it is refused
