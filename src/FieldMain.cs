@@ -152,7 +152,9 @@ namespace Briletro
 			fieldContext.characterLoader = new CharacterLoader(fieldContext.shadowManager, fieldContext.mapManager, masterDatas, saveData);
 			leaderInput = new CharacterInput(saveData.configData);
 			navigateInfo = new NavigateInfo(this);
+			// ナビの矢印と VR の UI はマップの場面を読み替えても残る (フィールドを出るときに放す)
 			_navigateArrowObject = new GameObject("NavigateArrow");
+			Object.DontDestroyOnLoad(_navigateArrowObject);
 			fieldContext.navigateManager = new NavigateManager(new NavigateArrow(_navigateArrowObject), new WayPointManager(), fieldContext.triggerManager, fieldContext.mapObjectResource, this, fieldContext.characterManager);
 			updateAvatar = new UpdateAvatar(fieldContext.characterLoader);
 
@@ -170,6 +172,7 @@ namespace Briletro
 			_netGroupFinderUpdater = new FieldNetworkGroupFinderUpdater(this, _netReceiver);
 
 			vrUIManager = new GameObject("VRUIManager").AddComponent<VRUIManager>();
+			Object.DontDestroyOnLoad(vrUIManager.gameObject);
 			vrUIManager.SetActive(false);
 
 			fieldContext.messageResource = new FieldMessageResource();
@@ -554,6 +557,7 @@ namespace Briletro
 			{
 				return;
 			}
+			UpdateVRButton();
 			// 話しかけた NPC (アクター) のスクリプトもマップスクリプトと同じく歩行を止めて回る (開いた画面から戻るとその続き)
 			if (sceneList.actorScriptPlayer != null && sceneList.actorScriptPlayer.IsRun())
 			{
@@ -1034,6 +1038,16 @@ namespace Briletro
 			CameraManager.SetCullingNum(14);
 		}
 
+		// VR ボタン (VR 選択で種類を選ぶと出る): 押すたびに選んだ種類の表示と通常の表示を切り替える
+		private void UpdateVRButton()
+		{
+			LegacyUIRawImageButton button = uiCommon.uiVRButton;
+			if (button.IsActive() && button.GetPushedFlag())
+			{
+				ChangeVRMode(CameraManager.VRModeEnabled ? FieldStereoCameraType.None : (FieldStereoCameraType)saveData.vrButtonType);
+			}
+		}
+
 		// VR2D/VR3D はVR表示、VR3D とアナグリフは立体表示
 		public void ChangeVRMode(FieldStereoCameraType type)
 		{
@@ -1052,6 +1066,7 @@ namespace Briletro
 			fade.ForceFadeIn();
 			uiCommon.createLoading(_messageResource.commonMessage, masterDatas, saveData, uiCreator);
 			uiCommon.createField(fieldContext, fieldContext.messageResource, saveData.chatLogMessages, masterDatas, saveData, userData, gameConfigData, uiCreator);
+			uiCommon.uiVRButton.SetText(fieldContext.messageResource.vrMenuMessage.GetMessage(VRMenuMessage.Text.VRMenuTitle));
 			fieldContext.uiLogWindowController = uiCommon.uiLogWindowController;
 			fieldContext.uiLogWindowController.SetField(this);
 			fieldContext.uiLogWindowController.SetSendBuffer(fieldContext.sendBuffer);

@@ -165,6 +165,34 @@ namespace Briletro.Tests
 			Assert.False(menuLeft);
 		}
 
+		// Job 28: the system menu's VR, 3D显示 and the side panel's 返回 keep the VR button's type; back on the field (截图 closes
+		// the menu) the VR button shows: a tap turns the 3D VR view on, a second tap off
+		[Fact]
+		public void VRButtonOfTheTypePickedTurnsTheVRViewOnAndOff()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			OpenSystemMenu(field);
+			Play.Click(Row("VR"));
+			Play.Frames(30);
+			Play.ClickText("3D显示");
+			Play.Frames(5);
+			SidePanelButton("返回");
+			Play.Until(main, () => field.GetState() == FieldState.SystemMenuMode, 60);
+			Play.Click(Row("截图"));
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 60);
+			Play.Click(field.uiCommon.uiVRButton);
+			Play.Frames(2);
+			bool on = CameraManager.VRModeEnabled && field.vrUIManager.gameObject.activeSelf;
+			Play.Click(field.uiCommon.uiVRButton);
+			Play.Frames(2);
+			bool off = !CameraManager.VRModeEnabled;
+			Play.Stop(main);
+
+			Assert.Equal(VRType.VR3D, field.saveData.vrButtonType);
+			Assert.True(on);
+			Assert.True(off);
+		}
+
 		// Job 25: the system menu's 镜头设置 opens the config on its camera page; a tap on 操作手 opens its choices, 右手 sets it,
 		// the window's close and the side panel's 返回 close the config, which writes it to the save data's config file
 		[Fact]
