@@ -553,7 +553,7 @@ namespace Briletro
 			{
 				return;
 			}
-			if (UpdateScreenShot() || UpdateRideStart() || UpdateExitButtons())
+			if (UpdateScreenShot() || UpdateRideStart() || UpdateExitButtons() || UpdateShopBanner())
 			{
 				return;
 			}
@@ -1038,6 +1038,28 @@ namespace Briletro
 			CameraManager.SetCullingNum(14);
 		}
 
+		// サイドパネルと出るショップのバナー: 押されたらそのカテゴリ・表示の Web ショップへ (true)。ガチャの説明はバナーを
+		// 待っていれば次へ進み (クリアの演出)、そのショップが閉じるのを待つ (ショップの間は説明の状態に戻らない)
+		public bool UpdateShopBanner()
+		{
+			GachaTutorialFieldMain gacha = sceneList.IsGachaTutorialRun() ? sceneList.gachaTutorial : null;
+			if (gacha != null && gacha.GetSequence() == GachaTutorialFieldMain.WaitCloseShop)
+			{
+				gacha.SetSequence(GachaTutorialFieldMain.ShopClosed);
+			}
+			LegacyUIShopBanner banner = fieldContext.uiField.uiShopBanner;
+			if (!banner.GetPushedFlag())
+			{
+				return false;
+			}
+			if (gacha != null && gacha.GetSequence() == GachaTutorialFieldMain.SequenceSideMenu)
+			{
+				gacha.SetSequence(50);
+			}
+			sceneDirector.TransitionWebShopMode(false, (WebShopBootType)banner.GetSelectedBannerCategory(), banner.GetSelectedViewId());
+			return true;
+		}
+
 		// VR ボタン (VR 選択で種類を選ぶと出る): 押すたびに選んだ種類の表示と通常の表示を切り替える
 		private void UpdateVRButton()
 		{
@@ -1190,7 +1212,7 @@ namespace Briletro
 		}
 
 		// ---- チュートリアル ----
-		// チュートリアルの間はナビとオートランのボタンを止める
+		// チュートリアルの間はナビとオートランのボタンを止め、サイドメニューのボタンは案内する段で各チュートリアルが使えるようにする
 		public void StartTutorial()
 		{
 			if (navigateInfo != null)
@@ -1198,6 +1220,7 @@ namespace Briletro
 				navigateInfo.SuspendNavigate();
 			}
 			fieldContext.uiField.HideAutoRunButton();
+			fieldContext.uiField.uiImproveSidePanel.SetEnableControlMenuButton(false);
 		}
 
 		public void RestoreTutorial()
@@ -1207,6 +1230,7 @@ namespace Briletro
 				navigateInfo.ResumeNavigate();
 			}
 			CheckAutoButtonView();
+			fieldContext.uiField.uiImproveSidePanel.SetEnableControlMenuButton(true);
 		}
 
 		// 状態は変えない (スクリプトはそのまま進む)。説明は毎フレーム Update で回す

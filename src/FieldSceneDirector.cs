@@ -545,7 +545,7 @@ namespace Briletro
 			//マップスクリプト/永続エフェクトの実行
 			if( _field.MapScriptUpdate() == false )
 			{
-				if(_field.ReceivePacketStateChange() == true)
+				if(_field.ReceivePacketStateChange() == true || _field.UpdateShopBanner() == true)
 					return;
 
 				_field.sceneList.gachaTutorial.Update ();

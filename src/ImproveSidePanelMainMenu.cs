@@ -52,10 +52,15 @@ namespace Briletro
 			// A panel holds six buttons (SidePanelData): the rest are on a second page behind Other, as the navi menu does
 			data.PushButtonData((int)SideMenuIndex.Other, SideMenuIcon.General, _message.systemMenuMessage.GetMessage(222));
 			sidePanel.PushPanel(data);
-			// the gacha tutorial waits at its menu button for this menu: it moves on to its clear title (50)
+			// the shop banner opens with the menu, as with the navi menu (not in a group battle); the gacha tutorial, waiting at
+			// its menu button, guides on to the banner (the field moves it on at the banner's tap)
+			if (!_field.fieldContext.groupBattleInfo.IsActive())
+			{
+				_uiField.uiShopBanner.StartOpenAnimation();
+			}
 			if (_field.sceneList.IsGachaTutorialRun() && _field.sceneList.gachaTutorial.GetSequence() == GachaTutorialFieldMain.SequenceSideMenu)
 			{
-				_field.sceneList.gachaTutorial.SetSequence(50);
+				_field.sceneList.gachaTutorial.AttachGuideByTransform(_uiField.uiShopBanner.GetRectTransform());
 			}
 		}
 
@@ -110,24 +115,27 @@ namespace Briletro
 					OpenOther();
 					break;
 			}
+			_uiField.uiShopBanner.StartCloseAnimation();
 		}
 
 		public void OnPointerUpMenuBackButton(bool close)
 		{
 			_sidePanel.PopPanel();
 			_sidePanel.TotalizedEnableStatedChanged(true);
-			if (_field.sceneList.IsGachaTutorialRun() && _field.sceneList.gachaTutorial.GetSequence() == GachaTutorialFieldMain.WaitCloseShop)
-			{
-				_field.sceneList.gachaTutorial.SetSequence(GachaTutorialFieldMain.ShopClosed);
-			}
+			_uiField.uiShopBanner.StartCloseAnimation();
 		}
 
 		public void PushOverPanel()
 		{
+			_uiField.uiShopBanner.StartCloseAnimation();
 		}
 
 		public void PopOverPanel()
 		{
+			if (!_field.fieldContext.groupBattleInfo.IsActive())
+			{
+				_uiField.uiShopBanner.StartOpenAnimation();
+			}
 		}
 	}
 }

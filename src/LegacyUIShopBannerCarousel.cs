@@ -402,7 +402,8 @@ namespace Briletro
 		public LegacyUIShopBannerCarouselItem(RectTransform parent, UIResourceManager uiResourceManager) : base(parent)
 		{
 			_uiResourceManager = uiResourceManager;
-			rectTransform.SetAnchor(RectTransformAnchor.LowerLeft);
+			// at the content's top left, where the table view places its items (below it they lay outside the view's collider)
+			rectTransform.SetAnchor(RectTransformAnchor.TopLeft);
 		}
 
 		public void CreateObjects(LegacyUICreator uiCreator)

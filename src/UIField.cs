@@ -34,6 +34,8 @@ namespace Briletro
 			RectTransform parent = uiCanvas.canvasTransform;
 			uiImproveSidePanel = new ImproveUISidePanelController(uiCanvas, this, message, field, field.saveData, uiCreator);
 			uiShopBanner = new LegacyUIShopBanner(parent, uiCreator, field.saveData);
+			// 今の時刻に出すバナー (表のないときはガチャのバナー 1 つ)
+			uiShopBanner.UpdateBannerList(field.masterDatas.masterShopBannerData, field.fieldContext.serverDateTime.Ticks);
 			uiShopIcon = new LegacyUIShopIcon(parent, uiCreator);
 			uiIconMenu = new LegacyUIFieldIconMenu(parent, uiCreator);
 			uiAssistantPopWindow = new UIFieldAssistant(message);

@@ -6,7 +6,7 @@ namespace Briletro
 	/// <summary>
 	/// Shows reserved popup messages one at a time, in the order reserved: a balloon over a
 	/// character, or a tutorial message at the screen's edge. The next one opens once the current
-	/// one has closed.
+	/// one has closed; a tutorial message replaces one still shown.
 	/// </summary>
 	public class UIPopupMessageManager : UIBase
 	{
@@ -23,6 +23,7 @@ namespace Briletro
 
 		private Queue<Reserved> reservedQueue = new Queue<Reserved>();
 		private UIPopupMessage current;
+		private UIPopupMessage.MESSAGE_TYPE currentType;
 
 		public UIPopupMessageManager(UICanvas _uiCanvas) : base(_uiCanvas)
 		{
@@ -46,9 +47,16 @@ namespace Briletro
 
 		/// <summary>
 		/// A message at the screen's edge, not tied to a character; the callback runs when it closes.
+		/// One still shown (the tutorial moved on without its closing) goes at once, without its callback.
 		/// </summary>
 		public void setReservedOutSideScreenMessage(string message, UIPopupMessage.CloseCallback closeCallback = null)
 		{
+			if (current != null && currentType == UIPopupMessage.MESSAGE_TYPE.TUTORIAL && !current.getSuspendFlag())
+			{
+				current.deleteOptionalUI();
+				current.setDestroyImmediately();
+				current = null;
+			}
 			reserve(UIPopupMessage.MESSAGE_TYPE.TUTORIAL, null, message, -1, closeCallback);
 		}
 
@@ -91,6 +99,7 @@ namespace Briletro
 		private void open(Reserved reserved)
 		{
 			current = new UIPopupMessage(uiCanvas, reserved.type);
+			currentType = reserved.type;
 			addOptionalUIAndInstantiate(current);
 			current.setWindowBackGround();
 			current.setMessage(reserved.message);

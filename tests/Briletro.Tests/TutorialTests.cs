@@ -83,8 +83,8 @@ namespace Briletro.Tests
 		}
 
 		// The Tutor's 更多 shows the second choice (a popup takes 8 buttons). 任务菜单: the hints go on as each is closed; the
-		// navi button, its 导航 opens the quest menu on the tutorial (5 hints more), closing it plays the clear title and the
-		// field walks again.
+		// navi button, its 导航 opens the quest menu on the tutorial (5 hints more, each tap on the screen shows the next in
+		// place of the one shown; the last closes the menu), the clear title plays and the field walks again.
 		[Fact]
 		public void QuestMenuTutorialFromTheSecondChoiceRunsThroughTheQuestMenu()
 		{
@@ -95,15 +95,23 @@ namespace Briletro.Tests
 			Play.NaviMenu(field, "导航");
 			Play.Until(main, () => sequence() == 6, 120);
 			bool menu = field.sceneList.questMenu != null;
-			for (int i = 0; i < 5; i++)
+			QuestMenuTutorialContext context = field.sceneList.questMenuTutorial.GetContext();
+			var hints = new System.Collections.Generic.List<string>();
+			for (int i = 6; i <= 10; i++)
 			{
-				CloseHint(main);
+				Play.Click(((UIWrapButton)Play.Get(context, "_fullScreenButton")).getMainObj().gameObject);
+				if (i < 10)	// the last one ends the menu
+				{
+					Play.Until(main, () => Hint() == ((Message)Play.Get(context, "message")).GetMessage(i), 60);
+					hints.Add(Hint());
+				}
 			}
 			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 600);
 			bool closed = field.sceneList.questMenu == null && field.sceneList.questMenuTutorial == null;
 			Play.Stop(main);
 
 			Assert.True(menu);
+			Assert.Equal(4, hints.Count);
 			Assert.True(closed);
 		}
 
@@ -143,7 +151,6 @@ namespace Briletro.Tests
 			Tap(field, new Vector2(Screen.width * 0.5f, Screen.height * 0.5f));
 			Play.Frames(10);
 			string trade = Texts();
-			CloseHint(main);
 			CloseHint(main);
 			Play.Click(((CanvasPartsBase)Play.Get(Play.Get(((UIFieldTrade)Play.Get(field.sceneList.harvestTutorial, "_tradeMenu")).getButton(0), "uiButton"), "objButton")).gameObject);
 			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && field.sceneList.harvestTutorial == null, 600);	// the reward's answer
@@ -199,25 +206,42 @@ namespace Briletro.Tests
 			Assert.Equal(6, end);
 		}
 
-		// 扭蛋: hints 1-8 as each closes, the guide on the menu button; the menu opening plays the clear title and its 关闭
-		// ends the tutorial.
+		// 扭蛋: the menu button does nothing during the hints (the tutorial enables it at its step); hints 1-8 as each closes,
+		// the guide on the menu button; the menu opens with the shop banner, whose tap opens the web shop on the banner's page
+		// (the gacha page) and moves the tutorial on; the shop's 返回 plays the clear title and ends the tutorial.
 		[Fact]
-		public void GachaTutorialEndsWhenTheMenuClosesAfterItsTitle()
+		public void GachaTutorialEndsWhenTheShopOpenedFromTheBannerCloses()
 		{
 			FieldMain field = ToTutor(out GameMain main, "更多", "扭蛋");
+			ImproveUISidePanelController side = field.fieldContext.uiField.uiImproveSidePanel;
+			bool early = true;
 			for (int i = 1; i <= 7; i++)
 			{
 				Play.Until(main, () => field.tutorialContext != null && field.tutorialContext.sequence == i, 300);
+				if (i == 1)
+				{
+					Play.Click((LegacyUIRawImageButton)Play.Get(side, "_mainMenuButton"));
+					Play.Frames(10);
+					early = side.GetPanelCount() > 0;
+				}
 				CloseHint(main);
 			}
 			Play.Until(main, () => field.tutorialContext.sequence == GachaTutorialFieldMain.SequenceSideMenu, 60);
-			Play.Click((LegacyUIRawImageButton)Play.Get(field.fieldContext.uiField.uiImproveSidePanel, "_mainMenuButton"));
-			Play.Until(main, () => field.tutorialContext.sequence == GachaTutorialFieldMain.WaitCloseShop, 300);
-			Play.ClickText("关闭", GameObject.Find("SidePanelController").transform);
-			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && !field.sceneList.actorScriptPlayer.IsRun(), 300);
+			Play.Click((LegacyUIRawImageButton)Play.Get(side, "_mainMenuButton"));
+			Play.Frames(40);
+			Play.Click(field.fieldContext.uiField.uiShopBanner.GetRectTransform().gameObject);
+			Play.Until(main, () => field.sceneList.webShop != null && field.sceneList.webShop.GetStateId() == WebShopMenu.StateId.SelectShop, 60);
+			Play.Frames(20);	// the shop's panel slides in
+			int moved = field.tutorialContext.sequence;
+			object page = Play.Get(field.sceneList.webShop, "_bootType");
+			Play.ClickText("返回", GameObject.Find("SidePanelController").transform);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && !field.sceneList.actorScriptPlayer.IsRun(), 600);
 			bool ended = field.sceneList.gachaTutorial == null;
 			Play.Stop(main);
 
+			Assert.False(early);
+			Assert.Equal(50, moved);
+			Assert.Equal(WebShopBootType.Gacha, page);	// the banner's category (the one banner shown without a banner table)
 			Assert.True(ended);
 		}
 
@@ -267,6 +291,13 @@ namespace Briletro.Tests
 			Play.Until(main, () => hint() != null, 60);
 			foreach (Transform c in hint().transform.parent) if (c.name == "Button(Clone)") Play.Click(c.gameObject);
 			Play.Frames(15);
+		}
+
+		// The tutorial's hint shown (one at a time)
+		static string Hint()
+		{
+			UnityEngine.UI.MaskableGraphic[] shown = System.Array.FindAll(Object.FindObjectsOfType<UnityEngine.UI.MaskableGraphic>(), t => t.name == "RubyText(Clone)" && t.gameObject.activeInHierarchy);
+			return shown.Length == 1 ? ((LegacyUIText)shown[0]).GetText().Replace("\n", "") : null;
 		}
 
 		// A tap on the field's touch panel at a screen point (as the player's `click FieldTouchPanel AT`).
