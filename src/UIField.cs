@@ -24,6 +24,8 @@ namespace Briletro
 		private bool _targetMenuVisible = true;
 		private bool _autoRunButtonVisible;
 		private bool _cameraSnapMenuOpen;
+		// 全画面のメニューが開いたときにサイドパネルを隠した (閉じるときに戻す: 閉じ方がサイドメニューからのものでも)
+		private bool _sidePanelHidden;
 
 		public UIField(UICanvas uiCanvas) : base(uiCanvas)
 		{
@@ -142,6 +144,7 @@ namespace Briletro
 			if (!isSideMenu && uiImproveSidePanel != null)
 			{
 				uiImproveSidePanel.SetActive(false);
+				_sidePanelHidden = true;
 			}
 		}
 
@@ -152,11 +155,12 @@ namespace Briletro
 				return;
 			}
 			SetPartsActive(true);
-			if (!isSideMenu && uiImproveSidePanel != null)
+			if ((!isSideMenu || _sidePanelHidden) && uiImproveSidePanel != null)
 			{
 				// shown again, it takes input again (a menu may have disabled it before it closed)
 				uiImproveSidePanel.SetActive(true);
 				uiImproveSidePanel.TotalizedEnableStatedChanged(true);
+				_sidePanelHidden = false;
 			}
 		}
 

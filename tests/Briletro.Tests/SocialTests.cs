@@ -332,7 +332,8 @@ namespace Briletro.Tests
 			Assert.Equal(40, bond.needNextPoint);
 		}
 
-		// Job 35: navi 其他, 团队奖励 lists the server's raid; 查看奖励 its rewards; 领取奖励 moves them to the present box, which opens.
+		// Job 35: navi 其他, 团队奖励 lists the server's raid; 查看奖励 its rewards; 领取奖励 moves them to the present box, which opens
+		// with the side panel back (the raid list hid it); the box's 返回 goes back to the navi menu's 其他 page.
 		[Fact]
 		public void RaidRewardFromTheNaviMenuGoesToThePresentBox()
 		{
@@ -351,11 +352,19 @@ namespace Briletro.Tests
 			ClickText("领取奖励");
 			Play.Until(main, () => field.sceneList.presentBoxMenu != null && Play.Get(field.sceneList.presentBoxMenu, "_state").ToString() == "Update");
 			int presents = field.userData.presentBox.GetItemCount();
+			ImproveUISidePanelController side = field.fieldContext.uiField.uiImproveSidePanel;
+			bool sidePanel = side.IsActive();
+			Play.Frames(20);
+			Play.ClickText("返回", side.GetCurrentSidePanel().GetBackButton().GetTransform());
+			Play.Until(main, () => field.sceneList.presentBoxMenu == null && field.GetState() == FieldState.WalkNormal);
+			bool other = side.IsActive() && Shown().Contains("|团队奖励|");
 			Play.Stop(main);
 
 			Assert.Contains("|参加人数 3|", list);
 			Assert.Contains("|回复药 ×2|", rewards);
 			Assert.Equal(4, presents);
+			Assert.True(sidePanel);
+			Assert.True(other);
 		}
 
 		// To the field, then page two's 成就 and the quest menu's 组队招募.
