@@ -113,6 +113,7 @@ namespace Briletro
 		private Vector3 _returnPosition;
 		private float _returnRotationY;
 		private bool _dungeonExitButtonVisible = true;
+		private GameObject _navigateArrowObject;
 
 		public void Start(LegacyUICanvasAutorotation canvasOrientation, NetworkClient networkClient, ServerTime serverTime, Authenticate authenticate, Purchaser purchaser,
 			TrackingTool trackingTool, PushTool pushTool, MasterDatas masterDatas, SaveData saveData, UserData userData, GameConfigData gameConfigData,
@@ -156,7 +157,10 @@ namespace Briletro
 			fieldContext.characterLoader = new CharacterLoader(fieldContext.shadowManager, fieldContext.mapManager, masterDatas, saveData);
 			leaderInput = new CharacterInput(saveData.configData);
 			navigateInfo = new NavigateInfo(this);
-			fieldContext.navigateManager = new NavigateManager(new NavigateArrow(new GameObject("NavigateArrow")), new WayPointManager(), fieldContext.triggerManager, fieldContext.mapObjectResource, this, fieldContext.characterManager);
+			// ナビの矢印と VR の UI はマップの場面を読み替えても残る (フィールドを出るときに放す)
+			_navigateArrowObject = new GameObject("NavigateArrow");
+			Object.DontDestroyOnLoad(_navigateArrowObject);
+			fieldContext.navigateManager = new NavigateManager(new NavigateArrow(_navigateArrowObject), new WayPointManager(), fieldContext.triggerManager, fieldContext.mapObjectResource, this, fieldContext.characterManager);
 			updateAvatar = new UpdateAvatar(fieldContext.characterLoader);
 
 			// キャラクター確認の接続は切れているので、フィールド用につなぎ直す
@@ -173,6 +177,7 @@ namespace Briletro
 			_netGroupFinderUpdater = new FieldNetworkGroupFinderUpdater(this, _netReceiver);
 
 			vrUIManager = new GameObject("VRUIManager").AddComponent<VRUIManager>();
+			Object.DontDestroyOnLoad(vrUIManager.gameObject);
 			vrUIManager.SetActive(false);
 
 			fieldContext.messageResource = new FieldMessageResource();
@@ -191,10 +196,27 @@ namespace Briletro
 			startFieldId = mapId;
 		}
 
+		// フィールドを出る (ログアウト): メニュー、フィールドの画面とタッチパネル、キャラクター、アクションポイントを放す
 		public void Destroy()
 		{
 			sceneList.Destroy();
 			_stateStack.Clear();
+			_housingRoomButtons?.Destroy();
+			fieldContext.characterManager.Destroy();
+			fieldContext.actionPointManager.Destroy();
+			if (uiCommon != null)
+			{
+				_canvasOrientation.didChangeNotification -= uiTouchPanel.Resize;
+				uiTouchPanel.uiFieldTargetMenu.setDestroyImmediately();
+				leaderInput.uiControlStick.setDestroyImmediately();
+				Object.Destroy(uiTouchPanel.gameObject);
+				fieldContext.uiField.setDestroyImmediately();
+				fieldContext.connectingIcon.Destroy();
+				fade.setDestroyImmediately();
+				uiCommon.setDestroyImmediately();
+			}
+			Object.Destroy(_navigateArrowObject);
+			Object.Destroy(vrUIManager.gameObject);
 		}
 
 		public void Update()
@@ -314,9 +336,7 @@ namespace Briletro
 			}
 			if (_finished)
 			{
-				// logged out: the field's menus and characters go with it
 				Destroy();
-				fieldContext.characterManager.Destroy();
 			}
 		}
 
@@ -430,6 +450,9 @@ namespace Briletro
 				fieldContext.missionManager = new MissionAchievementManager(masterDatas, saveData, fieldContext.serverDateTime);
 				// マップのオブジェクト表 (NPC、トリガーなど) とマップスクリプトを読み込む
 				MapData mapData = fieldContext.mapManager.mapData;
+				// ダンジョンの階層か (ミニマップ) はこのマップで決まり、脱出ボタンを隠すスクリプトはこのマップにだけ効く
+				fieldContext.uiField.uiMiniMap.SetMapData(mapData);
+				_dungeonExitButtonVisible = true;
 				fieldContext.mapObjectResource.LoadRequest(mapData.npcName, mapData.gimmickName, mapData.actionEventName, mapData.triggerName, mapData.dynamicsName, mapData.ambientName);
 				mapScriptPlayer.LoadRequest(entered.mapId, mapData.scriptId);
 				_mapObjectLoading = true;
@@ -538,10 +561,11 @@ namespace Briletro
 			{
 				return;
 			}
-			if (UpdateScreenShot() || UpdateRideStart())
+			if (UpdateScreenShot() || UpdateRideStart() || UpdateExitButtons() || UpdateShopBanner())
 			{
 				return;
 			}
+			UpdateVRButton();
 			// 話しかけた NPC (アクター) のスクリプトもマップスクリプトと同じく歩行を止めて回る (開いた画面から戻るとその続き)
 			if (sceneList.actorScriptPlayer != null && sceneList.actorScriptPlayer.IsRun())
 			{
@@ -676,8 +700,13 @@ namespace Briletro
 		// リーダーの操作: 入力 (タッチのドラッグ、キー) の向きへ歩かせる
 		private void UpdateLeaderInput(Character leader)
 		{
-			leaderInput.Execute(leader);
-			Vector2 move = leaderInput.moveVector;
+			// チャットのキーボードが出ている間、キーはチャットの入力 (リーダーは動かさない)
+			bool typing = fieldContext.uiLogWindowController.getChatStatus() == UILogWindowController.ChangingChatStatus.ShowingKeyboard;
+			if (!typing)
+			{
+				leaderInput.Execute(leader);
+			}
+			Vector2 move = typing ? Vector2.zero : leaderInput.moveVector;
 			Vector3 position;
 			Quaternion rotation;
 			CharacterMotionStateType motionState = leader.GetMotionState();
@@ -776,6 +805,19 @@ namespace Briletro
 			{
 				fieldContext.characterManager.GetCharacterByIndex(i).SetVisible(visible);
 			}
+		}
+
+		// マップを移った: 前のマップのキャラクターを放す (リーダーとパートナーは残る)
+		public void RemoveMapCharacters()
+		{
+			CharacterManager characters = fieldContext.characterManager;
+			characters.RemoveAllPerson();
+			characters.RemoveAllEnemy();
+			characters.RemoveAllNonPlayer();
+			characters.RemoveAllPet();
+			characters.RemoveAllGimmick();
+			characters.RemoveAllHousingGimmick();
+			characters.RemoveAllUnknown();
 		}
 
 		public void StartLeaderIdle()
@@ -1081,6 +1123,38 @@ namespace Briletro
 			CameraManager.SetCullingNum(14);
 		}
 
+		// サイドパネルと出るショップのバナー: 押されたらそのカテゴリ・表示の Web ショップへ (true)。ガチャの説明はバナーを
+		// 待っていれば次へ進み (クリアの演出)、そのショップが閉じるのを待つ (ショップの間は説明の状態に戻らない)
+		public bool UpdateShopBanner()
+		{
+			GachaTutorialFieldMain gacha = sceneList.IsGachaTutorialRun() ? sceneList.gachaTutorial : null;
+			if (gacha != null && gacha.GetSequence() == GachaTutorialFieldMain.WaitCloseShop)
+			{
+				gacha.SetSequence(GachaTutorialFieldMain.ShopClosed);
+			}
+			LegacyUIShopBanner banner = fieldContext.uiField.uiShopBanner;
+			if (!banner.GetPushedFlag())
+			{
+				return false;
+			}
+			if (gacha != null && gacha.GetSequence() == GachaTutorialFieldMain.SequenceSideMenu)
+			{
+				gacha.SetSequence(50);
+			}
+			sceneDirector.TransitionWebShopMode(false, (WebShopBootType)banner.GetSelectedBannerCategory(), banner.GetSelectedViewId());
+			return true;
+		}
+
+		// VR ボタン (VR 選択で種類を選ぶと出る): 押すたびに選んだ種類の表示と通常の表示を切り替える
+		private void UpdateVRButton()
+		{
+			LegacyUIRawImageButton button = uiCommon.uiVRButton;
+			if (button.IsActive() && button.GetPushedFlag())
+			{
+				ChangeVRMode(CameraManager.VRModeEnabled ? FieldStereoCameraType.None : (FieldStereoCameraType)saveData.vrButtonType);
+			}
+		}
+
 		// VR2D/VR3D はVR表示、VR3D とアナグリフは立体表示
 		public void ChangeVRMode(FieldStereoCameraType type)
 		{
@@ -1099,6 +1173,7 @@ namespace Briletro
 			fade.ForceFadeIn();
 			uiCommon.createLoading(_messageResource.commonMessage, masterDatas, saveData, uiCreator);
 			uiCommon.createField(fieldContext, fieldContext.messageResource, saveData.chatLogMessages, masterDatas, saveData, userData, gameConfigData, uiCreator);
+			uiCommon.uiVRButton.SetText(fieldContext.messageResource.vrMenuMessage.GetMessage(VRMenuMessage.Text.VRMenuTitle));
 			fieldContext.uiLogWindowController = uiCommon.uiLogWindowController;
 			fieldContext.uiLogWindowController.SetField(this);
 			fieldContext.uiLogWindowController.SetSendBuffer(fieldContext.sendBuffer);
@@ -1222,7 +1297,7 @@ namespace Briletro
 		}
 
 		// ---- チュートリアル ----
-		// チュートリアルの間はナビとオートランのボタンを止める
+		// チュートリアルの間はナビとオートランのボタンを止め、サイドメニューのボタンは案内する段で各チュートリアルが使えるようにする
 		public void StartTutorial()
 		{
 			if (navigateInfo != null)
@@ -1230,6 +1305,7 @@ namespace Briletro
 				navigateInfo.SuspendNavigate();
 			}
 			fieldContext.uiField.HideAutoRunButton();
+			fieldContext.uiField.uiImproveSidePanel.SetEnableControlMenuButton(false);
 		}
 
 		public void RestoreTutorial()
@@ -1239,6 +1315,7 @@ namespace Briletro
 				navigateInfo.ResumeNavigate();
 			}
 			CheckAutoButtonView();
+			fieldContext.uiField.uiImproveSidePanel.SetEnableControlMenuButton(true);
 		}
 
 		// 状態は変えない (スクリプトはそのまま進む)。説明は毎フレーム Update で回す
@@ -1340,6 +1417,36 @@ namespace Briletro
 			}
 			sceneDirector.TransitionRideStartMode();
 			return true;
+		}
+
+		// グループ探しのコンテンツの中ではその退出ボタン、ほかのダンジョンの階層では (スクリプトが隠していなければ) 脱出ボタン:
+		// 押されたらそれぞれの退出のメニューへ (true)
+		private bool UpdateExitButtons()
+		{
+			UIField uiField = fieldContext.uiField;
+			LegacyUIRawImageButton contentExit = uiField.uiGroupFinderExitButton.button;
+			bool inContent = groupFinderInfoList.IsExitFieldState();
+			bool inDungeon = !inContent && _dungeonExitButtonVisible && uiField.uiMiniMap.CheckInDungeon();
+			// SetActive clears a push, so only a change is set
+			if (contentExit.IsActive() != inContent)
+			{
+				contentExit.SetActive(inContent);
+			}
+			if (uiField.uiDungeonExitButton.IsActive() != inDungeon)
+			{
+				uiField.uiDungeonExitButton.SetActive(inDungeon);
+			}
+			if (inContent && contentExit.GetPushedFlag())
+			{
+				sceneDirector.TransitionGroupFinderPopupForContentExit(groupFinderInfoList);
+				return true;
+			}
+			if (inDungeon && uiField.uiDungeonExitButton.GetPushedFlag())
+			{
+				sceneDirector.TransitionDungeonExitMenuMode();
+				return true;
+			}
+			return false;
 		}
 
 		// アクションイベント: リーダーのアクションのモーションが終わるまで操作を止める

@@ -332,7 +332,8 @@ namespace Briletro.Tests
 			Assert.Equal(40, bond.needNextPoint);
 		}
 
-		// Job 35: navi 其他, 团队奖励 lists the server's raid; 查看奖励 its rewards; 领取奖励 moves them to the present box, which opens.
+		// Job 35: navi 其他, 团队奖励 lists the server's raid; 查看奖励 its rewards; 领取奖励 moves them to the present box, which opens
+		// with the side panel back (the raid list hid it); the box's 返回 goes back to the navi menu's 其他 page.
 		[Fact]
 		public void RaidRewardFromTheNaviMenuGoesToThePresentBox()
 		{
@@ -351,11 +352,19 @@ namespace Briletro.Tests
 			ClickText("领取奖励");
 			Play.Until(main, () => field.sceneList.presentBoxMenu != null && Play.Get(field.sceneList.presentBoxMenu, "_state").ToString() == "Update");
 			int presents = field.userData.presentBox.GetItemCount();
+			ImproveUISidePanelController side = field.fieldContext.uiField.uiImproveSidePanel;
+			bool sidePanel = side.IsActive();
+			Play.Frames(20);
+			Play.ClickText("返回", side.GetCurrentSidePanel().GetBackButton().GetTransform());
+			Play.Until(main, () => field.sceneList.presentBoxMenu == null && field.GetState() == FieldState.WalkNormal);
+			bool other = side.IsActive() && Shown().Contains("|团队奖励|");
 			Play.Stop(main);
 
 			Assert.Contains("|参加人数 3|", list);
 			Assert.Contains("|回复药 ×2|", rewards);
 			Assert.Equal(4, presents);
+			Assert.True(sidePanel);
+			Assert.True(other);
 		}
 
 		// To the field, then page two's 成就 and the quest menu's 组队招募.
@@ -373,7 +382,8 @@ namespace Briletro.Tests
 		}
 
 		// Job 32: page two's 成就, the quest menu's 组队招募 lists the group finder table's content; 参加 applies (the server's waiting
-		// players fill the group), the confirm's 参加 fixes the entry and the group enters the content's map.
+		// players fill the group), the confirm's 参加 fixes the entry and the group enters the content's map (map 1001's guide is
+		// gone); the field's 退出内容 uses the escape item (a dungeon content) and leaves it for map 1001.
 		[Fact]
 		public void GroupFinderFromTheQuestMenuAttendsItsContent()
 		{
@@ -391,12 +401,21 @@ namespace Briletro.Tests
 			Play.Until(main, () => field.fieldContext.mapManager.mapId == 1002 && field.GetState() == FieldState.WalkNormal);
 			bool matching = field.groupFinderInfoList.IsExitFieldState();
 			int map = field.fieldContext.mapManager.mapId;
+			bool guide = field.fieldContext.characterManager.GetNonPlayerById(5001) != null;
+			Play.Frames(5);
+			Play.Click(field.fieldContext.uiField.uiGroupFinderExitButton.button);
+			Play.Frames(20);
+			ClickText("注册");
+			Play.Until(main, () => field.fieldContext.mapManager.mapId == 1001 && field.GetState() == FieldState.WalkNormal);
+			int wings = field.userData.inventory.bag.CheckExistCountByMstId(100013);
 			Play.Stop(main);
 
 			Assert.Contains("|晨曦洞窟|需要等级 1|", shown);
 			Assert.Contains("|人数 4/4|", confirm);
 			Assert.Equal(1002, map);
 			Assert.True(matching);
+			Assert.False(guide);
+			Assert.Equal(0, wings);
 		}
 
 		// The group finder's list: the matched content's events only (an id of 0 passes), the fix deadline kept when none comes,

@@ -43,7 +43,7 @@ namespace Briletro.Tests
 		}
 		// Job 25: the system menu's list (second side panel page, 系统) is taller than the menu; its last row, 登出, lies
 		// below the list's touch area until the list is dragged up; its Yes tells the server, whose answer ends the field
-		// and the title comes back
+		// and the title comes back, without what the field made (its touch panel, chat bar, clock, characters)
 		[Fact]
 		public void LogoutFromTheSystemMenuReturnsToTheTitle()
 		{
@@ -60,11 +60,36 @@ namespace Briletro.Tests
 			Play.Click(ButtonObject(alert.getButton(1)));
 			Play.Until(main, () => GameObject.Find("Title") != null);
 			bool title = GameObject.Find("Title") != null, menuLeft = GameObject.Find("SimpleButtonListMenu") != null;
+			bool fieldLeft = GameObject.Find("FieldTouchPanel") != null || GameObject.Find("ChatInputBar(Clone)") != null || GameObject.Find("Rika") != null || !field.uiCommon.destroyedFlag;
 			Play.Stop(main);
 
 			Assert.True(field.IsFinished());
 			Assert.True(title);
 			Assert.False(menuLeft);
+			Assert.False(fieldLeft);
+		}
+
+		// Job 38: map 1001's trigger 2 warps to the old mine (map 1004, a dungeon floor), where the field shows its exit button;
+		// its menu's 是 leaves for the floor's exit point on map 1001, where the button is gone
+		[Fact]
+		public void DungeonExitButtonLeavesTheDungeonFloor()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			Character leader = field.GetLeaderCharacter();
+			leader.Position = new Vector3(-10f, leader.Position.y, 8f);
+			Play.Until(main, () => field.fieldContext.mapManager.mapId == 1004 && field.GetState() == FieldState.WalkNormal);
+			Play.Frames(5);
+			bool shown = field.fieldContext.uiField.uiDungeonExitButton.IsActive();
+			Play.Click(field.fieldContext.uiField.uiDungeonExitButton);
+			Play.Frames(20);
+			Play.ClickText("是");
+			Play.Until(main, () => field.fieldContext.mapManager.mapId == 1001 && field.GetState() == FieldState.WalkNormal);
+			Play.Frames(5);
+			bool left = field.fieldContext.uiField.uiDungeonExitButton.IsActive();
+			Play.Stop(main);
+
+			Assert.True(shown);
+			Assert.False(left);
 		}
 
 		// Job 31: the Guide offers quest 66, the Innkeeper's script shows its message, clears it and opens its reward screen,
@@ -194,6 +219,34 @@ namespace Briletro.Tests
 
 			Assert.Single(saved);
 			Assert.False(menuLeft);
+		}
+
+		// Job 28: the system menu's VR, 3D显示 and the side panel's 返回 keep the VR button's type; back on the field (截图 closes
+		// the menu) the VR button shows: a tap turns the 3D VR view on, a second tap off
+		[Fact]
+		public void VRButtonOfTheTypePickedTurnsTheVRViewOnAndOff()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			OpenSystemMenu(field);
+			Play.Click(Row("VR"));
+			Play.Frames(30);
+			Play.ClickText("3D显示");
+			Play.Frames(5);
+			SidePanelButton("返回");
+			Play.Until(main, () => field.GetState() == FieldState.SystemMenuMode, 60);
+			Play.Click(Row("截图"));
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 60);
+			Play.Click(field.uiCommon.uiVRButton);
+			Play.Frames(2);
+			bool on = CameraManager.VRModeEnabled && field.vrUIManager.gameObject.activeSelf;
+			Play.Click(field.uiCommon.uiVRButton);
+			Play.Frames(2);
+			bool off = !CameraManager.VRModeEnabled;
+			Play.Stop(main);
+
+			Assert.Equal(VRType.VR3D, field.saveData.vrButtonType);
+			Assert.True(on);
+			Assert.True(off);
 		}
 
 		// Job 25: the system menu's 镜头设置 opens the config on its camera page; a tap on 操作手 opens its choices, 右手 sets it,
