@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
@@ -85,6 +86,38 @@ namespace Briletro
 		private static readonly float[] RotationAngles = { 45f, 90f, 135f };
 		private const float CameraTraceMaxAngle = 90f;
 		private const int VolumeMax = 10;
+
+		// コンフィグ画面の項目ごとの項目番号 (チャットの表示はビットなので SetUIConfigValue で別に書く)
+		private static readonly Dictionary<UIConfigData.ConfigTag, Item> UIConfigItems = new Dictionary<UIConfigData.ConfigTag, Item> {
+			{ UIConfigData.ConfigTag.CAMERA_CONTROL_HAND, Item.CameraControlHand }, { UIConfigData.ConfigTag.CAMERA_CONTROL_DRAG, Item.CameraControlDrag },
+			{ UIConfigData.ConfigTag.CAMERA_DISTANCE, Item.CameraDistance }, { UIConfigData.ConfigTag.CAMERA_REVERSAL_X_AXIS, Item.CameraReversalXAxis },
+			{ UIConfigData.ConfigTag.CAMERA_REVERSAL_Y_AXIS, Item.CameraReversalYAxis }, { UIConfigData.ConfigTag.CAMERA_TRACE, Item.CameraTrace },
+			{ UIConfigData.ConfigTag.CAMERA_TRACE_SPEED, Item.CameraTraceSpeed }, { UIConfigData.ConfigTag.CAMERA_TRACE_ANGLE, Item.CameraTraceAngle },
+			{ UIConfigData.ConfigTag.CAMERA_ROTATION_SPEED, Item.CameraRotationSpeed }, { UIConfigData.ConfigTag.CAMERA_AREA, Item.CameraArea },
+			{ UIConfigData.ConfigTag.CAMERA_INVERT_MOVE_AND_CAMERA, Item.InvertMoveAndCamera }, { UIConfigData.ConfigTag.CAMERA_SPLIT_MOVE_AND_CAMERA, Item.SplitMoveAndCameraLandscape },
+			{ UIConfigData.ConfigTag.CAMERA_SPLIT_MOVE_AND_CAMERA_PORTRAIT, Item.SplitMoveAndCameraPortrait }, { UIConfigData.ConfigTag.CAMERA_BATTLE_CAMERA_TYPE, Item.BattleCamera },
+			{ UIConfigData.ConfigTag.DRAW_DETAIL_SCREEN_ORIENTATION, Item.ScreenOrientation }, { UIConfigData.ConfigTag.DRAW_DETAIL_SCREEN_RESOLUTION, Item.ScreenResolution },
+			{ UIConfigData.ConfigTag.DRAW_DETAIL_SHADOW, Item.Shadow }, { UIConfigData.ConfigTag.DRAW_DETAIL_BLOOM, Item.Bloom },
+			{ UIConfigData.ConfigTag.DRAW_DETAIL_EFFECT_VISIBLE, Item.EffectVisible }, { UIConfigData.ConfigTag.DRAW_DETAIL_MAP_VISIBLE, Item.MapVisible },
+			{ UIConfigData.ConfigTag.DRAW_DETAIL_DOF, Item.CutsceneDoF }, { UIConfigData.ConfigTag.DRAW_DETAIL_ANTI_ALIASING, Item.AntiAliasing },
+			{ UIConfigData.ConfigTag.DRAW_DETAIL_MINIMAP_VISIBLE, Item.MinimapVisible }, { UIConfigData.ConfigTag.DRAW_DETAIL_MINIMAP_SIZE, Item.MinimapSize },
+			{ UIConfigData.ConfigTag.DRAW_DETAIL_MINIMAP_PLAYER_POS_VISIBLE, Item.MinimapPlayerPosVisible }, { UIConfigData.ConfigTag.DRAW_DETAIL_DRAW_LIMIT, Item.TargetFrameRate },
+			{ UIConfigData.ConfigTag.DRAW_DETAIL_TOUCH_EFFECT, Item.TouchEffect }, { UIConfigData.ConfigTag.DRAW_DETAIL_PERSON_NUM, Item.VisiblePersonNum },
+			{ UIConfigData.ConfigTag.DRAW_DETAIL_ENEMY_NUM, Item.VisibleEnemyNum }, { UIConfigData.ConfigTag.DRAW_DETAIL_NPC_NUM, Item.VisibleNpcNum },
+			{ UIConfigData.ConfigTag.DRAW_DETAIL_FOOT_STEP, Item.FootEffect }, { UIConfigData.ConfigTag.DRAW_DETAIL_DISPLAYNAME, Item.DisplayName },
+			{ UIConfigData.ConfigTag.DRAW_DETAIL_VISIBLE_HEAD_AVATAR, Item.HeadAvatarVisible }, { UIConfigData.ConfigTag.DRAW_DETAIL_VISIBLE_WEAPON_AVATAR, Item.WeaponAvatarVisible },
+			{ UIConfigData.ConfigTag.DRAW_DETAIL_VISIBLE_MOTION_WEAPON, Item.VisibleMotionWeapon }, { UIConfigData.ConfigTag.DRAW_DETAIL_VISIBLE_MOTION_ACCESSORY, Item.VisibleMotionAccessory },
+			{ UIConfigData.ConfigTag.DRAW_DETAIL_VISIBLE_MOTION_HEAD, Item.VisibleMotionHead }, { UIConfigData.ConfigTag.DRAW_DETAIL_VISIBLE_SHOP_ICON, Item.ShopIconVisible },
+			{ UIConfigData.ConfigTag.DRAW_DETAIL_VISIBLE_PARTNER_TALK, Item.PartnerTalkVisible }, { UIConfigData.ConfigTag.SOUND_BGM, Item.VolumeBGM },
+			{ UIConfigData.ConfigTag.SOUND_SE, Item.VolumeSE }, { UIConfigData.ConfigTag.SOUND_VOICE, Item.VolumeVoice },
+			{ UIConfigData.ConfigTag.SOUND_AMBIENT, Item.VolumeAmbient }, { UIConfigData.ConfigTag.SOUND_VOICE_DOWNLOAD, Item.VoiceDownload },
+			{ UIConfigData.ConfigTag.CHAT_LOG_WINDOW_ALPHA_COLOR, Item.ChatLogWindowAlphaColor }, { UIConfigData.ConfigTag.BASE_SOFTWARE_KEYBOARD, Item.SoftwareKeyboard },
+			{ UIConfigData.ConfigTag.BASE_MOVE_WALK_PAD_THRESHOLD, Item.MoveWalkPadThreshold }, { UIConfigData.ConfigTag.ASSISTANT_ONOFF, Item.AutoAssistant },
+			{ UIConfigData.ConfigTag.DUEL_ACCEPT_ONOFF, Item.DuelEnable }, { UIConfigData.ConfigTag.NPCPC_ONOFF, Item.NpcPc },
+			{ UIConfigData.ConfigTag.AUTORUN_CONTROL_ONOFF, Item.AutoRunControl },
+		};
+		// チャットの発言の表示項目 (CHAT_FILTER_SAY から順に)
+		private static readonly ChatType[] UIConfigChatTypes = { ChatType.Say, ChatType.Guild, ChatType.Party, ChatType.System };
 
 		private int[] _values = new int[(int)Item.Max];
 		private int[] _defaults = new int[(int)Item.Max];
@@ -387,6 +420,26 @@ namespace Briletro
 		public bool IsCapsLockEnabled() { return GetBool(Item.CapsLock); }
 		// 0～100 (歩き／走りの境目)
 		public int GetMoveWalkPadThreshold() { return Get(Item.MoveWalkPadThreshold); }
+
+		// コンフィグ画面で選んだ値を書く (カテゴリの表示は CHAT_FILTER_QUEST から ChatCategory 順)
+		public void SetUIConfigValue(UIConfigData.ConfigTag tag, int value)
+		{
+			int bit = -1;
+			Item item;
+			if (tag >= UIConfigData.ConfigTag.CHAT_FILTER_QUEST && tag <= UIConfigData.ConfigTag.CHAT_FILTER_SCREEN_SHOT) {
+				item = Item.ChatCategoryFilter;
+				bit = tag - UIConfigData.ConfigTag.CHAT_FILTER_QUEST;
+			} else if (tag >= UIConfigData.ConfigTag.CHAT_FILTER_SAY && tag <= UIConfigData.ConfigTag.CHAT_FILTER_SYSTEM) {
+				item = Item.ChatFilter;
+				bit = (int)UIConfigChatTypes[tag - UIConfigData.ConfigTag.CHAT_FILTER_SAY];
+			} else if (!UIConfigItems.TryGetValue(tag, out item)) {
+				return;
+			}
+			if (bit >= 0) {
+				value = value != 0 ? Get(item) | (1 << bit) : Get(item) & ~(1 << bit);
+			}
+			Set(item, value);
+		}
 
 		//--------------------------------
 		// その他

@@ -80,12 +80,9 @@ namespace Briletro
 			_finished = true;
 		}
 
-		// 選択肢のある項目だけウィンドウを開く
+		// 選択肢かスライダーのウィンドウを開く
 		private void OnPointerUpConfig(UIConfigData data)
 		{
-			if (data.configType != UIConfigData.ConfigType.Button || data.valueTextArray == null) {
-				return;
-			}
 			_uiConfigWindow.Open(data);
 			_uiConfigWindow.SetActive(true);
 			_uiConfigWindow.StartOpenAnimation();
@@ -96,14 +93,7 @@ namespace Briletro
 		private void OnChangeConfig(UIConfigData data)
 		{
 			SoundManager.PlaySE(SEID.CHANGING_UI_SETTINGS_2);
-			ConfigData configData = _saveData.configData;
-			switch (data.tag) {
-			case UIConfigData.ConfigTag.CAMERA_CONTROL_HAND: configData.SetCameraControlHandType((CameraControlHandType)data.GetInt()); break;
-			case UIConfigData.ConfigTag.CAMERA_CONTROL_DRAG: configData.SetCameraControlDragType((CameraControlDragType)data.GetInt()); break;
-			case UIConfigData.ConfigTag.CAMERA_REVERSAL_X_AXIS: configData.SetCameraReversalXAxis(data.GetBool()); break;
-			case UIConfigData.ConfigTag.CAMERA_REVERSAL_Y_AXIS: configData.SetCameraReversalYAxis(data.GetBool()); break;
-			case UIConfigData.ConfigTag.CAMERA_TRACE: configData.SetCameraTrace(data.GetBool()); break;
-			}
+			_saveData.configData.SetUIConfigValue(data.tag, data.GetInt());
 			_uiConfigList.UpdateButton(data);
 		}
 
@@ -121,6 +111,13 @@ namespace Briletro
 			_uiLogWindowController.SetLogWindowAlphaColorByConfig(configData.GetChatLogWindowAlphaColor());
 			GlobalData.Save();
 			Destroy();
+		}
+
+		// システムメニューで選んだ設定のページを開く
+		public void SelectList(LegacyUIConfigList.ListType listType)
+		{
+			_uiField.uiImproveSidePanel.GetCurrentSidePanel().SelectButton((int)listType);
+			_uiConfigList.UpdateItemList(listType, _saveData, _gameConfigData);
 		}
 
 		public void OnPointerUpMenuButton(ImproveUISidePanel panel, int tag)

@@ -1176,7 +1176,7 @@ namespace Briletro
 		public void TransitionLoginBonusTutorialMode(int cardId)
 		{
 			LoginBonusParameter loginBonus = new LoginBonusParameter();
-			loginBonus.BoxId = cardId;
+			loginBonus.CardID = cardId;
 			sceneDirector.TransitionLoginBonusMode(new List<LoginBonusParameter> { loginBonus });
 		}
 

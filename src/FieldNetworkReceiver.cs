@@ -1036,7 +1036,18 @@ namespace Briletro
 			if (scenes.homePointMenu != null) scenes.homePointMenu.OnRecvSetHomePointEvent(packet);
 		}
 
-		public void OnRecvHomePointInfoEvent(HomePointInfoEvent packet) { }
+		// 今の自宅ポイント (入場時): その地点 (master/map_pos) を復活地点にする
+		public void OnRecvHomePointInfoEvent(HomePointInfoEvent packet)
+		{
+			MapPosData pos = _field.masterDatas.masterMapPosData.GetById(packet.MapPosId);
+			if (pos != null)
+			{
+				FieldData fieldData = _field.saveData.fieldData;
+				fieldData.respawnMapId = pos.warpMapId;
+				fieldData.respawnPosition = pos.warpPosition;
+				fieldData.respawnRotationY = pos.warpRotationY;
+			}
+		}
 		public void OnRecvFieldBuffListEvent(FieldBuffListEvent packet) { }
 		public void OnRecvFieldBuffStartEvent(FieldBuffStartEvent packet) { }
 

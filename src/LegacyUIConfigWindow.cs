@@ -3,7 +3,7 @@ using UnityEngine;
 namespace Briletro
 {
 	/// <summary>
-	/// 設定 1 項目を選ぶウィンドウ。UIConfigData の選択肢をボタンで並べ、押された値をコールバックで返す
+	/// 設定 1 項目を選ぶウィンドウ。UIConfigData の選択肢をボタンで並べ (スライダーの項目はスライダー)、選ばれた値をコールバックで返す
 	/// </summary>
 	public class LegacyUIConfigWindow
 	{
@@ -19,6 +19,7 @@ namespace Briletro
 		private LegacyUIMenuWindow _window;
 		private CustomText _explanationText;
 		private LegacyUIRawImageButton _closeButton;
+		private LegacyUISliderRawImage _slider;
 		private UIConfigData _data;
 
 		public LegacyUIConfigWindow(UICanvas uiCanvas, FieldMessageResource message, LegacyUICreator uiCreator)
@@ -40,6 +41,17 @@ namespace Briletro
 			_closeButton.SetSizeAndColliderSize(56f, 56f);
 			_closeButton.SetPosition(Width * 0.5f - 28f, Height * 0.5f - 28f);
 
+			UnityEngine.Object image = UIResource.getResource(UIPreset.GetCommonTexture());
+			GameObject sliderObj = uiCreator.CreateRawImageSlider();
+			_slider = sliderObj.GetComponent<LegacyUISliderRawImage>();
+			sliderObj.transform.SetParent(parent, false);
+			_slider.SetThumbImage(image);
+			_slider.SetThumbUVPixel(512, 288, 64, 64);
+			_slider.SetTrackImage(image);
+			_slider.SetTrackUVPixel(768, 288, 40, 32);
+			_slider.SetTrackNinePatch(24, 0, 24, 0);
+			_slider.SetSize(new Vector2(Width - 120f, 32f));
+
 			SetSize(Width, Height);
 		}
 
@@ -59,6 +71,15 @@ namespace Briletro
 			_window.SetTitle(data.title);
 			_explanationText.text = data.explanation;
 			int num = data.valueTextArray != null ? data.valueTextArray.Length : 0;
+			bool isSlider = data.configType == UIConfigData.ConfigType.Slider;
+			_slider.gameObject.SetActive(isSlider);
+			if (isSlider)
+			{
+				_slider.valueChanged = null;
+				_slider.SetRange(data.valueMin, data.valueMax);
+				_slider.SetValue(data.currentValue);
+				_slider.valueChanged = OnSliderValueChanged;
+			}
 			if (num > _window.GetButtonNum()) _window.CreateButtons(num);
 			for (int i = 0; i < _window.GetButtonNum(); i++)
 			{
@@ -92,6 +113,12 @@ namespace Briletro
 				_closeButton.ClearPushedStatus();
 				StartCloseAnimation();
 			}
+		}
+
+		private void OnSliderValueChanged(LegacyUISliderRawImage sender)
+		{
+			_data.SetInt(sender.GetValue());
+			if (pointerUpSelectedCallBack != null) pointerUpSelectedCallBack(_data);
 		}
 
 		public void SetActiveCloseButton(bool b)
@@ -134,6 +161,7 @@ namespace Briletro
 		{
 			_window.SetEnableControl(b);
 			_closeButton.SetEnableControl(b);
+			_slider.SetEnabled(b);
 			for (int i = 0; i < _window.GetButtonNum(); i++) _window.GetButton(i).SetEnableControl(b);
 		}
 

@@ -1,4 +1,4 @@
-// Stands in for the missing login bonus controller: shows each login bonus as a stamp card (its title, message and what it gives) that a tap or its OK button closes
+// Stands in for the missing login bonus controller: shows each login bonus as a stamp card (its title, message, what it gives and the card's stamps) that a tap or its OK button closes
 namespace Briletro
 {
 	public class LoginBonusController
@@ -48,7 +48,8 @@ namespace Briletro
 		public void Show(LoginBonusParameter bonus)
 		{
 			Close();
-			LoginBonusCatalogParameter contents = bonus.Contents;
+			// 説明で開くカードには中身がない
+			LoginBonusCatalogParameter contents = bonus.Contents ?? new LoginBonusCatalogParameter();
 			string text = contents.Message;
 			// 貰えるもの: 道具名と数、お金は取引の窓と同じ見出しで
 			ItemData item = contents.ItemMstId != 0 ? GlobalData.masterDatas.masterItemData.GetById(contents.ItemMstId) : null;
@@ -56,6 +57,11 @@ namespace Briletro
 			if (contents.Gold != 0) text += "\n" + _message.fieldMessage.GetMessage(1631) + " " + contents.Gold;
 			if (contents.Gem != 0) text += "\n" + _message.fieldMessage.GetMessage(1634) + " " + contents.Gem;
 			if (contents.CasinoMedal != 0) text += "\nMedal " + contents.CasinoMedal;
+			// カードのスタンプ: max 個を columns 個ずつの行に並べ、ログイン日数まで押す
+			LoginBonusCardData card = GlobalData.masterDatas.masterLoginBonusCardData.GetById(bonus.CardID);
+			for (int i = 0; card != null && i < card.max; i++) {
+				text += (i % card.columns == 0 ? "\n" : "") + (i < contents.DaysCount ? "●" : "○");
+			}
 			stampCard = new StampCard(contents.Title, text, _message.commonMessage.GetMessage(101));
 		}
 

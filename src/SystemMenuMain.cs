@@ -45,7 +45,11 @@ namespace Briletro
 			case UISystemMenu.ItemType.ConfigDraw:
 			case UISystemMenu.ItemType.ConfigSound:
 			case UISystemMenu.ItemType.ConfigChat:
-			case UISystemMenu.ItemType.ConfigOther: _field.sceneDirector.TransitionConfigMenuMode(); break;
+			case UISystemMenu.ItemType.ConfigOther:
+				_field.sceneDirector.TransitionConfigMenuMode();
+				// ConfigCamera から ListType の順 (Config はカメラ)
+				_field.sceneList.configMenu.SelectList((LegacyUIConfigList.ListType)System.Math.Max(0, data.itemType - (int)UISystemMenu.ItemType.ConfigCamera));
+				break;
 			case UISystemMenu.ItemType.LiveStreaming: _field.sceneDirector.TransitionLiveStreamingMenuMode(true); break;
 			case UISystemMenu.ItemType.Information: _field.sceneDirector.TransitionHelpMenuMode(HelpType.Information); break;
 			case UISystemMenu.ItemType.Enquete: _field.sceneDirector.TransitionHelpMenuMode(HelpType.Enquete); break;

@@ -128,6 +128,9 @@ trigger_1001()
 # actor scripts (MasterScriptEventData v2, as map_script; timing and execute type unsigned bytes): the NPCs' scripts started when talked to
 def actor_script(): write_rows("actor_script", 2, "iBbbbiibiBiiiii")
 actor_script()
+# login bonus stamp cards (MasterLoginBonusCardData v2): id fileName image x y width height screen x y moveX moveY columns max nextCard prevCard yobi
+def login_bonus_card(): write_rows("login_bonus_card", 2, "ishhhhhhhhhhhhh")
+login_bonus_card()
 card()
 job()
 warp()

@@ -158,7 +158,7 @@ namespace GameServer
 				foreach (KeyValuePair<NetworkStream, string> other in _joined)
 				{
 					World.Character o = World.FindCharacter(other.Value);
-					if (other.Value != account && o != null && o.mapId == mapId)
+					if (other.Value != account && o != null && o.mapId == mapId && !Apart(c, o))
 					{
 						events.Add(Entrant(o));
 						foreach (NetworkStream own in _joined.Keys)
@@ -192,7 +192,7 @@ namespace GameServer
 				foreach (KeyValuePair<NetworkStream, string> other in _joined)
 				{
 					World.Character o = World.FindCharacter(other.Value);
-					if (other.Value == account || o == null || o.mapId != mapId)
+					if (other.Value == account || o == null || o.mapId != mapId || Apart(c, o))
 					{
 						continue;
 					}

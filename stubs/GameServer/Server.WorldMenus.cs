@@ -10,17 +10,15 @@ namespace GameServer
 		private const byte ReqAchievementMidList = 88, ReqAchievementGetReward = 89, ReqAchievementCompleteList = 90;
 		private const byte EvAchievementGetReward = 76, EvAchievementMidList = 77, EvAchievementCompleteList = 79;
 		private const int RewardOk = 0, RewardNotFound = 2;
+		private const byte SoloModeSolo = 1;
 		private const byte ReqTraveledWorldMapList = 87, ReqLogout = 93, ReqReplaceField = 95, ReqNewReplaceField = 96, ReqSoloMode = 204;
 		private const byte EvTraveledWorldMapList = 74, EvSoloMode = 134, EvLogout = 193, EvReplaceField = 195;
 		private const byte ReqNoticeBoardPost = 244, ReqNoticeBoardGetLog = 245, EvNoticeBoardPost = 246, EvNoticeBoardGetLog = 247;
 		private const int PostOk = 0, PostFailed = 1;
-		private const byte ReqSetHomePoint = 112, EvSetHomePoint = 112, ReqFishingList = 146, EvFishingList = 146, ReqCaughtFish = 144;
+		private const byte ReqSetHomePoint = 112, EvSetHomePoint = 112, EvHomePointInfo = 98, ReqFishingList = 146, EvFishingList = 146, ReqCaughtFish = 144;
 
 		// the fish each character has caught while the server runs: fish id -> largest, smallest size and count
 		private static readonly Dictionary<string, SortedDictionary<int, int[]>> _caught = new Dictionary<string, SortedDictionary<int, int[]>>();
-
-		// the home point each character has set as its respawn point while the server runs
-		private static readonly Dictionary<string, int> _homePoints = new Dictionary<string, int>();
 
 		// the posts on each notice board while the server runs (board id, text, signed name or empty, poster's object id)
 		private static readonly List<(int board, string text, string name, int poster)> _posts = new List<(int, string, string, int)>();
@@ -179,10 +177,7 @@ namespace GameServer
 					}
 					if (set)
 					{
-						lock (_homePoints)
-						{
-							_homePoints[c.originalId] = request.GetInt(0);
-						}
+						c.homePoint = request.GetInt(0);
 					}
 					events.Add(new EventBuilder(EvSetHomePoint).Add(0, set).ToArray());
 					break;
@@ -219,12 +214,19 @@ namespace GameServer
 				events.Add(new EventBuilder(EvLogout).ToArray());
 				break;
 			case ReqSoloMode:
-				events.Add(new EventBuilder(EvSoloMode).Add(210, request.Get<byte>(210, 0)).ToArray());
+				// kept: the map's re-entry that follows then brings no other players in solo mode
+				c.soloMode = request.Get<byte>(210, 0);
+				events.Add(new EventBuilder(EvSoloMode).Add(210, c.soloMode).ToArray());
+				if (c.soloMode == SoloModeSolo)
+				{
+					LeaveOthers(c, account, events);
+				}
 				break;
 			}
 		}
 
-		/// <summary>The world's login bonus, given to the characters it names on their first login while the server runs.</summary>
+		/// <summary>The world's login bonus, given to the characters it names on their first login while the server runs: its item and gold
+		/// go to the present box (a present each), the answer names the item's present and the stamp card (master/login_bonus_card).</summary>
 		private static EventBuilder[] LoginBonuses(string account)
 		{
 			World.Character c = World.FindCharacter(account);
@@ -247,9 +249,17 @@ namespace GameServer
 				_bonusGiven.Add(c, c);
 			}
 			JsonElement b = World.loginBonus;
+			Bag bag = BagOf(c);
+			long boxId = 1;
+			foreach (Present p in bag.presents)
+			{
+				boxId = System.Math.Max(boxId, p.boxId + 1);
+			}
+			bag.presents.Add(new Present { boxId = boxId, itemId = Int(b, "itemId"), count = Int(b, "stack") });
+			bag.presents.Add(new Present { boxId = boxId + 1, gold = Int(b, "gold") });
 			var contents = new EventBuilder(0).Add(45, b.GetProperty("itemId").GetInt32()).Add(47, b.GetProperty("stack").GetInt32()).Add(41, b.GetProperty("gold").GetInt32())
 				.Add(179, b.GetProperty("title").GetString()).Add(11, b.GetProperty("message").GetString()).Add(181, b.GetProperty("days").GetInt32());
-			return new[] { new EventBuilder(0).Add(176, b.GetProperty("boxId").GetInt64()).Add(175, (byte)0).Add(178, contents) };
+			return new[] { new EventBuilder(0).Add(176, boxId).Add(175, (byte)0).Add(177, (byte)Int(b, "card")).Add(178, contents) };
 		}
 
 		private static EventBuilder NoticeBoardText(string text, string name, int poster, World.Character reader)
@@ -304,7 +314,58 @@ namespace GameServer
 			c.mapId = mapId;
 			Traveled(c);
 			events.Add(new EventBuilder(EvEnterField).Add(221, true).Add(17, mapId).Add(0, World.ChannelOf(mapId)).ToArray());
-			events.AddRange(FieldEntrants(mapId));
+			events.AddRange(FieldEntrants(mapId, c));
+		}
+
+		/// <summary>At field entry: the character's home point as its map position (world homePoints mapPosId), none when it has not set one.</summary>
+		private static List<byte[]> HomePointInfo(World.Character c)
+		{
+			var events = new List<byte[]>();
+			foreach (JsonElement h in World.homePoints.EnumerateArray())
+			{
+				if (h.GetProperty("id").GetInt32() == c.homePoint)
+				{
+					events.Add(new EventBuilder(EvHomePointInfo).Add(0, h.GetProperty("mapPosId").GetInt32()).ToArray());
+				}
+			}
+			return events;
+		}
+
+		/// <summary>A character going solo: the other players on its map leave its field (the world's and the connected ones), and it leaves theirs.</summary>
+		private static void LeaveOthers(World.Character c, string account, List<byte[]> events)
+		{
+			JsonElement map = World.MapOf(c.mapId), entrants;
+			if (map.ValueKind == JsonValueKind.Object && map.TryGetProperty("entrants", out entrants))
+			{
+				foreach (JsonElement e in entrants.EnumerateArray())
+				{
+					if (e.GetProperty("objectType").GetInt32() == ObjUser)
+					{
+						events.Add(new EventBuilder(EvFieldLeaving).Add(30, e.GetProperty("objectId").GetInt32()).Add(31, (byte)ObjUser).ToArray());
+					}
+				}
+			}
+			lock (_joined)
+			{
+				foreach (KeyValuePair<System.Net.Sockets.NetworkStream, string> other in _joined)
+				{
+					World.Character o = World.FindCharacter(other.Value);
+					if (other.Value != account && o != null && o.mapId == c.mapId)
+					{
+						events.Add(new EventBuilder(EvFieldLeaving).Add(30, o.objectId).Add(31, (byte)ObjUser).ToArray());
+						if (_introduced.Remove((other.Key, account)))
+						{
+							Push(other.Key, new EventBuilder(EvFieldLeaving).Add(30, c.objectId).Add(31, (byte)ObjUser).ToArray());
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>Whether two characters are kept apart: either plays alone (solo mode).</summary>
+		private static bool Apart(World.Character a, World.Character b)
+		{
+			return a.soloMode == SoloModeSolo || b.soloMode == SoloModeSolo;
 		}
 	}
 }

@@ -166,8 +166,9 @@ namespace GameServer
 					{
 						events.Add(InventoryAllGet(c));
 						events.Add(Status(c));
-						events.AddRange(FieldEntrants(mapId));
+						events.AddRange(FieldEntrants(mapId, c));
 						events.AddRange(FieldPlayers(account, c, mapId));
+						events.AddRange(HomePointInfo(c));
 						events.Add(new EventBuilder(EvStoryProgress).Add(205, new EventBuilder(0).Add(203, c.flags).Add(204, c.offerQuests)).ToArray());
 						events.Add(FriendCollection(c));
 						events.Add(BondGetActive(c));
@@ -332,8 +333,8 @@ namespace GameServer
 			return new EventBuilder(EvInventoryAllGet).Add(0, bagParam).Add(1, bag.gold).Add(2, bag.gem).Add(4, World.casinoMedal).ToArray();
 		}
 
-		/// <summary>One FieldEntrant event for each character the world file places on the map.</summary>
-		private static List<byte[]> FieldEntrants(int mapId)
+		/// <summary>One FieldEntrant event for each character the world file places on the map (no other player for one in solo mode).</summary>
+		private static List<byte[]> FieldEntrants(int mapId, World.Character viewer)
 		{
 			var events = new List<byte[]>();
 			JsonElement map = World.MapOf(mapId);
@@ -344,6 +345,10 @@ namespace GameServer
 			}
 			foreach (JsonElement e in entrants.EnumerateArray())
 			{
+				if (e.GetProperty("objectType").GetInt32() == ObjUser && viewer.soloMode == SoloModeSolo)
+				{
+					continue;
+				}
 				JsonElement p = e.GetProperty("position");
 				var position = new EventBuilder(0).Add(158, p[0].GetSingle()).Add(159, p[1].GetSingle()).Add(160, p[2].GetSingle());
 				events.Add(new EventBuilder(EvFieldEntrant).Add(30, e.GetProperty("objectId").GetInt32()).Add(31, e.GetProperty("objectType").GetInt32())

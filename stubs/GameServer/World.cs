@@ -38,6 +38,10 @@ namespace GameServer
 			public List<EquipTemplate> equipTemplates = new List<EquipTemplate>();
 			public int activeRide { get; set; }
 			public bool riding;
+			// the home point set as its respawn point (world homePoints id; 0: none), kept while the server runs
+			public int homePoint { get; set; }
+			// the play mode asked for (the client's SoloMode: 0 multi, 1 solo, 2 bond), kept while the server runs
+			public byte soloMode;
 			public Dictionary<int, int> jobLevels = new Dictionary<int, int>();
 			// the look the client sent (creation, beauty salon) as it came, sent back in the status; null: none yet
 			public Packet look;
