@@ -433,6 +433,10 @@ namespace Briletro
 				fieldContext.mapObjectResource.Apply();
 				fieldContext.triggerManager.Create(fieldContext.mapObjectResource.masterTriggerData);
 				CreateActionPoints(saveData.fieldData.mapId);
+				if (fieldContext.housingManager.IsActiveHousingMap(saveData.fieldData.mapId))
+				{
+					fieldContext.housingManager.CreateRoomCharacters(fieldContext.characterManager, fieldContext.mapObjectResource.masterGimmickData, fieldContext.messageResource);
+				}
 				mapScriptPlayer.Apply();
 				mapScriptPlayer.Enter();
 				// カメラはマップが揃ってから動く (メニューを閉じたときと同じく active で)
@@ -933,7 +937,7 @@ namespace Briletro
 			{
 				Character actor = fieldContext.characterManager.GetCharacterByIndex(i);
 				float length = (actor.Position - leader.Position).sqrMagnitude;
-				if (actor != leader && actor.CanActivate() && length <= nearestLength && sceneList.actorScriptPlayer.IsActivate(actor.NetworkId, actor.scriptId))
+				if (actor != leader && actor.CanActivate() && length <= nearestLength && (actor.IsHousingGimmick || sceneList.actorScriptPlayer.IsActivate(actor.NetworkId, actor.scriptId)))
 				{
 					nearestLength = length;
 					nearest = actor;
@@ -942,6 +946,12 @@ namespace Briletro
 			if (nearest == null)
 			{
 				return false;
+			}
+			// 部屋の置物のキャラクターはハウジングのスクリプト
+			if (nearest.IsHousingGimmick)
+			{
+				sceneDirector.TransitionHousingScript(nearest);
+				return true;
 			}
 			sceneList.actorScriptPlayer.Start(nearest);
 			return true;
@@ -1305,6 +1315,7 @@ namespace Briletro
 			_housingRoomButtons?.Destroy();
 			_housingRoomButtons = null;
 			fieldContext.housingManager.Clear();
+			fieldContext.characterManager.RemoveAllHousingGimmick();
 			RequestMapChange(_returnMapId, _returnPosition, _returnRotationY);
 		}
 

@@ -131,6 +131,21 @@ namespace Briletro
 			}
 		}
 
+		/// <summary>部屋に着いたとき (部屋のマップの表の後): ギミックを持つ置物 (NPC など) をそのギミックのキャラクターにして置物の場所に置く
+		/// (話しかけるとハウジングのスクリプト)</summary>
+		public void CreateRoomCharacters(CharacterManager characterManager, MasterMapGimmickData gimmickData, FieldMessageResource messageResource)
+		{
+			for (int i = 0; i < _housingData.instancedBlockList.Count; i++)
+			{
+				HousingBlock block = _housingData.instancedBlockList[i];
+				MapGimmickData gimmick = block.masterData != null ? gimmickData.GetById(block.masterData.gimmickId) : null;
+				if (gimmick != null)
+				{
+					characterManager.AddHousingGimmick(i + 1, block.CalcActivatedWorldPosition(), new UnityEngine.Vector3(0f, 90f * block.rotY, 0f), gimmick, messageResource);
+				}
+			}
+		}
+
 		/// <summary>部屋にいる間毎フレーム: 読み込み中だった置物のモデルを建てる</summary>
 		public void Update()
 		{

@@ -41,9 +41,11 @@ namespace Briletro
 		public bool isEditMode = true;
 
 		private bool _uiEnabled = true;
+		private HousingGeneralParameter _param;
 
 		public HousingStateManager(HousingGeneralParameter param)
 		{
+			_param = param;
 			_states.Add(EditStateId.Idle, new StateIdle(this, param));
 			_states.Add(EditStateId.SelectUseBlock, new StateSelectUseBlock(this, param));
 			_states.Add(EditStateId.SelectNewBlock, new StateSelectNewBlock(this, param));
@@ -97,6 +99,8 @@ namespace Briletro
 
 		public void Update()
 		{
+			// 画面の部品 (高さの矢印の長押しなど) を先に回して、状態がその押下を読む
+			_param.housingMenu.Update();
 			if (_state != null)
 			{
 				_state.Update();

@@ -131,6 +131,12 @@ actor_script()
 # login bonus stamp cards (MasterLoginBonusCardData v2): id fileName image x y width height screen x y moveX moveY columns max nextCard prevCard yobi
 def login_bonus_card(): write_rows("login_bonus_card", 2, "ishhhhhhhhhhhhh")
 login_bonus_card()
+# housing scripts (MasterScriptEventData v2, as actor_script): a housing room's NPC's script when talked to
+def housing_script(): write_rows("housing_script", 2, "iBbbbiibiBiiiii")
+housing_script()
+# the housing room's gimmicks (MasterMapGimmickData v1): id modelPath modelCategory nameId position rotation(shorts) flags iconType gimmickType triggerType scriptName scriptId
+def gimmick_64(): write_rows("gimmick_64", 1, "isbifffhhhbbbbsi", "system")
+gimmick_64()
 card()
 job()
 warp()

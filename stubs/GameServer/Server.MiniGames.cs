@@ -152,7 +152,7 @@ namespace GameServer
 					if (at >= 0 && c != null)
 					{
 						var r = rooms[at];
-						List<byte[]> pages = RoomPages(own ? account : OwnerAccount(request.GetInt(0)));
+						List<byte[]> pages = RoomPages(own ? account : OwnerAccount(request.GetInt(0)), request.GetInt(0));
 						events.Add(new EventBuilder(EvEnterRoom).Add(0, true).Add(1, new EventBuilder(0).Add(0, (r.floor << 16) | r.number).Add(1, r.floor)
 							.Add(2, r.number).Add(3, r.grade).Add(4, 0).Add(5, r.name).Add(6, r.entrance).Add(7, (byte)0).Add(8, 1).Add(9, 1).Add(10, 1)
 							.Add(11, 1).Add(12, 0).Add(13, 0)).Add(2, request.GetInt(2)).Add(4, pages.Count).Add(5, false).ToArray());
@@ -574,10 +574,11 @@ namespace GameServer
 			events.Add(answer.ToArray());
 		}
 
-		// the room's saved objects as HousingRoomDividedTrans pages of 100 (HousingFixEditRoomReq.DataNumPerPacket), sent after EnterRoom
+		// the room's saved objects and the world file's (roomObjects: the owner's character id, objects as [object id, grid number, rotation])
+		// as HousingRoomDividedTrans pages of 100 (HousingFixEditRoomReq.DataNumPerPacket), sent after EnterRoom
 		private const byte EvHousingRoomDividedTrans = 158;
 
-		private static List<byte[]> RoomPages(string owner)
+		private static List<byte[]> RoomPages(string owner, int ownerId)
 		{
 			var pages = new List<byte[]>();
 			var list = new List<EventBuilder>();
@@ -590,6 +591,14 @@ namespace GameServer
 						list.Add(new EventBuilder(0).Add(0, o.GetInt(0)).Add(1, o.GetInt(1)).Add(2, (byte)o.GetInt(2))
 							.Add(3, Array.ConvertAll(o.Get(3, new object[0]), Convert.ToInt32)).Add(4, o.Get(4, false)));
 					}
+				}
+			}
+			foreach (JsonElement r in World.Table("roomObjects"))
+			{
+				for (int i = 0; r.GetProperty("owner").GetInt32() == ownerId && i < r.GetProperty("objects").GetArrayLength(); i++)
+				{
+					JsonElement o = r.GetProperty("objects")[i];
+					list.Add(new EventBuilder(0).Add(0, o[0].GetInt32()).Add(1, o[1].GetInt32()).Add(2, (byte)o[2].GetInt32()).Add(3, new int[0]).Add(4, false));
 				}
 			}
 			for (int page = 0; page * 100 < list.Count; page++)

@@ -98,6 +98,8 @@ namespace GameServer
 		public JsonElement groupFinders { get; set; }
 		public JsonElement achievements { get; set; }
 		public JsonElement loginBonus { get; set; }
+		// objects the world places in characters' housing rooms: the owner's character id and the objects ([object id, grid number, rotation])
+		public JsonElement roomObjects { get; set; }
 		// the trades the NPC shops offer (quest reward ids): what one trade costs (gold, items) and gives (gold, items as [id, count])
 		public JsonElement questRewards { get; set; }
 		// the recipes every character knows: what one make gives and takes (as quest rewards), and its minutes; compose slots
