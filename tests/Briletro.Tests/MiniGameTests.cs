@@ -347,6 +347,25 @@ namespace Briletro.Tests
 			Assert.Equal(FieldState.WalkNormal, after);
 		}
 
+		// Job 45: Beno's room (visited) has the world's NPC object, its character 管家 (the room's gimmick); a tap by it runs
+		// its housing script, which opens the NPC shop
+		[Fact]
+		public void HousingRoomNpcRunsItsScriptWhenTapped()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			field.fieldContext.housingManager.StartHousingVisit(2);
+			field.MapChangeForHousingRoom(2, 0, 3);
+			Play.Until(main, () => field.fieldContext.mapManager.mapId == MapConstant.MAP_HOUSING && field.GetState() == FieldState.WalkNormal, 300);
+			Character npc = field.fieldContext.characterManager.GetHousingGimmickById(1);
+			field.GetLeaderCharacter().Position = npc.Position;
+			Play.Click(GameObject.Find("FieldTouchPanel"));
+			bool run = field.GetState() == FieldState.HousingScript;
+			Play.Until(main, () => field.GetState() == FieldState.NpcShopMode, 60);
+			Play.Stop(main);
+
+			Assert.True(run);
+		}
+
 		// Job 45: 编辑内部 on the entrance room enters it (the server's housing map 64, room 玄关, its shell) in the edit mode; the block
 		// list holds the bag's 木块 (the server's item list), a tap on the grid and 放置 place it, 撤销 takes it away, 重做 puts it
 		// back; 保存 sends it (房间已保存。); tapped again, 删除 removes it and 保存 sends that; 结束编辑 and 是 end the edit and
@@ -399,6 +418,9 @@ namespace Briletro.Tests
 				Play.Frames(10);
 				counts.Add(edit.currentLocateNumBlock);
 			}
+			// the height's up arrow (a press held over a frame) raises 高度 by one
+			Tap(((LegacyUIRawImageButton)Play.Get(edit.housingMenu.heightSlider, "_upArrowButton")).gameObject.transform.GetChild(2).gameObject, Vector2.zero);
+			string height = ((CustomText)Play.Get(edit.housingMenu.heightSlider, "_valueText")).text;
 			Play.Frames(10);
 			Play.ClickText("结束编辑");
 			Play.Frames(10);
@@ -412,6 +434,7 @@ namespace Briletro.Tests
 			Assert.True(listed);
 			Assert.Equal(new[] { 1, 0, 1, 0 }, counts);
 			Assert.Equal(new[] { true, true }, saved);
+			Assert.Equal("1", height);
 			Assert.Equal((1001, false), back);
 		}
 

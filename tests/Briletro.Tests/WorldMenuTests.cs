@@ -123,7 +123,7 @@ namespace Briletro.Tests
 		}
 
 		// Job 54: the system menu's 截图 closes the menu and saves the screen as a PNG in the device's camera folder (the
-		// data folder's DCIM/Camera); the field is back on the side panel
+		// data folder's DCIM/Camera); the field is back on the side panel; a save that fails shows 截图保存失败。
 		[Fact]
 		public void ScreenshotFromTheSystemMenuSavesAPicture()
 		{
@@ -134,29 +134,43 @@ namespace Briletro.Tests
 			string folder = System.IO.Path.Combine(EngineLoop.DataFolder, "DCIM", "Camera");
 			string[] saved = System.IO.Directory.Exists(folder) ? System.IO.Directory.GetFiles(folder, "screenshot_*.png") : new string[0];
 			bool menuLeft = GameObject.Find("SimpleButtonListMenu") != null;
+			// a camera folder that cannot be made (a file in its way): the save fails and says so
+			System.IO.Directory.Delete(System.IO.Path.Combine(EngineLoop.DataFolder, "DCIM"), true);
+			System.IO.File.WriteAllText(System.IO.Path.Combine(EngineLoop.DataFolder, "DCIM"), "");
+			OpenSystemMenu(field);
+			Play.Click(Row("截图"));
+			Play.Until(main, () => Row("截图保存失败。") != null, 60);
 			Play.Stop(main);
 
 			Assert.Single(saved);
 			Assert.False(menuLeft);
 		}
 
-		// Job 25: the system menu's 镜头设置 opens the config on its camera page; a tap on 操作手 opens its choices, 右手 sets it,
-		// the window's close and the side panel's 返回 close the config, which writes it to the save data's config file
+		// Job 25: the system menu's 聊天设置 opens the config on its chat page; a tap on 普通发言 opens its choices, 不显示 sets it,
+		// the window's close, the side panel's 声音 page, 背景音乐's slider (a press left of its thumb: a step down), and the side
+		// panel's 返回 close the config, which writes both to the save data's config file
 		[Fact]
 		public void ConfigSettingPickedIsKeptInTheSavedConfig()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
 			OpenSystemMenu(field);
-			Play.Click(Row("镜头设置"));
+			Play.Click(Row("聊天设置"));
 			Play.Frames(30);
 			ConfigMenuMain config = field.sceneList.configMenu;
-			Play.Click(Row("操作手"));
+			object window = Play.Get(config, "_uiConfigWindow");
+			Play.Click(Row("普通发言"));
 			Play.Frames(20);
-			Play.ClickText("右手");
+			Play.ClickText("不显示");
 			Play.Frames(5);
-			Play.Click((LegacyUIRawImageButton)Play.Get(Play.Get(config, "_uiConfigWindow"), "_closeButton"));
+			Play.Click((LegacyUIRawImageButton)Play.Get(window, "_closeButton"));
 			Play.Frames(30);
-			bool shown = Row("右手") != null;
+			bool shown = Row("不显示") != null;
+			SidePanelButton("声音");
+			Play.Frames(20);
+			Play.Click(Row("背景音乐"));
+			Play.Frames(20);
+			Play.Click(((Component)Play.Get(window, "_slider")).gameObject);
+			Play.Frames(5);
 			SidePanelButton("返回");
 			Play.Until(main, () => config.IsFinished(), 60);
 			var saved = new ConfigData();
@@ -164,7 +178,8 @@ namespace Briletro.Tests
 			Play.Stop(main);
 
 			Assert.True(shown);
-			Assert.Equal(CameraControlHandType.OneHand, saved.GetCameraControlHandType());	// the second choice
+			Assert.False(saved.IsChatFilter(ChatType.Say));
+			Assert.Equal(7, saved.GetVolumeBGM());	// 8 at first
 		}
 
 		// Job 24: the system menu's 公告 (dragged into the list's touch area) opens the information page in the web view titled
@@ -191,8 +206,8 @@ namespace Briletro.Tests
 			Assert.True(checks);
 		}
 
-		// Job 42: Yui (13800000004) is granted the world's login bonus; once the field is entered its card shows what it
-		// gives, and OK closes it to the walking field
+		// Job 42: Yui (13800000004) is granted the world's login bonus, delivered to her present box; once the field is entered
+		// its card shows what it gives and its stamps (card 1: the first of ten stamped), and OK closes it to the walking field
 		[Fact]
 		public void LoginBonusCardShowsAtFieldEntryAndClosesToTheField()
 		{
@@ -200,7 +215,8 @@ namespace Briletro.Tests
 			var field = (FieldMain)Play.Get(main, "field");
 			Play.Until(main, () => field.GetState() == FieldState.LoginBonus);
 			Play.Frames(20);
-			bool shown = Row("登录奖励") != null && Row("回复药 ×2") != null && Row("金币 50") != null;
+			bool shown = Row("登录奖励") != null && Row("回复药 ×2") != null && Row("金币 50") != null && Row("●○○○○") != null;
+			int presents = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000004")).presents.Count;
 			var card = (UIPopupWindow)Play.Get(field.uiTouchPanel.loginBonusController.stampCard, "_popup");
 			Play.Click(ButtonObject(card.getButton(0)));
 			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 60);
@@ -208,26 +224,31 @@ namespace Briletro.Tests
 			Play.Stop(main);
 
 			Assert.True(shown);
+			Assert.Equal(4, presents);	// the world's two and the bonus's item and gold
 			Assert.Equal(FieldState.WalkNormal, state);
 		}
 
 		// Job 25, play mode: 切换模式 offers the modes not in force; 单人模式 goes to the server with the re-entry of this
-		// map, which answers the mode now in force; the field walks again, and the choice then offers 多人模式, not 单人模式
+		// map, which answers the mode now in force and takes the other player Beno off the map; the field walks again, and the
+		// choice then offers 多人模式, not 单人模式
 		[Fact]
 		public void PlayModeChangeReentersTheMapInTheModePicked()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
+			bool benoBefore = GameObject.Find("Beno") != null;
 			string[] before = ModeChoices(field);
 			var popup = (UIPopupWindow)Play.Get(field.sceneList.systemMenu, "_modePopup");
 			for (int i = 0; i < popup.getCommandMax(); i++)
 				if (popup.getButton(i).buttonTag == (int)SystemMenuMain.ChangeModeResult.Solo) Play.Click(ButtonObject(popup.getButton(i)));
 			Play.Until(main, () => field.userData.channelType == SoloMode.Solo && field.GetState() == FieldState.WalkNormal, 120);
 			SoloMode mode = field.userData.channelType;
+			bool benoGone = GameObject.Find("Beno") == null;
 			string[] after = ModeChoices(field);
 			Play.Stop(main);
 
 			Assert.Contains("单人模式", before);
 			Assert.Equal(SoloMode.Solo, mode);
+			Assert.True(benoBefore && benoGone);
 			Assert.Contains("多人模式", after);
 			Assert.DoesNotContain("单人模式", after);
 		}
@@ -315,12 +336,14 @@ namespace Briletro.Tests
 			Assert.Equal(posted, logged);
 		}
 
-		// Job 38: the innkeeper's SetHomePoint asks, Yes sets the world's home point 1 on the server and OK keeps the
-		// leader's place as the respawn point
+		// Job 38: a home point the server keeps comes at field entry (HomePointInfo: its map position, the respawn point); the
+		// innkeeper's SetHomePoint asks, Yes sets the world's home point 1 on the server and OK keeps the leader's place as the
+		// respawn point
 		[Fact]
 		public void HomePointIsSetAsTheRespawnPoint()
 		{
-			var field = Play.ToField(out GameMain main);
+			var field = Play.ToField(out GameMain main, started: () => GameServer.Server.World.FindCharacter("norvelinpf_13800000001").homePoint = 1);
+			int entered = field.saveData.fieldData.respawnMapId;
 			Character leader = field.GetLeaderCharacter();
 			leader.Position = new Vector3(-6f, leader.Position.y, 1f);
 			Play.Click(GameObject.Find("FieldTouchPanel"));
@@ -340,6 +363,7 @@ namespace Briletro.Tests
 			(int, float) respawn = (field.saveData.fieldData.respawnMapId, field.saveData.fieldData.respawnPosition.x);
 			Play.Stop(main);
 
+			Assert.Equal(1001, entered);	// map position 1
 			Assert.Equal((1001, -6f), respawn);
 		}
 	}
