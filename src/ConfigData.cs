@@ -341,16 +341,11 @@ namespace Briletro
 		// カメラ
 		//--------------------------------
 		public CameraControlHandType GetCameraControlHandType() { return (CameraControlHandType)Get(Item.CameraControlHand); }
-		public void SetCameraControlHandType(CameraControlHandType type) { Set(Item.CameraControlHand, (int)type); }
 		public CameraControlDragType GetCameraControlDragType() { return (CameraControlDragType)Get(Item.CameraControlDrag); }
-		public void SetCameraControlDragType(CameraControlDragType type) { Set(Item.CameraControlDrag, (int)type); }
 		public void SetCameraDistance(int value) { Set(Item.CameraDistance, value); }
 		public bool IsCameraReversalXAxis() { return GetBool(Item.CameraReversalXAxis); }
-		public void SetCameraReversalXAxis(bool b) { SetBool(Item.CameraReversalXAxis, b); }
 		public bool IsCameraReversalYAxis() { return GetBool(Item.CameraReversalYAxis); }
-		public void SetCameraReversalYAxis(bool b) { SetBool(Item.CameraReversalYAxis, b); }
 		public bool IsCameraTrace() { return GetBool(Item.CameraTrace); }
-		public void SetCameraTrace(bool b) { SetBool(Item.CameraTrace, b); }
 		public int GetCameraTraceSpeed() { return Get(Item.CameraTraceSpeed); }
 		public int GetCameraTraceAngle() { return Get(Item.CameraTraceAngle); }
 		public float GetCameraTraceMaxAngle() { return CameraTraceMaxAngle; }
