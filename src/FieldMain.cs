@@ -464,6 +464,10 @@ namespace Briletro
 				fieldContext.mapObjectResource.Apply();
 				fieldContext.triggerManager.Create(fieldContext.mapObjectResource.masterTriggerData);
 				CreateActionPoints(saveData.fieldData.mapId);
+				if (fieldContext.housingManager.IsActiveHousingMap(saveData.fieldData.mapId))
+				{
+					fieldContext.housingManager.CreateRoomCharacters(fieldContext.characterManager, fieldContext.mapObjectResource.masterGimmickData, fieldContext.messageResource);
+				}
 				mapScriptPlayer.Apply();
 				mapScriptPlayer.Enter();
 				// カメラはマップが揃ってから動く (メニューを閉じたときと同じく active で)
@@ -1057,7 +1061,7 @@ namespace Briletro
 			{
 				Character actor = fieldContext.characterManager.GetCharacterByIndex(i);
 				float length = (actor.Position - leader.Position).sqrMagnitude;
-				if (actor != leader && actor.CanActivate() && length <= nearestLength && sceneList.actorScriptPlayer.IsActivate(actor.NetworkId, actor.scriptId))
+				if (actor != leader && actor.CanActivate() && length <= nearestLength && (actor.IsHousingGimmick || sceneList.actorScriptPlayer.IsActivate(actor.NetworkId, actor.scriptId)))
 				{
 					nearestLength = length;
 					nearest = actor;
@@ -1066,6 +1070,12 @@ namespace Briletro
 			if (nearest == null)
 			{
 				return false;
+			}
+			// 部屋の置物のキャラクターはハウジングのスクリプト
+			if (nearest.IsHousingGimmick)
+			{
+				sceneDirector.TransitionHousingScript(nearest);
+				return true;
 			}
 			sceneList.actorScriptPlayer.Start(nearest);
 			return true;
@@ -1338,7 +1348,7 @@ namespace Briletro
 		public void TransitionLoginBonusTutorialMode(int cardId)
 		{
 			LoginBonusParameter loginBonus = new LoginBonusParameter();
-			loginBonus.BoxId = cardId;
+			loginBonus.CardID = cardId;
 			sceneDirector.TransitionLoginBonusMode(new List<LoginBonusParameter> { loginBonus });
 		}
 
@@ -1497,6 +1507,7 @@ namespace Briletro
 			_housingRoomButtons?.Destroy();
 			_housingRoomButtons = null;
 			fieldContext.housingManager.Clear();
+			fieldContext.characterManager.RemoveAllHousingGimmick();
 			RequestMapChange(_returnMapId, _returnPosition, _returnRotationY);
 		}
 

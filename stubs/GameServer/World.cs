@@ -38,6 +38,10 @@ namespace GameServer
 			public List<EquipTemplate> equipTemplates = new List<EquipTemplate>();
 			public int activeRide { get; set; }
 			public bool riding;
+			// the home point set as its respawn point (world homePoints id; 0: none), kept while the server runs
+			public int homePoint { get; set; }
+			// the play mode asked for (the client's SoloMode: 0 multi, 1 solo, 2 bond), kept while the server runs
+			public byte soloMode;
 			public Dictionary<int, int> jobLevels = new Dictionary<int, int>();
 			// the look the client sent (creation, beauty salon) as it came, sent back in the status; null: none yet
 			public Packet look;
@@ -97,6 +101,8 @@ namespace GameServer
 		// the web's topics (topic_id, the accounts they are for, title, text, button, category: the page it opens as the client's
 		// AdvertisingResult); one with comebackDays is the comeback campaign's, for an account away that many days
 		public JsonElement topics { get; set; }
+		// objects the world places in characters' housing rooms: the owner's character id and the objects ([object id, grid number, rotation])
+		public JsonElement roomObjects { get; set; }
 		// the trades the NPC shops offer (quest reward ids): what one trade costs (gold, items) and gives (gold, items as [id, count])
 		public JsonElement questRewards { get; set; }
 		// the recipes every character knows: what one make gives and takes (as quest rewards), and its minutes; compose slots
