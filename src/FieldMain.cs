@@ -820,7 +820,6 @@ namespace Briletro
 			characters.RemoveAllNonPlayer();
 			characters.RemoveAllPet();
 			characters.RemoveAllGimmick();
-			characters.RemoveAllHousingGimmick();
 			characters.RemoveAllUnknown();
 		}
 

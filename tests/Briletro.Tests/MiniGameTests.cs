@@ -367,11 +367,20 @@ namespace Briletro.Tests
 		public void HousingRoomNpcRunsItsScriptWhenTapped()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
-			field.fieldContext.housingManager.StartHousingVisit(2);
-			field.MapChangeForHousingRoom(2, 0, 3);
-			Play.Until(main, () => field.fieldContext.mapManager.mapId == MapConstant.MAP_HOUSING && field.GetState() == FieldState.WalkNormal, 300);
-			Character npc = field.fieldContext.characterManager.GetHousingGimmickById(1);
-			field.GetLeaderCharacter().Position = npc.Position;
+			Play.Walk('s', 75); Play.Walk('a', 45);	// the Housing NPC: 参观房间, 好友的房间, Beno's row, 是
+			Play.Click(GameObject.Find("FieldTouchPanel"));
+			Play.Until(main, () => field.sceneList.housingMenu != null && State(field.sceneList.housingMenu, "_state") == "Update", 120);
+			Play.Frames(10);
+			Play.ClickText("参观房间");
+			Play.Frames(20);
+			Play.ClickText("好友的房间");
+			Play.Frames(10);
+			Play.ClickText("Beno");
+			Play.Frames(30);
+			Play.ClickText("是");
+			Play.Until(main, () => field.fieldContext.mapManager.mapId == MapConstant.MAP_HOUSING && field.GetState() == FieldState.WalkNormal
+				&& field.fieldContext.characterManager.GetHousingGimmickById(1) != null, 300);
+			Play.Walk('w', 10);	// beside the room's 管家
 			Play.Click(GameObject.Find("FieldTouchPanel"));
 			bool run = field.GetState() == FieldState.HousingScript;
 			Play.Until(main, () => field.GetState() == FieldState.NpcShopMode, 60);

@@ -75,8 +75,7 @@ namespace Briletro.Tests
 		public void DungeonExitButtonLeavesTheDungeonFloor()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
-			Character leader = field.GetLeaderCharacter();
-			leader.Position = new Vector3(-10f, leader.Position.y, 8f);
+			Play.Walk('a', 150); Play.Walk('w', 120);	// into trigger 2 at (-10, 0, 8)
 			Play.Until(main, () => field.fieldContext.mapManager.mapId == 1004 && field.GetState() == FieldState.WalkNormal);
 			Play.Frames(5);
 			bool shown = field.fieldContext.uiField.uiDungeonExitButton.IsActive();
