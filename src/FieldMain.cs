@@ -64,6 +64,9 @@ namespace Briletro
 		public LikeTargetList roomLikeTargetList = new LikeTargetList();
 		// ハウジングの部屋にいる間のボタン (お気に入り・部屋の切り替え・退出)
 		private LegacyUIHousingRoomMenuButtons _housingRoomButtons;
+		private UIRideHarvestIcon _rideHarvestIcon;
+		// 騎乗中の採取の内容 (サーバーの RideCharacterHarvestInfo、採取へ渡したら空に戻す)
+		public RideHarvestInfo rideHarvestInfo = new RideHarvestInfo();
 
 		// 通信
 		public NetworkControllerForField netField;
@@ -524,13 +527,13 @@ namespace Briletro
 					return;
 				}
 			}
-			// 見た目 (アバター) はまだ届かないので、モデルは読まずに動かす (スクリプトの間も: NPC のメッセージはここで読み終わる)
-			fieldContext.characterManager.Update(fieldContext.characterLoader, false);
+			// 見た目 (アバター) の届いたキャラクターはモデルを読みながら動かす (スクリプトの間も: NPC のメッセージはここで読み終わる)
+			fieldContext.characterManager.Update(fieldContext.characterLoader, true);
 			if (MapScriptUpdate())
 			{
 				return;
 			}
-			if (UpdateScreenShot() || UpdateRideStart())
+			if (UpdateScreenShot() || UpdateRideStart() || UpdateRideHarvest())
 			{
 				return;
 			}
@@ -1257,6 +1260,31 @@ namespace Briletro
 				return false;
 			}
 			sceneDirector.TransitionRideStartMode();
+			return true;
+		}
+
+		// 騎乗中に採取の内容 (RideCharacterHarvestInfo) が期限内なら乗り手の頭の上に採取ボタン: 押されたら採取へ (true、内容はその画面へ渡す)
+		public bool UpdateRideHarvest()
+		{
+			if (_rideHarvestIcon == null)
+			{
+				_rideHarvestIcon = new UIRideHarvestIcon(UICanvasManager.getInstance().getCanvas(UICanvasManager.UICanvasType.Field), uiCreator);
+				_rideHarvestIcon.SetActive(false);
+			}
+			_rideHarvestIcon.SetCharacter(GetLeaderCharacter());
+			_rideHarvestIcon.Update();
+			// SetActive clears a push, so only a change is set
+			bool harvest = userData.rideList.IsRiding() && rideHarvestInfo.IsInTimeLimit(fieldContext);
+			if (_rideHarvestIcon.IsActive() != harvest)
+			{
+				_rideHarvestIcon.SetActive(harvest);
+			}
+			if (!_rideHarvestIcon.GetPushedFlag())
+			{
+				return false;
+			}
+			sceneDirector.TransitionRideHarvestMode(rideHarvestInfo);
+			rideHarvestInfo = new RideHarvestInfo();
 			return true;
 		}
 

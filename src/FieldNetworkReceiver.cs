@@ -60,6 +60,41 @@ namespace Briletro
 			character.ableToEnterBattle = e.ableToEnterBattle;
 			character.inBattleForSymbol = e.isBattle;
 			character.SetVisible(entrantCharacter.visible);
+			// 騎獣は乗り手 (parentObjectId) を座席に乗せる
+			if (e.objectType == ObjectType.Pet && e.parentObjectId != 0)
+			{
+				character.parentCharacterId = e.parentObjectId;
+				AttachRide(characterManager.GetUserById(e.parentObjectId), character);
+			}
+		}
+
+		// 乗り手を騎獣の座席 (master ride_coordinate) に乗せる: 騎乗のモーションは騎獣のモデルを読むときに付く。騎獣が null なら降ろして、乗り手のモデルを読み直す
+		private void AttachRide(Character rider, Character mount)
+		{
+			if (rider == null || (mount == null ? rider.rideController == null : rider.rideController != null && rider.rideController.GetRideMobCharacterId() == mount.NetworkId))
+			{
+				return;
+			}
+			if (mount == null)
+			{
+				rider.rideController.Destroy();
+				rider.rideController = null;
+				rider.DestroyModel();
+			}
+			else
+			{
+				AvatarPetData pet = mount.avatarData != null ? _field.masterDatas.masterAvatarPetData.GetById(mount.avatarData.GetId()) : null;
+				RideCoordinateData seats = pet != null ? _field.masterDatas.masterRideCoordinateData.GetById(pet.rideCoordId) : null;
+				if (seats == null)
+				{
+					return;
+				}
+				if (rider.rideController == null)
+				{
+					rider.rideController = new CharacterRideController(rider);
+				}
+				rider.rideController.AttachRide(mount, seats, true, true);
+			}
 		}
 
 		private Character AddFieldCharacter(FieldEntrantEvent e, Vector3 position)
@@ -96,7 +131,23 @@ namespace Briletro
 					return npc;
 				}
 				case ObjectType.Pet:
-					return characterManager.AddPetCharacter(position, e.rotationY, e.objectId, avatarData, e.name);
+					// 騎獣はその見た目 (master avatar_pet) のモデルで、見た目の名前 (ride_open_look) を名乗る
+					AvatarPetData pet = e.RideCharacterLook != null ? _field.masterDatas.masterAvatarPetData.GetById(e.RideCharacterLook.LookId) : null;
+					RideOpenLookData look = pet != null ? _field.masterDatas.masterRideOpenLookData.GetById(pet.id) : null;
+					if (avatarData == null && pet != null)
+					{
+						CoordinateData coordData = new CoordinateData();
+						coordData.id = pet.id;
+						coordData.modelPath = pet.modelPath;
+						coordData.texturePath = pet.texturePath;
+						coordData.utilityTexturePath = pet.utilityTexturePath;
+						coordData.motionPath = pet.motionPath;
+						coordData.animationGroupPath = pet.motionPath;
+						coordData.skeletonPath = string.Empty;
+						coordData.hitBoneName = string.Empty;
+						avatarData = new CharacterCoordinateAvatarData(pet.id, null, coordData);
+					}
+					return characterManager.AddPetCharacter(position, e.rotationY, e.objectId, avatarData, e.name ?? (look != null ? look.name : null));
 				default:
 					return characterManager.AddUnknownCharacter(position, e.rotationY, e.objectId, avatarData);
 			}
@@ -615,6 +666,15 @@ namespace Briletro
 		public void OnRecvCharacterRideEvent(CharacterRideEvent packet)
 		{
 			_field.userData.rideList.FromPacket(packet);
+			// リーダーの乗った騎獣 (0: 降りた)、騎乗中に届いた採取の内容 (採取ボタンは FieldMain.UpdateRideHarvest)
+			if (packet.Operation == CharacterRideOperationCode.RidingInfo)
+			{
+				AttachRide(_field.GetLeaderCharacter(), packet.RideCharacterObjectId != 0 ? characterManager.GetPetById(packet.RideCharacterObjectId) : null);
+			}
+			else if (packet.Operation == CharacterRideOperationCode.RideCharacterHarvestInfo)
+			{
+				_field.rideHarvestInfo.FromPacket(packet);
+			}
 			if (scenes.statusMenu != null) scenes.statusMenu.OnRecvCharacterRideEvent(packet);
 			if (scenes.rideStart != null) scenes.rideStart.OnRecvCharacterRideEvent(packet);
 			if (scenes.rideHarvest != null) scenes.rideHarvest.OnRecvCharacterRideEvent(packet);

@@ -174,6 +174,7 @@ namespace GameServer
 					int mountId = request.GetInt(1);
 					if (op != RideList && op != RideStart && op != RideSetActive)
 					{
+						RideMenu(c, op, request, events);
 						break;
 					}
 					if (op != RideList && !c.rides.Exists(r => r[0] == mountId))
@@ -181,6 +182,7 @@ namespace GameServer
 						events.Add(new EventBuilder(EvCharacterRide).Add(1, op).Add(2, RideNotFoundCharacter).ToArray());
 						break;
 					}
+					bool riding = c.riding;
 					if (op == RideSetActive)
 					{
 						c.riding = false;
@@ -192,6 +194,10 @@ namespace GameServer
 						c.activeRide = mountId;
 					}
 					events.Add(Rides(c, op));
+					if (riding != c.riding)
+					{
+						events.AddRange(Mount(c));
+					}
 					break;
 				}
 			case ReqOtherMood:
@@ -343,10 +349,10 @@ namespace GameServer
 			return ev.Add(1, TemplateFailure).ToArray();
 		}
 
-		/// <summary>The answer to a ride operation: success and the character's mounts (id, level, exp, limit breaks, looks, look, riding, active).</summary>
+		/// <summary>The answer to a ride operation: success and the character's mounts (id, level, exp, limit breaks, opened looks, look, riding, active).</summary>
 		public static byte[] Rides(World.Character c, byte op)
 		{
-			var rides = c.rides.ConvertAll(r => new EventBuilder(0).Add(0, r[0]).Add(1, r[1]).Add(2, 0).Add(3, (byte)r[2]).Add(4, new int[0]).Add(5, new int[0])
+			var rides = c.rides.ConvertAll(r => new EventBuilder(0).Add(0, r[0]).Add(1, r[1]).Add(2, 0).Add(3, (byte)r[2]).Add(4, r.Skip(4).ToArray()).Add(5, new int[0])
 				.Add(6, r[3]).Add(7, c.riding && c.activeRide == r[0]).Add(8, c.activeRide == r[0]));
 			return new EventBuilder(EvCharacterRide).Add(1, op).Add(2, RideSuccess).Add(3, rides.ToArray()).ToArray();
 		}

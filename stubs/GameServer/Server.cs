@@ -218,6 +218,11 @@ namespace GameServer
 					{
 						World.MoveCharacter(account, new[] { position.Get(158, 0f), position.Get(159, 0f), position.Get(160, 0f) }, request.Get(113, 0f));
 						BroadcastMove(account);
+						byte[] harvest = RideHarvestNear(World.FindCharacter(account));
+						if (harvest != null)
+						{
+							events.Add(harvest);
+						}
 					}
 					break;
 				}

@@ -32,8 +32,11 @@ namespace GameServer
 			public int partnerBuildValue, partnerFavorability, partnerLimitBreak;
 			public long[] equips = new long[8], avatarEquips = new long[8], subEquips = new long[0];
 			public string mood = string.Empty;
-			// the mounts opened (mount id, level, limit breaks, look id; world file), the registered one (0: none) and whether it is ridden
+			// the mounts opened (mount id, level, limit breaks, look id, the looks opened; world file), the registered one (0: none) and whether it is ridden
 			public List<int[]> rides { get; set; } = new List<int[]>();
+			// the ride's harvest offered (its time limit in ticks; 0: none yet this ride, -1: taken) and its items (id, count)
+			public long rideHarvest;
+			public List<int[]> rideHarvestItems;
 			// the equip templates saved (kept while the server runs)
 			public List<EquipTemplate> equipTemplates = new List<EquipTemplate>();
 			public int activeRide { get; set; }
@@ -81,6 +84,10 @@ namespace GameServer
 		public JsonElement partnerPresents { get; set; }
 		// the partner's limit breaks (as the client's master/partner_limitbreak): step, the item and count it takes, the build limit it adds
 		public JsonElement partnerLimitBreaks { get; set; }
+		// the mounts' limit breaks (as the client's master/ride_limit_break): step, the gold, item and count it takes; the looks
+		// a mount may open (as master/ride_open_look): mount, look, the item and count it takes
+		public JsonElement rideLimitBreaks { get; set; }
+		public JsonElement rideLooks { get; set; }
 		public JsonElement warps { get; set; }
 		// the home points (the map each is on) a character may set as its respawn point
 		public JsonElement homePoints { get; set; }

@@ -207,7 +207,9 @@ namespace UnityEngine
 
 		// A prefab kept in src/Resources as text: a placeholder whose listed parts carry components, one a line:
 		// "path<TAB>Type[<TAB>field=value;...]" ("." is the root; a Vector2 is "x,y"; a value "@path" is the object there, or its component
-		// of the field's type). A component given its fields keeps only those; one without is filled as placeholders.
+		// of the field's type). A component given its fields keeps only those; one without is filled as placeholders. A member may
+		// be a property, or "a.b" a member of the asset in a (made blank when empty); an array is its values joined by ","; a
+		// Matrix4x4 is "identity".
 		internal static GameObject PrefabFromText(string name, string[] lines)
 		{
 			var root = PlaceholderObject(name);
@@ -225,18 +227,37 @@ namespace UnityEngine
 				foreach (var kv in part[2].Split(';'))
 				{
 					int eq = kv.IndexOf('=');
-					var f = type.GetField(kv.Substring(0, eq), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-					string v = kv.Substring(eq + 1);
-					var ft = f.FieldType;
-					object value;
-					if (v.StartsWith("@")) value = ft == typeof(GameObject) ? (object)At(root, v.Substring(1)) : At(root, v.Substring(1)).GetComponent(ft);
-					else if (ft.IsEnum) value = Enum.Parse(ft, v);
-					else if (ft == typeof(Vector2)) { var xy = v.Split(','); value = new Vector2(float.Parse(xy[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(xy[1], System.Globalization.CultureInfo.InvariantCulture)); }
-					else value = Convert.ChangeType(v, ft, System.Globalization.CultureInfo.InvariantCulture);
-					f.SetValue(c, value);
+					SetMember(root, c, kv.Substring(0, eq), kv.Substring(eq + 1));
 				}
 			}
 			return root;
+		}
+		static void SetMember(GameObject root, object target, string name, string v)
+		{
+			const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+			int dot = name.IndexOf('.');
+			string first = dot < 0 ? name : name.Substring(0, dot);
+			var f = target.GetType().GetField(first, all);
+			var p = f == null ? target.GetType().GetProperty(first, all) : null;
+			var ft = f != null ? f.FieldType : p.PropertyType;
+			object value = dot < 0 ? Value(root, ft, v) : (f != null ? f.GetValue(target) : p.GetValue(target)) ?? PlaceholderAsset(ft, first);
+			if (dot >= 0) SetMember(root, value, name.Substring(dot + 1), v);
+			if (f != null) f.SetValue(target, value); else p.SetValue(target, value);
+		}
+		static object Value(GameObject root, Type ft, string v)
+		{
+			if (ft.IsArray)
+			{
+				var parts = v.Split(',');
+				var array = Array.CreateInstance(ft.GetElementType(), parts.Length);
+				for (int i = 0; i < parts.Length; i++) array.SetValue(Value(root, ft.GetElementType(), parts[i]), i);
+				return array;
+			}
+			if (v.StartsWith("@")) return ft == typeof(GameObject) ? (object)At(root, v.Substring(1)) : At(root, v.Substring(1)).GetComponent(ft);
+			if (ft.IsEnum) return Enum.Parse(ft, v);
+			if (ft == typeof(Matrix4x4)) return Matrix4x4.identity;
+			if (ft == typeof(Vector2)) { var xy = v.Split(','); return new Vector2(float.Parse(xy[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(xy[1], System.Globalization.CultureInfo.InvariantCulture)); }
+			return Convert.ChangeType(v, ft, System.Globalization.CultureInfo.InvariantCulture);
 		}
 		static GameObject At(GameObject root, string path) { return path == "." ? root : root.transform.Find(path).gameObject; }
 	}

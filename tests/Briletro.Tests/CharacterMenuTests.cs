@@ -104,6 +104,7 @@ namespace Briletro.Tests
 			long weapon = rika.equips[0];
 			string slot = GameObject.Find("UIEquipPartsMenu").transform.GetChild(0).GetChild(1).GetComponent<Text>().text;
 			// 改名: a tap on the name field opens the old keyboard, the name typed (Return decides) is registered (注册): the server keeps it
+			Play.UntilStatusMenuReady(main, field);
 			Play.ClickText("改名");
 			Play.Frames(10);
 			var nameField = ((StatusMenuUI)Play.Get(field.sceneList.statusMenu, "_menuUi")).uiMoodMessageWindow.getUIInputText();
