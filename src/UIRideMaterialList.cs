@@ -25,7 +25,7 @@ namespace Briletro
             scrollArea.CreateScrollAreaObject(ScrollAreaWidth, UIRideMaterialItem.Height, ScrollAreaWidth, ScrollAreaHeight, this, uiCreator);
             scrollArea.SetReuse(true);
 
-            // 解放ボタン (確認ポップアップと同じ見出し)
+            // 解放・突破ボタン (確認ポップアップと同じ見出し: 開けるもの・突破ごとに InitList が付ける)
             confirmButton = new LegacyUIRawImageButton(LegacyUIRawImage.ImageType.NinePatch, uiCreator);
             confirmButton.SetParent(scrollArea.GetContentRectTransform());
             confirmButton.baseImage.SetImage(UIResource.getResource(UIPreset.GetCommonTexture()) as Texture);
@@ -41,6 +41,7 @@ namespace Briletro
         {
             List<UIRideMaterialData> list = new List<UIRideMaterialData>();
             list.Add(CreateItemData(rideCharaData.itemId, rideCharaData.itemCount));
+            confirmButton.SetText(context.messageResource.rideMessage.GetMessage(501));
             SetList(list);
         }
 
@@ -49,6 +50,7 @@ namespace Briletro
         {
             List<UIRideMaterialData> list = new List<UIRideMaterialData>();
             list.Add(CreateItemData(rideLookData.itemId, rideLookData.itemCount));
+            confirmButton.SetText(context.messageResource.rideMessage.GetMessage(518));
             SetList(list);
         }
 
@@ -68,6 +70,7 @@ namespace Briletro
             {
                 list.Add(CreateItemData(limitBreakData.itemCosts[i].itemId, limitBreakData.itemCosts[i].itemCount));
             }
+            confirmButton.SetText(context.messageResource.rideMessage.GetMessage(511));
             SetList(list);
         }
 

@@ -66,17 +66,20 @@ namespace GameServer
 		/// The ride menu's requests and the harvest: a limit break takes the next step's gold and items (world.json rideLimitBreaks,
 		/// as the client's master/ride_limit_break); opening a look takes its item (world.json rideLooks) and adds it to the mount's
 		/// opened looks (world.json rides: after the look in use); setting a look takes an opened one; the harvest offered gives its
-		/// items until its time limit, once. Each answers with the mounts and, when the bag changed, its update.
+		/// items until its time limit, once. Each answers with the mounts and, when the bag changed, its update. Opening a mount
+		/// (no mount of master/ride_character is to be opened) has no answer.
 		/// </summary>
 		private static void RideMenu(World.Character c, byte op, Packet request, List<byte[]> events)
 		{
+			if (op != RideLimitBreakOp && op != RideOpenLook && op != RideSetLook && op != RideGetHarvest)
+			{
+				return;
+			}
 			int[] ride = c.rides.Find(r => r[0] == request.GetInt(1));
 			int lookId = request.GetInt(3);
 			long[] uniqueIds = System.Array.ConvertAll(request.Get<object[]>(2, new object[0]), v => System.Convert.ToInt64(v));
 			var ev = new EventBuilder(EvCharacterRide).Add(1, op);
 			Bag bag = BagOf(c);
-			var lose = new EventBuilder(0);
-			var items = new List<EventBuilder>();
 			lock (bag)
 			{
 				if (op == RideGetHarvest)
@@ -88,13 +91,14 @@ namespace GameServer
 					}
 					c.rideHarvest = -1;
 					var get = new List<EventBuilder>();
+					var change = new List<EventBuilder>();
 					foreach (int[] x in c.rideHarvestItems)
 					{
 						BagItem held = bag.items.Find(i => i.id == x[0]);
 						if (held != null)
 						{
 							held.count += x[1];
-							items.Add(ItemParameter(held, held.count));
+							change.Add(ItemParameter(held, held.count));
 						}
 						else
 						{
@@ -105,7 +109,7 @@ namespace GameServer
 					}
 					events.Add(ev.Add(2, RideSuccess).ToArray());
 					events.Add(new EventBuilder(EvInventoryUpdate).Add(229, InventorySuccess).Add(71, TradeCharacterRide).Add(70, 0)
-						.Add(72, new EventBuilder(0).Add(44, get.ToArray())).Add(74, new EventBuilder(0).Add(44, items.ToArray())).ToArray());
+						.Add(72, new EventBuilder(0).Add(44, get.ToArray())).Add(74, new EventBuilder(0).Add(44, change.ToArray())).ToArray());
 					return;
 				}
 				if (ride == null)
@@ -153,7 +157,7 @@ namespace GameServer
 				}
 				events.Add(Rides(c, op));
 				events.Add(new EventBuilder(EvInventoryUpdate).Add(229, InventorySuccess).Add(71, TradeCharacterRide).Add(70, 0)
-					.Add(73, lose.Add(41, Int(cost, "gold")).Add(44, new[] { ItemParameter(item, Int(cost, "count")) })).ToArray());
+					.Add(73, new EventBuilder(0).Add(41, Int(cost, "gold")).Add(44, new[] { ItemParameter(item, Int(cost, "count")) })).ToArray());
 			}
 		}
 	}

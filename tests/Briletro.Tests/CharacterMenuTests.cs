@@ -347,24 +347,71 @@ namespace Briletro.Tests
 		}
 
 		// Job 50 from the field: Rika's registered mount (world.json rides) shows the field's ride button 骑乘; a push runs
-		// RideStartMain, the server starts the ride (下坐骑), a second push ends it; the field walks again between.
+		// RideStartMain, the server starts the ride (下坐骑) and sends the mount (a Pet entrant whose parent is Rika): she sits on
+		// its seat (master/ride_coordinate) and the field camera looks 2 m higher; a few steps to map 1001's ride harvest point
+		// bring the harvest info, its button over Rika opens the harvest screen, the server gives the items (兽骨 x2); a second
+		// push ends the ride: the mount leaves and the camera comes down.
 		[Fact]
 		public void RideButtonStartsAndEndsTheRideFromTheField()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
 			var rika = GameServer.Server.World.FindCharacter("norvelinpf_13800000001");
 			LegacyUIRawImageButton button = field.uiCommon.uiRideStartButton;
-			Play.Until(main, () => Showing("骑乘") != null);
+			Character leader = field.GetLeaderCharacter();
+			Play.Until(main, () => Showing("骑乘") != null && leader.IsModelReady());
+			float lookBefore = CameraManager.CameraField.Posture.LookAt.y;
 			Play.Click(button);
-			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && Showing("下坐骑") != null, 120);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && Showing("下坐骑") != null && leader.IsRiding(), 120);
 			bool riding = rika.riding && field.userData.rideList.IsRiding();
+			Character mount = field.fieldContext.characterManager.GetPetById(leader.rideController.GetRideMobCharacterId());
+			Play.Frames(60);
+			float lookRiding = CameraManager.CameraField.Posture.LookAt.y;
+			Play.Walk('w', 5);
+			var harvest = (UIRideHarvestIcon)Play.Get(field, "_rideHarvestIcon");
+			Play.Until(main, () => harvest.IsActive());
+			Play.Click((LegacyUIRawImageButton)Play.Get(harvest, "uiHarvestButton"));
+			Play.Until(main, () => Showing("兽骨 x2") != null && Showing("坐骑采集") != null);
+			int bones = field.userData.inventory.bag.CheckExistCountByMstId(100002);
+			Play.ClickText("注册");
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && Showing("下坐骑") != null);
 			Play.Click(button);
-			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && Showing("骑乘") != null, 120);
-			bool off = !rika.riding && !field.userData.rideList.IsRiding() && field.userData.rideList.IsRideActive();
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && Showing("骑乘") != null && Character.IsNullOrDestroy(mount), 120);
+			Play.Frames(60);
+			bool off = !rika.riding && !field.userData.rideList.IsRiding() && field.userData.rideList.IsRideActive() && leader.rideController == null;
+			float lookAfter = CameraManager.CameraField.Posture.LookAt.y;
 			Play.Stop(main);
 
 			Assert.True(riding);
+			Assert.Equal((leader.NetworkId, "草原马"), (mount.parentCharacterId, mount.selfObject.name));
+			Assert.Equal(2.0f, lookRiding - lookBefore, 1);
+			Assert.Equal(3, bones);
 			Assert.True(off);
+			Assert.Equal(lookBefore, lookAfter, 1);
+		}
+
+		// Job 50's ride menu (status menu 坐骑): 突破 takes the next break's gold and 突破石 (master/ride_limit_break, the
+		// server's world.json rideLimitBreaks); 外观 opens 红鬃马 for a 红宝石 (ride_open_look, rideLooks) and 更换 puts it on.
+		[Fact]
+		public void RideMenuBreaksTheLimitAndOpensAndSetsALook()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			var rika = GameServer.Server.World.FindCharacter("norvelinpf_13800000001");
+			// each tap once the screen before it has settled (popups open and close in turn)
+			System.Action<string[]> taps = texts => { foreach (string text in texts) { Play.Frames(20); Play.ClickText(text); } };
+			Play.StatusMenu(main, field);
+			taps(new[] { "坐骑", "突破", "坐骑突破", "注册", "注册" });
+			Play.Until(main, () => Showing("突破成功。") != null);
+			int limitBreak = rika.rides[0][2];
+			taps(new[] { "OK", "外观", "使用", "解锁", "解锁外观", "注册", "注册" });
+			Play.Until(main, () => Showing("外观已解锁。") != null);
+			taps(new[] { "OK", "更换" });
+			Play.Until(main, () => rika.rides[0][3] == 2);
+			int gold = field.userData.inventory.gold.money, stones = field.userData.inventory.bag.CheckExistCountByMstId(100010);
+			Play.Stop(main);
+
+			Assert.Equal(1, limitBreak);
+			Assert.Equal((900, 1), (gold, stones));
+			Assert.Equal(new[] { 1, 1, 1, 2, 1, 2 }, rika.rides[0]);
 		}
 
 		class SoundHost : MonoBehaviour { }
