@@ -1268,7 +1268,7 @@ namespace Briletro
 		{
 			if (_rideHarvestIcon == null)
 			{
-				_rideHarvestIcon = new UIRideHarvestIcon(UICanvasManager.getInstance().getCanvas(UICanvasManager.UICanvasType.Field), uiCreator);
+				_rideHarvestIcon = new UIRideHarvestIcon(UICanvasManager.getInstance().getCanvas((int)UICanvasManager.CANVAS.CENTER_ON_FIELD), uiCreator);
 				_rideHarvestIcon.SetActive(false);
 			}
 			_rideHarvestIcon.SetCharacter(GetLeaderCharacter());
