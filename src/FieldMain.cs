@@ -205,6 +205,7 @@ namespace Briletro
 			sceneList.Destroy();
 			_stateStack.Clear();
 			_housingRoomButtons?.Destroy();
+			_rideHarvestIcon?.Destroy();
 			fieldContext.characterManager.Destroy();
 			fieldContext.actionPointManager.Destroy();
 			if (uiCommon != null)
