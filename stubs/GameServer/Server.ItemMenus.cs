@@ -664,18 +664,7 @@ namespace GameServer
 				lose.Add(ItemParameter(costItem, cost[1].GetInt32() * count));
 				for (int i = 0; i < gets.Count; i++)
 				{
-					BagItem item = bag.items.Find(x => x.id == gets[i][0]);
-					if (item != null)
-					{
-						item.count += gets[i][1];
-						change.Add(ItemParameter(item, item.count));
-					}
-					else
-					{
-						item = new BagItem { uniqueId = bag.nextUniqueId++, id = gets[i][0], count = gets[i][1] };
-						bag.items.Add(item);
-						get.Add(ItemParameter(item, item.count));
-					}
+					PutItem(bag, gets[i][0], gets[i][1], change, get);
 					if (i >= count)
 					{
 						complete.Add(ItemParameter(new BagItem { id = gets[i][0] }, gets[i][1]));
@@ -807,18 +796,7 @@ namespace GameServer
 				}
 				foreach (int[] cost in Pairs(FindById(World.recipes, bag.composeRecipes[slot]), "costItems"))
 				{
-					BagItem item = bag.items.Find(x => x.id == cost[0]);
-					if (item != null)
-					{
-						item.count += cost[1];
-						change.Add(ItemParameter(item, item.count));
-					}
-					else
-					{
-						item = new BagItem { uniqueId = bag.nextUniqueId++, id = cost[0], count = cost[1] };
-						bag.items.Add(item);
-						get.Add(ItemParameter(item, item.count));
-					}
+					PutItem(bag, cost[0], cost[1], change, get);
 				}
 				bag.composeRecipes[slot] = 0;
 			}
@@ -826,6 +804,23 @@ namespace GameServer
 				.Add(72, new EventBuilder(0).Add(44, get.ToArray())).Add(74, new EventBuilder(0).Add(44, change.ToArray())).ToArray());
 			events.Add(ComposeList(bag));
 			events.Add(new EventBuilder(EvComposeCancel).Add(229, ComposeSuccess).ToArray());
+		}
+
+		/// <summary>Puts count of the item in the bag: a stack held grows (listed in change), else a new item (listed in get).</summary>
+		internal static void PutItem(Bag bag, int id, int count, List<EventBuilder> change, List<EventBuilder> get)
+		{
+			BagItem item = bag.items.Find(x => x.id == id);
+			if (item != null)
+			{
+				item.count += count;
+				change.Add(ItemParameter(item, item.count));
+			}
+			else
+			{
+				item = new BagItem { uniqueId = bag.nextUniqueId++, id = id, count = count };
+				bag.items.Add(item);
+				get.Add(ItemParameter(item, item.count));
+			}
 		}
 
 		/// <summary>
@@ -872,18 +867,7 @@ namespace GameServer
 				}
 				foreach (int[] g in gets)
 				{
-					BagItem item = bag.items.Find(x => x.id == g[0]);
-					if (item != null)
-					{
-						item.count += g[1];
-						change.Add(ItemParameter(item, item.count));
-					}
-					else
-					{
-						item = new BagItem { uniqueId = bag.nextUniqueId++, id = g[0], count = g[1] };
-						bag.items.Add(item);
-						get.Add(ItemParameter(item, item.count));
-					}
+					PutItem(bag, g[0], g[1], change, get);
 				}
 				bag.gold += Int(reward, "gold") - costGold;
 				bag.charges[id] = bag.charges.GetValueOrDefault(id) + 1;
@@ -926,18 +910,7 @@ namespace GameServer
 				var change = new List<EventBuilder>();
 				foreach (int[] g in Pairs(product, "items"))
 				{
-					BagItem item = bag.items.Find(x => x.id == g[0]);
-					if (item != null)
-					{
-						item.count += g[1];
-						change.Add(ItemParameter(item, item.count));
-					}
-					else
-					{
-						item = new BagItem { uniqueId = bag.nextUniqueId++, id = g[0], count = g[1] };
-						bag.items.Add(item);
-						get.Add(ItemParameter(item, item.count));
-					}
+					PutItem(bag, g[0], g[1], change, get);
 				}
 				bag.gem -= Int(product, "price");
 				bag.bought[productId] = bag.bought.GetValueOrDefault(productId) + 1;

@@ -94,18 +94,7 @@ namespace GameServer
 					var change = new List<EventBuilder>();
 					foreach (int[] x in c.rideHarvestItems)
 					{
-						BagItem held = bag.items.Find(i => i.id == x[0]);
-						if (held != null)
-						{
-							held.count += x[1];
-							change.Add(ItemParameter(held, held.count));
-						}
-						else
-						{
-							held = new BagItem { uniqueId = bag.nextUniqueId++, id = x[0], count = x[1] };
-							bag.items.Add(held);
-							get.Add(ItemParameter(held, held.count));
-						}
+						PutItem(bag, x[0], x[1], change, get);
 					}
 					events.Add(ev.Add(2, RideSuccess).ToArray());
 					events.Add(new EventBuilder(EvInventoryUpdate).Add(229, InventorySuccess).Add(71, TradeCharacterRide).Add(70, 0)
