@@ -61,6 +61,11 @@ namespace Briletro
 			if (netWalk.DropFieldChangeEvents())
 			{
 				_field.RemoveMapCharacters();
+				if (netWalk.replaceField != null && netWalk.replaceField.success)
+				{
+					_field.userData.inventory.gold.money = netWalk.replaceField.AfterGold;
+				}
+				netWalk.replaceField = null;
 			}
 			float start = UnityEngine.Time.realtimeSinceStartup;
 			// Handles at least one event, then stops once 2 ms have passed since the loop began.

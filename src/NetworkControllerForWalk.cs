@@ -122,16 +122,21 @@ namespace Briletro
 			receiveBuffer = rest;
 		}
 
-		// フィールドを出た (ExitField) か移った (ReplaceField): そこにいた参加者はいなくなる (あれば true)
+		// フィールドを出た (ExitField) か移った (ReplaceField): そこにいた参加者はいなくなる (あれば true)。移った応答は replaceField に残る
+		// (その AfterGold: ワープの運賃を払ったあとの所持金)
 		public bool DropFieldChangeEvents()
 		{
 			bool changed = false;
-			while (receiveBuffer.PopEventPacket<ExitFieldEvent>(EventCode.ExitField) != null || receiveBuffer.PopEventPacket<ReplaceFieldEvent>(EventCode.ReplaceField) != null)
+			ReplaceFieldEvent replace = null;
+			while (receiveBuffer.PopEventPacket<ExitFieldEvent>(EventCode.ExitField) != null || (replace = receiveBuffer.PopEventPacket<ReplaceFieldEvent>(EventCode.ReplaceField)) != null)
 			{
+				replaceField = replace ?? replaceField;
 				_entrants.Clear();
 				changed = true;
 			}
 			return changed;
 		}
+
+		public ReplaceFieldEvent replaceField;
 	}
 }

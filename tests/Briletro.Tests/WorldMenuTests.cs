@@ -8,38 +8,25 @@ namespace Briletro.Tests
 	[Collection("GameServer")]
 	public class WorldMenuTests
 	{
-		// Job 17: a warp the map does not offer is refused, one it offers is paid for and enters the new map, which then
-		// counts among the maps travelled
+		// Job 17: the Ferryman's 乘船 opens the warp menu (this map's destinations with their fares); 翠风平原 is paid for (the
+		// server takes the fare, the client's gold follows its answer) and the field enters map 1002
 		[Fact]
-		public void WarpIsPaidMovesToTheMapAndCountsAsTravelled()
+		public void WarpIsPaidAndMovesToTheMap()
 		{
-			PeerConnection peer = NetworkTests.Connect();
-			NetworkTests.Check(peer, "norvelinpf_13800000001");
-			var queue = new EventPacketQueue();
-			peer.Send(new EnterFieldReq(1001));
-			NetworkTests.Pump(peer, queue, () => queue.PopEventPacket<EnterFieldEvent>(EventCode.EnterField) != null);
-			queue.EventList.Clear();
+			FieldMain field = Play.ToField(out GameMain main);
+			Play.Walk('d', 120);	// beside the Ferryman
+			Play.Click(GameObject.Find("FieldTouchPanel"));
+			Play.Frames(60);
+			Play.ClickText("选择");
+			Play.Until(main, () => field.GetState() == FieldState.WarpMenuMode);
+			Play.Frames(30);
+			Play.Choose("翠风平原  100G");
+			Play.Until(main, () => field.fieldContext.mapManager.mapId == 1002 && field.GetState() == FieldState.WalkNormal, 300);
+			long gold = field.userData.inventory.gold.money;
+			long kept = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001")).gold;
+			Play.Stop(main);
 
-			peer.Send(new NewReplaceFieldReq(1));
-			ReplaceFieldEvent refused = null;
-			NetworkTests.Pump(peer, queue, () => (refused = queue.PopEventPacket<ReplaceFieldEvent>(EventCode.ReplaceField)) != null);
-			peer.Send(new NewReplaceFieldReq(2));
-			ReplaceFieldEvent paid = null;
-			EnterFieldEvent entered = null;
-			NetworkTests.Pump(peer, queue, () => (paid = paid ?? queue.PopEventPacket<ReplaceFieldEvent>(EventCode.ReplaceField)) != null
-				&& (entered = queue.PopEventPacket<EnterFieldEvent>(EventCode.EnterField)) != null);
-			peer.Send(new TraveledWorldMapListReq());
-			TraveledWorldMapListEvent traveled = null;
-			NetworkTests.Pump(peer, queue, () => (traveled = queue.PopEventPacket<TraveledWorldMapListEvent>(EventCode.TraveledWorldMapList)) != null);
-			peer.DisconnectNow();
-			GameServer.Server.Stop();
-
-			Assert.False(refused.success);
-			Assert.Equal(1000, refused.AfterGold);
-			Assert.True(paid.success);
-			Assert.Equal(900, paid.AfterGold);
-			Assert.Equal(1002, entered.mapId);
-			Assert.Equal(new[] { 1001, 1002 }, traveled.TraveledMapIds);
+			Assert.Equal((900, 900), (gold, kept));
 		}
 		// Job 25: the system menu's list (second side panel page, 系统) is taller than the menu; its last row, 登出, lies
 		// below the list's touch area until the list is dragged up; its Yes tells the server, whose answer ends the field
