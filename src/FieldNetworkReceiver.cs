@@ -857,6 +857,11 @@ namespace Briletro
 			{
 				if (scenes.friendRegist != null) scenes.friendRegist.OnRecvFriendDifferenceEventForEstablishment(packet);
 				if (scenes.communityMenu != null) scenes.communityMenu.OnRecvFriendDifferenceEventForEstablishment(packet);
+				// 他のプレイヤーからの申請: フォローされた知らせを出す
+				if (packet.Response == FriendResponse.Success && packet.Friend != null && packet.Friend.BaseParam.State == FriendState.Follower)
+				{
+					_field.sceneDirector.TransitionCommunityComfirmFollower(new CommunityFollowerInfo { partnerId = packet.Friend.BaseParam.PartnerId, name = packet.Friend.BaseParam.Name });
+				}
 			}
 			else
 			{

@@ -59,14 +59,16 @@ public static class Program
 		}
 	}
 
-	// The server stand-in listens at the game config's game-server address (this machine), before the first frame.
+	// The server stand-in listens at the game config's game-server address (this machine), before the first frame; a second
+	// player started beside a running one (the address taken) plays on that one's servers.
 	public static void StartServer()
 	{
 		string address = null;
 		var configType = Type.GetType("Briletro.GameConfigData, Briletro");
 		if (configType != null) address = configType.GetMethod("GetGameServerHost").Invoke(Activator.CreateInstance(configType), null) as string;
 		if (string.IsNullOrEmpty(address)) address = ConfigValue("101");
-		GameServer.Server.Start(address);
+		try { GameServer.Server.Start(address); }
+		catch (System.Net.Sockets.SocketException) { Console.WriteLine("game server at " + address + " (the running player's)"); return; }
 		Console.WriteLine("game server at " + GameServer.Server.Address);
 		// The web stand-in answers under the host of the config's platform-config address (its first web request).
 		string web = new Uri(ConfigValue("9002")).GetLeftPart(UriPartial.Authority) + "/";

@@ -15,6 +15,7 @@ namespace GameServer
 		// FriendAttract (its partner id 2) is answered as FriendDifference or FriendRefusal (request 1 Attract; 3 no such partner, 9 already a friend)
 		private const byte ReqFriendAttract = 234, EvFriendRefusal = 242, FriendRequestAttract = 1, FriendPartnerMissing = 3, FriendAlreadyRegistered = 9;
 		private const byte FriendRequestRelation = 2, FriendStateRefused = 0, FriendFailure = 5, TalkSpeaker = 0, TalkUnread = 1, TalkRead = 2;
+		private const byte FriendStateFollower = 2, FriendStateFollow = 3;
 		private const byte PartySuccess = 1, PartyNotFound = 2, PartyNotFoundPlayer = 3, PartyFull = 4, PartyAlreadyJoined = 5;
 		// the party invite of another player on the map (target 0), answered with its result (0)
 		private const byte ReqPartyInvite = 5, EvPartyInvite = 5;
@@ -102,6 +103,10 @@ namespace GameServer
 		// the members a leader appointed leaders too (the bond's first member always leads)
 		private static readonly HashSet<string> _bondLeaders = new HashSet<string>();
 		private static long _nextTalkId = 1;
+		// friend requests between connected players (asker, asked; original ids), and the pairs in the order they met (a pair's friend
+		// id follows the world's friends)
+		private static readonly HashSet<(string, string)> _follows = new HashSet<(string, string)>();
+		private static readonly List<(string, string)> _friendPairs = new List<(string, string)>();
 
 		private class GroupEntry
 		{
@@ -124,6 +129,9 @@ namespace GameServer
 			{
 				return;
 			}
+			// the connected players on the map (taken before the world is locked: the connections' table is locked first), and what goes to them
+			Dictionary<int, string> online = OnlineOn(c.mapId);
+			var pushes = new List<(string, byte[])>();
 			lock (World)
 			{
 				ResetIfNewWorld();
@@ -190,6 +198,19 @@ namespace GameServer
 						// the other player on the map (a friend of the world's list), played by the server, accepts at once: one the player
 						// removed is a friend again
 						int partnerId = request.GetInt(2), friendId = 0, place = 0;
+						World.Character asked = online.ContainsKey(partnerId) ? World.FindCharacter(online[partnerId]) : null;
+						if (asked != null)
+						{
+							// a connected player is asked: he follows back as a friend, else he has a follower
+							if (!_follows.Add((c.originalId, asked.originalId)))
+							{
+								events.Add(new EventBuilder(EvFriendRefusal).Add(0, FriendRequestAttract).Add(1, FriendAlreadyRegistered).Add(2, PlayerFriendId(c, asked)).ToArray());
+								break;
+							}
+							events.Add(new EventBuilder(EvFriendDifference).Add(0, FriendRequestAttract).Add(1, (byte)FriendSuccess).Add(3, PlayerFriend(c, asked)).ToArray());
+							pushes.Add((online[partnerId], new EventBuilder(EvFriendDifference).Add(0, FriendRequestAttract).Add(1, (byte)FriendSuccess).Add(3, PlayerFriend(asked, c)).ToArray()));
+							break;
+						}
 						foreach (JsonElement f in World.friends.EnumerateArray())
 						{
 							++place;
@@ -598,6 +619,67 @@ namespace GameServer
 					}
 				}
 			}
+			foreach ((string to, byte[] ev) in pushes)
+			{
+				PushTo(to, account, ev);
+			}
+		}
+
+		/// <summary>The accounts of the connected players on the map, by their characters' ids.</summary>
+		private static Dictionary<int, string> OnlineOn(int mapId)
+		{
+			var online = new Dictionary<int, string>();
+			lock (_joined)
+			{
+				foreach (string other in _joined.Values)
+				{
+					World.Character o = World.FindCharacter(other);
+					if (o != null && o.mapId == mapId)
+					{
+						online[o.objectId] = other;
+					}
+				}
+			}
+			return online;
+		}
+
+		/// <summary>The friend id of two players (after the world's friends, in the order they met).</summary>
+		private static int PlayerFriendId(World.Character c, World.Character o)
+		{
+			var pair = string.CompareOrdinal(c.originalId, o.originalId) < 0 ? (c.originalId, o.originalId) : (o.originalId, c.originalId);
+			if (!_friendPairs.Contains(pair))
+			{
+				_friendPairs.Add(pair);
+			}
+			return World.friends.GetArrayLength() + _friendPairs.IndexOf(pair) + 1;
+		}
+
+		/// <summary>Another player as c's friend: a friend when both asked, else followed (c asked) or following (he asked).</summary>
+		private static EventBuilder PlayerFriend(World.Character c, World.Character o)
+		{
+			bool asked = _follows.Contains((c.originalId, o.originalId)), askedBy = _follows.Contains((o.originalId, c.originalId));
+			byte state = asked && askedBy ? FriendStateFriend : asked ? FriendStateFollow : FriendStateFollower;
+			var friend = new EventBuilder(0).Add(1, PlayerFriendId(c, o)).Add(2, o.objectId).Add(3, state).Add(4, o.name);
+			return new EventBuilder(0).Add(5, friend).Add(6, 1).Add(7, new EventBuilder(0).Add(230, DateTime.UtcNow.Ticks)).Add(14, 0);
+		}
+
+		/// <summary>The players c asked or was asked by, as friends in the friend list.</summary>
+		private static List<EventBuilder> PlayerFriends(World.Character c)
+		{
+			lock (World)
+			{
+				ResetIfNewWorld();
+				var friends = new List<EventBuilder>();
+				foreach ((string a, string b) in _friendPairs)
+				{
+					World.Character o = a == c.originalId ? CharacterOf(b) : b == c.originalId ? CharacterOf(a) : null;
+					if (o != null)
+					{
+						friends.Add(PlayerFriend(c, o));
+					}
+				}
+				return friends;
+			}
 		}
 
 		/// <summary>The group finder's operations: an entry joins the world's players waiting for the content (the group is formed when they
@@ -779,6 +861,8 @@ namespace GameServer
 				_others.Clear();
 				_talks.Clear();
 				_unfriended.Clear();
+				_follows.Clear();
+				_friendPairs.Clear();
 				_raidsTaken.Clear();
 				_assistants.Clear();
 				_groupEntries.Clear();

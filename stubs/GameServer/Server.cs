@@ -251,7 +251,8 @@ namespace GameServer
 			return values == null ? new byte[0] : Array.ConvertAll(values, v => Convert.ToByte(v));
 		}
 
-		/// <summary>The world file's friends, each a mutual friend logged in (server 1) since now (friend ids are their place in the list, from 1).</summary>
+		/// <summary>The world file's friends, each a mutual friend logged in (server 1) since now (friend ids are their place in the list, from 1),
+		/// then the players asked or asking (Server.SocialMenus.cs).</summary>
 		private static byte[] FriendCollection(World.Character c)
 		{
 			var friends = new List<EventBuilder>();
@@ -265,6 +266,7 @@ namespace GameServer
 				var baseParam = new EventBuilder(0).Add(1, place).Add(2, f.GetProperty("id").GetInt32()).Add(3, (byte)FriendStateFriend).Add(4, f.GetProperty("name").GetString());
 				friends.Add(new EventBuilder(0).Add(5, baseParam).Add(6, 1).Add(7, new EventBuilder(0).Add(230, DateTime.UtcNow.Ticks)).Add(14, 0));
 			}
+			friends.AddRange(PlayerFriends(c));
 			return new EventBuilder(EvFriendCollection).Add(1, (byte)FriendSuccess).Add(2, friends.ToArray()).ToArray();
 		}
 

@@ -55,13 +55,13 @@ namespace Briletro.Tests
 			return "|" + string.Join("|", Array.ConvertAll(Array.FindAll(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.gameObject.activeInHierarchy), t => t.text)) + "|";
 		}
 
-		// A tap on Beno through the touch panel (at his point on the field camera's screen): his menu.
-		static void TapBeno(FieldMain field)
+		// A tap on Beno (or another player) through the touch panel (at his point on the field camera's screen): his menu.
+		static void TapBeno(FieldMain field, string name = "Beno")
 		{
 			_panel = field.fieldContext.uiField.getCanvasManager().canvasTransform;
 			Play.Frames(10);
 			Camera ui = _panel.parent.GetComponent<Canvas>().worldCamera;
-			var tap = new PointerEventData(EventSystem.current) { position = CameraManager.Camera.WorldToScreenPoint(GameObject.Find("Beno").transform.position), clickCount = 1 };
+			var tap = new PointerEventData(EventSystem.current) { position = CameraManager.Camera.WorldToScreenPoint(GameObject.Find(name).transform.position), clickCount = 1 };
 			tap.pointerPressRaycast = new RaycastResult { gameObject = field.uiTouchPanel.gameObject, module = ui.GetComponent<BaseRaycaster>() };
 			ExecuteEvents.Execute(field.uiTouchPanel.gameObject, tap, ExecuteEvents.pointerClickHandler);
 			Play.Frames(30);
@@ -245,6 +245,40 @@ namespace Briletro.Tests
 			Assert.Contains("|对方已经是你的好友了。|", refused);
 			Assert.True(friend);
 			Assert.Equal(FieldState.WalkNormal, state);
+		}
+
+		// Another connected player (Aira, on a second connection) steps beside Rika, once Rika's field shows her.
+		static PeerConnection Aira(GameMain main, FieldMain field, EventPacketQueue queue, out Func<bool> pump)
+		{
+			PeerConnection other = NetworkTests.OtherOnMap(queue, out pump);
+			Func<bool> step = pump;
+			other.Send(new MoveReq(new Vector3(1f, 0f, 1f), 0f, MoveInterpolation.Walk));
+			Play.Until(main, () => step() || field.fieldContext.characterManager.GetUserById(101) != null);
+			return other;
+		}
+
+		// Job 26: Aira asks Rika to be friends: Rika's screen tells of the follower; Rika asks back from Aira's menu and both have
+		// the friend.
+		[Fact]
+		public void ConnectedPlayersBecomeFriends()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			var queue = new EventPacketQueue();
+			PeerConnection other = Aira(main, field, queue, out Func<bool> pump);
+			other.Send(new FriendAttractReq(102));
+			Play.Until(main, () => pump() || field.GetState() == FieldState.CommunityConfirmMode);
+			Play.Frames(10);
+			string notice = Shown();
+			ClickText("OK");
+			TapBeno(field, "Aira");
+			Play.Choose("加为好友");
+			FriendDifferenceEvent heard = null;
+			Play.Until(main, () => pump() || ((heard = queue.PopEventPacket<FriendDifferenceEvent>(EventCode.FriendDifference) ?? heard) != null && heard.Friend.BaseParam.State == FriendState.Friend && field.userData.friendListData.IsFriend(101)));
+			other.DisconnectNow();
+			Play.Stop(main);
+
+			Assert.Contains("|Aira : ID 101|", notice);
+			Assert.Equal("Rika", heard.Friend.BaseParam.Name);
 		}
 
 		static FriendParameter Friend(int friendId, int partnerId, FriendState state, int day, int unread = 0)
