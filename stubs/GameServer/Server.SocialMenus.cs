@@ -17,8 +17,10 @@ namespace GameServer
 		private const byte FriendRequestRelation = 2, FriendStateRefused = 0, FriendFailure = 5, TalkSpeaker = 0, TalkUnread = 1, TalkRead = 2;
 		private const byte FriendStateFollower = 2, FriendStateFollow = 3;
 		private const byte PartySuccess = 1, PartyNotFound = 2, PartyNotFoundPlayer = 3, PartyFull = 4, PartyAlreadyJoined = 5;
-		// the party invite of another player on the map (target 0), answered with its result (0)
-		private const byte ReqPartyInvite = 5, EvPartyInvite = 5;
+		// the party invite of another player on the map (target 0), answered with its result (0); a connected player is told of it
+		// (PartyInfo: party 0, inviter 1 and 2, PartyNotifyType 3) and answers it (PartyJoin: answer 0, party 1; its result 0, inviter's name 1)
+		private const byte ReqPartyInvite = 5, EvPartyInvite = 5, ReqPartyJoin = 6, EvPartyJoin = 6, EvPartyInfo = 72, PartyCancel = 7;
+		private const int PartyNotifyJoin = 1, PartyNotifyInvite = 5, WorldPartyId = 1;
 		private const byte ReqBondLeave = 182, ReqBondMyList = 183, ReqBondDetail = 184, ReqBondChangeActive = 185;
 		private const byte EvBondLeave = 182, EvBondMyList = 183, EvBondDetail = 184, EvBondChangeActive = 185;
 		// results of the bond answers (0 success; 2 no such bond, 3 not a member); the max number of bonds one belongs to
@@ -91,6 +93,8 @@ namespace GameServer
 		private static readonly HashSet<string> _assistants = new HashSet<string>();
 		// per character (original id): the raids whose rewards were taken
 		private static readonly Dictionary<string, HashSet<long>> _raidsTaken = new Dictionary<string, HashSet<long>>();
+		// the party invites a connected player has not answered yet (by account: the inviter's account)
+		private static readonly Dictionary<string, string> _partyInvites = new Dictionary<string, string>();
 		// the world's party and bond members (original ids; the bond's first member leads) as the players change them
 		private static List<string> _party, _bond;
 		// members who stopped their activity in the bond
@@ -320,13 +324,39 @@ namespace GameServer
 						{
 							_party = new List<string> { c.originalId };
 						}
+						string invited;
+						online.TryGetValue(request.GetInt(0), out invited);
+						target = invited != null ? World.FindCharacter(invited) : target;
 						byte result = target == null ? PartyNotFoundPlayer : _party.Contains(target.originalId) ? PartyAlreadyJoined
 							: _party.Count >= World.party.GetProperty("max").GetInt32() ? PartyFull : PartySuccess;
-						if (result == PartySuccess)
+						if (result == PartySuccess && invited != null)
+						{
+							// a connected player answers the invite himself
+							_partyInvites[invited] = account;
+							pushes.Add((invited, new EventBuilder(EvPartyInfo).Add(0, WorldPartyId).Add(1, c.objectId).Add(2, c.name).Add(3, PartyNotifyInvite).ToArray()));
+						}
+						else if (result == PartySuccess)
 						{
 							_party.Add(target.originalId);
 						}
 						events.Add(new EventBuilder(EvPartyInvite).Add(0, result).ToArray());
+						break;
+					}
+				case ReqPartyJoin:
+					{
+						// the invited player's answer: accepted, he joins the inviter's party and both are told
+						string inviter;
+						World.Character by = _partyInvites.Remove(account, out inviter) ? World.FindCharacter(inviter) : null;
+						byte result = by == null || PartyOf(by) != _party ? PartyNotFound : !request.Get(0, false) ? PartyCancel : _party.Contains(c.originalId) ? PartyAlreadyJoined
+							: _party.Count >= World.party.GetProperty("max").GetInt32() ? PartyFull : PartySuccess;
+						events.Add(new EventBuilder(EvPartyJoin).Add(0, result).Add(1, by != null ? by.name : string.Empty).ToArray());
+						if (result == PartySuccess)
+						{
+							_party.Add(c.originalId);
+							byte[] joined = new EventBuilder(EvPartyInfo).Add(0, WorldPartyId).Add(1, c.objectId).Add(2, c.name).Add(3, PartyNotifyJoin).ToArray();
+							events.Add(joined);
+							pushes.Add((inviter, joined));
+						}
 						break;
 					}
 				case ReqPartyLeave:
@@ -866,6 +896,7 @@ namespace GameServer
 				_raidsTaken.Clear();
 				_assistants.Clear();
 				_groupEntries.Clear();
+				_partyInvites.Clear();
 				_party = null;
 				_bond = null;
 				_bondResting.Clear();

@@ -281,6 +281,30 @@ namespace Briletro.Tests
 			Assert.Equal("Rika", heard.Friend.BaseParam.Name);
 		}
 
+		// Job 37: Aira, out of the party, invites Rika: Rika's screen asks her to join (PartyJoinMenuMode); 是 joins Aira's party
+		// and Aira is told.
+		[Fact]
+		public void ConnectedPlayerInvitesToTheParty()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			var queue = new EventPacketQueue();
+			PeerConnection other = Aira(main, field, queue, out Func<bool> pump);
+			other.Send(new PartyLeaveReq(101));
+			other.Send(new PartyInviteReq(102));
+			Play.Until(main, () => pump() || field.GetState() == FieldState.PartyJoinMenuMode);
+			Play.Frames(10);
+			string asked = Shown();
+			ClickText("是");
+			PartyInfoEvent heard = null;
+			Play.Until(main, () => pump() || ((heard = queue.PopEventPacket<PartyInfoEvent>(EventCode.PartyInfo) ?? heard) != null && Shown().Contains("|已加入队伍。|")));
+			other.DisconnectNow();
+			Play.Stop(main);
+
+			Assert.Contains("|Aira邀请你加入队伍。|", asked);
+			Assert.Equal((PartyNotifyType.Join, "Rika"), (heard.Type, heard.PlayerName));
+			Assert.Equal(new[] { "c-0001", "c-0002" }, GameServer.Server.PartyMembers());
+		}
+
 		static FriendParameter Friend(int friendId, int partnerId, FriendState state, int day, int unread = 0)
 		{
 			var p = new FriendParameter();
