@@ -649,14 +649,17 @@ namespace Briletro
 			_netPartyUpdater.Update();
 		}
 
-		// 状態を変えるイベント (エラー、グループ探し) があれば true
+		// 状態を変えるイベント (エラー、グループ探し、他のプレイヤーからの取引・決闘の申し込み) があれば true
 		public bool ReceivePacketStateChange()
 		{
 			if (ChangeStateError())
 			{
 				return true;
 			}
-			return _netGroupFinderUpdater.Update();
+			FieldState state = GetState();
+			netDealingUpdater.Update();
+			netPvPDuelUpdater.Update();
+			return GetState() != state || _netGroupFinderUpdater.Update();
 		}
 
 		// モードは入り直したチャンネルで効く: フィールド外の送信バッファに積み、今のマップの今の位置へ入り直す (その要求と一緒に送られる)

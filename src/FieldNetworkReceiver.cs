@@ -1092,9 +1092,15 @@ namespace Briletro
 			if (scenes.duelMenu != null) scenes.duelMenu.OnRecvApplyPvPBattleInfoEvent(packet);
 		}
 
+		// 他のプレイヤーからの取引の申し込み: 取引画面を開いていなければ受ける側として開く
 		public void OnRecvDealingStateEvent(DealingStateEvent packet)
 		{
 			_field.netField.netDealing.OnRecvDealingState(packet);
+			if (packet.dealingState == DealingState.ApprovalButton && scenes.tradeOPCMenuMain == null)
+			{
+				Character claimant = characterManager == null ? null : characterManager.GetUserById(packet.PartnerId);
+				_field.sceneDirector.TransitionTradeOPCMenuMode(false, packet.PartnerId, claimant == null ? string.Empty : claimant.GetDisplayName());
+			}
 		}
 
 		public void OnRecvDealingRefusalEvent(DealingRefusalEvent packet)

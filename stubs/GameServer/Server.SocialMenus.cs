@@ -43,7 +43,8 @@ namespace GameServer
 		// deal states and answers as the client numbers them; the inventory trade type of a deal; duel answers
 		private const int DealCancel = -1, DealItemChoice = 3, DealExecute = 5, DealCompletion = 7, DealingTradeType = 100;
 		private const int DealClaimant = 1, DealDifferentTrade = 8, DealPartnerMissing = 9;
-		private const byte DealCancelDontHaveItem = 6, PvPCancel = 0, PvPSuccess = 1, ObjOtherPlayer = 1;
+		private const byte DealCancelRequest = 1, DealCancelDontHaveItem = 6, PvPCancel = 0, PvPSuccess = 1, ObjOtherPlayer = 1;
+		private const int DealApproval = 1;
 		// the battle regulation of a duel (BattleRegulationFlag.PvPBattle)
 		private const int PvPRegulation = 1 << 15;
 		// the assistant application (its code 1: AssistantReqCode 0 apply, 1 cancel) and its answers (AssistanEventCode)
@@ -62,6 +63,10 @@ namespace GameServer
 			public int id, state;
 			public World.Character partner;
 			public Packet offer;
+			// a connected partner's account and his side of the deal (null: the server plays him); whether this side chose and confirmed
+			public string partnerAccount;
+			public Dealing other;
+			public bool chosen, confirmed;
 		}
 
 		// per character (original id): the running deal; the map's other players as characters with bags (by object id)
@@ -531,11 +536,23 @@ namespace GameServer
 				case ReqDealingStart:
 					{
 						Dealing deal;
-						World.Character partner = OtherPlayer(c, request.GetInt(2));
-						int refusal = _deals.ContainsKey(c.originalId) ? DealDifferentTrade : partner == null ? DealPartnerMissing : 0;
+						string asked;
+						online.TryGetValue(request.GetInt(2), out asked);
+						World.Character partner = asked != null ? World.FindCharacter(asked) : OtherPlayer(c, request.GetInt(2));
+						int refusal = _deals.ContainsKey(c.originalId) || partner != null && _deals.ContainsKey(partner.originalId) ? DealDifferentTrade : partner == null ? DealPartnerMissing : 0;
 						if (refusal != 0)
 						{
 							events.Add(new EventBuilder(EvDealingRefusal).Add(1, 0).Add(6, DealClaimant).Add(7, refusal).ToArray());
+							break;
+						}
+						if (asked != null)
+						{
+							// a connected player is asked: he approves, then each chooses in turn and both confirm
+							deal = new Dealing { id = _nextDealId++, state = DealApproval, partner = partner, partnerAccount = asked };
+							deal.other = new Dealing { id = deal.id, state = DealApproval, partner = c, partnerAccount = account, other = deal };
+							_deals[c.originalId] = deal;
+							_deals[partner.originalId] = deal.other;
+							pushes.Add((asked, new EventBuilder(EvDealingState).Add(1, deal.id).Add(2, c.objectId).Add(3, DealApproval).ToArray()));
 							break;
 						}
 						// the other player accepts: both choose items
@@ -563,6 +580,14 @@ namespace GameServer
 						if (state == DealCancel)
 						{
 							_deals.Remove(c.originalId);
+							if (deal.other != null && _deals.Remove(deal.partner.originalId))
+							{
+								pushes.Add((deal.partnerAccount, new EventBuilder(EvDealingState).Add(1, deal.id).Add(2, c.objectId).Add(3, DealCancel).Add(6, DealCancelRequest).ToArray()));
+							}
+						}
+						else if (deal.other != null)
+						{
+							ProgressDeal(c, deal, events, pushes);
 						}
 						else if (state == DealItemChoice && deal.state == DealItemChoice)
 						{
@@ -804,38 +829,78 @@ namespace GameServer
 			return default(JsonElement);
 		}
 
-		/// <summary>The deal's exchange: the offered items (all still in the bag) go to the other's bag, else it is cancelled.</summary>
-		private static List<byte[]> ExecuteDeal(World.Character c, Dealing deal)
+		/// <summary>The deal's exchange: the offered items (all still in the bags) go to the other's bag, else it is cancelled; a connected
+		/// partner's events go to partnerEvents.</summary>
+		private static List<byte[]> ExecuteDeal(World.Character c, Dealing deal, List<byte[]> partnerEvents = null)
 		{
 			var events = new List<byte[]>();
 			Bag bag = BagOf(c), other = BagOf(deal.partner);
-			var given = new List<BagItem>();
-			foreach (object o in deal.offer != null ? deal.offer.Get<object[]>(44, new object[0]) : new object[0])
+			List<BagItem> given = Offered(bag, deal.offer), received = deal.other != null ? Offered(other, deal.other.offer) : PartnerOffer(deal);
+			if (given == null || received == null)
+			{
+				events.Add(new EventBuilder(EvDealingState).Add(1, deal.id).Add(2, deal.partner.objectId).Add(3, DealCancel).Add(6, DealCancelDontHaveItem).ToArray());
+				partnerEvents?.Add(new EventBuilder(EvDealingState).Add(1, deal.id).Add(2, c.objectId).Add(3, DealCancel).Add(6, DealCancelDontHaveItem).ToArray());
+				return events;
+			}
+			List<BagItem> sent = given.ConvertAll(g => Move(bag, other, g)), got = received.ConvertAll(r => Move(other, bag, r));
+			events.Add(new EventBuilder(EvDealingState).Add(1, deal.id).Add(2, deal.partner.objectId).Add(3, DealCompletion)
+				.Add(4, TradeParameter(given, 0)).Add(5, TradeParameter(received, 0)).ToArray());
+			events.Add(new EventBuilder(EvInventoryUpdate).Add(229, InventorySuccess).Add(71, DealingTradeType).Add(70, deal.id)
+				.Add(72, TradeParameter(got, 0)).Add(73, TradeParameter(given, 0)).Add(74, TradeParameter(new List<BagItem>(), 0)).ToArray());
+			partnerEvents?.Add(new EventBuilder(EvDealingState).Add(1, deal.id).Add(2, c.objectId).Add(3, DealCompletion)
+				.Add(4, TradeParameter(received, 0)).Add(5, TradeParameter(given, 0)).ToArray());
+			partnerEvents?.Add(new EventBuilder(EvInventoryUpdate).Add(229, InventorySuccess).Add(71, DealingTradeType).Add(70, deal.id)
+				.Add(72, TradeParameter(sent, 0)).Add(73, TradeParameter(received, 0)).Add(74, TradeParameter(new List<BagItem>(), 0)).ToArray());
+			return events;
+		}
+
+		/// <summary>The items of an offer as they are in the bag (null: one is not there, or not as many).</summary>
+		private static List<BagItem> Offered(Bag bag, Packet offer)
+		{
+			var items = new List<BagItem>();
+			foreach (object o in offer != null ? offer.Get<object[]>(44, new object[0]) : new object[0])
 			{
 				var p = (Packet)o;
 				BagItem item = bag.items.Find(x => x.uniqueId == p.Get<long>(4, 0L));
 				if (item == null || item.count < p.GetInt(6))
 				{
-					events.Add(new EventBuilder(EvDealingState).Add(1, deal.id).Add(2, deal.partner.objectId).Add(3, DealCancel).Add(6, DealCancelDontHaveItem).ToArray());
-					return events;
+					return null;
 				}
-				given.Add(new BagItem { uniqueId = item.uniqueId, id = item.id, count = p.GetInt(6) });
+				items.Add(new BagItem { uniqueId = item.uniqueId, id = item.id, count = p.GetInt(6) });
 			}
-			List<BagItem> received = PartnerOffer(deal);
-			var got = new List<BagItem>();
-			foreach (BagItem g in given)
+			return items;
+		}
+
+		/// <summary>A step of a deal with a connected player: the asked one's approval lets the asker choose; the first to choose shows
+		/// his items to the other, who chooses next; the second's choice goes to the first and both confirm; when both have, the items change bags.</summary>
+		private static void ProgressDeal(World.Character c, Dealing deal, List<byte[]> events, List<(string, byte[])> pushes)
+		{
+			if (deal.state == DealApproval)
 			{
-				Move(bag, other, g);
+				deal.state = deal.other.state = DealItemChoice;
+				pushes.Add((deal.partnerAccount, new EventBuilder(EvDealingState).Add(1, deal.id).Add(2, c.objectId).Add(3, DealItemChoice).ToArray()));
 			}
-			foreach (BagItem r in received)
+			else if (deal.state == DealItemChoice && !deal.chosen)
 			{
-				got.Add(Move(other, bag, r));
+				deal.chosen = true;
+				bool last = deal.other.chosen;
+				deal.state = deal.other.state = last ? DealExecute : DealItemChoice;
+				pushes.Add((deal.partnerAccount, new EventBuilder(EvDealingState).Add(1, deal.id).Add(2, c.objectId).Add(3, deal.state)
+					.Add(5, TradeParameter(Offered(BagOf(c), deal.offer) ?? new List<BagItem>(), 0)).ToArray()));
 			}
-			events.Add(new EventBuilder(EvDealingState).Add(1, deal.id).Add(2, deal.partner.objectId).Add(3, DealCompletion)
-				.Add(4, TradeParameter(given, 0)).Add(5, TradeParameter(received, 0)).ToArray());
-			events.Add(new EventBuilder(EvInventoryUpdate).Add(229, InventorySuccess).Add(71, DealingTradeType).Add(70, deal.id)
-				.Add(72, TradeParameter(got, 0)).Add(73, TradeParameter(given, 0)).Add(74, TradeParameter(new List<BagItem>(), 0)).ToArray());
-			return events;
+			else if (deal.state == DealExecute && !deal.confirmed)
+			{
+				deal.confirmed = true;
+				if (!deal.other.confirmed)
+				{
+					return;
+				}
+				_deals.Remove(c.originalId);
+				_deals.Remove(deal.partner.originalId);
+				var partnerEvents = new List<byte[]>();
+				events.AddRange(ExecuteDeal(c, deal, partnerEvents));
+				partnerEvents.ForEach(ev => pushes.Add((deal.partnerAccount, ev)));
+			}
 		}
 
 		/// <summary>Moves a stack of an item from one bag to the other (a new item there, its unique id the other bag's); the item as it arrived.</summary>

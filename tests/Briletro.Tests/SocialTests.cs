@@ -305,6 +305,40 @@ namespace Briletro.Tests
 			Assert.Equal(new[] { "c-0001", "c-0002" }, GameServer.Server.PartyMembers());
 		}
 
+		// Job 39: Aira asks Rika to trade: Rika's screen asks (the asked side of the trade menu); after 是 Aira offers a potion, Rika
+		// gives 兽骨, both confirm and the items change bags.
+		[Fact]
+		public void ConnectedPlayerTradesWithRika()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			var queue = new EventPacketQueue();
+			PeerConnection other = Aira(main, field, queue, out Func<bool> pump);
+			other.Send(new DealingStartReq(102));
+			Play.Until(main, () => pump() || field.GetState() == FieldState.TradeWithOtherPlayer && Shown().Contains("|Aira向你申请交易，要交易吗？|"));
+			object trade = field.sceneList.tradeOPCMenuMain;
+			Yes(() => trade, "_popupWindow");
+			DealingStateEvent state = null;
+			Func<DealingState, bool> heard = s => { pump(); for (DealingStateEvent e; (e = queue.PopEventPacket<DealingStateEvent>(EventCode.DealingState)) != null; ) state = e; return state != null && state.dealingState == s; };
+			Play.Until(main, () => heard(DealingState.ItemChoice));
+			other.Send(new DealingItemChoiceReq(state.DealingId, new TradePacketParameter { itemDatas = new[] { new ItemDataPacketParameter { itemUniqueId = 1, itemId = 100001, itemStack = 1, Custom = new ItemCustomBase[0], obtainedTime = new DateTimePacket(0), usedTime = new DateTimePacket(0) } } }));
+			other.Send(new DealingProgressReq(state.DealingId, DealingState.ItemChoice));
+			Play.Until(main, () => pump() || Play.Get(trade, "_subState").ToString() == "SelectingTradeItem");
+			Play.Frames(10);
+			Click(Array.Find(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "兽骨" && t.gameObject.activeInHierarchy).transform.parent.GetChild(17).gameObject);
+			Play.Click(((UIFieldTradeOPCWindow)Play.Get(trade, "_uiTradeWindow")).getButton(0).getObjButton().gameObject);	// 注册
+			Play.Until(main, () => heard(DealingState.ExecuteButton));
+			Play.Click(((UIFieldTradeOPCWindow)Play.Get(trade, "_uiTradeWindow")).getButton(0).getObjButton().gameObject);	// 交易
+			other.Send(new DealingProgressReq(state.DealingId, DealingState.ExecuteButton));
+			Play.Until(main, () => pump() || Shown().Contains("|交易完成。|"));
+			Play.Until(main, () => heard(DealingState.Completion));
+			ItemBag bag = field.userData.inventory.bag;
+			other.DisconnectNow();
+			Play.Stop(main);
+
+			Assert.Equal(0, bag.CheckExistCountByMstId(100002));
+			Assert.Equal(6, bag.CheckExistCountByMstId(100001));
+		}
+
 		static FriendParameter Friend(int friendId, int partnerId, FriendState state, int day, int unread = 0)
 		{
 			var p = new FriendParameter();
