@@ -40,6 +40,8 @@ namespace GameServer
 		private const int ExpelSuccess = 0, ExpelNotFound = 2, ExpelNotAffiliation = 3, ExpelTargetNotAffiliation = 4, ExpelNotLeader = 5;
 		private const byte ReqTryPvPBattle = 142, ReqDealingStart = 225, ReqDealingProgress = 226, ReqDealingItemChoice = 227;
 		private const byte EvApplyPvPBattleInfo = 145, EvExitField = 130, EvDealingState = 225, EvDealingRefusal = 226;
+		// a connected player asked for a duel (ApplyPvPBattle: the challenger 0) answers it (ApplyPvPBattleReason 0)
+		private const byte ReqApplyPvPBattle = 143, EvApplyPvPBattle = 144;
 		// deal states and answers as the client numbers them; the inventory trade type of a deal; duel answers
 		private const int DealCancel = -1, DealItemChoice = 3, DealExecute = 5, DealCompletion = 7, DealingTradeType = 100;
 		private const int DealClaimant = 1, DealDifferentTrade = 8, DealPartnerMissing = 9;
@@ -78,10 +80,14 @@ namespace GameServer
 		{
 			public World.Character other;
 			public int hitPoint, otherHitPoint, otherLevel;
+			// a connected other player's account: his own duel ends with this one
+			public string otherAccount;
 		}
 
 		// per character (original id): the duel being fought on the PvP field
 		private static readonly Dictionary<string, Duel> _duels = new Dictionary<string, Duel>();
+		// the duels asked of connected players not answered yet (by account: the asker's account)
+		private static readonly Dictionary<string, string> _duelAsks = new Dictionary<string, string>();
 
 		private class Talk
 		{
@@ -607,7 +613,19 @@ namespace GameServer
 					{
 						// the other player accepts and both leave the field for the duel; asked with one's own id, it is withdrawn
 						int target = request.GetInt(0);
-						if (target != c.objectId)
+						string asked = _duelAsks.FirstOrDefault(a => a.Value == account).Key;
+						if (target == c.objectId && asked != null)
+						{
+							_duelAsks.Remove(asked);
+							pushes.Add((asked, new EventBuilder(EvApplyPvPBattleInfo).Add(0, PvPCancel).ToArray()));
+						}
+						else if (online.TryGetValue(target, out asked))
+						{
+							// a connected player is asked and answers himself (ApplyPvPBattle)
+							_duelAsks[asked] = account;
+							pushes.Add((asked, new EventBuilder(EvApplyPvPBattle).Add(0, c.objectId).ToArray()));
+						}
+						else if (target != c.objectId)
 						{
 							World.Character other = OtherPlayer(c, target);
 							JsonElement pvpMap = PvPMap();
@@ -618,6 +636,31 @@ namespace GameServer
 								StartDuel(c, other, pvpMap.GetProperty("id").GetInt32(), events);
 							}
 						}
+						break;
+					}
+				case ReqApplyPvPBattle:
+					{
+						// the asked player's answer goes to the asker; accepted, both leave the field for the duel
+						string asker;
+						World.Character other = _duelAsks.Remove(account, out asker) ? World.FindCharacter(asker) : null;
+						JsonElement pvpMap = PvPMap();
+						byte reason = request.Get<byte>(0, 0);
+						if (other == null)
+						{
+							break;
+						}
+						if (reason != PvPSuccess || pvpMap.ValueKind != JsonValueKind.Object)
+						{
+							pushes.Add((asker, new EventBuilder(EvApplyPvPBattleInfo).Add(0, reason == PvPSuccess ? PvPCancel : reason).ToArray()));
+							break;
+						}
+						var asks = new List<byte[]> { new EventBuilder(EvApplyPvPBattleInfo).Add(0, PvPSuccess).ToArray() };
+						events.Add(asks[0]);
+						StartDuel(c, other, pvpMap.GetProperty("id").GetInt32(), events);
+						StartDuel(other, c, pvpMap.GetProperty("id").GetInt32(), asks);
+						asks.ForEach(ev => pushes.Add((asker, ev)));
+						_duels[c.originalId].otherAccount = asker;
+						_duels[other.originalId].otherAccount = account;
 						break;
 					}
 				case ReqBattleSelect:
@@ -645,6 +688,14 @@ namespace GameServer
 								events.Add(new EventBuilder(EvBattleLeaving).Add(30, duel.other.objectId).Add(31, (byte)ObjUser).ToArray());
 							}
 							events.Add(new EventBuilder(EvExitBattle).ToArray());
+							// a connected other player's duel ends too: lost when he was beaten (his hit points all taken), else won
+							Duel theirs;
+							if (duel.otherAccount != null && _duels.Remove(duel.other.originalId, out theirs))
+							{
+								pushes.Add((duel.otherAccount, duel.otherHitPoint == 0 ? Action(c.objectId, request.GetInt(84), duel.other.objectId, theirs.hitPoint)
+									: new EventBuilder(EvBattleLeaving).Add(30, c.objectId).Add(31, (byte)ObjUser).ToArray()));
+								pushes.Add((duel.otherAccount, new EventBuilder(EvExitBattle).ToArray()));
+							}
 						}
 						break;
 					}
@@ -962,6 +1013,7 @@ namespace GameServer
 				_assistants.Clear();
 				_groupEntries.Clear();
 				_partyInvites.Clear();
+				_duelAsks.Clear();
 				_party = null;
 				_bond = null;
 				_bondResting.Clear();

@@ -339,6 +339,26 @@ namespace Briletro.Tests
 			Assert.Equal(6, bag.CheckExistCountByMstId(100001));
 		}
 
+		// Job 44: Aira challenges Rika: Rika's screen asks (the duel menu's accepting side); 是 takes both to the PvP field's duel.
+		[Fact]
+		public void ConnectedPlayerChallengesRikaToADuel()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			var queue = new EventPacketQueue();
+			PeerConnection other = Aira(main, field, queue, out Func<bool> pump);
+			other.Send(new TryPvPBattleReq(102));
+			Play.Until(main, () => pump() || field.GetState() == FieldState.DuelMenuMode && Shown().Contains("|Aira（Lv1）向你申请决斗，要接受吗？|"));
+			Yes(() => field.sceneList.duelMenu, "uiDuelPopup");
+			ApplyPvPBattleInfoEvent heard = null;
+			Play.Until(main, () => pump() || (heard = queue.PopEventPacket<ApplyPvPBattleInfoEvent>(EventCode.ApplyPvPBattleInfo) ?? heard) != null && field.sceneList.battle != null);
+			int map = field.fieldContext.mapManager.mapId;
+			other.DisconnectNow();
+			Play.Stop(main);
+
+			Assert.Equal(ApplyPvPBattleInfoReason.Success, heard.PvPReason);
+			Assert.Equal(1003, map);
+		}
+
 		static FriendParameter Friend(int friendId, int partnerId, FriendState state, int day, int unread = 0)
 		{
 			var p = new FriendParameter();
