@@ -829,7 +829,12 @@ namespace Briletro
 			if (scenes.bondAutoRecruitmentMenu != null) scenes.bondAutoRecruitmentMenu.OnRecvAutoBondInviteEvent(packet);
 		}
 
-		public void OnRecvBondInviteEvent(BondInviteEvent packet) { }
+		// 他のプレイヤーからの絆への招待: 受ける側の画面を開く
+		public void OnRecvBondInviteEvent(BondInviteEvent packet)
+		{
+			_field.sceneDirector.AcceptInviteBondFromOPC(packet.BondID, packet.BondName);
+		}
+
 		public void OnRecvBondExtendEvent(BondExtendEvent packet) { }
 		public void OnRecvBondGetActiveEvent(BondGetActiveEvent packet)
 		{

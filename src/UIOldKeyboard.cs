@@ -55,7 +55,25 @@ namespace Briletro
 
 		protected override void updateNormal()
 		{
-			if (_resultText == null && _uiDecideButton.getPushedFlag()) {
+			if (_resultText != null) {
+				return;
+			}
+			// 机の上ではキーボードのキーでも打つ: 英字 (Shift で大文字)、数字、空白。Return は決定ボタンと同じ
+			bool shift = InputManager.GetKeyHold(UnityEngine.KeyCode.LeftShift);
+			for (UnityEngine.KeyCode key = UnityEngine.KeyCode.A; key <= UnityEngine.KeyCode.Z; key++) {
+				if (InputManager.GetKeyDown(key)) {
+					AddInputText(((char)((shift ? 'A' : 'a') + (key - UnityEngine.KeyCode.A))).ToString());
+				}
+			}
+			for (UnityEngine.KeyCode key = UnityEngine.KeyCode.Alpha0; key <= UnityEngine.KeyCode.Alpha9; key++) {
+				if (InputManager.GetKeyDown(key)) {
+					AddInputText(((char)('0' + (key - UnityEngine.KeyCode.Alpha0))).ToString());
+				}
+			}
+			if (InputManager.GetKeyDown(UnityEngine.KeyCode.Space)) {
+				AddInputText(" ");
+			}
+			if (_uiDecideButton.getPushedFlag() || InputManager.GetKeyDown(UnityEngine.KeyCode.Return)) {
 				_resultText = _text;
 			}
 		}

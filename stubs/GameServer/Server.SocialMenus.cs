@@ -25,14 +25,20 @@ namespace GameServer
 		private const byte EvBondLeave = 182, EvBondMyList = 183, EvBondDetail = 184, EvBondChangeActive = 185;
 		// results of the bond answers (0 success; 2 no such bond, 3 not a member); the max number of bonds one belongs to
 		private const int BondSuccess = 0, BondNotFound = 2, BondNotMember = 3, BondAffiliationMax = 1;
-		// the bond invite (target 0, bond 1) and its answer's results (BondInviteResponseResult)
-		private const byte ReqBondInvite = 186, EvBondInviteResponse = 190;
+		// the bond invite (target 0, bond 1) and its answer's results (BondInviteResponseResult); a connected player is told (BondInvite: bond
+		// 1, name 2) and answers (BondConfirm: bond 0, join 1; its result 0); a bond created (name 1; its result 1)
+		private const byte ReqBondInvite = 186, EvBondInviteResponse = 190, EvBondInvite = 186, ReqBondConfirm = 187, EvBondConfirm = 187, ReqBondCreate = 180, EvBondCreate = 180;
+		private const int ConfirmSuccess = 0, ConfirmMyLimit = 1, ConfirmCancel = 2, ConfirmBondLimit = 4, ConfirmServerBusy = 5, CreateSuccess = 0, CreateExists = 1, CreateLimit = 2;
 		private const int InviteSuccess = 0, InviteNotFound = 1, InviteNotAffiliation = 2, InviteTargetAffiliate = 3, InviteNotLeader = 5, InviteBondLimit = 6;
 		// the bond's notes (list: bond 1; post: bond 1, text 2), its auto invite mode (bond 1, AutoBondModeChangeType 2: 0 off, 1 on,
 		// 2 ask), its applicants, its contribution (info: bond 0; gold given: 0) and the answers' results
 		private const byte ReqBondNotePost = 71, ReqBondNoteList = 72, ReqAutoBondMode = 74, ReqBondApplicants = 171, ReqBondContribution = 175, ReqBondContributionInfo = 176;
 		private const byte EvBondNoteList = 86, EvBondNoteInfo = 87, EvBondRecruitment = 170, EvBondApplicants = 171, EvBondContribution = 175, EvBondContributionInfo = 176;
 		private const byte AutoBondAsk = 2, RecruitmentSuccess = 0, BondRecruitmentNoRight = 3, BondRecruitmentNotRecruited = 4;
+		// a player's ask for a bond (AutoBondInvite: BondApplicationResult 1, the bond offered 2), a leader's answer to an applicant (bond 1,
+		// character 2, taken in 3; its result 1)
+		private const byte ReqAutoBondApplication = 73, EvAutoBondInvite = 73, ReqBondApplicationApproval = 172, EvBondApplicationApproval = 172;
+		private const byte ApplicationSuccess = 0, ApplicationAlreadyBelong = 1, ApplicationBondLimit = 2, ApplicationMembersLimit = 4, ApplicationNotRecruited = 10, ApplicationNotApplied = 11;
 		private const int LevelUpSuccess = 0, LevelUpMax = 1, LevelUpNotFound = 2;
 		// a leader's role change of a member (bond 0, target 1) and removal (target 0, bond 1), and their results
 		private const byte ReqBondModifyRole = 181, ReqBondExpulsion = 188, EvBondModifyRole = 181, EvBondExpulsion = 188;
@@ -104,6 +110,17 @@ namespace GameServer
 		private static readonly HashSet<string> _assistants = new HashSet<string>();
 		// per character (original id): the raids whose rewards were taken
 		private static readonly Dictionary<string, HashSet<long>> _raidsTaken = new Dictionary<string, HashSet<long>>();
+		// bonds the players created (ids after the world's; the first member leads), and the bonds a connected player was invited to (by account)
+		private class CreatedBond
+		{
+			public int id;
+			public string name;
+			public List<string> members;
+		}
+		private static readonly List<CreatedBond> _createdBonds = new List<CreatedBond>();
+		private static readonly Dictionary<string, int> _bondInvites = new Dictionary<string, int>();
+		// the players who asked for a bond while the world's did not recruit on its own (original ids)
+		private static readonly List<string> _bondApplicants = new List<string>();
 		// the party invites a connected player has not answered yet (by account: the inviter's account)
 		private static readonly Dictionary<string, string> _partyInvites = new Dictionary<string, string>();
 		// the world's party and bond members (original ids; the bond's first member leads) as the players change them
@@ -248,17 +265,53 @@ namespace GameServer
 					}
 				case ReqBondInvite:
 					{
-						// the bond's leader invites another player on the map; the server, as him, accepts and he joins
-						World.Character target = OtherPlayer(c, request.GetInt(0));
-						List<string> members = BondMembers();
-						int result = target == null ? InviteNotFound : request.GetInt(1) != World.bond.GetProperty("id").GetInt32() || !members.Contains(c.originalId) ? InviteNotAffiliation
-							: members[0] != c.originalId ? InviteNotLeader : members.Contains(target.originalId) ? InviteTargetAffiliate
+						// the bond's leader invites another player on the map; the server, as him, accepts and he joins; a connected player
+						// is told of it (BondInvite) and answers himself (BondConfirm)
+						string invited;
+						online.TryGetValue(request.GetInt(0), out invited);
+						World.Character target = invited != null ? World.FindCharacter(invited) : OtherPlayer(c, request.GetInt(0));
+						List<string> members = MembersOf(request.GetInt(1));
+						int result = target == null ? InviteNotFound : members == null || !members.Contains(c.originalId) ? InviteNotAffiliation
+							: !(members == BondMembers() ? BondLeads(c.originalId) : members[0] == c.originalId) ? InviteNotLeader : BondIdOf(target.originalId) != 0 ? InviteTargetAffiliate
 							: members.Count >= World.bond.GetProperty("memberMax").GetInt32() ? InviteBondLimit : InviteSuccess;
-						if (result == InviteSuccess)
+						if (result == InviteSuccess && invited != null)
+						{
+							_bondInvites[invited] = request.GetInt(1);
+							pushes.Add((invited, new EventBuilder(EvBondInvite).Add(1, request.GetInt(1)).Add(2, BondNameOf(request.GetInt(1))).ToArray()));
+						}
+						else if (result == InviteSuccess)
 						{
 							members.Add(target.originalId);
 						}
 						events.Add(new EventBuilder(EvBondInviteResponse).Add(0, result).Add(1, request.GetInt(1)).ToArray());
+						break;
+					}
+				case ReqBondConfirm:
+					{
+						// the invited player's answer (or one offered a bond that recruits on its own): joined, he is active in it
+						int bondId = request.GetInt(0), invitedTo;
+						List<string> members = _bondInvites.Remove(account, out invitedTo) && invitedTo == bondId ? MembersOf(bondId) : null;
+						int result = members == null ? ConfirmServerBusy : !request.Get(1, false) ? ConfirmCancel : BondIdOf(c.originalId) != 0 ? ConfirmMyLimit
+							: members.Count >= World.bond.GetProperty("memberMax").GetInt32() ? ConfirmBondLimit : ConfirmSuccess;
+						events.Add(new EventBuilder(EvBondConfirm).Add(0, result).ToArray());
+						if (result == ConfirmSuccess)
+						{
+							members.Add(c.originalId);
+							events.Add(BondGetActive(c));
+						}
+						break;
+					}
+				case ReqBondCreate:
+					{
+						// a player in no bond creates one (a name not taken) and leads it
+						string name = request.Get(1, string.Empty);
+						int result = BondIdOf(c.originalId) != 0 ? CreateLimit : name == World.bond.GetProperty("name").GetString() || _createdBonds.Exists(b => b.name == name) ? CreateExists : CreateSuccess;
+						events.Add(new EventBuilder(EvBondCreate).Add(1, result).ToArray());
+						if (result == CreateSuccess)
+						{
+							_createdBonds.Add(new CreatedBond { id = World.bond.GetProperty("id").GetInt32() + _createdBonds.Count + 1, name = name, members = new List<string> { c.originalId } });
+							events.Add(BondGetActive(c));
+						}
 						break;
 					}
 				case ReqAssistantApplication:
@@ -397,20 +450,28 @@ namespace GameServer
 						{
 							bonds.Add(BondParam(!_bondResting.Contains(c.originalId)));
 						}
+						foreach (CreatedBond b in _createdBonds.FindAll(x => x.members.Contains(c.originalId)))
+						{
+							JsonElement w = World.bond;
+							bonds.Add(new EventBuilder(0).Add(0, b.id).Add(1, b.name).Add(2, b.members.Count).Add(3, w.GetProperty("memberMax").GetInt32()).Add(4, true).Add(5, 1)
+								.Add(6, w.GetProperty("maxLevel").GetInt32()).Add(7, 0L).Add(8, 0L));
+						}
 						events.Add(new EventBuilder(EvBondMyList).Add(0, BondSuccess).Add(1, BondAffiliationMax).Add(2, bonds.ToArray()).ToArray());
 						break;
 					}
 				case ReqBondDetail:
 					{
-						int result = BondResult(c, request.GetInt(0));
+						List<string> bond = MembersOf(request.GetInt(0));
+						int result = bond == null ? BondNotFound : !bond.Contains(c.originalId) ? BondNotMember : BondSuccess;
 						var answer = new EventBuilder(EvBondDetail).Add(0, result);
 						if (result == BondSuccess)
 						{
 							var members = new List<EventBuilder>();
-							foreach (string id in BondMembers())
+							foreach (string id in bond)
 							{
 								World.Character m = CharacterOf(id);
-								members.Add(new EventBuilder(0).Add(0, m.objectId).Add(1, m.name).Add(2, 0).Add(3, BondLeads(id) ? 0 : 1).Add(4, string.Empty).Add(5, m.objectId));
+								bool leads = bond == BondMembers() ? BondLeads(id) : bond[0] == id;
+								members.Add(new EventBuilder(0).Add(0, m.objectId).Add(1, m.name).Add(2, 0).Add(3, leads ? 0 : 1).Add(4, string.Empty).Add(5, m.objectId));
 							}
 							answer.Add(1, members.ToArray()).Add(2, c.objectId);
 						}
@@ -426,6 +487,12 @@ namespace GameServer
 						if (result == RoleAppointed)
 						{
 							_bondLeaders.Add(target);
+						}
+						string told;
+						if ((result == RoleAppointed || result == RoleDismissed) && online.TryGetValue(request.GetInt(1), out told))
+						{
+							// a connected member learns his new role
+							pushes.Add((told, BondGetActive(CharacterOf(target))));
 						}
 						events.Add(new EventBuilder(EvBondModifyRole).Add(0, result).ToArray());
 						break;
@@ -474,10 +541,10 @@ namespace GameServer
 					}
 				case ReqAutoBondMode:
 					{
-						// the leader turns the bond's auto invite on or off; any member may ask it
+						// a leader turns the bond's auto invite on or off; any member may ask it
 						int result = BondResult(c, request.GetInt(1));
 						byte change = request.Get<byte>(2, AutoBondAsk);
-						if (result == BondSuccess && change != AutoBondAsk && BondMembers()[0] != c.originalId)
+						if (result == BondSuccess && change != AutoBondAsk && !BondLeads(c.originalId))
 						{
 							result = BondRecruitmentNoRight;
 						}
@@ -489,10 +556,62 @@ namespace GameServer
 							.Add(2, new EventBuilder[0]).Add(3, _bondAutoInvite).ToArray());
 						break;
 					}
+				case ReqAutoBondApplication:
+					{
+						// a player in no bond asks for one: the world's bond invites him when it recruits on its own, else he waits as its applicant
+						int bondId = World.bond.GetProperty("id").GetInt32();
+						var answer = new EventBuilder(EvAutoBondInvite);
+						if (BondIdOf(c.originalId) != 0)
+						{
+							answer.Add(1, ApplicationBondLimit);
+						}
+						else if (_bondAutoInvite && BondMembers().Count < World.bond.GetProperty("memberMax").GetInt32())
+						{
+							_bondInvites[account] = bondId;
+							answer.Add(1, ApplicationSuccess).Add(2, new[] { new EventBuilder(0).Add(1, bondId).Add(2, 0).Add(3, new EventBuilder(0).Add(230, DateTime.UtcNow.Ticks))
+								.Add(4, World.bond.GetProperty("name").GetString()).Add(5, string.Empty) });
+						}
+						else
+						{
+							_bondApplicants.Add(c.originalId);
+							answer.Add(1, ApplicationNotRecruited);
+						}
+						events.Add(answer.ToArray());
+						break;
+					}
 				case ReqBondApplicants:
 					{
-						// nobody asks to join through the server (no other players apply)
-						events.Add(new EventBuilder(EvBondApplicants).Add(1, new EventBuilder[0]).ToArray());
+						// the players who asked for a bond while it did not recruit on its own, to a member
+						var applicants = new List<EventBuilder>();
+						foreach (string id in BondResult(c, request.GetInt(1)) == BondSuccess ? _bondApplicants : new List<string>())
+						{
+							World.Character a = CharacterOf(id);
+							applicants.Add(new EventBuilder(0).Add(1, request.GetInt(1)).Add(2, 0).Add(3, new EventBuilder(0).Add(230, DateTime.UtcNow.Ticks)).Add(4, a.objectId).Add(5, a.name).Add(6, string.Empty));
+						}
+						events.Add(new EventBuilder(EvBondApplicants).Add(1, applicants.ToArray()).ToArray());
+						break;
+					}
+				case ReqBondApplicationApproval:
+					{
+						// a leader takes an applicant in (he then is active in the bond) or turns him away
+						string applicant = _bondApplicants.Find(id => CharacterOf(id)?.objectId == request.GetInt(2));
+						byte result = BondResult(c, request.GetInt(1)) != BondSuccess || !BondLeads(c.originalId) || applicant == null ? ApplicationNotApplied
+							: !request.Get(3, false) ? ApplicationSuccess : BondIdOf(applicant) != 0 ? ApplicationAlreadyBelong
+							: BondMembers().Count >= World.bond.GetProperty("memberMax").GetInt32() ? ApplicationMembersLimit : ApplicationSuccess;
+						if (result == ApplicationSuccess || result == ApplicationAlreadyBelong)
+						{
+							_bondApplicants.Remove(applicant);
+						}
+						if (result == ApplicationSuccess && request.Get(3, false))
+						{
+							BondMembers().Add(applicant);
+							string joined;
+							if (online.TryGetValue(request.GetInt(2), out joined))
+							{
+								pushes.Add((joined, BondGetActive(CharacterOf(applicant))));
+							}
+						}
+						events.Add(new EventBuilder(EvBondApplicationApproval).Add(1, result).ToArray());
 						break;
 					}
 				case ReqBondContributionInfo:
@@ -715,11 +834,8 @@ namespace GameServer
 					}
 				case ReqBondLeave:
 					{
-						int result = BondResult(c, request.GetInt(0));
-						if (result == BondSuccess)
-						{
-							_bond.Remove(c.originalId);
-						}
+						List<string> bond = MembersOf(request.GetInt(0));
+						int result = bond == null ? BondNotFound : !bond.Remove(c.originalId) ? BondNotMember : BondSuccess;
 						events.Add(new EventBuilder(EvBondLeave).Add(0, result).ToArray());
 						break;
 					}
@@ -1014,6 +1130,9 @@ namespace GameServer
 				_groupEntries.Clear();
 				_partyInvites.Clear();
 				_duelAsks.Clear();
+				_createdBonds.Clear();
+				_bondInvites.Clear();
+				_bondApplicants.Clear();
 				_party = null;
 				_bond = null;
 				_bondResting.Clear();
@@ -1060,6 +1179,37 @@ namespace GameServer
 		private static EventBuilder BondNote(long id, World.Character by, string text)
 		{
 			return new EventBuilder(0).Add(20, id).Add(1, by.objectId).Add(13, by.name).Add(14, 0).Add(10, text).Add(11, new EventBuilder(0).Add(230, DateTime.UtcNow.Ticks)).Add(12, false);
+		}
+
+		/// <summary>The members of a bond, the world's or one the players created (null: no such bond).</summary>
+		private static List<string> MembersOf(int bondId)
+		{
+			return bondId == World.bond.GetProperty("id").GetInt32() ? BondMembers() : _createdBonds.Find(b => b.id == bondId)?.members;
+		}
+
+		private static string BondNameOf(int bondId)
+		{
+			return bondId == World.bond.GetProperty("id").GetInt32() ? World.bond.GetProperty("name").GetString() : _createdBonds.Find(b => b.id == bondId)?.name;
+		}
+
+		/// <summary>The bond the character is a member of (0: none).</summary>
+		private static int BondIdOf(string originalId)
+		{
+			return BondMembers().Contains(originalId) ? World.bond.GetProperty("id").GetInt32() : _createdBonds.Find(b => b.members.Contains(originalId))?.id ?? 0;
+		}
+
+		/// <summary>A bond the character created or joined (not the world's), as BondGetActive tells it: its id and the role (0 leads).</summary>
+		private static void CreatedBondOf(World.Character c, ref int bondId, ref int role)
+		{
+			lock (World)
+			{
+				CreatedBond b = _createdBonds.Find(x => x.members.Contains(c.originalId));
+				if (b != null)
+				{
+					bondId = b.id;
+					role = b.members[0] == c.originalId ? 0 : 1;
+				}
+			}
 		}
 
 		private static int BondResult(World.Character c, int bondId)

@@ -270,7 +270,8 @@ namespace GameServer
 			return new EventBuilder(EvFriendCollection).Add(1, (byte)FriendSuccess).Add(2, friends.ToArray()).ToArray();
 		}
 
-		/// <summary>The world file's bond when the character is a member (its first member leads; members as they leave), else no bond (0).</summary>
+		/// <summary>The world file's bond when the character is a member (its first member and those appointed lead; members as they leave), else one the players
+		/// created (Server.SocialMenus.cs), else no bond (0).</summary>
 		private static byte[] BondGetActive(World.Character c)
 		{
 			int bondId = 0, role = 1;
@@ -282,10 +283,11 @@ namespace GameServer
 					if (members[i] == c.originalId)
 					{
 						bondId = World.bond.GetProperty("id").GetInt32();
-						role = i == 0 ? 0 : 1;
+						role = BondLeads(c.originalId) ? 0 : 1;
 					}
 				}
 			}
+			CreatedBondOf(c, ref bondId, ref role);
 			return new EventBuilder(EvBondGetActive).Add(1, bondId).Add(2, role).Add(3, 0).ToArray();
 		}
 

@@ -359,6 +359,26 @@ namespace Briletro.Tests
 			Assert.Equal(1003, map);
 		}
 
+		// Job 33: Aira and Rika out of the world's bond; Aira creates one and invites Rika: Rika's screen asks (the bond's accepting
+		// side); 是 joins her to it.
+		[Fact]
+		public void ConnectedPlayerInvitesToHerNewBond()
+		{
+			FieldMain field = Play.ToField(out GameMain main, started: () => GameServer.Server.BondMembers().Clear());
+			var queue = new EventPacketQueue();
+			PeerConnection other = Aira(main, field, queue, out Func<bool> pump);
+			other.Send(new BondCreateReq("Moon"));
+			other.Send(new BondInviteReq(102, 2));
+			Play.Until(main, () => pump() || field.GetState() == FieldState.BondAcceptInviteMode && Shown().Contains("|收到羁绊“Moon”的邀请。要加入吗？|"));
+			Yes(() => field.sceneList.bondAcceptInviteMenu, "_confirm");
+			Play.Until(main, () => Shown().Contains("|已加入羁绊“Moon”。|") && field.userData.activeBondData.activeBondID == 2);
+			bool leads = field.userData.activeBondData.IsLeader();
+			other.DisconnectNow();
+			Play.Stop(main);
+
+			Assert.False(leads);
+		}
+
 		static FriendParameter Friend(int friendId, int partnerId, FriendState state, int day, int unread = 0)
 		{
 			var p = new FriendParameter();
