@@ -9,6 +9,9 @@ namespace Briletro
 	/// </summary>
 	public class FieldNetworkReceiver
 	{
+		// 助っ人に決まってから呼んだプレイヤーのところへ移るまでの秒
+		private const int AssistantMoveSeconds = 5;
+
 		private FieldMain _field;
 
 		public FieldNetworkReceiver(FieldMain field)
@@ -1056,6 +1059,11 @@ namespace Briletro
 		public void OnRecvAssistantMatchingEvent(AssistantMatchingEvent packet)
 		{
 			if (scenes.receiveAssistantMenu != null) scenes.receiveAssistantMenu.OnRecvAssistantMatchingEvent(packet);
+			// 助っ人に決まった: 呼んだプレイヤーの名前と移るまでの秒を出す (数え終わると移る)
+			UIReceiveAssistantInfoMessage info = _field.fieldContext.uiField.uiFieldAssistantMessage;
+			info.resume();
+			info.setMatchingInfo(packet.RecruiterName);
+			info.startCountDown(AssistantMoveSeconds);
 		}
 
 		public void OnRecvAssistantTargetBattleFinishedEvent(AssistantTargetBattleFinishedEvent packet)

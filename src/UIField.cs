@@ -35,6 +35,10 @@ namespace Briletro
 			uiShopIcon = new LegacyUIShopIcon(parent, uiCreator);
 			uiIconMenu = new LegacyUIFieldIconMenu(parent, uiCreator);
 			uiAssistantPopWindow = new UIFieldAssistant(message);
+			// 助っ人に決まったときの知らせ (マッチングで出て、数え終わると呼んだプレイヤーのところへ移る)
+			uiFieldAssistantMessage = new UIReceiveAssistantInfoMessage(uiCanvas, message.fieldMessage, field);
+			addOptionalUIAndInstantiate(uiFieldAssistantMessage);
+			uiFieldAssistantMessage.setSuspendImmediately();
 			uiFieldCharacterManager = field.uiTouchPanel;
 			uiGroupFinderStateInfo.Create(field, message, uiCreator);
 		}

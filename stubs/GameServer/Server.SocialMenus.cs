@@ -55,8 +55,11 @@ namespace GameServer
 		private const int DealApproval = 1;
 		// the battle regulation of a duel (BattleRegulationFlag.PvPBattle)
 		private const int PvPRegulation = 1 << 15;
-		// the assistant application (its code 1: AssistantReqCode 0 apply, 1 cancel) and its answers (AssistanEventCode)
+		// the assistant application (its code 1: AssistantReqCode 0 apply, 1 cancel) and its answers (AssistanEventCode); a call for help
+		// (the same codes) matches a waiting assistant (AssistantMatching: map 1, position 2, rotation 3, boss 4, who calls 5), told when the
+		// battle he came for is over
 		private const byte ReqAssistantApplication = 140, AssistantApply = 0, AssistantAccepted = 0, AssistantCancel = 1;
+		private const byte ReqAssistantRecruitment = 141, EvAssistantMatching = 142, EvAssistantTargetBattleFinished = 143;
 		private const byte ReqRaidRanking = 22, ReqRaidReward = 23, ReqRaidListCount = 24;
 		// raid answers (RaidRewardEvent.RequestSuccess) and a reward's receive states (RaidRewardParameter.ReceivesStatus)
 		private const byte RaidSuccess = 0, RaidNotFound = 1, RaidInvalidStatus = 2, RaidStayReceive = 1, RaidDone = 5;
@@ -106,8 +109,9 @@ namespace GameServer
 		// per character (original id): talk lines by friend id, friend ids the player removed
 		private static readonly Dictionary<string, Dictionary<int, List<Talk>>> _talks = new Dictionary<string, Dictionary<int, List<Talk>>>();
 		private static readonly Dictionary<string, HashSet<int>> _unfriended = new Dictionary<string, HashSet<int>>();
-		// characters (original ids) waiting as assistants for another player's battle
+		// characters (original ids) waiting as assistants for another player's battle; the assistants matched (by account: who called them)
 		private static readonly HashSet<string> _assistants = new HashSet<string>();
+		private static readonly Dictionary<string, string> _assisting = new Dictionary<string, string>();
 		// per character (original id): the raids whose rewards were taken
 		private static readonly Dictionary<string, HashSet<long>> _raidsTaken = new Dictionary<string, HashSet<long>>();
 		// bonds the players created (ids after the world's; the first member leads), and the bonds a connected player was invited to (by account)
@@ -316,7 +320,7 @@ namespace GameServer
 					}
 				case ReqAssistantApplication:
 					{
-						// applying waits for a call for help (none comes from the world's players); cancelling leaves the wait
+						// applying waits for a call for help (ReqAssistantRecruitment); cancelling leaves the wait
 						bool apply = request.Get<byte>(1, AssistantCancel) == AssistantApply;
 						if (apply)
 						{
@@ -327,6 +331,30 @@ namespace GameServer
 							_assistants.Remove(c.originalId);
 						}
 						events.Add(new EventBuilder(ReqAssistantApplication).Add(1, apply ? AssistantAccepted : AssistantCancel).ToArray());
+						break;
+					}
+				case ReqAssistantRecruitment:
+					{
+						// a player calls for help: a waiting assistant is matched and told; withdrawn, the assistants who came are told it is over
+						if (request.Get<byte>(1, AssistantCancel) != AssistantApply)
+						{
+							AssistantTargetFinished(account, pushes);
+							break;
+						}
+						World.Account helper = World.accounts.Find(a => a.id != account && a.characters.Exists(x => _assistants.Contains(x.originalId)));
+						if (helper != null)
+						{
+							_assistants.Remove(helper.characters.Find(x => _assistants.Contains(x.originalId)).originalId);
+							_assisting[helper.id] = account;
+							Battle battle;
+							lock (_battles)
+							{
+								_battles.TryGetValue(account, out battle);
+							}
+							float[] p = c.position ?? new float[3];
+							pushes.Add((helper.id, new EventBuilder(EvAssistantMatching).Add(1, c.mapId).Add(2, new EventBuilder(0).Add(158, p[0]).Add(159, p[1]).Add(160, p[2])).Add(3, c.rotationY)
+								.Add(4, battle != null ? EntrantOf(c.mapId, battle.enemyId).GetProperty("name").GetString() : string.Empty).Add(5, c.name).ToArray()));
+						}
 						break;
 					}
 				case ReqRaidListCount:
@@ -825,10 +853,16 @@ namespace GameServer
 					{
 						// the fixed group's members enter the content's map
 						GroupEntry entry;
+						string recruiter;
 						if (_groupEntries.TryGetValue(c.originalId, out entry) && entry.state == GfExitField && !entry.inContent)
 						{
 							entry.inContent = true;
 							EnterMap(c, Int(entry.content, "mapId"), events);
+						}
+						else if (_assisting.TryGetValue(account, out recruiter) && World.FindCharacter(recruiter) != null)
+						{
+							// a matched assistant comes to the map of the player who called him
+							EnterMap(c, World.FindCharacter(recruiter).mapId, events);
 						}
 						break;
 					}
@@ -844,6 +878,30 @@ namespace GameServer
 			foreach ((string to, byte[] ev) in pushes)
 			{
 				PushTo(to, account, ev);
+			}
+		}
+
+		/// <summary>A player's battle is over (or his call for help withdrawn): the assistants who came for it are told.</summary>
+		private static void AssistantTargetFinished(string recruiter, List<(string, byte[])> pushes)
+		{
+			foreach (string helper in _assisting.Where(x => x.Value == recruiter).Select(x => x.Key).ToList())
+			{
+				_assisting.Remove(helper);
+				pushes.Add((helper, new EventBuilder(EvAssistantTargetBattleFinished).ToArray()));
+			}
+		}
+
+		public static void AssistantTargetFinished(string recruiter)
+		{
+			var pushes = new List<(string, byte[])>();
+			lock (World)
+			{
+				ResetIfNewWorld();
+				AssistantTargetFinished(recruiter, pushes);
+			}
+			foreach ((string to, byte[] ev) in pushes)
+			{
+				PushTo(to, recruiter, ev);
 			}
 		}
 
@@ -1127,6 +1185,7 @@ namespace GameServer
 				_friendPairs.Clear();
 				_raidsTaken.Clear();
 				_assistants.Clear();
+				_assisting.Clear();
 				_groupEntries.Clear();
 				_partyInvites.Clear();
 				_duelAsks.Clear();

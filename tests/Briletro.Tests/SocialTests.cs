@@ -657,11 +657,14 @@ namespace Briletro.Tests
 			Assert.Contains("entrant-2", GameServer.Server.PartyMembers());
 		}
 
-		// Job 43: a tap by the Tavern runs ReceiveAssistant: the confirm's 是 applies, the alert's OK goes back to the field.
+		// Job 43: a tap by the Tavern runs ReceiveAssistant: the confirm's 是 applies, the alert's OK goes back to the field. Aira calls
+		// for help: Rika is told, counts down and goes to her; Aira's call over, Rika's screen says the battle is over.
 		[Fact]
 		public void TavernNpcAppliesAsAssistant()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
+			var queue = new EventPacketQueue();
+			PeerConnection other = Aira(main, field, queue, out Func<bool> pump);
 			Character leader = field.GetLeaderCharacter();
 			leader.Position = new Vector3(-8f, leader.Position.y, 0f);
 			Play.Click(GameObject.Find("FieldTouchPanel"));
@@ -675,10 +678,19 @@ namespace Briletro.Tests
 			Yes(() => menu, "_alert", 0);
 			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 300);
 			FieldState state = field.GetState();
+			other.Send(new AssistantRecruitmentReq(AssistantReqCode.Application));
+			Play.Until(main, () => pump() || Shown().Contains("|Aira请求助战。5秒后前往。|"));
+			Play.Until(main, () => pump() || field.requestAssistantState.isMove && field.GetState() == FieldState.WalkNormal, 400);
+			other.Send(new AssistantRecruitmentReq(AssistantReqCode.Cancel));
+			Play.Until(main, () => pump() || field.GetState() == FieldState.AssistantTargetFinished);
+			Play.Frames(10);
+			string finished = Shown();
+			other.DisconnectNow();
 			Play.Stop(main);
 
 			Assert.Contains("|已报名为助手。有人求助时会通知你。|", alert);
 			Assert.Equal(FieldState.WalkNormal, state);
+			Assert.Contains("|求助的玩家已经结束了战斗。|", finished);
 		}
 	}
 }
