@@ -649,7 +649,7 @@ namespace Briletro
 			_netPartyUpdater.Update();
 		}
 
-		// 状態を変えるイベント (エラー、グループ探し、他のプレイヤーからの取引・決闘の申し込み) があれば true
+		// 状態を変えるイベント (エラー、グループ探し、他のプレイヤーからの取引・決闘の申し込み、対抗戦の終わり) があれば true
 		public bool ReceivePacketStateChange()
 		{
 			if (ChangeStateError())
@@ -659,7 +659,7 @@ namespace Briletro
 			FieldState state = GetState();
 			netDealingUpdater.Update();
 			netPvPDuelUpdater.Update();
-			return GetState() != state || _netGroupFinderUpdater.Update();
+			return GetState() != state || _netReceiver.OpenGroupBattleRanking() || _netGroupFinderUpdater.Update();
 		}
 
 		// モードは入り直したチャンネルで効く: フィールド外の送信バッファに積み、今のマップの今の位置へ入り直す (その要求と一緒に送られる)

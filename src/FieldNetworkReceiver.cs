@@ -13,6 +13,7 @@ namespace Briletro
 		private const int AssistantMoveSeconds = 5;
 
 		private FieldMain _field;
+		private bool _groupBattleOver;
 
 		public FieldNetworkReceiver(FieldMain field)
 		{
@@ -1060,8 +1061,7 @@ namespace Briletro
 		{
 			if (scenes.receiveAssistantMenu != null) scenes.receiveAssistantMenu.OnRecvAssistantMatchingEvent(packet);
 			// 助っ人に決まった: 呼んだプレイヤーの名前と移るまでの秒を出す (数え終わると移る)
-			UIReceiveAssistantInfoMessage info = _field.fieldContext.uiField.uiFieldAssistantMessage;
-			info.resume();
+			UIReceiveAssistantInfoMessage info = _field.fieldContext.uiField.ShowAssistantMessage(_field, _field.fieldContext.messageResource.fieldMessage);
 			info.setMatchingInfo(packet.RecruiterName);
 			info.startCountDown(AssistantMoveSeconds);
 		}
@@ -1127,9 +1127,14 @@ namespace Briletro
 			_field.groupFinderInfoList.OnRecvGroupFinderEvent(packet);
 		}
 
-		// 歩行中に参加が決まった: 参加確認の画面へ移る (true で状態が変わったことを返す)
+		// 歩行中に参加が決まった: 参加確認の画面へ移る。申請が通らなかったときはその理由を出す (true で状態が変わったことを返す)
 		public bool OnRecvGroupFinderEntryApply(GroupFinderEvent packet)
 		{
+			if (packet.Result != GroupFinderMatchResult.ChangeWaitMatching)
+			{
+				_field.sceneDirector.TransitionGroupFinderPopupForResultFailed(packet.Operation, packet.Result, _field.groupFinderInfoList);
+				return true;
+			}
 			_field.sceneDirector.TransitionGroupAttendConfirmMode(_field.groupFinderInfoList);
 			return true;
 		}
@@ -1158,6 +1163,11 @@ namespace Briletro
 		{
 			if (_field.fieldContext.groupBattleInfo != null) _field.fieldContext.groupBattleInfo.OnRecvGroupBattleStateInfo(packet);
 			if (scenes.groupBattleRankingMenu != null) scenes.groupBattleRankingMenu.OnRecvGroupBattleRankingEvent(packet);
+			// 対抗戦の終わり: 報酬の付いたランキングが届いた (歩行に戻ったらランキングの画面を開く)
+			else if (packet.Operation == GroupBattleOperationCode.GetRanking && packet.Reward != null)
+			{
+				_groupBattleOver = true;
+			}
 			UICommonField ui = _field.uiCommon;
 			if (packet.Operation == GroupBattleOperationCode.GroupBattlePoint && ui != null && ui.uiGroupBattlePointGauge != null)
 			{
@@ -1178,6 +1188,18 @@ namespace Briletro
 					}
 				}
 			}
+		}
+
+		// 終わった対抗戦のランキングの画面を開く (画面がランキングを求めて報酬を受け取る)。開いたら true
+		public bool OpenGroupBattleRanking()
+		{
+			if (!_groupBattleOver)
+			{
+				return false;
+			}
+			_groupBattleOver = false;
+			_field.sceneDirector.TransitionGroupBattleRankingMode();
+			return true;
 		}
 
 		// ---- カジノ・カードバトル ----

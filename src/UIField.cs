@@ -27,6 +27,18 @@ namespace Briletro
 		{
 		}
 
+		// 助っ人に決まったときの知らせ (最初のマッチングで作る。数え終わると呼んだプレイヤーのところへ移る)
+		public UIReceiveAssistantInfoMessage ShowAssistantMessage(FieldMain field, Message message)
+		{
+			if (uiFieldAssistantMessage == null)
+			{
+				uiFieldAssistantMessage = new UIReceiveAssistantInfoMessage(uiCanvas, message, field);
+				addOptionalUIAndInstantiate(uiFieldAssistantMessage);
+			}
+			uiFieldAssistantMessage.resume();
+			return uiFieldAssistantMessage;
+		}
+
 		public void createField(FieldMain field, FieldMessageResource message, LegacyUICreator uiCreator)
 		{
 			RectTransform parent = uiCanvas.canvasTransform;
@@ -35,10 +47,6 @@ namespace Briletro
 			uiShopIcon = new LegacyUIShopIcon(parent, uiCreator);
 			uiIconMenu = new LegacyUIFieldIconMenu(parent, uiCreator);
 			uiAssistantPopWindow = new UIFieldAssistant(message);
-			// 助っ人に決まったときの知らせ (マッチングで出て、数え終わると呼んだプレイヤーのところへ移る)
-			uiFieldAssistantMessage = new UIReceiveAssistantInfoMessage(uiCanvas, message.fieldMessage, field);
-			addOptionalUIAndInstantiate(uiFieldAssistantMessage);
-			uiFieldAssistantMessage.setSuspendImmediately();
 			uiFieldCharacterManager = field.uiTouchPanel;
 			uiGroupFinderStateInfo.Create(field, message, uiCreator);
 		}

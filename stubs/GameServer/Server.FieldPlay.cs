@@ -99,6 +99,7 @@ namespace GameServer
 					events.Add(new EventBuilder(EvActionFinished).Add(40, exp).Add(41, gold).Add(39, new[] { battle.enemyId }).Add(24, battle.enemyPartyId).ToArray());
 					events.Add(new EventBuilder(EvExitBattle).ToArray());
 					AssistantTargetFinished(account);
+					GroupBattleWon(account, battle.enemyLevel * 10, events);
 					// The beaten symbol leaves the field (it is back when the map is entered again)
 					byte[] leaving = new EventBuilder(EvFieldLeaving).Add(30, battle.enemyId).Add(31, (byte)ObjFieldEnemy).ToArray();
 					events.Add(leaving);

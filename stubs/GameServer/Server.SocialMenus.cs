@@ -68,6 +68,9 @@ namespace GameServer
 		private const byte ReqGroupFinder = 13, EvGroupFinder = 13, ReqEnterRoom = 157, GfEntry = 1, GfEntryCancel = 2, GfFix = 3, GfFixCancel = 4, GfStateInfo = 5, GfContentExit = 6;
 		private const byte GfFailure = 0, GfChangeWaitMatching = 1, GfChangeEnterField = 2, GfCancelOwn = 3, GfNone = 0, GfSelectionFix = 1, GfWaitingOther = 2, GfExitField = 3;
 		private const int GfFixSeconds = 40;
+		// the group battle's request and event (GroupBattleOperationCode 0: 1 points, 2 ranking) and its reward's trade type
+		private const byte ReqGroupBattle = 2, EvGroupBattle = 2, GbPoint = 1, GbGetRanking = 2;
+		private const int GroupBattleRewardType = 51;
 
 		private class Dealing
 		{
@@ -150,7 +153,8 @@ namespace GameServer
 			public byte state;
 			public int members;
 			public long fixBy;
-			public bool inContent;
+			public bool inContent, rewarded;
+			public int points;
 		}
 
 		// per character (original id): the group finder content applied for, its group's state, whether the character is in it
@@ -847,8 +851,30 @@ namespace GameServer
 						break;
 					}
 				case ReqGroupFinder:
-					AnswerGroupFinder(c, request.Get<byte>(0, 0), request.GetInt(1), events);
+					AnswerGroupFinder(c, request.Get<byte>(0, 0), request.GetInt(1), events, pushes);
 					break;
+				case ReqGroupBattle:
+					{
+						// the group battle's ranking, asked from its screen; once the battle is over each member takes its reward with it, and
+						// when all have the group is gone
+						GroupEntry entry;
+						if (request.Get<byte>(0, 0) == GbGetRanking && _groupEntries.TryGetValue(c.originalId, out entry) && entry.inContent && Int(entry.content, "goal") > 0)
+						{
+							var members = new List<GroupEntry>();
+							bool over = GroupBattlePoints(entry, members) >= Int(entry.content, "goal");
+							events.Add(GroupBattleRanking(entry, over && !entry.rewarded));
+							if (over && !entry.rewarded)
+							{
+								entry.rewarded = true;
+								events.Add(GroupBattleReward(c, entry.content));
+							}
+							foreach (string id in members.TrueForAll(m => m.rewarded) ? _groupEntries.Where(x => members.Contains(x.Value)).Select(x => x.Key).ToList() : new List<string>())
+							{
+								_groupEntries.Remove(id);
+							}
+						}
+						break;
+					}
 				case ReqEnterRoom:
 					{
 						// the fixed group's members enter the content's map
@@ -964,7 +990,7 @@ namespace GameServer
 
 		/// <summary>The group finder's operations: an entry joins the world's players waiting for the content (the group is formed when they
 		/// are as many as it needs); the server plays the other members, who fix their entry at once.</summary>
-		private static void AnswerGroupFinder(World.Character c, byte op, int contentId, List<byte[]> events)
+		private static void AnswerGroupFinder(World.Character c, byte op, int contentId, List<byte[]> events, List<(string, byte[])> pushes)
 		{
 			GroupEntry entry;
 			_groupEntries.TryGetValue(c.originalId, out entry);
@@ -975,10 +1001,18 @@ namespace GameServer
 				JsonElement content = World.Table("groupFinders").FirstOrDefault(g => Int(g, "id") == contentId);
 				if (content.ValueKind == JsonValueKind.Object)
 				{
-					int members = Int(content, "waiting") + 1;
+					// the connected players who applied before count with the world's: when the group is formed they are told too
+					List<string> group = GroupOf(contentId);
+					int members = Int(content, "waiting") + group.Count + 1;
 					_groupEntries[c.originalId] = entry = new GroupEntry { content = content, members = members, state = members >= Int(content, "players") ? GfSelectionFix : GfNone,
 						fixBy = DateTime.UtcNow.AddSeconds(GfFixSeconds).Ticks };
 					result = GfChangeWaitMatching;
+					foreach (string id in entry.state == GfSelectionFix ? group : new List<string>())
+					{
+						GroupEntry other = _groupEntries[id];
+						(other.state, other.members, other.fixBy) = (GfSelectionFix, members, entry.fixBy);
+						pushes.Add((AccountOfCharacter(id), GroupFinderEvent(GfEntry, contentId, GfChangeWaitMatching, other)));
+					}
 				}
 			}
 			else if ((op == GfEntryCancel && ours && !entry.inContent) || (op == GfFixCancel && ours && entry.state == GfSelectionFix))
@@ -998,12 +1032,107 @@ namespace GameServer
 				result = GfChangeEnterField;
 			}
 			events.Add(GroupFinderEvent(op, contentId, result, entry));
-			if (op == GfFix && result == GfChangeEnterField)
+			List<string> fixing = GroupOf(contentId);
+			if (op == GfFix && result == GfChangeEnterField && fixing.TrueForAll(id => _groupEntries[id].state == GfWaitingOther))
 			{
-				// the others have fixed theirs: the group leaves the field for the content
-				entry.state = GfExitField;
+				// the others have fixed theirs (the world's players at once): the group leaves the field for the content
+				foreach (string id in fixing)
+				{
+					_groupEntries[id].state = GfExitField;
+					if (id != c.originalId)
+					{
+						pushes.Add((AccountOfCharacter(id), GroupFinderEvent(GfStateInfo, contentId, GfChangeEnterField, _groupEntries[id])));
+					}
+				}
 				events.Add(GroupFinderEvent(GfStateInfo, contentId, GfChangeEnterField, entry));
 			}
+		}
+
+		/// <summary>The connected players applying for a content (original ids), not yet gone in.</summary>
+		private static List<string> GroupOf(int contentId)
+		{
+			return _groupEntries.Where(x => Int(x.Value.content, "id") == contentId && !x.Value.inContent && x.Value.state != GfExitField).Select(x => x.Key).ToList();
+		}
+
+		private static string AccountOfCharacter(string originalId)
+		{
+			return World.accounts.Find(a => a.characters.Exists(x => x.originalId == originalId))?.id;
+		}
+
+		/// <summary>A symbol beaten in a group battle's content (world.json groupFinders with a goal): its points go to the beater and his
+		/// group, who are told; at the goal the battle is over and each is told with the ranking and his reward.</summary>
+		public static void GroupBattleWon(string account, int points, List<byte[]> events)
+		{
+			var pushes = new List<(string, byte[])>();
+			lock (World)
+			{
+				ResetIfNewWorld();
+				World.Character c = World.FindCharacter(account);
+				GroupEntry entry;
+				if (c == null || !_groupEntries.TryGetValue(c.originalId, out entry) || !entry.inContent || Int(entry.content, "goal") == 0)
+				{
+					return;
+				}
+				entry.points += points;
+				var members = new List<GroupEntry>();
+				int total = GroupBattlePoints(entry, members);
+				foreach (KeyValuePair<string, GroupEntry> m in _groupEntries.Where(x => members.Contains(x.Value)))
+				{
+					byte[] ev = total >= Int(entry.content, "goal") ? GroupBattleRanking(m.Value, true)
+						: new EventBuilder(EvGroupBattle).Add(0, GbPoint).Add(1, total).Add(2, Int(entry.content, "enemyPoints")).Add(3, m.Value.points).ToArray();
+					if (m.Key == c.originalId)
+					{
+						events.Add(ev);
+					}
+					else
+					{
+						pushes.Add((AccountOfCharacter(m.Key), ev));
+					}
+				}
+			}
+			foreach ((string to, byte[] ev) in pushes)
+			{
+				PushTo(to, account, ev);
+			}
+		}
+
+		/// <summary>The points of the group in the entry's content (its members into members, when given).</summary>
+		private static int GroupBattlePoints(GroupEntry entry, List<GroupEntry> members)
+		{
+			int total = 0;
+			foreach (GroupEntry m in _groupEntries.Values.Where(x => x.inContent && Int(x.content, "id") == Int(entry.content, "id")))
+			{
+				total += m.points;
+				members?.Add(m);
+			}
+			return total;
+		}
+
+		/// <summary>The group battle's ranking (the group's members by points; the enemy group's points from world.json), with the reward once
+		/// the battle is over.</summary>
+		private static byte[] GroupBattleRanking(GroupEntry entry, bool over)
+		{
+			var ranking = new List<EventBuilder>();
+			foreach (KeyValuePair<string, GroupEntry> m in _groupEntries.Where(x => x.Value.inContent && Int(x.Value.content, "id") == Int(entry.content, "id")).OrderByDescending(x => x.Value.points))
+			{
+				World.Character mc = CharacterOf(m.Key);
+				ranking.Add(new EventBuilder(0).Add(0, mc.objectId).Add(1, mc.name).Add(2, m.Value.points).Add(3, true));
+			}
+			var ev = new EventBuilder(EvGroupBattle).Add(0, GbGetRanking).Add(1, GroupBattlePoints(entry, null)).Add(2, Int(entry.content, "enemyPoints")).Add(3, entry.points).Add(4, ranking.ToArray());
+			JsonElement reward = entry.content.GetProperty("reward");
+			return (over ? ev.Add(5, TradeParameter(new List<BagItem> { new BagItem { id = Int(reward, "itemId"), count = Int(reward, "count") } }, Int(reward, "gold"))) : ev).ToArray();
+		}
+
+		/// <summary>The group battle's reward put in the bag.</summary>
+		private static byte[] GroupBattleReward(World.Character c, JsonElement content)
+		{
+			JsonElement reward = content.GetProperty("reward");
+			Bag bag = BagOf(c);
+			var got = new BagItem { uniqueId = bag.nextUniqueId++, id = Int(reward, "itemId"), count = Int(reward, "count") };
+			bag.items.Add(got);
+			bag.gold += Int(reward, "gold");
+			return new EventBuilder(EvInventoryUpdate).Add(229, InventorySuccess).Add(71, GroupBattleRewardType).Add(70, Int(content, "id"))
+				.Add(72, TradeParameter(new List<BagItem> { got }, Int(reward, "gold"))).Add(73, TradeParameter(new List<BagItem>(), 0)).Add(74, TradeParameter(new List<BagItem>(), 0)).ToArray();
 		}
 
 		private static byte[] GroupFinderEvent(byte op, int contentId, byte result, GroupEntry entry)

@@ -490,11 +490,12 @@ namespace Briletro.Tests
 			Assert.Equal(4, presents);
 		}
 
-		// To the field, then page two's 成就 and the quest menu's 组队招募.
-		static FieldMain ToGroupFinder(out GameMain main)
+		// To the field (and what is to be done there first), then page two's 成就 and the quest menu's 组队招募.
+		static FieldMain ToGroupFinder(out GameMain main, Action<GameMain, FieldMain> first = null)
 		{
 			FieldMain field = Play.ToField(out main);
 			GameMain game = main;
+			first?.Invoke(main, field);
 			Play.SideMenu(field, "其他");
 			Play.Frames(20);
 			Play.ClickText("成就", GameObject.Find("SidePanelController").transform);
@@ -529,6 +530,42 @@ namespace Briletro.Tests
 			Assert.Contains("|人数 4/4|", confirm);
 			Assert.Equal(1002, map);
 			Assert.True(matching);
+		}
+
+		// Job 32: the group battle (特别任务): Aira has applied; Rika's entry forms the group, both fix and go in; Aira beats the Slime
+		// there, the battle's goal: Rika's field opens the ranking, which brings her its reward.
+		[Fact]
+		public void GroupBattleWithAnotherPlayerEndsInItsRanking()
+		{
+			var queue = new EventPacketQueue();
+			PeerConnection other = null;
+			Func<bool> pump = null;
+			FieldMain field = ToGroupFinder(out GameMain main, (m, f) => other = Aira(m, f, queue, out pump));
+			other.Send(new GroupFinderReq(GroupFinderOperationCode.EntryGroupFinder) { MstGroupFinderId = 3 });
+			Play.Until(main, () => pump() || field.sceneList.questMenu != null && Play.Get(field.sceneList.questMenu, "_groupFinderMenu") is GroupFinderMenuMain menu && Play.Get(menu, "stateId").ToString() == "Update");
+			Play.Frames(20);
+			Play.ClickText("特别任务", GameObject.Find("SidePanelController").transform);
+			Play.Until(main, () => Shown().Contains("|殿堂对抗战|"));
+			Click(Array.Find(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "殿堂对抗战" && t.gameObject.activeInHierarchy).gameObject);	// its list row
+			ClickText("参加");
+			Yes(() => Play.Get(field.sceneList.questMenu, "_groupFinderMenu"), "uiPopup", 0);	// OK
+			Play.Until(main, () => pump() || field.GetState() == FieldState.GroupAttendConfirmMode && field.sceneList.groupFinderPopupMenu != null);
+			Play.Frames(30);
+			ClickText("参加");
+			other.Send(new GroupFinderReq(GroupFinderOperationCode.FixGroup) { MstGroupFinderId = 3 });
+			Play.Until(main, () => pump() || field.groupFinderInfoList.IsExitFieldState() && field.GetState() == FieldState.WalkNormal);
+			other.Send(new EnterRoomReq());
+			other.Send(new TrySymbolBattleReq(7001, false));
+			other.Send(new BattleSelectReq(101, 2, 7001, 0, 0, true, false));
+			Play.Until(main, () => pump() || field.GetState() == FieldState.GroupBattleRankingMode && field.userData.inventory.bag.CheckExistCountByMstId(100001) == 6);
+			Play.Frames(10);
+			string ranking = Shown();
+			other.DisconnectNow();
+			Play.Stop(main);
+
+			Assert.Contains("|殿堂对抗战排名|", ranking);
+			Assert.Contains("|我方 20点|对方 10点|", ranking);
+			Assert.Contains("|Aira|20点|Rika|0点|", ranking);
 		}
 
 		// The group finder's list: the matched content's events only (an id of 0 passes), the fix deadline kept when none comes,
