@@ -195,8 +195,14 @@ namespace GameServer
 					break;
 				}
 			case ReqOtherMood:
-				events.Add(new EventBuilder(EvOtherMood).Add(32, c.objectId).Add(10, c.mood).Add(2, string.Empty).Add(3, c.jobId).ToArray());
-				break;
+				{
+					// the asked character (a player, or another on the map as the server plays him): his mood, bond and job
+					string bondName;
+					World.Character asked = AskedCharacter(c, request.GetInt(32), out bondName);
+					events.Add(new EventBuilder(EvOtherMood).Add(32, request.GetInt(32)).Add(10, asked != null ? asked.mood : string.Empty).Add(2, bondName)
+						.Add(3, asked != null ? asked.jobId : 0).ToArray());
+					break;
+				}
 			case ReqMoodChange:
 				c.mood = request.Get<string>(10, string.Empty);
 				events.Add(new EventBuilder(EvMyMood).Add(10, c.mood).ToArray());

@@ -1369,6 +1369,18 @@ namespace GameServer
 			return new EventBuilder(0).Add(20, id).Add(1, by.objectId).Add(13, by.name).Add(14, 0).Add(10, text).Add(11, new EventBuilder(0).Add(230, DateTime.UtcNow.Ticks)).Add(12, false);
 		}
 
+		/// <summary>A character by id, a player's or another on c's map as the server plays him (null: none), with his bond's name.</summary>
+		private static World.Character AskedCharacter(World.Character c, int objectId, out string bondName)
+		{
+			lock (World)
+			{
+				ResetIfNewWorld();
+				World.Character asked = World.accounts.SelectMany(a => a.characters).FirstOrDefault(x => x.objectId == objectId) ?? OtherPlayer(c, objectId);
+				bondName = asked != null ? BondNameOf(BondIdOf(asked.originalId)) ?? string.Empty : string.Empty;
+				return asked;
+			}
+		}
+
 		/// <summary>The members of a bond, the world's or one the players created (null: no such bond).</summary>
 		private static List<string> MembersOf(int bondId)
 		{

@@ -257,20 +257,23 @@ namespace Briletro.Tests
 			return other;
 		}
 
-		// Job 26: Aira asks Rika to be friends: Rika's screen tells of the follower; Rika asks back from Aira's menu and both have
-		// the friend.
+		// Job 26: Aira asks Rika to be friends: Rika's screen tells of the follower; Rika asks back from Aira's menu (which shows
+		// Aira's mood) and both have the friend.
 		[Fact]
 		public void ConnectedPlayersBecomeFriends()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
 			var queue = new EventPacketQueue();
 			PeerConnection other = Aira(main, field, queue, out Func<bool> pump);
+			other.Send(new FriendMoodChangeReq("晚上好"));
 			other.Send(new FriendAttractReq(102));
 			Play.Until(main, () => pump() || field.GetState() == FieldState.CommunityConfirmMode);
 			Play.Frames(10);
 			string notice = Shown();
 			ClickText("OK");
 			TapBeno(field, "Aira");
+			var asked = (TargetOPCData)Play.Get(field.sceneList.targetOPCMenu, "_selectCharacter");
+			Play.Until(main, () => asked.mood == "晚上好");
 			Play.Choose("加为好友");
 			FriendDifferenceEvent heard = null;
 			Play.Until(main, () => pump() || ((heard = queue.PopEventPacket<FriendDifferenceEvent>(EventCode.FriendDifference) ?? heard) != null && heard.Friend.BaseParam.State == FriendState.Friend && field.userData.friendListData.IsFriend(101)));
