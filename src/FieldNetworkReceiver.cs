@@ -9,7 +9,11 @@ namespace Briletro
 	/// </summary>
 	public class FieldNetworkReceiver
 	{
+		// 助っ人に決まってから呼んだプレイヤーのところへ移るまでの秒
+		private const int AssistantMoveSeconds = 5;
+
 		private FieldMain _field;
+		private bool _groupBattleOver;
 
 		public FieldNetworkReceiver(FieldMain field)
 		{
@@ -893,7 +897,12 @@ namespace Briletro
 			if (scenes.bondAutoRecruitmentMenu != null) scenes.bondAutoRecruitmentMenu.OnRecvAutoBondInviteEvent(packet);
 		}
 
-		public void OnRecvBondInviteEvent(BondInviteEvent packet) { }
+		// 他のプレイヤーからの絆への招待: 受ける側の画面を開く
+		public void OnRecvBondInviteEvent(BondInviteEvent packet)
+		{
+			_field.sceneDirector.AcceptInviteBondFromOPC(packet.BondID, packet.BondName);
+		}
+
 		public void OnRecvBondExtendEvent(BondExtendEvent packet) { }
 		public void OnRecvBondGetActiveEvent(BondGetActiveEvent packet)
 		{
@@ -921,6 +930,11 @@ namespace Briletro
 			{
 				if (scenes.friendRegist != null) scenes.friendRegist.OnRecvFriendDifferenceEventForEstablishment(packet);
 				if (scenes.communityMenu != null) scenes.communityMenu.OnRecvFriendDifferenceEventForEstablishment(packet);
+				// 他のプレイヤーからの申請: フォローされた知らせを出す
+				if (packet.Response == FriendResponse.Success && packet.Friend != null && packet.Friend.BaseParam.State == FriendState.Follower)
+				{
+					_field.sceneDirector.TransitionCommunityComfirmFollower(new CommunityFollowerInfo { partnerId = packet.Friend.BaseParam.PartnerId, name = packet.Friend.BaseParam.Name });
+				}
 			}
 			else
 			{
@@ -1132,6 +1146,10 @@ namespace Briletro
 		public void OnRecvAssistantMatchingEvent(AssistantMatchingEvent packet)
 		{
 			if (scenes.receiveAssistantMenu != null) scenes.receiveAssistantMenu.OnRecvAssistantMatchingEvent(packet);
+			// 助っ人に決まった: 呼んだプレイヤーの名前と移るまでの秒を出す (数え終わると移る)
+			UIReceiveAssistantInfoMessage info = _field.fieldContext.uiField.ShowAssistantMessage(_field, _field.fieldContext.messageResource.fieldMessage);
+			info.setMatchingInfo(packet.RecruiterName);
+			info.startCountDown(AssistantMoveSeconds);
 		}
 
 		public void OnRecvAssistantTargetBattleFinishedEvent(AssistantTargetBattleFinishedEvent packet)
@@ -1173,9 +1191,15 @@ namespace Briletro
 			if (scenes.duelMenu != null) scenes.duelMenu.OnRecvApplyPvPBattleInfoEvent(packet);
 		}
 
+		// 他のプレイヤーからの取引の申し込み: 取引画面を開いていなければ受ける側として開く
 		public void OnRecvDealingStateEvent(DealingStateEvent packet)
 		{
 			_field.netField.netDealing.OnRecvDealingState(packet);
+			if (packet.dealingState == DealingState.ApprovalButton && scenes.tradeOPCMenuMain == null)
+			{
+				Character claimant = characterManager == null ? null : characterManager.GetUserById(packet.PartnerId);
+				_field.sceneDirector.TransitionTradeOPCMenuMode(false, packet.PartnerId, claimant == null ? string.Empty : claimant.GetDisplayName());
+			}
 		}
 
 		public void OnRecvDealingRefusalEvent(DealingRefusalEvent packet)
@@ -1189,9 +1213,14 @@ namespace Briletro
 			_field.groupFinderInfoList.OnRecvGroupFinderEvent(packet);
 		}
 
-		// 歩行中に参加が決まった: 参加確認の画面へ移る (true で状態が変わったことを返す)
+		// 歩行中に参加が決まった: 参加確認の画面へ移る。申請が通らなかったときはその理由を出す (true で状態が変わったことを返す)
 		public bool OnRecvGroupFinderEntryApply(GroupFinderEvent packet)
 		{
+			if (packet.Result != GroupFinderMatchResult.ChangeWaitMatching)
+			{
+				_field.sceneDirector.TransitionGroupFinderPopupForResultFailed(packet.Operation, packet.Result, _field.groupFinderInfoList);
+				return true;
+			}
 			_field.sceneDirector.TransitionGroupAttendConfirmMode(_field.groupFinderInfoList);
 			return true;
 		}
@@ -1220,6 +1249,11 @@ namespace Briletro
 		{
 			if (_field.fieldContext.groupBattleInfo != null) _field.fieldContext.groupBattleInfo.OnRecvGroupBattleStateInfo(packet);
 			if (scenes.groupBattleRankingMenu != null) scenes.groupBattleRankingMenu.OnRecvGroupBattleRankingEvent(packet);
+			// 対抗戦の終わり: 報酬の付いたランキングが届いた (歩行に戻ったらランキングの画面を開く)
+			else if (packet.Operation == GroupBattleOperationCode.GetRanking && packet.Reward != null)
+			{
+				_groupBattleOver = true;
+			}
 			UICommonField ui = _field.uiCommon;
 			if (packet.Operation == GroupBattleOperationCode.GroupBattlePoint && ui != null && ui.uiGroupBattlePointGauge != null)
 			{
@@ -1240,6 +1274,18 @@ namespace Briletro
 					}
 				}
 			}
+		}
+
+		// 終わった対抗戦のランキングの画面を開く (画面がランキングを求めて報酬を受け取る)。開いたら true
+		public bool OpenGroupBattleRanking()
+		{
+			if (!_groupBattleOver)
+			{
+				return false;
+			}
+			_groupBattleOver = false;
+			_field.sceneDirector.TransitionGroupBattleRankingMode();
+			return true;
 		}
 
 		// ---- カジノ・カードバトル ----

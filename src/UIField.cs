@@ -31,6 +31,18 @@ namespace Briletro
 		{
 		}
 
+		// 助っ人に決まったときの知らせ (最初のマッチングで作る。数え終わると呼んだプレイヤーのところへ移る)
+		public UIReceiveAssistantInfoMessage ShowAssistantMessage(FieldMain field, Message message)
+		{
+			if (uiFieldAssistantMessage == null)
+			{
+				uiFieldAssistantMessage = new UIReceiveAssistantInfoMessage(uiCanvas, message, field);
+				addOptionalUIAndInstantiate(uiFieldAssistantMessage);
+			}
+			uiFieldAssistantMessage.resume();
+			return uiFieldAssistantMessage;
+		}
+
 		public void createField(FieldMain field, FieldMessageResource message, LegacyUICreator uiCreator)
 		{
 			RectTransform parent = uiCanvas.canvasTransform;

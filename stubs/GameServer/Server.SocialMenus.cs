@@ -15,21 +15,30 @@ namespace GameServer
 		// FriendAttract (its partner id 2) is answered as FriendDifference or FriendRefusal (request 1 Attract; 3 no such partner, 9 already a friend)
 		private const byte ReqFriendAttract = 234, EvFriendRefusal = 242, FriendRequestAttract = 1, FriendPartnerMissing = 3, FriendAlreadyRegistered = 9;
 		private const byte FriendRequestRelation = 2, FriendStateRefused = 0, FriendFailure = 5, TalkSpeaker = 0, TalkUnread = 1, TalkRead = 2;
+		private const byte FriendStateFollower = 2, FriendStateFollow = 3;
 		private const byte PartySuccess = 1, PartyNotFound = 2, PartyNotFoundPlayer = 3, PartyFull = 4, PartyAlreadyJoined = 5;
-		// the party invite of another player on the map (target 0), answered with its result (0)
-		private const byte ReqPartyInvite = 5, EvPartyInvite = 5;
+		// the party invite of another player on the map (target 0), answered with its result (0); a connected player is told of it
+		// (PartyInfo: party 0, inviter 1 and 2, PartyNotifyType 3) and answers it (PartyJoin: answer 0, party 1; its result 0, inviter's name 1)
+		private const byte ReqPartyInvite = 5, EvPartyInvite = 5, ReqPartyJoin = 6, EvPartyJoin = 6, EvPartyInfo = 72, PartyCancel = 7;
+		private const int PartyNotifyJoin = 1, PartyNotifyInvite = 5, WorldPartyId = 1;
 		private const byte ReqBondLeave = 182, ReqBondMyList = 183, ReqBondDetail = 184, ReqBondChangeActive = 185;
 		private const byte EvBondLeave = 182, EvBondMyList = 183, EvBondDetail = 184, EvBondChangeActive = 185;
 		// results of the bond answers (0 success; 2 no such bond, 3 not a member); the max number of bonds one belongs to
 		private const int BondSuccess = 0, BondNotFound = 2, BondNotMember = 3, BondAffiliationMax = 1;
-		// the bond invite (target 0, bond 1) and its answer's results (BondInviteResponseResult)
-		private const byte ReqBondInvite = 186, EvBondInviteResponse = 190;
+		// the bond invite (target 0, bond 1) and its answer's results (BondInviteResponseResult); a connected player is told (BondInvite: bond
+		// 1, name 2) and answers (BondConfirm: bond 0, join 1; its result 0); a bond created (name 1; its result 1)
+		private const byte ReqBondInvite = 186, EvBondInviteResponse = 190, EvBondInvite = 186, ReqBondConfirm = 187, EvBondConfirm = 187, ReqBondCreate = 180, EvBondCreate = 180;
+		private const int ConfirmSuccess = 0, ConfirmMyLimit = 1, ConfirmCancel = 2, ConfirmBondLimit = 4, ConfirmServerBusy = 5, CreateSuccess = 0, CreateExists = 1, CreateLimit = 2;
 		private const int InviteSuccess = 0, InviteNotFound = 1, InviteNotAffiliation = 2, InviteTargetAffiliate = 3, InviteNotLeader = 5, InviteBondLimit = 6;
 		// the bond's notes (list: bond 1; post: bond 1, text 2), its auto invite mode (bond 1, AutoBondModeChangeType 2: 0 off, 1 on,
 		// 2 ask), its applicants, its contribution (info: bond 0; gold given: 0) and the answers' results
 		private const byte ReqBondNotePost = 71, ReqBondNoteList = 72, ReqAutoBondMode = 74, ReqBondApplicants = 171, ReqBondContribution = 175, ReqBondContributionInfo = 176;
 		private const byte EvBondNoteList = 86, EvBondNoteInfo = 87, EvBondRecruitment = 170, EvBondApplicants = 171, EvBondContribution = 175, EvBondContributionInfo = 176;
 		private const byte AutoBondAsk = 2, RecruitmentSuccess = 0, BondRecruitmentNoRight = 3, BondRecruitmentNotRecruited = 4;
+		// a player's ask for a bond (AutoBondInvite: BondApplicationResult 1, the bond offered 2), a leader's answer to an applicant (bond 1,
+		// character 2, taken in 3; its result 1)
+		private const byte ReqAutoBondApplication = 73, EvAutoBondInvite = 73, ReqBondApplicationApproval = 172, EvBondApplicationApproval = 172;
+		private const byte ApplicationSuccess = 0, ApplicationAlreadyBelong = 1, ApplicationBondLimit = 2, ApplicationMembersLimit = 4, ApplicationNotRecruited = 10, ApplicationNotApplied = 11;
 		private const int LevelUpSuccess = 0, LevelUpMax = 1, LevelUpNotFound = 2;
 		// a leader's role change of a member (bond 0, target 1) and removal (target 0, bond 1), and their results
 		private const byte ReqBondModifyRole = 181, ReqBondExpulsion = 188, EvBondModifyRole = 181, EvBondExpulsion = 188;
@@ -37,14 +46,20 @@ namespace GameServer
 		private const int ExpelSuccess = 0, ExpelNotFound = 2, ExpelNotAffiliation = 3, ExpelTargetNotAffiliation = 4, ExpelNotLeader = 5;
 		private const byte ReqTryPvPBattle = 142, ReqDealingStart = 225, ReqDealingProgress = 226, ReqDealingItemChoice = 227;
 		private const byte EvApplyPvPBattleInfo = 145, EvExitField = 130, EvDealingState = 225, EvDealingRefusal = 226;
+		// a connected player asked for a duel (ApplyPvPBattle: the challenger 0) answers it (ApplyPvPBattleReason 0)
+		private const byte ReqApplyPvPBattle = 143, EvApplyPvPBattle = 144;
 		// deal states and answers as the client numbers them; the inventory trade type of a deal; duel answers
 		private const int DealCancel = -1, DealItemChoice = 3, DealExecute = 5, DealCompletion = 7, DealingTradeType = 100;
 		private const int DealClaimant = 1, DealDifferentTrade = 8, DealPartnerMissing = 9;
-		private const byte DealCancelDontHaveItem = 6, PvPCancel = 0, PvPSuccess = 1, ObjOtherPlayer = 1;
+		private const byte DealCancelRequest = 1, DealCancelDontHaveItem = 6, PvPCancel = 0, PvPSuccess = 1, ObjOtherPlayer = 1;
+		private const int DealApproval = 1;
 		// the battle regulation of a duel (BattleRegulationFlag.PvPBattle)
 		private const int PvPRegulation = 1 << 15;
-		// the assistant application (its code 1: AssistantReqCode 0 apply, 1 cancel) and its answers (AssistanEventCode)
+		// the assistant application (its code 1: AssistantReqCode 0 apply, 1 cancel) and its answers (AssistanEventCode); a call for help
+		// (the same codes) matches a waiting assistant (AssistantMatching: map 1, position 2, rotation 3, boss 4, who calls 5), told when the
+		// battle he came for is over
 		private const byte ReqAssistantApplication = 140, AssistantApply = 0, AssistantAccepted = 0, AssistantCancel = 1;
+		private const byte ReqAssistantRecruitment = 141, EvAssistantMatching = 142, EvAssistantTargetBattleFinished = 143;
 		private const byte ReqRaidRanking = 22, ReqRaidReward = 23, ReqRaidListCount = 24;
 		// raid answers (RaidRewardEvent.RequestSuccess) and a reward's receive states (RaidRewardParameter.ReceivesStatus)
 		private const byte RaidSuccess = 0, RaidNotFound = 1, RaidInvalidStatus = 2, RaidStayReceive = 1, RaidDone = 5;
@@ -53,12 +68,19 @@ namespace GameServer
 		private const byte ReqGroupFinder = 13, EvGroupFinder = 13, ReqEnterRoom = 157, GfEntry = 1, GfEntryCancel = 2, GfFix = 3, GfFixCancel = 4, GfStateInfo = 5, GfContentExit = 6;
 		private const byte GfFailure = 0, GfChangeWaitMatching = 1, GfChangeEnterField = 2, GfCancelOwn = 3, GfNone = 0, GfSelectionFix = 1, GfWaitingOther = 2, GfExitField = 3;
 		private const int GfFixSeconds = 40;
+		// the group battle's request and event (GroupBattleOperationCode 0: 1 points, 2 ranking) and its reward's trade type
+		private const byte ReqGroupBattle = 2, EvGroupBattle = 2, GbPoint = 1, GbGetRanking = 2;
+		private const int GroupBattleRewardType = 51;
 
 		private class Dealing
 		{
 			public int id, state;
 			public World.Character partner;
 			public Packet offer;
+			// a connected partner's account and his side of the deal (null: the server plays him); whether this side chose and confirmed
+			public string partnerAccount;
+			public Dealing other;
+			public bool chosen, confirmed;
 		}
 
 		// per character (original id): the running deal; the map's other players as characters with bags (by object id)
@@ -70,10 +92,14 @@ namespace GameServer
 		{
 			public World.Character other;
 			public int hitPoint, otherHitPoint, otherLevel;
+			// a connected other player's account: his own duel ends with this one
+			public string otherAccount;
 		}
 
 		// per character (original id): the duel being fought on the PvP field
 		private static readonly Dictionary<string, Duel> _duels = new Dictionary<string, Duel>();
+		// the duels asked of connected players not answered yet (by account: the asker's account)
+		private static readonly Dictionary<string, string> _duelAsks = new Dictionary<string, string>();
 
 		private class Talk
 		{
@@ -86,10 +112,24 @@ namespace GameServer
 		// per character (original id): talk lines by friend id, friend ids the player removed
 		private static readonly Dictionary<string, Dictionary<int, List<Talk>>> _talks = new Dictionary<string, Dictionary<int, List<Talk>>>();
 		private static readonly Dictionary<string, HashSet<int>> _unfriended = new Dictionary<string, HashSet<int>>();
-		// characters (original ids) waiting as assistants for another player's battle
+		// characters (original ids) waiting as assistants for another player's battle; the assistants matched (by account: who called them)
 		private static readonly HashSet<string> _assistants = new HashSet<string>();
+		private static readonly Dictionary<string, string> _assisting = new Dictionary<string, string>();
 		// per character (original id): the raids whose rewards were taken
 		private static readonly Dictionary<string, HashSet<long>> _raidsTaken = new Dictionary<string, HashSet<long>>();
+		// bonds the players created (ids after the world's; the first member leads), and the bonds a connected player was invited to (by account)
+		private class CreatedBond
+		{
+			public int id;
+			public string name;
+			public List<string> members;
+		}
+		private static readonly List<CreatedBond> _createdBonds = new List<CreatedBond>();
+		private static readonly Dictionary<string, int> _bondInvites = new Dictionary<string, int>();
+		// the players who asked for a bond while the world's did not recruit on its own (original ids)
+		private static readonly List<string> _bondApplicants = new List<string>();
+		// the party invites a connected player has not answered yet (by account: the inviter's account)
+		private static readonly Dictionary<string, string> _partyInvites = new Dictionary<string, string>();
 		// the world's party and bond members (original ids; the bond's first member leads) as the players change them
 		private static List<string> _party, _bond;
 		// members who stopped their activity in the bond
@@ -102,6 +142,10 @@ namespace GameServer
 		// the members a leader appointed leaders too (the bond's first member always leads)
 		private static readonly HashSet<string> _bondLeaders = new HashSet<string>();
 		private static long _nextTalkId = 1;
+		// friend requests between connected players (asker, asked; original ids), and the pairs in the order they met (a pair's friend
+		// id follows the world's friends)
+		private static readonly HashSet<(string, string)> _follows = new HashSet<(string, string)>();
+		private static readonly List<(string, string)> _friendPairs = new List<(string, string)>();
 
 		private class GroupEntry
 		{
@@ -109,7 +153,8 @@ namespace GameServer
 			public byte state;
 			public int members;
 			public long fixBy;
-			public bool inContent;
+			public bool inContent, rewarded;
+			public int points;
 		}
 
 		// per character (original id): the group finder content applied for, its group's state, whether the character is in it
@@ -124,6 +169,9 @@ namespace GameServer
 			{
 				return;
 			}
+			// the connected players on the map (taken before the world is locked: the connections' table is locked first), and what goes to them
+			Dictionary<int, string> online = OnlineOn(c.mapId);
+			var pushes = new List<(string, byte[])>();
 			lock (World)
 			{
 				ResetIfNewWorld();
@@ -190,6 +238,19 @@ namespace GameServer
 						// the other player on the map (a friend of the world's list), played by the server, accepts at once: one the player
 						// removed is a friend again
 						int partnerId = request.GetInt(2), friendId = 0, place = 0;
+						World.Character asked = online.ContainsKey(partnerId) ? World.FindCharacter(online[partnerId]) : null;
+						if (asked != null)
+						{
+							// a connected player is asked: he follows back as a friend, else he has a follower
+							if (!_follows.Add((c.originalId, asked.originalId)))
+							{
+								events.Add(new EventBuilder(EvFriendRefusal).Add(0, FriendRequestAttract).Add(1, FriendAlreadyRegistered).Add(2, PlayerFriendId(c, asked)).ToArray());
+								break;
+							}
+							events.Add(new EventBuilder(EvFriendDifference).Add(0, FriendRequestAttract).Add(1, (byte)FriendSuccess).Add(3, PlayerFriend(c, asked)).ToArray());
+							pushes.Add((online[partnerId], new EventBuilder(EvFriendDifference).Add(0, FriendRequestAttract).Add(1, (byte)FriendSuccess).Add(3, PlayerFriend(asked, c)).ToArray()));
+							break;
+						}
 						foreach (JsonElement f in World.friends.EnumerateArray())
 						{
 							++place;
@@ -212,22 +273,58 @@ namespace GameServer
 					}
 				case ReqBondInvite:
 					{
-						// the bond's leader invites another player on the map; the server, as him, accepts and he joins
-						World.Character target = OtherPlayer(c, request.GetInt(0));
-						List<string> members = BondMembers();
-						int result = target == null ? InviteNotFound : request.GetInt(1) != World.bond.GetProperty("id").GetInt32() || !members.Contains(c.originalId) ? InviteNotAffiliation
-							: members[0] != c.originalId ? InviteNotLeader : members.Contains(target.originalId) ? InviteTargetAffiliate
+						// the bond's leader invites another player on the map; the server, as him, accepts and he joins; a connected player
+						// is told of it (BondInvite) and answers himself (BondConfirm)
+						string invited;
+						online.TryGetValue(request.GetInt(0), out invited);
+						World.Character target = invited != null ? World.FindCharacter(invited) : OtherPlayer(c, request.GetInt(0));
+						List<string> members = MembersOf(request.GetInt(1));
+						int result = target == null ? InviteNotFound : members == null || !members.Contains(c.originalId) ? InviteNotAffiliation
+							: !(members == BondMembers() ? BondLeads(c.originalId) : members[0] == c.originalId) ? InviteNotLeader : BondIdOf(target.originalId) != 0 ? InviteTargetAffiliate
 							: members.Count >= World.bond.GetProperty("memberMax").GetInt32() ? InviteBondLimit : InviteSuccess;
-						if (result == InviteSuccess)
+						if (result == InviteSuccess && invited != null)
+						{
+							_bondInvites[invited] = request.GetInt(1);
+							pushes.Add((invited, new EventBuilder(EvBondInvite).Add(1, request.GetInt(1)).Add(2, BondNameOf(request.GetInt(1))).ToArray()));
+						}
+						else if (result == InviteSuccess)
 						{
 							members.Add(target.originalId);
 						}
 						events.Add(new EventBuilder(EvBondInviteResponse).Add(0, result).Add(1, request.GetInt(1)).ToArray());
 						break;
 					}
+				case ReqBondConfirm:
+					{
+						// the invited player's answer (or one offered a bond that recruits on its own): joined, he is active in it
+						int bondId = request.GetInt(0), invitedTo;
+						List<string> members = _bondInvites.Remove(account, out invitedTo) && invitedTo == bondId ? MembersOf(bondId) : null;
+						int result = members == null ? ConfirmServerBusy : !request.Get(1, false) ? ConfirmCancel : BondIdOf(c.originalId) != 0 ? ConfirmMyLimit
+							: members.Count >= World.bond.GetProperty("memberMax").GetInt32() ? ConfirmBondLimit : ConfirmSuccess;
+						events.Add(new EventBuilder(EvBondConfirm).Add(0, result).ToArray());
+						if (result == ConfirmSuccess)
+						{
+							members.Add(c.originalId);
+							events.Add(BondGetActive(c));
+						}
+						break;
+					}
+				case ReqBondCreate:
+					{
+						// a player in no bond creates one (a name not taken) and leads it
+						string name = request.Get(1, string.Empty);
+						int result = BondIdOf(c.originalId) != 0 ? CreateLimit : name == World.bond.GetProperty("name").GetString() || _createdBonds.Exists(b => b.name == name) ? CreateExists : CreateSuccess;
+						events.Add(new EventBuilder(EvBondCreate).Add(1, result).ToArray());
+						if (result == CreateSuccess)
+						{
+							_createdBonds.Add(new CreatedBond { id = World.bond.GetProperty("id").GetInt32() + _createdBonds.Count + 1, name = name, members = new List<string> { c.originalId } });
+							events.Add(BondGetActive(c));
+						}
+						break;
+					}
 				case ReqAssistantApplication:
 					{
-						// applying waits for a call for help (none comes from the world's players); cancelling leaves the wait
+						// applying waits for a call for help (ReqAssistantRecruitment); cancelling leaves the wait
 						bool apply = request.Get<byte>(1, AssistantCancel) == AssistantApply;
 						if (apply)
 						{
@@ -238,6 +335,30 @@ namespace GameServer
 							_assistants.Remove(c.originalId);
 						}
 						events.Add(new EventBuilder(ReqAssistantApplication).Add(1, apply ? AssistantAccepted : AssistantCancel).ToArray());
+						break;
+					}
+				case ReqAssistantRecruitment:
+					{
+						// a player calls for help: a waiting assistant is matched and told; withdrawn, the assistants who came are told it is over
+						if (request.Get<byte>(1, AssistantCancel) != AssistantApply)
+						{
+							AssistantTargetFinished(account, pushes);
+							break;
+						}
+						World.Account helper = World.accounts.Find(a => a.id != account && a.characters.Exists(x => _assistants.Contains(x.originalId)));
+						if (helper != null)
+						{
+							_assistants.Remove(helper.characters.Find(x => _assistants.Contains(x.originalId)).originalId);
+							_assisting[helper.id] = account;
+							Battle battle;
+							lock (_battles)
+							{
+								_battles.TryGetValue(account, out battle);
+							}
+							float[] p = c.position ?? new float[3];
+							pushes.Add((helper.id, new EventBuilder(EvAssistantMatching).Add(1, c.mapId).Add(2, new EventBuilder(0).Add(158, p[0]).Add(159, p[1]).Add(160, p[2])).Add(3, c.rotationY)
+								.Add(4, battle != null ? EntrantOf(c.mapId, battle.enemyId).GetProperty("name").GetString() : string.Empty).Add(5, c.name).ToArray()));
+						}
 						break;
 					}
 				case ReqRaidListCount:
@@ -299,13 +420,39 @@ namespace GameServer
 						{
 							_party = new List<string> { c.originalId };
 						}
+						string invited;
+						online.TryGetValue(request.GetInt(0), out invited);
+						target = invited != null ? World.FindCharacter(invited) : target;
 						byte result = target == null ? PartyNotFoundPlayer : _party.Contains(target.originalId) ? PartyAlreadyJoined
 							: _party.Count >= World.party.GetProperty("max").GetInt32() ? PartyFull : PartySuccess;
-						if (result == PartySuccess)
+						if (result == PartySuccess && invited != null)
+						{
+							// a connected player answers the invite himself
+							_partyInvites[invited] = account;
+							pushes.Add((invited, new EventBuilder(EvPartyInfo).Add(0, WorldPartyId).Add(1, c.objectId).Add(2, c.name).Add(3, PartyNotifyInvite).ToArray()));
+						}
+						else if (result == PartySuccess)
 						{
 							_party.Add(target.originalId);
 						}
 						events.Add(new EventBuilder(EvPartyInvite).Add(0, result).ToArray());
+						break;
+					}
+				case ReqPartyJoin:
+					{
+						// the invited player's answer: accepted, he joins the inviter's party and both are told
+						string inviter;
+						World.Character by = _partyInvites.Remove(account, out inviter) ? World.FindCharacter(inviter) : null;
+						byte result = by == null || PartyOf(by) != _party ? PartyNotFound : !request.Get(0, false) ? PartyCancel : _party.Contains(c.originalId) ? PartyAlreadyJoined
+							: _party.Count >= World.party.GetProperty("max").GetInt32() ? PartyFull : PartySuccess;
+						events.Add(new EventBuilder(EvPartyJoin).Add(0, result).Add(1, by != null ? by.name : string.Empty).ToArray());
+						if (result == PartySuccess)
+						{
+							_party.Add(c.originalId);
+							byte[] joined = new EventBuilder(EvPartyInfo).Add(0, WorldPartyId).Add(1, c.objectId).Add(2, c.name).Add(3, PartyNotifyJoin).ToArray();
+							events.Add(joined);
+							pushes.Add((inviter, joined));
+						}
 						break;
 					}
 				case ReqPartyLeave:
@@ -335,20 +482,28 @@ namespace GameServer
 						{
 							bonds.Add(BondParam(!_bondResting.Contains(c.originalId)));
 						}
+						foreach (CreatedBond b in _createdBonds.FindAll(x => x.members.Contains(c.originalId)))
+						{
+							JsonElement w = World.bond;
+							bonds.Add(new EventBuilder(0).Add(0, b.id).Add(1, b.name).Add(2, b.members.Count).Add(3, w.GetProperty("memberMax").GetInt32()).Add(4, true).Add(5, 1)
+								.Add(6, w.GetProperty("maxLevel").GetInt32()).Add(7, 0L).Add(8, 0L));
+						}
 						events.Add(new EventBuilder(EvBondMyList).Add(0, BondSuccess).Add(1, BondAffiliationMax).Add(2, bonds.ToArray()).ToArray());
 						break;
 					}
 				case ReqBondDetail:
 					{
-						int result = BondResult(c, request.GetInt(0));
+						List<string> bond = MembersOf(request.GetInt(0));
+						int result = bond == null ? BondNotFound : !bond.Contains(c.originalId) ? BondNotMember : BondSuccess;
 						var answer = new EventBuilder(EvBondDetail).Add(0, result);
 						if (result == BondSuccess)
 						{
 							var members = new List<EventBuilder>();
-							foreach (string id in BondMembers())
+							foreach (string id in bond)
 							{
 								World.Character m = CharacterOf(id);
-								members.Add(new EventBuilder(0).Add(0, m.objectId).Add(1, m.name).Add(2, 0).Add(3, BondLeads(id) ? 0 : 1).Add(4, string.Empty).Add(5, m.objectId));
+								bool leads = bond == BondMembers() ? BondLeads(id) : bond[0] == id;
+								members.Add(new EventBuilder(0).Add(0, m.objectId).Add(1, m.name).Add(2, 0).Add(3, leads ? 0 : 1).Add(4, string.Empty).Add(5, m.objectId));
 							}
 							answer.Add(1, members.ToArray()).Add(2, c.objectId);
 						}
@@ -364,6 +519,12 @@ namespace GameServer
 						if (result == RoleAppointed)
 						{
 							_bondLeaders.Add(target);
+						}
+						string told;
+						if ((result == RoleAppointed || result == RoleDismissed) && online.TryGetValue(request.GetInt(1), out told))
+						{
+							// a connected member learns his new role
+							pushes.Add((told, BondGetActive(CharacterOf(target))));
 						}
 						events.Add(new EventBuilder(EvBondModifyRole).Add(0, result).ToArray());
 						break;
@@ -412,10 +573,10 @@ namespace GameServer
 					}
 				case ReqAutoBondMode:
 					{
-						// the leader turns the bond's auto invite on or off; any member may ask it
+						// a leader turns the bond's auto invite on or off; any member may ask it
 						int result = BondResult(c, request.GetInt(1));
 						byte change = request.Get<byte>(2, AutoBondAsk);
-						if (result == BondSuccess && change != AutoBondAsk && BondMembers()[0] != c.originalId)
+						if (result == BondSuccess && change != AutoBondAsk && !BondLeads(c.originalId))
 						{
 							result = BondRecruitmentNoRight;
 						}
@@ -427,10 +588,62 @@ namespace GameServer
 							.Add(2, new EventBuilder[0]).Add(3, _bondAutoInvite).ToArray());
 						break;
 					}
+				case ReqAutoBondApplication:
+					{
+						// a player in no bond asks for one: the world's bond invites him when it recruits on its own, else he waits as its applicant
+						int bondId = World.bond.GetProperty("id").GetInt32();
+						var answer = new EventBuilder(EvAutoBondInvite);
+						if (BondIdOf(c.originalId) != 0)
+						{
+							answer.Add(1, ApplicationBondLimit);
+						}
+						else if (_bondAutoInvite && BondMembers().Count < World.bond.GetProperty("memberMax").GetInt32())
+						{
+							_bondInvites[account] = bondId;
+							answer.Add(1, ApplicationSuccess).Add(2, new[] { new EventBuilder(0).Add(1, bondId).Add(2, 0).Add(3, new EventBuilder(0).Add(230, DateTime.UtcNow.Ticks))
+								.Add(4, World.bond.GetProperty("name").GetString()).Add(5, string.Empty) });
+						}
+						else
+						{
+							_bondApplicants.Add(c.originalId);
+							answer.Add(1, ApplicationNotRecruited);
+						}
+						events.Add(answer.ToArray());
+						break;
+					}
 				case ReqBondApplicants:
 					{
-						// nobody asks to join through the server (no other players apply)
-						events.Add(new EventBuilder(EvBondApplicants).Add(1, new EventBuilder[0]).ToArray());
+						// the players who asked for a bond while it did not recruit on its own, to a member
+						var applicants = new List<EventBuilder>();
+						foreach (string id in BondResult(c, request.GetInt(1)) == BondSuccess ? _bondApplicants : new List<string>())
+						{
+							World.Character a = CharacterOf(id);
+							applicants.Add(new EventBuilder(0).Add(1, request.GetInt(1)).Add(2, 0).Add(3, new EventBuilder(0).Add(230, DateTime.UtcNow.Ticks)).Add(4, a.objectId).Add(5, a.name).Add(6, string.Empty));
+						}
+						events.Add(new EventBuilder(EvBondApplicants).Add(1, applicants.ToArray()).ToArray());
+						break;
+					}
+				case ReqBondApplicationApproval:
+					{
+						// a leader takes an applicant in (he then is active in the bond) or turns him away
+						string applicant = _bondApplicants.Find(id => CharacterOf(id)?.objectId == request.GetInt(2));
+						byte result = BondResult(c, request.GetInt(1)) != BondSuccess || !BondLeads(c.originalId) || applicant == null ? ApplicationNotApplied
+							: !request.Get(3, false) ? ApplicationSuccess : BondIdOf(applicant) != 0 ? ApplicationAlreadyBelong
+							: BondMembers().Count >= World.bond.GetProperty("memberMax").GetInt32() ? ApplicationMembersLimit : ApplicationSuccess;
+						if (result == ApplicationSuccess || result == ApplicationAlreadyBelong)
+						{
+							_bondApplicants.Remove(applicant);
+						}
+						if (result == ApplicationSuccess && request.Get(3, false))
+						{
+							BondMembers().Add(applicant);
+							string joined;
+							if (online.TryGetValue(request.GetInt(2), out joined))
+							{
+								pushes.Add((joined, BondGetActive(CharacterOf(applicant))));
+							}
+						}
+						events.Add(new EventBuilder(EvBondApplicationApproval).Add(1, result).ToArray());
 						break;
 					}
 				case ReqBondContributionInfo:
@@ -480,11 +693,23 @@ namespace GameServer
 				case ReqDealingStart:
 					{
 						Dealing deal;
-						World.Character partner = OtherPlayer(c, request.GetInt(2));
-						int refusal = _deals.ContainsKey(c.originalId) ? DealDifferentTrade : partner == null ? DealPartnerMissing : 0;
+						string asked;
+						online.TryGetValue(request.GetInt(2), out asked);
+						World.Character partner = asked != null ? World.FindCharacter(asked) : OtherPlayer(c, request.GetInt(2));
+						int refusal = _deals.ContainsKey(c.originalId) || partner != null && _deals.ContainsKey(partner.originalId) ? DealDifferentTrade : partner == null ? DealPartnerMissing : 0;
 						if (refusal != 0)
 						{
 							events.Add(new EventBuilder(EvDealingRefusal).Add(1, 0).Add(6, DealClaimant).Add(7, refusal).ToArray());
+							break;
+						}
+						if (asked != null)
+						{
+							// a connected player is asked: he approves, then each chooses in turn and both confirm
+							deal = new Dealing { id = _nextDealId++, state = DealApproval, partner = partner, partnerAccount = asked };
+							deal.other = new Dealing { id = deal.id, state = DealApproval, partner = c, partnerAccount = account, other = deal };
+							_deals[c.originalId] = deal;
+							_deals[partner.originalId] = deal.other;
+							pushes.Add((asked, new EventBuilder(EvDealingState).Add(1, deal.id).Add(2, c.objectId).Add(3, DealApproval).ToArray()));
 							break;
 						}
 						// the other player accepts: both choose items
@@ -512,6 +737,14 @@ namespace GameServer
 						if (state == DealCancel)
 						{
 							_deals.Remove(c.originalId);
+							if (deal.other != null && _deals.Remove(deal.partner.originalId))
+							{
+								pushes.Add((deal.partnerAccount, new EventBuilder(EvDealingState).Add(1, deal.id).Add(2, c.objectId).Add(3, DealCancel).Add(6, DealCancelRequest).ToArray()));
+							}
+						}
+						else if (deal.other != null)
+						{
+							ProgressDeal(c, deal, events, pushes);
 						}
 						else if (state == DealItemChoice && deal.state == DealItemChoice)
 						{
@@ -531,7 +764,19 @@ namespace GameServer
 					{
 						// the other player accepts and both leave the field for the duel; asked with one's own id, it is withdrawn
 						int target = request.GetInt(0);
-						if (target != c.objectId)
+						string asked = _duelAsks.FirstOrDefault(a => a.Value == account).Key;
+						if (target == c.objectId && asked != null)
+						{
+							_duelAsks.Remove(asked);
+							pushes.Add((asked, new EventBuilder(EvApplyPvPBattleInfo).Add(0, PvPCancel).ToArray()));
+						}
+						else if (online.TryGetValue(target, out asked))
+						{
+							// a connected player is asked and answers himself (ApplyPvPBattle)
+							_duelAsks[asked] = account;
+							pushes.Add((asked, new EventBuilder(EvApplyPvPBattle).Add(0, c.objectId).ToArray()));
+						}
+						else if (target != c.objectId)
 						{
 							World.Character other = OtherPlayer(c, target);
 							JsonElement pvpMap = PvPMap();
@@ -542,6 +787,31 @@ namespace GameServer
 								StartDuel(c, other, pvpMap.GetProperty("id").GetInt32(), events);
 							}
 						}
+						break;
+					}
+				case ReqApplyPvPBattle:
+					{
+						// the asked player's answer goes to the asker; accepted, both leave the field for the duel
+						string asker;
+						World.Character other = _duelAsks.Remove(account, out asker) ? World.FindCharacter(asker) : null;
+						JsonElement pvpMap = PvPMap();
+						byte reason = request.Get<byte>(0, 0);
+						if (other == null)
+						{
+							break;
+						}
+						if (reason != PvPSuccess || pvpMap.ValueKind != JsonValueKind.Object)
+						{
+							pushes.Add((asker, new EventBuilder(EvApplyPvPBattleInfo).Add(0, reason == PvPSuccess ? PvPCancel : reason).ToArray()));
+							break;
+						}
+						var asks = new List<byte[]> { new EventBuilder(EvApplyPvPBattleInfo).Add(0, PvPSuccess).ToArray() };
+						events.Add(asks[0]);
+						StartDuel(c, other, pvpMap.GetProperty("id").GetInt32(), events);
+						StartDuel(other, c, pvpMap.GetProperty("id").GetInt32(), asks);
+						asks.ForEach(ev => pushes.Add((asker, ev)));
+						_duels[c.originalId].otherAccount = asker;
+						_duels[other.originalId].otherAccount = account;
 						break;
 					}
 				case ReqBattleSelect:
@@ -569,40 +839,158 @@ namespace GameServer
 								events.Add(new EventBuilder(EvBattleLeaving).Add(30, duel.other.objectId).Add(31, (byte)ObjUser).ToArray());
 							}
 							events.Add(new EventBuilder(EvExitBattle).ToArray());
+							// a connected other player's duel ends too: lost when he was beaten (his hit points all taken), else won
+							Duel theirs;
+							if (duel.otherAccount != null && _duels.Remove(duel.other.originalId, out theirs))
+							{
+								pushes.Add((duel.otherAccount, duel.otherHitPoint == 0 ? Action(c.objectId, request.GetInt(84), duel.other.objectId, theirs.hitPoint)
+									: new EventBuilder(EvBattleLeaving).Add(30, c.objectId).Add(31, (byte)ObjUser).ToArray()));
+								pushes.Add((duel.otherAccount, new EventBuilder(EvExitBattle).ToArray()));
+							}
 						}
 						break;
 					}
 				case ReqGroupFinder:
-					AnswerGroupFinder(c, request.Get<byte>(0, 0), request.GetInt(1), events);
+					AnswerGroupFinder(c, request.Get<byte>(0, 0), request.GetInt(1), events, pushes);
 					break;
+				case ReqGroupBattle:
+					{
+						// the group battle's ranking, asked from its screen; once the battle is over each member takes its reward with it, and
+						// when all have the group is gone
+						GroupEntry entry;
+						if (request.Get<byte>(0, 0) == GbGetRanking && _groupEntries.TryGetValue(c.originalId, out entry) && entry.inContent && Int(entry.content, "goal") > 0)
+						{
+							var members = new List<GroupEntry>();
+							bool over = GroupBattlePoints(entry, members) >= Int(entry.content, "goal");
+							events.Add(GroupBattleRanking(entry, over && !entry.rewarded));
+							if (over && !entry.rewarded)
+							{
+								entry.rewarded = true;
+								events.Add(GroupBattleReward(c, entry.content));
+							}
+							foreach (string id in members.TrueForAll(m => m.rewarded) ? _groupEntries.Where(x => members.Contains(x.Value)).Select(x => x.Key).ToList() : new List<string>())
+							{
+								_groupEntries.Remove(id);
+							}
+						}
+						break;
+					}
 				case ReqEnterRoom:
 					{
 						// the fixed group's members enter the content's map
 						GroupEntry entry;
+						string recruiter;
 						if (_groupEntries.TryGetValue(c.originalId, out entry) && entry.state == GfExitField && !entry.inContent)
 						{
 							entry.inContent = true;
 							EnterMap(c, Int(entry.content, "mapId"), events);
 						}
+						else if (_assisting.TryGetValue(account, out recruiter) && World.FindCharacter(recruiter) != null)
+						{
+							// a matched assistant comes to the map of the player who called him
+							EnterMap(c, World.FindCharacter(recruiter).mapId, events);
+						}
 						break;
 					}
 				case ReqBondLeave:
 					{
-						int result = BondResult(c, request.GetInt(0));
-						if (result == BondSuccess)
-						{
-							_bond.Remove(c.originalId);
-						}
+						List<string> bond = MembersOf(request.GetInt(0));
+						int result = bond == null ? BondNotFound : !bond.Remove(c.originalId) ? BondNotMember : BondSuccess;
 						events.Add(new EventBuilder(EvBondLeave).Add(0, result).ToArray());
 						break;
 					}
 				}
 			}
+			foreach ((string to, byte[] ev) in pushes)
+			{
+				PushTo(to, account, ev);
+			}
+		}
+
+		/// <summary>A player's battle is over (or his call for help withdrawn): the assistants who came for it are told.</summary>
+		private static void AssistantTargetFinished(string recruiter, List<(string, byte[])> pushes)
+		{
+			foreach (string helper in _assisting.Where(x => x.Value == recruiter).Select(x => x.Key).ToList())
+			{
+				_assisting.Remove(helper);
+				pushes.Add((helper, new EventBuilder(EvAssistantTargetBattleFinished).ToArray()));
+			}
+		}
+
+		public static void AssistantTargetFinished(string recruiter)
+		{
+			var pushes = new List<(string, byte[])>();
+			lock (World)
+			{
+				ResetIfNewWorld();
+				AssistantTargetFinished(recruiter, pushes);
+			}
+			foreach ((string to, byte[] ev) in pushes)
+			{
+				PushTo(to, recruiter, ev);
+			}
+		}
+
+		/// <summary>The accounts of the connected players on the map, by their characters' ids.</summary>
+		private static Dictionary<int, string> OnlineOn(int mapId)
+		{
+			var online = new Dictionary<int, string>();
+			lock (_joined)
+			{
+				foreach (string other in _joined.Values)
+				{
+					World.Character o = World.FindCharacter(other);
+					if (o != null && o.mapId == mapId)
+					{
+						online[o.objectId] = other;
+					}
+				}
+			}
+			return online;
+		}
+
+		/// <summary>The friend id of two players (after the world's friends, in the order they met).</summary>
+		private static int PlayerFriendId(World.Character c, World.Character o)
+		{
+			var pair = string.CompareOrdinal(c.originalId, o.originalId) < 0 ? (c.originalId, o.originalId) : (o.originalId, c.originalId);
+			if (!_friendPairs.Contains(pair))
+			{
+				_friendPairs.Add(pair);
+			}
+			return World.friends.GetArrayLength() + _friendPairs.IndexOf(pair) + 1;
+		}
+
+		/// <summary>Another player as c's friend: a friend when both asked, else followed (c asked) or following (he asked).</summary>
+		private static EventBuilder PlayerFriend(World.Character c, World.Character o)
+		{
+			bool asked = _follows.Contains((c.originalId, o.originalId)), askedBy = _follows.Contains((o.originalId, c.originalId));
+			byte state = asked && askedBy ? FriendStateFriend : asked ? FriendStateFollow : FriendStateFollower;
+			var friend = new EventBuilder(0).Add(1, PlayerFriendId(c, o)).Add(2, o.objectId).Add(3, state).Add(4, o.name);
+			return new EventBuilder(0).Add(5, friend).Add(6, 1).Add(7, new EventBuilder(0).Add(230, DateTime.UtcNow.Ticks)).Add(14, 0);
+		}
+
+		/// <summary>The players c asked or was asked by, as friends in the friend list.</summary>
+		private static List<EventBuilder> PlayerFriends(World.Character c)
+		{
+			lock (World)
+			{
+				ResetIfNewWorld();
+				var friends = new List<EventBuilder>();
+				foreach ((string a, string b) in _friendPairs)
+				{
+					World.Character o = a == c.originalId ? CharacterOf(b) : b == c.originalId ? CharacterOf(a) : null;
+					if (o != null)
+					{
+						friends.Add(PlayerFriend(c, o));
+					}
+				}
+				return friends;
+			}
 		}
 
 		/// <summary>The group finder's operations: an entry joins the world's players waiting for the content (the group is formed when they
 		/// are as many as it needs); the server plays the other members, who fix their entry at once.</summary>
-		private static void AnswerGroupFinder(World.Character c, byte op, int contentId, List<byte[]> events)
+		private static void AnswerGroupFinder(World.Character c, byte op, int contentId, List<byte[]> events, List<(string, byte[])> pushes)
 		{
 			GroupEntry entry;
 			_groupEntries.TryGetValue(c.originalId, out entry);
@@ -613,10 +1001,18 @@ namespace GameServer
 				JsonElement content = World.Table("groupFinders").FirstOrDefault(g => Int(g, "id") == contentId);
 				if (content.ValueKind == JsonValueKind.Object)
 				{
-					int members = Int(content, "waiting") + 1;
+					// the connected players who applied before count with the world's: when the group is formed they are told too
+					List<string> group = GroupOf(contentId);
+					int members = Int(content, "waiting") + group.Count + 1;
 					_groupEntries[c.originalId] = entry = new GroupEntry { content = content, members = members, state = members >= Int(content, "players") ? GfSelectionFix : GfNone,
 						fixBy = DateTime.UtcNow.AddSeconds(GfFixSeconds).Ticks };
 					result = GfChangeWaitMatching;
+					foreach (string id in entry.state == GfSelectionFix ? group : new List<string>())
+					{
+						GroupEntry other = _groupEntries[id];
+						(other.state, other.members, other.fixBy) = (GfSelectionFix, members, entry.fixBy);
+						pushes.Add((AccountOfCharacter(id), GroupFinderEvent(GfEntry, contentId, GfChangeWaitMatching, other)));
+					}
 				}
 			}
 			else if ((op == GfEntryCancel && ours && !entry.inContent) || (op == GfFixCancel && ours && entry.state == GfSelectionFix))
@@ -636,12 +1032,107 @@ namespace GameServer
 				result = GfChangeEnterField;
 			}
 			events.Add(GroupFinderEvent(op, contentId, result, entry));
-			if (op == GfFix && result == GfChangeEnterField)
+			List<string> fixing = GroupOf(contentId);
+			if (op == GfFix && result == GfChangeEnterField && fixing.TrueForAll(id => _groupEntries[id].state == GfWaitingOther))
 			{
-				// the others have fixed theirs: the group leaves the field for the content
-				entry.state = GfExitField;
+				// the others have fixed theirs (the world's players at once): the group leaves the field for the content
+				foreach (string id in fixing)
+				{
+					_groupEntries[id].state = GfExitField;
+					if (id != c.originalId)
+					{
+						pushes.Add((AccountOfCharacter(id), GroupFinderEvent(GfStateInfo, contentId, GfChangeEnterField, _groupEntries[id])));
+					}
+				}
 				events.Add(GroupFinderEvent(GfStateInfo, contentId, GfChangeEnterField, entry));
 			}
+		}
+
+		/// <summary>The connected players applying for a content (original ids), not yet gone in.</summary>
+		private static List<string> GroupOf(int contentId)
+		{
+			return _groupEntries.Where(x => Int(x.Value.content, "id") == contentId && !x.Value.inContent && x.Value.state != GfExitField).Select(x => x.Key).ToList();
+		}
+
+		private static string AccountOfCharacter(string originalId)
+		{
+			return World.accounts.Find(a => a.characters.Exists(x => x.originalId == originalId))?.id;
+		}
+
+		/// <summary>A symbol beaten in a group battle's content (world.json groupFinders with a goal): its points go to the beater and his
+		/// group, who are told; at the goal the battle is over and each is told with the ranking and his reward.</summary>
+		public static void GroupBattleWon(string account, int points, List<byte[]> events)
+		{
+			var pushes = new List<(string, byte[])>();
+			lock (World)
+			{
+				ResetIfNewWorld();
+				World.Character c = World.FindCharacter(account);
+				GroupEntry entry;
+				if (c == null || !_groupEntries.TryGetValue(c.originalId, out entry) || !entry.inContent || Int(entry.content, "goal") == 0)
+				{
+					return;
+				}
+				entry.points += points;
+				var members = new List<GroupEntry>();
+				int total = GroupBattlePoints(entry, members);
+				foreach (KeyValuePair<string, GroupEntry> m in _groupEntries.Where(x => members.Contains(x.Value)))
+				{
+					byte[] ev = total >= Int(entry.content, "goal") ? GroupBattleRanking(m.Value, true)
+						: new EventBuilder(EvGroupBattle).Add(0, GbPoint).Add(1, total).Add(2, Int(entry.content, "enemyPoints")).Add(3, m.Value.points).ToArray();
+					if (m.Key == c.originalId)
+					{
+						events.Add(ev);
+					}
+					else
+					{
+						pushes.Add((AccountOfCharacter(m.Key), ev));
+					}
+				}
+			}
+			foreach ((string to, byte[] ev) in pushes)
+			{
+				PushTo(to, account, ev);
+			}
+		}
+
+		/// <summary>The points of the group in the entry's content (its members into members, when given).</summary>
+		private static int GroupBattlePoints(GroupEntry entry, List<GroupEntry> members)
+		{
+			int total = 0;
+			foreach (GroupEntry m in _groupEntries.Values.Where(x => x.inContent && Int(x.content, "id") == Int(entry.content, "id")))
+			{
+				total += m.points;
+				members?.Add(m);
+			}
+			return total;
+		}
+
+		/// <summary>The group battle's ranking (the group's members by points; the enemy group's points from world.json), with the reward once
+		/// the battle is over.</summary>
+		private static byte[] GroupBattleRanking(GroupEntry entry, bool over)
+		{
+			var ranking = new List<EventBuilder>();
+			foreach (KeyValuePair<string, GroupEntry> m in _groupEntries.Where(x => x.Value.inContent && Int(x.Value.content, "id") == Int(entry.content, "id")).OrderByDescending(x => x.Value.points))
+			{
+				World.Character mc = CharacterOf(m.Key);
+				ranking.Add(new EventBuilder(0).Add(0, mc.objectId).Add(1, mc.name).Add(2, m.Value.points).Add(3, true));
+			}
+			var ev = new EventBuilder(EvGroupBattle).Add(0, GbGetRanking).Add(1, GroupBattlePoints(entry, null)).Add(2, Int(entry.content, "enemyPoints")).Add(3, entry.points).Add(4, ranking.ToArray());
+			JsonElement reward = entry.content.GetProperty("reward");
+			return (over ? ev.Add(5, TradeParameter(new List<BagItem> { new BagItem { id = Int(reward, "itemId"), count = Int(reward, "count") } }, Int(reward, "gold"))) : ev).ToArray();
+		}
+
+		/// <summary>The group battle's reward put in the bag.</summary>
+		private static byte[] GroupBattleReward(World.Character c, JsonElement content)
+		{
+			JsonElement reward = content.GetProperty("reward");
+			Bag bag = BagOf(c);
+			var got = new BagItem { uniqueId = bag.nextUniqueId++, id = Int(reward, "itemId"), count = Int(reward, "count") };
+			bag.items.Add(got);
+			bag.gold += Int(reward, "gold");
+			return new EventBuilder(EvInventoryUpdate).Add(229, InventorySuccess).Add(71, GroupBattleRewardType).Add(70, Int(content, "id"))
+				.Add(72, TradeParameter(new List<BagItem> { got }, Int(reward, "gold"))).Add(73, TradeParameter(new List<BagItem>(), 0)).Add(74, TradeParameter(new List<BagItem>(), 0)).ToArray();
 		}
 
 		private static byte[] GroupFinderEvent(byte op, int contentId, byte result, GroupEntry entry)
@@ -686,38 +1177,78 @@ namespace GameServer
 			return default(JsonElement);
 		}
 
-		/// <summary>The deal's exchange: the offered items (all still in the bag) go to the other's bag, else it is cancelled.</summary>
-		private static List<byte[]> ExecuteDeal(World.Character c, Dealing deal)
+		/// <summary>The deal's exchange: the offered items (all still in the bags) go to the other's bag, else it is cancelled; a connected
+		/// partner's events go to partnerEvents.</summary>
+		private static List<byte[]> ExecuteDeal(World.Character c, Dealing deal, List<byte[]> partnerEvents = null)
 		{
 			var events = new List<byte[]>();
 			Bag bag = BagOf(c), other = BagOf(deal.partner);
-			var given = new List<BagItem>();
-			foreach (object o in deal.offer != null ? deal.offer.Get<object[]>(44, new object[0]) : new object[0])
+			List<BagItem> given = Offered(bag, deal.offer), received = deal.other != null ? Offered(other, deal.other.offer) : PartnerOffer(deal);
+			if (given == null || received == null)
+			{
+				events.Add(new EventBuilder(EvDealingState).Add(1, deal.id).Add(2, deal.partner.objectId).Add(3, DealCancel).Add(6, DealCancelDontHaveItem).ToArray());
+				partnerEvents?.Add(new EventBuilder(EvDealingState).Add(1, deal.id).Add(2, c.objectId).Add(3, DealCancel).Add(6, DealCancelDontHaveItem).ToArray());
+				return events;
+			}
+			List<BagItem> sent = given.ConvertAll(g => Move(bag, other, g)), got = received.ConvertAll(r => Move(other, bag, r));
+			events.Add(new EventBuilder(EvDealingState).Add(1, deal.id).Add(2, deal.partner.objectId).Add(3, DealCompletion)
+				.Add(4, TradeParameter(given, 0)).Add(5, TradeParameter(received, 0)).ToArray());
+			events.Add(new EventBuilder(EvInventoryUpdate).Add(229, InventorySuccess).Add(71, DealingTradeType).Add(70, deal.id)
+				.Add(72, TradeParameter(got, 0)).Add(73, TradeParameter(given, 0)).Add(74, TradeParameter(new List<BagItem>(), 0)).ToArray());
+			partnerEvents?.Add(new EventBuilder(EvDealingState).Add(1, deal.id).Add(2, c.objectId).Add(3, DealCompletion)
+				.Add(4, TradeParameter(received, 0)).Add(5, TradeParameter(given, 0)).ToArray());
+			partnerEvents?.Add(new EventBuilder(EvInventoryUpdate).Add(229, InventorySuccess).Add(71, DealingTradeType).Add(70, deal.id)
+				.Add(72, TradeParameter(sent, 0)).Add(73, TradeParameter(received, 0)).Add(74, TradeParameter(new List<BagItem>(), 0)).ToArray());
+			return events;
+		}
+
+		/// <summary>The items of an offer as they are in the bag (null: one is not there, or not as many).</summary>
+		private static List<BagItem> Offered(Bag bag, Packet offer)
+		{
+			var items = new List<BagItem>();
+			foreach (object o in offer != null ? offer.Get<object[]>(44, new object[0]) : new object[0])
 			{
 				var p = (Packet)o;
 				BagItem item = bag.items.Find(x => x.uniqueId == p.Get<long>(4, 0L));
 				if (item == null || item.count < p.GetInt(6))
 				{
-					events.Add(new EventBuilder(EvDealingState).Add(1, deal.id).Add(2, deal.partner.objectId).Add(3, DealCancel).Add(6, DealCancelDontHaveItem).ToArray());
-					return events;
+					return null;
 				}
-				given.Add(new BagItem { uniqueId = item.uniqueId, id = item.id, count = p.GetInt(6) });
+				items.Add(new BagItem { uniqueId = item.uniqueId, id = item.id, count = p.GetInt(6) });
 			}
-			List<BagItem> received = PartnerOffer(deal);
-			var got = new List<BagItem>();
-			foreach (BagItem g in given)
+			return items;
+		}
+
+		/// <summary>A step of a deal with a connected player: the asked one's approval lets the asker choose; the first to choose shows
+		/// his items to the other, who chooses next; the second's choice goes to the first and both confirm; when both have, the items change bags.</summary>
+		private static void ProgressDeal(World.Character c, Dealing deal, List<byte[]> events, List<(string, byte[])> pushes)
+		{
+			if (deal.state == DealApproval)
 			{
-				Move(bag, other, g);
+				deal.state = deal.other.state = DealItemChoice;
+				pushes.Add((deal.partnerAccount, new EventBuilder(EvDealingState).Add(1, deal.id).Add(2, c.objectId).Add(3, DealItemChoice).ToArray()));
 			}
-			foreach (BagItem r in received)
+			else if (deal.state == DealItemChoice && !deal.chosen)
 			{
-				got.Add(Move(other, bag, r));
+				deal.chosen = true;
+				bool last = deal.other.chosen;
+				deal.state = deal.other.state = last ? DealExecute : DealItemChoice;
+				pushes.Add((deal.partnerAccount, new EventBuilder(EvDealingState).Add(1, deal.id).Add(2, c.objectId).Add(3, deal.state)
+					.Add(5, TradeParameter(Offered(BagOf(c), deal.offer) ?? new List<BagItem>(), 0)).ToArray()));
 			}
-			events.Add(new EventBuilder(EvDealingState).Add(1, deal.id).Add(2, deal.partner.objectId).Add(3, DealCompletion)
-				.Add(4, TradeParameter(given, 0)).Add(5, TradeParameter(received, 0)).ToArray());
-			events.Add(new EventBuilder(EvInventoryUpdate).Add(229, InventorySuccess).Add(71, DealingTradeType).Add(70, deal.id)
-				.Add(72, TradeParameter(got, 0)).Add(73, TradeParameter(given, 0)).Add(74, TradeParameter(new List<BagItem>(), 0)).ToArray());
-			return events;
+			else if (deal.state == DealExecute && !deal.confirmed)
+			{
+				deal.confirmed = true;
+				if (!deal.other.confirmed)
+				{
+					return;
+				}
+				_deals.Remove(c.originalId);
+				_deals.Remove(deal.partner.originalId);
+				var partnerEvents = new List<byte[]>();
+				events.AddRange(ExecuteDeal(c, deal, partnerEvents));
+				partnerEvents.ForEach(ev => pushes.Add((deal.partnerAccount, ev)));
+			}
 		}
 
 		/// <summary>Moves a stack of an item from one bag to the other (a new item there, its unique id the other bag's); the item as it arrived.</summary>
@@ -773,9 +1304,17 @@ namespace GameServer
 				_others.Clear();
 				_talks.Clear();
 				_unfriended.Clear();
+				_follows.Clear();
+				_friendPairs.Clear();
 				_raidsTaken.Clear();
 				_assistants.Clear();
+				_assisting.Clear();
 				_groupEntries.Clear();
+				_partyInvites.Clear();
+				_duelAsks.Clear();
+				_createdBonds.Clear();
+				_bondInvites.Clear();
+				_bondApplicants.Clear();
 				_party = null;
 				_bond = null;
 				_bondResting.Clear();
@@ -822,6 +1361,49 @@ namespace GameServer
 		private static EventBuilder BondNote(long id, World.Character by, string text)
 		{
 			return new EventBuilder(0).Add(20, id).Add(1, by.objectId).Add(13, by.name).Add(14, 0).Add(10, text).Add(11, new EventBuilder(0).Add(230, DateTime.UtcNow.Ticks)).Add(12, false);
+		}
+
+		/// <summary>A character by id, a player's or another on c's map as the server plays him (null: none), with his bond's name.</summary>
+		private static World.Character AskedCharacter(World.Character c, int objectId, out string bondName)
+		{
+			lock (World)
+			{
+				ResetIfNewWorld();
+				World.Character asked = World.accounts.SelectMany(a => a.characters).FirstOrDefault(x => x.objectId == objectId) ?? OtherPlayer(c, objectId);
+				bondName = asked != null ? BondNameOf(BondIdOf(asked.originalId)) ?? string.Empty : string.Empty;
+				return asked;
+			}
+		}
+
+		/// <summary>The members of a bond, the world's or one the players created (null: no such bond).</summary>
+		private static List<string> MembersOf(int bondId)
+		{
+			return bondId == World.bond.GetProperty("id").GetInt32() ? BondMembers() : _createdBonds.Find(b => b.id == bondId)?.members;
+		}
+
+		private static string BondNameOf(int bondId)
+		{
+			return bondId == World.bond.GetProperty("id").GetInt32() ? World.bond.GetProperty("name").GetString() : _createdBonds.Find(b => b.id == bondId)?.name;
+		}
+
+		/// <summary>The bond the character is a member of (0: none).</summary>
+		private static int BondIdOf(string originalId)
+		{
+			return BondMembers().Contains(originalId) ? World.bond.GetProperty("id").GetInt32() : _createdBonds.Find(b => b.members.Contains(originalId))?.id ?? 0;
+		}
+
+		/// <summary>A bond the character created or joined (not the world's), as BondGetActive tells it: its id and the role (0 leads).</summary>
+		private static void CreatedBondOf(World.Character c, ref int bondId, ref int role)
+		{
+			lock (World)
+			{
+				CreatedBond b = _createdBonds.Find(x => x.members.Contains(c.originalId));
+				if (b != null)
+				{
+					bondId = b.id;
+					role = b.members[0] == c.originalId ? 0 : 1;
+				}
+			}
 		}
 
 		private static int BondResult(World.Character c, int bondId)

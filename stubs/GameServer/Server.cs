@@ -257,7 +257,8 @@ namespace GameServer
 			return values == null ? new byte[0] : Array.ConvertAll(values, v => Convert.ToByte(v));
 		}
 
-		/// <summary>The world file's friends, each a mutual friend logged in (server 1) since now (friend ids are their place in the list, from 1).</summary>
+		/// <summary>The world file's friends, each a mutual friend logged in (server 1) since now (friend ids are their place in the list, from 1),
+		/// then the players asked or asking (Server.SocialMenus.cs).</summary>
 		private static byte[] FriendCollection(World.Character c)
 		{
 			var friends = new List<EventBuilder>();
@@ -271,10 +272,12 @@ namespace GameServer
 				var baseParam = new EventBuilder(0).Add(1, place).Add(2, f.GetProperty("id").GetInt32()).Add(3, (byte)FriendStateFriend).Add(4, f.GetProperty("name").GetString());
 				friends.Add(new EventBuilder(0).Add(5, baseParam).Add(6, 1).Add(7, new EventBuilder(0).Add(230, DateTime.UtcNow.Ticks)).Add(14, 0));
 			}
+			friends.AddRange(PlayerFriends(c));
 			return new EventBuilder(EvFriendCollection).Add(1, (byte)FriendSuccess).Add(2, friends.ToArray()).ToArray();
 		}
 
-		/// <summary>The world file's bond when the character is a member (its first member leads; members as they leave), else no bond (0).</summary>
+		/// <summary>The world file's bond when the character is a member (its first member and those appointed lead; members as they leave), else one the players
+		/// created (Server.SocialMenus.cs), else no bond (0).</summary>
 		private static byte[] BondGetActive(World.Character c)
 		{
 			int bondId = 0, role = 1;
@@ -286,10 +289,11 @@ namespace GameServer
 					if (members[i] == c.originalId)
 					{
 						bondId = World.bond.GetProperty("id").GetInt32();
-						role = i == 0 ? 0 : 1;
+						role = BondLeads(c.originalId) ? 0 : 1;
 					}
 				}
 			}
+			CreatedBondOf(c, ref bondId, ref role);
 			return new EventBuilder(EvBondGetActive).Add(1, bondId).Add(2, role).Add(3, 0).ToArray();
 		}
 

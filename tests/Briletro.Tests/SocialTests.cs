@@ -55,13 +55,13 @@ namespace Briletro.Tests
 			return "|" + string.Join("|", Array.ConvertAll(Array.FindAll(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.gameObject.activeInHierarchy), t => t.text)) + "|";
 		}
 
-		// A tap on Beno through the touch panel (at his point on the field camera's screen): his menu.
-		static void TapBeno(FieldMain field)
+		// A tap on Beno (or another player) through the touch panel (at his point on the field camera's screen): his menu.
+		static void TapBeno(FieldMain field, string name = "Beno")
 		{
 			_panel = field.fieldContext.uiField.getCanvasManager().canvasTransform;
 			Play.Frames(10);
 			Camera ui = _panel.parent.GetComponent<Canvas>().worldCamera;
-			var tap = new PointerEventData(EventSystem.current) { position = CameraManager.Camera.WorldToScreenPoint(GameObject.Find("Beno").transform.position), clickCount = 1 };
+			var tap = new PointerEventData(EventSystem.current) { position = CameraManager.Camera.WorldToScreenPoint(GameObject.Find(name).transform.position), clickCount = 1 };
 			tap.pointerPressRaycast = new RaycastResult { gameObject = field.uiTouchPanel.gameObject, module = ui.GetComponent<BaseRaycaster>() };
 			ExecuteEvents.Execute(field.uiTouchPanel.gameObject, tap, ExecuteEvents.pointerClickHandler);
 			Play.Frames(30);
@@ -247,6 +247,141 @@ namespace Briletro.Tests
 			Assert.Equal(FieldState.WalkNormal, state);
 		}
 
+		// Another connected player (Aira, on a second connection) steps beside Rika, once Rika's field shows her.
+		static PeerConnection Aira(GameMain main, FieldMain field, EventPacketQueue queue, out Func<bool> pump)
+		{
+			PeerConnection other = NetworkTests.OtherOnMap(queue, out pump);
+			Func<bool> step = pump;
+			other.Send(new MoveReq(new Vector3(1f, 0f, 1f), 0f, MoveInterpolation.Walk));
+			Play.Until(main, () => step() || field.fieldContext.characterManager.GetUserById(101) != null);
+			return other;
+		}
+
+		// Job 26: Aira asks Rika to be friends: Rika's screen tells of the follower; Rika asks back from Aira's menu (which shows
+		// Aira's mood) and both have the friend.
+		[Fact]
+		public void ConnectedPlayersBecomeFriends()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			var queue = new EventPacketQueue();
+			PeerConnection other = Aira(main, field, queue, out Func<bool> pump);
+			other.Send(new FriendMoodChangeReq("晚上好"));
+			other.Send(new FriendAttractReq(102));
+			Play.Until(main, () => pump() || field.GetState() == FieldState.CommunityConfirmMode);
+			Play.Frames(10);
+			string notice = Shown();
+			ClickText("OK");
+			TapBeno(field, "Aira");
+			var asked = (TargetOPCData)Play.Get(field.sceneList.targetOPCMenu, "_selectCharacter");
+			Play.Until(main, () => asked.mood == "晚上好");
+			Play.Choose("加为好友");
+			FriendDifferenceEvent heard = null;
+			Play.Until(main, () => pump() || ((heard = queue.PopEventPacket<FriendDifferenceEvent>(EventCode.FriendDifference) ?? heard) != null && heard.Friend.BaseParam.State == FriendState.Friend && field.userData.friendListData.IsFriend(101)));
+			other.DisconnectNow();
+			Play.Stop(main);
+
+			Assert.Contains("|Aira : ID 101|", notice);
+			Assert.Equal("Rika", heard.Friend.BaseParam.Name);
+		}
+
+		// Job 37: Aira, out of the party, invites Rika: Rika's screen asks her to join (PartyJoinMenuMode); 是 joins Aira's party
+		// and Aira is told.
+		[Fact]
+		public void ConnectedPlayerInvitesToTheParty()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			var queue = new EventPacketQueue();
+			PeerConnection other = Aira(main, field, queue, out Func<bool> pump);
+			other.Send(new PartyLeaveReq(101));
+			other.Send(new PartyInviteReq(102));
+			Play.Until(main, () => pump() || field.GetState() == FieldState.PartyJoinMenuMode);
+			Play.Frames(10);
+			string asked = Shown();
+			ClickText("是");
+			PartyInfoEvent heard = null;
+			Play.Until(main, () => pump() || ((heard = queue.PopEventPacket<PartyInfoEvent>(EventCode.PartyInfo) ?? heard) != null && Shown().Contains("|已加入队伍。|")));
+			other.DisconnectNow();
+			Play.Stop(main);
+
+			Assert.Contains("|Aira邀请你加入队伍。|", asked);
+			Assert.Equal((PartyNotifyType.Join, "Rika"), (heard.Type, heard.PlayerName));
+			Assert.Equal(new[] { "c-0001", "c-0002" }, GameServer.Server.PartyMembers());
+		}
+
+		// Job 39: Aira asks Rika to trade: Rika's screen asks (the asked side of the trade menu); after 是 Aira offers a potion, Rika
+		// gives 兽骨, both confirm and the items change bags.
+		[Fact]
+		public void ConnectedPlayerTradesWithRika()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			var queue = new EventPacketQueue();
+			PeerConnection other = Aira(main, field, queue, out Func<bool> pump);
+			other.Send(new DealingStartReq(102));
+			Play.Until(main, () => pump() || field.GetState() == FieldState.TradeWithOtherPlayer && Shown().Contains("|Aira向你申请交易，要交易吗？|"));
+			object trade = field.sceneList.tradeOPCMenuMain;
+			Yes(() => trade, "_popupWindow");
+			DealingStateEvent state = null;
+			Func<DealingState, bool> heard = s => { pump(); for (DealingStateEvent e; (e = queue.PopEventPacket<DealingStateEvent>(EventCode.DealingState)) != null; ) state = e; return state != null && state.dealingState == s; };
+			Play.Until(main, () => heard(DealingState.ItemChoice));
+			other.Send(new DealingItemChoiceReq(state.DealingId, new TradePacketParameter { itemDatas = new[] { new ItemDataPacketParameter { itemUniqueId = 1, itemId = 100001, itemStack = 1, Custom = new ItemCustomBase[0], obtainedTime = new DateTimePacket(0), usedTime = new DateTimePacket(0) } } }));
+			other.Send(new DealingProgressReq(state.DealingId, DealingState.ItemChoice));
+			Play.Until(main, () => pump() || Play.Get(trade, "_subState").ToString() == "SelectingTradeItem");
+			Play.Frames(10);
+			Click(Array.Find(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "兽骨" && t.gameObject.activeInHierarchy).transform.parent.GetChild(17).gameObject);
+			Play.Click(((UIFieldTradeOPCWindow)Play.Get(trade, "_uiTradeWindow")).getButton(0).getObjButton().gameObject);	// 注册
+			Play.Until(main, () => heard(DealingState.ExecuteButton));
+			Play.Click(((UIFieldTradeOPCWindow)Play.Get(trade, "_uiTradeWindow")).getButton(0).getObjButton().gameObject);	// 交易
+			other.Send(new DealingProgressReq(state.DealingId, DealingState.ExecuteButton));
+			Play.Until(main, () => pump() || Shown().Contains("|交易完成。|"));
+			Play.Until(main, () => heard(DealingState.Completion));
+			ItemBag bag = field.userData.inventory.bag;
+			other.DisconnectNow();
+			Play.Stop(main);
+
+			Assert.Equal(0, bag.CheckExistCountByMstId(100002));
+			Assert.Equal(6, bag.CheckExistCountByMstId(100001));
+		}
+
+		// Job 44: Aira challenges Rika: Rika's screen asks (the duel menu's accepting side); 是 takes both to the PvP field's duel.
+		[Fact]
+		public void ConnectedPlayerChallengesRikaToADuel()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			var queue = new EventPacketQueue();
+			PeerConnection other = Aira(main, field, queue, out Func<bool> pump);
+			other.Send(new TryPvPBattleReq(102));
+			Play.Until(main, () => pump() || field.GetState() == FieldState.DuelMenuMode && Shown().Contains("|Aira（Lv1）向你申请决斗，要接受吗？|"));
+			Yes(() => field.sceneList.duelMenu, "uiDuelPopup");
+			ApplyPvPBattleInfoEvent heard = null;
+			Play.Until(main, () => pump() || (heard = queue.PopEventPacket<ApplyPvPBattleInfoEvent>(EventCode.ApplyPvPBattleInfo) ?? heard) != null && field.sceneList.battle != null);
+			int map = field.fieldContext.mapManager.mapId;
+			other.DisconnectNow();
+			Play.Stop(main);
+
+			Assert.Equal(ApplyPvPBattleInfoReason.Success, heard.PvPReason);
+			Assert.Equal(1003, map);
+		}
+
+		// Job 33: Aira and Rika out of the world's bond; Aira creates one and invites Rika: Rika's screen asks (the bond's accepting
+		// side); 是 joins her to it.
+		[Fact]
+		public void ConnectedPlayerInvitesToHerNewBond()
+		{
+			FieldMain field = Play.ToField(out GameMain main, started: () => GameServer.Server.BondMembers().Clear());
+			var queue = new EventPacketQueue();
+			PeerConnection other = Aira(main, field, queue, out Func<bool> pump);
+			other.Send(new BondCreateReq("Moon"));
+			other.Send(new BondInviteReq(102, 2));
+			Play.Until(main, () => pump() || field.GetState() == FieldState.BondAcceptInviteMode && Shown().Contains("|收到羁绊“Moon”的邀请。要加入吗？|"));
+			Yes(() => field.sceneList.bondAcceptInviteMenu, "_confirm");
+			Play.Until(main, () => Shown().Contains("|已加入羁绊“Moon”。|") && field.userData.activeBondData.activeBondID == 2);
+			bool leads = field.userData.activeBondData.IsLeader();
+			other.DisconnectNow();
+			Play.Stop(main);
+
+			Assert.False(leads);
+		}
+
 		static FriendParameter Friend(int friendId, int partnerId, FriendState state, int day, int unread = 0)
 		{
 			var p = new FriendParameter();
@@ -367,11 +502,12 @@ namespace Briletro.Tests
 			Assert.True(other);
 		}
 
-		// To the field, then page two's 成就 and the quest menu's 组队招募.
-		static FieldMain ToGroupFinder(out GameMain main)
+		// To the field (and what is to be done there first), then page two's 成就 and the quest menu's 组队招募.
+		static FieldMain ToGroupFinder(out GameMain main, Action<GameMain, FieldMain> first = null)
 		{
 			FieldMain field = Play.ToField(out main);
 			GameMain game = main;
+			first?.Invoke(main, field);
 			Play.SideMenu(field, "其他");
 			Play.Frames(20);
 			Play.ClickText("成就", GameObject.Find("SidePanelController").transform);
@@ -416,6 +552,42 @@ namespace Briletro.Tests
 			Assert.True(matching);
 			Assert.False(guide);
 			Assert.Equal(0, wings);
+		}
+
+		// Job 32: the group battle (特别任务): Aira has applied; Rika's entry forms the group, both fix and go in; Aira beats the Slime
+		// there, the battle's goal: Rika's field opens the ranking, which brings her its reward.
+		[Fact]
+		public void GroupBattleWithAnotherPlayerEndsInItsRanking()
+		{
+			var queue = new EventPacketQueue();
+			PeerConnection other = null;
+			Func<bool> pump = null;
+			FieldMain field = ToGroupFinder(out GameMain main, (m, f) => other = Aira(m, f, queue, out pump));
+			other.Send(new GroupFinderReq(GroupFinderOperationCode.EntryGroupFinder) { MstGroupFinderId = 3 });
+			Play.Until(main, () => pump() || field.sceneList.questMenu != null && Play.Get(field.sceneList.questMenu, "_groupFinderMenu") is GroupFinderMenuMain menu && Play.Get(menu, "stateId").ToString() == "Update");
+			Play.Frames(20);
+			Play.ClickText("特别任务", GameObject.Find("SidePanelController").transform);
+			Play.Until(main, () => Shown().Contains("|殿堂对抗战|"));
+			Click(Array.Find(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "殿堂对抗战" && t.gameObject.activeInHierarchy).gameObject);	// its list row
+			ClickText("参加");
+			Yes(() => Play.Get(field.sceneList.questMenu, "_groupFinderMenu"), "uiPopup", 0);	// OK
+			Play.Until(main, () => pump() || field.GetState() == FieldState.GroupAttendConfirmMode && field.sceneList.groupFinderPopupMenu != null);
+			Play.Frames(30);
+			ClickText("参加");
+			other.Send(new GroupFinderReq(GroupFinderOperationCode.FixGroup) { MstGroupFinderId = 3 });
+			Play.Until(main, () => pump() || field.groupFinderInfoList.IsExitFieldState() && field.GetState() == FieldState.WalkNormal);
+			other.Send(new EnterRoomReq());
+			other.Send(new TrySymbolBattleReq(7001, false));
+			other.Send(new BattleSelectReq(101, 2, 7001, 0, 0, true, false));
+			Play.Until(main, () => pump() || field.GetState() == FieldState.GroupBattleRankingMode && field.userData.inventory.bag.CheckExistCountByMstId(100001) == 6);
+			Play.Frames(10);
+			string ranking = Shown();
+			other.DisconnectNow();
+			Play.Stop(main);
+
+			Assert.Contains("|殿堂对抗战排名|", ranking);
+			Assert.Contains("|我方 20点|对方 10点|", ranking);
+			Assert.Contains("|Aira|20点|Rika|0点|", ranking);
 		}
 
 		// The group finder's list: the matched content's events only (an id of 0 passes), the fix deadline kept when none comes,
@@ -544,11 +716,14 @@ namespace Briletro.Tests
 			Assert.Contains("entrant-2", GameServer.Server.PartyMembers());
 		}
 
-		// Job 43: a tap by the Tavern runs ReceiveAssistant: the confirm's 是 applies, the alert's OK goes back to the field.
+		// Job 43: a tap by the Tavern runs ReceiveAssistant: the confirm's 是 applies, the alert's OK goes back to the field. Aira calls
+		// for help: Rika is told, counts down and goes to her; Aira's call over, Rika's screen says the battle is over.
 		[Fact]
 		public void TavernNpcAppliesAsAssistant()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
+			var queue = new EventPacketQueue();
+			PeerConnection other = Aira(main, field, queue, out Func<bool> pump);
 			Play.Walk('a', 120);
 			Play.Click(GameObject.Find("FieldTouchPanel"));
 			ReceiveAssistantMenu menu = null;
@@ -561,10 +736,19 @@ namespace Briletro.Tests
 			Yes(() => menu, "_alert", 0);
 			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 300);
 			FieldState state = field.GetState();
+			other.Send(new AssistantRecruitmentReq(AssistantReqCode.Application));
+			Play.Until(main, () => pump() || Shown().Contains("|Aira请求助战。5秒后前往。|"));
+			Play.Until(main, () => pump() || field.requestAssistantState.isMove && field.GetState() == FieldState.WalkNormal, 400);
+			other.Send(new AssistantRecruitmentReq(AssistantReqCode.Cancel));
+			Play.Until(main, () => pump() || field.GetState() == FieldState.AssistantTargetFinished);
+			Play.Frames(10);
+			string finished = Shown();
+			other.DisconnectNow();
 			Play.Stop(main);
 
 			Assert.Contains("|已报名为助手。有人求助时会通知你。|", alert);
 			Assert.Equal(FieldState.WalkNormal, state);
+			Assert.Contains("|求助的玩家已经结束了战斗。|", finished);
 		}
 	}
 }
