@@ -260,7 +260,7 @@ public static class Program
 		if (!t.gameObject.activeSelf) return;
 		string line = new string(' ', depth * 2) + "#" + index + " " + t.name;
 		// A world object (not UI) at the top shows where it stands.
-		if (depth == 0 && !(t is RectTransform) && t.childCount == 0) line += " @" + t.position;
+		if (depth == 0 && !(t is RectTransform)) line += " @" + t.position;
 		foreach (var text in t.GetComponents<UnityEngine.UI.Text>())
 			line += " \"" + (text.GetType().GetProperty("text")?.GetValue(text) as string ?? "").Replace("\n", "\\n") + "\"";
 		// The project's own text graphics (the ruby text of message windows) keep their text behind GetText.
