@@ -747,7 +747,7 @@ namespace GameServer
 					// the invited player (an other player on the leader's map) takes it at once with his last deck
 					World.Character c = World.FindCharacter(account);
 					int target = invite.GetInt(0);
-					string invited = c == null ? null : JoinedAccount(target, c.mapId);
+					string invited = c == null ? null : OnlineOn(c.mapId).GetValueOrDefault(target);
 					if (invited != null)
 					{
 						// a connected player is told of the invite and answers it himself
@@ -845,23 +845,6 @@ namespace GameServer
 				events.Add(answer.Add(1, AcSuccess).ToArray());
 				break;
 			}
-		}
-
-		/// <summary>The account of a connected player whose character has this id on the map (null: none).</summary>
-		private static string JoinedAccount(int objectId, int mapId)
-		{
-			lock (_joined)
-			{
-				foreach (string other in _joined.Values)
-				{
-					World.Character o = World.FindCharacter(other);
-					if (o != null && o.objectId == objectId && o.mapId == mapId)
-					{
-						return other;
-					}
-				}
-			}
-			return null;
 		}
 
 		/// <summary>An event from one account to another's connections (each first told of the sender's character once).</summary>
