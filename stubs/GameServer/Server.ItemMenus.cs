@@ -151,6 +151,12 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>The box id a new present in the bag takes: one after the highest, 1 in an empty box.</summary>
+		private static long NextBoxId(Bag bag)
+		{
+			return bag.presents.Count == 0 ? 1 : bag.presents.Max(x => x.boxId) + 1;
+		}
+
 		static partial void AnswerItemMenus(Packet request, string account, List<byte[]> events)
 		{
 			World.Character c = World.FindCharacter(account);

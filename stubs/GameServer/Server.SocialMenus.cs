@@ -394,8 +394,7 @@ namespace GameServer
 							Bag bag = BagOf(c);
 							foreach (JsonElement w in raid.GetProperty("rewards").EnumerateArray())
 							{
-								long boxId = bag.presents.Count == 0 ? 1 : bag.presents.Max(x => x.boxId) + 1;
-								bag.presents.Add(new Present { boxId = boxId, itemId = Int(w, "itemId"), count = Int(w, "count"), gold = Int(w, "gold") });
+								bag.presents.Add(new Present { boxId = NextBoxId(bag), itemId = Int(w, "itemId"), count = Int(w, "count"), gold = Int(w, "gold") });
 							}
 						}
 						events.Add(new EventBuilder(ReqRaidReward).Add(1, result).ToArray());

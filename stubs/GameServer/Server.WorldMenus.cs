@@ -257,11 +257,7 @@ namespace GameServer
 			}
 			JsonElement b = World.loginBonus;
 			Bag bag = BagOf(c);
-			long boxId = 1;
-			foreach (Present p in bag.presents)
-			{
-				boxId = System.Math.Max(boxId, p.boxId + 1);
-			}
+			long boxId = NextBoxId(bag);
 			bag.presents.Add(new Present { boxId = boxId, itemId = Int(b, "itemId"), count = Int(b, "stack") });
 			bag.presents.Add(new Present { boxId = boxId + 1, gold = Int(b, "gold") });
 			var contents = new EventBuilder(0).Add(45, b.GetProperty("itemId").GetInt32()).Add(47, b.GetProperty("stack").GetInt32()).Add(41, b.GetProperty("gold").GetInt32())
