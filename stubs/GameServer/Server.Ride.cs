@@ -43,8 +43,13 @@ namespace GameServer
 		/// </summary>
 		public static byte[] RideHarvestNear(World.Character c)
 		{
-			JsonElement map = c != null ? World.MapOf(c.mapId) : default(JsonElement), points;
-			if (c == null || !c.riding || c.rideHarvest != 0 || c.position == null || map.ValueKind != JsonValueKind.Object || !map.TryGetProperty("rideHarvests", out points))
+			// each move asks: the map is looked up only for a rider who may still harvest
+			if (c == null || !c.riding || c.rideHarvest != 0 || c.position == null)
+			{
+				return null;
+			}
+			JsonElement map = World.MapOf(c.mapId), points;
+			if (map.ValueKind != JsonValueKind.Object || !map.TryGetProperty("rideHarvests", out points))
 			{
 				return null;
 			}
