@@ -859,17 +859,17 @@ namespace GameServer
 						GroupEntry entry;
 						if (request.Get<byte>(0, 0) == GbGetRanking && _groupEntries.TryGetValue(c.originalId, out entry) && entry.inContent && Int(entry.content, "goal") > 0)
 						{
-							var members = new List<GroupEntry>();
-							bool over = GroupBattlePoints(entry, members) >= Int(entry.content, "goal");
+							List<string> group = GroupIn(entry);
+							bool over = GroupBattlePoints(group) >= Int(entry.content, "goal");
 							events.Add(GroupBattleRanking(entry, over && !entry.rewarded));
 							if (over && !entry.rewarded)
 							{
 								entry.rewarded = true;
 								events.Add(GroupBattleReward(c, entry.content));
 							}
-							foreach (string id in members.TrueForAll(m => m.rewarded) ? _groupEntries.Where(x => members.Contains(x.Value)).Select(x => x.Key).ToList() : new List<string>())
+							if (group.TrueForAll(id => _groupEntries[id].rewarded))
 							{
-								_groupEntries.Remove(id);
+								group.ForEach(id => _groupEntries.Remove(id));
 							}
 						}
 						break;
@@ -1073,19 +1073,19 @@ namespace GameServer
 					return;
 				}
 				entry.points += points;
-				var members = new List<GroupEntry>();
-				int total = GroupBattlePoints(entry, members);
-				foreach (KeyValuePair<string, GroupEntry> m in _groupEntries.Where(x => members.Contains(x.Value)))
+				List<string> group = GroupIn(entry);
+				int total = GroupBattlePoints(group);
+				foreach (string id in group)
 				{
-					byte[] ev = total >= Int(entry.content, "goal") ? GroupBattleRanking(m.Value, true)
-						: new EventBuilder(EvGroupBattle).Add(0, GbPoint).Add(1, total).Add(2, Int(entry.content, "enemyPoints")).Add(3, m.Value.points).ToArray();
-					if (m.Key == c.originalId)
+					byte[] ev = total >= Int(entry.content, "goal") ? GroupBattleRanking(_groupEntries[id], true)
+						: new EventBuilder(EvGroupBattle).Add(0, GbPoint).Add(1, total).Add(2, Int(entry.content, "enemyPoints")).Add(3, _groupEntries[id].points).ToArray();
+					if (id == c.originalId)
 					{
 						events.Add(ev);
 					}
 					else
 					{
-						pushes.Add((AccountOfCharacter(m.Key), ev));
+						pushes.Add((AccountOfCharacter(id), ev));
 					}
 				}
 			}
@@ -1095,16 +1095,16 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>The points of the group in the entry's content (its members into members, when given).</summary>
-		private static int GroupBattlePoints(GroupEntry entry, List<GroupEntry> members)
+		/// <summary>The group gone in to the entry's content (original ids).</summary>
+		private static List<string> GroupIn(GroupEntry entry)
 		{
-			int total = 0;
-			foreach (GroupEntry m in _groupEntries.Values.Where(x => x.inContent && Int(x.content, "id") == Int(entry.content, "id")))
-			{
-				total += m.points;
-				members?.Add(m);
-			}
-			return total;
+			return _groupEntries.Where(x => x.Value.inContent && Int(x.Value.content, "id") == Int(entry.content, "id")).Select(x => x.Key).ToList();
+		}
+
+		/// <summary>The group's points.</summary>
+		private static int GroupBattlePoints(List<string> group)
+		{
+			return group.Sum(id => _groupEntries[id].points);
 		}
 
 		/// <summary>The group battle's ranking (the group's members by points; the enemy group's points from world.json), with the reward once
@@ -1112,12 +1112,13 @@ namespace GameServer
 		private static byte[] GroupBattleRanking(GroupEntry entry, bool over)
 		{
 			var ranking = new List<EventBuilder>();
-			foreach (KeyValuePair<string, GroupEntry> m in _groupEntries.Where(x => x.Value.inContent && Int(x.Value.content, "id") == Int(entry.content, "id")).OrderByDescending(x => x.Value.points))
+			List<string> group = GroupIn(entry);
+			foreach (string id in group.OrderByDescending(x => _groupEntries[x].points))
 			{
-				World.Character mc = CharacterOf(m.Key);
-				ranking.Add(new EventBuilder(0).Add(0, mc.objectId).Add(1, mc.name).Add(2, m.Value.points).Add(3, true));
+				World.Character mc = CharacterOf(id);
+				ranking.Add(new EventBuilder(0).Add(0, mc.objectId).Add(1, mc.name).Add(2, _groupEntries[id].points).Add(3, true));
 			}
-			var ev = new EventBuilder(EvGroupBattle).Add(0, GbGetRanking).Add(1, GroupBattlePoints(entry, null)).Add(2, Int(entry.content, "enemyPoints")).Add(3, entry.points).Add(4, ranking.ToArray());
+			var ev = new EventBuilder(EvGroupBattle).Add(0, GbGetRanking).Add(1, GroupBattlePoints(group)).Add(2, Int(entry.content, "enemyPoints")).Add(3, entry.points).Add(4, ranking.ToArray());
 			JsonElement reward = entry.content.GetProperty("reward");
 			return (over ? ev.Add(5, TradeParameter(new List<BagItem> { new BagItem { id = Int(reward, "itemId"), count = Int(reward, "count") } }, Int(reward, "gold"))) : ev).ToArray();
 		}
