@@ -280,7 +280,7 @@ namespace GameServer
 						World.Character target = invited != null ? World.FindCharacter(invited) : OtherPlayer(c, request.GetInt(0));
 						List<string> members = MembersOf(request.GetInt(1));
 						int result = target == null ? InviteNotFound : members == null || !members.Contains(c.originalId) ? InviteNotAffiliation
-							: !(members == BondMembers() ? BondLeads(c.originalId) : members[0] == c.originalId) ? InviteNotLeader : BondIdOf(target.originalId) != 0 ? InviteTargetAffiliate
+							: !BondLeads(c.originalId, members) ? InviteNotLeader : BondIdOf(target.originalId) != 0 ? InviteTargetAffiliate
 							: members.Count >= World.bond.GetProperty("memberMax").GetInt32() ? InviteBondLimit : InviteSuccess;
 						if (result == InviteSuccess && invited != null)
 						{
@@ -501,8 +501,7 @@ namespace GameServer
 							foreach (string id in bond)
 							{
 								World.Character m = CharacterOf(id);
-								bool leads = bond == BondMembers() ? BondLeads(id) : bond[0] == id;
-								members.Add(new EventBuilder(0).Add(0, m.objectId).Add(1, m.name).Add(2, 0).Add(3, leads ? 0 : 1).Add(4, string.Empty).Add(5, m.objectId));
+								members.Add(new EventBuilder(0).Add(0, m.objectId).Add(1, m.name).Add(2, 0).Add(3, BondLeads(id, bond) ? 0 : 1).Add(4, string.Empty).Add(5, m.objectId));
 							}
 							answer.Add(1, members.ToArray()).Add(2, c.objectId);
 						}
@@ -1335,9 +1334,11 @@ namespace GameServer
 				.Add(7, _bondZell).Add(8, 0L);
 		}
 
-		private static bool BondLeads(string originalId)
+		/// <summary>Whether the character leads the bond (the world's when none is given): its first member, or in the world's one appointed.</summary>
+		private static bool BondLeads(string originalId, List<string> members = null)
 		{
-			return BondMembers().IndexOf(originalId) == 0 || _bondLeaders.Contains(originalId);
+			members = members ?? BondMembers();
+			return members.IndexOf(originalId) == 0 || members == BondMembers() && _bondLeaders.Contains(originalId);
 		}
 
 		/// <summary>The bond member with this object id (original id), else null.</summary>
@@ -1401,7 +1402,7 @@ namespace GameServer
 				if (b != null)
 				{
 					bondId = b.id;
-					role = b.members[0] == c.originalId ? 0 : 1;
+					role = BondLeads(c.originalId, b.members) ? 0 : 1;
 				}
 			}
 		}
