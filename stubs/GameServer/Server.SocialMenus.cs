@@ -276,8 +276,7 @@ namespace GameServer
 						// the bond's leader invites another player on the map; the server, as him, accepts and he joins; a connected player
 						// is told of it (BondInvite) and answers himself (BondConfirm)
 						string invited;
-						online.TryGetValue(request.GetInt(0), out invited);
-						World.Character target = invited != null ? World.FindCharacter(invited) : OtherPlayer(c, request.GetInt(0));
+						World.Character target = AskedOnMap(c, online, request.GetInt(0), out invited);
 						List<string> members = MembersOf(request.GetInt(1));
 						int result = target == null ? InviteNotFound : members == null || !members.Contains(c.originalId) ? InviteNotAffiliation
 							: !BondLeads(c.originalId, members) ? InviteNotLeader : BondIdOf(target.originalId) != 0 ? InviteTargetAffiliate
@@ -414,14 +413,12 @@ namespace GameServer
 				case ReqPartyInvite:
 					{
 						// the server, as the other player, accepts and joins the party (a character out of the world's party starts it again)
-						World.Character target = OtherPlayer(c, request.GetInt(0));
 						if (PartyOf(c).Count < 2 && !_party.Contains(c.originalId))
 						{
 							_party = new List<string> { c.originalId };
 						}
 						string invited;
-						online.TryGetValue(request.GetInt(0), out invited);
-						target = invited != null ? World.FindCharacter(invited) : target;
+						World.Character target = AskedOnMap(c, online, request.GetInt(0), out invited);
 						byte result = target == null ? PartyNotFoundPlayer : _party.Contains(target.originalId) ? PartyAlreadyJoined
 							: _party.Count >= World.party.GetProperty("max").GetInt32() ? PartyFull : PartySuccess;
 						if (result == PartySuccess && invited != null)
@@ -692,8 +689,7 @@ namespace GameServer
 					{
 						Dealing deal;
 						string asked;
-						online.TryGetValue(request.GetInt(2), out asked);
-						World.Character partner = asked != null ? World.FindCharacter(asked) : OtherPlayer(c, request.GetInt(2));
+						World.Character partner = AskedOnMap(c, online, request.GetInt(2), out asked);
 						int refusal = _deals.ContainsKey(c.originalId) || partner != null && _deals.ContainsKey(partner.originalId) ? DealDifferentTrade : partner == null ? DealPartnerMissing : 0;
 						if (refusal != 0)
 						{
@@ -1273,6 +1269,12 @@ namespace GameServer
 		private static EventBuilder TradeParameter(List<BagItem> items, int gold)
 		{
 			return new EventBuilder(0).Add(44, items.ConvertAll(i => ItemParameter(i, i.count)).ToArray()).Add(41, gold);
+		}
+
+		/// <summary>The player asked on c's map: a connected one (his account into account), else another as the server plays him (null: none).</summary>
+		private static World.Character AskedOnMap(World.Character c, Dictionary<int, string> online, int objectId, out string account)
+		{
+			return online.TryGetValue(objectId, out account) ? World.FindCharacter(account) : OtherPlayer(c, objectId);
 		}
 
 		/// <summary>Another player on the character's map (a map entrant of that type), as a character with a bag; else null.</summary>
