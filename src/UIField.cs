@@ -59,24 +59,10 @@ namespace Briletro
 			uiDungeonExitButton = CreateExitButton(message.fieldMessage.GetMessage(FieldMessage.DUNGEON_EXIT_BUTTON), uiCreator);
 		}
 
-		// 右下のボタンの列の上、マッチング待ち表示の上に出す出口のボタン (はじめは隠す)
+		// マッチング待ち表示の上に出す出口のボタン (はじめは隠す)
 		private static LegacyUIRawImageButton CreateExitButton(string text, LegacyUICreator uiCreator)
 		{
-			UICanvas canvas = UICanvasManager.getInstance().getCanvas((int)UICanvasManager.CANVAS.SYSTEM_BUTTON);
-			var button = new LegacyUIRawImageButton(uiCreator);
-			button.SetParent(canvas.canvasTransform);
-			button.SetAnchor(RectTransformAnchor.LowerRight);
-			button.baseImage.SetImage(UIResource.getResource(UIResource.NUM.TITLE_ILLUST_ALPHA));
-			button.baseImage.SetUVPixel(0, 0, 56, 56);
-			button.baseImage.SetNinePatchBorder(28, 28, 28, 28);
-			button.baseImage.SetColor(UIGlobal.IMAGE_COLOR_BLACK);
-			button.baseImage.SetAlphaColor(0.75f);
-			button.SetSize(240, 56);
-			button.SetColliderSize(240, 80);
-			button.SetTextColor(UIGlobal.NORMAL_TEXT_COLOR_WHITE);
-			button.SetFontSize(20);
-			button.SetTextAlignment(TextAnchor.MiddleCenter);
-			button.SetPosition((int)-canvas.getCoords().getRightX() - 144, (int)canvas.getCoords().getBottomY() + 185);
+			LegacyUIRawImageButton button = UIGroupFinderStateInfo.CreateButton(uiCreator, 185);
 			button.SetText(text);
 			button.SetActive(false);
 			return button;

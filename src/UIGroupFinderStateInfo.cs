@@ -16,23 +16,29 @@ namespace Briletro
 		{
 			_field = field;
 			_message = message;
-			UICanvas canvas = UICanvasManager.getInstance().getCanvas((int)UICanvasManager.CANVAS.SYSTEM_BUTTON);
-			_button = new LegacyUIRawImageButton(uiCreator);
-			_button.SetParent(canvas.canvasTransform);
-			_button.SetAnchor(RectTransformAnchor.LowerRight);
-			_button.baseImage.SetImage(UIResource.getResource(UIResource.NUM.TITLE_ILLUST_ALPHA));
-			_button.baseImage.SetUVPixel(0, 0, 56, 56);
-			_button.baseImage.SetNinePatchBorder(28, 28, 28, 28);
-			_button.baseImage.SetColor(UIGlobal.IMAGE_COLOR_BLACK);
-			_button.baseImage.SetAlphaColor(0.75f);
-			_button.SetSize(240, 56);
-			_button.SetColliderSize(240, 80);
-			_button.SetTextColor(UIGlobal.NORMAL_TEXT_COLOR_WHITE);
-			_button.SetFontSize(20);
-			_button.SetTextAlignment(UnityEngine.TextAnchor.MiddleCenter);
-			// 右下のボタンの列 (高さ 45) の上
-			_button.SetPosition((int)-canvas.getCoords().getRightX() - 144, (int)canvas.getCoords().getBottomY() + 125);
+			_button = CreateButton(uiCreator, 125);
 			Refresh();
+		}
+
+		// 右下のボタンの列 (高さ 45) の上、画面の下端から bottom の高さに出す黒いボタン (この表示と UIField の出口のボタン)
+		public static LegacyUIRawImageButton CreateButton(LegacyUICreator uiCreator, int bottom)
+		{
+			UICanvas canvas = UICanvasManager.getInstance().getCanvas((int)UICanvasManager.CANVAS.SYSTEM_BUTTON);
+			var button = new LegacyUIRawImageButton(uiCreator);
+			button.SetParent(canvas.canvasTransform);
+			button.SetAnchor(RectTransformAnchor.LowerRight);
+			button.baseImage.SetImage(UIResource.getResource(UIResource.NUM.TITLE_ILLUST_ALPHA));
+			button.baseImage.SetUVPixel(0, 0, 56, 56);
+			button.baseImage.SetNinePatchBorder(28, 28, 28, 28);
+			button.baseImage.SetColor(UIGlobal.IMAGE_COLOR_BLACK);
+			button.baseImage.SetAlphaColor(0.75f);
+			button.SetSize(240, 56);
+			button.SetColliderSize(240, 80);
+			button.SetTextColor(UIGlobal.NORMAL_TEXT_COLOR_WHITE);
+			button.SetFontSize(20);
+			button.SetTextAlignment(UnityEngine.TextAnchor.MiddleCenter);
+			button.SetPosition((int)-canvas.getCoords().getRightX() - 144, (int)canvas.getCoords().getBottomY() + bottom);
+			return button;
 		}
 
 		public void SetContentData(int mstGroupFinderId, MasterDatas masterDatas)
