@@ -58,14 +58,13 @@ namespace Briletro
 		{
 			NetworkControllerForWalk netWalk = _field.netField.netWalk;
 			// フィールドを出た・移った: 前のマップのキャラクターを放す (この後の参加が新しいマップのもの)
-			if (netWalk.DropFieldChangeEvents())
+			if (netWalk.DropFieldChangeEvents(out ReplaceFieldEvent replaceField))
 			{
 				_field.RemoveMapCharacters();
-				if (netWalk.replaceField != null && netWalk.replaceField.success)
+				if (replaceField != null && replaceField.success)
 				{
-					_field.userData.inventory.gold.money = netWalk.replaceField.AfterGold;
+					_field.userData.inventory.gold.money = replaceField.AfterGold;
 				}
-				netWalk.replaceField = null;
 			}
 			float start = UnityEngine.Time.realtimeSinceStartup;
 			// Handles at least one event, then stops once 2 ms have passed since the loop began.

@@ -28,7 +28,6 @@ namespace Briletro
 
 		public EntrantCharacter PopEntrantEventForField()
 		{
-			DropFieldChangeEvents();
 			FieldEntrantEvent evt = receiveBuffer.PopEventPacket<FieldEntrantEvent>(EventCode.FieldEntrant);
 			if (evt == null)
 			{
@@ -122,21 +121,20 @@ namespace Briletro
 			receiveBuffer = rest;
 		}
 
-		// フィールドを出た (ExitField) か移った (ReplaceField): そこにいた参加者はいなくなる (あれば true)。移った応答は replaceField に残る
-		// (その AfterGold: ワープの運賃を払ったあとの所持金)
-		public bool DropFieldChangeEvents()
+		// フィールドを出た (ExitField) か移った (ReplaceField): そこにいた参加者はいなくなる (あれば true)。最後に移った応答は replaceField に
+		// (その AfterGold: ワープの運賃を払ったあとの所持金)。参加イベントを取り出す前に呼ぶ
+		public bool DropFieldChangeEvents(out ReplaceFieldEvent replaceField)
 		{
 			bool changed = false;
 			ReplaceFieldEvent replace = null;
+			replaceField = null;
 			while (receiveBuffer.PopEventPacket<ExitFieldEvent>(EventCode.ExitField) != null || (replace = receiveBuffer.PopEventPacket<ReplaceFieldEvent>(EventCode.ReplaceField)) != null)
 			{
-				replaceField = replace ?? replaceField;
+				replaceField = replace;
 				_entrants.Clear();
 				changed = true;
 			}
 			return changed;
 		}
-
-		public ReplaceFieldEvent replaceField;
 	}
 }
