@@ -1473,10 +1473,14 @@ namespace Briletro
 				_rideHarvestIcon = new UIRideHarvestIcon(UICanvasManager.getInstance().getCanvas((int)UICanvasManager.CANVAS.CENTER_ON_FIELD), uiCreator);
 				_rideHarvestIcon.SetActive(false);
 			}
-			_rideHarvestIcon.SetCharacter(GetLeaderCharacter());
-			_rideHarvestIcon.Update();
-			// SetActive clears a push, so only a change is set
 			bool harvest = userData.rideList.IsRiding() && rideHarvestInfo.IsInTimeLimit(fieldContext);
+			// 乗り手の頭の上に置き直すのは出している間だけ
+			if (harvest)
+			{
+				_rideHarvestIcon.SetCharacter(GetLeaderCharacter());
+				_rideHarvestIcon.Update();
+			}
+			// SetActive clears a push, so only a change is set
 			if (_rideHarvestIcon.IsActive() != harvest)
 			{
 				_rideHarvestIcon.SetActive(harvest);
