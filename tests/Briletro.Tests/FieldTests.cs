@@ -147,21 +147,7 @@ namespace Briletro.Tests
 			long goldAfter = field.userData.inventory.gold.money;
 			ItemBag bag = field.userData.inventory.bag;
 			System.Func<FieldMain, int> exp = f => f.saveData.GetCharacterStatus(f.saveData.GetPlayer().id).growth.baseExp;
-			// logout (the system menu's 登出, below the list's touch area until it is dragged up) and a second sign-in (by itself,
-			// as the account signed in before)
-			Play.SideMenu(field, "其他");
-			Play.Frames(20);
-			Play.ClickText("系统", GameObject.Find("SidePanelController").transform);
-			Play.Frames(20);
-			Program.Drag(Object.FindObjectOfType<LegacyUITableView>().gameObject, null, new Vector2(0, 6000), 0);
-			Play.Frames(2);
-			Play.ClickText("登出");
-			Play.Frames(20);
-			Play.ClickText("是");
-			Play.Until(main, () => GameObject.Find("Touch") != null);
-			Play.Click(GameObject.Find("Touch"));
-			Play.Until(main, () => GameObject.Find("btnChooseNorvelin") != null);
-			Play.Click(GameObject.Find("btnChooseNorvelin"));
+			Play.SignInAgain(main, field);
 			// the second field, once the server's bag and status have come
 			FieldMain again = null;
 			Play.Until(main, () => (again = Play.Get(main, "field") as FieldMain) != null && again != field && again.GetState() == FieldState.WalkNormal

@@ -28,16 +28,38 @@ namespace Briletro.Tests
 		{
 			GameMain main = Start();
 			started?.Invoke();
-			Until(main, () => GameObject.Find("Touch") != null);
-			Click(GameObject.Find("Touch"));
-			Until(main, () => GameObject.Find("btnChooseNorvelin") != null);
-			Click(GameObject.Find("btnChooseNorvelin"));
+			Title(main);
 			Until(main, () => GameObject.Find("inputPhoneNumber") != null);
 			Type(GameObject.Find("inputPhoneNumber"), phone);
 			Type(GameObject.Find("inputPW"), "secret");
 			Click(GameObject.Find("btnOK"));
 			Until(main, () => Get(main, "state").ToString() == stateName);
 			return main;
+		}
+
+		// The title's Touch, then its Norvelin sign-in.
+		static void Title(GameMain main)
+		{
+			Until(main, () => GameObject.Find("Touch") != null);
+			Click(GameObject.Find("Touch"));
+			Until(main, () => GameObject.Find("btnChooseNorvelin") != null);
+			Click(GameObject.Find("btnChooseNorvelin"));
+		}
+
+		// Logout (the system menu's 登出, below the list's touch area until it is dragged up, and its 是), then the title's
+		// sign-in again, which the account signed in before passes by itself.
+		public static void SignInAgain(GameMain main, FieldMain field)
+		{
+			SideMenu(field, "其他");
+			Frames(20);
+			ClickText("系统", GameObject.Find("SidePanelController").transform);
+			Frames(20);
+			Program.Drag(Object.FindObjectOfType<LegacyUITableView>().gameObject, null, new Vector2(0, 6000), 0);
+			Frames(2);
+			ClickText("登出");
+			Frames(20);
+			ClickText("是");
+			Title(main);
 		}
 
 		// To the field as 13800000001 (whose character is in world.json, and has seen map 1001's enter script), walking.

@@ -341,15 +341,7 @@ namespace Briletro.Tests
 			Play.Frames(20);
 			Decline(field.sceneList.advertising);
 			Play.Until(main, () => field.GetState() == FieldState.WalkNormal);
-			OpenSystemMenu(field);
-			DragUp(Object.FindObjectOfType<LegacyUITableView>().gameObject, 6000);
-			Play.Click(Row("登出"));
-			Play.Frames(20);
-			Play.Click(ButtonObject(((UIPopupWindow)Play.Get(field.sceneList.logoutMenu, "_alertYesNo")).getButton(1)));
-			Play.Until(main, () => GameObject.Find("Touch") != null);
-			Play.Click(GameObject.Find("Touch"));
-			Play.Until(main, () => GameObject.Find("btnChooseNorvelin") != null);
-			Play.Click(GameObject.Find("btnChooseNorvelin"));
+			Play.SignInAgain(main, field);
 			Play.Until(main, () => Play.Get(main, "field") != null && ((FieldMain)Play.Get(main, "field")).GetState() == FieldState.WalkNormal);
 			field = (FieldMain)Play.Get(main, "field");
 			var clock = System.Diagnostics.Stopwatch.StartNew();
