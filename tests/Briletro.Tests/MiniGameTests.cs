@@ -188,10 +188,8 @@ namespace Briletro.Tests
 		{
 			FieldMain field = Play.ToField(out GameMain main);
 			var queue = new EventPacketQueue();
-			PeerConnection other = NetworkTests.OtherOnMap(queue, out System.Func<bool> pump);
 			// Aira steps on the map (so Rika's client shows her), then invites
-			other.Send(new MoveReq(new Vector3(1f, 0f, 1f), 0f, MoveInterpolation.Walk));
-			Play.Until(main, () => pump() || field.fieldContext.characterManager.GetUserById(101) != null);
+			PeerConnection other = SocialTests.Aira(main, field, queue, out System.Func<bool> pump);
 			other.Send(new AlstCardBattleReq(AlstCardBattleOperationCode.SendBattleInvite) { InviteParam = new AlstCardBattleInviteParameter { targetCharacterId = 102, gameRule = AlstCardBattleRule.Originalrule } });
 			Play.Until(main, () => pump() || (field.sceneList.AlstCardBattleAcceptInviteMenu != null && Play.Get(field.sceneList.AlstCardBattleAcceptInviteMenu, "_alert") != null), 60);
 			var asked = (field.GetState(), ((AlstCardBattleInviteData)Play.Get(field.sceneList.AlstCardBattleAcceptInviteMenu, "_inviteData")).characterName);

@@ -248,7 +248,7 @@ namespace Briletro.Tests
 		}
 
 		// Another connected player (Aira, on a second connection) steps beside Rika, once Rika's field shows her.
-		static PeerConnection Aira(GameMain main, FieldMain field, EventPacketQueue queue, out Func<bool> pump)
+		internal static PeerConnection Aira(GameMain main, FieldMain field, EventPacketQueue queue, out Func<bool> pump)
 		{
 			PeerConnection other = NetworkTests.OtherOnMap(queue, out pump);
 			Func<bool> step = pump;
