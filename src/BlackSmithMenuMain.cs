@@ -200,12 +200,14 @@ namespace Briletro
 			}
 			if (_target == null) {
 				ShowTarget(data.uniqueData);
+				return;
 			}
-			else if (form) {
+			if (form) {
 				_awaken = _awakenList.records[data.allIndex];
 				_info.ShowEquipAwaken(_awaken, _masterDatas);
+				return;
 			}
-			else if (!selected) {
+			if (!selected) {
 				_materials.Remove(data);
 			}
 			else if (!IsMaterial(_page, _target, data.uniqueData, data.masterData)) {
@@ -218,10 +220,8 @@ namespace Briletro
 				}
 				_materials.Add(data);
 			}
-			if (_target != null && !form) {
-				_itemList.SetSelectCnt(_materials.Count);
-				ShowMaterials();
-			}
+			_itemList.SetSelectCnt(_materials.Count);
+			ShowMaterials();
 		}
 
 		/// <summary>The page's materials for the target: exp items, a copy of the target, expand tools, cores, another of the core.</summary>
