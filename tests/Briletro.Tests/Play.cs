@@ -163,7 +163,6 @@ namespace Briletro.Tests
 		{
 			GameObject go = null;
 			Until(null, () => (go = Program.ByText(text, within)) != null);
-			if (go == null) throw new System.ArgumentException("no active button showing " + text);
 			Click(go);
 		}
 
