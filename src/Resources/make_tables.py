@@ -114,7 +114,8 @@ for table in (face, hair, avatar_face, avatar_hair, avatar_top, avatar_bottom, m
 	table()
 # map scripts (MasterScriptEventData v2, one command a row): id timing label logicalOperator conditionType conditionArg1
 # conditionArg2 compOperator compValue executeType executeValue1..5
-def map_script(): write_rows("map_script", 2, "iBbbbiibiBiiiii")
+SCRIPT_EVENT = "iBbbbiibiBiiiii"
+def map_script(): write_rows("map_script", 2, SCRIPT_EVENT)
 map_script()
 # cutscenes (MasterCutsceneData v3): id category categoryID globalFlag flags scriptName title description
 def cutscene(): write_rows("cutscene", 3, "ibihbsuu")
@@ -126,13 +127,13 @@ npc_1001()
 def trigger_1001(): write_rows("trigger_1001", 1, "ibffffffhbbbbifffhiiii", "system")
 trigger_1001()
 # actor scripts (MasterScriptEventData v2, as map_script; timing and execute type unsigned bytes): the NPCs' scripts started when talked to
-def actor_script(): write_rows("actor_script", 2, "iBbbbiibiBiiiii")
+def actor_script(): write_rows("actor_script", 2, SCRIPT_EVENT)
 actor_script()
 # login bonus stamp cards (MasterLoginBonusCardData v2): id fileName image x y width height screen x y moveX moveY columns max nextCard prevCard yobi
 def login_bonus_card(): write_rows("login_bonus_card", 2, "ishhhhhhhhhhhhh")
 login_bonus_card()
 # housing scripts (MasterScriptEventData v2, as actor_script): a housing room's NPC's script when talked to
-def housing_script(): write_rows("housing_script", 2, "iBbbbiibiBiiiii")
+def housing_script(): write_rows("housing_script", 2, SCRIPT_EVENT)
 housing_script()
 # the housing room's gimmicks (MasterMapGimmickData v1): id modelPath modelCategory nameId position rotation(shorts) flags iconType gimmickType triggerType scriptName scriptId
 def gimmick_64(): write_rows("gimmick_64", 1, "isbifffhhhbbbbsi", "system")
