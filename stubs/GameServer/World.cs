@@ -75,6 +75,8 @@ namespace GameServer
 		// the characters' battle: hit points and the battle skills' power (id, power)
 		public JsonElement battle { get; set; }
 		public int[] jobs { get; set; } = new int[0];
+		// the skills (id, level) a character of each job starts with, given to one that has none of its own
+		public Dictionary<int, List<int[]>> jobSkills { get; set; } = new Dictionary<int, List<int[]>>();
 		// what each skill level costs (the same for every skill, as the client's master/skill_level_up.txt): level, gold, item id and count
 		public JsonElement skillLevelUp { get; set; }
 		// every character's partner (the party's second member): its name and job
@@ -163,9 +165,20 @@ namespace GameServer
 						}
 						c.flags[bit >> 3] |= (byte)(1 << (bit & 7));
 					}
+					world.GiveJobSkills(c);
 				}
 			}
 			return world;
+		}
+
+		// A character without skills gets its job's first skills (each its own copy: their levels are kept per character)
+		private void GiveJobSkills(Character c)
+		{
+			List<int[]> skills;
+			if (c.skills.Count == 0 && jobSkills.TryGetValue(c.jobId, out skills))
+			{
+				c.skills = skills.ConvertAll(k => (int[])k.Clone());
+			}
 		}
 
 		/// <summary>The rows of one of the world file's tables by its name (none when it is not there).</summary>
@@ -205,6 +218,7 @@ namespace GameServer
 					++_nextCharacter;
 				}
 				a.characters.Add(new Character { originalId = "c-" + _nextCharacter.ToString("D4"), objectId = 100 + _nextCharacter, name = name, mapId = startMapId });
+				GiveJobSkills(a.characters[a.characters.Count - 1]);
 				return true;
 			}
 		}
