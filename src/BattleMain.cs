@@ -92,6 +92,12 @@ namespace Briletro
 				_characters[i].battleContext.popupReserveList.uiDamageList = _damageList;
 				ShowEnemyStatus(_characters[i]);
 			}
+			// 逃走パネル: そのスキルは逃走コマンド (逃走できない戦闘では押せない)
+			UIBattleEscapePanel escape = uiBattle.uiControlPanel.uiEscapePanel;
+			escape.setSkill(new BattleSkillData(SkillConstant.SKILL_COMMAND_ESCAPE, null));
+			escape.setEnableEscapeMode((regulation & BattleRegulationFlag.EscapeDisabled) == 0);
+			escape.setPosition(0, 0);
+			escape.startOpenAnimation();
 		}
 
 		// 敵の頭上ステータス (名前と体力): 空いている枠に付け、上に横並びにする
@@ -152,6 +158,13 @@ namespace Briletro
 				CreateUI();
 			}
 			if (uiBattle == null || _finished) return;
+			// 逃走パネルが押されたらそのスキル (逃走コマンド) を送る: サーバーが戦闘を終える
+			UIBattleEscapePanel escape = uiBattle.uiControlPanel.uiEscapePanel;
+			if (escape.getPushedFlag())
+			{
+				_field.fieldContext.sendBuffer.SendBattleSelect(_currentCharacterId, escape.getSkill().uniqueId, 0, 0, 0, false, false);
+				escape.startCloseAnimation();
+			}
 			// 押されたパネルのスキルを狙いの敵へ使う (結果はサーバーの行動イベントで届く)
 			UIBattleSkillPanel[] panels = uiBattle.uiControlPanel.uiSkillPanel;
 			for (int i = 0; i < panels.Length; i++)

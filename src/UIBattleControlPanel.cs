@@ -1,5 +1,6 @@
 // Stands in for the missing UIBattleControlPanel: the battle's control panel holding the skill panels (UIBattleSkillPanel), the
-// target locks, the auto-battle button and the current target's element; the skill panels ask it for the panel-wide locks.
+// target locks, the auto-battle button, the escape panel (UIBattleEscapePanel) and the current target's element; the skill panels
+// ask it for the panel-wide locks.
 namespace Briletro
 {
 	public class UIBattleControlPanel : UIBase
@@ -11,6 +12,7 @@ namespace Briletro
 		public UIBattleSkillPanel[] uiSkillPanel;
 		public bool[] uiTargetPanelLock = new bool[TargetCount];
 		public UIMenuButton uiAutoBattleEnabledButton;
+		public UIBattleEscapePanel uiEscapePanel;
 		public ElementalType targetElemental;
 		public float criticalParam;			// クリティカル判定の振れ (-1..1)
 		private bool _allLock;
@@ -31,6 +33,8 @@ namespace Briletro
 			}
 			uiAutoBattleEnabledButton = new UIMenuButton(uiCanvas);
 			addOptionalUIAndInstantiate(uiAutoBattleEnabledButton);
+			uiEscapePanel = new UIBattleEscapePanel(uiCanvas);
+			addOptionalUIAndInstantiate(uiEscapePanel);
 		}
 
 		// どのパネルも押せる状態か

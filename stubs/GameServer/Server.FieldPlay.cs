@@ -13,8 +13,8 @@ namespace GameServer
 	{
 		private const byte ReqChat = 10, ReqBattleSelect = 102, ReqTrySymbolBattle = 249, ReqEnterBattleAck = 255;
 		private const byte EvChat = 10, EvMove = 111, EvFieldLeaving = 93, EvEnterBattle = 196, EvExitBattle = 198, EvBattleEntrant = 126, EvBattleLeaving = 127,
-			EvAction = 102, EvActionFinished = 205;
-		private const int ObjUser = 1, ObjFieldEnemy = 3, EffectDamage = 2;
+			EvAction = 102, EvActionFinished = 205, EvAbleToEnterBattle = 123;
+		private const int ObjUser = 1, ObjFieldEnemy = 3, EffectDamage = 2, SkillCommandEscape = 5;
 		private const byte MoveTeleportation = 2;	// the move's mode: placed there, not walked (MoveInterpolation)
 
 		private class Battle
@@ -70,6 +70,18 @@ namespace GameServer
 						_battles.TryGetValue(account, out battle);
 					}
 					int power = SkillPower(c, request.GetInt(84));
+					// the escape command (the client's SkillConstant.SKILL_COMMAND_ESCAPE) ends the battle; the symbol stays, not to be
+					// fought again by the one who escaped until the map is entered again
+					if (battle != null && request.GetInt(30) == c.objectId && request.GetInt(84) == SkillCommandEscape)
+					{
+						lock (_battles)
+						{
+							_battles.Remove(account);
+						}
+						events.Add(new EventBuilder(EvAbleToEnterBattle).Add(30, battle.enemyId).Add(31, (byte)ObjFieldEnemy).Add(165, false).ToArray());
+						events.Add(new EventBuilder(EvExitBattle).ToArray());
+						break;
+					}
 					if (battle == null || request.GetInt(30) != c.objectId || request.GetInt(32) != battle.enemyId || power == 0)
 					{
 						break;

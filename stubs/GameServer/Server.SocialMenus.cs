@@ -53,8 +53,8 @@ namespace GameServer
 		private const int DealClaimant = 1, DealDifferentTrade = 8, DealPartnerMissing = 9;
 		private const byte DealCancelRequest = 1, DealCancelDontHaveItem = 6, PvPCancel = 0, PvPSuccess = 1, ObjOtherPlayer = 1;
 		private const int DealApproval = 1;
-		// the battle regulation of a duel (BattleRegulationFlag.PvPBattle)
-		private const int PvPRegulation = 1 << 15;
+		// the battle regulation of a duel (BattleRegulationFlag.PvPBattle, EscapeDisabled: a duel is not escaped)
+		private const int PvPRegulation = 1 << 15 | 1 << 7;
 		// the assistant application (its code 1: AssistantReqCode 0 apply, 1 cancel) and its answers (AssistanEventCode); a call for help
 		// (the same codes) matches a waiting assistant (AssistantMatching: map 1, position 2, rotation 3, boss 4, who calls 5), told when the
 		// battle he came for is over
