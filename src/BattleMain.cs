@@ -151,6 +151,13 @@ namespace Briletro
 				{
 					ShowDamage(show.action);
 				}
+				// 操作キャラの行動の演出が済んだ: 使ったパネルは置き換えを待ち、置き換えの無いものはまた選べる
+				UIBattleSkillPanel used = show.attacker != null && show.attacker.NetworkId == _currentCharacterId ? UsingPanel(show.action.actionId) : null;
+				if (used != null)
+				{
+					used.finishUsingSkillAnimation();
+					used.cancelUsingSkillAnimation();
+				}
 				_actions.RemoveAt(0);
 			}
 			if (uiBattle == null && _battleResource.uiSkillUsingEffectResource.IsReady() && _battleResource.uiSkillDecideEffectResource.IsReady())
@@ -172,6 +179,8 @@ namespace Briletro
 				panels[i].calledEveryFrame(this, _field.masterDatas, _field.saveData, _field.userData);
 				if (!panels[i].getPushedFlag() || panels[i].getSkillId() == 0) continue;
 				panels[i].setDecidedFlag(false);
+				// 使用中 (詠唱から置き換えまで) のパネルは押されても使わない
+				if (panels[i].getPanelStep() != UIBattleSkillPanel.SKILLPANEL_STEP.SELECTABLE) continue;
 				Character current = GetCurrentCharacter();
 				InitTarget();
 				Character target = current == null ? null : current.battleContext.GetLookAtTarget();
@@ -179,7 +188,7 @@ namespace Briletro
 				// 戦闘カメラは操作キャラから狙いの敵を見る (スキルの演出が終わるとこのカメラに戻る)
 				CameraManager.SetBattleCameraTarget(current, target);
 				_field.fieldContext.sendBuffer.SendBattleSelect(current.NetworkId, panels[i].getSkillId(), target.NetworkId, 0, 0, false, false);
-				panels[i].setPanelStep(UIBattleSkillPanel.SKILLPANEL_STEP.CAST);
+				panels[i].changeStepUsing();
 			}
 		}
 
@@ -221,6 +230,23 @@ namespace Briletro
 				}
 			}
 			_actions.Add((action, script, attacker, targetIds.Count > 0 ? GetCharacterById(targetIds[0]) : null));
+			// 操作キャラの使ったスキルの置き換え先: パネルはクールダウンの後それに替わる
+			for (int i = 0; attacker != null && attacker.NetworkId == _currentCharacterId && i < action.replaceSkills.Length; i++)
+			{
+				UIBattleSkillPanel panel = UsingPanel(action.replaceSkills[i].usedSkillId);
+				if (panel != null) panel.setReplaceSkill(action.replaceSkills[i]);
+			}
+		}
+
+		// そのスキルを使用中 (詠唱・使用・クールダウン) のパネル
+		private UIBattleSkillPanel UsingPanel(int skillId)
+		{
+			for (int i = 0; uiBattle != null && i < uiBattle.uiControlPanel.uiSkillPanel.Length; i++)
+			{
+				UIBattleSkillPanel panel = uiBattle.uiControlPanel.uiSkillPanel[i];
+				if (panel.getSkillId() == skillId && panel.getPanelStep() > UIBattleSkillPanel.SKILLPANEL_STEP.SELECTABLE) return panel;
+			}
+			return null;
 		}
 
 		// スクリプトの無い行動 (敵の反撃など) のダメージを対象の上に出す

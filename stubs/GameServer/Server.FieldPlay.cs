@@ -133,7 +133,9 @@ namespace GameServer
 		{
 			var effect = new EventBuilder(0).Add(2, EffectDamage).Add(3, damage);
 			var result = new EventBuilder(0).Add(1, targetId).Add(4, new[] { effect });
-			return new EventBuilder(EvAction).Add(30, attackerId).Add(84, actionId).Add(85, targetId).Add(86, new EventBuilder[0]).Add(81, new[] { result }).ToArray();
+			// a skill used comes back to its panel (the used skill replaced by itself); a strike back (action 0) replaces none
+			var replace = actionId == 0 ? new EventBuilder[0] : new[] { new EventBuilder(0).Add(1, actionId).Add(2, actionId) };
+			return new EventBuilder(EvAction).Add(30, attackerId).Add(84, actionId).Add(85, targetId).Add(86, replace).Add(81, new[] { result }).ToArray();
 		}
 
 		// The power the world file gives a battle skill (0: not one of the character's skills)
