@@ -267,12 +267,13 @@ namespace Briletro
 			}
 		}
 
-		// 戦闘の終わりの報酬 (ActionFinishedEvent): お金は財布へ
+		// 戦闘の終わりの報酬 (ActionFinishedEvent): お金は財布へ、経験値は操作キャラへ
 		public void OnRecvActionFinished(ActionFinishedEvent packet)
 		{
 			_result.gold = packet.gold;
 			_result.baseExp = packet.baseExp;
 			_field.userData.inventory.gold.money += packet.gold;
+			_field.saveData.GetCharacterStatus(_currentCharacterId).growth.baseExp += packet.baseExp;
 		}
 
 		// 終わっても届いた行動の演出が済むまでは戦闘のまま
