@@ -974,6 +974,8 @@ namespace Briletro
 			BattleResult result;
 			sceneList.battle.GetResult(out result);
 			bool duel = (sceneList.battle.regulation & BattleRegulationFlag.PvPBattle) != 0;
+			// 戦闘後リザルト要求: 敵パーティと結果をマップスクリプトへ渡す
+			mapScriptPlayer.CallBattleAfterResultRequest(_battleEnemyPartyId, result.resultType);
 			sceneList.battle.Destroy();
 			sceneList.battle = null;
 			netField.VisibleForEndBattle();
