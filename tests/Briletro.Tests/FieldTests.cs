@@ -110,21 +110,16 @@ namespace Briletro.Tests
 
 		// Walking on to the Slime starts the battle (its name and hit points over the battle screen) with the character's own skills;
 		// a skill of the world's it has not learned is refused (nothing happens); a skill's script runs (the camera goes where it puts
-		// it, beside the attacker; the attacker springs back from the target), two skills (25 + 40 against 60) beat it: the gold
-		// comes, the field returns without the symbol, and after logout and a second sign-in the gold and exp won are the character's.
+		// it, beside the attacker; the attacker springs back from the target); a double tap on a panel acts once, and the panel acts
+		// again after its action; two more skills (25 + 25 + 40 against 60) beat it: the gold and exp come at once, the map script hears
+		// of the win (the guide's line), the field returns without the symbol, and after logout and a second sign-in the gold and exp
+		// won are the character's.
 		[Fact]
 		public void SymbolBattleFromTheFieldEndsWithGoldAndTheSymbolGone()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
 			long gold = field.userData.inventory.gold.money;
-			// the stick is pushed toward the Slime as the camera sees it
-			Vector3 way = field.fieldContext.characterManager.GetUserOrEnemyById(7001).Position - field.GetLeaderCharacter().Position;
-			Vector3 forward = CameraManager.Camera.transform.forward;
-			forward.y = 0f;
-			Vector2 stick = new Vector2(Vector3.Dot(way, CameraManager.Camera.transform.right), Vector3.Dot(way, forward.normalized)).normalized * 200f;
-			Play.Drag(field.uiTouchPanel.gameObject, new Vector2(640f, 200f), stick, 45);
-			Play.Until(main, () => field.sceneList.battle != null && field.sceneList.battle.uiBattle != null && field.sceneList.battle.GetCharacterById(7001) != null, 120);
-			BattleMain battle = field.sceneList.battle;
+			BattleMain battle = ToSlimesBattle(main, field);
 			Character slime = battle.GetCharacterById(7001), leader = field.GetLeaderCharacter();
 			int hitPoint = slime.hitPoint;
 			int onHead = battle.uiBattle.uiEnemyStatusOnHead[0].getCharacterId();
@@ -134,6 +129,8 @@ namespace Briletro.Tests
 			Play.Frames(15);
 			int afterRefused = slime.hitPoint;
 			Play.Click(((UIWrapButton)Play.Get(panels[0], "uiButton")).getMainObj().gameObject);
+			Play.Frames(1);
+			Play.Click(((UIWrapButton)Play.Get(panels[0], "uiButton")).getMainObj().gameObject);
 			Play.Until(main, () => leader.skillScriptExecute, 60);
 			float near = Flat(slime.Position - leader.Position).magnitude;
 			Play.Frames(15);
@@ -141,12 +138,19 @@ namespace Briletro.Tests
 			Play.Until(main, () => !leader.skillScriptExecute, 90);
 			float sprung = Flat(slime.Position - leader.Position).magnitude - near;
 			int afterFirst = slime.hitPoint;
+			Play.Until(main, () => panels[0].getPanelStep() == UIBattleSkillPanel.SKILLPANEL_STEP.SELECTABLE, 90);
+			Play.Click(((UIWrapButton)Play.Get(panels[0], "uiButton")).getMainObj().gameObject);
+			Play.Until(main, () => slime.hitPoint < afterFirst && !leader.skillScriptExecute, 120);
+			int afterAgain = slime.hitPoint;
 			Play.Click(((UIWrapButton)Play.Get(panels[1], "uiButton")).getMainObj().gameObject);
 			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 150);
 			Character symbol = field.fieldContext.characterManager.GetUserOrEnemyById(7001);
 			long goldAfter = field.userData.inventory.gold.money;
 			ItemBag bag = field.userData.inventory.bag;
 			System.Func<FieldMain, int> exp = f => f.saveData.GetCharacterStatus(f.saveData.GetPlayer().id).growth.baseExp;
+			int expAfter = exp(field);
+			string line = null;
+			Play.Until(main, () => (line = ScriptTests.TalkLine(field)) != null, 60);
 			Play.SignInAgain(main, field);
 			// the second field, once the server's bag and status have come
 			FieldMain again = null;
@@ -156,13 +160,53 @@ namespace Briletro.Tests
 			int expAgain = exp(again);
 			Play.Stop(main);
 
-			Assert.Equal((60, 60, 35, 7001), (hitPoint, afterRefused, afterFirst, onHead));
+			Assert.Equal((60, 60, 35, 10, 7001), (hitPoint, afterRefused, afterFirst, afterAgain, onHead));
 			Assert.Equal(new[] { 1, 2, 3 }, skills);
 			Assert.True(camera.magnitude < 0.3f, "camera off the script's point by " + camera);
 			Assert.InRange(sprung, 1.2f, 1.8f);
-			Assert.Equal(gold + 10, goldAfter);
+			Assert.Equal((gold + 10, 20), (goldAfter, expAfter));
+			Assert.Equal("Guide：打得好！", line);
 			Assert.Null(symbol);
 			Assert.Equal((gold + 10, 20), (goldAgain, expAgain));
+		}
+
+		// Yui has no skills of her own: her battle offers her job's first skills, and its escape panel ends it (the result Escape);
+		// the Slime stays, and standing by it she is not taken into its battle again.
+		[Fact]
+		public void CharacterWithoutSkillsOfItsOwnFightsWithItsJobsAndEscapes()
+		{
+			GameMain main = Play.SignIn("13800000004", "Field");
+			var field = (FieldMain)Play.Get(main, "field");
+			Play.Until(main, () => field.GetState() == FieldState.LoginBonus);
+			Play.Frames(20);
+			Play.ClickText("OK");
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal);
+			BattleMain battle = ToSlimesBattle(main, field);
+			int[] skills = System.Array.FindAll(System.Array.ConvertAll(battle.uiBattle.uiControlPanel.uiSkillPanel, p => p.getSkillId()), id => id != 0);
+			Play.Click(((UIMenuButton)Play.Get(battle.uiBattle.uiControlPanel.uiEscapePanel, "uiButton")).getUIButton().getMainObj().gameObject);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 90);
+			battle.GetResult(out BattleResult result);
+			Play.Frames(30);
+			FieldState state = field.GetState();
+			bool slime = field.fieldContext.characterManager.GetUserOrEnemyById(7001) != null;
+			Play.Stop(main);
+
+			Assert.Equal(new[] { 1, 2, 3 }, skills);
+			Assert.Equal(BattleResultType.Escape, result.resultType);
+			Assert.Equal(FieldState.WalkNormal, state);
+			Assert.True(slime);
+		}
+
+		// The stick pushed toward the Slime as the camera sees it, until its battle has begun.
+		private static BattleMain ToSlimesBattle(GameMain main, FieldMain field)
+		{
+			Vector3 way = field.fieldContext.characterManager.GetUserOrEnemyById(7001).Position - field.GetLeaderCharacter().Position;
+			Vector3 forward = CameraManager.Camera.transform.forward;
+			forward.y = 0f;
+			Vector2 stick = new Vector2(Vector3.Dot(way, CameraManager.Camera.transform.right), Vector3.Dot(way, forward.normalized)).normalized * 200f;
+			Play.Drag(field.uiTouchPanel.gameObject, new Vector2(640f, 200f), stick, 45);
+			Play.Until(main, () => field.sceneList.battle != null && field.sceneList.battle.uiBattle != null && field.sceneList.battle.GetCharacterById(7001) != null, 120);
+			return field.sceneList.battle;
 		}
 
 		// The Golem (level 20, 500 hit points) strikes back 60 a blow: after two skills the character's 100 hit points are gone and

@@ -8,7 +8,7 @@ namespace Briletro.Tests
 	public class ScriptTests
 	{
 		// The line of the talk window (the popup manager's balloon) shown now.
-		static string TalkLine(FieldMain field)
+		internal static string TalkLine(FieldMain field)
 		{
 			object popup = Play.Get(field.uiCommon.uiPopupMessageManager, "current");
 			return popup == null ? null : (string)Play.Get(Play.Get(popup, "uiMessageWindow"), "text");
