@@ -92,6 +92,12 @@ namespace Briletro
 				_characters[i].battleContext.popupReserveList.uiDamageList = _damageList;
 				ShowEnemyStatus(_characters[i]);
 			}
+			// 逃走パネル: そのスキルは逃走コマンド (逃走できない戦闘では押せない)
+			UIBattleEscapePanel escape = uiBattle.uiControlPanel.uiEscapePanel;
+			escape.setSkill(new BattleSkillData(SkillConstant.SKILL_COMMAND_ESCAPE, null));
+			escape.setEnableEscapeMode((regulation & BattleRegulationFlag.EscapeDisabled) == 0);
+			escape.setPosition(0, 0);
+			escape.startOpenAnimation();
 		}
 
 		// 敵の頭上ステータス (名前と体力): 空いている枠に付け、上に横並びにする
@@ -145,6 +151,13 @@ namespace Briletro
 				{
 					ShowDamage(show.action);
 				}
+				// 操作キャラの行動の演出が済んだ: 使ったパネルは置き換えを待ち、置き換えの無いものはまた選べる
+				UIBattleSkillPanel used = show.attacker != null && show.attacker.NetworkId == _currentCharacterId ? UsingPanel(show.action.actionId) : null;
+				if (used != null)
+				{
+					used.finishUsingSkillAnimation();
+					used.cancelUsingSkillAnimation();
+				}
 				_actions.RemoveAt(0);
 			}
 			if (uiBattle == null && _battleResource.uiSkillUsingEffectResource.IsReady() && _battleResource.uiSkillDecideEffectResource.IsReady())
@@ -152,6 +165,13 @@ namespace Briletro
 				CreateUI();
 			}
 			if (uiBattle == null || _finished) return;
+			// 逃走パネルが押されたらそのスキル (逃走コマンド) を送る: サーバーが戦闘を終える
+			UIBattleEscapePanel escape = uiBattle.uiControlPanel.uiEscapePanel;
+			if (escape.getPushedFlag())
+			{
+				_field.fieldContext.sendBuffer.SendBattleSelect(_currentCharacterId, escape.getSkill().uniqueId, 0, 0, 0, false, false);
+				escape.startCloseAnimation();
+			}
 			// 押されたパネルのスキルを狙いの敵へ使う (結果はサーバーの行動イベントで届く)
 			UIBattleSkillPanel[] panels = uiBattle.uiControlPanel.uiSkillPanel;
 			for (int i = 0; i < panels.Length; i++)
@@ -159,6 +179,8 @@ namespace Briletro
 				panels[i].calledEveryFrame(this, _field.masterDatas, _field.saveData, _field.userData);
 				if (!panels[i].getPushedFlag() || panels[i].getSkillId() == 0) continue;
 				panels[i].setDecidedFlag(false);
+				// 使用中 (詠唱から置き換えまで) のパネルは押されても使わない
+				if (panels[i].getPanelStep() != UIBattleSkillPanel.SKILLPANEL_STEP.SELECTABLE) continue;
 				Character current = GetCurrentCharacter();
 				InitTarget();
 				Character target = current == null ? null : current.battleContext.GetLookAtTarget();
@@ -166,7 +188,7 @@ namespace Briletro
 				// 戦闘カメラは操作キャラから狙いの敵を見る (スキルの演出が終わるとこのカメラに戻る)
 				CameraManager.SetBattleCameraTarget(current, target);
 				_field.fieldContext.sendBuffer.SendBattleSelect(current.NetworkId, panels[i].getSkillId(), target.NetworkId, 0, 0, false, false);
-				panels[i].setPanelStep(UIBattleSkillPanel.SKILLPANEL_STEP.CAST);
+				panels[i].changeStepUsing();
 			}
 		}
 
@@ -208,6 +230,23 @@ namespace Briletro
 				}
 			}
 			_actions.Add((action, script, attacker, targetIds.Count > 0 ? GetCharacterById(targetIds[0]) : null));
+			// 操作キャラの使ったスキルの置き換え先: パネルはクールダウンの後それに替わる
+			for (int i = 0; attacker != null && attacker.NetworkId == _currentCharacterId && i < action.replaceSkills.Length; i++)
+			{
+				UIBattleSkillPanel panel = UsingPanel(action.replaceSkills[i].usedSkillId);
+				if (panel != null) panel.setReplaceSkill(action.replaceSkills[i]);
+			}
+		}
+
+		// そのスキルを使用中 (詠唱・使用・クールダウン) のパネル
+		private UIBattleSkillPanel UsingPanel(int skillId)
+		{
+			for (int i = 0; uiBattle != null && i < uiBattle.uiControlPanel.uiSkillPanel.Length; i++)
+			{
+				UIBattleSkillPanel panel = uiBattle.uiControlPanel.uiSkillPanel[i];
+				if (panel.getSkillId() == skillId && panel.getPanelStep() > UIBattleSkillPanel.SKILLPANEL_STEP.SELECTABLE) return panel;
+			}
+			return null;
 		}
 
 		// スクリプトの無い行動 (敵の反撃など) のダメージを対象の上に出す
@@ -228,12 +267,13 @@ namespace Briletro
 			}
 		}
 
-		// 戦闘の終わりの報酬 (ActionFinishedEvent): お金は財布へ
+		// 戦闘の終わりの報酬 (ActionFinishedEvent): お金は財布へ、経験値は操作キャラへ
 		public void OnRecvActionFinished(ActionFinishedEvent packet)
 		{
 			_result.gold = packet.gold;
 			_result.baseExp = packet.baseExp;
 			_field.userData.inventory.gold.money += packet.gold;
+			_field.saveData.GetCharacterStatus(_currentCharacterId).growth.baseExp += packet.baseExp;
 		}
 
 		// 終わっても届いた行動の演出が済むまでは戦闘のまま
