@@ -30,7 +30,8 @@ namespace GameServer
 		private const byte TradeSuccess = 0, TradeNotFoundQuestRewardId = 50;
 		// sort kinds of the present box page request (SortItemPresentBoxParameter): category (item id) and obtained, asc/desc
 		private const int SortAscendCategory = 0, SortDescendCategory = 1, SortDescendObtained = 3;
-		private const byte LoginBonusDistribution = 6;
+		// the present's kind as the client's LoginBonusType numbers it: the raid's rewards are given as compensation
+		private const byte PresentCompensation = 7;
 		private const byte ReqBuildUp = 39, EvBuildUp = 39;
 		private const byte BuildupSuccess = 0, BuildupItemNotFound = 10, BuildupNotEnoughGold = 11;
 		private const byte ReqBazarSearchItem = 219, EvBazarSearchItem = 224, ReqBazarExhibitBuy = 224, EvBazarExhibitBuy = 232;
@@ -59,6 +60,8 @@ namespace GameServer
 		public class Present
 		{
 			public long boxId;
+			// its kind (LoginBonusType: the login bonus's 0, daily; the world's as world.json gives it)
+			public byte type;
 			public int itemId;
 			public int count;
 			public int gold;
@@ -142,7 +145,7 @@ namespace GameServer
 					{
 						foreach (JsonElement p in World.presents.EnumerateArray())
 						{
-							bag.presents.Add(new Present { boxId = p.GetProperty("boxId").GetInt64(), itemId = Int(p, "itemId"), count = Int(p, "count"), gold = Int(p, "gold") });
+							bag.presents.Add(new Present { boxId = p.GetProperty("boxId").GetInt64(), type = (byte)Int(p, "type"), itemId = Int(p, "itemId"), count = Int(p, "count"), gold = Int(p, "gold") });
 						}
 					}
 					_bags.Add(c, bag);
@@ -1536,14 +1539,14 @@ namespace GameServer
 			return e.ValueKind == JsonValueKind.Object && e.TryGetProperty(name, out v) ? v.GetInt32() : 0;
 		}
 
-		/// <summary>The box's presents as the client's ReferenceDeliveryBoxEvent reads them (each a distribution bonus), with the box's count.</summary>
+		/// <summary>The box's presents as the client's ReferenceDeliveryBoxEvent reads them (each of its own kind), with the box's count.</summary>
 		private static byte[] DeliveryBox(List<Present> presents, int count)
 		{
 			var list = new List<EventBuilder>();
 			foreach (Present p in presents)
 			{
 				var contents = new EventBuilder(0).Add(45, p.itemId).Add(47, p.count).Add(41, p.gold);
-				list.Add(new EventBuilder(0).Add(176, p.boxId).Add(175, LoginBonusDistribution).Add(178, contents));
+				list.Add(new EventBuilder(0).Add(176, p.boxId).Add(175, p.type).Add(178, contents));
 			}
 			return new EventBuilder(EvDeliveryBox).Add(52, list.ToArray()).Add(1, count).ToArray();
 		}

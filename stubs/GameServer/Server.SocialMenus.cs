@@ -393,7 +393,7 @@ namespace GameServer
 							Bag bag = BagOf(c);
 							foreach (JsonElement w in raid.GetProperty("rewards").EnumerateArray())
 							{
-								bag.presents.Add(new Present { boxId = NextBoxId(bag), itemId = Int(w, "itemId"), count = Int(w, "count"), gold = Int(w, "gold") });
+								bag.presents.Add(new Present { boxId = NextBoxId(bag), type = PresentCompensation, itemId = Int(w, "itemId"), count = Int(w, "count"), gold = Int(w, "gold") });
 							}
 						}
 						events.Add(new EventBuilder(ReqRaidReward).Add(1, result).ToArray());

@@ -60,6 +60,7 @@ namespace Briletro.Tests
 			PresentBoxMenuMain menu = null;
 			Play.Until(main, () => (menu = field.sceneList.presentBoxMenu) != null && Play.Get(menu, "_state").ToString() == "Update");
 			int presents = field.userData.presentBox.GetItemCount();
+			string[] counts = { Showing("3个"), Showing("500个") };	// each present's own count
 			ClickLabel("领取");	// the first row: 回复药 x3
 			Play.Frames(10);
 			Play.Click(ButtonOf(((UIMenuButton[])Play.Get(Play.Get(menu, "_trade"), "_buttons"))[0]));
@@ -73,6 +74,7 @@ namespace Briletro.Tests
 			Play.Stop(main);
 
 			Assert.Equal(2, presents);
+			Assert.Equal(new[] { "3个", "500个" }, counts);
 			Assert.Equal(1, left);
 			Assert.Equal(potions + 3, stack);
 			Assert.Equal(FieldState.WalkNormal, state);

@@ -487,6 +487,8 @@ namespace Briletro.Tests
 			ClickText("领取奖励");
 			Play.Until(main, () => field.sceneList.presentBoxMenu != null && Play.Get(field.sceneList.presentBoxMenu, "_state").ToString() == "Update");
 			int presents = field.userData.presentBox.GetItemCount();
+			Play.Frames(10);
+			string box = Shown();
 			ImproveUISidePanelController side = field.fieldContext.uiField.uiImproveSidePanel;
 			bool sidePanel = side.IsActive();
 			Play.Frames(20);
@@ -498,6 +500,7 @@ namespace Briletro.Tests
 			Assert.Contains("|参加人数 3|", list);
 			Assert.Contains("|回复药 ×2|", rewards);
 			Assert.Equal(4, presents);
+			Assert.Contains("|2个|", box);	// the raid's 回复药 ×2, its own count
 			Assert.True(sidePanel);
 			Assert.True(other);
 		}
