@@ -86,6 +86,7 @@ namespace GameServer
 			public List<BagItem> items = new List<BagItem>();
 			public int gold;
 			public int gem;
+			public int casinoMedal;
 			public long nextUniqueId = 1;
 			public List<Present> presents = new List<Present>();
 			// the warehouse: items moved out of the bag keep their unique ids
@@ -121,7 +122,7 @@ namespace GameServer
 
 		private static readonly ConditionalWeakTable<World.Character, Bag> _bags = new ConditionalWeakTable<World.Character, Bag>();
 
-		/// <summary>The character's bag: the world file's items (unique ids their place in the list, from 1) and gold at first.</summary>
+		/// <summary>The character's bag: the world file's items (unique ids their place in the list, from 1), gold, gems and medals at first.</summary>
 		public static Bag BagOf(World.Character c)
 		{
 			lock (_bags)
@@ -129,7 +130,7 @@ namespace GameServer
 				Bag bag;
 				if (!_bags.TryGetValue(c, out bag))
 				{
-					bag = new Bag { gold = World.gold, gem = World.gems };
+					bag = new Bag { gold = World.gold, gem = World.gems, casinoMedal = World.casinoMedal };
 					foreach (JsonElement item in World.items.EnumerateArray())
 					{
 						var added = new BagItem { uniqueId = bag.nextUniqueId++, id = item.GetProperty("id").GetInt32(), count = item.GetProperty("count").GetInt32() };

@@ -275,6 +275,7 @@ namespace GameServer
 		private static void AnswerBlackjack(Packet request, string account, List<byte[]> events)
 		{
 			byte op = Convert.ToByte(request.Parameters.GetValueOrDefault(0, (byte)0));
+			World.Character c = World.FindCharacter(account);
 			BlackjackTable table;
 			_blackjack.TryGetValue(account ?? string.Empty, out table);
 			var answer = new EventBuilder(EvCasinoBlackjack).Add(0, op);
@@ -297,13 +298,13 @@ namespace GameServer
 			case BjPlay:
 				{
 					int bet = request.GetInt(1);
-					if (bet <= 0 || bet > World.casinoMedal)
+					if (bet <= 0 || bet > BagOf(c).casinoMedal)
 					{
 						answer.Add(1, BjNotHaveCost);
 						break;
 					}
 					table.bet = bet;
-					World.casinoMedal -= bet;
+					BagOf(c).casinoMedal -= bet;
 					table.player.Clear();
 					table.dealer.Clear();
 					Deal(table, table.player, 2);
@@ -329,7 +330,7 @@ namespace GameServer
 					answer.Add(1, result).Add(4, got);
 					if (got > 0)
 					{
-						World.casinoMedal += got;
+						BagOf(c).casinoMedal += got;
 						events.Add(answer.ToArray());
 						events.Add(MedalUpdate(got));
 						return;
@@ -378,7 +379,7 @@ namespace GameServer
 					{
 						result = RlFailure;
 					}
-					else if (medal <= 0 || medal > World.casinoMedal)
+					else if (medal <= 0 || medal > BagOf(c).casinoMedal)
 					{
 						result = RlNotHaveBetAmount;
 					}
@@ -390,7 +391,7 @@ namespace GameServer
 					{
 						placed.Add((Convert.ToByte(point.Parameters.GetValueOrDefault(0, (byte)0)), Convert.ToByte(point.Parameters.GetValueOrDefault(1, (byte)0)), medal));
 						room.bets.AddRange(placed);
-						World.casinoMedal -= medal;
+						BagOf(c).casinoMedal -= medal;
 						events.Add(MedalUpdate(-medal));
 					}
 					break;
@@ -407,7 +408,7 @@ namespace GameServer
 					room.bets.Clear();
 					if (back > 0)
 					{
-						World.casinoMedal += back;
+						BagOf(c).casinoMedal += back;
 						events.Add(MedalUpdate(back));
 					}
 					if (op == RlExit)
@@ -433,7 +434,7 @@ namespace GameServer
 					room.state = RlRoomReward;
 					if (got > 0)
 					{
-						World.casinoMedal += got;
+						BagOf(c).casinoMedal += got;
 						events.Add(MedalUpdate(got));
 					}
 				}
@@ -446,7 +447,7 @@ namespace GameServer
 				break;
 			}
 			var bets = placed.ConvertAll(b => new EventBuilder(0).Add(0, b.rule).Add(1, b.index).Add(2, b.medal)).ToArray();
-			var me = new EventBuilder(0).Add(0, c.objectId).Add(1, c.name).Add(2, bets).Add(3, World.casinoMedal);
+			var me = new EventBuilder(0).Add(0, c.objectId).Add(1, c.name).Add(2, bets).Add(3, BagOf(c).casinoMedal);
 			var info = new EventBuilder(0).Add(0, room.id).Add(1, room.state).Add(2, new EventBuilder(0).Add(230, room.endTicks)).Add(3, room.result).Add(4, (byte)RlBetSeconds);
 			events.Add(answer.Add(1, result).Add(2, info).Add(3, new[] { me }).ToArray());
 		}
@@ -502,6 +503,7 @@ namespace GameServer
 			{
 				shop = n.GetProperty("id").GetInt32() == id ? n : shop;
 			}
+			World.Character c = World.FindCharacter(account);
 			if (shop.ValueKind == System.Text.Json.JsonValueKind.Undefined)
 			{
 				events.Add(answer.Add(1, NbNotFound).ToArray());
@@ -529,14 +531,14 @@ namespace GameServer
 					{
 						answerResult = NbBuyLimit;
 					}
-					else if (World.casinoMedal < cost)
+					else if (BagOf(c).casinoMedal < cost)
 					{
 						answerResult = NbNotHaveCost;
 					}
 					else
 					{
 						tickets.Add((picked, false));
-						World.casinoMedal -= cost;
+						BagOf(c).casinoMedal -= cost;
 						events.Add(MedalUpdate(-cost));
 					}
 					list = answerResult == NbSuccess ? tickets.GetRange(tickets.Count - 1, 1) : new List<(byte[], bool)>();
@@ -564,7 +566,7 @@ namespace GameServer
 					{
 						tickets[at] = (picked, true);
 						_exchanged[key] = _exchanged.GetValueOrDefault(key) + 1;
-						World.casinoMedal += medals;
+						BagOf(c).casinoMedal += medals;
 						events.Add(MedalUpdate(medals));
 					}
 					list = new List<(byte[], bool)>();

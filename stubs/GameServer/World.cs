@@ -133,6 +133,7 @@ namespace GameServer
 		public int gold { get; set; }
 		// the gems (paid currency) each character holds at first; shortening a compose takes them
 		public int gems { get; set; }
+		// the casino medals each character holds at first
 		public int casinoMedal { get; set; }
 		// numbers shops: round, tickets an account may buy, price (rising by each ticket), drawn number, medals by digits matched
 		public JsonElement numbers { get; set; }

@@ -264,7 +264,7 @@ namespace Briletro.Tests
 
 		// Job 48: the script's numbers command opens the shop (round 1, 100 medals a ticket, 3 a round); a ticket with a
 		// digit left open is refused, one of 1 2 3 4 is bought (the list holds it, the next costs 150); the exchange command
-		// opens the exchange with the drawn 1 2 3 4, where the ticket's 兑换 pays the four-digit prize (5000 medals).
+		// opens the exchange with the drawn 1 2 3 4, where the ticket's 兑换 pays the four-digit prize (5000 medals), to Rika alone.
 		[Fact]
 		public void NumbersShopSellsPickedTicketsAtRisingCost()
 		{
@@ -308,12 +308,19 @@ namespace Briletro.Tests
 			Play.ClickText("兑换");
 			Play.Until(main, () => field.userData.inventory.casinoMedal.money != medals, 120);
 			int paid = field.userData.inventory.casinoMedal.money;
+			// another character's medals are his own: Aira, entering the field, holds the world's 500
+			var queue = new EventPacketQueue();
+			PeerConnection other = NetworkTests.OtherOnMap(queue, out _);
+			InventoryAllGetEvent aira = null;
+			NetworkTests.Pump(other, queue, () => (aira = queue.PopEventPacket<InventoryAllGetEvent>(EventCode.InventoryAllGet)) != null);
+			other.DisconnectNow();
 			Play.Stop(main);
 
 			Assert.Equal(("1234", 400, 1, 150), (picked, medals, bought, next));
 			Assert.Equal(FieldState.WalkNormal, after);
 			Assert.True(drawn);
 			Assert.Equal(5400, paid);
+			Assert.Equal(500, aira.casinoMedal);
 		}
 
 		// Job 45: the script's housing command opens the housing menu (the free unlocks asked of the server first); 编辑房间
