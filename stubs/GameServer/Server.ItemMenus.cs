@@ -79,6 +79,8 @@ namespace GameServer
 			public int limitBreak;
 			public bool[] slotOpen;
 			public long[] slotJewel;
+			// a mining tool's swings since it was last new
+			public int worn;
 		}
 
 		public class Bag

@@ -1,7 +1,8 @@
-// Stand-in for the game's server: the mini-games' requests (casino blackjack, roulette and numbers, fishing, mining), answered from the world's
-// medals and bag and each account's table, kept while the server runs.
+// Stand-in for the game's server: the mini-games' requests (casino blackjack, roulette and numbers, fishing, mining), answered from the
+// character's medals and bag, the world's bag and each account's table, kept while the server runs.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net.Sockets;
 using System.Text.Json;
 
@@ -222,11 +223,37 @@ namespace GameServer
 				}
 				break;
 			case ReqTryMining:
-				// one swing of the tool (kept) gives the item the client's drop names
-				lock (_used)
+				// one swing of the character's tool gives the reward the client's drop names, as a mining point of the character's map drops
+				// it (world.json miningDrops); the tool wears, and after its endurance (world.json miningTools) one of it is used up
 				{
-					long tool = request.Get(0, 0L);
-					events.Add(ItemCount(tool) > 0 ? ItemUpdate(new EventBuilder(0).Add(44, new[] { Item(0, request.GetInt(1), 1) }), new EventBuilder(0)) : ItemFailure());
+					World.Character c = World.FindCharacter(account);
+					Bag bag = BagOf(c);
+					lock (bag)
+					{
+						BagItem tool = bag.items.Find(x => x.uniqueId == request.Get(0, 0L));
+						JsonElement kind = World.Table("miningTools").FirstOrDefault(t => tool != null && Int(t, "itemId") == tool.id);
+						JsonElement drop = World.Table("miningDrops").FirstOrDefault(d => Int(d, "mapId") == c.mapId && Int(d, "rewardId") == request.GetInt(1));
+						if (kind.ValueKind != JsonValueKind.Object || drop.ValueKind != JsonValueKind.Object)
+						{
+							events.Add(ItemFailure());
+							break;
+						}
+						var lose = new List<EventBuilder>();
+						if (++tool.worn >= Int(kind, "endurance"))
+						{
+							tool.worn = 0;
+							if (--tool.count <= 0)
+							{
+								bag.items.Remove(tool);
+							}
+							lose.Add(ItemParameter(tool, 1));
+						}
+						var get = new List<EventBuilder>();
+						var change = new List<EventBuilder>();
+						PutItem(bag, Int(drop, "itemId"), Int(drop, "count"), change, get);
+						events.Add(new EventBuilder(EvInventoryUpdate).Add(229, InventorySuccess).Add(72, new EventBuilder(0).Add(44, get.ToArray()))
+							.Add(73, new EventBuilder(0).Add(44, lose.ToArray())).Add(74, new EventBuilder(0).Add(44, change.ToArray())).ToArray());
+					}
 				}
 				break;
 			}

@@ -97,6 +97,9 @@ namespace GameServer
 		public JsonElement homePoints { get; set; }
 		// the fishing catches: the drop's reward id the client reports, the item it gives and, for a fish, the fish (master/fish) it is
 		public JsonElement fishDrops { get; set; }
+		// the mining points' drops by map: the reward id the client's drop names, the item and count it gives; the mining tools' endurance
+		public JsonElement miningDrops { get; set; }
+		public JsonElement miningTools { get; set; }
 		// the present box each character starts with: box id, item id and count or gold
 		public JsonElement presents { get; set; }
 		// the raids the characters joined: monster, joiners, whether it fell, first joiner, the rewards (type, item id, count, gold)

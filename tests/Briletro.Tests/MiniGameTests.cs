@@ -25,7 +25,7 @@ namespace Briletro.Tests
 
 		// Jobs 40, 41, 29: a tap on the field with the leader by map 1001's fishing point fishes (a tap on the bite lands the
 		// drop table's catch, a fish: the server takes a bait and gives it, and the fish dictionary shows it caught), by its
-		// mining point mines (confirmed: the server gives the drop).
+		// mining point mines (confirmed: the server gives the drop's reward item, 兽骨, and the pick wears out at its endurance).
 		[Fact]
 		public void FieldTapFishesAndMinesAtTheMapsPoints()
 		{
@@ -48,8 +48,18 @@ namespace Briletro.Tests
 			FieldState mining = field.GetState();
 			Answer((UIPopupWindow)Play.Get(field.sceneList.mining, "_popup"), (int)PopupWindowWithNoYes.StateId.Yes);
 			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
-			int bones = Count(bag, 100002);
+			int[] mined = { Count(bag, 100002), Count(bag, 100004) };
 			FieldState afterMining = field.GetState();
+			// the pick's second swing spends its endurance (2): it is used up, and a third tap finds no tool
+			Play.Click(panel);
+			Answer((UIPopupWindow)Play.Get(field.sceneList.mining, "_popup"), (int)PopupWindowWithNoYes.StateId.Yes);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
+			int[] worn = { Count(bag, 100002), Count(bag, 100004) };
+			Play.Click(panel);
+			Play.Frames(10);
+			bool noTool = Program.ByText("没有采掘工具") != null;
+			Answer((UIPopupWindow)Play.Get(field.sceneList.mining, "_popup"), 0);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
 			Play.NaviMenu(field, "其他");
 			Play.Frames(20);
 			Play.ClickText("图鉴");
@@ -64,7 +74,9 @@ namespace Briletro.Tests
 			Assert.Equal(2, baits);
 			Assert.True(inDictionary);
 			Assert.Equal((FieldState.Mining, FieldState.WalkNormal), (mining, afterMining));
-			Assert.Equal(2, bones);
+			Assert.Equal(new[] { 2, 1 }, mined);
+			Assert.Equal(new[] { 3, 0 }, worn);
+			Assert.True(noTool);
 		}
 
 		// An NPC's script command as the script player runs it (its execute type and first value).
