@@ -1557,6 +1557,12 @@ namespace Briletro
 
 		public void MapChangeForGroupFinderContentExit()
 		{
+			// the content is over: its entry (the exit button, the group finder read it) and the matching started at the entry end
+			groupFinderInfoList.Clear();
+			if (matchingInfo.IsMatching())
+			{
+				matchingInfo.MatchingAbort();
+			}
 			RequestMapChange(_returnMapId, _returnPosition, _returnRotationY);
 		}
 

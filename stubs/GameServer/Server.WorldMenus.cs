@@ -310,14 +310,15 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>Moves the character to the map: it leaves its field (ExitField), then the answer of a field entry: the entry and the map's characters.</summary>
+		/// <summary>Moves the character to the map: it leaves its field (ExitField), then the answer of a field entry: the entry (with the map's
+		/// enter flags) and the map's characters.</summary>
 		private static void EnterMap(World.Character c, int mapId, List<byte[]> events)
 		{
 			events.Add(new EventBuilder(EvExitField).ToArray());
 			Traveled(c);
 			c.mapId = mapId;
 			Traveled(c);
-			events.Add(new EventBuilder(EvEnterField).Add(221, true).Add(17, mapId).Add(0, World.ChannelOf(mapId)).ToArray());
+			events.Add(new EventBuilder(EvEnterField).Add(221, true).Add(17, mapId).Add(0, World.ChannelOf(mapId)).Add(4, World.EnterFlagsOf(mapId)).ToArray());
 			events.AddRange(FieldEntrants(mapId, c));
 		}
 

@@ -505,19 +505,24 @@ namespace Briletro.Tests
 			Assert.True(other);
 		}
 
-		// To the field (and what is to be done there first), then page two's 成就 and the quest menu's 组队招募.
+		// To the field (and what is to be done there first), then the group finder.
 		static FieldMain ToGroupFinder(out GameMain main, Action<GameMain, FieldMain> first = null)
 		{
 			FieldMain field = Play.ToField(out main);
-			GameMain game = main;
 			first?.Invoke(main, field);
+			GroupFinder(main, field);
+			return field;
+		}
+
+		// Page two's 成就, then the quest menu's 组队招募.
+		static void GroupFinder(GameMain game, FieldMain field)
+		{
 			Play.SideMenu(field, "其他");
 			Play.Frames(20);
 			Play.ClickText("成就", GameObject.Find("SidePanelController").transform);
 			Play.Until(game, () => field.sceneList.questMenu != null && Play.Get(field.sceneList.questMenu, "_state").ToString() == "AchieveMenu");
 			Play.Frames(40);
 			Play.ClickText("组队招募", GameObject.Find("SidePanelController").transform);
-			return field;
 		}
 
 		// Job 32: page two's 成就, the quest menu's 组队招募 lists the group finder table's content; 参加 applies (the server's waiting
@@ -586,11 +591,23 @@ namespace Briletro.Tests
 			Play.Frames(10);
 			string ranking = Shown();
 			other.DisconnectNow();
+			// the ranking's 关闭, the reward's 注册 and OK leave the content: no exit button, and the group finder opens again
+			ClickText("关闭");
+			ClickText("注册");
+			ClickText("OK");
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal);
+			bool exit = field.fieldContext.uiField.uiGroupFinderExitButton.button.IsActive();
+			GroupFinder(main, field);
+			Play.Until(main, () => field.sceneList.questMenu != null && Play.Get(field.sceneList.questMenu, "_groupFinderMenu") is GroupFinderMenuMain menu && Play.Get(menu, "stateId").ToString() == "Update");
+			Play.Frames(20);
+			Play.ClickText("关闭", field.fieldContext.uiField.uiImproveSidePanel.GetCurrentSidePanel().GetCloseButton().GetTransform());
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal);
 			Play.Stop(main);
 
 			Assert.Contains("|殿堂对抗战排名|", ranking);
 			Assert.Contains("|我方 20点|对方 10点|", ranking);
 			Assert.Contains("|Aira|20点|Rika|0点|", ranking);
+			Assert.False(exit);
 		}
 
 		// The group finder's list: the matched content's events only (an id of 0 passes), the fix deadline kept when none comes,
