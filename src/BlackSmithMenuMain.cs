@@ -6,7 +6,7 @@ namespace Briletro
 {
 	/// <summary>
 	/// The blacksmith: build equipment up or break its level limit, starting on the page the field asks for. IsBootSystemMenu tells the field whether it was opened from the system menu.
-	/// Each page shows the first commit's item list (LegacyUIBlackSmithItemList) and information panel (LegacyUIBlackSmithInfo):
+	/// Each page shows the item list LegacyUIBlackSmithItemList and the information panel LegacyUIBlackSmithInfo:
 	/// the list's 选择 picks the page's target, the list then shows its materials and the panel the target. Build takes
 	/// materials (items giving exp): their exp raises the level by the equipment's level-up table up to its rarity's cap, each
 	/// level costing the rarity's build gold; the panel's button sends it. Limit break takes a copy of the equipment (the

@@ -125,7 +125,7 @@ namespace Briletro.Tests
 			return field;
 		}
 
-		// Job 20: a tap by the Blacksmith NPC opens the blacksmith; 强化 lists the equipment (the first commit's item list), 铁剑's
+		// Job 20: a tap by the Blacksmith NPC opens the blacksmith; 强化 lists the equipment (LegacyUIBlackSmithItemList), 铁剑's
 		// 选择 shows it in the information panel and lists the materials, 兽骨's 选择 shows the gold it costs (50: rarity 3's build
 		// gold for a level), the panel's 强化 builds it (the server takes the gold and the material and raises the level); 返回 goes back.
 		[Fact]
