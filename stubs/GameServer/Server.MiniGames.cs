@@ -1,7 +1,8 @@
-// Stand-in for the game's server: the mini-games' requests (casino blackjack, roulette and numbers, fishing, mining), answered from the world's
-// medals and bag and each account's table, kept while the server runs.
+// Stand-in for the game's server: the mini-games' requests (casino blackjack, roulette and numbers, fishing, mining), answered from the
+// character's medals and bag, the world's bag and each account's table, kept while the server runs.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net.Sockets;
 using System.Text.Json;
 
@@ -222,11 +223,37 @@ namespace GameServer
 				}
 				break;
 			case ReqTryMining:
-				// one swing of the tool (kept) gives the item the client's drop names
-				lock (_used)
+				// one swing of the character's tool gives the reward the client's drop names, as a mining point of the character's map drops
+				// it (world.json miningDrops); the tool wears, and after its endurance (world.json miningTools) one of it is used up
 				{
-					long tool = request.Get(0, 0L);
-					events.Add(ItemCount(tool) > 0 ? ItemUpdate(new EventBuilder(0).Add(44, new[] { Item(0, request.GetInt(1), 1) }), new EventBuilder(0)) : ItemFailure());
+					World.Character c = World.FindCharacter(account);
+					Bag bag = BagOf(c);
+					lock (bag)
+					{
+						BagItem tool = bag.items.Find(x => x.uniqueId == request.Get(0, 0L));
+						JsonElement kind = World.Table("miningTools").FirstOrDefault(t => tool != null && Int(t, "itemId") == tool.id);
+						JsonElement drop = World.Table("miningDrops").FirstOrDefault(d => Int(d, "mapId") == c.mapId && Int(d, "rewardId") == request.GetInt(1));
+						if (kind.ValueKind != JsonValueKind.Object || drop.ValueKind != JsonValueKind.Object)
+						{
+							events.Add(ItemFailure());
+							break;
+						}
+						var lose = new List<EventBuilder>();
+						if (++tool.worn >= Int(kind, "endurance"))
+						{
+							tool.worn = 0;
+							if (--tool.count <= 0)
+							{
+								bag.items.Remove(tool);
+							}
+							lose.Add(ItemParameter(tool, 1));
+						}
+						var get = new List<EventBuilder>();
+						var change = new List<EventBuilder>();
+						PutItem(bag, Int(drop, "itemId"), Int(drop, "count"), change, get);
+						events.Add(new EventBuilder(EvInventoryUpdate).Add(229, InventorySuccess).Add(72, new EventBuilder(0).Add(44, get.ToArray()))
+							.Add(73, new EventBuilder(0).Add(44, lose.ToArray())).Add(74, new EventBuilder(0).Add(44, change.ToArray())).ToArray());
+					}
 				}
 				break;
 			}
@@ -275,6 +302,7 @@ namespace GameServer
 		private static void AnswerBlackjack(Packet request, string account, List<byte[]> events)
 		{
 			byte op = Convert.ToByte(request.Parameters.GetValueOrDefault(0, (byte)0));
+			World.Character c = World.FindCharacter(account);
 			BlackjackTable table;
 			_blackjack.TryGetValue(account ?? string.Empty, out table);
 			var answer = new EventBuilder(EvCasinoBlackjack).Add(0, op);
@@ -297,13 +325,13 @@ namespace GameServer
 			case BjPlay:
 				{
 					int bet = request.GetInt(1);
-					if (bet <= 0 || bet > World.casinoMedal)
+					if (bet <= 0 || bet > BagOf(c).casinoMedal)
 					{
 						answer.Add(1, BjNotHaveCost);
 						break;
 					}
 					table.bet = bet;
-					World.casinoMedal -= bet;
+					BagOf(c).casinoMedal -= bet;
 					table.player.Clear();
 					table.dealer.Clear();
 					Deal(table, table.player, 2);
@@ -329,7 +357,7 @@ namespace GameServer
 					answer.Add(1, result).Add(4, got);
 					if (got > 0)
 					{
-						World.casinoMedal += got;
+						BagOf(c).casinoMedal += got;
 						events.Add(answer.ToArray());
 						events.Add(MedalUpdate(got));
 						return;
@@ -378,7 +406,7 @@ namespace GameServer
 					{
 						result = RlFailure;
 					}
-					else if (medal <= 0 || medal > World.casinoMedal)
+					else if (medal <= 0 || medal > BagOf(c).casinoMedal)
 					{
 						result = RlNotHaveBetAmount;
 					}
@@ -390,7 +418,7 @@ namespace GameServer
 					{
 						placed.Add((Convert.ToByte(point.Parameters.GetValueOrDefault(0, (byte)0)), Convert.ToByte(point.Parameters.GetValueOrDefault(1, (byte)0)), medal));
 						room.bets.AddRange(placed);
-						World.casinoMedal -= medal;
+						BagOf(c).casinoMedal -= medal;
 						events.Add(MedalUpdate(-medal));
 					}
 					break;
@@ -407,7 +435,7 @@ namespace GameServer
 					room.bets.Clear();
 					if (back > 0)
 					{
-						World.casinoMedal += back;
+						BagOf(c).casinoMedal += back;
 						events.Add(MedalUpdate(back));
 					}
 					if (op == RlExit)
@@ -433,7 +461,7 @@ namespace GameServer
 					room.state = RlRoomReward;
 					if (got > 0)
 					{
-						World.casinoMedal += got;
+						BagOf(c).casinoMedal += got;
 						events.Add(MedalUpdate(got));
 					}
 				}
@@ -446,7 +474,7 @@ namespace GameServer
 				break;
 			}
 			var bets = placed.ConvertAll(b => new EventBuilder(0).Add(0, b.rule).Add(1, b.index).Add(2, b.medal)).ToArray();
-			var me = new EventBuilder(0).Add(0, c.objectId).Add(1, c.name).Add(2, bets).Add(3, World.casinoMedal);
+			var me = new EventBuilder(0).Add(0, c.objectId).Add(1, c.name).Add(2, bets).Add(3, BagOf(c).casinoMedal);
 			var info = new EventBuilder(0).Add(0, room.id).Add(1, room.state).Add(2, new EventBuilder(0).Add(230, room.endTicks)).Add(3, room.result).Add(4, (byte)RlBetSeconds);
 			events.Add(answer.Add(1, result).Add(2, info).Add(3, new[] { me }).ToArray());
 		}
@@ -502,6 +530,7 @@ namespace GameServer
 			{
 				shop = n.GetProperty("id").GetInt32() == id ? n : shop;
 			}
+			World.Character c = World.FindCharacter(account);
 			if (shop.ValueKind == System.Text.Json.JsonValueKind.Undefined)
 			{
 				events.Add(answer.Add(1, NbNotFound).ToArray());
@@ -529,14 +558,14 @@ namespace GameServer
 					{
 						answerResult = NbBuyLimit;
 					}
-					else if (World.casinoMedal < cost)
+					else if (BagOf(c).casinoMedal < cost)
 					{
 						answerResult = NbNotHaveCost;
 					}
 					else
 					{
 						tickets.Add((picked, false));
-						World.casinoMedal -= cost;
+						BagOf(c).casinoMedal -= cost;
 						events.Add(MedalUpdate(-cost));
 					}
 					list = answerResult == NbSuccess ? tickets.GetRange(tickets.Count - 1, 1) : new List<(byte[], bool)>();
@@ -564,7 +593,7 @@ namespace GameServer
 					{
 						tickets[at] = (picked, true);
 						_exchanged[key] = _exchanged.GetValueOrDefault(key) + 1;
-						World.casinoMedal += medals;
+						BagOf(c).casinoMedal += medals;
 						events.Add(MedalUpdate(medals));
 					}
 					list = new List<(byte[], bool)>();

@@ -60,6 +60,7 @@ namespace Briletro.Tests
 			PresentBoxMenuMain menu = null;
 			Play.Until(main, () => (menu = field.sceneList.presentBoxMenu) != null && Play.Get(menu, "_state").ToString() == "Update");
 			int presents = field.userData.presentBox.GetItemCount();
+			string[] counts = { Showing("3个"), Showing("500个") };	// each present's own count
 			ClickLabel("领取");	// the first row: 回复药 x3
 			Play.Frames(10);
 			Play.Click(ButtonOf(((UIMenuButton[])Play.Get(Play.Get(menu, "_trade"), "_buttons"))[0]));
@@ -73,6 +74,7 @@ namespace Briletro.Tests
 			Play.Stop(main);
 
 			Assert.Equal(2, presents);
+			Assert.Equal(new[] { "3个", "500个" }, counts);
 			Assert.Equal(1, left);
 			Assert.Equal(potions + 3, stack);
 			Assert.Equal(FieldState.WalkNormal, state);
@@ -123,7 +125,7 @@ namespace Briletro.Tests
 			return field;
 		}
 
-		// Job 20: a tap by the Blacksmith NPC opens the blacksmith; 强化 lists the equipment (the first commit's item list), 铁剑's
+		// Job 20: a tap by the Blacksmith NPC opens the blacksmith; 强化 lists the equipment (LegacyUIBlackSmithItemList), 铁剑's
 		// 选择 shows it in the information panel and lists the materials, 兽骨's 选择 shows the gold it costs (50: rarity 3's build
 		// gold for a level), the panel's 强化 builds it (the server takes the gold and the material and raises the level); 返回 goes back.
 		[Fact]
