@@ -129,7 +129,8 @@ namespace Briletro.Tests
 
 		// Job 11: map 1001's enter script asks Mio (13800000003) its choice; 不用了 (tag 2) closes the choice, the field walks
 		// again and the script goes on: the guide answers that tag (line 3). The Ferryman's list from the choice table
-		// (master/choice 1): 猜数字's button opens the number prompt, whose keypad's 7 and OK the script answers as right
+		// (master/choice 1): 猜数字's button opens the number prompt, whose 取消 the script does not answer (no guess made) and
+		// whose keypad's 7 and OK it answers as right
 		[Fact]
 		public void ScriptChoiceClosesAndTheScriptAnswersTheTagPicked()
 		{
@@ -144,12 +145,13 @@ namespace Briletro.Tests
 			bool closed = field.sceneList.scriptChoicesMenu == null;
 
 			Play.Walk('d', 120);	// beside the Ferryman
-			Play.Click(GameObject.Find("FieldTouchPanel"));
-			Play.Until(main, () => field.GetState() == FieldState.SelectListMode && Row("猜数字") != null, 60);
-			Play.Click(System.Array.Find(Row("猜数字").transform.parent.GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text == "选择").gameObject);
-			Play.Until(main, () => field.GetState() == FieldState.SelectNumberMode, 60);
-			Play.Frames(10);
-			UIPopupWindow prompt = ((UIScriptChoices)Play.Get(field.sceneList.scriptChoicesMenu, "_uiScriptChoices"))._inputNumber;
+			UIPopupWindow prompt = NumberPrompt(main, field);
+			Play.Click(ButtonObject(prompt.getButton(0)));	// 取消: no guess, no answer
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && !field.sceneList.actorScriptPlayer.IsRun(), 60);
+			bool answeredCancel = false;
+			for (int i = 0; i < 150; i++, Play.Frames(1)) answeredCancel |= Said(field) == "Ferryman：猜错了，是7哦。";
+
+			prompt = NumberPrompt(main, field);
 			Play.Click(((CanvasPartsBase)Play.Get(Play.Get(Play.Get(prompt.getUIInputNumber(), "uiInputTextArea"), "uiButton"), "objButton")).gameObject);
 			Play.Frames(5);
 			var keys = (UIMenuButton[])Play.Get(Play.Get(prompt.getUIInputNumber(), "uiNumberButtons"), "uiButton");
@@ -167,6 +169,18 @@ namespace Briletro.Tests
 			Assert.Equal(FieldState.WalkNormal, state);
 			Assert.Equal("Guide：有需要再来找我。", said);
 			Assert.Equal("Ferryman：猜对了！就是7。", answered);
+			Assert.False(answeredCancel);
+		}
+
+		// The Ferryman talked to (beside him): his list's 猜数字 opens the number prompt
+		private static UIPopupWindow NumberPrompt(GameMain main, FieldMain field)
+		{
+			Play.Click(GameObject.Find("FieldTouchPanel"));
+			Play.Until(main, () => field.GetState() == FieldState.SelectListMode && Row("猜数字") != null, 60);
+			Play.Click(System.Array.Find(Row("猜数字").transform.parent.GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text == "选择").gameObject);
+			Play.Until(main, () => field.GetState() == FieldState.SelectNumberMode, 60);
+			Play.Frames(10);
+			return ((UIScriptChoices)Play.Get(field.sceneList.scriptChoicesMenu, "_uiScriptChoices"))._inputNumber;
 		}
 
 		// Job 34: the album (navi menu 其他, 相册) lists main quest 65, which Rika cleared, by its cutscene (master/cutscene 2);
