@@ -73,19 +73,20 @@ namespace Briletro
 		}
 
 		// 乗り手を騎獣の座席 (master ride_coordinate) に乗せる: 騎乗のモーションは騎獣のモデルを読むときに付く。騎獣が null なら降ろして、乗り手のモデルを読み直す
+		// (乗っていた騎獣がマップ移動で放されていれば、降ろしてから新しいマップの騎獣に乗せる)
 		private void AttachRide(Character rider, Character mount)
 		{
-			if (rider == null || (mount == null ? rider.rideController == null : rider.rideController != null && rider.rideController.GetRideMobCharacterId() == mount.NetworkId))
+			if (rider == null || (mount == null ? rider.rideController == null : rider.rideController != null && rider.rideController.IsRideAttached() && rider.rideController.GetRideMobCharacterId() == mount.NetworkId))
 			{
 				return;
 			}
-			if (mount == null)
+			if (mount == null || rider.rideController != null && !rider.rideController.IsRideAttached())
 			{
 				rider.rideController.Destroy();
 				rider.rideController = null;
 				rider.DestroyModel();
 			}
-			else
+			if (mount != null)
 			{
 				AvatarPetData pet = mount.avatarData != null ? _field.masterDatas.masterAvatarPetData.GetById(mount.avatarData.GetId()) : null;
 				RideCoordinateData seats = pet != null ? _field.masterDatas.masterRideCoordinateData.GetById(pet.rideCoordId) : null;

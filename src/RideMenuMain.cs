@@ -401,9 +401,9 @@ namespace Briletro
         {
             switch (buttonIndex)
             {
-                case UIRideSkinListMenu.WindowButtonIndex.SortFilter:
+                case UIRideSkinListMenu.WindowButtonIndex.Close:
                 {
-                    // ソート・絞込ポップアップ
+                    // 閉じる
                     SoundManager.PlaySE(1001);
                     stateSkin.OnPointerUpRideSkinListWindowButton(buttonIndex);
                     break;

@@ -512,8 +512,7 @@ namespace Briletro
 			Close			= 0,		
 			
 			/// <summary>番兵</summary>
-			Max,
-			SortFilter,
+			Max
 		}
 	
 		//! リストのデータを選択した時のコールバック

@@ -196,6 +196,8 @@ namespace GameServer
 					events.Add(Rides(c, op));
 					if (riding != c.riding)
 					{
+						// a new ride may harvest again
+						c.rideHarvest = 0;
 						events.AddRange(Mount(c));
 					}
 					break;

@@ -14,14 +14,13 @@ namespace GameServer
 
 		/// <summary>
 		/// The ridden mount as the field shows it: riding, a Pet entrant at the rider (parent: the rider, look: the mount's) and
-		/// the rider's RidingInfo naming it; off, RidingInfo 0 and the mount leaving. A new ride may harvest again.
+		/// the rider's RidingInfo naming it; off, RidingInfo 0 and the mount leaving.
 		/// </summary>
 		private static List<byte[]> Mount(World.Character c)
 		{
 			var events = new List<byte[]>();
 			int[] ride = c.rides.Find(r => r[0] == c.activeRide);
 			int mount = c.riding && ride != null ? MountObjectIds + c.objectId : 0;
-			c.rideHarvest = 0;
 			if (mount != 0)
 			{
 				float[] p = c.position ?? new float[3];

@@ -374,8 +374,13 @@ namespace Briletro.Tests
 			int bones = field.userData.inventory.bag.CheckExistCountByMstId(100002);
 			Play.ClickText("注册");
 			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && Showing("下坐骑") != null);
+			Play.Walk('s', 5); Play.Walk('a', 41); Play.Walk('w', 33);	// into trigger 2 at (-10, 0, 8): the old mine (map 1004), riding on
+			Play.Until(main, () => field.fieldContext.mapManager.mapId == 1004 && field.GetState() == FieldState.WalkNormal && leader.IsRiding());
+			Character kept = field.fieldContext.characterManager.GetPetById(leader.rideController.GetRideMobCharacterId());
+			Play.Frames(60);
+			float lookKept = CameraManager.CameraField.Posture.LookAt.y;
 			Play.Click(button);
-			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && Showing("骑乘") != null && Character.IsNullOrDestroy(mount), 120);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && Showing("骑乘") != null && Character.IsNullOrDestroy(kept), 120);
 			Play.Frames(60);
 			bool off = !rika.riding && !field.userData.rideList.IsRiding() && field.userData.rideList.IsRideActive() && leader.rideController == null;
 			float lookAfter = CameraManager.CameraField.Posture.LookAt.y;
@@ -386,11 +391,14 @@ namespace Briletro.Tests
 			Assert.Equal(2.0f, lookRiding - lookBefore, 1);
 			Assert.Equal(3, bones);
 			Assert.True(off);
+			Assert.Equal(leader.NetworkId, kept.parentCharacterId);
+			Assert.Equal(lookRiding, lookKept, 1);
 			Assert.Equal(lookBefore, lookAfter, 1);
 		}
 
 		// Job 50's ride menu (status menu 坐骑): 突破 takes the next break's gold and 突破石 (master/ride_limit_break, the
-		// server's world.json rideLimitBreaks); 外观 opens 红鬃马 for a 红宝石 (ride_open_look, rideLooks) and 更换 puts it on.
+		// server's world.json rideLimitBreaks); 外观 opens 红鬃马 for a 红宝石 (ride_open_look, rideLooks) and 更换 puts it on;
+		// the look list's 关闭 brings the mount list back, the panel's 返回 the status page, whose 返回 the walking field.
 		[Fact]
 		public void RideMenuBreaksTheLimitAndOpensAndSetsALook()
 		{
@@ -407,6 +415,14 @@ namespace Briletro.Tests
 			taps(new[] { "OK", "更换" });
 			Play.Until(main, () => rika.rides[0][3] == 2);
 			int gold = field.userData.inventory.gold.money, stones = field.userData.inventory.bag.CheckExistCountByMstId(100010);
+			Play.Frames(20);
+			Play.ClickText("关闭", GameObject.Find("SkinList").transform);
+			Play.Until(main, () => Showing("坐骑列表") != null);
+			Transform ridePanel = GameObject.Find("SidePanelController").transform.GetChild(1);
+			Play.ClickText("返回", ridePanel);
+			Play.Until(main, () => !ridePanel.gameObject.activeInHierarchy);
+			Play.ClickText("返回");
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
 			Play.Stop(main);
 
 			Assert.Equal(1, limitBreak);
