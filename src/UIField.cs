@@ -139,10 +139,11 @@ namespace Briletro
 				return;
 			}
 			SetPartsActive(false);
-			if (!isSideMenu && uiImproveSidePanel != null)
+			// サイドメニューの画面はサイドパネルに乗る: 先に開いた画面が隠していれば出し直す
+			if ((!isSideMenu || _sidePanelHidden) && uiImproveSidePanel != null)
 			{
-				uiImproveSidePanel.SetActive(false);
-				_sidePanelHidden = true;
+				uiImproveSidePanel.SetActive(isSideMenu);
+				_sidePanelHidden = !isSideMenu;
 			}
 		}
 

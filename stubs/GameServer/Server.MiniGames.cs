@@ -182,13 +182,22 @@ namespace GameServer
 					{
 						objects = _roomObjects[account ?? string.Empty] = new SortedDictionary<int, Packet>();
 					}
+					// a block placed leaves the bag, one taken away (or replaced) comes back
 					foreach (object n in request.Get(0, new object[0]))
 					{
-						objects.Remove(Convert.ToInt32(n));
+						if (objects.Remove(Convert.ToInt32(n), out Packet removed))
+						{
+							PlaceBlock(removed, -1);
+						}
 					}
 					foreach (object o in request.Get(1, new object[0]))
 					{
+						if (objects.TryGetValue(((Packet)o).GetInt(1), out Packet replaced))
+						{
+							PlaceBlock(replaced, -1);
+						}
 						objects[((Packet)o).GetInt(1)] = (Packet)o;
+						PlaceBlock((Packet)o, 1);
 					}
 					events.Add(new EventBuilder(EvHousingFixEditRoom).Add(0, (byte)0).ToArray());
 				}
@@ -243,6 +252,22 @@ namespace GameServer
 			var lose = new EventBuilder(0).Add(44, new[] { Item(uniqueId, World.items[(int)uniqueId - 1].GetProperty("id").GetInt32(), 1) });
 			var get = itemId != 0 ? new EventBuilder(0).Add(44, new[] { Item(0, itemId, count) }) : new EventBuilder(0);
 			return ItemUpdate(get, lose);
+		}
+
+		/// <summary>A room object placed (n 1) or taken away (n -1): the bag's item of its housing object (world.json items housingObject) is used or back.</summary>
+		private static void PlaceBlock(Packet o, int n)
+		{
+			lock (_used)
+			{
+				for (int i = 0; i < World.items.GetArrayLength(); i++)
+				{
+					if (Int(World.items[i], "housingObject") == o.GetInt(0))
+					{
+						_used[i + 1] = _used.GetValueOrDefault(i + 1) + n;
+						return;
+					}
+				}
+			}
 		}
 
 		/// <summary>How many of the bag's item with this unique id are left (0 when there is none).</summary>

@@ -360,7 +360,7 @@ namespace Briletro.Tests
 		}
 
 		// Job 45: Beno's room (visited) has the world's NPC object, its character 管家 (the room's gimmick); a tap by it runs
-		// its housing script, which opens the NPC shop
+		// its housing script, which opens the NPC shop on the side panel; its 关闭 closes it, and the room's 退出 (是) leaves for map 1001
 		[Fact]
 		public void HousingRoomNpcRunsItsScriptWhenTapped()
 		{
@@ -382,6 +382,13 @@ namespace Briletro.Tests
 			Play.Click(GameObject.Find("FieldTouchPanel"));
 			bool run = field.GetState() == FieldState.HousingScript;
 			Play.Until(main, () => field.GetState() == FieldState.NpcShopMode, 60);
+			Play.Frames(20);
+			Play.ClickText("关闭", GameObject.Find("SidePanelController").transform);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
+			Play.ClickText("退出");
+			Play.Frames(30);
+			Play.ClickText("是");
+			Play.Until(main, () => field.fieldContext.mapManager.mapId == 1001 && field.GetState() == FieldState.WalkNormal, 300);
 			Play.Stop(main);
 
 			Assert.True(run);
@@ -462,7 +469,8 @@ namespace Briletro.Tests
 		static bool Shown(string text) => System.Array.Exists(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.gameObject.activeInHierarchy && t.text == text);
 
 		// Job 45: a saved room's objects come back on entry: the server sends them after EnterRoom (HousingRoomDividedTrans)
-		// and the edit mode takes them as the room's blocks (木块 at its cell and turn, counted, its blank model built).
+		// and the edit mode takes them as the room's blocks (木块 at its cell and turn, counted, its blank model built); the block
+		// list has the placed one taken from the bag (4 of 5 left).
 		[Fact]
 		public void HousingRoomEntryBringsBackTheSavedBlocks()
 		{
@@ -482,10 +490,12 @@ namespace Briletro.Tests
 				placed.Add((b.objectId, HousingUtility.GridPositionToObjPosNumber(b.gridPos, size), b.rotY, Play.Get(b, "_gobjBlock") != null));
 			}
 			int counted = edit.currentLocateNumBlock;
+			int left = System.Array.Find(edit.aHousingInventoryItem, x => x.objData.id == 101).stack;
 			Play.Stop(main);
 
 			Assert.Equal(new[] { (101, 23, 1, true) }, placed);
 			Assert.Equal(1, counted);
+			Assert.Equal(4, left);
 		}
 
 		// Undo and redo of housing edits: an undo steps back one command, a new command drops what was undone, the history
