@@ -565,7 +565,8 @@ namespace Briletro
 			}
 			// 見た目 (アバター) の届いたキャラクターはモデルを読みながら動かす (スクリプトの間も: NPC のメッセージはここで読み終わる)
 			fieldContext.characterManager.Update(fieldContext.characterLoader, true);
-			if (MapScriptUpdate())
+			// マップスクリプトが始めた受注クエストのイベントも歩行を止めて回る
+			if (MapScriptUpdate() || QuestScriptUpdate())
 			{
 				return;
 			}
@@ -578,6 +579,8 @@ namespace Briletro
 			if (sceneList.actorScriptPlayer != null && sceneList.actorScriptPlayer.IsRun())
 			{
 				sceneList.actorScriptPlayer.Update();
+				// スクリプトが変えたクエストの状態をサーバーへ (選択肢の画面の間と同じく)
+				SendStoryProgressUpdate();
 				return;
 			}
 			if (OpenTargetMenu())

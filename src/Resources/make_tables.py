@@ -135,6 +135,9 @@ login_bonus_card()
 # housing scripts (MasterScriptEventData v2, as actor_script): a housing room's NPC's script when talked to
 def housing_script(): write_rows("housing_script", 2, SCRIPT_EVENT)
 housing_script()
+# quest scripts (MasterScriptEventData v2, as actor_script): an offered quest's events (map 1001's enter script asks for them)
+def quest_script(): write_rows("quest_script", 2, SCRIPT_EVENT)
+quest_script()
 # the housing room's gimmicks (MasterMapGimmickData v1): id modelPath modelCategory nameId position rotation(shorts) flags iconType gimmickType triggerType scriptName scriptId
 def gimmick_64(): write_rows("gimmick_64", 1, "isbifffhhhbbbbsi", "system")
 gimmick_64()

@@ -26,6 +26,8 @@ namespace GameServer
 		private const int TradeItemUse = 10, TradeQuestReward = 50, TradeComposeStart = 61, TradeComposeShortening = 63, TradeComposeGet = 69;
 		private const int TradeStorage = 120, TradeRecieveDelivery = 248;
 		private const byte InventorySuccess = 0, InventoryFailure = 4;
+		// the story flags' mission area (bytes, as the client's SaveData: day, week, then 8-byte slots of mission id, count, received)
+		private const int MissionFlags = 2496, MissionFlagsEnd = 2624;
 		private const byte InventoryBagIsFull = 1, InventoryNotEnoughMoney = 2;
 		private const byte TradeSuccess = 0, TradeNotFoundQuestRewardId = 50;
 		// sort kinds of the present box page request (SortItemPresentBoxParameter): category (item id) and obtained, asc/desc
@@ -98,6 +100,8 @@ namespace GameServer
 			// the NPC shops' trades done, by quest reward id; the web shop's goods bought, by product id
 			public Dictionary<int, int> charges = new Dictionary<int, int>();
 			public Dictionary<int, int> bought = new Dictionary<int, int>();
+			// the quests and the missions (a day's) whose reward was paid
+			public HashSet<string> rewarded = new HashSet<string>();
 			// the market: the character's exhibits, and the trade-in or exhibit checked and waiting for its fix (null: none)
 			public List<Exhibit> exhibits;
 			public Exhibit pending;
@@ -185,7 +189,7 @@ namespace GameServer
 					break;
 				}
 			case ReqInventoryUpdate when request.GetInt(71) == TradeQuestReward:
-				events.Add(QuestRewardTrade(BagOf(c), request.GetInt(70)));
+				events.Add(QuestRewardTrade(c, BagOf(c), request.GetInt(70)));
 				break;
 			case ReqAlstLottery:
 				Lottery(BagOf(c), request.GetInt(0), request.GetInt(1), events);
@@ -831,10 +835,10 @@ namespace GameServer
 
 		/// <summary>
 		/// One trade of the quest reward: its gold and items are taken from the bag and its rewards put in (a stack held grows,
-		/// else a new item) and the trade counted; refused when the reward is unknown or its limit reached, the bag lacks a cost,
-		/// or a new item finds the bag full.
+		/// else a new item) and the trade counted; refused when the reward is unknown or its limit reached, the quest or mission it
+		/// pays for is not met or paid already, the bag lacks a cost, or a new item finds the bag full.
 		/// </summary>
-		private static byte[] QuestRewardTrade(Bag bag, int id)
+		private static byte[] QuestRewardTrade(World.Character c, Bag bag, int id)
 		{
 			JsonElement reward = QuestReward(id);
 			var ev = new EventBuilder(EvInventoryUpdate).Add(71, TradeQuestReward).Add(70, id);
@@ -846,7 +850,8 @@ namespace GameServer
 			{
 				List<int[]> costs = Pairs(reward, "costItems"), gets = Pairs(reward, "items");
 				int costGold = Int(reward, "costGold");
-				if (Int(reward, "maxCharge") > 0 && bag.charges.GetValueOrDefault(id) >= Int(reward, "maxCharge"))
+				string paysFor = RewardPaysFor(c, bag, reward);
+				if (Int(reward, "maxCharge") > 0 && bag.charges.GetValueOrDefault(id) >= Int(reward, "maxCharge") || paysFor == null)
 				{
 					return ev.Add(229, InventoryFailure).ToArray();
 				}
@@ -877,9 +882,37 @@ namespace GameServer
 				}
 				bag.gold += Int(reward, "gold") - costGold;
 				bag.charges[id] = bag.charges.GetValueOrDefault(id) + 1;
+				bag.rewarded.Add(paysFor);
 				return ev.Add(229, InventorySuccess).Add(72, new EventBuilder(0).Add(44, get.ToArray()).Add(41, Int(reward, "gold")))
 					.Add(73, new EventBuilder(0).Add(44, lose.ToArray()).Add(41, costGold)).Add(74, new EventBuilder(0).Add(44, change.ToArray())).ToArray();
 			}
+		}
+
+		/// <summary>
+		/// What a quest's or mission's reward pays for (world.json questRewards questFlag: the quest's clear flag; mission and its
+		/// missionCount), met as the story flags the client sent have it (the mission's slot in their mission area: id, count) and
+		/// not paid yet (a mission once a day): its key, kept as paid; "" for a reward of neither, null when none is met and unpaid.
+		/// </summary>
+		private static string RewardPaysFor(World.Character c, Bag bag, JsonElement reward)
+		{
+			int flag = Int(reward, "questFlag"), mission = Int(reward, "mission");
+			if (flag == 0 && mission == 0)
+			{
+				return string.Empty;
+			}
+			if (flag != 0 && c.flags.Length > flag >> 3 && (c.flags[flag >> 3] & 1 << (flag & 7)) != 0 && !bag.rewarded.Contains("quest " + flag))
+			{
+				return "quest " + flag;
+			}
+			for (int at = MissionFlags + 8; mission != 0 && at + 8 <= System.Math.Min(MissionFlagsEnd, c.flags.Length); at += 8)
+			{
+				string key = "mission " + mission + " day " + System.BitConverter.ToInt32(c.flags, MissionFlags);
+				if (System.BitConverter.ToInt16(c.flags, at) == mission && System.BitConverter.ToInt32(c.flags, at + 2) >= Int(reward, "missionCount") && !bag.rewarded.Contains(key))
+				{
+					return key;
+				}
+			}
+			return null;
 		}
 
 		/// <summary>

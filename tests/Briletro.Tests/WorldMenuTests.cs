@@ -78,18 +78,30 @@ namespace Briletro.Tests
 			Assert.False(left);
 		}
 
-		// Job 31: the Guide offers quest 66, the Innkeeper's script shows its message, clears it and opens its reward screen,
-		// whose 注册 takes the reward (quest reward 1003: gold 100 and 回复药). 成就 (second side panel page) opens the quest
+		// Job 31: the Guide offers quest 66 (map 1001 entered again, its quest script has the Guide remind of it), the Innkeeper's
+		// script shows its message, clears it and opens its reward screen,
+		// whose 注册 takes the reward (quest reward 1003: gold 100 and 回复药; the server pays it only for the quest cleared, or the
+		// day's chat mission met, and once). 成就 (second side panel page) opens the quest
 		// menu on the achievements the server lists with their progress; a met one's 领取 shows its reward, whose 领取
 		// button takes it (gold and item to the bag), and the row moves to the achieved list; a second claim of it is refused
 		[Fact]
 		public void AchievementRewardIsTakenOnceAndMovesToTheAchievedList()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
+			field.fieldContext.sendBuffer.SendQuestRewardInventory(1003);	// neither quest 66 cleared nor the chat mission met: refused
+			Play.Frames(30);
+			int goldUnmet = field.userData.inventory.gold.money;
 			Play.Walk('a', 60); Play.Walk('w', 60); Play.Walk('d', 15);	// beside the Guide
 			Play.Click(GameObject.Find("FieldTouchPanel"));
 			Play.Until(main, () => field.saveData.IsQuestOffer(66) && !field.sceneList.actorScriptPlayer.IsRun(), 60);
-			Play.Walk('a', 45); Play.Walk('s', 40);	// beside the Innkeeper
+			Play.Walk('a', 106); Play.Walk('w', 62);	// into trigger 2 (the old mine, map 1004), its exit button's 是 back to map 1001
+			Play.Until(main, () => field.fieldContext.mapManager.mapId == 1004 && field.GetState() == FieldState.WalkNormal);
+			Play.Frames(5);
+			Play.Click(field.fieldContext.uiField.uiDungeonExitButton);
+			Play.Frames(20);
+			Play.ClickText("是");
+			Play.Until(main, () => Said(field) == "Guide：旅店在镇子西边，别忘了去找旅店老板。" && field.GetState() == FieldState.WalkNormal, 300);
+			Play.Walk('a', 90); Play.Walk('w', 20);	// beside the Innkeeper
 			Play.Click(GameObject.Find("FieldTouchPanel"));
 			Play.Until(main, () => Row("你是来帮忙的吧？谢谢你！这是一点谢礼。") != null, 60);
 			Play.Frames(10);
@@ -98,6 +110,9 @@ namespace Briletro.Tests
 			Play.ClickText("注册");
 			Play.Until(main, () => field.userData.inventory.gold.money == 1100 && field.GetState() == FieldState.WalkNormal, 120);
 			bool cleared = field.saveData.IsQuestComplete(66) && !field.saveData.IsQuestOffer(66);
+			field.fieldContext.sendBuffer.SendQuestRewardInventory(1003);	// paid already: refused
+			Play.Frames(30);
+			int goldPaid = field.userData.inventory.gold.money;
 
 			Play.SideMenu(field, "其他");
 			Play.Frames(20);
@@ -120,6 +135,7 @@ namespace Briletro.Tests
 			Play.Stop(main);
 
 			Assert.True(cleared);
+			Assert.Equal((1000, 1100), (goldUnmet, goldPaid));
 			Assert.Equal(1200, gold);
 			Assert.Equal(7, potions);
 			Assert.False(metRowLeft);
