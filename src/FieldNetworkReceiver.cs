@@ -201,6 +201,7 @@ namespace Briletro
 			{
 				character.SetNextPosition(ToVector3(packet.position));
 				character.SetNextRotation(Quaternion.Euler(0.0f, packet.rotationY, 0.0f));
+				character.SetNextMotion(packet.moveMode == MoveInterpolation.Walk ? CharacterMotionStateType.Walk : CharacterMotionStateType.Run);
 			}
 		}
 

@@ -152,10 +152,11 @@ namespace Briletro
 			else SetStatus(status);
 		}
 
-		/// <summary>入力欄の文字を送る</summary>
+		/// <summary>入力欄の文字を送る (キーボードは閉じてフィールドへ返す)</summary>
 		void Send()
 		{
 			string text = _textField.GetText();
+			if (_status == UILogWindowController.ChangingChatStatus.ShowingKeyboard) ChangeStatus(UILogWindowController.ChangingChatStatus.Chat);
 			if (string.IsNullOrEmpty(text)) return;
 			ClearText();
 			if (OnAddTextAct != null) OnAddTextAct(text);

@@ -187,12 +187,12 @@ namespace GameServer
 		}
 
 		/// <summary>The account's move, to the other players on its map (each first told of the character once).</summary>
-		private static void BroadcastMove(string account)
+		private static void BroadcastMove(string account, byte mode)
 		{
 			World.Character c = World.FindCharacter(account);
 			if (c != null)
 			{
-				Broadcast(account, c.mapId, Move(c, 0));
+				Broadcast(account, c.mapId, Move(c, mode));
 			}
 		}
 

@@ -218,7 +218,7 @@ namespace GameServer
 					if (position != null)
 					{
 						World.MoveCharacter(account, new[] { position.Get(158, 0f), position.Get(159, 0f), position.Get(160, 0f) }, request.Get(113, 0f));
-						BroadcastMove(account);
+						BroadcastMove(account, (byte)request.GetInt(164));
 						byte[] harvest = RideHarvestNear(World.FindCharacter(account));
 						if (harvest != null)
 						{

@@ -67,13 +67,14 @@ namespace Briletro.Tests
 		}
 
 		// Another player (a second connection on map 1001) sees the leader's walk as moves the server keeps, and the two chat
-		// (keys pressed while the chat's keyboard is closed walk and do not go into the chat; typed into the chat, they do not walk).
+		// (keys pressed while the chat's keyboard is closed walk and do not go into the chat; typed into the chat, they do not walk;
+		// once the line is sent the stick walks again); her run shows on the leader's screen.
 		[Fact]
 		public void WalkAndChatReachAnotherPlayerOnTheMap()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
 			var queue = new EventPacketQueue();
-			PeerConnection other = NetworkTests.OtherOnMap(queue, out System.Func<bool> pump);
+			PeerConnection other = SocialTests.Aira(main, field, queue, out System.Func<bool> pump);
 
 			Play.Drag(field.uiTouchPanel.gameObject, new Vector2(640f, 200f), new Vector2(0f, 200f), 20);
 			MoveEvent move = null;
@@ -96,7 +97,12 @@ namespace Briletro.Tests
 			ChatEvent chat = null;
 			Play.Until(main, () => pump() || (chat = queue.PopEventPacket<ChatEvent>(EventCode.Chat)) != null, 60);
 			Vector3 typed = field.GetLeaderCharacter().Position;
+			Play.Drag(field.uiTouchPanel.gameObject, new Vector2(640f, 200f), new Vector2(0f, -200f), 10);
+			Vector3 sent = field.GetLeaderCharacter().Position;
 			var log = field.saveData.chatLogMessages.records.ConvertAll(r => r.msg);
+			other.Send(new MoveReq(new Vector3(1.4f, 0f, -2f), 0f, MoveInterpolation.Run));
+			Character aira = field.fieldContext.characterManager.GetUserById(101);
+			Play.Until(main, () => pump() || Vector3.Distance(aira.Position, new Vector3(1.4f, 0f, -2f)) < 0.5f, 200);
 			other.DisconnectNow();
 			Play.Stop(main);
 
@@ -106,6 +112,7 @@ namespace Briletro.Tests
 			Assert.Equal(("Rika", "Good morning 42"), (chat.name, chat.message));
 			Assert.Equal(new[] { "hi", "Good morning 42" }, log.FindAll(m => m == "hi" || m == "Good morning 42"));
 			Assert.Equal((typing.x, typing.z), (typed.x, typed.z));
+			Assert.True(sent.z < typed.z - 0.5f);	// the stick walks again once the line is sent
 		}
 
 		// Walking on to the Slime starts the battle (its name and hit points over the battle screen) with the character's own skills;
