@@ -706,7 +706,7 @@ namespace Briletro
 		}
 
 		// リーダーの操作: 入力 (タッチのドラッグ、キー) の向きへ歩かせる
-		private void UpdateLeaderInput(Character leader)
+		public void UpdateLeaderInput(Character leader)
 		{
 			// チャットのキーボードが出ている間、キーはチャットの入力 (リーダーは動かさない)
 			bool typing = fieldContext.uiLogWindowController.getChatStatus() == UILogWindowController.ChangingChatStatus.ShowingKeyboard;

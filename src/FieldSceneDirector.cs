@@ -107,6 +107,7 @@ namespace Briletro
 					return;
 
 				_field.sceneList.harvestTutorial.Update();
+				_field.UpdateLeaderInput(_field.GetLeaderCharacter());
 				// Story progress is sent every frame of this tutorial, not only on finish.
 				_field.SendStoryProgressUpdate();
 

@@ -156,7 +156,7 @@ namespace Briletro.Tests
 			Assert.True(ended);
 		}
 
-		// 采集: the leader is put beside the tutorial's harvest point; a tap opens the trade
+		// 采集: the leader is put beside the tutorial's harvest point and walks by the stick; a tap opens the trade
 		// (兽骨 ×3; the hints closed), its OK plays the clear title and asks the quest reward, whose answer ends it.
 		[Fact]
 		public void HarvestTutorialEndsWithTheTradeAndTheQuestReward()
@@ -165,6 +165,9 @@ namespace Briletro.Tests
 			int potions = field.userData.inventory.bag.CheckExistCountByMstId(100001);
 			Play.Until(main, () => field.sceneList.harvestTutorial != null && (int)Play.Get(field.sceneList.harvestTutorial, "_step") == 1, 300);
 			Play.Frames(60);
+			Vector3 placed = field.GetLeaderCharacter().Position;
+			Play.Drag(field.uiTouchPanel.gameObject, new Vector2(640f, 200f), new Vector2(0f, 200f), 5);
+			Vector3 walked = field.GetLeaderCharacter().Position;
 			Tap(field, new Vector2(Screen.width * 0.5f, Screen.height * 0.5f));
 			Play.Frames(10);
 			string trade = Texts();
@@ -175,6 +178,7 @@ namespace Briletro.Tests
 			int rewarded = field.userData.inventory.bag.CheckExistCountByMstId(100001);
 			Play.Stop(main);
 
+			Assert.True(walked.z > placed.z + 0.2f);	// the stick walks her toward the point
 			Assert.Contains("兽骨", trade);
 			Assert.True(ended);
 			Assert.Equal(potions + 1, rewarded);	// quest reward 1001's potion
