@@ -60,7 +60,7 @@ namespace Briletro
 			visibleHeadButton.SetParent(parent);
 		}
 
-		// パーティ全員分の表示初期化フラグ
+		// パーティ全員分の表示初期化フラグと、フィールドでの位置・向き・大きさ
 		private LegacyUICharacterStoreData[] CreateCharacterStoreDatas()
 		{
 			LegacyUICharacterStoreData[] datas = new LegacyUICharacterStoreData[_context.saveData.characterDatas.Length];
@@ -68,6 +68,8 @@ namespace Briletro
 			{
 				datas[i] = new LegacyUICharacterStoreData();
 				datas[i].characterId = _context.saveData.characterDatas[i].id;
+				datas[i].character = _context.characterManager.GetUserById(datas[i].characterId);
+				if (datas[i].character != null) { datas[i].position = datas[i].character.Position; datas[i].rotation = datas[i].character.Rotation; datas[i].scale = datas[i].character.GetScale(); }
 			}
 			return datas;
 		}
@@ -125,6 +127,11 @@ namespace Briletro
 
 		public void Destroy()
 		{
+			// 表示に使ったフィールドのキャラを元の位置・向き・大きさへ戻す
+			foreach (LegacyUICharacterStoreData data in characterLoadAndGesture.characterStoreDatas ?? new LegacyUICharacterStoreData[0])
+			{
+				if (data.character != null) { data.character.Position = data.position; data.character.Rotation = data.rotation; data.character.SetScale(data.scale); }
+			}
 			if (bg != null) { bg.Destroy(); bg = null; }
 			if (characterLoadAndGesture.modelDragArea != null) { Object.DestroyImmediate(characterLoadAndGesture.modelDragArea.gameObject); characterLoadAndGesture.modelDragArea = null; }
 			if (uiCharacterSelect != null) { uiCharacterSelect.Destroy(); uiCharacterSelect = null; }

@@ -16,11 +16,12 @@ namespace Briletro.Tests
 		}
 
 		// Job 13 from the side panel: the status page (profile, money), the equip page's weapon slot lists the bag's sword,
-		// a touch previews on the model and 装备 equips (the server keeps it); Back closes the menu to the field.
+		// a touch previews on the model and 装备 equips (the server keeps it); Back closes the menu to the field, the leader as she stood.
 		[Fact]
 		public void StatusMenuShowsTheProfileAndTheEquipPageListsTheBag()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
+			Vector3 stood = field.GetLeaderCharacter().Position;
 			Play.StatusMenu(main, field);
 			Play.Frames(10);
 			bool profile = Showing("Rika") != null && Showing("1,000") != null;
@@ -39,6 +40,8 @@ namespace Briletro.Tests
 			Play.ClickText("返回");
 			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
 			FieldState state = field.GetState();
+			Vector3 back = field.GetLeaderCharacter().Position;
+			float scale = field.GetLeaderCharacter().GetScale();
 			Play.Stop(main);
 
 			Assert.True(profile);
@@ -47,6 +50,7 @@ namespace Briletro.Tests
 			Assert.Equal("铁剑", slot);
 			Assert.Equal(3, serverWeapon);
 			Assert.Equal(FieldState.WalkNormal, state);
+			Assert.Equal((stood.x, stood.z, 1f), (back.x, back.z, scale));	// the leader back where and as she stood
 		}
 
 		// Job 13's equip templates from the equip page's 装备模板 (the server's list, none yet): 保存模板 saves the equipment worn
