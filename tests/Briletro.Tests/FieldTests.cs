@@ -91,7 +91,7 @@ namespace Briletro.Tests
 			other.Send(new ChatReq("hi", ChatType.Say, 101));
 			Play.Until(main, () => pump() || field.saveData.chatLogMessages.records.Exists(r => r.msg == "hi"), 60);
 			Play.Keys("ww");
-			Play.Click(GameObject.Find("ChatInputBar(Clone)"));
+			Play.Click(GameObject.Find("ChatInputBar(Clone)/TextField"));
 			Vector3 typing = field.GetLeaderCharacter().Position;
 			Play.Keys("Good morning 42");
 			ChatEvent chat = null;
