@@ -265,6 +265,16 @@ namespace GameServer
 			return new[] { new EventBuilder(0).Add(176, boxId).Add(175, (byte)0).Add(177, (byte)Int(b, "card")).Add(178, contents) };
 		}
 
+		/// <summary>The comeback campaign's gift (its topic's items) put in the account's character's present box, a present each.</summary>
+		public static void GrantComeback(string account, JsonElement topic)
+		{
+			Bag bag = BagOf(World.FindCharacter(account));
+			foreach (int[] item in Pairs(topic, "items"))
+			{
+				bag.presents.Add(new Present { boxId = NextBoxId(bag), itemId = item[0], count = item[1] });
+			}
+		}
+
 		private static EventBuilder NoticeBoardText(string text, string name, int poster, World.Character reader)
 		{
 			return new EventBuilder(0).Add(107, text).Add(108, poster == reader.objectId).Add(91, name).Add(101, poster);

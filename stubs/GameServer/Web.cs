@@ -154,7 +154,8 @@ namespace GameServer
 
 		/// <summary>The world's topics for the form's account (garnorex_id) that it has not hidden: the list (the comeback
 		/// campaign's topic only when its topic_id is asked), a topic hidden (TopicHide: the next lists leave it out), or the
-		/// comeback check (the account's comeback topic and its days away).</summary>
+		/// comeback check (the account's comeback topic when it had been away at least its days at its latest sign-in: the days,
+		/// and the topic's gift granted into the present box once).</summary>
 		private static byte[] Topics(string path, System.Collections.Specialized.NameValueCollection form)
 		{
 			string account = form["garnorex_id"] ?? string.Empty;
@@ -171,20 +172,24 @@ namespace GameServer
 					return Text("{\"result\":true}");
 				}
 				var topics = new List<string>();
+				World.Account away = Server.World.accounts.Find(a => a.id == account);
 				foreach (JsonElement t in Server.World.topics.EnumerateArray())
 				{
 					int id = t.GetProperty("topic_id").GetInt32();
 					bool to = t.GetProperty("to").EnumerateArray().Any(a => a.GetString() == account);
 					JsonElement days;
 					bool comeback = t.TryGetProperty("comebackDays", out days);
-					bool asked = path.EndsWith("/comeback_reward_grant/") ? comeback : form["topic_id"] != null ? form["topic_id"] == id.ToString() : !comeback;
+					bool asked = path.EndsWith("/comeback_reward_grant/") ? comeback && away?.daysAway >= days.GetInt32() : form["topic_id"] != null ? form["topic_id"] == id.ToString() : !comeback;
 					if (!to || hidden.Contains(id) || !asked)
 					{
 						continue;
 					}
 					if (path.EndsWith("/comeback_reward_grant/"))
 					{
-						return Text("{\"is_comeback\":true,\"topic_id\":" + id + ",\"elapsed_days\":" + days.GetInt32() + "}");
+						Server.GrantComeback(account, t);
+						int elapsed = away.daysAway;
+						away.daysAway = 0;
+						return Text("{\"is_comeback\":true,\"topic_id\":" + id + ",\"elapsed_days\":" + elapsed + "}");
 					}
 					topics.Add(t.GetRawText());
 				}

@@ -62,6 +62,10 @@ namespace GameServer
 		{
 			public string id { get; set; }
 			public List<Character> characters { get; set; } = new List<Character>();
+			// the days since the account's last sign-in when the world starts (world file); then, kept while the server runs, the days
+			// it had been away at its latest sign-in (0 once the comeback gift is granted) and that sign-in's time
+			public int daysAway { get; set; }
+			public System.DateTime lastSignIn = System.DateTime.UtcNow;
 		}
 
 		public int minimumNetworkVersion { get; set; }
@@ -106,7 +110,8 @@ namespace GameServer
 		public JsonElement achievements { get; set; }
 		public JsonElement loginBonus { get; set; }
 		// the web's topics (topic_id, the accounts they are for, title, text, button, category: the page it opens as the client's
-		// AdvertisingResult); one with comebackDays is the comeback campaign's, for an account away that many days
+		// AdvertisingResult); one with comebackDays is the comeback campaign's, for an account away that many days or more, with its
+		// gift (items as [id, count])
 		public JsonElement topics { get; set; }
 		// objects the world places in characters' housing rooms: the owner's character id and the objects ([object id, grid number, rotation])
 		public JsonElement roomObjects { get; set; }
@@ -152,6 +157,7 @@ namespace GameServer
 			World world = JsonSerializer.Deserialize<World>(File.ReadAllText(path));
 			foreach (Account a in world.accounts)
 			{
+				a.lastSignIn = a.lastSignIn.AddDays(-a.daysAway);
 				world._nextCharacter += a.characters.Count;
 				foreach (Character c in a.characters)
 				{
@@ -206,6 +212,20 @@ namespace GameServer
 				}
 				a.characters.Add(new Character { originalId = "c-" + _nextCharacter.ToString("D4"), objectId = 100 + _nextCharacter, name = name, mapId = startMapId });
 				return true;
+			}
+		}
+
+		/// <summary>Keeps the account's sign-in: the days away since its last one, and now as its last.</summary>
+		public void SignIn(string accountId)
+		{
+			lock (this)
+			{
+				Account a = accounts.Find(x => x.id == accountId);
+				if (a != null)
+				{
+					a.daysAway = (int)(System.DateTime.UtcNow - a.lastSignIn).TotalDays;
+					a.lastSignIn = System.DateTime.UtcNow;
+				}
 			}
 		}
 

@@ -326,20 +326,24 @@ namespace Briletro.Tests
 			Assert.Equal(FieldState.WalkNormal, state);
 		}
 
-		// Jobs 36, 42: Nao (13800000005) is away 30 days and has a topic: the field entry shows the comeback campaign, then the
-		// topic; 不再显示 declines each, and after a logout and a second sign-in (the kept account signs in itself) neither shows
+		// Jobs 36, 42: Nao (13800000005) last signed in 45 days ago and has a topic: the field entry shows the comeback campaign
+		// (45 days away), whose 礼物箱 opens the present box with its gift (花束), then the topic, which 不再显示 declines; after a
+		// logout and a second sign-in (the kept account signs in itself) neither shows, and the gift was granted once
 		[Fact]
 		public void TopicsShowAtFieldEntryAndStayDeclined()
 		{
-			void Decline(AdvertisingMain scene) => Play.Click(ButtonObject(((UIPopupWindow)typeof(AdvertisingMain)
-				.GetField("_popup", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(scene)).getButton(1)));
+			void Press(AdvertisingMain scene, int button) => Play.Click(ButtonObject(((UIPopupWindow)typeof(AdvertisingMain)
+				.GetField("_popup", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(scene)).getButton(button)));
 			FieldMain field = Play.ToField(out GameMain main, "13800000005");
-			Play.Until(main, () => field.GetState() == FieldState.Comeback && Row("欢迎回来") != null);
+			Play.Until(main, () => field.GetState() == FieldState.Comeback && Row("好久不见！你已经45天没有来了。礼物箱里有给你的礼物。") != null);
 			Play.Frames(20);
-			Decline(field.sceneList.comebackCampain);
+			Press(field.sceneList.comebackCampain, 0);
+			Play.Until(main, () => field.sceneList.presentBoxMenu != null && Row("花束") != null);
+			Play.Frames(20);
+			Play.ClickText("关闭", GameObject.Find("SidePanelController").transform);
 			Play.Until(main, () => field.GetState() == FieldState.Advertising && Row("回复药礼包限时发售中！") != null);
 			Play.Frames(20);
-			Decline(field.sceneList.advertising);
+			Press(field.sceneList.advertising, 1);
 			Play.Until(main, () => field.GetState() == FieldState.WalkNormal);
 			Play.SignInAgain(main, field);
 			Play.Until(main, () => Play.Get(main, "field") != null && ((FieldMain)Play.Get(main, "field")).GetState() == FieldState.WalkNormal);
@@ -347,9 +351,11 @@ namespace Briletro.Tests
 			var clock = System.Diagnostics.Stopwatch.StartNew();
 			Play.Until(main, () => field.GetState() != FieldState.WalkNormal || clock.ElapsedMilliseconds > 1500);
 			FieldState state = field.GetState();
+			int gifts = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000005")).presents.FindAll(p => p.itemId == 100006).Count;
 			Play.Stop(main);
 
 			Assert.Equal(FieldState.WalkNormal, state);
+			Assert.Equal(1, gifts);
 		}
 
 		// Job 25, play mode: 切换模式 offers the modes not in force; 单人模式 goes to the server with the re-entry of this
