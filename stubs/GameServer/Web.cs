@@ -2,12 +2,15 @@
 // HTTP listener on the configured address (this machine) that answers from the world file and the assets folder.
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
+using System.Text.RegularExpressions;
 using System.Threading;
 
 namespace GameServer
@@ -109,9 +112,14 @@ namespace GameServer
 				}
 				return path.EndsWith("/auth_check") ? Text(known ? "true" : "false") : Text(known ? id : string.Empty);
 			}
+			NameValueCollection form = System.Web.HttpUtility.ParseQueryString(new StreamReader(request.InputStream).ReadToEnd());
 			if (path.EndsWith("/utility/topic_list/") || path.EndsWith("/utility/topic_hiding_register/") || path.EndsWith("/comeback/comeback_reward_grant/"))
 			{
-				return Topics(path, System.Web.HttpUtility.ParseQueryString(new StreamReader(request.InputStream).ReadToEnd()));
+				return Topics(path, form);
+			}
+			if (path.EndsWith("/utility/get_age_verification_code/") || path.EndsWith("/utility/regist_age_verification_code/"))
+			{
+				return AgeVerification(path, form);
 			}
 			foreach (KeyValuePair<string, JsonElement> api in Server.World.web)
 			{
@@ -156,7 +164,7 @@ namespace GameServer
 		/// campaign's topic only when its topic_id is asked), a topic hidden (TopicHide: the next lists leave it out), or the
 		/// comeback check (the account's comeback topic when it had been away at least its days at its latest sign-in: the days,
 		/// and the topic's gift granted into the present box once).</summary>
-		private static byte[] Topics(string path, System.Collections.Specialized.NameValueCollection form)
+		private static byte[] Topics(string path, NameValueCollection form)
 		{
 			string account = form["garnorex_id"] ?? string.Empty;
 			lock (_hiddenTopics)
@@ -195,6 +203,40 @@ namespace GameServer
 				}
 				return Text(path.EndsWith("/comeback_reward_grant/") ? "{\"is_comeback\":false}" : "[" + string.Join(",", topics) + "]");
 			}
+		}
+
+		/// <summary>The age verification before a purchase: the ask answers 0 for an account whose ID card was registered (1: not yet);
+		/// the registration checks the posted ID card (17 digits and a check digit by ISO 7064 MOD 11-2, a past birth date at 6-13):
+		/// a malformed one is refused with the message the client reads, "not set idcard", one of a holder under 18 with result -1,
+		/// else the account is kept as verified.</summary>
+		private static byte[] AgeVerification(string path, NameValueCollection form)
+		{
+			World.Account account = Server.World.accounts.Find(a => a.id == form["garnorex_id"]);
+			string id = form["idcard"] ?? string.Empty;
+			if (path.EndsWith("/get_age_verification_code/"))
+			{
+				return Text("{\"age_verification_code\":" + (account?.ageVerified == true ? 0 : 1) + "}");
+			}
+			int sum = 0;
+			for (int i = 0; i < 17 && id.Length == 18; i++)
+			{
+				sum += (id[i] - '0') * ((1 << (17 - i)) % 11);
+			}
+			DateTime birth;
+			if (!Regex.IsMatch(id, "^[0-9]{17}[0-9X]\\z") || "10X98765432"[sum % 11] != id[17]
+				|| !DateTime.TryParseExact(id.Substring(6, 8), "yyyyMMdd", null, DateTimeStyles.None, out birth) || birth > DateTime.Today)
+			{
+				return Text("{\"message\":\"not set idcard\"}");
+			}
+			if (birth.AddYears(18) > DateTime.Today)
+			{
+				return Text("{\"result\":-1}");
+			}
+			if (account != null)
+			{
+				account.ageVerified = true;
+			}
+			return Text("{\"result\":0}");
 		}
 
 		private static byte[] Text(string text)

@@ -66,6 +66,8 @@ namespace GameServer
 			// it had been away at its latest sign-in (0 once the comeback gift is granted) and that sign-in's time
 			public int daysAway { get; set; }
 			public System.DateTime lastSignIn = System.DateTime.UtcNow;
+			// whether its age verification was registered (before a purchase), kept while the server runs
+			public bool ageVerified;
 		}
 
 		public int minimumNetworkVersion { get; set; }

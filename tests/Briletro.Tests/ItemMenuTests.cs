@@ -579,8 +579,9 @@ namespace Briletro.Tests
 
 		// Jobs 36, 52: the status menu's gem button opens the web shop on the gem page (past the age check) with the store's
 		// products (the web stand-in's coin list); a row and Yes buy it through the purchaser: its pay window asks the age
-		// verification (name, ID card number), then Alipay registers the purchase, which the billing stand-in refuses, and the
-		// page shows the purchase failed, nothing paid.
+		// verification (name, ID card number: one with a wrong check digit is refused, the account's verification is kept for
+		// the right one), then Alipay registers the purchase, which the billing stand-in refuses, and the page shows the
+		// purchase failed, nothing paid.
 		[Fact]
 		public void GemShopFromTheGemButtonBuysAndEndsNotPaid()
 		{
@@ -596,7 +597,12 @@ namespace Briletro.Tests
 			Play.Type(GameObject.Find("inputName"), "张三");
 			Play.Type(GameObject.Find("inputID"), "110101199001011234");
 			Play.Click(GameObject.Find("btnSubmit"));
+			Play.Until(main, () => Showing("请确认身份证号码正确") != null);
+			Play.Click(GameObject.Find("rootAlert"));
+			Play.Type(GameObject.Find("inputID"), "110101199001011237");
+			Play.Click(GameObject.Find("btnSubmit"));
 			Play.Until(main, () => GameObject.Find("btnAli") != null);
+			bool verified = GameServer.Server.World.accounts.Find(a => a.id == "norvelinpf_13800000001").ageVerified;
 			string[] shown = { Showing("60宝石"), Showing("¥6") };
 			Play.Click(GameObject.Find("btnAli"));
 			Play.Until(main, () => Showing("购买失败：未完成支付。") != null, 60);
@@ -605,6 +611,7 @@ namespace Briletro.Tests
 			Play.Stop(main);
 
 			Assert.Equal(new[] { "60宝石", "¥6" }, shown);
+			Assert.True(verified);
 			Assert.True(closed);
 			Assert.Equal(gems, server.gem);
 		}
