@@ -1075,15 +1075,31 @@ namespace Briletro
 		{
 			if (packet.Result == WebApiResponse.Success)
 			{
-				Inventory inventory = _field.userData.inventory;
-				foreach (ItemDataPacketParameter item in packet.GetItems ?? new ItemDataPacketParameter[0]) inventory.bag.AddItem(item);
-				foreach (ItemDataPacketParameter item in packet.ChangeItems ?? new ItemDataPacketParameter[0]) inventory.bag.ChangeItem(item);
-				inventory.gem.money = packet.AfterGem;
+				PutBought(packet.GetItems, packet.ChangeItems).gem.money = packet.AfterGem;
 			}
 			if (scenes.webShop != null) scenes.webShop.OnRecvBuyStoreEvent(packet);
 		}
-		public void OnRecvReferenceThirdCurrencyShopEvent(ReferenceThirdCurrencyShopEvent packet) { }
-		public void OnRecvBuyThirdCurrencyShopEvent(BuyThirdCurrencyShopEvent packet) { }
+		// 購入で受け取った道具を袋に反映し、持ち物を返す
+		private Inventory PutBought(ItemDataPacketParameter[] getItems, ItemDataPacketParameter[] changeItems)
+		{
+			Inventory inventory = _field.userData.inventory;
+			foreach (ItemDataPacketParameter item in getItems ?? new ItemDataPacketParameter[0]) inventory.bag.AddItem(item);
+			foreach (ItemDataPacketParameter item in changeItems ?? new ItemDataPacketParameter[0]) inventory.bag.ChangeItem(item);
+			return inventory;
+		}
+		public void OnRecvReferenceThirdCurrencyShopEvent(ReferenceThirdCurrencyShopEvent packet)
+		{
+			if (scenes.webShop != null) scenes.webShop.OnRecvReferenceThirdCurrencyShopEvent(packet);
+		}
+		// 交換: 受け取った道具と残りの錬成の石を反映し、ショップへ渡す
+		public void OnRecvBuyThirdCurrencyShopEvent(BuyThirdCurrencyShopEvent packet)
+		{
+			if (packet.Result == InventoryUpdateResponseCode.Success)
+			{
+				PutBought(packet.GetItems, packet.ChangeItems).kariGold.money = packet.AfterKariGold;
+			}
+			if (scenes.webShop != null) scenes.webShop.OnRecvBuyThirdCurrencyShopEvent(packet);
+		}
 
 		public void OnRecvBoxGachaItemListEvent(BoxGachaItemListEvent packet)
 		{

@@ -8,10 +8,12 @@ namespace Briletro
 		private UrlConnection _connection;
 		private Message _shopMessage;
 
-		public GoodsProductListRequest(Authenticate authenticate, Message shopMessage)
+		public GoodsProductListRequest(Authenticate authenticate, Message shopMessage, WebShopBootType category = WebShopBootType.Shop)
 		{
 			_shopMessage = shopMessage;
 			_connection = UrlConnectionFactory.Create(eWebAPIName.getProductList, authenticate, GlobalData.gameConfigData);
+			// the page whose products are asked: the goods page's, or the exchange page's
+			_connection.GetHttpBody().AddField("category", (int)category);
 			_connection.didFailWithError = (connection) =>
 			{
 				if (OnFailedRequestWithData != null)

@@ -12,7 +12,9 @@ namespace Briletro
 	/// this menu as its parent activity while the shop button is chosen; a product tapped there is
 	/// confirmed and bought from the game's server for gems. The gem page is entered through the age
 	/// check and lists the store's products (the purchaser's); a product's row confirms and buys it
-	/// through the purchaser, whose answer is shown.
+	/// through the purchaser, whose answer is shown. The exchange page (LegacyUIExchangeWindow) lists the products the server's
+	/// third-currency shop offers (their tiles from the web shop); a product tapped there is confirmed and taken from the server
+	/// for alchemy stones.
 	/// </summary>
 	public class WebShopMenu : ISidePanelMenu, IScene, IStorePurchaseListener
 	{
@@ -41,6 +43,7 @@ namespace Briletro
 		private Authenticate _authenticate;
 		private LegacyUICreator _uiCreator;
 		private LegacyUIShopWindow _page;
+		private LegacyUIExchangeWindow _changePage;
 		private Purchaser _purchaser;
 		private GameConfigData _gameConfigData;
 		private AgeCheck _ageCheck;
@@ -82,8 +85,8 @@ namespace Briletro
 			switch (_state) {
 			case StateId.Init: Init(); break;
 			case StateId.AgeCheck: UpdateAgeCheck(); break;
-			case StateId.SelectShop: UpdateSelectShop(); break;
-			case StateId.ConfirmBuyShop: UpdateConfirmBuy(); break;
+			case StateId.SelectShop: case StateId.SelectChange: UpdateSelectShop(); break;
+			case StateId.ConfirmBuyShop: case StateId.ConfirmChange: UpdateConfirmBuy(); break;
 			case StateId.Release: SetState(StateId.None); break;
 			}
 		}
@@ -127,7 +130,7 @@ namespace Briletro
 
 		/// <summary>
 		/// The goods page for the shop button (the page asks the web shop for its products), the age check for the gem
-		/// shop button; any other button closes the page.
+		/// shop button, the server's third-currency shop asked for the exchange button; any other button closes the page.
 		/// </summary>
 		private void OpenPage()
 		{
@@ -137,30 +140,69 @@ namespace Briletro
 				SetState(StateId.AgeCheck);
 				return;
 			}
+			if (_bootType == WebShopBootType.Change) {
+				_fieldContext.sendBuffer.SendReferenceThirdCurrencyShop();
+				_fieldContext.connectingIcon.Show();
+				return;
+			}
 			if (_bootType != WebShopBootType.Shop) {
 				return;
 			}
-			UICanvas canvas = UICanvasManager.getInstance().getCanvas(UICanvasManager.CanvasNumber.BATTLE_2D);
-			GameObject page = new GameObject("ShopWindow", typeof(RectTransform));
-			page.transform.SetParent(canvas.canvasTransform, false);
-			// the page's footer buttons are not in this port: an empty group stands for them
-			GameObject footer = new GameObject("FooterButtonGroup", typeof(RectTransform));
-			footer.transform.SetParent(page.transform, false);
-			_page = page.AddComponent<LegacyUIShopWindow>();
-			_page.ParentActivity = new ParentActivity { ShopMenu = this, FieldContext = _fieldContext, Authenticate = _authenticate, FooterButtonGroupRectTransform = (RectTransform)footer.transform };
+			_page = NewPage<LegacyUIShopWindow>("ShopWindow");
 			_page.CreateObjects(_uiCreator);
 			_page.Initialize();
 			_page.OnEntered();
 		}
 
+		/// <summary>
+		/// A page on the field's canvas with this menu as its parent activity.
+		/// </summary>
+		private T NewPage<T>(string name) where T : MenuPageViewModelBase
+		{
+			UICanvas canvas = UICanvasManager.getInstance().getCanvas(UICanvasManager.CanvasNumber.BATTLE_2D);
+			GameObject page = new GameObject(name, typeof(RectTransform));
+			page.transform.SetParent(canvas.canvasTransform, false);
+			// the page's footer buttons are not in this port: an empty group stands for them
+			GameObject footer = new GameObject("FooterButtonGroup", typeof(RectTransform));
+			footer.transform.SetParent(page.transform, false);
+			T view = page.AddComponent<T>();
+			view.ParentActivity = new ParentActivity { ShopMenu = this, FieldContext = _fieldContext, Authenticate = _authenticate, FooterButtonGroupRectTransform = (RectTransform)footer.transform };
+			return view;
+		}
+
+		/// <summary>
+		/// The server's list of the third-currency shop's products: the web shop's exchange page products it lists make the
+		/// exchange page, unless another button was chosen meanwhile.
+		/// </summary>
+		public void OnRecvReferenceThirdCurrencyShopEvent(ReferenceThirdCurrencyShopEvent packet)
+		{
+			new GoodsProductListRequest(_authenticate, _message.shopMessage, WebShopBootType.Change) {
+				OnResultRequest = products => {
+					_fieldContext.connectingIcon.Hide();
+					if (_state != StateId.SelectChange || _changePage != null) {
+						return;
+					}
+					_changePage = NewPage<LegacyUIExchangeWindow>("ExchangeWindow");
+					_changePage.ParentActivity.ExchangeProductDataList = System.Array.FindAll(products, p => System.Array.IndexOf(packet.ProductIds, p.ProductIdNumber) >= 0);
+					_changePage.CreateObjects(_uiCreator);
+					_changePage.Initialize();
+					_changePage.OnEntered();
+				},
+				OnFailedRequestWithData = connection => _fieldContext.connectingIcon.Hide()
+			}.Send();
+		}
+
 		private void ClosePage()
 		{
-			if (_page != null) {
-				_page.OnExit();
-				_page.Relase();
-				Object.Destroy(_page.gameObject);
-				_page = null;
+			foreach (MenuPageViewModelBase page in new MenuPageViewModelBase[] { _page, _changePage }) {
+				if (page != null) {
+					page.OnExit();
+					page.Relase();
+					Object.Destroy(page.gameObject);
+				}
 			}
+			_page = null;
+			_changePage = null;
 			if (_gemPage != null) {
 				_purchaser.SetStorePurchaseListener(null);
 				_gemButtons.Clear();
@@ -201,19 +243,20 @@ namespace Briletro
 		}
 
 		/// <summary>
-		/// A product tapped on the goods page or a gem page's row asks to confirm its purchase; the answer's OK closes its
-		/// alert.
+		/// A product tapped on the goods or the exchange page or a gem page's row asks to confirm its purchase; the answer's OK
+		/// closes its alert.
 		/// </summary>
 		private void UpdateSelectShop()
 		{
 			if (_alert.TryOK()) {
 				return;
 			}
-			if (_page != null && _page.ParentActivity.WebShopProductData != null) {
-				_buyGoods = _page.ParentActivity.WebShopProductData;
-				_page.ParentActivity.WebShopProductData = null;
-				_alert.AlertYesNo(TextUtil.Replace(_message.shopMessage.GetMessage(ShopMsgNo.SHOP_SHOP_CONFIRM), _buyGoods.name, _buyGoods.costButtonText));
-				SetState(StateId.ConfirmBuyShop);
+			MenuPageViewModelBase page = _page != null ? (MenuPageViewModelBase)_page : _changePage;
+			if (page != null && page.ParentActivity.WebShopProductData != null) {
+				_buyGoods = page.ParentActivity.WebShopProductData;
+				page.ParentActivity.WebShopProductData = null;
+				_alert.AlertYesNo(TextUtil.Replace(_message.shopMessage.GetMessage(page == _page ? ShopMsgNo.SHOP_SHOP_CONFIRM : ShopMsgNo.SHOP_CHANGE_CONFIRM), _buyGoods.name, _buyGoods.costButtonText));
+				SetState(page == _page ? StateId.ConfirmBuyShop : StateId.ConfirmChange);
 				return;
 			}
 			for (int i = 0; i < _gemButtons.Count; i++) {
@@ -227,19 +270,23 @@ namespace Briletro
 		}
 
 		/// <summary>
-		/// Yes buys the goods from the game's server, or the gem page's product through the purchaser (its pay window,
-		/// then the store's answer comes to the listener below); No goes back to the page.
+		/// Yes buys the goods (or takes the exchange page's product) from the game's server, or the gem page's product through
+		/// the purchaser (its pay window, then the store's answer comes to the listener below); No goes back to the page.
 		/// </summary>
 		private void UpdateConfirmBuy()
 		{
 			if (_buyGoods != null) {
 				if (_alert.TryYes()) {
-					_fieldContext.sendBuffer.SendTryBuyStore(_buyGoods.ProductIdNumber, _authenticate.GetAuthToken());
+					if (_changePage != null) {
+						_fieldContext.sendBuffer.SendBuyThirdCurrencyShop(_buyGoods.ProductIdNumber);
+					} else {
+						_fieldContext.sendBuffer.SendTryBuyStore(_buyGoods.ProductIdNumber, _authenticate.GetAuthToken());
+					}
 					_fieldContext.connectingIcon.Show();
 					_buyGoods = null;
 				} else if (_alert.TryNo()) {
 					_buyGoods = null;
-					SetState(StateId.SelectShop);
+					SetState(_changePage != null ? StateId.SelectChange : StateId.SelectShop);
 				}
 				return;
 			}
@@ -269,6 +316,16 @@ namespace Briletro
 			}
 			_alert.AlertOK(_message.shopMessage.GetMessage(success ? ShopMsgNo.SHOP_INFO_SUCCESSED_SHOP : ShopMsgNo.SHOP_ALERT_FAILED_SHOP));
 			SetState(StateId.SelectShop);
+		}
+
+		/// <summary>
+		/// The server's answer to an exchange (the stones short refuse it) is shown.
+		/// </summary>
+		public void OnRecvBuyThirdCurrencyShopEvent(BuyThirdCurrencyShopEvent packet)
+		{
+			_fieldContext.connectingIcon.Hide();
+			_alert.AlertOK(_message.shopMessage.GetMessage(packet.Result == InventoryUpdateResponseCode.Success ? ShopMsgNo.SHOP_INFO_SUCCESSED_CHANGE : ShopMsgNo.SHOP_ALERT_FAILED_CHANGE));
+			SetState(StateId.SelectChange);
 		}
 
 		public void OnSetupSucceeded()

@@ -12,6 +12,7 @@ namespace GameServer
 		private const byte ReqInventoryUpdate = 51, EvInventoryUpdate = 51;
 		private const byte ReqNpcShopCharge = 166, EvNpcShopCharge = 166;
 		private const byte ReqBuyStore = 35, EvBuyStore = 35, StoreSuccess = 0, StoreInvalidId = 8, StoreAcquisitionUpperLimit = 23, StoreNotEnoughGem = 24;
+		private const byte ReqReferenceThirdCurrencyShop = 42, EvReferenceThirdCurrencyShop = 42, ReqBuyThirdCurrencyShop = 43, EvBuyThirdCurrencyShop = 43;
 		private const byte ReqReferenceStoreBox = 33, ReqPresentBoxPage = 151, ReqRecieveDelivery = 248, EvDeliveryBox = 248;
 		private const byte ReqTrade = 52, EvTrade = 52;
 		private const byte ReqItemStorageListPage = 147, ReqItemStorageMove = 148, ReqItemStorageNum = 149;
@@ -83,6 +84,7 @@ namespace GameServer
 			public List<BagItem> items = new List<BagItem>();
 			public int gold;
 			public int gem;
+			public int kariGold;
 			public long nextUniqueId = 1;
 			public List<Present> presents = new List<Present>();
 			// the warehouse: items moved out of the bag keep their unique ids
@@ -126,7 +128,7 @@ namespace GameServer
 				Bag bag;
 				if (!_bags.TryGetValue(c, out bag))
 				{
-					bag = new Bag { gold = World.gold, gem = World.gems };
+					bag = new Bag { gold = World.gold, gem = World.gems, kariGold = World.kariGold };
 					foreach (JsonElement item in World.items.EnumerateArray())
 					{
 						var added = new BagItem { uniqueId = bag.nextUniqueId++, id = item.GetProperty("id").GetInt32(), count = item.GetProperty("count").GetInt32() };
@@ -389,6 +391,12 @@ namespace GameServer
 				break;
 			case ReqBuyStore:
 				events.Add(BuyStore(BagOf(c), request.GetInt(6)));
+				break;
+			case ReqReferenceThirdCurrencyShop:
+				events.Add(new EventBuilder(EvReferenceThirdCurrencyShop).Add(1, ThirdCurrencyProducts(BagOf(c)).ConvertAll(p => Int(p, "product_id")).ToArray()).ToArray());
+				break;
+			case ReqBuyThirdCurrencyShop:
+				events.Add(BuyThirdCurrencyShop(BagOf(c), request.GetInt(6)));
 				break;
 			case ReqBuildUp:
 				events.Add(BuildUp(BagOf(c), request.Get<long>(0, 0L), request.Get<object[]>(1, new object[0])));
@@ -912,15 +920,51 @@ namespace GameServer
 				{
 					return ev.Add(1, StoreNotEnoughGem).ToArray();
 				}
-				var get = new List<EventBuilder>();
-				var change = new List<EventBuilder>();
-				foreach (int[] g in Pairs(product, "items"))
-				{
-					PutItem(bag, g[0], g[1], change, get);
-				}
 				bag.gem -= Int(product, "price");
-				bag.bought[productId] = bag.bought.GetValueOrDefault(productId) + 1;
-				return ev.Add(1, StoreSuccess).Add(43, get.ToArray()).Add(44, change.ToArray()).Add(46, bag.gem).ToArray();
+				return Deliver(bag, product, ev.Add(1, StoreSuccess)).Add(46, bag.gem).ToArray();
+			}
+		}
+
+		// a web product bought: its items put in the bag (the answer's got and changed items) and the purchase counted
+		private static EventBuilder Deliver(Bag bag, JsonElement product, EventBuilder ev)
+		{
+			var get = new List<EventBuilder>();
+			var change = new List<EventBuilder>();
+			foreach (int[] g in Pairs(product, "items"))
+			{
+				PutItem(bag, g[0], g[1], change, get);
+			}
+			bag.bought[Int(product, "product_id")] = bag.bought.GetValueOrDefault(Int(product, "product_id")) + 1;
+			return ev.Add(43, get.ToArray()).Add(44, change.ToArray());
+		}
+
+		/// <summary>The exchange page's products (world.json web /product/ of category 2, WebShopBootType.Change) the character may still
+		/// take: those below their purchase limit.</summary>
+		private static List<JsonElement> ThirdCurrencyProducts(Bag bag)
+		{
+			return World.web.GetValueOrDefault("/product/").EnumerateArray().Where(p => Int(p, "category") == 2 && bag.bought.GetValueOrDefault(Int(p, "product_id")) < Int(p, "purchase_limit")).ToList();
+		}
+
+		/// <summary>
+		/// One of the exchange page's products taken for alchemy stones (kariGold): its price taken and its items put in the bag; refused
+		/// when the product is not on the page or the stones are short.
+		/// </summary>
+		private static byte[] BuyThirdCurrencyShop(Bag bag, int productId)
+		{
+			var ev = new EventBuilder(EvBuyThirdCurrencyShop).Add(6, productId);
+			lock (bag)
+			{
+				JsonElement product = ThirdCurrencyProducts(bag).Find(p => Int(p, "product_id") == productId);
+				if (product.ValueKind != JsonValueKind.Object)
+				{
+					return ev.Add(1, InventoryFailure).ToArray();
+				}
+				if (bag.kariGold < Int(product, "price"))
+				{
+					return ev.Add(1, InventoryNotEnoughMoney).ToArray();
+				}
+				bag.kariGold -= Int(product, "price");
+				return Deliver(bag, product, ev.Add(1, InventorySuccess)).Add(242, bag.kariGold).ToArray();
 			}
 		}
 

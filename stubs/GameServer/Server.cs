@@ -340,7 +340,7 @@ namespace GameServer
 				items.Add(ItemParameter(item, item.count));
 			}
 			var bagParam = new EventBuilder(0).Add(35, World.bagMax).Add(16, items.ToArray());
-			return new EventBuilder(EvInventoryAllGet).Add(0, bagParam).Add(1, bag.gold).Add(2, bag.gem).Add(4, World.casinoMedal).ToArray();
+			return new EventBuilder(EvInventoryAllGet).Add(0, bagParam).Add(1, bag.gold).Add(2, bag.gem).Add(3, bag.kariGold).Add(4, World.casinoMedal).ToArray();
 		}
 
 		/// <summary>One FieldEntrant event for each character the world file places on the map (no other player for one in solo mode).</summary>

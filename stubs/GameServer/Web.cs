@@ -10,6 +10,7 @@ using System.Net;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using System.Threading;
 
@@ -117,6 +118,10 @@ namespace GameServer
 			{
 				return Topics(path, form);
 			}
+			if (path.EndsWith("/product/"))
+			{
+				return Products(form);
+			}
 			if (path.EndsWith("/utility/get_age_verification_code/") || path.EndsWith("/utility/regist_age_verification_code/"))
 			{
 				return AgeVerification(path, form);
@@ -203,6 +208,25 @@ namespace GameServer
 				}
 				return Text(path.EndsWith("/comeback_reward_grant/") ? "{\"is_comeback\":false}" : "[" + string.Join(",", topics) + "]");
 			}
+		}
+
+		/// <summary>The web shop's products of the page the form asks (category, as WebShopBootType: the goods page's 1 when not given), each
+		/// with the purchases of it the form's account (garnorex_id) made.</summary>
+		private static byte[] Products(NameValueCollection form)
+		{
+			World.Character c = Server.World.FindCharacter(form["garnorex_id"] ?? string.Empty);
+			var products = new List<string>();
+			foreach (JsonElement p in Server.World.web["/product/"].EnumerateArray())
+			{
+				JsonElement category;
+				if ((p.TryGetProperty("category", out category) ? category.GetInt32() : 1).ToString() == (form["category"] ?? "1"))
+				{
+					JsonNode product = JsonNode.Parse(p.GetRawText());
+					product["purchase_number"] = c == null ? 0 : Server.BagOf(c).bought.GetValueOrDefault(p.GetProperty("product_id").GetInt32());
+					products.Add(product.ToJsonString());
+				}
+			}
+			return Text("[" + string.Join(",", products) + "]");
 		}
 
 		/// <summary>The age verification before a purchase: the ask answers 0 for an account whose ID card was registered (1: not yet);

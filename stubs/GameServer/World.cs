@@ -140,6 +140,8 @@ namespace GameServer
 		public int gold { get; set; }
 		// the gems (paid currency) each character holds at first; shortening a compose takes them
 		public int gems { get; set; }
+		// the alchemy stones (the web shop's exchange page's currency) each character holds at first
+		public int kariGold { get; set; }
 		public int casinoMedal { get; set; }
 		// numbers shops: round, tickets an account may buy, price (rising by each ticket), drawn number, medals by digits matched
 		public JsonElement numbers { get; set; }

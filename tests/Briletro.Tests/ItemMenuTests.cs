@@ -514,36 +514,62 @@ namespace Briletro.Tests
 		}
 
 		// Job 36's web shop: the status menu's gem button opens it; 商店 builds the goods page (the web stand-in's product list:
-		// 回复药礼包 for 100); a tap on it and Yes buy it from the server (its 100 gems for 3 potions); 返回 takes the page away
-		// with the shop.
+		// 回复药礼包 for 100); a tap on it and Yes buy it from the server (its 100 gems for 3 potions); 兑换 builds the exchange
+		// page (the server's third-currency shop: 兽骨 for 30 alchemy stones), whose product is taken for 30 of the 50 stones, then
+		// refused with 20 left; 返回 takes the page away with the shop, and the goods page opened again has the purchase counted.
 		[Fact]
 		public void WebShopBuysFromTheGoodsPage()
 		{
+			void OpenShop(GameMain main, FieldMain field)
+			{
+				Play.Click(GameObject.Find("MoneyHeader").transform.GetChild(1).Find("RawImageButton(Clone)/Child2").gameObject);
+				Play.Until(main, () => field.sceneList.webShop != null && Showing("商店") != null);
+				Play.Frames(20);
+				Play.ClickText("商店");
+				Play.Until(main, () => Showing("回复药礼包") != null, 120);
+			}
+			void Take(GameMain main, string product, string answer)
+			{
+				Play.ClickText(product);
+				Play.Frames(20);
+				Play.ClickText("是");
+				Play.Until(main, () => Showing(answer) != null, 120);
+				Play.ClickText("OK");
+				Play.Frames(10);
+			}
 			FieldMain field = Play.ToField(out GameMain main);
 			Inventory inventory = field.userData.inventory;
-			int potions = inventory.bag.GetItemDataByMstId(100001).stack;
+			var server = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001"));
+			int potions = inventory.bag.GetItemDataByMstId(100001).stack, bones = inventory.bag.GetItemDataByMstId(100002).stack;
 			Play.StatusMenu(main, field);
-			Play.Click(GameObject.Find("MoneyHeader").transform.GetChild(1).Find("RawImageButton(Clone)/Child2").gameObject);
-			Play.Until(main, () => field.sceneList.webShop != null && Showing("商店") != null);
-			Play.Frames(20);
-			Play.ClickText("商店");
-			Play.Until(main, () => Showing("回复药礼包") != null, 120);
+			OpenShop(main, field);
 			string[] shown = { Showing("回复药礼包"), Showing("100") };
-			Play.ClickText("回复药礼包");
-			Play.Frames(20);
-			Play.ClickText("是");
-			Play.Until(main, () => Showing("购买成功，道具已放入背包。") != null, 120);
-			(int, int, int) bought = (inventory.gem.money, GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001")).gem, inventory.bag.GetItemDataByMstId(100001).stack);
-			Play.ClickText("OK");
-			Play.Frames(10);
+			Take(main, "回复药礼包", "购买成功，道具已放入背包。");
+			(int, int, int) bought = (inventory.gem.money, server.gem, inventory.bag.GetItemDataByMstId(100001).stack);
+			Play.ClickText("兑换");
+			Play.Until(main, () => Showing("兽骨") != null, 120);
+			bool stones = Showing("30") != null && Showing("回复药礼包") == null;
+			Take(main, "兽骨", "兑换成功，道具已放入背包。");
+			Take(main, "兽骨", "兑换失败。");
+			(int, int, int) taken = (inventory.kariGold.money, server.kariGold, inventory.bag.GetItemDataByMstId(100002).stack);
 			Play.ClickText("返回");
 			Play.Until(main, () => field.sceneList.webShop == null, 120);
-			bool gone = GameObject.Find("ShopWindow") == null;
+			bool gone = GameObject.Find("ShopWindow") == null && GameObject.Find("ExchangeWindow") == null;
+			Play.Frames(20);
+			Play.ClickText("状态", GameObject.Find("SidePanelController").transform);
+			Play.Until(main, () => field.sceneList.statusMenu != null && Play.Get(field.sceneList.statusMenu, "_state").ToString() == "Update");
+			OpenShop(main, field);
+			int counted = field.sceneList.webShop.GoodsProductDataList[0].purchase_number;
+			Play.ClickText("返回");
+			Play.Until(main, () => field.sceneList.webShop == null, 120);
 			Play.Stop(main);
 
 			Assert.Equal(new[] { "回复药礼包", "100" }, shown);
 			Assert.Equal((0, 0, potions + 3), bought);
+			Assert.True(stones);
+			Assert.Equal((20, 20, bones + 1), taken);
 			Assert.True(gone);
+			Assert.Equal(1, counted);
 		}
 
 		// Job 36: a tap by the lottery NPC opens lottery 1 (幸运彩票, 100 gold a ticket); 购买彩票 and the trade's 注册 buy a ticket
