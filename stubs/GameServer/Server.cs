@@ -153,6 +153,7 @@ namespace GameServer
 			case ReqLogin2:
 			case ReqLoginPlus:
 				account = AccountOf(request);
+				World.SignIn(account);
 				events.Add(new EventBuilder(EvLogin).Add(1, World.FindCharacter(account) != null ? LoginSuccess : LoginFailure).Add(2, World.minimumNetworkVersion).Add(52, LoginBonuses(account)).ToArray());
 				break;
 			case ReqEnterField:
@@ -339,7 +340,7 @@ namespace GameServer
 				items.Add(ItemParameter(item, item.count));
 			}
 			var bagParam = new EventBuilder(0).Add(35, World.bagMax).Add(16, items.ToArray());
-			return new EventBuilder(EvInventoryAllGet).Add(0, bagParam).Add(1, bag.gold).Add(2, bag.gem).Add(4, bag.casinoMedal).ToArray();
+			return new EventBuilder(EvInventoryAllGet).Add(0, bagParam).Add(1, bag.gold).Add(2, bag.gem).Add(3, bag.kariGold).Add(4, bag.casinoMedal).ToArray();
 		}
 
 		/// <summary>One FieldEntrant event for each character the world file places on the map (no other player for one in solo mode).</summary>

@@ -660,7 +660,7 @@ namespace Briletro.Tests
 			field = Play.ToField(out main);
 			BondRow(field, main, 7);
 			string notes = Shown();
-			Play.Click(Screen("InputBar").transform.GetChild(1).gameObject);
+			Play.Click(Screen("InputBar").transform.GetChild(1).Find("TextField").gameObject);
 			Play.Keys("Hello");
 			Play.Frames(30);
 			string posted = Shown();
