@@ -847,7 +847,7 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>An event from one account to another's connections (each first told of the sender's character once).</summary>
+		/// <summary>An event from one account to another's connections (each on the sender's map first told of the sender's character once).</summary>
 		private static void PushTo(string account, string from, byte[] ev)
 		{
 			World.Character c = World.FindCharacter(from);
@@ -859,7 +859,7 @@ namespace GameServer
 					{
 						continue;
 					}
-					if (_introduced.Add((other.Key, from)))
+					if (World.FindCharacter(account)?.mapId == c.mapId && _introduced.Add((other.Key, from)))
 					{
 						Push(other.Key, Entrant(c));
 					}

@@ -212,23 +212,32 @@ namespace GameServer
 					break;
 				case ReqFriendTalk:
 					{
-						// the line comes back to the speaker as a pushed talk line
+						// the line comes back to the speaker as a pushed talk line; a player friend gets it unread, pushed to him when connected
 						var t = new Talk { id = _nextTalkId++, message = request.Get<string>(10, string.Empty), state = TalkSpeaker, ticks = DateTime.UtcNow.Ticks };
 						TalksOf(c, request.GetInt(1)).Add(t);
 						events.Add(new EventBuilder(EvFriendTalkPushNotice).Add(2, request.GetInt(1)).Add(4, TalkParam(t)).ToArray());
+						World.Character friend = PlayerOfFriendId(c, request.GetInt(1));
+						if (friend != null)
+						{
+							var heard = new Talk { id = t.id, message = t.message, state = TalkUnread, ticks = t.ticks };
+							TalksOf(friend, request.GetInt(1)).Add(heard);
+							pushes.Add((AccountOfCharacter(friend.originalId), new EventBuilder(EvFriendTalkPushNotice).Add(2, request.GetInt(1)).Add(4, TalkParam(heard)).ToArray()));
+						}
 						break;
 					}
 				case ReqFriendRelation:
 					{
-						// only a removal (refused) is asked by the menus; an unknown friend is refused
+						// only a removal (refused) is asked by the menus; an unknown friend is refused; a player friend is no longer followed
 						int friendId = request.GetInt(1);
 						JsonElement f = FriendOf(c, friendId);
-						bool ok = f.ValueKind == JsonValueKind.Object && request.Get<byte>(3, 1) == FriendStateRefused;
+						World.Character o = PlayerOfFriendId(c, friendId);
+						bool ok = request.Get<byte>(3, 1) == FriendStateRefused && (f.ValueKind == JsonValueKind.Object || o != null && _follows.Remove((c.originalId, o.originalId)));
 						var answer = new EventBuilder(EvFriendDifference).Add(0, FriendRequestRelation).Add(1, ok ? (byte)FriendSuccess : FriendFailure);
 						if (ok)
 						{
 							UnfriendedOf(c).Add(friendId);
-							answer.Add(3, new EventBuilder(0).Add(5, new EventBuilder(0).Add(1, friendId).Add(2, f.GetProperty("id").GetInt32()).Add(3, FriendStateRefused).Add(4, f.GetProperty("name").GetString())));
+							answer.Add(3, new EventBuilder(0).Add(5, new EventBuilder(0).Add(1, friendId).Add(2, o != null ? o.objectId : f.GetProperty("id").GetInt32()).Add(3, FriendStateRefused)
+								.Add(4, o != null ? o.name : f.GetProperty("name").GetString())));
 						}
 						events.Add(answer.ToArray());
 						break;
@@ -952,6 +961,14 @@ namespace GameServer
 				_friendPairs.Add(pair);
 			}
 			return World.friends.GetArrayLength() + _friendPairs.IndexOf(pair) + 1;
+		}
+
+		/// <summary>The other player of a friend id after the world's friends (null: none of c's).</summary>
+		private static World.Character PlayerOfFriendId(World.Character c, int friendId)
+		{
+			int i = friendId - World.friends.GetArrayLength() - 1;
+			(string a, string b) = i >= 0 && i < _friendPairs.Count ? _friendPairs[i] : (null, null);
+			return a == c.originalId ? CharacterOf(b) : b == c.originalId ? CharacterOf(a) : null;
 		}
 
 		/// <summary>Another player as c's friend: a friend when both asked, else followed (c asked) or following (he asked).</summary>

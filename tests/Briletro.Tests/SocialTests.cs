@@ -258,7 +258,8 @@ namespace Briletro.Tests
 		}
 
 		// Job 26: Aira asks Rika to be friends: Rika's screen tells of the follower; Rika asks back from Aira's menu (which shows
-		// Aira's mood) and both have the friend.
+		// Aira's mood) and both have the friend. Aira's line shows in Rika's talk with her and Rika's answer reaches Aira; Rika then
+		// removes her.
 		[Fact]
 		public void ConnectedPlayersBecomeFriends()
 		{
@@ -277,11 +278,31 @@ namespace Briletro.Tests
 			Play.Choose("加为好友");
 			FriendDifferenceEvent heard = null;
 			Play.Until(main, () => pump() || ((heard = queue.PopEventPacket<FriendDifferenceEvent>(EventCode.FriendDifference) ?? heard) != null && heard.Friend.BaseParam.State == FriendState.Friend && field.userData.friendListData.IsFriend(101)));
+			Yes(() => field.sceneList.friendRegist, "uiPopupMsg", 0);
+			other.Send(new FriendTalkReq { FriendId = 2, PartnerId = 102, Message = "Hi Rika" });	// their friend id: after the world's Beno
+			Play.Until(main, () => pump() || field.GetState() == FieldState.WalkNormal);
+			OpenCommunity(field);
+			Click(FirstItem(Screen("SimpleButtonListMenu")));	// 聊天
+			Click(FirstItem(Screen("FriendList").transform.Find("SimpleButtonListMenu").gameObject));	// Aira, the newest
+			Play.Until(main, () => pump() || Texts(Screen("FriendTalk")).Contains("Hi Rika"));
+			Play.Click(UICanvasManager.getInstance().getCanvas(UICanvasManager.CanvasType.ForegroundTop).canvasTransform.Find("InputBar").GetChild(1).gameObject);	// its input bar
+			Play.Keys("See you");
+			FriendTalkPushNoticeEvent line = null;
+			Play.Until(main, () => pump() || (line = queue.PopEventPacket<FriendTalkPushNoticeEvent>(EventCode.FriendTalkPushNotice) ?? line) != null && line.Talk.Message == "See you");
+			Click(Screen("FriendTalk").transform.GetChild(0).GetChild(5).GetChild(2).gameObject);	// the windows' close buttons
+			Click(Screen("FriendList").transform.GetChild(0).GetChild(5).GetChild(2).gameObject);
+			ClickText("解除好友");
+			Click(FirstItem(Screen("FriendList").transform.Find("SimpleButtonListMenu").gameObject));
+			ClickText("是");
+			Play.Until(main, () => Shown().Contains("|已与Aira解除好友关系。|"));
+			bool friend = field.userData.friendListData.IsFriend(101);
 			other.DisconnectNow();
 			Play.Stop(main);
 
 			Assert.Contains("|Aira : ID 101|", notice);
 			Assert.Equal("Rika", heard.Friend.BaseParam.Name);
+			Assert.Equal(FriendTalkParam.ReadState.IsUnRead, line.Talk.readState);
+			Assert.False(friend);
 		}
 
 		// Job 37: Aira, out of the party, invites Rika: Rika's screen asks her to join (PartyJoinMenuMode); 是 joins Aira's party
