@@ -368,6 +368,7 @@ namespace Briletro
 					if( result != -1 )
 					{
 						_alert.setSuspendImmediately();
+						nameWindow.resume();
 						SetCreateGuildState( CreateGuildStateId.WaitGuildName );
 					}
 				}

@@ -319,9 +319,9 @@ namespace GameServer
 					}
 				case ReqBondCreate:
 					{
-						// a player in no bond creates one (a name not taken) and leads it
+						// a player in no bond creates one (a name, not taken) and leads it
 						string name = request.Get(1, string.Empty);
-						int result = BondIdOf(c.originalId) != 0 ? CreateLimit : name == World.bond.GetProperty("name").GetString() || _createdBonds.Exists(b => b.name == name) ? CreateExists : CreateSuccess;
+						int result = BondIdOf(c.originalId) != 0 ? CreateLimit : name == string.Empty || name == World.bond.GetProperty("name").GetString() || _createdBonds.Exists(b => b.name == name) ? CreateExists : CreateSuccess;
 						events.Add(new EventBuilder(EvBondCreate).Add(1, result).ToArray());
 						if (result == CreateSuccess)
 						{

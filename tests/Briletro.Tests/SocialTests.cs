@@ -383,14 +383,40 @@ namespace Briletro.Tests
 			Assert.Equal(1003, map);
 		}
 
-		// Job 33: Aira and Rika out of the world's bond; Aira creates one and invites Rika: Rika's screen asks (the bond's accepting
-		// side); 是 joins her to it.
+		// Job 33: the bond clerk's 创建羁绊 (Rika out of the world's bond): the default name is refused, and after the alert's OK the
+		// name window shows again; a typed name creates the bond.
+		[Fact]
+		public void BondClerkCreatesABondAfterTheDefaultNameIsRefused()
+		{
+			FieldMain field = Play.ToField(out GameMain main, started: () => GameServer.Server.BondMembers().Clear());
+			Play.Walk('a', 150);
+			Play.Click(GameObject.Find("FieldTouchPanel"));
+			Play.Until(main, () => Shown().Contains("|要做什么？|"));
+			Play.Frames(20);
+			ClickText("创建羁绊");
+			ClickText("注册");
+			Play.Until(main, () => Shown().Contains("|请给羁绊取一个新名字。|"));
+			ClickText("OK");
+			string again = Shown();
+			ClickText("新羁绊");	// the name field takes the keyboard
+			Play.Keys("Moon");
+			Play.Frames(10);
+			ClickText("注册");
+			Play.Until(main, () => Shown().Contains("|已创建羁绊“Moon”。|"));
+			Play.Stop(main);
+
+			Assert.Contains("|请输入羁绊的名字。|新羁绊|", again);
+		}
+
+		// Job 33: Aira and Rika out of the world's bond; Aira creates one (an empty name is refused as a used one) and invites Rika:
+		// Rika's screen asks (the bond's accepting side); 是 joins her to it.
 		[Fact]
 		public void ConnectedPlayerInvitesToHerNewBond()
 		{
 			FieldMain field = Play.ToField(out GameMain main, started: () => GameServer.Server.BondMembers().Clear());
 			var queue = new EventPacketQueue();
 			PeerConnection other = Aira(main, field, queue, out Func<bool> pump);
+			other.Send(new BondCreateReq(string.Empty));
 			other.Send(new BondCreateReq("Moon"));
 			other.Send(new BondInviteReq(102, 2));
 			Play.Until(main, () => pump() || field.GetState() == FieldState.BondAcceptInviteMode && Shown().Contains("|收到羁绊“Moon”的邀请。要加入吗？|"));
@@ -400,6 +426,7 @@ namespace Briletro.Tests
 			other.DisconnectNow();
 			Play.Stop(main);
 
+			Assert.Equal(BondCreateEvent.BondCreateResult.ERROR_EXISTS, queue.PopEventPacket<BondCreateEvent>(EventCode.BondCreate).Result);
 			Assert.False(leads);
 		}
 
