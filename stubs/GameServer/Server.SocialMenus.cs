@@ -130,8 +130,10 @@ namespace GameServer
 		private static readonly List<string> _bondApplicants = new List<string>();
 		// the party invites a connected player has not answered yet (by account: the inviter's account)
 		private static readonly Dictionary<string, string> _partyInvites = new Dictionary<string, string>();
-		// the world's party and bond members (original ids; the bond's first member leads) as the players change them
-		private static List<string> _party, _bond;
+		// the parties (original ids; the world's first, each led by its first member) and the world's bond members (its first member leads)
+		// as the players change them
+		private static List<List<string>> _parties;
+		private static List<string> _bond;
 		// members who stopped their activity in the bond
 		private static readonly HashSet<string> _bondResting = new HashSet<string>();
 		// the bond's notes posted while the server runs (after world.json's), its auto invite mode, its level and the gold given to it
@@ -421,15 +423,12 @@ namespace GameServer
 					}
 				case ReqPartyInvite:
 					{
-						// the server, as the other player, accepts and joins the party (a character out of the world's party starts it again)
-						if (PartyOf(c).Count < 2 && !_party.Contains(c.originalId))
-						{
-							_party = new List<string> { c.originalId };
-						}
+						// the server, as the other player, accepts and joins the inviter's party (one in none starts his own); one in a party is refused
+						List<string> party = PartyOf(c);
 						string invited;
 						World.Character target = AskedOnMap(c, online, request.GetInt(0), out invited);
-						byte result = target == null ? PartyNotFoundPlayer : _party.Contains(target.originalId) ? PartyAlreadyJoined
-							: _party.Count >= World.party.GetProperty("max").GetInt32() ? PartyFull : PartySuccess;
+						byte result = target == null ? PartyNotFoundPlayer : PartyOf(target).Count > 1 ? PartyAlreadyJoined
+							: party.Count >= World.party.GetProperty("max").GetInt32() ? PartyFull : PartySuccess;
 						if (result == PartySuccess && invited != null)
 						{
 							// a connected player answers the invite himself
@@ -438,7 +437,7 @@ namespace GameServer
 						}
 						else if (result == PartySuccess)
 						{
-							_party.Add(target.originalId);
+							JoinParty(party, target.originalId);
 						}
 						events.Add(new EventBuilder(EvPartyInvite).Add(0, result).ToArray());
 						break;
@@ -448,12 +447,13 @@ namespace GameServer
 						// the invited player's answer: accepted, he joins the inviter's party and both are told
 						string inviter;
 						World.Character by = _partyInvites.Remove(account, out inviter) ? World.FindCharacter(inviter) : null;
-						byte result = by == null || PartyOf(by) != _party ? PartyNotFound : !request.Get(0, false) ? PartyCancel : _party.Contains(c.originalId) ? PartyAlreadyJoined
-							: _party.Count >= World.party.GetProperty("max").GetInt32() ? PartyFull : PartySuccess;
+						List<string> party = by != null ? PartyOf(by) : null;
+						byte result = by == null ? PartyNotFound : !request.Get(0, false) ? PartyCancel : PartyOf(c).Count > 1 ? PartyAlreadyJoined
+							: party.Count >= World.party.GetProperty("max").GetInt32() ? PartyFull : PartySuccess;
 						events.Add(new EventBuilder(EvPartyJoin).Add(0, result).Add(1, by != null ? by.name : string.Empty).ToArray());
 						if (result == PartySuccess)
 						{
-							_party.Add(c.originalId);
+							JoinParty(party, c.originalId);
 							byte[] joined = new EventBuilder(EvPartyInfo).Add(0, WorldPartyId).Add(1, c.objectId).Add(2, c.name).Add(3, PartyNotifyJoin).ToArray();
 							events.Add(joined);
 							pushes.Add((inviter, joined));
@@ -472,10 +472,10 @@ namespace GameServer
 								target = CharacterOf(id);
 							}
 						}
-						byte result = party.Count < 2 ? PartyNotFound : target == null || (target != c && World.party.GetProperty("leader").GetString() != c.originalId) ? PartyNotFoundPlayer : PartySuccess;
-						if (result == PartySuccess)
+						byte result = party.Count < 2 ? PartyNotFound : target == null || (target != c && party[0] != c.originalId) ? PartyNotFoundPlayer : PartySuccess;
+						if (result == PartySuccess && party.Remove(target.originalId) && party.Count < 2)
 						{
-							_party.Remove(target.originalId);
+							_parties.Remove(party);
 						}
 						events.Add(new EventBuilder(EvPartyLeave).Add(0, result).ToArray());
 						break;
@@ -1333,7 +1333,7 @@ namespace GameServer
 				_createdBonds.Clear();
 				_bondInvites.Clear();
 				_bondApplicants.Clear();
-				_party = null;
+				_parties = null;
 				_bond = null;
 				_bondResting.Clear();
 				_bondNotes.Clear();
@@ -1512,28 +1512,38 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>The world's party as the players changed it (original ids).</summary>
+		/// <summary>The party of the world's party leader as the players changed it (original ids).</summary>
 		public static List<string> PartyMembers()
 		{
 			lock (World)
 			{
 				ResetIfNewWorld();
-				return new List<string>(_party ?? new List<string>());
+				return new List<string>(_parties?.Find(p => p.Contains(World.party.GetProperty("leader").GetString())) ?? new List<string>());
 			}
 		}
 
-		/// <summary>The world's party when the character is in it, else the character alone.</summary>
+		/// <summary>The party the character is in, else a new one of the character alone.</summary>
 		private static List<string> PartyOf(World.Character c)
 		{
-			if (_party == null)
+			if (_parties == null)
 			{
-				_party = new List<string>();
+				_parties = new List<List<string>> { new List<string>() };
 				foreach (JsonElement id in World.party.GetProperty("members").EnumerateArray())
 				{
-					_party.Add(id.GetString());
+					_parties[0].Add(id.GetString());
 				}
 			}
-			return _party.Contains(c.originalId) ? _party : new List<string> { c.originalId };
+			return _parties.Find(p => p.Contains(c.originalId)) ?? new List<string> { c.originalId };
+		}
+
+		/// <summary>A member more in a party (a new one is kept from then on).</summary>
+		private static void JoinParty(List<string> party, string originalId)
+		{
+			party.Add(originalId);
+			if (!_parties.Contains(party))
+			{
+				_parties.Add(party);
+			}
 		}
 
 		/// <summary>A world character, or another player on a map as the server plays him (by original id); else null.</summary>

@@ -17,13 +17,13 @@ namespace Briletro.Tests
 			return peer;
 		}
 
-		// Another player (player1's character) entering map 1001 on a second connection; pump sends what it queued and
-		// takes what came into queue.
-		internal static PeerConnection OtherOnMap(EventPacketQueue queue, out System.Func<bool> pump)
+		// Another player (player1's character, or the account's) entering map 1001 on another connection; pump sends what it
+		// queued and takes what came into queue.
+		internal static PeerConnection OtherOnMap(EventPacketQueue queue, out System.Func<bool> pump, string account = "player1")
 		{
 			var other = new PeerConnection(GameServer.Server.Address, "Likoi.Server", NetworkProtocol.Tcp);
 			Pump(other, queue, () => other.Connected);
-			Check(other, "player1");
+			Check(other, account);
 			other.Send(new EnterFieldReq(1001));
 			pump = () => { other.FlushSendBuffer(); other.ReceiveBuffer(queue); return false; };
 			return other;

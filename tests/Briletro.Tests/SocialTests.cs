@@ -305,14 +305,19 @@ namespace Briletro.Tests
 			Assert.False(friend);
 		}
 
-		// Job 37: Aira, out of the party, invites Rika: Rika's screen asks her to join (PartyJoinMenuMode); 是 joins Aira's party
-		// and Aira is told.
+		// Job 37: Yui (a third connection) invites Rika, who is in Aira's party: refused. Aira, out of the party, invites Rika: Rika's
+		// screen asks her to join (PartyJoinMenuMode); 是 joins Aira's party and Aira is told.
 		[Fact]
 		public void ConnectedPlayerInvitesToTheParty()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
 			var queue = new EventPacketQueue();
 			PeerConnection other = Aira(main, field, queue, out Func<bool> pump);
+			PeerConnection yui = NetworkTests.OtherOnMap(queue, out Func<bool> yuiPump, "norvelinpf_13800000004");
+			yui.Send(new PartyInviteReq(102));
+			PartyInviteEvent refused = null;
+			Play.Until(main, () => yuiPump() || (refused = queue.PopEventPacket<PartyInviteEvent>(EventCode.PartyInvite)) != null);
+			yui.DisconnectNow();
 			other.Send(new PartyLeaveReq(101));
 			other.Send(new PartyInviteReq(102));
 			Play.Until(main, () => pump() || field.GetState() == FieldState.PartyJoinMenuMode);
@@ -324,6 +329,7 @@ namespace Briletro.Tests
 			other.DisconnectNow();
 			Play.Stop(main);
 
+			Assert.Equal(PartyOperationResult.AlreadyJoinParty, refused.Result);
 			Assert.Contains("|Aira邀请你加入队伍。|", asked);
 			Assert.Equal((PartyNotifyType.Join, "Rika"), (heard.Type, heard.PlayerName));
 			Assert.Equal(new[] { "c-0001", "c-0002" }, GameServer.Server.PartyMembers());
