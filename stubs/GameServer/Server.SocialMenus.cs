@@ -1202,15 +1202,17 @@ namespace GameServer
 				partnerEvents?.Add(new EventBuilder(EvDealingState).Add(1, deal.id).Add(2, c.objectId).Add(3, DealCancel).Add(6, DealCancelDontHaveItem).ToArray());
 				return events;
 			}
-			List<BagItem> sent = given.ConvertAll(g => Move(bag, other, g)), got = received.ConvertAll(r => Move(other, bag, r));
+			List<EventBuilder> sent = new List<EventBuilder>(), sentStacks = new List<EventBuilder>(), got = new List<EventBuilder>(), gotStacks = new List<EventBuilder>();
+			given.ForEach(g => Move(bag, other, g, sentStacks, sent));
+			received.ForEach(r => Move(other, bag, r, gotStacks, got));
 			events.Add(new EventBuilder(EvDealingState).Add(1, deal.id).Add(2, deal.partner.objectId).Add(3, DealCompletion)
 				.Add(4, TradeParameter(given, 0)).Add(5, TradeParameter(received, 0)).ToArray());
 			events.Add(new EventBuilder(EvInventoryUpdate).Add(229, InventorySuccess).Add(71, DealingTradeType).Add(70, deal.id)
-				.Add(72, TradeParameter(got, 0)).Add(73, TradeParameter(given, 0)).Add(74, TradeParameter(new List<BagItem>(), 0)).ToArray());
+				.Add(72, new EventBuilder(0).Add(44, got.ToArray())).Add(73, TradeParameter(given, 0)).Add(74, new EventBuilder(0).Add(44, gotStacks.ToArray())).ToArray());
 			partnerEvents?.Add(new EventBuilder(EvDealingState).Add(1, deal.id).Add(2, c.objectId).Add(3, DealCompletion)
 				.Add(4, TradeParameter(received, 0)).Add(5, TradeParameter(given, 0)).ToArray());
 			partnerEvents?.Add(new EventBuilder(EvInventoryUpdate).Add(229, InventorySuccess).Add(71, DealingTradeType).Add(70, deal.id)
-				.Add(72, TradeParameter(sent, 0)).Add(73, TradeParameter(received, 0)).Add(74, TradeParameter(new List<BagItem>(), 0)).ToArray());
+				.Add(72, new EventBuilder(0).Add(44, sent.ToArray())).Add(73, TradeParameter(received, 0)).Add(74, new EventBuilder(0).Add(44, sentStacks.ToArray())).ToArray());
 			return events;
 		}
 
@@ -1263,17 +1265,15 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>Moves a stack of an item from one bag to the other (a new item there, its unique id the other bag's); the item as it arrived.</summary>
-		private static BagItem Move(Bag from, Bag to, BagItem moved)
+		/// <summary>Moves a stack of an item from one bag to the other (put in as PutItem puts it: the stacks grown in change, a new item in get).</summary>
+		private static void Move(Bag from, Bag to, BagItem moved, List<EventBuilder> change, List<EventBuilder> get)
 		{
 			BagItem item = from.items.Find(x => x.uniqueId == moved.uniqueId);
 			if ((item.count -= moved.count) <= 0)
 			{
 				from.items.Remove(item);
 			}
-			var arrived = new BagItem { uniqueId = to.nextUniqueId++, id = moved.id, count = moved.count };
-			to.items.Add(arrived);
-			return arrived;
+			PutItem(to, moved.id, moved.count, change, get);
 		}
 
 		/// <summary>What the other player offers: one of the first item of his bag.</summary>

@@ -336,7 +336,7 @@ namespace Briletro.Tests
 		}
 
 		// Job 39: Aira asks Rika to trade: Rika's screen asks (the asked side of the trade menu); after 是 Aira offers a potion, Rika
-		// gives 兽骨, both confirm and the items change bags.
+		// gives 兽骨, both confirm and the items change bags (the potion onto Rika's stack).
 		[Fact]
 		public void ConnectedPlayerTradesWithRika()
 		{
@@ -366,7 +366,7 @@ namespace Briletro.Tests
 			Play.Stop(main);
 
 			Assert.Equal(0, bag.CheckExistCountByMstId(100002));
-			Assert.Equal(6, bag.CheckExistCountByMstId(100001));
+			Assert.Equal(6, bag.GetItemDataByMstId(100001).stack);
 		}
 
 		// Job 44: Aira challenges Rika: Rika's screen asks (the duel menu's accepting side); 是 takes both to the PvP field's duel.
