@@ -157,11 +157,12 @@ namespace GameServer
 			return default(JsonElement);
 		}
 
-		/// <summary>At field entry: where the server last had the character (a move of its own), and the other players on the map.</summary>
-		private static List<byte[]> FieldPlayers(string account, World.Character c, int mapId)
+		/// <summary>At field entry: where the server last had the character (a move of its own), and the other players on the map; come from
+		/// another map (moved), they are told of it instead of its place there.</summary>
+		private static List<byte[]> FieldPlayers(string account, World.Character c, int mapId, bool moved = false)
 		{
 			var events = new List<byte[]>();
-			if (c.position != null)
+			if (c.position != null && !moved)
 			{
 				events.Add(Move(c, MoveTeleportation));
 			}
@@ -179,6 +180,11 @@ namespace GameServer
 							{
 								_introduced.Add((own, other.Value));
 							}
+						}
+						if (moved)
+						{
+							_introduced.Add((other.Key, account));
+							Push(other.Key, Entrant(c));
 						}
 					}
 				}

@@ -92,7 +92,7 @@ namespace GameServer
 		{
 			public World.Character other;
 			public int hitPoint, otherHitPoint, otherLevel;
-			// a connected other player's account: his own duel ends with this one
+			// a connected other player's account: his own duel shares the hit points and ends with this one
 			public string otherAccount;
 		}
 
@@ -171,9 +171,11 @@ namespace GameServer
 			{
 				return;
 			}
-			// the connected players on the map (taken before the world is locked: the connections' table is locked first), and what goes to them
+			// the connected players on the map (taken before the world is locked: the connections' table is locked first, also for a move
+			// to another map, whose players are told), and what goes to them
 			Dictionary<int, string> online = OnlineOn(c.mapId);
 			var pushes = new List<(string, byte[])>();
+			lock (_joined)
 			lock (World)
 			{
 				ResetIfNewWorld();
@@ -810,17 +812,16 @@ namespace GameServer
 						}
 						var asks = new List<byte[]> { new EventBuilder(EvApplyPvPBattleInfo).Add(0, PvPSuccess).ToArray() };
 						events.Add(asks[0]);
-						StartDuel(c, other, pvpMap.GetProperty("id").GetInt32(), events);
-						StartDuel(other, c, pvpMap.GetProperty("id").GetInt32(), asks);
+						StartDuel(c, other, pvpMap.GetProperty("id").GetInt32(), events, asker);
+						StartDuel(other, c, pvpMap.GetProperty("id").GetInt32(), asks, account);
 						asks.ForEach(ev => pushes.Add((asker, ev)));
-						_duels[c.originalId].otherAccount = asker;
-						_duels[other.originalId].otherAccount = account;
 						break;
 					}
 				case ReqBattleSelect:
 					{
-						// the duel's blow: the skill's power on the other player, who strikes back with his level's worth; the first at 0 loses
-						Duel duel;
+						// the duel's blow: the skill's power on the other player, who strikes back with his level's worth, or, connected, is hit in
+						// his own duel (he sees the blow) and strikes himself; the first at 0 loses
+						Duel duel, theirs = null;
 						int power = SkillPower(c, request.GetInt(84));
 						if (!_duels.TryGetValue(c.originalId, out duel) || request.GetInt(30) != c.objectId || request.GetInt(32) != duel.other.objectId || power == 0)
 						{
@@ -828,8 +829,14 @@ namespace GameServer
 						}
 						int damage = request.Get(82, false) ? power * 2 : power;
 						duel.otherHitPoint = Math.Max(0, duel.otherHitPoint - damage);
-						events.Add(Action(c.objectId, request.GetInt(84), duel.other.objectId, damage));
-						if (duel.otherHitPoint > 0)
+						byte[] blow = Action(c.objectId, request.GetInt(84), duel.other.objectId, damage);
+						events.Add(blow);
+						if (duel.otherAccount != null && _duels.TryGetValue(duel.other.originalId, out theirs))
+						{
+							theirs.hitPoint = duel.otherHitPoint;
+							pushes.Add((duel.otherAccount, blow));
+						}
+						else if (duel.otherHitPoint > 0)
 						{
 							duel.hitPoint = Math.Max(0, duel.hitPoint - duel.otherLevel * 3);
 							events.Add(Action(duel.other.objectId, 0, c.objectId, duel.otherLevel * 3));
@@ -842,12 +849,10 @@ namespace GameServer
 								events.Add(new EventBuilder(EvBattleLeaving).Add(30, duel.other.objectId).Add(31, (byte)ObjUser).ToArray());
 							}
 							events.Add(new EventBuilder(EvExitBattle).ToArray());
-							// a connected other player's duel ends too: lost when he was beaten (his hit points all taken), else won
-							Duel theirs;
-							if (duel.otherAccount != null && _duels.Remove(duel.other.originalId, out theirs))
+							// a connected other player's duel ends too: lost, his hit points all taken
+							if (theirs != null)
 							{
-								pushes.Add((duel.otherAccount, duel.otherHitPoint == 0 ? Action(c.objectId, request.GetInt(84), duel.other.objectId, theirs.hitPoint)
-									: new EventBuilder(EvBattleLeaving).Add(30, c.objectId).Add(31, (byte)ObjUser).ToArray()));
+								_duels.Remove(duel.other.originalId);
 								pushes.Add((duel.otherAccount, new EventBuilder(EvExitBattle).ToArray()));
 							}
 						}
@@ -1154,8 +1159,8 @@ namespace GameServer
 		}
 
 		/// <summary>The accepted duel: both leave the field for the PvP field (the other player beside the character) and fight there with the character's
-		/// battle skills; the other player has ten hit points a level.</summary>
-		private static void StartDuel(World.Character c, World.Character other, int pvpMapId, List<byte[]> events)
+		/// battle skills; the other player has ten hit points a level, a connected one (his account given) the character's.</summary>
+		private static void StartDuel(World.Character c, World.Character other, int pvpMapId, List<byte[]> events, string otherAccount = null)
 		{
 			int level = 1;
 			foreach (JsonElement e in World.MapOf(c.mapId).GetProperty("entrants").EnumerateArray())
@@ -1165,7 +1170,8 @@ namespace GameServer
 					level = e.GetProperty("level").GetInt32();
 				}
 			}
-			var duel = new Duel { other = other, hitPoint = World.battle.GetProperty("hitPoint").GetInt32(), otherHitPoint = level * 10, otherLevel = level };
+			int hitPoint = World.battle.GetProperty("hitPoint").GetInt32();
+			var duel = new Duel { other = other, hitPoint = hitPoint, otherHitPoint = otherAccount != null ? hitPoint : level * 10, otherLevel = level, otherAccount = otherAccount };
 			_duels[c.originalId] = duel;
 			EnterMap(c, pvpMapId, events);
 			var position = new EventBuilder(0).Add(158, 0f).Add(159, 0f).Add(160, 3f);

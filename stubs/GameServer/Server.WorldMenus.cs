@@ -310,7 +310,8 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>Moves the character to the map: it leaves its field (ExitField), then the answer of a field entry: the entry and the map's characters.</summary>
+		/// <summary>Moves the character to the map: it leaves its field (ExitField), then the answer of a field entry: the entry, the map's characters and
+		/// the connected players there (who are told of the one who came).</summary>
 		private static void EnterMap(World.Character c, int mapId, List<byte[]> events)
 		{
 			events.Add(new EventBuilder(EvExitField).ToArray());
@@ -319,6 +320,7 @@ namespace GameServer
 			Traveled(c);
 			events.Add(new EventBuilder(EvEnterField).Add(221, true).Add(17, mapId).Add(0, World.ChannelOf(mapId)).ToArray());
 			events.AddRange(FieldEntrants(mapId, c));
+			events.AddRange(FieldPlayers(AccountOfCharacter(c.originalId), c, mapId, true));
 		}
 
 		/// <summary>At field entry: the character's home point as its map position (world homePoints mapPosId), none when it has not set one.</summary>

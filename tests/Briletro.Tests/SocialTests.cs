@@ -370,6 +370,8 @@ namespace Briletro.Tests
 		}
 
 		// Job 44: Aira challenges Rika: Rika's screen asks (the duel menu's accepting side); 是 takes both to the PvP field's duel.
+		// Rika's blow reaches Aira; Aira's blows (40, 40, 25) take Rika's own 100 hit points and she loses. Back on map 1001 each
+		// is shown the other.
 		[Fact]
 		public void ConnectedPlayerChallengesRikaToADuel()
 		{
@@ -382,11 +384,29 @@ namespace Briletro.Tests
 			ApplyPvPBattleInfoEvent heard = null;
 			Play.Until(main, () => pump() || (heard = queue.PopEventPacket<ApplyPvPBattleInfoEvent>(EventCode.ApplyPvPBattleInfo) ?? heard) != null && field.sceneList.battle != null);
 			int map = field.fieldContext.mapManager.mapId;
+			BattleMain battle = field.sceneList.battle;
+			Play.Until(main, () => battle.uiBattle != null);
+			_panel = field.fieldContext.uiField.getCanvasManager().canvasTransform;
+			Click(_panel.GetChild(19).gameObject);	// her first skill panel
+			ActionEvent blow = null;
+			Play.Until(main, () => pump() || (blow = queue.PopEventPacket<ActionEvent>(EventCode.Action)) != null);
+			other.Send(new BattleSelectReq(101, 2, 102, 0, 0, false, false));
+			Play.Until(main, () => pump() || battle.GetCharacterById(102)?.hitPoint == 60);
+			other.Send(new BattleSelectReq(101, 2, 102, 0, 0, false, false));
+			other.Send(new BattleSelectReq(101, 1, 102, 0, 0, false, false));
+			Play.Until(main, () => pump() || Shown().Contains("|决斗失败……|"));
+			Yes(() => field.sceneList.pvpExitMenu, "uiPopup");
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && field.fieldContext.mapManager.mapId == 1001);
+			queue.EventList.Clear();
+			other.Send(new ReplaceFieldReq(1001, new Vector3(1f, 0f, 1f), 0f));	// Aira leaves the PvP field too
+			FieldEntrantEvent rika = null;
+			Play.Until(main, () => pump() || field.fieldContext.characterManager.GetUserById(101) != null && (rika = queue.PopEventPacket<FieldEntrantEvent>(EventCode.FieldEntrant) ?? rika) != null && rika.objectId == 102);
 			other.DisconnectNow();
 			Play.Stop(main);
 
 			Assert.Equal(ApplyPvPBattleInfoReason.Success, heard.PvPReason);
 			Assert.Equal(1003, map);
+			Assert.Equal((102, 101), (blow.attackerId, blow.targetId));
 		}
 
 		// Job 33: the bond clerk's 创建羁绊 (Rika out of the world's bond): the default name is refused, and after the alert's OK the
