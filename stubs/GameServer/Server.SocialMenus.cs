@@ -92,7 +92,7 @@ namespace GameServer
 		{
 			public World.Character other;
 			public int hitPoint, otherHitPoint, otherLevel;
-			// a connected other player's account: his own duel ends with this one
+			// a connected other player's account: his own duel shares the hit points and ends with this one
 			public string otherAccount;
 		}
 
@@ -130,8 +130,10 @@ namespace GameServer
 		private static readonly List<string> _bondApplicants = new List<string>();
 		// the party invites a connected player has not answered yet (by account: the inviter's account)
 		private static readonly Dictionary<string, string> _partyInvites = new Dictionary<string, string>();
-		// the world's party and bond members (original ids; the bond's first member leads) as the players change them
-		private static List<string> _party, _bond;
+		// the parties (original ids; the world's first, each led by its first member) and the world's bond members (its first member leads)
+		// as the players change them
+		private static List<List<string>> _parties;
+		private static List<string> _bond;
 		// members who stopped their activity in the bond
 		private static readonly HashSet<string> _bondResting = new HashSet<string>();
 		// the bond's notes posted while the server runs (after world.json's), its auto invite mode, its level and the gold given to it
@@ -169,9 +171,11 @@ namespace GameServer
 			{
 				return;
 			}
-			// the connected players on the map (taken before the world is locked: the connections' table is locked first), and what goes to them
+			// the connected players on the map (taken before the world is locked: the connections' table is locked first, also for a move
+			// to another map, whose players are told), and what goes to them
 			Dictionary<int, string> online = OnlineOn(c.mapId);
 			var pushes = new List<(string, byte[])>();
+			lock (_joined)
 			lock (World)
 			{
 				ResetIfNewWorld();
@@ -212,23 +216,32 @@ namespace GameServer
 					break;
 				case ReqFriendTalk:
 					{
-						// the line comes back to the speaker as a pushed talk line
+						// the line comes back to the speaker as a pushed talk line; a player friend gets it unread, pushed to him when connected
 						var t = new Talk { id = _nextTalkId++, message = request.Get<string>(10, string.Empty), state = TalkSpeaker, ticks = DateTime.UtcNow.Ticks };
 						TalksOf(c, request.GetInt(1)).Add(t);
 						events.Add(new EventBuilder(EvFriendTalkPushNotice).Add(2, request.GetInt(1)).Add(4, TalkParam(t)).ToArray());
+						World.Character friend = PlayerOfFriendId(c, request.GetInt(1));
+						if (friend != null)
+						{
+							var heard = new Talk { id = t.id, message = t.message, state = TalkUnread, ticks = t.ticks };
+							TalksOf(friend, request.GetInt(1)).Add(heard);
+							pushes.Add((AccountOfCharacter(friend.originalId), new EventBuilder(EvFriendTalkPushNotice).Add(2, request.GetInt(1)).Add(4, TalkParam(heard)).ToArray()));
+						}
 						break;
 					}
 				case ReqFriendRelation:
 					{
-						// only a removal (refused) is asked by the menus; an unknown friend is refused
+						// only a removal (refused) is asked by the menus; an unknown friend is refused; a player friend is no longer followed
 						int friendId = request.GetInt(1);
 						JsonElement f = FriendOf(c, friendId);
-						bool ok = f.ValueKind == JsonValueKind.Object && request.Get<byte>(3, 1) == FriendStateRefused;
+						World.Character o = PlayerOfFriendId(c, friendId);
+						bool ok = request.Get<byte>(3, 1) == FriendStateRefused && (f.ValueKind == JsonValueKind.Object || o != null && _follows.Remove((c.originalId, o.originalId)));
 						var answer = new EventBuilder(EvFriendDifference).Add(0, FriendRequestRelation).Add(1, ok ? (byte)FriendSuccess : FriendFailure);
 						if (ok)
 						{
 							UnfriendedOf(c).Add(friendId);
-							answer.Add(3, new EventBuilder(0).Add(5, new EventBuilder(0).Add(1, friendId).Add(2, f.GetProperty("id").GetInt32()).Add(3, FriendStateRefused).Add(4, f.GetProperty("name").GetString())));
+							answer.Add(3, new EventBuilder(0).Add(5, new EventBuilder(0).Add(1, friendId).Add(2, o != null ? o.objectId : f.GetProperty("id").GetInt32()).Add(3, FriendStateRefused)
+								.Add(4, o != null ? o.name : f.GetProperty("name").GetString())));
 						}
 						events.Add(answer.ToArray());
 						break;
@@ -310,9 +323,9 @@ namespace GameServer
 					}
 				case ReqBondCreate:
 					{
-						// a player in no bond creates one (a name not taken) and leads it
+						// a player in no bond creates one (a name, not taken) and leads it
 						string name = request.Get(1, string.Empty);
-						int result = BondIdOf(c.originalId) != 0 ? CreateLimit : name == World.bond.GetProperty("name").GetString() || _createdBonds.Exists(b => b.name == name) ? CreateExists : CreateSuccess;
+						int result = BondIdOf(c.originalId) != 0 ? CreateLimit : name == string.Empty || name == World.bond.GetProperty("name").GetString() || _createdBonds.Exists(b => b.name == name) ? CreateExists : CreateSuccess;
 						events.Add(new EventBuilder(EvBondCreate).Add(1, result).ToArray());
 						if (result == CreateSuccess)
 						{
@@ -412,15 +425,12 @@ namespace GameServer
 					}
 				case ReqPartyInvite:
 					{
-						// the server, as the other player, accepts and joins the party (a character out of the world's party starts it again)
-						if (PartyOf(c).Count < 2 && !_party.Contains(c.originalId))
-						{
-							_party = new List<string> { c.originalId };
-						}
+						// the server, as the other player, accepts and joins the inviter's party (one in none starts his own); one in a party is refused
+						List<string> party = PartyOf(c);
 						string invited;
 						World.Character target = AskedOnMap(c, online, request.GetInt(0), out invited);
-						byte result = target == null ? PartyNotFoundPlayer : _party.Contains(target.originalId) ? PartyAlreadyJoined
-							: _party.Count >= World.party.GetProperty("max").GetInt32() ? PartyFull : PartySuccess;
+						byte result = target == null ? PartyNotFoundPlayer : PartyOf(target).Count > 1 ? PartyAlreadyJoined
+							: party.Count >= World.party.GetProperty("max").GetInt32() ? PartyFull : PartySuccess;
 						if (result == PartySuccess && invited != null)
 						{
 							// a connected player answers the invite himself
@@ -429,7 +439,7 @@ namespace GameServer
 						}
 						else if (result == PartySuccess)
 						{
-							_party.Add(target.originalId);
+							JoinParty(party, target.originalId);
 						}
 						events.Add(new EventBuilder(EvPartyInvite).Add(0, result).ToArray());
 						break;
@@ -439,12 +449,13 @@ namespace GameServer
 						// the invited player's answer: accepted, he joins the inviter's party and both are told
 						string inviter;
 						World.Character by = _partyInvites.Remove(account, out inviter) ? World.FindCharacter(inviter) : null;
-						byte result = by == null || PartyOf(by) != _party ? PartyNotFound : !request.Get(0, false) ? PartyCancel : _party.Contains(c.originalId) ? PartyAlreadyJoined
-							: _party.Count >= World.party.GetProperty("max").GetInt32() ? PartyFull : PartySuccess;
+						List<string> party = by != null ? PartyOf(by) : null;
+						byte result = by == null ? PartyNotFound : !request.Get(0, false) ? PartyCancel : PartyOf(c).Count > 1 ? PartyAlreadyJoined
+							: party.Count >= World.party.GetProperty("max").GetInt32() ? PartyFull : PartySuccess;
 						events.Add(new EventBuilder(EvPartyJoin).Add(0, result).Add(1, by != null ? by.name : string.Empty).ToArray());
 						if (result == PartySuccess)
 						{
-							_party.Add(c.originalId);
+							JoinParty(party, c.originalId);
 							byte[] joined = new EventBuilder(EvPartyInfo).Add(0, WorldPartyId).Add(1, c.objectId).Add(2, c.name).Add(3, PartyNotifyJoin).ToArray();
 							events.Add(joined);
 							pushes.Add((inviter, joined));
@@ -463,10 +474,10 @@ namespace GameServer
 								target = CharacterOf(id);
 							}
 						}
-						byte result = party.Count < 2 ? PartyNotFound : target == null || (target != c && World.party.GetProperty("leader").GetString() != c.originalId) ? PartyNotFoundPlayer : PartySuccess;
-						if (result == PartySuccess)
+						byte result = party.Count < 2 ? PartyNotFound : target == null || (target != c && party[0] != c.originalId) ? PartyNotFoundPlayer : PartySuccess;
+						if (result == PartySuccess && party.Remove(target.originalId) && party.Count < 2)
 						{
-							_party.Remove(target.originalId);
+							_parties.Remove(party);
 						}
 						events.Add(new EventBuilder(EvPartyLeave).Add(0, result).ToArray());
 						break;
@@ -801,17 +812,16 @@ namespace GameServer
 						}
 						var asks = new List<byte[]> { new EventBuilder(EvApplyPvPBattleInfo).Add(0, PvPSuccess).ToArray() };
 						events.Add(asks[0]);
-						StartDuel(c, other, pvpMap.GetProperty("id").GetInt32(), events);
-						StartDuel(other, c, pvpMap.GetProperty("id").GetInt32(), asks);
+						StartDuel(c, other, pvpMap.GetProperty("id").GetInt32(), events, asker);
+						StartDuel(other, c, pvpMap.GetProperty("id").GetInt32(), asks, account);
 						asks.ForEach(ev => pushes.Add((asker, ev)));
-						_duels[c.originalId].otherAccount = asker;
-						_duels[other.originalId].otherAccount = account;
 						break;
 					}
 				case ReqBattleSelect:
 					{
-						// the duel's blow: the skill's power on the other player, who strikes back with his level's worth; the first at 0 loses
-						Duel duel;
+						// the duel's blow: the skill's power on the other player, who strikes back with his level's worth, or, connected, is hit in
+						// his own duel (he sees the blow) and strikes himself; the first at 0 loses
+						Duel duel, theirs = null;
 						int power = SkillPower(c, request.GetInt(84));
 						if (!_duels.TryGetValue(c.originalId, out duel) || request.GetInt(30) != c.objectId || request.GetInt(32) != duel.other.objectId || power == 0)
 						{
@@ -819,8 +829,14 @@ namespace GameServer
 						}
 						int damage = request.Get(82, false) ? power * 2 : power;
 						duel.otherHitPoint = Math.Max(0, duel.otherHitPoint - damage);
-						events.Add(Action(c.objectId, request.GetInt(84), duel.other.objectId, damage));
-						if (duel.otherHitPoint > 0)
+						byte[] blow = Action(c.objectId, request.GetInt(84), duel.other.objectId, damage);
+						events.Add(blow);
+						if (duel.otherAccount != null && _duels.TryGetValue(duel.other.originalId, out theirs))
+						{
+							theirs.hitPoint = duel.otherHitPoint;
+							pushes.Add((duel.otherAccount, blow));
+						}
+						else if (duel.otherHitPoint > 0)
 						{
 							duel.hitPoint = Math.Max(0, duel.hitPoint - duel.otherLevel * 3);
 							events.Add(Action(duel.other.objectId, 0, c.objectId, duel.otherLevel * 3));
@@ -833,12 +849,10 @@ namespace GameServer
 								events.Add(new EventBuilder(EvBattleLeaving).Add(30, duel.other.objectId).Add(31, (byte)ObjUser).ToArray());
 							}
 							events.Add(new EventBuilder(EvExitBattle).ToArray());
-							// a connected other player's duel ends too: lost when he was beaten (his hit points all taken), else won
-							Duel theirs;
-							if (duel.otherAccount != null && _duels.Remove(duel.other.originalId, out theirs))
+							// a connected other player's duel ends too: lost, his hit points all taken
+							if (theirs != null)
 							{
-								pushes.Add((duel.otherAccount, duel.otherHitPoint == 0 ? Action(c.objectId, request.GetInt(84), duel.other.objectId, theirs.hitPoint)
-									: new EventBuilder(EvBattleLeaving).Add(30, c.objectId).Add(31, (byte)ObjUser).ToArray()));
+								_duels.Remove(duel.other.originalId);
 								pushes.Add((duel.otherAccount, new EventBuilder(EvExitBattle).ToArray()));
 							}
 						}
@@ -952,6 +966,14 @@ namespace GameServer
 				_friendPairs.Add(pair);
 			}
 			return World.friends.GetArrayLength() + _friendPairs.IndexOf(pair) + 1;
+		}
+
+		/// <summary>The other player of a friend id after the world's friends (null: none of c's).</summary>
+		private static World.Character PlayerOfFriendId(World.Character c, int friendId)
+		{
+			int i = friendId - World.friends.GetArrayLength() - 1;
+			(string a, string b) = i >= 0 && i < _friendPairs.Count ? _friendPairs[i] : (null, null);
+			return a == c.originalId ? CharacterOf(b) : b == c.originalId ? CharacterOf(a) : null;
 		}
 
 		/// <summary>Another player as c's friend: a friend when both asked, else followed (c asked) or following (he asked).</summary>
@@ -1137,8 +1159,8 @@ namespace GameServer
 		}
 
 		/// <summary>The accepted duel: both leave the field for the PvP field (the other player beside the character) and fight there with the character's
-		/// battle skills; the other player has ten hit points a level.</summary>
-		private static void StartDuel(World.Character c, World.Character other, int pvpMapId, List<byte[]> events)
+		/// battle skills; the other player has ten hit points a level, a connected one (his account given) the character's.</summary>
+		private static void StartDuel(World.Character c, World.Character other, int pvpMapId, List<byte[]> events, string otherAccount = null)
 		{
 			int level = 1;
 			foreach (JsonElement e in World.MapOf(c.mapId).GetProperty("entrants").EnumerateArray())
@@ -1148,7 +1170,8 @@ namespace GameServer
 					level = e.GetProperty("level").GetInt32();
 				}
 			}
-			var duel = new Duel { other = other, hitPoint = World.battle.GetProperty("hitPoint").GetInt32(), otherHitPoint = level * 10, otherLevel = level };
+			int hitPoint = World.battle.GetProperty("hitPoint").GetInt32();
+			var duel = new Duel { other = other, hitPoint = hitPoint, otherHitPoint = otherAccount != null ? hitPoint : level * 10, otherLevel = level, otherAccount = otherAccount };
 			_duels[c.originalId] = duel;
 			EnterMap(c, pvpMapId, events);
 			var position = new EventBuilder(0).Add(158, 0f).Add(159, 0f).Add(160, 3f);
@@ -1185,15 +1208,17 @@ namespace GameServer
 				partnerEvents?.Add(new EventBuilder(EvDealingState).Add(1, deal.id).Add(2, c.objectId).Add(3, DealCancel).Add(6, DealCancelDontHaveItem).ToArray());
 				return events;
 			}
-			List<BagItem> sent = given.ConvertAll(g => Move(bag, other, g)), got = received.ConvertAll(r => Move(other, bag, r));
+			List<EventBuilder> sent = new List<EventBuilder>(), sentStacks = new List<EventBuilder>(), got = new List<EventBuilder>(), gotStacks = new List<EventBuilder>();
+			given.ForEach(g => Move(bag, other, g, sentStacks, sent));
+			received.ForEach(r => Move(other, bag, r, gotStacks, got));
 			events.Add(new EventBuilder(EvDealingState).Add(1, deal.id).Add(2, deal.partner.objectId).Add(3, DealCompletion)
 				.Add(4, TradeParameter(given, 0)).Add(5, TradeParameter(received, 0)).ToArray());
 			events.Add(new EventBuilder(EvInventoryUpdate).Add(229, InventorySuccess).Add(71, DealingTradeType).Add(70, deal.id)
-				.Add(72, TradeParameter(got, 0)).Add(73, TradeParameter(given, 0)).Add(74, TradeParameter(new List<BagItem>(), 0)).ToArray());
+				.Add(72, new EventBuilder(0).Add(44, got.ToArray())).Add(73, TradeParameter(given, 0)).Add(74, new EventBuilder(0).Add(44, gotStacks.ToArray())).ToArray());
 			partnerEvents?.Add(new EventBuilder(EvDealingState).Add(1, deal.id).Add(2, c.objectId).Add(3, DealCompletion)
 				.Add(4, TradeParameter(received, 0)).Add(5, TradeParameter(given, 0)).ToArray());
 			partnerEvents?.Add(new EventBuilder(EvInventoryUpdate).Add(229, InventorySuccess).Add(71, DealingTradeType).Add(70, deal.id)
-				.Add(72, TradeParameter(sent, 0)).Add(73, TradeParameter(received, 0)).Add(74, TradeParameter(new List<BagItem>(), 0)).ToArray());
+				.Add(72, new EventBuilder(0).Add(44, sent.ToArray())).Add(73, TradeParameter(received, 0)).Add(74, new EventBuilder(0).Add(44, sentStacks.ToArray())).ToArray());
 			return events;
 		}
 
@@ -1246,17 +1271,15 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>Moves a stack of an item from one bag to the other (a new item there, its unique id the other bag's); the item as it arrived.</summary>
-		private static BagItem Move(Bag from, Bag to, BagItem moved)
+		/// <summary>Moves a stack of an item from one bag to the other (put in as PutItem puts it: the stacks grown in change, a new item in get).</summary>
+		private static void Move(Bag from, Bag to, BagItem moved, List<EventBuilder> change, List<EventBuilder> get)
 		{
 			BagItem item = from.items.Find(x => x.uniqueId == moved.uniqueId);
 			if ((item.count -= moved.count) <= 0)
 			{
 				from.items.Remove(item);
 			}
-			var arrived = new BagItem { uniqueId = to.nextUniqueId++, id = moved.id, count = moved.count };
-			to.items.Add(arrived);
-			return arrived;
+			PutItem(to, moved.id, moved.count, change, get);
 		}
 
 		/// <summary>What the other player offers: one of the first item of his bag.</summary>
@@ -1316,7 +1339,7 @@ namespace GameServer
 				_createdBonds.Clear();
 				_bondInvites.Clear();
 				_bondApplicants.Clear();
-				_party = null;
+				_parties = null;
 				_bond = null;
 				_bondResting.Clear();
 				_bondNotes.Clear();
@@ -1495,28 +1518,38 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>The world's party as the players changed it (original ids).</summary>
+		/// <summary>The party of the world's party leader as the players changed it (original ids).</summary>
 		public static List<string> PartyMembers()
 		{
 			lock (World)
 			{
 				ResetIfNewWorld();
-				return new List<string>(_party ?? new List<string>());
+				return new List<string>(_parties?.Find(p => p.Contains(World.party.GetProperty("leader").GetString())) ?? new List<string>());
 			}
 		}
 
-		/// <summary>The world's party when the character is in it, else the character alone.</summary>
+		/// <summary>The party the character is in, else a new one of the character alone.</summary>
 		private static List<string> PartyOf(World.Character c)
 		{
-			if (_party == null)
+			if (_parties == null)
 			{
-				_party = new List<string>();
+				_parties = new List<List<string>> { new List<string>() };
 				foreach (JsonElement id in World.party.GetProperty("members").EnumerateArray())
 				{
-					_party.Add(id.GetString());
+					_parties[0].Add(id.GetString());
 				}
 			}
-			return _party.Contains(c.originalId) ? _party : new List<string> { c.originalId };
+			return _parties.Find(p => p.Contains(c.originalId)) ?? new List<string> { c.originalId };
+		}
+
+		/// <summary>A member more in a party (a new one is kept from then on).</summary>
+		private static void JoinParty(List<string> party, string originalId)
+		{
+			party.Add(originalId);
+			if (!_parties.Contains(party))
+			{
+				_parties.Add(party);
+			}
 		}
 
 		/// <summary>A world character, or another player on a map as the server plays him (by original id); else null.</summary>

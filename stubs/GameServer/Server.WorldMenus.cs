@@ -321,7 +321,7 @@ namespace GameServer
 		}
 
 		/// <summary>Moves the character to the map: it leaves its field (ExitField), then the answer of a field entry: the entry (with the map's
-		/// enter flags), the map's characters (and a rider's mount).</summary>
+		/// enter flags), the map's characters, the connected players there (who are told of the one who came) and a rider's mount.</summary>
 		private static void EnterMap(World.Character c, int mapId, List<byte[]> events)
 		{
 			events.Add(new EventBuilder(EvExitField).ToArray());
@@ -330,6 +330,7 @@ namespace GameServer
 			Traveled(c);
 			events.Add(new EventBuilder(EvEnterField).Add(221, true).Add(17, mapId).Add(0, World.ChannelOf(mapId)).Add(4, World.EnterFlagsOf(mapId)).ToArray());
 			events.AddRange(FieldEntrants(mapId, c));
+			events.AddRange(FieldPlayers(AccountOfCharacter(c.originalId), c, mapId, true));
 			if (c.riding)
 			{
 				events.AddRange(Mount(c));

@@ -258,7 +258,8 @@ namespace Briletro.Tests
 		}
 
 		// Job 26: Aira asks Rika to be friends: Rika's screen tells of the follower; Rika asks back from Aira's menu (which shows
-		// Aira's mood) and both have the friend.
+		// Aira's mood) and both have the friend. Aira's line shows in Rika's talk with her and Rika's answer reaches Aira; Rika then
+		// removes her.
 		[Fact]
 		public void ConnectedPlayersBecomeFriends()
 		{
@@ -277,21 +278,46 @@ namespace Briletro.Tests
 			Play.Choose("加为好友");
 			FriendDifferenceEvent heard = null;
 			Play.Until(main, () => pump() || ((heard = queue.PopEventPacket<FriendDifferenceEvent>(EventCode.FriendDifference) ?? heard) != null && heard.Friend.BaseParam.State == FriendState.Friend && field.userData.friendListData.IsFriend(101)));
+			Yes(() => field.sceneList.friendRegist, "uiPopupMsg", 0);
+			other.Send(new FriendTalkReq { FriendId = 2, PartnerId = 102, Message = "Hi Rika" });	// their friend id: after the world's Beno
+			Play.Until(main, () => pump() || field.GetState() == FieldState.WalkNormal);
+			OpenCommunity(field);
+			Click(FirstItem(Screen("SimpleButtonListMenu")));	// 聊天
+			Click(FirstItem(Screen("FriendList").transform.Find("SimpleButtonListMenu").gameObject));	// Aira, the newest
+			Play.Until(main, () => pump() || Texts(Screen("FriendTalk")).Contains("Hi Rika"));
+			Play.Click(UICanvasManager.getInstance().getCanvas(UICanvasManager.CanvasType.ForegroundTop).canvasTransform.Find("InputBar").GetChild(1).gameObject);	// its input bar
+			Play.Keys("See you");
+			FriendTalkPushNoticeEvent line = null;
+			Play.Until(main, () => pump() || (line = queue.PopEventPacket<FriendTalkPushNoticeEvent>(EventCode.FriendTalkPushNotice) ?? line) != null && line.Talk.Message == "See you");
+			Click(Screen("FriendTalk").transform.GetChild(0).GetChild(5).GetChild(2).gameObject);	// the windows' close buttons
+			Click(Screen("FriendList").transform.GetChild(0).GetChild(5).GetChild(2).gameObject);
+			ClickText("解除好友");
+			Click(FirstItem(Screen("FriendList").transform.Find("SimpleButtonListMenu").gameObject));
+			ClickText("是");
+			Play.Until(main, () => Shown().Contains("|已与Aira解除好友关系。|"));
+			bool friend = field.userData.friendListData.IsFriend(101);
 			other.DisconnectNow();
 			Play.Stop(main);
 
 			Assert.Contains("|Aira : ID 101|", notice);
 			Assert.Equal("Rika", heard.Friend.BaseParam.Name);
+			Assert.Equal(FriendTalkParam.ReadState.IsUnRead, line.Talk.readState);
+			Assert.False(friend);
 		}
 
-		// Job 37: Aira, out of the party, invites Rika: Rika's screen asks her to join (PartyJoinMenuMode); 是 joins Aira's party
-		// and Aira is told.
+		// Job 37: Yui (a third connection) invites Rika, who is in Aira's party: refused. Aira, out of the party, invites Rika: Rika's
+		// screen asks her to join (PartyJoinMenuMode); 是 joins Aira's party and Aira is told.
 		[Fact]
 		public void ConnectedPlayerInvitesToTheParty()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
 			var queue = new EventPacketQueue();
 			PeerConnection other = Aira(main, field, queue, out Func<bool> pump);
+			PeerConnection yui = NetworkTests.OtherOnMap(queue, out Func<bool> yuiPump, "norvelinpf_13800000004");
+			yui.Send(new PartyInviteReq(102));
+			PartyInviteEvent refused = null;
+			Play.Until(main, () => yuiPump() || (refused = queue.PopEventPacket<PartyInviteEvent>(EventCode.PartyInvite)) != null);
+			yui.DisconnectNow();
 			other.Send(new PartyLeaveReq(101));
 			other.Send(new PartyInviteReq(102));
 			Play.Until(main, () => pump() || field.GetState() == FieldState.PartyJoinMenuMode);
@@ -303,13 +329,14 @@ namespace Briletro.Tests
 			other.DisconnectNow();
 			Play.Stop(main);
 
+			Assert.Equal(PartyOperationResult.AlreadyJoinParty, refused.Result);
 			Assert.Contains("|Aira邀请你加入队伍。|", asked);
 			Assert.Equal((PartyNotifyType.Join, "Rika"), (heard.Type, heard.PlayerName));
 			Assert.Equal(new[] { "c-0001", "c-0002" }, GameServer.Server.PartyMembers());
 		}
 
 		// Job 39: Aira asks Rika to trade: Rika's screen asks (the asked side of the trade menu); after 是 Aira offers a potion, Rika
-		// gives 兽骨, both confirm and the items change bags.
+		// gives 兽骨, both confirm and the items change bags (the potion onto Rika's stack).
 		[Fact]
 		public void ConnectedPlayerTradesWithRika()
 		{
@@ -339,10 +366,12 @@ namespace Briletro.Tests
 			Play.Stop(main);
 
 			Assert.Equal(0, bag.CheckExistCountByMstId(100002));
-			Assert.Equal(6, bag.CheckExistCountByMstId(100001));
+			Assert.Equal(6, bag.GetItemDataByMstId(100001).stack);
 		}
 
 		// Job 44: Aira challenges Rika: Rika's screen asks (the duel menu's accepting side); 是 takes both to the PvP field's duel.
+		// Rika's blow reaches Aira; Aira's blows (40, 40, 25) take Rika's own 100 hit points and she loses. Back on map 1001 each
+		// is shown the other.
 		[Fact]
 		public void ConnectedPlayerChallengesRikaToADuel()
 		{
@@ -355,21 +384,65 @@ namespace Briletro.Tests
 			ApplyPvPBattleInfoEvent heard = null;
 			Play.Until(main, () => pump() || (heard = queue.PopEventPacket<ApplyPvPBattleInfoEvent>(EventCode.ApplyPvPBattleInfo) ?? heard) != null && field.sceneList.battle != null);
 			int map = field.fieldContext.mapManager.mapId;
+			BattleMain battle = field.sceneList.battle;
+			Play.Until(main, () => battle.uiBattle != null);
+			_panel = field.fieldContext.uiField.getCanvasManager().canvasTransform;
+			Click(_panel.GetChild(19).gameObject);	// her first skill panel
+			ActionEvent blow = null;
+			Play.Until(main, () => pump() || (blow = queue.PopEventPacket<ActionEvent>(EventCode.Action)) != null);
+			other.Send(new BattleSelectReq(101, 2, 102, 0, 0, false, false));
+			Play.Until(main, () => pump() || battle.GetCharacterById(102)?.hitPoint == 60);
+			other.Send(new BattleSelectReq(101, 2, 102, 0, 0, false, false));
+			other.Send(new BattleSelectReq(101, 1, 102, 0, 0, false, false));
+			Play.Until(main, () => pump() || Shown().Contains("|决斗失败……|"));
+			Yes(() => field.sceneList.pvpExitMenu, "uiPopup");
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && field.fieldContext.mapManager.mapId == 1001);
+			queue.EventList.Clear();
+			other.Send(new ReplaceFieldReq(1001, new Vector3(1f, 0f, 1f), 0f));	// Aira leaves the PvP field too
+			FieldEntrantEvent rika = null;
+			Play.Until(main, () => pump() || field.fieldContext.characterManager.GetUserById(101) != null && (rika = queue.PopEventPacket<FieldEntrantEvent>(EventCode.FieldEntrant) ?? rika) != null && rika.objectId == 102);
 			other.DisconnectNow();
 			Play.Stop(main);
 
 			Assert.Equal(ApplyPvPBattleInfoReason.Success, heard.PvPReason);
 			Assert.Equal(1003, map);
+			Assert.Equal((102, 101), (blow.attackerId, blow.targetId));
 		}
 
-		// Job 33: Aira and Rika out of the world's bond; Aira creates one and invites Rika: Rika's screen asks (the bond's accepting
-		// side); 是 joins her to it.
+		// Job 33: the bond clerk's 创建羁绊 (Rika out of the world's bond): the default name is refused, and after the alert's OK the
+		// name window shows again; a typed name creates the bond.
+		[Fact]
+		public void BondClerkCreatesABondAfterTheDefaultNameIsRefused()
+		{
+			FieldMain field = Play.ToField(out GameMain main, started: () => GameServer.Server.BondMembers().Clear());
+			Play.Walk('a', 150);
+			Play.Click(GameObject.Find("FieldTouchPanel"));
+			Play.Until(main, () => Shown().Contains("|要做什么？|"));
+			Play.Frames(20);
+			ClickText("创建羁绊");
+			ClickText("注册");
+			Play.Until(main, () => Shown().Contains("|请给羁绊取一个新名字。|"));
+			ClickText("OK");
+			string again = Shown();
+			ClickText("新羁绊");	// the name field takes the keyboard
+			Play.Keys("Moon");
+			Play.Frames(10);
+			ClickText("注册");
+			Play.Until(main, () => Shown().Contains("|已创建羁绊“Moon”。|"));
+			Play.Stop(main);
+
+			Assert.Contains("|请输入羁绊的名字。|新羁绊|", again);
+		}
+
+		// Job 33: Aira and Rika out of the world's bond; Aira creates one (an empty name is refused as a used one) and invites Rika:
+		// Rika's screen asks (the bond's accepting side); 是 joins her to it.
 		[Fact]
 		public void ConnectedPlayerInvitesToHerNewBond()
 		{
 			FieldMain field = Play.ToField(out GameMain main, started: () => GameServer.Server.BondMembers().Clear());
 			var queue = new EventPacketQueue();
 			PeerConnection other = Aira(main, field, queue, out Func<bool> pump);
+			other.Send(new BondCreateReq(string.Empty));
 			other.Send(new BondCreateReq("Moon"));
 			other.Send(new BondInviteReq(102, 2));
 			Play.Until(main, () => pump() || field.GetState() == FieldState.BondAcceptInviteMode && Shown().Contains("|收到羁绊“Moon”的邀请。要加入吗？|"));
@@ -379,6 +452,7 @@ namespace Briletro.Tests
 			other.DisconnectNow();
 			Play.Stop(main);
 
+			Assert.Equal(BondCreateEvent.BondCreateResult.ERROR_EXISTS, queue.PopEventPacket<BondCreateEvent>(EventCode.BondCreate).Result);
 			Assert.False(leads);
 		}
 
