@@ -285,7 +285,7 @@ namespace Briletro.Tests
 			Click(FirstItem(Screen("SimpleButtonListMenu")));	// 聊天
 			Click(FirstItem(Screen("FriendList").transform.Find("SimpleButtonListMenu").gameObject));	// Aira, the newest
 			Play.Until(main, () => pump() || Texts(Screen("FriendTalk")).Contains("Hi Rika"));
-			Play.Click(UICanvasManager.getInstance().getCanvas(UICanvasManager.CanvasType.ForegroundTop).canvasTransform.Find("InputBar").GetChild(1).gameObject);	// its input bar
+			Play.Click(UICanvasManager.getInstance().getCanvas(UICanvasManager.CanvasType.ForegroundTop).canvasTransform.Find("InputBar").GetChild(1).Find("TextField").gameObject);	// its input bar
 			Play.Keys("See you");
 			FriendTalkPushNoticeEvent line = null;
 			Play.Until(main, () => pump() || (line = queue.PopEventPacket<FriendTalkPushNoticeEvent>(EventCode.FriendTalkPushNotice) ?? line) != null && line.Talk.Message == "See you");
