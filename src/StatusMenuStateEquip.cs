@@ -288,7 +288,7 @@ namespace Briletro
 			}
 			else
 			{
-				_menuUi.uiEquipItemListWindow.UpdateList(false);
+				_menuUi.uiEquipItemListWindow.UpdateItemListByBag(false);
 			}
 
 			if (!_menuUi.uiEquipItemListWindow.IsActive())

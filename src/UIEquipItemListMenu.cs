@@ -483,11 +483,15 @@ namespace Briletro
         }
 
         /// <summary>
-        /// Rebuilds the list from the bag; the empty mode set by OpenEmptyList stays in force.
+        /// Rebuilds the open list from the bag; the empty mode set by OpenEmptyList stays in force.
+        /// A closed list (no slot chosen, or the templates in its place) is built when it opens.
         /// </summary>
         public void UpdateList(bool prevScrollPos)
         {
-            UpdateItemListByBag(prevScrollPos);
+            if (IsActive())
+            {
+                UpdateItemListByBag(prevScrollPos);
+            }
         }
 
         /// <summary>

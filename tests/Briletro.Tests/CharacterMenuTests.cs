@@ -85,7 +85,8 @@ namespace Briletro.Tests
 		}
 
 		// Job 13's template applied: the world's 模板1 (the sword) is picked by a tap on its row's 选择 (inside the list's touch
-		// area) and 使用模板 gets it from the server, which then equips the set (EquipAll); the weapon slot shows 铁剑; renamed by typing, the server keeps the name.
+		// area) and 使用模板 with no slot chosen gets it from the server, which then equips the set (EquipAll); the weapon slot shows 铁剑 (no bag
+		// row previewed); renamed by typing, the server keeps the name; 关闭 and 返回 close to the walking field.
 		[Fact]
 		public void EquipTemplatePickedByItsRowIsAppliedByTheServer()
 		{
@@ -105,6 +106,7 @@ namespace Briletro.Tests
 			string slot = GameObject.Find("UIEquipPartsMenu").transform.GetChild(0).GetChild(1).GetComponent<Text>().text;
 			// 改名: a tap on the name field opens the old keyboard, the name typed (Return decides) is registered (注册): the server keeps it
 			Play.UntilStatusMenuReady(main, field);
+			bool potion = Showing("回复药") != null;	// no slot chosen: the closed item list is not rebuilt and previewed
 			Play.ClickText("改名");
 			Play.Frames(10);
 			var nameField = ((StatusMenuUI)Play.Get(field.sceneList.statusMenu, "_menuUi")).uiMoodMessageWindow.getUIInputText();
@@ -113,10 +115,15 @@ namespace Briletro.Tests
 			Play.Keys("Dawn");
 			Play.ClickText("注册");
 			Play.Until(main, () => rika.equipTemplates[0].name == "Dawn" && Showing("Dawn") != null);
+			Play.ClickText("关闭", GameObject.Find("EquipItemListWindow").transform);
+			Play.Frames(20);
+			Play.ClickText("返回");
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
 			Play.Stop(main);
 
 			Assert.Equal(3, weapon);
 			Assert.Equal("铁剑", slot);
+			Assert.False(potion);
 		}
 
 		// Job 13's sub equipment: 斩击's passive (master/ability_effect.txt) opens two sub-equip slots while 铁剑 is worn, so the
