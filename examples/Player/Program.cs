@@ -105,7 +105,8 @@ public static class Program
 	}
 
 	// "=TEXT": the active object showing TEXT, or where its button takes the click (a LegacyUI button's collider child), looked for up to two levels up;
-	// among siblings the one under the text first (a popup's parts lie side by side); with within, only under it.
+	// among siblings the one under the text first, the last drawn (on top, as the event system's hit: a popup's parts lie side by
+	// side, an alert's over the window it opened on); with within, only under it.
 	public static GameObject ByText(string text, Transform within = null)
 	{
 		foreach (var t in within != null ? within.GetComponentsInChildren<UnityEngine.UI.Text>() : UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>())
@@ -114,13 +115,14 @@ public static class Program
 			for (var p = t.transform; p != null && p != t.transform.parent?.parent?.parent; p = p.parent)
 			{
 				if (p.GetComponent<IPointerClickHandler>() != null) return p.gameObject;
-				Transform first = null;
+				Transform first = null, under = null;
 				foreach (Transform c in p)
 				{
 					if (!c.gameObject.activeInHierarchy || c.GetComponent<IPointerClickHandler>() == null) continue;
-					if (c is RectTransform r && r.rect.Contains((Vector2)r.InverseTransformPoint(t.transform.position))) return c.gameObject;
+					if (c is RectTransform r && r.rect.Contains((Vector2)r.InverseTransformPoint(t.transform.position))) under = c;
 					first = first ?? c;
 				}
+				if (under != null) return under.gameObject;
 				if (first != null) return first.gameObject;
 			}
 			return t.gameObject;

@@ -652,7 +652,8 @@ namespace Briletro.Tests
 			Assert.Contains("|Hello|", posted);
 		}
 
-		// Job 33: 扩充羁绊 shows the bond's state; 500 gold given through the number input and the trade window raise its total.
+		// Job 33: 扩充羁绊 shows the bond's state; 5000 typed on the number input's keypad passes the 1,000 gold held (超出上限, its
+		// OK closes it: the alert lies over the keypad), 确定 and 注册 give the 1,000 through the trade window and raise its total.
 		[Fact]
 		public void BondContributionGivesGold()
 		{
@@ -662,7 +663,14 @@ namespace Briletro.Tests
 			string status = Shown();
 			object contribution = Play.Get(menu, "_bondContributionMenu");
 			ClickText("捐献金币");
-			((UIPopupWindow)Play.Get(contribution, "_uiPopupInputNumber")).setInputedNumber(500);
+			object number = Play.Get(Play.Get(contribution, "_uiPopupInputNumber"), "uiInputNumber");
+			Click(((UIWrapButton)Play.Get(Play.Get(number, "uiInputTextArea"), "uiButton")).getMainObj().gameObject);	// its keypad
+			UIMenuButton[] keys = (UIMenuButton[])Play.Get(Play.Get(number, "uiNumberButtons"), "uiButton");
+			foreach (int key in new[] { 4, 9, 9, 9 }) Click(keys[key].getObjButton().gameObject);	// 5 0 0 0
+			string over = Shown();
+			ClickText("OK");
+			string closed = Shown();
+			ClickText("确定");
 			Yes(() => contribution, "_uiPopupInputNumber");
 			Play.Click(((UIFieldTrade)Play.Get(contribution, "_trade")).getButton(0).getObjButton().gameObject);
 			Play.Frames(40);
@@ -671,8 +679,10 @@ namespace Briletro.Tests
 			Play.Stop(main);
 
 			Assert.Contains("|升级还需金币|1,000|", status);
-			Assert.Contains("|向羁绊“Dawn”捐献了500金币。|", done.Replace("\n", "|"));
-			Assert.Equal(500, gold);
+			Assert.Contains("|超出上限|", over);
+			Assert.DoesNotContain("|超出上限|", closed);
+			Assert.Contains("|向羁绊“Dawn”捐献了1,000金币。|", done.Replace("\n", "|"));
+			Assert.Equal(0, gold);
 		}
 
 		// Job 32: a pending entry (暮色遗迹: one other waiting) shows the field's state panel; its tap cancels the entry.
