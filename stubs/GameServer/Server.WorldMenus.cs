@@ -67,6 +67,10 @@ namespace GameServer
 					if (paid)
 					{
 						EnterMap(c, warp.GetProperty("mapId").GetInt32(), events);
+						// at the warp's arrival point (its map position, master/map_pos)
+						JsonElement p = warp.GetProperty("position");
+						World.MoveCharacter(account, new[] { p[0].GetSingle(), p[1].GetSingle(), p[2].GetSingle() }, warp.GetProperty("rotationY").GetSingle());
+						events.Add(Move(c, MoveTeleportation));
 					}
 					break;
 				}

@@ -9,11 +9,46 @@ namespace Briletro.Tests
 	public class WorldMenuTests
 	{
 		// Job 17: the Ferryman's 乘船 opens the warp menu (this map's destinations with their fares); 翠风平原 is paid for (the
-		// server takes the fare, the client's gold follows its answer) and the field enters map 1002
+		// server takes the fare, the client's gold follows its answer) and the field enters map 1002 at its arrival point
 		[Fact]
 		public void WarpIsPaidAndMovesToTheMap()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
+			FerrymanWarp(main, field);
+			Play.Until(main, () => field.fieldContext.mapManager.mapId == 1002 && field.GetState() == FieldState.WalkNormal, 300);
+			Play.Frames(10);
+			long gold = field.userData.inventory.gold.money;
+			long kept = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001")).gold;
+			Vector3 at = GameObject.Find("Rika").transform.position;
+			Play.Stop(main);
+
+			Assert.Equal((900, 900), (gold, kept));
+			Assert.Equal((0f, 0f), (at.x, at.z));	// master/map_pos 2, not where she stood by the Ferryman
+		}
+
+		// Job 17: short of the fare, the warp is refused (金币不足); the alert's OK closes it (it lies over the warp list) and the
+		// list's 关闭 ends the menu, the field walking on map 1001
+		[Fact]
+		public void WarpShortOfTheFareIsRefused()
+		{
+			FieldMain field = Play.ToField(out GameMain main, started: () => GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001")).gold = 50);
+			FerrymanWarp(main, field);
+			Play.Frames(10);
+			bool refused = Program.ByText("金币不足（需要100G）") != null;
+			Play.ClickText("OK");
+			Play.Frames(10);
+			Play.ClickText("关闭");
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
+			int map = field.fieldContext.mapManager.mapId;
+			Play.Stop(main);
+
+			Assert.True(refused);
+			Assert.Equal(1001, map);
+		}
+
+		// The Ferryman's 乘船, then 翠风平原 on the warp menu.
+		private static void FerrymanWarp(GameMain main, FieldMain field)
+		{
 			Play.Walk('d', 120);	// beside the Ferryman
 			Play.Click(GameObject.Find("FieldTouchPanel"));
 			Play.Frames(60);
@@ -21,12 +56,6 @@ namespace Briletro.Tests
 			Play.Until(main, () => field.GetState() == FieldState.WarpMenuMode);
 			Play.Frames(30);
 			Play.Choose("翠风平原  100G");
-			Play.Until(main, () => field.fieldContext.mapManager.mapId == 1002 && field.GetState() == FieldState.WalkNormal, 300);
-			long gold = field.userData.inventory.gold.money;
-			long kept = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001")).gold;
-			Play.Stop(main);
-
-			Assert.Equal((900, 900), (gold, kept));
 		}
 		// Job 25: the system menu's list (second side panel page, 系统) is taller than the menu; its last row, 登出, lies
 		// below the list's touch area until the list is dragged up; its Yes tells the server, whose answer ends the field
