@@ -1,7 +1,7 @@
 // Stands in for the missing system menu scene: lists the UISystemMenu items; a mode change is picked here and handed back, the others open their own menu on top of this one
 namespace Briletro
 {
-	public class SystemMenuMain : IScene
+	public class SystemMenuMain : IScene, ISidePanelMenu
 	{
 		public enum ChangeModeResult
 		{
@@ -31,6 +31,17 @@ namespace Briletro
 			_uiSystemMenu.SetActive(true);
 			_uiSystemMenu.SetEnableControl(true);
 			_uiSystemMenu.StartOpenAnimation();
+			// 閉じるのはサイドパネルの戻る・閉じる
+			fieldContext.uiField.uiImproveSidePanel.PushPanel(new SidePanelData(this));
+		}
+
+		public void OnPointerUpMenuButton(ImproveUISidePanel panel, int tag)
+		{
+		}
+
+		public void OnPointerUpMenuBackButton(bool close)
+		{
+			Destroy();
 		}
 
 		private void OnPointerUp(UISystemMenuItemData data)
@@ -104,6 +115,11 @@ namespace Briletro
 				}
 				return;
 			}
+			// ここから開いたメニューの閉じるでサイドパネルが全部閉じたら、このメニューも閉じる
+			if (_field.fieldContext.uiField.uiImproveSidePanel.GetPanelCount() == 0) {
+				Destroy();
+				return;
+			}
 			_uiSystemMenu.Update();
 			if (KeyConfig.ActionBackDown()) {
 				Destroy();
@@ -119,6 +135,7 @@ namespace Briletro
 		{
 			if (_modePopup != null) { _modePopup.setDestroyImmediately(); _modePopup = null; }
 			if (_uiSystemMenu != null) { _uiSystemMenu.Destroy(); _uiSystemMenu = null; }
+			_field.fieldContext.uiField.uiImproveSidePanel.PopPanel();
 			// 押したときに止めたサイドパネルを戻す
 			_field.fieldContext.uiField.uiImproveSidePanel.TotalizedEnableStatedChanged(true);
 			_finished = true;
