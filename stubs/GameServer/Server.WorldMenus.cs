@@ -10,7 +10,7 @@ namespace GameServer
 		private const byte ReqAchievementMidList = 88, ReqAchievementGetReward = 89, ReqAchievementCompleteList = 90;
 		private const byte EvAchievementGetReward = 76, EvAchievementMidList = 77, EvAchievementCompleteList = 79;
 		private const int RewardOk = 0, RewardNotFound = 2;
-		private const byte SoloModeSolo = 1;
+		private const byte SoloModeSolo = 1, SoloModeBond = 2;
 		private const byte ReqTraveledWorldMapList = 87, ReqLogout = 93, ReqReplaceField = 95, ReqNewReplaceField = 96, ReqSoloMode = 204;
 		private const byte EvTraveledWorldMapList = 74, EvSoloMode = 134, EvLogout = 193, EvReplaceField = 195;
 		private const byte ReqNoticeBoardPost = 244, ReqNoticeBoardGetLog = 245, EvNoticeBoardPost = 246, EvNoticeBoardGetLog = 247;
@@ -225,13 +225,10 @@ namespace GameServer
 				events.Add(new EventBuilder(EvLogout).ToArray());
 				break;
 			case ReqSoloMode:
-				// kept: the map's re-entry that follows then brings no other players in solo mode
+				// kept: the map's re-entry that follows then brings no other players in solo mode, only its bond's in bond mode
 				c.soloMode = request.Get<byte>(210, 0);
 				events.Add(new EventBuilder(EvSoloMode).Add(210, c.soloMode).ToArray());
-				if (c.soloMode == SoloModeSolo)
-				{
-					LeaveOthers(c, account, events);
-				}
+				LeaveOthers(c, account, events);
 				break;
 			}
 		}
@@ -339,7 +336,7 @@ namespace GameServer
 			return events;
 		}
 
-		/// <summary>A character going solo: the other players on its map leave its field (the world's and the connected ones), and it leaves theirs.</summary>
+		/// <summary>A character going solo (or to its bond): the other players on its map kept apart leave its field (the world's and the connected ones), and it leaves theirs.</summary>
 		private static void LeaveOthers(World.Character c, string account, List<byte[]> events)
 		{
 			JsonElement map = World.MapOf(c.mapId), entrants;
@@ -347,7 +344,7 @@ namespace GameServer
 			{
 				foreach (JsonElement e in entrants.EnumerateArray())
 				{
-					if (e.GetProperty("objectType").GetInt32() == ObjUser)
+					if (e.GetProperty("objectType").GetInt32() == ObjUser && Apart(c, "entrant-" + e.GetProperty("objectId").GetInt32()))
 					{
 						events.Add(new EventBuilder(EvFieldLeaving).Add(30, e.GetProperty("objectId").GetInt32()).Add(31, (byte)ObjUser).ToArray());
 					}
@@ -358,7 +355,7 @@ namespace GameServer
 				foreach (KeyValuePair<System.Net.Sockets.NetworkStream, string> other in _joined)
 				{
 					World.Character o = World.FindCharacter(other.Value);
-					if (other.Value != account && o != null && o.mapId == c.mapId)
+					if (other.Value != account && o != null && o.mapId == c.mapId && Apart(c, o))
 					{
 						events.Add(new EventBuilder(EvFieldLeaving).Add(30, o.objectId).Add(31, (byte)ObjUser).ToArray());
 						if (_introduced.Remove((other.Key, account)))
@@ -370,10 +367,16 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>Whether two characters are kept apart: either plays alone (solo mode).</summary>
+		/// <summary>Whether two characters are kept apart: either plays alone (solo mode), or with its bond (bond mode) and the other is not of it.</summary>
 		private static bool Apart(World.Character a, World.Character b)
 		{
-			return a.soloMode == SoloModeSolo || b.soloMode == SoloModeSolo;
+			return Apart(a, b.originalId) || Apart(b, a.originalId);
+		}
+
+		/// <summary>Whether a's play mode keeps the other (original id; a map entrant's: entrant-id, who plays with all) from it.</summary>
+		private static bool Apart(World.Character a, string other)
+		{
+			return a.soloMode == SoloModeSolo || a.soloMode == SoloModeBond && (BondIdOf(a.originalId) == 0 || BondIdOf(a.originalId) != BondIdOf(other));
 		}
 	}
 }

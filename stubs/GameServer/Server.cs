@@ -342,7 +342,7 @@ namespace GameServer
 			return new EventBuilder(EvInventoryAllGet).Add(0, bagParam).Add(1, bag.gold).Add(2, bag.gem).Add(4, World.casinoMedal).ToArray();
 		}
 
-		/// <summary>One FieldEntrant event for each character the world file places on the map (no other player for one in solo mode).</summary>
+		/// <summary>One FieldEntrant event for each character the world file places on the map (no other player kept apart by the viewer's play mode).</summary>
 		private static List<byte[]> FieldEntrants(int mapId, World.Character viewer)
 		{
 			var events = new List<byte[]>();
@@ -354,7 +354,7 @@ namespace GameServer
 			}
 			foreach (JsonElement e in entrants.EnumerateArray())
 			{
-				if (e.GetProperty("objectType").GetInt32() == ObjUser && viewer.soloMode == SoloModeSolo)
+				if (e.GetProperty("objectType").GetInt32() == ObjUser && Apart(viewer, "entrant-" + e.GetProperty("objectId").GetInt32()))
 				{
 					continue;
 				}

@@ -233,7 +233,9 @@ namespace Briletro.Tests
 			// a camera folder that cannot be made (a file in its way): the save fails and says so
 			System.IO.Directory.Delete(System.IO.Path.Combine(EngineLoop.DataFolder, "DCIM"), true);
 			System.IO.File.WriteAllText(System.IO.Path.Combine(EngineLoop.DataFolder, "DCIM"), "");
-			OpenSystemMenu(field);
+			Play.Frames(20);
+			SidePanelButton("系统");	// the side panel is back on the page the menu was opened from
+			Play.Frames(20);
 			Play.Click(Row("截图"));
 			Play.Until(main, () => Row("截图保存失败。") != null, 60);
 			Play.Stop(main);
@@ -383,20 +385,30 @@ namespace Briletro.Tests
 
 		// Job 25, play mode: 切换模式 offers the modes not in force; 单人模式 goes to the server with the re-entry of this
 		// map, which answers the mode now in force and takes the other player Beno off the map; the field walks again, and the
-		// choice then offers 多人模式, not 单人模式
+		// choice then offers 多人模式, not 单人模式; 羁绊模式 keeps Beno (not of Rika's bond Dawn) off; the choice's 取消 and the
+		// side panel's 关闭 close the system menu to the walking field
 		[Fact]
 		public void PlayModeChangeReentersTheMapInTheModePicked()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
 			bool benoBefore = GameObject.Find("Beno") != null;
 			string[] before = ModeChoices(field);
-			var popup = (UIPopupWindow)Play.Get(field.sceneList.systemMenu, "_modePopup");
-			for (int i = 0; i < popup.getCommandMax(); i++)
-				if (popup.getButton(i).buttonTag == (int)SystemMenuMain.ChangeModeResult.Solo) Play.Click(ButtonObject(popup.getButton(i)));
+			PickMode(field, SystemMenuMain.ChangeModeResult.Solo);
 			Play.Until(main, () => field.userData.channelType == SoloMode.Solo && field.GetState() == FieldState.WalkNormal, 120);
 			SoloMode mode = field.userData.channelType;
 			bool benoGone = GameObject.Find("Beno") == null;
+			SidePanelButton("关闭");	// the side panel's page the menu was opened from
 			string[] after = ModeChoices(field);
+			PickMode(field, SystemMenuMain.ChangeModeResult.Bond);
+			Play.Until(main, () => field.userData.channelType == SoloMode.Bond && field.GetState() == FieldState.WalkNormal, 120);
+			Play.Frames(10);
+			bool benoApart = GameObject.Find("Beno") == null;
+			SidePanelButton("关闭");
+			ModeChoices(field);
+			PickMode(field, SystemMenuMain.ChangeModeResult.None);
+			Play.Frames(10);
+			Play.ClickText("关闭", GameObject.Find("SidePanelController").transform.GetChild(1));	// the system menu's panel, on top
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && field.sceneList.systemMenu == null, 60);
 			Play.Stop(main);
 
 			Assert.Contains("单人模式", before);
@@ -404,6 +416,7 @@ namespace Briletro.Tests
 			Assert.True(benoBefore && benoGone);
 			Assert.Contains("多人模式", after);
 			Assert.DoesNotContain("单人模式", after);
+			Assert.True(benoApart);
 		}
 
 		// The system menu: the side panel's second page (其他), then 系统.
@@ -422,6 +435,14 @@ namespace Briletro.Tests
 			Play.Click(Row("切换模式"));
 			Play.Frames(20);
 			return System.Array.FindAll(new[] { "多人模式", "单人模式", "羁绊模式" }, label => Row(label) != null);
+		}
+
+		// The mode choice's button of that mode
+		private static void PickMode(FieldMain field, SystemMenuMain.ChangeModeResult mode)
+		{
+			var popup = (UIPopupWindow)Play.Get(field.sceneList.systemMenu, "_modePopup");
+			for (int i = 0; i < popup.getCommandMax(); i++)
+				if (popup.getButton(i).buttonTag == (int)mode) Play.Click(ButtonObject(popup.getButton(i)));
 		}
 
 		// The side panel's button showing text (the chat log has a 系统 tab too)
