@@ -13,7 +13,7 @@ namespace Briletro
 		// 起動用セーブデータ(言語など)とコンフィグのファイル名
 		private const string BootSaveFileName = "savedata.dat";
 		private const string ConfigFileName = "config.dat";
-		private const int BootSaveVersion = 1;
+		private const int BootSaveVersion = 2;
 
 		public static SaveData saveData;
 		public static GameConfigData gameConfigData;
@@ -86,6 +86,7 @@ namespace Briletro
 					if (reader.ReadInt32() == BootSaveVersion) {
 						saveData.language = (Language)reader.ReadInt32();
 						saveData.configDataLoaded = reader.ReadBoolean();
+						saveData.vrButtonType = (VRType)reader.ReadInt32();
 					}
 				}
 			}
@@ -119,6 +120,7 @@ namespace Briletro
 				writer.Write(BootSaveVersion);
 				writer.Write((int)saveData.language);
 				writer.Write(saveData.configDataLoaded);
+				writer.Write((int)saveData.vrButtonType);
 			}
 			WriteFile(BootSaveFileName, stream.ToArray());
 			WriteFile(ConfigFileName, saveData.configData.SaveBinary());

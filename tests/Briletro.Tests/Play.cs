@@ -71,6 +71,22 @@ namespace Briletro.Tests
 			return field;
 		}
 
+		// The player's quit (the game saves), then the program started again on the data folder it left, through the title
+		// (the account signed in before signs in by itself) to the walking field.
+		public static FieldMain ToFieldAgain(out GameMain main, GameMain quit)
+		{
+			EngineLoop.SendToAll("OnApplicationQuit");
+			string data = EngineLoop.DataFolder;
+			Stop(quit);
+			main = Start(data);
+			Title(main);
+			GameMain started = main;
+			Until(main, () => Get(started, "state").ToString() == "Field");
+			var field = (FieldMain)Get(main, "field");
+			Until(main, () => field.GetState() == FieldState.WalkNormal);
+			return field;
+		}
+
 		// Frames until done, at most maxFrames, but at least 2 s of real time (server answers come in real time); the test
 		// fails when the wait times out.
 		public static void Until(GameMain main, System.Func<bool> done, int maxFrames = 900)

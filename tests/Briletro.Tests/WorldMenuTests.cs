@@ -244,8 +244,9 @@ namespace Briletro.Tests
 			Assert.False(menuLeft);
 		}
 
-		// Job 28: the system menu's VR, 3D显示 and the side panel's 返回 keep the VR button's type; back on the field (截图 closes
-		// the menu) the VR button shows: a tap turns the 3D VR view on, a second tap off
+		// Job 28: the system menu's VR, 3D显示 and the side panel's 返回 keep the VR button's type, its 关闭 closes the menu; kept
+		// over the player's quit and a new start: back on the field after a menu closed the VR button shows, a tap turns the 3D
+		// VR view on, a second tap off
 		[Fact]
 		public void VRButtonOfTheTypePickedTurnsTheVRViewOnAndOff()
 		{
@@ -257,8 +258,11 @@ namespace Briletro.Tests
 			Play.Frames(5);
 			SidePanelButton("返回");
 			Play.Until(main, () => field.GetState() == FieldState.SystemMenuMode, 60);
-			Play.Click(Row("截图"));
-			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 60);
+			Play.Frames(20);
+			CloseSystemMenu(main, field);
+			field = Play.ToFieldAgain(out main, main);
+			OpenSystemMenu(field);
+			CloseSystemMenu(main, field);
 			Play.Click(field.uiCommon.uiVRButton);
 			Play.Frames(2);
 			bool on = CameraManager.VRModeEnabled && field.vrUIManager.gameObject.activeSelf;
@@ -407,8 +411,7 @@ namespace Briletro.Tests
 			ModeChoices(field);
 			PickMode(field, SystemMenuMain.ChangeModeResult.None);
 			Play.Frames(10);
-			Play.ClickText("关闭", GameObject.Find("SidePanelController").transform.GetChild(1));	// the system menu's panel, on top
-			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && field.sceneList.systemMenu == null, 60);
+			CloseSystemMenu(main, field);
 			Play.Stop(main);
 
 			Assert.Contains("单人模式", before);
@@ -435,6 +438,13 @@ namespace Briletro.Tests
 			Play.Click(Row("切换模式"));
 			Play.Frames(20);
 			return System.Array.FindAll(new[] { "多人模式", "单人模式", "羁绊模式" }, label => Row(label) != null);
+		}
+
+		// The 关闭 of the side panel's page in use (the system menu's own): the menu closes to the walking field
+		private static void CloseSystemMenu(GameMain main, FieldMain field)
+		{
+			Play.Click((LegacyUIRawImageButton)Play.Get(field.fieldContext.uiField.uiImproveSidePanel.GetCurrentSidePanel().GetCloseButton(), "_button"));
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && field.sceneList.systemMenu == null, 60);
 		}
 
 		// The mode choice's button of that mode
