@@ -9,11 +9,46 @@ namespace Briletro.Tests
 	public class WorldMenuTests
 	{
 		// Job 17: the Ferryman's 乘船 opens the warp menu (this map's destinations with their fares); 翠风平原 is paid for (the
-		// server takes the fare, the client's gold follows its answer) and the field enters map 1002
+		// server takes the fare, the client's gold follows its answer) and the field enters map 1002 at its arrival point
 		[Fact]
 		public void WarpIsPaidAndMovesToTheMap()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
+			FerrymanWarp(main, field);
+			Play.Until(main, () => field.fieldContext.mapManager.mapId == 1002 && field.GetState() == FieldState.WalkNormal, 300);
+			Play.Frames(10);
+			long gold = field.userData.inventory.gold.money;
+			long kept = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001")).gold;
+			Vector3 at = GameObject.Find("Rika").transform.position;
+			Play.Stop(main);
+
+			Assert.Equal((900, 900), (gold, kept));
+			Assert.Equal((0f, 0f), (at.x, at.z));	// master/map_pos 2, not where she stood by the Ferryman
+		}
+
+		// Job 17: short of the fare, the warp is refused (金币不足); the alert's OK closes it (it lies over the warp list) and the
+		// list's 关闭 ends the menu, the field walking on map 1001
+		[Fact]
+		public void WarpShortOfTheFareIsRefused()
+		{
+			FieldMain field = Play.ToField(out GameMain main, started: () => GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001")).gold = 50);
+			FerrymanWarp(main, field);
+			Play.Frames(10);
+			bool refused = Program.ByText("金币不足（需要100G）") != null;
+			Play.ClickText("OK");
+			Play.Frames(10);
+			Play.ClickText("关闭");
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 120);
+			int map = field.fieldContext.mapManager.mapId;
+			Play.Stop(main);
+
+			Assert.True(refused);
+			Assert.Equal(1001, map);
+		}
+
+		// The Ferryman's 乘船, then 翠风平原 on the warp menu.
+		private static void FerrymanWarp(GameMain main, FieldMain field)
+		{
 			Play.Walk('d', 120);	// beside the Ferryman
 			Play.Click(GameObject.Find("FieldTouchPanel"));
 			Play.Frames(60);
@@ -21,12 +56,6 @@ namespace Briletro.Tests
 			Play.Until(main, () => field.GetState() == FieldState.WarpMenuMode);
 			Play.Frames(30);
 			Play.Choose("翠风平原  100G");
-			Play.Until(main, () => field.fieldContext.mapManager.mapId == 1002 && field.GetState() == FieldState.WalkNormal, 300);
-			long gold = field.userData.inventory.gold.money;
-			long kept = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001")).gold;
-			Play.Stop(main);
-
-			Assert.Equal((900, 900), (gold, kept));
 		}
 		// Job 25: the system menu's list (second side panel page, 系统) is taller than the menu; its last row, 登出, lies
 		// below the list's touch area until the list is dragged up; its Yes tells the server, whose answer ends the field
@@ -234,7 +263,9 @@ namespace Briletro.Tests
 			// a camera folder that cannot be made (a file in its way): the save fails and says so
 			System.IO.Directory.Delete(System.IO.Path.Combine(EngineLoop.DataFolder, "DCIM"), true);
 			System.IO.File.WriteAllText(System.IO.Path.Combine(EngineLoop.DataFolder, "DCIM"), "");
-			OpenSystemMenu(field);
+			Play.Frames(20);
+			SidePanelButton("系统");	// the side panel is back on the page the menu was opened from
+			Play.Frames(20);
 			Play.Click(Row("截图"));
 			Play.Until(main, () => Row("截图保存失败。") != null, 60);
 			Play.Stop(main);
@@ -243,8 +274,9 @@ namespace Briletro.Tests
 			Assert.False(menuLeft);
 		}
 
-		// Job 28: the system menu's VR, 3D显示 and the side panel's 返回 keep the VR button's type; back on the field (截图 closes
-		// the menu) the VR button shows: a tap turns the 3D VR view on, a second tap off
+		// Job 28: the system menu's VR, 3D显示 and the side panel's 返回 keep the VR button's type, its 关闭 closes the menu; kept
+		// over the player's quit and a new start: back on the field after a menu closed the VR button shows, a tap turns the 3D
+		// VR view on, a second tap off
 		[Fact]
 		public void VRButtonOfTheTypePickedTurnsTheVRViewOnAndOff()
 		{
@@ -256,8 +288,11 @@ namespace Briletro.Tests
 			Play.Frames(5);
 			SidePanelButton("返回");
 			Play.Until(main, () => field.GetState() == FieldState.SystemMenuMode, 60);
-			Play.Click(Row("截图"));
-			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 60);
+			Play.Frames(20);
+			CloseSystemMenu(main, field);
+			field = Play.ToFieldAgain(out main, main);
+			OpenSystemMenu(field);
+			CloseSystemMenu(main, field);
 			Play.Click(field.uiCommon.uiVRButton);
 			Play.Frames(2);
 			bool on = CameraManager.VRModeEnabled && field.vrUIManager.gameObject.activeSelf;
@@ -390,20 +425,29 @@ namespace Briletro.Tests
 
 		// Job 25, play mode: 切换模式 offers the modes not in force; 单人模式 goes to the server with the re-entry of this
 		// map, which answers the mode now in force and takes the other player Beno off the map; the field walks again, and the
-		// choice then offers 多人模式, not 单人模式
+		// choice then offers 多人模式, not 单人模式; 羁绊模式 keeps Beno (not of Rika's bond Dawn) off; the choice's 取消 and the
+		// side panel's 关闭 close the system menu to the walking field
 		[Fact]
 		public void PlayModeChangeReentersTheMapInTheModePicked()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
 			bool benoBefore = GameObject.Find("Beno") != null;
 			string[] before = ModeChoices(field);
-			var popup = (UIPopupWindow)Play.Get(field.sceneList.systemMenu, "_modePopup");
-			for (int i = 0; i < popup.getCommandMax(); i++)
-				if (popup.getButton(i).buttonTag == (int)SystemMenuMain.ChangeModeResult.Solo) Play.Click(ButtonObject(popup.getButton(i)));
+			PickMode(field, SystemMenuMain.ChangeModeResult.Solo);
 			Play.Until(main, () => field.userData.channelType == SoloMode.Solo && field.GetState() == FieldState.WalkNormal, 120);
 			SoloMode mode = field.userData.channelType;
 			bool benoGone = GameObject.Find("Beno") == null;
+			SidePanelButton("关闭");	// the side panel's page the menu was opened from
 			string[] after = ModeChoices(field);
+			PickMode(field, SystemMenuMain.ChangeModeResult.Bond);
+			Play.Until(main, () => field.userData.channelType == SoloMode.Bond && field.GetState() == FieldState.WalkNormal, 120);
+			Play.Frames(10);
+			bool benoApart = GameObject.Find("Beno") == null;
+			SidePanelButton("关闭");
+			ModeChoices(field);
+			PickMode(field, SystemMenuMain.ChangeModeResult.None);
+			Play.Frames(10);
+			CloseSystemMenu(main, field);
 			Play.Stop(main);
 
 			Assert.Contains("单人模式", before);
@@ -411,6 +455,7 @@ namespace Briletro.Tests
 			Assert.True(benoBefore && benoGone);
 			Assert.Contains("多人模式", after);
 			Assert.DoesNotContain("单人模式", after);
+			Assert.True(benoApart);
 		}
 
 		// The system menu: the side panel's second page (其他), then 系统.
@@ -429,6 +474,21 @@ namespace Briletro.Tests
 			Play.Click(Row("切换模式"));
 			Play.Frames(20);
 			return System.Array.FindAll(new[] { "多人模式", "单人模式", "羁绊模式" }, label => Row(label) != null);
+		}
+
+		// The 关闭 of the side panel's page in use (the system menu's own): the menu closes to the walking field
+		private static void CloseSystemMenu(GameMain main, FieldMain field)
+		{
+			Play.Click((LegacyUIRawImageButton)Play.Get(field.fieldContext.uiField.uiImproveSidePanel.GetCurrentSidePanel().GetCloseButton(), "_button"));
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal && field.sceneList.systemMenu == null, 60);
+		}
+
+		// The mode choice's button of that mode
+		private static void PickMode(FieldMain field, SystemMenuMain.ChangeModeResult mode)
+		{
+			var popup = (UIPopupWindow)Play.Get(field.sceneList.systemMenu, "_modePopup");
+			for (int i = 0; i < popup.getCommandMax(); i++)
+				if (popup.getButton(i).buttonTag == (int)mode) Play.Click(ButtonObject(popup.getButton(i)));
 		}
 
 		// The side panel's button showing text (the chat log has a 系统 tab too)
