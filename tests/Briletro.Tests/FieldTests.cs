@@ -229,6 +229,7 @@ namespace Briletro.Tests
 			Play.Until(main, () => field.sceneList.battle != null && field.sceneList.battle.uiBattle != null && field.sceneList.battle.GetCharacterById(7002) != null, 120);
 			BattleMain battle = field.sceneList.battle;
 			UIBattleSkillPanel[] panels = battle.uiBattle.uiControlPanel.uiSkillPanel;
+			Play.Until(main, () => panels[0].getPanelStep() == UIBattleSkillPanel.SKILLPANEL_STEP.SELECTABLE, 90);
 			Play.Click(((UIWrapButton)Play.Get(panels[0], "uiButton")).getMainObj().gameObject);
 			Play.Until(main, () => leader.hitPoint < 100, 60);
 			Play.Click(((UIWrapButton)Play.Get(panels[1], "uiButton")).getMainObj().gameObject);

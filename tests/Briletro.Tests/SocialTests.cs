@@ -199,7 +199,8 @@ namespace Briletro.Tests
 			Play.Choose("决斗");
 			Yes(() => field.sceneList.duelMenu, "uiDuelPopup");
 			// the server moves both to the PvP field and starts the duel there
-			Play.Until(main, () => field.sceneList.battle != null && field.sceneList.battle.uiBattle != null);
+			Play.Until(main, () => field.sceneList.battle != null && field.sceneList.battle.uiBattle != null
+				&& field.sceneList.battle.uiBattle.uiControlPanel.uiSkillPanel[0].getPanelStep() == UIBattleSkillPanel.SKILLPANEL_STEP.SELECTABLE);
 			int pvpMap = field.fieldContext.mapManager.mapId;
 			for (int i = 0; i < 6 && field.sceneList.battle != null; i++)
 			{
@@ -385,7 +386,7 @@ namespace Briletro.Tests
 			Play.Until(main, () => pump() || (heard = queue.PopEventPacket<ApplyPvPBattleInfoEvent>(EventCode.ApplyPvPBattleInfo) ?? heard) != null && field.sceneList.battle != null);
 			int map = field.fieldContext.mapManager.mapId;
 			BattleMain battle = field.sceneList.battle;
-			Play.Until(main, () => battle.uiBattle != null);
+			Play.Until(main, () => battle.uiBattle != null && battle.uiBattle.uiControlPanel.uiSkillPanel[0].getPanelStep() == UIBattleSkillPanel.SKILLPANEL_STEP.SELECTABLE);
 			_panel = field.fieldContext.uiField.getCanvasManager().canvasTransform;
 			Click(_panel.GetChild(19).gameObject);	// her first skill panel
 			ActionEvent blow = null;
