@@ -1,5 +1,5 @@
 // Stand-in for the game's server: the mini-games' requests (casino blackjack, roulette and numbers, fishing, mining), answered from the
-// character's medals and bag, the world's bag and each account's table, kept while the server runs.
+// character's medals and bag and each account's table, kept while the server runs.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -91,8 +91,6 @@ namespace GameServer
 		private const byte AcInviteInfo = 2;
 		private static readonly Dictionary<string, (string inviter, byte rule)> _cardInvites = new Dictionary<string, (string, byte)>();
 		private const byte ReqTryFishing = 144, ReqTryMining = 165;
-		// the bag's items (by unique id, their place in the world's list from 1) used up while the server runs
-		private static readonly Dictionary<long, int> _used = new Dictionary<long, int>();
 		private static long _lastUniqueId = 1000;
 
 		static partial void AnswerMiniGames(Packet request, string account, List<byte[]> events)
@@ -163,17 +161,12 @@ namespace GameServer
 				}
 				break;
 			case ReqHousingItemList:
-				lock (_used)
 				{
-					var list = new List<EventBuilder>();
-					for (int i = 0; i < World.items.GetArrayLength(); i++)
+					Bag bag = BagOf(World.FindCharacter(account));
+					lock (bag)
 					{
-						if (ItemCount(i + 1) > 0)
-						{
-							list.Add(new EventBuilder(0).Add(45, World.items[i].GetProperty("id").GetInt32()).Add(6, ItemCount(i + 1)));
-						}
+						events.Add(new EventBuilder(EvHousingItemList).Add(0, bag.items.ConvertAll(x => new EventBuilder(0).Add(45, x.id).Add(6, x.count)).ToArray()).ToArray());
 					}
-					events.Add(new EventBuilder(EvHousingItemList).Add(0, list.ToArray()).ToArray());
 				}
 				break;
 			case ReqHousingFixEditRoom:
@@ -183,22 +176,44 @@ namespace GameServer
 					{
 						objects = _roomObjects[account ?? string.Empty] = new SortedDictionary<int, Packet>();
 					}
-					// a block placed leaves the bag, one taken away (or replaced) comes back
+					// a block placed leaves the character's bag, one taken away (or replaced) comes back: counted by item, then settled
+					// in the bag and told to the client once an item
+					var placed = new Dictionary<int, int>();
 					foreach (object n in request.Get(0, new object[0]))
 					{
 						if (objects.Remove(Convert.ToInt32(n), out Packet removed))
 						{
-							PlaceBlock(removed, -1);
+							PlaceBlock(placed, removed, -1);
 						}
 					}
 					foreach (object o in request.Get(1, new object[0]))
 					{
 						if (objects.TryGetValue(((Packet)o).GetInt(1), out Packet replaced))
 						{
-							PlaceBlock(replaced, -1);
+							PlaceBlock(placed, replaced, -1);
 						}
 						objects[((Packet)o).GetInt(1)] = (Packet)o;
-						PlaceBlock((Packet)o, 1);
+						PlaceBlock(placed, (Packet)o, 1);
+					}
+					Bag bag = BagOf(World.FindCharacter(account));
+					lock (bag)
+					{
+						var get = new List<EventBuilder>();
+						var lose = new List<EventBuilder>();
+						var change = new List<EventBuilder>();
+						foreach (KeyValuePair<int, int> p in placed)
+						{
+							BagItem item = bag.items.Find(x => x.id == p.Key);
+							for (int i = 0; i < p.Value && item != null && item.count > 0; i++)
+							{
+								Take(bag, item, lose);
+							}
+							if (p.Value < 0)
+							{
+								PutItem(bag, p.Key, -p.Value, change, get);
+							}
+						}
+						events.Add(ItemUpdate(get, lose, change));
 					}
 					events.Add(new EventBuilder(EvHousingFixEditRoom).Add(0, (byte)0).ToArray());
 				}
@@ -212,17 +227,29 @@ namespace GameServer
 				break;
 			case ReqTryFishing:
 				// the catch is the client's draw (the drop's reward id): the server takes one bait for it and gives the catch's item
-				lock (_used)
 				{
-					int caught = 0;
-					foreach (JsonElement d in World.fishDrops.EnumerateArray())
+					Bag bag = BagOf(World.FindCharacter(account));
+					lock (bag)
 					{
-						if (d.GetProperty("rewardId").GetInt32() == request.GetInt(1))
+						BagItem bait = bag.items.Find(x => x.uniqueId == request.Get(0, 0L));
+						if (bait == null)
 						{
-							caught = d.GetProperty("itemId").GetInt32();
+							events.Add(ItemFailure());
+							break;
 						}
+						var get = new List<EventBuilder>();
+						var lose = new List<EventBuilder>();
+						var change = new List<EventBuilder>();
+						Take(bag, bait, lose);
+						foreach (JsonElement d in World.fishDrops.EnumerateArray())
+						{
+							if (d.GetProperty("rewardId").GetInt32() == request.GetInt(1))
+							{
+								PutItem(bag, d.GetProperty("itemId").GetInt32(), 1, change, get);
+							}
+						}
+						events.Add(ItemUpdate(get, lose, change));
 					}
-					events.Add(UseItem(request.Get(0, 0L), caught, 1));
 				}
 				break;
 			case ReqAlstCardBattle:
@@ -260,51 +287,21 @@ namespace GameServer
 						var get = new List<EventBuilder>();
 						var change = new List<EventBuilder>();
 						PutItem(bag, Int(drop, "itemId"), Int(drop, "count"), change, get);
-						events.Add(new EventBuilder(EvInventoryUpdate).Add(229, InventorySuccess).Add(72, new EventBuilder(0).Add(44, get.ToArray()))
-							.Add(73, new EventBuilder(0).Add(44, lose.ToArray())).Add(74, new EventBuilder(0).Add(44, change.ToArray())).ToArray());
+						events.Add(ItemUpdate(get, lose, change));
 					}
 				}
 				break;
 			}
 		}
 
-		/// <summary>Takes one of the bag's item (refused when none is left) and gives itemId (none when 0).</summary>
-		private static byte[] UseItem(long uniqueId, int itemId, int count)
+		/// <summary>A room object placed (n 1) or taken away (n -1): counted against the item of its housing object (world.json items housingObject).</summary>
+		private static void PlaceBlock(Dictionary<int, int> placed, Packet o, int n)
 		{
-			if (ItemCount(uniqueId) <= 0)
+			int id = Int(World.items.EnumerateArray().FirstOrDefault(i => Int(i, "housingObject") == o.GetInt(0)), "id");
+			if (id != 0)
 			{
-				return ItemFailure();
+				placed[id] = placed.GetValueOrDefault(id) + n;
 			}
-			_used[uniqueId] = _used.GetValueOrDefault(uniqueId) + 1;
-			var lose = new EventBuilder(0).Add(44, new[] { Item(uniqueId, World.items[(int)uniqueId - 1].GetProperty("id").GetInt32(), 1) });
-			var get = itemId != 0 ? new EventBuilder(0).Add(44, new[] { Item(0, itemId, count) }) : new EventBuilder(0);
-			return ItemUpdate(get, lose);
-		}
-
-		/// <summary>A room object placed (n 1) or taken away (n -1): the bag's item of its housing object (world.json items housingObject) is used or back.</summary>
-		private static void PlaceBlock(Packet o, int n)
-		{
-			lock (_used)
-			{
-				for (int i = 0; i < World.items.GetArrayLength(); i++)
-				{
-					if (Int(World.items[i], "housingObject") == o.GetInt(0))
-					{
-						_used[i + 1] = _used.GetValueOrDefault(i + 1) + n;
-						return;
-					}
-				}
-			}
-		}
-
-		/// <summary>How many of the bag's item with this unique id are left (0 when there is none).</summary>
-		private static int ItemCount(long uniqueId)
-		{
-			if (uniqueId < 1 || uniqueId > World.items.GetArrayLength())
-			{
-				return 0;
-			}
-			return World.items[(int)uniqueId - 1].GetProperty("count").GetInt32() - _used.GetValueOrDefault(uniqueId);
 		}
 
 		/// <summary>An item as the bag reads it: unique id (a new item: the next from 1001), item id, stack.</summary>
@@ -314,9 +311,10 @@ namespace GameServer
 				.Add(13, new EventBuilder(0).Add(230, 0L)).Add(14, new EventBuilder(0).Add(230, 0L)).Add(15, new EventBuilder[0]);
 		}
 
-		private static byte[] ItemUpdate(EventBuilder get, EventBuilder lose)
+		private static byte[] ItemUpdate(List<EventBuilder> get, List<EventBuilder> lose, List<EventBuilder> change)
 		{
-			return new EventBuilder(EvInventoryUpdate).Add(229, (byte)0).Add(72, get).Add(73, lose).Add(74, new EventBuilder(0)).ToArray();
+			return new EventBuilder(EvInventoryUpdate).Add(229, InventorySuccess).Add(72, new EventBuilder(0).Add(44, get.ToArray()))
+				.Add(73, new EventBuilder(0).Add(44, lose.ToArray())).Add(74, new EventBuilder(0).Add(44, change.ToArray())).ToArray();
 		}
 
 		private static byte[] ItemFailure()

@@ -489,7 +489,7 @@ namespace Briletro.Tests
 
 		// Job 45: a saved room's objects come back on entry: the server sends them after EnterRoom (HousingRoomDividedTrans)
 		// and the edit mode takes them as the room's blocks (木块 at its cell and turn, counted, its blank model built); the block
-		// list has the placed one taken from the bag (4 of 5 left).
+		// list and the item menu's bag have the placed one taken from the character's bag (4 of 5 left).
 		[Fact]
 		public void HousingRoomEntryBringsBackTheSavedBlocks()
 		{
@@ -510,11 +510,12 @@ namespace Briletro.Tests
 			}
 			int counted = edit.currentLocateNumBlock;
 			int left = System.Array.Find(edit.aHousingInventoryItem, x => x.objData.id == 101).stack;
+			int inBag = Count(field.userData.inventory.bag, 100011);
 			Play.Stop(main);
 
 			Assert.Equal(new[] { (101, 23, 1, true) }, placed);
 			Assert.Equal(1, counted);
-			Assert.Equal(4, left);
+			Assert.Equal((4, 4), (left, inBag));
 		}
 
 		// Undo and redo of housing edits: an undo steps back one command, a new command drops what was undone, the history
