@@ -278,11 +278,7 @@ namespace GameServer
 						if (++tool.worn >= Int(kind, "endurance"))
 						{
 							tool.worn = 0;
-							if (--tool.count <= 0)
-							{
-								bag.items.Remove(tool);
-							}
-							lose.Add(ItemParameter(tool, 1));
+							Take(bag, tool, lose);
 						}
 						var get = new List<EventBuilder>();
 						var change = new List<EventBuilder>();
