@@ -300,10 +300,10 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>An item as the bag reads it: unique id (a new item: the next from 1001), item id, stack.</summary>
-		private static EventBuilder Item(long uniqueId, int itemId, int stack)
+		/// <summary>A new item as the bag reads it: unique id (the next from 1001), item id, stack.</summary>
+		private static EventBuilder Item(int itemId, int stack)
 		{
-			return new EventBuilder(0).Add(4, uniqueId != 0 ? uniqueId : ++_lastUniqueId).Add(5, itemId).Add(6, stack)
+			return new EventBuilder(0).Add(4, ++_lastUniqueId).Add(5, itemId).Add(6, stack)
 				.Add(13, new EventBuilder(0).Add(230, 0L)).Add(14, new EventBuilder(0).Add(230, 0L)).Add(15, new EventBuilder[0]);
 		}
 

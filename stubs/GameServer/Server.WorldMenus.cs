@@ -137,7 +137,7 @@ namespace GameServer
 						var items = new List<EventBuilder>();
 						foreach (JsonElement item in met.GetProperty("items").EnumerateArray())
 						{
-							items.Add(Item(0, item[0].GetInt32(), item[1].GetInt32()));
+							items.Add(Item(item[0].GetInt32(), item[1].GetInt32()));
 						}
 						var get = new EventBuilder(0).Add(41, gold).Add(44, items.ToArray());
 						events.Add(new EventBuilder(EvInventoryUpdate).Add(229, (byte)0).Add(72, get).Add(73, new EventBuilder(0)).Add(74, new EventBuilder(0)).ToArray());
