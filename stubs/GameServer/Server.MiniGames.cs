@@ -91,7 +91,6 @@ namespace GameServer
 		private const byte AcInviteInfo = 2;
 		private static readonly Dictionary<string, (string inviter, byte rule)> _cardInvites = new Dictionary<string, (string, byte)>();
 		private const byte ReqTryFishing = 144, ReqTryMining = 165;
-		private static long _lastUniqueId = 1000;
 
 		static partial void AnswerMiniGames(Packet request, string account, List<byte[]> events)
 		{
@@ -298,13 +297,6 @@ namespace GameServer
 			{
 				placed[id] = placed.GetValueOrDefault(id) + n;
 			}
-		}
-
-		/// <summary>A new item as the bag reads it: unique id (the next from 1001), item id, stack.</summary>
-		private static EventBuilder Item(int itemId, int stack)
-		{
-			return new EventBuilder(0).Add(4, ++_lastUniqueId).Add(5, itemId).Add(6, stack)
-				.Add(13, new EventBuilder(0).Add(230, 0L)).Add(14, new EventBuilder(0).Add(230, 0L)).Add(15, new EventBuilder[0]);
 		}
 
 		private static byte[] ItemUpdate(List<EventBuilder> get, List<EventBuilder> lose, List<EventBuilder> change)

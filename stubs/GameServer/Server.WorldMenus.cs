@@ -130,17 +130,19 @@ namespace GameServer
 					if (ok)
 					{
 						int gold = met.GetProperty("gold").GetInt32();
-						lock (World)
-						{
-							BagOf(c).gold += gold;
-						}
+						Bag bag = BagOf(c);
 						var items = new List<EventBuilder>();
-						foreach (JsonElement item in met.GetProperty("items").EnumerateArray())
+						var change = new List<EventBuilder>();
+						lock (bag)
 						{
-							items.Add(Item(item[0].GetInt32(), item[1].GetInt32()));
+							bag.gold += gold;
+							foreach (JsonElement item in met.GetProperty("items").EnumerateArray())
+							{
+								PutItem(bag, item[0].GetInt32(), item[1].GetInt32(), change, items);
+							}
 						}
 						var get = new EventBuilder(0).Add(41, gold).Add(44, items.ToArray());
-						events.Add(new EventBuilder(EvInventoryUpdate).Add(229, (byte)0).Add(72, get).Add(73, new EventBuilder(0)).Add(74, new EventBuilder(0)).ToArray());
+						events.Add(new EventBuilder(EvInventoryUpdate).Add(229, (byte)0).Add(72, get).Add(73, new EventBuilder(0)).Add(74, new EventBuilder(0).Add(44, change.ToArray())).ToArray());
 					}
 					events.Add(new EventBuilder(EvAchievementGetReward).Add(0, ok ? RewardOk : RewardNotFound).ToArray());
 					break;
