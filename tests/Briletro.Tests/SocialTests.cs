@@ -768,7 +768,7 @@ namespace Briletro.Tests
 			ClickText("确定");
 			Yes(() => contribution, "_uiPopupInputNumber");
 			Play.Click(((UIFieldTrade)Play.Get(contribution, "_trade")).getButton(0).getObjButton().gameObject);
-			Play.Frames(40);
+			Play.Until(main, () => Shown().Contains("|捐献完成|"));	// the server's answer
 			string done = Shown();
 			var gold = field.userData.inventory.gold.money;
 			Play.Stop(main);
