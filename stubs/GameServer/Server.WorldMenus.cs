@@ -27,8 +27,6 @@ namespace GameServer
 		private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<World.Character, List<int>> _traveled = new System.Runtime.CompilerServices.ConditionalWeakTable<World.Character, List<int>>();
 		// the achievements whose reward each character has taken while the server runs
 		private static readonly Dictionary<string, List<int>> _collected = new Dictionary<string, List<int>>();
-		// the characters given the login bonus while the server runs
-		private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<World.Character, object> _bonusGiven = new System.Runtime.CompilerServices.ConditionalWeakTable<World.Character, object>();
 
 		static partial void AnswerWorldMenus(Packet request, string account, List<byte[]> events)
 		{
@@ -235,12 +233,13 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>The world's login bonus, given to the characters it names on their first login while the server runs: its item and gold
-		/// go to the present box (a present each), the answer names the item's present and the stamp card (master/login_bonus_card).</summary>
-		private static EventBuilder[] LoginBonuses(string account)
+		/// <summary>The world's login bonus, given to the characters it names at their account's first sign-in of a day (day: the days
+		/// it signed in on, 0 for a later sign-in that day): its item and gold go to the present box (a present each), the answer
+		/// names the item's present and the stamp card (master/login_bonus_card) stamped to those days.</summary>
+		private static EventBuilder[] LoginBonuses(string account, int day)
 		{
 			World.Character c = World.FindCharacter(account);
-			if (c == null || World.loginBonus.ValueKind != JsonValueKind.Object)
+			if (c == null || day == 0 || World.loginBonus.ValueKind != JsonValueKind.Object)
 			{
 				return new EventBuilder[0];
 			}
@@ -249,14 +248,9 @@ namespace GameServer
 			{
 				named |= to.GetString() == c.originalId;
 			}
-			lock (_bonusGiven)
+			if (!named)
 			{
-				object given;
-				if (!named || _bonusGiven.TryGetValue(c, out given))
-				{
-					return new EventBuilder[0];
-				}
-				_bonusGiven.Add(c, c);
+				return new EventBuilder[0];
 			}
 			JsonElement b = World.loginBonus;
 			Bag bag = BagOf(c);
@@ -264,7 +258,7 @@ namespace GameServer
 			bag.presents.Add(new Present { boxId = boxId, itemId = Int(b, "itemId"), count = Int(b, "stack") });
 			bag.presents.Add(new Present { boxId = boxId + 1, gold = Int(b, "gold") });
 			var contents = new EventBuilder(0).Add(45, b.GetProperty("itemId").GetInt32()).Add(47, b.GetProperty("stack").GetInt32()).Add(41, b.GetProperty("gold").GetInt32())
-				.Add(179, b.GetProperty("title").GetString()).Add(11, b.GetProperty("message").GetString()).Add(181, b.GetProperty("days").GetInt32());
+				.Add(179, b.GetProperty("title").GetString()).Add(11, b.GetProperty("message").GetString()).Add(181, day);
 			return new[] { new EventBuilder(0).Add(176, boxId).Add(175, (byte)0).Add(177, (byte)Int(b, "card")).Add(178, contents) };
 		}
 

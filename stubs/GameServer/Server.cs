@@ -153,8 +153,8 @@ namespace GameServer
 			case ReqLogin2:
 			case ReqLoginPlus:
 				account = AccountOf(request);
-				World.SignIn(account);
-				events.Add(new EventBuilder(EvLogin).Add(1, World.FindCharacter(account) != null ? LoginSuccess : LoginFailure).Add(2, World.minimumNetworkVersion).Add(52, LoginBonuses(account)).ToArray());
+				int day = World.SignIn(account);
+				events.Add(new EventBuilder(EvLogin).Add(1, World.FindCharacter(account) != null ? LoginSuccess : LoginFailure).Add(2, World.minimumNetworkVersion).Add(52, LoginBonuses(account, day)).ToArray());
 				break;
 			case ReqEnterField:
 				{

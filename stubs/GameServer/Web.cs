@@ -230,9 +230,10 @@ namespace GameServer
 		}
 
 		/// <summary>The age verification before a purchase: the ask answers 0 for an account whose ID card was registered (1: not yet);
-		/// the registration checks the posted ID card (17 digits and a check digit by ISO 7064 MOD 11-2, a past birth date at 6-13):
-		/// a malformed one is refused with the message the client reads, "not set idcard", one of a holder under 18 with result -1,
-		/// else the account is kept as verified.</summary>
+		/// the registration checks the posted ID card (17 digits and a check digit by ISO 7064 MOD 11-2, a region code in a province's
+		/// (0-1), a birth date at 6-13 within the last 120 years): a malformed one is refused with the message the client reads, "not
+		/// set idcard", one of a holder under 18 or for an account the world does not know with result -1, else the account is kept
+		/// as verified.</summary>
 		private static byte[] AgeVerification(string path, NameValueCollection form)
 		{
 			World.Account account = Server.World.accounts.Find(a => a.id == form["garnorex_id"]);
@@ -247,19 +248,17 @@ namespace GameServer
 				sum += (id[i] - '0') * ((1 << (17 - i)) % 11);
 			}
 			DateTime birth;
-			if (!Regex.IsMatch(id, "^[0-9]{17}[0-9X]\\z") || "10X98765432"[sum % 11] != id[17]
-				|| !DateTime.TryParseExact(id.Substring(6, 8), "yyyyMMdd", null, DateTimeStyles.None, out birth) || birth > DateTime.Today)
+			if (!Regex.IsMatch(id, "^(1[1-5]|2[1-3]|3[1-7]|4[1-6]|5[0-4]|6[1-5]|71|8[12])[0-9]{15}[0-9X]\\z") || "10X98765432"[sum % 11] != id[17]
+				|| !DateTime.TryParseExact(id.Substring(6, 8), "yyyyMMdd", null, DateTimeStyles.None, out birth) || birth > DateTime.Today
+				|| birth.AddYears(120) < DateTime.Today)
 			{
 				return Text("{\"message\":\"not set idcard\"}");
 			}
-			if (birth.AddYears(18) > DateTime.Today)
+			if (account == null || birth.AddYears(18) > DateTime.Today)
 			{
 				return Text("{\"result\":-1}");
 			}
-			if (account != null)
-			{
-				account.ageVerified = true;
-			}
+			account.ageVerified = true;
 			return Text("{\"result\":0}");
 		}
 

@@ -66,6 +66,8 @@ namespace GameServer
 			// it had been away at its latest sign-in (0 once the comeback gift is granted) and that sign-in's time
 			public int daysAway { get; set; }
 			public System.DateTime lastSignIn = System.DateTime.UtcNow;
+			// the days it signed in on before the world starts (world file), one more at its first sign-in of each day
+			public int signInDays { get; set; }
 			// whether its age verification was registered (before a purchase), kept while the server runs
 			public bool ageVerified;
 		}
@@ -237,17 +239,22 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>Keeps the account's sign-in: the days away since its last one, and now as its last.</summary>
-		public void SignIn(string accountId)
+		/// <summary>Keeps the account's sign-in: the days away since its last one, and now as its last. Answers the days it signed
+		/// in on when this is its first sign-in of the day (the last was on another), else 0.</summary>
+		public int SignIn(string accountId)
 		{
 			lock (this)
 			{
 				Account a = accounts.Find(x => x.id == accountId);
-				if (a != null)
+				System.DateTime now = System.DateTime.UtcNow;
+				if (a == null)
 				{
-					a.daysAway = (int)(System.DateTime.UtcNow - a.lastSignIn).TotalDays;
-					a.lastSignIn = System.DateTime.UtcNow;
+					return 0;
 				}
+				int day = a.lastSignIn.Date != now.Date ? ++a.signInDays : 0;
+				a.daysAway = (int)(now - a.lastSignIn).TotalDays;
+				a.lastSignIn = now;
+				return day;
 			}
 		}
 

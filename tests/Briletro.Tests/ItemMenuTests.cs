@@ -607,8 +607,8 @@ namespace Briletro.Tests
 
 		// Jobs 36, 52: the status menu's gem button opens the web shop on the gem page (past the age check) with the store's
 		// products (the web stand-in's coin list); a row and Yes buy it through the purchaser: its pay window asks the age
-		// verification (name, ID card number: one with a wrong check digit is refused, the account's verification is kept for
-		// the right one), then Alipay registers the purchase, which the billing stand-in refuses, and the page shows the
+		// verification (name, ID card number: one with a wrong check digit, a birth in 1800 or the region 999999 is refused, the
+		// account's verification is kept for the right one), then Alipay registers the purchase, which the billing stand-in refuses, and the page shows the
 		// purchase failed, nothing paid.
 		[Fact]
 		public void GemShopFromTheGemButtonBuysAndEndsNotPaid()
@@ -623,10 +623,13 @@ namespace Briletro.Tests
 			Play.ClickText("是");
 			Play.Until(main, () => GameObject.Find("rootAgeVerify") != null);
 			Play.Type(GameObject.Find("inputName"), "张三");
-			Play.Type(GameObject.Find("inputID"), "110101199001011234");
-			Play.Click(GameObject.Find("btnSubmit"));
-			Play.Until(main, () => Showing("请确认身份证号码正确") != null);
-			Play.Click(GameObject.Find("rootAlert"));
+			foreach (string wrong in new[] { "110101199001011234", "110101180001011237", "999999199001011238" })
+			{
+				Play.Type(GameObject.Find("inputID"), wrong);
+				Play.Click(GameObject.Find("btnSubmit"));
+				Play.Until(main, () => Showing("请确认身份证号码正确") != null);
+				Play.Click(GameObject.Find("rootAlert"));
+			}
 			Play.Type(GameObject.Find("inputID"), "110101199001011237");
 			Play.Click(GameObject.Find("btnSubmit"));
 			Play.Until(main, () => GameObject.Find("btnAli") != null);

@@ -369,36 +369,48 @@ namespace Briletro.Tests
 			Assert.True(checks);
 		}
 
-		// Job 42: Yui (13800000004) is granted the world's login bonus, delivered to her present box; once the field is entered
-		// its card shows what it gives and its stamps (card 1: the first of ten stamped), and OK closes it to the walking field
+		// Job 42: Yui (13800000004) last signed in the day before the world starts, her second day: her first sign-in of a day is
+		// granted the world's login bonus, delivered to her present box; once the field is entered its card shows what it gives
+		// and its stamps (card 1: the first three of ten stamped, her third day), and OK closes it to the walking field; a second
+		// sign-in that day gets none, one on the next day (her last sign-in put a day back) the bonus again, four stamped
 		[Fact]
-		public void LoginBonusCardShowsAtFieldEntryAndClosesToTheField()
+		public void LoginBonusIsGivenOnceADayAndStampsTheDaysSignedIn()
 		{
 			GameMain main = Play.SignIn("13800000004", "Field");
-			var field = (FieldMain)Play.Get(main, "field");
-			Play.Until(main, () => field.GetState() == FieldState.LoginBonus);
-			Play.Frames(20);
-			bool shown = Row("登录奖励") != null && Row("回复药 ×2") != null && Row("金币 50") != null && Row("●○○○○") != null;
-			int presents = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000004")).presents.Count;
-			var card = (UIPopupWindow)Play.Get(field.uiTouchPanel.loginBonusController.stampCard, "_popup");
-			Play.Click(ButtonObject(card.getButton(0)));
-			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 60);
-			FieldState state = field.GetState();
+			FieldMain field = null;
+			bool Card(string stamps)
+			{
+				Play.Until(main, () => (field = (FieldMain)Play.Get(main, "field")) != null && field.GetState() == FieldState.LoginBonus);
+				Play.Frames(20);
+				bool shown = Row("登录奖励") != null && Row("回复药 ×2") != null && Row("金币 50") != null && Row(stamps) != null;
+				Play.Click(ButtonObject(((UIPopupWindow)Play.Get(field.uiTouchPanel.loginBonusController.stampCard, "_popup")).getButton(0)));
+				Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 60);
+				return shown;
+			}
+			bool first = Card("●●●○○");
+			var presents = GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000004")).presents;
+			int given = presents.Count;
+			Play.SignInAgain(main, field);
+			Play.Until(main, () => (field = (FieldMain)Play.Get(main, "field")) != null && field.GetState() == FieldState.WalkNormal);
+			int sameDay = presents.Count;
+			GameServer.Server.World.accounts.Find(a => a.id == "norvelinpf_13800000004").lastSignIn -= System.TimeSpan.FromDays(1);
+			Play.SignInAgain(main, field);
+			bool next = Card("●●●●○");
 			Play.Stop(main);
 
-			Assert.True(shown);
-			Assert.Equal(4, presents);	// the world's two and the bonus's item and gold
-			Assert.Equal(FieldState.WalkNormal, state);
+			Assert.True(first);
+			Assert.Equal(4, given);	// the world's two and the bonus's item and gold
+			Assert.Equal(4, sameDay);
+			Assert.True(next);
+			Assert.Equal(6, presents.Count);
 		}
 
 		// Jobs 36, 42: Nao (13800000005) last signed in 45 days ago and has a topic: the field entry shows the comeback campaign
 		// (45 days away), whose 礼物箱 opens the present box with its gift (花束), then the topic, which 不再显示 declines; after a
 		// logout and a second sign-in (the kept account signs in itself) neither shows, and the gift was granted once
 		[Fact]
-		public void TopicsShowAtFieldEntryAndStayDeclined()
+		public void ComebackGiftIsTakenOnceAndTheDeclinedTopicStaysAway()
 		{
-			void Press(AdvertisingMain scene, int button) => Play.Click(ButtonObject(((UIPopupWindow)typeof(AdvertisingMain)
-				.GetField("_popup", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(scene)).getButton(button)));
 			FieldMain field = Play.ToField(out GameMain main, "13800000005");
 			Play.Until(main, () => field.GetState() == FieldState.Comeback && Row("好久不见！你已经45天没有来了。礼物箱里有给你的礼物。") != null);
 			Play.Frames(20);
@@ -421,6 +433,34 @@ namespace Briletro.Tests
 
 			Assert.Equal(FieldState.WalkNormal, state);
 			Assert.Equal(1, gifts);
+		}
+
+		// Job 42: Nao's comeback campaign declined (不再显示) and the topic only closed (关闭); at a sign-in with her days away
+		// still over the comeback's (her last sign-in put 45 days back) the topic shows again, the comeback not
+		[Fact]
+		public void ComebackDeclinedStaysAwayWithItsDaysAwayStillOver()
+		{
+			FieldMain field = Play.ToField(out GameMain main, "13800000005");
+			Play.Until(main, () => field.GetState() == FieldState.Comeback && Row("好久不见！你已经45天没有来了。礼物箱里有给你的礼物。") != null);
+			Play.Frames(20);
+			Press(field.sceneList.comebackCampain, 1);
+			Play.Until(main, () => field.GetState() == FieldState.Advertising && Row("回复药礼包限时发售中！") != null);
+			Play.Frames(20);
+			Press(field.sceneList.advertising, 2);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal);
+			GameServer.Server.World.accounts.Find(a => a.id == "norvelinpf_13800000005").lastSignIn -= System.TimeSpan.FromDays(45);
+			Play.SignInAgain(main, field);
+			Play.Until(main, () => (field = (FieldMain)Play.Get(main, "field")) != null && field.GetState() == FieldState.Advertising && Row("回复药礼包限时发售中！") != null);
+			Play.Frames(20);
+			Press(field.sceneList.advertising, 2);
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal);
+			Play.Stop(main);
+		}
+
+		private static void Press(AdvertisingMain scene, int button)
+		{
+			Play.Click(ButtonObject(((UIPopupWindow)typeof(AdvertisingMain)
+				.GetField("_popup", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(scene)).getButton(button)));
 		}
 
 		// Job 25, play mode: 切换模式 offers the modes not in force; 单人模式 goes to the server with the re-entry of this
