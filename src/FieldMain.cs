@@ -240,7 +240,7 @@ namespace Briletro
 				case FieldState.WalkStart: StateWalkStart(); break;
 				case FieldState.WalkNormal: StateWalkNormal(); break;
 				case FieldState.MapChangeRequest: StateMapChangeRequest(); break;
-				case FieldState.Encount: SetState(FieldState.EnterBattle); break;
+				case FieldState.Encount: StateEncount(); break;
 				case FieldState.EnterBattle: StateEnterBattle(); break;
 				case FieldState.Battle: StateBattle(); break;
 				case FieldState.AfterBattleScript: StateAfterBattleScript(); break;
@@ -947,9 +947,24 @@ namespace Briletro
 			SetState(FieldState.Encount);
 		}
 
+		// エンカウント: 戦闘開始演出を出し、開ききったら戦闘へ (演出は閉じながら戦闘が始まる)
+		private void StateEncount()
+		{
+			if (uiCommon.uiBattleStartEffect.getSuspendFlag())
+			{
+				uiCommon.uiBattleStartEffect.resume();
+			}
+			else if (uiCommon.uiBattleStartEffect.getMode() == UIBase.MODE.NORMAL)
+			{
+				uiCommon.uiBattleStartEffect.setSuspend();
+				SetState(FieldState.EnterBattle);
+			}
+		}
+
 		private void StateEnterBattle()
 		{
 			uiFieldControlEnabled = false;
+			fieldContext.uiField.uiImproveSidePanel.SetActive(false);
 			netField.InvisibleSymbolForStartBattle();
 			sceneList.battle = new BattleMain();
 			sceneList.battle.Start(this, _battleEnemyPartyId, _battleTutorialId, encountInfo, _battleResource);
@@ -982,6 +997,7 @@ namespace Briletro
 			sceneList.battle.Destroy();
 			sceneList.battle = null;
 			netField.VisibleForEndBattle();
+			fieldContext.uiField.uiImproveSidePanel.SetActive(true);
 			_symbolBattleRequestId = 0;
 			TransitionWalkStart();
 			// 決闘の後: 勝敗を知らせ、決闘場を出るか聞く

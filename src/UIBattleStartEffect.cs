@@ -8,5 +8,14 @@ namespace Briletro
 		{
 			setOpenCloseAnimation(OPEN_CLOSE_ANIMATION.FADE);
 		}
+
+		// 画面全体の白い閃光
+		protected override void createObjects()
+		{
+			UIWrapImage flash = new UIWrapImage(uiCanvas);
+			flash.setSize(UIGlobal.uiScreen.getWidthPlus(), UIGlobal.uiScreen.getHeightPlus());
+			flash.setPosition(UIGlobal.uiScreen.getCenterX(), UIGlobal.uiScreen.getCenterY());
+			addOptionalUIAndInstantiate(flash);
+		}
 	}
 }

@@ -115,7 +115,8 @@ namespace Briletro.Tests
 			Assert.True(sent.z < typed.z - 0.5f);	// the stick walks again once the line is sent
 		}
 
-		// Walking on to the Slime starts the battle (its name and hit points over the battle screen) with the character's own skills;
+		// Walking on to the Slime flashes the battle's start effect, then starts the battle (its name and hit points over the battle
+		// screen, the side panel's menu buttons hidden until the field returns) with the character's own skills;
 		// a skill of the world's it has not learned is refused (nothing happens); a skill's script runs (the camera goes where it puts
 		// it, beside the attacker; the attacker springs back from the target); a double tap on a panel acts once, and the panel acts
 		// again after its action; two more skills (25 + 25 + 40 against 60) beat it: the gold and exp come at once, the map script hears
@@ -127,6 +128,8 @@ namespace Briletro.Tests
 			FieldMain field = Play.ToField(out GameMain main);
 			long gold = field.userData.inventory.gold.money;
 			BattleMain battle = ToSlimesBattle(main, field);
+			GameObject menu = field.fieldContext.uiField.uiImproveSidePanel.GetMainMenuButton().gameObject;
+			(int flashed, bool menuInBattle) = (field.uiCommon.uiBattleStartEffect.getUpdateCount(), menu.activeInHierarchy);
 			Character slime = battle.GetCharacterById(7001), leader = field.GetLeaderCharacter();
 			int hitPoint = slime.hitPoint;
 			int onHead = battle.uiBattle.uiEnemyStatusOnHead[0].getCharacterId();
@@ -151,6 +154,7 @@ namespace Briletro.Tests
 			int afterAgain = slime.hitPoint;
 			Play.Click(((UIWrapButton)Play.Get(panels[1], "uiButton")).getMainObj().gameObject);
 			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 150);
+			bool menuAfter = menu.activeInHierarchy;
 			Character symbol = field.fieldContext.characterManager.GetUserOrEnemyById(7001);
 			long goldAfter = field.userData.inventory.gold.money;
 			ItemBag bag = field.userData.inventory.bag;
@@ -169,6 +173,8 @@ namespace Briletro.Tests
 
 			Assert.Equal((60, 60, 35, 10, 7001), (hitPoint, afterRefused, afterFirst, afterAgain, onHead));
 			Assert.Equal(new[] { 1, 2, 3 }, skills);
+			Assert.True(flashed >= 6, "start effect shown for " + flashed + " frames");	// its 0.2 s opening before the battle
+			Assert.Equal((false, true), (menuInBattle, menuAfter));
 			Assert.True(camera.magnitude < 0.3f, "camera off the script's point by " + camera);
 			Assert.InRange(sprung, 1.2f, 1.8f);
 			Assert.Equal((gold + 10, 20), (goldAfter, expAfter));
