@@ -6,7 +6,7 @@ namespace Briletro
 		public int jobId;
 		public int baseLevel;
 		public int baseExp;
-		public int baseNextExp;		// 次のレベルまでに要る経験値の累計
+		public int baseNextExp;		// 次のレベルまでにこのレベルで要る経験値 (baseExp はこのレベルで得た分)
 
 		public void FromPacket(PlayerStatusPacket packet)
 		{

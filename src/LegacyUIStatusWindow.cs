@@ -35,7 +35,7 @@ namespace Briletro
 			{
 			case StatusType.TotalPower:			return p.GetTotalPower();
 			case StatusType.Exp:				return characterStatus.growth.baseExp;
-			// baseNextExp は次のレベルまでの累計なので、残りは差
+			// baseNextExp はこのレベルで次までに要る経験値なので、残りは差
 			case StatusType.NextExp:			return System.Math.Max(0, characterStatus.growth.baseNextExp - characterStatus.growth.baseExp);
 			case StatusType.HitPoint:			return p.maxHitPoint;
 			case StatusType.Attack:				return p.attack;

@@ -32,14 +32,16 @@ namespace GameServer
 				break;
 			case ReqJobChange:
 				{
-					// the job left keeps its level; the new job goes on at the level reached in it (1 when never taken)
-					int jobId = request.Get<int>(52, c.jobId), level;
+					// the job left keeps its level and exp; the new job goes on at the level and exp reached in it (1 and 0 when never taken)
+					int jobId = request.Get<int>(52, c.jobId), level, exp;
 					if (!World.jobs.Contains(jobId))
 					{
 						break;
 					}
 					c.jobLevels[c.jobId] = c.jobLevel;
+					c.jobExps[c.jobId] = c.exp;
 					c.jobLevel = c.jobLevels.TryGetValue(jobId, out level) ? level : 1;
+					c.exp = c.jobExps.TryGetValue(jobId, out exp) ? exp : 0;
 					c.jobId = jobId;
 					// the answer is the status only: the job menu closes on Yes and asks the list again the next time it opens
 					events.Add(Status(c));

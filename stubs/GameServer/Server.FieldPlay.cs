@@ -14,12 +14,14 @@ namespace GameServer
 		private const byte ReqChat = 10, ReqBattleSelect = 102, ReqTrySymbolBattle = 249, ReqEnterBattleAck = 255;
 		private const byte EvChat = 10, EvMove = 111, EvFieldLeaving = 93, EvEnterBattle = 196, EvExitBattle = 198, EvBattleEntrant = 126, EvBattleLeaving = 127,
 			EvAction = 102, EvActionFinished = 205, EvAbleToEnterBattle = 123;
-		private const int ObjUser = 1, ObjFieldEnemy = 3, EffectDamage = 2, SkillCommandEscape = 5;
+		private const int ObjUser = 1, ObjFieldEnemy = 3, EffectDamage = 2, SkillCommandEscape = 5, SkillPanels = 3;	// the battle's skill panels (the client's UIBattleControlPanel.SkillPanelCount)
 		private const byte MoveTeleportation = 2;	// the move's mode: placed there, not walked (MoveInterpolation)
 
 		private class Battle
 		{
 			public int enemyId, enemyPartyId, enemyLevel, enemyHitPoint, enemyMaxHitPoint, hitPoint;
+			// the current deck's skills not on the panels, in the order they come to a panel
+			public List<int> deck;
 		}
 
 		// The connections signed in (the account of each), who each one has been told about, and the battles being fought
@@ -52,11 +54,15 @@ namespace GameServer
 					var battle = new Battle { enemyId = request.GetInt(30), enemyPartyId = enemy.GetProperty("enemyPartyId").GetInt32(), enemyLevel = enemy.GetProperty("level").GetInt32(),
 						enemyHitPoint = enemy.GetProperty("hitPoint").GetInt32(), hitPoint = World.battle.GetProperty("hitPoint").GetInt32() };
 					battle.enemyMaxHitPoint = battle.enemyHitPoint;
+					// the panels are dealt from the current deck (its skills in slot order); the rest wait their turn
+					battle.deck = new List<int>(Array.FindAll(c.decks[c.currentDeck], k => k != 0));
+					int[] dealt = battle.deck.GetRange(0, Math.Min(SkillPanels, battle.deck.Count)).ToArray();
+					battle.deck.RemoveRange(0, dealt.Length);
 					lock (_battles)
 					{
 						_battles[account] = battle;
 					}
-					events.Add(new EventBuilder(EvEnterBattle).Add(24, battle.enemyPartyId).Add(33, new[] { c.objectId, battle.enemyId }).Add(37, c.skills.ConvertAll(k => k[0]).ToArray()).Add(61, 0).ToArray());
+					events.Add(new EventBuilder(EvEnterBattle).Add(24, battle.enemyPartyId).Add(33, new[] { c.objectId, battle.enemyId }).Add(37, dealt).Add(61, 0).ToArray());
 					events.Add(new EventBuilder(EvBattleEntrant).Add(30, c.objectId).Add(31, (byte)ObjUser).Add(91, c.name).Add(118, battle.hitPoint).Add(119, battle.hitPoint).ToArray());
 					events.Add(new EventBuilder(EvBattleEntrant).Add(30, battle.enemyId).Add(31, (byte)ObjFieldEnemy).Add(91, enemy.GetProperty("name").GetString())
 						.Add(118, battle.enemyHitPoint).Add(119, battle.enemyMaxHitPoint).Add(34, 0).ToArray());
@@ -90,7 +96,10 @@ namespace GameServer
 					// character's 0 the battle is lost (the symbol stays)
 					int damage = request.Get(82, false) ? power * 2 : power;
 					battle.enemyHitPoint = Math.Max(0, battle.enemyHitPoint - damage);
-					events.Add(Action(c.objectId, request.GetInt(84), battle.enemyId, damage));
+					// the used skill goes to the back of the deck, and its panel takes the deck's next one
+					battle.deck.Add(request.GetInt(84));
+					events.Add(Action(c.objectId, request.GetInt(84), battle.enemyId, damage, battle.deck[0]));
+					battle.deck.RemoveAt(0);
 					if (battle.enemyHitPoint > 0)
 					{
 						battle.hitPoint = Math.Max(0, battle.hitPoint - battle.enemyLevel * 3);
@@ -109,13 +118,20 @@ namespace GameServer
 						events.Add(new EventBuilder(EvExitBattle).ToArray());
 						break;
 					}
-					// The winnings are the character's (its purse and exp, kept)
+					// The winnings are the character's (its purse and exp, kept); the job level rises while the exp reaches the level's next
+					// (world.json jobNextExp), the rest going on to the next, lost at the top level (as the client's CharacterStatusUtil.AddExp)
 					int exp = battle.enemyLevel * 10, gold = battle.enemyLevel * 5;
 					BagOf(c).gold += gold;
 					c.exp += exp;
+					while (c.exp >= World.jobNextExp[c.jobLevel - 1])
+					{
+						c.exp = c.jobLevel < World.jobNextExp.Length ? c.exp - World.jobNextExp[c.jobLevel - 1] : 0;
+						c.jobLevel = Math.Min(c.jobLevel + 1, World.jobNextExp.Length);
+					}
 					events.Add(new EventBuilder(EvBattleLeaving).Add(30, battle.enemyId).Add(31, (byte)ObjFieldEnemy).ToArray());
 					events.Add(new EventBuilder(EvActionFinished).Add(40, exp).Add(41, gold).Add(39, new[] { battle.enemyId }).Add(24, battle.enemyPartyId).ToArray());
 					events.Add(new EventBuilder(EvExitBattle).ToArray());
+					events.Add(Status(c));
 					AssistantTargetFinished(account);
 					GroupBattleWon(account, battle.enemyLevel * 10, events);
 					// The beaten symbol leaves the field (it is back when the map is entered again)
@@ -129,12 +145,12 @@ namespace GameServer
 			}
 		}
 
-		private static byte[] Action(int attackerId, int actionId, int targetId, int damage)
+		private static byte[] Action(int attackerId, int actionId, int targetId, int damage, int replaceId = 0)
 		{
 			var effect = new EventBuilder(0).Add(2, EffectDamage).Add(3, damage);
 			var result = new EventBuilder(0).Add(1, targetId).Add(4, new[] { effect });
-			// a skill used comes back to its panel (the used skill replaced by itself); a strike back (action 0) replaces none
-			var replace = actionId == 0 ? new EventBuilder[0] : new[] { new EventBuilder(0).Add(1, actionId).Add(2, actionId) };
+			// the used skill's panel takes the skill replacing it; a strike back (action 0) replaces none
+			var replace = actionId == 0 ? new EventBuilder[0] : new[] { new EventBuilder(0).Add(1, actionId).Add(2, replaceId) };
 			return new EventBuilder(EvAction).Add(30, attackerId).Add(84, actionId).Add(85, targetId).Add(86, replace).Add(81, new[] { result }).ToArray();
 		}
 

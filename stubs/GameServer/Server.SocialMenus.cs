@@ -829,7 +829,7 @@ namespace GameServer
 						}
 						int damage = request.Get(82, false) ? power * 2 : power;
 						duel.otherHitPoint = Math.Max(0, duel.otherHitPoint - damage);
-						byte[] blow = Action(c.objectId, request.GetInt(84), duel.other.objectId, damage);
+						byte[] blow = Action(c.objectId, request.GetInt(84), duel.other.objectId, damage, request.GetInt(84));	// a duel's skill comes back to its panel
 						events.Add(blow);
 						if (duel.otherAccount != null && _duels.TryGetValue(duel.other.originalId, out theirs))
 						{

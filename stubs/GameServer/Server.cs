@@ -310,10 +310,10 @@ namespace GameServer
 		}
 
 		/// <summary>The bag and money of the world file (item unique ids are their place in the list, from 1).</summary>
-		/// <summary>The account's character, leader of the party, and its partner: id, name, job, skills, skill decks and equipment.</summary>
+		/// <summary>The account's character, leader of the party, and its partner: id, name, job (level, exp, the level's next exp), skills, skill decks and equipment.</summary>
 		private static byte[] Status(World.Character c)
 		{
-			var status = new EventBuilder(0).Add(30, c.objectId).Add(91, c.name).Add(52, c.jobId).Add(53, c.jobLevel).Add(54, c.exp).Add(225, new EventBuilder(0))
+			var status = new EventBuilder(0).Add(30, c.objectId).Add(91, c.name).Add(52, c.jobId).Add(53, c.jobLevel).Add(54, c.exp).Add(68, World.jobNextExp[c.jobLevel - 1]).Add(225, new EventBuilder(0))
 				.Add(37, c.skills.ConvertAll(k => new EventBuilder(0).Add(37, k[0]).Add(36, k[1])).ToArray()).Add(64, c.currentDeck)
 				.Add(63, Array.ConvertAll(c.decks, d => new EventBuilder(0).Add(61, 0).Add(62, string.Empty).Add(37, d))).Add(0, c.decks[0].Length).Add(1, c.decks.Length)
 				.Add(44, c.equips).Add(243, c.subEquips).Add(252, c.avatarEquips).Add(2, new EventBuilder[0])
@@ -323,7 +323,7 @@ namespace GameServer
 				return new EventBuilder(EvStatus).Add(1, 0).Add(224, new[] { status }).ToArray();
 			}
 			// the partner's id: the character's own plus 100000
-			var partner = new EventBuilder(0).Add(30, c.objectId + 100000).Add(91, World.partnerName).Add(52, World.partnerJobId).Add(53, 1).Add(225, new EventBuilder(0))
+			var partner = new EventBuilder(0).Add(30, c.objectId + 100000).Add(91, World.partnerName).Add(52, World.partnerJobId).Add(53, 1).Add(68, World.jobNextExp[0]).Add(225, new EventBuilder(0))
 				.Add(37, c.skills.ConvertAll(k => new EventBuilder(0).Add(37, k[0]).Add(36, k[1])).ToArray()).Add(64, 0)
 				.Add(63, new[] { new EventBuilder(0).Add(61, 0).Add(62, string.Empty).Add(37, c.partnerDeck) }).Add(0, c.partnerDeck.Length).Add(1, 1)
 				.Add(44, new long[c.equips.Length]).Add(243, new long[0]).Add(252, new long[c.avatarEquips.Length]).Add(2, new EventBuilder[0])

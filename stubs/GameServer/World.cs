@@ -22,7 +22,7 @@ namespace GameServer
 			public byte[] flags = new byte[0];
 			public byte[] offerQuests = new byte[0];
 			public List<int> blocked = new List<int>();
-			// job (level, exp won in battles), learned skills (id, level; from the world file), skill decks (slots of skill ids) and equipped item unique ids (by EquipsIndex), kept while the server runs
+			// job (level, exp won in battles toward the next level), learned skills (id, level; from the world file), skill decks (slots of skill ids) and equipped item unique ids (by EquipsIndex), kept while the server runs
 			public int jobId = 1, jobLevel = 1, currentDeck, exp;
 			public List<int[]> skills { get; set; } = new List<int[]>();
 			public int[][] decks { get; set; } = { new int[6], new int[6], new int[6] };
@@ -45,7 +45,8 @@ namespace GameServer
 			public int homePoint { get; set; }
 			// the play mode asked for (the client's SoloMode: 0 multi, 1 solo, 2 bond), kept while the server runs
 			public byte soloMode;
-			public Dictionary<int, int> jobLevels = new Dictionary<int, int>();
+			// the level and exp reached in each job left
+			public Dictionary<int, int> jobLevels = new Dictionary<int, int>(), jobExps = new Dictionary<int, int>();
 			// the look the client sent (creation, beauty salon) as it came, sent back in the status; null: none yet
 			public Packet look;
 			// until then, the world file's look: the avatar's body parts (face id, hair id, ... as the client's HumanAvatarData holds them)
@@ -81,6 +82,8 @@ namespace GameServer
 		// the characters' battle: hit points and the battle skills' power (id, power)
 		public JsonElement battle { get; set; }
 		public int[] jobs { get; set; } = new int[0];
+		// the job level table (as the client's job status master): by level from 1, the exp it takes to the next; the last is the top level's
+		public int[] jobNextExp { get; set; } = new int[0];
 		// the skills (id, level) a character of each job starts with, given to one that has none of its own
 		public Dictionary<int, List<int[]>> jobSkills { get; set; } = new Dictionary<int, List<int[]>>();
 		// what each skill level costs (the same for every skill, as the client's master/skill_level_up.txt): level, gold, item id and count
@@ -185,13 +188,21 @@ namespace GameServer
 			return world;
 		}
 
-		// A character without skills gets its job's first skills (each its own copy: their levels are kept per character)
+		// A character without skills gets its job's first skills (each its own copy: their levels are kept per character); one without
+		// a deck has its skills in its first deck (as many as it has slots)
 		private void GiveJobSkills(Character c)
 		{
 			List<int[]> skills;
 			if (c.skills.Count == 0 && jobSkills.TryGetValue(c.jobId, out skills))
 			{
 				c.skills = skills.ConvertAll(k => (int[])k.Clone());
+			}
+			if (System.Array.TrueForAll(c.decks, d => System.Array.TrueForAll(d, k => k == 0)))
+			{
+				for (int i = 0; i < c.skills.Count && i < c.decks[0].Length; i++)
+				{
+					c.decks[0][i] = c.skills[i][0];
+				}
 			}
 		}
 

@@ -15,8 +15,8 @@ namespace Briletro.Tests
 			return null;
 		}
 
-		// Job 13 from the side panel: the status page (profile, money), the equip page's weapon slot lists the bag's sword,
-		// a touch previews on the model and 装备 equips (the server keeps it); Back closes the menu to the field, the leader as she stood.
+		// Job 13 from the side panel: the status page (profile: the next level 15 exp away, the server's job level table; money), the
+		// equip page's weapon slot lists the bag's sword, a touch previews on the model and 装备 equips (the server keeps it); Back closes the menu to the field, the leader as she stood.
 		[Fact]
 		public void StatusMenuShowsTheProfileAndTheEquipPageListsTheBag()
 		{
@@ -24,7 +24,7 @@ namespace Briletro.Tests
 			Vector3 stood = field.GetLeaderCharacter().Position;
 			Play.StatusMenu(main, field);
 			Play.Frames(10);
-			bool profile = Showing("Rika") != null && Showing("1,000") != null;
+			bool profile = Showing("Rika") != null && Showing("15") != null && Showing("1,000") != null;
 			Play.ClickText("装备");
 			Play.Frames(10);
 			Play.Click(GameObject.Find("UIEquipPartsMenu").transform.GetChild(0).GetChild(2).gameObject);	// the weapon slot

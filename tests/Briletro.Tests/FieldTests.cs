@@ -115,12 +115,13 @@ namespace Briletro.Tests
 			Assert.True(sent.z < typed.z - 0.5f);	// the stick walks again once the line is sent
 		}
 
-		// Walking on to the Slime starts the battle (its name and hit points over the battle screen) with the character's own skills;
+		// Walking on to the Slime starts the battle (its name and hit points over the battle screen) with its panels dealt from the
+		// character's deck (Rika's first: 斩击 重击, not her three skills);
 		// a skill of the world's it has not learned is refused (nothing happens); a skill's script runs (the camera goes where it puts
 		// it, beside the attacker; the attacker springs back from the target); a double tap on a panel acts once, and the panel acts
-		// again after its action; two more skills (25 + 25 + 40 against 60) beat it: the gold and exp come at once, the map script hears
-		// of the win (the guide's line), the field returns without the symbol, and after logout and a second sign-in the gold and exp
-		// won are the character's.
+		// again after its action; two more skills (25 + 25 + 40 against 60) beat it: the gold and exp come at once (20 exp: job level 2
+		// and 5 toward level 3), the map script hears of the win (the guide's line), the field returns without the symbol, and after
+		// logout and a second sign-in the gold, level and exp won are the character's.
 		[Fact]
 		public void SymbolBattleFromTheFieldEndsWithGoldAndTheSymbolGone()
 		{
@@ -154,27 +155,28 @@ namespace Briletro.Tests
 			Character symbol = field.fieldContext.characterManager.GetUserOrEnemyById(7001);
 			long goldAfter = field.userData.inventory.gold.money;
 			ItemBag bag = field.userData.inventory.bag;
-			System.Func<FieldMain, int> exp = f => f.saveData.GetCharacterStatus(f.saveData.GetPlayer().id).growth.baseExp;
-			int expAfter = exp(field);
+			System.Func<FieldMain, CharacterGrowth> growth = f => f.saveData.GetCharacterStatus(f.saveData.GetPlayer().id).growth;
+			System.Func<FieldMain, (int, int)> exp = f => (growth(f).baseLevel, growth(f).baseExp);
+			(int, int) expAfter = exp(field);
 			string line = null;
 			Play.Until(main, () => (line = ScriptTests.TalkLine(field)) != null, 60);
 			Play.SignInAgain(main, field);
 			// the second field, once the server's bag and status have come
 			FieldMain again = null;
 			Play.Until(main, () => (again = Play.Get(main, "field") as FieldMain) != null && again != field && again.GetState() == FieldState.WalkNormal
-				&& again.userData.inventory.bag != bag && exp(again) != 0);
+				&& again.userData.inventory.bag != bag && exp(again).Item1 != 0);
 			long goldAgain = again.userData.inventory.gold.money;
-			int expAgain = exp(again);
+			(int, int) expAgain = exp(again);
 			Play.Stop(main);
 
 			Assert.Equal((60, 60, 35, 10, 7001), (hitPoint, afterRefused, afterFirst, afterAgain, onHead));
-			Assert.Equal(new[] { 1, 2, 3 }, skills);
+			Assert.Equal(new[] { 1, 2 }, skills);
 			Assert.True(camera.magnitude < 0.3f, "camera off the script's point by " + camera);
 			Assert.InRange(sprung, 1.2f, 1.8f);
-			Assert.Equal((gold + 10, 20), (goldAfter, expAfter));
+			Assert.Equal((gold + 10, (2, 5)), (goldAfter, expAfter));
 			Assert.Equal("Guide：打得好！", line);
 			Assert.Null(symbol);
-			Assert.Equal((gold + 10, 20), (goldAgain, expAgain));
+			Assert.Equal((gold + 10, (2, 5)), (goldAgain, expAgain));
 		}
 
 		// Yui has no skills of her own: her battle offers her job's first skills, and its escape panel ends it (the result Escape);
