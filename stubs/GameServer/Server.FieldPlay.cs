@@ -1,5 +1,5 @@
 // Stand-in for the game's server, the field's play: other players on the same map (their moves and chat reach each other),
-// and a symbol battle (the world file's field enemy, fought with the character's battle skills until its or the character's hit points are gone).
+// and a symbol battle (the world file's field enemy, fought with the skills of the character's current deck until its or the character's hit points are gone).
 using System;
 using System.Collections.Generic;
 using System.IO;
