@@ -73,7 +73,7 @@ namespace Briletro
 		}
 
 		// 乗り手を騎獣の座席 (master ride_coordinate) に乗せる: 騎乗のモーションは騎獣のモデルを読むときに付く。騎獣が null なら降ろして、乗り手のモデルを読み直す
-		// (乗っていた騎獣がマップ移動で放されていれば、降ろしてから新しいマップの騎獣に乗せる)
+		// (乗っていた騎獣がマップ移動で放されていれば、降ろしてから新しいマップの騎獣に乗せる: モデルは読み直さない。読み直すと乗り手と騎獣の両方の読み込みが座席の更新を登録する)
 		private void AttachRide(Character rider, Character mount)
 		{
 			if (rider == null || (mount == null ? rider.rideController == null : rider.rideController != null && rider.rideController.IsRideAttached() && rider.rideController.GetRideMobCharacterId() == mount.NetworkId))
@@ -84,7 +84,10 @@ namespace Briletro
 			{
 				rider.rideController.Destroy();
 				rider.rideController = null;
-				rider.DestroyModel();
+				if (mount == null)
+				{
+					rider.DestroyModel();
+				}
 			}
 			if (mount != null)
 			{

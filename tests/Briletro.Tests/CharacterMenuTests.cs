@@ -361,10 +361,14 @@ namespace Briletro.Tests
 		// RideStartMain, the server starts the ride (下坐骑) and sends the mount (a Pet entrant whose parent is Rika): she sits on
 		// its seat (master/ride_coordinate) and the field camera looks 2 m higher; a few steps to map 1001's ride harvest point
 		// bring the harvest info, its button over Rika opens the harvest screen, the server gives the items (兽骨 x2); a second
-		// push ends the ride: the mount leaves and the camera comes down.
+		// push ends the ride: the mount leaves and the camera comes down. No frame logs an exception (the seat's late update
+		// once the ride ends after a map change).
 		[Fact]
 		public void RideButtonStartsAndEndsTheRideFromTheField()
 		{
+			int thrown = 0;
+			Application.LogCallback count = (text, stack, type) => { if (type == LogType.Exception) thrown++; };
+			Application.logMessageReceived += count;
 			FieldMain field = Play.ToField(out GameMain main);
 			var rika = GameServer.Server.World.FindCharacter("norvelinpf_13800000001");
 			LegacyUIRawImageButton button = field.uiCommon.uiRideStartButton;
@@ -396,6 +400,7 @@ namespace Briletro.Tests
 			bool off = !rika.riding && !field.userData.rideList.IsRiding() && field.userData.rideList.IsRideActive() && leader.rideController == null;
 			float lookAfter = CameraManager.CameraField.Posture.LookAt.y;
 			Play.Stop(main);
+			Application.logMessageReceived -= count;
 
 			Assert.True(riding);
 			Assert.Equal((leader.NetworkId, "草原马"), (mount.parentCharacterId, mount.selfObject.name));
@@ -405,6 +410,7 @@ namespace Briletro.Tests
 			Assert.Equal(leader.NetworkId, kept.parentCharacterId);
 			Assert.Equal(lookRiding, lookKept, 1);
 			Assert.Equal(lookBefore, lookAfter, 1);
+			Assert.Equal(0, thrown);
 		}
 
 		// Job 50's ride menu (status menu 坐骑): 突破 takes the next break's gold and 突破石 (master/ride_limit_break, the
