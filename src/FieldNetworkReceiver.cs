@@ -1242,6 +1242,8 @@ namespace Briletro
 				_field.sceneDirector.TransitionGroupFinderPopupForResultFailed(packet.Operation, packet.Result, _field.groupFinderInfoList);
 				return true;
 			}
+			_field.groupFinderInfoList.SetContentInfo(packet.MstGroupFinderId, packet.State, packet.Member);
+			_field.fieldContext.uiField.uiGroupFinderStateInfo.SetPlayerNum(_field.groupFinderInfoList.GetPlayerNum());
 			_field.sceneDirector.TransitionGroupAttendConfirmMode(_field.groupFinderInfoList);
 			return true;
 		}

@@ -637,8 +637,9 @@ namespace Briletro.Tests
 			Assert.Equal(0, wings);
 		}
 
-		// Job 32: the group battle (特别任务): Aira has applied; Rika's entry forms the group, both fix and go in; Aira beats the Slime
-		// there, the battle's goal: Rika's field opens the ranking, which brings her its reward.
+		// Job 32: the group battle (特别任务): Rika has applied; Aira's entry forms the group (Rika's walking field opens the attend
+		// confirm, 人数 2/2), both fix and go in; Aira beats the Slime there, the battle's goal: Rika's field opens the ranking, which
+		// brings her its reward.
 		[Fact]
 		public void GroupBattleWithAnotherPlayerEndsInItsRanking()
 		{
@@ -646,7 +647,6 @@ namespace Briletro.Tests
 			PeerConnection other = null;
 			Func<bool> pump = null;
 			FieldMain field = ToGroupFinder(out GameMain main, (m, f) => other = Aira(m, f, queue, out pump));
-			other.Send(new GroupFinderReq(GroupFinderOperationCode.EntryGroupFinder) { MstGroupFinderId = 3 });
 			Play.Until(main, () => pump() || field.sceneList.questMenu != null && Play.Get(field.sceneList.questMenu, "_groupFinderMenu") is GroupFinderMenuMain menu && Play.Get(menu, "stateId").ToString() == "Update");
 			Play.Frames(20);
 			Play.ClickText("特别任务", GameObject.Find("SidePanelController").transform);
@@ -654,8 +654,11 @@ namespace Briletro.Tests
 			Click(Array.Find(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "殿堂对抗战" && t.gameObject.activeInHierarchy).gameObject);	// its list row
 			ClickText("参加");
 			Yes(() => Play.Get(field.sceneList.questMenu, "_groupFinderMenu"), "uiPopup", 0);	// OK
+			Play.Until(main, () => pump() || field.fieldContext.uiField.uiGroupFinderStateInfo.IsActive() && field.GetState() == FieldState.WalkNormal);
+			other.Send(new GroupFinderReq(GroupFinderOperationCode.EntryGroupFinder) { MstGroupFinderId = 3 });
 			Play.Until(main, () => pump() || field.GetState() == FieldState.GroupAttendConfirmMode && field.sceneList.groupFinderPopupMenu != null);
 			Play.Frames(30);
+			string confirm = Shown();
 			ClickText("参加");
 			other.Send(new GroupFinderReq(GroupFinderOperationCode.FixGroup) { MstGroupFinderId = 3 });
 			Play.Until(main, () => pump() || field.groupFinderInfoList.IsExitFieldState() && field.GetState() == FieldState.WalkNormal);
@@ -679,6 +682,8 @@ namespace Briletro.Tests
 			Play.Until(main, () => field.GetState() == FieldState.WalkNormal);
 			Play.Stop(main);
 
+			Assert.Contains("|人数 2/2|", confirm);
+			Assert.DoesNotContain("1/2", confirm);
 			Assert.Contains("|殿堂对抗战排名|", ranking);
 			Assert.Contains("|我方 20点|对方 10点|", ranking);
 			Assert.Contains("|Aira|20点|Rika|0点|", ranking);
