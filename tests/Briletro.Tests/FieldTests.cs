@@ -68,7 +68,7 @@ namespace Briletro.Tests
 
 		// Another player (a second connection on map 1001) sees the leader's walk as moves the server keeps, and the two chat
 		// (keys pressed while the chat's keyboard is closed walk and do not go into the chat; typed into the chat, they do not walk;
-		// once the line is sent the stick walks again); her run shows on the leader's screen.
+		// once the line is sent the stick walks again); her walk shows on the leader's screen as a walk.
 		[Fact]
 		public void WalkAndChatReachAnotherPlayerOnTheMap()
 		{
@@ -100,9 +100,10 @@ namespace Briletro.Tests
 			Play.Drag(field.uiTouchPanel.gameObject, new Vector2(640f, 200f), new Vector2(0f, -200f), 10);
 			Vector3 sent = field.GetLeaderCharacter().Position;
 			var log = field.saveData.chatLogMessages.records.ConvertAll(r => r.msg);
-			other.Send(new MoveReq(new Vector3(1.4f, 0f, -2f), 0f, MoveInterpolation.Run));
+			other.Send(new MoveReq(new Vector3(1.4f, 0f, -2f), 0f, MoveInterpolation.Walk));
 			Character aira = field.fieldContext.characterManager.GetUserById(101);
 			Play.Until(main, () => pump() || Vector3.Distance(aira.Position, new Vector3(1.4f, 0f, -2f)) < 0.5f, 200);
+			bool walking = aira.IsNextMotionState(CharacterMotionStateType.Walk);	// still on her way: a walk, not a run
 			other.DisconnectNow();
 			Play.Stop(main);
 
@@ -113,6 +114,7 @@ namespace Briletro.Tests
 			Assert.Equal(new[] { "hi", "Good morning 42" }, log.FindAll(m => m == "hi" || m == "Good morning 42"));
 			Assert.Equal((typing.x, typing.z), (typed.x, typed.z));
 			Assert.True(sent.z < typed.z - 0.5f);	// the stick walks again once the line is sent
+			Assert.True(walking);
 		}
 
 		// Walking on to the Slime starts the battle (its name and hit points over the battle screen) with the character's own skills;
