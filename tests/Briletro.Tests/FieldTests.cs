@@ -200,7 +200,7 @@ namespace Briletro.Tests
 			bool slime = field.fieldContext.characterManager.GetUserOrEnemyById(7001) != null;
 			Play.Stop(main);
 
-			Assert.Equal(new[] { 1, 2, 3 }, skills);
+			Assert.Equal(new[] { 2, 3 }, skills);	// world.json jobSkills, not Rika's or Aira's own 1-3
 			Assert.Equal(BattleResultType.Escape, result.resultType);
 			Assert.Equal(FieldState.WalkNormal, state);
 			Assert.True(slime);
