@@ -20,7 +20,7 @@ namespace GameServer
 		// the party invite of another player on the map (target 0), answered with its result (0); a connected player is told of it
 		// (PartyInfo: party 0, inviter 1 and 2, PartyNotifyType 3) and answers it (PartyJoin: answer 0, party 1; its result 0, inviter's name 1)
 		private const byte ReqPartyInvite = 5, EvPartyInvite = 5, ReqPartyJoin = 6, EvPartyJoin = 6, EvPartyInfo = 72, PartyCancel = 7;
-		private const int PartyNotifyJoin = 1, PartyNotifyInvite = 5, WorldPartyId = 1;
+		private const int PartyNotifyJoin = 1, PartyNotifyExpulsion = 2, PartyNotifyLeave = 3, PartyNotifyInvite = 5, WorldPartyId = 1;
 		private const byte ReqBondLeave = 182, ReqBondMyList = 183, ReqBondDetail = 184, ReqBondChangeActive = 185;
 		private const byte EvBondLeave = 182, EvBondMyList = 183, EvBondDetail = 184, EvBondChangeActive = 185;
 		// results of the bond answers (0 success; 2 no such bond, 3 not a member); the max number of bonds one belongs to
@@ -418,7 +418,7 @@ namespace GameServer
 						foreach (string id in PartyOf(c))
 						{
 							World.Character m = CharacterOf(id);
-							members.Add(new EventBuilder(0).Add(101, m.objectId).Add(103, m.name).Add(52, 1).Add(105, 1).Add(104, m.mapId).Add(106, 0));
+							members.Add(new EventBuilder(0).Add(101, m.objectId).Add(103, m.name).Add(52, m.jobId).Add(105, m.jobLevel).Add(104, m.mapId).Add(106, 0));
 						}
 						events.Add(new EventBuilder(EvPartyList).Add(0, members.ToArray()).Add(1, (byte)World.party.GetProperty("max").GetInt32()).ToArray());
 						break;
@@ -464,7 +464,7 @@ namespace GameServer
 					}
 				case ReqPartyLeave:
 					{
-						// a member leaves, or the leader removes one; a party of one is no party
+						// a member leaves, or the leader removes one (each member told: the one gone is out of the party); a party of one is no party
 						List<string> party = PartyOf(c);
 						World.Character target = null;
 						foreach (string id in party)
@@ -475,6 +475,12 @@ namespace GameServer
 							}
 						}
 						byte result = party.Count < 2 ? PartyNotFound : target == null || (target != c && party[0] != c.originalId) ? PartyNotFoundPlayer : PartySuccess;
+						if (result == PartySuccess)
+						{
+							byte[] told = new EventBuilder(EvPartyInfo).Add(0, WorldPartyId).Add(1, target.objectId).Add(2, target.name).Add(3, target == c ? PartyNotifyLeave : PartyNotifyExpulsion).ToArray();
+							events.Add(told);
+							party.FindAll(id => id != c.originalId).ForEach(id => pushes.Add((AccountOfCharacter(id), told)));
+						}
 						if (result == PartySuccess && party.Remove(target.originalId) && party.Count < 2)
 						{
 							_parties.Remove(party);
@@ -1195,13 +1201,14 @@ namespace GameServer
 			return default(JsonElement);
 		}
 
-		/// <summary>The deal's exchange: the offered items (all still in the bags) go to the other's bag, else it is cancelled; a connected
+		/// <summary>The deal's exchange: the offered items and gold (all still in the bags) go to the other's bag, else it is cancelled; a connected
 		/// partner's events go to partnerEvents.</summary>
 		private static List<byte[]> ExecuteDeal(World.Character c, Dealing deal, List<byte[]> partnerEvents = null)
 		{
 			var events = new List<byte[]>();
 			Bag bag = BagOf(c), other = BagOf(deal.partner);
-			List<BagItem> given = Offered(bag, deal.offer), received = deal.other != null ? Offered(other, deal.other.offer) : PartnerOffer(deal);
+			int gold, otherGold = 0;
+			List<BagItem> given = Offered(bag, deal.offer, out gold), received = deal.other != null ? Offered(other, deal.other.offer, out otherGold) : PartnerOffer(deal);
 			if (given == null || received == null)
 			{
 				events.Add(new EventBuilder(EvDealingState).Add(1, deal.id).Add(2, deal.partner.objectId).Add(3, DealCancel).Add(6, DealCancelDontHaveItem).ToArray());
@@ -1211,21 +1218,27 @@ namespace GameServer
 			List<EventBuilder> sent = new List<EventBuilder>(), sentStacks = new List<EventBuilder>(), got = new List<EventBuilder>(), gotStacks = new List<EventBuilder>();
 			given.ForEach(g => Move(bag, other, g, sentStacks, sent));
 			received.ForEach(r => Move(other, bag, r, gotStacks, got));
+			bag.gold += otherGold - gold;
+			other.gold += gold - otherGold;
 			events.Add(new EventBuilder(EvDealingState).Add(1, deal.id).Add(2, deal.partner.objectId).Add(3, DealCompletion)
-				.Add(4, TradeParameter(given, 0)).Add(5, TradeParameter(received, 0)).ToArray());
+				.Add(4, TradeParameter(given, gold)).Add(5, TradeParameter(received, otherGold)).ToArray());
 			events.Add(new EventBuilder(EvInventoryUpdate).Add(229, InventorySuccess).Add(71, DealingTradeType).Add(70, deal.id)
-				.Add(72, new EventBuilder(0).Add(44, got.ToArray())).Add(73, TradeParameter(given, 0)).Add(74, new EventBuilder(0).Add(44, gotStacks.ToArray())).ToArray());
+				.Add(72, new EventBuilder(0).Add(44, got.ToArray()).Add(41, otherGold)).Add(73, TradeParameter(given, gold)).Add(74, new EventBuilder(0).Add(44, gotStacks.ToArray())).ToArray());
 			partnerEvents?.Add(new EventBuilder(EvDealingState).Add(1, deal.id).Add(2, c.objectId).Add(3, DealCompletion)
-				.Add(4, TradeParameter(received, 0)).Add(5, TradeParameter(given, 0)).ToArray());
+				.Add(4, TradeParameter(received, otherGold)).Add(5, TradeParameter(given, gold)).ToArray());
 			partnerEvents?.Add(new EventBuilder(EvInventoryUpdate).Add(229, InventorySuccess).Add(71, DealingTradeType).Add(70, deal.id)
-				.Add(72, new EventBuilder(0).Add(44, sent.ToArray())).Add(73, TradeParameter(received, 0)).Add(74, new EventBuilder(0).Add(44, sentStacks.ToArray())).ToArray());
+				.Add(72, new EventBuilder(0).Add(44, sent.ToArray()).Add(41, gold)).Add(73, TradeParameter(received, otherGold)).Add(74, new EventBuilder(0).Add(44, sentStacks.ToArray())).ToArray());
 			return events;
 		}
 
-		/// <summary>The items of an offer as they are in the bag (null: one is not there, or not as many).</summary>
-		private static List<BagItem> Offered(Bag bag, Packet offer)
+		/// <summary>The items of an offer as they are in the bag, its gold into gold (null: one is not there, or not as many, or more gold than held).</summary>
+		private static List<BagItem> Offered(Bag bag, Packet offer, out int gold)
 		{
 			var items = new List<BagItem>();
+			if ((gold = offer != null ? offer.GetInt(41) : 0) > bag.gold)
+			{
+				return null;
+			}
 			foreach (object o in offer != null ? offer.Get<object[]>(44, new object[0]) : new object[0])
 			{
 				var p = (Packet)o;
@@ -1240,7 +1253,7 @@ namespace GameServer
 		}
 
 		/// <summary>A step of a deal with a connected player: the asked one's approval lets the asker choose; the first to choose shows
-		/// his items to the other, who chooses next; the second's choice goes to the first and both confirm; when both have, the items change bags.</summary>
+		/// his items and gold to the other, who chooses next; the second's choice goes to the first and both confirm; when both have, they change bags.</summary>
 		private static void ProgressDeal(World.Character c, Dealing deal, List<byte[]> events, List<(string, byte[])> pushes)
 		{
 			if (deal.state == DealApproval)
@@ -1253,8 +1266,9 @@ namespace GameServer
 				deal.chosen = true;
 				bool last = deal.other.chosen;
 				deal.state = deal.other.state = last ? DealExecute : DealItemChoice;
+				int gold;
 				pushes.Add((deal.partnerAccount, new EventBuilder(EvDealingState).Add(1, deal.id).Add(2, c.objectId).Add(3, deal.state)
-					.Add(5, TradeParameter(Offered(BagOf(c), deal.offer) ?? new List<BagItem>(), 0)).ToArray()));
+					.Add(5, TradeParameter(Offered(BagOf(c), deal.offer, out gold) ?? new List<BagItem>(), gold)).ToArray()));
 			}
 			else if (deal.state == DealExecute && !deal.confirmed)
 			{
@@ -1310,7 +1324,8 @@ namespace GameServer
 					World.Character other;
 					if (!_others.TryGetValue(objectId, out other))
 					{
-						_others[objectId] = other = new World.Character { originalId = "entrant-" + objectId, objectId = objectId, name = e.GetProperty("name").GetString(), mapId = c.mapId };
+						_others[objectId] = other = new World.Character { originalId = "entrant-" + objectId, objectId = objectId, name = e.GetProperty("name").GetString(), mapId = c.mapId,
+							jobLevel = e.GetProperty("level").GetInt32() };
 					}
 					return other;
 				}

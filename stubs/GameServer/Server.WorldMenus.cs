@@ -323,11 +323,22 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>Moves the character to the map: it leaves its field (ExitField), then the answer of a field entry: the entry (with the map's
-		/// enter flags), the map's characters, the connected players there (who are told of the one who came) and a rider's mount.</summary>
+		/// <summary>Moves the character to the map: it leaves its field (ExitField) and the old map's connected players are told it left, then the
+		/// answer of a field entry: the entry (with the map's enter flags), the map's characters, the connected players there (who are told of
+		/// the one who came) and a rider's mount.</summary>
 		private static void EnterMap(World.Character c, int mapId, List<byte[]> events)
 		{
 			events.Add(new EventBuilder(EvExitField).ToArray());
+			lock (_joined)
+			{
+				foreach (KeyValuePair<System.Net.Sockets.NetworkStream, string> other in _joined)
+				{
+					if (World.FindCharacter(other.Value)?.mapId == c.mapId && _introduced.Remove((other.Key, AccountOfCharacter(c.originalId))))
+					{
+						Push(other.Key, new EventBuilder(EvFieldLeaving).Add(30, c.objectId).Add(31, (byte)ObjUser).ToArray());
+					}
+				}
+			}
 			Traveled(c);
 			c.mapId = mapId;
 			Traveled(c);
