@@ -307,7 +307,7 @@ namespace Briletro.Tests
 		}
 
 		// Job 37: Yui (a third connection) invites Rika, who is in Aira's party: refused. Aira, out of the party, invites Rika: Rika's
-		// screen asks her to join (PartyJoinMenuMode); 是 joins Aira's party and Aira is told.
+		// screen asks her to join (PartyJoinMenuMode); 是 joins Aira's party and Aira is told. Aira removes her: Rika is told (out of a party).
 		[Fact]
 		public void ConnectedPlayerInvitesToTheParty()
 		{
@@ -326,18 +326,22 @@ namespace Briletro.Tests
 			string asked = Shown();
 			ClickText("是");
 			PartyInfoEvent heard = null;
-			Play.Until(main, () => pump() || ((heard = queue.PopEventPacket<PartyInfoEvent>(EventCode.PartyInfo) ?? heard) != null && Shown().Contains("|已加入队伍。|")));
+			Play.Until(main, () => pump() || (heard = queue.PopEventPacket<PartyInfoEvent>(EventCode.PartyInfo) ?? heard)?.Type == PartyNotifyType.Join && Shown().Contains("|已加入队伍。|"));
+			long joined = field.userData.currentPartyId;
+			other.Send(new PartyLeaveReq(102));
+			Play.Until(main, () => pump() || field.userData.currentPartyId == 0);
 			other.DisconnectNow();
 			Play.Stop(main);
 
 			Assert.Equal(PartyOperationResult.AlreadyJoinParty, refused.Result);
 			Assert.Contains("|Aira邀请你加入队伍。|", asked);
 			Assert.Equal((PartyNotifyType.Join, "Rika"), (heard.Type, heard.PlayerName));
-			Assert.Equal(new[] { "c-0001", "c-0002" }, GameServer.Server.PartyMembers());
+			Assert.NotEqual(0, joined);
+			Assert.Empty(GameServer.Server.PartyMembers());
 		}
 
-		// Job 39: Aira asks Rika to trade: Rika's screen asks (the asked side of the trade menu); after 是 Aira offers a potion, Rika
-		// gives 兽骨, both confirm and the items change bags (the potion onto Rika's stack).
+		// Job 39: Aira asks Rika to trade: Rika's screen asks (the asked side of the trade menu); after 是 Aira offers a potion and 150
+		// gold, Rika gives 兽骨, both confirm and the items and gold change bags (the potion onto Rika's stack).
 		[Fact]
 		public void ConnectedPlayerTradesWithRika()
 		{
@@ -351,7 +355,7 @@ namespace Briletro.Tests
 			DealingStateEvent state = null;
 			Func<DealingState, bool> heard = s => { pump(); for (DealingStateEvent e; (e = queue.PopEventPacket<DealingStateEvent>(EventCode.DealingState)) != null; ) state = e; return state != null && state.dealingState == s; };
 			Play.Until(main, () => heard(DealingState.ItemChoice));
-			other.Send(new DealingItemChoiceReq(state.DealingId, new TradePacketParameter { itemDatas = new[] { new ItemDataPacketParameter { itemUniqueId = 1, itemId = 100001, itemStack = 1, Custom = new ItemCustomBase[0], obtainedTime = new DateTimePacket(0), usedTime = new DateTimePacket(0) } } }));
+			other.Send(new DealingItemChoiceReq(state.DealingId, new TradePacketParameter { itemDatas = new[] { new ItemDataPacketParameter { itemUniqueId = 1, itemId = 100001, itemStack = 1, Custom = new ItemCustomBase[0], obtainedTime = new DateTimePacket(0), usedTime = new DateTimePacket(0) } }, gold = 150 }));
 			other.Send(new DealingProgressReq(state.DealingId, DealingState.ItemChoice));
 			Play.Until(main, () => pump() || Play.Get(trade, "_subState").ToString() == "SelectingTradeItem");
 			Play.Frames(10);
@@ -368,6 +372,7 @@ namespace Briletro.Tests
 
 			Assert.Equal(0, bag.CheckExistCountByMstId(100002));
 			Assert.Equal(6, bag.GetItemDataByMstId(100001).stack);
+			Assert.Equal(1150, field.userData.inventory.gold.money);
 		}
 
 		// Job 44: Aira challenges Rika: Rika's screen asks (the duel menu's accepting side); 是 takes both to the PvP field's duel.
@@ -806,7 +811,7 @@ namespace Briletro.Tests
 			Assert.False(active);
 		}
 
-		// Job 37: 邀请组队 in Beno's menu: the server, as Beno, joins Rika's party.
+		// Job 37: 邀请组队 in Beno's menu: the server, as Beno, joins Rika's party; the party list shows him at his level.
 		[Fact]
 		public void TouchedPlayerJoinsThePartyOnInvite()
 		{
@@ -815,10 +820,16 @@ namespace Briletro.Tests
 			Play.Choose("邀请组队");
 			Play.Until(main, () => Shown().Contains("|已发出组队邀请。|") && GameServer.Server.PartyMembers().Contains("entrant-2"));	// the server's answer
 			string invited = Shown();
+			Play.Frames(10);	// the alert takes input from its next state on
+			ClickText("OK");
+			OpenCommunity(field);
+			ClickText("队伍");
+			Click(FirstItem(Screen("SimpleButtonListMenu")));	// 队伍成员
+			string members = Texts(Screen());
 			Play.Stop(main);
 
 			Assert.Contains("|已发出组队邀请。|", invited);
-			Assert.Contains("entrant-2", GameServer.Server.PartyMembers());
+			Assert.Contains("Beno|ID：2|战士 Lv5", members);
 		}
 
 		// Job 43: a tap by the Tavern runs ReceiveAssistant: the confirm's 是 applies, the alert's OK goes back to the field. Aira calls
