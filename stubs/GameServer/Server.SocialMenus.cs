@@ -14,7 +14,7 @@ namespace GameServer
 		private const byte EvPartyList = 3, EvPartyLeave = 4, EvFriendTalkList = 240, EvFriendDifference = 241, EvFriendTalkPushNotice = 243;
 		// FriendAttract (its partner id 2) is answered as FriendDifference or FriendRefusal (request 1 Attract; 3 no such partner, 9 already a friend)
 		private const byte ReqFriendAttract = 234, EvFriendRefusal = 242, FriendRequestAttract = 1, FriendPartnerMissing = 3, FriendAlreadyRegistered = 9;
-		private const byte FriendRequestRelation = 2, FriendStateRefused = 0, FriendFailure = 5, TalkSpeaker = 0, TalkUnread = 1, TalkRead = 2;
+		private const byte FriendRequestRelation = 2, FriendRequestTalk = 3, FriendStateRefused = 0, FriendFailure = 5, TalkSpeaker = 0, TalkUnread = 1, TalkRead = 2;
 		private const byte FriendStateFollower = 2, FriendStateFollow = 3;
 		private const byte PartySuccess = 1, PartyNotFound = 2, PartyNotFoundPlayer = 3, PartyFull = 4, PartyAlreadyJoined = 5;
 		// the party invite of another player on the map (target 0), answered with its result (0); a connected player is told of it
@@ -40,6 +40,9 @@ namespace GameServer
 		private const byte ReqAutoBondApplication = 73, EvAutoBondInvite = 73, ReqBondApplicationApproval = 172, EvBondApplicationApproval = 172;
 		private const byte ApplicationSuccess = 0, ApplicationAlreadyBelong = 1, ApplicationBondLimit = 2, ApplicationMembersLimit = 4, ApplicationNotRecruited = 10, ApplicationNotApplied = 11;
 		private const int LevelUpSuccess = 0, LevelUpMax = 1, LevelUpNotFound = 2;
+		// the items given to a bond for its points (the items and stacks 0) and the answer's results
+		private const byte ReqBondDonationPoint = 167, EvBondDonationPoint = 167;
+		private const int DonationSuccess = 0, DonationNotFound = 2, DonationBusy = 3;
 		// a leader's role change of a member (bond 0, target 1) and removal (target 0, bond 1), and their results
 		private const byte ReqBondModifyRole = 181, ReqBondExpulsion = 188, EvBondModifyRole = 181, EvBondExpulsion = 188;
 		private const int RoleAppointed = 0, RoleDismissed = 1, RoleNotAffiliation = 4, RoleTargetNotAffiliate = 5, RoleNotLeader = 6;
@@ -117,32 +120,31 @@ namespace GameServer
 		private static readonly Dictionary<string, string> _assisting = new Dictionary<string, string>();
 		// per character (original id): the raids whose rewards were taken
 		private static readonly Dictionary<string, HashSet<long>> _raidsTaken = new Dictionary<string, HashSet<long>>();
-		// bonds the players created (ids after the world's; the first member leads), and the bonds a connected player was invited to (by account)
-		private class CreatedBond
+		// a bond as the players change it, the world's (world.json bond) or one they created: its members (original ids; the first leads;
+		// another player on a map: entrant-id), the members a leader appointed leaders too, its level, the gold and points given to it,
+		// the notes posted (after world.json's), its auto invite mode and the players who asked for it while it did not recruit on its own
+		private class BondRecord
 		{
 			public int id;
 			public string name;
-			public List<string> members;
+			public List<string> members = new List<string>();
+			public HashSet<string> leaders = new HashSet<string>();
+			public int level;
+			public long zell, points;
+			public List<EventBuilder> notes = new List<EventBuilder>();
+			public bool autoInvite;
+			public List<string> applicants = new List<string>();
 		}
-		private static readonly List<CreatedBond> _createdBonds = new List<CreatedBond>();
+		// the bonds (the world's first, then those the players created, ids after it), and the bonds a connected player was invited to
+		// (by account)
+		private static List<BondRecord> _bonds;
 		private static readonly Dictionary<string, int> _bondInvites = new Dictionary<string, int>();
-		// the players who asked for a bond while the world's did not recruit on its own (original ids)
-		private static readonly List<string> _bondApplicants = new List<string>();
 		// the party invites a connected player has not answered yet (by account: the inviter's account)
 		private static readonly Dictionary<string, string> _partyInvites = new Dictionary<string, string>();
-		// the parties (original ids; the world's first, each led by its first member) and the world's bond members (its first member leads)
-		// as the players change them
+		// the parties (original ids; the world's first, each led by its first member) as the players change them
 		private static List<List<string>> _parties;
-		private static List<string> _bond;
-		// members who stopped their activity in the bond
+		// members who stopped their activity in their bond
 		private static readonly HashSet<string> _bondResting = new HashSet<string>();
-		// the bond's notes posted while the server runs (after world.json's), its auto invite mode, its level and the gold given to it
-		private static readonly List<EventBuilder> _bondNotes = new List<EventBuilder>();
-		private static bool _bondAutoInvite;
-		private static int _bondLevel;
-		private static long _bondZell;
-		// the members a leader appointed leaders too (the bond's first member always leads)
-		private static readonly HashSet<string> _bondLeaders = new HashSet<string>();
 		private static long _nextTalkId = 1;
 		// friend requests between connected players (asker, asked; original ids), and the pairs in the order they met (a pair's friend
 		// id follows the world's friends)
@@ -216,11 +218,17 @@ namespace GameServer
 					break;
 				case ReqFriendTalk:
 					{
-						// the line comes back to the speaker as a pushed talk line; a player friend gets it unread, pushed to him when connected
+						// the line comes back to the speaker as a pushed talk line; a player friend gets it unread, pushed to him when connected;
+						// to one no longer a friend it is refused
+						World.Character friend = PlayerOfFriendId(c, request.GetInt(1));
+						if (friend == null && FriendOf(c, request.GetInt(1)).ValueKind != JsonValueKind.Object)
+						{
+							events.Add(new EventBuilder(EvFriendRefusal).Add(0, FriendRequestTalk).Add(1, FriendFailure).Add(2, request.GetInt(1)).ToArray());
+							break;
+						}
 						var t = new Talk { id = _nextTalkId++, message = request.Get<string>(10, string.Empty), state = TalkSpeaker, ticks = DateTime.UtcNow.Ticks };
 						TalksOf(c, request.GetInt(1)).Add(t);
 						events.Add(new EventBuilder(EvFriendTalkPushNotice).Add(2, request.GetInt(1)).Add(4, TalkParam(t)).ToArray());
-						World.Character friend = PlayerOfFriendId(c, request.GetInt(1));
 						if (friend != null)
 						{
 							var heard = new Talk { id = t.id, message = t.message, state = TalkUnread, ticks = t.ticks };
@@ -231,7 +239,8 @@ namespace GameServer
 					}
 				case ReqFriendRelation:
 					{
-						// only a removal (refused) is asked by the menus; an unknown friend is refused; a player friend is no longer followed
+						// only a removal (refused) is asked by the menus; an unknown friend is refused; a player friend is no longer followed nor
+						// following, their pair is ended (its friend id names no one) and he is told
 						int friendId = request.GetInt(1);
 						JsonElement f = FriendOf(c, friendId);
 						World.Character o = PlayerOfFriendId(c, friendId);
@@ -242,6 +251,13 @@ namespace GameServer
 							UnfriendedOf(c).Add(friendId);
 							answer.Add(3, new EventBuilder(0).Add(5, new EventBuilder(0).Add(1, friendId).Add(2, o != null ? o.objectId : f.GetProperty("id").GetInt32()).Add(3, FriendStateRefused)
 								.Add(4, o != null ? o.name : f.GetProperty("name").GetString())));
+							if (o != null)
+							{
+								_follows.Remove((o.originalId, c.originalId));
+								_friendPairs[friendId - World.friends.GetArrayLength() - 1] = (null, null);
+								pushes.Add((AccountOfCharacter(o.originalId), new EventBuilder(EvFriendDifference).Add(0, FriendRequestRelation).Add(1, (byte)FriendSuccess)
+									.Add(3, new EventBuilder(0).Add(5, new EventBuilder(0).Add(1, friendId).Add(2, c.objectId).Add(3, FriendStateRefused).Add(4, c.name))).ToArray()));
+							}
 						}
 						events.Add(answer.ToArray());
 						break;
@@ -290,9 +306,10 @@ namespace GameServer
 						// is told of it (BondInvite) and answers himself (BondConfirm)
 						string invited;
 						World.Character target = AskedOnMap(c, online, request.GetInt(0), out invited);
-						List<string> members = MembersOf(request.GetInt(1));
+						BondRecord bond = BondOf(request.GetInt(1));
+						List<string> members = bond?.members;
 						int result = target == null ? InviteNotFound : members == null || !members.Contains(c.originalId) ? InviteNotAffiliation
-							: !BondLeads(c.originalId, members) ? InviteNotLeader : BondIdOf(target.originalId) != 0 ? InviteTargetAffiliate
+							: !BondLeads(c.originalId, bond) ? InviteNotLeader : BondIdOf(target.originalId) != 0 ? InviteTargetAffiliate
 							: members.Count >= World.bond.GetProperty("memberMax").GetInt32() ? InviteBondLimit : InviteSuccess;
 						if (result == InviteSuccess && invited != null)
 						{
@@ -325,11 +342,11 @@ namespace GameServer
 					{
 						// a player in no bond creates one (a name, not taken) and leads it
 						string name = request.Get(1, string.Empty);
-						int result = BondIdOf(c.originalId) != 0 ? CreateLimit : name == string.Empty || name == World.bond.GetProperty("name").GetString() || _createdBonds.Exists(b => b.name == name) ? CreateExists : CreateSuccess;
+						int result = BondIdOf(c.originalId) != 0 ? CreateLimit : name == string.Empty || _bonds.Exists(b => b.name == name) ? CreateExists : CreateSuccess;
 						events.Add(new EventBuilder(EvBondCreate).Add(1, result).ToArray());
 						if (result == CreateSuccess)
 						{
-							_createdBonds.Add(new CreatedBond { id = World.bond.GetProperty("id").GetInt32() + _createdBonds.Count + 1, name = name, members = new List<string> { c.originalId } });
+							_bonds.Add(new BondRecord { id = World.bond.GetProperty("id").GetInt32() + _bonds.Count, name = name, members = { c.originalId }, level = 1 });
 							events.Add(BondGetActive(c));
 						}
 						break;
@@ -485,22 +502,17 @@ namespace GameServer
 				case ReqBondMyList:
 					{
 						var bonds = new List<EventBuilder>();
-						if (BondMembers().Contains(c.originalId))
+						foreach (BondRecord b in _bonds.FindAll(x => x.members.Contains(c.originalId)))
 						{
-							bonds.Add(BondParam(!_bondResting.Contains(c.originalId)));
-						}
-						foreach (CreatedBond b in _createdBonds.FindAll(x => x.members.Contains(c.originalId)))
-						{
-							JsonElement w = World.bond;
-							bonds.Add(new EventBuilder(0).Add(0, b.id).Add(1, b.name).Add(2, b.members.Count).Add(3, w.GetProperty("memberMax").GetInt32()).Add(4, true).Add(5, 1)
-								.Add(6, w.GetProperty("maxLevel").GetInt32()).Add(7, 0L).Add(8, 0L));
+							bonds.Add(BondParam(b, !_bondResting.Contains(c.originalId)));
 						}
 						events.Add(new EventBuilder(EvBondMyList).Add(0, BondSuccess).Add(1, BondAffiliationMax).Add(2, bonds.ToArray()).ToArray());
 						break;
 					}
 				case ReqBondDetail:
 					{
-						List<string> bond = MembersOf(request.GetInt(0));
+						BondRecord record = BondOf(request.GetInt(0));
+						List<string> bond = record?.members;
 						int result = bond == null ? BondNotFound : !bond.Contains(c.originalId) ? BondNotMember : BondSuccess;
 						var answer = new EventBuilder(EvBondDetail).Add(0, result);
 						if (result == BondSuccess)
@@ -509,7 +521,7 @@ namespace GameServer
 							foreach (string id in bond)
 							{
 								World.Character m = CharacterOf(id);
-								members.Add(new EventBuilder(0).Add(0, m.objectId).Add(1, m.name).Add(2, 0).Add(3, BondLeads(id, bond) ? 0 : 1).Add(4, string.Empty).Add(5, m.objectId));
+								members.Add(new EventBuilder(0).Add(0, m.objectId).Add(1, m.name).Add(2, 0).Add(3, BondLeads(id, record) ? 0 : 1).Add(4, string.Empty).Add(5, m.objectId));
 							}
 							answer.Add(1, members.ToArray()).Add(2, c.objectId);
 						}
@@ -519,12 +531,13 @@ namespace GameServer
 				case ReqBondModifyRole:
 					{
 						// a leader makes another member a leader, or a leader (not the first) a member again
-						string target = BondMemberOf(request.GetInt(1));
-						int result = BondResult(c, request.GetInt(0)) != BondSuccess ? RoleNotAffiliation : !BondLeads(c.originalId) ? RoleNotLeader
-							: target == null || target == BondMembers()[0] ? RoleTargetNotAffiliate : _bondLeaders.Remove(target) ? RoleDismissed : RoleAppointed;
+						BondRecord bond = BondOf(request.GetInt(0));
+						string target = bond != null ? BondMemberOf(bond, request.GetInt(1)) : null;
+						int result = BondResult(c, request.GetInt(0)) != BondSuccess ? RoleNotAffiliation : !BondLeads(c.originalId, bond) ? RoleNotLeader
+							: target == null || target == bond.members[0] ? RoleTargetNotAffiliate : bond.leaders.Remove(target) ? RoleDismissed : RoleAppointed;
 						if (result == RoleAppointed)
 						{
-							_bondLeaders.Add(target);
+							bond.leaders.Add(target);
 						}
 						string told;
 						if ((result == RoleAppointed || result == RoleDismissed) && online.TryGetValue(request.GetInt(1), out told))
@@ -538,31 +551,23 @@ namespace GameServer
 				case ReqBondExpulsion:
 					{
 						// a leader removes another member (not the first)
-						string target = BondMemberOf(request.GetInt(0));
-						int result = request.GetInt(1) != World.bond.GetProperty("id").GetInt32() ? ExpelNotFound : !BondMembers().Contains(c.originalId) ? ExpelNotAffiliation
-							: !BondLeads(c.originalId) ? ExpelNotLeader : target == null || target == c.originalId || target == BondMembers()[0] ? ExpelTargetNotAffiliation : ExpelSuccess;
+						BondRecord bond = BondOf(request.GetInt(1));
+						string target = bond != null ? BondMemberOf(bond, request.GetInt(0)) : null;
+						int result = bond == null ? ExpelNotFound : !bond.members.Contains(c.originalId) ? ExpelNotAffiliation
+							: !BondLeads(c.originalId, bond) ? ExpelNotLeader : target == null || target == c.originalId || target == bond.members[0] ? ExpelTargetNotAffiliation : ExpelSuccess;
 						if (result == ExpelSuccess)
 						{
-							BondMembers().Remove(target);
-							_bondLeaders.Remove(target);
+							bond.members.Remove(target);
+							bond.leaders.Remove(target);
 						}
 						events.Add(new EventBuilder(EvBondExpulsion).Add(0, result).ToArray());
 						break;
 					}
 				case ReqBondNoteList:
 					{
-						// the world's notes (by the bond's leader) then the ones posted, to a member
+						// the bond's notes, to a member
 						int bondId = request.GetInt(1), result = BondResult(c, bondId);
-						var notes = new List<EventBuilder>();
-						if (result == BondSuccess)
-						{
-							World.Character leader = CharacterOf(BondMembers()[0]);
-							foreach (JsonElement text in World.bond.GetProperty("notes").EnumerateArray())
-							{
-								notes.Add(BondNote(notes.Count + 1, leader, text.GetString()));
-							}
-							notes.AddRange(_bondNotes);
-						}
+						var notes = result == BondSuccess ? BondOf(bondId).notes : new List<EventBuilder>();
 						events.Add(new EventBuilder(EvBondNoteList).Add(1, bondId).Add(13, notes.ToArray()).ToArray());
 						break;
 					}
@@ -571,8 +576,9 @@ namespace GameServer
 						int bondId = request.GetInt(1);
 						if (BondResult(c, bondId) == BondSuccess)
 						{
-							EventBuilder note = BondNote(World.bond.GetProperty("notes").GetArrayLength() + _bondNotes.Count + 1, c, request.Get(2, string.Empty));
-							_bondNotes.Add(note);
+							List<EventBuilder> notes = BondOf(bondId).notes;
+							EventBuilder note = BondNote(notes.Count + 1, c, request.Get(2, string.Empty));
+							notes.Add(note);
 							events.Add(new EventBuilder(EvBondNoteInfo).Add(1, bondId).Add(12, note).ToArray());
 						}
 						break;
@@ -581,37 +587,39 @@ namespace GameServer
 					{
 						// a leader turns the bond's auto invite on or off; any member may ask it
 						int result = BondResult(c, request.GetInt(1));
+						BondRecord bond = BondOf(request.GetInt(1));
 						byte change = request.Get<byte>(2, AutoBondAsk);
-						if (result == BondSuccess && change != AutoBondAsk && !BondLeads(c.originalId))
+						if (result == BondSuccess && change != AutoBondAsk && !BondLeads(c.originalId, bond))
 						{
 							result = BondRecruitmentNoRight;
 						}
 						else if (result == BondSuccess && change != AutoBondAsk)
 						{
-							_bondAutoInvite = change == 1;
+							bond.autoInvite = change == 1;
 						}
 						events.Add(new EventBuilder(EvBondRecruitment).Add(1, (byte)(result == BondSuccess ? RecruitmentSuccess : result == BondRecruitmentNoRight ? BondRecruitmentNoRight : BondRecruitmentNotRecruited))
-							.Add(2, new EventBuilder[0]).Add(3, _bondAutoInvite).ToArray());
+							.Add(2, new EventBuilder[0]).Add(3, bond != null && bond.autoInvite).ToArray());
 						break;
 					}
 				case ReqAutoBondApplication:
 					{
 						// a player in no bond asks for one: the world's bond invites him when it recruits on its own, else he waits as its applicant
-						int bondId = World.bond.GetProperty("id").GetInt32();
+						BondRecord bond = WorldBond();
+						int bondId = bond.id;
 						var answer = new EventBuilder(EvAutoBondInvite);
 						if (BondIdOf(c.originalId) != 0)
 						{
 							answer.Add(1, ApplicationBondLimit);
 						}
-						else if (_bondAutoInvite && BondMembers().Count < World.bond.GetProperty("memberMax").GetInt32())
+						else if (bond.autoInvite && bond.members.Count < World.bond.GetProperty("memberMax").GetInt32())
 						{
 							_bondInvites[account] = bondId;
 							answer.Add(1, ApplicationSuccess).Add(2, new[] { new EventBuilder(0).Add(1, bondId).Add(2, 0).Add(3, new EventBuilder(0).Add(230, DateTime.UtcNow.Ticks))
-								.Add(4, World.bond.GetProperty("name").GetString()).Add(5, string.Empty) });
+								.Add(4, bond.name).Add(5, string.Empty) });
 						}
 						else
 						{
-							_bondApplicants.Add(c.originalId);
+							bond.applicants.Add(c.originalId);
 							answer.Add(1, ApplicationNotRecruited);
 						}
 						events.Add(answer.ToArray());
@@ -621,7 +629,7 @@ namespace GameServer
 					{
 						// the players who asked for a bond while it did not recruit on its own, to a member
 						var applicants = new List<EventBuilder>();
-						foreach (string id in BondResult(c, request.GetInt(1)) == BondSuccess ? _bondApplicants : new List<string>())
+						foreach (string id in BondResult(c, request.GetInt(1)) == BondSuccess ? BondOf(request.GetInt(1)).applicants : new List<string>())
 						{
 							World.Character a = CharacterOf(id);
 							applicants.Add(new EventBuilder(0).Add(1, request.GetInt(1)).Add(2, 0).Add(3, new EventBuilder(0).Add(230, DateTime.UtcNow.Ticks)).Add(4, a.objectId).Add(5, a.name).Add(6, string.Empty));
@@ -632,17 +640,18 @@ namespace GameServer
 				case ReqBondApplicationApproval:
 					{
 						// a leader takes an applicant in (he then is active in the bond) or turns him away
-						string applicant = _bondApplicants.Find(id => CharacterOf(id)?.objectId == request.GetInt(2));
-						byte result = BondResult(c, request.GetInt(1)) != BondSuccess || !BondLeads(c.originalId) || applicant == null ? ApplicationNotApplied
+						BondRecord bond = BondOf(request.GetInt(1));
+						string applicant = bond?.applicants.Find(id => CharacterOf(id)?.objectId == request.GetInt(2));
+						byte result = BondResult(c, request.GetInt(1)) != BondSuccess || !BondLeads(c.originalId, bond) || applicant == null ? ApplicationNotApplied
 							: !request.Get(3, false) ? ApplicationSuccess : BondIdOf(applicant) != 0 ? ApplicationAlreadyBelong
-							: BondMembers().Count >= World.bond.GetProperty("memberMax").GetInt32() ? ApplicationMembersLimit : ApplicationSuccess;
+							: bond.members.Count >= World.bond.GetProperty("memberMax").GetInt32() ? ApplicationMembersLimit : ApplicationSuccess;
 						if (result == ApplicationSuccess || result == ApplicationAlreadyBelong)
 						{
-							_bondApplicants.Remove(applicant);
+							bond.applicants.Remove(applicant);
 						}
 						if (result == ApplicationSuccess && request.Get(3, false))
 						{
-							BondMembers().Add(applicant);
+							bond.members.Add(applicant);
 							string joined;
 							if (online.TryGetValue(request.GetInt(2), out joined))
 							{
@@ -658,7 +667,8 @@ namespace GameServer
 						var answer = new EventBuilder(EvBondContributionInfo).Add(0, result == BondSuccess);
 						if (result == BondSuccess)
 						{
-							answer.Add(1, BondParam(!_bondResting.Contains(c.originalId))).Add(2, (int)BondNeedZell()).Add(3, 0);
+							BondRecord bond = BondOf(request.GetInt(0));
+							answer.Add(1, BondParam(bond, !_bondResting.Contains(c.originalId))).Add(2, (int)BondNeedZell(bond)).Add(3, 0);
 						}
 						events.Add(answer.ToArray());
 						break;
@@ -668,21 +678,44 @@ namespace GameServer
 						// a member gives gold (up to what he has) to the bond he is active in; enough raises its level (world.json bond levelZell)
 						Bag bag = BagOf(c);
 						int zell = Math.Min(request.GetInt(0), bag.gold);
-						string active = BondMembers().Contains(c.originalId) && !_bondResting.Contains(c.originalId) ? c.originalId : null;
-						int result = active == null ? LevelUpNotFound : _bondLevel >= World.bond.GetProperty("maxLevel").GetInt32() ? LevelUpMax : LevelUpSuccess;
+						BondRecord bond = _bondResting.Contains(c.originalId) ? null : BondOf(BondIdOf(c.originalId));
+						int result = bond == null ? LevelUpNotFound : bond.level >= World.bond.GetProperty("maxLevel").GetInt32() ? LevelUpMax : LevelUpSuccess;
 						var answer = new EventBuilder(EvBondContribution).Add(0, result);
 						if (result == LevelUpSuccess)
 						{
-							answer.Add(1, BondParam(true));
+							answer.Add(1, BondParam(bond, true));
 							bag.gold -= zell;
-							_bondZell += zell;
-							while (_bondLevel < World.bond.GetProperty("maxLevel").GetInt32() && BondNeedZell() <= 0)
+							bond.zell += zell;
+							while (bond.level < World.bond.GetProperty("maxLevel").GetInt32() && BondNeedZell(bond) <= 0)
 							{
-								_bondLevel++;
+								bond.level++;
 							}
-							answer.Add(2, BondParam(true));
+							answer.Add(2, BondParam(bond, true));
 						}
 						events.Add(answer.ToArray());
+						break;
+					}
+				case ReqBondDonationPoint:
+					{
+						// a member gives items of his bag to the bond he is active in: their points (world.json bondPointItems, the points of one)
+						// are added to it; an item the bag lacks is refused
+						BondRecord bond = _bondResting.Contains(c.originalId) ? null : BondOf(BondIdOf(c.originalId));
+						var answer = new EventBuilder(EvBondDonationPoint);
+						if (bond == null)
+						{
+							events.Add(answer.Add(0, DonationBusy).ToArray());
+							break;
+						}
+						var change = new List<EventBuilder>();
+						var lose = new List<EventBuilder>();
+						EventBuilder before = BondParam(bond, true);
+						bool given = PartnerUse(c, request, "bondPointItems", (row, stack) =>
+						{
+							bond.points += Int(row, "points") * stack;
+							return true;
+						}, change, lose);
+						events.Add(ItemUpdate(new List<EventBuilder>(), lose, change));
+						events.Add(answer.Add(0, given ? DonationSuccess : DonationNotFound).Add(1, before).Add(2, BondParam(bond, true)).Add(4, new EventBuilder[0]).ToArray());
 						break;
 					}
 				case ReqBondChangeActive:
@@ -1336,52 +1369,45 @@ namespace GameServer
 				_groupEntries.Clear();
 				_partyInvites.Clear();
 				_duelAsks.Clear();
-				_createdBonds.Clear();
 				_bondInvites.Clear();
-				_bondApplicants.Clear();
 				_parties = null;
-				_bond = null;
+				_bonds = null;
 				_bondResting.Clear();
-				_bondNotes.Clear();
-				_bondAutoInvite = false;
-				_bondLevel = World.bond.GetProperty("level").GetInt32();
-				_bondZell = 0;
-				_bondLeaders.Clear();
 			}
 		}
 
-		/// <summary>The world's bond (level, member count and limit from world.json), active or not for the one asking.</summary>
-		private static EventBuilder BondParam(bool active)
+		/// <summary>A bond (its level, gold and points; member limit and top level from world.json), active or not for the one asking.</summary>
+		private static EventBuilder BondParam(BondRecord b, bool active)
 		{
-			JsonElement b = World.bond;
-			return new EventBuilder(0).Add(0, b.GetProperty("id").GetInt32()).Add(1, b.GetProperty("name").GetString()).Add(2, BondMembers().Count)
-				.Add(3, b.GetProperty("memberMax").GetInt32()).Add(4, active).Add(5, _bondLevel).Add(6, b.GetProperty("maxLevel").GetInt32())
-				.Add(7, _bondZell).Add(8, 0L);
+			JsonElement w = World.bond;
+			return new EventBuilder(0).Add(0, b.id).Add(1, b.name).Add(2, b.members.Count)
+				.Add(3, w.GetProperty("memberMax").GetInt32()).Add(4, active).Add(5, b.level).Add(6, w.GetProperty("maxLevel").GetInt32())
+				.Add(7, b.zell).Add(8, b.points);
 		}
 
-		/// <summary>Whether the character leads the bond (the world's when none is given): its first member, or in the world's one appointed.</summary>
-		private static bool BondLeads(string originalId, List<string> members = null)
+		/// <summary>Whether the character leads the bond (the world's when none is given): its first member, or one appointed.</summary>
+		private static bool BondLeads(string originalId, BondRecord b = null)
 		{
-			members = members ?? BondMembers();
-			return members.IndexOf(originalId) == 0 || members == BondMembers() && _bondLeaders.Contains(originalId);
+			b = b ?? WorldBond();
+			return b.members.IndexOf(originalId) == 0 || b.leaders.Contains(originalId);
 		}
 
-		/// <summary>The bond member with this object id (original id), else null.</summary>
-		private static string BondMemberOf(int objectId)
+		/// <summary>The bond's member with this object id (original id), else null.</summary>
+		private static string BondMemberOf(BondRecord b, int objectId)
 		{
-			return BondMembers().Find(id => CharacterOf(id)?.objectId == objectId);
+			return b.members.Find(id => CharacterOf(id)?.objectId == objectId);
 		}
 
 		/// <summary>The gold the bond still needs to reach its next level (world.json bond levelZell: the gold of each level, from 1).</summary>
-		private static long BondNeedZell()
+		private static long BondNeedZell(BondRecord b)
 		{
 			long need = 0;
 			JsonElement levels = World.bond.GetProperty("levelZell");
-			for (int i = 0; i < _bondLevel && i < levels.GetArrayLength(); ++i)
+			for (int i = 0; i < b.level && i < levels.GetArrayLength(); ++i)
 			{
 				need += levels[i].GetInt32();
 			}
-			return need - _bondZell;
+			return need - b.zell;
 		}
 
 		private static EventBuilder BondNote(long id, World.Character by, string text)
@@ -1401,21 +1427,29 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>A bond, the world's or one the players created (null: no such bond).</summary>
+		private static BondRecord BondOf(int bondId)
+		{
+			WorldBond();
+			return _bonds.Find(b => b.id == bondId);
+		}
+
 		/// <summary>The members of a bond, the world's or one the players created (null: no such bond).</summary>
 		private static List<string> MembersOf(int bondId)
 		{
-			return bondId == World.bond.GetProperty("id").GetInt32() ? BondMembers() : _createdBonds.Find(b => b.id == bondId)?.members;
+			return BondOf(bondId)?.members;
 		}
 
 		private static string BondNameOf(int bondId)
 		{
-			return bondId == World.bond.GetProperty("id").GetInt32() ? World.bond.GetProperty("name").GetString() : _createdBonds.Find(b => b.id == bondId)?.name;
+			return BondOf(bondId)?.name;
 		}
 
 		/// <summary>The bond the character is a member of (0: none).</summary>
 		private static int BondIdOf(string originalId)
 		{
-			return BondMembers().Contains(originalId) ? World.bond.GetProperty("id").GetInt32() : _createdBonds.Find(b => b.members.Contains(originalId))?.id ?? 0;
+			WorldBond();
+			return _bonds.Find(b => b.members.Contains(originalId))?.id ?? 0;
 		}
 
 		/// <summary>A bond the character created or joined (not the world's), as BondGetActive tells it: its id and the role (0 leads).</summary>
@@ -1423,36 +1457,49 @@ namespace GameServer
 		{
 			lock (World)
 			{
-				CreatedBond b = _createdBonds.Find(x => x.members.Contains(c.originalId));
-				if (b != null)
+				BondRecord b = BondOf(BondIdOf(c.originalId));
+				if (b != null && b != WorldBond())
 				{
 					bondId = b.id;
-					role = BondLeads(c.originalId, b.members) ? 0 : 1;
+					role = BondLeads(c.originalId, b) ? 0 : 1;
 				}
 			}
 		}
 
 		private static int BondResult(World.Character c, int bondId)
 		{
-			return bondId != World.bond.GetProperty("id").GetInt32() ? BondNotFound : !BondMembers().Contains(c.originalId) ? BondNotMember : BondSuccess;
+			BondRecord b = BondOf(bondId);
+			return b == null ? BondNotFound : !b.members.Contains(c.originalId) ? BondNotMember : BondSuccess;
 		}
 
-		/// <summary>The world's bond members as the players changed them (original ids; another player on a map: entrant-id).</summary>
-		public static List<string> BondMembers()
+		/// <summary>The world's bond as the players changed it, its notes from world.json by its leader.</summary>
+		private static BondRecord WorldBond()
 		{
 			lock (World)
 			{
 				ResetIfNewWorld();
-				if (_bond == null)
+				if (_bonds == null)
 				{
-					_bond = new List<string>();
-					foreach (JsonElement id in World.bond.GetProperty("members").EnumerateArray())
+					JsonElement w = World.bond;
+					var b = new BondRecord { id = w.GetProperty("id").GetInt32(), name = w.GetProperty("name").GetString(), level = w.GetProperty("level").GetInt32() };
+					foreach (JsonElement id in w.GetProperty("members").EnumerateArray())
 					{
-						_bond.Add(id.GetString());
+						b.members.Add(id.GetString());
 					}
+					foreach (JsonElement text in w.GetProperty("notes").EnumerateArray())
+					{
+						b.notes.Add(BondNote(b.notes.Count + 1, CharacterOf(b.members[0]), text.GetString()));
+					}
+					_bonds = new List<BondRecord> { b };
 				}
-				return _bond;
+				return _bonds[0];
 			}
+		}
+
+		/// <summary>The world's bond members as the players changed them.</summary>
+		public static List<string> BondMembers()
+		{
+			return WorldBond().members;
 		}
 
 		private static EventBuilder TalkParam(Talk t)

@@ -94,6 +94,8 @@ namespace GameServer
 		public int equipTemplateMax { get; set; }
 		public JsonElement partnerBuildItems { get; set; }
 		public JsonElement partnerPresents { get; set; }
+		// the items a member gives to his bond for its points (item id, the points of one; as the client's master/item bond point effect)
+		public JsonElement bondPointItems { get; set; }
 		// the partner's limit breaks (as the client's master/partner_limitbreak): step, the item and count it takes, the build limit it adds
 		public JsonElement partnerLimitBreaks { get; set; }
 		// the mounts' limit breaks (as the client's master/ride_limit_break): step, the gold, item and count it takes; the looks

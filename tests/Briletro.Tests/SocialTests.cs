@@ -297,6 +297,11 @@ namespace Briletro.Tests
 			ClickText("是");
 			Play.Until(main, () => Shown().Contains("|已与Aira解除好友关系。|"));
 			bool friend = field.userData.friendListData.IsFriend(101);
+			FriendDifferenceEvent told = null;
+			Play.Until(main, () => pump() || (told = queue.PopEventPacket<FriendDifferenceEvent>(EventCode.FriendDifference) ?? told) != null && told.Request == FriendRequest.Relation);
+			other.Send(new FriendTalkReq { FriendId = 2, PartnerId = 102, Message = "Still there" });
+			FriendRefusalEvent refused = null;
+			Play.Until(main, () => pump() || (refused = queue.PopEventPacket<FriendRefusalEvent>(EventCode.FriendRefusal)) != null);
 			other.DisconnectNow();
 			Play.Stop(main);
 
@@ -304,6 +309,8 @@ namespace Briletro.Tests
 			Assert.Equal("Rika", heard.Friend.BaseParam.Name);
 			Assert.Equal(FriendTalkParam.ReadState.IsUnRead, line.Talk.readState);
 			Assert.False(friend);
+			Assert.Equal(FriendState.Refused, told.Friend.BaseParam.State);
+			Assert.Equal(FriendRequest.Talk, refused.Request);
 		}
 
 		// Job 37: Yui (a third connection) invites Rika, who is in Aira's party: refused. Aira, out of the party, invites Rika: Rika's
@@ -430,6 +437,13 @@ namespace Briletro.Tests
 			Play.Frames(10);
 			ClickText("注册");
 			Play.Until(main, () => Shown().Contains("|已创建羁绊“Moon”。|"));
+			ClickText("OK");
+			OpenCommunity(field);
+			ClickText("羁绊");
+			Click(FirstItem(Screen("SimpleButtonListMenu")).transform.parent.parent.GetChild(7).GetChild(0).gameObject);	// 羁绊留言
+			Play.Click(Screen("InputBar").transform.GetChild(1).Find("TextField").gameObject);
+			Play.Keys("Hello");
+			Play.Until(main, () => Texts(Screen("BondMessage")).Contains("Hello"));	// Moon's own notes answered
 			Play.Stop(main);
 
 			Assert.Contains("|请输入羁绊的名字。|新羁绊|", again);
