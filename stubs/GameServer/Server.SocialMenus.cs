@@ -342,11 +342,11 @@ namespace GameServer
 					{
 						// a player in no bond creates one (a name, not taken) and leads it
 						string name = request.Get(1, string.Empty);
-						int result = BondIdOf(c.originalId) != 0 ? CreateLimit : name == string.Empty || _bonds.Exists(b => b.name == name) ? CreateExists : CreateSuccess;
+						int result = BondIdOf(c.originalId) != 0 ? CreateLimit : name == string.Empty || Bonds().Exists(b => b.name == name) ? CreateExists : CreateSuccess;
 						events.Add(new EventBuilder(EvBondCreate).Add(1, result).ToArray());
 						if (result == CreateSuccess)
 						{
-							_bonds.Add(new BondRecord { id = World.bond.GetProperty("id").GetInt32() + _bonds.Count, name = name, members = { c.originalId }, level = 1 });
+							Bonds().Add(new BondRecord { id = World.bond.GetProperty("id").GetInt32() + Bonds().Count, name = name, members = { c.originalId }, level = 1 });
 							events.Add(BondGetActive(c));
 						}
 						break;
@@ -502,7 +502,7 @@ namespace GameServer
 				case ReqBondMyList:
 					{
 						var bonds = new List<EventBuilder>();
-						foreach (BondRecord b in _bonds.FindAll(x => x.members.Contains(c.originalId)))
+						foreach (BondRecord b in Bonds().FindAll(x => x.members.Contains(c.originalId)))
 						{
 							bonds.Add(BondParam(b, !_bondResting.Contains(c.originalId)));
 						}
@@ -1430,8 +1430,7 @@ namespace GameServer
 		/// <summary>A bond, the world's or one the players created (null: no such bond).</summary>
 		private static BondRecord BondOf(int bondId)
 		{
-			WorldBond();
-			return _bonds.Find(b => b.id == bondId);
+			return Bonds().Find(b => b.id == bondId);
 		}
 
 		/// <summary>The members of a bond, the world's or one the players created (null: no such bond).</summary>
@@ -1448,8 +1447,7 @@ namespace GameServer
 		/// <summary>The bond the character is a member of (0: none).</summary>
 		private static int BondIdOf(string originalId)
 		{
-			WorldBond();
-			return _bonds.Find(b => b.members.Contains(originalId))?.id ?? 0;
+			return Bonds().Find(b => b.members.Contains(originalId))?.id ?? 0;
 		}
 
 		/// <summary>A bond the character created or joined (not the world's), as BondGetActive tells it: its id and the role (0 leads).</summary>
@@ -1494,6 +1492,13 @@ namespace GameServer
 				}
 				return _bonds[0];
 			}
+		}
+
+		/// <summary>The bonds, the world's first.</summary>
+		private static List<BondRecord> Bonds()
+		{
+			WorldBond();
+			return _bonds;
 		}
 
 		/// <summary>The world's bond members as the players changed them.</summary>

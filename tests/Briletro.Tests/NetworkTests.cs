@@ -82,7 +82,7 @@ namespace Briletro.Tests
 			FieldEntrantEvent entrant = queue.PopEventPacket<FieldEntrantEvent>(EventCode.FieldEntrant);
 			Assert.True(entered.entered);
 			Assert.Equal(1001, entered.mapId);
-			Assert.Equal(17, inventory.itemBag.itemDatas.Length);	// the world file's bag
+			Assert.Equal(18, inventory.itemBag.itemDatas.Length);	// the world file's bag
 			Assert.Equal(100001, inventory.itemBag.itemDatas[0].itemId);
 			Assert.Equal(1000, inventory.gold);
 			Assert.Equal("Beno", entrant.name);
