@@ -531,15 +531,24 @@ namespace Briletro.Tests
 				if (popup.getButton(i).buttonTag == (int)mode) Play.Click(ButtonObject(popup.getButton(i)));
 		}
 
-		// The side panel's button showing text (the chat log has a 系统 tab too)
+		// The side panel's button showing text (the chat log has a 系统 tab too), once it shows
 		private static void SidePanelButton(string text)
 		{
-			foreach (var t in Object.FindObjectsOfType<UnityEngine.UI.Text>())
+			Play.Until(null, () =>
 			{
-				bool inPanel = false;
-				for (Transform p = t.transform; p != null; p = p.parent) inPanel |= p.name == "SidePanelController";
-				if (t.gameObject.activeInHierarchy && t.text == text && inPanel) Play.Click(t.transform.parent.GetChild(2).gameObject);
-			}
+				bool shown = false;
+				foreach (var t in Object.FindObjectsOfType<UnityEngine.UI.Text>())
+				{
+					bool inPanel = false;
+					for (Transform p = t.transform; p != null; p = p.parent) inPanel |= p.name == "SidePanelController";
+					if (t.gameObject.activeInHierarchy && t.text == text && inPanel)
+					{
+						Play.Click(t.transform.parent.GetChild(2).gameObject);
+						shown = true;
+					}
+				}
+				return shown;
+			});
 		}
 
 		// The talk balloon open now (its window breaks the lines)
