@@ -294,11 +294,23 @@ namespace GameServer
 					return;
 				}
 				World.Character c = World.FindCharacter(account);
-				foreach (NetworkStream other in _joined.Keys)
+				if (c != null)
 				{
-					if (c != null && _introduced.Remove((other, account)))
+					TellLeaving(c, account);
+				}
+			}
+		}
+
+		/// <summary>The connections told of the account's character (on mapId, or anywhere when 0) are told it left their field.</summary>
+		private static void TellLeaving(World.Character c, string account, int mapId = 0)
+		{
+			lock (_joined)
+			{
+				foreach (KeyValuePair<NetworkStream, string> other in _joined)
+				{
+					if ((mapId == 0 || World.FindCharacter(other.Value)?.mapId == mapId) && _introduced.Remove((other.Key, account)))
 					{
-						Push(other, new EventBuilder(EvFieldLeaving).Add(30, c.objectId).Add(31, (byte)ObjUser).ToArray());
+						Push(other.Key, new EventBuilder(EvFieldLeaving).Add(30, c.objectId).Add(31, (byte)ObjUser).ToArray());
 					}
 				}
 			}

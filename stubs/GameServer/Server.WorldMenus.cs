@@ -323,16 +323,7 @@ namespace GameServer
 		private static void EnterMap(World.Character c, int mapId, List<byte[]> events)
 		{
 			events.Add(new EventBuilder(EvExitField).ToArray());
-			lock (_joined)
-			{
-				foreach (KeyValuePair<System.Net.Sockets.NetworkStream, string> other in _joined)
-				{
-					if (World.FindCharacter(other.Value)?.mapId == c.mapId && _introduced.Remove((other.Key, AccountOfCharacter(c.originalId))))
-					{
-						Push(other.Key, new EventBuilder(EvFieldLeaving).Add(30, c.objectId).Add(31, (byte)ObjUser).ToArray());
-					}
-				}
-			}
+			TellLeaving(c, AccountOfCharacter(c.originalId), c.mapId);
 			Traveled(c);
 			c.mapId = mapId;
 			Traveled(c);
