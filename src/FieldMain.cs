@@ -1148,10 +1148,17 @@ namespace Briletro
 			fieldContext.shadowManager.Update();
 		}
 
-		// フルスクリーンメニューの間は他のプレイヤーを消す (閉じたあと UpdateCharacterAndLoad で読み直す)
+		// フルスクリーンメニューの間は他のプレイヤーのモデルを消す (キャラクターは残り、閉じたあと UpdateCharacterAndLoad で読み直す)
 		public void RemoveCharacterForFullScreenMenu()
 		{
-			fieldContext.characterManager.RemoveAllPerson();
+			for (int i = 0; i < fieldContext.characterManager.GetCharacterCount(); i++)
+			{
+				Character chara = fieldContext.characterManager.GetCharacterByIndex(i);
+				if (chara.IsPerson)
+				{
+					chara.DestroyModel();
+				}
+			}
 		}
 
 		// フィールドのレイヤー (14) を描く

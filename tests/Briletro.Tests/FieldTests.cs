@@ -68,7 +68,8 @@ namespace Briletro.Tests
 
 		// Another player (a second connection on map 1001) sees the leader's walk as moves the server keeps, and the two chat
 		// (keys pressed while the chat's keyboard is closed walk and do not go into the chat; typed into the chat, they do not walk;
-		// once the line is sent the stick walks again); her walk shows on the leader's screen as a walk.
+		// once the line is sent the stick walks again); her walk shows on the leader's screen as a walk, and she stays after the
+		// side panel's 状态 opens and closes.
 		[Fact]
 		public void WalkAndChatReachAnotherPlayerOnTheMap()
 		{
@@ -104,6 +105,9 @@ namespace Briletro.Tests
 			Character aira = field.fieldContext.characterManager.GetUserById(101);
 			Play.Until(main, () => pump() || Vector3.Distance(aira.Position, new Vector3(1.4f, 0f, -2f)) < 0.5f, 200);
 			bool walking = aira.IsNextMotionState(CharacterMotionStateType.Walk);	// still on her way: a walk, not a run
+			Play.StatusMenu(main, field);	// a full-screen menu closed: Aira is still there
+			Play.ClickText("返回");
+			Play.Until(main, () => pump() || field.GetState() == FieldState.WalkNormal && field.fieldContext.characterManager.GetUserById(101) == aira, 120);
 			other.DisconnectNow();
 			Play.Stop(main);
 
