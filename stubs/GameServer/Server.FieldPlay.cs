@@ -54,10 +54,7 @@ namespace GameServer
 					var battle = new Battle { enemyId = request.GetInt(30), enemyPartyId = enemy.GetProperty("enemyPartyId").GetInt32(), enemyLevel = enemy.GetProperty("level").GetInt32(),
 						enemyHitPoint = enemy.GetProperty("hitPoint").GetInt32(), hitPoint = World.battle.GetProperty("hitPoint").GetInt32() };
 					battle.enemyMaxHitPoint = battle.enemyHitPoint;
-					// the panels are dealt from the current deck (its skills in slot order); the rest wait their turn
-					battle.deck = new List<int>(Array.FindAll(c.decks[c.currentDeck], k => k != 0));
-					int[] dealt = battle.deck.GetRange(0, Math.Min(SkillPanels, battle.deck.Count)).ToArray();
-					battle.deck.RemoveRange(0, dealt.Length);
+					int[] dealt = Deal(c, out battle.deck);
 					lock (_battles)
 					{
 						_battles[account] = battle;
@@ -96,10 +93,7 @@ namespace GameServer
 					// character's 0 the battle is lost (the symbol stays)
 					int damage = request.Get(82, false) ? power * 2 : power;
 					battle.enemyHitPoint = Math.Max(0, battle.enemyHitPoint - damage);
-					// the used skill goes to the back of the deck, and its panel takes the deck's next one
-					battle.deck.Add(request.GetInt(84));
-					events.Add(Action(c.objectId, request.GetInt(84), battle.enemyId, damage, battle.deck[0]));
-					battle.deck.RemoveAt(0);
+					events.Add(Action(c.objectId, request.GetInt(84), battle.enemyId, damage, Next(battle.deck, request.GetInt(84))));
 					if (battle.enemyHitPoint > 0)
 					{
 						battle.hitPoint = Math.Max(0, battle.hitPoint - battle.enemyLevel * 3);
@@ -152,6 +146,24 @@ namespace GameServer
 			// the used skill's panel takes the skill replacing it; a strike back (action 0) replaces none
 			var replace = actionId == 0 ? new EventBuilder[0] : new[] { new EventBuilder(0).Add(1, actionId).Add(2, replaceId) };
 			return new EventBuilder(EvAction).Add(30, attackerId).Add(84, actionId).Add(85, targetId).Add(86, replace).Add(81, new[] { result }).ToArray();
+		}
+
+		// The panels dealt from the character's current deck (its skills in slot order); the rest wait their turn in deck
+		private static int[] Deal(World.Character c, out List<int> deck)
+		{
+			deck = new List<int>(Array.FindAll(c.decks[c.currentDeck], k => k != 0));
+			int[] dealt = deck.GetRange(0, Math.Min(SkillPanels, deck.Count)).ToArray();
+			deck.RemoveRange(0, dealt.Length);
+			return dealt;
+		}
+
+		// The used skill goes to the back of the deck, and its panel takes the deck's next one
+		private static int Next(List<int> deck, int used)
+		{
+			deck.Add(used);
+			int next = deck[0];
+			deck.RemoveAt(0);
+			return next;
 		}
 
 		// The power the world file gives a battle skill (0: not one of the character's skills)
@@ -301,14 +313,15 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>The connections told of the account's character (on mapId, or anywhere when 0) are told it left their field.</summary>
-		private static void TellLeaving(World.Character c, string account, int mapId = 0)
+		/// <summary>The connections told of the account's character (on mapId, or anywhere when 0) are told it left their field, but for the account
+		/// following it (a duel's other player, who goes to the same map).</summary>
+		private static void TellLeaving(World.Character c, string account, int mapId = 0, string following = null)
 		{
 			lock (_joined)
 			{
 				foreach (KeyValuePair<NetworkStream, string> other in _joined)
 				{
-					if ((mapId == 0 || World.FindCharacter(other.Value)?.mapId == mapId) && _introduced.Remove((other.Key, account)))
+					if ((mapId == 0 || World.FindCharacter(other.Value)?.mapId == mapId) && other.Value != following && _introduced.Remove((other.Key, account)))
 					{
 						Push(other.Key, new EventBuilder(EvFieldLeaving).Add(30, c.objectId).Add(31, (byte)ObjUser).ToArray());
 					}

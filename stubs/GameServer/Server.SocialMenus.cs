@@ -97,6 +97,8 @@ namespace GameServer
 			public int hitPoint, otherHitPoint, otherLevel;
 			// a connected other player's account: his own duel shares the hit points and ends with this one
 			public string otherAccount;
+			// the current deck's skills not on the panels (as a symbol battle's)
+			public List<int> deck;
 		}
 
 		// per character (original id): the duel being fought on the PvP field
@@ -868,7 +870,7 @@ namespace GameServer
 						}
 						int damage = request.Get(82, false) ? power * 2 : power;
 						duel.otherHitPoint = Math.Max(0, duel.otherHitPoint - damage);
-						byte[] blow = Action(c.objectId, request.GetInt(84), duel.other.objectId, damage, request.GetInt(84));	// a duel's skill comes back to its panel
+						byte[] blow = Action(c.objectId, request.GetInt(84), duel.other.objectId, damage, Next(duel.deck, request.GetInt(84)));
 						events.Add(blow);
 						if (duel.otherAccount != null && _duels.TryGetValue(duel.other.originalId, out theirs))
 						{
@@ -1198,7 +1200,7 @@ namespace GameServer
 		}
 
 		/// <summary>The accepted duel: both leave the field for the PvP field (the other player beside the character) and fight there with the character's
-		/// battle skills; the other player has ten hit points a level, a connected one (his account given) the character's.</summary>
+		/// current deck (as a symbol battle); the other player has ten hit points a level, a connected one (his account given) the character's.</summary>
 		private static void StartDuel(World.Character c, World.Character other, int pvpMapId, List<byte[]> events, string otherAccount = null)
 		{
 			int level = 1;
@@ -1212,10 +1214,10 @@ namespace GameServer
 			int hitPoint = World.battle.GetProperty("hitPoint").GetInt32();
 			var duel = new Duel { other = other, hitPoint = hitPoint, otherHitPoint = otherAccount != null ? hitPoint : level * 10, otherLevel = level, otherAccount = otherAccount };
 			_duels[c.originalId] = duel;
-			EnterMap(c, pvpMapId, events);
+			EnterMap(c, pvpMapId, events, otherAccount);
 			var position = new EventBuilder(0).Add(158, 0f).Add(159, 0f).Add(160, 3f);
 			events.Add(new EventBuilder(EvFieldEntrant).Add(30, other.objectId).Add(31, (byte)ObjUser).Add(91, other.name).Add(111, position).Add(113, 180f).Add(102, level).ToArray());
-			events.Add(new EventBuilder(EvEnterBattle).Add(33, new[] { c.objectId, other.objectId }).Add(120, PvPRegulation).Add(37, c.skills.ConvertAll(k => k[0]).ToArray()).Add(61, 0).ToArray());
+			events.Add(new EventBuilder(EvEnterBattle).Add(33, new[] { c.objectId, other.objectId }).Add(120, PvPRegulation).Add(37, Deal(c, out duel.deck)).Add(61, 0).ToArray());
 			events.Add(new EventBuilder(EvBattleEntrant).Add(30, c.objectId).Add(31, (byte)ObjUser).Add(91, c.name).Add(118, duel.hitPoint).Add(119, duel.hitPoint).ToArray());
 			events.Add(new EventBuilder(EvBattleEntrant).Add(30, other.objectId).Add(31, (byte)ObjUser).Add(91, other.name).Add(118, duel.otherHitPoint).Add(119, duel.otherHitPoint).ToArray());
 		}

@@ -319,11 +319,11 @@ namespace GameServer
 
 		/// <summary>Moves the character to the map: it leaves its field (ExitField) and the old map's connected players are told it left, then the
 		/// answer of a field entry: the entry (with the map's enter flags), the map's characters, the connected players there (who are told of
-		/// the one who came) and a rider's mount.</summary>
-		private static void EnterMap(World.Character c, int mapId, List<byte[]> events)
+		/// the one who came) and a rider's mount; the account following it there is not told it left.</summary>
+		private static void EnterMap(World.Character c, int mapId, List<byte[]> events, string following = null)
 		{
 			events.Add(new EventBuilder(EvExitField).ToArray());
-			TellLeaving(c, AccountOfCharacter(c.originalId), c.mapId);
+			TellLeaving(c, AccountOfCharacter(c.originalId), c.mapId, following);
 			Traveled(c);
 			c.mapId = mapId;
 			Traveled(c);

@@ -382,7 +382,8 @@ namespace Briletro.Tests
 			Assert.Equal(1150, field.userData.inventory.gold.money);
 		}
 
-		// Job 44: Aira challenges Rika: Rika's screen asks (the duel menu's accepting side); 是 takes both to the PvP field's duel.
+		// Job 44: Aira challenges Rika: Rika's screen asks (the duel menu's accepting side); 是 takes both to the PvP field's duel
+		// (Aira, following, is not told Rika left; Rika's panels are her deck's).
 		// Rika's blow reaches Aira; Aira's blows (40, 40, 25) take Rika's own 100 hit points and she loses. Back on map 1001 each
 		// is shown the other.
 		[Fact]
@@ -399,10 +400,12 @@ namespace Briletro.Tests
 			int map = field.fieldContext.mapManager.mapId;
 			BattleMain battle = field.sceneList.battle;
 			Play.Until(main, () => battle.uiBattle != null && battle.uiBattle.uiControlPanel.uiSkillPanel[0].getPanelStep() == UIBattleSkillPanel.SKILLPANEL_STEP.SELECTABLE);
+			int[] skills = Array.FindAll(Array.ConvertAll(battle.uiBattle.uiControlPanel.uiSkillPanel, p => p.getSkillId()), id => id != 0);
 			_panel = field.fieldContext.uiField.getCanvasManager().canvasTransform;
 			Click(_panel.GetChild(19).gameObject);	// her first skill panel
 			ActionEvent blow = null;
 			Play.Until(main, () => pump() || (blow = queue.PopEventPacket<ActionEvent>(EventCode.Action)) != null);
+			FieldLeavingEvent left = queue.PopEventPacket<FieldLeavingEvent>(EventCode.FieldLeaving);	// Aira, following Rika to the PvP field, is not told she left
 			other.Send(new BattleSelectReq(101, 2, 102, 0, 0, false, false));
 			Play.Until(main, () => pump() || battle.GetCharacterById(102)?.hitPoint == 60);
 			other.Send(new BattleSelectReq(101, 2, 102, 0, 0, false, false));
@@ -420,6 +423,8 @@ namespace Briletro.Tests
 			Assert.Equal(ApplyPvPBattleInfoReason.Success, heard.PvPReason);
 			Assert.Equal(1003, map);
 			Assert.Equal((102, 101), (blow.attackerId, blow.targetId));
+			Assert.Null(left);
+			Assert.Equal(new[] { 1, 2 }, skills);	// her deck's 斩击 重击, not her three skills
 		}
 
 		// Job 33: the bond clerk's 创建羁绊 (Rika out of the world's bond): the default name is refused, and after the alert's OK the
