@@ -69,7 +69,7 @@ namespace GameServer
 		// the group finder's request and answer (its operation 0 as GroupFinderOperationCode, the results and states as the client numbers
 		// them); entering the content is asked with EnterRoom; the seconds a formed group's members have to fix their entry
 		private const byte ReqGroupFinder = 13, EvGroupFinder = 13, ReqEnterRoom = 157, GfEntry = 1, GfEntryCancel = 2, GfFix = 3, GfFixCancel = 4, GfStateInfo = 5, GfContentExit = 6;
-		private const byte GfFailure = 0, GfChangeWaitMatching = 1, GfChangeEnterField = 2, GfCancelOwn = 3, GfNone = 0, GfSelectionFix = 1, GfWaitingOther = 2, GfExitField = 3;
+		private const byte GfFailure = 0, GfChangeWaitMatching = 1, GfChangeEnterField = 2, GfCancelOwn = 3, GfCancelOther = 4, GfNone = 0, GfSelectionFix = 1, GfWaitingOther = 2, GfExitField = 3;
 		private const int GfFixSeconds = 40;
 		// the group battle's request and event (GroupBattleOperationCode 0: 1 points, 2 ranking) and its reward's trade type
 		private const byte ReqGroupBattle = 2, EvGroupBattle = 2, GbPoint = 1, GbGetRanking = 2;
@@ -1073,6 +1073,13 @@ namespace GameServer
 			else if ((op == GfEntryCancel && ours && !entry.inContent) || (op == GfFixCancel && ours && entry.state == GfSelectionFix))
 			{
 				_groupEntries.Remove(c.originalId);
+				// a formed group's others are told (one fewer, waiting again)
+				foreach (string id in entry.state != GfNone ? GroupOf(contentId) : new List<string>())
+				{
+					GroupEntry other = _groupEntries[id];
+					(other.state, other.members) = (GfNone, entry.members - 1);
+					pushes.Add((AccountOfCharacter(id), GroupFinderEvent(GfStateInfo, contentId, GfCancelOther, other)));
+				}
 				entry.state = GfNone;
 				result = GfCancelOwn;
 			}

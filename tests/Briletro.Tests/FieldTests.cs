@@ -119,12 +119,12 @@ namespace Briletro.Tests
 
 		// Walking on to the Slime flashes the battle's start effect, then starts the battle (its name and hit points over the battle
 		// screen, the side panel's menu buttons hidden until the field returns) with its panels dealt from the character's deck
-		// (Rika's first: 斩击 重击, not her three skills);
+		// (Rika's first: 斩击 重击 快击, its fourth 突刺 waiting);
 		// a skill of the world's it has not learned is refused (nothing happens); a skill's script runs (the camera goes where it puts
-		// it, beside the attacker; the attacker springs back from the target); a double tap on a panel acts once, and the panel acts
-		// again after its action; two more skills (25 + 25 + 40 against 60) beat it: the gold and exp come at once (20 exp: job level 2
-		// and 5 toward level 3), the map script hears of the win (the guide's line), the field returns without the symbol, and after
-		// logout and a second sign-in the gold, level and exp won are the character's.
+		// it, beside the attacker; the attacker springs back from the target); a double tap on a panel acts once, and the panel then
+		// holds the deck's next (突刺) and acts again after its action; two more skills (25 + 25 + 40 against 60) beat it: the gold
+		// and exp come at once (20 exp: job level 2 and 5 toward level 3), the map script hears of the win (the guide's line), the
+		// field returns without the symbol, and after logout and a second sign-in the gold, level and exp won are the character's.
 		[Fact]
 		public void SymbolBattleFromTheFieldEndsWithGoldAndTheSymbolGone()
 		{
@@ -138,7 +138,7 @@ namespace Briletro.Tests
 			int onHead = battle.uiBattle.uiEnemyStatusOnHead[0].getCharacterId();
 			UIBattleSkillPanel[] panels = battle.uiBattle.uiControlPanel.uiSkillPanel;
 			int[] skills = System.Array.FindAll(System.Array.ConvertAll(panels, p => p.getSkillId()), id => id != 0);
-			field.fieldContext.sendBuffer.SendBattleSelect(102, 4, 7001, 0, 0, false, false);
+			field.fieldContext.sendBuffer.SendBattleSelect(102, 6, 7001, 0, 0, false, false);
 			Play.Frames(15);
 			int afterRefused = slime.hitPoint;
 			Play.Click(((UIWrapButton)Play.Get(panels[0], "uiButton")).getMainObj().gameObject);
@@ -152,6 +152,7 @@ namespace Briletro.Tests
 			float sprung = Flat(slime.Position - leader.Position).magnitude - near;
 			int afterFirst = slime.hitPoint;
 			Play.Until(main, () => panels[0].getPanelStep() == UIBattleSkillPanel.SKILLPANEL_STEP.SELECTABLE, 90);
+			int next = panels[0].getSkillId();
 			Play.Click(((UIWrapButton)Play.Get(panels[0], "uiButton")).getMainObj().gameObject);
 			Play.Until(main, () => slime.hitPoint < afterFirst && !leader.skillScriptExecute, 120);
 			int afterAgain = slime.hitPoint;
@@ -176,7 +177,8 @@ namespace Briletro.Tests
 			Play.Stop(main);
 
 			Assert.Equal((60, 60, 35, 10, 7001), (hitPoint, afterRefused, afterFirst, afterAgain, onHead));
-			Assert.Equal(new[] { 1, 2 }, skills);
+			Assert.Equal(new[] { 1, 2, 3 }, skills);
+			Assert.Equal(4, next);
 			Assert.True(flashed >= 6, "start effect shown for " + flashed + " frames");	// its 0.2 s opening before the battle
 			Assert.Equal((false, true), (menuInBattle, menuAfter));
 			Assert.True(camera.magnitude < 0.3f, "camera off the script's point by " + camera);

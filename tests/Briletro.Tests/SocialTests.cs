@@ -657,7 +657,7 @@ namespace Briletro.Tests
 		}
 
 		// Job 32: the group battle (特别任务): Rika has applied; Aira's entry forms the group (Rika's walking field opens the attend
-		// confirm, 人数 2/2), both fix and go in; Aira beats the Slime there, the battle's goal: Rika's field opens the ranking, which
+		// confirm, 人数 2/2); Aira's cancel is told to Rika (its OK back to the field), her entry again forms it; both fix and go in; Aira beats the Slime there, the battle's goal: Rika's field opens the ranking, which
 		// brings her its reward.
 		[Fact]
 		public void GroupBattleWithAnotherPlayerEndsInItsRanking()
@@ -678,6 +678,13 @@ namespace Briletro.Tests
 			Play.Until(main, () => pump() || field.GetState() == FieldState.GroupAttendConfirmMode && field.sceneList.groupFinderPopupMenu != null);
 			Play.Frames(30);
 			string confirm = Shown();
+			other.Send(new GroupFinderReq(GroupFinderOperationCode.FixGroupCancel) { MstGroupFinderId = 3 });
+			Play.Until(main, () => pump() || Shown().Contains("|其他成员取消了参加。|"));
+			Yes(() => field.sceneList.groupFinderPopupMenu, "uiPopup", 0);	// OK
+			Play.Until(main, () => pump() || field.GetState() == FieldState.WalkNormal);
+			other.Send(new GroupFinderReq(GroupFinderOperationCode.EntryGroupFinder) { MstGroupFinderId = 3 });
+			Play.Until(main, () => pump() || field.GetState() == FieldState.GroupAttendConfirmMode && field.sceneList.groupFinderPopupMenu != null);
+			Play.Frames(30);
 			ClickText("参加");
 			other.Send(new GroupFinderReq(GroupFinderOperationCode.FixGroup) { MstGroupFinderId = 3 });
 			Play.Until(main, () => pump() || field.groupFinderInfoList.IsExitFieldState() && field.GetState() == FieldState.WalkNormal);
