@@ -294,8 +294,8 @@ namespace Briletro.Tests
 			Assert.Equal(10, rika.partnerFavorability);
 		}
 
-		// Job 14's deck edit: the sort button turns the skills' order (UISkillListSort; ties by id): default ↓ puts 突刺 first; on to
-		// attack ↓ (重击 40, 斩击 25, 突刺 25, 快击 10), the button showing the order's name.
+		// Job 14's deck edit: the sort button turns the skills' order (UISkillListSort; ties by id): default ↓ puts 轻击 first; on to
+		// attack ↓ (重击 40, 斩击 25, 快击 10, 轻击 5), the button showing the order's name.
 		[Fact]
 		public void SkillDeckEditSortsTheSkillsByTheChosenOrder()
 		{
@@ -320,8 +320,8 @@ namespace Briletro.Tests
 			bool named = Showing("攻击力↓") != null;
 			Play.Stop(main);
 
-			Assert.Equal("突刺 快击 重击 斩击", byIdDesc);
-			Assert.Equal("重击 斩击 突刺 快击", byAttackDesc);
+			Assert.Equal("轻击 快击 重击 斩击", byIdDesc);
+			Assert.Equal("重击 斩击 快击 轻击", byAttackDesc);
 			Assert.True(named);
 		}
 

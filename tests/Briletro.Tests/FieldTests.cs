@@ -119,10 +119,10 @@ namespace Briletro.Tests
 
 		// Walking on to the Slime flashes the battle's start effect, then starts the battle (its name and hit points over the battle
 		// screen, the side panel's menu buttons hidden until the field returns) with its panels dealt from the character's deck
-		// (Rika's first: 斩击 重击 快击, its fourth 突刺 waiting);
+		// (Rika's first: 斩击 重击 快击, its fourth 轻击 waiting);
 		// a skill of the world's it has not learned is refused (nothing happens); a skill's script runs (the camera goes where it puts
 		// it, beside the attacker; the attacker springs back from the target); a double tap on a panel acts once, and the panel then
-		// holds the deck's next (突刺) and acts again after its action; two more skills (25 + 25 + 40 against 60) beat it: the gold
+		// holds the deck's next (轻击) and acts again after its action; two more skills (25 + 5 + 40 against 60) beat it: the gold
 		// and exp come at once (20 exp: job level 2 and 5 toward level 3), the map script hears of the win (the guide's line), the
 		// field returns without the symbol, and after logout and a second sign-in the gold, level and exp won are the character's.
 		[Fact]
@@ -176,7 +176,7 @@ namespace Briletro.Tests
 			(int, int) expAgain = exp(again);
 			Play.Stop(main);
 
-			Assert.Equal((60, 60, 35, 10, 7001), (hitPoint, afterRefused, afterFirst, afterAgain, onHead));
+			Assert.Equal((60, 60, 35, 30, 7001), (hitPoint, afterRefused, afterFirst, afterAgain, onHead));
 			Assert.Equal(new[] { 1, 2, 3 }, skills);
 			Assert.Equal(4, next);
 			Assert.True(flashed >= 6, "start effect shown for " + flashed + " frames");	// its 0.2 s opening before the battle
