@@ -383,7 +383,7 @@ namespace Briletro.Tests
 		}
 
 		// Job 44: Aira challenges Rika: Rika's screen asks (the duel menu's accepting side); 是 takes both to the PvP field's duel
-		// (Aira, following, is not told Rika left; Rika's panels are her deck's).
+		// (Aira, following, is not told Rika left; Rika's panels are her deck's, a used one given the deck's next).
 		// Rika's blow reaches Aira; Aira's blows (40, 40, 25) take Rika's own 100 hit points and she loses. Back on map 1001 each
 		// is shown the other.
 		[Fact]
@@ -408,6 +408,7 @@ namespace Briletro.Tests
 			FieldLeavingEvent left = queue.PopEventPacket<FieldLeavingEvent>(EventCode.FieldLeaving);	// Aira, following Rika to the PvP field, is not told she left
 			other.Send(new BattleSelectReq(101, 2, 102, 0, 0, false, false));
 			Play.Until(main, () => pump() || battle.GetCharacterById(102)?.hitPoint == 60);
+			int next = battle.uiBattle.uiControlPanel.uiSkillPanel[0].getSkillId();
 			other.Send(new BattleSelectReq(101, 2, 102, 0, 0, false, false));
 			other.Send(new BattleSelectReq(101, 1, 102, 0, 0, false, false));
 			Play.Until(main, () => pump() || Shown().Contains("|决斗失败……|"));
@@ -424,7 +425,7 @@ namespace Briletro.Tests
 			Assert.Equal(1003, map);
 			Assert.Equal((102, 101), (blow.attackerId, blow.targetId));
 			Assert.Null(left);
-			Assert.Equal(new[] { 1, 2 }, skills);	// her deck's 斩击 重击, not her three skills
+			Assert.Equal((new[] { 1, 2, 3 }, 4), (skills, next));	// her deck's 斩击 重击 快击; the used 斩击's panel takes the deck's next 轻击
 		}
 
 		// Job 33: the bond clerk's 创建羁绊 (Rika out of the world's bond): the default name is refused, and after the alert's OK the
@@ -662,7 +663,7 @@ namespace Briletro.Tests
 		}
 
 		// Job 32: the group battle (特别任务): Rika has applied; Aira's entry forms the group (Rika's walking field opens the attend
-		// confirm, 人数 2/2), both fix and go in; Aira beats the Slime there, the battle's goal: Rika's field opens the ranking, which
+		// confirm, 人数 2/2); Aira's cancel is told to Rika (its OK back to the field), her entry again forms it; both fix and go in; Aira beats the Slime there, the battle's goal: Rika's field opens the ranking, which
 		// brings her its reward.
 		[Fact]
 		public void GroupBattleWithAnotherPlayerEndsInItsRanking()
@@ -683,6 +684,13 @@ namespace Briletro.Tests
 			Play.Until(main, () => pump() || field.GetState() == FieldState.GroupAttendConfirmMode && field.sceneList.groupFinderPopupMenu != null);
 			Play.Frames(30);
 			string confirm = Shown();
+			other.Send(new GroupFinderReq(GroupFinderOperationCode.FixGroupCancel) { MstGroupFinderId = 3 });
+			Play.Until(main, () => pump() || Shown().Contains("|其他成员取消了参加。|"));
+			Yes(() => field.sceneList.groupFinderPopupMenu, "uiPopup", 0);	// OK
+			Play.Until(main, () => pump() || field.GetState() == FieldState.WalkNormal);
+			other.Send(new GroupFinderReq(GroupFinderOperationCode.EntryGroupFinder) { MstGroupFinderId = 3 });
+			Play.Until(main, () => pump() || field.GetState() == FieldState.GroupAttendConfirmMode && field.sceneList.groupFinderPopupMenu != null);
+			Play.Frames(30);
 			ClickText("参加");
 			other.Send(new GroupFinderReq(GroupFinderOperationCode.FixGroup) { MstGroupFinderId = 3 });
 			Play.Until(main, () => pump() || field.groupFinderInfoList.IsExitFieldState() && field.GetState() == FieldState.WalkNormal);
