@@ -23,8 +23,8 @@ namespace GameServer
 		private const int PartyNotifyJoin = 1, PartyNotifyExpulsion = 2, PartyNotifyLeave = 3, PartyNotifyInvite = 5, WorldPartyId = 1;
 		private const byte ReqBondLeave = 182, ReqBondMyList = 183, ReqBondDetail = 184, ReqBondChangeActive = 185;
 		private const byte EvBondLeave = 182, EvBondMyList = 183, EvBondDetail = 184, EvBondChangeActive = 185;
-		// results of the bond answers (0 success; 2 no such bond, 3 not a member); the max number of bonds one belongs to
-		private const int BondSuccess = 0, BondNotFound = 2, BondNotMember = 3, BondAffiliationMax = 1;
+		// results of the bond answers (0 success; 2 no such bond, 3 not a member; the list's 2: in no bond); the max number of bonds one belongs to
+		private const int BondSuccess = 0, BondNotFound = 2, BondNotMember = 3, BondAffiliationMax = 1, MyListNotAffiliation = 2;
 		// the bond invite (target 0, bond 1) and its answer's results (BondInviteResponseResult); a connected player is told (BondInvite: bond
 		// 1, name 2) and answers (BondConfirm: bond 0, join 1; its result 0); a bond created (name 1; its result 1)
 		private const byte ReqBondInvite = 186, EvBondInviteResponse = 190, EvBondInvite = 186, ReqBondConfirm = 187, EvBondConfirm = 187, ReqBondCreate = 180, EvBondCreate = 180;
@@ -512,7 +512,7 @@ namespace GameServer
 						{
 							bonds.Add(BondParam(b, !_bondResting.Contains(c.originalId)));
 						}
-						events.Add(new EventBuilder(EvBondMyList).Add(0, BondSuccess).Add(1, BondAffiliationMax).Add(2, bonds.ToArray()).ToArray());
+						events.Add(new EventBuilder(EvBondMyList).Add(0, bonds.Count > 0 ? BondSuccess : MyListNotAffiliation).Add(1, BondAffiliationMax).Add(2, bonds.ToArray()).ToArray());
 						break;
 					}
 				case ReqBondDetail:
@@ -565,6 +565,12 @@ namespace GameServer
 						{
 							bond.members.Remove(target);
 							bond.leaders.Remove(target);
+							string told;
+							if (online.TryGetValue(request.GetInt(0), out told))
+							{
+								// a connected member learns he is out of the bond
+								pushes.Add((told, BondGetActive(CharacterOf(target))));
+							}
 						}
 						events.Add(new EventBuilder(EvBondExpulsion).Add(0, result).ToArray());
 						break;
@@ -674,7 +680,7 @@ namespace GameServer
 						if (result == BondSuccess)
 						{
 							BondRecord bond = BondOf(request.GetInt(0));
-							answer.Add(1, BondParam(bond, !_bondResting.Contains(c.originalId))).Add(2, (int)BondNeedZell(bond)).Add(3, 0);
+							answer.Add(1, BondParam(bond, !_bondResting.Contains(c.originalId))).Add(2, (int)BondNeedZell(bond)).Add(3, BondNeedPoint(bond));
 						}
 						events.Add(answer.ToArray());
 						break;
@@ -1423,6 +1429,22 @@ namespace GameServer
 				need += levels[i].GetInt32();
 			}
 			return need - b.zell;
+		}
+
+		/// <summary>The points the bond still needs to its next threshold (world.json bond levelPoint: the points of each, as
+		/// master bond_point), 0 past the last.</summary>
+		private static int BondNeedPoint(BondRecord b)
+		{
+			long need = 0;
+			foreach (JsonElement p in World.bond.GetProperty("levelPoint").EnumerateArray())
+			{
+				need += p.GetInt32();
+				if (b.points < need)
+				{
+					return (int)(need - b.points);
+				}
+			}
+			return 0;
 		}
 
 		private static EventBuilder BondNote(long id, World.Character by, string text)

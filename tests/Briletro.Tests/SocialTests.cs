@@ -455,7 +455,7 @@ namespace Briletro.Tests
 		}
 
 		// Job 33: Aira and Rika out of the world's bond; Aira creates one (an empty name is refused as a used one) and invites Rika:
-		// Rika's screen asks (the bond's accepting side); 是 joins her to it.
+		// Rika's screen asks (the bond's accepting side); 是 joins her to it. Aira removes her: Rika is told, her bond list says she is in none.
 		[Fact]
 		public void ConnectedPlayerInvitesToHerNewBond()
 		{
@@ -469,6 +469,13 @@ namespace Briletro.Tests
 			Yes(() => field.sceneList.bondAcceptInviteMenu, "_confirm");
 			Play.Until(main, () => Shown().Contains("|已加入羁绊“Moon”。|") && field.userData.activeBondData.activeBondID == 2);
 			bool leads = field.userData.activeBondData.IsLeader();
+			other.Send(new BondExpulsionReq(102, 2));
+			ClickText("OK");
+			Play.Until(main, () => pump() || !field.userData.activeBondData.IsActiveBond() && field.GetState() == FieldState.WalkNormal);
+			OpenCommunity(field);
+			ClickText("羁绊");
+			Click(FirstItem(Screen("SimpleButtonListMenu")));	// 切换羁绊, the only row left
+			Play.Until(main, () => Shown().Contains("|你还没有加入任何羁绊。|"));
 			other.DisconnectNow();
 			Play.Stop(main);
 
@@ -771,7 +778,7 @@ namespace Briletro.Tests
 			Assert.Contains("|Hello|", posted);
 		}
 
-		// Job 33: 扩充羁绊 shows the bond's state; 5000 typed on the number input's keypad passes the 1,000 gold held (超出上限, its
+		// Job 33: 扩充羁绊 shows the bond's state (the points to the first threshold); 5000 typed on the number input's keypad passes the 1,000 gold held (超出上限, its
 		// OK closes it: the alert lies over the keypad), 确定 and 注册 give the 1,000 through the trade window and raise its total.
 		[Fact]
 		public void BondContributionGivesGold()
@@ -798,6 +805,7 @@ namespace Briletro.Tests
 			Play.Stop(main);
 
 			Assert.Contains("|升级还需金币|1,000|", status);
+			Assert.Contains("|下一级还需点数|50|", status);
 			Assert.Contains("|超出上限|", over);
 			Assert.DoesNotContain("|超出上限|", closed);
 			Assert.Contains("|向羁绊“Dawn”捐献了1,000金币。|", done.Replace("\n", "|"));
