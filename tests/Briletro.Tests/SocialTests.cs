@@ -778,8 +778,9 @@ namespace Briletro.Tests
 			Assert.Contains("|Hello|", posted);
 		}
 
-		// Job 33: 扩充羁绊 shows the bond's state (the points to the first threshold); 5000 typed on the number input's keypad passes the 1,000 gold held (超出上限, its
-		// OK closes it: the alert lies over the keypad), 确定 and 注册 give the 1,000 through the trade window and raise its total.
+		// Job 33: 扩充羁绊 shows the bond's state (the points to its first threshold); 5000 typed on the number input's keypad passes
+		// the 1,000 gold held (超出上限, its OK closes it: the alert lies over the keypad), 确定 and 注册 give the 1,000 through the
+		// trade window and raise its total.
 		[Fact]
 		public void BondContributionGivesGold()
 		{
