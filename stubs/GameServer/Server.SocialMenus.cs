@@ -432,7 +432,7 @@ namespace GameServer
 				case ReqPartyList:
 					{
 						var members = new List<EventBuilder>();
-						foreach (string id in PartyOf(c))
+						foreach (string id in PartyOf(c).Count > 1 ? PartyOf(c) : new List<string>())
 						{
 							World.Character m = CharacterOf(id);
 							members.Add(new EventBuilder(0).Add(101, m.objectId).Add(103, m.name).Add(52, m.jobId).Add(105, m.jobLevel).Add(104, m.mapId).Add(106, 0));

@@ -63,7 +63,7 @@ namespace GameServer
 		{
 			public string id { get; set; }
 			public List<Character> characters { get; set; } = new List<Character>();
-			// the days since the account's last sign-in when the world starts (world file); then, kept while the server runs, the days
+			// the days since the account's last sign-in when the world starts (world file; none: no sign-in before); then, kept while the server runs, the days
 			// it had been away at its latest sign-in (0 once the comeback gift is granted) and that sign-in's time
 			public int daysAway { get; set; }
 			public System.DateTime lastSignIn = System.DateTime.UtcNow;
@@ -174,7 +174,7 @@ namespace GameServer
 			World world = JsonSerializer.Deserialize<World>(File.ReadAllText(path));
 			foreach (Account a in world.accounts)
 			{
-				a.lastSignIn = a.lastSignIn.AddDays(-a.daysAway);
+				a.lastSignIn = a.daysAway == 0 ? System.DateTime.MinValue : a.lastSignIn.AddDays(-a.daysAway);
 				world._nextCharacter += a.characters.Count;
 				foreach (Character c in a.characters)
 				{
@@ -265,7 +265,7 @@ namespace GameServer
 					return 0;
 				}
 				int day = a.lastSignIn.Date != now.Date ? ++a.signInDays : 0;
-				a.daysAway = (int)(now - a.lastSignIn).TotalDays;
+				a.daysAway = a.lastSignIn == System.DateTime.MinValue ? 0 : (int)(now - a.lastSignIn).TotalDays;
 				a.lastSignIn = now;
 				return day;
 			}

@@ -608,7 +608,7 @@ namespace Briletro.Tests
 		// Jobs 36, 52: the status menu's gem button opens the web shop on the gem page (past the age check) with the store's
 		// products (the web stand-in's coin list); a row and Yes buy it through the purchaser: its pay window asks the age
 		// verification (name, ID card number: one with a wrong check digit, a birth in 1800 or the region 999999 is refused, the
-		// account's verification is kept for the right one), then Alipay registers the purchase, which the billing stand-in refuses, and the page shows the
+		// account's verification is kept for the right one, an unknown account's refused), then Alipay registers the purchase, which the billing stand-in refuses, and the page shows the
 		// purchase failed, nothing paid.
 		[Fact]
 		public void GemShopFromTheGemButtonBuysAndEndsNotPaid()
@@ -639,11 +639,16 @@ namespace Briletro.Tests
 			Play.Until(main, () => Showing("购买失败：未完成支付。") != null, 60);
 			Play.Frames(2);
 			bool closed = GameObject.Find("XYPayUI(Clone)") == null;
+			string unknown = null;	// the registration as the client posts it, for an account the world does not know
+			NorbeMex.XYPay.GetInst().InitUserInfo("norvelinpf_13800000009", string.Empty, "android", "norvelinpf");
+			NorbeMex.XYPay.GetInst().SubmitAgeVerify("张三", "110101199001011237", (ok, text) => unknown = text);
+			Play.Until(main, () => unknown != null);
 			Play.Stop(main);
 
 			Assert.Equal(new[] { "60宝石", "¥6" }, shown);
 			Assert.True(verified);
 			Assert.True(closed);
+			Assert.Equal("认证未通过, 请确认信息正确", unknown);
 			Assert.Equal(gems, server.gem);
 		}
 

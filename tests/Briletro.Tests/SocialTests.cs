@@ -314,7 +314,8 @@ namespace Briletro.Tests
 		}
 
 		// Job 37: Yui (a third connection) invites Rika, who is in Aira's party: refused. Aira, out of the party, invites Rika: Rika's
-		// screen asks her to join (PartyJoinMenuMode); 是 joins Aira's party and Aira is told. Aira removes her: Rika is told (out of a party).
+		// screen asks her to join (PartyJoinMenuMode); 是 joins Aira's party and Aira is told. Aira removes her: Rika is told (out of a party), her party list
+		// then 还没有加入队伍.
 		[Fact]
 		public void ConnectedPlayerInvitesToTheParty()
 		{
@@ -337,6 +338,11 @@ namespace Briletro.Tests
 			long joined = field.userData.currentPartyId;
 			other.Send(new PartyLeaveReq(102));
 			Play.Until(main, () => pump() || field.userData.currentPartyId == 0);
+			ClickText("OK");	// 已加入队伍。
+			OpenCommunity(field);
+			ClickText("队伍");
+			Click(FirstItem(Screen("SimpleButtonListMenu")));	// 队伍成员
+			Play.Until(main, () => pump() || Texts(Screen()).Contains("还没有加入队伍"));
 			other.DisconnectNow();
 			Play.Stop(main);
 

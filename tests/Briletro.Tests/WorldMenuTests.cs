@@ -369,7 +369,7 @@ namespace Briletro.Tests
 			Assert.True(checks);
 		}
 
-		// Job 42: Yui (13800000004) last signed in the day before the world starts, her second day: her first sign-in of a day is
+		// Job 42: Yui (13800000004) signed in on two days, no last sign-in in the world file (no daysAway): her first sign-in of a day is
 		// granted the world's login bonus, delivered to her present box; once the field is entered its card shows what it gives
 		// and its stamps (card 1: the first three of ten stamped, her third day), and OK closes it to the walking field; a second
 		// sign-in that day gets none, one on the next day (her last sign-in put a day back) the bonus again, four stamped
