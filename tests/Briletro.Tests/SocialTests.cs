@@ -414,6 +414,7 @@ namespace Briletro.Tests
 			FieldLeavingEvent left = queue.PopEventPacket<FieldLeavingEvent>(EventCode.FieldLeaving);	// Aira, following Rika to the PvP field, is not told she left
 			other.Send(new BattleSelectReq(101, 2, 102, 0, 0, false, false));
 			Play.Until(main, () => pump() || battle.GetCharacterById(102)?.hitPoint == 60);
+			Play.Until(main, () => pump() || battle.uiBattle.uiControlPanel.uiSkillPanel[0].getPanelStep() == UIBattleSkillPanel.SKILLPANEL_STEP.SELECTABLE);
 			int next = battle.uiBattle.uiControlPanel.uiSkillPanel[0].getSkillId();
 			other.Send(new BattleSelectReq(101, 2, 102, 0, 0, false, false));
 			other.Send(new BattleSelectReq(101, 1, 102, 0, 0, false, false));
@@ -431,7 +432,8 @@ namespace Briletro.Tests
 			Assert.Equal(1003, map);
 			Assert.Equal((102, 101), (blow.attackerId, blow.targetId));
 			Assert.Null(left);
-			Assert.Equal((new[] { 1, 2, 3 }, 4), (skills, next));	// her deck's 斩击 重击 快击; the used 斩击's panel takes the deck's next 轻击
+			Assert.Equal(new[] { 1, 2, 3 }, skills);	// her deck's 斩击 重击 快击
+			Assert.Equal(4, next);	// the used 斩击's panel takes the deck's next 轻击
 		}
 
 		// Job 33: the bond clerk's 创建羁绊 (Rika out of the world's bond): the default name is refused, and after the alert's OK the
