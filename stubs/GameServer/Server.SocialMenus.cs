@@ -434,7 +434,8 @@ namespace GameServer
 				case ReqPartyList:
 					{
 						var members = new List<EventBuilder>();
-						foreach (string id in PartyOf(c).Count > 1 ? PartyOf(c) : new List<string>())
+						List<string> party = PartyOf(c);
+						foreach (string id in party.Count > 1 ? party : new List<string>())
 						{
 							World.Character m = CharacterOf(id);
 							members.Add(new EventBuilder(0).Add(101, m.objectId).Add(103, m.name).Add(52, m.jobId).Add(105, m.jobLevel).Add(104, m.mapId).Add(106, 0));
@@ -692,7 +693,7 @@ namespace GameServer
 						// a member gives gold (up to what he has) to the bond he is active in; enough raises its level (world.json bond levelZell)
 						Bag bag = BagOf(c);
 						int zell = Math.Min(request.GetInt(0), bag.gold);
-						BondRecord bond = _bondResting.Contains(c.originalId) ? null : BondOf(BondIdOf(c.originalId));
+						BondRecord bond = ActiveBondOf(c);
 						int result = bond == null ? LevelUpNotFound : bond.level >= World.bond.GetProperty("maxLevel").GetInt32() ? LevelUpMax : LevelUpSuccess;
 						var answer = new EventBuilder(EvBondContribution).Add(0, result);
 						if (result == LevelUpSuccess)
@@ -713,7 +714,7 @@ namespace GameServer
 					{
 						// a member gives items of his bag to the bond he is active in: their points (world.json bondPointItems, the points of one)
 						// are added to it; an item the bag lacks is refused
-						BondRecord bond = _bondResting.Contains(c.originalId) ? null : BondOf(BondIdOf(c.originalId));
+						BondRecord bond = ActiveBondOf(c);
 						var answer = new EventBuilder(EvBondDonationPoint);
 						if (bond == null)
 						{
@@ -1494,6 +1495,12 @@ namespace GameServer
 		private static int BondIdOf(string originalId)
 		{
 			return Bonds().Find(b => b.members.Contains(originalId))?.id ?? 0;
+		}
+
+		/// <summary>The bond the character is active in (null: in none, or his activity stopped).</summary>
+		private static BondRecord ActiveBondOf(World.Character c)
+		{
+			return _bondResting.Contains(c.originalId) ? null : BondOf(BondIdOf(c.originalId));
 		}
 
 		/// <summary>A bond the character created or joined (not the world's), as BondGetActive tells it: its id and the role (0 leads).</summary>
