@@ -531,12 +531,15 @@ namespace Briletro.Tests
 				if (popup.getButton(i).buttonTag == (int)mode) Play.Click(ButtonObject(popup.getButton(i)));
 		}
 
-		// The side panel's button showing text (the chat log has a 系统 tab too), once it shows
+		// The side panel's button showing text (the chat log has a 系统 tab too), once it shows and the panel stands still (a
+		// panel sliding in, as after a map's re-entry, takes no click)
 		private static void SidePanelButton(string text)
 		{
+			ImproveUISidePanelController side = ((FieldMain)Play.Get(Object.FindObjectOfType<GameMain>(), "field")).fieldContext.uiField.uiImproveSidePanel;
 			Play.Until(null, () =>
 			{
 				bool shown = false;
+				if (side.IsAnimation()) return false;
 				foreach (var t in Object.FindObjectsOfType<UnityEngine.UI.Text>())
 				{
 					bool inPanel = false;
