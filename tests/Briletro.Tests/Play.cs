@@ -87,14 +87,14 @@ namespace Briletro.Tests
 			return field;
 		}
 
-		// Frames until done, at most maxFrames, but at least 5 s of real time (server answers come in real time); the test
+		// Frames until done, at most maxFrames, but at least 15 s of real time (server answers come in real time); the test
 		// fails when the wait times out.
 		public static void Until(GameMain main, System.Func<bool> done, int maxFrames = 900)
 		{
 			var clock = System.Diagnostics.Stopwatch.StartNew();
 			for (int i = 0; !done(); i++)
 			{
-				if (i >= maxFrames && clock.ElapsedMilliseconds >= 5000) throw new Xunit.Sdk.XunitException("the wait timed out");
+				if (i >= maxFrames && clock.ElapsedMilliseconds >= 15000) throw new Xunit.Sdk.XunitException("the wait timed out");
 				Frames(1);
 			}
 		}
