@@ -319,11 +319,15 @@ namespace GameServer
 
 		/// <summary>Moves the character to the map: it leaves its field (ExitField) and the old map's connected players are told it left, then the
 		/// answer of a field entry: the entry (with the map's enter flags), the map's characters, the connected players there (who are told of
-		/// the one who came) and a rider's mount; the account following it there is not told it left.</summary>
+		/// the one who came) and a rider's mount; the account following it there is not told it left, nor are the players of the map it is on
+		/// when it enters that map again (a client takes a frame's entrants before its leavings: told both, it would lose the character).</summary>
 		private static void EnterMap(World.Character c, int mapId, List<byte[]> events, string following = null)
 		{
 			events.Add(new EventBuilder(EvExitField).ToArray());
-			TellLeaving(c, AccountOfCharacter(c.originalId), c.mapId, following);
+			if (mapId != c.mapId)
+			{
+				TellLeaving(c, AccountOfCharacter(c.originalId), c.mapId, following);
+			}
 			Traveled(c);
 			c.mapId = mapId;
 			Traveled(c);

@@ -679,7 +679,7 @@ namespace Briletro.Tests
 
 		// Job 32: the group battle (特别任务): Rika has applied; Aira's entry forms the group (Rika's walking field opens the attend
 		// confirm, 人数 2/2); Aira's cancel is told to Rika (its OK back to the field), her entry again forms it; both fix and go in; Aira beats the Slime there, the battle's goal: Rika's field opens the ranking, which
-		// brings her its reward.
+		// brings her its reward. Aira, entering the content's map 1001 from it after Rika and leaving it after her, stays on Rika's field.
 		[Fact]
 		public void GroupBattleWithAnotherPlayerEndsInItsRanking()
 		{
@@ -715,13 +715,19 @@ namespace Briletro.Tests
 			Play.Until(main, () => pump() || field.GetState() == FieldState.GroupBattleRankingMode && field.userData.inventory.bag.CheckExistCountByMstId(100001) == 6);
 			Play.Frames(10);
 			string ranking = Shown();
-			other.DisconnectNow();
+			bool during = field.fieldContext.characterManager.GetUserById(101) != null;
 			// the ranking's 关闭, the reward's 注册 and OK leave the content: no exit button, and the group finder opens again
 			ClickText("关闭");
 			ClickText("注册");
 			ClickText("OK");
 			Play.Until(main, () => field.GetState() == FieldState.WalkNormal);
 			bool exit = field.fieldContext.uiField.uiGroupFinderExitButton.button.IsActive();
+			// Aira leaves the content too (its map change to map 1001, where Rika stands)
+			other.Send(new ReplaceFieldReq(1001, Vector3.one, 0f));
+			Play.Until(main, () => pump() || queue.PopEventPacket<ReplaceFieldEvent>(EventCode.ReplaceField) != null);
+			Play.Frames(10);
+			bool after = field.fieldContext.characterManager.GetUserById(101) != null;
+			other.DisconnectNow();
 			GroupFinder(main, field);
 			Play.Until(main, () => field.sceneList.questMenu != null && Play.Get(field.sceneList.questMenu, "_groupFinderMenu") is GroupFinderMenuMain menu && Play.Get(menu, "stateId").ToString() == "Update");
 			Play.Frames(20);
@@ -735,6 +741,8 @@ namespace Briletro.Tests
 			Assert.Contains("|我方 20点|对方 10点|", ranking);
 			Assert.Contains("|Aira|20点|Rika|0点|", ranking);
 			Assert.False(exit);
+			Assert.True(during);
+			Assert.True(after);
 		}
 
 		// The group finder's list: the matched content's events only (an id of 0 passes), the fix deadline kept when none comes,
