@@ -902,10 +902,10 @@ namespace Briletro
 			if (scenes.bondAutoRecruitmentMenu != null) scenes.bondAutoRecruitmentMenu.OnRecvAutoBondInviteEvent(packet);
 		}
 
-		// 他のプレイヤーからの絆への招待: 受ける側の画面を開く
+		// 他のプレイヤーからの絆への招待: 受ける側の画面を開く (その画面で答えている間の招待は開かない)
 		public void OnRecvBondInviteEvent(BondInviteEvent packet)
 		{
-			_field.sceneDirector.AcceptInviteBondFromOPC(packet.BondID, packet.BondName);
+			if (scenes.bondAcceptInviteMenu == null) _field.sceneDirector.AcceptInviteBondFromOPC(packet.BondID, packet.BondName);
 		}
 
 		public void OnRecvBondExtendEvent(BondExtendEvent packet) { }

@@ -305,6 +305,7 @@ namespace GameServer
 				{
 					return;
 				}
+				_partyInvites.Remove(account);
 				World.Character c = World.FindCharacter(account);
 				if (c != null)
 				{

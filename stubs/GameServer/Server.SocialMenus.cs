@@ -16,7 +16,7 @@ namespace GameServer
 		private const byte ReqFriendAttract = 234, EvFriendRefusal = 242, FriendRequestAttract = 1, FriendPartnerMissing = 3, FriendAlreadyRegistered = 9;
 		private const byte FriendRequestRelation = 2, FriendRequestTalk = 3, FriendStateRefused = 0, FriendFailure = 5, TalkSpeaker = 0, TalkUnread = 1, TalkRead = 2;
 		private const byte FriendStateFollower = 2, FriendStateFollow = 3;
-		private const byte PartySuccess = 1, PartyNotFound = 2, PartyNotFoundPlayer = 3, PartyFull = 4, PartyAlreadyJoined = 5;
+		private const byte PartySuccess = 1, PartyNotFound = 2, PartyNotFoundPlayer = 3, PartyFull = 4, PartyAlreadyJoined = 5, PartyIsBusy = 6;
 		// the party invite of another player on the map (target 0), answered with its result (0); a connected player is told of it
 		// (PartyInfo: party 0, inviter 1 and 2, PartyNotifyType 3) and answers it (PartyJoin: answer 0, party 1; its result 0, inviter's name 1)
 		private const byte ReqPartyInvite = 5, EvPartyInvite = 5, ReqPartyJoin = 6, EvPartyJoin = 6, EvPartyInfo = 72, PartyCancel = 7;
@@ -141,7 +141,7 @@ namespace GameServer
 		// (by account)
 		private static List<BondRecord> _bonds;
 		private static readonly Dictionary<string, int> _bondInvites = new Dictionary<string, int>();
-		// the party invites a connected player has not answered yet (by account: the inviter's account)
+		// the party invites a connected player has not answered yet (by account: the inviter's account; gone when he answers or leaves)
 		private static readonly Dictionary<string, string> _partyInvites = new Dictionary<string, string>();
 		// the parties (original ids; the world's first, each led by its first member) as the players change them
 		private static List<List<string>> _parties;
@@ -445,12 +445,13 @@ namespace GameServer
 					}
 				case ReqPartyInvite:
 					{
-						// the server, as the other player, accepts and joins the inviter's party (one in none starts his own); one in a party is refused
+						// the server, as the other player, accepts and joins the inviter's party (one in none starts his own); one in a party is refused,
+						// a connected one asked by another invite he has not answered is busy
 						List<string> party = PartyOf(c);
 						string invited;
 						World.Character target = AskedOnMap(c, online, request.GetInt(0), out invited);
 						byte result = target == null ? PartyNotFoundPlayer : PartyOf(target).Count > 1 ? PartyAlreadyJoined
-							: party.Count >= World.party.GetProperty("max").GetInt32() ? PartyFull : PartySuccess;
+							: invited != null && _partyInvites.ContainsKey(invited) ? PartyIsBusy : party.Count >= World.party.GetProperty("max").GetInt32() ? PartyFull : PartySuccess;
 						if (result == PartySuccess && invited != null)
 						{
 							// a connected player answers the invite himself

@@ -314,7 +314,7 @@ namespace Briletro.Tests
 		}
 
 		// Job 37: Yui (a third connection) invites Rika, who is in Aira's party: refused. Aira, out of the party, invites Rika: Rika's
-		// screen asks her to join (PartyJoinMenuMode); 是 joins Aira's party and Aira is told. Aira removes her: Rika is told (out of a party), her party list
+		// screen asks her to join (PartyJoinMenuMode; Yui's invite while it asks: busy); 是 joins Aira's party and Aira is told. Aira removes her: Rika is told (out of a party), her party list
 		// then 还没有加入队伍.
 		[Fact]
 		public void ConnectedPlayerInvitesToTheParty()
@@ -326,10 +326,13 @@ namespace Briletro.Tests
 			yui.Send(new PartyInviteReq(102));
 			PartyInviteEvent refused = null;
 			Play.Until(main, () => yuiPump() || (refused = queue.PopEventPacket<PartyInviteEvent>(EventCode.PartyInvite)) != null);
-			yui.DisconnectNow();
 			other.Send(new PartyLeaveReq(101));
 			other.Send(new PartyInviteReq(102));
 			Play.Until(main, () => pump() || field.GetState() == FieldState.PartyJoinMenuMode);
+			yui.Send(new PartyInviteReq(102));
+			PartyInviteEvent busy = null;
+			Play.Until(main, () => pump() || yuiPump() || (busy = queue.PopEventPacket<PartyInviteEvent>(EventCode.PartyInvite) ?? busy)?.Result == PartyOperationResult.IsBusy);
+			yui.DisconnectNow();
 			Play.Frames(10);
 			string asked = Shown();
 			ClickText("是");
@@ -469,7 +472,7 @@ namespace Briletro.Tests
 		}
 
 		// Job 33: Aira and Rika out of the world's bond; Aira creates one (an empty name is refused as a used one) and invites Rika:
-		// Rika's screen asks (the bond's accepting side); 是 joins her to it. Aira removes her: Rika is told, her bond list says she is in none.
+		// Rika's screen asks (the bond's accepting side; a second invite opens no second one); 是 joins her to it. Aira removes her: Rika is told, her bond list says she is in none.
 		[Fact]
 		public void ConnectedPlayerInvitesToHerNewBond()
 		{
@@ -478,6 +481,7 @@ namespace Briletro.Tests
 			PeerConnection other = Aira(main, field, queue, out Func<bool> pump);
 			other.Send(new BondCreateReq(string.Empty));
 			other.Send(new BondCreateReq("Moon"));
+			other.Send(new BondInviteReq(102, 2));
 			other.Send(new BondInviteReq(102, 2));
 			Play.Until(main, () => pump() || field.GetState() == FieldState.BondAcceptInviteMode && Shown().Contains("|收到羁绊“Moon”的邀请。要加入吗？|"));
 			Yes(() => field.sceneList.bondAcceptInviteMenu, "_confirm");
