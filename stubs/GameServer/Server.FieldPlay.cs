@@ -306,6 +306,7 @@ namespace GameServer
 					return;
 				}
 				_partyInvites.Remove(account);
+				_bondInvites.Remove(account);
 				World.Character c = World.FindCharacter(account);
 				if (c != null)
 				{

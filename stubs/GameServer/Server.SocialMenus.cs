@@ -305,7 +305,7 @@ namespace GameServer
 				case ReqBondInvite:
 					{
 						// the bond's leader invites another player on the map; the server, as him, accepts and he joins; a connected player
-						// is told of it (BondInvite) and answers himself (BondConfirm)
+						// is told of it (BondInvite) and answers himself (BondConfirm) the first invite he was asked, which his screen shows
 						string invited;
 						World.Character target = AskedOnMap(c, online, request.GetInt(0), out invited);
 						BondRecord bond = BondOf(request.GetInt(1));
@@ -315,7 +315,7 @@ namespace GameServer
 							: members.Count >= World.bond.GetProperty("memberMax").GetInt32() ? InviteBondLimit : InviteSuccess;
 						if (result == InviteSuccess && invited != null)
 						{
-							_bondInvites[invited] = request.GetInt(1);
+							_bondInvites.TryAdd(invited, request.GetInt(1));
 							pushes.Add((invited, new EventBuilder(EvBondInvite).Add(1, request.GetInt(1)).Add(2, BondNameOf(request.GetInt(1))).ToArray()));
 						}
 						else if (result == InviteSuccess)
