@@ -21,7 +21,7 @@ namespace Briletro
 			_tutorialContext = tutorialContext;
 		}
 
-		// タップ位置に一番近いリーダー以外のキャラクターを対象にする。対象があれば true
+		// タップ位置に一番近いほかのプレイヤーを対象にする (同じ場所に立つパートナーや NPC は選ばない)。対象があれば true
 		public bool OnPointerClick(Vector2 position, Camera pressEventCamera)
 		{
 			if (pressEventCamera == null)
@@ -34,7 +34,7 @@ namespace Briletro
 			for (int i = 0; i < _characterManager.GetCharacterCount(); i++)
 			{
 				Character c = _characterManager.GetCharacterByIndex(i);
-				if (c == leader || Character.IsNullOrDestroy(c))
+				if (c == leader || Character.IsNullOrDestroy(c) || !c.IsPerson)
 				{
 					continue;
 				}

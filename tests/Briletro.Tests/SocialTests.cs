@@ -259,14 +259,16 @@ namespace Briletro.Tests
 		}
 
 		// Job 26: Aira asks Rika to be friends: Rika's screen tells of the follower; Rika asks back from Aira's menu (which shows
-		// Aira's mood) and both have the friend. Aira's line shows in Rika's talk with her and Rika's answer reaches Aira; Rika then
-		// removes her.
+		// Aira's mood; tapped on the start spot, where Rika's partner Lily stands too) and both have the friend. Aira's line shows
+		// in Rika's talk with her and Rika's answer reaches Aira; Rika then removes her.
 		[Fact]
 		public void ConnectedPlayersBecomeFriends()
 		{
 			FieldMain field = Play.ToField(out GameMain main);
 			var queue = new EventPacketQueue();
-			PeerConnection other = Aira(main, field, queue, out Func<bool> pump);
+			PeerConnection other = NetworkTests.OtherOnMap(queue, out Func<bool> pump);
+			other.Send(new MoveReq(Vector3.zero, 0f, MoveInterpolation.Walk));	// a step on the start spot: Rika's field shows her there
+			Play.Until(main, () => pump() || field.fieldContext.characterManager.GetUserById(101) != null);
 			other.Send(new FriendMoodChangeReq("晚上好"));
 			other.Send(new FriendAttractReq(102));
 			Play.Until(main, () => pump() || field.GetState() == FieldState.CommunityConfirmMode);
