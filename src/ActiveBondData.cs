@@ -25,6 +25,7 @@ namespace Briletro
 		{
 			activeBondID = bondId;
 			activeBondRole = role;
+			if (bondId == 0) activeBondName = "";	// 除名などで無所属になった: 名前も消す
 		}
 
 		// 脱退: 無所属に戻す

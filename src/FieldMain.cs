@@ -227,6 +227,7 @@ namespace Briletro
 		{
 			fieldContext.serverDateTime = _serverTime.GetServerDateTime();
 			UpdateNetwork();
+			groupFinderInfoList.Update(Time.deltaTime);
 			if (questAutoRunTutorial != null)
 			{
 				questAutoRunTutorial.Update();

@@ -469,7 +469,8 @@ namespace Briletro.Tests
 		}
 
 		// Job 33: Aira and Rika out of the world's bond; Aira creates one (an empty name is refused as a used one) and invites Rika:
-		// Rika's screen asks (the bond's accepting side); 是 joins her to it. Aira removes her: Rika is told, her bond list says she is in none.
+		// Rika's screen asks (the bond's accepting side); 是 joins her to it (her status names it). Aira removes her: Rika is told, her
+		// status names no bond and her bond list says she is in none.
 		[Fact]
 		public void ConnectedPlayerInvitesToHerNewBond()
 		{
@@ -483,9 +484,21 @@ namespace Briletro.Tests
 			Yes(() => field.sceneList.bondAcceptInviteMenu, "_confirm");
 			Play.Until(main, () => Shown().Contains("|已加入羁绊“Moon”。|") && field.userData.activeBondData.activeBondID == 2);
 			bool leads = field.userData.activeBondData.IsLeader();
-			other.Send(new BondExpulsionReq(102, 2));
+			// the side panel's 状态 (its bond name), closed by its 返回 once the panel stands still
+			string Status()
+			{
+				Play.StatusMenu(main, field);
+				Play.Until(main, () => pump() || !field.fieldContext.uiField.uiImproveSidePanel.IsAnimation());
+				string shown = Shown();
+				Play.ClickText("返回");
+				Play.Until(main, () => pump() || field.GetState() == FieldState.WalkNormal);
+				return shown;
+			}
 			ClickText("OK");
-			Play.Until(main, () => pump() || !field.userData.activeBondData.IsActiveBond() && field.GetState() == FieldState.WalkNormal);
+			string named = Status();
+			other.Send(new BondExpulsionReq(102, 2));
+			Play.Until(main, () => pump() || !field.userData.activeBondData.IsActiveBond());
+			string status = Status();
 			OpenCommunity(field);
 			ClickText("羁绊");
 			Click(FirstItem(Screen("SimpleButtonListMenu")));	// 切换羁绊, the only row left
@@ -495,6 +508,8 @@ namespace Briletro.Tests
 
 			Assert.Equal(BondCreateEvent.BondCreateResult.ERROR_EXISTS, queue.PopEventPacket<BondCreateEvent>(EventCode.BondCreate).Result);
 			Assert.False(leads);
+			Assert.Contains("|Moon|", named);
+			Assert.DoesNotContain("|Moon|", status);
 		}
 
 		static FriendParameter Friend(int friendId, int partnerId, FriendState state, int day, int unread = 0)
@@ -834,16 +849,33 @@ namespace Briletro.Tests
 			Assert.Equal(0, gold);
 		}
 
-		// Job 32: a pending entry (暮色遗迹: one other waiting) shows the field's state panel; its tap cancels the entry.
+		// Job 32: 晨曦洞窟's group formed, the confirm's 取消 refuses a new entry for 60 s; then a pending entry (暮色遗迹: one other
+		// waiting) shows the field's state panel; its tap cancels the entry.
 		[Fact]
 		public void GroupFinderPendingEntryCancelsFromTheFieldPanel()
 		{
 			FieldMain field = ToGroupFinder(out GameMain main);
-			Play.Until(main, () => field.sceneList.questMenu != null && Play.Get(field.sceneList.questMenu, "_groupFinderMenu") is GroupFinderMenuMain menu && Play.Get(menu, "stateId").ToString() == "Update");
+			Func<object> menu = () => Play.Get(field.sceneList.questMenu, "_groupFinderMenu");
+			Func<bool> listed = () => field.sceneList.questMenu != null && menu() is GroupFinderMenuMain m && Play.Get(m, "stateId").ToString() == "Update";
+			Play.Until(main, listed);
+			Play.Frames(20);
+			ClickText("参加");
+			Yes(menu, "uiPopup", 0);	// OK
+			Play.Until(main, () => field.GetState() == FieldState.GroupAttendConfirmMode && field.sceneList.groupFinderPopupMenu != null);
+			Play.Frames(30);
+			ClickText("取消");
+			Yes(() => field.sceneList.groupFinderPopupMenu, "uiPopup", 0);	// 已取消参加。's OK
+			Play.Until(main, () => field.GetState() == FieldState.WalkNormal);
+			GroupFinder(main, field);
+			Play.Until(main, listed);
 			Play.Frames(20);
 			Click(Array.Find(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "暮色遗迹").gameObject);	// its list row
 			ClickText("参加");
-			Yes(() => Play.Get(field.sceneList.questMenu, "_groupFinderMenu"), "uiPopup", 0);	// OK
+			string refused = Shown();
+			Yes(menu, "uiPopup", 0);	// OK
+			Play.Frames(1800);	// 60 s
+			ClickText("参加");
+			Yes(menu, "uiPopup", 0);	// OK
 			UIGroupFinderStateInfo info = field.fieldContext.uiField.uiGroupFinderStateInfo;
 			Play.Until(main, () => info.IsActive() && field.GetState() == FieldState.WalkNormal);
 			Play.Frames(10);
@@ -855,6 +887,7 @@ namespace Briletro.Tests
 			bool active = info.IsActive();
 			Play.Stop(main);
 
+			Assert.Contains("|取消参加后一段时间内不能再次申请。|", refused);
 			Assert.Contains("|暮色遗迹  人数 2/4|", panel);
 			Assert.Contains("|已取消参加申请。|", cancelled);
 			Assert.False(active);
