@@ -912,6 +912,7 @@ namespace Briletro
 		public void OnRecvBondGetActiveEvent(BondGetActiveEvent packet)
 		{
 			_field.userData.activeBondData.Set(packet.BondID, packet.Role);
+			_field.userData.receivedActiveBondName = false;	// 絆が変わった: 名前は次に状態を開くとき取り直す
 		}
 		public void OnRecvBondBuffListEvent(BondBuffListEvent packet) { }
 		public void OnRecvBondApplicationEvent(BondApplicationEvent packet) { }

@@ -475,7 +475,7 @@ namespace Briletro.Tests
 
 		// Job 33: Aira and Rika out of the world's bond; Aira creates one (an empty name is refused as a used one) and invites Rika:
 		// Rika's screen asks (the bond's accepting side; a second invite opens no second one); 是 joins her to it (her status names
-		// it). Aira removes her: Rika is told, her status names no bond and her bond list says she is in none.
+		// it). Aira removes her: Rika is told, her status names no bond and her bond list says she is in none; invited again, her status names it.
 		[Fact]
 		public void ConnectedPlayerInvitesToHerNewBond()
 		{
@@ -509,6 +509,16 @@ namespace Briletro.Tests
 			ClickText("羁绊");
 			Click(FirstItem(Screen("SimpleButtonListMenu")));	// 切换羁绊, the only row left
 			Play.Until(main, () => Shown().Contains("|你还没有加入任何羁绊。|"));
+			ClickText("OK");
+			Play.Until(main, () => pump() || !field.fieldContext.uiField.uiImproveSidePanel.IsAnimation());
+			ClickText("关闭");
+			Play.Until(main, () => pump() || field.GetState() == FieldState.WalkNormal);
+			other.Send(new BondInviteReq(102, 2));	// invited again
+			Play.Until(main, () => pump() || field.GetState() == FieldState.BondAcceptInviteMode);
+			Yes(() => field.sceneList.bondAcceptInviteMenu, "_confirm");
+			Play.Until(main, () => Shown().Contains("|已加入羁绊“Moon”。|") && field.userData.activeBondData.activeBondID == 2);
+			ClickText("OK");
+			string again = Status();
 			other.DisconnectNow();
 			Play.Stop(main);
 
@@ -516,6 +526,7 @@ namespace Briletro.Tests
 			Assert.False(leads);
 			Assert.Contains("|Moon|", named);
 			Assert.DoesNotContain("|Moon|", status);
+			Assert.Contains("|Moon|", again);
 		}
 
 		static FriendParameter Friend(int friendId, int partnerId, FriendState state, int day, int unread = 0)
