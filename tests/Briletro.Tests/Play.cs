@@ -158,6 +158,29 @@ namespace Briletro.Tests
 			Until(main, () => field.sceneList.statusMenu != null && Get(field.sceneList.statusMenu, "_state").ToString() == "Update");
 		}
 
+		// The side panel's button showing text (the chat log has a 系统 tab too), once it shows and the panel stands still (a
+		// panel sliding in, as after a map's re-entry, takes no click)
+		public static void SidePanelButton(string text)
+		{
+			ImproveUISidePanelController side = ((FieldMain)Get(Object.FindObjectOfType<GameMain>(), "field")).fieldContext.uiField.uiImproveSidePanel;
+			Until(null, () =>
+			{
+				bool shown = false;
+				if (side.IsAnimation()) return false;
+				foreach (var t in Object.FindObjectsOfType<UnityEngine.UI.Text>())
+				{
+					bool inPanel = false;
+					for (Transform p = t.transform; p != null; p = p.parent) inPanel |= p.name == "SidePanelController";
+					if (t.gameObject.activeInHierarchy && t.text == text && inPanel)
+					{
+						Click(t.transform.parent.GetChild(2).gameObject);
+						shown = true;
+					}
+				}
+				return shown;
+			});
+		}
+
 		// The status menu taking input again after a click: the dresser's list from the server, a row's preview loaded.
 		public static void UntilStatusMenuReady(GameMain main, FieldMain field)
 		{

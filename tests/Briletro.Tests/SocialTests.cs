@@ -490,13 +490,12 @@ namespace Briletro.Tests
 			Yes(() => field.sceneList.bondAcceptInviteMenu, "_confirm");
 			Play.Until(main, () => Shown().Contains("|已加入羁绊“Moon”。|") && field.userData.activeBondData.activeBondID == 2);
 			bool leads = field.userData.activeBondData.IsLeader();
-			// the side panel's 状态 (its bond name), closed by its 返回 once the panel stands still
+			// the side panel's 状态 (its bond name), closed by its 返回
 			string Status()
 			{
 				Play.StatusMenu(main, field);
-				Play.Until(main, () => pump() || !field.fieldContext.uiField.uiImproveSidePanel.IsAnimation());
 				string shown = Shown();
-				Play.ClickText("返回");
+				Play.SidePanelButton("返回");
 				Play.Until(main, () => pump() || field.GetState() == FieldState.WalkNormal);
 				return shown;
 			}
@@ -510,8 +509,7 @@ namespace Briletro.Tests
 			Click(FirstItem(Screen("SimpleButtonListMenu")));	// 切换羁绊, the only row left
 			Play.Until(main, () => Shown().Contains("|你还没有加入任何羁绊。|"));
 			ClickText("OK");
-			Play.Until(main, () => pump() || !field.fieldContext.uiField.uiImproveSidePanel.IsAnimation());
-			ClickText("关闭");
+			Play.SidePanelButton("关闭");
 			Play.Until(main, () => pump() || field.GetState() == FieldState.WalkNormal);
 			other.Send(new BondInviteReq(102, 2));	// invited again
 			Play.Until(main, () => pump() || field.GetState() == FieldState.BondAcceptInviteMode);

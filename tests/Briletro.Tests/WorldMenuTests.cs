@@ -264,7 +264,7 @@ namespace Briletro.Tests
 			System.IO.Directory.Delete(System.IO.Path.Combine(EngineLoop.DataFolder, "DCIM"), true);
 			System.IO.File.WriteAllText(System.IO.Path.Combine(EngineLoop.DataFolder, "DCIM"), "");
 			Play.Frames(20);
-			SidePanelButton("系统");	// the side panel is back on the page the menu was opened from
+			Play.SidePanelButton("系统");	// the side panel is back on the page the menu was opened from
 			Play.Frames(20);
 			Play.Click(Row("截图"));
 			Play.Until(main, () => Row("截图保存失败。") != null, 60);
@@ -286,7 +286,7 @@ namespace Briletro.Tests
 			Play.Frames(30);
 			Play.ClickText("3D显示");
 			Play.Frames(5);
-			SidePanelButton("返回");
+			Play.SidePanelButton("返回");
 			Play.Until(main, () => field.GetState() == FieldState.SystemMenuMode, 60);
 			Play.Frames(20);
 			CloseSystemMenu(main, field);
@@ -325,13 +325,13 @@ namespace Briletro.Tests
 			Play.Click((LegacyUIRawImageButton)Play.Get(window, "_closeButton"));
 			Play.Frames(30);
 			bool shown = Row("不显示") != null;
-			SidePanelButton("声音");
+			Play.SidePanelButton("声音");
 			Play.Frames(20);
 			Play.Click(Row("背景音乐"));
 			Play.Frames(20);
 			Play.Click(((Component)Play.Get(window, "_slider")).gameObject);
 			Play.Frames(5);
-			SidePanelButton("返回");
+			Play.SidePanelButton("返回");
 			Play.Until(main, () => config.IsFinished(), 60);
 			var saved = new ConfigData();
 			saved.LoadBinary(System.IO.File.ReadAllBytes(FileIO.GetDevicePath(FileDevice.Media) + "config.dat"));
@@ -477,13 +477,13 @@ namespace Briletro.Tests
 			Play.Until(main, () => field.userData.channelType == SoloMode.Solo && field.GetState() == FieldState.WalkNormal, 120);
 			SoloMode mode = field.userData.channelType;
 			bool benoGone = GameObject.Find("Beno") == null;
-			SidePanelButton("关闭");	// the side panel's page the menu was opened from
+			Play.SidePanelButton("关闭");	// the side panel's page the menu was opened from
 			string[] after = ModeChoices(field);
 			PickMode(field, SystemMenuMain.ChangeModeResult.Bond);
 			Play.Until(main, () => field.userData.channelType == SoloMode.Bond && field.GetState() == FieldState.WalkNormal, 120);
 			Play.Frames(10);
 			bool benoApart = GameObject.Find("Beno") == null;
-			SidePanelButton("关闭");
+			Play.SidePanelButton("关闭");
 			ModeChoices(field);
 			PickMode(field, SystemMenuMain.ChangeModeResult.None);
 			Play.Frames(10);
@@ -503,7 +503,7 @@ namespace Briletro.Tests
 		{
 			Play.SideMenu(field, "其他");
 			Play.Frames(20);
-			SidePanelButton("系统");
+			Play.SidePanelButton("系统");
 			Play.Frames(20);
 		}
 
@@ -529,29 +529,6 @@ namespace Briletro.Tests
 			var popup = (UIPopupWindow)Play.Get(field.sceneList.systemMenu, "_modePopup");
 			for (int i = 0; i < popup.getCommandMax(); i++)
 				if (popup.getButton(i).buttonTag == (int)mode) Play.Click(ButtonObject(popup.getButton(i)));
-		}
-
-		// The side panel's button showing text (the chat log has a 系统 tab too), once it shows and the panel stands still (a
-		// panel sliding in, as after a map's re-entry, takes no click)
-		private static void SidePanelButton(string text)
-		{
-			ImproveUISidePanelController side = ((FieldMain)Play.Get(Object.FindObjectOfType<GameMain>(), "field")).fieldContext.uiField.uiImproveSidePanel;
-			Play.Until(null, () =>
-			{
-				bool shown = false;
-				if (side.IsAnimation()) return false;
-				foreach (var t in Object.FindObjectsOfType<UnityEngine.UI.Text>())
-				{
-					bool inPanel = false;
-					for (Transform p = t.transform; p != null; p = p.parent) inPanel |= p.name == "SidePanelController";
-					if (t.gameObject.activeInHierarchy && t.text == text && inPanel)
-					{
-						Play.Click(t.transform.parent.GetChild(2).gameObject);
-						shown = true;
-					}
-				}
-				return shown;
-			});
 		}
 
 		// The talk balloon open now (its window breaks the lines)
