@@ -159,6 +159,8 @@ namespace GameServer
 			public byte state;
 			public int members;
 			public long fixBy;
+			// the connected players the entry was counted with (original ids, its own included): when formed, the group that goes in
+			public List<string> group;
 			public bool inContent, rewarded;
 			public int points;
 		}
@@ -619,15 +621,15 @@ namespace GameServer
 					}
 				case ReqAutoBondApplication:
 					{
-						// a player in no bond asks for one: the world's bond invites him when it recruits on its own, else he waits as its applicant
-						BondRecord bond = WorldBond();
-						int bondId = bond.id;
+						// a player in no bond asks for one: a bond that recruits on its own and has room invites him, else he waits as the world's bond's applicant
+						BondRecord bond = Bonds().Find(b => b.autoInvite && b.members.Count < World.bond.GetProperty("memberMax").GetInt32());
+						int bondId = bond?.id ?? 0;
 						var answer = new EventBuilder(EvAutoBondInvite);
 						if (BondIdOf(c.originalId) != 0)
 						{
 							answer.Add(1, ApplicationBondLimit);
 						}
-						else if (bond.autoInvite && bond.members.Count < World.bond.GetProperty("memberMax").GetInt32())
+						else if (bond != null)
 						{
 							_bondInvites[account] = bondId;
 							answer.Add(1, ApplicationSuccess).Add(2, new[] { new EventBuilder(0).Add(1, bondId).Add(2, 0).Add(3, new EventBuilder(0).Add(230, DateTime.UtcNow.Ticks))
@@ -635,7 +637,10 @@ namespace GameServer
 						}
 						else
 						{
-							bond.applicants.Add(c.originalId);
+							if (!WorldBond().applicants.Contains(c.originalId))
+							{
+								WorldBond().applicants.Add(c.originalId);
+							}
 							answer.Add(1, ApplicationNotRecruited);
 						}
 						events.Add(answer.ToArray());
@@ -1066,16 +1071,17 @@ namespace GameServer
 				JsonElement content = World.Table("groupFinders").FirstOrDefault(g => Int(g, "id") == contentId);
 				if (content.ValueKind == JsonValueKind.Object)
 				{
-					// the connected players who applied before count with the world's: when the group is formed they are told too
-					List<string> group = GroupOf(contentId);
+					// the connected players still waiting (not in a formed group; the first ones, as many as it needs) count with the world's:
+					// when the group is formed they are told too
+					List<string> group = GroupOf(contentId).FindAll(id => _groupEntries[id].state == GfNone).Take(Int(content, "players") - Int(content, "waiting") - 1).ToList();
 					int members = Int(content, "waiting") + group.Count + 1;
 					_groupEntries[c.originalId] = entry = new GroupEntry { content = content, members = members, state = members >= Int(content, "players") ? GfSelectionFix : GfNone,
-						fixBy = DateTime.UtcNow.AddSeconds(GfFixSeconds).Ticks };
+						fixBy = DateTime.UtcNow.AddSeconds(GfFixSeconds).Ticks, group = new List<string>(group) { c.originalId } };
 					result = GfChangeWaitMatching;
 					foreach (string id in entry.state == GfSelectionFix ? group : new List<string>())
 					{
 						GroupEntry other = _groupEntries[id];
-						(other.state, other.members, other.fixBy) = (GfSelectionFix, members, entry.fixBy);
+						(other.state, other.members, other.fixBy, other.group) = (GfSelectionFix, members, entry.fixBy, entry.group);
 						pushes.Add((AccountOfCharacter(id), GroupFinderEvent(GfEntry, contentId, GfChangeWaitMatching, other)));
 					}
 				}
@@ -1084,7 +1090,7 @@ namespace GameServer
 			{
 				_groupEntries.Remove(c.originalId);
 				// a formed group's others are told (one fewer, waiting again)
-				foreach (string id in entry.state != GfNone ? GroupOf(contentId) : new List<string>())
+				foreach (string id in entry.state != GfNone ? entry.group.FindAll(id => id != c.originalId) : new List<string>())
 				{
 					GroupEntry other = _groupEntries[id];
 					(other.state, other.members) = (GfNone, entry.members - 1);
@@ -1104,11 +1110,10 @@ namespace GameServer
 				result = GfChangeEnterField;
 			}
 			events.Add(GroupFinderEvent(op, contentId, result, entry));
-			List<string> fixing = GroupOf(contentId);
-			if (op == GfFix && result == GfChangeEnterField && fixing.TrueForAll(id => _groupEntries[id].state == GfWaitingOther))
+			if (op == GfFix && result == GfChangeEnterField && entry.group.TrueForAll(id => _groupEntries[id].state == GfWaitingOther))
 			{
-				// the others have fixed theirs (the world's players at once): the group leaves the field for the content
-				foreach (string id in fixing)
+				// the others in its group have fixed theirs (the world's players at once): the group leaves the field for the content
+				foreach (string id in entry.group)
 				{
 					_groupEntries[id].state = GfExitField;
 					if (id != c.originalId)

@@ -475,7 +475,8 @@ namespace Briletro.Tests
 
 		// Job 33: Aira and Rika out of the world's bond; Aira creates one (an empty name is refused as a used one) and invites Rika:
 		// Rika's screen asks (the bond's accepting side; a second invite opens no second one); 是 joins her to it (her status names
-		// it). Aira removes her: Rika is told, her status names no bond and her bond list says she is in none; invited again, her status names it.
+		// it). Aira removes her: Rika is told, her status names no bond and her bond list says she is in none; Aira's Moon recruiting on
+		// its own, the Recruiter offers it to Rika, who joins it again: her status names it.
 		[Fact]
 		public void ConnectedPlayerInvitesToHerNewBond()
 		{
@@ -511,10 +512,17 @@ namespace Briletro.Tests
 			ClickText("OK");
 			Play.SidePanelButton("关闭");
 			Play.Until(main, () => pump() || field.GetState() == FieldState.WalkNormal);
-			other.Send(new BondInviteReq(102, 2));	// invited again
-			Play.Until(main, () => pump() || field.GetState() == FieldState.BondAcceptInviteMode);
-			Yes(() => field.sceneList.bondAcceptInviteMenu, "_confirm");
-			Play.Until(main, () => Shown().Contains("|已加入羁绊“Moon”。|") && field.userData.activeBondData.activeBondID == 2);
+			other.Send(new AutoBondModeChangeReq(2, AutoBondModeChangeType.AutoInviteOn));
+			Play.Until(main, () => pump() || queue.PopEventPacket<BondRecruitmentEvent>(EventCode.BondRecruitment) != null);
+			Play.Walk('a', 180);	// to the Recruiter: Moon recruits on its own
+			Play.Click(GameObject.Find("FieldTouchPanel"));
+			Play.Until(main, () => Shown().Contains("|要寻找正在招募成员的羁绊吗？|"));
+			Play.Frames(10);
+			ClickText("是");
+			Play.Until(main, () => Shown().Contains("|羁绊“Moon”邀请你加入：|"));
+			Play.Frames(10);
+			ClickText("是");
+			Play.Until(main, () => Shown().Contains("|已加入羁绊。|") && field.userData.activeBondData.activeBondID == 2);
 			ClickText("OK");
 			string again = Status();
 			other.DisconnectNow();
@@ -708,7 +716,8 @@ namespace Briletro.Tests
 		}
 
 		// Job 32: the group battle (特别任务): Rika has applied; Aira's entry forms the group (Rika's walking field opens the attend
-		// confirm, 人数 2/2); Aira's cancel is told to Rika (its OK back to the field), her entry again forms it; both fix and go in; Aira beats the Slime there, the battle's goal: Rika's field opens the ranking, which
+		// confirm, 人数 2/2); Aira's cancel is told to Rika (its OK back to the field), her entry again forms it; Yui's entry then
+		// waits for the next group (人数 1/2), and Rika and Aira fix and go in; Aira beats the Slime there, the battle's goal: Rika's field opens the ranking, which
 		// brings her its reward. Aira, entering the content's map 1001 from it after Rika and leaving it after her, stays on Rika's field.
 		[Fact]
 		public void GroupBattleWithAnotherPlayerEndsInItsRanking()
@@ -735,6 +744,11 @@ namespace Briletro.Tests
 			Play.Until(main, () => pump() || field.GetState() == FieldState.WalkNormal);
 			other.Send(new GroupFinderReq(GroupFinderOperationCode.EntryGroupFinder) { MstGroupFinderId = 3 });
 			Play.Until(main, () => pump() || field.GetState() == FieldState.GroupAttendConfirmMode && field.sceneList.groupFinderPopupMenu != null);
+			var later = new EventPacketQueue();
+			PeerConnection yui = NetworkTests.OtherOnMap(later, out Func<bool> yuiPump, "norvelinpf_13800000004");
+			yui.Send(new GroupFinderReq(GroupFinderOperationCode.EntryGroupFinder) { MstGroupFinderId = 3 });
+			GroupFinderEvent waiting = null;
+			Play.Until(main, () => yuiPump() || (waiting = later.PopEventPacket<GroupFinderEvent>(EventCode.GroupFinderMatching)) != null);
 			Play.Frames(30);
 			ClickText("参加");
 			other.Send(new GroupFinderReq(GroupFinderOperationCode.FixGroup) { MstGroupFinderId = 3 });
@@ -758,6 +772,7 @@ namespace Briletro.Tests
 			Play.Frames(10);
 			bool after = field.fieldContext.characterManager.GetUserById(101) != null;
 			other.DisconnectNow();
+			yui.DisconnectNow();
 			GroupFinder(main, field);
 			Play.Until(main, () => field.sceneList.questMenu != null && Play.Get(field.sceneList.questMenu, "_groupFinderMenu") is GroupFinderMenuMain menu && Play.Get(menu, "stateId").ToString() == "Update");
 			Play.Frames(20);
@@ -767,6 +782,7 @@ namespace Briletro.Tests
 
 			Assert.Contains("|人数 2/2|", confirm);
 			Assert.DoesNotContain("1/2", confirm);
+			Assert.Equal(1, waiting.Member);
 			Assert.Contains("|殿堂对抗战排名|", ranking);
 			Assert.Contains("|我方 20点|对方 10点|", ranking);
 			Assert.Contains("|Aira|20点|Rika|0点|", ranking);
