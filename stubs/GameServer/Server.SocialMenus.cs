@@ -1176,7 +1176,7 @@ namespace GameServer
 		/// <summary>The group gone in to the entry's content (original ids).</summary>
 		private static List<string> GroupIn(GroupEntry entry)
 		{
-			return _groupEntries.Where(x => x.Value.inContent && Int(x.Value.content, "id") == Int(entry.content, "id")).Select(x => x.Key).ToList();
+			return _groupEntries.Where(x => x.Value.inContent && x.Value.group == entry.group).Select(x => x.Key).ToList();
 		}
 
 		/// <summary>The group's points.</summary>
