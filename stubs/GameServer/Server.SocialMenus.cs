@@ -623,7 +623,6 @@ namespace GameServer
 					{
 						// a player in no bond asks for one: a bond that recruits on its own and has room invites him, else he waits as the world's bond's applicant
 						BondRecord bond = Bonds().Find(b => b.autoInvite && b.members.Count < World.bond.GetProperty("memberMax").GetInt32());
-						int bondId = bond?.id ?? 0;
 						var answer = new EventBuilder(EvAutoBondInvite);
 						if (BondIdOf(c.originalId) != 0)
 						{
@@ -631,8 +630,8 @@ namespace GameServer
 						}
 						else if (bond != null)
 						{
-							_bondInvites[account] = bondId;
-							answer.Add(1, ApplicationSuccess).Add(2, new[] { new EventBuilder(0).Add(1, bondId).Add(2, 0).Add(3, new EventBuilder(0).Add(230, DateTime.UtcNow.Ticks))
+							_bondInvites[account] = bond.id;
+							answer.Add(1, ApplicationSuccess).Add(2, new[] { new EventBuilder(0).Add(1, bond.id).Add(2, 0).Add(3, new EventBuilder(0).Add(230, DateTime.UtcNow.Ticks))
 								.Add(4, bond.name).Add(5, string.Empty) });
 						}
 						else
