@@ -307,6 +307,7 @@ namespace GameServer
 				}
 				_partyInvites.Remove(account);
 				_bondInvites.Remove(account);
+				_bondOffers.Remove(account);
 				World.Character c = World.FindCharacter(account);
 				if (c != null)
 				{

@@ -137,10 +137,11 @@ namespace GameServer
 			public bool autoInvite;
 			public List<string> applicants = new List<string>();
 		}
-		// the bonds (the world's first, then those the players created, ids after it), and the bonds a connected player was invited to
-		// (by account)
+		// the bonds (the world's first, then those the players created, ids after it), the bonds a connected player was invited to
+		// (by account), and the bond the Recruiter offered him (a 否 to it sends nothing, so it stays apart from the invites)
 		private static List<BondRecord> _bonds;
 		private static readonly Dictionary<string, int> _bondInvites = new Dictionary<string, int>();
+		private static readonly Dictionary<string, int> _bondOffers = new Dictionary<string, int>();
 		// the party invites a connected player has not answered yet (by account: the inviter's account; gone when he answers or leaves)
 		private static readonly Dictionary<string, string> _partyInvites = new Dictionary<string, string>();
 		// the parties (original ids; the world's first, each led by its first member) as the players change them
@@ -331,7 +332,8 @@ namespace GameServer
 					{
 						// the invited player's answer (or one offered a bond that recruits on its own): joined, he is active in it
 						int bondId = request.GetInt(0), invitedTo;
-						List<string> members = _bondInvites.Remove(account, out invitedTo) && invitedTo == bondId ? MembersOf(bondId) : null;
+						bool asked = _bondInvites.TryGetValue(account, out invitedTo) && invitedTo == bondId ? _bondInvites.Remove(account) : _bondOffers.Remove(account, out invitedTo) && invitedTo == bondId;
+						List<string> members = asked ? MembersOf(bondId) : null;
 						int result = members == null ? ConfirmServerBusy : !request.Get(1, false) ? ConfirmCancel : BondIdOf(c.originalId) != 0 ? ConfirmMyLimit
 							: members.Count >= World.bond.GetProperty("memberMax").GetInt32() ? ConfirmBondLimit : ConfirmSuccess;
 						events.Add(new EventBuilder(EvBondConfirm).Add(0, result).ToArray());
@@ -630,7 +632,7 @@ namespace GameServer
 						}
 						else if (bond != null)
 						{
-							_bondInvites[account] = bond.id;
+							_bondOffers[account] = bond.id;
 							answer.Add(1, ApplicationSuccess).Add(2, new[] { new EventBuilder(0).Add(1, bond.id).Add(2, 0).Add(3, new EventBuilder(0).Add(230, DateTime.UtcNow.Ticks))
 								.Add(4, bond.name).Add(5, string.Empty) });
 						}
@@ -1406,6 +1408,7 @@ namespace GameServer
 				_partyInvites.Clear();
 				_duelAsks.Clear();
 				_bondInvites.Clear();
+				_bondOffers.Clear();
 				_parties = null;
 				_bonds = null;
 				_bondResting.Clear();

@@ -473,8 +473,8 @@ namespace Briletro.Tests
 			Assert.Contains("|请输入羁绊的名字。|新羁绊|", again);
 		}
 
-		// Job 33: Aira and Rika out of the world's bond; Aira creates one (an empty name is refused as a used one) and invites Rika:
-		// Rika's screen asks (the bond's accepting side; a second invite opens no second one); 是 joins her to it (her status names
+		// Job 33: Aira and Rika out of the world's bond; Aira creates one (an empty name is refused as a used one); Rika answers 否 to
+		// the Recruiter's offer of Yui's Sun, then Aira invites her: Rika's screen asks (the bond's accepting side; a second invite opens no second one); 是 joins her to it (her status names
 		// it). Aira removes her: Rika is told, her status names no bond and her bond list says she is in none; Aira's Moon recruiting on
 		// its own, the Recruiter offers it to Rika, who joins it again: her status names it.
 		[Fact]
@@ -485,6 +485,25 @@ namespace Briletro.Tests
 			PeerConnection other = Aira(main, field, queue, out Func<bool> pump);
 			other.Send(new BondCreateReq(string.Empty));
 			other.Send(new BondCreateReq("Moon"));
+			Play.Until(main, () => pump() || queue.PopEventPacket<BondGetActiveEvent>(EventCode.BondGetActive) != null);
+			var yuiQueue = new EventPacketQueue();
+			PeerConnection yui = NetworkTests.OtherOnMap(yuiQueue, out Func<bool> yuiPump, "norvelinpf_13800000004");
+			yui.Send(new BondCreateReq("Sun"));
+			yui.Send(new AutoBondModeChangeReq(3, AutoBondModeChangeType.AutoInviteOn));
+			Play.Until(main, () => yuiPump() || yuiQueue.PopEventPacket<BondRecruitmentEvent>(EventCode.BondRecruitment) != null);
+			Play.Walk('a', 180);	// to the Recruiter: Yui's Sun recruits on its own; she answers 否 to its offer, then Aira invites her to Moon
+			void Recruiter(string bond, string answer)
+			{
+				Play.Click(GameObject.Find("FieldTouchPanel"));
+				Play.Until(main, () => Shown().Contains("|要寻找正在招募成员的羁绊吗？|"));
+				Play.Frames(10);
+				ClickText("是");
+				Play.Until(main, () => Shown().Contains("|羁绊“" + bond + "”邀请你加入：|"));
+				Play.Frames(10);
+				ClickText(answer);
+			}
+			Recruiter("Sun", "否");
+			Play.Until(main, () => pump() || field.GetState() == FieldState.WalkNormal);
 			other.Send(new BondInviteReq(102, 2));
 			other.Send(new BondInviteReq(102, 2));
 			Play.Until(main, () => pump() || field.GetState() == FieldState.BondAcceptInviteMode && Shown().Contains("|收到羁绊“Moon”的邀请。要加入吗？|"));
@@ -514,18 +533,12 @@ namespace Briletro.Tests
 			Play.Until(main, () => pump() || field.GetState() == FieldState.WalkNormal);
 			other.Send(new AutoBondModeChangeReq(2, AutoBondModeChangeType.AutoInviteOn));
 			Play.Until(main, () => pump() || queue.PopEventPacket<BondRecruitmentEvent>(EventCode.BondRecruitment) != null);
-			Play.Walk('a', 180);	// to the Recruiter: Moon recruits on its own
-			Play.Click(GameObject.Find("FieldTouchPanel"));
-			Play.Until(main, () => Shown().Contains("|要寻找正在招募成员的羁绊吗？|"));
-			Play.Frames(10);
-			ClickText("是");
-			Play.Until(main, () => Shown().Contains("|羁绊“Moon”邀请你加入：|"));
-			Play.Frames(10);
-			ClickText("是");
+			Recruiter("Moon", "是");
 			Play.Until(main, () => Shown().Contains("|已加入羁绊。|") && field.userData.activeBondData.activeBondID == 2);
 			ClickText("OK");
 			string again = Status();
 			other.DisconnectNow();
+			yui.DisconnectNow();
 			Play.Stop(main);
 
 			Assert.Equal(BondCreateEvent.BondCreateResult.ERROR_EXISTS, queue.PopEventPacket<BondCreateEvent>(EventCode.BondCreate).Result);
