@@ -248,12 +248,12 @@ namespace Briletro.Tests
 			Assert.Equal(FieldState.WalkNormal, state);
 		}
 
-		// Another connected player (Aira, on a second connection) steps beside Rika, once Rika's field shows her.
-		internal static PeerConnection Aira(GameMain main, FieldMain field, EventPacketQueue queue, out Func<bool> pump)
+		// Another connected player (Aira, on a second connection) steps beside Rika (or to the spot given), once Rika's field shows her.
+		internal static PeerConnection Aira(GameMain main, FieldMain field, EventPacketQueue queue, out Func<bool> pump, Vector3? at = null)
 		{
 			PeerConnection other = NetworkTests.OtherOnMap(queue, out pump);
 			Func<bool> step = pump;
-			other.Send(new MoveReq(new Vector3(1f, 0f, 1f), 0f, MoveInterpolation.Walk));
+			other.Send(new MoveReq(at ?? new Vector3(1f, 0f, 1f), 0f, MoveInterpolation.Walk));
 			Play.Until(main, () => step() || field.fieldContext.characterManager.GetUserById(101) != null);
 			return other;
 		}
@@ -266,9 +266,7 @@ namespace Briletro.Tests
 		{
 			FieldMain field = Play.ToField(out GameMain main);
 			var queue = new EventPacketQueue();
-			PeerConnection other = NetworkTests.OtherOnMap(queue, out Func<bool> pump);
-			other.Send(new MoveReq(Vector3.zero, 0f, MoveInterpolation.Walk));	// a step on the start spot: Rika's field shows her there
-			Play.Until(main, () => pump() || field.fieldContext.characterManager.GetUserById(101) != null);
+			PeerConnection other = Aira(main, field, queue, out Func<bool> pump, Vector3.zero);	// a step on the start spot
 			other.Send(new FriendMoodChangeReq("晚上好"));
 			other.Send(new FriendAttractReq(102));
 			Play.Until(main, () => pump() || field.GetState() == FieldState.CommunityConfirmMode);
