@@ -327,7 +327,7 @@ namespace Briletro
         private void ShowAlert(AlertType type)
         {
             // Because of this guard, a server failure that arrives while the waiting popup is up
-            // does not replace that popup.
+            // must clear that popup before its own popup can be shown.
             if(_alertType!= AlertType.None)
             {
                 return ;
@@ -451,6 +451,12 @@ namespace Briletro
             // A failed send always moves to RefuseOrError, even when no specific popup was shown.
             if (packet.Result != AlstCardBattleResult.Success)
             {
+                if (_alert != null)
+                {
+                    _alert.setSuspendImmediately();
+                    _alertType = AlertType.None;
+                }
+
                 switch (packet.Result)
                 {
                     case AlstCardBattleResult.TargetOtherBattle:
