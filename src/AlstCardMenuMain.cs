@@ -464,6 +464,9 @@ namespace Briletro
 		// サイドメニューの戻るボタンが押された時に呼ばれる
 		public void OnPointerUpMenuBackButton( bool close )
 		{
+			// 編集していたら情報を送る
+			CheckDeckEdited();
+
 			BackRootMenu();
 		}
 
