@@ -258,14 +258,14 @@ namespace Briletro
                     // ブレンド設定
                     if (IsPlaying())
                     {
-                        // When IsPlaying is true this is assumed non-null, which holds only if the
-                        // playing clip sits on the base layer.
+                        // This is null when the playing clip is not on the base layer; that case
+                        // is treated like a clip that has not advanced.
                         AnimationData current;
 
                         current = GetCurrentPlayingAnimationData(BaseLayerId);
                         // A current clip that has not advanced yet gives nothing to blend from, so
                         // the new clip simply starts.
-                        float time = current.state.time;
+                        float time = current != null ? current.state.time : 0.0f;
 
                         if (time > 0.0f)
                         {
