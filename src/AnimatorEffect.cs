@@ -26,6 +26,9 @@ public class AnimatorEffect : IEffect
             // Restarts the animator's current state on layer 0 from time zero, rather than
             // switching to a different state.
             var state = animator.GetCurrentAnimatorStateInfo(0);
+            if (animator.speed == 0.0f) {
+                animator.speed = 1.0f;
+            }
             animator.Play(state.fullPathHash, 0, 0.0f);
         }
 
@@ -241,8 +244,8 @@ public class AnimatorEffect : IEffect
         if (b) {
             // 透明属性 ON
             foreach (var renderer in GetRenderers()) {
-                // This works on sharedMaterials, so the shader change affects every object that
-                // uses the same material.
+                // This works on per-renderer material copies, so the shader change affects this
+                // effect only.
                 foreach (var material in GetRendererMaterials(renderer)) {
                     // 名前チェック
                     string shaderName = material.shader.name;
@@ -291,7 +294,7 @@ public class AnimatorEffect : IEffect
     // レンダラーのマテリアル配列を取得するビュー関数
     private Material[] GetRendererMaterials(Renderer renderer)
     {
-        return renderer.sharedMaterials;
+        return renderer.materials;
     }
 
 
