@@ -129,9 +129,11 @@ namespace Briletro
 				AddRequest( req );
 				return req;
 			}
-			callback( null );
+			LoadBytesRequestAsync loadReq = new LoadBytesRequestAsync( info );
+			loadReq.completeByteCallback = callback;
+			AddRequest( loadReq );
 
-			return null;
+			return loadReq;
 		}
 
 		//-----------------------------------------------------------------
