@@ -858,8 +858,8 @@ public class BoxGachaMenuMain : ISidePanelMenu, UIControllableObserverListner, I
 						bag.Add(item);
 					}
 					if (data.zell > 0) {
-						// Gold is added once per matched entry and is not multiplied by the stack.
-						gold += data.zell;
+						// Gold is the lineup amount times the stack won, the same as items.
+						gold += data.zell * status.Stack;
 					}
 					break;
 				}
