@@ -93,7 +93,7 @@ namespace Briletro
 					if ((item.groupId == groupId) && (item.timeMs <= timeMs))
 					{
 						FishingDropData lotteryDrop = LotteryByGroupId(list, item.groupId, item.timeMs);
-						if (lotteryDrop.dropCategory == FishingDropCategory.NextLottery)
+						if ((lotteryDrop != null) && (lotteryDrop.dropCategory == FishingDropCategory.NextLottery))
 						{
 							// Stops when a NextLottery result's rewardId equals the current time,
 							// so the chain cannot go on forever.
