@@ -10,6 +10,7 @@ namespace Briletro
 	public class ByteArrayInputStream
 	{
 		private readonly byte[] _buffer;
+		private readonly int _end;
 		private int _position;
 		
 		static System.Text.Encoding _encodingUTF8 = System.Text.Encoding.UTF8;
@@ -18,12 +19,14 @@ namespace Briletro
 		public ByteArrayInputStream(byte[] buffer)
 		{
 			_buffer = buffer;
+			_end = buffer == null ? 0 : buffer.Length;
 			_position = 0;
 		}
 
 		public ByteArrayInputStream(byte[] buffer, int offset, int count)
 		{
 			_buffer = buffer;
+			_end = offset + count;
 			_position = offset;
 		}
 
@@ -205,8 +208,8 @@ namespace Briletro
 
 		public bool Eof()
 		{
-			// True once the cursor reaches or passes the end of the whole array.
-			return _position >= _buffer.Length;
+			// True once the cursor reaches or passes the end of the readable range.
+			return _position >= _end;
 		}
 
 		//
