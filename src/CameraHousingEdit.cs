@@ -81,6 +81,7 @@ namespace Briletro
 		public void AddCameraPosition(Vector3 angle)
 		{
 			Vector3 temp = normalEulerAngle + angle;
+			temp.x = Mathf.DeltaAngle(0f, temp.x);
 			// Pitch is held within ±85 degrees so the view never flips over the pole.
 			if (temp.x > maxAngleX)
 			{
