@@ -140,16 +140,15 @@ namespace Briletro
 			// 追跡制限
 			if(moveLimitMode == true)
 			{
-				// The radius must be positive, because it is divided by below.
+				// The radius is the largest distance the focus may lie from the base point.
 				Vector3	testPosition	= moveLimitBasePoint - focusPosition;
 				float	distance		= testPosition.magnitude;
 				if(distance > moveLimitRadius)
 				{
-					// Pulls the focus toward the base point by (d/r - 1) * d. For example, r = 2
-					// and d = 4 moves it 4 and lands it on the base point, while d = 3 moves it
-					// 1.5.
-					distance	= (distance * (1.0f / moveLimitRadius)) - 1.0f;
-					Vector3	addVec	= testPosition.normalized * distance * testPosition.magnitude;
+					// Pulls the focus toward the base point by d - r, so it lands on the radius.
+					// For example, r = 2 and d = 4 moves it 2, while d = 3 moves it 1.
+					distance	= distance - moveLimitRadius;
+					Vector3	addVec	= testPosition.normalized * distance;
 					focusPosition	+= addVec;
 					if(focusTarget != null)
 					{
@@ -202,7 +201,7 @@ namespace Briletro
 			{
 				if(focusPosition.y + focusOffsets.y < focusPosition.y)
 				{
-					focusOffsets.y = focusPosition.y;
+					focusOffsets.y = 0.0f;
 				}
 				if(focusPosition.y + focusOffsets.y > focusPosition.y && (focusPosition.y + focusOffsets.y) > (focusPosition.y + followingOffsets.y))
 				{
