@@ -47,7 +47,7 @@ namespace Briletro
         public override void Write(NetworkWriter writer)
         {
             writer.WriteRequestCode(RequestCode.Parameter);
-            writer.WriteParameterCount(5);
+            writer.WriteParameterCount(4);
             writer.WriteParameterCode(0);
             writer.WriteInt(characterId);
             writer.WriteParameterCode(1);
