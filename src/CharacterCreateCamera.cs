@@ -875,6 +875,9 @@ namespace Briletro
 				// The current view direction is read back as pitch and yaw in the 0 to 360 range
 				// Unity returns. Only x and y are kept for the Vector2.
 				_startPan = _camera.GetRotation().eulerAngles;
+				// Shifts the start by whole turns so the motion takes the shorter way to the end.
+				_startPan.x = _endPan.x - Mathf.DeltaAngle(_startPan.x, _endPan.x);
+				_startPan.y = _endPan.y - Mathf.DeltaAngle(_startPan.y, _endPan.y);
 			}
 
 			protected override void OnUpdate(float t)
@@ -947,6 +950,9 @@ namespace Briletro
 				// The starting angles come from the view direction. Orbit then places the camera
 				// behind the look-at point along that same direction.
 				_startOrbit = _camera.GetRotation().eulerAngles;
+				// Shifts the start by whole turns so the motion takes the shorter way to the end.
+				_startOrbit.x = _endOrbit.x - Mathf.DeltaAngle(_startOrbit.x, _endOrbit.x);
+				_startOrbit.y = _endOrbit.y - Mathf.DeltaAngle(_startOrbit.y, _endOrbit.y);
 			}
 
 			protected override void OnUpdate(float t)
