@@ -67,8 +67,12 @@ namespace Briletro
                             continue;
                         }
 
+                        if (morphTargets[i] == null)
+                        {
+                            morphTargetCount++;
+                        }
+
                         morphTargets[i] = new MorphTarget(shape, morphIndex);
-                        morphTargetCount++;
                         break;
                     }
 
