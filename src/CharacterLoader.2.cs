@@ -346,11 +346,14 @@ namespace Briletro
 		}
 		protected virtual void Apply()
 		{
-			// _resourceCount equals the slot count here, so every loaded slot, accessory meshes
-			// included, is put in the enemy cache before the accessories are built.
+			// _resourceCount equals the slot count here, so every loaded slot except accessory
+			// meshes and physics bones, which are handled per accessory below, is put in the enemy
+			// cache before the accessories are built.
 			for(int i = 0; i < _resourceCount; i++) {
 				var path = _filenames[i];
 				var res = _resources[i];
+				int acceSlot = (i - (int)ResIndex.Max) % 5;
+				if(i >= (int)ResIndex.Max && (acceSlot == 0 || acceSlot == 3)) continue;
 				if(res != null) {
 					_characterLoader.enemyCache.Add(path, res);
 				}
