@@ -115,7 +115,7 @@ namespace Briletro {
 		/// <param name="result">出力先</param>
 		public static void PercentageCeil (ref CharacterStatusEquipParameter value, int percentage, out CharacterStatusEquipParameter result) {
 			// Each field becomes a scaled value and is not added to the input; the percent is
-			// passed straight to PercentageCeil, which divides 100 by it.
+			// passed straight to PercentageCeil.
 			result.maxHitPoint  = CharacterStatusUtil.PercentageCeil( percentage, value.maxHitPoint );
 			result.attack       = CharacterStatusUtil.PercentageCeil( percentage, value.attack );
 			result.defense      = CharacterStatusUtil.PercentageCeil( percentage, value.defense );

@@ -88,9 +88,9 @@ namespace Briletro {
 		/// <param name="percent">Percent.</param>
 		/// <param name="value">Value.</param>
 		public static int PercentageCeil (int percent, int value) {
-			// The integer division 100 / percent truncates, so 30 gives 3 and 40 gives 2. A
-			// percent above 100 gives 0, and a percent of 0 throws a divide-by-zero error.
-			return MathHelper.Ceil( value, 100 / percent );
+			// The value is scaled by percent first and then divided by 100, so 40 gives 40% and
+			// percents above 100 scale the value up.
+			return MathHelper.Ceil( value * percent, 100 );
 		}
 
 		/// <summary>
