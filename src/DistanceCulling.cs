@@ -98,9 +98,9 @@ namespace Briletro
 
             // The band past the last distance is out of range and always hides the renderer;
             // otherwise the band's start distance must be below the limit, for example band 1
-            // starts at 100, which is not below 100, so it hides.
+            // starts at 1, which is below 100, so it shows.
             if (sphere.currentDistance < boundingDistances.Length &&
-                boundingDistances[sphere.currentDistance] < d.distance )
+                (sphere.currentDistance == 0 ? 0f : boundingDistances[sphere.currentDistance - 1]) < d.distance )
             {
                 v = true;
             }
