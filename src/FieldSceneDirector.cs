@@ -117,6 +117,7 @@ namespace Briletro
 					_field.sceneList.harvestTutorial = null;
 					_field.tutorialContext = null;
 					_field.SetCharactersVisible(true);
+					_field.uiFieldControlEnabled = true;
 					// The target menu's tutorial link is cleared when tutorials that set one
 					// through the context end.
 					_field.fieldContext.uiField.uiFieldCharacterManager.uiFieldTargetMenu.setTutorial(null);
