@@ -163,8 +163,8 @@ namespace Briletro
 			if (screenshot != null) { screenshot.Destroy(); screenshot = null; }
 			if (statusMenu != null) { statusMenu.Destroy(); statusMenu = null; }
 			if (characterCreate != null) { characterCreate.Destroy(); characterCreate = null; }
-			// housingScriptPlayer, tradeOPCMenuMain aside, each field is listed here;
-			// housingScriptPlayer is not released by this method.
+			// Each field is listed here, housingScriptPlayer included.
+			if (housingScriptPlayer != null) { housingScriptPlayer.Destroy(); housingScriptPlayer = null; }
 			if (actorScriptPlayer != null) { actorScriptPlayer.Destroy(); actorScriptPlayer = null; }
 			if (cutscenePlayer != null) { cutscenePlayer.Destroy(); cutscenePlayer = null; }
 			if (battle != null) { battle.Destroy(); battle = null; }

@@ -47,5 +47,14 @@ namespace Briletro
 		{
 			return _isRun;
 		}
+
+		public void Destroy()
+		{
+			if (_isRun)
+			{
+				_isRun = false;
+				_scriptEventPlayer.Destroy();
+			}
+		}
 	}
 }
