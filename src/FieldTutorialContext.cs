@@ -184,7 +184,7 @@ public class FieldTutorialContext {
 		{
 			_guideEffect.setSuspend();
 			_guideAttachUI = null;
-			_guideAttachTransform = null;
+			AttachGuideByTransform( null );
 		}
 	}
 
