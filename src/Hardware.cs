@@ -11,8 +11,8 @@ public static class Hardware
     /// </summary>
     private static HardwareInitParam _param;
     /// <summary>
-    /// The screen size is cached here and refreshed only by Initialize and Resize. Orientation and
-    /// resolution helpers use this cached value, not the live Screen size.
+    /// The screen size is cached here and refreshed only by Initialize and Resize. Resolution
+    /// helpers take the side lengths from this cached value and the orientation from the live Screen size.
     /// </summary>
     private static int _screenWidth;
     private static int _screenHeight;
@@ -148,7 +148,7 @@ public static class Hardware
         // Returns the cached size ordered to match the device orientation, with the long side as
         // width when landscape. For example, a cached 1080x1920 on a landscape device gives
         // 1920x1080.
-        if (IsDeviceLandscape()) {
+        if (IsLandscape()) {
             if (_screenWidth < _screenHeight) {
                 width = _screenHeight;
                 height = _screenWidth;
