@@ -351,7 +351,6 @@ namespace Briletro
             if (_gobjBlock == null) return CalcWorldPosition();
 
             Vector3 pos = _gobjBlock.transform.position;
-            pos += HousingUtility.CalcBlockAdjustPosition(adjustPosValueX, adjustPosValueY, adjustPosValueZ, rotY);
             return pos;
         }
 
@@ -443,7 +442,7 @@ namespace Briletro
                 RaycastHit temp = _aResult[i];
                 // The collider is a child of the block, so hits on it are recognised through
                 // transform.parent.
-                if (temp.transform.parent != _gobjBlock.transform && temp.distance < nearestDist)
+                if ((_gobjBlock == null || temp.transform.parent != _gobjBlock.transform) && temp.distance < nearestDist)
                 {
                     result = temp;
                     nearestDist = temp.distance;
