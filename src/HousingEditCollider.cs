@@ -380,7 +380,7 @@ namespace Briletro
 		private void ChangeColliderObject( Transform parent, Vector3[] vertices, bool bothFaces )
 		{
 			// Relies on the collider object being the only MeshCollider under the grid object.
-			MeshCollider meshCollider = parent.GetComponentInChildren< MeshCollider >();
+			MeshCollider meshCollider = parent.GetComponentInChildren< MeshCollider >( true );
 			Mesh mesh = meshCollider.sharedMesh;
 			mesh.Clear();
 
