@@ -668,10 +668,11 @@ namespace Briletro
         /// </summary>
         public void CalledChangedScreenSize()
         {
-            // Before Init and during Release, the gesture, menu and room name may not exist, so a
+            // Before Init and during or after Release, the gesture, menu and room name may not exist, so a
             // resize is ignored in those states.
             switch (_state)
             {
+                case StateId.Null:
                 case StateId.Connection:
                 case StateId.Load:
                 case StateId.Init:
