@@ -547,6 +547,7 @@ public class HousingMenuMain : ISidePanelMenu, UIControllableObserverListner, IS
       }
       else
       {
+        remainedUnlockList.Clear();
         SetState(StateId.Init);
       }
     }
