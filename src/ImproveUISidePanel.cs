@@ -504,7 +504,7 @@ namespace Briletro
 		{
 			float s = PanelWidth + UIGlobal.uiScreen.coords.getLeftX();
 
-			_animObject.SetAnimationOffset(new Vector2(s / 2f, 0));
+			_animObject.SetAnimationOffset(new Vector2(-s / 2f, 0));
 			// The object must be active for the close animation to run, even if it had been
 			// hidden.
 			_animObject.SetActive(true);
