@@ -164,7 +164,7 @@ namespace Briletro
             // 80.
             if (itemNum >= items.Length)
             {
-                Resize(itemNum * 2);
+                Resize(UnityEngine.Mathf.Max(itemNum * 2, 1));
             }
             UniqueItemData item = new UniqueItemData();
             item.FromPacket(packet);
