@@ -50,6 +50,12 @@ namespace Briletro
             writer.WriteRequestCode(RequestCode.Parameter);    //< リクエストコードの指示
 
             writer.WriteParameterCount ((byte)par);                              //< パラメータ数の指示
+
+            writer.WriteParameterCode((byte)ParameterCode.BagMax);
+            writer.WritePackInt32(bagMax);
+
+            writer.WriteParameterCode((byte)ParameterCode.ItemDatas);
+            writer.WriteParameterPacketArray<ItemDataPacketParameter>(itemDatas, 0, itemDatas.Length);
         }
     }
 }
