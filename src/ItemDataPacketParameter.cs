@@ -129,9 +129,9 @@ namespace Briletro
             writer.WriteInt(itemStack);
 
             writer.WriteParameterCode((byte)ParameterCode.AccessoryValues);
-            // A start of 0 and a length of 0 are passed here, so no accessory values go out with
-            // the item.
-            writer.WriteFloatArray(accessoryValues, 0, 0);
+            // A start of 0 and the array's length are passed here, so all accessory values go out
+            // with the item.
+            writer.WriteFloatArray(accessoryValues, 0, accessoryValues == null ? 0 : accessoryValues.Length);
 
             writer.WriteParameterCode((byte)ParameterCode.Custom);
             // Custom must be non-null because Custom.Length is read.
