@@ -50,9 +50,8 @@ namespace Briletro
 			}
 			for (int i = 0; i < items.Length; i++) {
 				var item = items [i];
-				// Assumes every slot up to Length is filled; a null entry left by Resize or an
-				// out-of-order AddItem would throw here.
-				if (item.uniqueId == _uniqueId) {
+				// Null entries left by Resize or an out-of-order AddItem are skipped.
+				if (item != null && item.uniqueId == _uniqueId) {
 					return item;
 				}
 			}
