@@ -57,6 +57,13 @@ namespace Briletro
 
             writer.WriteParameterCount ((byte)par);                              //< パラメータ数の指示
 
+            writer.WriteParameterCode((byte)ParameterCode.JobId);
+            writer.WritePackInt32(JobId);
+            writer.WriteParameterCode((byte)ParameterCode.JobLv);
+            writer.WritePackInt32(JobLv);
+            writer.WriteParameterCode((byte)ParameterCode.JobExp);
+            writer.WritePackInt32(JobExp);
+
         }
     }
 }
