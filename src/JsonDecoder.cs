@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 
 namespace Briletro
@@ -90,7 +91,10 @@ namespace Briletro
 							hex[i] = json[index + i];
 						}
 
-						sb.Append((char)Convert.ToInt32(new string(hex), 16));
+						int code;
+						if(!int.TryParse(new string(hex), NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out code)) break;
+
+						sb.Append((char)code);
 							
 						index += 4;
 					} else {
@@ -138,7 +142,7 @@ namespace Briletro
 
 			float value;
 
-			if(float.TryParse(new string(chars), out value)) {
+			if(float.TryParse(new string(chars), NumberStyles.Float, CultureInfo.InvariantCulture, out value)) {
 				// The index advances only on success.
 				index += length;
 				result = true;
