@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 
 namespace Briletro
@@ -150,7 +151,7 @@ namespace Briletro
 
 		static bool SerializeNumber(float value, StringBuilder sb)
 		{
-			sb.Append(Convert.ToString(value));
+			sb.Append(value.ToString("R", CultureInfo.InvariantCulture));
 			return true;
 		}
 	}
