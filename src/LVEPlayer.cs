@@ -338,9 +338,9 @@ namespace Briletro
 			{
 				// Blending
 				_poseParam.currentTime = Mathf.Min(_poseParam.currentTime + deltaTime, _poseParam.duration);
-				// With zero duration t stays 0, but currentTime is already at or past duration, so
+				// With zero duration t stays 1, and currentTime is already at or past duration, so
 				// the blend ends on this same call.
-				float t = 0.0f;
+				float t = 1.0f;
 				AnimationSystem animation = _modelObject.GetAnimation();
 				if (_poseParam.duration > 0.0f)
 				{
@@ -449,8 +449,8 @@ namespace Briletro
 			LVEAnimationKey key = animationData.keys[animationKey];
 			int poseId = key.poseId;
 			LVEPoseData poseData = _lvePoseList.GetData(poseId);
-			// Only blends when the pose name actually changes. Otherwise the key, wait time and
-			// animation data are left as they were.
+			// Only blends when the pose name actually changes. Otherwise only the key, wait time
+			// and animation data are updated.
 			if (_poseParam.poseName != poseData.poseName)
 			{
 				_poseParam.blend = true;
@@ -466,6 +466,12 @@ namespace Briletro
 				{
 					_modelObject.GetAnimation().SetEnabled(_poseParam.blendPoseName, true);
 				}
+			}
+			else
+			{
+				_poseParam.animationData = animationData;
+				_poseParam.animationKey = animationKey;
+				_poseParam.animationWaitTime = key.waitTime;
 			}
 		}
 
