@@ -66,8 +66,8 @@ namespace Briletro
         /// <param name="writer">クラス化データ</param>
         public override void Write(NetworkWriter writer)
         {
-            // The value here is 5.
-            int par = 5;
+            // The value here is 5, or 4 when lastTime is null.
+            int par = (lastTime != null) ? 5 : 4;
 
             writer.WriteRequestCode(RequestCode.Parameter);    //< リクエストコードの指示
 
@@ -88,6 +88,12 @@ namespace Briletro
 
             writer.WriteParameterCode ((byte)ParameterCode.NextSequenceid);
             writer.WriteUShort(nextSequenceid);
+
+            if (lastTime != null)
+            {
+                writer.WriteParameterCode ((byte)ParameterCode.LastTime);
+                writer.WriteParameterPacket(lastTime);
+            }
         }
     }
 }
