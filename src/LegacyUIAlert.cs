@@ -39,6 +39,7 @@ namespace Briletro
 				{
 					text = _textPool[0];
 					_textPool.Remove(text);
+					text.enabled = true;
 				}
 				else
 				{
@@ -61,6 +62,7 @@ namespace Briletro
 			for (int i = 0, size = _buttonInfos.Count; i < size; ++i)
 			{
 				ButtonInfo info = _buttonInfos[i];
+				info.text.enabled = false;
 				_textPool.Add(info.text);
 			}
 			_buttonInfos.Clear();
