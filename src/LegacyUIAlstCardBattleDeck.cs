@@ -403,7 +403,7 @@ namespace Briletro
                 return -1;
             }
 
-            // This assumes the selected index is still valid. Removing a card does not reset
+            // This assumes the selected index is still valid. Removing a card shifts or clears
             // _currentSelectedCard.
             return _card[_currentSelectedCard].GetStatus().cardID;
         }
@@ -443,6 +443,8 @@ namespace Briletro
             _card[index] = null;
             _card.RemoveAt(index);
             _cardNum--;
+            if( _currentSelectedCard == index ) _currentSelectedCard = -1;
+            else if( index < _currentSelectedCard ) _currentSelectedCard--;
 
             // Once the last card is gone, the size and layout are left unchanged.
             if( 0 < _cardNum )
@@ -480,6 +482,8 @@ namespace Briletro
 
             _card.Remove( _card[index] );
             _cardNum--;
+            if( _currentSelectedCard == index ) _currentSelectedCard = -1;
+            else if( index < _currentSelectedCard ) _currentSelectedCard--;
 
             if( 0 < _cardNum )
             {
