@@ -238,6 +238,7 @@ namespace Briletro
 				// Editing works on a copy of the stored deck, so the inventory deck stays
 				// unchanged until the caller takes GetEditedDeck.
 				_editingDeck = new AlstCardDeck(_alstCardInventory.Decks[_selectDeckIndex]);
+				RefleshListDataBySelectedDeckIndex();
 				bool i_isDeckCompleted = _editingDeck.GetIsDeckCompleted();
 				for(int i = 0; i < ShowItemNum; i++)
 				{
@@ -443,9 +444,13 @@ namespace Briletro
 			else if(_mode == ListMode.EditDeck)
 			{
 				bool i_isDeckCompleted = _editingDeck.GetIsDeckCompleted();
-				// Only unset rows are given a button type here; a set row keeps whatever type the
-				// reused row last had.
-				if(!i_data.isSet)
+				// Every row is given a button type here, since a reused row otherwise keeps
+				// whatever type it last had.
+				if(i_data.isSet)
+				{
+					i_item.SetButtonType(LegacyUIAlstCardItem.ButtonType.Remove);
+				}
+				else
 				{
 					if(i_isDeckCompleted)
 					{
