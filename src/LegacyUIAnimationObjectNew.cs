@@ -335,6 +335,9 @@ public class LegacyUIAnimationObjectNew : LegacyUIObjectBase, IPostUpdateable
 	public void OpenImmediate()
 	{
 		SetActive(true);
+		if (_animType == AnimationType.Zoom) {
+			_rectTransform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+		}
 	    _rectTransform.anchoredPosition = _rootPosition;
 		// Skips the open transition but still enters Loop, so any loop hook starts running. Input
 		// is left as it was.
