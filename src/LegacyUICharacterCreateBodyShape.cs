@@ -221,11 +221,11 @@ public class LegacyUICharacterCreateBodyShape : LegacyUIView
 		// digit. Message must be set before any Compute.
 		string heightStr = TextUtil.Replace(
 			message.GetMessage(63), ((int)totalHeight).ToString(),
-			((int)((totalHeight % 1d) * 10d)).ToString());
+			((int)Math.Round(totalHeight * 10d) % 10).ToString());
 
 		string weightStr = TextUtil.Replace(
 			message.GetMessage(64), ((int)totalWeight).ToString(),
-			((int)((totalWeight % 1d) * 10d)).ToString());
+			((int)Math.Round(totalWeight * 10d) % 10).ToString());
 
 		SetContent(heightStr, weightStr);
 	}
