@@ -26,7 +26,9 @@ public class LegacyUICharacterCreateTitle : LegacyUIView
 	{
 		background = uiCreator.CreateNinePatchRawImage();
 
-		background.rectTransform.SetAnchor(RectTransformAnchor.TopStretch);
+		background.rectTransform.anchorMin = new Vector2(0f, 0f);
+		background.rectTransform.anchorMax = new Vector2(1f, 0f);
+		background.rectTransform.pivot = new Vector2(0.5f, 0.5f);
 		background.rectTransform.sizeDelta = new Vector2(0, 72);
 		background.rectTransform.SetParent(GetRectTransform(), false);
 
