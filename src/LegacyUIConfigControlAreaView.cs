@@ -199,6 +199,10 @@ namespace Briletro
                 {
                     textY *= -1;
                 }
+                else
+                {
+                    textX *= -1;
+                }
             }
 
             _areaImages[index].SetSize( width, height );
