@@ -212,8 +212,8 @@ namespace Briletro
 
             ScrollView.ClearItems();
             ScrollView.SetPosition(2, -2);
-            // A normalized position of (0, 0) is used here to mean the top of the list.
-            this.ScrollView.SetScrollNormalizedPosition(new Vector2(0.0f, 0.0f)); // スクロール位置を一番上へ
+            // A normalized position of (0, 1) is used here to mean the top of the list.
+            this.ScrollView.SetScrollNormalizedPosition(new Vector2(0.0f, 1.0f)); // スクロール位置を一番上へ
 
             WebShopProductData[] productsArray = new WebShopProductData[3];
             int windowProductCounter = 0;
