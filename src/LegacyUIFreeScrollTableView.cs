@@ -187,7 +187,7 @@ namespace Briletro {
 					if (_layoutOrder == LayoutOrder.Column) {
 						item.SetPosition(x, y);
 					} else {
-						item.SetPosition(y, x);
+						item.SetPosition(_itemWidth * (rowIndex + 0.5f), _itemHeight * (columnIndex + 0.5f));
 					}
 
 					int dataIndex = columnCount * rowIndex + columnIndex;
@@ -297,6 +297,9 @@ namespace Briletro {
 		}
 
 		public void InsertItem(LegacyUITableViewItemBase item) {
+			for (int i = 0; i < _itemList.Count; ++i) {
+				_itemList[i].startIndex += 1;
+			}
 			_itemList.Insert(0, item);
 			item.startIndex = 0;
 			if (_isReuse) {
@@ -396,11 +399,11 @@ namespace Briletro {
 			Vector2 left_top = new Vector2(_itemWidth / 2, _itemHeight / 2);
 			if (_itemList.Count > 0) {
 				if (_layoutOrder == LayoutOrder.Column) {
-					left_top.x += (_viewIndex % _columnItemCount) * _itemWidth;
-					left_top.y += (_viewIndex / _columnItemCount) * _itemHeight;
+					left_top.x += (_viewIndex % _columnCount) * _itemWidth;
+					left_top.y += (_viewIndex / _columnCount) * _itemHeight;
 				} else {
-					left_top.x += (_viewIndex / _rowItemCount) * _itemWidth;
-					left_top.y += (_viewIndex % _rowItemCount) * _itemHeight;
+					left_top.x += (_viewIndex / _rowCount) * _itemWidth;
+					left_top.y += (_viewIndex % _rowCount) * _itemHeight;
 				}
 			}
 
