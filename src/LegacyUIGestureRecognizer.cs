@@ -430,9 +430,8 @@ namespace Briletro
                 var e1 = allEvents[0];
                 var e2 = allEvents[1];
 
-                // The distance uses the press positions while the angle uses the current
-                // positions.
-                _prevZoomDistance = Vector2.Distance(e1.pressPosition, e2.pressPosition);
+                // The distance and the angle both use the current positions.
+                _prevZoomDistance = Vector2.Distance(e1.position, e2.position);
                 var diff = e2.position - e1.position;
                 _prevRotation = Mathf.Atan2(diff.y, diff.x) * Mathf.Rad2Deg;
 
