@@ -241,14 +241,14 @@ namespace Briletro
 
 			if (now != -1)
 			{
-				// Integer division counts only full rows; with 7 views in 3 columns there are 2
-				// rows and the seventh view is never reached here.
-				var row = this._views.Count / column;
+				// The row count rounds up so a last partial row is included; with 7 views in 3
+				// columns there are 3 rows.
+				var row = (this._views.Count + column - 1) / column;
 				var i = now;
 
-				// Moves wrap at the edges and repeat at most once per row, skipping inactive or
-				// disabled views; if none qualifies the selection stays put.
-				for (int count = 0; count < row; ++count)
+				// Moves wrap at the edges and repeat at most once per grid cell, skipping empty cells
+				// and inactive or disabled views; if none qualifies the selection stays put.
+				for (int count = 0; count < row * column; ++count)
 				{
                     var tmpAdd = i % column + add;
                     var tmpSub = i / column + sub;
@@ -273,7 +273,7 @@ namespace Briletro
 
                     i = tmpAdd + tmpSub * column;
 
-					if (this._views[i].IsActive() && this._views[i].IsEnabled())
+					if (i < this._views.Count && this._views[i].IsActive() && this._views[i].IsEnabled())
 					{
 						now = i;
 						break;
