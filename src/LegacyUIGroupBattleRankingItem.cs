@@ -134,8 +134,7 @@ namespace Briletro
             }
             else if (_data.Rank > 3)
             {
-                // The digit count only distinguishes 1 and 2; ranks of three or four digits still
-                // get 2 here.
+                // The digit count covers ranks of one to four digits.
                 int digit = getDigitRankNumber(_data.Rank);
 
                 _rankImage.gameObject.SetActive(true);
@@ -166,7 +165,7 @@ namespace Briletro
 
         private int getDigitRankNumber(int rank)
         {
-            return rank < 10 ? 1 : 2;
+            return rank < 10 ? 1 : rank < 100 ? 2 : rank < 1000 ? 3 : 4;
         }
     }
 }
