@@ -141,7 +141,7 @@ namespace Briletro
 			"にゃ", "にぃ", "にゅ", "にぇ", "にょ",
 			"ひゃ", "ひぃ", "ひゅ", "ひぇ", "ひょ",
 			"ふぁ", "ふぃ", "ふ", "ふぇ", "ふぉ",
-			"まゃ", "みぃ", "みゅ", "みぇ", "みょ",
+			"みゃ", "みぃ", "みゅ", "みぇ", "みょ",
 			"りゃ", "りぃ", "りゅ", "りぇ", "りょ",
 			"ぎゃ", "ぎぃ", "ぎゅ", "ぎぇ", "ぎょ",
 			"じゃ", "じ", "じゅ", "じぇ", "じょ",
@@ -498,7 +498,7 @@ namespace Briletro
 				if (textBlockIndex != InvalidTextBlockIndex)
 				{
 					TextBlock textBlock = _textBlocks[textBlockIndex];
-					if (textBlock.text.Length < 2)
+					if (textBlock.text.Length < 2 || count >= textBlock.text.Length)
 					{
 						_textBlocks.RemoveRange(0, textBlockIndex + 1);
 					}
