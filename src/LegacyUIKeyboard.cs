@@ -1221,6 +1221,7 @@ namespace Briletro
 					{
 						buttonType = LegacyUIInputViewButtonType.Shift1;
 					}
+					GetButtonName(code, buttonType, out buttonName);
 				}
 				else if (codes[i] == KeyReturn)
 				{
