@@ -680,7 +680,10 @@ namespace Briletro
         public void SetVisibleArrow(bool b)
         {
             _visibleArrow = b;
-            SetScrollArrowPosition();
+            if (this._scrollArea != null)
+            {
+                SetScrollArrowPosition();
+            }
         }
 
 
@@ -690,7 +693,10 @@ namespace Briletro
         public void SetVisibleScrollbar(bool b)
         {
             _visibleScrollbar = b;
-            _scrollbar.SetActive(_visibleScrollbar);
+            if (_scrollbar != null)
+            {
+                _scrollbar.SetActive(_visibleScrollbar);
+            }
         }
 
 
