@@ -111,8 +111,7 @@ namespace Briletro
             // The loop emits a header row whenever rank or matched digits change, so items must
             // arrive grouped by those two keys; a group that reappears later gets a second header.
             var currentRankType = AlstLotteryRankType.First;
-            // Starting at First/FiveDigit means that if the first item is in that group, no header
-            // row is added for it, and the list opens straight on its rewards.
+            // The first item always gets a header row, whatever group it is in.
             var currentMatchDigitType = AlstLotteryMatchDigitType.Five;
             for (int i = 0; i < lotteryShopItemLineupData.items.Length; i++)
             {
@@ -120,7 +119,8 @@ namespace Briletro
 
                 // Header rows carry only rank and digit with RewardItemType None, so the row item
                 // must treat None as a group title rather than a reward.
-                if (currentRankType != lotteryShopItemData.rankType ||
+                if (i == 0 ||
+                    currentRankType != lotteryShopItemData.rankType ||
                     currentMatchDigitType != lotteryShopItemData.matchDigitType)
                 {
                     currentRankType = lotteryShopItemData.rankType;
