@@ -91,8 +91,8 @@ namespace Briletro
 
         public bool IsEnabled()
         {
-            // Returns true only for the Invalid type.
-            return _buttonType == LegacyUIMenuButtonType.Invalid;
+            // Returns false only for the Invalid type.
+            return _buttonType != LegacyUIMenuButtonType.Invalid;
         }
 
         public void SetButtonType(LegacyUIMenuButtonType type)
