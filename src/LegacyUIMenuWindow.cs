@@ -213,11 +213,13 @@ namespace Briletro
                 case ButtonType.Normal:
                     // The image is passed by ref so the helper works on the button's own field.
                     GetNormalButtonUV(ref button.baseImage);
+                    ResetCancelStyle(button);
                     button.baseImage.SetColor(Color.white);
                     button.SetTextColor(UIPreset.GetNormalTextColor());
                     break;
                 case ButtonType.Selected:
                     GetSelectButtonUV(ref button.baseImage);
+                    ResetCancelStyle(button);
                     button.baseImage.SetColor(new Color32(255, 180, 61, 255));
                     button.SetTextColor(UIPreset.GetNormalTextColor());
                     break;
@@ -236,10 +238,18 @@ namespace Briletro
                     break;
                 case ButtonType.Invalid:
                     GetNormalButtonUV(ref button.baseImage);
+                    ResetCancelStyle(button);
                     button.baseImage.SetColor(Color.gray);
                     button.SetTextColor(UIPreset.GetInvalidTextColor());
                     break;
             }
+        }
+
+        private void ResetCancelStyle(LegacyUIRawImageButton button)
+        {
+            button.SetBaseColor(Color.white);
+            button.SetAlphaColor(1f);
+            button.baseImage.SetScale(1f);
         }
 
         void GetNormalButtonUV(ref LegacyUIRawImage image)
