@@ -167,8 +167,8 @@ namespace Briletro
 
             int textLength = _text.GetTextLength();
 
-            // Nothing runs for empty text, so an empty message never finishes.
-            if (textLength > 0)
+            // Empty text has nothing to type, so it only waits for decide, auto or skip.
+            if (textLength >= 0)
             {
                 float deltaTime = Time.deltaTime;
 
