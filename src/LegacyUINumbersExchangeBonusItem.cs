@@ -145,9 +145,9 @@ namespace Briletro
                     break;
                 default:
                     SetHeader(false);
-                    // Message id is 345 plus 1 minus the byte value of the effect type, wrapped to
+                    // Message id is 345 plus the byte value of the effect type minus 1, wrapped to
                     // a byte, so each effect type maps to its own message.
-                    _bonusEffectText.text = TextUtil.Replace(message.casinoMessage.GetMessage(345 + (byte)(1 - (byte)data.bonusType)), data.value.ToString());
+                    _bonusEffectText.text = TextUtil.Replace(message.casinoMessage.GetMessage(345 + (byte)((byte)data.bonusType - 1)), data.value.ToString());
                     break;
             }
         }
