@@ -92,8 +92,8 @@ namespace Briletro {
 			SetSize(LegacyUIQuestEventList.Width, LegacyUIQuestEventList.Height);
 			LocateObjects();
 
-			// Time.time is read here, at construction, and IsQuestEventOver measures the remaining
-			// seconds from this moment, not from the last list refresh.
+			// Time.time is read here, at construction, and again on every list refresh;
+			// IsQuestEventOver measures the remaining seconds from the last list refresh.
 			elapsedTimeIntervalSinceOpened = Time.time;
 		}
 
@@ -162,6 +162,7 @@ namespace Briletro {
 			System.DateTime dateTimeNow = _fieldContext.serverDateTime;
 			long nowTime = dateTimeNow.Ticks;
 			System.DayOfWeek dayOfWeek = dateTimeNow.DayOfWeek;
+			elapsedTimeIntervalSinceOpened = Time.time;
 
 			// Filters run as date/weekday first, then category, rank and element; each returns the
 			// input list unchanged when no filter of its kind is chosen.
@@ -442,7 +443,7 @@ namespace Briletro {
 		public bool IsQuestEventOver() {
 			float elapsedTimeSinceOpened = Time.time - elapsedTimeIntervalSinceOpened;
 			// limitSeconds was taken at list build time and Time.time is counted from
-			// construction, so both sides share that starting point.
+			// the last list build, so both sides share that starting point.
 			float restTime = this.selectedItemData.limitSeconds - elapsedTimeSinceOpened;
 
 			return (restTime < 0.0f);
