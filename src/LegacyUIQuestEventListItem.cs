@@ -407,6 +407,7 @@ public class LegacyUIQuestEventListItem : LegacyUITableViewItemBase
 			_progressBaseImage.SetActive(false);
 			_keyQuestIconImage.SetActive(false);
 			_keyQuestImage.SetActive(false);
+			_questCategoryImage.SetActive(false);
 			
 			_questSequenceText.text = string.Empty;
 			
@@ -436,6 +437,10 @@ public class LegacyUIQuestEventListItem : LegacyUITableViewItemBase
             else if (data.limitHour > 0 || data.limitMinute > 0)
             {
                 _limitTimeText.text = TextUtil.Replace(_message.questMenuMessage.GetMessage(1201), data.limitHour.ToString(), data.limitMinute.ToString());
+            }
+            else
+            {
+                _limitTimeText.text = string.Empty;
             }
 			
 			if(data.isquestEvent)
