@@ -231,8 +231,8 @@ public class LegacyUIRawImage {
 	/// </summary>
 	public void SetImageForDefaultMaterial(Object prefabObj) {
 		Texture t = prefabObj as Texture;
-		// The material is chosen from the texture currently assigned, before it is replaced by t.
-		UIResource.setGraphicDefaultMaterial(_image.texture,isClipRect,_image);
+		// The material is chosen from the new texture t, before it is assigned.
+		UIResource.setGraphicDefaultMaterial(t,isClipRect,_image);
 		_image.texture = t;
 	}
 
