@@ -568,10 +568,10 @@ namespace Briletro
                         else
                         {
                             _courseButton.SetText(_message.itemSynthesisMenuMessage.GetMessage(1005));
-                            // Restores the white base color in case an earlier call with
-                            // courseFlag set left the button gray. Note that this branch does not
-                            // re-enable control.
+                            // Restores the white base color and control in case an earlier call
+                            // with courseFlag set left the button gray and disabled.
                             _courseButton.SetBaseColor(Color.white);
+                            _courseButton.SetEnableControl(true);
                         }
                         
                     }
