@@ -269,13 +269,19 @@ namespace Briletro
 			// Content height is 232 per row, rounding up. For example, 7 products make 3 rows, so
 			// 696.
 			this.ScrollView.SetContentSize(504f, (float)(232 * ((this.ParentActivity.ShopMenu.GoodsProductDataList.Length % 3 != 0) ? (this.ParentActivity.ShopMenu.GoodsProductDataList.Length / 3 + 1) : (this.ParentActivity.ShopMenu.GoodsProductDataList.Length / 3))));
-			this.itemScrollBar = new LegacyUIScrollbar(base.transform, LegacyUIScrollbar.ScrollDirection.Vertical, uiCreator);
+			if (this.itemScrollBar == null)
+			{
+				this.itemScrollBar = new LegacyUIScrollbar(base.transform, LegacyUIScrollbar.ScrollDirection.Vertical, uiCreator);
+			}
 			this.itemScrollBar.SetSize(8f, this.ScrollView.GetSize().y);
 			// The clamp keeps the scroll area at least as tall as the viewport when there is
 			// little content.
 			this.itemScrollBar.SetScrollAreaSize(this.ScrollView.GetSize().y, Mathf.Clamp(this.ScrollView.GetContentSize().y, this.ScrollView.GetSize().y, this.ScrollView.GetContentSize().y));
 			this.itemScrollBar.SetPosition(this.ScrollView.GetSize().x / 2f + this.itemScrollBar.GetSize().x / 2f + 6f, 0f);
-			this.upperArrowImage = new LegacyUIRawImage(LegacyUIRawImage.ImageType.Normal, uiCreator);
+			if (this.upperArrowImage == null)
+			{
+				this.upperArrowImage = new LegacyUIRawImage(LegacyUIRawImage.ImageType.Normal, uiCreator);
+			}
 			this.upperArrowImage.SetParent(base.transform);
 			this.upperArrowImage.SetActive(false);
 			this.upperArrowImage.SetAnchor(RectTransformAnchor.Center);
@@ -283,7 +289,10 @@ namespace Briletro
 			this.upperArrowImage.SetUVPixel(496, 16, 16, 8);
 			this.upperArrowImage.SetSize(16f, 8f);
 			this.upperArrowImage.SetPosition(0f, 261f);
-			this.lowerArrowImage = new LegacyUIRawImage(LegacyUIRawImage.ImageType.Normal, uiCreator);
+			if (this.lowerArrowImage == null)
+			{
+				this.lowerArrowImage = new LegacyUIRawImage(LegacyUIRawImage.ImageType.Normal, uiCreator);
+			}
 			this.lowerArrowImage.SetParent(base.transform);
 			this.lowerArrowImage.SetActive(false);
 			this.lowerArrowImage.SetAnchor(RectTransformAnchor.Center);
