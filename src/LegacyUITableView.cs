@@ -389,6 +389,9 @@ namespace Briletro {
 		}
 		public void InsertItem(LegacyUITableViewItemBase item)
 		{
+			for (var i=0; i<this._items.Count; i++) {
+				this._items[i].startIndex++;
+			}
 			this._items.Insert(0, item);
 			item.startIndex = 0;
 			if (this._isReuse) {
