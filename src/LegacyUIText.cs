@@ -738,8 +738,8 @@ public class LegacyUIText : MaskableGraphic
 				int j = i + 1;
 				bool endTag = false;
 				Tag tag = Tag.None;
-				// Assumes a character follows '<'; a trailing '<' reads past the end.
-				if (text[j] == '/')
+				// A trailing '<' has no following character and matches no tag.
+				if (j < text.Length && text[j] == '/')
 				{
 					++j;
 					endTag = true;
@@ -839,8 +839,8 @@ public class LegacyUIText : MaskableGraphic
 							if (endTag == false)
 							{
 								int index = (int)tag - (int)Tag.X0;
-								string word = _replaceWords[index];
-								// An unset slot is null and Length throws here.
+								string word = _replaceWords[index] ?? string.Empty;
+								// An unset slot expands to nothing.
 								for (int k = 0; k < word.Length; ++k)
 								{
 									TextInfo textInfo = AddText(word, ref k);
