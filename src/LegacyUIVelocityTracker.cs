@@ -79,9 +79,15 @@ namespace Briletro
 		{
 			//次に保存すべき入力情報のある場所
 			int i = (_currentHistoryIndex + 1) % HistoryNum;
-			// The ring index is shared by all pointers. Pointers not present in this batch keep
-			// their old value in the new slot.
+			// The ring index is shared by all pointers. Pointers not present in this batch carry
+			// their previous position into the new slot, stamped with the current time.
 			_currentHistoryIndex = i;//入力情報の保存場所を書き換える
+			int prev = (i + HistoryNum - 1) % HistoryNum;
+			for(int k = 0,kmax = _pointerInfos.Count;k < kmax;k++) {
+				PointerInfo p = _pointerInfos[k];
+				p.positions[i] = p.positions[prev];
+				p.times[i] = Time.unscaledTime;
+			}
 			
 			for(int j = 0,jmax = events.Count;j < jmax;j++) {
 				PointerEventData e = events[j];
