@@ -120,15 +120,15 @@ namespace Briletro
         {
             var startidx = Random.Range(0, groupIds.Length);
             int num;
-            // The loop bound is min(10, record count), which limits the number of groups visited,
-            // not the number of ids. For example, 3 records give at most 3 groups.
-            if (RandomGroupIdNum < records.Length)
+            // The loop bound is min(10, group count), which limits the number of groups visited,
+            // not the number of ids. Each group is visited at most once.
+            if (RandomGroupIdNum < groupIds.Length)
             {
                 num = RandomGroupIdNum;
             }
             else
             {
-                num = records.Length;
+                num = groupIds.Length;
             }
             var ret = new List<int>();
 
