@@ -179,8 +179,8 @@ namespace Briletro
                 commands.Add(commandData);
             }
 
-            // Events come out in dictionary enumeration order, which is not guaranteed to be
-            // sorted by id, even though GetById searches by id.
+            // Events come out in dictionary enumeration order, so they are sorted by id below
+            // because GetById searches by id.
             ScriptEventData[] recordsInternal = new ScriptEventData[recordsDictionary.Count];
             int index = 0;
 
@@ -214,6 +214,10 @@ namespace Briletro
 
                 recordsInternal[index++] = data;
             }
+            SortHelper.Sort(recordsInternal, 0, recordsInternal.Length, (ScriptEventData lhs, ScriptEventData rhs) =>
+            {
+                return lhs.id.CompareTo(rhs.id);
+            });
             records = recordsInternal;
         }
 
@@ -300,6 +304,10 @@ namespace Briletro
 
                 recordsInternal[index++] = data;
             }
+            SortHelper.Sort(recordsInternal, 0, recordsInternal.Length, (ScriptEventData lhs, ScriptEventData rhs) =>
+            {
+                return lhs.id.CompareTo(rhs.id);
+            });
             records = recordsInternal;
         }
 
