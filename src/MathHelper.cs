@@ -85,7 +85,7 @@ namespace Briletro
 			// For non-negative v the shifted mask is 0x3f7fffff, just under 1.0, so truncation
 			// moves any fractional part up; for negative v the mask is zero and truncation toward
 			// zero is already the ceiling.
-			f.i = (int)(((f.i ^ 0x80000000) >> 31) & 0x3f7fffff);
+			f.i = (((int)((uint)f.i ^ 0x80000000u)) >> 31) & 0x3f7fffff;
 			return (int)(v + f.f);
 		}
 
