@@ -664,7 +664,7 @@ namespace Briletro
             // Both skeletons are walked in order. k moves forward only on a name match, so target
             // bones missing from the source are skipped. Matching only works if the source bones
             // appear in the same relative order as the target bones.
-            for(; j < _skeleton.GetBoneCount(); ++j)
+            for(; j < _skeleton.GetBoneCount() && k < skeleton.GetBoneCount(); ++j)
             {
                 targetBone = _skeleton.GetBone(j);
                 sourceBone = skeleton.GetBone(k);
@@ -1450,14 +1450,14 @@ namespace Briletro
                         // Only a unique skeleton moves the physics bone up to the grandparent
                         // transform, so it no longer inherits the parent's scale. With
                         // HierarchicalScaling the transform hierarchy stays as it is.
+                        // When the matched child has been moved, the index steps back and the
+                        // next pass reads index i again. This relies on the moved child no longer
+                        // sitting at index i of parentTransform.
                         if(_physicsBoneFlag != Bone.Flag.HierarchicalScaling)
                         {
                             child.SetParent(parentTransform.parent, false);
+                            i--;
                         }
-                        // The matched child has been attached or moved, so the index steps back
-                        // and the next pass reads index i again. This relies on the matched child
-                        // no longer sitting at index i of parentTransform after the steps above.
-                        i--;
                         break;
                     }
                 }
