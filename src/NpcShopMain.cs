@@ -875,6 +875,9 @@ namespace Briletro
 					int rewardCasinoMedal = data.rewardCasinoMedal;
 					max = Mathf.Min(max, ownRewardCasinoMedal/rewardCasinoMedal);
 				}
+				// When what is owned covers no full trade, one trade is still requested and the
+				// server decides the outcome.
+				max = Mathf.Max(max, 1);
 			} else {
 				// When no charges remain, the count is forced to 1 and the request still goes to
 				// the server, which decides the outcome.
