@@ -613,7 +613,7 @@ namespace Briletro
                     switch ((ChoiceActionType)choice.action)
                     {
                         case ChoiceActionType.Result:
-                            saveActionData.questionId = (ushort)speakData.id;
+                            saveActionData.questionId = (ushort)talkData.id;
                             // The answer is stored 1-based, so 0 means unanswered. The Unanswered
                             // condition and ReplaceType.Answer rely on that encoding, and Answer
                             // subtracts 1 again.
@@ -981,16 +981,16 @@ namespace Briletro
                         break;
 
                     case Condition.PlayerLv:
-                        result = ConditionLv(_saveData.GetLeader().id, data.values[i]);
+                        result &= ConditionLv(_saveData.GetLeader().id, data.values[i]);
                         break;
                     case Condition.PlayerJobLv:
-                        result = ConditionJobLv(_saveData.GetLeader().id, data.values[i]);
+                        result &= ConditionJobLv(_saveData.GetLeader().id, data.values[i]);
                         break;
                     case Condition.PertnerLv:
-                        result = ConditionLv(_saveData.GetFollowingCharacter().id, data.values[i]);
+                        result &= ConditionLv(_saveData.GetFollowingCharacter().id, data.values[i]);
                         break;
                     case Condition.PertnerJobLv:
-                        result = ConditionJobLv(_saveData.GetFollowingCharacter().id, data.values[i]);
+                        result &= ConditionJobLv(_saveData.GetFollowingCharacter().id, data.values[i]);
                         break;
 
                     case Condition.HpGe:
