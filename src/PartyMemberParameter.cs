@@ -82,6 +82,19 @@ namespace Briletro
             //--------------
             writer.WriteParameterCount((byte) par);
 
+            writer.WriteParameterCode((byte)ParameterCode.CharacterId);
+            writer.WritePackInt32(CharacterId);
+            writer.WriteParameterCode((byte)ParameterCode.CharacterName);
+            writer.WriteString(CharacterName);
+            writer.WriteParameterCode((byte)ParameterCode.JobId);
+            writer.WritePackInt32(JobId);
+            writer.WriteParameterCode((byte)ParameterCode.JobLevel);
+            writer.WritePackInt32(JobLevel);
+            writer.WriteParameterCode((byte)ParameterCode.MapId);
+            writer.WritePackInt32(MapId);
+            writer.WriteParameterCode((byte)ParameterCode.LogOutMinute);
+            writer.WritePackInt32(LogOutMinute);
+
         }
     }
 }
