@@ -74,7 +74,7 @@ namespace QuasaVan
                         chain.ChainPolicy.RevocationFlag = X509RevocationFlag.EntireChain;
                         chain.ChainPolicy.RevocationMode = X509RevocationMode.Online;
                         chain.ChainPolicy.UrlRetrievalTimeout = new TimeSpan(0, 1, 0);
-                        chain.ChainPolicy.VerificationFlags = X509VerificationFlags.AllFlags;
+                        chain.ChainPolicy.VerificationFlags = X509VerificationFlags.IgnoreCertificateAuthorityRevocationUnknown | X509VerificationFlags.IgnoreEndRevocationUnknown | X509VerificationFlags.IgnoreRootRevocationUnknown;
 
                         bool chainIsValid = chain.Build((X509Certificate2)certificate);
                         if (!chainIsValid)
@@ -285,7 +285,7 @@ namespace QuasaVan
                 }
             }
             if (callback != null)
-                callback(result, msgBody);
+                callback(isSucceed, msgBody);
             SendMEvent(KeyRegisterEnd, isSucceed, msgBody);
             SendMEvent(KeyLoginEnd, isSucceed, msgBody);
             SendMEvent(KeyLoginEndTrack, isSucceed, "NORVELIN");
@@ -400,7 +400,7 @@ namespace QuasaVan
                 }
             }
             if (callback != null)
-                callback(result, codeContent);
+                callback(isSucceed, codeContent);
             SendMEvent(KeyResetPWEnd, isSucceed, codeContent);
         }
 
