@@ -23,7 +23,7 @@ public struct RandomEventInfo
 	public void InitRandomEvent(FieldContext fieldContext, MasterDatas masterDatas)
 	{
 		// Stores only the minute-of-hour (0 to 59), so the interval check below compares within
-		// one hour and breaks when the hour wraps.
+		// one hour, taking the difference modulo 60 across the hour wrap.
 		nextSyncTime = fieldContext.serverDateTime.Minute;
 
 		// With no records, the interval stays at int.MaxValue, so no new event is ever rolled.
@@ -57,7 +57,7 @@ public struct RandomEventInfo
 					// On a new roll, records are tried in order, each with its own occurrenceRatio
 					// percent chance; the first hit wins. A failed roll keeps the previous
 					// eventData.
-					bool newData = (serverMinite - nextSyncTime) >= syncInterval;
+					bool newData = (((serverMinite - nextSyncTime) % 60) + 60) % 60 >= syncInterval;
 					if(newData){
 						for(int index = 0;index < masterDatas.masterRandomEventData.records.Length;index++){
 							RandomEventData newEventData = masterDatas.masterRandomEventData.records[index];
