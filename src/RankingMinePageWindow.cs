@@ -476,8 +476,8 @@ namespace Briletro
         }
         public void UpdateItem(int startIndex, int allIndex)
         {
-            // Rows at index 100 or more are never filled. This matches the 100-row trim limit.
-            if (allIndex >= 100)
+            // Rows past the loaded data are never filled. The list may exceed 100 rows before a trim.
+            if (allIndex >= rankingItemList.rankingItemDataList.Count)
             {
                 return;
             }
