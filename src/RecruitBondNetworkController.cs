@@ -323,6 +323,7 @@ namespace Briletro
                     maxBondAffiliation = _packet.MaxBondAffiliation;
 
                     // アクティブな絆を取得する.
+                    activeBond = null;
                     for( int i = 0; i < affiliationBond.Length; i++ )
                     {
                         var bond = affiliationBond[ i ];
