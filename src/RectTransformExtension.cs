@@ -136,8 +136,8 @@ namespace Briletro
             }
             else if (canvas.renderMode == UnityEngine.RenderMode.ScreenSpaceCamera)
             {
-                // The screen point is passed through WorldToScreenPoint before the conversion.
-                UnityEngine.RectTransformUtility.ScreenPointToWorldPointInRectangle((UnityEngine.Transform)canvas.transform as UnityEngine.RectTransform, camera.WorldToScreenPoint(screenPoint), camera, out worldPoint);
+                // The screen point is passed directly to the conversion.
+                UnityEngine.RectTransformUtility.ScreenPointToWorldPointInRectangle((UnityEngine.Transform)canvas.transform as UnityEngine.RectTransform, screenPoint, camera, out worldPoint);
             }
             else
             {
