@@ -305,7 +305,7 @@ namespace Briletro
 
         /// <summary>
         /// This is also called from Destroy, so each member is cleared after it is freed. That
-        /// makes a second call skip them. characterLoadAndGesture itself is not null-checked.
+        /// makes a second call skip them. characterLoadAndGesture is null until Init has run.
         /// </summary>
         private void Release()
         {
@@ -324,7 +324,7 @@ namespace Briletro
                 uiMenu.Destroy();
                 uiMenu = null;
             }
-            if (characterLoadAndGesture.modelDragArea != null)
+            if (characterLoadAndGesture != null && characterLoadAndGesture.modelDragArea != null)
             {
                 GameObject.DestroyImmediate(characterLoadAndGesture.modelDragArea.gameObject);
                 characterLoadAndGesture.modelDragArea = null;
