@@ -232,11 +232,15 @@ namespace Briletro
             long[] materialUniqueIds = new long[currentRideLimitBreakLevelData.itemCosts.Length];
             // Each cost resolves to the first bag item with that master id. GetItemDataByMstId
             // returning null would throw here, so the trade popup must only be confirmable when
-            // every material is held. A cost with itemId 0 (money only) also goes through this
-            // lookup.
+            // every material is held. A cost with itemId 0 (money only) skips this lookup and
+            // keeps a unique id of 0.
             for (int i = 0; i < materialUniqueIds.Length; i++)
             {
                 RideLimitBreakItemCostData cost = currentRideLimitBreakLevelData.itemCosts[i];
+                if (cost.itemId == 0)
+                {
+                    continue;
+                }
                 UniqueItemData itemData = context.userData.inventory.bag.GetItemDataByMstId(cost.itemId);
                 materialUniqueIds[i] = itemData.uniqueId;
             }
