@@ -329,13 +329,10 @@ namespace Briletro
 
         /// <summary>
         /// itemData is used without a null check, so a button press must always come from a real
-        /// item. This also changes the selection without refreshing the info panel.
+        /// item.
         /// </summary>
         public void OnPointerUpRideListItemButton(UIRideListItemData itemData, UIRideListItemData.ButtonType buttonType)
         {
-
-            // 選択キャラ
-            selectedRideCharaData = itemData.rideCharaData;
 
             switch (buttonType)
             {
@@ -372,6 +369,8 @@ namespace Briletro
                     break;
 
                 case UIRideListItemData.ButtonType.Open:
+                    // 選択キャラ
+                    selectedRideCharaData = itemData.rideCharaData;
                     uiMenu.uiRideList.SelectItem(itemData.rideCharaData.id);
                     // Open only moves the selection to this mount, which shows its unlock panel.
                     // Nothing is sent, so control stays on.
@@ -438,8 +437,13 @@ namespace Briletro
             uiMenu.uiRideList.InitList(uiMenu.rideDataList.dataList);
             uiMenu.uiRideList.SetPrevScrollPosition();
 
-            // Any inventory update received in this state is taken as a successful unlock, so the
-            // panel is switched to owned-mount mode and the success popup is shown.
+            if (stateId != StateId.ConnectionToAlert)
+            {
+                return;
+            }
+
+            // An inventory update received while an unlock is pending is taken as a successful
+            // unlock, so the panel is switched to owned-mount mode and the success popup is shown.
             if (uiMenu.uiRideInfo.IsActive())
             {
                 // 経験値バー
