@@ -98,7 +98,7 @@ namespace Briletro
 		private			List<HousingRoomUnlockElem>	roomOpenList;
 		private			int							roomOpenListIndex;
 
-		static	readonly	RoomingUtility.DetailContitionClbk	isUnremovalRoom		= detail => !detail.IsEmpty;
+		static	readonly	RoomingUtility.DetailContitionClbk	isUnremovalRoom		= detail => detail.IsEmpty;
 		/// <summary>
 		/// Same test as isNgEntrance. Empty rooms, the entrance and rooms above the first floor all
 		/// match.
