@@ -178,7 +178,7 @@ namespace Briletro {
                     item.IsLocked = false;
                     return true;
                 }
-                return true;
+                return false;
             }
 
             /// <summary>
