@@ -112,6 +112,21 @@ namespace Briletro
 			if( currentPoint != null )
 			{
 				currentPoint.next = nextList.ToArray();
+				// 遷移先のみのマップも経路の終点として登録する
+				for( int j = 0; j < routeList.Count; ++j )
+				{
+					foreach( RouteParameter rpa in routeList[j].next )
+					{
+						int nextId = rpa.nextWaypointID;
+						if( !routeList.Exists( p => p.mapID == nextId ) )
+						{
+							RoutePoint endOnly = new RoutePoint();
+							endOnly.mapID = nextId;
+							endOnly.next = new RouteParameter[0];
+							routeList.Add( endOnly );
+						}
+					}
+				}
 				nodes = routeList.ToArray();
 				
 				// After every point is known, destination map IDs are replaced by array indices so
