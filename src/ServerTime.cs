@@ -81,8 +81,8 @@ namespace Briletro
         //--------------------------------------------------------------------------------
         public static DateTime ServerTimeToLocalTime(DateTime dateTime)
         {
-            // The net offset is +8 hours before ToLocalTime. Callers depend on this exact value.
-            return dateTime.AddHours(-JP_TIME + 17).ToLocalTime();
+            // The net offset is -9 hours before ToLocalTime, which gives UTC.
+            return dateTime.AddHours(-JP_TIME).ToLocalTime();
         }
     }
 }
