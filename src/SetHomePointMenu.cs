@@ -31,6 +31,7 @@ namespace Briletro
 		
 		private int _mapId;
 		private int _homePointId;
+		private bool _homePointResult;
 
 		public SetHomePointMenu ()
 		{
@@ -87,6 +88,7 @@ namespace Briletro
 		/// </summary>
 		public void OnRecvSetHomePointEvent(SetHomePointEvent packet) {
 			string message;
+			_homePointResult = packet.result;
 			if(packet.result)
 			{
 				message = _message.fieldMessage.GetMessage( 5303 );
@@ -196,11 +198,13 @@ namespace Briletro
 					
 					if(type==0) {
 						// The respawn point is the leader's current position and facing, and it is
-						// saved whether the server result was success or failure.
-						Character c = _characterManager.GetUserById( _saveData.GetPartyMemberId(0) );
-						_saveData.fieldData.respawnMapId = _mapId;
-						_saveData.fieldData.respawnPosition = c.GetPosition();
-						_saveData.fieldData.respawnRotationY = c.GetRotationY();
+						// saved only when the server result was success.
+						if(_homePointResult) {
+							Character c = _characterManager.GetUserById( _saveData.GetPartyMemberId(0) );
+							_saveData.fieldData.respawnMapId = _mapId;
+							_saveData.fieldData.respawnPosition = c.GetPosition();
+							_saveData.fieldData.respawnRotationY = c.GetRotationY();
+						}
 						
 						SetState(StateId.Release);
 					}
