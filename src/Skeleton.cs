@@ -48,11 +48,13 @@ namespace Briletro
 				{
 					Transform child = children[i];
 					
-					// AddBone returns null for a locator; this assumes direct children of
-					// boneGroup are not locators.
+					// AddBone returns null for a locator, which is not registered as a bone.
 					Bone bone = AddBone(child, null, null, flag);
 					
-					RegisterBone(bone);
+					if(bone != null)
+					{
+						RegisterBone(bone);
+					}
 				}
 
 				_worldMatrixs = new Matrix4x4[_bones.Count];
@@ -105,17 +107,17 @@ namespace Briletro
 					// Each axis is scaled by the dest to source pose ratio. Example: source y 1,
 					// dest y 2, animated y 0.5 gives 1. Axes that match are left untouched, which
 					// also avoids dividing when both are zero.
-					if(destSkeletonPosition.x != sourceSkeletonPosition.x)
+					if(destSkeletonPosition.x != sourceSkeletonPosition.x && sourceSkeletonPosition.x != 0f)
 					{
 						position.x *= destSkeletonPosition.x / sourceSkeletonPosition.x;
 					}
 					
-					if(destSkeletonPosition.y != sourceSkeletonPosition.y)
+					if(destSkeletonPosition.y != sourceSkeletonPosition.y && sourceSkeletonPosition.y != 0f)
 					{
 						position.y *= destSkeletonPosition.y / sourceSkeletonPosition.y;
 					}
 					
-					if(destSkeletonPosition.z != sourceSkeletonPosition.z)
+					if(destSkeletonPosition.z != sourceSkeletonPosition.z && sourceSkeletonPosition.z != 0f)
 					{
 						position.z *= destSkeletonPosition.z / sourceSkeletonPosition.z;
 					}
