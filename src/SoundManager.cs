@@ -666,7 +666,7 @@ namespace Briletro
                 }
 
                 // 重複数を確認。
-                int activeTrackNum = GetActiveTrackCount(info.cueId);
+                int activeTrackNum = GetActiveTrackCount(info.cueId, trackStart, trackEnd);
                 // With a full polyphony count, PreferFirst cues are dropped. Other cues steal the
                 // oldest active track playing the same cue.
                 if (activeTrackNum >= info.polyphony)
@@ -678,7 +678,7 @@ namespace Briletro
                     }
 
                     // 先着優先タイプのキュー以外
-                    int oldestTrackIndex = GetOldestActiveTrackIndex(info.cueId);
+                    int oldestTrackIndex = GetOldestActiveTrackIndex(info.cueId, trackStart, trackEnd);
                     // The stolen track replaces the idle one found above. It is removed here and
                     // added back at the end of the list.
                     track = _activeTracks[oldestTrackIndex];
@@ -738,6 +738,47 @@ namespace Briletro
             {
                 var track = _activeTracks[i];
                 if (track.GetCueId() == cueId)
+                {
+                    if (track.IsOldThan(oldestTrack))
+                    {
+                        oldestTrack = track;
+                        oldestTrackIndex = i;
+                    }
+                }
+            }
+
+            return oldestTrackIndex;
+        }
+
+        private static bool IsTrackInRange(SoundTrack track, int trackStart, int trackEnd)
+        {
+            int index = Array.IndexOf(_tracks, track);
+            return index >= trackStart && index < trackEnd;
+        }
+
+        private static int GetActiveTrackCount(int cueId, int trackStart, int trackEnd)
+        {
+            int states = 0;
+            for (int i = 0, n = _activeTracks.Count; i < n; i++)
+            {
+                var track = _activeTracks[i];
+                if (track.GetCueId() == cueId && IsTrackInRange(track, trackStart, trackEnd))
+                {
+                    ++states;
+                }
+            }
+
+            return states;
+        }
+
+        private static int GetOldestActiveTrackIndex(int cueId, int trackStart, int trackEnd)
+        {
+            SoundTrack oldestTrack = null;
+            int oldestTrackIndex = -1;
+            for (int i = 0, n = _activeTracks.Count; i < n; i++)
+            {
+                var track = _activeTracks[i];
+                if (track.GetCueId() == cueId && IsTrackInRange(track, trackStart, trackEnd))
                 {
                     if (track.IsOldThan(oldestTrack))
                     {
