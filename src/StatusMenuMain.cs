@@ -280,7 +280,8 @@ namespace Briletro
 			{
 				// When the avatar tutorial reaches its final step, the menu closes on its own and
 				// goes back to the root.
-				if( _menuContext.tutorialContext.GetSequence() == (int)TutorialAvaterStep.Good )
+				if( _menuContext.tutorialContext.GetSequence() == (int)TutorialAvaterStep.Good
+				 && _state != StateId.Release && _state != StateId.Null )
 				{
 					BackRootMenu();
 				}
@@ -1333,7 +1334,7 @@ namespace Briletro
 
 			_menuContext.fieldContext.connectingIcon.Hide();
 			_menuUi.uiProfileWindow.SetProfile();
-			RequestInitData();
+			CommandLoadCharacter( _menuContext.currentCharacter, false, LoadCharacterCallBack );
 		}
 
 		// 装備変更情報を送信
