@@ -906,6 +906,7 @@ namespace Briletro
 
 		private void SelectItem(UIItemListData itemData)
 		{
+			bool amountPopupOpen = this._uiPopupSelectingMoneyWindow != null;
 			if (itemData.dataType == UIItemListData.DataType.Item)
 			{
 				if (this._uiPopupSelectingMoneyWindow == null)
@@ -955,7 +956,10 @@ namespace Briletro
 				SoundManager.PlaySE(1004);
 			}
 			// The tapped entry is remembered so the amount popup's result can be applied to it.
-			this._selectedItemListData = itemData;
+			if (!amountPopupOpen)
+			{
+				this._selectedItemListData = itemData;
+			}
 		}
 
 		private void DeSelectionItem(UIItemListData itemData)
