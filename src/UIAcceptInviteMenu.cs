@@ -235,9 +235,9 @@ namespace Briletro
             // A nonzero Result ends the menu with no end time stored. Result is 0 on success.
             if ((int)packet.Result != 0)
             {
-                // This writes to the packet, not to _inviteData, so the accept flag held by this
-                // menu is unchanged.
+                // The accept flag is cleared both in the packet and in the menu's own invite data.
                 packet.InviteParam.isAccept = false;    // Resultがエラーコードの時は必ず失敗（成功の場合は0）
+                _inviteData.isAccept = false;
                 SetState(StateId.Release);
                 return;
             }
