@@ -421,6 +421,7 @@ namespace Briletro
                     backgroundFlag = true;
                     break;
 				case PopupType.Number:
+				case PopupType.Heal:
                     numberFlag = true;
                     backgroundFlag = true;
                     break;
