@@ -130,20 +130,22 @@ namespace Briletro
         // キャラクターをセットする
         public void SetCharacter(Character character)
         {
-            // A character that is neither mine nor the partner leaves the badge's previous region
-            // unchanged, so a reused button keeps its old badge.
+            // A character that is neither mine nor the partner shrinks the badge to zero size so
+            // it is not shown.
             if (character.IsMy)
             {
                 _nameImage.SetUVPixel(322, 270, 32, 32);
+                _nameImage.SetSize(32.0f, 32.0f);
             }
             else if (character.IsPartner)
             {
                 _nameImage.SetUVPixel(356, 270, 32, 32);
+                _nameImage.SetSize(32.0f, 32.0f);
             }
             else
             {
                 // 未表示
-                ;
+                _nameImage.SetSize(0.0f, 0.0f);
             }
         }
 
