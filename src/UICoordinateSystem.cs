@@ -83,7 +83,7 @@ namespace Briletro
 				if( ratio < 1.5f)
 				{	// 足りなそうだったので、調整
 					width  = (int) ( minimumScale * 1.5f);
-					height = (int) ( actualWidth * width / actualWidth);
+					height = (int) ( actualHeight * width / actualWidth);
 					offsetX = 0;
 					offsetY = (int) ( ( width / ratio - height) / 2f);
 				}
@@ -111,9 +111,11 @@ namespace Briletro
 				{	
 					// 足りなそうだったので、調整
 					height = (int) ( minimumScale * 1.5f);
-					width  = (int) ( actualHeight * height / actualHeight);
+					width  = (int) ( actualWidth * height / actualHeight);
 					offsetY = 0;
 					offsetX = (int) ( ( height / ratio - width) / 2f);
+					ratioWidth  = width  / actualWidth;
+					ratioHeight = height / actualHeight;
 				}
 				else
 				{
