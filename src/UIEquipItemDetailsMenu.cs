@@ -373,6 +373,7 @@ namespace Briletro
 		public void SetSize(float width, float height)
 		{
 			this._animObject.SetSize(width, height);
+			this._baseImage.SetSize(width, height);
 			// The stats panel takes the full width but is 240 px shorter than the window, leaving
 			// room for the header block.
 			this._itemStatus.SetSize(width, height - 240f);
