@@ -34,6 +34,7 @@ namespace Briletro
 		private CustomText _nameText;
 		private CustomText _jobText;
 		private CustomText _levelText;
+		private UIEquipStatusMenuItemData[] _statusDatas = new UIEquipStatusMenuItemData[0];
 
 		public enum OpenStatus {
 			Close,
@@ -344,8 +345,10 @@ namespace Briletro
 				StatusType.AttackCountLimit,
 			};
 
+			_statusDatas = new UIEquipStatusMenuItemData[statuses.Length];
 			for (int i = 0; i < statuses.Length; ++i) {
-				_scrollArea.AddData(AddStatus(status, _context.message, statuses[i]));
+				_statusDatas[i] = AddStatus(status, _context.message, statuses[i]);
+				_scrollArea.AddData(_statusDatas[i]);
 			}
 
 			// InitList must follow ClearData and AddData, or the views keep stale rows.
@@ -354,15 +357,11 @@ namespace Briletro
 
 		public void UpdateStatus(CharacterStatus status)
 		{
-			for (int i = 0; i < _scrollArea.GetItemCount(); i++) {
-				var item = _scrollArea.GetItem(i);
-				if (!item.IsActive()) {
-					continue;
-				}
+			for (int i = 0; i < _statusDatas.Length; i++) {
+				var data = _statusDatas[i];
 				// Only afterValue is refreshed. beforeValue keeps the value captured in
-				// CreateStatus, so each row shows the difference from the stats at that time. Rows
-				// whose view is inactive are skipped.
-				item.itemData.afterValue = GetStatusValue(status, item.itemData.statusType);
+				// CreateStatus, so each row shows the difference from the stats at that time.
+				data.afterValue = GetStatusValue(status, data.statusType);
 			}
 
 			_scrollArea.InitList();
