@@ -135,7 +135,7 @@ namespace Briletro {
 
 			// equip button
 			_equipButton = CreateButton(_baseImage.GetRectTransform(), baseImageRes, uiCreator);
-			_equipButton.SetAnchor(RectTransformAnchor.Center);
+			_equipButton.SetAnchor(RectTransformAnchor.Bottom);
 			_equipButton.SetPosition(-80f, 37f);
 			_equipButton.SetSize(ButtonWidth,50);
 			_equipButton.SetText(context.message.statusMenuMessage.GetMessage(14003));
