@@ -173,14 +173,13 @@ namespace Briletro
 		}
 
 		/// <summary>
-		/// When the Yes/No popup exists, only its state counts, even if the OK popup is the one
-		/// showing.
+		/// True when either the Yes/No popup or the OK popup is currently showing.
 		/// </summary>
 		public bool PopupIsVisual()
 		{
-			if( _uiPopupWindowWithNoYes != null )
+			if( _uiPopupWindowWithNoYes != null && !_uiPopupWindowWithNoYes.getSuspendFlag() )
 			{
-				return !_uiPopupWindowWithNoYes.getSuspendFlag();
+				return true;
 			}
 			else if( _uiPopupWindowWithOK != null )
 			{
