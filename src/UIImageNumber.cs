@@ -221,6 +221,9 @@ namespace Briletro
             // rebuild.
             if (simpleImage != null)
             {
+                simpleImage.setNumberDigit(digitMax);
+                simpleImage.setNumberZeroPadding(leftSideZeroFlag);
+                simpleImage.setSize(digitMax * offsetToNextDigit, fontDrawHeight);
                 return;
             }
 
@@ -229,8 +232,7 @@ namespace Briletro
                 for (int i = 0; i < uiImageMaterial.Length; i++)
                 {
                     // The old digit images are destroyed before new ones are made. The new ones
-                    // are not added through addOptionalUIAndInstantiate here, unlike in
-                    // createObjects.
+                    // are added through addOptionalUIAndInstantiate here, as in createObjects.
                     uiImageMaterial[i].setDestroyImmediately();
                 }
             }
@@ -241,11 +243,22 @@ namespace Briletro
             for (int i = 0; i < digitMax; i++)
             {
                 uiImageMaterial[i] = new UIWrapImage(uiCanvas);
+                addOptionalUIAndInstantiate(uiImageMaterial[i]);
+                uiImageMaterial[i].setImage(UIResource.getResource(resourceNum));
 
                 //サスペンドからの復帰後にパラメータ設定を行う。
                 uiImageMaterial[i].setIndependentResumeFlag(true);
             }
             initEachNumber();
+            if (text == null)
+            {
+                createImageUI();
+            }
+            else
+            {
+                createImageUIFromText(text);
+            }
+            setPosition(x, y);
         }
 
         private void initEachNumber()
@@ -496,7 +509,7 @@ namespace Briletro
 
         public void setNumber(int _number)
         {
-            if (number == _number)
+            if (number == _number && text == null)
             {
                 return;
             }
