@@ -43,7 +43,7 @@ namespace Briletro
 				if( getEndMovingFlag())
 				{
 					uiBase.setPosition( repeatStartPositionX, repeatStartPositionY);
-					movingToDestinationPositionFlag = true;
+					setDestinationPosition( destinationX, destinationY);
 				}
 			}
 		}
