@@ -569,8 +569,8 @@ namespace Briletro
 		//ウインドウに表示させる文字の色
 		public void setMessageColor()
 		{
-			// Sets the text colour to black with an alpha of 0.
-			uiMessageWindow.setTextColor(new UnityEngine.Color32( 0,0,0,0 ));
+			// Sets the text colour to opaque black.
+			uiMessageWindow.setTextColor(new UnityEngine.Color32( 0,0,0,255 ));
 		}
 
 		//ウインドウの表示位置
