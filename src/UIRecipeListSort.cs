@@ -47,14 +47,14 @@ namespace Briletro
 
 		public static int SortCompareByDefaultDesc(UIRecipeListData lhs, UIRecipeListData rhs)
 		{
-			// Arguments are swapped into an already descending comparer, so this orders the same
-			// way as SortCompareByDefaultAsc.
-			int result = UIRecipeListSort.CompareByDisplayTypeDesc(rhs, lhs);
+			// Arguments are passed in order to the descending comparers, so this orders the reverse
+			// way of SortCompareByDefaultAsc.
+			int result = UIRecipeListSort.CompareByDisplayTypeDesc(lhs, rhs);
 			if (result != 0)
 			{
 				return result;
 			}
-			result = UIRecipeListSort.CompareByRecipeIdDesc(rhs, lhs);
+			result = UIRecipeListSort.CompareByRecipeIdDesc(lhs, rhs);
 			return result;
 		}
 	}
