@@ -140,6 +140,9 @@ namespace Briletro {
         /// On an empty list the callback still fires, but with null, so handlers must accept null.
         /// </summary>
         public void SelectItemFirst() {
+            if (selectedData != null) {
+                SetSelectedItem(false, selectedData);
+            }
             if (scrollArea.GetDataCount() <= 0) {
                 selectedData = null;
             } else {
