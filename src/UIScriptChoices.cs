@@ -387,6 +387,10 @@ namespace Briletro
                             _choiceResult = -1;
                             this._inputNumber.setSuspendImmediately();
                         }
+                        else
+                        {
+                            return -1;
+                        }
                         return _choiceResult;
                     }
                 // List mode returns whatever was last stored, with no check that a row was picked.
