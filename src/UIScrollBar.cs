@@ -102,8 +102,8 @@ namespace Briletro
 						{
 							num2 = 1;
 						}
-						// Tapping the track moves one step toward the tap. This moves only the
-						// integer value, while the drawn position follows the fraction.
+						// Tapping the track moves one step toward the tap. The integer value and
+						// the fraction are both updated.
 						this.setVirticalPos(this.pointerValueY + num2);
 					}
 					this.setPointerPosition();
@@ -119,13 +119,13 @@ namespace Briletro
 			this.rowMax = _rowMax;
 			int num = _rowMax - _visibleRange;
 			// Step count is rowMax - visibleRange + 1. For example, 20 rows with 5 visible gives
-			// 16 positions. A result of 0 disables vertical control and keeps the previous
+			// 16 positions. A result of 0 or less disables vertical control and keeps the previous
 			// maximum.
 			this.setMaxRangeVirtical(num + 1);
 		}
 		private void setMaxRangeVirtical(int _max)
 		{
-			if (_max == 0)
+			if (_max <= 0)
 			{
 				this.enableVerticalFlag = false;
 			}
@@ -174,6 +174,7 @@ namespace Briletro
 			{
 				this.pointerValueY = 0;
 			}
+			this.pointerValueYFloat = (this.virticalValueMax > 1) ? ((float)this.pointerValueY / (float)(this.virticalValueMax - 1)) : 0f;
 			this.setPointerPosition();
 		}
 		public void setVirticalPosFloat(float _percentage)
@@ -263,9 +264,8 @@ namespace Briletro
 			int eachPointerPositionY = this.getEachPointerPositionY(0);
 			int eachPointerPositionY2 = this.getEachPointerPositionY(this.virticalValueMax - 1);
 			int num = eachPointerPositionY2 - eachPointerPositionY;
-			// When the first and last steps coincide, the division gives infinity or NaN. The
-			// clamps turn infinity into 0 or 1, but NaN passes through.
-			float num2 = (float)(positionY - eachPointerPositionY) / (float)num;
+			// When the first and last steps coincide, the fraction is 0.
+			float num2 = (num == 0) ? 0f : ((float)(positionY - eachPointerPositionY) / (float)num);
 			if (num2 < 0f)
 			{
 				num2 = 0f;
