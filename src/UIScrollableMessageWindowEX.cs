@@ -402,7 +402,9 @@ namespace Briletro {
             if (uiEachLine == null || uiEachLine.Length != createNum) {
                 if (uiEachLine != null) {
                     for (int i = 0; i < uiEachLine.Length; i++) {
-                        uiEachLine[i].setDestroyImmediately();
+                        if (uiEachLine[i] != null) {
+                            uiEachLine[i].setDestroyImmediately();
+                        }
                         uiEachLine[i] = null;
                     }
                     uiEachLine = null;
