@@ -177,6 +177,12 @@ namespace Briletro
 			{
 				col = 0;
 			}
+
+			if (scrollOffset + draggingScrollOffset < -col * getOneLineHeight())
+			{
+				scrollOffset = -col * getOneLineHeight();
+				draggingScrollOffset = 0;
+			}
 		}
 
 		protected int getEachPageButtonStartIndex()
@@ -298,7 +304,7 @@ namespace Briletro
 		{
 			// Pixels hidden below the window. For example, 20 rows, 5 visible, and 52px lines give
 			// 780.
-			return getOneLineHeight() * (getRowMaxIncludingScroll() - visibleRow);
+			return Mathf.Max(0, getOneLineHeight() * (getRowMaxIncludingScroll() - visibleRow));
 		}
 
 		private int getOnePageCommandMax()
