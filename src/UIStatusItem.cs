@@ -122,8 +122,17 @@ namespace Briletro
         /// <param name="num"></param>
         public void CreateValueText(int num, LegacyUICreator uiCreator)
         {
-            // Replaces the array without destroying earlier text objects; calling this again adds
-            // new objects alongside the old ones.
+            // Destroys earlier text objects, then replaces the array with new ones.
+            if (_valueTexts != null)
+            {
+                for (int i = 0; i < _valueTexts.Length; i++)
+                {
+                    if (_valueTexts[i] != null)
+                    {
+                        UnityEngine.Object.Destroy(_valueTexts[i].gameObject);
+                    }
+                }
+            }
             _valueTexts = new CustomText[num];
 
             for ( int i=0; i< _valueTexts.Length; i++)
