@@ -55,6 +55,7 @@ namespace Briletro {
 			}
 			if (tex2d != null) {
 				objImage.setImage(tex2d);
+				checkShowImageAfterLoading();
 			}
 			// With no size set, the wrapper takes the part's own size, e.g. the texture size.
 			if (width != 0 || height != 0) {
