@@ -59,6 +59,13 @@ namespace Briletro
             writer.WriteRequestCode(RequestCode.Parameter);    //< リクエストコードの指示
 
             writer.WriteParameterCount ((byte)par);                              //< パラメータ数の指示
+
+            writer.WriteParameterCode((byte)ParameterCode.InventoryGet);
+            writer.WriteParameterPacketArray<ItemDataPacketParameter>(InventoryGet, 0, InventoryGet.Length);
+            writer.WriteParameterCode((byte)ParameterCode.InventoryLose);
+            writer.WriteParameterPacketArray<ItemDataPacketParameter>(InventoryLose, 0, InventoryLose.Length);
+            writer.WriteParameterCode((byte)ParameterCode.InventoryChange);
+            writer.WriteParameterPacketArray<ItemDataPacketParameter>(InventoryChange, 0, InventoryChange.Length);
         }
     }
 }
