@@ -56,6 +56,13 @@ namespace Briletro
             writer.WriteRequestCode(RequestCode.Parameter);    //< リクエストコードの指示
 
             writer.WriteParameterCount ((byte)par);                              //< パラメータ数の指示
+
+            writer.WriteParameterCode((byte)ParameterCode.ItemGet);
+            writer.WriteParameterPacket(ItemGet);
+            writer.WriteParameterCode((byte)ParameterCode.ItemLose);
+            writer.WriteParameterPacket(ItemLose);
+            writer.WriteParameterCode((byte)ParameterCode.ItemChange);
+            writer.WriteParameterPacket(ItemChange);
         }
     }
 }
