@@ -59,6 +59,13 @@ namespace Briletro
             writer.WriteRequestCode(RequestCode.Parameter);    //< リクエストコードの指示
             
             writer.WriteParameterCount ((byte)par);                              //< パラメータ数の指示
+
+            writer.WriteParameterCode((byte)ParameterCode.JewelUID);
+            writer.WriteLong(JewelUID);
+            writer.WriteParameterCode((byte)ParameterCode.SlotType);
+            writer.WriteByte(SlotType);
+            writer.WriteParameterCode((byte)ParameterCode.OpenFlg);
+            writer.WriteBool(OpenFlg);
         }
     }
 }
