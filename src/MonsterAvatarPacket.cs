@@ -57,7 +57,11 @@ namespace Briletro
             // パラメータ数の指示
             //--------------
             writer.WriteParameterCount((byte) par);
-          
+
+            writer.WriteParameterCode((byte)ParameterCode.MonsterId);
+            writer.WritePackInt32(monsterId);
+            writer.WriteParameterCode((byte)ParameterCode.MonsterIndividuals);
+            writer.WriteIntArray(monsterIndividuals, 0, monsterIndividuals.Length);
         }
     }
 }
