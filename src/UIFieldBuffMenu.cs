@@ -255,8 +255,8 @@ namespace Briletro
 		
 		public void StartCloseAnimation()
 		{
-			// Close moves the panel by the opposite offset from the open animation.
-			_animObject.SetAnimationOffset( new Vector2( PanelWidth * 0.5f, 0.0f ) );
+			// Close moves the panel back by the same offset it opened from.
+			_animObject.SetAnimationOffset( new Vector2( -PanelWidth * 0.5f, 0.0f ) );
 			_animObject.StartCloseAnimation();
 			
 			TotalizedEnableStatedChanged( false );
