@@ -234,7 +234,7 @@ namespace Briletro
 			this.itemList.Clear();
 			this.ScrollView.ClearItems();
 			this.ScrollView.SetPosition(2f, -2f);
-			this.ScrollView.SetScrollNormalizedPosition(new Vector2(0f, 0f));
+			this.ScrollView.SetScrollNormalizedPosition(new Vector2(0f, 1f));
 			// This buffer is shared between rows and cleared after each one, so a short last row
 			// gets nulls in its unused slots.
 			WebShopProductData[] array = new WebShopProductData[3];
