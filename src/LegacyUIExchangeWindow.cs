@@ -248,7 +248,10 @@ namespace Briletro
             ScrollView.SetContentSize(504, 232 * (ParentActivity.ExchangeProductDataList.Length % 3 == 0 ? ParentActivity.ExchangeProductDataList.Length / 3 : ParentActivity.ExchangeProductDataList.Length / 3 + 1));
 
             //=============== 縦スクロールバーの作成
-            itemScrollBar = new LegacyUIScrollbar(this.transform, LegacyUIScrollbar.ScrollDirection.Vertical, uiCreator);
+            if (itemScrollBar == null)
+            {
+                itemScrollBar = new LegacyUIScrollbar(this.transform, LegacyUIScrollbar.ScrollDirection.Vertical, uiCreator);
+            }
             itemScrollBar.SetSize(8, this.ScrollView.GetSize().y);
             // The clamp keeps the scroll area at least the view height (510), so a list shorter
             // than the view never gives a range smaller than the visible area.
@@ -257,7 +260,10 @@ namespace Briletro
 
             //=============== 縦の矢印画像を作る
             //アップロゥー
-            upperArrowImage = new LegacyUIRawImage(LegacyUIRawImage.ImageType.Normal, uiCreator);
+            if (upperArrowImage == null)
+            {
+                upperArrowImage = new LegacyUIRawImage(LegacyUIRawImage.ImageType.Normal, uiCreator);
+            }
             upperArrowImage.SetParent(transform);
             upperArrowImage.SetActive(false);
             upperArrowImage.SetAnchor(RectTransformAnchor.Center);
@@ -267,7 +273,10 @@ namespace Briletro
             upperArrowImage.SetPosition(0, 261);
 
             //ダウンロゥー
-            lowerArrowImage = new LegacyUIRawImage(LegacyUIRawImage.ImageType.Normal, uiCreator);
+            if (lowerArrowImage == null)
+            {
+                lowerArrowImage = new LegacyUIRawImage(LegacyUIRawImage.ImageType.Normal, uiCreator);
+            }
             lowerArrowImage.SetParent(transform);
             lowerArrowImage.SetActive(false);
             lowerArrowImage.SetAnchor(RectTransformAnchor.Center);
