@@ -44,6 +44,11 @@ namespace Briletro
 			// Write declares two parameters for the record.
 			writer.WriteRequestCode(RequestCode.Parameter);
 			writer.WriteParameterCount(2);
+
+			writer.WriteParameterCode(1);
+			writer.WritePackInt32(usedSkillId);
+			writer.WriteParameterCode(2);
+			writer.WritePackInt32(addSkillId);
 		}
 	}
 }
