@@ -51,6 +51,13 @@ namespace Briletro
 		{
 			writer.WriteRequestCode(RequestCode.Parameter);
 			writer.WriteParameterCount(3);
+
+			writer.WriteParameterCode(1);
+			writer.WritePackInt32(targetId);
+			writer.WriteParameterCode(4);
+			writer.WriteParameterPacketArray<ParameterEffectInfoPacket>(effectInfos, 0, effectInfos.Length);
+			writer.WriteParameterCode(9);
+			writer.WriteByte((byte)chainCount);
 		}
 	}
 }
