@@ -52,6 +52,13 @@ namespace Briletro
 			writer.WriteRequestCode(RequestCode.Parameter);
 			// Write declares three parameters for the record.
 			writer.WriteParameterCount(3);
+
+			writer.WriteParameterCode(0);
+			writer.WritePackInt32(BondBuffId);
+			writer.WriteParameterCode(1);
+			writer.WritePackInt32(BondPoint);
+			writer.WriteParameterCode(2);
+			writer.WriteParameterPacket(LimitedAt);
 		}
 	}
 }
