@@ -43,6 +43,11 @@ namespace Briletro
 		{
 			writer.WriteRequestCode(RequestCode.Parameter);
 			writer.WriteParameterCount(2);
+
+			writer.WriteParameterCode(1);
+			writer.WritePackInt32(FieldBuffId);
+			writer.WriteParameterCode(2);
+			writer.WritePackInt32(RemainingTimeSec);
 		}
 	}
 }
