@@ -43,6 +43,11 @@ namespace Briletro
 		{
 			writer.WriteRequestCode(RequestCode.Parameter);
 			writer.WriteParameterCount(2);
+
+			writer.WriteParameterCode(0);
+			writer.WritePackUInt32(number);
+			writer.WriteParameterCode(1);
+			writer.WriteParameterPacket(playTime);
 		}
 	}
 }
