@@ -71,6 +71,17 @@ namespace Briletro
 			writer.WriteRequestCode(RequestCode.Parameter);
 			// Write declares five parameters for the record.
 			writer.WriteParameterCount(5);
+
+			writer.WriteParameterCode(92);
+			writer.WriteByte((byte)avatarType);
+			writer.WriteParameterCode(93);
+			writer.WritePackInt32(presetAvatarId);
+			writer.WriteParameterCode(154);
+			writer.WriteParameterPacket(humanAvatar);
+			writer.WriteParameterCode(155);
+			writer.WriteParameterPacket(monster);
+			writer.WriteParameterCode(30);
+			writer.WritePackInt32(partyMemberId);
 		}
 	}
 }
