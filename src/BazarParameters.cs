@@ -69,6 +69,21 @@ namespace Briletro
         {
             writer.WriteRequestCode(RequestCode.Parameter);
             writer.WriteParameterCount(7);
+
+            writer.WriteParameterCode(10);
+            writer.WriteLong(ExhibitId);
+            writer.WriteParameterCode(11);
+            writer.WritePackInt32(ItemMstId);
+            writer.WriteParameterCode(12);
+            writer.WritePackInt32(ItemNum);
+            writer.WriteParameterCode(13);
+            writer.WritePackInt32(Price);
+            writer.WriteParameterCode(14);
+            writer.WritePackInt32(BazarPrice);
+            writer.WriteParameterCode(15);
+            writer.WritePackInt32(RemainingTime);
+            writer.WriteParameterCode(16);
+            writer.WritePackInt32((int)State);
         }
     }
 
@@ -115,6 +130,15 @@ namespace Briletro
         {
             writer.WriteRequestCode(RequestCode.Parameter);
             writer.WriteParameterCount(4);
+
+            writer.WriteParameterCode(20);
+            writer.WriteLong(ExhibitId);
+            writer.WriteParameterCode(21);
+            writer.WritePackInt32(ItemNum);
+            writer.WriteParameterCode(22);
+            writer.WritePackInt32(Price);
+            writer.WriteParameterCode(23);
+            writer.WritePackInt32(RemainingTime);
         }
     }
 
@@ -167,6 +191,17 @@ namespace Briletro
         {
             writer.WriteRequestCode(RequestCode.Parameter);
             writer.WriteParameterCount(5);
+
+            writer.WriteParameterCode(1);
+            writer.WritePackInt32(ItemMstId);
+            writer.WriteParameterCode(2);
+            writer.WritePackInt32((int)Currency);
+            writer.WriteParameterCode(3);
+            writer.WriteBool(BanExhibit);
+            writer.WriteParameterCode(30);
+            writer.WritePackInt32(BazarPrice);
+            writer.WriteParameterCode(31);
+            writer.WritePackInt32(TradeInPrice);
         }
     }
 }
