@@ -54,6 +54,19 @@ namespace Briletro
 		{
 			writer.WriteRequestCode(RequestCode.Parameter);
 			writer.WriteParameterCount(6);
+
+			writer.WriteParameterCode(1);
+			writer.WritePackInt32(BondId);
+			writer.WriteParameterCode(2);
+			writer.WritePackInt32(RecruitmentTimes);
+			writer.WriteParameterCode(3);
+			writer.WriteParameterPacket(ApplicatedTime);
+			writer.WriteParameterCode(4);
+			writer.WritePackInt32(CharacterId);
+			writer.WriteParameterCode(5);
+			writer.WriteString(CharacterName);
+			writer.WriteParameterCode(6);
+			writer.WriteString(Message);
 		}
 
 	}
@@ -114,7 +127,20 @@ namespace Briletro
 		public override void Write(NetworkWriter writer)
 		{
 			writer.WriteRequestCode(RequestCode.Parameter);
-			writer.WriteParameterCount(5);
+			writer.WriteParameterCount(6);
+
+			writer.WriteParameterCode(0);
+			writer.WritePackInt32(PlayerID);
+			writer.WriteParameterCode(1);
+			writer.WriteString(Name);
+			writer.WriteParameterCode(2);
+			writer.WritePackInt32(LogOutMinute);
+			writer.WriteParameterCode(3);
+			writer.WritePackInt32((int)Role);
+			writer.WriteParameterCode(4);
+			writer.WriteString(Introduction);
+			writer.WriteParameterCode(5);
+			writer.WritePackInt32(DisplayId);
 		}
 	}
 
@@ -186,7 +212,26 @@ namespace Briletro
 		public override void Write(NetworkWriter writer)
 		{
 			writer.WriteRequestCode(RequestCode.Parameter);
-			writer.WriteParameterCount(5);
+			writer.WriteParameterCount(9);
+
+			writer.WriteParameterCode(0);
+			writer.WritePackInt32(BondID);
+			writer.WriteParameterCode(1);
+			writer.WriteString(Name);
+			writer.WriteParameterCode(2);
+			writer.WritePackInt32(MemberCount);
+			writer.WriteParameterCode(3);
+			writer.WritePackInt32(MemberMax);
+			writer.WriteParameterCode(4);
+			writer.WriteBool(ActiveBond);
+			writer.WriteParameterCode(5);
+			writer.WritePackInt32(BondLevel);
+			writer.WriteParameterCode(6);
+			writer.WritePackInt32(MaxBondLevel);
+			writer.WriteParameterCode(7);
+			writer.WriteLong(TotalContribution);
+			writer.WriteParameterCode(8);
+			writer.WriteLong(TotalPoint);
 		}
 	}
 
@@ -235,6 +280,17 @@ namespace Briletro
 		{
 			writer.WriteRequestCode(RequestCode.Parameter);
 			writer.WriteParameterCount(5);
+
+			writer.WriteParameterCode(1);
+			writer.WritePackInt32(BondId);
+			writer.WriteParameterCode(2);
+			writer.WritePackInt32(RecruitmentTimes);
+			writer.WriteParameterCode(3);
+			writer.WriteParameterPacket(StartTime);
+			writer.WriteParameterCode(4);
+			writer.WriteString(BondName);
+			writer.WriteParameterCode(5);
+			writer.WriteString(Message);
 		}
 	}
 
@@ -290,7 +346,22 @@ namespace Briletro
 		public override void Write(NetworkWriter writer)
 		{
 			writer.WriteRequestCode(RequestCode.Parameter);
-			writer.WriteParameterCount(6);
+			writer.WriteParameterCount(7);
+
+			writer.WriteParameterCode(20);
+			writer.WriteLong(BTalkId);
+			writer.WriteParameterCode(1);
+			writer.WritePackInt32(CharacterId);
+			writer.WriteParameterCode(13);
+			writer.WriteString(CharacterName);
+			writer.WriteParameterCode(14);
+			writer.WritePackInt32((int)NotifyType);
+			writer.WriteParameterCode(10);
+			writer.WriteString(Message);
+			writer.WriteParameterCode(11);
+			writer.WriteParameterPacket(TalkTime);
+			writer.WriteParameterCode(12);
+			writer.WriteBool(GmFlg);
 		}
 	}
 }
