@@ -41,6 +41,11 @@ namespace Briletro
         {
             writer.WriteRequestCode(RequestCode.Parameter);
             writer.WriteParameterCount(2);
+
+            writer.WriteParameterCode(0);
+            writer.WritePackInt32(gachaItemMstId);
+            writer.WriteParameterCode(1);
+            writer.WritePackInt32(Stack);
         }
     }
 
