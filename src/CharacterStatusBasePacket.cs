@@ -49,6 +49,17 @@ namespace Briletro
 		{
 			writer.WriteRequestCode( RequestCode.Parameter );
 			writer.WriteParameterCount( 5 );
+
+			writer.WriteParameterCode( 59 );
+			writer.WritePackInt32( this.life );
+			writer.WriteParameterCode( 57 );
+			writer.WritePackInt32( this.power );
+			writer.WriteParameterCode( 58 );
+			writer.WritePackInt32( this.vitality );
+			writer.WriteParameterCode( 65 );
+			writer.WritePackInt32( this.magicPower );
+			writer.WriteParameterCode( 66 );
+			writer.WritePackInt32( this.magicVitality );
 		}
 	}
 }
