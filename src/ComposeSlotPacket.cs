@@ -33,6 +33,13 @@ namespace Briletro
 		{
 			writer.WriteRequestCode( RequestCode.Parameter );
 			writer.WriteParameterCount( 3 );
+
+			writer.WriteParameterCode( 235 );
+			writer.WritePackInt32( recipeId );
+			writer.WriteParameterCode( 228 );
+			writer.WritePackInt32( remainingTimeMinute );
+			writer.WriteParameterCode( 45 );
+			writer.WritePackInt32( finishedItemId );
 		}
 	}
 }
