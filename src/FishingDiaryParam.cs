@@ -36,7 +36,16 @@ namespace Briletro
 		public override void Write(NetworkWriter writer)
 		{
 			writer.WriteRequestCode(RequestCode.Parameter);
-			writer.WriteParameterCount(2);
+			writer.WriteParameterCount(4);
+
+			writer.WriteParameterCode(0);
+			writer.WritePackInt32(MstFishID);
+			writer.WriteParameterCode(1);
+			writer.WritePackInt32(MaxSize);
+			writer.WriteParameterCode(2);
+			writer.WritePackInt32(MinSize);
+			writer.WriteParameterCode(3);
+			writer.WritePackInt32(FishingCounter);
 		}
 	}
 }
