@@ -73,6 +73,19 @@ namespace Briletro
 			writer.WriteRequestCode(RequestCode.Parameter);
 			// Write declares six parameters, matching the six decoded fields.
 			writer.WriteParameterCount(6);
+
+			writer.WriteParameterCode(2);
+			writer.WritePackInt32(type);
+			writer.WriteParameterCode(6);
+			writer.WritePackInt32(index);
+			writer.WriteParameterCode(3);
+			writer.WritePackInt32(value1);
+			writer.WriteParameterCode(5);
+			writer.WritePackInt32(value2);
+			writer.WriteParameterCode(7);
+			writer.WriteByte((byte)critical);
+			writer.WriteParameterCode(8);
+			writer.WriteByte((byte)weak);
 		}
 	}
 }
