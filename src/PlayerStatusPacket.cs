@@ -129,12 +129,54 @@ namespace Briletro {
             }
         }
         /// <summary>
-        /// This announces 17 parameters but writes none of them. Any caller that relies on
-        /// serializing this packet gets only the header.
+        /// This writes all 21 parameters that Read takes, in Read's order.
         /// </summary>
         public override void Write(NetworkWriter writer) {
             writer.WriteRequestCode(RequestCode.Parameter);
-            writer.WriteParameterCount(17);
+            writer.WriteParameterCount(21);
+
+            writer.WriteParameterCode(30);
+            writer.WritePackInt32(this.characterId);
+            writer.WriteParameterCode(91);
+            writer.WriteString(this.name);
+            writer.WriteParameterCode(52);
+            writer.WritePackInt32(this.jobId);
+            writer.WriteParameterCode(53);
+            writer.WritePackInt32(this.jobLevel);
+            writer.WriteParameterCode(54);
+            writer.WritePackInt32(this.jobExp);
+            writer.WriteParameterCode(68);
+            writer.WritePackInt32(this.jobNextExp);
+            writer.WriteParameterCode(67);
+            writer.WriteParameterPacketArray(this.jobHistory, 0, this.jobHistory.Length);
+            writer.WriteParameterCode(225);
+            writer.WriteParameterPacket(this.baseStatus);
+            writer.WriteParameterCode(37);
+            writer.WriteParameterPacketArray(this.haveSkills, 0, this.haveSkills.Length);
+            writer.WriteParameterCode(64);
+            writer.WritePackInt32(this.currentSkillDeckIndex);
+            writer.WriteParameterCode(63);
+            writer.WriteParameterPacketArray(this.skillDecks, 0, this.skillDecks.Length);
+            writer.WriteParameterCode(0);
+            writer.WritePackInt32(this.MaxSkillSetNum);
+            writer.WriteParameterCode(1);
+            writer.WritePackInt32(this.MaxDeckNum);
+            writer.WriteParameterCode(44);
+            writer.WriteLongArray(this.equipItemUniqueIds, 0, this.equipItemUniqueIds.Length);
+            writer.WriteParameterCode(243);
+            writer.WriteLongArray(this.subEquipItemUniqueIds, 0, this.subEquipItemUniqueIds.Length);
+            writer.WriteParameterCode(252);
+            writer.WriteLongArray(this.avatarEquipItemUniqueIds, 0, this.avatarEquipItemUniqueIds.Length);
+            writer.WriteParameterCode(118);
+            writer.WritePackInt32(this.hitPoint);
+            writer.WriteParameterCode(119);
+            writer.WritePackInt32(this.maxHitPoint);
+            writer.WriteParameterCode(212);
+            writer.WriteParameterPacket(this.avatarLook);
+            writer.WriteParameterCode(2);
+            writer.WriteParameterPacketArray(this.equippedDresserItem, 0, this.equippedDresserItem.Length);
+            writer.WriteParameterCode(3);
+            writer.WriteParameterPacket(this.ridingCharacterParam);
         }
     }
 }
