@@ -57,11 +57,26 @@ namespace Briletro {
             }
         }
         /// <summary>
-        /// This announces 4 parameters but writes nothing after the count.
+        /// This writes all 7 parameters that Read takes, in Read's order.
         /// </summary>
         public override void Write(NetworkWriter writer) {
             writer.WriteRequestCode(RequestCode.Parameter);
-            writer.WriteParameterCount(4);
+            writer.WriteParameterCount(7);
+
+            writer.WriteParameterCode(27);
+            writer.WriteLong(this.RaidId);
+            writer.WriteParameterCode(211);
+            writer.WritePackInt32(this.MonsterDisplayId);
+            writer.WriteParameterCode(28);
+            writer.WriteParameterPacketArray(this.RewardStatus, 0, this.RewardStatus.Length);
+            writer.WriteParameterCode(29);
+            writer.WriteParameterPacket(this.CreatedAt);
+            writer.WriteParameterCode(30);
+            writer.WritePackInt32(this.JoinCount);
+            writer.WriteParameterCode(31);
+            writer.WriteByte(this.IsDestroy);
+            writer.WriteParameterCode(32);
+            writer.WriteString(this.FirstName);
         }
     }
 }
