@@ -38,6 +38,13 @@ namespace Briletro {
         public override void Write(NetworkWriter writer) {
             writer.WriteRequestCode(RequestCode.Parameter);
             writer.WriteParameterCount(3);
+
+            writer.WriteParameterCode(0);
+            writer.WriteParameterPacket(this.TradeParam);
+            writer.WriteParameterCode(1);
+            writer.WriteByte((byte)this.RewardType);
+            writer.WriteParameterCode(2);
+            writer.WriteByte((byte)this.ReceiveStatus);
         }
 
         /// <summary>
@@ -113,11 +120,20 @@ namespace Briletro {
             }
         }
         /// <summary>
-        /// This announces 4 parameters but writes none of them.
+        /// This writes all 4 parameters that Read takes, in Read's order.
         /// </summary>
         public override void Write(NetworkWriter writer) {
             writer.WriteRequestCode(RequestCode.Parameter);
             writer.WriteParameterCount(4);
+
+            writer.WriteParameterCode(235);
+            writer.WritePackInt32(this.recipeId);
+            writer.WriteParameterCode(72);
+            writer.WriteParameterPacket(this.tradeGet);
+            writer.WriteParameterCode(73);
+            writer.WriteParameterPacket(this.tradeLose);
+            writer.WriteParameterCode(228);
+            writer.WritePackInt32(this.timeMinute);
         }
     }
 }
