@@ -34,11 +34,18 @@ namespace Briletro {
             }
         }
         /// <summary>
-        /// This announces 3 parameters but writes none of them.
+        /// This writes all 3 parameters that Read takes, in Read's order.
         /// </summary>
         public override void Write(NetworkWriter writer) {
             writer.WriteRequestCode(RequestCode.Parameter);
             writer.WriteParameterCount(3);
+
+            writer.WriteParameterCode(0);
+            writer.WritePackInt32(this.ItemMstId);
+            writer.WriteParameterCode(1);
+            writer.WriteByte((byte)this.ItemLevel);
+            writer.WriteParameterCode(2);
+            writer.WriteFloat(this.AddRate);
         }
     }
 }
