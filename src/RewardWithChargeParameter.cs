@@ -44,12 +44,22 @@ namespace Briletro {
             }
         }
         /// <summary>
-        /// This announces 2 parameters although the class has five fields, and it writes none of
-        /// them.
+        /// This writes all five fields as the 5 parameters that Read takes, in Read's order.
         /// </summary>
         public override void Write(NetworkWriter writer) {
             writer.WriteRequestCode(RequestCode.Parameter);
-            writer.WriteParameterCount(2);
+            writer.WriteParameterCount(5);
+
+            writer.WriteParameterCode(0);
+            writer.WritePackInt32(this.QuestRewardID);
+            writer.WriteParameterCode(1);
+            writer.WritePackInt32(this.NowCharge);
+            writer.WriteParameterCode(2);
+            writer.WritePackInt32(this.MaxCharge);
+            writer.WriteParameterCode(3);
+            writer.WriteParameterPacket(this.TimeLimit);
+            writer.WriteParameterCode(4);
+            writer.WriteByte((byte)this.ChargeType);
         }
     }
 }
