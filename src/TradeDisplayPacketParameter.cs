@@ -28,11 +28,16 @@ namespace Briletro {
             }
         }
         /// <summary>
-        /// This announces 2 parameters but writes neither trade.
+        /// This writes both trades as the 2 parameters that Read takes, in Read's order.
         /// </summary>
         public override void Write(NetworkWriter writer) {
             writer.WriteRequestCode(RequestCode.Parameter);
             writer.WriteParameterCount(2);
+
+            writer.WriteParameterCode(0);
+            writer.WriteParameterPacket(this.ItemGet);
+            writer.WriteParameterCode(1);
+            writer.WriteParameterPacket(this.ItemLose);
         }
     }
 }
