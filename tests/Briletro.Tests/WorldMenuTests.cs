@@ -589,8 +589,31 @@ namespace Briletro.Tests
 		[Fact]
 		public void HomePointIsSetAsTheRespawnPoint()
 		{
-			var field = Play.ToField(out GameMain main, started: () => GameServer.Server.World.FindCharacter("norvelinpf_13800000001").homePoint = 1);
-			int entered = field.saveData.fieldData.respawnMapId;
+			var (entered, respawn, at) = SetHomePoint(null, "归宿点已设定。");
+
+			Assert.Equal(1001, entered.Item1);	// map position 1
+			Assert.Equal((1001, at), respawn);
+		}
+
+		// Job 38: a home point the server refuses (the world's point 1 lies on another map) leaves the respawn point as it came
+		[Fact]
+		public void HomePointRefusedKeepsTheRespawnPoint()
+		{
+			var (entered, respawn, at) = SetHomePoint("[{\"id\": 1, \"mapId\": 1002, \"mapPosId\": 1}]", "无法设定归宿点。");
+
+			Assert.NotEqual(at, entered.Item2);
+			Assert.Equal(entered, respawn);
+		}
+
+		// The innkeeper's SetHomePoint with Rika's home point 1 (the world's home points replaced when given): 是, the answer, OK.
+		static ((int, float), (int, float), float) SetHomePoint(string homePoints, string answer)
+		{
+			var field = Play.ToField(out GameMain main, started: () =>
+			{
+				GameServer.Server.World.FindCharacter("norvelinpf_13800000001").homePoint = 1;
+				if (homePoints != null) GameServer.Server.World.homePoints = System.Text.Json.JsonDocument.Parse(homePoints).RootElement;
+			});
+			(int, float) entered = (field.saveData.fieldData.respawnMapId, field.saveData.fieldData.respawnPosition.x);
 			Play.Walk('a', 90);
 			Play.Click(GameObject.Find("FieldTouchPanel"));
 			Play.Until(main, () => field.GetState() == FieldState.SetHomePoint, 60);
@@ -602,16 +625,14 @@ namespace Briletro.Tests
 				Play.Click(t.parent.GetChild(t.GetSiblingIndex() - 2).gameObject);
 			};
 			popup("是");
-			Play.Until(main, () => Object.FindObjectsOfType<UnityEngine.UI.Text>().Any(t => t.text == "归宿点已设定。"), 60);
+			Play.Until(main, () => Object.FindObjectsOfType<UnityEngine.UI.Text>().Any(t => t.text == answer), 60);
 			Play.Frames(10);
 			popup("OK");
 			Play.Until(main, () => field.GetState() == FieldState.WalkNormal, 60);
 			(int, float) respawn = (field.saveData.fieldData.respawnMapId, field.saveData.fieldData.respawnPosition.x);
 			float at = field.GetLeaderCharacter().Position.x;
 			Play.Stop(main);
-
-			Assert.Equal(1001, entered);	// map position 1
-			Assert.Equal((1001, at), respawn);
+			return (entered, respawn, at);
 		}
 	}
 }
