@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Briletro.Tests
 {
-	// Issues 6, 16 / job 51: a camera script runs in Lua (KeraLua) with the camera commands registered, as CutscenePlayer runs it.
+	// Job 51: a camera script runs in Lua (KeraLua) with the camera commands registered, as CutscenePlayer runs it.
 	public class LuaTests
 	{
 		private static void InitCamera()

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Briletro.Tests
 {
-	// Issue 16 / job 51 as the player runs it: entering map 1001 starts its shipped map script (master/map_script.txt).
+	// Job 51 as the player runs it: entering map 1001 starts its shipped map script (master/map_script.txt).
 	[Collection("GameMain")]
 	public class ScriptTests
 	{

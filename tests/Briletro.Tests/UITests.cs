@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Briletro.Tests
 {
-	// Issue 8: the rules the screens rest on, through the UI framework's own classes.
+	// The rules the screens rest on, through the UI framework's own classes.
 	public class UITests
 	{
 		[Fact]
