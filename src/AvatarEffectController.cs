@@ -37,7 +37,7 @@ public class AvatarEffectController
 	{
 		var obj = EffectManager.CreateEffect(effectRes.GetResource());
 		// The effect survives scene loads, so only Destroy here releases it.
-		GameObject.DontDestroyOnLoad((UnityEngine.Object)obj);
+		GameObject.DontDestroyOnLoad(obj);
 		
 		AvatarEffectUpdateInfo info = new AvatarEffectUpdateInfo();
 		info.effect = obj;

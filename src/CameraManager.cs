@@ -157,7 +157,7 @@ namespace Briletro
         {
             // Screen height over width, compared against 9/16 (0.5625), the base 16:9 ratio. The
             // viewport keeps a 16:9 area centred on screen and leaves the rest as bars.
-            var aspect = (float)Screen.height / (float)Screen.width;
+            var aspect = Screen.height / (float)Screen.width;
 
             Rect rect;
 
@@ -817,8 +817,8 @@ namespace Briletro
                     // The long side over the short side, whatever the orientation, divided by
                     // 16/9. At 16:9, f is 1 and the look-at shifts 0.6 sideways. At 2400x1080, mul
                     // is 2.222 and f is 1.25, giving 0.75.
-                    float a = (float)Screen.width;
-                    float b = (float)Screen.height;
+                    float a = Screen.width;
+                    float b = Screen.height;
                     float mul;
                     if(a < b)
                     {

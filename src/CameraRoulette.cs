@@ -230,8 +230,8 @@ namespace Briletro
 			Hardware.GetOriginalScreenSize(out width, out height);
 			// Pixel deltas become screen fractions (0 to 2 across the full width), so panning
 			// speed does not depend on resolution.
-			offset.x = (offset.x / (float)width) * 2.0f;
-			offset.y = (offset.y / (float)height) * 2.0f;
+			offset.x = (offset.x / width) * 2.0f;
+			offset.y = (offset.y / height) * 2.0f;
 
 			_zoomOffset.x -= offset.x;
 			_zoomOffset.z -= offset.y;

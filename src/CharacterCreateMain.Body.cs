@@ -326,7 +326,7 @@ namespace Briletro
 		private void UpdateBodyShapeDisplay()
 		{
 			HumanCustom custom = _editModel.baseModel.custom;
-			_menuUI._bodyShapeDisplay.SetBodyShape((GenderType)_menuUI._genderWindow.GetSelectIndex(), (int)custom.GetAge(), (int)custom.GetWeight(), (int)custom.GetHeight());
+			_menuUI._bodyShapeDisplay.SetBodyShape((GenderType)_menuUI._genderWindow.GetSelectIndex(), custom.GetAge(), custom.GetWeight(), custom.GetHeight());
 		}
 
 		// ページに入った時のアバターデータから見た目が変わっていれば「元に戻す」を押せるようにする

@@ -489,7 +489,7 @@ namespace Briletro {
 				}
 				_menuUI._alert.SetNoYes (message, _message.GetMessage (34), new LegacyUIAlertAction.Callback (OnClickAlertCreateNo) , _message.GetMessage (33) , new LegacyUIAlertAction.Callback (OnClickAlertCreateYes));
 				_menuUI._alert.Show (0.1f);
-				_uiAnimationGroup.Play (0.1f, _uiAnimationList.CreateAnimationId (button), (object)null, (float t, object param) => {
+				_uiAnimationGroup.Play (0.1f, _uiAnimationList.CreateAnimationId (button), null, (float t, object param) => {
 				}, (bool finished) => {
 					button.SetSelected (false);
 					_menuUI._pageControl.LButton ().SetUserInteractionEnabled (true);
@@ -516,7 +516,7 @@ namespace Briletro {
 
 			_menuUI._alert.SetNoYes (_message.GetMessage (31), _message.GetMessage (34), new LegacyUIAlertAction.Callback (OnClickAlertCreateNo) , _message.GetMessage (33) , new LegacyUIAlertAction.Callback (OnClickAlertCreateYes));
 			_menuUI._alert.Show (0.1f);
-			_uiAnimationGroup.Play (0.1f, _uiAnimationList.CreateAnimationId (button), (object)null, (float t, object param) => {
+			_uiAnimationGroup.Play (0.1f, _uiAnimationList.CreateAnimationId (button), null, (float t, object param) => {
 			}, (bool finished) => {
 				button.SetSelected (false);
 				_menuUI._pageControl.LButton ().SetUserInteractionEnabled (true);
@@ -894,7 +894,7 @@ namespace Briletro {
 			_playSEId = 1003;
 
 			_editModel.SetAge (value);
-			_menuUI._bodyShapeDisplay.SetBodyShape ((GenderType)_menuUI._genderWindow.GetSelectIndex (), (int)_editModel.baseModel.custom.GetAge (), (int)_menuUI._shapeWindow.slider.GetValue ().x, (int)_menuUI._shapeWindow.slider.GetValue ().y);
+			_menuUI._bodyShapeDisplay.SetBodyShape ((GenderType)_menuUI._genderWindow.GetSelectIndex (), _editModel.baseModel.custom.GetAge(), (int)_menuUI._shapeWindow.slider.GetValue ().x, (int)_menuUI._shapeWindow.slider.GetValue ().y);
 
 			StartSelectSimpleAge ();
 
@@ -981,7 +981,7 @@ namespace Briletro {
 			_playSEId = 1003;
 
 			_editModel.SetShape (value);
-			_menuUI._bodyShapeDisplay.SetBodyShape ((GenderType)_menuUI._genderWindow.GetSelectIndex (), (int)_editModel.baseModel.custom.GetAge (), (int)value.x, (int)value.y);
+			_menuUI._bodyShapeDisplay.SetBodyShape ((GenderType)_menuUI._genderWindow.GetSelectIndex (), _editModel.baseModel.custom.GetAge(), (int)value.x, (int)value.y);
 
 			// Rescale is requested only on the shape page.
 			if (_mode == CharacterCreateMode.Shape) {

@@ -708,7 +708,7 @@ namespace Briletro
                 while (model.GetFace() == faceId);
             }
 
-            model.SetFace((int)faceId);
+            model.SetFace(faceId);
 
 
 
@@ -723,7 +723,7 @@ namespace Briletro
                 while (model.GetHair() == hairId);
             }
 
-            model.SetHair((int)hairId);
+            model.SetHair(hairId);
             // Setting the base hair clears the separate front, back and add layers to -1. Their
             // adjust values are zeroed further down to match.
             model.SetFrontHair(-1);
@@ -967,7 +967,7 @@ namespace Briletro
                 while (model.GetFace() == faceId);
             }
 
-            model.SetFace((int)faceId);
+            model.SetFace(faceId);
 
 
 
@@ -982,7 +982,7 @@ namespace Briletro
                 while (model.GetHair() == hairId);
             }
 
-            model.SetHair((int)hairId);
+            model.SetHair(hairId);
             model.SetFrontHair(-1);
             model.SetBackHair(-1);
             model.SetAddHair(-1);
@@ -1200,7 +1200,7 @@ namespace Briletro
                 while (model.GetFace() == faceId);
             }
 
-            model.SetFace((int)faceId);
+            model.SetFace(faceId);
 
 
 
@@ -1215,7 +1215,7 @@ namespace Briletro
                 while (model.GetHair() == hairId);
             }
 
-            model.SetHair((int)hairId);
+            model.SetHair(hairId);
             model.SetFrontHair(-1);
             model.SetBackHair(-1);
             model.SetAddHair(-1);
@@ -1440,7 +1440,7 @@ namespace Briletro
                 faceId = Random.Range(0, model.faces.Length);
             }
             while (model.GetFace() == faceId);
-            model.SetFace((int)faceId);
+            model.SetFace(faceId);
 
 
             int hairId;
@@ -1451,7 +1451,7 @@ namespace Briletro
             }
             while (model.GetHair() == hairId);
 
-            model.SetHair((int)hairId);
+            model.SetHair(hairId);
             model.SetFrontHair(-1);
             model.SetBackHair(-1);
             model.SetAddHair(-1);

@@ -755,12 +755,12 @@ namespace Briletro
 				// A heavier body moves less. With weights 1 and 3, src0 moves 0.4 × 0.75 = 0.3 and
 				// src1 moves 0.1, which closes the full overlap. When both weights are zero, each
 				// moves half.
-				rate = scale == 0f ? 0.5f : (float)src0.bodyWeight / scale;
+				rate = scale == 0f ? 0.5f : src0.bodyWeight / scale;
 				delta = moveV * (1f - rate);
 
 				src0.Position += delta;
 
-				rate = scale == 0f ? 0.5f : (float)src1.bodyWeight / scale;
+				rate = scale == 0f ? 0.5f : src1.bodyWeight / scale;
 				delta = moveV * (1f - rate);
 
 				src1.Position -= delta;

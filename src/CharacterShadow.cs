@@ -96,7 +96,7 @@ public class CharacterShadowManager
         }
         // 同じキャラ居ないか
         if (Find(c.NetworkId) == null) {
-            shadowList.Add(new CharacterShadowOneLeg(c) as CharacterShadowBase);    // キャラクター作る
+            shadowList.Add(new CharacterShadowOneLeg(c));    // キャラクター作る
             c.shadow = new CharacterShadow(c, this); // キャラクターに影情報を付けて
         }
     }
@@ -111,7 +111,7 @@ public class CharacterShadowManager
         }
         // 同じキャラ居ないか
         if (Find(c.NetworkId) == null) {
-            shadowList.Add(new CharacterShadowTwoLegs(c) as CharacterShadowBase);    // キャラクター作る
+            shadowList.Add(new CharacterShadowTwoLegs(c));    // キャラクター作る
             c.shadow = new CharacterShadow(c, this); // キャラクターに影情報を付けて
         }
     }

@@ -125,9 +125,9 @@ public class CharacterStatus {
 			}
 			// 一旦 3 で通常の A B C に分けて 3 で割り切れない数の場合は A B に
 			byte rem = (byte)(sum % 3);
-			if (rem == (byte)0) {
+			if (rem == 0) {
 				this.nation =  NationType.A;
-			} else if (rem == (byte)1) {
+			} else if (rem == 1) {
 				this.nation = NationType.B;
 			} else {
 				if (sum % 6 < 3) {

@@ -314,7 +314,7 @@ public class CustomText : Text
 			{
 				// With best fit, the outline width follows the size actually used relative to
 				// resizeTextMaxSize - 1.
-				scale = ((float)cachedTextGenerator.fontSizeUsedForBestFit) / (float)(resizeTextMaxSize - 1);
+				scale = cachedTextGenerator.fontSizeUsedForBestFit / (float)(resizeTextMaxSize - 1);
 			}
 
 			// 周り4箇所描画して縁フォントを実現

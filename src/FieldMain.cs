@@ -1293,7 +1293,7 @@ namespace Briletro
 
 		public void UpdateWalletUI()
 		{
-			fieldContext.uiField.uiShopBanner.SetGemCount((int)userData.inventory.gem.money);
+			fieldContext.uiField.uiShopBanner.SetGemCount(userData.inventory.gem.money);
 		}
 
 		// 無料ガチャの残り回数を Web で聞き、アイコンに出す

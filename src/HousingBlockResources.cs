@@ -150,14 +150,14 @@ namespace Briletro
 		{
 			BlockLoader find = MasterHelper.BinarySearch<BlockLoader>(object_id, _aResourceLoader);
 			if (find == null || find.resource.IsReady() == false) return null;
-			return Object.Instantiate(find.resource.GetResource() as GameObject) as GameObject;
+			return Object.Instantiate(find.resource.GetResource() as GameObject);
 		}
 
 		public GameObject InstanciateCollider(HousingBlockCollider col_type)
 		{
 			BlockLoader find = MasterHelper.BinarySearch<BlockLoader>((int)col_type, _aColliderLoader);
 			if (find == null || find.resource.IsReady() == false) return null;
-			return Object.Instantiate(find.resource.GetResource() as GameObject) as GameObject;
+			return Object.Instantiate(find.resource.GetResource() as GameObject);
 		}
 	}
 }

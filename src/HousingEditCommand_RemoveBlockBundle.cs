@@ -23,7 +23,7 @@ namespace Briletro
 		{
 			// The snapshot is taken at registration, so it must happen before the block is
 			// deleted.
-			var				editObjData = HousingUtility.ExportBlockObjectData( block as HousingBlock );
+			var				editObjData = HousingUtility.ExportBlockObjectData( block );
 
 			this.blockNumberList.Add( blockNumber );
 			this.editObjectList.Add( editObjData );

@@ -125,7 +125,7 @@ namespace Briletro
 		public override void Write(NetworkWriter writer)
 		{
 			writer.WriteRequestCode(RequestCode.Parameter);
-			writer.WriteParameterCount((byte)29);
+			writer.WriteParameterCount(29);
 			WriteLooks(writer);
 		}
 

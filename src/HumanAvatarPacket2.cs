@@ -8,7 +8,7 @@ namespace Briletro
 		public override void Write(NetworkWriter writer)
 		{
 			writer.WriteRequestCode(RequestCode.Parameter);
-			writer.WriteParameterCount((byte)30);
+			writer.WriteParameterCount(30);
 			WriteLooks(writer);
 			writer.WriteParameterCode((byte)ParameterCode.HumanAvatarCustom);
 			writer.WriteParameterPacketArray(customData, 0, customData.Length);

@@ -36,11 +36,11 @@ namespace Briletro
 		public float GetNoteIntervalTime() {
 			// Converts milliseconds to seconds, e.g. 1500 becomes 1.5f; the float cast keeps the
 			// fraction instead of truncating it.
-			return (float)noteIntervalMsTime / 1000f;
+			return noteIntervalMsTime / 1000f;
 		}
 		// 冒険メモのアニメーション時間(秒)
 		public float GetNoteAnimationTime() {
-			return (float)noteAnimationMsTime / 1000f;
+			return noteAnimationMsTime / 1000f;
 		}
 		// 装備表示IDを取得する
 		public int GetEquipDisplayId(GenderType gender) {

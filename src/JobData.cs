@@ -79,7 +79,7 @@ namespace Briletro
 				// stream aligned.
 				stream.ReadByte();									// ジョブタイプ
 				record.levelFreeRevive = stream.ReadInt();			// レベルキープ対象のジョブの復活料金
-				record.rank = (int)stream.ReadByte();				// ランク
+				record.rank = stream.ReadByte();				// ランク
 				stream.ReadCompressedUTF8();						// キャラクター1
 
 				_records[i] = record;
@@ -100,7 +100,7 @@ namespace Briletro
 				// description.
 				record.jobQuestExplanation = record.jobExplanation;	// ジョブの説明 (クエスト画面で出す用)
 				record.levelFreeRevive = stream.ReadInt();			// レベルキープ対象のジョブの復活料金
-				record.rank = (int)stream.ReadByte();				// ランク
+				record.rank = stream.ReadByte();				// ランク
 				
 				_records[i] = record;
 			}
@@ -118,7 +118,7 @@ namespace Briletro
 				record.jobExplanation = stream.ReadCompressedUTF16();// ジョブの説明
 				record.jobQuestExplanation = stream.ReadCompressedUTF16();// ジョブの説明 (クエスト画面で出す用)
 				record.levelFreeRevive = stream.ReadInt();			// レベルキープ対象のジョブの復活料金
-				record.rank = (int)stream.ReadByte();				// ランク
+				record.rank = stream.ReadByte();				// ランク
 				
 				_records[i] = record;
 			}
@@ -136,10 +136,10 @@ namespace Briletro
 				record.jobExplanation = stream.ReadCompressedUTF16();// ジョブの説明
 				record.jobQuestExplanation = stream.ReadCompressedUTF16();// ジョブの説明 (クエスト画面で出す用)
 				record.levelFreeRevive = stream.ReadInt();			// レベルキープ対象のジョブの復活料金
-				record.rank = (int)stream.ReadByte();				// ランク
+				record.rank = stream.ReadByte();				// ランク
 				// weaponLimit exists only in version 4; older files leave it at 0, which means no
 				// restriction.
-				record.weaponLimit = (int)stream.ReadByte();		// 装備武器制限
+				record.weaponLimit = stream.ReadByte();		// 装備武器制限
 				
 				_records[i] = record;
 			}

@@ -71,7 +71,7 @@ namespace Briletro
 			_windowImage.SetUVPixel( 512, 512, 88, 88 );
 			// A 40-unit border on each side of the 88x88 source keeps the frame corners unscaled
 			// at 560x560.
-			_windowImage.SetNinePatchBorder( ( float )40, ( float )40, ( float )40, ( float )40 );
+			_windowImage.SetNinePatchBorder(40, 40, 40, 40);
 			_windowImage.SetSize( Width, Height );
 
 			// カード

@@ -143,7 +143,7 @@ namespace Briletro{
             // shows 10, so the number reaches 0 only once no time is left. Any other removal type
             // shows the use count.
             if( BattleStatusEffectRemoveType.Time == itemData.buff.removeType) {
-                SetBuffValue((int)Mathf.CeilToInt(itemData.buff.time));
+                SetBuffValue(Mathf.CeilToInt(itemData.buff.time));
             }else {
                 SetBuffValue(itemData.buff.count);
             }
@@ -171,7 +171,7 @@ namespace Briletro{
             // type 18 gives column 2 and row 1, so uvX = 64 and uvY = 336 + 32 = 368. Each enum
             // value must match a cell at this position.
             int uvX     = ((int)_buffType % 16) * 32;
-            int uvY     = (int)(336 + ((int)_buffType / 16) * 32);
+            int uvY     = 336 + ((int)_buffType / 16) * 32;
             
             // Three digit colours, one per texture row: more than 30 uses v 384, 11 to 30 uses v
             // 400, and 10 or less (including 0 and negatives) uses v 416. The limits are inclusive

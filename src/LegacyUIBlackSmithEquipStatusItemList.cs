@@ -312,7 +312,7 @@ public class LegacyUIBlackSmithEquipStatusItemList : IUIAnimationLoop,
                     // Rows after the first are cloned from row 0 instead of built through the UI
                     // creator, so all rows share its layout; row 0 must therefore be created
                     // first.
-                    GameObject copyItem = (GameObject) GameObject.Instantiate(_scrollArea.GetItem(0).gameObject);
+                    GameObject copyItem = GameObject.Instantiate(_scrollArea.GetItem(0).gameObject);
                     item = new LegacyUIBlackSmithEquipStatusItem();
                     item.Duplicate(parent, copyItem);
                 }

@@ -978,7 +978,7 @@ public class LegacyUIBlackSmithItemList : IUIAnimationLoop, LegacyUITableViewLis
 				obj = new LegacyUIBlackSmithItem(uiRoot, _message);
 				obj.CreateObjects(uiCreator);
 			}else {
-				GameObject obj2 = UnityEngine.Object.Instantiate(_scrollArea.GetItem(0).gameObject) as GameObject;
+				GameObject obj2 = UnityEngine.Object.Instantiate(_scrollArea.GetItem(0).gameObject);
 				obj = new LegacyUIBlackSmithItem(_message);
 				obj.Duplicate(uiRoot, obj2);
 			}

@@ -217,7 +217,7 @@ namespace Briletro {
 
 			// 必要な分を持っていなければ赤くする
 			if (data.needNum > data.haveNum) {
-				_needNumText.color = new Color32((byte)255, (byte)58, (byte)58, (byte)255);
+				_needNumText.color = new Color32(255, 58, 58, 255);
 			} else {
 				_needNumText.color = UIGlobal.NORMAL_TEXT_COLOR_WHITE;
 			}

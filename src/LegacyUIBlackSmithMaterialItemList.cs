@@ -227,7 +227,7 @@ namespace Briletro {
 					item = new LegacyUIBlackSmithMaterialItem(parent);
 					item.CreateObjects(uiCreator);
 				} else {
-					GameObject gameObject = UnityEngine.Object.Instantiate(_scrollArea.GetItem(0).gameObject) as GameObject;
+					GameObject gameObject = UnityEngine.Object.Instantiate(_scrollArea.GetItem(0).gameObject);
 					item = new LegacyUIBlackSmithMaterialItem();
 					item.Duplicate(parent, gameObject);
 				}

@@ -90,10 +90,10 @@ namespace Briletro {
 			long	nextLevelupZell;
 			if( levelupData != null )
 			{
-				maxLevelupZell		= (int)levelupData.needZell;
+				maxLevelupZell		= levelupData.needZell;
 				// Progress made inside the current level is the level's cost minus what is still
 				// needed. For example, needZell 300 and needNextZell 120 give 180.
-				nextLevelupZell		= (int)( maxLevelupZell - bondData.needNextZell );
+				nextLevelupZell		= maxLevelupZell - bondData.needNextZell;
 			}
 			else
 			{
@@ -110,7 +110,7 @@ namespace Briletro {
 				int	endNeedPoint	= 0;
 				for( int i = 0; i < masterDatas.masterBondPointData.records.Length; ++i )
 				{
-					endNeedPoint	+= (int)masterDatas.masterBondPointData.records[ i ].needPoint;
+					endNeedPoint	+= masterDatas.masterBondPointData.records[i].needPoint;
 				}
 
 				_scrollArea.AddData( CreateData( _message.bondMenuMessage.GetMessage( 6027 ), bondData.totalPoint, endNeedPoint ) );
@@ -124,7 +124,7 @@ namespace Briletro {
 				for( int i = 0; i < masterDatas.masterBondPointData.records.Length; ++i )
 				{
 					BondPointData	bondPointData	= masterDatas.masterBondPointData.records[ i ];
-					maxLevelupPoint	= (int)bondPointData.needPoint;
+					maxLevelupPoint	= bondPointData.needPoint;
 					checkTotalPoint	+= maxLevelupPoint;
 					// 累計経験値から現在のポイントレベルまでの必要経験値を算出して次のレベルまでと残りポイントを算出する.
 					if( bondData.totalPoint < checkTotalPoint )

@@ -200,7 +200,7 @@ namespace Briletro {
 					rewardItem.CreateObjects (_uiCreator);
 				}
 				else {
-					var res = GameObject.Instantiate (_itemList [0].gameObject) as GameObject;
+					var res = GameObject.Instantiate (_itemList [0].gameObject);
 					rewardItem = new LegacyUIBoxGachaRewardItem ();
 					rewardItem.Duplicate (contentParent, res);
 				}

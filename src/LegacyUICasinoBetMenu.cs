@@ -272,7 +272,7 @@ namespace Briletro
             else
             {
                 // Right shift lowers the index, wrapping from index 0 to Bet_5000.
-                if ((int)_betType == 0)
+                if (_betType == 0)
                     _betType = CasinoChipBetType.Bet_5000;
                 else
                     _betType = (CasinoChipBetType)((int)_betType - 1);
@@ -298,7 +298,7 @@ namespace Briletro
             CasinoChipBetType leftBetType, rightBetType;
             // At the ends the neighbours wrap, so the strip reads as a ring: with Bet_1 centred,
             // Bet_500 is shown on the left.
-            if ((int)_betType == 0)
+            if (_betType == 0)
             {
                 leftBetType = CasinoChipBetType.Bet_500;
                 rightBetType = _betType + 1;

@@ -93,7 +93,7 @@ namespace Briletro
 			_background.SetColor(new Color(0f, 0f, 0f, UIChatLogDefine.CHAT_LOG_WINDOW_BACKGROUND_IMAGE_TRANSPARENCY));
 
 			// 入力欄とキーボードはプレハブから
-			_inputRoot = (GameObject)Instantiate(Resources.Load<GameObject>("LegacyUI/ChatInputBar"));
+			_inputRoot = Instantiate(Resources.Load<GameObject>("LegacyUI/ChatInputBar"));
 			_inputRoot.transform.SetParent(transform, false);
 			_textField = _inputRoot.GetComponentInChildren<LegacyUITextField>();
 			_inputView = _inputRoot.GetComponentInChildren<LegacyUIInputView>();

@@ -102,7 +102,7 @@ public class LegacyUIConfigList : IUIAnimationLoop, LegacyUITableViewListener {
 			} else {
 				// The clone copies whatever state view 0 has at this point. Views 1..num-1
 				// therefore start with view 0's layout.
-				GameObject itemObj = (GameObject)GameObject.Instantiate (_scrollArea.GetItem(0).gameObject);
+				GameObject itemObj = GameObject.Instantiate(_scrollArea.GetItem(0).gameObject);
 				resetButton = new LegacyUIConfigButton ();
 				resetButton.Duplicate (contentTransform, itemObj);
 			}

@@ -117,7 +117,7 @@ namespace Briletro
 
 			CreateButtons();
 
-			SetSize((float)Width, (float)Height);
+			SetSize(Width, Height);
 		}
 
 		/// <summary>
@@ -155,7 +155,7 @@ namespace Briletro
 					btn.CreateObjects(_uiCreator);
 				} else {
 					//残りは最初のやつから複製
-					GameObject dbl = UnityEngine.Object.Instantiate(_scrollArea.GetItem(0).gameObject) as GameObject;
+					GameObject dbl = UnityEngine.Object.Instantiate(_scrollArea.GetItem(0).gameObject);
 					btn = new LegacyUIItemButton(_message);
 					btn.Duplicate(contentTransform, dbl);
 				}

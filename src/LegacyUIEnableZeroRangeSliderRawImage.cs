@@ -160,7 +160,7 @@ namespace Briletro
                 anchoredPosition.x  = 0.0f;
             } else
             {
-                anchoredPosition.x  = Mathf.Lerp( -halfSliderSize.x + halfThumbSize.x, halfSliderSize.x - halfThumbSize.x, ( (float)(_value - _min) / length ) );
+                anchoredPosition.x  = Mathf.Lerp( -halfSliderSize.x + halfThumbSize.x, halfSliderSize.x - halfThumbSize.x, ((_value - _min) / length ) );
             }
             
             rectTransform.anchoredPosition = anchoredPosition;

@@ -75,7 +75,7 @@ namespace Briletro
 			{
 				// The step is 22 while the icons are 24 wide, so neighbours overlap by 2, for
 				// example x, x+22, up to x+132.
-				this._equipSlotImages[i].SetPosition(x + (float)(i * 22), y);	
+				this._equipSlotImages[i].SetPosition(x + i * 22, y);	
 			}
 		}
 

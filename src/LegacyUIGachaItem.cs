@@ -249,7 +249,7 @@ namespace Briletro
 						_rightGachaNumber = set.stack;
 						// The tutorial draw is shown as costing 0 gems, and uses the first set's
 						// stack as its draw count.
-						string costStr = ((int)0).ToString();
+						string costStr = 0.ToString();
 						string numberStr = TextUtil.Replace(_message.shopMessage.GetMessage(46), set.stack.ToString());
 						GemGachaButton(_rightGachaButtonImage, _rightGachaCostIconImage, _rightGachaCostText, _rightGachaNumberText, costStr, numberStr);
 					} else
@@ -341,7 +341,7 @@ namespace Briletro
 					} else
 					{
 						string costStr = gachaParam.OncePrice.ToString();
-						string numberStr = TextUtil.Replace(_message.shopMessage.GetMessage(46), ((int)1).ToString());
+						string numberStr = TextUtil.Replace(_message.shopMessage.GetMessage(46), 1.ToString());
 						GemGachaButton(_leftGachaButtonImage, _leftGachaCostIconImage, _leftGachaCostText, _leftGachaNumberText, costStr, numberStr);
 					}
 

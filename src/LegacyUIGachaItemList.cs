@@ -296,7 +296,7 @@ namespace Briletro
 				}
 				else
 				{
-					GameObject clone = Object.Instantiate(_itemList[0].gameObject) as GameObject;
+					GameObject clone = Object.Instantiate(_itemList[0].gameObject);
 					item = new LegacyUIGachaItem(_uiResourceManager, _message);
 					item.Duplicate(areaTransform, clone);
 				}

@@ -80,7 +80,7 @@ namespace Briletro
 						if (i < 1) {
 								item = new LegacyUIHousingBlockListItem (parent, uiCreator, _iconResourceManager);
 						} else {
-								GameObject res = (GameObject)Object.Instantiate (_scrollArea.GetItem (0).gameObject);
+								GameObject res = Object.Instantiate(_scrollArea.GetItem(0).gameObject);
 								item = new LegacyUIHousingBlockListItem (_iconResourceManager);
 								item.Duplicate (parent, res);
 						}

@@ -96,7 +96,7 @@ namespace Briletro
 								item = new LegacyUIHousingSettingItem (parent, _housingContext.fieldContext.messageResource);
 								item.CreateObjects (uiCreator);
 						} else {
-								GameObject res = (GameObject)UnityEngine.Object.Instantiate (_scrollArea.GetItem (0).gameObject);
+								GameObject res = UnityEngine.Object.Instantiate(_scrollArea.GetItem(0).gameObject);
 								item = new LegacyUIHousingSettingItem (_housingContext.fieldContext.messageResource);
 								item.Duplicate (parent, res);
 						}

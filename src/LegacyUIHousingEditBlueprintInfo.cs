@@ -165,7 +165,7 @@ namespace Briletro
 				}
 				else
 				{
-					GameObject go = Object.Instantiate(_scrollArea.GetItem(0).gameObject) as GameObject;
+					GameObject go = Object.Instantiate(_scrollArea.GetItem(0).gameObject);
 					item = new LegacyUIRoomBlueprintMaterial(_message);
 					item.Duplicate(content_rt, go);
 				}

@@ -174,7 +174,7 @@ namespace Briletro
 			
 			// Example: area value 30 on a 1000 px wide axis gives a line at 700 without inversion
 			// and at 300 with it.
-			float movePer = ((float)config.GetCameraAreaValue()) / 100f;
+			float movePer = config.GetCameraAreaValue() / 100f;
 			if (!config.IsInvertMoveAndCamera())
 			{
 				movePer = 1 - movePer;

@@ -68,7 +68,7 @@ namespace Briletro
 				}
 				else
 				{
-					GameObject jobButtonObj = GameObject.Instantiate(_scrollArea.GetItem(0).gameObject) as GameObject;
+					GameObject jobButtonObj = GameObject.Instantiate(_scrollArea.GetItem(0).gameObject);
 					jobButton = new LegacyUIJobButton(_message);
 					jobButton.Duplicate(contentArea, jobButtonObj);
 				}

@@ -177,10 +177,10 @@ namespace Briletro
                 int screenHeight = UIGlobal.uiScreen.getHeight();
 
                 //	画面縦横比
-                float deviceRatio = (float)screenHeight / (float)screenWidth;
+                float deviceRatio = screenHeight / (float)screenWidth;
 
                 //	動画の縦横比
-                float movieRatio = (float)_movieHeight / (float)_movieWidth;
+                float movieRatio = _movieHeight / (float)_movieWidth;
 
                 //	縦横比で全画面表示されるように拡大する
                 float setScreenWidth, setScreenHeight;

@@ -130,8 +130,8 @@ namespace Briletro
 			{
 				// Scales linearly with level 0..3, e.g. level 2 gives 24 x 18.67; level 0 gives a
 				// zero-size overlay.
-				float width = 36f * (float)wifiIntensity / 3f;
-				float height = 28f * (float)wifiIntensity / 3f;
+				float width = 36f * wifiIntensity / 3f;
+				float height = 28f * wifiIntensity / 3f;
 				_conditionImage.SetSize(width, height);
 				// Anchored at the parent's bottom, so raising by half its height keeps the overlay
 				// bottom-aligned as it grows.

@@ -115,8 +115,8 @@ namespace Briletro
 			int value = _value;
 
 			// UV座標作成
-			float texWidth = (float)mainTexture.width;
-			float texHeight = (float)mainTexture.height;
+			float texWidth = mainTexture.width;
+			float texHeight = mainTexture.height;
 
 
 			float OneUVw = 1f / texWidth;

@@ -188,7 +188,7 @@ namespace Briletro
 				else
 				{
 					// 一個だけ複製して置く
-					var duplicate = (GameObject)Object.Instantiate(_scrollArea.GetItem(0).gameObject);
+					var duplicate = Object.Instantiate(_scrollArea.GetItem(0).gameObject);
 
 
 					// アイテムの複製

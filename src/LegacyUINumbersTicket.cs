@@ -15,7 +15,7 @@ namespace Briletro
         private LegacyUIAnimationObjectNew _animationObject;
 
         // データ
-        private byte InvalidNumber = (byte)10;
+        private byte InvalidNumber = 10;
 
         // 背景
         private LegacyUIRawImage _back;
@@ -434,7 +434,7 @@ namespace Briletro
             {
                 // The collider covers the whole canvas, so a tap anywhere reaches OnTap, which
                 // then tests it against each digit button.
-                _gestureArea.SetBoxColliderSize(new Vector2((float)_uiCanvas.getWidth(), (float)_uiCanvas.getHeight()));
+                _gestureArea.SetBoxColliderSize(new Vector2(_uiCanvas.getWidth(), _uiCanvas.getHeight()));
             }
             public void SetEnableControl(bool b)
             {

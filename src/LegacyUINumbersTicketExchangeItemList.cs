@@ -84,7 +84,7 @@ namespace Briletro
 			_scrollArea		= new LegacyUIListBase<UINumbersTicketExchangeItemData, LegacyUINumbersTicketExchangeItem>(parent, "ScrollArea");
 			// Row height 72 matches LegacyUINumbersTicketExchangeItem rows; a different value
 			// would misalign the reused rows.
-			_scrollArea.CreateScrollAreaObject(LegacyUIScrollbar.ScrollDirection.Vertical, ScrollAreaWidth, (int)72, ScrollAreaWidth, ScrollAreaHeight, this, uiCreator);
+			_scrollArea.CreateScrollAreaObject(LegacyUIScrollbar.ScrollDirection.Vertical, ScrollAreaWidth, 72, ScrollAreaWidth, ScrollAreaHeight, this, uiCreator);
 			_scrollArea.updateItemCallBack = UpdateItem;
 			_scrollArea.SetReuse(true);
 			_scrollArea.SetPosition(0, -32);
@@ -143,7 +143,7 @@ namespace Briletro
 				else {
 					// The clone keeps row 0's child order, which Duplicate relies on to find its
 					// parts by index.
-					GameObject go = (GameObject)UnityEngine.GameObject.Instantiate(_scrollArea.GetItem(0).gameObject);
+					GameObject go = UnityEngine.GameObject.Instantiate(_scrollArea.GetItem(0).gameObject);
 					item = new LegacyUINumbersTicketExchangeItem();
 					item.Duplicate(parent,go);
 				}

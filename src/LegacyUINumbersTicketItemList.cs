@@ -69,7 +69,7 @@ namespace Briletro
 			//リストエリア生成	
 			_scrollArea		= new LegacyUIListBase<UINumbersTicketItemData, LegacyUINumbersTicketItem>(parent, "ScrollArea");
 			
-			_scrollArea.CreateScrollAreaObject(LegacyUIScrollbar.ScrollDirection.Vertical, ScrollAreaWidth, (int)72, ScrollAreaWidth, ScrollAreaHeight, this, uiCreator);
+			_scrollArea.CreateScrollAreaObject(LegacyUIScrollbar.ScrollDirection.Vertical, ScrollAreaWidth, 72, ScrollAreaWidth, ScrollAreaHeight, this, uiCreator);
 			_scrollArea.updateItemCallBack	= UpdateItem;
 			_scrollArea.SetReuse(true);
 			_scrollArea.SetPosition(0, -32);
@@ -139,7 +139,7 @@ namespace Briletro
 					item.CreateObjects(_uiCreator);
 				}
 				else {
-					GameObject go = (GameObject)UnityEngine.GameObject.Instantiate(_scrollArea.GetItem(0).gameObject);
+					GameObject go = UnityEngine.GameObject.Instantiate(_scrollArea.GetItem(0).gameObject);
 					item = new LegacyUINumbersTicketItem();
 					item.Duplicate(parent,go);
 				}

@@ -172,7 +172,7 @@ namespace Briletro {
 
                     item.CreateObjects(_uiCreator);
                 } else {
-                    GameObject go = UnityEngine.Object.Instantiate(_itemList[0].gameObject) as GameObject;
+                    GameObject go = UnityEngine.Object.Instantiate(_itemList[0].gameObject);
 
                     item = new LegacyUIPartyMemberItem(_uiResourceManager);
                     item.Duplicate(contentTransform, go);

@@ -225,7 +225,7 @@ public class LegacyUIPredictiveTextView : MonoBehaviour {
 	}
 
 	void AddButton() {
-		LegacyUIButton button = GameObject.Instantiate(_prefab) as LegacyUIButton;
+		LegacyUIButton button = GameObject.Instantiate(_prefab);
 		RectTransform trans = button.GetRectTransform ();
 		trans.SetParent (_scrollRect.content, false);
 		_buttons.Add (button);

@@ -112,7 +112,7 @@ namespace Briletro
 				{
 					// Rows after the first are cloned from the first row's GameObject rather than
 					// built again, so all rows share its layout.
-					GameObject go = UnityEngine.Object.Instantiate(_itemList[0].gameObject) as GameObject;
+					GameObject go = UnityEngine.Object.Instantiate(_itemList[0].gameObject);
 					item = new LegacyUIPresentBoxItem(_message);
 					item.Duplicate(parent_rect, go);
 				}

@@ -308,7 +308,7 @@ namespace Briletro
                         Vector2 pos = item.rectTransform.anchoredPosition;
                         // The y position of the row is passed so the caller can place the select
                         // effect next to the tapped row.
-                        pointerUpOrderCallBack(item.questData, (float)pos.y);
+                        pointerUpOrderCallBack(item.questData, pos.y);
                     }
                     break;
                 }

@@ -43,7 +43,7 @@ public class LegacyUIRaidRewardItem : LegacyUITableViewItemBase
 								this._baseImage.SetNinePatchBorder (24f, 0f, 24f, 0f);
 								// The frame is 488 wide, 24 narrower than the 512 row so a margin
 								// shows on each side.
-								this._baseImage.SetSize (488f, (float)LegacyUIRaidRewardItem.Height);
+								this._baseImage.SetSize (488f, Height);
 
 								this._lineImage = new LegacyUIRawImage (LegacyUIRawImage.ImageType.NinePatchClipRect, uiCreator);
 								this._lineImage.SetParent (this.rectTransform);
@@ -90,7 +90,7 @@ public class LegacyUIRaidRewardItem : LegacyUITableViewItemBase
 								// both heights are 22, so the result is -3 + 11 = 8.
 								this._headerText.rectTransform.anchoredPosition = new Vector2 (-244+ vector2.x * 0.5f,-3f + vector.y * 0.5f);
 				
-								this.SetSize ((float)LegacyUIRaidRewardItem.Width, (float)LegacyUIRaidRewardItem.Height);
+								this.SetSize (Width, Height);
 				}
 
 				/// <summary>

@@ -45,13 +45,13 @@ public class LegacyUIRaidRewardItemList : LegacyUIListBase<UIRaidRewardItemData,
 
 								// 72-high rows in a 448 area show about 6.2 rows, so eight pooled
 								// views cover a scroll.
-								this.CreateScrollAreaObject (ScrollAreaWidth, 72, ScrollAreaWidth, ScrollAreaHeight, (LegacyUITableViewListener)this, uiCreator);
+								this.CreateScrollAreaObject (ScrollAreaWidth, 72, ScrollAreaWidth, ScrollAreaHeight, this, uiCreator);
 								this._scrollArea.SetPosition (0f, -32f);
 								this.CreateMenuItems (8);
 								this.CreateButtons ();
 
 								this._scrollbar.SetSize (8f, 448f);
-								this.SetSize (552f, (float)LegacyUIRaidRewardItemList.Height);
+								this.SetSize (552f, Height);
 
 								this.LocateObjects ();
 				}

@@ -254,7 +254,7 @@ namespace Briletro
                 }
                 else
                 {
-                    GameObject parentObj = GameObject.Instantiate(_itemList[0].gameObject) as GameObject;
+                    GameObject parentObj = GameObject.Instantiate(_itemList[0].gameObject);
                     newMenu = new LegacyUIRankingItem(_message);
                     newMenu.Duplicate(parent, parentObj);
                 }

@@ -140,7 +140,7 @@ namespace Briletro
 			for (var i = 0; i < _rareRankImages.Length; i++) {
 				// Positions come from the fixed image index, so icons stay left-aligned and hidden
 				// ones keep their gaps; with margin 12 the fifth icon sits 48 right of x.
-				_rareRankImages[i].SetPosition(x + ((float)i * _margin), y);
+				_rareRankImages[i].SetPosition(x + (i * _margin), y);
 			}
 		}
 

@@ -52,8 +52,8 @@ public class LegacyUIRawImageButton :LegacyUIObjectBase {
 		gameObject = uiCreator.CreateRawImageButton();
 		
 		_rectTransform = gameObject.GetComponent<RectTransform>();
-		baseImage = new LegacyUIRawImage(type, (RawImage)(_rectTransform.transform.GetChild(0).
-		                                                    GetComponent<NinePatchRawImage>()));
+		baseImage = new LegacyUIRawImage(type, _rectTransform.transform.GetChild(0).
+                                                            GetComponent<NinePatchRawImage>());
 		baseImage.SetAnchor (RectTransformAnchor.Center);
 		baseImage.SetParent (_rectTransform);
 

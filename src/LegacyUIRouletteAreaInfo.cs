@@ -67,8 +67,8 @@ namespace Briletro
         public void SetPosition(Vector3 worldPos)
         {
             Vector3 viewPortPos = CameraManager.Camera.WorldToViewportPoint(worldPos);
-            float width = (float)_uiCanvas.getWidth();
-            float height = (float)_uiCanvas.getHeight();
+            float width = _uiCanvas.getWidth();
+            float height = _uiCanvas.getHeight();
             // Viewport coordinates run 0..1 with the origin bottom-left; subtracting 0.5 converts
             // them to offsets from the centre-anchored canvas.
             _rootObject.SetPosition((viewPortPos.x - 0.5f) * width, (viewPortPos.y - 0.5f) * height);

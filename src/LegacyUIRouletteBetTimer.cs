@@ -189,7 +189,7 @@ namespace Briletro {
 		public void SetEndTime( long inEndUtcTimeTicks, System.DateTime serverDateTime, byte betTime ) {
 			_endUtcTimeTicks = inEndUtcTimeTicks;
 			_limitDateTime = ServerTime.UtcTicksToServerTime( _endUtcTimeTicks );
-			_betTime = ( float )betTime;
+			_betTime = betTime;
 
 			long serverTicks = ServerTime.ServerTimeToUtcTime( serverDateTime ).Ticks;
 			// Seconds left are worked out in UTC ticks so the value matches the server's end

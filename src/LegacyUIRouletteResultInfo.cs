@@ -52,7 +52,7 @@ namespace Briletro {
 			_numberImage.rectTransform.SetParent( parent, false );
 			_numberImage.rectTransform.SetAnchor( RectTransformAnchor.Center );
 			_numberImage.texture = matUI as Texture2D;
-			UIResource.setGraphicAlphaSplitMaterial( _numberImage.texture, true, ( Graphic )_numberImage );
+			UIResource.setGraphicAlphaSplitMaterial( _numberImage.texture, true, _numberImage);
 			_numberImage.SetBaseUV( new Vector2( 0, 72.0f ) );
 			_numberImage.SetBaseSize( new Vector2( 32.0f, 48.0f ) );
 			_numberImage.SetAnchor( NumberRawImageAnchor.Center );

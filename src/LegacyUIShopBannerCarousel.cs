@@ -322,7 +322,7 @@ namespace Briletro
 		{
 			RectTransform rt = _scrollArea.GetContentRectTransform();
 			// Index n maps to x = -256·n; the y position is kept unchanged.
-			return new Vector2((float)(index * -LegacyUIShopBannerCarouselItem.Width), rt.anchoredPosition.y);
+			return new Vector2(index * -LegacyUIShopBannerCarouselItem.Width, rt.anchoredPosition.y);
 		}
 
 		private int GetCurrentIndex()

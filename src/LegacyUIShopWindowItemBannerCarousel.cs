@@ -49,7 +49,7 @@ namespace Briletro
 			{
 				ShopItemBannerButton shopItemBannerButton = new ShopItemBannerButton(resource, bannerDataList[i], uiCreator);
 				shopItemBannerButton.shopItemChildTransfrom.SetParent(base.rectTransform, false);
-				shopItemBannerButton.shopItemChildTransfrom.anchoredPosition = new Vector2((float)(i * 512) - this.nowScrollPos, 0f);
+				shopItemBannerButton.shopItemChildTransfrom.anchoredPosition = new Vector2(i * 512 - this.nowScrollPos, 0f);
 				this.ShopItemBannerButtons[i] = shopItemBannerButton;
 			}
 			this.SetSize(504f, 248f);
@@ -67,27 +67,27 @@ namespace Briletro
 			}
 			if (this.leftLoopFlag)
 			{
-				this.ShopItemBannerButtons[0].shopItemChildTransfrom.anchoredPosition = new Vector2((float)(this.ShopItemBannerButtons.Length * 512) - pos, 0f);
+				this.ShopItemBannerButtons[0].shopItemChildTransfrom.anchoredPosition = new Vector2(this.ShopItemBannerButtons.Length * 512 - pos, 0f);
 				for (int i = 1; i < this.ShopItemBannerButtons.Length; i++)
 				{
-					this.ShopItemBannerButtons[i].shopItemChildTransfrom.anchoredPosition = new Vector2((float)(i * 512) - pos, 0f);
+					this.ShopItemBannerButtons[i].shopItemChildTransfrom.anchoredPosition = new Vector2(i * 512 - pos, 0f);
 				}
 			}
 			else
 			{
 				if (this.rightLoopFlag)
 				{
-					this.ShopItemBannerButtons[0].shopItemChildTransfrom.anchoredPosition = new Vector2((float)(this.ShopItemBannerButtons.Length * 512) - pos, 0f);
+					this.ShopItemBannerButtons[0].shopItemChildTransfrom.anchoredPosition = new Vector2(this.ShopItemBannerButtons.Length * 512 - pos, 0f);
 					for (int j = 1; j < this.ShopItemBannerButtons.Length; j++)
 					{
-						this.ShopItemBannerButtons[j].shopItemChildTransfrom.anchoredPosition = new Vector2((float)(j * 512) - pos, 0f);
+						this.ShopItemBannerButtons[j].shopItemChildTransfrom.anchoredPosition = new Vector2(j * 512 - pos, 0f);
 					}
 				}
 				else
 				{
 					for (int k = 0; k < this.ShopItemBannerButtons.Length; k++)
 					{
-						this.ShopItemBannerButtons[k].shopItemChildTransfrom.anchoredPosition = new Vector2((float)(k * 512) - pos, 0f);
+						this.ShopItemBannerButtons[k].shopItemChildTransfrom.anchoredPosition = new Vector2(k * 512 - pos, 0f);
 					}
 				}
 			}
@@ -198,7 +198,7 @@ namespace Briletro
 
 		private float CalcTargetPosition(int index)
 		{
-			return (float)(index * 512);
+			return index * 512;
 		}
 
 		/// <summary>

@@ -37,7 +37,7 @@ namespace Briletro{
 			// Only the left and right 52 px are fixed, so the bubble stretches horizontally
 			// without distorting its ends.
 			this.TalkWindowImageButton.baseImage.SetNinePatchBorder(52, 0, 52, 0);
-			this.TalkWindowImageButton.SetTextColor(new UnityEngine.Color32((byte)43,(byte)31,(byte)26,(byte)0xff));
+			this.TalkWindowImageButton.SetTextColor(new UnityEngine.Color32(43, 31, 26, 0xff));
 			this.TalkWindowImageButton.SetFontSize(29);
 			this.TalkWindowImageButton.SetTextLineSpacing (1.85f);
 			this.TalkWindowImageButton.SetTextAlignment(UnityEngine.TextAnchor.MiddleLeft);

@@ -107,7 +107,7 @@ namespace Briletro {
       // Settings for "delete".
       _useButton.SetUVPixel(  696 , 400 , 56 , 48 );
       _useButton.SetNinePatchBorder( 24 , 0 , 24 , 0 );
-      _useButtonText.SetOutlineColor( new Color32 ( (byte)(0x6a),(byte)(0x00),(byte)(0x00) , (byte)0xff  ) );
+      _useButtonText.SetOutlineColor( new Color32 (0x6a, 0x00, 0x00, 0xff) );
 
       // "Delete" string.
       _useButtonText.text = _message.friendListMenuMessage.GetMessage(3703);

@@ -683,7 +683,7 @@ namespace Briletro {
 			// Bone data and shape are applied before the hair, body and face adjustments that
 			// follow.
 			humanCustom.SetBoneData(GlobalData.GetBoneData(_humanAvatar.gender));
-			humanCustom.SetShape((int)_humanAvatar.age, (int)_humanAvatar.weight, (int)_humanAvatar.height);
+			humanCustom.SetShape(_humanAvatar.age, _humanAvatar.weight, _humanAvatar.height);
 			for (int i = 0; i < _humanAvatar.hairAdjusts.Length; ++i) {
 				humanCustom.hairModule.SetHairAdjust(i, _humanAvatar.hairAdjusts[i]);
 			}

@@ -65,7 +65,7 @@ namespace Briletro
             // CardIDパラメータ追加
             if (GlobalData.gameConfigData.IsNetworkVersionLater(8))
             {
-                writer.WriteParameterCount((byte)4);
+                writer.WriteParameterCount(4);
 
                 writer.WriteParameterCode((byte)ParameterCode.BoxId);
                 writer.WriteLong(BoxId);
@@ -84,7 +84,7 @@ namespace Briletro
             else
             {
                 // Older versions do not know CardID, so it is left out and the count drops to 3.
-                writer.WriteParameterCount((byte)3);
+                writer.WriteParameterCount(3);
 
                 writer.WriteParameterCode((byte)ParameterCode.BoxId);
                 writer.WriteLong(BoxId);

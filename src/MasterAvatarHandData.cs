@@ -161,7 +161,7 @@ public class MasterAvatarHandData
 
 				// From version 3 the sub color count is a byte before the ints, so 0 to 255
 				// entries; a count of 0 gives an empty array.
-				record.subColorIds = new int[(int)stream.ReadByte()];
+				record.subColorIds = new int[(stream.ReadByte())];
 				for (int n = 0; n < record.subColorIds.Length; n++)
 				{
 					record.subColorIds[n] = stream.ReadInt();
@@ -194,7 +194,7 @@ public class MasterAvatarHandData
 				record.heightOffset = stream.ReadFloat();
 				record.flags = (AvatarArmorFlag)stream.ReadByte();
 
-				record.subColorIds = new int[(int)stream.ReadByte()];
+				record.subColorIds = new int[(stream.ReadByte())];
 				for (int n = 0; n < record.subColorIds.Length; n++)
 				{
 					record.subColorIds[n] = stream.ReadInt();

@@ -154,7 +154,7 @@ public class MasterAvatarHeadData
 				record.flags = (AvatarArmorFlag)stream.ReadByte();
 
 				// A byte count precedes the sub color ints, which limits the count to 255.
-				record.subColorIds = new int[(int)stream.ReadByte()];
+				record.subColorIds = new int[(stream.ReadByte())];
 				for (int n = 0; n < record.subColorIds.Length; n++)
 				{
 					record.subColorIds[n] = stream.ReadInt();
@@ -187,7 +187,7 @@ public class MasterAvatarHeadData
 				record.heightOffset = stream.ReadFloat();
 				record.flags = (AvatarArmorFlag)stream.ReadByte();
 
-				record.subColorIds = new int[(int)stream.ReadByte()];
+				record.subColorIds = new int[(stream.ReadByte())];
 				for (int n = 0; n < record.subColorIds.Length; n++)
 				{
 					record.subColorIds[n] = stream.ReadInt();

@@ -153,7 +153,7 @@ public class MasterAvatarTopData
 				record.flags = (AvatarArmorFlag)stream.ReadByte();
 
 				// Version 3 and later prefix the sub color ints with a byte count.
-				record.subColorIds = new int[(int)stream.ReadByte()];
+				record.subColorIds = new int[(stream.ReadByte())];
 				for (int n = 0; n < record.subColorIds.Length; n++)
 				{
 					record.subColorIds[n] = stream.ReadInt();
@@ -185,7 +185,7 @@ public class MasterAvatarTopData
 				record.heightOffset = stream.ReadFloat();
 				record.flags = (AvatarArmorFlag)stream.ReadByte();
 
-				record.subColorIds = new int[(int)stream.ReadByte()];
+				record.subColorIds = new int[(stream.ReadByte())];
 				for (int n = 0; n < record.subColorIds.Length; n++)
 				{
 					record.subColorIds[n] = stream.ReadInt();

@@ -196,7 +196,7 @@ public class MasterAvatarWeaponData
 				record.flags = (AvatarWeaponFlag)stream.ReadByte();
 
 				// The byte-count sub color list is only in version 4 for weapons.
-				record.subColorIds = new int[(int)stream.ReadByte()];
+				record.subColorIds = new int[(stream.ReadByte())];
 				for (int n = 0; n < record.subColorIds.Length; n++)
 				{
 					record.subColorIds[n] = stream.ReadInt();

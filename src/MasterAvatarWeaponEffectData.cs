@@ -68,7 +68,7 @@ public class MasterAvatarWeaponEffectData
 				record.id = stream.ReadInt();
 
 				// A byte count of elements follows the id; 0 gives a record with an empty array.
-				int numElems = (int)stream.ReadByte();
+				int numElems = stream.ReadByte();
 				AvatarWeaponEffectElemData[] _elems = new AvatarWeaponEffectElemData[numElems];
 
 				for (int n = 0; n < _elems.Length; n++)

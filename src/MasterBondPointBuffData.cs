@@ -69,7 +69,7 @@ public class MasterBondPointBuffData
 				
 				// A byte count of levels follows the id, so 0 to 255 entries; each entry is two
 				// ints.
-				int numLevels = (int)stream.ReadByte();
+				int numLevels = stream.ReadByte();
 				record.levels = new BondPointBuffLevelData[numLevels];
 				
 				for (int j = 0; j < numLevels; j++)

@@ -121,7 +121,7 @@ namespace Briletro
 				cutsceneData.category = (CutsceneCategory)stream.ReadByte();
 				cutsceneData.categoryID = stream.ReadInt();
 				// globalFlag is stored as a short and widened to int.
-				cutsceneData.globalFlag = (int)stream.ReadShort();
+				cutsceneData.globalFlag = stream.ReadShort();
 				cutsceneData.scriptName = stream.ReadCompressedUTF8();
 				cutsceneData.titleName = stream.ReadCompressedUTF16();
 				cutsceneData.description = stream.ReadCompressedUTF16();
@@ -140,7 +140,7 @@ namespace Briletro
 				cutsceneData.id = stream.ReadInt();
 				cutsceneData.category = (CutsceneCategory)stream.ReadByte();
 				cutsceneData.categoryID = stream.ReadInt();
-				cutsceneData.globalFlag = (int)stream.ReadShort();
+				cutsceneData.globalFlag = stream.ReadShort();
 				// flags is read as one byte between globalFlag and the script name.
 				cutsceneData.flags = (CutsceneFlag)stream.ReadByte();
 				cutsceneData.scriptName = stream.ReadCompressedUTF8();

@@ -68,11 +68,11 @@ namespace Briletro
 			{
 			// The byte cast only narrows the case constant; fileVer is still compared as a full
 			// int, so version 257 does not match 1.
-			case(byte)1:
+			case 1:
 				LoadForVersion1(stream, out records);
 				break;
             // Version 2 appends emotionScriptId to each record; version 1 files leave it at 0.
-            case (byte)2:
+            case 2:
 				LoadForVersion2(stream, out records);
 				break;
 

@@ -73,7 +73,7 @@ namespace Briletro
 			int fileVer = stream.ReadInt();
 			switch(fileVer)
 			{
-			case(byte)1:
+			case 1:
 				LoadForVersion1(stream, out records);
 				break;
 
@@ -112,7 +112,7 @@ namespace Briletro
 				{
 					// The step count is one byte, so a record holds at most 255 steps; the
 					// argument count below has the same limit.
-					int arrayLength = (int)stream.ReadByte();
+					int arrayLength = stream.ReadByte();
 					data.executeDatas = new EmotionScriptExecuteData[arrayLength];
 					for(int j = 0; j < arrayLength; j ++)
 					{
@@ -121,7 +121,7 @@ namespace Briletro
 						// execute
 						executeData.executeType = (EmotionScriptExecuteType)stream.ReadByte();
 						// args
-						int argsLength = (int)stream.ReadByte();
+						int argsLength = stream.ReadByte();
 						executeData.args = new object[argsLength];
 						for(int k = 0; k < argsLength; k ++)
 						{

@@ -90,10 +90,10 @@ namespace Briletro
 			int fileVer = stream.ReadInt();
 			switch(fileVer)
 			{
-			case(byte)1:
+			case 1:
 				LoadForVersion1(stream, out records);
 				break;
-            case (byte)2:
+            case 2:
                 LoadForVersion2(stream, out records);
                 break;
 			default:

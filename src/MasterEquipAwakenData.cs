@@ -60,7 +60,7 @@ namespace Briletro
             int fileVer = stream.ReadInt();
             switch (fileVer)
             {
-                case (byte) 1:
+                case 1:
                     LoadForVersion1(stream, out records);
                     break;
 
@@ -109,13 +109,13 @@ namespace Briletro
                         var weaponAwakenInit = new EquipAwakenNeedData();
 
                         // awakenId
-                        weaponAwakenInit.awakenId = (int) stream.ReadByte();
+                        weaponAwakenInit.awakenId = stream.ReadByte();
                         
                         // needBuildup
-                        weaponAwakenInit.needBuildup = (int) stream.ReadShort();
+                        weaponAwakenInit.needBuildup = stream.ReadShort();
 
                         // needLimitBreak
-                        weaponAwakenInit.needLimitBreak = (int) stream.ReadByte();
+                        weaponAwakenInit.needLimitBreak = stream.ReadByte();
 
                         // awakenItemMstId
                         weaponAwakenInit.awakenItemMstId = stream.ReadInt();
@@ -124,7 +124,7 @@ namespace Briletro
                         weaponAwakenInit.costZell = stream.ReadInt();
 
                         // costItemMstIds []
-                        int costLength = (int)stream.ReadByte();
+                        int costLength = stream.ReadByte();
                         weaponAwakenInit.costItemMstIds = new int[costLength];
                         weaponAwakenInit.costItemBuildups = new int[costLength];
                         weaponAwakenInit.costItemNumbers = new int[costLength];
@@ -134,7 +134,7 @@ namespace Briletro
                             weaponAwakenInit.costItemMstIds[k] = stream.ReadInt();
 
                             // costItemBuildups
-                            weaponAwakenInit.costItemBuildups[k] = (int)stream.ReadShort();
+                            weaponAwakenInit.costItemBuildups[k] = stream.ReadShort();
 
                             // costItemNumbers
                             weaponAwakenInit.costItemNumbers[k] = stream.ReadInt();

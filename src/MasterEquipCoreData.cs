@@ -69,7 +69,7 @@ namespace Briletro
 			int fileVer = stream.ReadInt();
 			switch(fileVer)
 			{
-			case(byte)1:
+			case 1:
 				LoadForVersion1(stream, out records);
 				break;
 

@@ -64,7 +64,7 @@ namespace Briletro
 			int fileVer = stream.ReadInt();
 			switch(fileVer)
 			{
-			case(byte)1:
+			case 1:
 				LoadForVersion1(stream, out records);
 				break;
 
@@ -115,7 +115,7 @@ namespace Briletro
                     cost.coreLevel = stream.ReadShort();
 
                     // maxLevelupCount
-                    cost.maxLevelupCount = (int)stream.ReadByte();
+                    cost.maxLevelupCount = stream.ReadByte();
 
                     // gold
                     cost.gold = stream.ReadInt();

@@ -67,7 +67,7 @@ namespace Briletro
 			int fileVer = stream.ReadInt();
 			switch(fileVer)
 			{
-			case(byte)1:
+			case 1:
 				LoadForVersion1(stream, out records);
 				break;
 

@@ -69,7 +69,7 @@ namespace Briletro
 				lotteryShopData.endTimeIntervalString = stream.ReadCompressedUTF8();
 				lotteryShopData.resultAnnounceTimeString = stream.ReadCompressedUTF8();
 				lotteryShopData.digitPattern = (LotteryShopDigitPattern)stream.ReadByte();
-				lotteryShopData.residualNumber = (int)stream.ReadByte();
+				lotteryShopData.residualNumber = stream.ReadByte();
 				lotteryShopData.bannerId = stream.ReadInt();
 				lotteryShopData.costZell = stream.ReadInt();
 				array[i] = lotteryShopData;

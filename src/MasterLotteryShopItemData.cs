@@ -64,7 +64,7 @@ namespace Briletro
 				LotteryShopItemLineupData lotteryShopItemLineupData = new LotteryShopItemLineupData();
 				lotteryShopItemLineupData.id = stream.ReadInt();
 				// Count is one byte here, unlike the int counts used for top-level records.
-				int num2 = (int)stream.ReadByte();
+				int num2 = stream.ReadByte();
 				lotteryShopItemLineupData.items = new LotteryShopItemData[num2];
 				for (int j = 0; j < num2; j++)
 				{

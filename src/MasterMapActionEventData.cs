@@ -74,7 +74,7 @@ namespace Briletro
 				stream.ReadVector3(out mapActionEventData.startPosition);
 				// Rotation is stored as a whole-number short, so the fraction is lost; 90 becomes
 				// 90.0.
-				mapActionEventData.startRotationY = (float)stream.ReadShort();
+				mapActionEventData.startRotationY = stream.ReadShort();
 				mapActionEventData.startMotionId = stream.ReadInt();
 				mapActionEventData.loopMotionId = stream.ReadInt();
 				mapActionEventData.endMotionId = stream.ReadInt();
@@ -101,7 +101,7 @@ namespace Briletro
 				MapActionEventData mapActionEventData = new MapActionEventData();
 				mapActionEventData.id = stream.ReadInt();
 				stream.ReadVector3(out mapActionEventData.startPosition);
-				mapActionEventData.startRotationY = (float)stream.ReadShort();
+				mapActionEventData.startRotationY = stream.ReadShort();
 				mapActionEventData.startMotionId = stream.ReadInt();
 				mapActionEventData.loopMotionId = stream.ReadInt();
 				mapActionEventData.endMotionId = stream.ReadInt();

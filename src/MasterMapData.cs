@@ -77,7 +77,7 @@ namespace Briletro
 				mapData.placeId = stream.ReadInt();
 				mapData.nameId = stream.ReadInt();
 				mapData.warpMapPosId = stream.ReadInt();
-				mapData.floor = (int)stream.ReadShort();
+				mapData.floor = stream.ReadShort();
 				mapData.filename = stream.ReadCompressedUTF8();
 				mapData.minimapName = stream.ReadCompressedUTF8();
 				mapData.waypointName = stream.ReadCompressedUTF8();
@@ -90,11 +90,11 @@ namespace Briletro
 				mapData.ambientName = string.Empty;
 				stream.ReadVector3(out mapData.collisionMin);
 				stream.ReadVector3(out mapData.collisionMax);
-				mapData.minimapPaddingX = (int)stream.ReadShort();
-				mapData.minimapPaddingY = (int)stream.ReadShort();
+				mapData.minimapPaddingX = stream.ReadShort();
+				mapData.minimapPaddingY = stream.ReadShort();
 				mapData.dayNightCycleFlags = (MapDayNightCycleFlag)stream.ReadByte();
-				mapData.fieldBGMId = (int)stream.ReadShort();
-				mapData.battleBGMId = (int)stream.ReadShort();
+				mapData.fieldBGMId = stream.ReadShort();
+				mapData.battleBGMId = stream.ReadShort();
 				array[i] = mapData;
 			}
 			records = array;
@@ -114,8 +114,8 @@ namespace Briletro
 				mapData.placeId = stream.ReadInt();
 				mapData.nameId = stream.ReadInt();
 				mapData.warpMapPosId = stream.ReadInt();
-				mapData.floor = (int)stream.ReadShort();
-				mapData.distance = (int)stream.ReadShort();
+				mapData.floor = stream.ReadShort();
+				mapData.distance = stream.ReadShort();
 				mapData.filename = stream.ReadCompressedUTF8();
 				mapData.minimapName = stream.ReadCompressedUTF8();
 				mapData.waypointName = stream.ReadCompressedUTF8();
@@ -128,11 +128,11 @@ namespace Briletro
 				mapData.ambientName = string.Empty;
 				stream.ReadVector3(out mapData.collisionMin);
 				stream.ReadVector3(out mapData.collisionMax);
-				mapData.minimapPaddingX = (int)stream.ReadShort();
-				mapData.minimapPaddingY = (int)stream.ReadShort();
+				mapData.minimapPaddingX = stream.ReadShort();
+				mapData.minimapPaddingY = stream.ReadShort();
 				mapData.dayNightCycleFlags = (MapDayNightCycleFlag)stream.ReadByte();
-				mapData.fieldBGMId = (int)stream.ReadShort();
-				mapData.battleBGMId = (int)stream.ReadShort();
+				mapData.fieldBGMId = stream.ReadShort();
+				mapData.battleBGMId = stream.ReadShort();
 				array[i] = mapData;
 			}
 			records = array;
@@ -153,8 +153,8 @@ namespace Briletro
 				mapData.placeId = stream.ReadInt();
 				mapData.nameId = stream.ReadInt();
 				mapData.warpMapPosId = stream.ReadInt();
-				mapData.floor = (int)stream.ReadShort();
-				mapData.distance = (int)stream.ReadShort();
+				mapData.floor = stream.ReadShort();
+				mapData.distance = stream.ReadShort();
 				mapData.filename = stream.ReadCompressedUTF8();
 				mapData.minimapName = stream.ReadCompressedUTF8();
 				mapData.waypointName = stream.ReadCompressedUTF8();
@@ -167,11 +167,11 @@ namespace Briletro
 				mapData.ambientName = stream.ReadCompressedUTF8();
 				stream.ReadVector3(out mapData.collisionMin);
 				stream.ReadVector3(out mapData.collisionMax);
-				mapData.minimapPaddingX = (int)stream.ReadShort();
-				mapData.minimapPaddingY = (int)stream.ReadShort();
+				mapData.minimapPaddingX = stream.ReadShort();
+				mapData.minimapPaddingY = stream.ReadShort();
 				mapData.dayNightCycleFlags = (MapDayNightCycleFlag)stream.ReadByte();
-				mapData.fieldBGMId = (int)stream.ReadShort();
-				mapData.battleBGMId = (int)stream.ReadShort();
+				mapData.fieldBGMId = stream.ReadShort();
+				mapData.battleBGMId = stream.ReadShort();
 				array[i] = mapData;
 			}
 			records = array;

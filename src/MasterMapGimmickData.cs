@@ -67,9 +67,9 @@ namespace Briletro
 				mapGimmickData.modelCategory = (ModelCategory)stream.ReadByte();
 				mapGimmickData.nameId = stream.ReadInt();
 				stream.ReadVector3(out mapGimmickData.position);
-				mapGimmickData.rotation.x = (float)stream.ReadShort();
-				mapGimmickData.rotation.y = (float)stream.ReadShort();
-				mapGimmickData.rotation.z = (float)stream.ReadShort();
+				mapGimmickData.rotation.x = stream.ReadShort();
+				mapGimmickData.rotation.y = stream.ReadShort();
+				mapGimmickData.rotation.z = stream.ReadShort();
 				mapGimmickData.flags = (MapGimmickFlag)stream.ReadByte();
 				mapGimmickData.iconType = (MiniMapIconType)stream.ReadByte();
 				mapGimmickData.gimmickType = (MapGimmickType)stream.ReadByte();

@@ -72,7 +72,7 @@ namespace Briletro
 				mapNpcData.nameId = stream.ReadInt();
 				mapNpcData.avatarId = stream.ReadInt();
 				stream.ReadVector3(out mapNpcData.position);
-				mapNpcData.rotationY = (float)stream.ReadShort();
+				mapNpcData.rotationY = stream.ReadShort();
 				mapNpcData.flags = (MapNpcFlag)stream.ReadByte();
 				mapNpcData.iconType = (MiniMapIconType)stream.ReadByte();
 				mapNpcData.fieldAIId = stream.ReadInt();
@@ -97,10 +97,10 @@ namespace Briletro
 				mapNpcData.nameId = stream.ReadInt();
 				mapNpcData.avatarId = stream.ReadInt();
 				stream.ReadVector3(out mapNpcData.position);
-				mapNpcData.rotationY = (float)stream.ReadShort();
+				mapNpcData.rotationY = stream.ReadShort();
 				mapNpcData.flags = (MapNpcFlag)stream.ReadByte();
 				mapNpcData.iconType = (MiniMapIconType)stream.ReadByte();
-				mapNpcData.npcPcIndex = (int)stream.ReadByte();
+				mapNpcData.npcPcIndex = stream.ReadByte();
 				mapNpcData.fieldAIId = stream.ReadInt();
 				mapNpcData.scriptName = stream.ReadCompressedUTF8();
 				mapNpcData.scriptId = stream.ReadInt();

@@ -50,14 +50,14 @@ namespace Briletro
 		/// </summary>
 		public void SetIndividual(int index, int value)
 		{
-			var type = (MorphType)(MorphType.Individual1S + index * 2);
+			var type = MorphType.Individual1S + index * 2;
 			CharacterCustom.SetMorphValue(_morphs[(int)type], _morphs[(int)type + 1], value);
 		}
 		
 		
 		public sbyte GetIndividual(int index)
 		{
-			var type = (MorphType)(MorphType.Individual1S + index * 2);
+			var type = MorphType.Individual1S + index * 2;
 			return CharacterCustom.GetMorphValue(_morphs[(int)type], _morphs[(int)type + 1]);
 		}
 	}

@@ -898,7 +898,7 @@ namespace Briletro
             AvatarReq req = new AvatarReq(
                 targetCharacterId,
                 EntrantAvatarType.Human,
-                (byte)0,
+                0,
                 avatar.ToPacket(gameConfigData));
             AddPacket(req);
         }

@@ -64,7 +64,7 @@ namespace Briletro
         public byte ReadByte()
         {
             ++_position;
-            return (byte)_buffer[_position++];
+            return _buffer[_position++];
         }
 
         //--------------------------------------------------------------------------------
@@ -89,10 +89,10 @@ namespace Briletro
         public int ReadInt()
         {
             ++_position;
-            return (int)(_buffer[_position++] +
+            return _buffer[_position++] +
                         (_buffer[_position++] << 8) +
                         (_buffer[_position++] << 16) +
-                        (_buffer[_position++] << 24));
+                        (_buffer[_position++] << 24);
         }
 
         //--------------------------------------------------------------------------------
@@ -111,28 +111,28 @@ namespace Briletro
             ++_position;
             // Each byte is widened to long before shifting, because an int shift by 32 or more
             // wraps around in C# and would corrupt the upper half.
-            return (long)(_buffer[_position++] +
+            return _buffer[_position++] +
                          ((long)_buffer[_position++] << 8) +
                          ((long)_buffer[_position++] << 16) +
                          ((long)_buffer[_position++] << 24) +
                          ((long)_buffer[_position++] << 32) +
                          ((long)_buffer[_position++] << 40) +
                          ((long)_buffer[_position++] << 48) +
-                         ((long)_buffer[_position++] << 56));
+                         ((long)_buffer[_position++] << 56);
         }
 
         //--------------------------------------------------------------------------------
         public ulong ReadULong()
         {
             ++_position;
-            return (ulong)(_buffer[_position++] +
+            return _buffer[_position++] +
                           ((ulong)_buffer[_position++] << 8) +
                           ((ulong)_buffer[_position++] << 16) +
                           ((ulong)_buffer[_position++] << 24) +
                           ((ulong)_buffer[_position++] << 32) +
                           ((ulong)_buffer[_position++] << 40) +
                           ((ulong)_buffer[_position++] << 48) +
-                          ((ulong)_buffer[_position++] << 56));
+                          ((ulong)_buffer[_position++] << 56);
         }
 
         //--------------------------------------------------------------------------------
@@ -193,10 +193,10 @@ namespace Briletro
             switch (type)
             {
             case NetworkSerializeType.SByte:
-                return (int)ReadSByte();
+                return ReadSByte();
 
             case NetworkSerializeType.Short:
-                return (int)ReadShort();
+                return ReadShort();
 
             default:
                 // Any other tag is read as a 4-byte int, including tags that are not valid here.
@@ -211,10 +211,10 @@ namespace Briletro
             switch (type)
             {
             case NetworkSerializeType.Byte:
-                return (uint)ReadByte();
+                return ReadByte();
 
             case NetworkSerializeType.UShort:
-                return (uint)ReadUShort();
+                return ReadUShort();
 
             default:
                 return ReadUInt();
@@ -228,13 +228,13 @@ namespace Briletro
             switch (type)
             {
             case NetworkSerializeType.SByte:
-                return (long)ReadSByte();
+                return ReadSByte();
 
             case NetworkSerializeType.Short:
-                return (long)ReadShort();
+                return ReadShort();
 
             case NetworkSerializeType.Int:
-                return (long)ReadInt();
+                return ReadInt();
 
             default:
                 return ReadLong();
@@ -248,13 +248,13 @@ namespace Briletro
             switch (type)
             {
             case NetworkSerializeType.Byte:
-                return (ulong)ReadByte();
+                return ReadByte();
 
             case NetworkSerializeType.UShort:
-                return (ulong)ReadUShort();
+                return ReadUShort();
 
             case NetworkSerializeType.UInt:
-                return (ulong)ReadUInt();
+                return ReadUInt();
 
             default:
                 return ReadULong();
@@ -367,14 +367,14 @@ namespace Briletro
             long[] value = new long[len];
             for (int i = 0; i < len; ++i)
             {
-                value[i] = (long)(_buffer[_position++] +
+                value[i] = _buffer[_position++] +
                                  ((long)_buffer[_position++] << 8) +
                                  ((long)_buffer[_position++] << 16) +
                                  ((long)_buffer[_position++] << 24) +
                                  ((long)_buffer[_position++] << 32) +
                                  ((long)_buffer[_position++] << 40) +
                                  ((long)_buffer[_position++] << 48) +
-                                 ((long)_buffer[_position++] << 56));
+                                 ((long)_buffer[_position++] << 56);
             }
             return value;
         }

@@ -69,7 +69,7 @@ namespace Briletro
             else
             {
                 // The value 3 covers Text, WrittenByMe and Name.
-                writer.WriteParameterCount((byte)3);                //< パラメータ数の指示
+                writer.WriteParameterCount(3);                //< パラメータ数の指示
             }
 
             writer.WriteParameterCode((byte)ParameterCode.Text);

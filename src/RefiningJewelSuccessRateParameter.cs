@@ -22,7 +22,7 @@ namespace Briletro {
                     break;
                 case 1:
                     // The level travels as a single byte, so only 0 to 255 can be received.
-                    this.ItemLevel = (int)reader.ReadByte();
+                    this.ItemLevel = reader.ReadByte();
                     break;
                 case 2:
                     this.AddRate = reader.ReadFloat();

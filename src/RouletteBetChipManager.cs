@@ -94,7 +94,7 @@ namespace Briletro {
 			for( int infoIndex = 0; infoIndex < _playerBetInfo.Count; ++infoIndex ) {
 				if( _playerBetInfo[infoIndex].GetCharacterID() == betInfo.characterId ) {
 					for( int betCount = 0, num = ( betInfo.betPoint.Length ); betCount < num; ++betCount ) {
-						int bet = ( int )betInfo.betPoint[betCount].betMedal;
+						int bet = betInfo.betPoint[betCount].betMedal;
 						// Wagers are split greedily from the highest chip type, 3, down to 0; any
 						// amount below the smallest chip value makes no chip.
 						for( int convertID = 3; convertID >= 0; convertID-- ) {

@@ -59,7 +59,7 @@ namespace Briletro
 		{
 			// Cast to UnityEngine.Object so Unity's overloaded null check also catches an already
 			// auto-destroyed effect.
-			if ((Object)_effectObject != null)
+			if (_effectObject != null)
 			{
 				EffectManager.DestroyEffect(_effectObject);
 				_effectObject = null;

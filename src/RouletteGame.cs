@@ -66,9 +66,9 @@ namespace Briletro
 
 		private readonly Vector3 OFFSET_TO_MODEL_CENTER = new Vector3(0.01f, 0f, 0.05f);
 
-		private Color32 _betSpotterColor = new Color32(byte.MaxValue, (byte)147, (byte)0, (byte)207);
+		private Color32 _betSpotterColor = new Color32(byte.MaxValue, 147, 0, 207);
 
-		private Color32 _resultSpotterColor = new Color32(byte.MaxValue, (byte)247, (byte)50, (byte)176);
+		private Color32 _resultSpotterColor = new Color32(byte.MaxValue, 247, 50, 176);
 
 		private RouletteGame.StateId _state;
 
@@ -1277,7 +1277,7 @@ namespace Briletro
 			// away from its start angle (FirstEulerAngles.y) is then subtracted. The result is
 			// compared with _angleFromRoulette through Mathf.DeltaAngle, so wrap-around past 360
 			// does not matter.
-			float num = 9.72973f * (float)this._rouletteResultConvetedIndex;
+			float num = 9.72973f * _rouletteResultConvetedIndex;
 			float num2 = this.FirstEulerAngles.y - this._casinoRouletteModelRotation.transform.localEulerAngles.y;
 			return num - num2;
 		}
@@ -1621,7 +1621,7 @@ namespace Briletro
 			this._rouletteResult = this._cachedPacket.RoomInfo.rouletteResultNumber;
 			this.ConvRouletteResultToBallPositionIndex();
 			// Same slot angle as in GetBallPositionWithRouletteResult: 360 / 37 per pocket index.
-			float num = 9.72973f * (float)this._rouletteResultConvetedIndex;
+			float num = 9.72973f * _rouletteResultConvetedIndex;
 			// Rewinds the ball's start angle by 1.2 to 1.4 times the target pocket's angle. The
 			// deceleration then has to travel a randomized distance before the pocket check can
 			// succeed. For index 0 the rewind is zero.

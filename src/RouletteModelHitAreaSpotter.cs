@@ -162,7 +162,7 @@ namespace Briletro
 
                     // Each of the 37 slots spans 360/37 ≈ 9.73 degrees; slot 1 gives 9.73 - 180 =
                     // -170.27 degrees.
-                    float rotateAngle = 360f / 37f * (float)num;
+                    float rotateAngle = 360f / 37f * num;
                     rotateAngle -= 180.0f;
 
                     // The 4.864865 shift is half a slot (360/37/2), offsetting the position by

@@ -95,7 +95,7 @@ namespace Briletro
 			Material material;
 			// The position ID doubles as the chip colour, so each seat's chips look distinct.
 			_resource.GetCasinoChipMeshAndMaterial(chipType, (CasinoChipColorType)_positionID, out mesh, out material);
-			_betChipJag[(int)betPoint.rule - 1][(int)betPoint.index].Add(new RouletteBetChip(mesh, material, _parent, betPoint, positionCount, true, _positionID));
+			_betChipJag[(int)betPoint.rule - 1][betPoint.index].Add(new RouletteBetChip(mesh, material, _parent, betPoint, positionCount, true, _positionID));
 		}
 		
 		public List<RouletteBetChip>[][] GetBetChipJagList()
@@ -212,7 +212,7 @@ namespace Briletro
 								Mesh mesh;
 								Material material;
 								_resource.GetCasinoChipMeshAndMaterial(chipType, (CasinoChipColorType)_positionID, out mesh, out material);
-								_betChipJag[(int)betPoint.rule - 1][(int)betPoint.index].Add(new RouletteBetChip(mesh, material, _parent, betPoint, betChipCount, true, _positionID));
+								_betChipJag[(int)betPoint.rule - 1][betPoint.index].Add(new RouletteBetChip(mesh, material, _parent, betPoint, betChipCount, true, _positionID));
 								betChipCount++;
 							}
             			}

@@ -2343,7 +2343,7 @@ namespace Briletro
 			case ScriptEventExecuteType.BattlePosition:
 			{
 				// Coordinates are stored in hundredths: 150 gives 1.5 units.
-				SetBattlePosition(new Vector3((float)data.executeValue1 / 100.0f, (float)data.executeValue2 / 100.0f, (float)data.executeValue3 / 100.0f));
+				SetBattlePosition(new Vector3(data.executeValue1 / 100.0f, data.executeValue2 / 100.0f, data.executeValue3 / 100.0f));
 				break;
 			}
 			case ScriptEventExecuteType.BattleBgm:
@@ -2377,7 +2377,7 @@ namespace Briletro
 				// Position in hundredths as for BattlePosition; executeValue5 is the rotation and
 				// is passed without scaling.
 				WarpPlayer(data.executeValue1,
-				           new Vector3((float)data.executeValue2 / 100.0f, (float)data.executeValue3 / 100.0f, (float)data.executeValue4 / 100.0f),
+				           new Vector3(data.executeValue2 / 100.0f, data.executeValue3 / 100.0f, data.executeValue4 / 100.0f),
 				           data.executeValue5);
 				break;
 			}
@@ -2391,14 +2391,14 @@ namespace Briletro
 			{
 				// Durations are stored in milliseconds: 500 gives 0.5 seconds. Wait, the camera
 				// shakes and the quest balloon delays use the same scale.
-				FadeIn((float)data.executeValue1 / 1000.0f);
+				FadeIn(data.executeValue1 / 1000.0f);
 				break;
 			}
 			case ScriptEventExecuteType.FadeOut:
 			{
 				// Colour channels are stored as 0-255: 255 gives 1.0, 128 gives about 0.5.
-				FadeOut((float)data.executeValue1 / 1000.0f,
-				        new Color((float)data.executeValue2 / 255.0f, (float)data.executeValue3 / 255.0f, (float)data.executeValue4 / 255.0f, (float)data.executeValue5 / 255.0f));
+				FadeOut(data.executeValue1 / 1000.0f,
+				        new Color(data.executeValue2 / 255.0f, data.executeValue3 / 255.0f, data.executeValue4 / 255.0f, data.executeValue5 / 255.0f));
 				break;
 			}
 			case ScriptEventExecuteType.AddKillNum:
@@ -2442,12 +2442,12 @@ namespace Briletro
 			}
 			case ScriptEventExecuteType.QuestBalloonTalk:
 			{
-				_questManager.BalloonTalkInField(scriptId, data.executeValue1, data.executeValue2, (float)data.executeValue3 / 1000.0f);
+				_questManager.BalloonTalkInField(scriptId, data.executeValue1, data.executeValue2, data.executeValue3 / 1000.0f);
 				break;
 			}
 			case ScriptEventExecuteType.QuestBalloonTalkOutSideScreen:
 			{
-				_questManager.BalloonTalkInFieldOutSideScreen(scriptId, data.executeValue1, data.executeValue2, (float)data.executeValue3 / 1000.0f);
+				_questManager.BalloonTalkInFieldOutSideScreen(scriptId, data.executeValue1, data.executeValue2, data.executeValue3 / 1000.0f);
 				break;
 			}
 			case ScriptEventExecuteType.ActorBalloonTalk:
@@ -2596,7 +2596,7 @@ namespace Briletro
 			}
 			case ScriptEventExecuteType.Wait:
 			{
-				Wait((float)data.executeValue1 / 1000.0f);
+				Wait(data.executeValue1 / 1000.0f);
 				break;
 			}
 			case ScriptEventExecuteType.ActorPlayMotion:
@@ -2697,17 +2697,17 @@ namespace Briletro
 			case ScriptEventExecuteType.CameraShakeS:
 			{
 				// The three shake sizes differ only in amplitude: 0.02, 0.06 and 0.1.
-				CameraManager.PlayShake((float)data.executeValue1 / 1000.0f, 0.02f, 8.0f, 0.02f, 8.0f, false, true);
+				CameraManager.PlayShake(data.executeValue1 / 1000.0f, 0.02f, 8.0f, 0.02f, 8.0f, false, true);
 				break;
 			}
 			case ScriptEventExecuteType.CameraShakeM:
 			{
-				CameraManager.PlayShake((float)data.executeValue1 / 1000.0f, 0.06f, 8.0f, 0.06f, 8.0f, false, true);
+				CameraManager.PlayShake(data.executeValue1 / 1000.0f, 0.06f, 8.0f, 0.06f, 8.0f, false, true);
 				break;
 			}
 			case ScriptEventExecuteType.CameraShakeL:
 			{
-				CameraManager.PlayShake((float)data.executeValue1 / 1000.0f, 0.1f, 8.0f, 0.1f, 8.0f, false, true);
+				CameraManager.PlayShake(data.executeValue1 / 1000.0f, 0.1f, 8.0f, 0.1f, 8.0f, false, true);
 				break;
 			}
 

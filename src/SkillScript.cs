@@ -444,7 +444,7 @@ namespace Briletro
 			// The sum of positions is divided by the fighter count, e.g. targets at x=2 and x=6
 			// give x=4. An empty list makes count zero, and a zero-count division of Vector3
 			// yields non-finite components rather than an exception.
-			return (cp / (float)count);
+			return (cp / count);
 		}
 
 		// スキル開始時にCall

@@ -198,14 +198,14 @@ namespace Briletro
 			uiButton.setActionByKeyDown(false);
 			uiButton.setEnableLongPush(true);
 			uiButton.setIndependentScaleFlag(true);
-			uiButton.setSize((int)((float)width * 0.9f), (int)((float)height * 0.9f));
+			uiButton.setSize((int)(width * 0.9f), (int)(height * 0.9f));
 			LongPushButton = new UIWrapButton(uiCanvas);
 			addOptionalUIAndInstantiate(LongPushButton);
 			LongPushButton.setColliderBig(UIWrapButton.COLLIDER_BIG_LEVEL.NONE);
 			LongPushButton.setActionByKeyDown(false);
 			LongPushButton.setEnableLongPush(true);
 			LongPushButton.setIndependentScaleFlag(true);
-			LongPushButton.setSize((int)((float)width * 0.9f), (int)((float)height * 0.9f));
+			LongPushButton.setSize((int)(width * 0.9f), (int)(height * 0.9f));
 			uiImageSkillNameBack = new UIWrapImage(uiCanvas, UICanvas.PARTS_TYPE.NINE_PATCH);
 			addOptionalUIAndInstantiate(uiImageSkillNameBack);
 			uiImageSkillNameBack.setImage(UIResource.getResource(UIResource.NUM.LOGO_RES_START));
@@ -335,11 +335,11 @@ namespace Briletro
 			switch (animationType)
 			{
 			case OPEN_CLOSE_ANIMATION.FADE:
-				setAlphaColor((float)animationCount / 100f);
+				setAlphaColor(animationCount / 100f);
 				break;
 			case OPEN_CLOSE_ANIMATION.ORIGINAL:
 			{
-				float num = (float)animationCount / 100f;
+				float num = animationCount / 100f;
 				setAlphaColor(num);
 				if (mode == MODE.OPENING)
 				{
@@ -520,7 +520,7 @@ namespace Briletro
 				// starts at 30 (set in stepCast), so at 30 the colour is ENABLE_COLOR, at 15 it is
 				// the even mix 0.65, and at 0 it is DISABLE_COLOR; the value is clamped at 0 so
 				// the mix never goes past the grey.
-				SetSkillIconColor((ENABLE_COLOR * (float)usingTimeCount + DISABLE_COLOR * (float)(30 - usingTimeCount)) / 30f);
+				SetSkillIconColor((ENABLE_COLOR * usingTimeCount + DISABLE_COLOR * (30 - usingTimeCount)) / 30f);
 				usingTimeCount--;
 			}
 			if (pushedScaleTime > 0f)
@@ -857,28 +857,28 @@ namespace Briletro
 			float num5 = castTime + effectTime + coolTime;
 			// A zero total makes this a float division by zero, and the NaN then becomes an
 			// undefined int width; callers need at least one of the three times to be positive.
-			int num6 = (int)((float)num * (coolTime / num5));
+			int num6 = (int)(num * (coolTime / num5));
 			int num7 = num6;
 			float value = ((!(coolTime > 0f)) ? 0f : Mathf.Clamp((coolTime - currentReplaceTime) / coolTime, 0f, 1f));
-			uiImageCooldownBar.setSize((int)((float)num7 * value), num2);
+			uiImageCooldownBar.setSize((int)(num7 * value), num2);
 			// Each bar is positioned by its left edge plus half its current width, so it shrinks
 			// toward the left as its fraction falls.
-			uiImageCooldownBar.setPosition(num3 + (int)((float)num7 - (float)num7 * (1f - value) - 1f) / 2, num4);
+			uiImageCooldownBar.setPosition(num3 + (int)(num7 - num7 * (1f - value) - 1f) / 2, num4);
 			num3 += num6;
-			int num8 = (int)((float)num * (effectTime / num5));
+			int num8 = (int)(num * (effectTime / num5));
 			int num9 = num8;
 			// Effect time starts counting only once the elapsed total passes castTime, so the
 			// effect bar stays full for the whole cast.
 			float num10 = ((!(currentAllTime < castTime)) ? (currentAllTime - castTime) : 0f);
 			float value2 = ((!(effectTime > 0f)) ? 0f : Mathf.Clamp((effectTime - num10) / effectTime, 0f, 1f));
-			uiImageEffectBar.setSize((int)((float)num9 * value2), num2);
-			uiImageEffectBar.setPosition(num3 + (int)((float)num9 - (float)num9 * (1f - value2) - 1f) / 2, num4);
+			uiImageEffectBar.setSize((int)(num9 * value2), num2);
+			uiImageEffectBar.setPosition(num3 + (int)(num9 - num9 * (1f - value2) - 1f) / 2, num4);
 			num3 += num8;
-			int num11 = (int)((float)num * (castTime / num5));
+			int num11 = (int)(num * (castTime / num5));
 			int num12 = num11;
 			float value3 = ((!(castTime > 0f)) ? 0f : Mathf.Clamp((castTime - currentCastingTime) / castTime, 0f, 1f));
-			uiImageCastBar.setSize((int)((float)num12 * value3), num2);
-			uiImageCastBar.setPosition(num3 + (int)((float)num12 - (float)num12 * (1f - value3) - 1f) / 2, num4);
+			uiImageCastBar.setSize((int)(num12 * value3), num2);
+			uiImageCastBar.setPosition(num3 + (int)(num12 - num12 * (1f - value3) - 1f) / 2, num4);
 		}
 
 		public void setSkillData(BattleMain battle, BattleSkillData _skillData, SaveData saveData)
@@ -1186,7 +1186,7 @@ namespace Briletro
 		{
 			// criticalCheckMsTime is in milliseconds. The threshold is (8000 - ms) / 10000, so
 			// 3000 ms gives 0.5, and the critical window opens when criticalParam + 1 reaches 1.0.
-			float num = (float)(8000 - saveData.GetCharacterStatus(battle.GetCurrentCharacterId()).parameter.criticalCheckMsTime) / 10000f;
+			float num = (8000 - saveData.GetCharacterStatus(battle.GetCurrentCharacterId()).parameter.criticalCheckMsTime) / 10000f;
 			if (uiControlPanel.criticalParam + 1f >= num * 2f)
 			{
 				return true;
@@ -1379,7 +1379,7 @@ namespace Briletro
 		public void overwriteSkillTime(CharacterParameter param, SkillData skillData)
 		{
 			effectTime = skillData.GetEffectTime();
-			coolTime = (float)Mathf.Max(0, skillData.cooldownMsTime + param.coolDownMsTime) / 1000f;
+			coolTime = Mathf.Max(0, skillData.cooldownMsTime + param.coolDownMsTime) / 1000f;
 		}
 
 		public void setReplaceSkill(ReplaceSkillData replaceSkill)

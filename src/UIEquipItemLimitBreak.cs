@@ -39,7 +39,7 @@ namespace Briletro
 				legacyUIRawImage.SetSize(24f, 24f);
 				// Icons are 24 px wide but only 16 px apart, so they overlap. The x positions are
 				// 115, 131, 147 and 163.
-				legacyUIRawImage.SetPosition(115f + (float)i * 16f, 0f);
+				legacyUIRawImage.SetPosition(115f + i * 16f, 0f);
 			}
 			this._titleText = uiCreator.CreateText();
 			this._titleText.transform.SetParent(this._baseImage.GetRectTransform(), false);

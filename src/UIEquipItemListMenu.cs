@@ -765,7 +765,7 @@ namespace Briletro
                 // 複製作成
                 else
                 {
-                    GameObject obj = (GameObject)Object.Instantiate(_scrollArea.GetItem(0).gameObject);
+                    GameObject obj = Object.Instantiate(_scrollArea.GetItem(0).gameObject);
 
                     item = new UIEquipListItem(this._uiResourceManager, _context.message);
 
@@ -879,8 +879,8 @@ namespace Briletro
         {
             _scrollArea.ClearData();
 
-            int row = (_scrollArea.GetDataCount() + (int)ScrollColumn - 1) / (int)ScrollColumn;
-            _scrollArea.InitList((int)ScrollColumn, row, _scrollArea.GetDataCount());
+            int row = (_scrollArea.GetDataCount() + ScrollColumn - 1) / ScrollColumn;
+            _scrollArea.InitList(ScrollColumn, row, _scrollArea.GetDataCount());
 
             _scrollArea.ShowEmptyText(_context.message.statusMenuMessage.GetMessage(StatusMenuMessage.Uni.EMPTY_MESSSAGE_LISTBOX), _uiCreator);
 
@@ -1050,8 +1050,8 @@ namespace Briletro
 
             // Ceiling division by the column count. For example, 9 items in 4 columns gives (9 +
             // 3) / 4 = 3 rows, and 0 items gives 0 rows.
-            int row = (_scrollArea.GetDataCount() + (int)ScrollColumn - 1) / (int)ScrollColumn;
-            _scrollArea.InitList((int)ScrollColumn, row, _scrollArea.GetDataCount());
+            int row = (_scrollArea.GetDataCount() + ScrollColumn - 1) / ScrollColumn;
+            _scrollArea.InitList(ScrollColumn, row, _scrollArea.GetDataCount());
 
             if (_scrollArea.GetDataCount() == 0)
             {
@@ -1070,7 +1070,7 @@ namespace Briletro
             {
                 // The 125 matches the cell size passed to CreateScrollAreaObject. For example, a
                 // pickup at index 9 lands in row 9 / 4 = 2, which is 250 pixels down.
-                _scrollArea.SetScrollPosition(0, (pickupIndex / (int)ScrollColumn) * 125);
+                _scrollArea.SetScrollPosition(0, (pickupIndex / ScrollColumn) * 125);
                 _context.tutorialContext.TransitionSelectItem();
             }
             else if (prevScrollPos)
@@ -1081,7 +1081,7 @@ namespace Briletro
             {
                 // Scrolls so that the row holding the item equipped in the edited slot is visible.
                 // When no such item exists the index stays 0 and the list shows the top.
-                _scrollArea.SetScrollPosition(0, (currentEquipIndex / (int)ScrollColumn) * 125);
+                _scrollArea.SetScrollPosition(0, (currentEquipIndex / ScrollColumn) * 125);
             }
         }
 

@@ -103,7 +103,7 @@ namespace Briletro {
 		/// </summary>
 		public void SetValue(int value) {
 			_value = value;
-			_barImage.SetSize((float)this._value / (float)_maxValue * this._barLength, _barWidth);
+			_barImage.SetSize(_value / (float)_maxValue * this._barLength, _barWidth);
 
 			float width = _uvWidth;
 			float borderR = _nineRight;

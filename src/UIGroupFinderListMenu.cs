@@ -110,7 +110,7 @@ namespace Briletro {
 					item = source = new UIGroupFinderListItem(parent);
 					item.CreateObjects( context.uiCreator );
 				} else {
-					GameObject go = GameObject.Instantiate( source.gameObject ) as GameObject;
+					GameObject go = GameObject.Instantiate( source.gameObject );
 					item = new UIGroupFinderListItem();
 					item.Duplicate( parent,go );
 				}

@@ -176,7 +176,7 @@ namespace Briletro
 			bool	updateFlag = false;
 			// Digits are accumulated in a long so that one more digit past int.MaxValue can be
 			// detected before it is stored.
-			long	tmpNum = (long)inputtedNumber;
+			long	tmpNum = inputtedNumber;
 
 			//入力系ボタン//
 			for(int i=0; i<uiButton.Length; ++i)

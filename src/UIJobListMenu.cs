@@ -122,7 +122,7 @@ namespace Briletro
 				{
 					// Clones the GameObject of row 0 so later rows share its layout without
 					// another CreateObjects call.
-					GameObject	jobButtonObj		= GameObject.Instantiate ( _scrollArea.GetItem(0).gameObject ) as GameObject;
+					GameObject	jobButtonObj		= GameObject.Instantiate ( _scrollArea.GetItem(0).gameObject );
 					jobButton						= new LegacyUIJobButton( _context.message );
 					jobButton.Duplicate				(  contentArea, jobButtonObj );
 				}

@@ -49,7 +49,7 @@ namespace Briletro
             // 相対時間を点滅周期で割った余りを計算
             var timeRemainder = relativeTime % animationFrequencySpeed;
             // 点滅周期で割って、0～2の値になるように調整
-            var alphaValue = (float)timeRemainder / (float)animationFrequencySpeed * 2.0f;
+            var alphaValue = timeRemainder / (float)animationFrequencySpeed * 2.0f;
             
             // 上の計算式だと0～2という推移になるので0～1～0になるような算出式に修正
             if( alphaValue > 1.0f) alphaValue = 1.0f - (alphaValue - 1.0f);

@@ -99,7 +99,7 @@ namespace Briletro {
 					int absX = MathHelper.Abs( x );
 					int absY = MathHelper.Abs( y );
 
-					float distance = Mathf.Sqrt((float)(absX * absX + absY * absY));
+					float distance = Mathf.Sqrt(absX * absX + absY * absY);
 
 					if( breakFlag ){
 						// Accelerates while at least half of totalDistance remains, then brakes;

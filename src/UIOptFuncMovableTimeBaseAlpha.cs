@@ -24,7 +24,7 @@ namespace Briletro {
 			int absX = MathHelper.Abs( x );
 			int absY = MathHelper.Abs( y );
 
-			float distance = Mathf.Sqrt((float)(absX * absX + absY * absY));
+			float distance = Mathf.Sqrt(absX * absX + absY * absY);
 			// totalDistance of zero gives an undefined alpha here.
 			float rate = (distance)/totalDistance;
 

@@ -85,7 +85,7 @@ namespace Briletro
 				}
 				else
 				{
-					GameObject skillItemObj	= GameObject.Instantiate ( _scrollArea.GetItem(0).gameObject ) as GameObject;
+					GameObject skillItemObj	= GameObject.Instantiate ( _scrollArea.GetItem(0).gameObject );
 					item		 = new UIPassiveSkillItem();
 					item.Duplicate  ( contentArea, skillItemObj );
 				}

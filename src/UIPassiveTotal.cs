@@ -101,7 +101,7 @@ namespace Briletro
 					item = new UIPassiveTotalItem( parent );
 					item.CreateObjects( uiCreator );
 				} else {
-					GameObject newChild = GameObject.Instantiate( _scrollArea.GetItem(0).gameObject ) as GameObject;
+					GameObject newChild = GameObject.Instantiate( _scrollArea.GetItem(0).gameObject );
 					item = new UIPassiveTotalItem();
 					item.Duplicate( parent,newChild );
 				}
@@ -434,7 +434,7 @@ namespace Briletro
 							// Time parameters are stored in milliseconds; an additive 1500 is
 							// shown as 1.5 through message 11601, and multipliers use the
 							// percent-style message 11602.
-							itemData.value += TextUtil.Replace( _context.message.statusMenuMessage.GetMessage( 11601 ),((float)pass.value / 1000.0f).ToString() );
+							itemData.value += TextUtil.Replace( _context.message.statusMenuMessage.GetMessage( 11601 ),(pass.value / 1000.0f).ToString() );
 						} else {
 							itemData.value += TextUtil.Replace( _context.message.statusMenuMessage.GetMessage( 11602 ),pass.value.ToString() );
 						}

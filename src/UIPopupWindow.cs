@@ -250,7 +250,7 @@ namespace Briletro
 				uiTextContent.setColor(UIPreset.GetNormalTextColor());
 				showBottomLine(false);
 				uiPopupWindowBackground.setBackgroundAlpha(0.5f);
-				uiPopupWindowBackground.setButtonOffsetPosition(0, (float) -100);
+				uiPopupWindowBackground.setButtonOffsetPosition(0, -100);
 				// Runs at once because FULLSCREEN is centred on the screen rather than placed from
 				// the bottom margin.
 				setDefaultPosition();
@@ -280,7 +280,7 @@ namespace Briletro
 				uiScrollableMessageWindow = new UIScrollableMessageWindowSimple(uiCanvas);
 				uiScrollableMessageWindow.setSize(getFreeAreaWidth(), getFreeAreaHeight());
 				uiScrollableMessageWindow.setMessageWindowType(UIScrollableMessageWindowSimple.MESSAGE_WINDOW_TYPE.ON_POPUP_WINDOW);
-				uiPopupWindowBackground.setButtonOffsetPosition(0, (float) -80);
+				uiPopupWindowBackground.setButtonOffsetPosition(0, -80);
 				uiTextContent = new UIWrapText(uiCanvas);
 				uiTextContent.setAnchor(UIAnchor.POSX.LEFT, UIAnchor.POSY.TOP);
 				uiTextContent.setColor(UIPreset.GetNormalTextColor());

@@ -198,7 +198,7 @@ namespace Briletro
 			this.uiMenuBack.setPosition(this.x, this.y);
 			// The title sits 16 pixels below the top edge, scaled. With height 352 and scale 1
 			// that is y - 160.
-			int num = this.y - (int)((float)(this.height / 2 - 16) * scale);
+			int num = this.y - (int)((this.height / 2 - 16) * scale);
 			if (!this.uiTitleText.getSuspendedFlagWithOutClosing())
 			{
 				this.uiTitleText.setPosition(this.x, num);
@@ -207,7 +207,7 @@ namespace Briletro
 				// text edge, 16 pixels lower than the title.
 				this.uiImageTitleSide[0].setPosition(this.x - textWidth / 2 - this.uiImageTitleSide[0].getWidth() / 2, num + 16);
 				this.uiImageTitleSide[1].setPosition(this.x + textWidth / 2 + this.uiImageTitleSide[1].getWidth() / 2, num + 16);
-				num += (int)((float)this.uiTitleText.getHeight() * scale) * 2;
+				num += (int)(this.uiTitleText.getHeight() * scale) * 2;
 			}
 			if (this.uiImageMessageAreaLineBottom != null)
 			{
@@ -386,7 +386,7 @@ namespace Briletro
 				num = 3;
 			}
 			int num2;
-			num2 = this.y + (int)((float)(this.height / 2 - 24 - this.commandButtons[buttonNum].getHeight() / 2) * scale);
+			num2 = this.y + (int)((this.height / 2 - 24 - this.commandButtons[buttonNum].getHeight() / 2) * scale);
 			num2 += buttonNum / this.getColumnMax() * 80;
 			num2 -= (num - 1) * 80;
 			if (this.windowType == UIPopupWindow.POPUPWINDOW_TYPE.TITLE_TERM && buttonNum >= 2)
@@ -398,7 +398,7 @@ namespace Briletro
 			{
 				if (buttonNum + 1 == this.commandMax)
 				{
-					num2 = this.y + (int)((float)(this.height / 2 - 24 - this.commandButtons[buttonNum].getHeight() / 2) * scale);
+					num2 = this.y + (int)((this.height / 2 - 24 - this.commandButtons[buttonNum].getHeight() / 2) * scale);
 					num2 += 160;
 					// The cancel button sits two rows below the reference row, minus the row
 					// offset. The other buttons are raised by half a row.

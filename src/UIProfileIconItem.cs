@@ -33,22 +33,22 @@ namespace Briletro
       if (this._baseImage != null)
       {
         this._baseImage.Destroy();
-        this._baseImage = (LegacyUIRawImage) null;
+        this._baseImage = null;
       }
       if (this._iconImage != null)
       {
         this._iconImage.Destroy();
-        this._iconImage = (LegacyUIRawImage) null;
+        this._iconImage = null;
       }
-      if ((UnityEngine.Object) this._nameText != (UnityEngine.Object) null)
+      if (_nameText != null)
       {
-        UnityEngine.Object.DestroyImmediate((UnityEngine.Object) ((Component) this._nameText).gameObject);
-        this._nameText = (CustomText) null;
+        UnityEngine.Object.DestroyImmediate(_nameText.gameObject);
+        this._nameText = null;
       }
-      if (!((UnityEngine.Object) this._valueText != (UnityEngine.Object) null))
+      if (!(_valueText != null))
         return;
-      UnityEngine.Object.DestroyImmediate((UnityEngine.Object) ((Component) this._valueText).gameObject);
-      this._valueText = (CustomText) null;
+      UnityEngine.Object.DestroyImmediate(_valueText.gameObject);
+      this._valueText = null;
     }
 
     public void SetActive(bool b)
@@ -108,7 +108,7 @@ namespace Briletro
     public void SetBaseWidth(float width)
     {
       this._baseImage.SetSize(width, 40f);
-      ((Graphic) this._valueText).rectTransform.sizeDelta = new Vector2(width - 50f, 40f);
+            _valueText.rectTransform.sizeDelta = new Vector2(width - 50f, 40f);
     }
 
     public Vector2 GetPosition()
@@ -124,7 +124,7 @@ namespace Briletro
     {
       this._gameObject = new GameObject("ProfileIconItem");
       this._rectTransform = this._gameObject.AddComponent<RectTransform>();
-      this._rectTransform.SetParent((Transform) parent, false);
+      this._rectTransform.SetParent(parent, false);
       this._rectTransform.SetAnchor(RectTransformAnchor.Right);
       UnityEngine.Object resource1 = UIResource.getResource(UIResource.NUM.LOGO_RES_START);
       UnityEngine.Object resource2 = UIResource.getResource(UIResource.NUM.TITLE_ILLUST_ALPHA);
@@ -140,20 +140,20 @@ namespace Briletro
       this._iconImage.SetImage(resource1);
       this._iconImage.SetPosition(15f, -32f);
       this._nameText = uiCreator.CreateClipRectText();
-      ((Graphic) this._nameText).rectTransform.SetAnchor(RectTransformAnchor.Left);
+            _nameText.rectTransform.SetAnchor(RectTransformAnchor.Left);
       this._nameText.alignment = TextAnchor.MiddleLeft;
-      ((Component) this._nameText).transform.SetParent((Transform) this._rectTransform, false);
-      ((Graphic) this._nameText).color = UIGlobal.NORMAL_TEXT_COLOR_WHITE;
+            _nameText.transform.SetParent(_rectTransform, false);
+            _nameText.color = UIGlobal.NORMAL_TEXT_COLOR_WHITE;
       this._nameText.SetFontSize(20);
-      ((Graphic) this._nameText).rectTransform.anchoredPosition = new Vector2(0.0f, 0.0f);
-      ((Graphic) this._nameText).rectTransform.sizeDelta = new Vector2(0.0f, 22f);
+            _nameText.rectTransform.anchoredPosition = new Vector2(0.0f, 0.0f);
+            _nameText.rectTransform.sizeDelta = new Vector2(0.0f, 22f);
       this._valueText = uiCreator.CreateClipRectText();
-      ((Graphic) this._valueText).rectTransform.SetAnchor(RectTransformAnchor.Center);
+            _valueText.rectTransform.SetAnchor(RectTransformAnchor.Center);
       this._valueText.alignment = TextAnchor.MiddleRight;
-      ((Component) this._valueText).transform.SetParent((Transform) this._rectTransform, false);
-      ((Graphic) this._valueText).color = UIGlobal.NORMAL_TEXT_COLOR_WHITE;
-      ((Graphic) this._valueText).rectTransform.anchoredPosition = new Vector2(105f, -32f);
-      ((Graphic) this._valueText).rectTransform.sizeDelta = new Vector2(0.0f, 22f);
+            _valueText.transform.SetParent(_rectTransform, false);
+            _valueText.color = UIGlobal.NORMAL_TEXT_COLOR_WHITE;
+            _valueText.rectTransform.anchoredPosition = new Vector2(105f, -32f);
+            _valueText.rectTransform.sizeDelta = new Vector2(0.0f, 22f);
       // Applies the default width of 200 and at the same time sizes the value text, which was
       // created with a width of 0.
       this.SetBaseWidth(200f);

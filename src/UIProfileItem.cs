@@ -61,17 +61,17 @@ namespace Briletro
       if (this._baseImage != null)
       {
         this._baseImage.Destroy();
-        this._baseImage = (LegacyUIRawImage) null;
+        this._baseImage = null;
       }
-      if ((UnityEngine.Object) this._nameText != (UnityEngine.Object) null)
+      if (_nameText != null)
       {
-        UnityEngine.Object.DestroyImmediate((UnityEngine.Object) ((Component) this._nameText).gameObject);
-        this._nameText = (CustomText) null;
+        UnityEngine.Object.DestroyImmediate(_nameText.gameObject);
+        this._nameText = null;
       }
-      if (!((UnityEngine.Object) this._valueText != (UnityEngine.Object) null))
+      if (!(_valueText != null))
         return;
-      UnityEngine.Object.DestroyImmediate((UnityEngine.Object) ((Component) this._valueText).gameObject);
-      this._valueText = (CustomText) null;
+      UnityEngine.Object.DestroyImmediate(_valueText.gameObject);
+      this._valueText = null;
     }
 
     /// <summary>
@@ -88,20 +88,20 @@ namespace Briletro
       this._baseImage.SetUVPixel(0, 196, 40, 40);
       this._baseImage.SetNinePatchBorder(19f, 19f, 19f, 19f);
       this._nameText = uiCreator.CreateClipRectText();
-      ((Graphic) this._nameText).rectTransform.SetAnchor(RectTransformAnchor.Left);
+            _nameText.rectTransform.SetAnchor(RectTransformAnchor.Left);
       this._nameText.alignment = TextAnchor.MiddleLeft;
-      ((Component) this._nameText).transform.SetParent((Transform) this.rectTransform, false);
-      ((Graphic) this._nameText).color = UIGlobal.NORMAL_TEXT_COLOR_WHITE;
+            _nameText.transform.SetParent(rectTransform, false);
+            _nameText.color = UIGlobal.NORMAL_TEXT_COLOR_WHITE;
       this._nameText.SetFontSize(20);
-      ((Graphic) this._nameText).rectTransform.anchoredPosition = new Vector2(0.0f, 0.0f);
-      ((Graphic) this._nameText).rectTransform.sizeDelta = new Vector2(0.0f, 22f);
+            _nameText.rectTransform.anchoredPosition = new Vector2(0.0f, 0.0f);
+            _nameText.rectTransform.sizeDelta = new Vector2(0.0f, 22f);
       this._valueText = uiCreator.CreateClipRectText();
-      ((Graphic) this._valueText).rectTransform.SetAnchor(RectTransformAnchor.Center);
+            _valueText.rectTransform.SetAnchor(RectTransformAnchor.Center);
       this._valueText.alignment = TextAnchor.MiddleCenter;
-      ((Component) this._valueText).transform.SetParent((Transform) this.rectTransform, false);
-      ((Graphic) this._valueText).color = UIGlobal.NORMAL_TEXT_COLOR_WHITE;
-      ((Graphic) this._valueText).rectTransform.anchoredPosition = new Vector2(110f, 0.0f);
-      ((Graphic) this._valueText).rectTransform.sizeDelta = new Vector2(0.0f, 22f);
+            _valueText.transform.SetParent(rectTransform, false);
+            _valueText.color = UIGlobal.NORMAL_TEXT_COLOR_WHITE;
+            _valueText.rectTransform.anchoredPosition = new Vector2(110f, 0.0f);
+            _valueText.rectTransform.sizeDelta = new Vector2(0.0f, 22f);
       // Sets the default width of 170 and, at the same time, the value text width of 140.
       this.SetBaseWidth(170f);
     }
@@ -114,12 +114,12 @@ namespace Briletro
     {
       this.gameObject = res;
       this.rectTransform = res.GetComponent<RectTransform>();
-      this.rectTransform.SetParent((Transform) parent, false);
+      this.rectTransform.SetParent(parent, false);
       int num = 0;
       Transform transform = res.transform;
-      this._baseImage = new LegacyUIRawImage(((Component) transform.GetChild(num++)).GetComponent<RawImage>());
-      this._nameText = ((Component) transform.GetChild(num++)).GetComponent<CustomText>();
-      this._valueText = ((Component) transform.GetChild(num++)).GetComponent<CustomText>();
+      this._baseImage = new LegacyUIRawImage(transform.GetChild(num++).GetComponent<RawImage>());
+      this._nameText = transform.GetChild(num++).GetComponent<CustomText>();
+      this._valueText = transform.GetChild(num++).GetComponent<CustomText>();
     }
 
     public void SetName(string name)
@@ -154,7 +154,7 @@ namespace Briletro
     public void SetBaseWidth(float width)
     {
       this._baseImage.SetSize(width, 40f);
-      ((Graphic) this._valueText).rectTransform.sizeDelta = new Vector2(width - 30f, 40f);
+            _valueText.rectTransform.sizeDelta = new Vector2(width - 30f, 40f);
     }
   }
 }

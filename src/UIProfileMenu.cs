@@ -38,11 +38,11 @@ namespace Briletro
       this._context = context;
       this._gameObject = new GameObject("ProfileMenu");
       this._rectTransform = this._gameObject.AddComponent<RectTransform>();
-      this._rectTransform.SetParent((Transform) parent, false);
+      this._rectTransform.SetParent(parent, false);
       this._scrollArea = new LegacyUIListBase<UIProfileItemData, UIProfileItem>(this._rectTransform, "ScrollArea");
       // Reuse is turned off right after this, so the list never recycles cells. The rows below are
       // children of the content area and are placed by hand.
-      this._scrollArea.CreateScrollAreaObject(LegacyUIScrollbar.ScrollDirection.Vertical, 170, 40, 490, 470, (LegacyUITableViewListener) this, uiCreator);
+      this._scrollArea.CreateScrollAreaObject(LegacyUIScrollbar.ScrollDirection.Vertical, 170, 40, 490, 470, this, uiCreator);
       this._scrollArea.SetAnchor(RectTransformAnchor.Top);
       this._scrollArea.SetReuse(false);
       RectTransform contentRectTransform = this._scrollArea.GetContentRectTransform();
@@ -114,77 +114,77 @@ namespace Briletro
       if (this._name != null)
       {
         this._name.Destroy();
-        this._name = (UIProfileItem) null;
+        this._name = null;
       }
       if (this._id != null)
       {
         this._id.Destroy();
-        this._id = (UIProfileItem) null;
+        this._id = null;
       }
       if (this._totalPower != null)
       {
         this._totalPower.Destroy();
-        this._totalPower = (UIProfileItem) null;
+        this._totalPower = null;
       }
       if (this._job != null)
       {
         this._job.Destroy();
-        this._job = (UIProfileItem) null;
+        this._job = null;
       }
       if (this._jobButton != null)
       {
         this._jobButton.Destroy();
-        this._jobButton = (LegacyUIRawImageButton) null;
+        this._jobButton = null;
       }
       if (this._level != null)
       {
         this._level.Destroy();
-        this._level = (UIProfileItem) null;
+        this._level = null;
       }
       if (this._exp != null)
       {
         this._exp.Destroy();
-        this._exp = (UIProfileItem) null;
+        this._exp = null;
       }
       if (this._nextExp != null)
       {
         this._nextExp.Destroy();
-        this._nextExp = (UIProfileItem) null;
+        this._nextExp = null;
       }
       if (this._bond != null)
       {
         this._bond.Destroy();
-        this._bond = (UIProfileItem) null;
+        this._bond = null;
       }
       if (this._mood != null)
       {
         this._mood.Destroy();
-        this._mood = (UIProfileMood) null;
+        this._mood = null;
       }
       if (this._like != null)
       {
         this._like.Destroy();
-        this._like = (UIProfileIconItem) null;
+        this._like = null;
       }
       if (this._casinoMedal != null)
       {
         this._casinoMedal.Destroy();
-        this._casinoMedal = (UIProfileIconItem) null;
+        this._casinoMedal = null;
       }
       if (this._favorability != null)
       {
         this._favorability.Destroy();
-        this._favorability = (UIProfileItem) null;
+        this._favorability = null;
       }
       if (this._scrollArea != null)
       {
         this._scrollArea.Destroy();
-        this._scrollArea = (LegacyUIListBase<UIProfileItemData, UIProfileItem>) null;
+        this._scrollArea = null;
       }
-      if (!((UnityEngine.Object) this._gameObject != (UnityEngine.Object) null))
+      if (!(_gameObject != null))
         return;
-      UnityEngine.Object.DestroyImmediate((UnityEngine.Object) this._gameObject);
-      this._gameObject = (GameObject) null;
+      UnityEngine.Object.DestroyImmediate(_gameObject);
+      this._gameObject = null;
     }
 
     public void Update()
@@ -239,7 +239,7 @@ namespace Briletro
     {
       this._rectTransform.sizeDelta = new Vector2(width, height);
       this._scrollArea.SetScrollAreaAndScrollbarSize(490f, height - 5f - 75f);
-      this._scrollArea.SetPosition(0.0f, (float) (-5.0 - (double) this._scrollArea.GetScrollAreaSize().y * 0.5));
+      this._scrollArea.SetPosition(0.0f, (float) (-5.0 - _scrollArea.GetScrollAreaSize().y * 0.5));
     }
 
     public bool GetPushedEditMoodButon()
@@ -317,27 +317,27 @@ namespace Briletro
       this._name.SetPosition2(num1, num2);
       this._id.SetPosition2(num1 + num3, num2);
       ++num5;
-      this._totalPower.SetPosition2(num1, num2 - num4 * (float) num5);
-      this._homePoint.SetPosition(num1 + num3, num2 - num4 * (float) num5);
+      this._totalPower.SetPosition2(num1, num2 - num4 * num5);
+      this._homePoint.SetPosition(num1 + num3, num2 - num4 * num5);
       ++num5;
-      this._job.SetPosition2(num1, num2 - num4 * (float) num5);
-      this._jobButton.SetPosition(num1 + 68f, num2 - num4 * (float) num5);
-      this._level.SetPosition2(num1 + num3, num2 - num4 * (float) num5);
+      this._job.SetPosition2(num1, num2 - num4 * num5);
+      this._jobButton.SetPosition(num1 + 68f, num2 - num4 * num5);
+      this._level.SetPosition2(num1 + num3, num2 - num4 * num5);
       ++num5;
-      this._exp.SetPosition2(num1, num2 - num4 * (float) num5);
-      this._nextExp.SetPosition2(num1 + num3, num2 - num4 * (float) num5);
+      this._exp.SetPosition2(num1, num2 - num4 * num5);
+      this._nextExp.SetPosition2(num1 + num3, num2 - num4 * num5);
       ++num5;
-      this._bond.SetPosition2(num1, num2 - num4 * (float) num5);
+      this._bond.SetPosition2(num1, num2 - num4 * num5);
       ++num5;
-      this._like.SetPosition(num1, num2 - num4 * (float) num5);
+      this._like.SetPosition(num1, num2 - num4 * num5);
       // The medal row is pushed down one more row plus 7 units. With num6 = 6 this gives -65 - 378
       // - 7 = -450.
       int num6 = num5 + 1;
-      this._casinoMedal.SetPosition(num1, (float) ((double) num2 - (double) num4 * (double) num6 - 7.0));
+      this._casinoMedal.SetPosition(num1, (float) ((double) num2 - (double) num4 * num6 - 7.0));
       this._mood.SetPosition(255f, this._casinoMedal.GetPosition().y - 168f);
       // The content height runs to the mood centre and adds half its height. With the medal row at
       // -450 this is 618 + 65 = 683, which lets the whole mood box be scrolled into view.
-      this._scrollArea.SetContentSize(490f, (float) -((double) this._casinoMedal.GetPosition().y - 168.0) + this._mood.GetSize().y * 0.5f);
+      this._scrollArea.SetContentSize(490f, (float) -(_casinoMedal.GetPosition().y - 168.0) + this._mood.GetSize().y * 0.5f);
       // Called after SetContentSize so the list starts from the new height.
       this._scrollArea.InitListSpecify();
     }
@@ -361,22 +361,22 @@ namespace Briletro
       this._name.SetPosition2(num1, num2);
       this._id.SetPosition2(num1 + num3, num2);
       ++num5;
-      this._totalPower.SetPosition2(num1, num2 - num4 * (float) num5);
-      this._homePoint.SetPosition(num1 + num3, num2 - num4 * (float) num5);
+      this._totalPower.SetPosition2(num1, num2 - num4 * num5);
+      this._homePoint.SetPosition(num1 + num3, num2 - num4 * num5);
       ++num5;
-      this._job.SetPosition2(num1, num2 - num4 * (float) num5);
-      this._jobButton.SetPosition(num1 + 68f, num2 - num4 * (float) num5);
-      this._level.SetPosition2(num1 + num3, num2 - num4 * (float) num5);
+      this._job.SetPosition2(num1, num2 - num4 * num5);
+      this._jobButton.SetPosition(num1 + 68f, num2 - num4 * num5);
+      this._level.SetPosition2(num1 + num3, num2 - num4 * num5);
       ++num5;
-      this._exp.SetPosition2(num1, num2 - num4 * (float) num5);
-      this._nextExp.SetPosition2(num1 + num3, num2 - num4 * (float) num5);
+      this._exp.SetPosition2(num1, num2 - num4 * num5);
+      this._nextExp.SetPosition2(num1 + num3, num2 - num4 * num5);
       ++num5;
-      this._bond.SetPosition2(num1, num2 - num4 * (float) num5);
+      this._bond.SetPosition2(num1, num2 - num4 * num5);
       ++num5;
-      this._favorability.SetPosition2(num1, num2 - num4 * (float) num5);
+      this._favorability.SetPosition2(num1, num2 - num4 * num5);
       this._mood.SetPosition(255f, this._favorability.GetPosition().y - 140f);
       // With favorability at -380 this gives 520 + 65 = 585. This includes the hidden mood box.
-      this._scrollArea.SetContentSize(490f, (float) -((double) this._favorability.GetPosition().y - 140.0) + this._mood.GetSize().y * 0.5f);
+      this._scrollArea.SetContentSize(490f, (float) -(_favorability.GetPosition().y - 140.0) + this._mood.GetSize().y * 0.5f);
       this._scrollArea.InitListSpecify();
     }
   }

@@ -30,24 +30,24 @@ namespace Briletro
       if (this._baseImage != null)
       {
         this._baseImage.Destroy();
-        this._baseImage = (LegacyUIRawImage) null;
+        this._baseImage = null;
       }
-      if ((UnityEngine.Object) this._nameText != (UnityEngine.Object) null)
+      if (_nameText != null)
       {
-        UnityEngine.Object.DestroyImmediate((UnityEngine.Object) ((Component) this._nameText).gameObject);
-        this._nameText = (CustomText) null;
+        UnityEngine.Object.DestroyImmediate(_nameText.gameObject);
+        this._nameText = null;
       }
-      if (!((UnityEngine.Object) this._valueText != (UnityEngine.Object) null))
+      if (!(_valueText != null))
         return;
-      UnityEngine.Object.DestroyImmediate((UnityEngine.Object) ((Component) this._valueText).gameObject);
-      this._valueText = (CustomText) null;
+      UnityEngine.Object.DestroyImmediate(_valueText.gameObject);
+      this._valueText = null;
     }
 
     private void CreateObjects(RectTransform parent, StatusMenuContext context, LegacyUICreator uiCreator)
     {
       this._gameObject = new GameObject("ProfileMood");
       this._rectTransform = this._gameObject.AddComponent<RectTransform>();
-      this._rectTransform.SetParent((Transform) parent, false);
+      this._rectTransform.SetParent(parent, false);
       this._rectTransform.SetAnchor(RectTransformAnchor.Right);
       UnityEngine.Object resource = UIResource.getResource(UIResource.NUM.TITLE_ILLUST_ALPHA);
       this._baseImage = new LegacyUIRawImage(LegacyUIRawImage.ImageType.NinePatchClipRect, uiCreator);
@@ -68,22 +68,22 @@ namespace Briletro
       this._editButton.SetPosition(205f, 85f);
       this._editButton.SetPriority(-20f);
       this._nameText = uiCreator.CreateClipRectText();
-      ((Graphic) this._nameText).rectTransform.SetAnchor(RectTransformAnchor.Left);
+            _nameText.rectTransform.SetAnchor(RectTransformAnchor.Left);
       this._nameText.alignment = TextAnchor.MiddleLeft;
-      ((Component) this._nameText).transform.SetParent((Transform) this._rectTransform, false);
-      ((Graphic) this._nameText).color = UIGlobal.NORMAL_TEXT_COLOR_WHITE;
+            _nameText.transform.SetParent(_rectTransform, false);
+            _nameText.color = UIGlobal.NORMAL_TEXT_COLOR_WHITE;
       this._nameText.SetFontSize(20);
-      ((Graphic) this._nameText).rectTransform.anchoredPosition = new Vector2(-185f, 80f);
+            _nameText.rectTransform.anchoredPosition = new Vector2(-185f, 80f);
       this._nameText.text = context.message.statusMenuMessage.GetMessage(11108);
       this._valueText = uiCreator.CreateClipRectText();
-      ((Graphic) this._valueText).rectTransform.SetAnchor(RectTransformAnchor.Center);
+            _valueText.rectTransform.SetAnchor(RectTransformAnchor.Center);
       this._valueText.alignment = TextAnchor.UpperLeft;
-      ((Component) this._valueText).transform.SetParent((Transform) this._rectTransform, false);
-      ((Graphic) this._valueText).color = UIGlobal.NORMAL_TEXT_COLOR_WHITE;
+            _valueText.transform.SetParent(_rectTransform, false);
+            _valueText.color = UIGlobal.NORMAL_TEXT_COLOR_WHITE;
       // Wrapping within the 450x105 box keeps long messages inside the frame. Text that runs past
       // the height depends on the vertical overflow setting.
       this._valueText.horizontalOverflow = HorizontalWrapMode.Wrap;
-      ((Graphic) this._valueText).rectTransform.sizeDelta = new Vector2(450f, 105f);
+            _valueText.rectTransform.sizeDelta = new Vector2(450f, 105f);
     }
 
     public GameObject GetGameObject()

@@ -123,7 +123,7 @@ namespace Briletro
 		}
 		public Vector2 GetImageSize()
 		{
-			return new Vector2((float)this.image.getWidth(), (float)this.image.getHeight());
+			return new Vector2(this.image.getWidth(), this.image.getHeight());
 		}
 		public void SetColPos(int _x, int _y)
 		{
@@ -135,7 +135,7 @@ namespace Briletro
 		}
 		public Vector2 GetColSize()
 		{
-			return new Vector2((float)this.button.getWidth(), (float)this.button.getHeight());
+			return new Vector2(this.button.getWidth(), this.button.getHeight());
 		}
 	}
 }

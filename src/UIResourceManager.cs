@@ -154,7 +154,7 @@ namespace Briletro {
 
 			public void startLoading(string _fileName, string _imagePath, int _resourceId){
 				fileName = _fileName;
-				iResource = ResourceManager.Load(_imagePath+fileName) as IResource;
+				iResource = ResourceManager.Load(_imagePath+fileName);
 				resourceId = _resourceId;
 			}
 

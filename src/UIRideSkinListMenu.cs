@@ -137,7 +137,7 @@ namespace Briletro
 				// ２個目以降は複製元を複製
 				else
 				{
-					var go = UnityEngine.Object.Instantiate(firstItem.gameObject) as GameObject;
+					var go = UnityEngine.Object.Instantiate(firstItem.gameObject);
 					item = new UIRideSkinListItem();
 					item.Duplicate(content, go);
 				}

@@ -26,10 +26,10 @@ namespace Briletro
 		}
 		
 		// 幅取得
-		public int	getWidth()		{	return (int)coords.getWidth();		}
+		public int	getWidth()		{	return coords.getWidth();		}
 
 		// 高さの取得
-		public int	getHeight() 	{	return (int)coords.getHeight();	}
+		public int	getHeight() 	{	return coords.getHeight();	}
 
 		// 幅取得(Plus)
 		public int	getWidthPlus()	{	return getWidth()+4;		}

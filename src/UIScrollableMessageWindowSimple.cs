@@ -342,7 +342,7 @@ namespace Briletro
 								// with 7 px outside, alpha is 1 - 7/14 = 0.5. Because lines whose
 								// centre is outside are suspended, the overhang of a faded line
 								// stays at most half its height, so alpha does not go below 0.
-								alpha_rate = 1.0f - ((float)roundOutHeight / (uiEachLine[i].getHeight()/2f));
+								alpha_rate = 1.0f - (roundOutHeight / (uiEachLine[i].getHeight()/2f));
 							}
 							uiEachLine[i].setAlphaColor(alpha_rate);
 						}

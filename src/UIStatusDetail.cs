@@ -61,7 +61,7 @@ namespace Briletro{
 			_rectTransform.sizeDelta = new Vector2(0, 0);
 
 			_scrollArea = new LegacyUIListBase<UIProfileItemData, UIProfileItem>(_rectTransform, "ScrollArea");
-			_scrollArea.CreateScrollAreaObject(LegacyUIScrollbar.ScrollDirection.Vertical, 170, 40, ScrollAreaWidth, ScrollAreaHeight, (LegacyUITableViewListener)this, uiCreator);
+			_scrollArea.CreateScrollAreaObject(LegacyUIScrollbar.ScrollDirection.Vertical, 170, 40, ScrollAreaWidth, ScrollAreaHeight, this, uiCreator);
 			_scrollArea.SetAnchor(RectTransformAnchor.Top);
 			_scrollArea.updateItemCallBack = UpdateItem;
 

@@ -39,7 +39,7 @@ namespace Briletro {
 		private void createEffect() {
 			iEffect = EffectManager.CreateEffect(prefabObj);
 			// The effect object survives scene loads; destroyObjects is what releases it.
-			Object.DontDestroyOnLoad(((Component)iEffect).gameObject);
+			Object.DontDestroyOnLoad(iEffect.gameObject);
 			// Layer 5 is Unity's built-in UI layer.
 			iEffect.SetLayer(5);
 			iEffect.SetOrderInLayer(uiCanvas.getOrderInLayer());

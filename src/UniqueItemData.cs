@@ -73,10 +73,10 @@ namespace Briletro
 				{
 					int arrayIndex = i * sizeof(int);
 					dyeingColors [i] = new Color32 (
-						(byte)dyeing [0 + arrayIndex],
-						(byte)dyeing [1 + arrayIndex],
-						(byte)dyeing [2 + arrayIndex],
-						(byte)dyeing [3 + arrayIndex]);
+                        dyeing[0 + arrayIndex],
+                        dyeing[1 + arrayIndex],
+                        dyeing[2 + arrayIndex],
+                        dyeing[3 + arrayIndex]);
 				}
 
 				for (int i = length; i < dyeingColors.Length; i++)

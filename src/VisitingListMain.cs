@@ -424,9 +424,9 @@ namespace Briletro
         {
             // 確認メッセージを出す。
             string title = VisitListMenuMsgNo.GetTitleMessage( _message, _menuType );
-            string message = TextUtil.Replace( _message.visitingListMenuMessage.GetMessage( (int)VisitListMenuMsgNo.MoveConfirm ), _visitData.CharacterName );
-            string yes = _message.commonMessage.GetMessage( (int)CommonMsgNo.Yes );
-            string no = _message.commonMessage.GetMessage( (int)CommonMsgNo.No );
+            string message = TextUtil.Replace( _message.visitingListMenuMessage.GetMessage(VisitListMenuMsgNo.MoveConfirm), _visitData.CharacterName );
+            string yes = _message.commonMessage.GetMessage(CommonMsgNo.Yes);
+            string no = _message.commonMessage.GetMessage(CommonMsgNo.No);
 
             _uiPopup = UIPopupWindow.createNewPopupWindowWithNoYes(
                 title , message , no , yes
@@ -441,8 +441,8 @@ namespace Briletro
             // 確認メッセージを出す。
             string title = _message.housingNpcuiMessage.GetMessage( (int)HousingMessageNo.RemoveFavoriteTitle );
             string message = TextUtil.Replace( _message.housingNpcuiMessage.GetMessage( (int)HousingMessageNo.RemoveFavoriteMessage ), _visitData.CharacterName );
-            string yes = _message.commonMessage.GetMessage( (int)CommonMsgNo.Yes );
-            string no = _message.commonMessage.GetMessage( (int)CommonMsgNo.No );
+            string yes = _message.commonMessage.GetMessage(CommonMsgNo.Yes);
+            string no = _message.commonMessage.GetMessage(CommonMsgNo.No);
 
             _uiPopup = UIPopupWindow.createNewPopupWindowWithNoYes(
                 title , message , no , yes

@@ -251,7 +251,7 @@ namespace Briletro
 			if (_alert.TryOK()) {
 				return;
 			}
-			MenuPageViewModelBase page = _page != null ? (MenuPageViewModelBase)_page : _changePage;
+			MenuPageViewModelBase page = _page != null ? _page : _changePage;
 			if (page != null && page.ParentActivity.WebShopProductData != null) {
 				_buyGoods = page.ParentActivity.WebShopProductData;
 				page.ParentActivity.WebShopProductData = null;

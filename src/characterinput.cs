@@ -1808,7 +1808,7 @@ namespace Briletro
             // Example: width 1920 and camera area value 40. Without invert, leftLimit = 1 - 0.4 =
             // 0.6 and centerLine = 1152, so presses right of 1152 (the right 40%) drive the
             // camera. With invert, centerLine = 768 and presses left of 768 drive it.
-            float leftLimit = (float)config.GetCameraAreaValue() / 100.0f;
+            float leftLimit = config.GetCameraAreaValue() / 100.0f;
             if (config.IsInvertMoveAndCamera() == false)
             {
                 leftLimit = 1f - leftLimit;

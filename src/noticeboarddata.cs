@@ -107,7 +107,7 @@ public class MasterNoticeBoardData
 			record.NameDisp = (NoticeBoardData.NameDispSetting) stream.ReadByte();
 			// A stored byte of 0 gives IsWrite true and any other value gives false, which is the
 			// reverse of the usual reading.
-			record.IsWrite = stream.ReadByte() == (byte) 0;
+			record.IsWrite = stream.ReadByte() == 0;
 			record.NpcID = stream.ReadInt();
 			list[i] = record;
 		}
