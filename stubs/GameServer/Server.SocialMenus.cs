@@ -209,7 +209,7 @@ namespace GameServer
 						{
 							lines.RemoveRange(0, lines.Count - max);
 						}
-						events.Add(new EventBuilder(EvFriendTalkList).Add(1, (byte)FriendSuccess).Add(2, friendId).Add(4, lines.ToArray()).ToArray());
+						events.Add(new EventBuilder(EvFriendTalkList).Add(1, FriendSuccess).Add(2, friendId).Add(4, lines.ToArray()).ToArray());
 						break;
 					}
 				case ReqFriendMakeAlreadyRead:
@@ -250,7 +250,7 @@ namespace GameServer
 						JsonElement f = FriendOf(c, friendId);
 						World.Character o = PlayerOfFriendId(c, friendId);
 						bool ok = request.Get<byte>(3, 1) == FriendStateRefused && (f.ValueKind == JsonValueKind.Object || o != null && _follows.Remove((c.originalId, o.originalId)));
-						var answer = new EventBuilder(EvFriendDifference).Add(0, FriendRequestRelation).Add(1, ok ? (byte)FriendSuccess : FriendFailure);
+						var answer = new EventBuilder(EvFriendDifference).Add(0, FriendRequestRelation).Add(1, ok ? FriendSuccess : FriendFailure);
 						if (ok)
 						{
 							UnfriendedOf(c).Add(friendId);
@@ -260,7 +260,7 @@ namespace GameServer
 							{
 								_follows.Remove((o.originalId, c.originalId));
 								_friendPairs[friendId - World.friends.GetArrayLength() - 1] = (null, null);
-								pushes.Add((AccountOfCharacter(o.originalId), new EventBuilder(EvFriendDifference).Add(0, FriendRequestRelation).Add(1, (byte)FriendSuccess)
+								pushes.Add((AccountOfCharacter(o.originalId), new EventBuilder(EvFriendDifference).Add(0, FriendRequestRelation).Add(1, FriendSuccess)
 									.Add(3, new EventBuilder(0).Add(5, new EventBuilder(0).Add(1, friendId).Add(2, c.objectId).Add(3, FriendStateRefused).Add(4, c.name))).ToArray()));
 							}
 						}
@@ -281,8 +281,8 @@ namespace GameServer
 								events.Add(new EventBuilder(EvFriendRefusal).Add(0, FriendRequestAttract).Add(1, FriendAlreadyRegistered).Add(2, PlayerFriendId(c, asked)).ToArray());
 								break;
 							}
-							events.Add(new EventBuilder(EvFriendDifference).Add(0, FriendRequestAttract).Add(1, (byte)FriendSuccess).Add(3, PlayerFriend(c, asked)).ToArray());
-							pushes.Add((online[partnerId], new EventBuilder(EvFriendDifference).Add(0, FriendRequestAttract).Add(1, (byte)FriendSuccess).Add(3, PlayerFriend(asked, c)).ToArray()));
+							events.Add(new EventBuilder(EvFriendDifference).Add(0, FriendRequestAttract).Add(1, FriendSuccess).Add(3, PlayerFriend(c, asked)).ToArray());
+							pushes.Add((online[partnerId], new EventBuilder(EvFriendDifference).Add(0, FriendRequestAttract).Add(1, FriendSuccess).Add(3, PlayerFriend(asked, c)).ToArray()));
 							break;
 						}
 						foreach (JsonElement f in World.friends.EnumerateArray())
@@ -300,8 +300,8 @@ namespace GameServer
 							break;
 						}
 						UnfriendedOf(c).Remove(friendId);
-						var friend = new EventBuilder(0).Add(1, friendId).Add(2, partnerId).Add(3, (byte)FriendStateFriend).Add(4, World.friends[friendId - 1].GetProperty("name").GetString());
-						events.Add(new EventBuilder(EvFriendDifference).Add(0, FriendRequestAttract).Add(1, (byte)FriendSuccess)
+						var friend = new EventBuilder(0).Add(1, friendId).Add(2, partnerId).Add(3, FriendStateFriend).Add(4, World.friends[friendId - 1].GetProperty("name").GetString());
+						events.Add(new EventBuilder(EvFriendDifference).Add(0, FriendRequestAttract).Add(1, FriendSuccess)
 							.Add(3, new EventBuilder(0).Add(5, friend).Add(6, 1).Add(7, new EventBuilder(0).Add(230, DateTime.UtcNow.Ticks)).Add(14, 0)).ToArray());
 						break;
 					}
@@ -617,7 +617,7 @@ namespace GameServer
 						{
 							bond.autoInvite = change == 1;
 						}
-						events.Add(new EventBuilder(EvBondRecruitment).Add(1, (byte)(result == BondSuccess ? RecruitmentSuccess : result == BondRecruitmentNoRight ? BondRecruitmentNoRight : BondRecruitmentNotRecruited))
+						events.Add(new EventBuilder(EvBondRecruitment).Add(1, result == BondSuccess ? RecruitmentSuccess : result == BondRecruitmentNoRight ? BondRecruitmentNoRight : BondRecruitmentNotRecruited)
 							.Add(2, new EventBuilder[0]).Add(3, bond != null && bond.autoInvite).ToArray());
 						break;
 					}

@@ -270,11 +270,11 @@ namespace GameServer
 				{
 					continue;
 				}
-				var baseParam = new EventBuilder(0).Add(1, place).Add(2, f.GetProperty("id").GetInt32()).Add(3, (byte)FriendStateFriend).Add(4, f.GetProperty("name").GetString());
+				var baseParam = new EventBuilder(0).Add(1, place).Add(2, f.GetProperty("id").GetInt32()).Add(3, FriendStateFriend).Add(4, f.GetProperty("name").GetString());
 				friends.Add(new EventBuilder(0).Add(5, baseParam).Add(6, 1).Add(7, new EventBuilder(0).Add(230, DateTime.UtcNow.Ticks)).Add(14, 0));
 			}
 			friends.AddRange(PlayerFriends(c));
-			return new EventBuilder(EvFriendCollection).Add(1, (byte)FriendSuccess).Add(2, friends.ToArray()).ToArray();
+			return new EventBuilder(EvFriendCollection).Add(1, FriendSuccess).Add(2, friends.ToArray()).ToArray();
 		}
 
 		/// <summary>The world file's bond when the character is a member (its first member and those appointed lead; members as they leave), else one the players
@@ -317,7 +317,7 @@ namespace GameServer
 				.Add(37, c.skills.ConvertAll(k => new EventBuilder(0).Add(37, k[0]).Add(36, k[1])).ToArray()).Add(64, c.currentDeck)
 				.Add(63, Array.ConvertAll(c.decks, d => new EventBuilder(0).Add(61, 0).Add(62, string.Empty).Add(37, d))).Add(0, c.decks[0].Length).Add(1, c.decks.Length)
 				.Add(44, c.equips).Add(243, c.subEquips).Add(252, c.avatarEquips).Add(2, new EventBuilder[0])
-				.Add(212, new EventBuilder(0).Add(92, (byte)1).Add(154, c.look != null ? (object)c.look : new EventBuilder(0).Add(AvatarBodyParts, c.bodyParts ?? new int[0])));
+				.Add(212, new EventBuilder(0).Add(92, (byte)1).Add(154, c.look != null ? c.look : new EventBuilder(0).Add(AvatarBodyParts, c.bodyParts ?? new int[0])));
 			if (World.partnerName == null)
 			{
 				return new EventBuilder(EvStatus).Add(1, 0).Add(224, new[] { status }).ToArray();

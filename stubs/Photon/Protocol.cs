@@ -75,8 +75,8 @@ namespace ExitGames.Client.Photon
 			case null: s.WriteByte((byte)'*'); break;
 			case bool v: s.WriteByte((byte)'o'); s.WriteByte(v ? (byte)1 : (byte)0); break;
 			case byte v: s.WriteByte((byte)'b'); s.WriteByte(v); break;
-			case short v: s.WriteByte((byte)'k'); WriteBig(s, (ulong)(ushort)v, 2); break;
-			case int v: s.WriteByte((byte)'i'); WriteBig(s, (ulong)(uint)v, 4); break;
+			case short v: s.WriteByte((byte)'k'); WriteBig(s, (ushort)v, 2); break;
+			case int v: s.WriteByte((byte)'i'); WriteBig(s, (uint)v, 4); break;
 			case long v: s.WriteByte((byte)'l'); WriteBig(s, (ulong)v, 8); break;
 			case float v: s.WriteByte((byte)'f'); WriteBig(s, (uint)BitConverter.SingleToInt32Bits(v), 4); break;
 			case double v: s.WriteByte((byte)'d'); WriteBig(s, (ulong)BitConverter.DoubleToInt64Bits(v), 8); break;

@@ -253,7 +253,7 @@ namespace UnityEngine
 				for (int i = 0; i < parts.Length; i++) array.SetValue(Value(root, ft.GetElementType(), parts[i]), i);
 				return array;
 			}
-			if (v.StartsWith("@")) return ft == typeof(GameObject) ? (object)At(root, v.Substring(1)) : At(root, v.Substring(1)).GetComponent(ft);
+			if (v.StartsWith("@")) return ft == typeof(GameObject) ? At(root, v.Substring(1)) : At(root, v.Substring(1)).GetComponent(ft);
 			if (ft.IsEnum) return Enum.Parse(ft, v);
 			if (ft == typeof(Matrix4x4)) return Matrix4x4.identity;
 			if (ft == typeof(Vector2)) { var xy = v.Split(','); return new Vector2(float.Parse(xy[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(xy[1], System.Globalization.CultureInfo.InvariantCulture)); }
