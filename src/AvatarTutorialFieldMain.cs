@@ -229,7 +229,7 @@ namespace Briletro
 		{
 			// The title is drawn on canvas 28 and uses message 1 as its name for both the start
 			// and the clear banner.
-			_questTitle = new UIFieldQuestTitle(UICanvasManager.getInstance().getCanvas(28), _tutorialContext.GetFieldResource());
+			_questTitle = new UIFieldQuestTitle(UICanvasManager.getInstance().getCanvas((int)UICanvasManager.CANVAS.FIELD_QUEST), _tutorialContext.GetFieldResource());
 			UIGlobal.uiManager.instantiateAndAdd(_questTitle);
 
 			_questTitle.SetQuestCategoryAndScenarioType(QuestCategory.Sub);

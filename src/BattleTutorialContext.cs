@@ -198,7 +198,7 @@ public class BattleTutorialContext {
 
 	private void CreateQuestTitle( UIFieldQuestTitleType type, string msg )
 	{
-		_questTitle = new UIFieldQuestTitle( UICanvasManager.getInstance().getCanvas( 28 ), _fieldResource );
+		_questTitle = new UIFieldQuestTitle( UICanvasManager.getInstance().getCanvas( (int)UICanvasManager.CANVAS.FIELD_QUEST ), _fieldResource );
 		UIGlobal.uiManager.instantiateAndAdd( _questTitle );
 		_questTitle.SetQuestCategoryAndScenarioType( QuestCategory.Main );
 		_questTitle.SetTitleName( msg );

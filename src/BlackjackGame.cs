@@ -173,7 +173,7 @@ namespace Briletro
 			_casinoBetChipResource = new CasinoBetChipResourceCache();
 			_casinoBetChipResource.Load();
 
-			_effect = new BlackjackResultEffectManager(UICanvasManager.getInstance().getCanvas(15), _uiCreator, _fieldContext.messageResource);
+			_effect = new BlackjackResultEffectManager(UICanvasManager.getInstance().getCanvas(UICanvasManager.eUI_CANVAS.MINIGAME), _uiCreator, _fieldContext.messageResource);
 			_effect.Load();
 
 			// load resouce
@@ -896,14 +896,14 @@ namespace Briletro
 		void CreateBetMenu()
 		{
 			if (_betMenu == null) {
-				_betMenu = new LegacyUICasinoBetMenu(UICanvasManager.getInstance().getCanvas(15), _uiCreator, _uiResource, _userData);
+				_betMenu = new LegacyUICasinoBetMenu(UICanvasManager.getInstance().getCanvas(UICanvasManager.eUI_CANVAS.MINIGAME), _uiCreator, _uiResource, _userData);
 			}
 		}
 
 		void CreateBlackjackMainMenu()
 		{
 			if (_blackjackMainMenu == null) {
-				_blackjackMainMenu = new LegacyUIBlackjackMainMenu(UICanvasManager.getInstance().getCanvas(15), _fieldContext.messageResource, _uiCreator);
+				_blackjackMainMenu = new LegacyUIBlackjackMainMenu(UICanvasManager.getInstance().getCanvas(UICanvasManager.eUI_CANVAS.MINIGAME), _fieldContext.messageResource, _uiCreator);
 			}
 		}
 

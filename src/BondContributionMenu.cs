@@ -1056,7 +1056,7 @@ namespace Briletro
 		{
 			if (_uiPopupInputNumber == null)
 			{
-				_uiPopupInputNumber = UIPopupWindow.createNewPopupWindowForInputNumber(UICanvasManager.getInstance().getCanvas(19), title, msg, _message.commonMessage.GetMessage(105), _message.commonMessage.GetMessage(104));
+				_uiPopupInputNumber = UIPopupWindow.createNewPopupWindowForInputNumber(UICanvasManager.getInstance().getCanvas(UICanvas.Name._019_MessageAndPopup), title, msg, _message.commonMessage.GetMessage(105), _message.commonMessage.GetMessage(104));
 				_uiPopupInputNumber.setEnableAlertBack(true);
 				UIGlobal.uiManager.instantiateAndAdd(_uiPopupInputNumber);
 			}

@@ -251,7 +251,7 @@ namespace Briletro
 
 
 			//bondList
-			bondselect = UIPopupWindow.createNewPopupWindow( UICanvasManager.getInstance().getCanvas(19), UIPopupWindow.POPUPWINDOW_TYPE.ONLINE_MESSAGE_AND_BUTTON );
+			bondselect = UIPopupWindow.createNewPopupWindow( UICanvasManager.getInstance().getCanvas(UICanvas.Name._019_MessageAndPopup), UIPopupWindow.POPUPWINDOW_TYPE.ONLINE_MESSAGE_AND_BUTTON );
 
 			bondselect.setColumnMax( 1 );
 			if( bondExtensionEnabled )
@@ -548,7 +548,7 @@ namespace Briletro
 		
 			if( nameWindow == null )
 			{
-				nameWindow = UIPopupWindow.createNewPopupWindowWithForInputText( UICanvasManager.getInstance().getCanvas(19), title, msg, message.commonMessage.GetMessage( 105 ), message.commonMessage.GetMessage( 104 ) );
+				nameWindow = UIPopupWindow.createNewPopupWindowWithForInputText( UICanvasManager.getInstance().getCanvas(UICanvas.Name._019_MessageAndPopup), title, msg, message.commonMessage.GetMessage( 105 ), message.commonMessage.GetMessage( 104 ) );
 				UIGlobal.uiManager.instantiateAndAdd( nameWindow );
 				nameWindow.getUIInputText().setEditLength( EditMaxLength );
 			}

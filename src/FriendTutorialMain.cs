@@ -175,7 +175,7 @@ public class FriendTutorialMain : IScene {
 
 	private void CreateQuestTitle( UIFieldQuestTitleType type )
 	{
-		_questTitle = new UIFieldQuestTitle( UICanvasManager.getInstance().getCanvas( 28 ), _tutorialContext.GetFieldResource() );
+		_questTitle = new UIFieldQuestTitle( UICanvasManager.getInstance().getCanvas( (int)UICanvasManager.CANVAS.FIELD_QUEST ), _tutorialContext.GetFieldResource() );
 		UIGlobal.uiManager.instantiateAndAdd( _questTitle );
 		_questTitle.SetQuestCategoryAndScenarioType( QuestCategory.Sub );
 		_questTitle.SetTitleName( _message.GetMessage( 2 ) );

@@ -364,7 +364,7 @@ namespace Briletro
 
         private void CreateRewardPopup()
         {
-            _rewardPopupWindow = new UIFieldTrade(UICanvasManager.getInstance().getCanvas(26), _fieldContext.messageResource, _masterDatas);
+            _rewardPopupWindow = new UIFieldTrade(UICanvasManager.getInstance().getCanvas((int)UICanvasManager.CANVAS.FIELD_TRADE), _fieldContext.messageResource, _masterDatas);
             _rewardPopupWindow.setEnableAlertBack(true);
             UIGlobal.uiManager.instantiateAndAdd(_rewardPopupWindow);
 

@@ -608,7 +608,7 @@ public class LotteryShopMenuMain : ISidePanelMenu, UIControllableObserverListner
 	private void ShowTradeWindow(string noTitle, string yesTitle)
 	{
 		if (_trade == null) {
-			_trade = new UIFieldTrade(UICanvasManager.getInstance().getCanvas(26), _message, _masterDatas);
+			_trade = new UIFieldTrade(UICanvasManager.getInstance().getCanvas((int)UICanvasManager.CANVAS.FIELD_TRADE), _message, _masterDatas);
 			_trade.setEnableAlertBack(true);
 			UIGlobal.uiManager.instantiateAndAdd(_trade);
 		}

@@ -195,7 +195,7 @@ namespace Briletro
 			this._fieldContext = fieldContext;
 			this._uiCreator = uiCreator;
 			this._uiCanvas = UICanvasManager.getInstance().getCanvas(14);
-			this._uiCanvasMiddle = UICanvasManager.getInstance().getCanvas(15);
+			this._uiCanvasMiddle = UICanvasManager.getInstance().getCanvas(UICanvasManager.eUI_CANVAS.MINIGAME);
 			this._userData = userData;
 			this._saveData = saveData;
 			this._areaSpotterControler = new AreaSpotterControler();
@@ -1827,7 +1827,7 @@ namespace Briletro
 		{
 			if (this._betMenu == null)
 			{
-				this._betMenu = new LegacyUICasinoBetMenu(UICanvasManager.getInstance().getCanvas(15), this._uiCreator, this._uiResource, this._userData);
+				this._betMenu = new LegacyUICasinoBetMenu(UICanvasManager.getInstance().getCanvas(UICanvasManager.eUI_CANVAS.MINIGAME), this._uiCreator, this._uiResource, this._userData);
 				this._betMenu.SetVisiable(false);
 			}
 		}
@@ -1836,7 +1836,7 @@ namespace Briletro
 		{
 			if (this._getMedalManager == null)
 			{
-				this._getMedalManager = new LegacyUICasinoGetMedal(UICanvasManager.getInstance().getCanvas(15), this._uiCreator);
+				this._getMedalManager = new LegacyUICasinoGetMedal(UICanvasManager.getInstance().getCanvas(UICanvasManager.eUI_CANVAS.MINIGAME), this._uiCreator);
 			}
 		}
 
@@ -1845,7 +1845,7 @@ namespace Briletro
 			if (this._exitButton == null)
 			{
 				UnityEngine.Object resource = UIResource.getResource(UIPreset.GetCommonTexture());
-				UICanvas canvas = UICanvasManager.getInstance().getCanvas(15);
+				UICanvas canvas = UICanvasManager.getInstance().getCanvas(UICanvasManager.eUI_CANVAS.MINIGAME);
 				this._exitButton = new LegacyUIRawImageButton(this._uiCreator);
 				this._exitButton.SetParent(canvas.canvasTransform);
 				this._exitButton.SetAnchor(RectTransformAnchor.TopRight);

@@ -186,7 +186,7 @@ namespace Briletro
 				levelText = _message.fieldMessage.GetMessage(908); // 未設定
 			}
 			
-			_popupWindow = UIPopupWindow.createNewPopupWindow(UICanvasManager.getInstance().getCanvas(19), UIPopupWindow.POPUPWINDOW_TYPE.ONLINE_MESSAGE_AND_BUTTON);
+			_popupWindow = UIPopupWindow.createNewPopupWindow(UICanvasManager.getInstance().getCanvas(UICanvas.Name._019_MessageAndPopup), UIPopupWindow.POPUPWINDOW_TYPE.ONLINE_MESSAGE_AND_BUTTON);
 			_popupWindow.setEnableCloseButton(true);
 
 			_popupWindow.addCommand(_message.fieldMessage.GetMessage(1009), (int)MenuId.Trade);
