@@ -63,7 +63,7 @@ namespace Briletro
 			_popup.setText(TextUtil.Replace(_topic.GetString("text"), _elapsedDays));
 			_popup.addCommandWithSE(_topic.GetString("button"), UIGlobal.BUTTON_YES_COLOR, UIGlobal.SE_BUTTON_WINDOW_CLOSE);
 			_popup.addCommand(_fieldContext.messageResource.shopMessage.GetMessage(30));
-			_popup.addCommandWithSE(commonMessage.GetMessage(106), UIGlobal.BUTTON_NO_COLOR, UIGlobal.SE_BUTTON_CANCEL);
+			_popup.addCommandWithSE(commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_CLOSE), UIGlobal.BUTTON_NO_COLOR, UIGlobal.SE_BUTTON_CANCEL);
 			_popup.setBackKeyLastButton();
 			UIGlobal.uiManager.instantiateAndAdd(_popup);
 			_state = StateId.Update;

@@ -268,7 +268,7 @@ namespace Briletro
 
 		private void ShowAlert(string text)
 		{
-			_alert = UIPopupWindow.createNewPopupWindowWithOK(string.Empty, text, _message.commonMessage.GetMessage(101));
+			_alert = UIPopupWindow.createNewPopupWindowWithOK(string.Empty, text, _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
 			UIGlobal.uiManager.instantiateAndAdd(_alert);
 		}
 

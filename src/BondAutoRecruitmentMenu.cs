@@ -368,7 +368,7 @@ namespace Briletro {
 			if( _alert==null ) {
 				// Each popup is created once and then reused through resume. That is why title and
 				// text are set again after creation.
-				_alert = UIPopupWindow.createNewPopupWindowWithOK( title , msg , _message.commonMessage.GetMessage( 101 ) );
+				_alert = UIPopupWindow.createNewPopupWindowWithOK( title , msg , _message.commonMessage.GetMessage( CommonMsgNo.COMMON_MSG_ALERT_OK ) );
 				_alert.setEnableAlertBack( true );
 				UIGlobal.uiManager.instantiateAndAdd( _alert );
 			} else {
@@ -380,7 +380,7 @@ namespace Briletro {
 		}
 		private void ShowConfirm( string title , string msg ) {
 			if( _confirm==null ) {
-				_confirm = UIPopupWindow.createNewPopupWindowWithNoYes( title , msg , _message.commonMessage.GetMessage( 103 ) , _message.commonMessage.GetMessage( 102 ) );
+				_confirm = UIPopupWindow.createNewPopupWindowWithNoYes( title , msg , _message.commonMessage.GetMessage( CommonMsgNo.COMMON_MSG_ALERT_NO ) , _message.commonMessage.GetMessage( CommonMsgNo.COMMON_MSG_ALERT_YES ) );
 				_confirm.setEnableAlertBack( true );
 				UIGlobal.uiManager.instantiateAndAdd( _confirm );
 			} else {

@@ -1001,7 +1001,7 @@ namespace Briletro
 			// reset every time it is shown.
 			if (_alert == null)
 			{
-				_alert = UIPopupWindow.createNewPopupWindowWithOK(title, msg, _message.commonMessage.GetMessage(101));
+				_alert = UIPopupWindow.createNewPopupWindowWithOK(title, msg, _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
 				_alert.setEnableAlertBack(true);
 				UIGlobal.uiManager.instantiateAndAdd(_alert);
 			}
@@ -1018,7 +1018,7 @@ namespace Briletro
 		{
 			if (_confirm == null)
 			{
-				_confirm = UIPopupWindow.createNewPopupWindowWithNoYes(title, msg, _message.commonMessage.GetMessage(103), _message.commonMessage.GetMessage(102));
+				_confirm = UIPopupWindow.createNewPopupWindowWithNoYes(title, msg, _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_NO), _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_YES));
 				_confirm.setEnableAlertBack(true);
 				UIGlobal.uiManager.instantiateAndAdd(_confirm);
 			}
@@ -1049,14 +1049,14 @@ namespace Briletro
 
 		private void ShowTradeWindow()
 		{
-			ShowTradeWindow(_message.commonMessage.GetMessage(105), _message.commonMessage.GetMessage(104));
+			ShowTradeWindow(_message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_CANCEL), _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_ENTER));
 		}
 
 		private void ShowInputNumber(string title, string msg, int min, int max)
 		{
 			if (_uiPopupInputNumber == null)
 			{
-				_uiPopupInputNumber = UIPopupWindow.createNewPopupWindowForInputNumber(UICanvasManager.getInstance().getCanvas(UICanvas.Name._019_MessageAndPopup), title, msg, _message.commonMessage.GetMessage(105), _message.commonMessage.GetMessage(104));
+				_uiPopupInputNumber = UIPopupWindow.createNewPopupWindowForInputNumber(UICanvasManager.getInstance().getCanvas(UICanvas.Name._019_MessageAndPopup), title, msg, _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_CANCEL), _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_ENTER));
 				_uiPopupInputNumber.setEnableAlertBack(true);
 				UIGlobal.uiManager.instantiateAndAdd(_uiPopupInputNumber);
 			}

@@ -259,7 +259,7 @@ namespace Briletro
 				bondselect.addCommand( message.bondCreateMenuMessage.GetMessage( 11 ), (int)BondAlertCommand.Extension );
 			}
 			bondselect.addCommand( message.bondCreateMenuMessage.GetMessage( 1 ), (int)BondAlertCommand.Create);
-			bondselect.addCommandWithSE( message.commonMessage.GetMessage( 106 ), UIGlobal.BUTTON_NO_COLOR, (int)BondAlertCommand.Close, 1001);
+			bondselect.addCommandWithSE( message.commonMessage.GetMessage( CommonMsgNo.COMMON_MSG_CLOSE ), UIGlobal.BUTTON_NO_COLOR, (int)BondAlertCommand.Close, 1001);
 			bondselect.setBackKeyLastButton();
 			bondselect.setText( message.bondCreateMenuMessage.GetMessage( 2 ) );
 
@@ -413,7 +413,7 @@ namespace Briletro
 							}
 							else if( !NgWord.CheckNgWord(newName) )
 							{
-								ShowAlert( string.Empty,message.commonMessage.GetMessage( 151 ) );
+								ShowAlert( string.Empty,message.commonMessage.GetMessage( CommonMsgNo.COMMON_MSG_ALERT_NG_WORD ) );
 								SetCreateGuildState( CreateGuildStateId.WaitErrorNamePopupOK );
 							}
 							else
@@ -508,7 +508,7 @@ namespace Briletro
 			// rewritten on every call.
 			if( _alert == null )
 			{
-				_alert = UIPopupWindow.createNewPopupWindowWithOK( title, msg,message.commonMessage.GetMessage( 101 ) );
+				_alert = UIPopupWindow.createNewPopupWindowWithOK( title, msg,message.commonMessage.GetMessage( CommonMsgNo.COMMON_MSG_ALERT_OK ) );
 				_alert.setEnableAlertBack( true );
 				UIGlobal.uiManager.instantiateAndAdd( _alert );
 			}
@@ -548,7 +548,7 @@ namespace Briletro
 		
 			if( nameWindow == null )
 			{
-				nameWindow = UIPopupWindow.createNewPopupWindowWithForInputText( UICanvasManager.getInstance().getCanvas(UICanvas.Name._019_MessageAndPopup), title, msg, message.commonMessage.GetMessage( 105 ), message.commonMessage.GetMessage( 104 ) );
+				nameWindow = UIPopupWindow.createNewPopupWindowWithForInputText( UICanvasManager.getInstance().getCanvas(UICanvas.Name._019_MessageAndPopup), title, msg, message.commonMessage.GetMessage( CommonMsgNo.COMMON_MSG_ALERT_CANCEL ), message.commonMessage.GetMessage( CommonMsgNo.COMMON_MSG_ALERT_ENTER ) );
 				UIGlobal.uiManager.instantiateAndAdd( nameWindow );
 				nameWindow.getUIInputText().setEditLength( EditMaxLength );
 			}
@@ -754,7 +754,7 @@ namespace Briletro
 		{
 			if( _alert == null )
 			{
-				_alert = UIPopupWindow.createNewPopupWindowWithOK( title, msg,_message.commonMessage.GetMessage( 101 ) );
+				_alert = UIPopupWindow.createNewPopupWindowWithOK( title, msg,_message.commonMessage.GetMessage( CommonMsgNo.COMMON_MSG_ALERT_OK ) );
 				_alert.setEnableAlertBack( true );
 				UIGlobal.uiManager.instantiateAndAdd( _alert );
 			}
@@ -772,7 +772,7 @@ namespace Briletro
 		{
 			if( _confirm == null )
 			{
-				_confirm = UIPopupWindow.createNewPopupWindowWithNoYes( title, msg, _message.commonMessage.GetMessage( 103 ), _message.commonMessage.GetMessage( 102 ) );
+				_confirm = UIPopupWindow.createNewPopupWindowWithNoYes( title, msg, _message.commonMessage.GetMessage( CommonMsgNo.COMMON_MSG_ALERT_NO ), _message.commonMessage.GetMessage( CommonMsgNo.COMMON_MSG_ALERT_YES ) );
 				_confirm.setEnableAlertBack( true );
 				UIGlobal.uiManager.instantiateAndAdd( _confirm );
 			}
@@ -956,7 +956,7 @@ namespace Briletro
 		{
 			if( _alert == null )
 			{
-				_alert = UIPopupWindow.createNewPopupWindowWithOK( title, msg, _message.commonMessage.GetMessage( 101 ) );
+				_alert = UIPopupWindow.createNewPopupWindowWithOK( title, msg, _message.commonMessage.GetMessage( CommonMsgNo.COMMON_MSG_ALERT_OK ) );
 				_alert.setEnableAlertBack( true );
 				UIGlobal.uiManager.instantiateAndAdd( _alert );
 			}

@@ -34,7 +34,7 @@ namespace Briletro
 			if (channelType != SoloMode.Bond && userData.activeBondData.IsActiveBond()) {
 				_popup.addCommand(message.channelMenuMessage.GetMessage(26), (int)MenuResult.Bond);
 			}
-			_popup.addCommandWithSE(message.commonMessage.GetMessage(105), UIGlobal.BUTTON_NO_COLOR, (int)MenuResult.None, (int)SoundManager.SEIndex.SYSTEM_CANCEL);
+			_popup.addCommandWithSE(message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_CANCEL), UIGlobal.BUTTON_NO_COLOR, (int)MenuResult.None, (int)SoundManager.SEIndex.SYSTEM_CANCEL);
 			_popup.setBackKeyLastButton();
 			UIGlobal.uiManager.instantiateAndAdd(_popup);
 		}

@@ -150,7 +150,7 @@ namespace Briletro
             switch (_type)
             {
                 case CommunityComfirmType.Follower:
-                    _alert = UIPopupWindow.createNewPopupWindowWithOK(title, message, _message.commonMessage.GetMessage(101));
+                    _alert = UIPopupWindow.createNewPopupWindowWithOK(title, message, _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
                     break;
             }
             UIGlobal.uiManager.instantiateAndAdd(_alert);

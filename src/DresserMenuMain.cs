@@ -186,8 +186,8 @@ namespace Briletro
 			{
 				_popup.setDestroyImmediately();
 			}
-			_popup = noYes ? UIPopupWindow.createNewPopupWindowWithNoYes(title, text, _message.commonMessage.GetMessage(103), _message.commonMessage.GetMessage(102))
-				: UIPopupWindow.createNewPopupWindowWithOK(title, text, _message.commonMessage.GetMessage(101));
+			_popup = noYes ? UIPopupWindow.createNewPopupWindowWithNoYes(title, text, _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_NO), _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_YES))
+				: UIPopupWindow.createNewPopupWindowWithOK(title, text, _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
 			UIGlobal.uiManager.instantiateAndAdd(_popup);
 		}
 

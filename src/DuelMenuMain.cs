@@ -168,7 +168,7 @@ namespace Briletro
 			string message2 = this.messageResource.fieldMessage.GetMessage(6301);
 			string titleText2 = this.messageResource.fieldMessage.GetMessage(6300);
 			string messageText = TextUtil.Replace(message2, this.opcData.name);
-			this.uiDuelPopup = UIPopupWindow.createNewPopupWindowWithNoYes(titleText2, messageText.ToString(), this.messageResource.commonMessage.GetMessage(103), this.messageResource.commonMessage.GetMessage(102));
+			this.uiDuelPopup = UIPopupWindow.createNewPopupWindowWithNoYes(titleText2, messageText.ToString(), this.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_NO), this.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_YES));
 			UIGlobal.uiManager.instantiateAndAdd(this.uiDuelPopup);
 			this.SetState(DuelMenuMain.StateId.RequestWait);
 		}
@@ -188,7 +188,7 @@ namespace Briletro
 				{
 					// This popup only has a cancel button, so any result in ResponseWait means the
 					// player withdrew the request.
-					this.uiDuelPopup = UIPopupWindow.createNewPopupWindowWithCancel(this.messageResource.fieldMessage.GetMessage(6300), this.messageResource.fieldMessage.GetMessage(6303), this.messageResource.commonMessage.GetMessage(105));
+					this.uiDuelPopup = UIPopupWindow.createNewPopupWindowWithCancel(this.messageResource.fieldMessage.GetMessage(6300), this.messageResource.fieldMessage.GetMessage(6303), this.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_CANCEL));
 					UIGlobal.uiManager.instantiateAndAdd(this.uiDuelPopup);
 					this.fieldContext.connectingIcon.Show();
 					this.fieldContext.sendBuffer.SendTryPvPBattle(this.opcData.id);
@@ -213,7 +213,7 @@ namespace Briletro
 			if (result != -1)
 			{
 				this.DestroyPopup();
-				this.uiDuelPopup = UIPopupWindow.createNewPopupWindowWithOK(this.messageResource.fieldMessage.GetMessage(6300), this.messageResource.fieldMessage.GetMessage(6311), this.messageResource.commonMessage.GetMessage(101));
+				this.uiDuelPopup = UIPopupWindow.createNewPopupWindowWithOK(this.messageResource.fieldMessage.GetMessage(6300), this.messageResource.fieldMessage.GetMessage(6311), this.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
 				UIGlobal.uiManager.instantiateAndAdd(this.uiDuelPopup);
 				this.fieldContext.connectingIcon.Hide();
 				this.fieldContext.sendBuffer.SendTryPvPBattle(this.playerCharacter.NetworkId);
@@ -243,7 +243,7 @@ namespace Briletro
 				arg = this.messageResource.fieldMessage.GetMessage(908);
 			}
 			string messageText = TextUtil.Replace(message2, this.opcData.name, arg);
-			this.uiDuelPopup = UIPopupWindow.createNewPopupWindowWithNoYes(titleText2, messageText.ToString(), this.messageResource.commonMessage.GetMessage(103), this.messageResource.commonMessage.GetMessage(102));
+			this.uiDuelPopup = UIPopupWindow.createNewPopupWindowWithNoYes(titleText2, messageText.ToString(), this.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_NO), this.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_YES));
 			UIGlobal.uiManager.instantiateAndAdd(this.uiDuelPopup);
 			this.SetState(DuelMenuMain.StateId.AcceptWait);
 		}
@@ -266,7 +266,7 @@ namespace Briletro
 				}
 				else
 				{
-					this.uiDuelPopup = UIPopupWindow.createNewPopupWindowWithOK(this.messageResource.fieldMessage.GetMessage(6300), this.messageResource.fieldMessage.GetMessage(6311), this.messageResource.commonMessage.GetMessage(101));
+					this.uiDuelPopup = UIPopupWindow.createNewPopupWindowWithOK(this.messageResource.fieldMessage.GetMessage(6300), this.messageResource.fieldMessage.GetMessage(6311), this.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
 					UIGlobal.uiManager.instantiateAndAdd(this.uiDuelPopup);
 					this.fieldContext.sendBuffer.SendApplyPvPBattle(ApplyPvPBattleReason.SelectCancel);
 					this.SetState(DuelMenuMain.StateId.Cancel);
@@ -277,7 +277,7 @@ namespace Briletro
 				this.DestroyPopup();
 				if (this.duelReqResult != ApplyPvPBattleInfoReason.Success)
 				{
-					this.uiDuelPopup = UIPopupWindow.createNewPopupWindowWithOK(this.messageResource.fieldMessage.GetMessage(6300), this.messageResource.fieldMessage.GetMessage(6310), this.messageResource.commonMessage.GetMessage(101));
+					this.uiDuelPopup = UIPopupWindow.createNewPopupWindowWithOK(this.messageResource.fieldMessage.GetMessage(6300), this.messageResource.fieldMessage.GetMessage(6310), this.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
 					UIGlobal.uiManager.instantiateAndAdd(this.uiDuelPopup);
 					this.fieldContext.connectingIcon.Hide();
 					this.SetState(DuelMenuMain.StateId.Cancel);
@@ -301,7 +301,7 @@ namespace Briletro
 				{
 					this.DestroyPopup();
 					this.fieldContext.connectingIcon.Hide();
-					this.uiDuelPopup = UIPopupWindow.createNewPopupWindowWithOK(this.messageResource.fieldMessage.GetMessage(6300), this.messageResource.fieldMessage.GetMessage(6310), this.messageResource.commonMessage.GetMessage(101));
+					this.uiDuelPopup = UIPopupWindow.createNewPopupWindowWithOK(this.messageResource.fieldMessage.GetMessage(6300), this.messageResource.fieldMessage.GetMessage(6310), this.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
 					UIGlobal.uiManager.instantiateAndAdd(this.uiDuelPopup);
 					this.fieldContext.connectingIcon.Hide();
 					this.SetState(DuelMenuMain.StateId.Cancel);

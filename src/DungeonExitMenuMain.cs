@@ -9,7 +9,7 @@ namespace Briletro
 		public void Start(FieldContext fieldContext, MasterDatas masterDatas, SaveData saveData, UserData userData, bool isQuestEvent, string placeName)
 		{
 			FieldMessageResource message = fieldContext.messageResource;
-			_alertYesNo = UIPopupWindow.createNewPopupWindowWithNoYes(placeName, string.Empty, message.commonMessage.GetMessage(103), message.commonMessage.GetMessage(102));
+			_alertYesNo = UIPopupWindow.createNewPopupWindowWithNoYes(placeName, string.Empty, message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_NO), message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_YES));
 			UIGlobal.uiManager.instantiateAndAdd(_alertYesNo);
 		}
 

@@ -179,7 +179,7 @@ namespace Briletro
 
 		private void OpenPopup(string title, string message)
 		{
-			_popup = UIPopupWindow.createNewPopupWindowWithOK(title, message, _fieldContext.messageResource.commonMessage.GetMessage(101));
+			_popup = UIPopupWindow.createNewPopupWindowWithOK(title, message, _fieldContext.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
 			UIGlobal.uiManager.instantiateAndAdd(_popup);
 			_popup.setDefaultPosition();
 			_state = StateId.Popup;

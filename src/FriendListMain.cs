@@ -301,8 +301,8 @@ namespace Briletro
 			_uiPopup = UIPopupWindow.createNewPopupWindowWithNoYes(
 				_message.friendListMenuMessage.GetMessage(FriendListMenuMsgNo.FRIEND_LIST_MENU_MSG_REMOVE_FRIEND_TITLE),
 				TextUtil.Replace(_message.friendListMenuMessage.GetMessage(FriendListMenuMsgNo.FRIEND_LIST_MENU_MSG_REMOVE_FRIEND_MSG), _selectedFriend.Name),
-				_message.commonMessage.GetMessage(103),
-				_message.commonMessage.GetMessage(102));
+				_message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_NO),
+				_message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_YES));
 			UIGlobal.uiManager.instantiateAndAdd(_uiPopup);
 			SetState(StateId.RemoveConfirm);
 		}
@@ -373,7 +373,7 @@ namespace Briletro
 			_uiPopup = UIPopupWindow.createNewPopupWindowWithOK(
 				_message.friendListMenuMessage.GetMessage(FriendListMenuMsgNo.FRIEND_LIST_MENU_MSG_REMOVE_FRIEND_TITLE),
 				TextUtil.Replace(_message.friendListMenuMessage.GetMessage(messageNo), _selectedFriend.Name),
-				_message.commonMessage.GetMessage(101));
+				_message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
 			UIGlobal.uiManager.instantiateAndAdd(_uiPopup);
 			SetState(StateId.Alert);
 		}

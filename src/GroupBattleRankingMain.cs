@@ -390,7 +390,7 @@ namespace Briletro
         {
             if (_alert == null)
             {
-                _alert = UIPopupWindow.createNewPopupWindowWithOK(string.Empty, msg, _fieldContext.messageResource.commonMessage.GetMessage(101));
+                _alert = UIPopupWindow.createNewPopupWindowWithOK(string.Empty, msg, _fieldContext.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
                 _alert.setEnableAlertBack(true);
                 UIGlobal.uiManager.instantiateAndAdd(_alert);
             }

@@ -742,7 +742,7 @@ namespace Briletro {
 				uiPopup = UIPopupWindow.createNewPopupWindowWithOK(
 					title,
 					message,
-					groupFinderContext.messageResource.commonMessage.GetMessage(101));
+					groupFinderContext.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
 				uiPopup.setEnableAlertBack(true);
 				UIGlobal.uiManager.instantiateAndAdd(uiPopup);
 			}

@@ -179,7 +179,7 @@ namespace Briletro
 			_window.SetButtonSize(ButtonIndexSort, 152f);
 			_window.SetButtonPosition(ButtonIndexSort, 160f);
 
-			_window.SetButton(ButtonIndexCancel, LegacyUIMenuWindow.ButtonType.Cancel, _message.commonMessage.GetMessage(105));
+			_window.SetButton(ButtonIndexCancel, LegacyUIMenuWindow.ButtonType.Cancel, _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_CANCEL));
 			_window.GetButton(ButtonIndexCancel).gameObject.SetActive(false);
 			_window.SetButtonSize(ButtonIndexCancel, 152f);
 			_window.SetButtonPosition(ButtonIndexCancel, -160f);
@@ -210,7 +210,7 @@ namespace Briletro
 		{
 			SetSpecialActionButtonActive(true);
 			SpecialActionSound = 1001;
-			_window.SetButton(ButtonIndexSpecialAction, LegacyUIMenuWindow.ButtonType.Cancel, _message.commonMessage.GetMessage(105));
+			_window.SetButton(ButtonIndexSpecialAction, LegacyUIMenuWindow.ButtonType.Cancel, _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_CANCEL));
 			_window.SetButtonSize(ButtonIndexSpecialAction, 152f);
 			_window.SetButtonPosition(ButtonIndexSpecialAction, -160f);
 

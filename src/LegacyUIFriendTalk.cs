@@ -351,7 +351,7 @@ namespace Briletro
             _uiPopupWindow = UIPopupWindow.createNewPopupWindowWithOK(
                 _message.fieldMessage.GetMessage(1909),
                 _message.fieldMessage.GetMessage(1914),
-                _message.commonMessage.GetMessage(101)
+                _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK)
                 );
             _uiManager.instantiateAndAdd(_uiPopupWindow);
 
@@ -374,7 +374,7 @@ namespace Briletro
             _uiPopupWindow = UIPopupWindow.createNewPopupWindowWithOK(
                     _message.fieldMessage.GetMessage(1909),
                     _message.fieldMessage.GetMessage(1915),
-                    _message.commonMessage.GetMessage(101)
+                    _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK)
                     );
             _uiManager.instantiateAndAdd(_uiPopupWindow);
 
@@ -398,7 +398,7 @@ namespace Briletro
             _uiPopupWindow = UIPopupWindow.createNewPopupWindowWithOK(
                     _message.fieldMessage.GetMessage(1909),
                     _message.fieldMessage.GetMessage(1915),
-                    _message.commonMessage.GetMessage(101)
+                    _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK)
                     );
             _uiManager.instantiateAndAdd(_uiPopupWindow);
 
@@ -463,11 +463,11 @@ namespace Briletro
             if (!isUseable || (NgWord.CheckNgWord(_text) == false))
             {
                 // 不適切ワードが含まれていると・・・
-                string msg = TextUtil.Replace(_message.fieldMessage.GetMessage(1), _message.commonMessage.GetMessage(151), NgWord.DeleteNGWord(_text));
+                string msg = TextUtil.Replace(_message.fieldMessage.GetMessage(1), _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_NG_WORD), NgWord.DeleteNGWord(_text));
                 _uiPopupWindow = UIPopupWindow.createNewPopupWindowWithOK(
                     _message.fieldMessage.GetMessage(1909),
                     msg,
-                    _message.commonMessage.GetMessage(101));
+                    _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
                 _uiManager.instantiateAndAdd(_uiPopupWindow);
                 
                 SetEnableControl(false);

@@ -29,8 +29,8 @@ namespace Briletro {
 			uiPopupWindow = new LegacyUIPopupWindow(rectTransform, uiCreator);
 			uiPopupWindow.SetCloseButtonActive(false);
 			uiPopupWindow.CreateButtons(3);
-			uiPopupWindow.SetButton(0, messageResource.commonMessage.GetMessage(105), UIPreset.GetNoColor());
-			uiPopupWindow.SetButton(1, messageResource.commonMessage.GetMessage(104), UIPreset.GetYesColor());
+			uiPopupWindow.SetButton(0, messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_CANCEL), UIPreset.GetNoColor());
+			uiPopupWindow.SetButton(1, messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_ENTER), UIPreset.GetYesColor());
 			uiPopupWindow.SetButton(2, messageResource.housingNpcuiMessage.GetMessage(4002));
 			// Buttons are 200 wide with centres 216 apart, which leaves a 16-pixel gap between
 			// them.

@@ -118,7 +118,7 @@ namespace Briletro
             this._window.SetButtonPosition(0, 128.0f); // MessageBoxPosY = 128.0f、同じにしておくか
 
             // 一つ目のボタンは、「もどる」ボタン
-            this._window.SetButton(0, LegacyUIMenuWindow.ButtonType.Normal, this._message.commonMessage.GetMessage(101));
+            this._window.SetButton(0, LegacyUIMenuWindow.ButtonType.Normal, this._message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
 
             this._window.SetEnableControl(true); // default
 

@@ -61,7 +61,7 @@ namespace Briletro {
 			// Reuses the live popup instead of stacking a second one; a popup already shown as
 			// OK-only keeps its OK layout here, since only title and text are replaced.
 			if (_uiPopupConfirm == null) {
-				_uiPopupConfirm = UIPopupWindow.createNewPopupWindowWithNoYes(title, msg, _message.commonMessage.GetMessage(105), _message.commonMessage.GetMessage(101));
+				_uiPopupConfirm = UIPopupWindow.createNewPopupWindowWithNoYes(title, msg, _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_CANCEL), _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
 				UIGlobal.uiManager.instantiateAndAdd(_uiPopupConfirm);
 			} else {
 				_uiPopupConfirm.resume();
@@ -76,7 +76,7 @@ namespace Briletro {
 			// Same reuse rule as the No/Yes variant: an existing No/Yes popup keeps its two
 			// buttons.
 			if (_uiPopupConfirm == null) {
-				_uiPopupConfirm = UIPopupWindow.createNewPopupWindowWithOK(title, msg, _message.commonMessage.GetMessage(101));
+				_uiPopupConfirm = UIPopupWindow.createNewPopupWindowWithOK(title, msg, _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
 				UIGlobal.uiManager.instantiateAndAdd(_uiPopupConfirm);
 			} else {
 				_uiPopupConfirm.resume();
@@ -92,7 +92,7 @@ namespace Briletro {
 			// limit from an earlier call.
 			if (_uiPopupConfirmName == null) {
 				_uiPopupConfirmName = UIPopupWindow.createNewPopupWindowWithForInputText(title, msg, 
-					_message.commonMessage.GetMessage(105), _message.commonMessage.GetMessage(104));
+					_message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_CANCEL), _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_ENTER));
 				_uiPopupConfirmName.getUIInputText()
 					.setEditLength(limitLength);
 				UIGlobal.uiManager.instantiateAndAdd(_uiPopupConfirmName);
@@ -354,7 +354,7 @@ namespace Briletro {
 			showConfirmOk(Message.housingNpcuiMessage.GetMessage(2116), Message.housingNpcuiMessage.GetMessage(2130));
 		}
 		public void ShowRoomNameNgReject() {
-			showConfirmOk(Message.housingNpcuiMessage.GetMessage(2116), _message.commonMessage.GetMessage(151));
+			showConfirmOk(Message.housingNpcuiMessage.GetMessage(2116), _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_NG_WORD));
 		}
 
 		// ルーム訪問系

@@ -10,7 +10,7 @@ namespace Briletro
 		{
 			_bootSystemMenu = bootSystemMenu;
 			FieldMessageResource message = fieldContext.messageResource;
-			_popup = UIPopupWindow.createNewPopupWindowWithOK(message.systemMenuMessage.GetMessage(110), string.Empty, message.commonMessage.GetMessage(106));
+			_popup = UIPopupWindow.createNewPopupWindowWithOK(message.systemMenuMessage.GetMessage(110), string.Empty, message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_CLOSE));
 			UIGlobal.uiManager.instantiateAndAdd(_popup);
 		}
 

@@ -62,7 +62,7 @@ namespace Briletro
 			for (int i = 0; card != null && i < card.max; i++) {
 				text += (i % card.columns == 0 ? "\n" : "") + (i < contents.DaysCount ? "●" : "○");
 			}
-			stampCard = new StampCard(contents.Title, text, _message.commonMessage.GetMessage(101));
+			stampCard = new StampCard(contents.Title, text, _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
 		}
 
 		public bool IsClosed()

@@ -24,7 +24,7 @@ namespace Briletro
 
 			FieldMessageResource message = fieldContext.messageResource;
 			string title = message.systemMenuMessage.GetMessage(109);
-			_alertYesNo = UIPopupWindow.createNewPopupWindowWithNoYes(title, string.Empty, message.commonMessage.GetMessage(103), message.commonMessage.GetMessage(102));
+			_alertYesNo = UIPopupWindow.createNewPopupWindowWithNoYes(title, string.Empty, message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_NO), message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_YES));
 			UIGlobal.uiManager.instantiateAndAdd(_alertYesNo);
 			_state = StateId.Select;
 		}

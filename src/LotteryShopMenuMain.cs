@@ -593,7 +593,7 @@ public class LotteryShopMenuMain : ISidePanelMenu, UIControllableObserverListner
 	{
 		// The popup is made once and suspended after use; later calls resume it and set new text.
 		if (_alert == null) {
-			_alert = UIPopupWindow.createNewPopupWindowWithOK(title, msg, _message.commonMessage.GetMessage(101));
+			_alert = UIPopupWindow.createNewPopupWindowWithOK(title, msg, _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
 			_alert.setEnableAlertBack(true);
 			UIGlobal.uiManager.instantiateAndAdd(_alert);
 		}
@@ -623,8 +623,8 @@ public class LotteryShopMenuMain : ISidePanelMenu, UIControllableObserverListner
 
 	private void ShowTradeWindow()
 	{
-		ShowTradeWindow(_message.commonMessage.GetMessage(105), /* Cancel */
-		                _message.commonMessage.GetMessage(104)); /* Do */
+		ShowTradeWindow(_message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_CANCEL), /* Cancel */
+		                _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_ENTER)); /* Do */
 	}
 
 	private TradeData CreateTradeData(LotteryShopData lotteryShopData, int quantity)

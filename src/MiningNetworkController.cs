@@ -131,7 +131,7 @@ public class MiningNetworkController {
 				VisibleConnectingIcon(false);
 				errorPopup = UIPopupWindow.createNewPopupWindowWithOK(string.Empty, 
 					 message,
-					 fieldContext.messageResource.commonMessage.GetMessage(101));
+					 fieldContext.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
 				uiManager.instantiateAndAdd(errorPopup);
 				errorPopup.setDefaultPosition();
 				SetErrorPopupUpdate(new UpdateErrorPopupEvent(DefaultErrorPopupUpdate));
@@ -144,8 +144,8 @@ public class MiningNetworkController {
 				errorPopup = UIPopupWindow.createNewPopupWindowWithNoYes(
 					string.Empty, 
 					message,
-					fieldContext.messageResource.commonMessage.GetMessage(103),
-					fieldContext.messageResource.commonMessage.GetMessage(101));
+					fieldContext.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_NO),
+					fieldContext.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
 				uiManager.instantiateAndAdd(errorPopup);
 				errorPopup.setDefaultPosition();
 				SetErrorPopupUpdate(new UpdateErrorPopupEvent(BagIsFullErrorPopupUpdate));

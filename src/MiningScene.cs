@@ -46,11 +46,11 @@ namespace Briletro
 
 			if (FindTool() == null)
 			{
-				OpenPopup(UIPopupWindow.createNewPopupWindowWithOK(GetMessage(MiningMenuMsgNo.MINING_NOT_HAVE_TITLE), GetMessage(MiningMenuMsgNo.MINING_NOT_HAVE_MSG), fieldContext.messageResource.commonMessage.GetMessage(101)));
+				OpenPopup(UIPopupWindow.createNewPopupWindowWithOK(GetMessage(MiningMenuMsgNo.MINING_NOT_HAVE_TITLE), GetMessage(MiningMenuMsgNo.MINING_NOT_HAVE_MSG), fieldContext.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK)));
 				_state = StateId.Popup;
 				return;
 			}
-			OpenPopup(UIPopupWindow.createNewPopupWindowWithNoYes(GetMessage(MiningMenuMsgNo.MINING_CONFIRM_TITLE), GetMessage(MiningMenuMsgNo.MINING_CONFIRM_MSG), fieldContext.messageResource.commonMessage.GetMessage(103), fieldContext.messageResource.commonMessage.GetMessage(102)));
+			OpenPopup(UIPopupWindow.createNewPopupWindowWithNoYes(GetMessage(MiningMenuMsgNo.MINING_CONFIRM_TITLE), GetMessage(MiningMenuMsgNo.MINING_CONFIRM_MSG), fieldContext.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_NO), fieldContext.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_YES)));
 			_state = StateId.Confirm;
 		}
 
@@ -151,7 +151,7 @@ namespace Briletro
 			_drop = _masterDatas.masterMiningDropData.Lottery(_miningData.miningId);
 			if (_drop == null)
 			{
-				OpenPopup(UIPopupWindow.createNewPopupWindowWithOK(string.Empty, GetMessage(MiningMenuMsgNo.MINING_FAILED_MSG), _fieldContext.messageResource.commonMessage.GetMessage(101)));
+				OpenPopup(UIPopupWindow.createNewPopupWindowWithOK(string.Empty, GetMessage(MiningMenuMsgNo.MINING_FAILED_MSG), _fieldContext.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK)));
 				_state = StateId.Popup;
 				return;
 			}

@@ -26,7 +26,7 @@ namespace Briletro
 			_fieldContext = fieldContext;
 			_data = masterDatas.masterNoticeBoardData.GetById(noticeBoardId);
 			fieldContext.sendBuffer.SendNoticeBoardGetLog(noticeBoardId);
-			_uiPopup = UIPopupWindow.createNewPopupWindowWithOK(_data != null ? _data.Title : string.Empty, string.Empty, fieldContext.messageResource.commonMessage.GetMessage(101));
+			_uiPopup = UIPopupWindow.createNewPopupWindowWithOK(_data != null ? _data.Title : string.Empty, string.Empty, fieldContext.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
 			UIGlobal.uiManager.instantiateAndAdd(_uiPopup);
 			if (_data == null || !_data.IsWrite)
 			{
@@ -57,7 +57,7 @@ namespace Briletro
 			{
 				_pendingText = text;
 				_uiSignQuestion = UIPopupWindow.createNewPopupWindowWithNoYes(Message(NoticeBoardMsgNo.NOTICE_BOARD_MSG_WRITE_TITLE), Message(NoticeBoardMsgNo.NOTICE_BOARD_MSG_WRITE_NAME_QUESTION),
-					_fieldContext.messageResource.commonMessage.GetMessage(103), _fieldContext.messageResource.commonMessage.GetMessage(102));
+					_fieldContext.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_NO), _fieldContext.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_YES));
 				UIGlobal.uiManager.instantiateAndAdd(_uiSignQuestion);
 			}
 		}
@@ -111,7 +111,7 @@ namespace Briletro
 		{
 			if (_uiAlert == null)
 			{
-				_uiAlert = UIPopupWindow.createNewPopupWindowWithOK(Message(title), Message(message), _fieldContext.messageResource.commonMessage.GetMessage(101));
+				_uiAlert = UIPopupWindow.createNewPopupWindowWithOK(Message(title), Message(message), _fieldContext.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
 				UIGlobal.uiManager.instantiateAndAdd(_uiAlert);
 			}
 		}

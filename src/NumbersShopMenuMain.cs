@@ -295,7 +295,7 @@ namespace Briletro
 				}
 				_ticket.SetEnableControl(false);
 				_confirm = UIPopupWindow.createNewPopupWindowWithNoYes(Casino(CasinoMsgNo.NUMBERS_ALERT_CHECK_BEFORE_BUY_TITLE), Casino(CasinoMsgNo.NUMBERS_ALERT_CHECK_BEFORE_BUY_MESSAGE),
-					_message.commonMessage.GetMessage(105), _message.commonMessage.GetMessage(104));
+					_message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_CANCEL), _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_ENTER));
 				UIGlobal.uiManager.instantiateAndAdd(_confirm);
 				_confirm.setDefaultPosition();
 				SetState(StateId.BuyConfirm);
@@ -410,7 +410,7 @@ namespace Briletro
 		private void ShowAlert(int titleId, int messageId, StateId next)
 		{
 			_uiObserver.setEnableControl(false);
-			_alert = UIPopupWindow.createNewPopupWindowWithOK(Casino(titleId), Casino(messageId), _message.commonMessage.GetMessage(101));
+			_alert = UIPopupWindow.createNewPopupWindowWithOK(Casino(titleId), Casino(messageId), _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
 			UIGlobal.uiManager.instantiateAndAdd(_alert);
 			_alert.setDefaultPosition();
 			_stateAfterAlert = next;

@@ -173,7 +173,7 @@ namespace Briletro {
         private void ShowAlert(string title, string msg) {
             if (_alert == null) {
                 // Common message 101 is the label for the OK button.
-                _alert = UIPopupWindow.createNewPopupWindowWithOK(title, msg, _message.commonMessage.GetMessage(101));
+                _alert = UIPopupWindow.createNewPopupWindowWithOK(title, msg, _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
                 _alert.setEnableAlertBack(true);
                 UIGlobal.uiManager.instantiateAndAdd(_alert);
             } else {

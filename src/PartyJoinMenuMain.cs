@@ -224,7 +224,7 @@ namespace Briletro {
 
         private void ShowAlert(string title, string msg) {
             if (_alert == null) {
-                _alert = UIPopupWindow.createNewPopupWindowWithOK(title, msg, _message.commonMessage.GetMessage(101));
+                _alert = UIPopupWindow.createNewPopupWindowWithOK(title, msg, _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
                 _alert.setEnableAlertBack(true);
                 UIGlobal.uiManager.instantiateAndAdd(_alert);
             } else {
@@ -239,7 +239,7 @@ namespace Briletro {
             if (_confirm == null) {
                 // Common message 103 is passed before 102, matching the No/Yes order in the method
                 // name.
-                _confirm = UIPopupWindow.createNewPopupWindowWithNoYes(title, msg, _message.commonMessage.GetMessage(103), _message.commonMessage.GetMessage(102));
+                _confirm = UIPopupWindow.createNewPopupWindowWithNoYes(title, msg, _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_NO), _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_YES));
                 _confirm.setEnableAlertBack(true);
                 UIGlobal.uiManager.instantiateAndAdd(_confirm);
             } else {

@@ -481,7 +481,7 @@ namespace Briletro
 		{
 			if (this._alert == null)
 			{
-				this._alert = UIPopupWindow.createNewPopupWindowWithOK(title, msg, this._message.commonMessage.GetMessage(101));
+				this._alert = UIPopupWindow.createNewPopupWindowWithOK(title, msg, this._message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
 				this._alert.setEnableAlertBack(true);
 				UIGlobal.uiManager.instantiateAndAdd(this._alert);
 			}
@@ -497,7 +497,7 @@ namespace Briletro
 		{
 			if (this._confirm == null)
 			{
-				this._confirm = UIPopupWindow.createNewPopupWindowWithNoYes(title, msg, this._message.commonMessage.GetMessage(103), this._message.commonMessage.GetMessage(102));
+				this._confirm = UIPopupWindow.createNewPopupWindowWithNoYes(title, msg, this._message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_NO), this._message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_YES));
 				this._confirm.setEnableAlertBack(true);
 				UIGlobal.uiManager.instantiateAndAdd(this._confirm);
 			}

@@ -768,7 +768,7 @@ namespace Briletro
         {
             if (_alert == null)
             {
-                _alert = UIPopupWindow.createNewPopupWindowWithOK(string.Empty, msg, _message.commonMessage.GetMessage(101));
+                _alert = UIPopupWindow.createNewPopupWindowWithOK(string.Empty, msg, _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
                 _alert.setEnableAlertBack(true);
                 UIGlobal.uiManager.instantiateAndAdd(_alert);
             }
@@ -860,7 +860,7 @@ namespace Briletro
             if (_confirm == null)
             {
                 _confirm = UIPopupWindow.createNewPopupWindowWithNoYes(title, text,
-                    _message.commonMessage.GetMessage(103), _message.commonMessage.GetMessage(102));
+                    _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_NO), _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_YES));
                 _confirm.setEnableAlertBack(true);
                 UIGlobal.uiManager.instantiateAndAdd(_confirm);
             }

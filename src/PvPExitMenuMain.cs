@@ -109,7 +109,7 @@ namespace Briletro
 			string message = this.messageResource.fieldMessage.GetMessage(6330);
 			string message2 = this.messageResource.fieldMessage.GetMessage(6331);
 			string messageText = TextUtil.Replace(message2, this.mapPlaceName);
-			this.uiPopup = UIPopupWindow.createNewPopupWindowWithNoYes(message, messageText.ToString(), this.messageResource.commonMessage.GetMessage(103), this.messageResource.commonMessage.GetMessage(102));
+			this.uiPopup = UIPopupWindow.createNewPopupWindowWithNoYes(message, messageText.ToString(), this.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_NO), this.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_YES));
 			UIGlobal.uiManager.instantiateAndAdd(this.uiPopup);
 			this.SetState(PvPExitMenuMain.StateId.Update);
 		}

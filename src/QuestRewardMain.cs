@@ -346,7 +346,7 @@ namespace Briletro
 			// One popup is reused for every alert; later calls just change its text and resume it.
 			if(_alert == null)
 			{
-				_alert = UIPopupWindow.createNewPopupWindowWithOK(title, msg, _message.commonMessage.GetMessage(101));
+				_alert = UIPopupWindow.createNewPopupWindowWithOK(title, msg, _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
 				UIGlobal.uiManager.instantiateAndAdd(_alert);
 			}
 			else

@@ -228,7 +228,7 @@ namespace Briletro
 		{
 			if (_confirm == null)
 			{
-				_confirm = UIPopupWindow.createNewPopupWindowWithNoYes(title, msg, _message.commonMessage.GetMessage(103), _message.commonMessage.GetMessage(102));
+				_confirm = UIPopupWindow.createNewPopupWindowWithNoYes(title, msg, _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_NO), _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_YES));
 				UIGlobal.uiManager.instantiateAndAdd(_confirm);
 			}
 			else
@@ -245,7 +245,7 @@ namespace Briletro
 		{
 			if (_alert == null)
 			{
-				_alert = UIPopupWindow.createNewPopupWindowWithOK(title, msg, _message.commonMessage.GetMessage(101));
+				_alert = UIPopupWindow.createNewPopupWindowWithOK(title, msg, _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
 				UIGlobal.uiManager.instantiateAndAdd(_alert);
 			}
 			else

@@ -140,7 +140,7 @@ namespace Briletro
             if (uiPopupOk == null)
             {
                 UICanvas canvasPopup = UICanvasManager.getInstance().getCanvas(14);
-                uiPopupOk = UIPopupWindow.createNewPopupWindowWithOK(canvasPopup, title, message, fieldContext.messageResource.commonMessage.GetMessage(101));
+                uiPopupOk = UIPopupWindow.createNewPopupWindowWithOK(canvasPopup, title, message, fieldContext.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
                 uiPopupOk.setEnableAlertBack(true);
                 UIGlobal.uiManager.instantiateAndAdd(uiPopupOk);
             }

@@ -1476,7 +1476,7 @@ namespace Briletro
 
 		private void ShowAlertNoYes(string title, string msg)
 		{
-			this._alert = UIPopupWindow.createNewPopupWindowWithNoYes(string.Empty, string.Empty, this._fieldContext.messageResource.commonMessage.GetMessage(105), this._fieldContext.messageResource.commonMessage.GetMessage(101));
+			this._alert = UIPopupWindow.createNewPopupWindowWithNoYes(string.Empty, string.Empty, this._fieldContext.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_CANCEL), this._fieldContext.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
 			this._alert.setEnableAlertBack(true);
 			UIGlobal.uiManager.instantiateAndAdd(this._alert);
 			this._alert.setTitle(title);
@@ -1486,7 +1486,7 @@ namespace Briletro
 
 		private void ShowAlertOK(string title, string msg)
 		{
-			this._alert = UIPopupWindow.createNewPopupWindowWithOK(string.Empty, string.Empty, this._fieldContext.messageResource.commonMessage.GetMessage(101));
+			this._alert = UIPopupWindow.createNewPopupWindowWithOK(string.Empty, string.Empty, this._fieldContext.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
 			this._alert.setEnableAlertBack(true);
 			UIGlobal.uiManager.instantiateAndAdd(this._alert);
 			this._alert.setTitle(title);
@@ -1868,7 +1868,7 @@ namespace Briletro
 		{
 			if (this._exitPopup == null)
 			{
-				this._exitPopup = UIPopupWindow.createNewPopupWindowWithNoYes(this._fieldContext.messageResource.casinoMessage.GetMessage(2), this._fieldContext.messageResource.casinoMessage.GetMessage(225), this._fieldContext.messageResource.commonMessage.GetMessage(103), this._fieldContext.messageResource.commonMessage.GetMessage(102));
+				this._exitPopup = UIPopupWindow.createNewPopupWindowWithNoYes(this._fieldContext.messageResource.casinoMessage.GetMessage(2), this._fieldContext.messageResource.casinoMessage.GetMessage(225), this._fieldContext.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_NO), this._fieldContext.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_YES));
 				this._exitPopup.setEnableAlertBack(true);
 				UIGlobal.uiManager.instantiateAndAdd(this._exitPopup);
 			}

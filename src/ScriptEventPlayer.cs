@@ -654,7 +654,7 @@ namespace Briletro
 		
 		void AddCancelChoice(int tag)
 		{
-			AddCancelChoice(_field.fieldContext.messageResource.commonMessage.GetMessage(105), tag);
+			AddCancelChoice(_field.fieldContext.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_CANCEL), tag);
 		}
 		
 		void AddQuestChoice(int questId, int tag)

@@ -472,8 +472,8 @@ namespace Briletro
                     // POPUPウィンドウをサスペンド
                     popup.setTitle(this._generalParameter.fieldMessage.housingNpcuiMessage.GetMessage(11001));
                     popup.setText(this._generalParameter.fieldMessage.housingNpcuiMessage.GetMessage(11012));
-                    popup.getButton(0).setText(this._generalParameter.fieldContext.messageResource.commonMessage.GetMessage(103));
-                    popup.getButton(1).setText(this._generalParameter.fieldContext.messageResource.commonMessage.GetMessage(102));
+                    popup.getButton(0).setText(this._generalParameter.fieldContext.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_NO));
+                    popup.getButton(1).setText(this._generalParameter.fieldContext.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_YES));
                     popup.setDefaultPosition();
                     // Reuses the popup instead of destroying it, so NoSaveConfirm goes on polling
                     // the same window.

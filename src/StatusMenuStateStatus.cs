@@ -177,7 +177,7 @@ namespace Briletro
 			{
 				_menuUi.CreateOkPopup(
 					_menuContext.message.statusMenuMessage.GetMessage(MessageMoodTitle),
-					_menuContext.message.commonMessage.GetMessage(151));
+					_menuContext.message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_NG_WORD));
 				SetState(StateId.WaitOkPopup);
 				return;
 			}

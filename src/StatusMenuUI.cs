@@ -99,19 +99,19 @@ namespace Briletro
 
 		public void CreateOkPopup(string title, string message)
 		{
-			okPopup = UIPopupWindow.createNewPopupWindowWithOK(title, message, _context.message.commonMessage.GetMessage(101));
+			okPopup = UIPopupWindow.createNewPopupWindowWithOK(title, message, _context.message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
 			UIGlobal.uiManager.instantiateAndAdd(okPopup);
 		}
 
 		public void CreateNoYesPopup(string title, string message)
 		{
-			noYesPopup = UIPopupWindow.createNewPopupWindowWithNoYes(title, message, _context.message.commonMessage.GetMessage(103), _context.message.commonMessage.GetMessage(102));
+			noYesPopup = UIPopupWindow.createNewPopupWindowWithNoYes(title, message, _context.message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_NO), _context.message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_YES));
 			UIGlobal.uiManager.instantiateAndAdd(noYesPopup);
 		}
 
 		public void CreateInputText(string title, string message, string initText, int lengthMax)
 		{
-			uiMoodMessageWindow = UIPopupWindow.createNewPopupWindowWithForInputText(title, message, _context.message.commonMessage.GetMessage(105), _context.message.commonMessage.GetMessage(104));
+			uiMoodMessageWindow = UIPopupWindow.createNewPopupWindowWithForInputText(title, message, _context.message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_CANCEL), _context.message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_ENTER));
 			uiMoodMessageWindow.getUIInputText().setEditLength(lengthMax);
 			uiMoodMessageWindow.getUIInputText().setText(initText);
 			UIGlobal.uiManager.instantiateAndAdd(uiMoodMessageWindow);
@@ -119,7 +119,7 @@ namespace Briletro
 
 		public void CreateInputNumber(string title, string message, int min, int max)
 		{
-			uiInputNumberPopup = UIPopupWindow.createNewPopupWindowForInputNumber(_uiCanvas, title, message, _context.message.commonMessage.GetMessage(105), _context.message.commonMessage.GetMessage(104));
+			uiInputNumberPopup = UIPopupWindow.createNewPopupWindowForInputNumber(_uiCanvas, title, message, _context.message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_CANCEL), _context.message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_ENTER));
 			uiInputNumberPopup.setInputedNumberLimit(min, max);
 			uiInputNumberPopup.setInputedNumber(min);
 			UIGlobal.uiManager.instantiateAndAdd(uiInputNumberPopup);

@@ -60,7 +60,7 @@ namespace Briletro
 			ItemData itemData = _masterDatas.masterItemData.GetById(packet.ItemMstId);
 			string itemName = itemData != null ? itemData.name : string.Empty;
 			string text = TextUtil.Replace(_message.casinoMessage.GetMessage(323), itemName, packet.Stack.ToString());	// %sx%d
-			_uiPopup = UIPopupWindow.createNewPopupWindowWithOK(packet.UserCharacterName ?? string.Empty, text, _message.commonMessage.GetMessage(101));
+			_uiPopup = UIPopupWindow.createNewPopupWindowWithOK(packet.UserCharacterName ?? string.Empty, text, _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
 			UIGlobal.uiManager.instantiateAndAdd(_uiPopup);
 			_state = StateId.Wait;
 		}

@@ -90,7 +90,7 @@ namespace Briletro
 			if (channelType != SoloMode.Bond && _userData.activeBondData.IsActiveBond()) {
 				_modePopup.addCommand(_message.channelMenuMessage.GetMessage(26), (int)ChangeModeResult.Bond);
 			}
-			_modePopup.addCommandWithSE(_message.commonMessage.GetMessage(105), UIGlobal.BUTTON_NO_COLOR, (int)ChangeModeResult.None, (int)SoundManager.SEIndex.SYSTEM_CANCEL);
+			_modePopup.addCommandWithSE(_message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_CANCEL), UIGlobal.BUTTON_NO_COLOR, (int)ChangeModeResult.None, (int)SoundManager.SEIndex.SYSTEM_CANCEL);
 			_modePopup.setBackKeyLastButton();
 			UIGlobal.uiManager.instantiateAndAdd(_modePopup);
 			_uiSystemMenu.SetEnableControl(false);

@@ -107,7 +107,7 @@ public class TitleContact
 					{
 						_connectingIcon.Hide();
 
-						_uiWebView.setTitle(_commonMessage.GetMessage(1005));
+						_uiWebView.setTitle(_commonMessage.GetMessage(CommonMsgNo.TITLE_MSG_CONTACT_US));
 						_uiWebView.setEnableCloseButton(true);
 						_uiWebView.setEnableAlertBack(true);
 						// The contact page is opened by POST with the shopContact auth data, so

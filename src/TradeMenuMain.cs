@@ -150,7 +150,7 @@ namespace Briletro
 			string text = message.fieldMessage.GetMessage(packet.responseCode == InventoryUpdateResponseCode.NotEnoughMoney ? 902 : 901);
 			_trade.setDestroyImmediately();
 			_trade = null;
-			_uiPopup = UIPopupWindow.createNewPopupWindowWithOK(string.Empty, text, message.commonMessage.GetMessage(101));
+			_uiPopup = UIPopupWindow.createNewPopupWindowWithOK(string.Empty, text, message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
 			UIGlobal.uiManager.instantiateAndAdd(_uiPopup);
 			_state = StateId.Alert;
 		}

@@ -203,7 +203,7 @@ namespace Briletro {
 			addOptionalUIAndInstantiate(uiCloseButton);
 			uiCloseButton.setDefaultImage();
 			uiCloseButton.setSize( width, height );
-			uiCloseButton.setText( _message.commonMessage.GetMessage(106) );
+			uiCloseButton.setText( _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_CLOSE) );
 			uiCloseButton.setBackColor( UIGlobal.BUTTON_NO_COLOR );
 			uiCloseButton.setPushedSEId(1001);
 			uiCloseButton.setSuspendImmediately();
@@ -213,7 +213,7 @@ namespace Briletro {
 			addOptionalUIAndInstantiate(uiCancelButton);
 			uiCancelButton.setDefaultImage();
 			uiCancelButton.setSize( width, height );
-			uiCancelButton.setText( _message.commonMessage.GetMessage(105) );
+			uiCancelButton.setText( _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_CANCEL) );
 			uiCancelButton.setBackColor( UIGlobal.BUTTON_NO_COLOR );
 			uiCancelButton.setSuspendImmediately();
 
@@ -222,7 +222,7 @@ namespace Briletro {
 			addOptionalUIAndInstantiate(uiEnterButton);
 			uiEnterButton.setDefaultImage();
 			uiEnterButton.setSize( width, height );
-			uiEnterButton.setText( _message.commonMessage.GetMessage(104) );
+			uiEnterButton.setText( _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_ENTER) );
 			uiEnterButton.setBackColor( UIGlobal.BUTTON_YES_COLOR );
 			uiEnterButton.setSuspendImmediately();
 
@@ -231,7 +231,7 @@ namespace Briletro {
 			addOptionalUIAndInstantiate(uiOKButton);
 			uiOKButton.setDefaultImage();
 			uiOKButton.setSize( width, height );
-			uiOKButton.setText( _message.commonMessage.GetMessage(101) );
+			uiOKButton.setText( _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK) );
 			uiOKButton.setBackColor( UIGlobal.BUTTON_YES_COLOR );
 			uiOKButton.setSuspendImmediately();
 
@@ -705,7 +705,7 @@ namespace Briletro {
 			// One alert window is built on first use and reused afterwards, with new title and
 			// text each time.
 			if( _alert == null ) {
-				_alert = UIPopupWindow.createNewPopupWindowWithOK( title, msg, _message.commonMessage.GetMessage(101) );
+				_alert = UIPopupWindow.createNewPopupWindowWithOK( title, msg, _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK) );
 				_alert.setEnableAlertBack(true);
 				addOptionalUIAndInstantiate(_alert);
 			} else {

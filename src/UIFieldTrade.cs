@@ -77,9 +77,9 @@ namespace Briletro
 			// 受け取る / 渡す
 			_sideTitle[0].setText(_message.fieldMessage.GetMessage(1632));
 			_sideTitle[1].setText(_message.fieldMessage.GetMessage(914));
-			_buttons[0].setText(_message.commonMessage.GetMessage(104));
+			_buttons[0].setText(_message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_ENTER));
 			_buttons[0].setBackColor(UIGlobal.BUTTON_YES_COLOR);
-			_buttons[1].setText(_message.commonMessage.GetMessage(105));
+			_buttons[1].setText(_message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_CANCEL));
 			_buttons[1].setBackColor(UIGlobal.BUTTON_NO_COLOR);
 
 			apply();

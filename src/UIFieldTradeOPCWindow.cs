@@ -140,9 +140,9 @@ namespace Briletro
 
 			uiTextTitle[0].setText(message.fieldMessage.GetMessage(914));
 
-			menuButton[0].setText(message.commonMessage.GetMessage(104));
+			menuButton[0].setText(message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_ENTER));
 			menuButton[0].setBackColor(UIGlobal.BUTTON_YES_COLOR);
-			menuButton[1].setText(message.commonMessage.GetMessage(105));
+			menuButton[1].setText(message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_CANCEL));
 			menuButton[1].setBackColor(UIGlobal.BUTTON_NO_COLOR);
 
 			// Positions are computed here only after every element exists, since locateObjects

@@ -131,7 +131,7 @@ namespace Briletro
         /// </summary>
         private void ShowRegistSccess()
         {
-            uiPopupMsg = UIPopupWindow.createNewPopupWindowWithOK(message.fieldMessage.GetMessage(1901), message.fieldMessage.GetMessage(1903), message.commonMessage.GetMessage(101));
+            uiPopupMsg = UIPopupWindow.createNewPopupWindowWithOK(message.fieldMessage.GetMessage(1901), message.fieldMessage.GetMessage(1903), message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
             addOptionalUIAndInstantiate(uiPopupMsg);
 
             SetState(State.PopupDisp);
@@ -189,7 +189,7 @@ namespace Briletro
             fieldContext.connectingIcon.Hide();
             // Assumes a popup already exists, as it does after SendFriendRegist in normal mode.
             uiPopupMsg.setDestroyImmediately();
-            uiPopupMsg = UIPopupWindow.createNewPopupWindowWithOK(message.fieldMessage.GetMessage(1901), GetErrorStr(packet.Response), message.commonMessage.GetMessage(101));
+            uiPopupMsg = UIPopupWindow.createNewPopupWindowWithOK(message.fieldMessage.GetMessage(1901), GetErrorStr(packet.Response), message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
             addOptionalUIAndInstantiate(uiPopupMsg);
 
             SetState(State.PopupDisp);

@@ -260,7 +260,7 @@ namespace Briletro
 				if(uiNumberButtons != null){
 					uiNumberButtons.setCurrentNumber(currentNumber);
 				}
-				createPopupOK(string.Empty, commonMessage.GetMessage(31));
+				createPopupOK(string.Empty, commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_INPUT_NUMBER_OVER));
 			}
 		}
 
@@ -303,7 +303,7 @@ namespace Briletro
 			// windows.
 			if( alert == null)
 			{
-				alert = UIPopupWindow.createNewPopupWindowWithOK(title, msg, commonMessage.GetMessage(101));
+				alert = UIPopupWindow.createNewPopupWindowWithOK(title, msg, commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
 
 				this.addOptionalUIAndInstantiate(alert);
 			}else{

@@ -80,9 +80,9 @@ namespace Briletro
 				"9",
 				"0",
 				
-				commonMessage.GetMessage(32),
-				commonMessage.GetMessage(33),
-				commonMessage.GetMessage(34),	//MAX
+				commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_INPUT_NUMBER_DELETE),
+				commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_INPUT_NUMBER_DECISION),
+				commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_INPUT_NUMBER_MAX),	//MAX
 				string.Empty,	//Auto
 				string.Empty,
 				string.Empty,	
@@ -281,7 +281,7 @@ namespace Briletro
 		{
 			if(b == true){
 				uiButton[(int)BUTTON_INDEX.BUTTON_AUTO].setEnableControl(true);
-				uiButton[(int)BUTTON_INDEX.BUTTON_AUTO].setText(commonMessage.GetMessage(35));
+				uiButton[(int)BUTTON_INDEX.BUTTON_AUTO].setText(commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_INPUT_NUMBER_AUTO));
 
 			}else{
 				uiButton[(int)BUTTON_INDEX.BUTTON_AUTO].setEnableControl(false);

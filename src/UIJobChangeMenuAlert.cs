@@ -19,7 +19,7 @@ namespace Briletro
 		{
 			if (_alertYesNo == null)
 			{
-				_alertYesNo = UIPopupWindow.createNewPopupWindowWithNoYes(string.Empty, text, _commonMessage.GetMessage(103)/* No */, _commonMessage.GetMessage(102)/* Yes */);
+				_alertYesNo = UIPopupWindow.createNewPopupWindowWithNoYes(string.Empty, text, _commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_NO)/* No */, _commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_YES)/* Yes */);
 				UIGlobal.uiManager.instantiateAndAdd(_alertYesNo);
 			}
 			else
@@ -33,7 +33,7 @@ namespace Briletro
 		{
 			if (_alertOK == null)
 			{
-				_alertOK = UIPopupWindow.createNewPopupWindowWithOK(string.Empty, text, _commonMessage.GetMessage(101)/* OK */);
+				_alertOK = UIPopupWindow.createNewPopupWindowWithOK(string.Empty, text, _commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK)/* OK */);
 				UIGlobal.uiManager.instantiateAndAdd(_alertOK);
 			}
 			else

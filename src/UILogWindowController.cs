@@ -405,7 +405,7 @@ namespace Briletro
 			// NGチェック
 			if( !NgWord.CheckNgWord(msg) )
 			{
-				this.AddSystemLogMessage( message.commonMessage.GetMessage(151) );	// 使用できない文字が含まれています。
+				this.AddSystemLogMessage( message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_NG_WORD) );	// 使用できない文字が含まれています。
 				this.AddSystemLogMessage( NgWord.DeleteNGWord(msg) );
 				return null;
 			}

@@ -17,7 +17,7 @@ namespace Briletro
 		public void AlertOK(string message)
 		{
 			Release();
-			_popup = UIPopupWindow.createNewPopupWindowWithOK(string.Empty, message, _commonMessage.GetMessage(101));
+			_popup = UIPopupWindow.createNewPopupWindowWithOK(string.Empty, message, _commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
 			UIGlobal.uiManager.instantiateAndAdd(_popup);
 		}
 

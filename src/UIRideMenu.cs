@@ -50,7 +50,7 @@ namespace Briletro
 		{
 			if (uiPopupOk == null)
 			{
-				uiPopupOk = UIPopupWindow.createNewPopupWindowWithOK(UICanvasManager.getInstance().getCanvas(UICanvas.Name._019_MessageAndPopup), title, message, _context.messageResource.commonMessage.GetMessage(101));
+				uiPopupOk = UIPopupWindow.createNewPopupWindowWithOK(UICanvasManager.getInstance().getCanvas(UICanvas.Name._019_MessageAndPopup), title, message, _context.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
 				uiPopupOk.setEnableAlertBack(true);
 				UIGlobal.uiManager.instantiateAndAdd(uiPopupOk);
 			}
@@ -67,7 +67,7 @@ namespace Briletro
 		{
 			if (uiPopupNoYes == null)
 			{
-				uiPopupNoYes = UIPopupWindow.createNewPopupWindowWithNoYes(UICanvasManager.getInstance().getCanvas(UICanvas.Name._019_MessageAndPopup), title, message, _context.messageResource.commonMessage.GetMessage(105), _context.messageResource.commonMessage.GetMessage(104));
+				uiPopupNoYes = UIPopupWindow.createNewPopupWindowWithNoYes(UICanvasManager.getInstance().getCanvas(UICanvas.Name._019_MessageAndPopup), title, message, _context.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_CANCEL), _context.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_ENTER));
 				uiPopupNoYes.setEnableAlertBack(true);
 				UIGlobal.uiManager.instantiateAndAdd(uiPopupNoYes);
 			}

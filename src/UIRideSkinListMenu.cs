@@ -159,7 +159,7 @@ namespace Briletro
 			this.uiWindow.SetButton(
 					(int)UIRideSkinListMenu.WindowButtonIndex.Close,
 					LegacyUIMenuWindow.ButtonType.Cancel,
-					this.context.messageResource.commonMessage.GetMessage(106)
+					this.context.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_CLOSE)
 			);
 			this.uiWindow.SetButtonSize((int)UIRideSkinListMenu.WindowButtonIndex.Close,152f);
 			// The single window button index must stay below WindowButtonIndex.Max, because Update

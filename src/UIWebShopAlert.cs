@@ -49,7 +49,7 @@ public class UIWebShopAlert : UIBase
 		if (_alertYesNo == null)
 		{
 			_alertYesNo = UIPopupWindow.createNewPopupWindowWithNoYes(
-				string.Empty, text, _commonMessage.GetMessage(103),/* No */ _commonMessage.GetMessage(102)/* Yes */ );
+				string.Empty, text, _commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_NO),/* No */ _commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_YES)/* Yes */ );
 			addOptionalUIAndInstantiate(_alertYesNo);
 		}
 		else
@@ -66,7 +66,7 @@ public class UIWebShopAlert : UIBase
 		if (_alertOK == null)
 		{
 			_alertOK = UIPopupWindow.createNewPopupWindowWithOK(
-				string.Empty, text, _commonMessage.GetMessage(101)/* OK */ );
+				string.Empty, text, _commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK)/* OK */ );
 			addOptionalUIAndInstantiate(_alertOK);
 		}
 		else

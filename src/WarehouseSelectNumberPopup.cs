@@ -37,7 +37,7 @@ namespace Briletro
             // The popup window is created once and then reused by resuming it on later calls.
             if (this.popupWindow == null)
             {
-                this.popupWindow = UIPopupWindow.createNewPopupWindowForInputNumber(UICanvasManager.getInstance().getCanvas(UICanvas.Name._019_MessageAndPopup), _message.fieldMessage.GetMessage(1629), _message.fieldMessage.GetMessage(1630), _message.commonMessage.GetMessage(105), _message.commonMessage.GetMessage(104));
+                this.popupWindow = UIPopupWindow.createNewPopupWindowForInputNumber(UICanvasManager.getInstance().getCanvas(UICanvas.Name._019_MessageAndPopup), _message.fieldMessage.GetMessage(1629), _message.fieldMessage.GetMessage(1630), _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_CANCEL), _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_ENTER));
                 _manager.instantiateAndAdd(this.popupWindow);
             }
             else

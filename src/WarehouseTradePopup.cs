@@ -82,10 +82,10 @@ namespace Briletro {
             tradeItemListUIData[0].textTitle.setText(message.fieldMessage.GetMessage(914));  //差出
             tradeItemListUIData[1].textTitle.setText(message.fieldMessage.GetMessage(915));  //入手
 
-            inputButton[(int)InputButtonType.Decide].setText(message.commonMessage.GetMessage(104));  //決定
+            inputButton[(int)InputButtonType.Decide].setText(message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_ENTER));  //決定
             inputButton[(int)InputButtonType.Decide].setBackColor(UIGlobal.BUTTON_YES_COLOR);
             inputButton[(int)InputButtonType.Decide].setPushedSEId(1004);  //決定SE
-            inputButton[(int)InputButtonType.Cancel].setText(message.commonMessage.GetMessage(105));  //取消
+            inputButton[(int)InputButtonType.Cancel].setText(message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_CANCEL));  //取消
             inputButton[(int)InputButtonType.Cancel].setBackColor(UIGlobal.BUTTON_NO_COLOR);
             inputButton[(int)InputButtonType.Cancel].setPushedSEId(1001);  //キャンセルSE
             // Cancel follows the popup's own suspend and resume unless SetEnableCancelButton turns

@@ -79,7 +79,7 @@ namespace Briletro
 				MapData goal = _masterDatas.masterMapData.GetById(_goalMapId);
 				_popup.addCommand(TextUtil.GetPlaceName(goal, _message.placeNameMessage), UIGlobal.BUTTON_YES_COLOR, TagNavigation);
 			}
-			_popup.addCommandWithSE(_message.commonMessage.GetMessage(106), UIGlobal.BUTTON_NO_COLOR, TagClose, (int)SoundManager.SEIndex.SYSTEM_CANCEL);
+			_popup.addCommandWithSE(_message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_CLOSE), UIGlobal.BUTTON_NO_COLOR, TagClose, (int)SoundManager.SEIndex.SYSTEM_CANCEL);
 			_popup.setBackKeyLastButton();
 			UIGlobal.uiManager.instantiateAndAdd(_popup);
 		}
@@ -108,7 +108,7 @@ namespace Briletro
 				WarpData warp = _warpList[tag];
 				// 所持金が運賃に足りなければワープしない
 				if (!_userData.inventory.gold.Check(warp.fare)) {
-					_alert = UIPopupWindow.createNewPopupWindowWithOK(string.Empty, TextUtil.Replace(_message.fieldMessage.GetMessage(4801), warp.fare.ToString()), _message.commonMessage.GetMessage(101));
+					_alert = UIPopupWindow.createNewPopupWindowWithOK(string.Empty, TextUtil.Replace(_message.fieldMessage.GetMessage(4801), warp.fare.ToString()), _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
 					UIGlobal.uiManager.instantiateAndAdd(_alert);
 					return;
 				}
