@@ -445,11 +445,11 @@ namespace Briletro
 
             // Button tags are MenuType values cast to int; OnPointerUpMenuButton casts them back,
             // so the enum order must stay in step with these tags.
-            data.PushButtonData((int)MenuType.MainQuest, SideMenuIcon.General, fieldMessage.albumMenuMessage.GetMessage(101));
-            data.PushButtonData((int)MenuType.SubQuest, SideMenuIcon.General, fieldMessage.albumMenuMessage.GetMessage(102));
-            data.PushButtonData((int)MenuType.JobQuest, SideMenuIcon.General, fieldMessage.albumMenuMessage.GetMessage(106));
-            data.PushButtonData((int)MenuType.Event, SideMenuIcon.General, fieldMessage.albumMenuMessage.GetMessage(103));
-            data.PushButtonData((int)MenuType.Map, SideMenuIcon.General, fieldMessage.albumMenuMessage.GetMessage(105));
+            data.PushButtonData((int)MenuType.MainQuest, SideMenuIcon.General, fieldMessage.albumMenuMessage.GetMessage(AlbumMenuMsgNo.ALBUM_MENU_MSG_MENU_MAIN_QUEST));
+            data.PushButtonData((int)MenuType.SubQuest, SideMenuIcon.General, fieldMessage.albumMenuMessage.GetMessage(AlbumMenuMsgNo.ALBUM_MENU_MSG_MENU_SUB_QUEST));
+            data.PushButtonData((int)MenuType.JobQuest, SideMenuIcon.General, fieldMessage.albumMenuMessage.GetMessage(AlbumMenuMsgNo.ALBUM_MENU_MSG_MENU_JOB_QUEST));
+            data.PushButtonData((int)MenuType.Event, SideMenuIcon.General, fieldMessage.albumMenuMessage.GetMessage(AlbumMenuMsgNo.ALBUM_MENU_MSG_MENU_EVENT));
+            data.PushButtonData((int)MenuType.Map, SideMenuIcon.General, fieldMessage.albumMenuMessage.GetMessage(AlbumMenuMsgNo.ALBUM_MENU_MSG_MENU_MAP));
 
             ImproveUISidePanel panel = uiField.uiImproveSidePanel.PushPanel(data);
             panel.SelectButton((int)MenuType.MainQuest);

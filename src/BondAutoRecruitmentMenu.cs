@@ -129,12 +129,12 @@ namespace Briletro {
 				// パラメータチェック.
 				if ( packet.BondList.Length >= packet.MaxBondAffiliation ) {
 					// 打診できる絆がない場合はダイアログを表示.
-					ShowAlert( _message.bondMenuMessage.GetMessage( 5001 ) , _message.bondMenuMessage.GetMessage( 5002 ) );
+					ShowAlert( _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_AUTO_RECRUITMENT_MENU_MSG_UPPER_LIMIT_OF_BONDS_ALERT_TITLE ) , _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_AUTO_RECRUITMENT_MENU_MSG_UPPER_LIMIT_OF_BONDS_ALERT_CONTENT ) );
 					SetState( StateId.AlertToRelease );
 				} else {
 					// 絆が有る場合は確認ダイアログを表示する.
 					if( _autoBondInviteConfirmEnabled ) {
-						ShowConfirm( _message.bondMenuMessage.GetMessage( 5005 ) , _message.bondMenuMessage.GetMessage( 5006 ) );
+						ShowConfirm( _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_AUTO_RECRUITMENT_MENU_MSG_SEARCH_CONFIRM_TITLE ) , _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_AUTO_RECRUITMENT_MENU_MSG_SEARCH_CONFIRM_CONTENT ) );
 						SetState( StateId.AutoBondInviteConfirm );
 					} else {
 						// 確認せず絆打診自動受付を要求する.
@@ -148,7 +148,7 @@ namespace Briletro {
 				break;
 			default:
 				// 絆取得に失敗した場合はダイアログを表示する.
-				ShowAlert( _message.bondMenuMessage.GetMessage( 5003 ) , _message.bondMenuMessage.GetMessage( 5004 ) );
+				ShowAlert( _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_AUTO_RECRUITMENT_MENU_MSG_ERROR_NOT_AVAILABLE_ALERT_TITLE ) , _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_AUTO_RECRUITMENT_MENU_MSG_ERROR_NOT_AVAILABLE_ALERT_CONTENT ) );
 				SetState( StateId.AlertToRelease );
 				break;
 			}
@@ -167,7 +167,7 @@ namespace Briletro {
 					string bondName = _bondRecruitment.BondName;
 					string msg = _bondRecruitment.Message;
 					if( string.IsNullOrEmpty( msg ) ) {
-						msg = _message.bondMenuMessage.GetMessage( 5009 );
+						msg = _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_AUTO_RECRUITMENT_MENU_MSG_JOIN_COMMENT_NONE );
 					} else {
 						// 1行が56バイトを超える場合は改行を挿入する.
 						System.Text.StringBuilder sb = new System.Text.StringBuilder( msg.Length );
@@ -201,27 +201,27 @@ namespace Briletro {
 					}
 					// Message 5008 is filled with the group name and the (possibly wrapped)
 					// invitation text.
-					ShowConfirm( _message.bondMenuMessage.GetMessage( 5007 ) , TextUtil.Replace( _message.bondMenuMessage.GetMessage( 5008 ) , bondName , msg ) );
+					ShowConfirm( _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_AUTO_RECRUITMENT_MENU_MSG_JOIN_CONFIRM_TITLE ) , TextUtil.Replace( _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_AUTO_RECRUITMENT_MENU_MSG_JOIN_CONFIRM_CONTENT ) , bondName , msg ) );
 					SetState( StateId.BondJoinConfirm );
 				} else {
 					// 絆登録できない場合はダイアログを表示する.
-					ShowAlert( _message.bondMenuMessage.GetMessage( 5007 ) , _message.bondMenuMessage.GetMessage( 5010 ) );
+					ShowAlert( _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_AUTO_RECRUITMENT_MENU_MSG_JOIN_CONFIRM_TITLE ) , _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_AUTO_RECRUITMENT_MENU_MSG_NOT_RECRUITED_ALERT_CONTENT ) );
 					SetState( StateId.AlertToRelease );
 				}
 				break;
 			case BondApplicationResult.UpperLimitOfBonds:
 				// すでに絆打診の上限に達している場合はダイアログを表示する.
-				ShowAlert( _message.bondMenuMessage.GetMessage( 5001 ) , _message.bondMenuMessage.GetMessage( 5002 ) );
+				ShowAlert( _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_AUTO_RECRUITMENT_MENU_MSG_UPPER_LIMIT_OF_BONDS_ALERT_TITLE ) , _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_AUTO_RECRUITMENT_MENU_MSG_UPPER_LIMIT_OF_BONDS_ALERT_CONTENT ) );
 				SetState( StateId.AlertToRelease );
 				break;
 			case BondApplicationResult.NotRecruited:
 				// 打診に失敗した場合はダイアログを表示する.
-				ShowAlert( _message.bondMenuMessage.GetMessage( 5007 ) , _message.bondMenuMessage.GetMessage( 5010 ) );
+				ShowAlert( _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_AUTO_RECRUITMENT_MENU_MSG_JOIN_CONFIRM_TITLE ) , _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_AUTO_RECRUITMENT_MENU_MSG_NOT_RECRUITED_ALERT_CONTENT ) );
 				SetState( StateId.AlertToRelease );
 				break;
 			default:
 				// 打診に失敗した場合はダイアログを表示する.
-				ShowAlert( _message.bondMenuMessage.GetMessage( 5007 ) , _message.bondMenuMessage.GetMessage( 5010 ) );
+				ShowAlert( _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_AUTO_RECRUITMENT_MENU_MSG_JOIN_CONFIRM_TITLE ) , _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_AUTO_RECRUITMENT_MENU_MSG_NOT_RECRUITED_ALERT_CONTENT ) );
 				SetState( StateId.AlertToRelease );
 				break;
 			}
@@ -234,37 +234,37 @@ namespace Briletro {
 			switch( packet.result ) {
 			case BondConfirmEvent.BondConfirmResult.SUCCESS:
 				// 成功ダイアログを表示する.
-				ShowAlert( _message.bondMenuMessage.GetMessage( 5011 ) , _message.bondMenuMessage.GetMessage( 5012 ) );
+				ShowAlert( _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_AUTO_RECRUITMENT_MENU_MSG_SUCCESS_ALERT_TITLE ) , _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_AUTO_RECRUITMENT_MENU_MSG_SUCCESS_ALERT_CONTENT ) );
 				SetState( StateId.AlertToRelease );
 				break;
 			case BondConfirmEvent.BondConfirmResult.ERROR_TARGET_AFFILIATE:
 				// 相手の絆所属数上限を超えている場合はダイアログを表示する.
-				ShowAlert( _message.bondMenuMessage.GetMessage( 5013 ) , _message.bondMenuMessage.GetMessage( 5014 ) );
+				ShowAlert( _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_AUTO_RECRUITMENT_MENU_MSG_ERROR_TARGET_AFFILIATE_ALERT_TITLE ) , _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_AUTO_RECRUITMENT_MENU_MSG_ERROR_TARGET_AFFILIATE_ALERT_CONTENT ) );
 				SetState( StateId.AlertToRelease );
 				break;
 			case BondConfirmEvent.BondConfirmResult.ERROR_BOND_LIMIT:
 				// 相手の絆数上限を超えている場合はダイアログを表示する.
-				ShowAlert( _message.bondMenuMessage.GetMessage( 5015 ) , _message.bondMenuMessage.GetMessage( 5016 ) );
+				ShowAlert( _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_AUTO_RECRUITMENT_MENU_MSG_ERROR_BOND_LIMIT_ALERT_TITLE ) , _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_AUTO_RECRUITMENT_MENU_MSG_ERROR_BOND_LIMIT_ALERT_CONTENT ) );
 				SetState( StateId.AlertToRelease );
 				break;
 			case BondConfirmEvent.BondConfirmResult.ERROR_MY_LIMIT:
 				// 自分の絆数上限を超えている場合はダイアログを表示する.
-				ShowAlert( _message.bondMenuMessage.GetMessage( 5017 ) , _message.bondMenuMessage.GetMessage( 5018 ) );
+				ShowAlert( _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_AUTO_RECRUITMENT_MENU_MSG_ERROR_MY_LIMIT_ALERT_TITLE ) , _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_AUTO_RECRUITMENT_MENU_MSG_ERROR_MY_LIMIT_ALERT_CONTENT ) );
 				SetState( StateId.AlertToRelease );
 				break;
 			case BondConfirmEvent.BondConfirmResult.CANCEL:
 				// キャンセルダイアログを表示する.
-				ShowAlert( _message.bondMenuMessage.GetMessage( 5019 ) , _message.bondMenuMessage.GetMessage( 5020 ) );
+				ShowAlert( _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_AUTO_RECRUITMENT_MENU_MSG_CANCEL_ALERT_TITLE ) , _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_AUTO_RECRUITMENT_MENU_MSG_CANCEL_ALERT_CONTENT ) );
 				SetState( StateId.AlertToRelease );
 				break;
 			case BondConfirmEvent.BondConfirmResult.SERVER_BUSY:
 				// サーバー混雑中ダイアログを表示する.
-				ShowAlert( _message.bondMenuMessage.GetMessage( 5021 ) , _message.bondMenuMessage.GetMessage( 5022 ) );
+				ShowAlert( _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_AUTO_RECRUITMENT_MENU_MSG_SERVER_BUSY_ALERT_TITLE ) , _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_AUTO_RECRUITMENT_MENU_MSG_SERVER_BUSY_ALERT_CONTENT ) );
 				SetState( StateId.AlertToRelease );
 				break;
 			default:
 				// エラーダイアログを表示する.
-				ShowAlert( _message.bondMenuMessage.GetMessage( 5021 ) , _message.bondMenuMessage.GetMessage( 5022 ) );
+				ShowAlert( _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_AUTO_RECRUITMENT_MENU_MSG_SERVER_BUSY_ALERT_TITLE ) , _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_AUTO_RECRUITMENT_MENU_MSG_SERVER_BUSY_ALERT_CONTENT ) );
 				SetState( StateId.AlertToRelease );
 				break;
 			}

@@ -62,13 +62,13 @@ namespace Briletro
 				if (bondData.bondLevel >= bondData.maxBondLevel)
 				{
 					_context._fieldContext.missionManager.CountProgress(MissionAchievementMissionCategory.BondContribution, 1);
-					_context.ShowAlert(_context._message.bondCreateMenuMessage.GetMessage(14), _context._message.bondCreateMenuMessage.GetMessage(15));
+					_context.ShowAlert(_context._message.bondCreateMenuMessage.GetMessage(BondCreateMenuMsgNo.BOND_CREATE_MENU_MSG_ALERT_BOND_LV_LIMIT_TITLE), _context._message.bondCreateMenuMessage.GetMessage(BondCreateMenuMsgNo.BOND_CREATE_MENU_MSG_ALERT_BOND_LV_LIMIT_MSG));
 					SetState(StateId.AlertToRelease);
 				}
 				else
 				{
-					string title = _context._message.bondCreateMenuMessage.GetMessage(17);
-					string msg = TextUtil.Replace(_context._message.bondCreateMenuMessage.GetMessage(18), bondData.name, TextUtil.GetNumberTextWithComma(_context._userData.inventory.gold.money), TextUtil.GetNumberTextWithComma(bondData.totalContribution), TextUtil.GetNumberTextWithComma(bondData.needNextZell));
+					string title = _context._message.bondCreateMenuMessage.GetMessage(BondCreateMenuMsgNo.BOND_CREATE_MENU_MSG_ALERT_CONTRIBUTION_TITLE);
+					string msg = TextUtil.Replace(_context._message.bondCreateMenuMessage.GetMessage(BondCreateMenuMsgNo.BOND_CREATE_MENU_MSG_ALERT_CONTRIBUTION_MSG), bondData.name, TextUtil.GetNumberTextWithComma(_context._userData.inventory.gold.money), TextUtil.GetNumberTextWithComma(bondData.totalContribution), TextUtil.GetNumberTextWithComma(bondData.needNextZell));
 					// The input runs from 0 up to whichever is smaller, the gold held or the zell
 					// still needed for the next level. The player therefore cannot overpay.
 					_context.ShowInputNumber(title, msg, 0, UnityEngine.Mathf.Min(_context._userData.inventory.gold.money, bondData.needNextZell));
@@ -131,23 +131,23 @@ namespace Briletro
 					}
 					_context._uiMoneyWindow.SetStatus(_context._userData.inventory);
 					_context._fieldContext.missionManager.CountProgress(MissionAchievementMissionCategory.BondContribution, 1);
-					string resultMessage = TextUtil.Replace(_context._message.bondCreateMenuMessage.GetMessage(20), _bondData.name, TextUtil.GetNumberTextWithComma(contributedZell), TextUtil.GetNumberTextWithComma(packet.prevBond.TotalContribution), TextUtil.GetNumberTextWithComma(packet.nextBond.TotalContribution));
+					string resultMessage = TextUtil.Replace(_context._message.bondCreateMenuMessage.GetMessage(BondCreateMenuMsgNo.BOND_CREATE_MENU_MSG_ALERT_LVUP_MSG1), _bondData.name, TextUtil.GetNumberTextWithComma(contributedZell), TextUtil.GetNumberTextWithComma(packet.prevBond.TotalContribution), TextUtil.GetNumberTextWithComma(packet.nextBond.TotalContribution));
 					if (packet.prevBond.BondLevel < packet.nextBond.BondLevel)
 					{
-						string levelUpMessage = TextUtil.Replace(_context._message.bondCreateMenuMessage.GetMessage(21), packet.prevBond.BondLevel.ToString(), packet.nextBond.BondLevel.ToString(), packet.prevBond.MemberMax.ToString(), packet.nextBond.MemberMax.ToString());
+						string levelUpMessage = TextUtil.Replace(_context._message.bondCreateMenuMessage.GetMessage(BondCreateMenuMsgNo.BOND_CREATE_MENU_MSG_ALERT_LVUP_MSG2), packet.prevBond.BondLevel.ToString(), packet.nextBond.BondLevel.ToString(), packet.prevBond.MemberMax.ToString(), packet.nextBond.MemberMax.ToString());
 						resultMessage += levelUpMessage;
 					}
-					_context.ShowAlert(_context._message.bondCreateMenuMessage.GetMessage(19), resultMessage);
+					_context.ShowAlert(_context._message.bondCreateMenuMessage.GetMessage(BondCreateMenuMsgNo.BOND_CREATE_MENU_MSG_ALERT_LVUP_TITLE), resultMessage);
 					SetState(StateId.AlertToRelease);
 					break;
 				}
 				case BondContributionEvent.BondLevelUpResult.ERROR_MAX_BOND_LEVEL:
 					_context._fieldContext.missionManager.CountProgress(MissionAchievementMissionCategory.BondContribution, 1);
-					_context.ShowAlert(_context._message.bondCreateMenuMessage.GetMessage(14), _context._message.bondCreateMenuMessage.GetMessage(15));
+					_context.ShowAlert(_context._message.bondCreateMenuMessage.GetMessage(BondCreateMenuMsgNo.BOND_CREATE_MENU_MSG_ALERT_BOND_LV_LIMIT_TITLE), _context._message.bondCreateMenuMessage.GetMessage(BondCreateMenuMsgNo.BOND_CREATE_MENU_MSG_ALERT_BOND_LV_LIMIT_MSG));
 					SetState(StateId.AlertToRelease);
 					break;
 				default:
-					_context.ShowAlert(string.Empty, _context._message.bondCreateMenuMessage.GetMessage(22));
+					_context.ShowAlert(string.Empty, _context._message.bondCreateMenuMessage.GetMessage(BondCreateMenuMsgNo.BOND_CREATE_MENU_MSG_ALERT_LVUP_FAILED));
 					SetState(StateId.AlertToRelease);
 					break;
 				}
@@ -177,7 +177,7 @@ namespace Briletro
 					// the same number input.
 					if (resultNumber == 0)
 					{
-						_context.ShowAlert(_context._message.bondCreateMenuMessage.GetMessage(12), _context._message.bondCreateMenuMessage.GetMessage(13));
+						_context.ShowAlert(_context._message.bondCreateMenuMessage.GetMessage(BondCreateMenuMsgNo.BOND_CREATE_MENU_MSG_ALERT_INPUT_CONTRIBUTION_TITLE), _context._message.bondCreateMenuMessage.GetMessage(BondCreateMenuMsgNo.BOND_CREATE_MENU_MSG_ALERT_INPUT_CONTRIBUTION_MSG));
 						SetState(StateId.AlertToContributionNumberInput);
 						break;
 					}
@@ -295,7 +295,7 @@ namespace Briletro
 				_bondData = bondData;
 				_items = items;
 				_updateBond = false;
-				_context.ShowConfirm(_context._message.bondMenuMessage.GetMessage(6003), _context._message.bondMenuMessage.GetMessage(6004));
+				_context.ShowConfirm(_context._message.bondMenuMessage.GetMessage(BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_ITEM_CONTRIBUTION_CONFIRM_TITLE), _context._message.bondMenuMessage.GetMessage(BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_ITEM_CONTRIBUTION_CONFIRM_CONTENT));
 				SetState(StateId.ItemContributionConfirm);
 			}
 
@@ -364,23 +364,23 @@ namespace Briletro
 						index++;
 					}
 					// The buff section is left empty when no buff started.
-					string buffMessage = ((stringBuilder.Length > 0) ? TextUtil.Replace(_context._message.bondMenuMessage.GetMessage(6007), stringBuilder.ToString()) : string.Empty);
-					string title = _context._message.bondMenuMessage.GetMessage(6005);
-					string msg = TextUtil.Replace(_context._message.bondMenuMessage.GetMessage(6006), _bondData.name, TextUtil.GetNumberTextWithComma(packet.prevBondState.TotalPoint), TextUtil.GetNumberTextWithComma(packet.newBondState.TotalPoint), buffMessage);
+					string buffMessage = ((stringBuilder.Length > 0) ? TextUtil.Replace(_context._message.bondMenuMessage.GetMessage(BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_SUCCESS_GET_BUFF), stringBuilder.ToString()) : string.Empty);
+					string title = _context._message.bondMenuMessage.GetMessage(BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_SUCCESS_ALERT_TITLE);
+					string msg = TextUtil.Replace(_context._message.bondMenuMessage.GetMessage(BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_SUCCESS_ALERT_CONTENT), _bondData.name, TextUtil.GetNumberTextWithComma(packet.prevBondState.TotalPoint), TextUtil.GetNumberTextWithComma(packet.newBondState.TotalPoint), buffMessage);
 					_context.ShowAlert(title, msg);
 					SetState(StateId.AlertToRelease);
 					break;
 				}
 				case BondDonationPointEvent.BondDonationPointResult.ERROR_MAX_BOND_POINT:
-					_context.ShowAlert(_context._message.bondMenuMessage.GetMessage(6008), _context._message.bondMenuMessage.GetMessage(6009));
+					_context.ShowAlert(_context._message.bondMenuMessage.GetMessage(BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_ERROR_MAX_BOND_POINT_TITLE), _context._message.bondMenuMessage.GetMessage(BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_ERROR_MAX_BOND_POINT_CONTENT));
 					SetState(StateId.AlertToRelease);
 					break;
 				case BondDonationPointEvent.BondDonationPointResult.ERROR_NOT_FOUND:
-					_context.ShowAlert(_context._message.bondMenuMessage.GetMessage(6010), _context._message.bondMenuMessage.GetMessage(6011));
+					_context.ShowAlert(_context._message.bondMenuMessage.GetMessage(BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_ERROR_NOT_FOUND_ALERT_TITLE), _context._message.bondMenuMessage.GetMessage(BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_ERROR_NOT_FOUND_ALERT_CONTENT));
 					SetState(StateId.AlertToRelease);
 					break;
 				default:
-					_context.ShowAlert(_context._message.bondMenuMessage.GetMessage(6012), _context._message.bondMenuMessage.GetMessage(6013));
+					_context.ShowAlert(_context._message.bondMenuMessage.GetMessage(BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_SERVER_BUSY_ALERT_TITLE), _context._message.bondMenuMessage.GetMessage(BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_SERVER_BUSY_ALERT_CONTENT));
 					SetState(StateId.AlertToRelease);
 					break;
 				}
@@ -407,7 +407,7 @@ namespace Briletro
 					// The trade window is given a snapshot array of the current selection.
 					tradeDispatch.items = _items.ToArray();
 					_context._trade.setTradeData(TradeType.None, tradeReceive, tradeDispatch);
-					_context._trade.setTitle(_context._message.bondMenuMessage.GetMessage(6003));
+					_context._trade.setTitle(_context._message.bondMenuMessage.GetMessage(BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_ITEM_CONTRIBUTION_CONFIRM_TITLE));
 					SetState(StateId.ItemContributionTrade);
 				}
 				else if (result == 0)
@@ -775,7 +775,7 @@ namespace Briletro
 			}
 			else
 			{
-				ShowAlert(string.Empty, _message.bondCreateMenuMessage.GetMessage(4));
+				ShowAlert(string.Empty, _message.bondCreateMenuMessage.GetMessage(BondCreateMenuMsgNo.BOND_CREATE_MENU_MSG_ERROR_CONNECT));
 				SetState(StateId.AlertToRelease);
 			}
 		}
@@ -841,7 +841,7 @@ namespace Briletro
 			// request.
 			if (!_userData.activeBondData.IsActiveBond())
 			{
-				ShowAlert(_message.bondCreateMenuMessage.GetMessage(8), _message.bondCreateMenuMessage.GetMessage(16));
+				ShowAlert(_message.bondCreateMenuMessage.GetMessage(BondCreateMenuMsgNo.BOND_CREATE_MENU_MSG_ERROR_NO_AFFILIATE), _message.bondCreateMenuMessage.GetMessage(BondCreateMenuMsgNo.BOND_CREATE_MENU_MSG_ERROR_NO_AFFILIATE_MSG));
 				SetState(StateId.AlertToRelease);
 				return;
 			}
@@ -1117,7 +1117,7 @@ namespace Briletro
 				// The player can choose no more than the stack held and no more than the remaining
 				// points allow. For example, stack 10, remaining 90 and value1 20 give a cap of 4.
 				int max = UnityEngine.Mathf.Min(data.itemStack, GetRemainBontPoint() / itemEffectInfo.value1);
-				ShowInputNumber(_message.bondMenuMessage.GetMessage(6001), _message.bondMenuMessage.GetMessage(6002), 1, max);
+				ShowInputNumber(_message.bondMenuMessage.GetMessage(BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_ITEM_CONTRIBUTION_INPUT_TITLE), _message.bondMenuMessage.GetMessage(BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_ITEM_CONTRIBUTION_INPUT_CONTENT), 1, max);
 				SetState(StateId.ItemContributionNumberInput);
 			}
 			else

@@ -153,7 +153,7 @@ namespace Briletro
 			_uiObserver.setEnableControl(true);
 			if( packet.Result == BondCreateEvent.BondCreateResult.SUCCESS )
 			{
-				ShowAlert( string.Empty,TextUtil.Replace(message.bondCreateMenuMessage.GetMessage( 10 ),bondName));
+				ShowAlert( string.Empty,TextUtil.Replace(message.bondCreateMenuMessage.GetMessage( BondCreateMenuMsgNo.BOND_CREATE_MENU_MSG_INFO_CREATE ),bondName));
 				// The flag is raised only when the player is in bond channel mode, since that is
 				// the mode whose field state must restart after a bond change.
 				if( userData.channelType == SoloMode.Bond )
@@ -166,10 +166,10 @@ namespace Briletro
 			{
 				switch( packet.Result )
 				{
-					case BondCreateEvent.BondCreateResult.ERROR_EXISTS:	ShowAlert( string.Empty, message.bondCreateMenuMessage.GetMessage( 5 ) ); break;
-					case BondCreateEvent.BondCreateResult.ERROR_LIMIT:	ShowAlert( string.Empty, message.bondCreateMenuMessage.GetMessage( 6 ) ); break;
-					case BondCreateEvent.BondCreateResult.ERROR_NOT_AVAILABLE:	ShowAlert( string.Empty, message.bondCreateMenuMessage.GetMessage( 7 ) ); break;
-					case BondCreateEvent.BondCreateResult.ERROR_UNKNOWN:		ShowAlert( string.Empty, message.bondCreateMenuMessage.GetMessage( 9 ) ); break;
+					case BondCreateEvent.BondCreateResult.ERROR_EXISTS:	ShowAlert( string.Empty, message.bondCreateMenuMessage.GetMessage( BondCreateMenuMsgNo.BOND_CREATE_MENU_MSG_ERROR_EXIST ) ); break;
+					case BondCreateEvent.BondCreateResult.ERROR_LIMIT:	ShowAlert( string.Empty, message.bondCreateMenuMessage.GetMessage( BondCreateMenuMsgNo.BOND_CREATE_MENU_MSG_ERROR_CREATE_LIMIT ) ); break;
+					case BondCreateEvent.BondCreateResult.ERROR_NOT_AVAILABLE:	ShowAlert( string.Empty, message.bondCreateMenuMessage.GetMessage( BondCreateMenuMsgNo.BOND_CREATE_MENU_MSG_ERROR_NOT_AVAILABLE ) ); break;
+					case BondCreateEvent.BondCreateResult.ERROR_UNKNOWN:		ShowAlert( string.Empty, message.bondCreateMenuMessage.GetMessage( BondCreateMenuMsgNo.BOND_CREATE_MENU_MSG_ERROR_UNKNOWN ) ); break;
 					case BondCreateEvent.BondCreateResult.ERROR_OVER_LENGTH:	ShowAlert( string.Empty, message.fieldMessage.GetMessage( 905 ) ); break;
 				}
 			}
@@ -256,12 +256,12 @@ namespace Briletro
 			bondselect.setColumnMax( 1 );
 			if( bondExtensionEnabled )
 			{
-				bondselect.addCommand( message.bondCreateMenuMessage.GetMessage( 11 ), (int)BondAlertCommand.Extension );
+				bondselect.addCommand( message.bondCreateMenuMessage.GetMessage( BondCreateMenuMsgNo.BOND_CREATE_MENU_MSG_EXTENSION_BUTTON ), (int)BondAlertCommand.Extension );
 			}
-			bondselect.addCommand( message.bondCreateMenuMessage.GetMessage( 1 ), (int)BondAlertCommand.Create);
+			bondselect.addCommand( message.bondCreateMenuMessage.GetMessage( BondCreateMenuMsgNo.BOND_CREATE_MENU_MSG_CREATE ), (int)BondAlertCommand.Create);
 			bondselect.addCommandWithSE( message.commonMessage.GetMessage( CommonMsgNo.COMMON_MSG_CLOSE ), UIGlobal.BUTTON_NO_COLOR, (int)BondAlertCommand.Close, 1001);
 			bondselect.setBackKeyLastButton();
-			bondselect.setText( message.bondCreateMenuMessage.GetMessage( 2 ) );
+			bondselect.setText( message.bondCreateMenuMessage.GetMessage( BondCreateMenuMsgNo.BOND_CREATE_MENU_MSG_ALERT_CREATE ) );
 
 			UIGlobal.uiManager.instantiateAndAdd( bondselect );
 
@@ -408,7 +408,7 @@ namespace Briletro
 							// placeholder text is never sent as a bond name.
 							if( newName == defaultBondName )
 							{
-								ShowAlert( string.Empty,message.bondCreateMenuMessage.GetMessage( 3 ) );
+								ShowAlert( string.Empty,message.bondCreateMenuMessage.GetMessage( BondCreateMenuMsgNo.BOND_CREATE_MENU_MSG_ALERT_NOINPUT ) );
 								SetCreateGuildState( CreateGuildStateId.WaitErrorNamePopupOK );
 							}
 							else if( !NgWord.CheckNgWord(newName) )
@@ -542,8 +542,8 @@ namespace Briletro
 
 		private void TryCreateGuild()
 		{
-			string title =message.bondCreateMenuMessage.GetMessage( 23 );
-			string msg = message.bondCreateMenuMessage.GetMessage( 24 );
+			string title =message.bondCreateMenuMessage.GetMessage( BondCreateMenuMsgNo.BOND_CREATE_MENU_MSG_INPUT_NAME_TITLE );
+			string msg = message.bondCreateMenuMessage.GetMessage( BondCreateMenuMsgNo.BOND_CREATE_MENU_MSG_INPUT_NAME_CONTENT );
 
 		
 			if( nameWindow == null )
@@ -556,7 +556,7 @@ namespace Briletro
 			nameWindow.setTitle( title );
 			nameWindow.setText( msg );
 
-			defaultBondName = message.bondCreateMenuMessage.GetMessage( 25 );
+			defaultBondName = message.bondCreateMenuMessage.GetMessage( BondCreateMenuMsgNo.BOND_CREATE_MENU_MSG_INPUT_NAME_PLACEHOLDER );
 			nameWindow.getUIInputText().setText( defaultBondName );
 
 			nameWindow.resume();
@@ -643,33 +643,33 @@ namespace Briletro
 			{
 				case BondConfirmEvent.BondConfirmResult.SUCCESS:		
 				{
-					ShowAlert( string.Empty, TextUtil.Replace(_message.bondInviteMenuMessage.GetMessage( 12 ), _bondName) );
+					ShowAlert( string.Empty, TextUtil.Replace(_message.bondInviteMenuMessage.GetMessage( BondInviteMenuMsgNo.BOND_INVITE_MENU_MSG_INFO_JOIN ), _bondName) );
 				}
 				SetState( StateId.WaitingClosePopupThenFinish );
 				break;
 			case BondConfirmEvent.BondConfirmResult.ERROR_MY_LIMIT:
-				ShowAlert( string.Empty, _message.bondInviteMenuMessage.GetMessage( 7 ) );
+				ShowAlert( string.Empty, _message.bondInviteMenuMessage.GetMessage( BondInviteMenuMsgNo.BOND_INVITE_MENU_MSG_ERROR_MYLIMIT ) );
 				SetState( StateId.WaitingClosePopupThenFinish );
 				break;
 			case BondConfirmEvent.BondConfirmResult.CANCEL:
 			{
-				ShowAlert( string.Empty, TextUtil.Replace(_message.bondInviteMenuMessage.GetMessage( 11 ), _bondName));
+				ShowAlert( string.Empty, TextUtil.Replace(_message.bondInviteMenuMessage.GetMessage( BondInviteMenuMsgNo.BOND_INVITE_MENU_MSG_INFO_CANCEL ), _bondName));
 			}
 			SetState( StateId.WaitingClosePopupThenFinish );
 			break;
 			case BondConfirmEvent.BondConfirmResult.ERROR_TARGET_AFFILIATE:
-				ShowAlert( string.Empty, _message.bondInviteMenuMessage.GetMessage( 5 ) );
+				ShowAlert( string.Empty, _message.bondInviteMenuMessage.GetMessage( BondInviteMenuMsgNo.BOND_INVITE_MENU_MSG_ERROR_TARGET_AFFILIATE ) );
 				SetState( StateId.WaitingClosePopupThenFinish );
 				break;
 			case BondConfirmEvent.BondConfirmResult.ERROR_BOND_LIMIT:
-				ShowAlert( string.Empty, _message.bondInviteMenuMessage.GetMessage( 10 ) );
+				ShowAlert( string.Empty, _message.bondInviteMenuMessage.GetMessage( BondInviteMenuMsgNo.BOND_INVITE_MENU_MSG_ERROR_BOND_LIMIT ) );
 				SetState( StateId.WaitingClosePopupThenFinish );
 				break;
 			case BondConfirmEvent.BondConfirmResult.SERVER_BUSY:
 			// SERVER_BUSY and any unlisted result share the same message, so every reply ends in a
 			// dismissible popup.
 			default:
-				ShowAlert( string.Empty, _message.bondInviteMenuMessage.GetMessage( 8 ) );
+				ShowAlert( string.Empty, _message.bondInviteMenuMessage.GetMessage( BondInviteMenuMsgNo.BOND_INVITE_MENU_MSG_ERROR_SERVER_BUSY ) );
 				SetState( StateId.WaitingClosePopupThenFinish );
 				break;
 			}
@@ -697,7 +697,7 @@ namespace Briletro
 
 		private void StateInit()
 		{
-			ShowConfirm( string.Empty, TextUtil.Replace(_message.bondInviteMenuMessage.GetMessage( 1 ), _bondName) );
+			ShowConfirm( string.Empty, TextUtil.Replace(_message.bondInviteMenuMessage.GetMessage( BondInviteMenuMsgNo.BOND_INVITE_MENU_MSG_ALERT_INVITE_ACCEPT ), _bondName) );
 			SetState( StateId.WaitingClosePopupThenConfirm );
 		}
 
@@ -853,31 +853,31 @@ namespace Briletro
 			switch( packet.result )
 			{
 				case BondInviteResponseEvent.BondInviteResponseResult.SUCCESS:
-					CreatePopupOK( string.Empty, TextUtil.Replace(_message.bondInviteMenuMessage.GetMessage( 13 ), _targetName));
+					CreatePopupOK( string.Empty, TextUtil.Replace(_message.bondInviteMenuMessage.GetMessage( BondInviteMenuMsgNo.BOND_INVITE_MENU_MSG_INFO_INVITE ), _targetName));
 					break;
 				case BondInviteResponseEvent.BondInviteResponseResult.ERROR_NOT_FOUND:
-					CreatePopupOK( string.Empty, _message.bondInviteMenuMessage.GetMessage( 3 ) );
+					CreatePopupOK( string.Empty, _message.bondInviteMenuMessage.GetMessage( BondInviteMenuMsgNo.BOND_INVITE_MENU_MSG_ERROR_NOT_FOUND ) );
 					break;
 				case BondInviteResponseEvent.BondInviteResponseResult.ERROR_NOT_AFFILIATION:
-					CreatePopupOK( string.Empty, _message.bondInviteMenuMessage.GetMessage( 4 ) );
+					CreatePopupOK( string.Empty, _message.bondInviteMenuMessage.GetMessage( BondInviteMenuMsgNo.BOND_INVITE_MENU_MSG_ERROR_NOT_AFFILIATION ) );
 					break;
 				case BondInviteResponseEvent.BondInviteResponseResult.ERROR_TARGET_AFFILIATE:
-					CreatePopupOK( string.Empty, _message.bondInviteMenuMessage.GetMessage( 5 ) );
+					CreatePopupOK( string.Empty, _message.bondInviteMenuMessage.GetMessage( BondInviteMenuMsgNo.BOND_INVITE_MENU_MSG_ERROR_TARGET_AFFILIATE ) );
 					break;
 				case BondInviteResponseEvent.BondInviteResponseResult.ERROR_NOT_CONNECT:
-					CreatePopupOK( string.Empty, _message.bondInviteMenuMessage.GetMessage( 6 ) );
+					CreatePopupOK( string.Empty, _message.bondInviteMenuMessage.GetMessage( BondInviteMenuMsgNo.BOND_INVITE_MENU_MSG_ERROR_NOT_CONNECT ) );
 					break;
 				case BondInviteResponseEvent.BondInviteResponseResult.ERROR_NOT_LEADER:
-					CreatePopupOK( string.Empty, _message.bondInviteMenuMessage.GetMessage( 9 ) );
+					CreatePopupOK( string.Empty, _message.bondInviteMenuMessage.GetMessage( BondInviteMenuMsgNo.BOND_INVITE_MENU_MSG_ERROR_NOT_LEADER ) );
 					break;
 				case BondInviteResponseEvent.BondInviteResponseResult.ERROR_BOND_LIMIT:
-					CreatePopupOK( string.Empty, _message.bondInviteMenuMessage.GetMessage( 10 ) );
+					CreatePopupOK( string.Empty, _message.bondInviteMenuMessage.GetMessage( BondInviteMenuMsgNo.BOND_INVITE_MENU_MSG_ERROR_BOND_LIMIT ) );
 					break;
 				case BondInviteResponseEvent.BondInviteResponseResult.ERROE_TARGET_BOND_LIMIT:
-					CreatePopupOK( string.Empty, _message.bondInviteMenuMessage.GetMessage( 14 ) );
+					CreatePopupOK( string.Empty, _message.bondInviteMenuMessage.GetMessage( BondInviteMenuMsgNo.BOND_INVITE_MENU_MSG_ERROE_TARGET_BOND_LIMIT ) );
 					break;
 				default:
-					CreatePopupOK( string.Empty, _message.bondInviteMenuMessage.GetMessage( 2 ) );
+					CreatePopupOK( string.Empty, _message.bondInviteMenuMessage.GetMessage( BondInviteMenuMsgNo.BOND_INVITE_MENU_MSG_ERROR_CONNECT ) );
 					break;
 			}
 

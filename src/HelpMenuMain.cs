@@ -216,7 +216,7 @@ namespace Briletro
 		private void ShowInformation()
 		{
 			CreateWebView();
-			_uiWebView.setTitle(_message.systemMenuMessage.GetMessage(2209));
+			_uiWebView.setTitle(_message.systemMenuMessage.GetMessage(SystemMenuMsgNo.SYSTEM_MENU_MSG_ALERT_INFORMATION_TITLE));
 			_uiWebView.loadURL(_gameConfigData.GetInformationUrl());
 			_uiWebView.resume();
 			_fieldContext.networkErrorCheckDisabled = true;
@@ -225,7 +225,7 @@ namespace Briletro
 		private void ShowHelp()
 		{
 			CreateWebView();
-			_uiWebView.setTitle(_message.systemMenuMessage.GetMessage(2210));
+			_uiWebView.setTitle(_message.systemMenuMessage.GetMessage(SystemMenuMsgNo.SYSTEM_MENU_MSG_ALERT_MANUAL_2_TITLE));
 			_uiWebView.postURL(_gameConfigData.GetInGameHelpUrl(), UrlConnectionFactory.CreatePostData(eWebAPIName.shopGameGuide,_authenticate,_gameConfigData));
 			_uiWebView.resume();
 			_fieldContext.networkErrorCheckDisabled = true;
@@ -234,7 +234,7 @@ namespace Briletro
 		private void ShowTerms()
 		{
 			CreateWebView();
-			_uiWebView.setTitle(_message.systemMenuMessage.GetMessage(2212));
+			_uiWebView.setTitle(_message.systemMenuMessage.GetMessage(SystemMenuMsgNo.SYSTEM_MENU_MSG_ALERT_USER_POLICY_TITLE));
 			_uiWebView.postURL(_gameConfigData.GetInGameTermsUrl(), UrlConnectionFactory.CreatePostData(eWebAPIName.shopOutlineRule,_authenticate,_gameConfigData));
 			_uiWebView.resume();
 			_fieldContext.networkErrorCheckDisabled = true;
@@ -243,7 +243,7 @@ namespace Briletro
 		private void ShowPrivacyPolicy()
 		{
 			CreateWebView();
-			_uiWebView.setTitle(_message.systemMenuMessage.GetMessage(2213));
+			_uiWebView.setTitle(_message.systemMenuMessage.GetMessage(SystemMenuMsgNo.SYSTEM_MENU_MSG_ALERT_PRIVACY_POLICY_TITLE));
 			_uiWebView.postURL(_gameConfigData.GetInGamePrivacyPolicyUrl(), UrlConnectionFactory.CreatePostData(eWebAPIName.shopOutlinePrivacy,_authenticate,_gameConfigData));
 			_uiWebView.resume();
 			_fieldContext.networkErrorCheckDisabled = true;
@@ -252,7 +252,7 @@ namespace Briletro
 		private void ShowContact()
 		{
 			CreateWebView();
-			_uiWebView.setTitle(_message.systemMenuMessage.GetMessage(2214));
+			_uiWebView.setTitle(_message.systemMenuMessage.GetMessage(SystemMenuMsgNo.SYSTEM_MENU_MSG_ALERT_CONTACT_TITLE));
 			_uiWebView.postURL(_gameConfigData.GetInGameContactUrl(), UrlConnectionFactory.CreatePostData(eWebAPIName.shopContact,_authenticate,_gameConfigData));
 			_uiWebView.resume();
 			_fieldContext.networkErrorCheckDisabled = true;
@@ -261,7 +261,7 @@ namespace Briletro
 		private void ShowEnquete()
 		{
 			CreateWebView();
-			_uiWebView.setTitle(_message.systemMenuMessage.GetMessage(2216));
+			_uiWebView.setTitle(_message.systemMenuMessage.GetMessage(SystemMenuMsgNo.SYSTEM_MENU_MSG_ALERT_ENQUETE_TITLE));
 			// Surveys post to the contact URL and are told apart only by the API name in the post
 			// data.
 			_uiWebView.postURL(_gameConfigData.GetInGameContactUrl(), UrlConnectionFactory.CreatePostData(eWebAPIName.shopEnquete,_authenticate,_gameConfigData));
@@ -272,7 +272,7 @@ namespace Briletro
 		private void ShowFAQ()
 		{
 			CreateWebView();
-			_uiWebView.setTitle(_message.systemMenuMessage.GetMessage(2215));
+			_uiWebView.setTitle(_message.systemMenuMessage.GetMessage(SystemMenuMsgNo.SYSTEM_MENU_MSG_ALERT_FAQ_TITLE));
 			_uiWebView.postURL(_gameConfigData.GetInGameQuestionUrl(), UrlConnectionFactory.CreatePostData(eWebAPIName.shopFAQ,_authenticate,_gameConfigData));
 			_uiWebView.resume();
 			_fieldContext.networkErrorCheckDisabled = true;

@@ -39,17 +39,17 @@ namespace Briletro
 			data.SetOverListener(this);
 			data.SetIsShowStatus(true);
 			data.PushButtonData((int)SideMenuIndex.Navi, SideMenuIcon.General, _message.fieldMessage.GetMessage(10202));
-			data.PushButtonData((int)SideMenuIndex.ItemSynthesis, SideMenuIcon.General, _message.systemMenuMessage.GetMessage(204));
-			data.PushButtonData((int)SideMenuIndex.PartnerPresent, SideMenuIcon.General, _message.systemMenuMessage.GetMessage(202));
-			data.PushButtonData((int)SideMenuIndex.PartnerBuildup, SideMenuIcon.General, _message.systemMenuMessage.GetMessage(220));
+			data.PushButtonData((int)SideMenuIndex.ItemSynthesis, SideMenuIcon.General, _message.systemMenuMessage.GetMessage(SystemMenuMsgNo.SYSTEM_MENU_MSG_SIDE_MENU_ITEM_SYNTHESIS));
+			data.PushButtonData((int)SideMenuIndex.PartnerPresent, SideMenuIcon.General, _message.systemMenuMessage.GetMessage(SystemMenuMsgNo.SYSTEM_MENU_MSG_SIDE_MENU_PRESENT));
+			data.PushButtonData((int)SideMenuIndex.PartnerBuildup, SideMenuIcon.General, _message.systemMenuMessage.GetMessage(SystemMenuMsgNo.SYSTEM_MENU_MSG_SIDE_MENU_PARTNER_BUILD_UP_2));
 			// The Blacksmith button appears only after quest 65 is cleared; the other buttons
 			// always appear.
 			QuestData quest = _field.masterDatas.masterQuestData.GetById(65);
 			if (_field.saveData.IsQuestComplete(quest.clearBitNum))
 			{
-				data.PushButtonData((int)SideMenuIndex.Blacksmith, SideMenuIcon.General, _message.systemMenuMessage.GetMessage(221));
+				data.PushButtonData((int)SideMenuIndex.Blacksmith, SideMenuIcon.General, _message.systemMenuMessage.GetMessage(SystemMenuMsgNo.SYSTEM_MENU_MSG_SIDE_MENU_BLACKSMITH_TITLE));
 			}
-			data.PushButtonData((int)SideMenuIndex.Other, SideMenuIcon.General, _message.systemMenuMessage.GetMessage(222));
+			data.PushButtonData((int)SideMenuIndex.Other, SideMenuIcon.General, _message.systemMenuMessage.GetMessage(SystemMenuMsgNo.SYSTEM_MENU_MSG_SIDE_MENU_SUB_MENU_OTHER));
 			ImproveUISidePanel panel = sidePanel.PushPanel(data);
 
 			// Only the first matching tutorial attaches a guide. Every branch except the quest

@@ -50,15 +50,15 @@ namespace Briletro
 			panelData.PushButtonData((int)SideMenuType.PresentBox, SideMenuIcon.General, _message.fieldMessage.GetMessage(10203));
 			if (_field.gameConfigData.IsNetworkVersionLater(GameConfigData._VERSION_25))
 			{
-				panelData.PushButtonData((int)SideMenuType.RaidReward, SideMenuIcon.General, _message.systemMenuMessage.GetMessage(219));
+				panelData.PushButtonData((int)SideMenuType.RaidReward, SideMenuIcon.General, _message.systemMenuMessage.GetMessage(SystemMenuMsgNo.SYSTEM_MENU_MSG_SIDE_MENU_RAID_REWARD_TITLE));
 			}
 			if (_field.gameConfigData.IsNetworkVersionLater(GameConfigData._VERSION_17))
 			{
-				panelData.PushButtonData((int)SideMenuType.Dictionaly, SideMenuIcon.General, _message.fishingDictionaryMessage.GetMessage(1));
+				panelData.PushButtonData((int)SideMenuType.Dictionaly, SideMenuIcon.General, _message.fishingDictionaryMessage.GetMessage(FishingDictionaryMsgNo.FISH_DICT_ROOT_TITLE));
 			}
 			if (_field.fieldContext.housingManager.IsActive() == false)
 			{
-				panelData.PushButtonData((int)SideMenuType.Album, SideMenuIcon.General, _message.systemMenuMessage.GetMessage(217));
+				panelData.PushButtonData((int)SideMenuType.Album, SideMenuIcon.General, _message.systemMenuMessage.GetMessage(SystemMenuMsgNo.SYSTEM_MENU_MSG_SIDE_MENU_ALBUM));
 			}
 
 			// Unlike the other checks this compares against a literal version number rather than a

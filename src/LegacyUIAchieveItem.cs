@@ -314,7 +314,7 @@ namespace Briletro
         _button.SetUVPixel(584, 400, 56, 48);
         _button.SetNinePatchBorder(24, 0, 24, 0);
         _buttonText.SetOutlineColor(new Color32(180,68,1,255));
-        _buttonText.text = _message.questMenuMessage.GetMessage(2201);
+        _buttonText.text = _message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_ACHIEVE_LIST_BUTTON_GET);
         _button.SetActive(true);
         _buttonText.gameObject.SetActive(true);
         break;
@@ -322,7 +322,7 @@ namespace Briletro
         _button.SetUVPixel(584, 400, 56, 48);
         _button.SetNinePatchBorder(24, 0, 24, 0);
         _buttonText.SetOutlineColor(new Color32(180,68,1,255));
-        _buttonText.text = _message.questMenuMessage.GetMessage(2202);
+        _buttonText.text = _message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_ACHIEVE_LIST_BUTTON_REVIEW);
         _button.SetActive(true);
         _buttonText.gameObject.SetActive(true);
         break;
@@ -381,17 +381,17 @@ namespace Briletro
       var s = new StringBuilder();
       if (_data.rewardData.zell != 0)
       {
-        s.Append(TextUtil.Replace(_message.questMenuMessage.GetMessage(2301),
+        s.Append(TextUtil.Replace(_message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_ACHIEVE_LIST_REWARD_ZELL),
           /*ゼル*/_data.rewardData.zell.ToString()));
       }
       if (_data.rewardData.gem != 0)
       {
-        s.Append(TextUtil.Replace(_message.questMenuMessage.GetMessage(2302),
+        s.Append(TextUtil.Replace(_message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_ACHIEVE_LIST_REWARD_GEM),
           /*ジェム*/_data.rewardData.gem.ToString()));
       }
       if (_data.rewardData.kariGold != 0)
       {
-        s.Append(TextUtil.Replace(_message.questMenuMessage.GetMessage(2304),
+        s.Append(TextUtil.Replace(_message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_ACHIEVE_LIST_REWARD_KARI_GOLD),
           /*仮ゴールド*/_data.rewardData.kariGold.ToString()));
       }
 
@@ -403,7 +403,7 @@ namespace Briletro
           // Id 0 marks an unused reward slot.
           if (itemInfo.id == 0) continue;
           ItemData itemData = masterDatas.masterItemData.GetById(_data.rewardData.itemDataAry[i].id);
-          s.Append(TextUtil.Replace(_message.questMenuMessage.GetMessage(2303),
+          s.Append(TextUtil.Replace(_message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_ACHIEVE_LIST_REWARD_ITEM),
             /*アイテム名*/itemData.name, /*数*/_data.rewardData.itemDataAry[i].count.ToString()));
 
         }
@@ -419,7 +419,7 @@ namespace Briletro
     {
       if (limitDay > 0)
       {
-        _limitTimeText.text = TextUtil.Replace(_message.questMenuMessage.GetMessage(1202),
+        _limitTimeText.text = TextUtil.Replace(_message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_QUEST_LIST_LIMIT_TIME_DAY),
           /*日数*/limitDay.ToString(),
           /*時刻*/limitHour.ToString(),
           /*分数*/limitMinute.ToString());
@@ -427,7 +427,7 @@ namespace Briletro
       }
       else if (limitHour > 0 || limitMinute > 0)
       {
-        _limitTimeText.text = TextUtil.Replace(_message.questMenuMessage.GetMessage(1201),
+        _limitTimeText.text = TextUtil.Replace(_message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_QUEST_LIST_LIMIT_TIME),
           /*時刻*/limitHour.ToString(),
           /*分数*/limitMinute.ToString());
         _limitTimeBaseImage.SetActive(true);

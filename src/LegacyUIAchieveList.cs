@@ -140,13 +140,13 @@ namespace Briletro
 		private void CreateButtons()
 		{
 			this._window.CreateButtons(3);
-			this._window.SetButton(0, LegacyUIMenuWindow.ButtonType.Normal, this._message.questMenuMessage.GetMessage(2103));
+			this._window.SetButton(0, LegacyUIMenuWindow.ButtonType.Normal, this._message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_ACHIEVE_LIST_BUTTON_ACTIVE));
 			this._window.SetButtonSize(0, 120f);
 			this._window.SetButtonPosition(0, -168f);
-			this._window.SetButton(1, LegacyUIMenuWindow.ButtonType.Normal, this._message.questMenuMessage.GetMessage(2104));
+			this._window.SetButton(1, LegacyUIMenuWindow.ButtonType.Normal, this._message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_ACHIEVE_LIST_BUTTON_COMPLETE));
 			this._window.SetButtonSize(1, 120f);
 			this._window.SetButtonPosition(1, -42f);
-			this._window.SetButton(2, LegacyUIMenuWindow.ButtonType.Normal, this._message.questMenuMessage.GetMessage(2105));
+			this._window.SetButton(2, LegacyUIMenuWindow.ButtonType.Normal, this._message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_ACHIEVE_LIST_BUTTON_RECEIVE_ALL));
 			this._window.SetButtonSize(2, 152f);
 			this._window.SetButtonPosition(2, 136f);
 		}
@@ -251,11 +251,11 @@ namespace Briletro
 			this._scrollArea.InitList();
 			if (this._listType == LegacyUIAchieveList.ListType.Active)
 			{
-				this._scrollArea.ShowEmptyText(this._message.questMenuMessage.GetMessage(2101), this._uiCreator);
+				this._scrollArea.ShowEmptyText(this._message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_ACHIEVE_LIST_EMPTY_ACTIVE), this._uiCreator);
 			}
 			else if (this._listType == LegacyUIAchieveList.ListType.Complete)
 			{
-				this._scrollArea.ShowEmptyText(this._message.questMenuMessage.GetMessage(2102), this._uiCreator);
+				this._scrollArea.ShowEmptyText(this._message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_ACHIEVE_LIST_EMPTY_COMPLETE), this._uiCreator);
 			}
 			// Claim-all is offered only when the first active entry can be claimed. This works
 			// because the sort is expected to put claimable entries first; the button state
@@ -263,13 +263,13 @@ namespace Briletro
 			if (this._activeAchieveList.Count == 0 || !this._activeAchieveList[0].isDispRecieveButton)
 			{
 				this._window.SetButtonType(2, LegacyUIMenuWindow.ButtonType.Invalid);
-				this._window.GetButton(2).SetText(this._message.questMenuMessage.GetMessage(2106));
+				this._window.GetButton(2).SetText(this._message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_ACHIEVE_LIST_BUTTON_RECEIVED));
 				this._window.GetButton(2).SetEnableControl(false);
 			}
 			else
 			{
 				this._window.SetButtonType(2, LegacyUIMenuWindow.ButtonType.Normal);
-				this._window.GetButton(2).SetText(this._message.questMenuMessage.GetMessage(2105));
+				this._window.GetButton(2).SetText(this._message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_ACHIEVE_LIST_BUTTON_RECEIVE_ALL));
 				this._window.GetButton(2).SetEnableControl(true);
 			}
 		}
@@ -305,7 +305,7 @@ namespace Briletro
 			}
 			this._listType = type;
 			this.CreateList();
-			this._window.SetTitle(this._message.questMenuMessage.GetMessage(2001));
+			this._window.SetTitle(this._message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_ACHIEVE_LIST_TITLE));
 			this._window.SetCount(this._scrollArea.GetDataCount().ToString());
 		}
 

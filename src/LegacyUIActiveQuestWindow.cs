@@ -84,7 +84,7 @@ namespace Briletro
       _warpButton.SetSize(264, 80);
       // The base image is scaled 0.5, so the collider uses half of the 264x80 size.
       _warpButton.SetColliderSize(264 / 2, 80 / 2);
-      _warpButton.SetText(_message.questMenuMessage.GetMessage(1301));
+      _warpButton.SetText(_message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_QUEST_WINDOW_MOVE));
       _warpButton.SetTextColor(UIPreset.GetNormalTextColor());
       _warpButton.gameObject.SetActive(false);
 
@@ -100,7 +100,7 @@ namespace Briletro
       _autoRunButton.baseImage.SetNinePatchBorder(24, 0, 24, 0);
       _autoRunButton.SetSize(124, 48);
       _autoRunButton.SetColliderSize(124, 48);
-      _autoRunButton.SetText(_message.questMenuMessage.GetMessage(1306));
+      _autoRunButton.SetText(_message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_QUEST_AUTORUN));
       _autoRunButton.SetTextColor(UIGlobal.NORMAL_TEXT_COLOR_WHITE);
       _autoRunButton.SetTextOutlineEnabled(true);
       _autoRunButton.SetTextOutlineColor(new Color32(106,0,0,255));
@@ -110,7 +110,7 @@ namespace Briletro
       _nonActiveText.transform.SetParent(_rectTransform, false);
       _nonActiveText.color = UIGlobal.NORMAL_TEXT_COLOR_WHITE;
       _nonActiveText.SetFontSize(22);
-      _nonActiveText.text = _message.questMenuMessage.GetMessage(1303);
+      _nonActiveText.text = _message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_QUEST_WINDOW_NON_ACTIVE);
 
       _warpPlaceText = uiCreator.CreateText();
       _warpPlaceText.alignment = TextAnchor.MiddleLeft;
@@ -267,11 +267,11 @@ namespace Briletro
       } else {
         SetQuestActive(true);
         _activeQuest.SetData(data);
-        _autoRunButton.SetText(_message.questMenuMessage.GetMessage(1306));
+        _autoRunButton.SetText(_message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_QUEST_AUTORUN));
         bool showWarp = data.fare >= 0;
         if (showWarp) {
           _warpPlaceText.text = data.warpPlaceName;
-          _warpCostText.text = TextUtil.Replace(_message.questMenuMessage.GetMessage(1304), data.fare.ToString());
+          _warpCostText.text = TextUtil.Replace(_message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_QUEST_WINDOW_ZELL), data.fare.ToString());
           // Resets the position that DisableAutoRunButton may have moved.
           _warpCostText.rectTransform.anchoredPosition = new Vector2(110, -73);
         }
@@ -319,7 +319,7 @@ namespace Briletro
       if (questData != null) {
         if (questData.fare >= 0)
         {
-          _autoRunButton.SetText(_message.questMenuMessage.GetMessage(1301));
+          _autoRunButton.SetText(_message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_QUEST_WINDOW_MOVE));
           _warpCostText.rectTransform.anchoredPosition = new Vector2(230, -73);
           _warpButton.gameObject.SetActive(false);
           _warpButton.SetEnableControl(false);

@@ -135,19 +135,19 @@ namespace Briletro
 
             if (listType == ListType.MainQuest)
             {
-                _scrollArea.ShowEmptyText(fieldMessage.albumMenuMessage.GetMessage(301), uiCreator);
+                _scrollArea.ShowEmptyText(fieldMessage.albumMenuMessage.GetMessage(AlbumMenuMsgNo.ALBUM_MENU_MSG_LIST_EMPTY_MAIN_QUEST), uiCreator);
             }
             else if (listType == ListType.SubQuest)
             {
-                _scrollArea.ShowEmptyText(fieldMessage.albumMenuMessage.GetMessage(302), uiCreator);
+                _scrollArea.ShowEmptyText(fieldMessage.albumMenuMessage.GetMessage(AlbumMenuMsgNo.ALBUM_MENU_MSG_LIST_EMPTY_SUB_QUEST), uiCreator);
             }
             else if (listType == ListType.JobQuest)
             {
-                _scrollArea.ShowEmptyText(fieldMessage.albumMenuMessage.GetMessage(306), uiCreator);
+                _scrollArea.ShowEmptyText(fieldMessage.albumMenuMessage.GetMessage(AlbumMenuMsgNo.ALBUM_MENU_MSG_LIST_EMPTY_JOB_QUEST), uiCreator);
             }
             else if (listType == ListType.Event)
             {
-                _scrollArea.ShowEmptyText(fieldMessage.albumMenuMessage.GetMessage(303), uiCreator);
+                _scrollArea.ShowEmptyText(fieldMessage.albumMenuMessage.GetMessage(AlbumMenuMsgNo.ALBUM_MENU_MSG_LIST_EMPTY_EVENT), uiCreator);
             }
         }
 
@@ -183,19 +183,19 @@ namespace Briletro
             {
                 case ListType.MainQuest:
                     UpdateItemListQuest(QuestCategory.Main, CutsceneCategory.MainQuest, masterDatas, saveData);
-                    window.SetTitle(fieldMessage.albumMenuMessage.GetMessage(201));
+                    window.SetTitle(fieldMessage.albumMenuMessage.GetMessage(AlbumMenuMsgNo.ALBUM_MENU_MSG_LIST_TITLE_MAIN_QUEST));
                     break;
                 case ListType.SubQuest:
                     UpdateItemListQuest(QuestCategory.Sub, CutsceneCategory.SubQuest, masterDatas, saveData);
-                    window.SetTitle(fieldMessage.albumMenuMessage.GetMessage(202));
+                    window.SetTitle(fieldMessage.albumMenuMessage.GetMessage(AlbumMenuMsgNo.ALBUM_MENU_MSG_LIST_TITLE_SUB_QUEST));
                     break;
                 case ListType.JobQuest:
                     UpdateItemListQuest(QuestCategory.Job, CutsceneCategory.JobQuest, masterDatas, saveData);
-                    window.SetTitle(fieldMessage.albumMenuMessage.GetMessage(206));
+                    window.SetTitle(fieldMessage.albumMenuMessage.GetMessage(AlbumMenuMsgNo.ALBUM_MENU_MSG_LIST_TITLE_JOB_QUEST));
                     break;
                 case ListType.Event:
                     UpdateItemListEvent(QuestCategory.Event, CutsceneCategory.EventQuest, masterDatas, saveData);
-                    window.SetTitle(fieldMessage.albumMenuMessage.GetMessage(203));
+                    window.SetTitle(fieldMessage.albumMenuMessage.GetMessage(AlbumMenuMsgNo.ALBUM_MENU_MSG_LIST_TITLE_EVENT));
                     break;
                 default:
                     // An unknown type leaves the list cleared without sorting, rebuilding or

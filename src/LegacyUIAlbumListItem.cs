@@ -101,7 +101,7 @@ namespace Briletro{
 			_buttonText.SetFontSize( 22 );
 			// Same offset as the button image, so the label sits centred on it.
 			_buttonText.rectTransform.anchoredPosition	= new Vector2( -76, 56 );
-			_buttonText.text = _fieldMessage.albumMenuMessage.GetMessage( 1101 );
+			_buttonText.text = _fieldMessage.albumMenuMessage.GetMessage( AlbumMenuMsgNo.ALBUM_MENU_MSG_LIST_BUTTON_SELECT );
 			
 			// Called last so the row takes its own 136 height after the taller base image is set.
 			SetSize( 512,136 );
@@ -131,7 +131,7 @@ namespace Briletro{
 			albumData = itemData;
 			QuestData questData = albumData.questData;
 			// Message 1201 gets the quest title and the scenario id as its two fill-ins.
-			_titleText.text =  TextUtil.Replace(_fieldMessage.albumMenuMessage.GetMessage( 1201 ),questData.questTitleName,questData.scenarioId.ToString());
+			_titleText.text =  TextUtil.Replace(_fieldMessage.albumMenuMessage.GetMessage( AlbumMenuMsgNo.ALBUM_MENU_MSG_LIST_ITEM_TITLE_ALBUM ),questData.questTitleName,questData.scenarioId.ToString());
 			_explanationText.text = questData.questDescription;
 		}
 		

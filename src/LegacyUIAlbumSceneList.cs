@@ -131,7 +131,7 @@ namespace Briletro{
 		public void CreateList(){
 			// Must run after the data is added and sorted, or the rows show stale entries.
 			_scrollArea.InitList();
-			_scrollArea.ShowEmptyText( _fieldMessage.albumMenuMessage.GetMessage( 304),_uiCreator );
+			_scrollArea.ShowEmptyText( _fieldMessage.albumMenuMessage.GetMessage( AlbumMenuMsgNo.ALBUM_MENU_MSG_LIST_EMPTY_SCENE_LIST),_uiCreator );
 		}
 
 		public void ClearMenu(){
@@ -204,7 +204,7 @@ namespace Briletro{
 			CreateList();
 			
 			//title text表示.
-			_window.SetTitle( TextUtil.Replace(_fieldMessage.albumMenuMessage.GetMessage(204),questName) );
+			_window.SetTitle( TextUtil.Replace(_fieldMessage.albumMenuMessage.GetMessage(AlbumMenuMsgNo.ALBUM_MENU_MSG_LIST_TITLE_SCENE_LIST),questName) );
 			_window.SetCount(_scrollArea.GetDataCount().ToString());
 		}
 		
@@ -215,7 +215,7 @@ namespace Briletro{
 			CreateList();
 			
 			//title text表示.
-			_window.SetTitle( TextUtil.Replace(_fieldMessage.albumMenuMessage.GetMessage(204),string.Empty ) );
+			_window.SetTitle( TextUtil.Replace(_fieldMessage.albumMenuMessage.GetMessage(AlbumMenuMsgNo.ALBUM_MENU_MSG_LIST_TITLE_SCENE_LIST),string.Empty ) );
 			_window.SetCount(_scrollArea.GetDataCount().ToString());
 		}
 		

@@ -99,7 +99,7 @@ namespace Briletro{
 			_buttonText.SetFontSize( 22 );
 			_buttonText.rectTransform.anchoredPosition	= new Vector2( -76, 56 );
 			// Message 1102 is the label used for scene rows.
-			_buttonText.text = _fieldMessage.albumMenuMessage.GetMessage( 1102 );
+			_buttonText.text = _fieldMessage.albumMenuMessage.GetMessage( AlbumMenuMsgNo.ALBUM_MENU_MSG_LIST_BUTTON_PLAY );
 			
 			SetSize( 512,136 );
 		}
@@ -128,7 +128,7 @@ namespace Briletro{
 			albumData = itemData;
 			CutsceneData cutsceneData = albumData.cutsceneData;
 			// Message 1202 gets only the cutscene title as its fill-in.
-			_titleText.text = TextUtil.Replace(_fieldMessage.albumMenuMessage.GetMessage( 1202 ),cutsceneData.titleName);
+			_titleText.text = TextUtil.Replace(_fieldMessage.albumMenuMessage.GetMessage( AlbumMenuMsgNo.ALBUM_MENU_MSG_LIST_ITEM_TITLE_SCENE ),cutsceneData.titleName);
 			_explanationText.text = cutsceneData.description;
 		}
 		

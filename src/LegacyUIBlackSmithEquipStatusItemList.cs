@@ -113,13 +113,13 @@ public class LegacyUIBlackSmithEquipStatusItemList : IUIAnimationLoop,
         // 0 to 14 always hold these 15 stats. SetChangeStatus writes by the same positions, so any
         // row added, removed or reordered here must be mirrored there.
         int allIndex = 0;
-        _scrollArea.AddData(CreateData(allIndex++, _message.blacksmithMessage.GetMessage(13), level));
-        _scrollArea.AddData(CreateData(allIndex++, _message.blacksmithMessage.GetMessage(14), levelMax));
-        _scrollArea.AddData(CreateData(allIndex++, _message.blacksmithMessage.GetMessage(15), status.maxHitPoint));
-        _scrollArea.AddData(CreateData(allIndex++, _message.blacksmithMessage.GetMessage(16), status.attack));
-        _scrollArea.AddData(CreateData(allIndex++, _message.blacksmithMessage.GetMessage(32), status.magicAttack));
-        _scrollArea.AddData(CreateData(allIndex++, _message.blacksmithMessage.GetMessage(17), status.defense));
-        _scrollArea.AddData(CreateData(allIndex++, _message.blacksmithMessage.GetMessage(33), status.magicDefense));
+        _scrollArea.AddData(CreateData(allIndex++, _message.blacksmithMessage.GetMessage(BlackSmithMsgNo.LV), level));
+        _scrollArea.AddData(CreateData(allIndex++, _message.blacksmithMessage.GetMessage(BlackSmithMsgNo.LV_LIMIT), levelMax));
+        _scrollArea.AddData(CreateData(allIndex++, _message.blacksmithMessage.GetMessage(BlackSmithMsgNo.HP), status.maxHitPoint));
+        _scrollArea.AddData(CreateData(allIndex++, _message.blacksmithMessage.GetMessage(BlackSmithMsgNo.ATK), status.attack));
+        _scrollArea.AddData(CreateData(allIndex++, _message.blacksmithMessage.GetMessage(BlackSmithMsgNo.MAGIC_ATK), status.magicAttack));
+        _scrollArea.AddData(CreateData(allIndex++, _message.blacksmithMessage.GetMessage(BlackSmithMsgNo.DEF), status.defense));
+        _scrollArea.AddData(CreateData(allIndex++, _message.blacksmithMessage.GetMessage(BlackSmithMsgNo.MAGIC_DEF), status.magicDefense));
         _scrollArea.AddData(CreateData(allIndex++, _message.statusMenuMessage.GetMessage((int) StatusMenuMessageType.AttackFire), status.attackElemental.fire));
         _scrollArea.AddData(CreateData(allIndex++, _message.statusMenuMessage.GetMessage((int) StatusMenuMessageType.AttackWater), status.attackElemental.water));
         _scrollArea.AddData(CreateData(allIndex++, _message.statusMenuMessage.GetMessage((int) StatusMenuMessageType.AttackEarth), status.attackElemental.earth));

@@ -195,7 +195,7 @@ namespace Briletro {
             this._equipSlotListNameText.rectTransform.anchoredPosition = new Vector2(0, 11);
             // The title text is fixed at construction. It is not refreshed when the list's content
             // changes.
-            this._equipSlotListNameText.text = this._message.equipSlotMenuMessage.GetMessage(208);
+            this._equipSlotListNameText.text = this._message.equipSlotMenuMessage.GetMessage(EquipSlotMenuMsgNo.EQUIP_SLOT_MENU_MSG_SET_CORE_EQUIP_SLOT_LIST_TITLE);
             
             // The root matches the 560 by 560 window frame. Its children are positioned relative
             // to this size.
@@ -381,22 +381,22 @@ namespace Briletro {
             string confirmText;
             switch(state) {
             case ConfirmButtonState.BuildUp:
-                confirmText = this._message.blacksmithMessage.GetMessage(1);
+                confirmText = this._message.blacksmithMessage.GetMessage(BlackSmithMsgNo.TITLE_BUILD);
                 break;
             case ConfirmButtonState.LimitBreak:
-                confirmText = this._message.blacksmithMessage.GetMessage(20);
+                confirmText = this._message.blacksmithMessage.GetMessage(BlackSmithMsgNo.TITLE_LIMIT2);
                 break;
             case ConfirmButtonState.EquipAwaken:
-                confirmText = this._message.blacksmithMessage.GetMessage(302);
+                confirmText = this._message.blacksmithMessage.GetMessage(BlackSmithMsgNo.BLACKSMITH_MENU_MSG_INFO_TITLE_EQUIP_AWAKEN);
                 break;
             case ConfirmButtonState.LackZell:
-                confirmText = this._message.blacksmithMessage.GetMessage(21);
+                confirmText = this._message.blacksmithMessage.GetMessage(BlackSmithMsgNo.ALERT_LACK_ZELL);
                 break;
             case ConfirmButtonState.NoMaterial:
-                confirmText = this._message.blacksmithMessage.GetMessage(22);
+                confirmText = this._message.blacksmithMessage.GetMessage(BlackSmithMsgNo.ALERT_NOMATERIAL);
                 break;
             case ConfirmButtonState.Limit:
-                confirmText = this._message.blacksmithMessage.GetMessage(23);
+                confirmText = this._message.blacksmithMessage.GetMessage(BlackSmithMsgNo.ALERT_LIMIT);
                 break;
             default:
                 confirmText = string.Empty;

@@ -532,7 +532,7 @@ public class LegacyUIBlackSmithItemList : IUIAnimationLoop, LegacyUITableViewLis
 		
 		switch (_listType) {
 		case ListType.All:
-			_window.SetTitle(_message.blacksmithMessage.GetMessage(6));
+			_window.SetTitle(_message.blacksmithMessage.GetMessage(BlackSmithMsgNo.BUILD_MATERIAL));
 			_window.SetCount(string.Empty);
 			break;
 		case ListType.BuildEquip:
@@ -540,17 +540,17 @@ public class LegacyUIBlackSmithItemList : IUIAnimationLoop, LegacyUITableViewLis
 		case ListType.EquipSlotExpandEquip:
 		case ListType.EquipSlotSetCoreEquip:
 		case ListType.EquipAwakenEquip:
-			_window.SetTitle(_message.blacksmithMessage.GetMessage(7));
+			_window.SetTitle(_message.blacksmithMessage.GetMessage(BlackSmithMsgNo.BASE_EQUIOPLIST));
 			_window.SetCount(string.Empty);
 			break;
 		case ListType.BuildMaterial:
-			_window.SetTitle(_message.blacksmithMessage.GetMessage(8));
+			_window.SetTitle(_message.blacksmithMessage.GetMessage(BlackSmithMsgNo.MATERIAL_LIST));
 			// Starts at 0 selected out of the row count, for example "0/12"; SetSelectCnt updates
 			// the numerator later.
 			_window.SetCount(TextUtil.CommonFraction(0, _scrollArea.GetDataCount()));
 			break;
 		case ListType.LimitMaterial:
-			_window.SetTitle(_message.blacksmithMessage.GetMessage(8));
+			_window.SetTitle(_message.blacksmithMessage.GetMessage(BlackSmithMsgNo.MATERIAL_LIST));
 			_window.SetCount(string.Empty);
 			break;
 		}
@@ -609,7 +609,7 @@ public class LegacyUIBlackSmithItemList : IUIAnimationLoop, LegacyUITableViewLis
 		// リストの種類を設定.
 		_listType = ListType.EquipAwakenEquipAfter;
 		
-		_window.SetTitle(_message.blacksmithMessage.GetMessage(303));
+		_window.SetTitle(_message.blacksmithMessage.GetMessage(BlackSmithMsgNo.BLACKSMITH_MENU_MSG_AWAKEN_LIST));
 		_window.SetCount(string.Empty);
 	}
 
@@ -773,7 +773,7 @@ public class LegacyUIBlackSmithItemList : IUIAnimationLoop, LegacyUITableViewLis
 				if (data.selected) {
 					// Selecting a limit break tool shows its count dropping by one, e.g. 5 then 4;
 					// when unselected, only the owned count is shown.
-					return TextUtil.Replace(_message.presentMenuMessage.GetMessage(1401), data.itemStack.ToString(), (data.itemStack - 1).ToString());
+					return TextUtil.Replace(_message.presentMenuMessage.GetMessage(PresentMenuMsgNo.PRESENT_MENU_MSG_LIST_SELECTED), data.itemStack.ToString(), (data.itemStack - 1).ToString());
 				} else {
 					return TextUtil.Replace(_message.fieldMessage.GetMessage(1003), data.itemStack.ToString());
 				}
@@ -998,7 +998,7 @@ public class LegacyUIBlackSmithItemList : IUIAnimationLoop, LegacyUITableViewLis
 		_window.SetButtonSize(ButtonIndexSort, 152);
 		_window.SetButtonPosition(ButtonIndexSort, 160);
 
-		_window.SetButton(ButtonIndexClose, LegacyUIMenuWindow.ButtonType.Cancel, _message.blacksmithMessage.GetMessage(9));
+		_window.SetButton(ButtonIndexClose, LegacyUIMenuWindow.ButtonType.Cancel, _message.blacksmithMessage.GetMessage(BlackSmithMsgNo.BACK));
 		_window.SetButtonSize(ButtonIndexClose, 152);
 		_window.SetButtonPosition(ButtonIndexClose, -160);
 	}

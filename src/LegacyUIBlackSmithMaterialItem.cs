@@ -172,10 +172,10 @@ namespace Briletro {
 
 			if (data.isZell) {
 				// ゼニーだった場合
-				_nameText.text = message.blacksmithMessage.GetMessage(41); // "ゼニー";
-				_needNumText.text = TextUtil.Replace(message.blacksmithMessage.GetMessage(42), data.needNum.ToString());		// "{0} ゼニー必要";
+				_nameText.text = message.blacksmithMessage.GetMessage(BlackSmithMsgNo.BLACKSMITH_MENU_MSG_MATERIAL_ZELL_NAME); // "ゼニー";
+				_needNumText.text = TextUtil.Replace(message.blacksmithMessage.GetMessage(BlackSmithMsgNo.BLACKSMITH_MENU_MSG_MATERIAL_ZELL), data.needNum.ToString());		// "{0} ゼニー必要";
 				// Owned money uses the same message template as needed money.
-				_haveNumText.text = TextUtil.Replace(message.blacksmithMessage.GetMessage(42), data.haveNum.ToString());		// "{0} ゼニー必要";
+				_haveNumText.text = TextUtil.Replace(message.blacksmithMessage.GetMessage(BlackSmithMsgNo.BLACKSMITH_MENU_MSG_MATERIAL_ZELL), data.haveNum.ToString());		// "{0} ゼニー必要";
 
 				// 画像
 				UnityEngine.Object common = UIResource.getResource(UIPreset.GetCommonTexture());
@@ -185,8 +185,8 @@ namespace Briletro {
 				iconFlag = true;
 			} else {
 				_nameText.text = data.itemData.name;
-				_needNumText.text = TextUtil.Replace(message.blacksmithMessage.GetMessage(43), data.needNum.ToString());	// "{0} 個必要";
-				_haveNumText.text = TextUtil.Replace(message.blacksmithMessage.GetMessage(43), data.haveNum.ToString());	// "{0} 個必要";
+				_needNumText.text = TextUtil.Replace(message.blacksmithMessage.GetMessage(BlackSmithMsgNo.BLACKSMITH_MENU_MSG_MATERIAL_ITEM), data.needNum.ToString());	// "{0} 個必要";
+				_haveNumText.text = TextUtil.Replace(message.blacksmithMessage.GetMessage(BlackSmithMsgNo.BLACKSMITH_MENU_MSG_MATERIAL_ITEM), data.haveNum.ToString());	// "{0} 個必要";
 
 				if (data.itemData.materialCategory != MaterialCategory.None) {
 					// なんらかの素材
@@ -210,7 +210,7 @@ namespace Briletro {
 
 			// 強化レベル情報
 			if (data.needLevel > 0) {
-				_needLevelText.text = TextUtil.Replace(message.blacksmithMessage.GetMessage(44), data.needLevel.ToString());	// "金属+{0}以上";
+				_needLevelText.text = TextUtil.Replace(message.blacksmithMessage.GetMessage(BlackSmithMsgNo.BLACKSMITH_MENU_MSG_MATERIAL_ITEM_NEED_LEVEL), data.needLevel.ToString());	// "金属+{0}以上";
 			} else {
 				_needLevelText.text = string.Empty;
 			}

@@ -242,7 +242,7 @@ namespace Briletro {
 			_scrollArea.InitList();
 
 			// からの時はどうします
-			_scrollArea.ShowEmptyText(_message.blacksmithMessage.GetMessage(40), _uiCreator);
+			_scrollArea.ShowEmptyText(_message.blacksmithMessage.GetMessage(BlackSmithMsgNo.BLACKSMITH_MENU_MSG_MATERIAL_LIST_EMPTY), _uiCreator);
 		}
 	}
 }

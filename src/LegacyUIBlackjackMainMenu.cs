@@ -245,16 +245,16 @@ namespace Briletro
                 case MenuMode.Bet:
                     // Right button is the even ButtonID of each mode and left the odd one,
                     // matching Update's mapping.
-                    _rightButton.SetText(_message.casinoMessage.GetMessage(120));
-                    _leftButton.SetText(_message.casinoMessage.GetMessage(121));
+                    _rightButton.SetText(_message.casinoMessage.GetMessage(CasinoMsgNo.BLACKJACK_BUTTON_BET_POSITIVE));
+                    _leftButton.SetText(_message.casinoMessage.GetMessage(CasinoMsgNo.BLACKJACK_BUTTON_BET_NEGATIVE));
                     break;
                 case MenuMode.Game:
-                    _rightButton.SetText(_message.casinoMessage.GetMessage(123));
-                    _leftButton.SetText(_message.casinoMessage.GetMessage(122));
+                    _rightButton.SetText(_message.casinoMessage.GetMessage(CasinoMsgNo.BLACKJACK_BUTTON_GAME_NEGATIVE));
+                    _leftButton.SetText(_message.casinoMessage.GetMessage(CasinoMsgNo.BLACKJACK_BUTTON_GAME_POSITIVE));
                     break;
                 case MenuMode.Result:
-                    _rightButton.SetText(_message.casinoMessage.GetMessage(125));
-                    _leftButton.SetText(_message.casinoMessage.GetMessage(124));
+                    _rightButton.SetText(_message.casinoMessage.GetMessage(CasinoMsgNo.BLACKJACK_BUTTON_RESULT_NEGATIVE));
+                    _leftButton.SetText(_message.casinoMessage.GetMessage(CasinoMsgNo.BLACKJACK_BUTTON_RESULT_POSITIVE));
                     break;
             }
         }

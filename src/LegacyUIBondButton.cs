@@ -180,7 +180,7 @@ namespace Briletro
             _lvText.alignment = TextAnchor.MiddleLeft;
             _lvText.color = new Color32(49, 49, 49, 255);
             _lvText.SetFontSize(22);
-            _lvText.text = _message.bondMenuMessage.GetMessage(2101);
+            _lvText.text = _message.bondMenuMessage.GetMessage(BondMenuMsgNo.BOND_MENU_MSG_BOND_LIST_BUTTON_LV);
             Vector2 lvTextSize = new Vector2(22, 22);
             _lvText.rectTransform.sizeDelta = lvTextSize;
             // This works out to (-75, -36) from the right-middle anchor, which places the label
@@ -459,7 +459,7 @@ namespace Briletro
                         _useButton.SetUVPixel( 584, 400, 56, 48 );
                         _useButton.SetNinePatchBorder( 24, 0, 24, 0);
                         _useButtonText.SetOutlineColor( new Color32( 180, 68, 1, 255 ) );
-                        _useButtonText.text = _message.bondMenuMessage.GetMessage( 2102 );
+                        _useButtonText.text = _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_MENU_MSG_BOND_LIST_BUTTON_ACTIVE_BOND );
                     }
                     break;
                     
@@ -468,7 +468,7 @@ namespace Briletro
                         _useButton.SetUVPixel(640, 400, 56, 48);
                         _useButton.SetNinePatchBorder(24, 0, 24, 0);
                         _useButtonText.SetOutlineColor(new Color32(17, 2, 109, 255));
-                        _useButtonText.text = _message.bondMenuMessage.GetMessage( 2103 );
+                        _useButtonText.text = _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_MENU_MSG_BOND_LIST_BUTTON_DEACTIVE_BOND );
                     }
                     break;
                     
@@ -477,7 +477,7 @@ namespace Briletro
                         _useButton.SetUVPixel( 584, 400, 56, 48 );
                         _useButton.SetNinePatchBorder( 24, 0, 24, 0);
                         _useButtonText.SetOutlineColor( new Color32( 180, 68, 1, 255 ) );
-                        _useButtonText.text = _message.noticeBoardRecruitBondMessage.GetMessage( 7 );
+                        _useButtonText.text = _message.noticeBoardRecruitBondMessage.GetMessage( NoticeBoardRecruitBondMsgNo.NOTICE_BOARD_RECRUIT_BOND_MSG_CHANGE_BUTTON_NAME );
                     }
                     break;
                     
@@ -486,7 +486,7 @@ namespace Briletro
                         _useButton.SetUVPixel(584, 400, 56, 48);
                         _useButton.SetNinePatchBorder(24, 0, 24, 0);
                         _useButtonText.SetOutlineColor(new Color32(180, 68, 1, 255));
-                        _useButtonText.text = _message.noticeBoardRecruitBondMessage.GetMessage( 8 );
+                        _useButtonText.text = _message.noticeBoardRecruitBondMessage.GetMessage( NoticeBoardRecruitBondMsgNo.NOTICE_BOARD_RECRUIT_BOND_MSG_APPLY_BUTTON_NAME );
                     }
                     break;
                     

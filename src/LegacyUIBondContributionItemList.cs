@@ -193,7 +193,7 @@ namespace Briletro
 				}
 			}
 			this.CreateList();
-			this._window.SetTitle(this._message.bondMenuMessage.GetMessage(6014));
+			this._window.SetTitle(this._message.bondMenuMessage.GetMessage(BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_ITEM_CONTRIBUTION_LIST_TITLE));
 			this._window.SetCount(TextUtil.CommonFraction(num, bag.maxNum));
 		}
 
@@ -445,7 +445,7 @@ namespace Briletro
 			this._window.SetButton(LegacyUIBondContributionItemList.ButtonIndexSort, LegacyUIMenuWindow.ButtonType.Normal, this._message.fieldMessage.GetMessage(602));
 			this._window.SetButtonSize(LegacyUIBondContributionItemList.ButtonIndexSort, 152f);
 			this._window.SetButtonPosition(LegacyUIBondContributionItemList.ButtonIndexSort, 160f);
-			this._window.SetButton(LegacyUIBondContributionItemList.ButtonIndexContribution, LegacyUIMenuWindow.ButtonType.Normal, this._message.bondMenuMessage.GetMessage(6015));
+			this._window.SetButton(LegacyUIBondContributionItemList.ButtonIndexContribution, LegacyUIMenuWindow.ButtonType.Normal, this._message.bondMenuMessage.GetMessage(BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_ITEM_CONTRIBUTION_BUTTON));
 			this._window.SetButtonSize(LegacyUIBondContributionItemList.ButtonIndexContribution, 152f);
 			// The contribute button sits at -160 and filter at 0, so buttons 152 wide keep an 8
 			// pixel gap.
@@ -455,7 +455,7 @@ namespace Briletro
 		private void CreateList()
 		{
 			this._scrollArea.InitList();
-			this._scrollArea.ShowEmptyText(this._message.bondMenuMessage.GetMessage(6016), this._uiCreator);
+			this._scrollArea.ShowEmptyText(this._message.bondMenuMessage.GetMessage(BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_ITEM_CONTRIBUTION_LIST_EMPTY), this._uiCreator);
 		}
 
 		private string GetItemStackText(UIItemListData data)
@@ -466,7 +466,7 @@ namespace Briletro
 				{
 					// When a stack is selected, the text shows the full stack and what remains,
 					// for example 5 and 2 when 3 are selected.
-					return TextUtil.Replace(this._message.presentMenuMessage.GetMessage(1401), data.itemStack.ToString(), (data.itemStack - data.selectedStack).ToString());
+					return TextUtil.Replace(this._message.presentMenuMessage.GetMessage(PresentMenuMsgNo.PRESENT_MENU_MSG_LIST_SELECTED), data.itemStack.ToString(), (data.itemStack - data.selectedStack).ToString());
 				}
 				return TextUtil.Replace(this._message.fieldMessage.GetMessage(1003), data.itemStack.ToString());
 			}

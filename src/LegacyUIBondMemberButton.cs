@@ -340,7 +340,7 @@ namespace Briletro
                         target.SetUVPixel(584, 400, 56, 48);
                         target.SetNinePatchBorder(24f, 0f, 24f, 0f);
                         target.SetOutlineColor(new Color32(180, 68, 1, 255));
-                        text = message.bondMenuMessage.GetMessage(1202);
+                        text = message.bondMenuMessage.GetMessage(BondMenuMsgNo.BOND_MENU_MSG_MEMBER_LIST_BUTTON_APPOINT);
                         target.SetText(text);
                         break;
 
@@ -351,7 +351,7 @@ namespace Briletro
                         target.SetUVPixel(696, 400, 56, 48);
                         target.SetNinePatchBorder(24f, 0f, 24f, 0f);
                         target.SetOutlineColor(new Color32(106, 0, 0, 255));
-                        text = message.bondMenuMessage.GetMessage(1203);
+                        text = message.bondMenuMessage.GetMessage(BondMenuMsgNo.BOND_MENU_MSG_MEMBER_LIST_BUTTON_DISMISSAL);
                         target.SetText(text);
                         break;
 
@@ -362,7 +362,7 @@ namespace Briletro
                         target.SetUVPixel(696, 400, 56, 48);
                         target.SetNinePatchBorder(24f, 0f, 24f, 0f);
                         target.SetOutlineColor(new Color32(106, 0, 0, 255));
-                        text = message.bondMenuMessage.GetMessage(1204);
+                        text = message.bondMenuMessage.GetMessage(BondMenuMsgNo.BOND_MENU_MSG_MEMBER_LIST_BUTTON_REMOVE);
                         target.SetText(text);
                         break;
 
@@ -379,7 +379,7 @@ namespace Briletro
                         target.SetUVPixel(584, 400, 56, 48);
                         target.SetNinePatchBorder(24f, 0f, 24f, 0f);
                         target.SetOutlineColor(new Color32(180, 68, 1, 255));
-                        text = message.friendListMenuMessage.GetMessage(1202);
+                        text = message.friendListMenuMessage.GetMessage(FriendListMenuMsgNo.FRIEND_LIST_MENU_MSG_LIST_BUTTON_TALK);
                         target.SetText(text);
                         break;
 
@@ -390,7 +390,7 @@ namespace Briletro
                         target.SetUVPixel(584, 400, 56, 48);
                         target.SetNinePatchBorder(24f, 0f, 24f, 0f);
                         target.SetOutlineColor(new Color32(180, 68, 1, 255));
-                        text = message.bondMenuMessage.GetMessage(3010);
+                        text = message.bondMenuMessage.GetMessage(BondMenuMsgNo.BOND_MENU_MSG_APPLICANT_APPROVAL_BUTTON_NAME);
                         target.SetText(text);
 
                         // Button 1 is used only here. Because of the position formula in
@@ -401,7 +401,7 @@ namespace Briletro
                         target.SetUVPixel(640, 400, 56, 48);
                         target.SetNinePatchBorder(24f, 0f, 24f, 0f);
                         target.SetOutlineColor(new Color32(17, 2, 109, 255));
-                        text = message.bondMenuMessage.GetMessage(3011);
+                        text = message.bondMenuMessage.GetMessage(BondMenuMsgNo.BOND_MENU_MSG_APPLICANT_DENIAL_BUTTON_NAME);
                         target.SetText(text);
                         break;
                     default:
@@ -466,7 +466,7 @@ namespace Briletro
         private void SetIdText(int _id)
         {
             // The ID is placed into a localized format string instead of being shown on its own.
-            string format = message.bondMenuMessage.GetMessage(1201);
+            string format = message.bondMenuMessage.GetMessage(BondMenuMsgNo.BOND_MENU_MSG_MEMBER_LIST_BUTTON_ID);
             string idString = _id.ToString();
             idText.text = TextUtil.Replace(format, idString);
         }

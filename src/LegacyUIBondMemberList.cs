@@ -517,10 +517,10 @@ namespace Briletro
 
 			// Applicant and friend lists get empty text.
 			switch( _listType ){
-			case ListType.AppointLeader:	text	= message.bondMenuMessage.GetMessage(1101);	break;
-			case ListType.DismissalLeader:	text	= message.bondMenuMessage.GetMessage(1102);	break;
-			case ListType.RemoveMember:		text	= message.bondMenuMessage.GetMessage(1103);	break;
-			case ListType.ListMember:		text	= message.bondMenuMessage.GetMessage(1104);	break;
+			case ListType.AppointLeader:	text	= message.bondMenuMessage.GetMessage(BondMenuMsgNo.BOND_MENU_MSG_MEMBER_LIST_EMPTY_APPOINT);	break;
+			case ListType.DismissalLeader:	text	= message.bondMenuMessage.GetMessage(BondMenuMsgNo.BOND_MENU_MSG_MEMBER_LIST_EMPTY_DISMISSAL);	break;
+			case ListType.RemoveMember:		text	= message.bondMenuMessage.GetMessage(BondMenuMsgNo.BOND_MENU_MSG_MEMBER_LIST_EMPTY_REMOVE);	break;
+			case ListType.ListMember:		text	= message.bondMenuMessage.GetMessage(BondMenuMsgNo.BOND_MENU_MSG_MEMBER_LIST_EMPTY_MEMBER);	break;
 			default:
 				break;
 			}

@@ -132,7 +132,7 @@ namespace Briletro
 		// メッセージボード画面の初期化
 		public void Init()
 		{
-			_window.SetTitle(_message.bondMenuMessage.GetMessage(8));
+			_window.SetTitle(_message.bondMenuMessage.GetMessage(BondMenuMsgNo.BOND_MENU_MSG_MESSAGE));
 			//　入力バーの初期化
 			_uiChatInputBar.ClearText();
 

@@ -82,7 +82,7 @@ namespace Briletro
 				this._baseImage.SetColor(new Color32(60, 60, 60, 255));
 			}
 			this._nameText.text = data.name;
-			this._valueText.text = TextUtil.Replace(message.bondMenuMessage.GetMessage(6020), TextUtil.GetNumberTextWithComma(data.bondPoint));
+			this._valueText.text = TextUtil.Replace(message.bondMenuMessage.GetMessage(BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_BOND_BUFF_POINT), TextUtil.GetNumberTextWithComma(data.bondPoint));
 			if (data.valid)
 			{
 				this._nameText.color = UIGlobal.NORMAL_TEXT_COLOR_WHITE;

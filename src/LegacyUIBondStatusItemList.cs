@@ -66,14 +66,14 @@ namespace Briletro {
 			// duplicate rows.
 			_scrollArea.ClearData();
 
-			_scrollArea.AddData( CreateData( _message.bondMenuMessage.GetMessage( 6021 ), bondData.name ) );
+			_scrollArea.AddData( CreateData( _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_BOND_STATUS_NAME ), bondData.name ) );
 
-			_scrollArea.AddData( CreateData( _message.bondMenuMessage.GetMessage( 6022 ), bondData.bondLevel, bondData.maxBondLevel ) );
+			_scrollArea.AddData( CreateData( _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_BOND_STATUS_LEVEL ), bondData.bondLevel, bondData.maxBondLevel ) );
 
 			// Member limit gauge. Its value is memberMax and its max is 0, so it is effectively
 			// shown as a bare number.
-			_scrollArea.AddData( CreateData( _message.bondMenuMessage.GetMessage( 6023 ), bondData.memberMax, 0 ) );
-			_scrollArea.AddData( CreateData( _message.bondMenuMessage.GetMessage( 6024 ), bondData.memberCount, bondData.memberMax ) );
+			_scrollArea.AddData( CreateData( _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_BOND_STATUS_MAX_MEMBER ), bondData.memberMax, 0 ) );
+			_scrollArea.AddData( CreateData( _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_BOND_STATUS_MEMBER ), bondData.memberCount, bondData.memberMax ) );
 
 			// 全レベルを上げ終わった時に必要なゼル.
 			int	endNeedZell	= 0;
@@ -81,7 +81,7 @@ namespace Briletro {
 				endNeedZell	+= masterDatas.masterBondLevelupData.records[ i ].needZell;
 			}
 
-			_scrollArea.AddData( CreateData( _message.bondMenuMessage.GetMessage( 6025 ), bondData.totalContribution, endNeedZell ) );
+			_scrollArea.AddData( CreateData( _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_BOND_STATUS_ZELL_CONTRIBUTION ), bondData.totalContribution, endNeedZell ) );
 
 			// Looks up the record for the current bond level. If there is none, for example past
 			// the last record, both the gauge value and the gauge maximum fall back to 0.
@@ -101,7 +101,7 @@ namespace Briletro {
 				nextLevelupZell		= 0;
 			}
 
-			_scrollArea.AddData( CreateData( _message.bondMenuMessage.GetMessage( 6026 ), bondData.needNextZell, nextLevelupZell, maxLevelupZell ) );
+			_scrollArea.AddData( CreateData( _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_BOND_STATUS_NEXT_ZELL_CONTRIBUTION ), bondData.needNextZell, nextLevelupZell, maxLevelupZell ) );
 
 			// Point rows appear only from network version 44 on. This matches the window, which
 			// shows the Buff tab under the same check.
@@ -113,7 +113,7 @@ namespace Briletro {
 					endNeedPoint	+= masterDatas.masterBondPointData.records[i].needPoint;
 				}
 
-				_scrollArea.AddData( CreateData( _message.bondMenuMessage.GetMessage( 6027 ), bondData.totalPoint, endNeedPoint ) );
+				_scrollArea.AddData( CreateData( _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_BOND_STATUS_BOND_POINT ), bondData.totalPoint, endNeedPoint ) );
 
 				int		checkTotalPoint	= 0;
 				int		maxLevelupPoint	= 0;
@@ -136,7 +136,7 @@ namespace Briletro {
 					}
 				}
 
-				_scrollArea.AddData( CreateData( _message.bondMenuMessage.GetMessage( 6028 ), bondData.needNextPoint, nextLevelupPoint, maxLevelupPoint ) );
+				_scrollArea.AddData( CreateData( _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_BOND_STATUS_NEXT_BOND_POINT ), bondData.needNextPoint, nextLevelupPoint, maxLevelupPoint ) );
 			}
 
 			CreateList();

@@ -83,10 +83,10 @@ namespace Briletro {
 				tabCount			= 1;
 			}
 			CreateTabs( baseTransform, tabCount, uiCreator );
-			_tabButtons[ 0 ].SetText( message.bondMenuMessage.GetMessage( 6017 ) );
+			_tabButtons[ 0 ].SetText( message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_STATUS_TAB_BOND_STATUS ) );
 			if( tabCount > 1 )
 			{
-				_tabButtons[ 1 ].SetText( message.bondMenuMessage.GetMessage( 6018 ) );
+				_tabButtons[ 1 ].SetText( message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_STATUS_TAB_BOND_BUFF ) );
 			}
 
 			_contributionButton			= new LegacyUIRawImageButton( uiCreator );
@@ -101,7 +101,7 @@ namespace Briletro {
 			_contributionButton		.SetColliderSize( 120.0f, 80.0f );
 			_contributionButton		.SetPosition( -77.0f, 37.0f );
 			_contributionButton		.SetFontSize( 16 );
-			_contributionButton		.SetText( message.bondMenuMessage.GetMessage( 6019 ) );
+			_contributionButton		.SetText( message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_ZELL_CONTRIBUTION_BUTTON ) );
 
 			// SetSize also lays out the tabs and the panel. No list exists yet, so the first
 			// ChangeTab has to create one.

@@ -96,7 +96,7 @@ namespace Briletro {
 		public void SetBoxGachaData(UIBoxGachaData boxGachaData, MasterDatas masterDatas, SaveData saveData, Inventory inventory, FieldMessageResource message) {
 			var masterData = boxGachaData.boxGachaData;
 			_nameText.text = masterData.name;
-			_exchangePeriod.text = TextUtil.Replace(message.boxGachaMenuMessage.GetMessage(2), masterData.startTimeIntervalString, masterData.endTimeIntervalString);
+			_exchangePeriod.text = TextUtil.Replace(message.boxGachaMenuMessage.GetMessage(BoxGachaMenuMsgNo.BOX_GACHA_MENU_MSG_EXCHANGE_PERIOD), masterData.startTimeIntervalString, masterData.endTimeIntervalString);
 
 			string costName = string.Empty;
 			string costCount = string.Empty;
@@ -135,12 +135,12 @@ namespace Briletro {
 			// index 1 the right.
 			var leftData = boxGachaData.boxGachaSets[0];
 			var leftText = GetExchangeCostText(masterData, leftData.stack, message);
-			_leftExchangeButton.SetText(TextUtil.Replace(message.boxGachaMenuMessage.GetMessage(3), leftData.stack.ToString()));
+			_leftExchangeButton.SetText(TextUtil.Replace(message.boxGachaMenuMessage.GetMessage(BoxGachaMenuMsgNo.BOX_GACHA_MENU_MSG_EXCHANGE_COUNT), leftData.stack.ToString()));
 			SetExchangeButtonCost(leftText, costIconType, _leftExchangeCostText, _leftExchangeCostIcon);
 
 			var rightData = boxGachaData.boxGachaSets[1];
 			var rightText = GetExchangeCostText(masterData, rightData.stack, message);
-			_rightExchangeButton.SetText(TextUtil.Replace(message.boxGachaMenuMessage.GetMessage(3), rightData.stack.ToString()));
+			_rightExchangeButton.SetText(TextUtil.Replace(message.boxGachaMenuMessage.GetMessage(BoxGachaMenuMsgNo.BOX_GACHA_MENU_MSG_EXCHANGE_COUNT), rightData.stack.ToString()));
 			SetExchangeButtonCost(rightText, costIconType, _rightExchangeCostText, _rightExchangeCostIcon);
 
 			// The old banner is hidden and any pending load is dropped before a new one starts, so
@@ -372,7 +372,7 @@ namespace Briletro {
 		private string GetExchangeCostText(BoxGachaData boxGachaData, int stack, FieldMessageResource message) {
 			string s;
 			if (boxGachaData.costItemId != 0) {
-				s = TextUtil.Replace(message.boxGachaMenuMessage.GetMessage(17), (boxGachaData.costItemNum * stack).ToString());
+				s = TextUtil.Replace(message.boxGachaMenuMessage.GetMessage(BoxGachaMenuMsgNo.BOX_GACHA_MENU_MSG_EXCHANGE_COST_ITEM), (boxGachaData.costItemNum * stack).ToString());
 			}
 			else if (boxGachaData.costZell > 0) {
 				s = TextUtil.GetNumberTextWithComma(boxGachaData.costZell * stack);

@@ -219,14 +219,14 @@ namespace Briletro {
 
 		private void CreateButtons () {
 			_window.CreateButtons (ButtonIndexMax);
-			_window.SetButton (ButtonIndexReset, LegacyUIMenuWindow.ButtonType.Normal, _message.boxGachaMenuMessage.GetMessage(105));
+			_window.SetButton (ButtonIndexReset, LegacyUIMenuWindow.ButtonType.Normal, _message.boxGachaMenuMessage.GetMessage(BoxGachaMenuMsgNo.BOX_GACHA_MENU_MSG_LINEUP_RESET));
 			_window.SetButtonSize (ButtonIndexReset, 152);
 			_window.SetButtonPosition (ButtonIndexReset, 160);
 		}
 
 		private void CreateList () {
 			InitList ();
-			this.ShowEmptyText (_message.boxGachaMenuMessage.GetMessage(106), _uiCreator);
+			this.ShowEmptyText (_message.boxGachaMenuMessage.GetMessage(BoxGachaMenuMsgNo.BOX_GACHA_MENU_MSG_LINEUP_CURRENT_LINEUP_EMPTY), _uiCreator);
 		}
 	}
 }

@@ -89,7 +89,7 @@ namespace Briletro
 
         public void Open( UIConfigData configData )
         {
-            _window.SetTitle( _message.configMessage.GetMessage( 3001 ) );
+            _window.SetTitle( _message.configMessage.GetMessage( ConfigMsgNo.CONFIG_MENU_MSG_EXPLANATION_TITLE ) );
 
             SetExplanation( configData );
 

@@ -437,7 +437,7 @@ namespace Briletro
 				bool searchFlag = lb.SetIcon(data.iconId, _masterDatas);
 				if (searchFlag == false)
 				{
-					lb.SetItemExplanation(_message.shopMessage.GetMessage(96));	// Item not found
+					lb.SetItemExplanation(_message.shopMessage.GetMessage(ShopMsgNo.SHOP_ERROR_INVALID_ITEM_DATA));	// Item not found
 				}
 			}
 

@@ -183,7 +183,7 @@ namespace Briletro
             _nameText.text = baseData.name;
             _jobNameText.text = jobData.jobName;
             // Message 201 is a template; its placeholder is replaced with the base level.
-            _jobLevelText.text = TextUtil.Replace(_message.statusMenuMessage.GetMessage(201), status.growth.baseLevel.ToString());
+            _jobLevelText.text = TextUtil.Replace(_message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_MSG_LV), status.growth.baseLevel.ToString());
         }
 
         /// <summary>

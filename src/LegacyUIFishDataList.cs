@@ -102,7 +102,7 @@ namespace Briletro
             this._animObject.SetLoopObject(this);
             RectTransform parentTransform = this._animObject.GetTransform();
             this._window = new LegacyUIMenuWindow(parentTransform, uiCreator);
-            this._window.SetTitle(this._message.fishingDictionaryMessage.GetMessage(2));
+            this._window.SetTitle(this._message.fishingDictionaryMessage.GetMessage(FishingDictionaryMsgNo.FISH_DICT_TITLE));
             this._scrollArea = new LegacyUIListBase<UIFishData, LegacyUIFishButton>(parentTransform, "ScrollArea");
             // The scroll area is 512 wide with items 136 high, inside a 512 by 512 viewport.
             this._scrollArea.CreateScrollAreaObject(LegacyUIScrollbar.ScrollDirection.Vertical, 512, 136, 512, 512, this, uiCreator);
@@ -362,21 +362,21 @@ namespace Briletro
                 item.SetItemName(data.bookNo + ":" + data.title);
                 if (data.maxSize == 0)
                 {
-                    item.SetItemExplanation(this._message.fishingDictionaryMessage.GetMessage(5), string.Empty);
+                    item.SetItemExplanation(this._message.fishingDictionaryMessage.GetMessage(FishingDictionaryMsgNo.FISH_DICT_DESC_DEFAULT), string.Empty);
                 }
                 else
                 {
                     // Message 8 shows the smallest size and message 9 the largest, each formatted
                     // by FishingUtil.Sizemm.
-                    string str = TextUtil.Replace(this._message.fishingDictionaryMessage.GetMessage(8), FishingUtil.Sizemm(data.minSize, this._message.fishingDictionaryMessage));
-                    string str2 = TextUtil.Replace(this._message.fishingDictionaryMessage.GetMessage(9), FishingUtil.Sizemm(data.maxSize, this._message.fishingDictionaryMessage));
+                    string str = TextUtil.Replace(this._message.fishingDictionaryMessage.GetMessage(FishingDictionaryMsgNo.FISH_DICT_SIZE_MIN), FishingUtil.Sizemm(data.minSize, this._message.fishingDictionaryMessage));
+                    string str2 = TextUtil.Replace(this._message.fishingDictionaryMessage.GetMessage(FishingDictionaryMsgNo.FISH_DICT_SIZE_MAX), FishingUtil.Sizemm(data.maxSize, this._message.fishingDictionaryMessage));
                     item.SetItemExplanation(str, str2);
                 }
             }
             else
             {
                 item.SetItemName(data.bookNo + ":" + data.title);
-                item.SetItemExplanation(this._message.fishingDictionaryMessage.GetMessage(5), string.Empty);
+                item.SetItemExplanation(this._message.fishingDictionaryMessage.GetMessage(FishingDictionaryMsgNo.FISH_DICT_DESC_DEFAULT), string.Empty);
             }
             if (data.maxSize == 0)
             {
@@ -384,7 +384,7 @@ namespace Briletro
             }
             else
             {
-                string str3 = TextUtil.Replace(this._message.fishingDictionaryMessage.GetMessage(6), data.fishingCounter.ToString());
+                string str3 = TextUtil.Replace(this._message.fishingDictionaryMessage.GetMessage(FishingDictionaryMsgNo.FISH_DICT_NUM), data.fishingCounter.ToString());
                 item.SetCountText(str3);
             }
             item.SetRareRank(data.rarity);

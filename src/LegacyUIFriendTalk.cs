@@ -490,7 +490,7 @@ namespace Briletro
         {
             // 戻る
             _window.CreateButtons(WindowButtonMax);
-            _window.SetButton(WindowButtonClose, LegacyUIMenuWindow.ButtonType.Cancel, _message.friendListMenuMessage.GetMessage(2001));
+            _window.SetButton(WindowButtonClose, LegacyUIMenuWindow.ButtonType.Cancel, _message.friendListMenuMessage.GetMessage(FriendListMenuMsgNo.FRIEND_LIST_MENU_MSG_TALK_BUTTON_CANCEL));
             _window.GetButton(WindowButtonClose).gameObject.SetActive(true);
             _window.SetButtonSize(WindowButtonClose, 132);
             _window.SetButtonPosition(WindowButtonClose, -147);

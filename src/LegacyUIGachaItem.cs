@@ -205,7 +205,7 @@ namespace Briletro
 					{
 						// すべてのコンテンツの排出が完了したガシャ
 						_leftGachaNumber = gachaParam.Continuation;
-						text = _message.shopMessage.GetMessage(99);
+						text = _message.shopMessage.GetMessage(ShopMsgNo.SHOP_SOLDOUT);
 						CostTextOnlyGachaButton(_leftGachaButtonImage, _leftGachaCostIconImage, _leftGachaCostText, _leftGachaNumberText, text);
 
 						_rightGachaNumber = gachaParam.Continuation;
@@ -216,18 +216,18 @@ namespace Briletro
 						_leftGachaNumber = gachaParam.Continuation;
 						if(gachaData.limitedGachaFlag)
 						{
-							text = _message.shopMessage.GetMessage(97);
+							text = _message.shopMessage.GetMessage(ShopMsgNo.SHOP_GACHA_LIMITED);
 						} else
 						{
 							// Fills the current step number into the message template.
-							text = TextUtil.Replace(_message.shopMessage.GetMessage(43), gachaData.step.ToString());
+							text = TextUtil.Replace(_message.shopMessage.GetMessage(ShopMsgNo.GACHA_STEP), gachaData.step.ToString());
 						}
 
 						CostTextOnlyGachaButton(_leftGachaButtonImage, _leftGachaCostIconImage, _leftGachaCostText, _leftGachaNumberText, text);
 
 						_rightGachaNumber = gachaParam.Continuation;
 						string costStr = gachaParam.ContinuationPrice.ToString();
-						string numberStr = TextUtil.Replace(_message.shopMessage.GetMessage(46), gachaParam.Continuation.ToString());
+						string numberStr = TextUtil.Replace(_message.shopMessage.GetMessage(ShopMsgNo.GACHA_SET), gachaParam.Continuation.ToString());
 						GemGachaButton(_rightGachaButtonImage, _rightGachaCostIconImage, _rightGachaCostText, _rightGachaNumberText, costStr, numberStr);
 					}
 					break;
@@ -241,7 +241,7 @@ namespace Briletro
 						// チュートリアル
 						_leftGachaIndex = -1;
 						_leftGachaNumber = 0;
-						text = _message.shopMessage.GetMessage(86);
+						text = _message.shopMessage.GetMessage(ShopMsgNo.SHOP_GACHA_FIRST_TIME_FREE);
 						CostTextOnlyGachaButton(_leftGachaButtonImage, _leftGachaCostIconImage, _leftGachaCostText, _leftGachaNumberText, text);
 
 						_rightGachaIndex = 0;
@@ -250,7 +250,7 @@ namespace Briletro
 						// The tutorial draw is shown as costing 0 gems, and uses the first set's
 						// stack as its draw count.
 						string costStr = 0.ToString();
-						string numberStr = TextUtil.Replace(_message.shopMessage.GetMessage(46), set.stack.ToString());
+						string numberStr = TextUtil.Replace(_message.shopMessage.GetMessage(ShopMsgNo.GACHA_SET), set.stack.ToString());
 						GemGachaButton(_rightGachaButtonImage, _rightGachaCostIconImage, _rightGachaCostText, _rightGachaNumberText, costStr, numberStr);
 					} else
 					{
@@ -273,7 +273,7 @@ namespace Briletro
 						{
 							// 単発 買えない
 							_leftGachaNumber = 0;
-							text = TextUtil.Replace(_message.shopMessage.GetMessage(44), ticketCount.ToString());
+							text = TextUtil.Replace(_message.shopMessage.GetMessage(ShopMsgNo.GACHA_TICKET), ticketCount.ToString());
 							CostTextOnlyGachaButton(_leftGachaButtonImage, _leftGachaCostIconImage, _leftGachaCostText, _leftGachaNumberText, text);
 						} else
 						{
@@ -284,8 +284,8 @@ namespace Briletro
 							// 0, so taps on it are ignored.
 							bool enabled = (ticketCount >= set.price);
 							_leftGachaNumber = enabled ? set.stack : 0;
-							string costStr = TextUtil.Replace(_message.shopMessage.GetMessage(45), set.price.ToString());
-							string numberStr = TextUtil.Replace(_message.shopMessage.GetMessage(46), set.stack.ToString());
+							string costStr = TextUtil.Replace(_message.shopMessage.GetMessage(ShopMsgNo.GACHA_NUM), set.price.ToString());
+							string numberStr = TextUtil.Replace(_message.shopMessage.GetMessage(ShopMsgNo.GACHA_SET), set.stack.ToString());
 							TicketGachaButton(_leftGachaButtonImage, _leftGachaCostIconImage, _leftGachaCostText, _leftGachaNumberText, costStr, numberStr, enabled);
 						}
 						// Reached with index 0 when there is one set and index 1 when there are
@@ -302,8 +302,8 @@ namespace Briletro
 							GachaSetData set = gachaData.gachaSets[index++];
 							bool enabled = (ticketCount >= set.price);
 							_rightGachaNumber = enabled ? set.stack : 0;
-							string costStr = TextUtil.Replace(_message.shopMessage.GetMessage(45), set.price.ToString());
-							string numberStr = TextUtil.Replace(_message.shopMessage.GetMessage(46), set.stack.ToString());
+							string costStr = TextUtil.Replace(_message.shopMessage.GetMessage(ShopMsgNo.GACHA_NUM), set.price.ToString());
+							string numberStr = TextUtil.Replace(_message.shopMessage.GetMessage(ShopMsgNo.GACHA_SET), set.stack.ToString());
 							TicketGachaButton(_rightGachaButtonImage, _rightGachaCostIconImage, _rightGachaCostText, _rightGachaNumberText, costStr, numberStr, enabled);
 						}
 					}
@@ -314,12 +314,12 @@ namespace Briletro
 					_rightGachaIndex = -1;
 
 					_leftGachaNumber = gachaParam.Continuation;
-					text = _message.shopMessage.GetMessage(98);
+					text = _message.shopMessage.GetMessage(ShopMsgNo.SHOP_FREE_DAY);
 					CostTextOnlyGachaButton(_leftGachaButtonImage, _leftGachaCostIconImage, _leftGachaCostText, _leftGachaNumberText, text);
 
 					_rightGachaNumber = gachaParam.Continuation;
 					string costNumber = gachaParam.ContinuationPrice.ToString();
-					string countNumber = TextUtil.Replace(_message.shopMessage.GetMessage(46), gachaParam.Continuation.ToString());
+					string countNumber = TextUtil.Replace(_message.shopMessage.GetMessage(ShopMsgNo.GACHA_SET), gachaParam.Continuation.ToString());
 					GemGachaButton(_rightGachaButtonImage, _rightGachaCostIconImage, _rightGachaCostText, _rightGachaNumberText, costNumber, countNumber);
 					break;
 
@@ -336,7 +336,7 @@ namespace Briletro
 						HideGachaButton(_leftGachaButtonImage, _leftGachaCostIconImage, _leftGachaCostText, _leftGachaNumberText);
 					} else if(gachaData.limitOnce && gachaData.remainOnce == 0)
 					{
-						text = _message.shopMessage.GetMessage(99);
+						text = _message.shopMessage.GetMessage(ShopMsgNo.SHOP_SOLDOUT);
 						CostTextOnlyGachaButton(_leftGachaButtonImage, _leftGachaCostIconImage, _leftGachaCostText, _leftGachaNumberText, text);
 					} else
 					{
@@ -351,12 +351,12 @@ namespace Briletro
 						HideGachaButton(_rightGachaButtonImage, _rightGachaCostIconImage, _rightGachaCostText, _rightGachaNumberText);
 					} else if(gachaData.limitContinuous && gachaData.remainContinuous == 0)
 					{
-						text = _message.shopMessage.GetMessage(99);
+						text = _message.shopMessage.GetMessage(ShopMsgNo.SHOP_SOLDOUT);
 						CostTextOnlyGachaButton(_rightGachaButtonImage, _rightGachaCostIconImage, _rightGachaCostText, _rightGachaNumberText, text);
 					} else
 					{
 						string costStr = gachaParam.ContinuationPrice.ToString();
-						string numberStr = TextUtil.Replace(_message.shopMessage.GetMessage(46), gachaParam.Continuation.ToString());
+						string numberStr = TextUtil.Replace(_message.shopMessage.GetMessage(ShopMsgNo.GACHA_SET), gachaParam.Continuation.ToString());
 						GemGachaButton(_rightGachaButtonImage, _rightGachaCostIconImage, _rightGachaCostText, _rightGachaNumberText, costStr, numberStr);
 					}
 					break;

@@ -155,7 +155,7 @@ namespace Briletro
             // Message 103 is a template that takes the date and the hour:minute strings, in that
             // order.
             this._purchaseTimeText.text = TextUtil.Replace(
-                message.lotteryShopMenuMessage.GetMessage(103),
+                message.lotteryShopMenuMessage.GetMessage(LotteryShopMenuMsgNo.LOTTERY_SHOP_MENU_MSG_TICKET_PURCHASE_TIME),
                 TextUtil.GetTimeStringYMD(year, month, day),
                 TextUtil.GetTimeStringHM(hour, minute));
         }

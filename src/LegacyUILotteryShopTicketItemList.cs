@@ -194,7 +194,7 @@ namespace Briletro
             this.CreateList();
 
             // タイトル描画.
-            this._window.SetTitle(this._message.lotteryShopMenuMessage.GetMessage(101));	
+            this._window.SetTitle(this._message.lotteryShopMenuMessage.GetMessage(LotteryShopMenuMsgNo.LOTTERY_SHOP_MENU_MSG_TICKET_TITLE));	
             this._window.SetCount(numItems.ToString());
         }
 
@@ -419,7 +419,7 @@ namespace Briletro
         private void CreateList()
         {
             this._scrollArea.InitList();
-            this._scrollArea.ShowEmptyText(this._message.lotteryShopMenuMessage.GetMessage(102), this._uiCreator);
+            this._scrollArea.ShowEmptyText(this._message.lotteryShopMenuMessage.GetMessage(LotteryShopMenuMsgNo.LOTTERY_SHOP_MENU_MSG_TICKET_EMPTY), this._uiCreator);
         }
 
         /// <summary>

@@ -373,7 +373,7 @@ namespace Briletro
                         _button.SetNinePatchBorder(24, 0, 24, 0);
 
                         _buttonText.SetOutlineColor(new Color32(180, 68, 1, 255));
-                        _buttonText.text = _message.questMenuMessage.GetMessage(2201);
+                        _buttonText.text = _message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_ACHIEVE_LIST_BUTTON_GET);
 
                         _button.SetActive(true);
                         _buttonText.gameObject.SetActive(true);
@@ -439,11 +439,11 @@ namespace Briletro
             // used. Message 1202 is given three values and message 1201 is given two.
             if (day > 0)
             {
-                _limitTimeText.text = TextUtil.Replace(_message.questMenuMessage.GetMessage(1202), day.ToString(), hour.ToString(), minutes.ToString());
+                _limitTimeText.text = TextUtil.Replace(_message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_QUEST_LIST_LIMIT_TIME_DAY), day.ToString(), hour.ToString(), minutes.ToString());
             }
             else
             {
-                _limitTimeText.text = TextUtil.Replace(_message.questMenuMessage.GetMessage(1201), hour.ToString(), minutes.ToString());
+                _limitTimeText.text = TextUtil.Replace(_message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_QUEST_LIST_LIMIT_TIME), hour.ToString(), minutes.ToString());
             }
 
             // ミッションの種類
@@ -518,19 +518,19 @@ namespace Briletro
             // 蛇ノ目
             if (rewardData.rewardGold != 0)
             {
-                textBuilder.Append(TextUtil.Replace(_message.questMenuMessage.GetMessage(2301), rewardData.rewardGold.ToString()));
+                textBuilder.Append(TextUtil.Replace(_message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_ACHIEVE_LIST_REWARD_ZELL), rewardData.rewardGold.ToString()));
             }
 
             // ビット
             if (rewardData.rewardGem != 0)
             {
-                textBuilder.Append(TextUtil.Replace(_message.questMenuMessage.GetMessage(2302), rewardData.rewardGem.ToString()));
+                textBuilder.Append(TextUtil.Replace(_message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_ACHIEVE_LIST_REWARD_GEM), rewardData.rewardGem.ToString()));
             }
 
             // 仮ビット
             if (rewardData.rewardKariGold != 0)
             {
-                textBuilder.Append(TextUtil.Replace(_message.questMenuMessage.GetMessage(2304), rewardData.rewardKariGold.ToString()));
+                textBuilder.Append(TextUtil.Replace(_message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_ACHIEVE_LIST_REWARD_KARI_GOLD), rewardData.rewardKariGold.ToString()));
             }
 
             // 報酬アイテムたち
@@ -544,7 +544,7 @@ namespace Briletro
                     var item = _data.rewardItemDatas[i];
                     if (item != null)
                     {
-                        textBuilder.Append(TextUtil.Replace(_message.questMenuMessage.GetMessage(2303), item.name, rewardData.rewardItemNums[i].ToString()));
+                        textBuilder.Append(TextUtil.Replace(_message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_ACHIEVE_LIST_REWARD_ITEM), item.name, rewardData.rewardItemNums[i].ToString()));
                     }
                 }
             }

@@ -136,15 +136,15 @@ public class LegacyUIMissionList : IUIAnimationLoop, LegacyUITableViewListener
     {
         //ボタン生成
         _window.CreateButtons(ButtonIndexMax);
-        _window.SetButton( ButtonIndexDaily, LegacyUIMenuWindow.ButtonType.Normal, _message.questMenuMessage.GetMessage( 4002 ) );
+        _window.SetButton( ButtonIndexDaily, LegacyUIMenuWindow.ButtonType.Normal, _message.questMenuMessage.GetMessage( QuestMenuMsgNo.QUEST_MENU_MSG_MISSION_LIST_BUTTON_DAILY ) );
         _window.SetButtonSize( ButtonIndexDaily, 140f );
         _window.SetButtonPosition( ButtonIndexDaily, -168f );
 
-        _window.SetButton( ButtonIndexWeekly, LegacyUIMenuWindow.ButtonType.Normal, _message.questMenuMessage.GetMessage( 4003 ) );
+        _window.SetButton( ButtonIndexWeekly, LegacyUIMenuWindow.ButtonType.Normal, _message.questMenuMessage.GetMessage( QuestMenuMsgNo.QUEST_MENU_MSG_MISSION_LIST_BUTTON_WEEKLY ) );
         _window.SetButtonSize( ButtonIndexWeekly, 140f );
         _window.SetButtonPosition( ButtonIndexWeekly, -24f );
 
-        _window.SetButton( ButtonIndexReceiveAll, LegacyUIMenuWindow.ButtonType.Normal, _message.questMenuMessage.GetMessage( 4004 ) );
+        _window.SetButton( ButtonIndexReceiveAll, LegacyUIMenuWindow.ButtonType.Normal, _message.questMenuMessage.GetMessage( QuestMenuMsgNo.QUEST_MENU_MSG_MISSION_LIST_BUTTON_RECEIVE_ALL ) );
         _window.SetButtonSize( ButtonIndexReceiveAll, 152f );
         _window.SetButtonPosition( ButtonIndexReceiveAll, 157f );
     }
@@ -260,12 +260,12 @@ public class LegacyUIMissionList : IUIAnimationLoop, LegacyUITableViewListener
         if ( isReceivedAll )
         {
             _window.SetButtonType( ButtonIndexReceiveAll, LegacyUIMenuWindow.ButtonType.Invalid );
-            _window.GetButton( ButtonIndexReceiveAll ).SetText( _message.questMenuMessage.GetMessage( 4005 ) );
+            _window.GetButton( ButtonIndexReceiveAll ).SetText( _message.questMenuMessage.GetMessage( QuestMenuMsgNo.QUEST_MENU_MSG_MISSION_LIST_BUTTON_RECEIVED ) );
         }
         else
         {
             _window.SetButtonType( ButtonIndexReceiveAll, LegacyUIMenuWindow.ButtonType.Normal );
-            _window.GetButton( ButtonIndexReceiveAll ).SetText( _message.questMenuMessage.GetMessage( 4004 ) );
+            _window.GetButton( ButtonIndexReceiveAll ).SetText( _message.questMenuMessage.GetMessage( QuestMenuMsgNo.QUEST_MENU_MSG_MISSION_LIST_BUTTON_RECEIVE_ALL ) );
         }
     }
 
@@ -355,7 +355,7 @@ public class LegacyUIMissionList : IUIAnimationLoop, LegacyUITableViewListener
         CreateList();
 
         //全受け取りボタンの更新
-        _window.SetTitle( _message.questMenuMessage.GetMessage( 4001 ) );
+        _window.SetTitle( _message.questMenuMessage.GetMessage( QuestMenuMsgNo.QUEST_MENU_MSG_MISSION_LIST_TITLE ) );
         // The count shows how many rows are in the current tab.
         _window.SetCount(_scrollArea.GetDataCount().ToString() );
         SetReceiveAllButton( isReceivedAll );

@@ -104,7 +104,7 @@ namespace Briletro
 			}
 			CreateList();
 
-			_window.SetTitle(_message.npcShopMenuMessage.GetMessage(15));
+			_window.SetTitle(_message.npcShopMenuMessage.GetMessage(NpcShopMenuMsgNo.NPC_SHOP_MENU_MSG_TITLE_CHANGE_ITEM));
 		}
 
 		/// <summary>
@@ -257,7 +257,7 @@ namespace Briletro
 			InitList();
 			
 			// Called after every rebuild, so an empty page shows message 12.
-			ShowEmptyText(_message.npcShopMenuMessage.GetMessage(12), _uiCreator);
+			ShowEmptyText(_message.npcShopMenuMessage.GetMessage(NpcShopMenuMsgNo.NPC_SHOP_MENU_MSG_EMPTY_CHANGE_ITEM), _uiCreator);
 		}
     }
 }

@@ -56,11 +56,11 @@ namespace Briletro
 
             if (isBuyMenu)
             {
-                _window.SetTitle(_message.casinoMessage.GetMessage(340));
+                _window.SetTitle(_message.casinoMessage.GetMessage(CasinoMsgNo.NUMBERS_BONUS_LIST_BUY_MODE_WINDOW_NAME));
             }
             else
             {
-                _window.SetTitle(_message.casinoMessage.GetMessage(341));
+                _window.SetTitle(_message.casinoMessage.GetMessage(CasinoMsgNo.NUMBERS_BONUS_LIST_EXCHANGE_MODE_WINDOW_NAME));
             }
 
             _currentExchangeAmountText = _uiCreator.CreateText();
@@ -201,11 +201,11 @@ namespace Briletro
             _currentExchangeAmount = amount;
             if (isBuyMenu)
             {
-                _currentExchangeAmountText.text = TextUtil.Replace(_message.casinoMessage.GetMessage(342), _currentExchangeAmount.ToString());
+                _currentExchangeAmountText.text = TextUtil.Replace(_message.casinoMessage.GetMessage(CasinoMsgNo.NUMBERS_BONUS_LIST_CURRENT_SUM), _currentExchangeAmount.ToString());
             }
             else
             {
-                _currentExchangeAmountText.text = TextUtil.Replace(_message.casinoMessage.GetMessage(355), _currentExchangeAmount.ToString());
+                _currentExchangeAmountText.text = TextUtil.Replace(_message.casinoMessage.GetMessage(CasinoMsgNo.NUMBERS_BONUS_LIST_PRE_SUM), _currentExchangeAmount.ToString());
             }
 
             int dataCount = _scrollArea.GetDataCount();

@@ -252,7 +252,7 @@ namespace Briletro
 					}
 
 					// 「%sx%d」のフォーマットを通す
-					itemName = TextUtil.Replace(message.casinoMessage.GetMessage(323),		// %sx%d
+					itemName = TextUtil.Replace(message.casinoMessage.GetMessage(CasinoMsgNo.NUMBERS_REWARD_LIST_LINEUP_ITEM_NAME_AND_STACK),		// %sx%d
 						itemName,
 						data.stack.ToString());
 
@@ -284,7 +284,7 @@ namespace Briletro
 					itemName = message.fieldMessage.GetMessage(1537);		// 所持金
 
 					// 「%sx%d」のフォーマットを通す
-					itemName = TextUtil.Replace(message.casinoMessage.GetMessage(323),		// %sx%d
+					itemName = TextUtil.Replace(message.casinoMessage.GetMessage(CasinoMsgNo.NUMBERS_REWARD_LIST_LINEUP_ITEM_NAME_AND_STACK),		// %sx%d
 						itemName,
 						data.stack.ToString());
 
@@ -314,7 +314,7 @@ namespace Briletro
 					itemName = message.fieldMessage.GetMessage(1128);		// 魔法石
 
 					// 「%sx%d」のフォーマットを通す
-					itemName = TextUtil.Replace(message.casinoMessage.GetMessage(323),		// %sx%d
+					itemName = TextUtil.Replace(message.casinoMessage.GetMessage(CasinoMsgNo.NUMBERS_REWARD_LIST_LINEUP_ITEM_NAME_AND_STACK),		// %sx%d
 						itemName,
 						data.stack.ToString());
 
@@ -344,7 +344,7 @@ namespace Briletro
 					itemName = message.fieldMessage.GetMessage(1131);		// せれすコイン
 
 					// 「%sx%d」のフォーマットを通す
-					itemName = TextUtil.Replace(message.casinoMessage.GetMessage(323),		// %sx%d
+					itemName = TextUtil.Replace(message.casinoMessage.GetMessage(CasinoMsgNo.NUMBERS_REWARD_LIST_LINEUP_ITEM_NAME_AND_STACK),		// %sx%d
 						itemName,
 						data.stack.ToString());
 
@@ -376,7 +376,7 @@ namespace Briletro
 					itemName = message.fieldMessage.GetMessage(1703);		// カジノメダル
 
 					// 「%sx%d」のフォーマットを通す
-					itemName = TextUtil.Replace(message.casinoMessage.GetMessage(323),		// %sx%d
+					itemName = TextUtil.Replace(message.casinoMessage.GetMessage(CasinoMsgNo.NUMBERS_REWARD_LIST_LINEUP_ITEM_NAME_AND_STACK),		// %sx%d
 						itemName,
 						data.stack.ToString());
 

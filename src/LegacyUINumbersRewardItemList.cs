@@ -85,7 +85,7 @@ namespace Briletro
 
 			// ウィンドウ作成
 			_window = new LegacyUIMenuWindow(canvaTransform, uiCreator);
-			_window.SetTitle(_message.casinoMessage.GetMessage(321));
+			_window.SetTitle(_message.casinoMessage.GetMessage(CasinoMsgNo.NUMBERS_REWARD_LIST_WINDOW_NAME));
 			_window.SetSize(Width, Height);
 
 			// 説明テキスト
@@ -96,7 +96,7 @@ namespace Briletro
 			_rewardExplanationText.color = UIGlobal.NORMAL_TEXT_COLOR_WHITE;
 			_rewardExplanationText.SetFontSize(22);
 			_rewardExplanationText.SetPosition(0.0f, -69.0f);
-			_rewardExplanationText.text = _message.casinoMessage.GetMessage(322);
+			_rewardExplanationText.text = _message.casinoMessage.GetMessage(CasinoMsgNo.NUMBERS_REWARD_LIST_REWARD_EXPLANATION);
 
 			// スクロールエリア生成
 			_scrollArea = new LegacyUIListBase<UINumbersRewardItemData, LegacyUINumbersRewardItem>(canvaTransform, "ScrollArea");

@@ -181,9 +181,9 @@ namespace Briletro
 			_loadingResource = _uiResourceManager.startLoading(bannerPath);
 
 			// テキスト登録
-			_exchangeButton.SetText(_message.casinoMessage.GetMessage(313));	// 交換する
+			_exchangeButton.SetText(_message.casinoMessage.GetMessage(CasinoMsgNo.NUMBERS_SHOP_INFOMATION_EXCHANGE_BUTTON));	// 交換する
 			// 交換の値段表示テキスト登録
-			_exchangeCostText.text = TextUtil.Replace(_message.casinoMessage.GetMessage(314), _shopData.baseCostCasinoMedal.ToString());
+			_exchangeCostText.text = TextUtil.Replace(_message.casinoMessage.GetMessage(CasinoMsgNo.NUMBERS_SHOP_INFOMATION_EXCHANGE_COST), _shopData.baseCostCasinoMedal.ToString());
 			_exchangePeriod.text = string.Empty;
 			// The cost starts at the base price until SetHaveNumbersNum recomputes it.
 			_cost = _shopData.baseCostCasinoMedal;
@@ -273,7 +273,7 @@ namespace Briletro
 		public void SetHeldTime(int heldTime)
 		{
 			// 「%d 時間」
-			_nameText.text = TextUtil.Replace(_message.casinoMessage.GetMessage(413), heldTime.ToString());
+			_nameText.text = TextUtil.Replace(_message.casinoMessage.GetMessage(CasinoMsgNo.NUMBERS_HELD_TIME_NAME), heldTime.ToString());
 		}
 
 		/// <summary>
@@ -294,7 +294,7 @@ namespace Briletro
 			int minutes = _buyLimitTime.Minute;
 			// Both dates go through message 311 with a year-month-day part and an hour-minute
 			// part. Seconds are dropped.
-			string buyLimitTime = TextUtil.Replace(_message.casinoMessage.GetMessage(311), TextUtil.GetTimeStringYMD(year, month, day), TextUtil.GetTimeStringHM(hour, minutes));
+			string buyLimitTime = TextUtil.Replace(_message.casinoMessage.GetMessage(CasinoMsgNo.NUMBERS_SHOP_INFOMATION_DATE), TextUtil.GetTimeStringYMD(year, month, day), TextUtil.GetTimeStringHM(hour, minutes));
 
 			// 引換期限日時の取得
 			year = _winningAnnounceTime.Year;
@@ -302,9 +302,9 @@ namespace Briletro
 			day = _winningAnnounceTime.Day;
 			hour = _winningAnnounceTime.Hour;
 			minutes = _winningAnnounceTime.Minute;
-			string exchangeLimitTime = TextUtil.Replace(_message.casinoMessage.GetMessage(311), TextUtil.GetTimeStringYMD(year, month, day), TextUtil.GetTimeStringHM(hour, minutes));
+			string exchangeLimitTime = TextUtil.Replace(_message.casinoMessage.GetMessage(CasinoMsgNo.NUMBERS_SHOP_INFOMATION_DATE), TextUtil.GetTimeStringYMD(year, month, day), TextUtil.GetTimeStringHM(hour, minutes));
 
-			_exchangePeriod.text = TextUtil.Replace(_message.casinoMessage.GetMessage(312),
+			_exchangePeriod.text = TextUtil.Replace(_message.casinoMessage.GetMessage(CasinoMsgNo.NUMBERS_SHOP_INFOMATION_PERIOD),
 				buyLimitTime, exchangeLimitTime);
 
 			// Only a buy limit strictly earlier than server time greys the button. This is colour
@@ -326,7 +326,7 @@ namespace Briletro
 			if (_shopData.residualNumber <= num)
 			{
 				// カジノメダルがすべて交換済みの時
-				_exchangeCostText.text = _message.casinoMessage.GetMessage(383);
+				_exchangeCostText.text = _message.casinoMessage.GetMessage(CasinoMsgNo.NUMBERS_ALERT_BUY_LIMIT_TITLE);
 				// ボタンをグレイアウトする
 				_exchangeButton.baseImage.SetColor(UIGlobal.GRAYOUT_COLOR);
 			}
@@ -337,7 +337,7 @@ namespace Briletro
 				// 現在カジノメダルと交換できる残数を算出
 				int residual = _shopData.residualNumber - num;
 				// 交換値段と交換残数を表示
-				_exchangeCostText.text = TextUtil.Replace(_message.casinoMessage.GetMessage(314), _cost.ToString(), residual.ToString());
+				_exchangeCostText.text = TextUtil.Replace(_message.casinoMessage.GetMessage(CasinoMsgNo.NUMBERS_SHOP_INFOMATION_EXCHANGE_COST), _cost.ToString(), residual.ToString());
 				// ボタンに色を着ける
 				_exchangeButton.baseImage.SetColor(UIGlobal.NORMAL_TEXT_COLOR_WHITE);
 			}

@@ -121,7 +121,7 @@ namespace Briletro
             _cancelButton.baseImage.SetImage(commonTexture);
             _cancelButton.baseImage.SetUVPixel(512, 88, 56, 56);
             _cancelButton.baseImage.SetNinePatchBorder(24.0f, 0.0f, 24.0f, 0.0f);
-            _cancelButton.SetText(message.casinoMessage.GetMessage(336));
+            _cancelButton.SetText(message.casinoMessage.GetMessage(CasinoMsgNo.NUMBERS_TICKET_BACK));
             _cancelButton.SetSize(92.0f, 56.0f);
             _cancelButton.SetColliderSize(92.0f, 56.0f);
             _cancelButton.SetPosition(-180.0f, 56.0f);
@@ -132,7 +132,7 @@ namespace Briletro
             _decideButton.baseImage.SetImage(commonTexture);
             _decideButton.baseImage.SetUVPixel(512, 88, 56, 56);
             _decideButton.baseImage.SetNinePatchBorder(24.0f, 0.0f, 24.0f, 0.0f);
-            _decideButton.SetText(message.casinoMessage.GetMessage(335));
+            _decideButton.SetText(message.casinoMessage.GetMessage(CasinoMsgNo.NUMBERS_TICKET_DECIDE));
             _decideButton.SetSize(92.0f, 56.0f);
             _decideButton.SetColliderSize(92.0f, 56.0f);
             _decideButton.SetPosition(-80.0f, 56.0f);

@@ -185,7 +185,7 @@ namespace Briletro
                 // Requires data.number to have at least four entries. It shows them joined with no
                 // separator, so {1,2,3,4} is shown as "1234".
                 _nameText.text = data.number[0].ToString() + data.number[1].ToString() + data.number[2].ToString() + data.number[3].ToString();
-                _heldTimeText.text = TextUtil.Replace(message.casinoMessage.GetMessage(413), data.heldTimes.ToString());
+                _heldTimeText.text = TextUtil.Replace(message.casinoMessage.GetMessage(CasinoMsgNo.NUMBERS_HELD_TIME_NAME), data.heldTimes.ToString());
 
                 // あたっている時の処理
                 if (data.isHit)
@@ -205,7 +205,7 @@ namespace Briletro
                     {
                         // 当選済み
                         _stateImage.SetUVPixel(322, 288, 64, 24);
-                        _buttonText.text = message.casinoMessage.GetMessage(367);
+                        _buttonText.text = message.casinoMessage.GetMessage(CasinoMsgNo.NUMBERS_EXCHANGE_LIST_EXCHANGE_BUTTON);
                         _baseImage.SetColor(new Color32(255, 234, 117, 255));
                         _buttonImage.SetActive(true);
                         _buttonText.SetActive(true);
@@ -238,7 +238,7 @@ namespace Briletro
                 }
                 else if (data.digitType == NumbersMatchDigitType.NotMatch)
                 {
-                    headerText = message.casinoMessage.GetMessage(366);
+                    headerText = message.casinoMessage.GetMessage(CasinoMsgNo.NUMBERS_EXCHANGE_LIST_LINEUP_DIGIT_MISS);
                 }
                 else
                 {

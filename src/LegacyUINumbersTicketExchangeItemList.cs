@@ -176,7 +176,7 @@ namespace Briletro
 			_scrollArea.InitList();
 			
 			// The empty text is set after InitList so it reflects the rows just added.
-			_scrollArea.ShowEmptyText(_message.casinoMessage.GetMessage(362), _uiCreator);
+			_scrollArea.ShowEmptyText(_message.casinoMessage.GetMessage(CasinoMsgNo.NUMBERS_EXCHANGE_LIST_EMPTY), _uiCreator);
 		}
 		/**
 		 交換説明のテキストを設定する
@@ -186,7 +186,7 @@ namespace Briletro
 			// With no winning number there is nothing to explain, so only the empty-list text is
 			// shown.
 			if (numbers == null) {
-				_scrollArea.ShowEmptyText(_message.casinoMessage.GetMessage(362), _uiCreator);
+				_scrollArea.ShowEmptyText(_message.casinoMessage.GetMessage(CasinoMsgNo.NUMBERS_EXCHANGE_LIST_EMPTY), _uiCreator);
 				return ;
 			}
 			int year		= time.Year;
@@ -194,13 +194,13 @@ namespace Briletro
 			int day			= time.Day;
 			int hour		= time.Hour;
 			int minute		= time.Minute;
-			string t = TextUtil.Replace(_message.casinoMessage.GetMessage(311),
+			string t = TextUtil.Replace(_message.casinoMessage.GetMessage(CasinoMsgNo.NUMBERS_SHOP_INFOMATION_DATE),
 			                            TextUtil.GetTimeStringYMD(year, month, day),
 			                            TextUtil.GetTimeStringHM(hour, minute));
 			// Expects at least four digits; each byte prints as its decimal value, so 1,2,3,4
 			// gives "1234".
 			string n = numbers[0].ToString() + numbers[1].ToString() + numbers[2].ToString() + numbers[3].ToString();
-			_exchangeExplanationText.text	= TextUtil.Replace(_message.casinoMessage.GetMessage(414),n, t);
+			_exchangeExplanationText.text	= TextUtil.Replace(_message.casinoMessage.GetMessage(CasinoMsgNo.NUMBERS_WINNING_NUMBER_EXCHANGE_LIMIT),n, t);
 		}
 
 		public void SetHeldTime(int heldTimes)
@@ -208,7 +208,7 @@ namespace Briletro
 			// Zero means no drawing round, which clears the title instead of showing round 0.
 			if (heldTimes != 0) {
 				_heldTime = heldTimes;
-				_window.SetTitle(TextUtil.Replace(_message.casinoMessage.GetMessage(413),heldTimes.ToString()));
+				_window.SetTitle(TextUtil.Replace(_message.casinoMessage.GetMessage(CasinoMsgNo.NUMBERS_HELD_TIME_NAME),heldTimes.ToString()));
 			} else {
 				_heldTime = 0;
 				_window.SetTitle(string.Empty);

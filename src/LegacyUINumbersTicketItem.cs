@@ -116,7 +116,7 @@ namespace Briletro
 			data						= inData;
 			// Expects four digits; each byte prints as its decimal value.
 			_nameText.text				= data.number[0].ToString() + data.number[1].ToString() + data.number[2].ToString() + data.number[3].ToString();
-			_heldTimeText.text			= TextUtil.Replace(message.casinoMessage.GetMessage(413),data.heldTimes.ToString());
+			_heldTimeText.text			= TextUtil.Replace(message.casinoMessage.GetMessage(CasinoMsgNo.NUMBERS_HELD_TIME_NAME),data.heldTimes.ToString());
 		}
 	}
 }

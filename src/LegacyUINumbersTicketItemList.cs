@@ -54,7 +54,7 @@ namespace Briletro
 			
 			// ウインドウ		
 			_window = new LegacyUIMenuWindow(parent, _uiCreator);
-			_window.SetTitle(_message.casinoMessage.GetMessage(331));
+			_window.SetTitle(_message.casinoMessage.GetMessage(CasinoMsgNo.NUMBERS_TICKET_LIST_WINDOW_NAME));
 			_window.SetSize(Width, Height);
 			// ウインドウ
 						_exchangeExplanationText = uiCreator.CreateText();
@@ -169,11 +169,11 @@ namespace Briletro
 			int day			= time.Day;
 			int hour		= time.Hour;
 			int minute		= time.Minute;
-			string t = TextUtil.Replace(_message.casinoMessage.GetMessage(311),
+			string t = TextUtil.Replace(_message.casinoMessage.GetMessage(CasinoMsgNo.NUMBERS_SHOP_INFOMATION_DATE),
 			                            TextUtil.GetTimeStringYMD(year, month, day),
 			                            TextUtil.GetTimeStringHM(hour, minute));
 			// Only the draw time goes into this message; no number is shown yet.
-			_exchangeExplanationText.text	= TextUtil.Replace(_message.casinoMessage.GetMessage(333),t);
+			_exchangeExplanationText.text	= TextUtil.Replace(_message.casinoMessage.GetMessage(CasinoMsgNo.NUMBERS_TICLET_LIST_PERIOD),t);
 		}
 				/**
 		 ナンバーズチケットのリストをセットし、リスト画面を表示するように指示を出す
@@ -198,7 +198,7 @@ namespace Briletro
 			
 			// Each single add rebuilds the visible rows and updates the empty text.
 			_scrollArea.InitList();
-			_scrollArea.ShowEmptyText(_message.casinoMessage.GetMessage(362), _uiCreator);
+			_scrollArea.ShowEmptyText(_message.casinoMessage.GetMessage(CasinoMsgNo.NUMBERS_EXCHANGE_LIST_EMPTY), _uiCreator);
 		}
 
 		/*
@@ -213,7 +213,7 @@ namespace Briletro
 				data.heldTimes = heldTimes;
 				_scrollArea.AddData(data);
 			}
-			_scrollArea.ShowEmptyText(_message.casinoMessage.GetMessage(362), _uiCreator);
+			_scrollArea.ShowEmptyText(_message.casinoMessage.GetMessage(CasinoMsgNo.NUMBERS_EXCHANGE_LIST_EMPTY), _uiCreator);
 		}
 		/*
 		 UIアイテムを更新する

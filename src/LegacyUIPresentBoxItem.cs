@@ -220,19 +220,19 @@ namespace Briletro
 			string text;
 			if (time >= 86400)
 			{
-				text = TextUtil.Replace(this._message.presentBoxMenuMessage.GetMessage(205), "1");
+				text = TextUtil.Replace(this._message.presentBoxMenuMessage.GetMessage(PresentBoxMsgNo.PRESENT_BOX_MENU_MSG_DAY_LIMIT), "1");
 			}
 			else if (time >= 3600)
 			{
-				text = TextUtil.Replace(this._message.presentBoxMenuMessage.GetMessage(206), "1");
+				text = TextUtil.Replace(this._message.presentBoxMenuMessage.GetMessage(PresentBoxMsgNo.PRESENT_BOX_MENU_MSG_HOUR_LIMIT), "1");
 			}
 			else if (time >= 0)
 			{
-				text = TextUtil.Replace(this._message.presentBoxMenuMessage.GetMessage(207), "1");
+				text = TextUtil.Replace(this._message.presentBoxMenuMessage.GetMessage(PresentBoxMsgNo.PRESENT_BOX_MENU_MSG_MINUTE_LIMIT), "1");
 			}
 			else
 			{
-				text = this._message.presentBoxMenuMessage.GetMessage(204);
+				text = this._message.presentBoxMenuMessage.GetMessage(PresentBoxMsgNo.PRESENT_BOX_MENU_MSG_NO_LIMIT);
 			}
 			this._limitTimeText.text = text;
 		}
@@ -247,7 +247,7 @@ namespace Briletro
 			{
 				int num2 = time % 10000 / 100;
 				int num3 = time % 100;
-				this._rewardText.text = TextUtil.Replace(this._message.presentBoxMenuMessage.GetMessage(203), TextUtil.GetTimeStringYMD(num, num2, num3));
+				this._rewardText.text = TextUtil.Replace(this._message.presentBoxMenuMessage.GetMessage(PresentBoxMsgNo.PRESENT_BOX_MENU_MSG_REWARD_TIME), TextUtil.GetTimeStringYMD(num, num2, num3));
 				this._rewardText.SetActive(true);
 			}
 			else
@@ -367,7 +367,7 @@ namespace Briletro
 				this._useButton.SetUVPixel(584, 400, 56, 48);
 				this._useButton.SetNinePatchBorder(24f, 0f, 24f, 0f);
 				this._useButtonText.SetOutlineColor(new Color32(180, 68, 1, 255));
-				this._useButtonText.text = this._message.presentBoxMenuMessage.GetMessage(1301);
+				this._useButtonText.text = this._message.presentBoxMenuMessage.GetMessage(PresentBoxMsgNo.PRESENT_BOX_MENU_MSG_PRESENT_BUTTON_GET);
 			}
 			this._buttonType = type;
 		}

@@ -126,7 +126,7 @@ namespace Briletro
 		private void CreateButtons()
 		{
 			_window.CreateButtons(ButtonIndexMax);
-			_window.SetButton(ButtonIndexReceiveAll, LegacyUIMenuWindow.ButtonType.Normal, _message.presentBoxMenuMessage.GetMessage(1201));
+			_window.SetButton(ButtonIndexReceiveAll, LegacyUIMenuWindow.ButtonType.Normal, _message.presentBoxMenuMessage.GetMessage(PresentBoxMsgNo.PRESENT_BOX_MENU_MSG_PRESENT_LIST_BUTTON_ALLGET));
 			_window.SetButtonSize(ButtonIndexReceiveAll, 152);
 			_window.SetButtonPosition(ButtonIndexReceiveAll, -160);
 
@@ -331,7 +331,7 @@ namespace Briletro
 			CreateList();
 
 			// ウインドウ情報.
-			_window.SetTitle(_message.presentBoxMenuMessage.GetMessage(1001));
+			_window.SetTitle(_message.presentBoxMenuMessage.GetMessage(PresentBoxMsgNo.PRESENT_BOX_MENU_MSG_PRESENT_LIST_TITLE));
 			int maxItemCount = presentBox.GetMaxItemCount();
 			// A zero maximum from the box falls back to the raw gift count, so the header never
 			// shows 0 while gifts exist.
@@ -356,7 +356,7 @@ namespace Briletro
 			InitList();
 
 			// リストが空だった場合のテキストを設定.
-			ShowEmptyText(_message.presentBoxMenuMessage.GetMessage(1101), _uiCreator);
+			ShowEmptyText(_message.presentBoxMenuMessage.GetMessage(PresentBoxMsgNo.PRESENT_BOX_MENU_MSG_PRESENT_LIST_EMPTY), _uiCreator);
 		}
 
 		// アイテム内容の更新.

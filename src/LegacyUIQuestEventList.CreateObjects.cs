@@ -52,7 +52,7 @@ namespace Briletro {
 			_scrollArea.InitList();
 
 			// メッセージ・ボタンを表示する場所の初期化
-			_scrollArea.ShowEmptyText(_message.questMenuMessage.GetMessage(1003), _uiCreator);
+			_scrollArea.ShowEmptyText(_message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_EMPTY_EVENT_QUEST), _uiCreator);
 		}
 	}
 }

@@ -426,11 +426,11 @@ namespace Briletro
             // The empty-list text depends on the list type. Max or any other value shows no empty
             // text.
             if (_listType == ListType.MainQuest){
-                _scrollArea.ShowEmptyText(_message.questMenuMessage.GetMessage(1001), _uiCreator);
+                _scrollArea.ShowEmptyText(_message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_EMPTY_MAIN_QUEST), _uiCreator);
             } else if (_listType == ListType.SubQuest){
-                _scrollArea.ShowEmptyText(_message.questMenuMessage.GetMessage(1002), _uiCreator);
+                _scrollArea.ShowEmptyText(_message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_EMPTY_SUB_QUEST), _uiCreator);
             } else if (_listType == ListType.Event){
-                _scrollArea.ShowEmptyText(_message.questMenuMessage.GetMessage(1003), _uiCreator);
+                _scrollArea.ShowEmptyText(_message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_EMPTY_EVENT_QUEST), _uiCreator);
             }
         }
         

@@ -313,7 +313,7 @@ namespace Briletro
                     _button.SetUVPixel(584, 400, 56, 48);
                     _button.SetNinePatchBorder(24, 0, 24, 0);
                     _buttonText.SetOutlineColor(new Color32(180, 68, 1, 255));
-                    _buttonText.text = _message.questMenuMessage.GetMessage(1101);
+                    _buttonText.text = _message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_QUEST_LIST_BUTTON_ORDER);
                     _button.SetActive(true);
                     _buttonText.gameObject.SetActive(true);
                     break;
@@ -321,7 +321,7 @@ namespace Briletro
                     _button.SetUVPixel(640, 400, 56, 48);
                     _button.SetNinePatchBorder(24, 0, 24, 0);
                     _buttonText.SetOutlineColor(new Color32(17, 2, 109, 255));
-                    _buttonText.text = _message.questMenuMessage.GetMessage(1102);
+                    _buttonText.text = _message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_QUEST_LIST_BUTTON_CANCEL);
                     _button.SetActive(true);
                     _buttonText.gameObject.SetActive(true);
                     break;
@@ -381,12 +381,12 @@ namespace Briletro
             // or less, the badge is hidden.
             if (data.limitDay > 0)
             {
-                _limitTimeText.text = TextUtil.Replace(_message.questMenuMessage.GetMessage(1202), data.limitDay.ToString(), data.limitHour.ToString(), data.limitMinute.ToString());
+                _limitTimeText.text = TextUtil.Replace(_message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_QUEST_LIST_LIMIT_TIME_DAY), data.limitDay.ToString(), data.limitHour.ToString(), data.limitMinute.ToString());
                 _limitTimeBaseImage.SetActive(true);
             }
             else if (data.limitHour > 0 || data.limitMinute > 0)
             {
-                _limitTimeText.text = TextUtil.Replace(_message.questMenuMessage.GetMessage(1201), data.limitHour.ToString(), data.limitMinute.ToString());
+                _limitTimeText.text = TextUtil.Replace(_message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_QUEST_LIST_LIMIT_TIME), data.limitHour.ToString(), data.limitMinute.ToString());
                 _limitTimeBaseImage.SetActive(true);
             }
             else
@@ -412,7 +412,7 @@ namespace Briletro
                 // The "current / total" text appears only while the current sequence is below the
                 // total; at or past it the text is cleared.
                 if (data.sequence < lastSequence)
-                    _questSequenceText.text = TextUtil.Replace(_message.questMenuMessage.GetMessage(1305), data.sequence.ToString(), lastSequence.ToString());
+                    _questSequenceText.text = TextUtil.Replace(_message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_QUEST_LIST_SEQUENCE), data.sequence.ToString(), lastSequence.ToString());
                 else
                     _questSequenceText.text = string.Empty;
             }

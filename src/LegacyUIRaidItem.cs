@@ -265,7 +265,7 @@ namespace Briletro
 			_raidNameText.text = name;
 			
 			// 討伐参加人数セット
-			_joinCountText.text = TextUtil.Replace( message.raidRewardMenuMessage.GetMessage(2), data.joinCount.ToString() );
+			_joinCountText.text = TextUtil.Replace( message.raidRewardMenuMessage.GetMessage(RaidRewardMenuMsgNo.RAID_REWARD_MENU_MSG_JOIN_COUNT), data.joinCount.ToString() );
 			
 			// 討伐完了日時セット
 			SetKillTime(ServerTime.UtcTicksToLocalTime(data.killTimeTick), message);
@@ -289,15 +289,15 @@ namespace Briletro
 			// region.
 			if(data.destroyed == UIRaidItemData.KillStatus.Success){
 				if(haveReward){
-					raidStatusStr = message.raidRewardMenuMessage.GetMessage(5);
+					raidStatusStr = message.raidRewardMenuMessage.GetMessage(RaidRewardMenuMsgNo.RAID_REWARD_MENU_MSG_WIN_BATTLE);
 				}else{
-					raidStatusStr = message.raidRewardMenuMessage.GetMessage(6);
+					raidStatusStr = message.raidRewardMenuMessage.GetMessage(RaidRewardMenuMsgNo.RAID_REWARD_MENU_MSG_WIN_BATTLE_RECEIVED);
 				}
 				
 				// 表示するテクスチャを設定
 				_killStatusImage.SetUVPixel(896, 688, 96, 24);
 			}else{
-				raidStatusStr = message.raidRewardMenuMessage.GetMessage(7);
+				raidStatusStr = message.raidRewardMenuMessage.GetMessage(RaidRewardMenuMsgNo.RAID_REWARD_MENU_MSG_LOSE_BATTLE);
 				
 				// 表示するテクスチャを設定
 				_killStatusImage.SetUVPixel(896, 712, 96, 24);
@@ -347,7 +347,7 @@ namespace Briletro
 			int hourOfDay = killTime.Hour;
 			int minute = killTime.Minute;
 			_killTimeText.text = TextUtil.Replace(
-				message.raidRewardMenuMessage.GetMessage(3),
+				message.raidRewardMenuMessage.GetMessage(RaidRewardMenuMsgNo.RAID_REWARD_MENU_MSG_KILL_TIME),
 				TextUtil.GetTimeStringYMD(year, month, day),
 				TextUtil.GetTimeStringHM(hourOfDay, minute)
 			);
@@ -381,7 +381,7 @@ namespace Briletro
 					_buttonImage.SetActive(true);
 					
 					_buttonText.SetOutlineColor(new Color32(180, 68, 1, 255));
-					_buttonText.text = message.raidRewardMenuMessage.GetMessage(8);
+					_buttonText.text = message.raidRewardMenuMessage.GetMessage(RaidRewardMenuMsgNo.RAID_REWARD_MENU_MSG_DISPLAY_REWARD);
 					_buttonText.SetActive(true);
 					
 					break;

@@ -81,7 +81,7 @@ namespace Briletro
             if (_currentRate != rate)
             {
                 _currentRate = rate;
-                SetText(TextUtil.Replace(_message.casinoMessage.GetMessage(210), _currentRate.ToString()));
+                SetText(TextUtil.Replace(_message.casinoMessage.GetMessage(CasinoMsgNo.ROULETTE_AREA_INFO_RATE), _currentRate.ToString()));
             }
         }
 

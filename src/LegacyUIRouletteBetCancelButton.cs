@@ -32,7 +32,7 @@ namespace Briletro
             _cancelButton.SetColliderSize(Width, Height);
             _cancelButton.SetFontSize(32);
             _cancelButton.SetTextColor(UIGlobal.NORMAL_TEXT_COLOR_BLACK);
-            _cancelButton.SetText(message.casinoMessage.GetMessage(211));//"戻る"
+            _cancelButton.SetText(message.casinoMessage.GetMessage(CasinoMsgNo.ROULETTE_CANCEL_BUTTON_TITLE));//"戻る"
             LocateObject();
             SetVisiable(false);
         }

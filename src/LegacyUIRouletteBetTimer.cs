@@ -89,7 +89,7 @@ namespace Briletro {
 			_timerSentence.SetPosition( -64, 32 );
 			_timerSentence.SetOutlineEnabled( true );
 			_timerSentence.SetOutlineColor( UIGlobal.NORMAL_TEXT_COLOR_BLACK );
-			_timerSentence.text = _fieldContext.messageResource.casinoMessage.GetMessage( 212 );
+			_timerSentence.text = _fieldContext.messageResource.casinoMessage.GetMessage( CasinoMsgNo.ROULETTE_TIMER_TITLE );
 
 			_isTimerUpdate = false;
 

@@ -194,7 +194,7 @@ namespace Briletro {
 			_medalNumText.SetActive( false );
 
 			// The name is set and then cleared straight away, so an empty seat shows no name.
-			_characterName.text = _message.casinoMessage.GetMessage( 213 );
+			_characterName.text = _message.casinoMessage.GetMessage( CasinoMsgNo.ROULETTE_PLAYER_INFO_NAME_EMPTY );
 			_characterName.text = string.Empty;
 
 			_characterID = 0;

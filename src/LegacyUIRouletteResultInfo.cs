@@ -129,10 +129,10 @@ namespace Briletro {
 
 				// 偶数か奇数か
 				if( RouletteUtility.IsOdd( rouletteResult ) ) {
-					_infoText.text = _message.casinoMessage.GetMessage( 220 );
+					_infoText.text = _message.casinoMessage.GetMessage( CasinoMsgNo.ROULETTE_RESULT_ODD );
 				}
 				else {
-					_infoText.text = _message.casinoMessage.GetMessage( 221 );
+					_infoText.text = _message.casinoMessage.GetMessage( CasinoMsgNo.ROULETTE_RESULT_EVEN );
 				}
 
 				// 赤か黒か

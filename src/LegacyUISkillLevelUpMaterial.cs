@@ -145,19 +145,19 @@ namespace Briletro
             // icon cannot be set.
             if (data.isZell == true)
             {
-                _nameText.text = _message.skillMenuMessage.GetMessage(4001);
+                _nameText.text = _message.skillMenuMessage.GetMessage(SkillMenuMsgNo.SKILL_MENU_MSG_LV_UP_ZELL_NAME);
                 // Both counts use the same message template, so the need and have counts always
                 // share a format.
-                _needNumText.text = TextUtil.Replace(_message.skillMenuMessage.GetMessage(4002), data.needNum.ToString());
-                _haveNumText.text = TextUtil.Replace(_message.skillMenuMessage.GetMessage(4002), data.haveNum.ToString());
+                _needNumText.text = TextUtil.Replace(_message.skillMenuMessage.GetMessage(SkillMenuMsgNo.SKILL_MENU_MSG_LV_UP_ZELL), data.needNum.ToString());
+                _haveNumText.text = TextUtil.Replace(_message.skillMenuMessage.GetMessage(SkillMenuMsgNo.SKILL_MENU_MSG_LV_UP_ZELL), data.haveNum.ToString());
                 _iconImage.SetUVPixel(968, 592, 56, 56);
                 _iconImage.SetActive(true);
             }
             else
             {
                 _nameText.text = data.itemData.name;
-                _needNumText.text = TextUtil.Replace(_message.skillMenuMessage.GetMessage(4003), data.needNum.ToString());
-                _haveNumText.text = TextUtil.Replace(_message.skillMenuMessage.GetMessage(4003), data.haveNum.ToString());
+                _needNumText.text = TextUtil.Replace(_message.skillMenuMessage.GetMessage(SkillMenuMsgNo.SKILL_MENU_MSG_LV_UP_ITEM), data.needNum.ToString());
+                _haveNumText.text = TextUtil.Replace(_message.skillMenuMessage.GetMessage(SkillMenuMsgNo.SKILL_MENU_MSG_LV_UP_ITEM), data.haveNum.ToString());
 
                 if (data.itemData.materialCategory != MaterialCategory.None)
                 {

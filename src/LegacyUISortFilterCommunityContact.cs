@@ -97,8 +97,8 @@ namespace Briletro
 			
 			_popup = new LegacyUISortFilterPopup( SortFilterTypeCategory.Sort, _uiCanvas, _message, _uiCreator );
 			_popup.InitSortFilter( _message.fieldMessage.GetMessage(601) );
-			_popup.AddSortFilter( 0, _message.friendListMenuMessage.GetMessage( 3861 ) );
-			_popup.AddSortFilter( 1, _message.friendListMenuMessage.GetMessage( 3862 ) );
+			_popup.AddSortFilter( 0, _message.friendListMenuMessage.GetMessage( FriendListMenuMsgNo.COMMUNITY_CONTACT_SORT_LAST_PLAY_TIME_DESC ) );
+			_popup.AddSortFilter( 1, _message.friendListMenuMessage.GetMessage( FriendListMenuMsgNo.COMMUNITY_CONTACT_SORT_LAST_PLAY_TIME_ASC ) );
 		}
 	}
 }

@@ -172,9 +172,9 @@ namespace Briletro
 			_popup.AddAllSelectAndAllDeselect();
 			
 			// The trailing true is passed only for the first entry.
-			_popup.AddSortFilter( (int)UICommunityFriendListData.TabType.Friend, _message.friendListMenuMessage.GetMessage( 1121 ), true );
-			_popup.AddSortFilter( (int)UICommunityFriendListData.TabType.Follow, _message.friendListMenuMessage.GetMessage( 1123 ) );
-			_popup.AddSortFilter( (int)UICommunityFriendListData.TabType.Follower, _message.friendListMenuMessage.GetMessage( 1122 ) );
+			_popup.AddSortFilter( (int)UICommunityFriendListData.TabType.Friend, _message.friendListMenuMessage.GetMessage( FriendListMenuMsgNo.FRIEND_LIST_MENU_MSG_LIST_FILTER_FRIEND ), true );
+			_popup.AddSortFilter( (int)UICommunityFriendListData.TabType.Follow, _message.friendListMenuMessage.GetMessage( FriendListMenuMsgNo.FRIEND_LIST_MENU_MSG_LIST_FILTER_FOLLOW ) );
+			_popup.AddSortFilter( (int)UICommunityFriendListData.TabType.Follower, _message.friendListMenuMessage.GetMessage( FriendListMenuMsgNo.FRIEND_LIST_MENU_MSG_LIST_FILTER_FOLLOWER ) );
 		}
 		
 		private void CreateSortPopup()
@@ -187,8 +187,8 @@ namespace Briletro
 			
 			_popup = new LegacyUISortFilterPopup( SortFilterTypeCategory.Sort, _uiCanvas, _message, _uiCreator );
 			_popup.InitSortFilter( _message.fieldMessage.GetMessage(601) );
-			_popup.AddSortFilter( (int)CommunityFirendSortFilterType.LevelDescending, _message.friendListMenuMessage.GetMessage( 1101 ) );
-			_popup.AddSortFilter( (int)CommunityFirendSortFilterType.LevelAscending, _message.friendListMenuMessage.GetMessage( 1102 ) );
+			_popup.AddSortFilter( (int)CommunityFirendSortFilterType.LevelDescending, _message.friendListMenuMessage.GetMessage( FriendListMenuMsgNo.FRIEND_LIST_MENU_MSG_LIST_SORT_IN_OUT_DATE_DESC ) );
+			_popup.AddSortFilter( (int)CommunityFirendSortFilterType.LevelAscending, _message.friendListMenuMessage.GetMessage( FriendListMenuMsgNo.FRIEND_LIST_MENU_MSG_LIST_SORT_LAST_MSG_DATE_DESC ) );
 		}
 	}
 }

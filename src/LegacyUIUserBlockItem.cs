@@ -110,7 +110,7 @@ namespace Briletro {
       _useButtonText.SetOutlineColor( new Color32 (0x6a, 0x00, 0x00, 0xff) );
 
       // "Delete" string.
-      _useButtonText.text = _message.friendListMenuMessage.GetMessage(3703);
+      _useButtonText.text = _message.friendListMenuMessage.GetMessage(FriendListMenuMsgNo.COMMUNITY_BLOCK_LIST_ITEM_BUTTON);
 
       SetSize(Width, Height);
     }
@@ -175,7 +175,7 @@ namespace Briletro {
 
       _nameText.text = data.Name;
       // The ID text is message 1201 with the partner ID put in by TextUtil.Replace.
-      _idText.text = TextUtil.Replace(_message.friendListMenuMessage.GetMessage(1201), data.PartnerID.ToString());
+      _idText.text = TextUtil.Replace(_message.friendListMenuMessage.GetMessage(FriendListMenuMsgNo.FRIEND_LIST_MENU_MSG_LIST_ID), data.PartnerID.ToString());
     }
 
     /// <summary>
@@ -242,7 +242,7 @@ namespace Briletro {
 
       RectTransform parent = _animObject.GetTransform();
       _window = new LegacyUIMenuWindow(parent, uiCreator);
-      _window.SetTitle(_message.friendListMenuMessage.GetMessage(3701));
+      _window.SetTitle(_message.friendListMenuMessage.GetMessage(FriendListMenuMsgNo.COMMUNITY_BLOCK_LIST_TITLE));
 
       _scrollArea = new LegacyUIListBase<UIUserBlockListData, LegacyUIUserBlockItem>(parent, "ScrollArea");
       // Row height comes from the item's Height (136), and the visible area is 448 by 512. Only
@@ -349,7 +349,7 @@ namespace Briletro {
 
       // The list and the empty-list text are rebuilt even when no row matched.
       _scrollArea.InitList();
-      _scrollArea.ShowEmptyText(_message.friendListMenuMessage.GetMessage(3702), _uiCreator);
+      _scrollArea.ShowEmptyText(_message.friendListMenuMessage.GetMessage(FriendListMenuMsgNo.COMMUNITY_BLOCK_LIST_EMPTY), _uiCreator);
     }
 
     public void UpdateList() {
@@ -366,7 +366,7 @@ namespace Briletro {
 
     public void InitList() {
       _scrollArea.InitList();
-      _scrollArea.ShowEmptyText(_message.friendListMenuMessage.GetMessage(3702), _uiCreator);
+      _scrollArea.ShowEmptyText(_message.friendListMenuMessage.GetMessage(FriendListMenuMsgNo.COMMUNITY_BLOCK_LIST_EMPTY), _uiCreator);
     }
 
     public void UpdateItem(int startIndex, int allIndex) {

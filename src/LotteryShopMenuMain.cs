@@ -442,25 +442,25 @@ public class LotteryShopMenuMain : ISidePanelMenu, UIControllableObserverListner
 			// Update UILotteryShopData
 			_uiLotteryShopData.AddLotteryTicket(playData, packet.ResidualNumber);
 			// alert message
-			string alertMessage = TextUtil.Replace(_message.lotteryShopMenuMessage.GetMessage(8), _uiLotteryShopData.lotteryShopData.resultAnnounceTimeString, playData.number.ToString());
-			ShowAlert(_message.lotteryShopMenuMessage.GetMessage(7), alertMessage);
+			string alertMessage = TextUtil.Replace(_message.lotteryShopMenuMessage.GetMessage(LotteryShopMenuMsgNo.LOTTERY_SHOP_MENU_MSG_EXCHANGE_SUCCESS_ALERT_CONTENT), _uiLotteryShopData.lotteryShopData.resultAnnounceTimeString, playData.number.ToString());
+			ShowAlert(_message.lotteryShopMenuMessage.GetMessage(LotteryShopMenuMsgNo.LOTTERY_SHOP_MENU_MSG_EXCHANGE_SUCCESS_ALERT_TITLE), alertMessage);
 			SetState(StateId.ExchangeAlertToUpdate);
 			break;
 		// Any result without its own case is reported as a system error.
 		default:
-			ShowAlert(_message.lotteryShopMenuMessage.GetMessage(9), _message.lotteryShopMenuMessage.GetMessage(10)); // System error
+			ShowAlert(_message.lotteryShopMenuMessage.GetMessage(LotteryShopMenuMsgNo.LOTTERY_SHOP_MENU_MSG_EXCHANGE_FAILURE_ALERT_TITLE), _message.lotteryShopMenuMessage.GetMessage(LotteryShopMenuMsgNo.LOTTERY_SHOP_MENU_MSG_EXCHANGE_FAILURE_ALERT_CONTENT)); // System error
 			SetState(StateId.ExchangeAlertToUpdate);
 			break;
 		case AlstLotteryResult.NotFoundLotteryId:
-			ShowAlert(_message.lotteryShopMenuMessage.GetMessage(11), _message.lotteryShopMenuMessage.GetMessage(12)); // Lottery id not found
+			ShowAlert(_message.lotteryShopMenuMessage.GetMessage(LotteryShopMenuMsgNo.LOTTERY_SHOP_MENU_MSG_EXCHANGE_NOT_FOUND_LOTTERY_ID_ALERT_TITLE), _message.lotteryShopMenuMessage.GetMessage(LotteryShopMenuMsgNo.LOTTERY_SHOP_MENU_MSG_EXCHANGE_NOT_FOUND_LOTTERY_ID_ALERT_CONTENT)); // Lottery id not found
 			SetState(StateId.ExchangeAlertToUpdate);
 			break;
 		case AlstLotteryResult.HaveNotCost:
-			ShowAlert(_message.lotteryShopMenuMessage.GetMessage(13), _message.lotteryShopMenuMessage.GetMessage(14)); // Lack of exchange cost
+			ShowAlert(_message.lotteryShopMenuMessage.GetMessage(LotteryShopMenuMsgNo.LOTTERY_SHOP_MENU_MSG_EXCHANGE_HAVE_NOT_COST_ALERT_TITLE), _message.lotteryShopMenuMessage.GetMessage(LotteryShopMenuMsgNo.LOTTERY_SHOP_MENU_MSG_EXCHANGE_HAVE_NOT_COST_ALERT_CONTENT)); // Lack of exchange cost
 			SetState(StateId.ExchangeAlertToUpdate);
 			break;
 		case AlstLotteryResult.GetLotteryNumber:
-			ShowAlert(_message.lotteryShopMenuMessage.GetMessage(15), _message.lotteryShopMenuMessage.GetMessage(16)); // Purchase limit exceeded
+			ShowAlert(_message.lotteryShopMenuMessage.GetMessage(LotteryShopMenuMsgNo.LOTTERY_SHOP_MENU_MSG_EXCHANGE_GET_LOTTERY_NUMBER_ALERT_TITLE), _message.lotteryShopMenuMessage.GetMessage(LotteryShopMenuMsgNo.LOTTERY_SHOP_MENU_MSG_EXCHANGE_GET_LOTTERY_NUMBER_ALERT_CONTENT)); // Purchase limit exceeded
 			SetState(StateId.ExchangeAlertToUpdate);
 			break;
 		}
@@ -518,8 +518,8 @@ public class LotteryShopMenuMain : ISidePanelMenu, UIControllableObserverListner
 	private void CreateRootMenu()
 	{
 		SidePanelData panelData = new SidePanelData(this);
-		panelData.PushButtonData((int)MenuType.LotteryShop, SideMenuIcon.General, _message.lotteryShopMenuMessage.GetMessage(2)); // Lineup
-		panelData.PushButtonData((int)MenuType.LotteryList, SideMenuIcon.General, _message.lotteryShopMenuMessage.GetMessage(3)); // List
+		panelData.PushButtonData((int)MenuType.LotteryShop, SideMenuIcon.General, _message.lotteryShopMenuMessage.GetMessage(LotteryShopMenuMsgNo.LOTTERY_SHOP_MENU_MSG_LOTTERY_SHOP_TITLE)); // Lineup
+		panelData.PushButtonData((int)MenuType.LotteryList, SideMenuIcon.General, _message.lotteryShopMenuMessage.GetMessage(LotteryShopMenuMsgNo.LOTTERY_SHOP_MENU_MSG_LOTTERY_LIST_TITLE)); // List
 		_fieldContext.uiField.uiImproveSidePanel.PushPanel(panelData);
 	}
 	
@@ -572,8 +572,8 @@ public class LotteryShopMenuMain : ISidePanelMenu, UIControllableObserverListner
 	private void UpdateLineup()
 	{
 		_uiLotteryShopRewardItemList.UpdateItemList(_uiLotteryShopData.lotteryShopItemLineup, _masterDatas);
-		_uiLotteryShopRewardItemList.SetTitle(_message.lotteryShopMenuMessage.GetMessage(201)); // Title
-		_uiLotteryShopRewardItemList.SetExplanation(_message.lotteryShopMenuMessage.GetMessage(202)); // Detail
+		_uiLotteryShopRewardItemList.SetTitle(_message.lotteryShopMenuMessage.GetMessage(LotteryShopMenuMsgNo.LOTTERY_SHOP_MENU_MSG_LINEUP_TITLE)); // Title
+		_uiLotteryShopRewardItemList.SetExplanation(_message.lotteryShopMenuMessage.GetMessage(LotteryShopMenuMsgNo.LOTTERY_SHOP_MENU_MSG_LINEUP_CONTENT)); // Detail
 	}
 
 	private void UpdateInformation()
@@ -657,7 +657,7 @@ public class LotteryShopMenuMain : ISidePanelMenu, UIControllableObserverListner
 		// The first TradeData is empty, so the player gives only the gold cost shown in the
 		// second.
 		_trade.setTradeData(TradeType.AlstLottery, new TradeData(), CreateTradeData(_uiLotteryShopData.lotteryShopData, _uiLotteryShopData.stack));
-		_trade.setTitle(_message.lotteryShopMenuMessage.GetMessage(6)); // Confirm purchase
+		_trade.setTitle(_message.lotteryShopMenuMessage.GetMessage(LotteryShopMenuMsgNo.LOTTERY_SHOP_MENU_MSG_EXCHANGE_CONFIRM_TITLE)); // Confirm purchase
 		_trade.SetEnableCancelButton(true);
 		SetState(StateId.ExchangeConfirm);
 	}

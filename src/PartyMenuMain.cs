@@ -212,14 +212,14 @@ namespace Briletro
 				// that already matches the server.
 				if (this._selectedPartyMember.leave)
 				{
-					title = this._message.partyMenuMessage.GetMessage(11);
-					text = this._message.partyMenuMessage.GetMessage(12);
+					title = this._message.partyMenuMessage.GetMessage(PartyMenuMsgNo.PARTY_MENU_MSG_LEAVE_SUCCESS_ALERT_TITLE);
+					text = this._message.partyMenuMessage.GetMessage(PartyMenuMsgNo.PARTY_MENU_MSG_LEAVE_SUCCESS_ALERT_CONTENT);
 					this.LeaveParty();
 				}
 				else
 				{
-					title = this._message.partyMenuMessage.GetMessage(21);
-					text = TextUtil.Replace(this._message.partyMenuMessage.GetMessage(22), this._selectedPartyMember.characterName);
+					title = this._message.partyMenuMessage.GetMessage(PartyMenuMsgNo.PARTY_MENU_MSG_REMOVE_SUCCESS_ALERT_TITLE);
+					text = TextUtil.Replace(this._message.partyMenuMessage.GetMessage(PartyMenuMsgNo.PARTY_MENU_MSG_REMOVE_SUCCESS_ALERT_CONTENT), this._selectedPartyMember.characterName);
 					this.RemovePartyMember(this._selectedPartyMember.characterId);
 				}
 				this.ShowAlert(title, text);
@@ -232,13 +232,13 @@ namespace Briletro
 				string text;
 				if (this._selectedPartyMember.leave)
 				{
-					title = this._message.partyMenuMessage.GetMessage(15);
-					text = this._message.partyMenuMessage.GetMessage(16);
+					title = this._message.partyMenuMessage.GetMessage(PartyMenuMsgNo.PARTY_MENU_MSG_LEAVE_NOT_FOUND_PARTY_ALERT_TITLE);
+					text = this._message.partyMenuMessage.GetMessage(PartyMenuMsgNo.PARTY_MENU_MSG_LEAVE_NOT_FOUND_PARTY_ALERT_CONTENT);
 				}
 				else
 				{
-					title = this._message.partyMenuMessage.GetMessage(25);
-					text = this._message.partyMenuMessage.GetMessage(26);
+					title = this._message.partyMenuMessage.GetMessage(PartyMenuMsgNo.PARTY_MENU_MSG_REMOVE_NOT_FOUND_PARTY_ALERT_TITLE);
+					text = this._message.partyMenuMessage.GetMessage(PartyMenuMsgNo.PARTY_MENU_MSG_REMOVE_NOT_FOUND_PARTY_ALERT_CONTENT);
 				}
 				this.ShowAlert(title, text);
 				this.SetState(PartyMenuMain.StateId.LeaveOrRemoveAlertToUpdate);
@@ -250,13 +250,13 @@ namespace Briletro
 				string text;
 				if (this._selectedPartyMember.leave)
 				{
-					title = this._message.partyMenuMessage.GetMessage(17);
-					text = this._message.partyMenuMessage.GetMessage(18);
+					title = this._message.partyMenuMessage.GetMessage(PartyMenuMsgNo.PARTY_MENU_MSG_LEAVE_BUSY_ALERT_TITLE);
+					text = this._message.partyMenuMessage.GetMessage(PartyMenuMsgNo.PARTY_MENU_MSG_LEAVE_BUSY_ALERT_CONTENT);
 				}
 				else
 				{
-					title = this._message.partyMenuMessage.GetMessage(27);
-					text = this._message.partyMenuMessage.GetMessage(28);
+					title = this._message.partyMenuMessage.GetMessage(PartyMenuMsgNo.PARTY_MENU_MSG_REMOVE_BUSY_ALERT_TITLE);
+					text = this._message.partyMenuMessage.GetMessage(PartyMenuMsgNo.PARTY_MENU_MSG_REMOVE_BUSY_ALERT_CONTENT);
 				}
 				this.ShowAlert(title, text);
 				this.SetState(PartyMenuMain.StateId.LeaveOrRemoveAlertToUpdate);
@@ -268,13 +268,13 @@ namespace Briletro
 				string text;
 				if (this._selectedPartyMember.leave)
 				{
-					title = this._message.partyMenuMessage.GetMessage(13);
-					text = this._message.partyMenuMessage.GetMessage(14);
+					title = this._message.partyMenuMessage.GetMessage(PartyMenuMsgNo.PARTY_MENU_MSG_LEAVE_FAILED_ALERT_TITLE);
+					text = this._message.partyMenuMessage.GetMessage(PartyMenuMsgNo.PARTY_MENU_MSG_LEAVE_FAILED_ALERT_CONTENT);
 				}
 				else
 				{
-					title = this._message.partyMenuMessage.GetMessage(23);
-					text = this._message.partyMenuMessage.GetMessage(24);
+					title = this._message.partyMenuMessage.GetMessage(PartyMenuMsgNo.PARTY_MENU_MSG_REMOVE_FAILED_ALERT_TITLE);
+					text = this._message.partyMenuMessage.GetMessage(PartyMenuMsgNo.PARTY_MENU_MSG_REMOVE_FAILED_ALERT_CONTENT);
 				}
 				this.ShowAlert(title, text);
 				this.SetState(PartyMenuMain.StateId.LeaveOrRemoveAlertToUpdate);
@@ -522,11 +522,11 @@ namespace Briletro
 			this._selectedPartyMember = data;
 			if (this._selectedPartyMember.leave)
 			{
-				this.ShowConfirm(this._message.partyMenuMessage.GetMessage(9), this._message.partyMenuMessage.GetMessage(10));
+				this.ShowConfirm(this._message.partyMenuMessage.GetMessage(PartyMenuMsgNo.PARTY_MENU_MSG_LEAVE_CONFIRM_TITLE), this._message.partyMenuMessage.GetMessage(PartyMenuMsgNo.PARTY_MENU_MSG_LEAVE_CONFIRM_CONTENT));
 			}
 			else
 			{
-				this.ShowConfirm(this._message.partyMenuMessage.GetMessage(19), TextUtil.Replace(this._message.partyMenuMessage.GetMessage(20), data.characterName));
+				this.ShowConfirm(this._message.partyMenuMessage.GetMessage(PartyMenuMsgNo.PARTY_MENU_MSG_REMOVE_CONFIRM_TITLE), TextUtil.Replace(this._message.partyMenuMessage.GetMessage(PartyMenuMsgNo.PARTY_MENU_MSG_REMOVE_CONFIRM_CONTENT), data.characterName));
 			}
 			this.SetState(PartyMenuMain.StateId.LeaveOrRemoveConfirm);
 		}

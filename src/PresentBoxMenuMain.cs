@@ -855,8 +855,8 @@ namespace Briletro
 
             SoundManager.PlaySE(PresetSeNumber.SE_UI_SELECT_TOUCH);
 
-            string title = _message.presentBoxMenuMessage.GetMessage(101);
-            string text = _message.presentBoxMenuMessage.GetMessage(102);
+            string title = _message.presentBoxMenuMessage.GetMessage(PresentBoxMsgNo.PRESENT_BOX_MENU_MSG_ALLGET_CONFIRM_POPUP_TITLE);
+            string text = _message.presentBoxMenuMessage.GetMessage(PresentBoxMsgNo.PRESENT_BOX_MENU_MSG_ALLGET_CONFIRM_POPUP_CONTENT);
             if (_confirm == null)
             {
                 _confirm = UIPopupWindow.createNewPopupWindowWithNoYes(title, text,

@@ -139,7 +139,7 @@ public class QuestEventPanel
 		remainOfTimeTitleText.SetOutlineEnabled(true);
 		remainOfTimeTitleText.rectTransform.SetParent(rectTransform, false);
 
-		string r = uiFieldContext.messageResource.questMenuMessage.GetMessage(5029);
+		string r = uiFieldContext.messageResource.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_EVENT_PANEL_REMAIN_TIME_TITLE);
 		remainOfTimeTitleText.text = r;
 
 		remainOfTimeText = uiCreator.CreateClipRectText();

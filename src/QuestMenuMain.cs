@@ -359,16 +359,16 @@ namespace Briletro
         {
             var sidePanelData = new SidePanelData(this);
             sidePanelData.SetOverListener(this);
-            sidePanelData.PushButtonData((int)MenuType.Quest, SideMenuIcon.General, _message.questMenuMessage.GetMessage(2));
+            sidePanelData.PushButtonData((int)MenuType.Quest, SideMenuIcon.General, _message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_SIDE_MENU_QUEST));
             if ( _field.fieldContext.housingManager.IsActive() == false ) {
                 /* 拠点内はイベントスキップ */
-                sidePanelData.PushButtonData((int)MenuType.Event, SideMenuIcon.General, _message.questMenuMessage.GetMessage(3));
+                sidePanelData.PushButtonData((int)MenuType.Event, SideMenuIcon.General, _message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_SIDE_MENU_EVENT_QUEST));
             }
-            sidePanelData.PushButtonData((int)MenuType.Mission, SideMenuIcon.General, _message.questMenuMessage.GetMessage(4));
+            sidePanelData.PushButtonData((int)MenuType.Mission, SideMenuIcon.General, _message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_SIDE_MENU_MISSION));
             if ( _gameConfigData.IsNetworkVersionLater(48) ) {
-                sidePanelData.PushButtonData((int)MenuType.GroupFinder, SideMenuIcon.General, _message.questMenuMessage.GetMessage(6));
+                sidePanelData.PushButtonData((int)MenuType.GroupFinder, SideMenuIcon.General, _message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_SIDE_MENU_GROUP_FINDER));
             }
-            sidePanelData.PushButtonData((int)MenuType.ActiveAchieve, SideMenuIcon.General, _message.questMenuMessage.GetMessage(5));
+            sidePanelData.PushButtonData((int)MenuType.ActiveAchieve, SideMenuIcon.General, _message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_SIDE_MENU_ACHIEVE));
             sidePanelData.PushButtonData((int)MenuType.WorldMap, SideMenuIcon.General, _message.fieldMessage.GetMessage(1023));
 
             var sidePanel = _fieldContext.uiField.uiImproveSidePanel.PushPanel(sidePanelData);
@@ -1160,9 +1160,9 @@ namespace Briletro
                     
                     string numEventName = questEventData.name;
                     
-                    string message = _message.questMenuMessage.GetMessage(5007);
+                    string message = _message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_EVENT_DIALOG_START_CONFIRMATION_SCRIPT);
                     message = TextUtil.Replace(message, numEventName);
-                    CreatePopupYesNo(_message.questMenuMessage.GetMessage(5006), message);
+                    CreatePopupYesNo(_message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_EVENT_DIALOG_START_CONFIRMATION_TITLE), message);
                     SetEventState(EventState.DispConfirmation);
                 }
             }
@@ -1197,20 +1197,20 @@ namespace Briletro
         /// </summary>
         void showDialogNotAllowedChangeQuestEvent()
         {
-            var title = _message.questMenuMessage.GetMessage(5021);
+            var title = _message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_EVENT_NOT_ALLOWED_CHANGE_TITLE);
             string message = string.Empty;
             switch(_uiQuestEventList.GetRunningQuestEventCategoryName())
             {
                 case QuestEventCategory.WeeklyDungeon:
                 case QuestEventCategory.DailyDungeon:
-                    message = _message.questMenuMessage.GetMessage(5017);
+                    message = _message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_EVENT_WEEKLY_DUNGEON_FILTER_TEXT);
                     break;
                 case QuestEventCategory.SupriseDungeon:
-                    message = _message.questMenuMessage.GetMessage(5018);
+                    message = _message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_EVENT_SUPRISE_DUNGEON_FILTER_TEXT);
                     break;
             }
 
-            var text = _message.questMenuMessage.GetMessage(5022);
+            var text = _message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_EVENT_NOT_ALLOWED_CHANGE_SCRIPT);
             text = TextUtil.Replace(text, message);
             CreatePopupOk(title, text);
         }
@@ -1218,8 +1218,8 @@ namespace Briletro
         void showDialogExitQuestEvent()
         {
             string numEventName = _uiQuestEventList.GetRunningQuestEventName();
-            string message = TextUtil.Replace(_message.questMenuMessage.GetMessage(5011), numEventName);
-            string title = _message.questMenuMessage.GetMessage(5010);
+            string message = TextUtil.Replace(_message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_EVENT_DIALOG_ESCAPE_DUNGEON_CONFIRMATION_SCRIPT), numEventName);
+            string title = _message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_EVENT_DIALOG_ESCAPE_DUNGEON_CONFIRMATION_TITLE);
             CreatePopupYesNo(title, message);
         }
 
@@ -1366,8 +1366,8 @@ namespace Briletro
                 {
                     if ( _uiQuestEventList.IsQuestEventOver() ) {
                         string numQuestEventTitle = _uiQuestEventList.GetSelectedQuestEventTitle();
-                        string alertMessage = TextUtil.Replace(_message.questMenuMessage.GetMessage(5009), numQuestEventTitle);
-                        CreatePopupOk(_message.questMenuMessage.GetMessage(5008), alertMessage);
+                        string alertMessage = TextUtil.Replace(_message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_EVENT_DIALOG_TIMEOUT_CONFIRMATION_SCRIPT), numQuestEventTitle);
+                        CreatePopupOk(_message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_EVENT_DIALOG_TIMEOUT_CONFIRMATION_TITLE), alertMessage);
                         SetEventState(EventState.DispTimeOverConfirmation);
                     } else {
                         _fieldContext.questEventManager.SetSelectedQuestEventId(_uiQuestEventList.GetSelectedQuestEventId());
@@ -1629,7 +1629,7 @@ namespace Briletro
 
             _uiObserver.setEnableControl(false);
             SoundManager.PlaySE(1004);
-            CreatePopupYesNo(_message.presentBoxMenuMessage.GetMessage(101), _message.presentBoxMenuMessage.GetMessage(102));
+            CreatePopupYesNo(_message.presentBoxMenuMessage.GetMessage(PresentBoxMsgNo.PRESENT_BOX_MENU_MSG_ALLGET_CONFIRM_POPUP_TITLE), _message.presentBoxMenuMessage.GetMessage(PresentBoxMsgNo.PRESENT_BOX_MENU_MSG_ALLGET_CONFIRM_POPUP_CONTENT));
             SetMissionState(MissionState.ReceiveAllConfirm);
         }
 
@@ -1641,16 +1641,16 @@ namespace Briletro
             {
                 case QuestEventCategory.WeeklyDungeon:
                 case QuestEventCategory.DailyDungeon:
-                    what_is_exit_before_order = _message.questMenuMessage.GetMessage(5017);
+                    what_is_exit_before_order = _message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_EVENT_WEEKLY_DUNGEON_FILTER_TEXT);
                     break;
                 case QuestEventCategory.SupriseDungeon:
-                    what_is_exit_before_order = _message.questMenuMessage.GetMessage(5018);
+                    what_is_exit_before_order = _message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_EVENT_SUPRISE_DUNGEON_FILTER_TEXT);
                     break;
             }
 
-            var text = _message.questMenuMessage.GetMessage(5020);
+            var text = _message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_EVENT_NOT_ALLOWED_ORDER_SCRIPT);
             text = TextUtil.Replace(text, what_is_exit_before_order);
-            CreatePopupOk(_message.questMenuMessage.GetMessage(5019), text);
+            CreatePopupOk(_message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_EVENT_NOT_ALLOWED_ORDER_TITLE), text);
         }
 
         /// <summary>
@@ -1742,7 +1742,7 @@ namespace Briletro
             {
             case InventoryUpdateResponseCode.Success:
             case InventoryUpdateResponseCode.AlreadyRewarded:
-                message = _message.questMenuMessage.GetMessage(3001);
+                message = _message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_ACHIEVE_REWARD_RECIEVE_SUCCESS);
                 break;
             case InventoryUpdateResponseCode.BagIsFull:
                 message = _message.fieldMessage.GetMessage(901);
@@ -2014,7 +2014,7 @@ namespace Briletro
                     AchievementIntervalData intervalData = _masterDatas.masterAchievementIntervalData.GetById(_selectAchieveId);
                     if ( intervalData != null && !intervalData.IsInnerInterval( _fieldContext.serverDateTime.Ticks ) ) {
                         _uiObserver.setEnableControl(true);
-                        CreatePopupOk( _message.questMenuMessage.GetMessage(3004), TextUtil.Replace( _message.questMenuMessage.GetMessage(3007), intervalData.startTimeIntervalString, intervalData.endTimeIntervalString ) );
+                        CreatePopupOk( _message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_ACHIEVE_REWARD_RECIEVE_TITLE), TextUtil.Replace( _message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_ACHIEVE_REWARD_RECIEVE_FAIL_INVALID_PERIOD), intervalData.startTimeIntervalString, intervalData.endTimeIntervalString ) );
                         SetAchieveState(AchieveState.DispPopup);
                     }
                     else
@@ -2252,7 +2252,7 @@ namespace Briletro
             if(achieveData.ReferParam == AchievementCategory.STORE_REVIEW && data.isComplete == false)
             {
                 // ストアへ飛ぶ確認ポップアップ
-                CreatePopupYesNo(_message.questMenuMessage.GetMessage(3006), _message.questMenuMessage.GetMessage(3005));
+                CreatePopupYesNo(_message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_ACHIEVE_STORE_REVIEW_TITLE), _message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_ACHIEVE_STORE_REVIEW_CONFIRMATION));
                 SetAchieveState(AchieveState.StoreReviewConfirm);
 
                 return;
@@ -2308,7 +2308,7 @@ namespace Briletro
         {
             _uiObserver.setEnableControl(false);
             SoundManager.PlaySE(1004);
-            CreatePopupYesNo(_message.presentBoxMenuMessage.GetMessage(101), _message.presentBoxMenuMessage.GetMessage(102));
+            CreatePopupYesNo(_message.presentBoxMenuMessage.GetMessage(PresentBoxMsgNo.PRESENT_BOX_MENU_MSG_ALLGET_CONFIRM_POPUP_TITLE), _message.presentBoxMenuMessage.GetMessage(PresentBoxMsgNo.PRESENT_BOX_MENU_MSG_ALLGET_CONFIRM_POPUP_CONTENT));
             SetAchieveState(AchieveState.TakeAllConfirm);
         }
 
@@ -2372,14 +2372,14 @@ namespace Briletro
                     _uiAchieveList.SetPrevScrollPosition();
                 }
 
-                message_ = _message.questMenuMessage.GetMessage(3001);
+                message_ = _message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_ACHIEVE_REWARD_RECIEVE_SUCCESS);
             }
             else
             {
                 message_ = GetRewardFailMsg(packet.Result);
             }
 
-            CreatePopupOk(_message.questMenuMessage.GetMessage(3004), message_);
+            CreatePopupOk(_message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_ACHIEVE_REWARD_RECIEVE_TITLE), message_);
             _uiObserver.setEnableControl(true);
             _fieldContext.connectingIcon.Hide();
 
@@ -2395,8 +2395,8 @@ namespace Briletro
             string message_ = string.Empty;
             switch(result)
             {
-            case AchievementGetRewardEvent.AchievementGetRewardResult.NOT_FOUND_REWARD: message_ = _message.questMenuMessage.GetMessage(3002);       break;
-            case AchievementGetRewardEvent.AchievementGetRewardResult.ITEM_BAG_FULL:    message_ = _message.questMenuMessage.GetMessage(3003);       break;
+            case AchievementGetRewardEvent.AchievementGetRewardResult.NOT_FOUND_REWARD: message_ = _message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_ACHIEVE_REWARD_RECIEVE_FAIL);       break;
+            case AchievementGetRewardEvent.AchievementGetRewardResult.ITEM_BAG_FULL:    message_ = _message.questMenuMessage.GetMessage(QuestMenuMsgNo.QUEST_MENU_MSG_ACHIEVE_REWARD_RECIEVE_FAIL_BAG_FULL);       break;
             }
 
             return message_;

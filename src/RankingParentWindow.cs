@@ -102,7 +102,7 @@ namespace Briletro
             rankingTitleMiddleText.SetOutlineEnabled(true);
             rankingTitleMiddleText.SetOutlineColor(UIGlobal.NORMAL_TEXT_COLOR_BLACK);
             rankingTitleMiddleText.alignment = TextAnchor.MiddleCenter;
-            rankingTitleMiddleText.text = MessageResource.noticeBoardMessage.GetMessage(15);
+            rankingTitleMiddleText.text = MessageResource.noticeBoardMessage.GetMessage(NoticeBoardMsgNo.RANKING_MSG_TITLE_MIDDLE_MSG);
 
             RankingTitleTimeText = uiCreator.CreateClipRectText();
             RankingTitleTimeText.transform.SetParent(this.rectTransform, false);
@@ -112,7 +112,7 @@ namespace Briletro
             RankingTitleTimeText.SetOutlineEnabled(true);
             RankingTitleTimeText.SetOutlineColor(UIGlobal.NORMAL_TEXT_COLOR_BLACK);
             RankingTitleTimeText.alignment = TextAnchor.MiddleLeft;
-            RankingTitleTimeText.text = MessageResource.noticeBoardMessage.GetMessage(16);
+            RankingTitleTimeText.text = MessageResource.noticeBoardMessage.GetMessage(NoticeBoardMsgNo.RANKING_MSG_TITLE_TIME_UPDATE_DEFAULT);
 
             RankingErrorText = uiCreator.CreateClipRectText();
             RankingErrorText.transform.SetParent(this.rectTransform, false);
@@ -122,7 +122,7 @@ namespace Briletro
             RankingErrorText.SetOutlineEnabled(true);
             RankingErrorText.SetOutlineColor(UIGlobal.NORMAL_TEXT_COLOR_BLACK);
             RankingErrorText.alignment = TextAnchor.MiddleCenter;
-            RankingErrorText.text = MessageResource.noticeBoardMessage.GetMessage(17);
+            RankingErrorText.text = MessageResource.noticeBoardMessage.GetMessage(NoticeBoardMsgNo.RANKING_MSG_NO_DATA_MSG);
 
             var goTop = new GameObject("TotalAbilityTop");
             RectTransform rectTransformTop = goTop.AddComponent<RectTransform>();
@@ -187,9 +187,9 @@ namespace Briletro
             rankingTopPageWindow.SetActive(false);
             rankingMinePageWindow.SetActive(false);
             RankingErrorText.SetActive(true);
-            RankingErrorText.text = MessageResource.noticeBoardMessage.GetMessage(27);
-            alert.AlertOK(MessageResource.noticeBoardMessage.GetMessage(28));
-            RankingTitleTimeText.text = MessageResource.noticeBoardMessage.GetMessage(16);
+            RankingErrorText.text = MessageResource.noticeBoardMessage.GetMessage(NoticeBoardMsgNo.RANKING_MSG_SERVICE_ALREADY_CLOSED_IN_CATEGORY_MSG);
+            alert.AlertOK(MessageResource.noticeBoardMessage.GetMessage(NoticeBoardMsgNo.RANKING_MSG_SERVICE_ALREADY_CLOSED_MSG));
+            RankingTitleTimeText.text = MessageResource.noticeBoardMessage.GetMessage(NoticeBoardMsgNo.RANKING_MSG_TITLE_TIME_UPDATE_DEFAULT);
         }
         public void SetLatestUpdateTime(string time)
         {

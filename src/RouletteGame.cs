@@ -581,7 +581,7 @@ namespace Briletro
 					this._waitPlayStartLogo.SetSize(460f, 152f);
 					this._waitPlayStartLogo.SetFontSize(22);
 					this._waitPlayStartLogo.SetTextColor(UIGlobal.NORMAL_TEXT_COLOR_WHITE);
-					this._waitPlayStartLogo.SetText(this._fieldContext.messageResource.casinoMessage.GetMessage(215));
+					this._waitPlayStartLogo.SetText(this._fieldContext.messageResource.casinoMessage.GetMessage(CasinoMsgNo.ROULETTE_WARNING_CANT_JOIN_GAME));
 					this._waitPlayStartLogo.SetEnableControl(false);
 					this._waitPlayStartLogo.SetActive(false);
 				}
@@ -1460,16 +1460,16 @@ namespace Briletro
 			switch (this._alertType)
 			{
 			case RouletteGame.AlertType.BetAmountOver:
-				this.ShowAlertOK(this._fieldContext.messageResource.casinoMessage.GetMessage(9), this._fieldContext.messageResource.casinoMessage.GetMessage(10));
+				this.ShowAlertOK(this._fieldContext.messageResource.casinoMessage.GetMessage(CasinoMsgNo.CASINO_POPUP_BET_AMOUNT_OVER_TITLE), this._fieldContext.messageResource.casinoMessage.GetMessage(CasinoMsgNo.CASINO_POPUP_BET_AMOUNT_OVER_MESSAGE));
 				break;
 			case RouletteGame.AlertType.NotHaveBetAmount:
-				this.ShowAlertOK(this._fieldContext.messageResource.casinoMessage.GetMessage(6), this._fieldContext.messageResource.casinoMessage.GetMessage(7));
+				this.ShowAlertOK(this._fieldContext.messageResource.casinoMessage.GetMessage(CasinoMsgNo.CASINO_POPUP_NOT_ENOUGH_MEDAL_TITLE), this._fieldContext.messageResource.casinoMessage.GetMessage(CasinoMsgNo.CASINO_POPUP_NOT_ENOUGH_MEDAL_MESSAGE));
 				break;
 			case RouletteGame.AlertType.FailureEnter:
-				this.ShowAlertOK(this._fieldContext.messageResource.casinoMessage.GetMessage(203), this._fieldContext.messageResource.casinoMessage.GetMessage(204));
+				this.ShowAlertOK(this._fieldContext.messageResource.casinoMessage.GetMessage(CasinoMsgNo.ROULETTE_POPUP_FAILURE_ENTER_TITLE), this._fieldContext.messageResource.casinoMessage.GetMessage(CasinoMsgNo.ROULETTE_POPUP_FAILURE_ENTER_MESSAGE));
 				break;
 			case RouletteGame.AlertType.HaveMedalLimitOver:
-				this.ShowAlertOK(this._fieldContext.messageResource.casinoMessage.GetMessage(11), this._fieldContext.messageResource.casinoMessage.GetMessage(12));
+				this.ShowAlertOK(this._fieldContext.messageResource.casinoMessage.GetMessage(CasinoMsgNo.CASINO_POPUP_HAVE_MEDAL_LIMIT_OVER_TITLE), this._fieldContext.messageResource.casinoMessage.GetMessage(CasinoMsgNo.CASINO_POPUP_HAVE_MEDAL_LIMIT_OVER_MESSAGE));
 				break;
 			}
 		}
@@ -1720,11 +1720,11 @@ namespace Briletro
 				this._waitPlayStartLogo.SetActive(true);
 				if (this._state == RouletteGame.StateId.WaitPlayStart)
 				{
-					this._waitPlayStartLogo.SetText(this._fieldContext.messageResource.casinoMessage.GetMessage(215));
+					this._waitPlayStartLogo.SetText(this._fieldContext.messageResource.casinoMessage.GetMessage(CasinoMsgNo.ROULETTE_WARNING_CANT_JOIN_GAME));
 				}
 				else
 				{
-					this._waitPlayStartLogo.SetText(this._fieldContext.messageResource.casinoMessage.GetMessage(216));
+					this._waitPlayStartLogo.SetText(this._fieldContext.messageResource.casinoMessage.GetMessage(CasinoMsgNo.ROULETTE_WAIT_OTHER_PLAYER));
 				}
 			}
 			this._fieldContext.sendBuffer.SendCasinoRouletteRetryReq(this._roomID);
@@ -1854,7 +1854,7 @@ namespace Briletro
 				this._exitButton.baseImage.SetNinePatchBorder(24f, 0f, 24f, 0f);
 				this._exitButton.SetSize(100f, 64f);
 				this._exitButton.SetColliderSize(100f, 64f);
-				this._exitButton.SetText(this._fieldContext.messageResource.casinoMessage.GetMessage(1));
+				this._exitButton.SetText(this._fieldContext.messageResource.casinoMessage.GetMessage(CasinoMsgNo.CASINO_GAME_EXIT));
 				this._exitButton.SetFontSize(22);
 				this._exitButton.SetTextColor(UIGlobal.NORMAL_TEXT_COLOR_WHITE);
 				float rightX = canvas.getCoords().getRightX();

@@ -111,14 +111,14 @@ public class ShopItemButton
         // exists, then the NoTopic variant overrides both.
         if (goodsData.NeedsSuspend)
         {
-            itemCostText.text = this.shopMessage.GetMessage(49);
+            itemCostText.text = this.shopMessage.GetMessage(ShopMsgNo.SHOP_DISABLE_SOLDOUT);
             itemCostIconImage.SetActive(false);
             if (!string.IsNullOrEmpty(goodsData.courseId))
             {
-                itemCostText.text = shopMessage.GetMessage(118);
+                itemCostText.text = shopMessage.GetMessage(ShopMsgNo.SHOP_SUBSCRIBED);
                 if (goodsData.NoTopic)
                 {
-                    itemCostText.text = shopMessage.GetMessage(47);
+                    itemCostText.text = shopMessage.GetMessage(ShopMsgNo.SHOP_DISABLE_UNKNOWN_ITEM);
                 }
             }
         }
@@ -220,7 +220,7 @@ public class ShopItemButton
         // This path does not apply the course-specific wording used in the constructor.
         if (GoodsData.NeedsSuspend)
         {
-            itemCostText.text = shopMessage.GetMessage(49);
+            itemCostText.text = shopMessage.GetMessage(ShopMsgNo.SHOP_DISABLE_SOLDOUT);
             itemCostIconImage.SetActive(false);
         }
     }

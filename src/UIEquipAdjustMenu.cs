@@ -306,22 +306,22 @@ namespace Briletro {
 			// 現在の数値をスライダーに設定
 			switch (_tabType) {
 			case TabType.Position:
-				SetSlider(0, _context.message.statusMenuMessage.GetMessage(2301), -200, 200);
-				SetSlider(1, _context.message.statusMenuMessage.GetMessage(2302), -200, 200);
-				SetSlider(2, _context.message.statusMenuMessage.GetMessage(2303), -200, 200);
+				SetSlider(0, _context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_MSG_ADJUST_POS_X), -200, 200);
+				SetSlider(1, _context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_MSG_ADJUST_POS_Y), -200, 200);
+				SetSlider(2, _context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_MSG_ADJUST_POS_Z), -200, 200);
 				SetButtonsActive(false);
 				break;
 			case TabType.Rotation:
-				SetSlider(0, _context.message.statusMenuMessage.GetMessage(2304), -180, 180);
-				SetSlider(1, _context.message.statusMenuMessage.GetMessage(2305), -180, 180);
-				SetSlider(2, _context.message.statusMenuMessage.GetMessage(2306), -180, 180);
+				SetSlider(0, _context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_MSG_ADJUST_ROT_X), -180, 180);
+				SetSlider(1, _context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_MSG_ADJUST_ROT_Y), -180, 180);
+				SetSlider(2, _context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_MSG_ADJUST_ROT_Z), -180, 180);
 				SetButtonsActive(false);
 				break;
 			case TabType.Scale:
 				// Scale is shown in percent, 50%..200%, and only this tab shows the sync buttons.
-				SetSlider(0, _context.message.statusMenuMessage.GetMessage(2307), 50, 200);
-				SetSlider(1, _context.message.statusMenuMessage.GetMessage(2308), 50, 200);
-				SetSlider(2, _context.message.statusMenuMessage.GetMessage(2309), 50, 200);
+				SetSlider(0, _context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_MSG_ADJUST_SCALE_X), 50, 200);
+				SetSlider(1, _context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_MSG_ADJUST_SCALE_Y), 50, 200);
+				SetSlider(2, _context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_MSG_ADJUST_SCALE_Z), 50, 200);
 				SetButtonsActive(true);
 				break;
 			}
@@ -363,7 +363,7 @@ namespace Briletro {
 			_decisionButton.SetTextColor(UIGlobal.NORMAL_TEXT_COLOR_WHITE);
 			_decisionButton.SetSize(130, 50);
 			_decisionButton.SetPosition(-80f, 37f);
-			_decisionButton.SetText(_context.message.statusMenuMessage.GetMessage(13002));
+			_decisionButton.SetText(_context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.EQUIP_ADJUST_DECISION_BUTTON));
 
 			//　戻るボタン
 			_resetButton = new LegacyUIRawImageButton(uiCreator);
@@ -376,7 +376,7 @@ namespace Briletro {
 			_resetButton.SetTextColor(UIGlobal.IMAGE_COLOR_WHITE);
 			_resetButton.SetSize(130, 50);
 			_resetButton.SetPosition(-220f, 37f);
-			_resetButton.SetText(_context.message.statusMenuMessage.GetMessage(13003));
+			_resetButton.SetText(_context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.EQUIP_ADJUST_CANCEL_BUTTON));
 
 			//　全補正リセットボタン
 			_allResetButton = new LegacyUIRawImageButton(uiCreator);
@@ -389,7 +389,7 @@ namespace Briletro {
 			_allResetButton.SetTextColor(UIGlobal.IMAGE_COLOR_WHITE);
 			_allResetButton.SetSize(130, 50);
 			_allResetButton.SetPosition(80f, 37f);
-			_allResetButton.SetText(_context.message.statusMenuMessage.GetMessage(13004));
+			_allResetButton.SetText(_context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.EQUIP_ADJUST_RESET_BUTTON));
 		}
 
 		private void CreateTabs(LegacyUICreator uiCreator) {
@@ -424,9 +424,9 @@ namespace Briletro {
 				}
 			}
 
-			_tabButtons[0].SetText(_context.message.statusMenuMessage.GetMessage(2201));
-			_tabButtons[1].SetText(_context.message.statusMenuMessage.GetMessage(2202));
-			_tabButtons[2].SetText(_context.message.statusMenuMessage.GetMessage(2203));
+			_tabButtons[0].SetText(_context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_MSG_ADJUST_TAB_MOVE));
+			_tabButtons[1].SetText(_context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_MSG_ADJUST_TAB_ROTATE));
+			_tabButtons[2].SetText(_context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_MSG_ADJUST_TAB_SCALE));
 		}
 
 		private void CreateSliders(LegacyUICreator uiCreator) {
@@ -451,7 +451,7 @@ namespace Briletro {
 				button.baseImage.SetNinePatchBorder(24, 24, 24, 24);
 				button.SetSize(150, 50);
 				button.SetColliderSize(150, 50);
-				button.SetText(_context.message.statusMenuMessage.GetMessage(2104));
+				button.SetText(_context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_MSG_ADJUST_SYNC_BUTTON));
 				button.SetTextColor(UIPreset.GetNormalTextColor());
 			}
 		}

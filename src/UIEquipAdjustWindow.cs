@@ -47,7 +47,7 @@ namespace Briletro {
 			_emptyText.color = UIGlobal.NORMAL_TEXT_COLOR_WHITE;
 			_emptyText.SetFontSize(20);
 			_emptyText.rectTransform.anchoredPosition = new Vector2(0, -70);
-			_emptyText.text = context.message.statusMenuMessage.GetMessage(13001);
+			_emptyText.text = context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.EQUIP_ADJUST_EMPTY);
 
 			// 微調整
 			_equipAdjustMenu = new UIEquipAdjustMenu(_animObject.GetTransform(), context, uiCreator);

@@ -41,7 +41,7 @@ namespace Briletro
 			this._titleText.color = UIGlobal.NORMAL_TEXT_COLOR_WHITE;
 			this._titleText.SetFontSize(22);
 			this._titleText.SetPosition(15f, -2f);
-			this._titleText.text = context.message.statusMenuMessage.GetMessage(12053);
+			this._titleText.text = context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.EQUIP_DETAIL_MENU_LIMIT_DYEING);
 		}
 
 		public void Destroy()

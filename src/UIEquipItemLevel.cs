@@ -59,7 +59,7 @@ namespace Briletro
 		/// </summary>
 		public void SetLevel(int level, int levelMax)
 		{
-			this._valueText.text = TextUtil.Replace(this._context.message.statusMenuMessage.GetMessage(12051), TextUtil.CommonFraction(level, levelMax));
+			this._valueText.text = TextUtil.Replace(this._context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.EQUIP_DETAIL_MENU_LEVEL), TextUtil.CommonFraction(level, levelMax));
 		}
 	}
 }

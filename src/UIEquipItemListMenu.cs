@@ -178,7 +178,7 @@ namespace Briletro
             _detailsButton.SetSize(130, 50);
             _detailsButton.SetColliderSize(160, 80);
             _detailsButton.SetPosition(-220, 37);
-            _detailsButton.SetText(context.message.statusMenuMessage.GetMessage(12021));
+            _detailsButton.SetText(context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.EQUIP_DETAIL_MENU_DETAIL_BUTTON));
 
             _filterButton = CreateButton(_tabWindow.GetRectTransform(), uiCreator, commonTex);
             _filterButton.SetAnchor(RectTransformAnchor.BottomLeft);

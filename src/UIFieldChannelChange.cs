@@ -102,7 +102,7 @@ namespace Briletro {
 
 		protected override void createObjects() {
 			uiPopupBackground = new UIPopupWindowBackground(uiCanvas);
-			uiPopupBackground.setTitle(_message.channelMenuMessage.GetMessage(1));
+			uiPopupBackground.setTitle(_message.channelMenuMessage.GetMessage(ChannelMenuMsgNo.CHANNEL_MENU_MSG_TITLE));
 			uiPopupBackground.setShowBottomLine(true);
 			setSize( uiPopupBackground.getWidth(), uiPopupBackground.getHeight() );
 			addOptionalUIAndInstantiate(uiPopupBackground);
@@ -140,10 +140,10 @@ namespace Briletro {
 			SoloMode channelType = _userData.channelType;
 			if (channelType == SoloMode.UserChannel) {
 				// チャンネル移動中.
-				uiCreateChannelButton.setText( _message.channelMenuMessage.GetMessage(3) );
+				uiCreateChannelButton.setText( _message.channelMenuMessage.GetMessage(ChannelMenuMsgNo.CHANNEL_MENU_MSG_CREATE_BUTTON_USER) );
 			} else {
 				// コモンチャンネル.
-				uiCreateChannelButton.setText( _message.channelMenuMessage.GetMessage(2) );
+				uiCreateChannelButton.setText( _message.channelMenuMessage.GetMessage(ChannelMenuMsgNo.CHANNEL_MENU_MSG_CREATE_BUTTON) );
 			}
 			uiCreateChannelButton.setSuspendImmediately();
 
@@ -177,26 +177,26 @@ namespace Briletro {
 			if (channelType != SoloMode.None && channelType != SoloMode.UserChannel) {
 				UIMenuButton button = uiChangeModeButtons[changeMdoeCount++];
 				button.buttonTag = (int)ChangeModeResult.Multi;
-				button.setText( _message.channelMenuMessage.GetMessage(25) );
+				button.setText( _message.channelMenuMessage.GetMessage(ChannelMenuMsgNo.CHANNEL_MENU_MSG_CHANGE_MULTIMODE) );
 			}
 			// 単発.
 			if (channelType != SoloMode.Solo) {
 				UIMenuButton button = uiChangeModeButtons[changeMdoeCount++];
 				button.buttonTag = (int)ChangeModeResult.Solo;
-				button.setText( _message.channelMenuMessage.GetMessage(24) );
+				button.setText( _message.channelMenuMessage.GetMessage(ChannelMenuMsgNo.CHANNEL_MENU_MSG_CHANGE_SOLOMODE) );
 			}
 			// ボンド単発.
 			if (channelType != SoloMode.Bond && _userData.activeBondData.IsActiveBond()) {
 				UIMenuButton button = uiChangeModeButtons[changeMdoeCount++];
 				button.buttonTag = (int)ChangeModeResult.Bond;
-				button.setText( _message.channelMenuMessage.GetMessage(26) );
+				button.setText( _message.channelMenuMessage.GetMessage(ChannelMenuMsgNo.CHANNEL_MENU_MSG_CHANGE_BONDMODE) );
 			}
 
 			uiSelectChannelButton = new UIMenuButton( uiCanvas );
 			addOptionalUIAndInstantiate(uiSelectChannelButton);
 			uiSelectChannelButton.setDefaultImage();
 			uiSelectChannelButton.setSize( width, height );
-			uiSelectChannelButton.setText( _message.channelMenuMessage.GetMessage(4) );
+			uiSelectChannelButton.setText( _message.channelMenuMessage.GetMessage(ChannelMenuMsgNo.CHANNEL_MENU_MSG_SELECT_BUTTON) );
 			uiSelectChannelButton.setSuspendImmediately();
 
 			uiCloseButton = new UIMenuButton(uiCanvas);
@@ -293,7 +293,7 @@ namespace Briletro {
 			password = 0;
 			switch (ev.result) {
 			case ChannelCreateEvent.ChannelCreateResut.Failure:
-				ShowAlertPopup(_message.channelMenuMessage.GetMessage(5), _message.channelMenuMessage.GetMessage(6), StateId.SelectMode);
+				ShowAlertPopup(_message.channelMenuMessage.GetMessage(ChannelMenuMsgNo.CHANNEL_MENU_MSG_RECV_ALERT_CREATE_TITLE), _message.channelMenuMessage.GetMessage(ChannelMenuMsgNo.CHANNEL_MENU_MSG_RECV_ALERT_CREATE_FAILED), StateId.SelectMode);
 				break;
 
 			case ChannelCreateEvent.ChannelCreateResut.Success:
@@ -302,7 +302,7 @@ namespace Briletro {
 
 			default:
 				// Any result other than success or failure ends the popup after the alert.
-				ShowAlertPopup(_message.channelMenuMessage.GetMessage(5), _message.channelMenuMessage.GetMessage(7), StateId.Release);
+				ShowAlertPopup(_message.channelMenuMessage.GetMessage(ChannelMenuMsgNo.CHANNEL_MENU_MSG_RECV_ALERT_CREATE_TITLE), _message.channelMenuMessage.GetMessage(ChannelMenuMsgNo.CHANNEL_MENU_MSG_RECV_ALERT_CREATE_NO_CHANGE), StateId.Release);
 				break;
 			}
 		}
@@ -310,11 +310,11 @@ namespace Briletro {
 		public void OnRecvChannelSelectEvent(ChannelSelectEvent ev) {			
 			switch (ev.result) {
 			case ChannelSelectEvent.ChannelSelectResult.FoundChannel:
-				ShowAlertPopup(_message.channelMenuMessage.GetMessage(9), _message.channelMenuMessage.GetMessage(11), StateId.SelectChannel);
+				ShowAlertPopup(_message.channelMenuMessage.GetMessage(ChannelMenuMsgNo.CHANNEL_MENU_MSG_RECV_ALERT_SEARCH_TITLE), _message.channelMenuMessage.GetMessage(ChannelMenuMsgNo.CHANNEL_MENU_MSG_RECV_ALERT_SELECT_NOT_FOUND), StateId.SelectChannel);
 				break;
 
 			case ChannelSelectEvent.ChannelSelectResult.FieldPlayersMax:
-				ShowAlertPopup(_message.channelMenuMessage.GetMessage(8), _message.channelMenuMessage.GetMessage(10), StateId.SelectChannel);
+				ShowAlertPopup(_message.channelMenuMessage.GetMessage(ChannelMenuMsgNo.CHANNEL_MENU_MSG_RECV_ALERT_SELECT_TITLE), _message.channelMenuMessage.GetMessage(ChannelMenuMsgNo.CHANNEL_MENU_MSG_RECV_ALERT_SELECT_PLAYER_MAX), StateId.SelectChannel);
 				break;
 
 			case ChannelSelectEvent.ChannelSelectResult.MissPassWord:
@@ -329,7 +329,7 @@ namespace Briletro {
 					_state = StateId.SelectChannel;	// すぐにパス入力出来るように.
 					return;
 				} else {
-					ShowAlertPopup(_message.channelMenuMessage.GetMessage(8), _message.channelMenuMessage.GetMessage(12), StateId.SelectChannel);
+					ShowAlertPopup(_message.channelMenuMessage.GetMessage(ChannelMenuMsgNo.CHANNEL_MENU_MSG_RECV_ALERT_SELECT_TITLE), _message.channelMenuMessage.GetMessage(ChannelMenuMsgNo.CHANNEL_MENU_MSG_RECV_ALERT_SELECT_MISS_PASSWORD), StateId.SelectChannel);
 				}
 				break;
 
@@ -340,7 +340,7 @@ namespace Briletro {
 			default:
 				// Unexpected results close the popup after the alert; the listed failures return
 				// to channel selection for another try.
-				ShowAlertPopup(_message.channelMenuMessage.GetMessage(8), _message.channelMenuMessage.GetMessage(13), StateId.Release);
+				ShowAlertPopup(_message.channelMenuMessage.GetMessage(ChannelMenuMsgNo.CHANNEL_MENU_MSG_RECV_ALERT_SELECT_TITLE), _message.channelMenuMessage.GetMessage(ChannelMenuMsgNo.CHANNEL_MENU_MSG_RECV_ALERT_SELECT_NO_CHANGE), StateId.Release);
 				break;
 			}
 			// 入力途中の番号をリセット.
@@ -409,7 +409,7 @@ namespace Briletro {
 
 		private void SetInputChannelMode() {
 			uiInputChannelNumber.showInputNumberButtons();
-			uiText.setText(_message.channelMenuMessage.GetMessage(16));
+			uiText.setText(_message.channelMenuMessage.GetMessage(ChannelMenuMsgNo.CHANNEL_MENU_MSG_INPUT_CHANNEL_CONTENT));
 			if (uiInputPassword.isShowingInputNumberButtons()) {
 				uiInputPassword.hideInputNumberButtons();
 			}
@@ -417,7 +417,7 @@ namespace Briletro {
 
 		private void SetInputPasswordMode() {
 			uiInputPassword.showInputNumberButtons();
-			uiText.setText(_message.channelMenuMessage.GetMessage(17));
+			uiText.setText(_message.channelMenuMessage.GetMessage(ChannelMenuMsgNo.CHANNEL_MENU_MSG_INPUT_PASSWORD_CONTENT));
 			if (uiInputChannelNumber.isShowingInputNumberButtons()) {
 				uiInputChannelNumber.hideInputNumberButtons();
 			}
@@ -431,7 +431,7 @@ namespace Briletro {
 			// With no channel type and channel id 0 there is nothing to switch from, so only an
 			// alert is shown and the popup closes after it.
 			if (_userData.channelType == SoloMode.None && _userData.channelId == 0 ) {
-				ShowAlertPopup( _message.channelMenuMessage.GetMessage(27), _message.channelMenuMessage.GetMessage(28), StateId.Release );
+				ShowAlertPopup( _message.channelMenuMessage.GetMessage(ChannelMenuMsgNo.CHANNEL_MENU_MSG_CHANGE_CHANGE_DISABLED_ALERT_TITLE), _message.channelMenuMessage.GetMessage(ChannelMenuMsgNo.CHANNEL_MENU_MSG_CHANGE_CHANGE_DISABLED_ALERT_CONTENT), StateId.Release );
 			} else {
 				SetState(StateId.SelectMode);
 			}
@@ -506,7 +506,7 @@ namespace Briletro {
 			} else {
 				// パスワード入力後対処。
 				if (isPassInput && password == 0 ) {
-					uiInputPassword.setDefaultText(_message.channelMenuMessage.GetMessage(15));
+					uiInputPassword.setDefaultText(_message.channelMenuMessage.GetMessage(ChannelMenuMsgNo.CHANNEL_MENU_MSG_INPUT_PASSWORD));
 				}
 				isPassInput = false;
 			}
@@ -543,7 +543,7 @@ namespace Briletro {
 				// 入力値が１０００未満はエラー.
 				if (channelID < 1000 || channelID > 9999) {
 					SoundManager.PlaySE(1004);	// ポップアップウィンドウ内.
-					ShowAlertPopup(_message.channelMenuMessage.GetMessage(18), _message.channelMenuMessage.GetMessage(19), StateId.SelectChannel);
+					ShowAlertPopup(_message.channelMenuMessage.GetMessage(ChannelMenuMsgNo.CHANNEL_MENU_MSG_INPUT_ENTER_TITLE), _message.channelMenuMessage.GetMessage(ChannelMenuMsgNo.CHANNEL_MENU_MSG_INPUT_ENTER_CONTENT), StateId.SelectChannel);
 					return;
 				}
 				uiInputChannelNumber.hideInputNumberButtons();
@@ -563,7 +563,7 @@ namespace Briletro {
 				// 番号入力後対処。入力値が１０００未満の場合はリセット.
 				if (isChannelInput && (channelID < 1000 || channelID > 9999)) {
 					channelID = 0; 
-					uiInputChannelNumber.setDefaultText(_message.channelMenuMessage.GetMessage(14));
+					uiInputChannelNumber.setDefaultText(_message.channelMenuMessage.GetMessage(ChannelMenuMsgNo.CHANNEL_MENU_MSG_INPUT_CHANNEL));
 				}
 				isChannelInput = false;
 			}
@@ -577,7 +577,7 @@ namespace Briletro {
 			} else {
 				// パスワード入力後対処。
 				if (isPassInput && password == 0 ) {
-					uiInputPassword.setDefaultText(_message.channelMenuMessage.GetMessage(15));
+					uiInputPassword.setDefaultText(_message.channelMenuMessage.GetMessage(ChannelMenuMsgNo.CHANNEL_MENU_MSG_INPUT_PASSWORD));
 				}
 				isPassInput = false;
 			}
@@ -609,7 +609,7 @@ namespace Briletro {
 
 		private void ShowSelectModePopUp() {
 			uiPopupBackground.resume();
-			uiPopupBackground.setTitle(_message.channelMenuMessage.GetMessage(1));
+			uiPopupBackground.setTitle(_message.channelMenuMessage.GetMessage(ChannelMenuMsgNo.CHANNEL_MENU_MSG_TITLE));
 
 			uiText.setSuspendImmediately();
 			uiInputChannelNumber.setSuspendImmediately();
@@ -634,12 +634,12 @@ namespace Briletro {
 		
 		private void ShowCreateChannelPopUp() {
 			uiPopupBackground.resume();
-			uiPopupBackground.setTitle( _message.channelMenuMessage.GetMessage(20) );
+			uiPopupBackground.setTitle( _message.channelMenuMessage.GetMessage(ChannelMenuMsgNo.CHANNEL_MENU_MSG_ALERT_CREATE_TITLE) );
 
 			uiText.resume();
-			uiText.setText( _message.channelMenuMessage.GetMessage(21) );
+			uiText.setText( _message.channelMenuMessage.GetMessage(ChannelMenuMsgNo.CHANNEL_MENU_MSG_ALERT_CREATE_MSG) );
 			uiInputChannelNumber.setSuspendImmediately();
-			uiInputPassword.setDefaultText(_message.channelMenuMessage.GetMessage(15));
+			uiInputPassword.setDefaultText(_message.channelMenuMessage.GetMessage(ChannelMenuMsgNo.CHANNEL_MENU_MSG_INPUT_PASSWORD));
 			uiInputPassword.resume();
 
 			uiCreateChannelButton.setSuspendImmediately();
@@ -661,13 +661,13 @@ namespace Briletro {
 		
 		private void ShowSelectChannelPopUp() {
 			uiPopupBackground.resume();
-			uiPopupBackground.setTitle( _message.channelMenuMessage.GetMessage(22) );
+			uiPopupBackground.setTitle( _message.channelMenuMessage.GetMessage(ChannelMenuMsgNo.CHANNEL_MENU_MSG_ALERT_ENTER_TITLE) );
 			
 			uiText.resume();
-			uiText.setText(_message.channelMenuMessage.GetMessage(23));
-			uiInputChannelNumber.setDefaultText(_message.channelMenuMessage.GetMessage(14));
+			uiText.setText(_message.channelMenuMessage.GetMessage(ChannelMenuMsgNo.CHANNEL_MENU_MSG_ALERT_ENTER_MSG));
+			uiInputChannelNumber.setDefaultText(_message.channelMenuMessage.GetMessage(ChannelMenuMsgNo.CHANNEL_MENU_MSG_INPUT_CHANNEL));
 			uiInputChannelNumber.resume();
-			uiInputPassword.setDefaultText(_message.channelMenuMessage.GetMessage(15));
+			uiInputPassword.setDefaultText(_message.channelMenuMessage.GetMessage(ChannelMenuMsgNo.CHANNEL_MENU_MSG_INPUT_PASSWORD));
 			uiInputPassword.resume();
 			
 			uiCreateChannelButton.setSuspendImmediately();

@@ -205,13 +205,13 @@ namespace Briletro
             switch (_res)
             {
                 case FriendResponse.PartnerIsNotExisting: //パートナーが存在しない場合
-                    msg = message.friendListMenuMessage.GetMessage(3506);
+                    msg = message.friendListMenuMessage.GetMessage(FriendListMenuMsgNo.COMMUNITY_ALERT_FOLLOW_NOT_EXIST_MESSAGE);
                     break;
                 case FriendResponse.AlreadyRegistered: //相手が登録済みの場合
                     msg = message.fieldMessage.GetMessage(1904);
                     break;
                 case FriendResponse.ReachLimit:
-                    msg = message.friendListMenuMessage.GetMessage(3514);// フレンド上限到達
+                    msg = message.friendListMenuMessage.GetMessage(FriendListMenuMsgNo.COMMUNITY_ALERT_FOLLOW_REACH_LIMIT_MESSAGE);// フレンド上限到達
                     break;
                 case FriendResponse.ResponseWaiting: // フレンド求婚中
                 // Success falls to the generic failure text too, because this is reached only from

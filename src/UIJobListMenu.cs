@@ -59,7 +59,7 @@ namespace Briletro
 
 			// ウインドウ作成
 			_window								= new LegacyUIMenuWindow( trans, uiCreator );
-			_window.SetTitle					  ( _context.message.statusMenuMessage.GetMessage( 11105 ) );
+			_window.SetTitle					  ( _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PROFILE_MENU_JOB ) );
 
 			// スクロールエリア作成
 			_scrollArea							= new LegacyUIListBase<UIJobListData, LegacyUIJobButton>( trans, "JobTable" );

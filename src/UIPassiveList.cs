@@ -227,12 +227,12 @@ namespace Briletro
 								if( skillData.jobId != 0 )
 								{
 									data.type			= UIPassiveSkillItemData.SkillType.Job;
-									data.typeText		= _context.message.statusMenuMessage.GetMessage( 3124 );
+									data.typeText		= _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.STATUS_MENU_MSG_STATUS_JOB_PASSIVE_JOB );
 								}
 								else
 								{
 									data.type			= UIPassiveSkillItemData.SkillType.Common;
-									data.typeText		= _context.message.statusMenuMessage.GetMessage( 3125 );
+									data.typeText		= _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.STATUS_MENU_MSG_STATUS_JOB_PASSIVE_COMMON );
 								}
 								data.passiveName	= GetAbillityEffectName( ae, _context.message );
 								// job comes from the id that GetLearnSkillJobIdAndLevel reported;
@@ -288,7 +288,7 @@ namespace Briletro
 								data.allIndex	= allIndex;
 								allIndex++;
 								data.type		= UIPassiveSkillItemData.SkillType.Equip;
-								data.typeText	= _context.message.statusMenuMessage.GetMessage( 3126 );
+								data.typeText	= _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.STATUS_MENU_MSG_STATUS_PASSIVE_TYPE_EQUIP );
 								data.passiveName= name;
 								_scrollArea.AddData( data );
 							}
@@ -301,8 +301,8 @@ namespace Briletro
 							data.allIndex	= allIndex;
 							allIndex++;
 							data.type		= UIPassiveSkillItemData.SkillType.Equip;
-							data.typeText	= _context.message.statusMenuMessage.GetMessage( 3126 );
-							data.passiveName= _context.message.statusMenuMessage.GetMessage( 3122 );
+							data.typeText	= _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.STATUS_MENU_MSG_STATUS_PASSIVE_TYPE_EQUIP );
+							data.passiveName= _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.STATUS_MENU_MSG_STATUS_EQUIP_PASSIVE );
 							_scrollArea.AddData( data );
 						}
 					}
@@ -336,7 +336,7 @@ namespace Briletro
 								data.allIndex	= allIndex;
 								allIndex++;
 								data.type		= UIPassiveSkillItemData.SkillType.Equip;
-								data.typeText	= _context.message.statusMenuMessage.GetMessage( 3126 );
+								data.typeText	= _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.STATUS_MENU_MSG_STATUS_PASSIVE_TYPE_EQUIP );
 								data.passiveName= name;
 								_scrollArea.AddData( data );
 							}
@@ -354,8 +354,8 @@ namespace Briletro
 								data.allIndex	= allIndex;
 								allIndex++;
 								data.type		= UIPassiveSkillItemData.SkillType.Equip;
-								data.typeText	= _context.message.statusMenuMessage.GetMessage( 3126 );
-								data.passiveName= _context.message.statusMenuMessage.GetMessage( 3122 );
+								data.typeText	= _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.STATUS_MENU_MSG_STATUS_PASSIVE_TYPE_EQUIP );
+								data.passiveName= _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.STATUS_MENU_MSG_STATUS_EQUIP_PASSIVE );
 								_scrollArea.AddData( data );
 								// Without a master entry, at most one fixed-text row is added, and
 								// only for the first effect that is enabled as sub equipment.
@@ -415,82 +415,82 @@ namespace Briletro
 				{
 					case ItemCategory.Sword:
 						{
-							attributeName += message.statusMenuMessage.GetMessage( 11303 );
+							attributeName += message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_ITEM_CATEGORY_SWORD );
 							break;
 						}
 					case ItemCategory.TwoHandSword:
 						{
-							attributeName += message.statusMenuMessage.GetMessage( 11304 );
+							attributeName += message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_ITEM_CATEGORY_TWO_HAND_SWORD );
 							break;
 						}
 					case ItemCategory.Dagger:
 						{
-							attributeName += message.statusMenuMessage.GetMessage( 11305 );
+							attributeName += message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_ITEM_CATEGORY_DAGGER );
 							break;
 						}
 					case ItemCategory.Axe:
 						{
-							attributeName += message.statusMenuMessage.GetMessage( 11306 );
+							attributeName += message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_ITEM_CATEGORY_AXE );
 							break;
 						}
 					case ItemCategory.TwoHandAxe:
 						{
-							attributeName += message.statusMenuMessage.GetMessage( 11307 );
+							attributeName += message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_ITEM_CATEGORY_TWO_HAND_AXE );
 							break;
 						}
 					case ItemCategory.Mallet:
 						{
-							attributeName += message.statusMenuMessage.GetMessage( 11308 );
+							attributeName += message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_ITEM_CATEGORY_MALLET );
 							break;
 						}
 					case ItemCategory.TwoHandMallet:
 						{
-							attributeName += message.statusMenuMessage.GetMessage( 11309 );
+							attributeName += message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_ITEM_CATEGORY_TWO_HAND_MALLET );
 							break;
 						}
 					case ItemCategory.Spear:
 						{
-							attributeName += message.statusMenuMessage.GetMessage( 11310 );
+							attributeName += message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_ITEM_CATEGORY_SPEAR );
 							break;
 						}
 					case ItemCategory.TwoHandSpear:
 						{
-							attributeName += message.statusMenuMessage.GetMessage( 11311 );
+							attributeName += message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_ITEM_CATEGORY_TWO_HAND_SPEAR );
 							break;
 						}
 					case ItemCategory.Rod:
 						{
-							attributeName += message.statusMenuMessage.GetMessage( 11312 );
+							attributeName += message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_ITEM_CATEGORY_ROD );
 							break;
 						}
 					case ItemCategory.Bow:
 						{
-							attributeName += message.statusMenuMessage.GetMessage( 11313 );
+							attributeName += message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_ITEM_CATEGORY_BOW );
 							break;
 						}
 					case ItemCategory.BareHands:
 						{
-							attributeName += message.statusMenuMessage.GetMessage( 11314 );
+							attributeName += message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_ITEM_CATEGORY_BARE_HANDS );
 							break;
 						}
 					case ItemCategory.Hands:
 						{
-							attributeName += message.statusMenuMessage.GetMessage( 11315 );
+							attributeName += message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_ITEM_CATEGORY_HANDS );
 							break;
 						}
 					case ItemCategory.Blade:
 						{
-							attributeName += message.statusMenuMessage.GetMessage( 11316 );
+							attributeName += message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_ITEM_CATEGORY_BLADE );
 							break;
 						}
 					case ItemCategory.DualWeapon:
 						{
-							attributeName += message.statusMenuMessage.GetMessage( 11327 );
+							attributeName += message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_ITEM_CATEGORY_DUAL_WEAPON );
 							break;
 						}
 					case ItemCategory.Shield:
 						{
-							attributeName += message.statusMenuMessage.GetMessage( 11322 );
+							attributeName += message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_ITEM_CATEGORY_SHIELD );
 							break;
 						}
 					default:
@@ -502,7 +502,7 @@ namespace Briletro
 				}
 			}else if ( data.abilityPeriod == AbilityEffectCondition.EquippedWeapon )
 			{
-				attributeName += message.statusMenuMessage.GetMessage( 11317 );
+				attributeName += message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_EQUIPPED_WEAPON );
 			}
 			else
 			{
@@ -510,42 +510,42 @@ namespace Briletro
 				{
 					case CharacterBuffTargetExpression.Head:
 						{
-							attributeName += message.statusMenuMessage.GetMessage( 11318 );
+							attributeName += message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_TARGET_PARTS_HEAD );
 							break;
 						}
 					case CharacterBuffTargetExpression.Top:
 						{
-							attributeName += message.statusMenuMessage.GetMessage( 11319 );
+							attributeName += message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_TARGET_PARTS_TOP );
 							break;
 						}
 					case CharacterBuffTargetExpression.Bottom:
 						{
-							attributeName += message.statusMenuMessage.GetMessage( 11320 );
+							attributeName += message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_TARGET_PARTS_BOTTOM );
 							break;
 						}
 					case CharacterBuffTargetExpression.Weapon:
 						{
-							attributeName += message.statusMenuMessage.GetMessage( 11321 );
+							attributeName += message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_TARGET_PARTS_WEAPON );
 							break;
 						}
 					case CharacterBuffTargetExpression.Accessory:
 						{
-							attributeName += message.statusMenuMessage.GetMessage( 11323 );
+							attributeName += message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_TARGET_PARTS_ACCESSORY );
 							break;
 						}
 					case CharacterBuffTargetExpression.MainWeapon:
 						{
-							attributeName += message.statusMenuMessage.GetMessage( 11324 );
+							attributeName += message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_TARGET_PARTS_MAIN_WEAPON );
 							break;
 						}
 					case CharacterBuffTargetExpression.SubWeapon:
 						{
-							attributeName += message.statusMenuMessage.GetMessage( 11325 );
+							attributeName += message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_TARGET_PARTS_SUB_WEAPON );
 							break;
 						}
 					case CharacterBuffTargetExpression.SubEquip:
 						{
-							attributeName += message.statusMenuMessage.GetMessage( 11326 );
+							attributeName += message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_TARGET_PARTS_SUB_EQUIP );
 							break;
 						}
 
@@ -591,16 +591,16 @@ namespace Briletro
 					{
 						// add2 is stored as thousandths for these time parameters; for example,
 						// 1500 is shown as 1.5. add2 takes priority over mul1.
-						name	+= TextUtil.Replace( message.statusMenuMessage.GetMessage( 11601 ), ( data.add2 / 1000.0f ).ToString() );
+						name	+= TextUtil.Replace( message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_TARGET_PARAM_UNIT_SECOND ), ( data.add2 / 1000.0f ).ToString() );
 					}else if ( data.mul1 != 0 )
 					{
-						name	+= TextUtil.Replace( message.statusMenuMessage.GetMessage( 11602 ), data.mul1.ToString() );
+						name	+= TextUtil.Replace( message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_TARGET_PARAM_UNIT_PERCENTAGE ), data.mul1.ToString() );
 					}
 
 				}
 				else if (data.targetParam == AbilityEffectParameter.CriticalEffect)
 				{
-					name += TextUtil.Replace(message.statusMenuMessage.GetMessage(11602), data.add2.ToString());
+					name += TextUtil.Replace(message.statusMenuMessage.GetMessage(StatusMenuMsgNo.PASSIVE_MENU_TARGET_PARAM_UNIT_PERCENTAGE), data.add2.ToString());
 				}
 				else
 				{
@@ -609,7 +609,7 @@ namespace Briletro
 						name	+= data.add2.ToString();
 					}else if ( data.mul1 != 0 )
 					{
-						name	+= TextUtil.Replace( message.statusMenuMessage.GetMessage( 11602 ), data.mul1.ToString() );
+						name	+= TextUtil.Replace( message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_TARGET_PARAM_UNIT_PERCENTAGE ), data.mul1.ToString() );
 					}
 
 				}

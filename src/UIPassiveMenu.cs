@@ -67,7 +67,7 @@ namespace Briletro
 			_modeChangeButton.SetColliderSize	( 120.0f, 80.0f );
 			_modeChangeButton.SetPosition		( -62.0f, 37.0f );
 			_modeChangeButton.SetFontSize		( 16 );
-			_modeChangeButton.SetText			( context.message.statusMenuMessage.GetMessage( 11302 ) );
+			_modeChangeButton.SetText			( context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_TOTAL_BUTTON ) );
 
 			// Only the list view is built at first; the totals view is created the first time the
 			// user switches to it.
@@ -155,7 +155,7 @@ namespace Briletro
 					_passiveTotal.SetActive		( true );
 					_passiveList.SetActive		( false );
 					_filterButton.SetActive		( false );
-					_modeChangeButton.SetText	( _context.message.statusMenuMessage.GetMessage( 11301 )	);
+					_modeChangeButton.SetText	( _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_LIST_BUTTON )	);
 				}
 				else
 				{
@@ -165,7 +165,7 @@ namespace Briletro
 					_passiveTotal.SetActive		( false );
 					_passiveList.SetActive		( true );
 					_filterButton.SetActive		( true );
-					_modeChangeButton.SetText	( _context.message.statusMenuMessage.GetMessage( 11302 ) );
+					_modeChangeButton.SetText	( _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_TOTAL_BUTTON ) );
 				}
 
 				// Refills whichever views exist with the current character's data each time the

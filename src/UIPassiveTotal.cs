@@ -311,59 +311,59 @@ namespace Briletro
 					switch( (ItemCategory)pass.conditionArg )
 					{
 					case ItemCategory.Sword:
-						itemData.value += _context.message.statusMenuMessage.GetMessage( 11303 ); // [ジョブパッシブ・武器名]片手剣装備時の[ジョブパッシブ・ポストフィックス]
+						itemData.value += _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_ITEM_CATEGORY_SWORD ); // [ジョブパッシブ・武器名]片手剣装備時の[ジョブパッシブ・ポストフィックス]
 						break;
 					case ItemCategory.TwoHandSword:
-						itemData.value += _context.message.statusMenuMessage.GetMessage( 11304 ); // [ジョブパッシブ・武器名]両手剣装備時の[ジョブパッシブ・ポストフィックス]
+						itemData.value += _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_ITEM_CATEGORY_TWO_HAND_SWORD ); // [ジョブパッシブ・武器名]両手剣装備時の[ジョブパッシブ・ポストフィックス]
 						break;
 					case ItemCategory.Dagger:
-						itemData.value += _context.message.statusMenuMessage.GetMessage( 11305 ); // [ジョブパッシブ・武器名]ダガー装備時の[ジョブパッシブ・ポストフィックス]
+						itemData.value += _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_ITEM_CATEGORY_DAGGER ); // [ジョブパッシブ・武器名]ダガー装備時の[ジョブパッシブ・ポストフィックス]
 						break;
 					case ItemCategory.Axe:
-						itemData.value += _context.message.statusMenuMessage.GetMessage( 11306 ); // [ジョブパッシブ・武器名]斧装備時の[ジョブパッシブ・ポストフィックス]
+						itemData.value += _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_ITEM_CATEGORY_AXE ); // [ジョブパッシブ・武器名]斧装備時の[ジョブパッシブ・ポストフィックス]
 						break;
 					case ItemCategory.TwoHandAxe:
-						itemData.value += _context.message.statusMenuMessage.GetMessage( 11307 ); // [ジョブパッシブ・武器名]両手斧装備時の[ジョブパッシブ・ポストフィックス]
+						itemData.value += _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_ITEM_CATEGORY_TWO_HAND_AXE ); // [ジョブパッシブ・武器名]両手斧装備時の[ジョブパッシブ・ポストフィックス]
 						break;
 					case ItemCategory.Mallet:
-						itemData.value += _context.message.statusMenuMessage.GetMessage( 11308 ); // [ジョブパッシブ・武器名]棍棒装備時の[ジョブパッシブ・ポストフィックス]
+						itemData.value += _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_ITEM_CATEGORY_MALLET ); // [ジョブパッシブ・武器名]棍棒装備時の[ジョブパッシブ・ポストフィックス]
 						break;
 					case ItemCategory.TwoHandMallet:
-						itemData.value += _context.message.statusMenuMessage.GetMessage( 11309 ); // [ジョブパッシブ・武器名]打撃武器装備時の[ジョブパッシブ・ポストフィックス]
+						itemData.value += _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_ITEM_CATEGORY_TWO_HAND_MALLET ); // [ジョブパッシブ・武器名]打撃武器装備時の[ジョブパッシブ・ポストフィックス]
 						break;
 					case ItemCategory.Spear:
-						itemData.value += _context.message.statusMenuMessage.GetMessage( 11310 ); // [ジョブパッシブ・武器名]槍装備時の[ジョブパッシブ・ポストフィックス]
+						itemData.value += _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_ITEM_CATEGORY_SPEAR ); // [ジョブパッシブ・武器名]槍装備時の[ジョブパッシブ・ポストフィックス]
 						break;
 					case ItemCategory.TwoHandSpear:
-						itemData.value += _context.message.statusMenuMessage.GetMessage( 11311 ); // [ジョブパッシブ・武器名]長柄物装備時の[ジョブパッシブ・ポストフィックス]
+						itemData.value += _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_ITEM_CATEGORY_TWO_HAND_SPEAR ); // [ジョブパッシブ・武器名]長柄物装備時の[ジョブパッシブ・ポストフィックス]
 						break;
 					case ItemCategory.Rod:
-						itemData.value += _context.message.statusMenuMessage.GetMessage( 11312 ); // [ジョブパッシブ・武器名]杖装備時の[ジョブパッシブ・ポストフィックス]
+						itemData.value += _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_ITEM_CATEGORY_ROD ); // [ジョブパッシブ・武器名]杖装備時の[ジョブパッシブ・ポストフィックス]
 						break;
 					case ItemCategory.Bow:
-						itemData.value += _context.message.statusMenuMessage.GetMessage( 11313 ); // [ジョブパッシブ・武器名]弓装備時の[ジョブパッシブ・ポストフィックス]
+						itemData.value += _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_ITEM_CATEGORY_BOW ); // [ジョブパッシブ・武器名]弓装備時の[ジョブパッシブ・ポストフィックス]
 						break;
 					case ItemCategory.BareHands:
-						itemData.value += _context.message.statusMenuMessage.GetMessage( 11314 ); // [ジョブパッシブ・武器名]素手装備時の[ジョブパッシブ・ポストフィックス]
+						itemData.value += _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_ITEM_CATEGORY_BARE_HANDS ); // [ジョブパッシブ・武器名]素手装備時の[ジョブパッシブ・ポストフィックス]
 						break;
 					case ItemCategory.Hands:
-						itemData.value += _context.message.statusMenuMessage.GetMessage( 11315 ); // [ジョブパッシブ・武器名]グローブ装備時の[ジョブパッシブ・ポストフィックス]
+						itemData.value += _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_ITEM_CATEGORY_HANDS ); // [ジョブパッシブ・武器名]グローブ装備時の[ジョブパッシブ・ポストフィックス]
 						break;
 					case ItemCategory.Blade:
-						itemData.value += _context.message.statusMenuMessage.GetMessage( 11316 ); // [ジョブパッシブ・武器名]刃装備時の[ジョブパッシブ・ポストフィックス]
+						itemData.value += _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_ITEM_CATEGORY_BLADE ); // [ジョブパッシブ・武器名]刃装備時の[ジョブパッシブ・ポストフィックス]
 						break;
 					case ItemCategory.DualWeapon:
-						itemData.value += _context.message.statusMenuMessage.GetMessage( 11327 );
+						itemData.value += _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_ITEM_CATEGORY_DUAL_WEAPON );
 						break;
 					case ItemCategory.Shield:
-						itemData.value += _context.message.statusMenuMessage.GetMessage( 11322 ); // [ジョブパッシブ・武器名]盾装備時の[ジョブパッシブ・ポストフィックス]
+						itemData.value += _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_ITEM_CATEGORY_SHIELD ); // [ジョブパッシブ・武器名]盾装備時の[ジョブパッシブ・ポストフィックス]
 						break;
 					default:
 						itemData.value += string.Empty;
 						break;
 					}
 				} else if ( pass.condition == AbilityEffectCondition.EquippedWeapon ) {
-					itemData.value += _context.message.statusMenuMessage.GetMessage( 11317 );
+					itemData.value += _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_EQUIPPED_WEAPON );
 				} else {
 					// 装備部位			
 					switch( pass.targetExp )
@@ -371,28 +371,28 @@ namespace Briletro
 					case CharacterBuffTargetExpression.AfterEquipped:
 						break;
 					case CharacterBuffTargetExpression.Head:
-						itemData.value += _context.message.statusMenuMessage.GetMessage( 11318 ); // [ジョブパッシブ・武器名]頭装備時の[ジョブパッシブ・ポストフィックス]
+						itemData.value += _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_TARGET_PARTS_HEAD ); // [ジョブパッシブ・武器名]頭装備時の[ジョブパッシブ・ポストフィックス]
 						break;
 					case CharacterBuffTargetExpression.Top:
-						itemData.value += _context.message.statusMenuMessage.GetMessage( 11319 ); // [ジョブパッシブ・武器名]上半身装備時の[ジョブパッシブ・ポストフィックス]
+						itemData.value += _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_TARGET_PARTS_TOP ); // [ジョブパッシブ・武器名]上半身装備時の[ジョブパッシブ・ポストフィックス]
 						break;
 					case CharacterBuffTargetExpression.Bottom:
-						itemData.value += _context.message.statusMenuMessage.GetMessage( 11320 ); // [ジョブパッシブ・武器名]下半身装備時の[ジョブパッシブ・ポストフィックス]
+						itemData.value += _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_TARGET_PARTS_BOTTOM ); // [ジョブパッシブ・武器名]下半身装備時の[ジョブパッシブ・ポストフィックス]
 						break;
 					case CharacterBuffTargetExpression.Weapon:
-						itemData.value += _context.message.statusMenuMessage.GetMessage( 11321 ); // [ジョブパッシブ・武器名]武器装備時の[ジョブパッシブ・ポストフィックス]
+						itemData.value += _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_TARGET_PARTS_WEAPON ); // [ジョブパッシブ・武器名]武器装備時の[ジョブパッシブ・ポストフィックス]
 						break;
 					case CharacterBuffTargetExpression.Accessory:
-						itemData.value += _context.message.statusMenuMessage.GetMessage( 11323 ); // [ジョブパッシブ・武器名]アクセサリー装備時の[ジョブパッシブ・ポストフィックス]
+						itemData.value += _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_TARGET_PARTS_ACCESSORY ); // [ジョブパッシブ・武器名]アクセサリー装備時の[ジョブパッシブ・ポストフィックス]
 						break;
 					case CharacterBuffTargetExpression.MainWeapon:
-						itemData.value += _context.message.statusMenuMessage.GetMessage( 11324 );
+						itemData.value += _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_TARGET_PARTS_MAIN_WEAPON );
 						break;
 					case CharacterBuffTargetExpression.SubWeapon:
-						itemData.value += _context.message.statusMenuMessage.GetMessage( 11325 );
+						itemData.value += _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_TARGET_PARTS_SUB_WEAPON );
 						break;
 					case CharacterBuffTargetExpression.SubEquip:
-						itemData.value += _context.message.statusMenuMessage.GetMessage( 11326 );
+						itemData.value += _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_TARGET_PARTS_SUB_EQUIP );
 						break;
 					case CharacterBuffTargetExpression.CharacterOrigin:
 						// 元の持ち主専用
@@ -436,12 +436,12 @@ namespace Briletro
 							// percent-style message 11602.
 							itemData.value += TextUtil.Replace( _context.message.statusMenuMessage.GetMessage( 11601 ),(pass.value / 1000.0f).ToString() );
 						} else {
-							itemData.value += TextUtil.Replace( _context.message.statusMenuMessage.GetMessage( 11602 ),pass.value.ToString() );
+							itemData.value += TextUtil.Replace( _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_TARGET_PARAM_UNIT_PERCENTAGE ),pass.value.ToString() );
 						}
 					} else if( pass.targetParam == AbilityEffectParameter.CriticalEffect ) {
-						itemData.value += TextUtil.Replace( _context.message.statusMenuMessage.GetMessage( 11602 ),pass.value.ToString() );
+						itemData.value += TextUtil.Replace( _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_TARGET_PARAM_UNIT_PERCENTAGE ),pass.value.ToString() );
 					} else if( pass.term == 1 ) {
-						itemData.value += TextUtil.Replace( _context.message.statusMenuMessage.GetMessage( 11602 ),pass.value.ToString() );
+						itemData.value += TextUtil.Replace( _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PASSIVE_MENU_TARGET_PARAM_UNIT_PERCENTAGE ),pass.value.ToString() );
 					} else {
 						itemData.value += pass.value;
 					}

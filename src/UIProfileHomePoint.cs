@@ -61,7 +61,7 @@ namespace Briletro
 			_nameText.color = UIGlobal.NORMAL_TEXT_COLOR_WHITE;
 			_nameText.SetFontSize( 20 );
 			_nameText.rectTransform.anchoredPosition = new Vector2(0,0);
-			_nameText.text = context.message.statusMenuMessage.GetMessage( 11104 );
+			_nameText.text = context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PROFILE_MENU_HOME_POINT );
 		}
 
 		/// <summary>

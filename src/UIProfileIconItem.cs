@@ -70,14 +70,14 @@ namespace Briletro
       switch (type)
       {
         case UIProfileIconItem.IconType.Like:
-          this._nameText.text = message.statusMenuMessage.GetMessage(11109);
+          this._nameText.text = message.statusMenuMessage.GetMessage(StatusMenuMsgNo.PROFILE_MENU_LIKE);
           // The source rectangle is 32x32 pixels in the atlas but is drawn at 45x45, so the icon
           // is scaled up.
           this._iconImage.SetUVPixel(960, 504, 32, 32);
           this._iconImage.SetSize(45f, 45f);
           break;
         case UIProfileIconItem.IconType.CasinoMedal:
-          this._nameText.text = message.statusMenuMessage.GetMessage(11112);
+          this._nameText.text = message.statusMenuMessage.GetMessage(StatusMenuMsgNo.PROFILE_MENU_CASINOMEDAL);
           this._iconImage.SetUVPixel(408, 872, 32, 32);
           this._iconImage.SetSize(45f, 45f);
           break;

@@ -48,20 +48,20 @@ namespace Briletro
       RectTransform contentRectTransform = this._scrollArea.GetContentRectTransform();
       this._name = new UIProfileItem(contentRectTransform);
       this._name.CreateObjects(uiCreator);
-      this._name.SetName(this._context.message.statusMenuMessage.GetMessage(11101));
+      this._name.SetName(this._context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.PROFILE_MENU_NAME));
       // Each later row is cloned from _name, so they all inherit its look and its name label is
       // replaced. _name must be fully built before any clone is made.
       this._id = this.DuplicateProfileItem(this._name, contentRectTransform);
-      this._id.SetName(this._context.message.statusMenuMessage.GetMessage(11102));
+      this._id.SetName(this._context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.PROFILE_MENU_ID));
       this._id.SetBaseOffset(78f, 0.0f);
       this._id.SetBaseWidth(160f);
       this._id.SetAlignment(TextAnchor.MiddleCenter);
       this._totalPower = this.DuplicateProfileItem(this._name, contentRectTransform);
-      this._totalPower.SetName(this._context.message.statusMenuMessage.GetMessage(11103));
+      this._totalPower.SetName(this._context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.PROFILE_MENU_TOTAL_POWER));
       this._totalPower.SetAlignment(TextAnchor.MiddleRight);
       this._homePoint = new UIProfileHomePoint(contentRectTransform, context, uiCreator);
       this._job = this.DuplicateProfileItem(this._name, contentRectTransform);
-      this._job.SetName(this._context.message.statusMenuMessage.GetMessage(11105));
+      this._job.SetName(this._context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.PROFILE_MENU_JOB));
       // An invisible hit area over the job row, 270x60 in size. Its position is set in
       // LocateObjects.
       this._jobButton = new LegacyUIRawImageButton(uiCreator);
@@ -71,26 +71,26 @@ namespace Briletro
       this._jobButton.SetColliderSize(270f, 60f);
       this._jobButton.SetPriority(-20f);
       this._level = this.DuplicateProfileItem(this._name, contentRectTransform);
-      this._level.SetName(this._context.message.statusMenuMessage.GetMessage(11106));
+      this._level.SetName(this._context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.PROFILE_MENU_LEVEL));
       this._level.SetBaseOffset(125f, 0.0f);
       this._level.SetBaseWidth(66f);
       this._level.SetAlignment(TextAnchor.MiddleRight);
       this._exp = this.DuplicateProfileItem(this._name, contentRectTransform);
-      this._exp.SetName(this._context.message.statusMenuMessage.GetMessage(3101));
+      this._exp.SetName(this._context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_MSG_STATUS_EXP));
       this._exp.SetAlignment(TextAnchor.MiddleRight);
       this._nextExp = this.DuplicateProfileItem(this._name, contentRectTransform);
-      this._nextExp.SetName(this._context.message.statusMenuMessage.GetMessage(3102));
+      this._nextExp.SetName(this._context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_MSG_STATUS_NEXT_EXP));
       this._nextExp.SetAlignment(TextAnchor.MiddleRight);
       this._nextExp.SetBaseOffset(98f, 0.0f);
       this._nextExp.SetBaseWidth(125f);
       this._bond = this.DuplicateProfileItem(this._name, contentRectTransform);
-      this._bond.SetName(this._context.message.statusMenuMessage.GetMessage(11107));
+      this._bond.SetName(this._context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.PROFILE_MENU_BOND));
       this._like = new UIProfileIconItem(contentRectTransform, uiCreator);
       this._like.SetIconType(UIProfileIconItem.IconType.Like, context.message);
       this._casinoMedal = new UIProfileIconItem(contentRectTransform, uiCreator);
       this._casinoMedal.SetIconType(UIProfileIconItem.IconType.CasinoMedal, context.message);
       this._favorability = this.DuplicateProfileItem(this._name, contentRectTransform);
-      this._favorability.SetName(this._context.message.statusMenuMessage.GetMessage(11110));
+      this._favorability.SetName(this._context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.PROFILE_MENU_FABORABILITY));
       this._favorability.SetAlignment(TextAnchor.MiddleRight);
       this._mood = new UIProfileMood(contentRectTransform, context, uiCreator);
       // This position is temporary; LocateObjects moves the mood box again in both layouts.

@@ -74,7 +74,7 @@ namespace Briletro
             _nameText.color = UIGlobal.NORMAL_TEXT_COLOR_WHITE;
       this._nameText.SetFontSize(20);
             _nameText.rectTransform.anchoredPosition = new Vector2(-185f, 80f);
-      this._nameText.text = context.message.statusMenuMessage.GetMessage(11108);
+      this._nameText.text = context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.PROFILE_MENU_COMMENT);
       this._valueText = uiCreator.CreateClipRectText();
             _valueText.rectTransform.SetAnchor(RectTransformAnchor.Center);
       this._valueText.alignment = TextAnchor.UpperLeft;

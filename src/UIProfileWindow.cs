@@ -140,9 +140,9 @@ namespace Briletro{
 			}
 
 			// Assumes exactly three tabs; adding a TabType needs another label here.
-			_tabButtons[0].SetText( _context.message.statusMenuMessage.GetMessage(11001) );
-			_tabButtons[1].SetText( _context.message.statusMenuMessage.GetMessage(11002) );
-			_tabButtons[2].SetText( _context.message.statusMenuMessage.GetMessage(11003) );
+			_tabButtons[0].SetText( _context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_WINDOW_TAB_PROFILE) );
+			_tabButtons[1].SetText( _context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_WINDOW_TAB_STATUS) );
+			_tabButtons[2].SetText( _context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_WINDOW_TAB_PASSIVE) );
 		}
 
 		public void Destroy()

@@ -145,37 +145,37 @@ namespace Briletro{
 			_scrollArea.ClearData();
 			
 			{
-				UIProfileItemData data = CreateData(index++, LegacyUIStatusWindow.StatusType.TotalPower, _context.message.statusMenuMessage.GetMessage(11203), characterStatus);
+				UIProfileItemData data = CreateData(index++, LegacyUIStatusWindow.StatusType.TotalPower, _context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_TOTAL_POWER), characterStatus);
 				data.SetPosition(x, -24);
 				data.SetValueOffset(340, 0);
 			}
 
 			{
-				UIProfileItemData data = CreateData(index++, LegacyUIStatusWindow.StatusType.Exp, _context.message.statusMenuMessage.GetMessage(3101), characterStatus);
+				UIProfileItemData data = CreateData(index++, LegacyUIStatusWindow.StatusType.Exp, _context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_MSG_STATUS_EXP), characterStatus);
 				data.SetPosition(x, -24 - 53);
 				data.SetValueOffset(340, 0);
 				
 			}
 			
 			{
-				UIProfileItemData data = CreateData(index++, LegacyUIStatusWindow.StatusType.NextExp, _context.message.statusMenuMessage.GetMessage(3102), characterStatus);
+				UIProfileItemData data = CreateData(index++, LegacyUIStatusWindow.StatusType.NextExp, _context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_MSG_STATUS_NEXT_EXP), characterStatus);
 				data.SetPosition(x, -24 - 53*2);
 				data.SetValueOffset(340, 0);
 			}
 			
 			{
-				UIProfileItemData data = CreateData(index++, LegacyUIStatusWindow.StatusType.HitPoint, _context.message.statusMenuMessage.GetMessage(11204), characterStatus);
+				UIProfileItemData data = CreateData(index++, LegacyUIStatusWindow.StatusType.HitPoint, _context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_HP), characterStatus);
 				data.SetPosition(x, y);			}
 
 			line ++;
 
 			{
-				UIProfileItemData data = CreateData(index++, LegacyUIStatusWindow.StatusType.Attack, _context.message.statusMenuMessage.GetMessage(11209), characterStatus);
+				UIProfileItemData data = CreateData(index++, LegacyUIStatusWindow.StatusType.Attack, _context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_DETAIL_ATTACK), characterStatus);
 				data.SetPosition(x, y - ItemOffsetY * line);
 			}
 			
 			{
-				UIProfileItemData data = CreateData(index++, LegacyUIStatusWindow.StatusType.Defense, _context.message.statusMenuMessage.GetMessage(11210), characterStatus);
+				UIProfileItemData data = CreateData(index++, LegacyUIStatusWindow.StatusType.Defense, _context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_DETAIL_DEFENSE), characterStatus);
 				data.SetPosition(x + ItemOffsetX, y - ItemOffsetY * line);
 
 			}
@@ -183,12 +183,12 @@ namespace Briletro{
 			line ++;
 			
 			{
-				UIProfileItemData data = CreateData(index++, LegacyUIStatusWindow.StatusType.MagicAttack, _context.message.statusMenuMessage.GetMessage(11211), characterStatus);
+				UIProfileItemData data = CreateData(index++, LegacyUIStatusWindow.StatusType.MagicAttack, _context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_DETAIL_MAGIC_ATTACK), characterStatus);
 				data.SetPosition(x, y - ItemOffsetY * line);
 			}
 			
 			{
-				UIProfileItemData data = CreateData(index++, LegacyUIStatusWindow.StatusType.MagicDefense, _context.message.statusMenuMessage.GetMessage(11212), characterStatus);
+				UIProfileItemData data = CreateData(index++, LegacyUIStatusWindow.StatusType.MagicDefense, _context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_DETAIL_MAGIC_DEFENSE), characterStatus);
 				data.SetPosition(x + ItemOffsetX, y - ItemOffsetY * line);
 
 			}
@@ -196,55 +196,55 @@ namespace Briletro{
 			line ++;
 
 			{
-				UIProfileItemData data = CreateData(index++, LegacyUIStatusWindow.StatusType.AttackFire, _context.message.statusMenuMessage.GetMessage(11213), characterStatus);
+				UIProfileItemData data = CreateData(index++, LegacyUIStatusWindow.StatusType.AttackFire, _context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_DETAIL_FIRE_ATTACK), characterStatus);
 				data.SetPosition(x, y - ItemOffsetY * line);
 			}
 			
 			{
-				UIProfileItemData data = CreateData(index++, LegacyUIStatusWindow.StatusType.DefenseFire, _context.message.statusMenuMessage.GetMessage(11214), characterStatus);
+				UIProfileItemData data = CreateData(index++, LegacyUIStatusWindow.StatusType.DefenseFire, _context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_DETAIL_FIRE_DEFENSE), characterStatus);
 				data.SetPosition(x + ItemOffsetX, y - ItemOffsetY * line);
 			}
 			
 			line ++;
 
 			{
-				UIProfileItemData data = CreateData(index++, LegacyUIStatusWindow.StatusType.AttackWater, _context.message.statusMenuMessage.GetMessage(11215), characterStatus);
+				UIProfileItemData data = CreateData(index++, LegacyUIStatusWindow.StatusType.AttackWater, _context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_DETAIL_WATER_ATTACK), characterStatus);
 				data.SetPosition(x, y - ItemOffsetY * line);
 			}
 			
 			{
-				UIProfileItemData data = CreateData(index++, LegacyUIStatusWindow.StatusType.DefenseWater, _context.message.statusMenuMessage.GetMessage(11216), characterStatus);
+				UIProfileItemData data = CreateData(index++, LegacyUIStatusWindow.StatusType.DefenseWater, _context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_DETAIL_WATER_DEFENSE), characterStatus);
 				data.SetPosition(x + ItemOffsetX, y - ItemOffsetY * line);
 			}
 			
 			line ++;
 
 			{
-				UIProfileItemData data = CreateData(index++, LegacyUIStatusWindow.StatusType.AttackEarth, _context.message.statusMenuMessage.GetMessage(11217), characterStatus);
+				UIProfileItemData data = CreateData(index++, LegacyUIStatusWindow.StatusType.AttackEarth, _context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_DETAIL_EARTH_ATTACK), characterStatus);
 				data.SetPosition(x, y - ItemOffsetY * line);
 			}
 			
 			{
-				UIProfileItemData data = CreateData(index++, LegacyUIStatusWindow.StatusType.DefenseEarth, _context.message.statusMenuMessage.GetMessage(11218), characterStatus);
+				UIProfileItemData data = CreateData(index++, LegacyUIStatusWindow.StatusType.DefenseEarth, _context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_DETAIL_EARTH_DEFENSE), characterStatus);
 				data.SetPosition(x + ItemOffsetX, y - ItemOffsetY * line);
 			}
 			
 			line ++;
 
 			{
-				UIProfileItemData data = CreateData(index++, LegacyUIStatusWindow.StatusType.AttackWind, _context.message.statusMenuMessage.GetMessage(11219), characterStatus);
+				UIProfileItemData data = CreateData(index++, LegacyUIStatusWindow.StatusType.AttackWind, _context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_DETAIL_WIND_ATTACK), characterStatus);
 				data.SetPosition(x, y - ItemOffsetY * line);
 			}
 			
 			{
-				UIProfileItemData data = CreateData(index++, LegacyUIStatusWindow.StatusType.DefenseWind, _context.message.statusMenuMessage.GetMessage(11220), characterStatus);
+				UIProfileItemData data = CreateData(index++, LegacyUIStatusWindow.StatusType.DefenseWind, _context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_DETAIL_WIND_DEFENSE), characterStatus);
 				data.SetPosition(x + ItemOffsetX, y - ItemOffsetY * line);
 			}
 
 			line ++;
 
 			{
-				UIProfileItemData data = CreateData(index++, LegacyUIStatusWindow.StatusType.DamageLimit, _context.message.statusMenuMessage.GetMessage(11221), characterStatus);
+				UIProfileItemData data = CreateData(index++, LegacyUIStatusWindow.StatusType.DamageLimit, _context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_DETAIL_DAMAGE_LIMIT), characterStatus);
 				data.SetPosition(x, y - ItemOffsetY * line);
 				data.SetValueOffset(200, 0);
 			}
@@ -254,7 +254,7 @@ namespace Briletro{
 				// column.
 				line ++;
 				
-				UIProfileItemData data = CreateData(index++, LegacyUIStatusWindow.StatusType.AttackCountLimit, _context.message.statusMenuMessage.GetMessage(11222), characterStatus);
+				UIProfileItemData data = CreateData(index++, LegacyUIStatusWindow.StatusType.AttackCountLimit, _context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_DETAIL_ATTACK_LIMIT), characterStatus);
 				data.SetPosition(x, y - ItemOffsetY * line);
 				data.SetValueOffset(200, 0);
 

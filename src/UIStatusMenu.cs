@@ -51,7 +51,7 @@ namespace Briletro
             _modeChangeButton.SetFontSize(16);
             // Starts on the simple view, so the button shows message 11202; Update swaps this
             // label on each toggle.
-            _modeChangeButton.SetText(_context.message.statusMenuMessage.GetMessage(11202));
+            _modeChangeButton.SetText(_context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_DETAIL_BUTTON));
         }
 
         /// <summary>
@@ -118,7 +118,7 @@ namespace Briletro
                 {   // 詳細の表示→通常表示
                     _detail.SetActive(false);
                     _simple.SetActive(true);
-                    _modeChangeButton.SetText(_context.message.statusMenuMessage.GetMessage(11202)); // 通常表示
+                    _modeChangeButton.SetText(_context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_DETAIL_BUTTON)); // 通常表示
                 }
                 else
                 {   // 通常表示→詳細の表示
@@ -127,7 +127,7 @@ namespace Briletro
                     CreateDetail();
                     _detail.SetActive(true);
                     _simple.SetActive(false);
-                    _modeChangeButton.SetText(_context.message.statusMenuMessage.GetMessage(11201)); // 詳細表示
+                    _modeChangeButton.SetText(_context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_SIMPLE_BUTTON)); // 詳細表示
                 }
                 // Refreshes whichever views exist, so a newly created detail view gets data before
                 // it is shown.

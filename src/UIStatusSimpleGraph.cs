@@ -60,14 +60,14 @@ namespace Briletro
                 _graph[i] = item;
             }
 
-            _graph[0].SetName(context.message.statusMenuMessage.GetMessage(11203));
-            _graph[1].SetName(context.message.statusMenuMessage.GetMessage(11204));
-            _graph[2].SetName(context.message.statusMenuMessage.GetMessage(11205));
+            _graph[0].SetName(context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_TOTAL_POWER));
+            _graph[1].SetName(context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_HP));
+            _graph[2].SetName(context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_SIMPLE_ATTACK));
             // Message 11206 goes to index 4 (MagicAttack) and 11207 to index 3 (Defense); the
             // message ids do not follow the row order.
-            _graph[4].SetName(context.message.statusMenuMessage.GetMessage(11206));
-            _graph[3].SetName(context.message.statusMenuMessage.GetMessage(11207));
-            _graph[5].SetName(context.message.statusMenuMessage.GetMessage(11208));
+            _graph[4].SetName(context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_SIMPLE_MAGIC_ATTACK));
+            _graph[3].SetName(context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_SIMPLE_DEFENSE));
+            _graph[5].SetName(context.message.statusMenuMessage.GetMessage(StatusMenuMsgNo.STATUS_MENU_SIMPLE_MAGIC_DEFENSE));
         }
 
         public UIProfileItem DuplicateProfileItem( UIProfileItem item, RectTransform parent )

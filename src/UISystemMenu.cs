@@ -133,18 +133,18 @@ namespace Briletro
 			{
 				// Mode change appears only outside housing and group battle, and only when the
 				// webview global flag is set.
-				_listMenu.AddData((int)ItemType.ChangeMode, _message.systemMenuMessage.GetMessage(108));
+				_listMenu.AddData((int)ItemType.ChangeMode, _message.systemMenuMessage.GetMessage(SystemMenuMsgNo.SYSTEM_MENU_MSG_SIDE_MENU_CHANGE_PLAY_MODE));
 			}
 
 			//スクリーンショット
-			_listMenu.AddData((int)ItemType.ScreenShot, _message.systemMenuMessage.GetMessage(103));
+			_listMenu.AddData((int)ItemType.ScreenShot, _message.systemMenuMessage.GetMessage(SystemMenuMsgNo.SYSTEM_MENU_MSG_SIDE_MENU_SCREENSHOT));
 			// Screenshot and streaming are always listed, whatever the game state.
-			_listMenu.AddData((int)ItemType.LiveStreaming, _message.systemMenuMessage.GetMessage(110)); //配信
+			_listMenu.AddData((int)ItemType.LiveStreaming, _message.systemMenuMessage.GetMessage(SystemMenuMsgNo.SYSTEM_MENU_MSG_SIDE_MENU_LIVE_STREAMING)); //配信
 
 			//VR
 			if (!_fieldContext.groupBattleInfo.IsActive())
 			{
-				_listMenu.AddData((int)ItemType.VR, _message.systemMenuMessage.GetMessage(216));
+				_listMenu.AddData((int)ItemType.VR, _message.systemMenuMessage.GetMessage(SystemMenuMsgNo.SYSTEM_MENU_MSG_SIDE_MENU_VR));
 			}
 
 			//設定
@@ -152,35 +152,35 @@ namespace Briletro
 			{
 				// The five config entries are added only as a group, and only when the config
 				// global flag is set.
-				_listMenu.AddData((int)ItemType.ConfigCamera, _message.configMessage.GetMessage(1002));
-				_listMenu.AddData((int)ItemType.ConfigDraw, _message.configMessage.GetMessage(1003));
-				_listMenu.AddData((int)ItemType.ConfigSound, _message.configMessage.GetMessage(1004));
-				_listMenu.AddData((int)ItemType.ConfigChat, _message.configMessage.GetMessage(1008));
-				_listMenu.AddData((int)ItemType.ConfigOther, _message.configMessage.GetMessage(1007));
+				_listMenu.AddData((int)ItemType.ConfigCamera, _message.configMessage.GetMessage(ConfigMsgNo.CONFIG_MENU_MSG_SIDE_MENU_CAMERA));
+				_listMenu.AddData((int)ItemType.ConfigDraw, _message.configMessage.GetMessage(ConfigMsgNo.CONFIG_MENU_MSG_SIDE_MENU_DRAW_DETAIL));
+				_listMenu.AddData((int)ItemType.ConfigSound, _message.configMessage.GetMessage(ConfigMsgNo.CONFIG_MENU_MSG_SIDE_MENU_SOUND));
+				_listMenu.AddData((int)ItemType.ConfigChat, _message.configMessage.GetMessage(ConfigMsgNo.CONFIG_MENU_MSG_SIDE_MENU_CHAT_LOG));
+				_listMenu.AddData((int)ItemType.ConfigOther, _message.configMessage.GetMessage(ConfigMsgNo.CONFIG_MENU_MSG_SIDE_MENU_OTHER));
 
 				// Setup wizard and user dictionary editing are hidden during group battle, even
 				// when config is enabled.
 				if (!_fieldContext.groupBattleInfo.IsActive())
 				{
-					_listMenu.AddData((int)ItemType.SettingWizard, _message.configMessage.GetMessage(1005));
-					_listMenu.AddData((int)ItemType.EditUserDic, _message.configMessage.GetMessage(1006));
+					_listMenu.AddData((int)ItemType.SettingWizard, _message.configMessage.GetMessage(ConfigMsgNo.CONFIG_MENU_MSG_SIDE_MENU_SETTING_WIZARD));
+					_listMenu.AddData((int)ItemType.EditUserDic, _message.configMessage.GetMessage(ConfigMsgNo.CONFIG_MENU_MSG_SIDE_MENU_EDIT_USER_DIC));
 				}
 			}
 
-			_listMenu.AddData((int)ItemType.Information, _message.systemMenuMessage.GetMessage(209)); //お知らせ
+			_listMenu.AddData((int)ItemType.Information, _message.systemMenuMessage.GetMessage(SystemMenuMsgNo.SYSTEM_MENU_MSG_SIDE_MENU_INFORMATION)); //お知らせ
 
 			// Help and FAQ are listed only for Japanese; other languages get neither entry.
 			if (saveData.language == Language.Japanese)
 			{
-				_listMenu.AddData((int)ItemType.Help, _message.systemMenuMessage.GetMessage(210)); //ヘルプ
-				_listMenu.AddData((int)ItemType.FAQ, _message.systemMenuMessage.GetMessage(215)); //よくある質問
+				_listMenu.AddData((int)ItemType.Help, _message.systemMenuMessage.GetMessage(SystemMenuMsgNo.SYSTEM_MENU_MSG_SIDE_MENU_MANUAL_2)); //ヘルプ
+				_listMenu.AddData((int)ItemType.FAQ, _message.systemMenuMessage.GetMessage(SystemMenuMsgNo.SYSTEM_MENU_MSG_SIDE_MENU_FAQ)); //よくある質問
 			}
 
 			// Logout is hidden during group battle, so the player cannot leave mid-battle from
 			// this menu.
 			if (!_fieldContext.groupBattleInfo.IsActive())
 			{
-				_listMenu.AddData((int)ItemType.Logout, _message.systemMenuMessage.GetMessage(109)); //ログアウト
+				_listMenu.AddData((int)ItemType.Logout, _message.systemMenuMessage.GetMessage(SystemMenuMsgNo.SYSTEM_MENU_MSG_SIDE_MENU_LOGOUT_2)); //ログアウト
 			}
 
 			//項目を構築

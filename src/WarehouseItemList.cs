@@ -1083,7 +1083,7 @@ namespace Briletro
 			{
 				if (_uiItemListData.selected && _uiItemListData.selectedStack > 0)
 				{
-					string message = this.message.presentMenuMessage.GetMessage( 1401 );
+					string message = this.message.presentMenuMessage.GetMessage( PresentMenuMsgNo.PRESENT_MENU_MSG_LIST_SELECTED );
 					// While the item is selected the stack text shows the held count and the count
 					// left after the move, e.g. itemStack 10 and selectedStack 3 fill the message
 					// with 10 and 7.
