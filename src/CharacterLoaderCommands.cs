@@ -595,12 +595,12 @@ namespace Briletro
 			base.Start();
 			var avatarData = _chara.avatarData as CharacterEnemyAvatarData;
 			var data = avatarData.data;
-			var coordinate = _masterDatas.masterCoordinateData.GetById(data.avatarId) as CoordinateData;
+			var coordinate = _masterDatas.masterCoordinateData.GetById(data.avatarId);
 			avatarData.coordinateData = coordinate;
 			// Random.Range with ints excludes the upper bound, hence +1. A scale of 80..120 gives
 			// a factor of 0.8 to 1.2.
 			int scale = UnityEngine.Random.Range(data.scaleMin, data.scaleMax + 1);
-			float fScaleHusel = (float)scale / 100.0f;
+			float fScaleHusel = scale / 100.0f;
 	        _chara.SetScale(fScaleHusel);
 
 			if(coordinate.IsHuman()) {

@@ -178,7 +178,7 @@ public static class Hardware
         // enlarge it. For example, a target height of 720 on a short side of 1080 gives a ratio of
         // about 0.667, so 1920x1080 becomes 1280x720. A target of 1440 leaves the ratio at 1. A
         // cached short side of zero divides by zero.
-        float ratio = Mathf.Min((float)height / (float)Mathf.Min(_screenWidth, _screenHeight), 1.0f);
+        float ratio = Mathf.Min(height / (float)Mathf.Min(_screenWidth, _screenHeight), 1.0f);
 
         int width;
         int h;

@@ -127,7 +127,7 @@ namespace Briletro
 				}
 				else
 				{
-					GameObject i_clone = UnityEngine.Object.Instantiate(_cardList.GetItem(0).gameObject) as GameObject;
+					GameObject i_clone = UnityEngine.Object.Instantiate(_cardList.GetItem(0).gameObject);
 					i_item = new LegacyUIAlstCardItem(_messageResource);
 					i_item.Duplicate(contentRect, i_clone);
 				}

@@ -263,12 +263,12 @@ namespace Briletro {
 				LegacyUITableViewItemBase item = _itemList[i];
 				int dataIndex;
 				if (_layoutOrder == LayoutOrder.Column) {
-					int row    = (int)i / _columnItemCount;
+					int row    = i / _columnItemCount;
 					int column = i % _columnItemCount;
 					dataIndex = _columnCount * row + column;
 				} else {
 					int row    = i % _rowItemCount;
-					int column = (int)i / _rowItemCount;
+					int column = i / _rowItemCount;
 					dataIndex = _rowCount * column + row;
 				}
 				_tableViewListener.UpdateItem(item.startIndex, dataIndex);

@@ -649,7 +649,7 @@ namespace Briletro
                     prev = events[i].pressPosition;
                     now = events[i].position;
                 }
-                delta /= (float)events.Count;
+                delta /= events.Count;
 
                 if (drag != null)
                 {

@@ -1060,7 +1060,7 @@ namespace Briletro
 			}
 			else
 			{
-				inputView.SetSelectButton((LegacyUIInputViewButton)null);
+				inputView.SetSelectButton(null);
 			}
 		}
 

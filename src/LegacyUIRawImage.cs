@@ -269,10 +269,10 @@ public class LegacyUIRawImage {
 			Texture tex = _image.mainTexture;
 			int textureW = tex.width;
 			int textureH = tex.height;
-			float px = (float)x / (float)textureW;
-			float pWidth = (float)width / (float)textureW;
-			float py = (float)(textureH - (y + height)) /(float)textureH;
-			float pHeight = (float)height / (float)textureH;
+			float px = x / (float)textureW;
+			float pWidth = width / (float)textureW;
+			float py = (textureH - (y + height)) / (float)textureH;
+			float pHeight = height / (float)textureH;
 			_image.uvRect = new Rect(px, py, pWidth,pHeight);
 	}
 

@@ -247,7 +247,7 @@ namespace Briletro
 				}
 				else
                 {
-					GameObject duplication = GameObject.Instantiate(_scrollArea.GetItem(0).gameObject) as GameObject;
+					GameObject duplication = GameObject.Instantiate(_scrollArea.GetItem(0).gameObject);
                     infoItem = new LegacyUIRecipeMaterial(_message);
 					infoItem.Duplicate(content, duplication);
 				}

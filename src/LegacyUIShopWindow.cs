@@ -268,7 +268,7 @@ namespace Briletro
 			}
 			// Content height is 232 per row, rounding up. For example, 7 products make 3 rows, so
 			// 696.
-			this.ScrollView.SetContentSize(504f, (float)(232 * ((this.ParentActivity.ShopMenu.GoodsProductDataList.Length % 3 != 0) ? (this.ParentActivity.ShopMenu.GoodsProductDataList.Length / 3 + 1) : (this.ParentActivity.ShopMenu.GoodsProductDataList.Length / 3))));
+			this.ScrollView.SetContentSize(504f, 232 * ((this.ParentActivity.ShopMenu.GoodsProductDataList.Length % 3 != 0) ? (this.ParentActivity.ShopMenu.GoodsProductDataList.Length / 3 + 1) : (this.ParentActivity.ShopMenu.GoodsProductDataList.Length / 3)));
 			if (this.itemScrollBar == null)
 			{
 				this.itemScrollBar = new LegacyUIScrollbar(base.transform, LegacyUIScrollbar.ScrollDirection.Vertical, uiCreator);

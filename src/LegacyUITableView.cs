@@ -123,12 +123,12 @@ namespace Briletro {
 			Vector2 contentPosition = this._scrollRect.content.anchoredPosition;
 			// Content moves up (+y) when scrolling down but left (-x) when scrolling right, so x
 			// is negated to give one "forward is positive" offset.
-			float diffScrollPosition = (int)this._scrollDirection == (int)ScrollDirection.Vertical ? contentPosition.y : -contentPosition.x;
-			float itemAxiSize = (int)this._scrollDirection == (int)ScrollDirection.Vertical ? (float)this._itemHeight : (float)this._itemWidth;
+			float diffScrollPosition = _scrollDirection == (int)ScrollDirection.Vertical ? contentPosition.y : -contentPosition.x;
+			float itemAxiSize = _scrollDirection == (int)ScrollDirection.Vertical ? _itemHeight : _itemWidth;
 			// outsideItemNum counts lines along the scroll axis; insideItemNum counts slots per
 			// line across it.
-			int outsideItemNum = (int)this._scrollDirection == (int)ScrollDirection.Vertical ? this._rowCount : this._columnCount;
-			int insideItemNum = (int)this._scrollDirection == (int)ScrollDirection.Vertical ? this._columnCount : this._rowCount;
+			int outsideItemNum = _scrollDirection == (int)ScrollDirection.Vertical ? this._rowCount : this._columnCount;
+			int insideItemNum = _scrollDirection == (int)ScrollDirection.Vertical ? this._columnCount : this._rowCount;
 			bool isMinus;
             // Unrestricted movement is the wrap-around mode: the scroll limits below are skipped
             // and data indices are wrapped.
@@ -159,8 +159,8 @@ namespace Briletro {
                     // The line is derived from the decremented index. Example: viewIndex 4, 2 per
                     // line, height 72 gives line 2, so y = -(144+36) = -180.
                     int axiNum = this._viewIndex / insideItemNum;
-                    float axiPosition = itemAxiSize * (float)axiNum + itemAxiSize / 2;
-                    if ((int)this._scrollDirection == (int)ScrollDirection.Vertical)
+                    float axiPosition = itemAxiSize * axiNum + itemAxiSize / 2;
+                    if (_scrollDirection == (int)ScrollDirection.Vertical)
                     {
                         position.y = -axiPosition;
                     }
@@ -209,8 +209,8 @@ namespace Briletro {
 					int axiNum = this._viewIndex / insideItemNum;
 					// Places the slot one whole pool length past the current first line. Example:
 					// 8 slots, 2 per line, height 72, viewIndex 0 gives y = -(288+0+36) = -324.
-					float axiPosition = itemAxiSize * (float)num + itemAxiSize * (float)axiNum + itemAxiSize / 2;
-					if ((int)this._scrollDirection == (int)ScrollDirection.Vertical) {
+					float axiPosition = itemAxiSize * num + itemAxiSize * axiNum + itemAxiSize / 2;
+					if (_scrollDirection == (int)ScrollDirection.Vertical) {
 						position.y = -axiPosition;
 					}else{
 						position.x = axiPosition;
@@ -246,7 +246,7 @@ namespace Briletro {
 				return;
 			} 
 			Vector2 contentPosition = this._scrollRect.content.anchoredPosition;
-			float diffScrollPosition = (int)this._scrollDirection == (int)ScrollDirection.Vertical ? contentPosition.y : -contentPosition.x;
+			float diffScrollPosition = _scrollDirection == (int)ScrollDirection.Vertical ? contentPosition.y : -contentPosition.x;
 			if (this._scrollRect.velocity == Vector2.zero) {
                 return;
 			}
@@ -256,10 +256,10 @@ namespace Briletro {
 				plusDirection = true;
 			}
 			if(plusDirection){
-				float scrollSize = (int)this._scrollDirection == (int)ScrollDirection.Vertical ? this.GetSize().y : this.GetSize().x;
+				float scrollSize = _scrollDirection == (int)ScrollDirection.Vertical ? this.GetSize().y : this.GetSize().x;
 				LegacyUITableViewItemBase lastItem = this._items[this._items.Count - 1];
-				float itemSize = (int)this._scrollDirection == (int)ScrollDirection.Vertical ? lastItem.GetSize ().y : lastItem.GetSize ().x;
-				float itemPos = (int)this._scrollDirection == (int)ScrollDirection.Vertical ? lastItem.GetPosition ().y : lastItem.GetPosition ().x;
+				float itemSize = _scrollDirection == (int)ScrollDirection.Vertical ? lastItem.GetSize ().y : lastItem.GetSize ().x;
+				float itemPos = _scrollDirection == (int)ScrollDirection.Vertical ? lastItem.GetPosition ().y : lastItem.GetPosition ().x;
 				// The last slot has fallen more than half its size below the visible area, so it
 				// is moved to the front for the previous data index.
 				while (-itemPos - diffScrollPosition > scrollSize + (itemSize /2)) {
@@ -272,13 +272,13 @@ namespace Briletro {
 					this._tableViewListener.UpdateItem (lastItem.startIndex, this._viewIndex);
                     if(this._dataCount > this._viewIndex){
                         lastItem = this._items [this._items.Count - 1];
-                        itemPos = (int)this._scrollDirection == (int)ScrollDirection.Vertical ? lastItem.GetPosition ().y : lastItem.GetPosition ().x;
+                        itemPos = _scrollDirection == (int)ScrollDirection.Vertical ? lastItem.GetPosition ().y : lastItem.GetPosition ().x;
                     }
 				}
 			}else{
 				LegacyUITableViewItemBase firstItem = this._items [0];
-				float itemSize = (int)this._scrollDirection == (int)ScrollDirection.Vertical ? firstItem.GetSize().y : firstItem.GetSize().x;
-				float itemPos = (int)this._scrollDirection == (int)ScrollDirection.Vertical ? firstItem.GetPosition().y : firstItem.GetPosition().x;
+				float itemSize = _scrollDirection == (int)ScrollDirection.Vertical ? firstItem.GetSize().y : firstItem.GetSize().x;
+				float itemPos = _scrollDirection == (int)ScrollDirection.Vertical ? firstItem.GetPosition().y : firstItem.GetPosition().x;
 				// The first slot has moved more than half its size above the view, so it is reused
 				// for the next data index, until the data runs out.
 				while (diffScrollPosition + itemPos > itemSize / 2) {
@@ -291,8 +291,8 @@ namespace Briletro {
 					this._viewIndex++;
 					if (this._dataCount > this._viewIndex) {
 						firstItem = this._items [0];			
-						itemSize = (int)this._scrollDirection == (int)ScrollDirection.Vertical ? firstItem.GetSize().y : firstItem.GetSize().x;
-						itemPos = (int)this._scrollDirection == (int)ScrollDirection.Vertical ? firstItem.GetPosition().y : firstItem.GetPosition().x;
+						itemSize = _scrollDirection == (int)ScrollDirection.Vertical ? firstItem.GetSize().y : firstItem.GetSize().x;
+						itemPos = _scrollDirection == (int)ScrollDirection.Vertical ? firstItem.GetPosition().y : firstItem.GetPosition().x;
 					}
 				}
 			}
@@ -358,8 +358,8 @@ namespace Briletro {
 		/// </summary>
 		public void ForceScroll(int _move){
 			Vector2 contentPosition = this._scrollRect.content.anchoredPosition;
-			float itemAxiSize = (int)this._scrollDirection == (int)ScrollDirection.Vertical ? (float)this._itemHeight : (float)this._itemWidth;
-			if ((int)this._scrollDirection == (int)ScrollDirection.Vertical) {
+			float itemAxiSize = _scrollDirection == (int)ScrollDirection.Vertical ? _itemHeight : _itemWidth;
+			if (_scrollDirection == (int)ScrollDirection.Vertical) {
 				contentPosition.y += itemAxiSize * _move;
 			}else{
 				contentPosition.x += itemAxiSize * _move;

@@ -178,7 +178,7 @@ public class LegacyUIText : MaskableGraphic
 		_characterSize = size;
 		// Mesh is built at _fontSize, so the transform scale gives the visible size, e.g. 33 / 22
 		// = 1.5.
-		float scale = (float)_characterSize / (float)_fontSize;
+		float scale = _characterSize / (float)_fontSize;
 		this.rectTransform.localScale = new Vector3(scale, scale, scale);
 	}
 
@@ -463,7 +463,7 @@ public class LegacyUIText : MaskableGraphic
 		TextAnalysis(out text);
 		float pixelsPerUnit = GetPixelsPerUnit();
 		float unitsPerPixel = 1f / pixelsPerUnit;
-		float scale = (float)_characterSize / (float)_fontSize;
+		float scale = _characterSize / (float)_fontSize;
 		float pixelsPerScaledUnit = pixelsPerUnit * (1f / scale);
 		Rect rect = this.rectTransform.rect;
 		Rect displayRect = new Rect(0, 0, 0, 0);
@@ -752,7 +752,7 @@ public class LegacyUIText : MaskableGraphic
 					if (text.IndexOf(TagTable[k], j) == j)
 					{
 						tag = (Tag)k;
-						j += (int)TagTable[k].Length;
+						j += TagTable[k].Length;
 						break;
 					}
 				}

@@ -28,7 +28,7 @@ namespace Briletro
 		{
 			// The product is computed in 64 bits so percent*numerator cannot overflow before
 			// division. Only the upper bound is clamped; a zero denominator throws.
-			long t = ((long)percent*(long)numerator)/denominator;
+			long t = (percent * (long)numerator)/denominator;
 
 			return t > int.MaxValue ? int.MaxValue : (int)t;
 		}
@@ -51,7 +51,7 @@ namespace Briletro
 
 		public static int SafeMultiply(int a, int b)
 		{
-			long c = (long)a*(long)b;
+			long c = a * (long)b;
 			// Clamps only positive overflow; a negative product below int.MinValue still wraps
 			// when cast.
 			return c > int.MaxValue ? int.MaxValue : (int)c;

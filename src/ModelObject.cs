@@ -686,7 +686,7 @@ namespace Briletro
         {
             for(int i = 0; i < _controllers.Length; ++i)
             {
-                if((object)_controllers[i] == (object)controller)
+                if(_controllers[i] == controller)
                 {
                     ArrayExtension.RemoveAt<SkeletalController>(ref _controllers, i);
                     break;

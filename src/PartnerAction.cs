@@ -751,10 +751,10 @@ namespace Briletro
         public void AddBigdataResult(PartnerBigdataResult result)
         {
             List<PartnerBigdataResult> saveBigdata;
-            if (_partnerBigdata.TryGetValue((int)result.groupId, out saveBigdata) == false)
+            if (_partnerBigdata.TryGetValue(result.groupId, out saveBigdata) == false)
             {
                 saveBigdata = new List<PartnerBigdataResult>();
-                _partnerBigdata.Add((int)result.groupId, saveBigdata);
+                _partnerBigdata.Add(result.groupId, saveBigdata);
             }
 
             saveBigdata.Add(result);
@@ -1005,7 +1005,7 @@ namespace Briletro
                         {
                             // Percent is truncated. For example, arg3 = 45 and arg1 = 100 gives
                             // 45.
-                            int hpPercent = (int)((((float)arg3 / (float)arg1) * 100));
+                            int hpPercent = (int)(((arg3 / (float)arg1) * 100));
                             if (data.values[i] > hpPercent)
                             {
                                 result = false;
@@ -1024,8 +1024,8 @@ namespace Briletro
                         {
                             // The same check as HpLe, with arg2 and arg3 first scaled to whole
                             // percents of arg1.
-                            int maxHpPercent = (int)((((float)arg2 / (float)arg1) * 100));
-                            int hpPercent = (int)((((float)arg3 / (float)arg1) * 100));
+                            int maxHpPercent = (int)(((arg2 / (float)arg1) * 100));
+                            int hpPercent = (int)(((arg3 / (float)arg1) * 100));
                             if (!(data.values[i] < maxHpPercent && hpPercent <= data.values[i]))
                             {
                                 result = false;

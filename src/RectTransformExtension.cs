@@ -118,7 +118,7 @@ namespace Briletro
                 UnityEngine.Vector2 localPoint;
                 // Projects to screen first, then into the canvas rect, then back out to world
                 // space via the canvas transform.
-                UnityEngine.RectTransformUtility.ScreenPointToLocalPointInRectangle((UnityEngine.Transform)canvas.transform as UnityEngine.RectTransform, camera.WorldToScreenPoint(worldPoint), camera, out localPoint);
+                UnityEngine.RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as UnityEngine.RectTransform, camera.WorldToScreenPoint(worldPoint), camera, out localPoint);
                 screenPoint = canvas.transform.TransformPoint(localPoint);
             }
             else
@@ -137,7 +137,7 @@ namespace Briletro
             else if (canvas.renderMode == UnityEngine.RenderMode.ScreenSpaceCamera)
             {
                 // The screen point is passed directly to the conversion.
-                UnityEngine.RectTransformUtility.ScreenPointToWorldPointInRectangle((UnityEngine.Transform)canvas.transform as UnityEngine.RectTransform, screenPoint, camera, out worldPoint);
+                UnityEngine.RectTransformUtility.ScreenPointToWorldPointInRectangle(canvas.transform as UnityEngine.RectTransform, screenPoint, camera, out worldPoint);
             }
             else
             {

@@ -104,7 +104,7 @@ namespace Briletro
 				// Record layout: int map ID already read, then a byte type, a byte cost and an int
 				// destination map ID.
 				param.type = (RouteParameter.ProcessType)reader.ReadByte();
-				param.cost = (int)reader.ReadByte();
+				param.cost = reader.ReadByte();
 				param.nextWaypointID = reader.ReadInt();
 				nextList.Add( param );
 			}

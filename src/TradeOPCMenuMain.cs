@@ -507,7 +507,7 @@ namespace Briletro
 			// 276 = -364.
 			int x = -this._uiCanvas.getCoords().getWidth() / 2;
 			int y = -this._uiCanvas.getCoords().getHeight() / 2;
-			this._uiItemList.SetPosition((float)x + (float)this._uiItemList.GetSize().x / 2f, (float)y + (float)this._uiItemList.GetSize().y / 2f - 2f);
+			this._uiItemList.SetPosition(x + _uiItemList.GetSize().x / 2f, y + _uiItemList.GetSize().y / 2f - 2f);
 			if (this._uiTradeWindow != null)
 			{
 				if (UIGlobal.uiScreen.getLandScapeFlag())

@@ -233,7 +233,7 @@ namespace Briletro
         public void OnRecvAlstCardBattleAcceptInviteEvent(AlstCardBattleEvent packet)
         {
             // A nonzero Result ends the menu with no end time stored. Result is 0 on success.
-            if ((int)packet.Result != 0)
+            if (packet.Result != 0)
             {
                 // The accept flag is cleared both in the packet and in the menu's own invite data.
                 packet.InviteParam.isAccept = false;    // Resultがエラーコードの時は必ず失敗（成功の場合は0）

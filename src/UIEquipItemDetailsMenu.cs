@@ -189,7 +189,7 @@ namespace Briletro
 				UIEquipItemDyeing uIEquipItemDyeing = new UIEquipItemDyeing(this._animObject.GetTransform(), context, uiCreator);
 				this._dyeings[i] = uIEquipItemDyeing;
 				// Rows are stacked 48 px apart: row 0 at y -125, row 1 at y -173.
-				uIEquipItemDyeing.SetPosition(410f, -125f - (float)(i * 48));
+				uIEquipItemDyeing.SetPosition(410f, -125f - i * 48);
 			}
 			for (int j = 0; j < this._dyeingButtons.Length; j++)
 			{
@@ -205,7 +205,7 @@ namespace Briletro
 				legacyUIRawImageButton.SetSize(70f, 38f);
 				legacyUIRawImageButton.SetColliderSize(100f, 48f);
 				// Each button sits at x 500, to the right of the dye row at the same height.
-				legacyUIRawImageButton.SetPosition(500f, -125f - (float)(j * 48));
+				legacyUIRawImageButton.SetPosition(500f, -125f - j * 48);
 				legacyUIRawImageButton.SetText(context.message.statusMenuMessage.GetMessage(12026));
 				legacyUIRawImageButton.SetFontSize(16);
 			}

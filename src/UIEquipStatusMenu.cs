@@ -210,7 +210,7 @@ namespace Briletro
 				{
 					// Later rows are clones of row 0's GameObject, so row 0 must be built with
 					// CreateObjects first. Duplicate relies on that hierarchy's child order.
-					var go = UnityEngine.Object.Instantiate(_scrollArea.GetItem(0).gameObject) as GameObject;
+					var go = UnityEngine.Object.Instantiate(_scrollArea.GetItem(0).gameObject);
 					item = new UIEquipStatusMenuItem(_context.message);
 					item.Duplicate(contentTransform, go);
 				}

@@ -451,7 +451,7 @@ namespace Briletro {
 					item = new UIEquipTemplateMenuItem(contentArea, _context.message);
 					item.CreateObjects(uiCreator);
 				} else {
-					GameObject current = MonoBehaviour.Instantiate(_scrollArea.GetItem(0 ).gameObject) as GameObject;
+					GameObject current = MonoBehaviour.Instantiate(_scrollArea.GetItem(0 ).gameObject);
 					item = new UIEquipTemplateMenuItem(_context.message);
 					item.Duplicate(contentArea, current);
 				}

@@ -143,8 +143,8 @@ namespace Briletro
 		public float getCurrentValue()
 		{
 			// Horizontal fraction of the pointer across the bar width.
-			float num = (float)(this.uiImagePointer.getX() - (this.x - this.width / 2));
-			num /= (float)this.width;
+			float num = this.uiImagePointer.getX() - (this.x - this.width / 2);
+			num /= width;
 			return num;
 		}
 		public bool getDraggingFlag()
@@ -153,7 +153,7 @@ namespace Briletro
 		}
 		public float getCurrentValueVirtical()
 		{
-			return (float)this.pointerValueY;
+			return pointerValueY;
 		}
 		public float getCurrentValueVirticalFloat()
 		{
@@ -174,7 +174,7 @@ namespace Briletro
 			{
 				this.pointerValueY = 0;
 			}
-			this.pointerValueYFloat = (this.virticalValueMax > 1) ? ((float)this.pointerValueY / (float)(this.virticalValueMax - 1)) : 0f;
+			this.pointerValueYFloat = (this.virticalValueMax > 1) ? (pointerValueY / (float)(this.virticalValueMax - 1)) : 0f;
 			this.setPointerPosition();
 		}
 		public void setVirticalPosFloat(float _percentage)
@@ -231,7 +231,7 @@ namespace Briletro
 			}
 			// Spreads the steps over the travel length, height minus pointer height. With a single
 			// step the divisor is kept at 1.
-			int num3 = (int)((float)posY * ((float)num / (float)num2));
+			int num3 = (int)(posY * (num / (float)num2));
 			return num3 + (this.y - this.height / 2 + this.uiImagePointer.getHeight() / 2);
 		}
 		private int getEachPointerPositionY(float posYFloat)
@@ -240,7 +240,7 @@ namespace Briletro
 			int eachPointerPositionY2 = this.getEachPointerPositionY(this.virticalValueMax - 1);
 			int num = eachPointerPositionY2 - eachPointerPositionY;
 			// The parameter is ignored; the field pointerValueYFloat is read instead.
-			return (int)((float)num * this.pointerValueYFloat / 1f) + eachPointerPositionY;
+			return (int)(num * this.pointerValueYFloat / 1f) + eachPointerPositionY;
 		}
 		private int getPointerValueFromPointerPos(int positionY)
 		{
@@ -265,7 +265,7 @@ namespace Briletro
 			int eachPointerPositionY2 = this.getEachPointerPositionY(this.virticalValueMax - 1);
 			int num = eachPointerPositionY2 - eachPointerPositionY;
 			// When the first and last steps coincide, the fraction is 0.
-			float num2 = (num == 0) ? 0f : ((float)(positionY - eachPointerPositionY) / (float)num);
+			float num2 = (num == 0) ? 0f : ((positionY - eachPointerPositionY) / (float)num);
 			if (num2 < 0f)
 			{
 				num2 = 0f;

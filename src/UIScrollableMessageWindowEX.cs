@@ -210,7 +210,7 @@ namespace Briletro {
                                 if (overV == 0) {
                                     alpha = 1.0f;
                                 } else {
-                                    alpha = 1.0f - ((float)overV / (uiEachLine[i].getHeight() / 2f));
+                                    alpha = 1.0f - (overV / (uiEachLine[i].getHeight() / 2f));
                                 }
                                 uiEachLine[i].setAlphaColor(alpha);
                             }
@@ -439,7 +439,7 @@ namespace Briletro {
                             // last line, for example offset -10 with 20 pixels of overflow gives
                             // 0.5.
                             if (overHeight >= 1) {
-                                uiScrollBar.setVirticalPosFloat((float)(-scrollOffset) / (float)overHeight);
+                                uiScrollBar.setVirticalPosFloat(-scrollOffset / (float)overHeight);
                             } else {
                                 uiScrollBar.setVirticalPosFloat(0);
                             }
