@@ -55,8 +55,8 @@ namespace Briletro {
   };
 
   /// <summary>
-  /// Passes false to SetScriptCamera, so calling this from a script turns script control of the
-  /// camera off rather than on.
+  /// Passes false to SetScriptCamera (isInherit), so the script camera takes over without inheriting
+  /// the current camera's posture, as the skill camera commands do.
   /// </summary>
   private static int CameraEnable(LuaState vm) {
    CameraManager.SetScriptCamera(false);

@@ -451,8 +451,8 @@ namespace Briletro
 				if( !CharCode.StartsWith( parent.bone.GetName(), ModelConstant.PhysicsBoneNames[ 9 ] ) ) continue;
 				
 				// Only a negative breast size stiffens the particle, on a straight line: -100
-				// gives 0 + 1 = 2, -50 gives 1.5, 0 gives 1. Non-negative sizes leave
-				// stiffnessWeight as it is.
+				// gives 1 - 1 = 0 (full stiffness), -50 gives 0.5, 0 gives 1. Non-negative sizes
+				// leave stiffnessWeight as it is.
 				if( humanAvatar.breastSize < 0 )
 				{
 					particle.stiffnessWeight = 1.0f - ( (float)humanAvatar.breastSize / -100.0f );

@@ -86,8 +86,8 @@ namespace Briletro {
             if (_scrollDirection == ScrollDirection.Horizontal) {
                 float offsetPos = -_rectTransform.sizeDelta.y / 2 + _scrollbar.GetSize().y / 2;
                 float positionY = -( _scrollbar.GetSize().y / _rectTransform.sizeDelta.y) * scrollPosition;
-                // In the horizontal case the negated value clamps to 0 for any non-negative
-                // scrollPosition.
+                // In the horizontal case scrollPosition is the content's x, which goes negative
+                // as the view scrolls right, so the negated value is the thumb's travel.
                 positionY = Mathf.Clamp(positionY, 0, _rectTransform.sizeDelta.y - _scrollbar.GetSize().y);
                 _scrollbar.SetPosition(offsetPos + positionY, 0);
             } else {
