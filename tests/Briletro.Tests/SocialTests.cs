@@ -185,6 +185,31 @@ namespace Briletro.Tests
 			Assert.Equal(FieldState.WalkNormal, state);
 		}
 
+		// The amount popup of a stack (鱼饵) goes to its row: a tap on 兽骨's row while it is open changes nothing, its 注册 gives one bait.
+		[Fact]
+		public void TradeAmountGoesToTheRowItsPopupWasOpenedFor()
+		{
+			FieldMain field = Play.ToField(out GameMain main);
+			TapBeno(field);
+			ClickText("交易");
+			System.Action<string> select = name => Click(Array.Find(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == name && t.gameObject.activeInHierarchy).transform.parent.GetChild(17).gameObject);
+			select("鱼饵");
+			select("兽骨");
+			object trade = field.sceneList.tradeOPCMenuMain;
+			Yes(() => trade, "_uiPopupSelectingMoneyWindow", 1);	// 注册
+			Play.Click(((UIFieldTradeOPCWindow)Play.Get(trade, "_uiTradeWindow")).getButton(0).getObjButton().gameObject);
+			Play.Frames(30);
+			Play.Click(((UIFieldTradeOPCWindow)Play.Get(trade, "_uiTradeWindow")).getButton(0).getObjButton().gameObject);
+			Play.Frames(30);
+			string done = Shown();
+			Yes(() => trade, "_popupWindow", 0);
+			ItemBag bag = field.userData.inventory.bag;
+			Play.Stop(main);
+
+			Assert.Contains("|交易完成。|", done);
+			Assert.Equal((1, 2), (bag.CheckExistCountByMstId(100002), bag.CheckExistCountByMstId(100003)));
+		}
+
 		// Won, or lost when Rika has only the hit points of Beno's first strike back (15): either way the exit menu takes her back.
 		[Theory]
 		[InlineData(100, "|决斗胜利！|")]
