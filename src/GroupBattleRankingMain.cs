@@ -364,7 +364,7 @@ namespace Briletro
 
         private void CreateRewardPopup()
         {
-            _rewardPopupWindow = new UIFieldTrade(UICanvasManager.getInstance().getCanvas(26), _fieldContext.messageResource, _masterDatas);
+            _rewardPopupWindow = new UIFieldTrade(UICanvasManager.getInstance().getCanvas((int)UICanvasManager.CANVAS.FIELD_TRADE), _fieldContext.messageResource, _masterDatas);
             _rewardPopupWindow.setEnableAlertBack(true);
             UIGlobal.uiManager.instantiateAndAdd(_rewardPopupWindow);
 
@@ -390,7 +390,7 @@ namespace Briletro
         {
             if (_alert == null)
             {
-                _alert = UIPopupWindow.createNewPopupWindowWithOK(string.Empty, msg, _fieldContext.messageResource.commonMessage.GetMessage(101));
+                _alert = UIPopupWindow.createNewPopupWindowWithOK(string.Empty, msg, _fieldContext.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
                 _alert.setEnableAlertBack(true);
                 UIGlobal.uiManager.instantiateAndAdd(_alert);
             }

@@ -11,8 +11,8 @@ public static class Hardware
     /// </summary>
     private static HardwareInitParam _param;
     /// <summary>
-    /// The screen size is cached here and refreshed only by Initialize and Resize. Orientation and
-    /// resolution helpers use this cached value, not the live Screen size.
+    /// The screen size is cached here and refreshed only by Initialize and Resize. Resolution
+    /// helpers take the side lengths from this cached value and the orientation from the live Screen size.
     /// </summary>
     private static int _screenWidth;
     private static int _screenHeight;
@@ -148,7 +148,7 @@ public static class Hardware
         // Returns the cached size ordered to match the device orientation, with the long side as
         // width when landscape. For example, a cached 1080x1920 on a landscape device gives
         // 1920x1080.
-        if (IsDeviceLandscape()) {
+        if (IsLandscape()) {
             if (_screenWidth < _screenHeight) {
                 width = _screenHeight;
                 height = _screenWidth;
@@ -178,7 +178,7 @@ public static class Hardware
         // enlarge it. For example, a target height of 720 on a short side of 1080 gives a ratio of
         // about 0.667, so 1920x1080 becomes 1280x720. A target of 1440 leaves the ratio at 1. A
         // cached short side of zero divides by zero.
-        float ratio = Mathf.Min((float)height / (float)Mathf.Min(_screenWidth, _screenHeight), 1.0f);
+        float ratio = Mathf.Min(height / (float)Mathf.Min(_screenWidth, _screenHeight), 1.0f);
 
         int width;
         int h;

@@ -227,7 +227,7 @@ namespace Briletro {
 					item = new LegacyUIBlackSmithMaterialItem(parent);
 					item.CreateObjects(uiCreator);
 				} else {
-					GameObject gameObject = UnityEngine.Object.Instantiate(_scrollArea.GetItem(0).gameObject) as GameObject;
+					GameObject gameObject = UnityEngine.Object.Instantiate(_scrollArea.GetItem(0).gameObject);
 					item = new LegacyUIBlackSmithMaterialItem();
 					item.Duplicate(parent, gameObject);
 				}
@@ -242,7 +242,7 @@ namespace Briletro {
 			_scrollArea.InitList();
 
 			// からの時はどうします
-			_scrollArea.ShowEmptyText(_message.blacksmithMessage.GetMessage(40), _uiCreator);
+			_scrollArea.ShowEmptyText(_message.blacksmithMessage.GetMessage(BlackSmithMsgNo.BLACKSMITH_MENU_MSG_MATERIAL_LIST_EMPTY), _uiCreator);
 		}
 	}
 }

@@ -66,14 +66,14 @@ namespace Briletro {
 			// duplicate rows.
 			_scrollArea.ClearData();
 
-			_scrollArea.AddData( CreateData( _message.bondMenuMessage.GetMessage( 6021 ), bondData.name ) );
+			_scrollArea.AddData( CreateData( _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_BOND_STATUS_NAME ), bondData.name ) );
 
-			_scrollArea.AddData( CreateData( _message.bondMenuMessage.GetMessage( 6022 ), bondData.bondLevel, bondData.maxBondLevel ) );
+			_scrollArea.AddData( CreateData( _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_BOND_STATUS_LEVEL ), bondData.bondLevel, bondData.maxBondLevel ) );
 
 			// Member limit gauge. Its value is memberMax and its max is 0, so it is effectively
 			// shown as a bare number.
-			_scrollArea.AddData( CreateData( _message.bondMenuMessage.GetMessage( 6023 ), bondData.memberMax, 0 ) );
-			_scrollArea.AddData( CreateData( _message.bondMenuMessage.GetMessage( 6024 ), bondData.memberCount, bondData.memberMax ) );
+			_scrollArea.AddData( CreateData( _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_BOND_STATUS_MAX_MEMBER ), bondData.memberMax, 0 ) );
+			_scrollArea.AddData( CreateData( _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_BOND_STATUS_MEMBER ), bondData.memberCount, bondData.memberMax ) );
 
 			// 全レベルを上げ終わった時に必要なゼル.
 			int	endNeedZell	= 0;
@@ -81,7 +81,7 @@ namespace Briletro {
 				endNeedZell	+= masterDatas.masterBondLevelupData.records[ i ].needZell;
 			}
 
-			_scrollArea.AddData( CreateData( _message.bondMenuMessage.GetMessage( 6025 ), bondData.totalContribution, endNeedZell ) );
+			_scrollArea.AddData( CreateData( _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_BOND_STATUS_ZELL_CONTRIBUTION ), bondData.totalContribution, endNeedZell ) );
 
 			// Looks up the record for the current bond level. If there is none, for example past
 			// the last record, both the gauge value and the gauge maximum fall back to 0.
@@ -90,10 +90,10 @@ namespace Briletro {
 			long	nextLevelupZell;
 			if( levelupData != null )
 			{
-				maxLevelupZell		= (int)levelupData.needZell;
+				maxLevelupZell		= levelupData.needZell;
 				// Progress made inside the current level is the level's cost minus what is still
 				// needed. For example, needZell 300 and needNextZell 120 give 180.
-				nextLevelupZell		= (int)( maxLevelupZell - bondData.needNextZell );
+				nextLevelupZell		= maxLevelupZell - bondData.needNextZell;
 			}
 			else
 			{
@@ -101,7 +101,7 @@ namespace Briletro {
 				nextLevelupZell		= 0;
 			}
 
-			_scrollArea.AddData( CreateData( _message.bondMenuMessage.GetMessage( 6026 ), bondData.needNextZell, nextLevelupZell, maxLevelupZell ) );
+			_scrollArea.AddData( CreateData( _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_BOND_STATUS_NEXT_ZELL_CONTRIBUTION ), bondData.needNextZell, nextLevelupZell, maxLevelupZell ) );
 
 			// Point rows appear only from network version 44 on. This matches the window, which
 			// shows the Buff tab under the same check.
@@ -110,10 +110,10 @@ namespace Briletro {
 				int	endNeedPoint	= 0;
 				for( int i = 0; i < masterDatas.masterBondPointData.records.Length; ++i )
 				{
-					endNeedPoint	+= (int)masterDatas.masterBondPointData.records[ i ].needPoint;
+					endNeedPoint	+= masterDatas.masterBondPointData.records[i].needPoint;
 				}
 
-				_scrollArea.AddData( CreateData( _message.bondMenuMessage.GetMessage( 6027 ), bondData.totalPoint, endNeedPoint ) );
+				_scrollArea.AddData( CreateData( _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_BOND_STATUS_BOND_POINT ), bondData.totalPoint, endNeedPoint ) );
 
 				int		checkTotalPoint	= 0;
 				int		maxLevelupPoint	= 0;
@@ -124,7 +124,7 @@ namespace Briletro {
 				for( int i = 0; i < masterDatas.masterBondPointData.records.Length; ++i )
 				{
 					BondPointData	bondPointData	= masterDatas.masterBondPointData.records[ i ];
-					maxLevelupPoint	= (int)bondPointData.needPoint;
+					maxLevelupPoint	= bondPointData.needPoint;
 					checkTotalPoint	+= maxLevelupPoint;
 					// 累計経験値から現在のポイントレベルまでの必要経験値を算出して次のレベルまでと残りポイントを算出する.
 					if( bondData.totalPoint < checkTotalPoint )
@@ -136,7 +136,7 @@ namespace Briletro {
 					}
 				}
 
-				_scrollArea.AddData( CreateData( _message.bondMenuMessage.GetMessage( 6028 ), bondData.needNextPoint, nextLevelupPoint, maxLevelupPoint ) );
+				_scrollArea.AddData( CreateData( _message.bondMenuMessage.GetMessage( BondMenuMsgNo.BOND_CONTRIBUTION_MENU_MSG_BOND_STATUS_NEXT_BOND_POINT ), bondData.needNextPoint, nextLevelupPoint, maxLevelupPoint ) );
 			}
 
 			CreateList();

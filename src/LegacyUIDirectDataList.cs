@@ -117,7 +117,7 @@ namespace Briletro
 
 			CreateButtons();
 
-			SetSize((float)Width, (float)Height);
+			SetSize(Width, Height);
 		}
 
 		/// <summary>
@@ -155,7 +155,7 @@ namespace Briletro
 					btn.CreateObjects(_uiCreator);
 				} else {
 					//残りは最初のやつから複製
-					GameObject dbl = UnityEngine.Object.Instantiate(_scrollArea.GetItem(0).gameObject) as GameObject;
+					GameObject dbl = UnityEngine.Object.Instantiate(_scrollArea.GetItem(0).gameObject);
 					btn = new LegacyUIItemButton(_message);
 					btn.Duplicate(contentTransform, dbl);
 				}
@@ -179,7 +179,7 @@ namespace Briletro
 			_window.SetButtonSize(ButtonIndexSort, 152f);
 			_window.SetButtonPosition(ButtonIndexSort, 160f);
 
-			_window.SetButton(ButtonIndexCancel, LegacyUIMenuWindow.ButtonType.Cancel, _message.commonMessage.GetMessage(105));
+			_window.SetButton(ButtonIndexCancel, LegacyUIMenuWindow.ButtonType.Cancel, _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_CANCEL));
 			_window.GetButton(ButtonIndexCancel).gameObject.SetActive(false);
 			_window.SetButtonSize(ButtonIndexCancel, 152f);
 			_window.SetButtonPosition(ButtonIndexCancel, -160f);
@@ -210,7 +210,7 @@ namespace Briletro
 		{
 			SetSpecialActionButtonActive(true);
 			SpecialActionSound = 1001;
-			_window.SetButton(ButtonIndexSpecialAction, LegacyUIMenuWindow.ButtonType.Cancel, _message.commonMessage.GetMessage(105));
+			_window.SetButton(ButtonIndexSpecialAction, LegacyUIMenuWindow.ButtonType.Cancel, _message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_CANCEL));
 			_window.SetButtonSize(ButtonIndexSpecialAction, 152f);
 			_window.SetButtonPosition(ButtonIndexSpecialAction, -160f);
 
@@ -437,7 +437,7 @@ namespace Briletro
 				bool searchFlag = lb.SetIcon(data.iconId, _masterDatas);
 				if (searchFlag == false)
 				{
-					lb.SetItemExplanation(_message.shopMessage.GetMessage(96));	// Item not found
+					lb.SetItemExplanation(_message.shopMessage.GetMessage(ShopMsgNo.SHOP_ERROR_INVALID_ITEM_DATA));	// Item not found
 				}
 			}
 

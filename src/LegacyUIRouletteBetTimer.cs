@@ -89,7 +89,7 @@ namespace Briletro {
 			_timerSentence.SetPosition( -64, 32 );
 			_timerSentence.SetOutlineEnabled( true );
 			_timerSentence.SetOutlineColor( UIGlobal.NORMAL_TEXT_COLOR_BLACK );
-			_timerSentence.text = _fieldContext.messageResource.casinoMessage.GetMessage( 212 );
+			_timerSentence.text = _fieldContext.messageResource.casinoMessage.GetMessage( CasinoMsgNo.ROULETTE_TIMER_TITLE );
 
 			_isTimerUpdate = false;
 
@@ -189,7 +189,7 @@ namespace Briletro {
 		public void SetEndTime( long inEndUtcTimeTicks, System.DateTime serverDateTime, byte betTime ) {
 			_endUtcTimeTicks = inEndUtcTimeTicks;
 			_limitDateTime = ServerTime.UtcTicksToServerTime( _endUtcTimeTicks );
-			_betTime = ( float )betTime;
+			_betTime = betTime;
 
 			long serverTicks = ServerTime.ServerTimeToUtcTime( serverDateTime ).Ticks;
 			// Seconds left are worked out in UTC ticks so the value matches the server's end

@@ -28,7 +28,7 @@ namespace Briletro
 		{
 			// The product is computed in 64 bits so percent*numerator cannot overflow before
 			// division. Only the upper bound is clamped; a zero denominator throws.
-			long t = ((long)percent*(long)numerator)/denominator;
+			long t = (percent * (long)numerator)/denominator;
 
 			return t > int.MaxValue ? int.MaxValue : (int)t;
 		}
@@ -51,7 +51,7 @@ namespace Briletro
 
 		public static int SafeMultiply(int a, int b)
 		{
-			long c = (long)a*(long)b;
+			long c = a * (long)b;
 			// Clamps only positive overflow; a negative product below int.MinValue still wraps
 			// when cast.
 			return c > int.MaxValue ? int.MaxValue : (int)c;
@@ -85,7 +85,7 @@ namespace Briletro
 			// For non-negative v the shifted mask is 0x3f7fffff, just under 1.0, so truncation
 			// moves any fractional part up; for negative v the mask is zero and truncation toward
 			// zero is already the ceiling.
-			f.i = (int)(((f.i ^ 0x80000000) >> 31) & 0x3f7fffff);
+			f.i = (((int)((uint)f.i ^ 0x80000000u)) >> 31) & 0x3f7fffff;
 			return (int)(v + f.f);
 		}
 

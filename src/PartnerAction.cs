@@ -613,7 +613,7 @@ namespace Briletro
                     switch ((ChoiceActionType)choice.action)
                     {
                         case ChoiceActionType.Result:
-                            saveActionData.questionId = (ushort)speakData.id;
+                            saveActionData.questionId = (ushort)talkData.id;
                             // The answer is stored 1-based, so 0 means unanswered. The Unanswered
                             // condition and ReplaceType.Answer rely on that encoding, and Answer
                             // subtracts 1 again.
@@ -751,10 +751,10 @@ namespace Briletro
         public void AddBigdataResult(PartnerBigdataResult result)
         {
             List<PartnerBigdataResult> saveBigdata;
-            if (_partnerBigdata.TryGetValue((int)result.groupId, out saveBigdata) == false)
+            if (_partnerBigdata.TryGetValue(result.groupId, out saveBigdata) == false)
             {
                 saveBigdata = new List<PartnerBigdataResult>();
-                _partnerBigdata.Add((int)result.groupId, saveBigdata);
+                _partnerBigdata.Add(result.groupId, saveBigdata);
             }
 
             saveBigdata.Add(result);
@@ -981,16 +981,16 @@ namespace Briletro
                         break;
 
                     case Condition.PlayerLv:
-                        result = ConditionLv(_saveData.GetLeader().id, data.values[i]);
+                        result &= ConditionLv(_saveData.GetLeader().id, data.values[i]);
                         break;
                     case Condition.PlayerJobLv:
-                        result = ConditionJobLv(_saveData.GetLeader().id, data.values[i]);
+                        result &= ConditionJobLv(_saveData.GetLeader().id, data.values[i]);
                         break;
                     case Condition.PertnerLv:
-                        result = ConditionLv(_saveData.GetFollowingCharacter().id, data.values[i]);
+                        result &= ConditionLv(_saveData.GetFollowingCharacter().id, data.values[i]);
                         break;
                     case Condition.PertnerJobLv:
-                        result = ConditionJobLv(_saveData.GetFollowingCharacter().id, data.values[i]);
+                        result &= ConditionJobLv(_saveData.GetFollowingCharacter().id, data.values[i]);
                         break;
 
                     case Condition.HpGe:
@@ -1005,7 +1005,7 @@ namespace Briletro
                         {
                             // Percent is truncated. For example, arg3 = 45 and arg1 = 100 gives
                             // 45.
-                            int hpPercent = (int)((((float)arg3 / (float)arg1) * 100));
+                            int hpPercent = (int)(((arg3 / (float)arg1) * 100));
                             if (data.values[i] > hpPercent)
                             {
                                 result = false;
@@ -1024,8 +1024,8 @@ namespace Briletro
                         {
                             // The same check as HpLe, with arg2 and arg3 first scaled to whole
                             // percents of arg1.
-                            int maxHpPercent = (int)((((float)arg2 / (float)arg1) * 100));
-                            int hpPercent = (int)((((float)arg3 / (float)arg1) * 100));
+                            int maxHpPercent = (int)(((arg2 / (float)arg1) * 100));
+                            int hpPercent = (int)(((arg3 / (float)arg1) * 100));
                             if (!(data.values[i] < maxHpPercent && hpPercent <= data.values[i]))
                             {
                                 result = false;

@@ -22,7 +22,7 @@ namespace Briletro {
                     break;
                 case 1:
                     // The level travels as a single byte, so only 0 to 255 can be received.
-                    this.ItemLevel = (int)reader.ReadByte();
+                    this.ItemLevel = reader.ReadByte();
                     break;
                 case 2:
                     this.AddRate = reader.ReadFloat();
@@ -34,11 +34,18 @@ namespace Briletro {
             }
         }
         /// <summary>
-        /// This announces 3 parameters but writes none of them.
+        /// This writes all 3 parameters that Read takes, in Read's order.
         /// </summary>
         public override void Write(NetworkWriter writer) {
             writer.WriteRequestCode(RequestCode.Parameter);
             writer.WriteParameterCount(3);
+
+            writer.WriteParameterCode(0);
+            writer.WritePackInt32(this.ItemMstId);
+            writer.WriteParameterCode(1);
+            writer.WriteByte((byte)this.ItemLevel);
+            writer.WriteParameterCode(2);
+            writer.WriteFloat(this.AddRate);
         }
     }
 }

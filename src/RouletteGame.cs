@@ -66,9 +66,9 @@ namespace Briletro
 
 		private readonly Vector3 OFFSET_TO_MODEL_CENTER = new Vector3(0.01f, 0f, 0.05f);
 
-		private Color32 _betSpotterColor = new Color32(byte.MaxValue, (byte)147, (byte)0, (byte)207);
+		private Color32 _betSpotterColor = new Color32(byte.MaxValue, 147, 0, 207);
 
-		private Color32 _resultSpotterColor = new Color32(byte.MaxValue, (byte)247, (byte)50, (byte)176);
+		private Color32 _resultSpotterColor = new Color32(byte.MaxValue, 247, 50, 176);
 
 		private RouletteGame.StateId _state;
 
@@ -195,7 +195,7 @@ namespace Briletro
 			this._fieldContext = fieldContext;
 			this._uiCreator = uiCreator;
 			this._uiCanvas = UICanvasManager.getInstance().getCanvas(14);
-			this._uiCanvasMiddle = UICanvasManager.getInstance().getCanvas(15);
+			this._uiCanvasMiddle = UICanvasManager.getInstance().getCanvas(UICanvasManager.eUI_CANVAS.MINIGAME);
 			this._userData = userData;
 			this._saveData = saveData;
 			this._areaSpotterControler = new AreaSpotterControler();
@@ -581,7 +581,7 @@ namespace Briletro
 					this._waitPlayStartLogo.SetSize(460f, 152f);
 					this._waitPlayStartLogo.SetFontSize(22);
 					this._waitPlayStartLogo.SetTextColor(UIGlobal.NORMAL_TEXT_COLOR_WHITE);
-					this._waitPlayStartLogo.SetText(this._fieldContext.messageResource.casinoMessage.GetMessage(215));
+					this._waitPlayStartLogo.SetText(this._fieldContext.messageResource.casinoMessage.GetMessage(CasinoMsgNo.ROULETTE_WARNING_CANT_JOIN_GAME));
 					this._waitPlayStartLogo.SetEnableControl(false);
 					this._waitPlayStartLogo.SetActive(false);
 				}
@@ -1277,7 +1277,7 @@ namespace Briletro
 			// away from its start angle (FirstEulerAngles.y) is then subtracted. The result is
 			// compared with _angleFromRoulette through Mathf.DeltaAngle, so wrap-around past 360
 			// does not matter.
-			float num = 9.72973f * (float)this._rouletteResultConvetedIndex;
+			float num = 9.72973f * _rouletteResultConvetedIndex;
 			float num2 = this.FirstEulerAngles.y - this._casinoRouletteModelRotation.transform.localEulerAngles.y;
 			return num - num2;
 		}
@@ -1460,23 +1460,23 @@ namespace Briletro
 			switch (this._alertType)
 			{
 			case RouletteGame.AlertType.BetAmountOver:
-				this.ShowAlertOK(this._fieldContext.messageResource.casinoMessage.GetMessage(9), this._fieldContext.messageResource.casinoMessage.GetMessage(10));
+				this.ShowAlertOK(this._fieldContext.messageResource.casinoMessage.GetMessage(CasinoMsgNo.CASINO_POPUP_BET_AMOUNT_OVER_TITLE), this._fieldContext.messageResource.casinoMessage.GetMessage(CasinoMsgNo.CASINO_POPUP_BET_AMOUNT_OVER_MESSAGE));
 				break;
 			case RouletteGame.AlertType.NotHaveBetAmount:
-				this.ShowAlertOK(this._fieldContext.messageResource.casinoMessage.GetMessage(6), this._fieldContext.messageResource.casinoMessage.GetMessage(7));
+				this.ShowAlertOK(this._fieldContext.messageResource.casinoMessage.GetMessage(CasinoMsgNo.CASINO_POPUP_NOT_ENOUGH_MEDAL_TITLE), this._fieldContext.messageResource.casinoMessage.GetMessage(CasinoMsgNo.CASINO_POPUP_NOT_ENOUGH_MEDAL_MESSAGE));
 				break;
 			case RouletteGame.AlertType.FailureEnter:
-				this.ShowAlertOK(this._fieldContext.messageResource.casinoMessage.GetMessage(203), this._fieldContext.messageResource.casinoMessage.GetMessage(204));
+				this.ShowAlertOK(this._fieldContext.messageResource.casinoMessage.GetMessage(CasinoMsgNo.ROULETTE_POPUP_FAILURE_ENTER_TITLE), this._fieldContext.messageResource.casinoMessage.GetMessage(CasinoMsgNo.ROULETTE_POPUP_FAILURE_ENTER_MESSAGE));
 				break;
 			case RouletteGame.AlertType.HaveMedalLimitOver:
-				this.ShowAlertOK(this._fieldContext.messageResource.casinoMessage.GetMessage(11), this._fieldContext.messageResource.casinoMessage.GetMessage(12));
+				this.ShowAlertOK(this._fieldContext.messageResource.casinoMessage.GetMessage(CasinoMsgNo.CASINO_POPUP_HAVE_MEDAL_LIMIT_OVER_TITLE), this._fieldContext.messageResource.casinoMessage.GetMessage(CasinoMsgNo.CASINO_POPUP_HAVE_MEDAL_LIMIT_OVER_MESSAGE));
 				break;
 			}
 		}
 
 		private void ShowAlertNoYes(string title, string msg)
 		{
-			this._alert = UIPopupWindow.createNewPopupWindowWithNoYes(string.Empty, string.Empty, this._fieldContext.messageResource.commonMessage.GetMessage(105), this._fieldContext.messageResource.commonMessage.GetMessage(101));
+			this._alert = UIPopupWindow.createNewPopupWindowWithNoYes(string.Empty, string.Empty, this._fieldContext.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_CANCEL), this._fieldContext.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
 			this._alert.setEnableAlertBack(true);
 			UIGlobal.uiManager.instantiateAndAdd(this._alert);
 			this._alert.setTitle(title);
@@ -1486,7 +1486,7 @@ namespace Briletro
 
 		private void ShowAlertOK(string title, string msg)
 		{
-			this._alert = UIPopupWindow.createNewPopupWindowWithOK(string.Empty, string.Empty, this._fieldContext.messageResource.commonMessage.GetMessage(101));
+			this._alert = UIPopupWindow.createNewPopupWindowWithOK(string.Empty, string.Empty, this._fieldContext.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
 			this._alert.setEnableAlertBack(true);
 			UIGlobal.uiManager.instantiateAndAdd(this._alert);
 			this._alert.setTitle(title);
@@ -1621,7 +1621,7 @@ namespace Briletro
 			this._rouletteResult = this._cachedPacket.RoomInfo.rouletteResultNumber;
 			this.ConvRouletteResultToBallPositionIndex();
 			// Same slot angle as in GetBallPositionWithRouletteResult: 360 / 37 per pocket index.
-			float num = 9.72973f * (float)this._rouletteResultConvetedIndex;
+			float num = 9.72973f * _rouletteResultConvetedIndex;
 			// Rewinds the ball's start angle by 1.2 to 1.4 times the target pocket's angle. The
 			// deceleration then has to travel a randomized distance before the pocket check can
 			// succeed. For index 0 the rewind is zero.
@@ -1720,11 +1720,11 @@ namespace Briletro
 				this._waitPlayStartLogo.SetActive(true);
 				if (this._state == RouletteGame.StateId.WaitPlayStart)
 				{
-					this._waitPlayStartLogo.SetText(this._fieldContext.messageResource.casinoMessage.GetMessage(215));
+					this._waitPlayStartLogo.SetText(this._fieldContext.messageResource.casinoMessage.GetMessage(CasinoMsgNo.ROULETTE_WARNING_CANT_JOIN_GAME));
 				}
 				else
 				{
-					this._waitPlayStartLogo.SetText(this._fieldContext.messageResource.casinoMessage.GetMessage(216));
+					this._waitPlayStartLogo.SetText(this._fieldContext.messageResource.casinoMessage.GetMessage(CasinoMsgNo.ROULETTE_WAIT_OTHER_PLAYER));
 				}
 			}
 			this._fieldContext.sendBuffer.SendCasinoRouletteRetryReq(this._roomID);
@@ -1827,7 +1827,7 @@ namespace Briletro
 		{
 			if (this._betMenu == null)
 			{
-				this._betMenu = new LegacyUICasinoBetMenu(UICanvasManager.getInstance().getCanvas(15), this._uiCreator, this._uiResource, this._userData);
+				this._betMenu = new LegacyUICasinoBetMenu(UICanvasManager.getInstance().getCanvas(UICanvasManager.eUI_CANVAS.MINIGAME), this._uiCreator, this._uiResource, this._userData);
 				this._betMenu.SetVisiable(false);
 			}
 		}
@@ -1836,7 +1836,7 @@ namespace Briletro
 		{
 			if (this._getMedalManager == null)
 			{
-				this._getMedalManager = new LegacyUICasinoGetMedal(UICanvasManager.getInstance().getCanvas(15), this._uiCreator);
+				this._getMedalManager = new LegacyUICasinoGetMedal(UICanvasManager.getInstance().getCanvas(UICanvasManager.eUI_CANVAS.MINIGAME), this._uiCreator);
 			}
 		}
 
@@ -1845,7 +1845,7 @@ namespace Briletro
 			if (this._exitButton == null)
 			{
 				UnityEngine.Object resource = UIResource.getResource(UIPreset.GetCommonTexture());
-				UICanvas canvas = UICanvasManager.getInstance().getCanvas(15);
+				UICanvas canvas = UICanvasManager.getInstance().getCanvas(UICanvasManager.eUI_CANVAS.MINIGAME);
 				this._exitButton = new LegacyUIRawImageButton(this._uiCreator);
 				this._exitButton.SetParent(canvas.canvasTransform);
 				this._exitButton.SetAnchor(RectTransformAnchor.TopRight);
@@ -1854,7 +1854,7 @@ namespace Briletro
 				this._exitButton.baseImage.SetNinePatchBorder(24f, 0f, 24f, 0f);
 				this._exitButton.SetSize(100f, 64f);
 				this._exitButton.SetColliderSize(100f, 64f);
-				this._exitButton.SetText(this._fieldContext.messageResource.casinoMessage.GetMessage(1));
+				this._exitButton.SetText(this._fieldContext.messageResource.casinoMessage.GetMessage(CasinoMsgNo.CASINO_GAME_EXIT));
 				this._exitButton.SetFontSize(22);
 				this._exitButton.SetTextColor(UIGlobal.NORMAL_TEXT_COLOR_WHITE);
 				float rightX = canvas.getCoords().getRightX();
@@ -1868,7 +1868,7 @@ namespace Briletro
 		{
 			if (this._exitPopup == null)
 			{
-				this._exitPopup = UIPopupWindow.createNewPopupWindowWithNoYes(this._fieldContext.messageResource.casinoMessage.GetMessage(2), this._fieldContext.messageResource.casinoMessage.GetMessage(225), this._fieldContext.messageResource.commonMessage.GetMessage(103), this._fieldContext.messageResource.commonMessage.GetMessage(102));
+				this._exitPopup = UIPopupWindow.createNewPopupWindowWithNoYes(this._fieldContext.messageResource.casinoMessage.GetMessage(2), this._fieldContext.messageResource.casinoMessage.GetMessage(225), this._fieldContext.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_NO), this._fieldContext.messageResource.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_YES));
 				this._exitPopup.setEnableAlertBack(true);
 				UIGlobal.uiManager.instantiateAndAdd(this._exitPopup);
 			}

@@ -507,7 +507,7 @@ namespace Briletro
 			// 276 = -364.
 			int x = -this._uiCanvas.getCoords().getWidth() / 2;
 			int y = -this._uiCanvas.getCoords().getHeight() / 2;
-			this._uiItemList.SetPosition((float)x + (float)this._uiItemList.GetSize().x / 2f, (float)y + (float)this._uiItemList.GetSize().y / 2f - 2f);
+			this._uiItemList.SetPosition(x + _uiItemList.GetSize().x / 2f, y + _uiItemList.GetSize().y / 2f - 2f);
 			if (this._uiTradeWindow != null)
 			{
 				if (UIGlobal.uiScreen.getLandScapeFlag())
@@ -906,6 +906,7 @@ namespace Briletro
 
 		private void SelectItem(UIItemListData itemData)
 		{
+			bool amountPopupOpen = this._uiPopupSelectingMoneyWindow != null;
 			if (itemData.dataType == UIItemListData.DataType.Item)
 			{
 				if (this._uiPopupSelectingMoneyWindow == null)
@@ -955,7 +956,10 @@ namespace Briletro
 				SoundManager.PlaySE(1004);
 			}
 			// The tapped entry is remembered so the amount popup's result can be applied to it.
-			this._selectedItemListData = itemData;
+			if (!amountPopupOpen)
+			{
+				this._selectedItemListData = itemData;
+			}
 		}
 
 		private void DeSelectionItem(UIItemListData itemData)

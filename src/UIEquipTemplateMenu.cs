@@ -135,7 +135,7 @@ namespace Briletro {
 
 			// equip button
 			_equipButton = CreateButton(_baseImage.GetRectTransform(), baseImageRes, uiCreator);
-			_equipButton.SetAnchor(RectTransformAnchor.Center);
+			_equipButton.SetAnchor(RectTransformAnchor.Bottom);
 			_equipButton.SetPosition(-80f, 37f);
 			_equipButton.SetSize(ButtonWidth,50);
 			_equipButton.SetText(context.message.statusMenuMessage.GetMessage(14003));
@@ -451,7 +451,7 @@ namespace Briletro {
 					item = new UIEquipTemplateMenuItem(contentArea, _context.message);
 					item.CreateObjects(uiCreator);
 				} else {
-					GameObject current = MonoBehaviour.Instantiate(_scrollArea.GetItem(0 ).gameObject) as GameObject;
+					GameObject current = MonoBehaviour.Instantiate(_scrollArea.GetItem(0 ).gameObject);
 					item = new UIEquipTemplateMenuItem(_context.message);
 					item.Duplicate(contentArea, current);
 				}

@@ -131,7 +131,7 @@ namespace Briletro
         /// </summary>
         private void ShowRegistSccess()
         {
-            uiPopupMsg = UIPopupWindow.createNewPopupWindowWithOK(message.fieldMessage.GetMessage(1901), message.fieldMessage.GetMessage(1903), message.commonMessage.GetMessage(101));
+            uiPopupMsg = UIPopupWindow.createNewPopupWindowWithOK(message.fieldMessage.GetMessage(1901), message.fieldMessage.GetMessage(1903), message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
             addOptionalUIAndInstantiate(uiPopupMsg);
 
             SetState(State.PopupDisp);
@@ -189,7 +189,7 @@ namespace Briletro
             fieldContext.connectingIcon.Hide();
             // Assumes a popup already exists, as it does after SendFriendRegist in normal mode.
             uiPopupMsg.setDestroyImmediately();
-            uiPopupMsg = UIPopupWindow.createNewPopupWindowWithOK(message.fieldMessage.GetMessage(1901), GetErrorStr(packet.Response), message.commonMessage.GetMessage(101));
+            uiPopupMsg = UIPopupWindow.createNewPopupWindowWithOK(message.fieldMessage.GetMessage(1901), GetErrorStr(packet.Response), message.commonMessage.GetMessage(CommonMsgNo.COMMON_MSG_ALERT_OK));
             addOptionalUIAndInstantiate(uiPopupMsg);
 
             SetState(State.PopupDisp);
@@ -205,13 +205,13 @@ namespace Briletro
             switch (_res)
             {
                 case FriendResponse.PartnerIsNotExisting: //パートナーが存在しない場合
-                    msg = message.friendListMenuMessage.GetMessage(3506);
+                    msg = message.friendListMenuMessage.GetMessage(FriendListMenuMsgNo.COMMUNITY_ALERT_FOLLOW_NOT_EXIST_MESSAGE);
                     break;
                 case FriendResponse.AlreadyRegistered: //相手が登録済みの場合
                     msg = message.fieldMessage.GetMessage(1904);
                     break;
                 case FriendResponse.ReachLimit:
-                    msg = message.friendListMenuMessage.GetMessage(3514);// フレンド上限到達
+                    msg = message.friendListMenuMessage.GetMessage(FriendListMenuMsgNo.COMMUNITY_ALERT_FOLLOW_REACH_LIMIT_MESSAGE);// フレンド上限到達
                     break;
                 case FriendResponse.ResponseWaiting: // フレンド求婚中
                 // Success falls to the generic failure text too, because this is reached only from

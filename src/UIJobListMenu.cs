@@ -59,7 +59,7 @@ namespace Briletro
 
 			// ウインドウ作成
 			_window								= new LegacyUIMenuWindow( trans, uiCreator );
-			_window.SetTitle					  ( _context.message.statusMenuMessage.GetMessage( 11105 ) );
+			_window.SetTitle					  ( _context.message.statusMenuMessage.GetMessage( StatusMenuMsgNo.PROFILE_MENU_JOB ) );
 
 			// スクロールエリア作成
 			_scrollArea							= new LegacyUIListBase<UIJobListData, LegacyUIJobButton>( trans, "JobTable" );
@@ -122,7 +122,7 @@ namespace Briletro
 				{
 					// Clones the GameObject of row 0 so later rows share its layout without
 					// another CreateObjects call.
-					GameObject	jobButtonObj		= GameObject.Instantiate ( _scrollArea.GetItem(0).gameObject ) as GameObject;
+					GameObject	jobButtonObj		= GameObject.Instantiate ( _scrollArea.GetItem(0).gameObject );
 					jobButton						= new LegacyUIJobButton( _context.message );
 					jobButton.Duplicate				(  contentArea, jobButtonObj );
 				}

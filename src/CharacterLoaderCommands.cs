@@ -346,11 +346,14 @@ namespace Briletro
 		}
 		protected virtual void Apply()
 		{
-			// _resourceCount equals the slot count here, so every loaded slot, accessory meshes
-			// included, is put in the enemy cache before the accessories are built.
+			// _resourceCount equals the slot count here, so every loaded slot except accessory
+			// meshes and physics bones, which are handled per accessory below, is put in the enemy
+			// cache before the accessories are built.
 			for(int i = 0; i < _resourceCount; i++) {
 				var path = _filenames[i];
 				var res = _resources[i];
+				int acceSlot = (i - (int)ResIndex.Max) % 5;
+				if(i >= (int)ResIndex.Max && (acceSlot == 0 || acceSlot == 3)) continue;
 				if(res != null) {
 					_characterLoader.enemyCache.Add(path, res);
 				}
@@ -592,12 +595,12 @@ namespace Briletro
 			base.Start();
 			var avatarData = _chara.avatarData as CharacterEnemyAvatarData;
 			var data = avatarData.data;
-			var coordinate = _masterDatas.masterCoordinateData.GetById(data.avatarId) as CoordinateData;
+			var coordinate = _masterDatas.masterCoordinateData.GetById(data.avatarId);
 			avatarData.coordinateData = coordinate;
 			// Random.Range with ints excludes the upper bound, hence +1. A scale of 80..120 gives
 			// a factor of 0.8 to 1.2.
 			int scale = UnityEngine.Random.Range(data.scaleMin, data.scaleMax + 1);
-			float fScaleHusel = (float)scale / 100.0f;
+			float fScaleHusel = scale / 100.0f;
 	        _chara.SetScale(fScaleHusel);
 
 			if(coordinate.IsHuman()) {
