@@ -715,47 +715,6 @@ namespace Briletro
             return InvalidSoundId;
         }
 
-        private static int GetActiveTrackCount(int cueId)
-        {
-            int states = 0;
-            for (int i = 0, n = _activeTracks.Count; i < n; i++)
-            {
-                var track = _activeTracks[i];
-                if (track.GetCueId() == cueId)
-                {
-                    ++states;
-                }
-            }
-
-            return states;
-        }
-
-        private static int GetOldestActiveTrackIndex(int cueId)
-        {
-            SoundTrack oldestTrack = null;
-            int oldestTrackIndex = -1;
-            for (int i = 0, n = _activeTracks.Count; i < n; i++)
-            {
-                var track = _activeTracks[i];
-                if (track.GetCueId() == cueId)
-                {
-                    if (track.IsOldThan(oldestTrack))
-                    {
-                        oldestTrack = track;
-                        oldestTrackIndex = i;
-                    }
-                }
-            }
-
-            return oldestTrackIndex;
-        }
-
-        private static bool IsTrackInRange(SoundTrack track, int trackStart, int trackEnd)
-        {
-            int index = Array.IndexOf(_tracks, track);
-            return index >= trackStart && index < trackEnd;
-        }
-
         private static int GetActiveTrackCount(int cueId, int trackStart, int trackEnd)
         {
             int states = 0;
@@ -789,6 +748,12 @@ namespace Briletro
             }
 
             return oldestTrackIndex;
+        }
+
+        private static bool IsTrackInRange(SoundTrack track, int trackStart, int trackEnd)
+        {
+            int index = Array.IndexOf(_tracks, track);
+            return index >= trackStart && index < trackEnd;
         }
 
         /// <summary>
