@@ -231,33 +231,13 @@ namespace Briletro
             {
                 for (int i = 0; i < uiImageMaterial.Length; i++)
                 {
-                    // The old digit images are destroyed before new ones are made. The new ones
-                    // are added through addOptionalUIAndInstantiate here, as in createObjects.
+                    // The old digit images are destroyed before new ones are made.
                     uiImageMaterial[i].setDestroyImmediately();
                 }
             }
 
-            uiImageMaterial = new UIWrapImage[digitMax];
-            eachNum = new int[digitMax];
-
-            for (int i = 0; i < digitMax; i++)
-            {
-                uiImageMaterial[i] = new UIWrapImage(uiCanvas);
-                addOptionalUIAndInstantiate(uiImageMaterial[i]);
-                uiImageMaterial[i].setImage(UIResource.getResource(resourceNum));
-
-                //サスペンドからの復帰後にパラメータ設定を行う。
-                uiImageMaterial[i].setIndependentResumeFlag(true);
-            }
-            initEachNumber();
-            if (text == null)
-            {
-                createImageUI();
-            }
-            else
-            {
-                createImageUIFromText(text);
-            }
+            // The new digit images are made as createObjects makes them.
+            createObjects();
             setPosition(x, y);
         }
 
