@@ -55,6 +55,18 @@ namespace Briletro.Tests
 			return "|" + string.Join("|", Array.ConvertAll(Array.FindAll(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.gameObject.activeInHierarchy), t => t.text)) + "|";
 		}
 
+		// The 选择 of the trade list's row of an item (by its shown name).
+		static void TradeRow(string item)
+		{
+			Click(Array.Find(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == item && t.gameObject.activeInHierarchy).transform.parent.GetChild(17).gameObject);
+		}
+
+		// The trade window's first button (注册, then 交易).
+		static void TradeButton(object trade)
+		{
+			Play.Click(((UIFieldTradeOPCWindow)Play.Get(trade, "_uiTradeWindow")).getButton(0).getObjButton().gameObject);
+		}
+
 		// A tap on Beno (or another player) through the touch panel (at his point on the field camera's screen): his menu.
 		static void TapBeno(FieldMain field, string name = "Beno")
 		{
@@ -165,12 +177,11 @@ namespace Briletro.Tests
 			string menu = Shown();
 			ClickText("交易");
 			// Beno accepts; Rika gives 兽骨 (its row's select button), he offers a potion; both confirm
-			Transform row = Array.Find(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "兽骨" && t.gameObject.activeInHierarchy).transform.parent;
-			Click(row.GetChild(17).gameObject);
+			TradeRow("兽骨");
 			object trade = field.sceneList.tradeOPCMenuMain;
-			Play.Click(((UIFieldTradeOPCWindow)Play.Get(trade, "_uiTradeWindow")).getButton(0).getObjButton().gameObject);
+			TradeButton(trade);
 			Play.Frames(30);
-			Play.Click(((UIFieldTradeOPCWindow)Play.Get(trade, "_uiTradeWindow")).getButton(0).getObjButton().gameObject);
+			TradeButton(trade);
 			Play.Frames(30);
 			string done = Shown();
 			Yes(() => trade, "_popupWindow", 0);
@@ -192,14 +203,13 @@ namespace Briletro.Tests
 			FieldMain field = Play.ToField(out GameMain main);
 			TapBeno(field);
 			ClickText("交易");
-			System.Action<string> select = name => Click(Array.Find(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == name && t.gameObject.activeInHierarchy).transform.parent.GetChild(17).gameObject);
-			select("鱼饵");
-			select("兽骨");
+			TradeRow("鱼饵");
+			TradeRow("兽骨");
 			object trade = field.sceneList.tradeOPCMenuMain;
 			Yes(() => trade, "_uiPopupSelectingMoneyWindow", 1);	// 注册
-			Play.Click(((UIFieldTradeOPCWindow)Play.Get(trade, "_uiTradeWindow")).getButton(0).getObjButton().gameObject);
+			TradeButton(trade);
 			Play.Frames(30);
-			Play.Click(((UIFieldTradeOPCWindow)Play.Get(trade, "_uiTradeWindow")).getButton(0).getObjButton().gameObject);
+			TradeButton(trade);
 			Play.Frames(30);
 			string done = Shown();
 			Yes(() => trade, "_popupWindow", 0);
@@ -400,10 +410,10 @@ namespace Briletro.Tests
 			other.Send(new DealingProgressReq(state.DealingId, DealingState.ItemChoice));
 			Play.Until(main, () => pump() || Play.Get(trade, "_subState").ToString() == "SelectingTradeItem");
 			Play.Frames(10);
-			Click(Array.Find(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "兽骨" && t.gameObject.activeInHierarchy).transform.parent.GetChild(17).gameObject);
-			Play.Click(((UIFieldTradeOPCWindow)Play.Get(trade, "_uiTradeWindow")).getButton(0).getObjButton().gameObject);	// 注册
+			TradeRow("兽骨");
+			TradeButton(trade);	// 注册
 			Play.Until(main, () => heard(DealingState.ExecuteButton));
-			Play.Click(((UIFieldTradeOPCWindow)Play.Get(trade, "_uiTradeWindow")).getButton(0).getObjButton().gameObject);	// 交易
+			TradeButton(trade);	// 交易
 			other.Send(new DealingProgressReq(state.DealingId, DealingState.ExecuteButton));
 			Play.Until(main, () => pump() || Shown().Contains("|交易完成。|"));
 			Play.Until(main, () => heard(DealingState.Completion));
