@@ -38,8 +38,7 @@ namespace Briletro
 			_scriptEventPlayer.Update();
 			if (!_scriptEventPlayer.IsRun())
 			{
-				_isRun = false;
-				_scriptEventPlayer.Destroy();
+				Destroy();
 			}
 		}
 
