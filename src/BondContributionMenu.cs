@@ -1190,11 +1190,17 @@ namespace Briletro
 				// expected to have at least one effect.
 				usedPoint += itemEffectInfo.value1 * uniqueItemData.stack;
 			}
-			// The result is int.MaxValue minus the bond's totalPoint minus the points of every
-			// selected item. For example, totalPoint 1000 with 150 points selected gives
-			// int.MaxValue - 1150. Every selection change calls this again, so it has to be
+			// The bond's maximum is the sum of every point threshold (the status list's last
+			// value); the result is that minus the bond's totalPoint minus the points of every
+			// selected item. For example, thresholds 50, 100 and 150, totalPoint 100 and 60 points
+			// selected give 140. Every selection change calls this again, so it has to be
 			// recomputed rather than cached.
-			return int.MaxValue - (int)_currentBondData.totalPoint - usedPoint;
+			int maxPoint = 0;
+			foreach (global::Briletro.BondPointData bondPointData in _masterDatas.masterBondPointData.records)
+			{
+				maxPoint += bondPointData.needPoint;
+			}
+			return maxPoint - (int)_currentBondData.totalPoint - usedPoint;
 		}
 	}
 }

@@ -934,6 +934,25 @@ namespace Briletro.Tests
 			Assert.Equal(0, gold);
 		}
 
+		// Job 33: 捐献道具's amount stops at the points the bond can still take: 40 羁绊徽章 of 10 points each against the
+		// thresholds' 300 give at most 30 (最大).
+		[Fact]
+		public void BondItemContributionStopsAtTheBondsMaximum()
+		{
+			FieldMain field = Play.ToField(out GameMain main, started: () => GameServer.Server.BagOf(GameServer.Server.World.FindCharacter("norvelinpf_13800000001")).items.Find(i => i.id == 100014).count = 40);
+			object contribution = Play.Get(Play.Get(BondRow(field, main, 9), "_bondMenuMain"), "_bondContributionMenu");
+			Play.Frames(20);
+			ClickText("捐献道具");
+			ClickText("选择");
+			object number = Play.Get(Play.Get(contribution, "_uiPopupInputNumber"), "uiInputNumber");
+			Click(((UIWrapButton)Play.Get(Play.Get(number, "uiInputTextArea"), "uiButton")).getMainObj().gameObject);	// its keypad
+			ClickText("最大");
+			string shown = Shown();
+			Play.Stop(main);
+
+			Assert.Contains("|请输入捐献的数量。|30|", shown);
+		}
+
 		// Job 32: 晨曦洞窟's group formed, the confirm's 取消 refuses a new entry for 60 s; then a pending entry (暮色遗迹: one other
 		// waiting) shows the field's state panel; its tap cancels the entry.
 		[Fact]
