@@ -320,10 +320,9 @@ namespace Briletro
         /// </summary>
         public void SetButtonType(ButtonType _type)
         {
-            // This is skipped when the type is unchanged, so the button setup is not reapplied.
-            // That also means a row reused for another friend keeps its Talk button visibility
-            // even if isFriend differs.
-            if (_type != buttonType)
+            // This is skipped when the type is unchanged, so the button setup is not reapplied,
+            // except for Talk, whose visibility follows the isFriend of the member now shown.
+            if (_type != buttonType || _type == ButtonType.Talk)
             {
                 // All buttons are turned off first so that a type using one button does not leave
                 // the second one showing from an earlier type.
