@@ -374,11 +374,11 @@ namespace Briletro {
 			if (boxGachaData.costItemId != 0) {
 				s = TextUtil.Replace(message.boxGachaMenuMessage.GetMessage(BoxGachaMenuMsgNo.BOX_GACHA_MENU_MSG_EXCHANGE_COST_ITEM), (boxGachaData.costItemNum * stack).ToString());
 			}
-			else if (boxGachaData.costZell > 0) {
-				s = TextUtil.GetNumberTextWithComma(boxGachaData.costZell * stack);
-			}
 			else if (boxGachaData.costKariGold > 0) {
 				s = TextUtil.GetNumberTextWithComma(boxGachaData.costKariGold * stack);
+			}
+			else if (boxGachaData.costZell > 0) {
+				s = TextUtil.GetNumberTextWithComma(boxGachaData.costZell * stack);
 			}
 			else {
 				s = string.Empty;
