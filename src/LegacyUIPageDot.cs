@@ -112,9 +112,9 @@ namespace Briletro
 				uvMax.x = outer.z; 
 				uvMax.y = outer.w;
 				
-				// Non-current dots sample the right half of the sprite and the current dot samples
-				// the left half.
-				if (i != _currentPage) {
+				// Non-current dots sample the left half of the sprite and the current dot samples
+				// the right half.
+				if (i == _currentPage) {
 					uvMin.x += onePixelOfUv;
 				} else {
 					uvMax.x -= onePixelOfUv;
