@@ -212,23 +212,23 @@ namespace Briletro
 			this._rarity.SetAwaken(awakenType);
 		}
 		/// <summary>
-		/// 86400 and 3600 are one day and one hour in the same time unit. Every non-negative time
-		/// is shown with the count "1" and only the unit changes. A negative time uses message 204.
+		/// 86400 and 3600 are one day and one hour in seconds. A non-negative time is shown in its
+		/// largest whole unit, rounded down (ten days left shows 10). A negative time uses message 204.
 		/// </summary>
 		public void SetLimitTime(int time)
 		{
 			string text;
 			if (time >= 86400)
 			{
-				text = TextUtil.Replace(this._message.presentBoxMenuMessage.GetMessage(PresentBoxMsgNo.PRESENT_BOX_MENU_MSG_DAY_LIMIT), "1");
+				text = TextUtil.Replace(this._message.presentBoxMenuMessage.GetMessage(PresentBoxMsgNo.PRESENT_BOX_MENU_MSG_DAY_LIMIT), (time / 86400).ToString());
 			}
 			else if (time >= 3600)
 			{
-				text = TextUtil.Replace(this._message.presentBoxMenuMessage.GetMessage(PresentBoxMsgNo.PRESENT_BOX_MENU_MSG_HOUR_LIMIT), "1");
+				text = TextUtil.Replace(this._message.presentBoxMenuMessage.GetMessage(PresentBoxMsgNo.PRESENT_BOX_MENU_MSG_HOUR_LIMIT), (time / 3600).ToString());
 			}
 			else if (time >= 0)
 			{
-				text = TextUtil.Replace(this._message.presentBoxMenuMessage.GetMessage(PresentBoxMsgNo.PRESENT_BOX_MENU_MSG_MINUTE_LIMIT), "1");
+				text = TextUtil.Replace(this._message.presentBoxMenuMessage.GetMessage(PresentBoxMsgNo.PRESENT_BOX_MENU_MSG_MINUTE_LIMIT), (time / 60).ToString());
 			}
 			else
 			{
