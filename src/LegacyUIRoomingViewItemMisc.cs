@@ -874,8 +874,9 @@ public class LegacyUIRoomingViewItemMisc
 			SetSize( width, height );
 		}
 		
-		public ScrollBar( RulerItem original, UnityEngine.RectTransform parent )
+		public ScrollBar( ScrollBar original, UnityEngine.RectTransform parent )
 		{
+			_length=original._length;
 			GameObject newObj=UnityEngine.Object.Instantiate( original.gameObject );
 			Duplicate( parent, newObj );
 		}
