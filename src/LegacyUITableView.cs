@@ -362,7 +362,7 @@ namespace Briletro {
 			if (_scrollDirection == (int)ScrollDirection.Vertical) {
 				contentPosition.y += itemAxiSize * _move;
 			}else{
-				contentPosition.x += itemAxiSize * _move;
+				contentPosition.x -= itemAxiSize * _move;
 			}
 			this._scrollRect.content.anchoredPosition = contentPosition;
 		}
