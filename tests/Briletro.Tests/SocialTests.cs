@@ -863,6 +863,14 @@ namespace Briletro.Tests
 		}
 
 		// A row of the community menu's bond list (0 切换羁绊 ... 6 成员列表, 7 羁绊留言, 9 扩充羁绊), after Beno joined the bond.
+		// The contribution menu's number input, its keypad opened.
+		static object Keypad(object contribution)
+		{
+			object number = Play.Get(Play.Get(contribution, "_uiPopupInputNumber"), "uiInputNumber");
+			Click(((UIWrapButton)Play.Get(Play.Get(number, "uiInputTextArea"), "uiButton")).getMainObj().gameObject);
+			return number;
+		}
+
 		static CommunityMenuMain BondRow(FieldMain field, GameMain main, int row)
 		{
 			TapBeno(field);
@@ -911,8 +919,7 @@ namespace Briletro.Tests
 			string status = Shown();
 			object contribution = Play.Get(menu, "_bondContributionMenu");
 			ClickText("捐献金币");
-			object number = Play.Get(Play.Get(contribution, "_uiPopupInputNumber"), "uiInputNumber");
-			Click(((UIWrapButton)Play.Get(Play.Get(number, "uiInputTextArea"), "uiButton")).getMainObj().gameObject);	// its keypad
+			object number = Keypad(contribution);
 			UIMenuButton[] keys = (UIMenuButton[])Play.Get(Play.Get(number, "uiNumberButtons"), "uiButton");
 			foreach (int key in new[] { 4, 9, 9, 9 }) Click(keys[key].getObjButton().gameObject);	// 5 0 0 0
 			string over = Shown();
@@ -944,8 +951,7 @@ namespace Briletro.Tests
 			Play.Frames(20);
 			ClickText("捐献道具");
 			ClickText("选择");
-			object number = Play.Get(Play.Get(contribution, "_uiPopupInputNumber"), "uiInputNumber");
-			Click(((UIWrapButton)Play.Get(Play.Get(number, "uiInputTextArea"), "uiButton")).getMainObj().gameObject);	// its keypad
+			Keypad(contribution);
 			ClickText("最大");
 			string shown = Shown();
 			Play.Stop(main);
