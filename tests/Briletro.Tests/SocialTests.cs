@@ -862,7 +862,6 @@ namespace Briletro.Tests
 			Assert.False(info.IsEntryApplyLimited());
 		}
 
-		// A row of the community menu's bond list (0 切换羁绊 ... 6 成员列表, 7 羁绊留言, 9 扩充羁绊), after Beno joined the bond.
 		// The contribution menu's number input, its keypad opened.
 		static object Keypad(object contribution)
 		{
@@ -871,6 +870,7 @@ namespace Briletro.Tests
 			return number;
 		}
 
+		// A row of the community menu's bond list (0 切换羁绊 ... 6 成员列表, 7 羁绊留言, 9 扩充羁绊), after Beno joined the bond.
 		static CommunityMenuMain BondRow(FieldMain field, GameMain main, int row)
 		{
 			TapBeno(field);
